@@ -1,0 +1,865 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics.SymbolStore;
+using System.IO;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Resources;
+using System.Threading;
+using Landero.Model;
+using Landero.Model.Phrase;
+using Landero.RuntimeModel;
+using Landero.TypeModel;
+using App.Text;
+using CodeGen;
+using CodeGen.Scopes;
+
+namespace Landero.Compiler
+{
+	public sealed partial class ScriptFullCompiler
+	{
+		public bool Compile(List<LanderoFile> rdrList, string outputPath)
+		{
+			CompileKind @selected = Options.Kind;
+			string fileName =
+				Path.GetFileName(outputPath);
+			string assemblyName =
+				Path.GetFileNameWithoutExtension(outputPath);
+			string dir = Path.GetDirectoryName(outputPath);
+
+			breakCount = 0;
+			warningCount = 0;
+			var appDomain = Thread.GetDomain();
+			ClearCompilationState();
+			// The output path is written before anything is built, so an unwritable path fails
+			// with an IO exception up front.
+			File.WriteAllText(outputPath, StringTable.CachedString20());
+			AssemblyName an = new AssemblyName();
+			an.Name = assemblyName;
+			an.CodeBase = dir;
+			// KeyContainer takes precedence over KeyFile. With neither set, the assembly is not
+			// strong-named.
+			if (!string.IsNullOrEmpty(Options.KeyContainer))
+			{
+				an.KeyPair = new StrongNameKeyPair(Options.KeyContainer);
+			}
+			else if (!string.IsNullOrEmpty(Options.KeyFile))
+			{
+				byte[] keyfile = File.ReadAllBytes(Options.KeyFile);
+				an.KeyPair = new StrongNameKeyPair(keyfile);
+			}
+			AssemblyBuilder assemBuilder = appDomain.DefineDynamicAssembly(
+				an, AssemblyBuilderAccess.RunAndSave, dir);
+			this.moduleBuilder = assemBuilder.DefineDynamicModule(
+				assemblyName, fileName, true);
+
+			RdrResourceBuilder rdr = new RdrResourceBuilder(moduleBuilder, outputPath, Options);
+			rdr.BuildExecutable();
+			// rdrList must not be empty, since its first file is the root.
+			rootFile = rdrList[0];
+			Dictionary<string, FileInfo> resourceFiles = rdr.CollectResourceFiles(rdrList);
+			try
+			{
+				rdr.WriteResourceFiles(resourceFiles);
+			}
+			catch (Exception resourceError)
+			{
+				RaiseCompileBreak(StringTable.CachedString208(), resourceError.Message, null, CodeRange.Empty);
+			}
+			rdr.LoadPlugins(rdrList);
+			// Both names must be set before ResolveMessageNotifierType. DefineInitMethod also
+			// reads AppEnvironmentName. A Console build with window controls gets
+			// AppEnvironmentName but keeps its notifier name.
+			if (@selected == CompileKind.Windows || rdr.ContainsWinControl())
+			{
+				if (@selected != CompileKind.Console)
+				{
+					if (Options.Wpf)
+					{
+						Options.MessageNotifierName = StringTable.CachedString209();
+					}
+					else
+					{
+						Options.MessageNotifierName = StringTable.CachedString10();
+					}
+				}
+				if (Options.Wpf)
+				{
+					Options.AppEnvironmentName = StringTable.CachedString210();
+				}
+				else
+				{
+					Options.AppEnvironmentName = StringTable.CachedString11();
+				}
+				rdr.AddAssembly(Options.ResolveMessageNotifierType().Assembly);
+			}
+			IResourceWriter resources = rdr.CreateAppResources();
+			string iconFile = Options.IconFile;
+			if (!string.IsNullOrEmpty(iconFile) && File.Exists(iconFile))
+			{
+				resources.AddResource(StringTable.CachedString9(), File.ReadAllBytes(iconFile));
+			}
+			PluginPackaging packaging = Options.Packaging;
+			// These two modes embed plugin resources. CopyFileRequiredOnly instead copies plugins
+			// next to the output, and only after a save.
+			if (packaging == PluginPackaging.All || packaging == PluginPackaging.IncludeRequiredOnly)
+			{
+				rdr.AttendResources(resources);
+			}
+			string typePrefix = assemblyName;
+			TypeAttributes mainAttributes;
+			if (@selected == CompileKind.Library)
+			{
+				mainAttributes = TypeAttributes.Public;
+			}
+			else
+			{
+				mainAttributes = TypeAttributes.NotPublic;
+			}
+			mainTypeBuilder = moduleBuilder.DefineType(typePrefix + StringTable.CachedString211(), mainAttributes);
+			globalTypeBuilder = moduleBuilder.DefineType(typePrefix + StringTable.CachedString212(), TypeAttributes.Public);
+			globalTypeBuilder.AddInterfaceImplementation(typeof(ILanderoGlobalClass));
+			rdr.MakeMainClassFields(mainTypeBuilder);
+			rdr.MakeResolveMethod(mainTypeBuilder);
+			rdr.MakeHandleExceptionMethod(mainTypeBuilder);
+			// hostField must exist before DefineInitMethod, which loads it in its null check.
+			hostField = globalTypeBuilder.DefineField(StringTable.CachedString213(), runtimeType,
+				FieldAttributes.Assembly | FieldAttributes.Static);
+			FieldBuilder globalInstanceField = globalTypeBuilder.DefineField(StringTable.CachedString214(), globalTypeBuilder,
+				FieldAttributes.Assembly | FieldAttributes.Static);
+			staticFieldsByType.Add(rootFile.Global, globalInstanceField);
+			DefineInitMethod(mainTypeBuilder, rdr, rootFile.IreRevision);
+			EmitAssemblyLoader(mainTypeBuilder, rdr);
+			ConstructorBuilder globalConstructor = DefineConstructors(rdr);
+			ModuleContext moduleContext = new ModuleContext(rootFile);
+			moduleContext.Options = Options;
+			TypeContext rootContext = new TypeContext(rootFile.Global, moduleContext, globalTypeBuilder);
+			ProcedureContext entryContext = new ProcedureContext(rootFile.Global,
+				(Procedure)rootFile.Global.EntryCode, rootContext);
+			// Registering the root context here makes the per-file loop reuse it instead of
+			// creating a second one.
+			constructBuilders.Add(rootFile.Global, rootContext);
+			FieldBuilder scopeField = globalTypeBuilder.DefineField(StringTable.CachedString126(), globalScopeType,
+				FieldAttributes.Private);
+			moduleContext.SetThisField(scopeField);
+
+			Dictionary<string, bool> knownFiles = new Dictionary<string, bool>();
+			foreach (LanderoFile file in rdrList)
+			{
+				if (!knownFiles.ContainsKey(file.FullPath))
+				{
+					knownFiles.Add(file.FullPath, false);
+				}
+			}
+			// The loop runs by index because rdrList grows while it runs. Files appended here are
+			// scanned in turn, so references of references are pulled in too. knownFiles, keyed by
+			// FullPath, keeps each file from being added twice. The caller's list is changed in
+			// place.
+			for (int i = 0; i < rdrList.Count; i++)
+			{
+				foreach (IPNamespace reference in rdrList[i].References)
+				{
+					if (reference is LanderoFile)
+					{
+						LanderoFile referencedFile = reference as LanderoFile;
+						if (!knownFiles.ContainsKey(referencedFile.FullPath))
+						{
+							rdrList.Add(referencedFile);
+							knownFiles.Add(referencedFile.FullPath, false);
+						}
+					}
+				}
+			}
+
+			ISymbolWriter symbolWriter = null;
+			foreach (LanderoFile file in rdrList)
+			{
+				TypeContext typeContext;
+				if (!constructBuilders.TryGetValue(file.Global, out typeContext))
+				{
+					typeContext = new TypeContext(file.Global, moduleContext, globalTypeBuilder);
+					constructBuilders[file.Global] = typeContext;
+				}
+				if (Options.OutputPdb)
+				{
+					if (symbolWriter == null)
+					{
+						symbolWriter = moduleBuilder.GetSymWriter();
+					}
+					ISymbolDocumentWriter document = symbolWriter.DefineDocument(file.FullPath,
+						Guid.Empty, Guid.Empty, Guid.Empty);
+					moduleContext.SetDocumentWriter(file, document);
+				}
+				CompileConstructs(file, moduleContext, typeContext, typePrefix);
+				Procedure[] procedures = file.Global.GetProcedures();
+				if (procedures.Length != 0)
+				{
+					DefineProcedures(procedures, typeContext);
+				}
+			}
+			// Static fields are defined only after every file's constructs and procedures are
+			// compiled.
+			foreach (LanderoFile file in rdrList)
+			{
+				DefineStaticFields(file, moduleContext);
+			}
+			bool allDeclared = true;
+			foreach (LanderoFile file in rdrList)
+			{
+				Construct[] constructs = file.GetConstructs();
+				if (constructs.Length != 0)
+				{
+					foreach (Construct construct in constructs)
+					{
+						if (!DeclareConstructType(construct))
+						{
+							allDeclared = false;
+						}
+					}
+				}
+			}
+			if (!allDeclared)
+			{
+				// Nothing more is emitted and nothing is saved. The result then depends only on
+				// whether any break was raised.
+				return (this.breakCount == 0);
+			}
+			foreach (LanderoFile file in rdrList)
+			{
+				TypeContext typeContext;
+				if (constructBuilders.TryGetValue(file.Global, out typeContext))
+				{
+					CreateTypes(file);
+					EmitMethodBodies(typeContext);
+					// A non-root file gets its own entry method only when it has top-level
+					// statements. The root file's entry method is defined separately below.
+					if (file != rootFile && ((Procedure)file.Global.EntryCode).Statements.Count > 0)
+					{
+						ProcedureContext fileContext = new ProcedureContext(file.Global,
+							(Procedure)file.Global.EntryCode, typeContext);
+						MethodBuilder fileEntry = DefineEntryMethod(StringTable.CachedString215()
+							+ NormalizeName(Path.GetFileNameWithoutExtension(file.Name)), file, fileContext, rdr);
+						moduleContext.methodBuilders.Add(file, fileEntry);
+					}
+				}
+			}
+			MethodBuilder entryMethod;
+			try
+			{
+				entryMethod = DefineEntryMethod(StringTable.CachedString216(), rootFile, entryContext, rdr);
+			}
+			catch (Exception)
+			{
+				rdr.Close();
+				throw;
+			}
+			if (@selected != CompileKind.Library)
+			{
+				MethodBuilder runMethod = mainTypeBuilder.DefineMethod(StringTable.CachedString217(),
+					MethodAttributes.Public | MethodAttributes.Static | MethodAttributes.HideBySig,
+					WKTypes.Void, null);
+				runMethod.InitLocals = true;
+				ILGenerator runIl = runMethod.GetILGenerator();
+				// Only non-WPF Windows builds get this call before the global object is created.
+				if (@selected == CompileKind.Windows && !Options.Wpf)
+				{
+					EmitHelpers.EmitEntryCall(runIl);
+				}
+				EmitHelpers.EmitBoolHelperCall(runIl, Options.MonoMode);
+				LocalBuilder globalLocal = runIl.DeclareLocal(globalTypeBuilder);
+				// run creates the global object, runs the entry code on it, then calls the finish
+				// method on the host.
+				runIl.Emit(OpCodes.Newobj, globalConstructor);
+				runIl.Emit(OpCodes.Stloc, globalLocal);
+				runIl.Emit(OpCodes.Ldloc, globalLocal);
+				runIl.Emit(OpCodes.Call, entryMethod);
+				MethodInfo finishMethod = runtimeType.GetMethod(StringTable.CachedString218(),
+					BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
+					null, Type.EmptyTypes, null);
+				runIl.Emit(OpCodes.Ldsfld, hostField);
+				runIl.Emit(OpCodes.Call, finishMethod);
+				runIl.Emit(OpCodes.Ret);
+
+				MethodBuilder mainMethod = mainTypeBuilder.DefineMethod(StringTable.CachedString219(),
+					MethodAttributes.Public | MethodAttributes.Static | MethodAttributes.HideBySig,
+					WKTypes.Void, null);
+				mainMethod.InitLocals = true;
+				ConstructorInfo staThread = typeof(STAThreadAttribute).GetConstructor(
+					BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
+					null, Type.EmptyTypes, null);
+				mainMethod.SetCustomAttribute(new CustomAttributeBuilder(staThread, new object[0]));
+				ILGenerator mainIl = mainMethod.GetILGenerator();
+				mainIl.Emit(OpCodes.Call, runMethod);
+				if (Options.Kind == CompileKind.Console && Options.HasRemoteDebugger)
+				{
+					mainIl.Emit(OpCodes.Ldstr, StringTable.CachedString220());
+					mainIl.Emit(OpCodes.Call, typeof(Console).GetMethod(StringTable.CachedString221(),
+						new Type[] { typeof(string) }));
+					mainIl.Emit(OpCodes.Call, typeof(Console).GetMethod(StringTable.CachedString222(),
+						Type.EmptyTypes));
+					// The value left by the parameterless Console call is discarded to keep the
+					// stack balanced.
+					mainIl.Emit(OpCodes.Pop);
+				}
+				mainIl.Emit(OpCodes.Ret);
+				// A Library build sets no entry point.
+				if (@selected == CompileKind.Windows)
+				{
+					assemBuilder.SetEntryPoint(mainMethod, PEFileKinds.WindowApplication);
+				}
+				else if (@selected == CompileKind.Console)
+				{
+					assemBuilder.SetEntryPoint(mainMethod, PEFileKinds.ConsoleApplication);
+				}
+			}
+			if (@selected == CompileKind.Library)
+			{
+				RdrResourceBuilder.ApplyAssemblyAttributes(assemBuilder, Options);
+			}
+			if (!string.IsNullOrEmpty(Options.DreamerPhrase))
+			{
+				EmitHelpers.AddAssemblyDescription(assemBuilder, Options.DreamerPhrase);
+			}
+			EmitHelpers.AddCompilationRelaxations(assemBuilder);
+			EmitHelpers.AddRuntimeCompatibility(assemBuilder);
+			EmitHelpers.AddTargetFramework(assemBuilder);
+			EmitModuleInitializer(moduleContext);
+			// Both types are created before FinishStringTable. String array fields can still be
+			// requested while method bodies are emitted, so the static constructor that fills them
+			// can only be built once every body exists.
+			globalTypeBuilder.CreateType();
+			mainTypeBuilder.CreateType();
+			FinishStringTable();
+			string saveName = Path.GetFileName(outputPath);
+			try
+			{
+				if (@selected == CompileKind.Windows || @selected == CompileKind.Console)
+				{
+					if (Options.X86ModeOnly)
+					{
+						assemBuilder.Save(saveName, PortableExecutableKinds.Required32Bit, ImageFileMachine.I386);
+					}
+					else
+					{
+						assemBuilder.Save(saveName);
+					}
+				}
+				else if (@selected == CompileKind.Library)
+				{
+					// Library builds are always saved as IL-only with the I386 machine.
+					// Executables are marked 32-bit only when X86ModeOnly is set.
+					assemBuilder.Save(saveName, PortableExecutableKinds.ILOnly, ImageFileMachine.I386);
+				}
+			}
+			catch (IOException saveError)
+			{
+				// Only IOException is wrapped. Other exceptions from Save pass through unchanged.
+				throw new Exception(StringTable.CachedString223(), saveError);
+			}
+			finally
+			{
+				rdr.Close();
+				resources.Close();
+				// The module was defined with symbol info on, so when no PDB is requested, any
+				// file at pdbPath is deleted after saving.
+				if (!Options.OutputPdb)
+				{
+					string pdbPath = Path.ChangeExtension(outputPath, StringTable.CachedString224());
+					if (File.Exists(pdbPath))
+					{
+						File.Delete(pdbPath);
+					}
+				}
+			}
+			if (packaging == PluginPackaging.CopyFileRequiredOnly)
+			{
+				rdr.CopyPlugins();
+			}
+			return (this.breakCount == 0);
+		}
+
+		string NormalizeName(string name)
+		{
+			// The replacements run in order, so each one sees the result of the previous one.
+			name = name.Replace(StringTable.CachedString225(), StringTable.CachedString34());
+			name = name.Replace(StringTable.CachedString226(), StringTable.CachedString227());
+			name = name.Replace(StringTable.CachedString16(), StringTable.CachedString34());
+			return name;
+		}
+
+		/// <summary>
+		/// FamANDAssem | Family gives the same bits as FamORAssem, so the method is protected
+		/// internal. The body runs only while hostField is null and otherwise returns at once.
+		/// </summary>
+		void DefineInitMethod(TypeBuilder typeBuilder, RdrResourceBuilder rdr, int revision)
+		{
+			this.initMethod = typeBuilder.DefineMethod(StringTable.CachedString228(),
+				System.Reflection.MethodAttributes.FamANDAssem
+				| System.Reflection.MethodAttributes.Family |
+				System.Reflection.MethodAttributes.Static |
+				System.Reflection.MethodAttributes.HideBySig,
+				WKTypes.Void, null);
+			this.initMethod.InitLocals = true;
+			ILGenerator gen = this.initMethod.GetILGenerator();
+			Label label = gen.DefineLabel();
+			Label label2 = gen.DefineLabel();
+			gen.Emit(OpCodes.Ldsfld, this.hostField);
+			gen.Emit(OpCodes.Ldnull);
+			gen.Emit(OpCodes.Ceq);
+			gen.Emit(OpCodes.Brtrue, label2);
+			gen.Emit(OpCodes.Br, label);
+			gen.MarkLabel(label2);
+			rdr.EmitPluginLoadingCode(gen);
+			if (rdr.ContainsWinControl())
+			{
+				rdr.EmitStringArgument(gen, this.Options.AppEnvironmentName);
+			}
+			this.EmitRuntimeSetup(gen);
+			// The revision is stored on the host only when it is positive.
+			if (revision > 0)
+			{
+				FieldInfo FI = runtimeType.GetField(StringTable.CachedString229());
+				gen.Emit(OpCodes.Ldsfld, this.hostField);
+				ILUtils.EmitFastInt(gen, revision);
+				gen.Emit(OpCodes.Stfld, FI);
+			}
+			gen.MarkLabel(label);
+			gen.Emit(OpCodes.Ret);
+		}
+
+		void ClearCompilationState()
+		{
+			this.staticFieldsByType.Clear();
+			this.procedureBuilders.Clear();
+			this.constructBuilders.Clear();
+			this.fixedProcedureConstructors.Clear();
+			this.constructConstructors.Clear();
+			this.eventFields.Clear();
+		}
+
+		void FinishStringTable()
+		{
+			// No string array field was requested, so no static constructor is needed.
+			if (this.stringArrayTypeBuilder == null)
+			{
+				return;
+			}
+			ConstructorBuilder cons = this.stringArrayTypeBuilder.DefineConstructor(
+				System.Reflection.MethodAttributes.Private
+				| System.Reflection.MethodAttributes.Static |
+				System.Reflection.MethodAttributes.HideBySig,
+				CallingConventions.Standard, Type.EmptyTypes);
+			cons.InitLocals = true;
+			ILGenerator gen = cons.GetILGenerator();
+			foreach (KeyValuePair<FieldBuilder, string[]> keyValuePair in this.stringArrayFields)
+			{
+				this.EmitObjectArray(gen, WKTypes.String, keyValuePair.Value);
+				gen.Emit(OpCodes.Stsfld, keyValuePair.Key);
+			}
+			gen.Emit(OpCodes.Ret);
+			this.stringArrayTypeBuilder.CreateType();
+		}
+
+		bool EmitNoArgsCall(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			動詞字句 verb = phrase as 動詞字句;
+			NoArgsPrototypePhrase prototype = new NoArgsPrototypePhrase(verb, scope.GetTypeModel());
+			return this.EmitPrototypeCall(il, verb, prototype, scope, false);
+		}
+
+		bool EmitProcedureCall(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			DynamicCallExpression call = phrase as DynamicCallExpression;
+			// A resolved MethodInfo is called directly. Otherwise the call falls back to the
+			// prototype path.
+			if (call.MethodInfo != null)
+			{
+				return this.EmitProcedureCall(il, call, null, scope);
+			}
+			return this.EmitPrototypeCall(il, call, call.Expression, scope, false);
+		}
+
+		LocalPhraseBase EmitPhraseArgument(ILGenerator il, IPhrase phrase, Type parameterType,
+			bool needsLocal, bool isDynamic, ScopeContext scope)
+		{
+			if (parameterType == null)
+			{
+				return null;
+			}
+			if (phrase is 反復後置句)
+			{
+				return null;
+			}
+			// The order of these checks matters. Variable-name parameters, and dynamic calls that
+			// need a local, take a cell slot before the array and enum rules are tried.
+			if (typeof(PVariableName).IsAssignableFrom(parameterType) || (isDynamic && needsLocal))
+			{
+				return this.EmitValueSlot(il, phrase, scope);
+			}
+			if (typeof(PVariableName[]).IsAssignableFrom(parameterType))
+			{
+				return this.EmitArraySlot(il, phrase, scope);
+			}
+			if (isDynamic && parameterType.IsEnum)
+			{
+				if (!(phrase is IVariableToken) && phrase is ILiteralPhrase)
+				{
+					return new ManagedLocalPhrase(phrase, il.DeclareLocal(typeof(PLiteral)));
+				}
+			}
+			else if (needsLocal)
+			{
+				return new TypedLocalPhrase(phrase, il.DeclareLocal(parameterType), parameterType);
+			}
+			return null;
+		}
+
+		TypedPhraseEntry EmitValueSlot(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			// The local is declared as cellType, while the entry records the generic cell closed
+			// over the phrase's own type.
+			LocalBuilder local = il.DeclareLocal(cellType);
+			Type valueType = this.ResolvePhraseType(phrase, scope);
+			Type resultType = genericCellType.MakeGenericType(new Type[] { valueType });
+			return new TypedPhraseEntry(phrase, local, valueType, resultType);
+		}
+
+		LocalPhraseBase EmitArraySlot(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			LocalBuilder local = il.DeclareLocal(typeof(PVariableNameIL).MakeArrayType());
+			ListPhraseEntry entry = new ListPhraseEntry(phrase, local);
+			entry.Builder = il.DeclareLocal(typeof(PVariableNameIL[]));
+			// A phrase that is not an array phrase yields an entry with no elements.
+			if (phrase is 配列句)
+			{
+				foreach (IPhrase item in (phrase as 配列句).ActualPhrases)
+				{
+					entry.Entries.Add(this.EmitValueSlot(il, item, scope));
+				}
+			}
+			return entry;
+		}
+
+		void EmitVerbCall(ILGenerator il, IPhrase target, LocalSlots slots, 動詞字句 verb,
+			ScopeContext scope, bool withResult, bool callFlag)
+		{
+			LocalBuilder names = slots.SecondLocal;
+			FieldBuilder nameField = slots.TargetField;
+			LocalBuilder values = slots.FirstLocal;
+			MethodInfo mi;
+			if (withResult)
+			{
+				mi = GetCallWithResultMethodInfo();
+			}
+			else
+			{
+				mi = GetCallMethodInfo();
+			}
+			this.EmitContextLoad(il, scope);
+			if (target != null)
+			{
+				this.EmitPhrase(il, target, scope);
+			}
+			else
+			{
+				il.Emit(OpCodes.Ldnull);
+			}
+			// The pushes must follow the parameter order looked up in GetCallMethodInfo: target,
+			// short name, the local names array, the field names array, the values array, and the
+			// flag. The local names come before the field names.
+			il.Emit(OpCodes.Ldstr, verb.Verb.ShortName);
+			if (names != null)
+			{
+				il.Emit(OpCodes.Ldloc, names);
+			}
+			else
+			{
+				il.Emit(OpCodes.Ldnull);
+			}
+			if (nameField != null)
+			{
+				il.Emit(OpCodes.Ldsfld, nameField);
+			}
+			else
+			{
+				il.Emit(OpCodes.Ldnull);
+			}
+			if (values != null)
+			{
+				il.Emit(OpCodes.Ldloc, values);
+			}
+			else
+			{
+				il.Emit(OpCodes.Ldnull);
+			}
+			if (callFlag)
+			{
+				il.Emit(OpCodes.Ldc_I4_1);
+			}
+			else
+			{
+				il.Emit(OpCodes.Ldc_I4_0);
+			}
+			// Only the result overload takes the extra true and the scope object, which is null
+			// when there is no scope.
+			if (withResult)
+			{
+				il.Emit(OpCodes.Ldc_I4_1);
+				if (scope.GetScope() != null)
+				{
+					scope.GetScope().Invoke(il, null, scope);
+				}
+				else
+				{
+					il.Emit(OpCodes.Ldnull);
+				}
+			}
+			il.Emit(OpCodes.Callvirt, mi);
+		}
+
+		static void EmitContextPrototype(ILGenerator il, ScopeContext scope)
+		{
+			// Either branch pushes exactly one value, so callers see the same stack depth.
+			if (scope.GetScope() != null)
+			{
+				scope.GetScope().Invoke(il, null, scope);
+				return;
+			}
+			il.Emit(OpCodes.Ldnull);
+		}
+
+		void EmitArguments(ILGenerator il, ScopeContext scope, LocalPhraseBase[] arguments)
+		{
+			foreach (LocalPhraseBase argument in arguments)
+			{
+				if (argument is TypedPhraseEntry)
+				{
+					this.EmitValueArgument(il, scope, argument as TypedPhraseEntry);
+				}
+				else if (argument is ListPhraseEntry)
+				{
+					foreach (TypedPhraseEntry entry in (argument as ListPhraseEntry).Entries)
+					{
+						this.EmitValueArgument(il, scope, entry);
+					}
+				}
+				else if (argument is TypedLocalPhrase)
+				{
+					this.EmitPhraseToLocal(il, (argument as TypedLocalPhrase).SourcePhrase, argument.Builder, scope);
+				}
+			}
+		}
+
+		void EmitValueArgument(ILGenerator il, ScopeContext scope, TypedPhraseEntry entry)
+		{
+			ArgumentEmitState state = new ArgumentEmitState();
+			state.Il = il;
+			state.Entry = entry;
+			IPhrase phrase = state.Entry.Phrase;
+			// Only variables, object access and function-style phrases emit anything. Every other
+			// phrase kind emits nothing.
+			this.UnwrapPhrase(ref phrase);
+			if (phrase is IVariableToken)
+			{
+				PVariable variable = (phrase as IVariableToken).Variable;
+				this.EmitVariableAccess(state.Il, variable, new Action<Type>(state.EmitVariableNameGet), scope);
+				return;
+			}
+			if (phrase is ObjectAccessPhrase)
+			{
+				this.EmitObjectAccess(state.Il, null, phrase, new Action<Type>(state.EmitVariableNameLookup), scope);
+				return;
+			}
+			if (phrase is MathFunctionStylePhrase)
+			{
+				MathFunctionStylePhrase function = phrase as MathFunctionStylePhrase;
+				this.EmitFunctionAccess(state.Il, function.FunctionName, function.ParameterPhrase, false,
+					new Action<Type>(state.EmitVariableNameFetch), scope);
+			}
+		}
+
+		LocalSlots BuildCallArguments(ILGenerator il, ScopeContext scope,
+			IPrototypeExpression prototype, List<string> fieldNames,
+			List<string> localNames, List<IPhrase> phrases, LocalPhraseBase[] bindings)
+		{
+			LocalSlots slots = default(LocalSlots);
+			if (localNames != null && localNames.Count > 0)
+			{
+				object[] array = localNames.ToArray();
+				this.EmitObjectArray(il, WKTypes.String, array);
+				slots.SecondLocal = il.DeclareLocal(WKTypes.ArrayString);
+				il.Emit(OpCodes.Stloc, slots.SecondLocal);
+			}
+			else
+			{
+				slots.SecondLocal = null;
+			}
+			// fieldNames must not be null, while localNames may be.
+			if (fieldNames.Count > 0)
+			{
+				slots.TargetField = this.GetOrDefineStringArrayField(il, fieldNames.ToArray());
+			}
+			else
+			{
+				slots.TargetField = null;
+			}
+			// Bindings are emitted before the array exists. A slot with a binding then loads its
+			// local rather than emitting the phrase again.
+			if (phrases.Count > 0)
+			{
+				if (bindings != null)
+				{
+					this.EmitArgumentBindings(il, bindings, scope);
+				}
+				ILUtils.EmitFastInt(il, phrases.Count);
+				il.Emit(OpCodes.Newarr, WKTypes.Object);
+				for (int i = 0; i < phrases.Count; i++)
+				{
+					IPhrase phrase = phrases[i];
+					// Dup keeps the array on the stack for each Stelem_Ref. For two phrases this
+					// builds a new object[2] and fills indexes 0 and 1, and the array is then
+					// stored in FirstLocal.
+					il.Emit(OpCodes.Dup);
+					ILUtils.EmitFastInt(il, i);
+					if (bindings != null && bindings[i] != null)
+					{
+						il.Emit(OpCodes.Ldloc, bindings[i].Builder);
+					}
+					else if (phrase is 主序数詞句)
+					{
+						主序数詞句 ordinal = phrase as 主序数詞句;
+						// An ordinal verb gets the raw receiver and index objects. Any other
+						// prototype gets both converted to ILanderoValue along with the measure
+						// word.
+						if (prototype is OrdinalVerbPhrase)
+						{
+							this.EmitPhrase(il, ordinal.ReceiverPhrase, scope);
+							this.EmitPhrase(il, ordinal.Index, scope);
+							il.Emit(OpCodes.Newobj, typeof(PTargetRuntime).GetConstructor(
+								new Type[] { WKTypes.Object, WKTypes.Object }));
+						}
+						else
+						{
+							this.EmitConvertedPhrase(il, ordinal.ReceiverPhrase, WKTypes.ILanderoValue, scope);
+							this.EmitConvertedPhrase(il, ordinal.Index, WKTypes.ILanderoValue, scope);
+							il.Emit(OpCodes.Ldstr, ordinal.MeasureWord);
+							il.Emit(OpCodes.Newobj, typeof(POrdinalReceiver).GetConstructor(
+								new Type[] { WKTypes.ILanderoValue, WKTypes.ILanderoValue, WKTypes.String }));
+						}
+					}
+					else if (phrase != null)
+					{
+						this.EmitPhrase(il, phrase, scope);
+					}
+					else
+					{
+						il.Emit(OpCodes.Ldnull);
+					}
+					il.Emit(OpCodes.Stelem_Ref);
+				}
+				slots.FirstLocal = il.DeclareLocal(WKTypes.ArrayObject);
+				il.Emit(OpCodes.Stloc, slots.FirstLocal);
+			}
+			else
+			{
+				slots.FirstLocal = null;
+			}
+			return slots;
+		}
+
+		/// <summary>
+		/// The lookup is cached in a static field and shared by every compile.
+		/// </summary>
+		static MethodInfo GetCallMethodInfo()
+		{
+			if (callMethodInfo == null)
+			{
+				callMethodInfo = constructScopeType.GetMethod(
+					StringTable.CachedString25(), System.Reflection.BindingFlags.Instance |
+					System.Reflection.BindingFlags.Public |
+					System.Reflection.BindingFlags.NonPublic,
+					null, new Type[]
+					{
+						WKTypes.Object,
+						WKTypes.String,
+						WKTypes.ArrayString,
+						WKTypes.ArrayString,
+						WKTypes.ArrayObject,
+						WKTypes.Boolean
+					}, null);
+			}
+			return callMethodInfo;
+		}
+
+		static MethodInfo GetCallWithResultMethodInfo()
+		{
+			if (callWithResultMethodInfo == null)
+			{
+				callWithResultMethodInfo = constructScopeType.GetMethod(
+					StringTable.CachedString25(), System.Reflection.BindingFlags.Instance |
+					System.Reflection.BindingFlags.Public |
+					System.Reflection.BindingFlags.NonPublic,
+					null, new Type[]
+					{
+						WKTypes.Object,
+						WKTypes.String,
+						WKTypes.ArrayString,
+						WKTypes.ArrayString,
+						WKTypes.ArrayObject,
+						WKTypes.Boolean,
+						WKTypes.Boolean,
+						WKTypes.Object
+					}, null);
+			}
+			return callWithResultMethodInfo;
+		}
+
+		bool EmitDynamicCall(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			DynamicCallExpression call = phrase as DynamicCallExpression;
+			// This differs from the other prototype calls only in passing true as the last flag.
+			return this.EmitPrototypeCall(il, call, call.Expression, scope, true);
+		}
+
+		bool EmitCompareCall(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			CompareCallExpression compareCallExpression = phrase as CompareCallExpression;
+			// If either side is missing, the verb is emitted as an ordinary prototype call.
+			if (compareCallExpression.LeftPhrase == null || compareCallExpression.RightPhrase == null)
+			{
+				return this.EmitPrototypeCall(il, compareCallExpression,
+					compareCallExpression.Expression, scope, false);
+			}
+			OperatorTypes operatorType;
+			switch (compareCallExpression.VerbType)
+			{
+			case ReservedVerbs.等しい:
+				operatorType = OperatorTypes.EQUAL;
+				break;
+			case ReservedVerbs.以下:
+				operatorType = OperatorTypes.LessEqual;
+				break;
+			case ReservedVerbs.小さい:
+			// Both verbs map to LessThan. Verbs without a mapping return false with nothing
+			// emitted.
+			case ReservedVerbs.未満:
+				operatorType = OperatorTypes.LessThan;
+				break;
+			case ReservedVerbs.大きい:
+				operatorType = OperatorTypes.GratterThan;
+				break;
+			default:
+				return false;
+			}
+			this.EmitComparison(il, scope, compareCallExpression.LeftPhrase,
+				compareCallExpression.RightPhrase, operatorType);
+			if (compareCallExpression.動詞字句.IsNegative)
+			{
+				// Comparing with 0 flips the 0 or 1 result, which gives the negated form.
+				il.Emit(OpCodes.Ldc_I4_0);
+				il.Emit(OpCodes.Ceq);
+			}
+			return true;
+		}
+	}
+}

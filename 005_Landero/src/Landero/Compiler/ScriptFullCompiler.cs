@@ -1,0 +1,559 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+using App.Text;
+using CodeGen;
+using Landero.Model;
+using Landero.Model.Phrase;
+using Landero.RuntimeModel;
+using Landero.TypeModel;
+
+namespace Landero.Compiler
+{
+	public sealed partial class ScriptFullCompiler
+	{
+		#region ビルトイン句
+		/// <summary>
+		/// 設定項目アクセス句
+		/// </summary>
+		private bool EmitSettingAccess(ILGenerator il, IPhrase phrase, ScopeContext env)
+		{
+			var pr = phrase as 設定項目アクセス句;
+			var pi = pr.PropertyInfo;
+			// Static properties are read by name through the host's member lookup, and the result
+			// is unboxed to the property's managed type.
+			if (TryEmitStaticPropertyAccess(pr.ReceiverPhrase, pi))
+			{
+				il.Emit(OpCodes.Ldsfld, this.hostField);
+				TryEmitExpression(il, pr.ReceiverPhrase, env);
+				il.Emit(OpCodes.Ldstr, pi.Name);
+				ILUtils.EmitCall(il, getMemberValue);
+				var pimp = GetManagedType(pi.ValueType);
+				EmitUnboxing(il, pimp, pi.ManagedType);
+			}
+			else if (pi is PPropertyInfoPlugin)
+			{
+				var plugin_pi = pi as PPropertyInfoPlugin;
+				var getter = plugin_pi.PropertyInfo.GetGetMethod();
+				if (!getter.IsStatic)
+					EmitPluginValue(il, pr.ReceiverPhrase, pi.DeclaringType as PTypePlugin, env);
+				ILUtils.EmitCall(il, getter);
+				var pimp = GetManagedType(pi.ValueType);
+				EmitUnboxing(il, pimp, plugin_pi.PropertyInfo.PropertyType);
+			}
+			else if (pi is PPropertyInfoProcedure)
+			{
+				var mi = GetProcedureBuilder((pi as PPropertyInfoProcedure).GetterProcedure);
+				// The receiver is pushed only for an instance getter, since a static call takes no
+				// receiver.
+				if (!mi.IsStatic)
+					EmitValueLoad(il, pr.ReceiverPhrase, pi.DeclaringType, env);
+				ILUtils.EmitCall(il, mi);
+				var landero = GetManagedType(pi.ValueType);
+				EmitUnboxing(il, landero, mi.ReturnType);
+			}
+			else if (pi is PPropertyInfoManaged)
+			{
+				var getter = (pi as PPropertyInfoManaged).PropertyInfo.GetGetMethod();
+				if (!getter.IsStatic)
+					EmitValueLoad(il, pr.ReceiverPhrase, pi.DeclaringType, env);
+				ILUtils.EmitCall(il, getter);
+			}
+			else
+			{
+				throw new InvalidOperationException();
+			}
+			return true;
+		}
+
+		private void EmitValueLoad(ILGenerator il, IPhrase phrase, PType wrapped_type, ScopeContext env)
+		{
+			var context = wrapped_type as PTypePlugin;
+			if (context != null)
+			{
+				EmitPluginValue(il, phrase, context, env);
+				return;
+			}
+
+			if (phrase is IVariableToken)
+			{
+				TryEmitVariableToken(il, (phrase as IVariableToken).Variable, env, true);
+			}
+			else
+			{
+				EmitPhrase(il, phrase, env);
+			}
+		}
+
+		private void EmitPluginValue(ILGenerator il, IPhrase phrase, PTypePlugin context, ScopeContext env)
+		{
+			var intf_type = GetManagedType(context);
+			var from = context != null ? context.ManagedType : intf_type;
+			// A value-type receiver held in a variable is loaded straight from the variable token
+			// and skips all the conversions below.
+			if (intf_type.IsValueType && phrase is IVariableToken)
+			{
+				var vari = (phrase as IVariableToken).Variable;
+				TryEmitVariableToken(il, vari, env, true);
+				return;
+			}
+			// Wrapper types are unwrapped through the host. The host is pushed first because it is
+			// the instance the unbox method is called on.
+			if (context.IsWarpperType)
+			{
+				var op_eq = getUnboxMethodInfo(context.ManagedType);
+				il.Emit(OpCodes.Ldsfld, hostField);
+				EmitPhrase(il, phrase, env);
+				il.Emit(OpCodes.Callvirt, op_eq);
+				return;
+			}
+
+			bool isNeedUnboxing = false;
+			var ebt = this.GetEmitteringPType(phrase, env);
+			EmitPhrase(il, phrase, env);
+			if (context.IsPrimitive)
+			{
+				// If the emitted type can't be assigned to the managed type, it is wrapped first.
+				// Only a value-type result then needs its address taken.
+				if (!from.IsAssignableFrom(ebt))
+				{
+					EmitWrapper(il, from, ebt);
+					if (from.IsValueType) isNeedUnboxing = true;
+				}
+				else
+				{
+					isNeedUnboxing = true;
+				}
+			}
+			else
+			{
+				var ept = phrase.GetPType();
+				// With no known PType, the conversion is left to EmitForwardPType.
+				if (ept == null)
+				{
+					EmitForwardPType(il, from);
+				}
+				else if (ept != context && ept.IsAssignable(context))
+				{
+					EmitBoxing(il, from, ebt);
+				}
+				else if (context.IsAssignable(ept))
+				{
+					EmitUnboxing(il, intf_type, ebt);
+					if (intf_type.IsValueType) isNeedUnboxing = true;
+				}
+				else
+				{
+					// When neither type is assignable to the other, the value is unboxed,
+					// converted and then explicitly cast to the plugin's managed type.
+					var from2 = DereferencePByrefType(ept);
+					EmitUnboxing(il, from2);
+					EmitValueConversion(il, from2);
+					EmitCastTo(il, context.ManagedType, true);
+				}
+			}
+			// An instance getter on a value type needs a managed pointer as its receiver. The
+			// converted value is therefore stored in a local and its address is pushed instead of
+			// the value.
+			if (isNeedUnboxing)
+			{
+				var local = il.DeclareLocal(from);
+				il.Emit(OpCodes.Stloc, local);
+				il.Emit(OpCodes.Ldloca, local);
+			}
+		}
+
+		private bool EmitObjectAccess(ILGenerator il, IPhrase phrase, ScopeContext env)
+		{
+			var pr = phrase as ObjectAccessPhrase;
+			il.Emit(OpCodes.Ldsfld, this.hostField);
+			TryEmitExpression(il, pr.ReceiverPhrase, env);
+			il.Emit(OpCodes.Ldstr, pr.MemberPhrase.ActualText);
+			ILUtils.EmitCall(il, getMemberValue);
+			return true;
+		}
+		#endregion
+
+		#region ビルトイン送り手句・名詞句
+		private bool EmitVerbPhrase(ILGenerator il, IPhrase phrase, ScopeContext env)
+		{
+			var pr = phrase as BaseNounPhrase;
+			RegisterPluginTypes(pr.PVerb.Overloads, env.SourceFile());
+			TryEmitExpressionWithPVerbAsContext(il, env, pr.ReceiverPhrase, pr.PVerb);
+			return true;
+		}
+		private bool EmitMathIndexerAccess(ILGenerator il, IPhrase phrase, ScopeContext env)
+		{
+			var pr = phrase as MathIndexerAccessPhrase;
+			return EmitIndexedElement(il, pr.FunctionName, pr.ParameterPhrase, pr.GetPType(), false, env);
+		}
+		private bool EmitIndexerAccess(ILGenerator il, IPhrase phrase, ScopeContext env)
+		{
+			var pr = phrase as インデクサアクセス句;
+			return EmitIndexedElement(il, pr.ReceiverPhrase, pr.MemberPhrase, pr.GetPType(), false, env);
+		}
+		private bool EmitZeroIndexerAccess(ILGenerator il, IPhrase phrase, ScopeContext env)
+		{
+			var pr = phrase as 零インデクサアクセス句;
+			return EmitIndexedElement(il, pr.ReceiverPhrase, pr.MemberPhrase, pr.GetPType(), true, env);
+		}
+		private bool EmitIndexedElement(ILGenerator il, IPhrase sender, IPhrase indexer, PType returnType, bool isZeroIndexer, ScopeContext env)
+		{
+			var sender_type_info = sender.GetPType();
+			if (sender_type_info != null)
+			{
+				if (sender_type_info is PTypeArray)
+				{
+					var array_info = sender_type_info as PTypeArray;
+					var etype = ResolveArrayType(array_info, false);
+
+					var idxem = PType.IsTypeOf(indexer.GetPType(), PPrimitiveType.INTEGER);
+					// INTEGER-typed indices are emitted as long and all others as int. The indexer
+					// lookup and the +1 constant depend on this choice.
+					var idx_element_rtt = idxem ? WKTypes.Long : WKTypes.Int;
+
+					EmitTargetLoad(il, sender, etype, env);
+
+					var kind = array_info.Kind;
+					if (indexer is カンマ列挙句)
+					{
+						var ayh = (indexer as カンマ列挙句).GetElements();
+
+						var etype_generic = array_info.GetElementPType(ayh.Length);
+						// The element type is ILanderoValue when unknown, the declared managed
+						// type for nested arrays and non-primitives, and the dereferenced type for
+						// primitives.
+						var etype_generic_m = etype_generic == null ? WKTypes.ILanderoValue
+							: etype_generic is PTypeArray ? etype_generic.ManagedType
+							: !etype_generic.IsPrimitive ? etype_generic.ManagedType
+							: DereferencePByrefType(etype_generic);
+						if (kind == PTypeArray.ArrayKind.Array)
+						{
+							var m_type = etype_generic_m.MakeArrayType(ayh.Length);
+
+							var f_arr = ((PType)array_info).ManagedType.GetField(StringTable.CachedString153());
+							il.Emit(OpCodes.Ldfld, f_arr);
+
+							// The field value is cast to the rank-N array type built above so that
+							// the accessor looked up on that type can be called with one int per
+							// dimension.
+							il.Emit(OpCodes.Castclass, m_type);
+
+							// Script indices are one-based unless this is a zero indexer, and CLR
+							// arrays are zero-based, so each index is shifted by this offset. For
+							// example, script index 3 reads CLR element 2, while a zero-indexer
+							// index 2 is passed unchanged.
+							var is_array = isZeroIndexer ? 0 : -1;
+							for (var i = 0; i < ayh.Length; i++)
+							{
+								TryEmitExpression(il, ayh[i], WKTypes.Int, is_array, env);
+							}
+							var m_indexer = m_type.GetMethod(StringTable.CachedString192(), BindingFlags.Instance | BindingFlags.Public);
+							il.Emit(OpCodes.Callvirt, m_indexer);
+
+							var last_idx_rtt = m_indexer.ReturnType;
+							// Unboxing is emitted only when the accessor's return type differs
+							// from the expected element type.
+							if (last_idx_rtt != etype_generic_m)
+							{
+								EmitUnboxing(il, etype_generic_m, last_idx_rtt);
+							}
+						}
+						else
+						{
+							EmitAdaptingArrayNodes(il, ayh, isZeroIndexer, env);
+							ILUtils.EmitCall(il, arrayGetByIndicesMethod);
+							var last_idx_rtt = WKTypes.ILanderoValue;
+							if (last_idx_rtt != etype_generic_m)
+							{
+								EmitUnboxing(il, etype_generic_m, last_idx_rtt);
+							}
+						}
+					}
+					else
+					{
+						var etype2 = array_info.ElementPType;
+						var etype2_m = GetManagedType(etype2);
+
+						// インデクス生成
+						EmitValueLoadAs(il, indexer, idx_element_rtt, env);
+
+						// The runtime getters below take one-based indices, so a zero-indexer
+						// index gets 1 added. For example, index 0 becomes 1.
+						if (isZeroIndexer)
+						{
+							// Add needs both operands of the same width, so the constant 1 must
+							// match the index type chosen by idx_element_rtt.
+							if (idxem)
+							{
+								il.Emit(OpCodes.Ldc_I8, 1L);
+							}
+							else
+							{
+								il.Emit(OpCodes.Ldc_I4_1);
+							}
+							il.Emit(OpCodes.Add);
+						}
+						if (etype == WKTypes.配列形)
+						{
+							ILUtils.EmitCall(il, arrayGetByIndexMethod);
+						}
+						else if (HasTypeModel(etype))
+						{
+							// TypeBuilder.GetMethod maps the getter found on the generic template
+							// onto the constructed type etype, because etype's own members can't
+							// be reflected on while it is still being built.
+							var method_info = TypeBuilder.GetMethod(etype, FindTypeIndexer(array_info.GenericsTemplate, new Type[] { idx_element_rtt }).GetGetMethod());
+							il.Emit(OpCodes.Callvirt, method_info);
+							// The template getter returns a generic parameter. Its position picks
+							// the matching concrete type argument of etype, and that type is
+							// compared with the element type to decide whether to unbox.
+							var idx_ptype = method_info.ReturnType.GenericParameterPosition;
+							var last_idx_rtt = etype.GenericTypeArguments[idx_ptype];
+							if (last_idx_rtt != etype2_m)
+							{
+								EmitUnboxing(il, etype2_m, method_info.ReturnType);
+							}
+						}
+						else
+						{
+							var m1 = FindTypeIndexer(etype, new Type[] { idx_element_rtt }).GetGetMethod();
+							il.Emit(OpCodes.Callvirt, m1);
+							if (m1.ReturnType != etype2_m)
+							{
+								EmitUnboxing(il, etype2_m, m1.ReturnType);
+							}
+						}
+					}
+					return true;
+				}
+				else
+				{
+					var indtype = indexer.GetPType();
+					if (sender_type_info.TryGetIndexerInfo(new PType[] { indtype }, out IPIndexerInfo propinfo))
+					{
+						var propmnfo = GetIndexerProperty(propinfo);
+						var mi2 = propmnfo.GetGetMethod();
+
+						EmitValueLoad(il, sender, sender_type_info, env);
+						var pars = propmnfo.GetIndexParameters();
+						for (var i = 0; i < pars.Length; i++)
+						{
+							EmitValueLoadAs(il, indexer, pars[i].ParameterType, env);
+						}
+						il.Emit(OpCodes.Callvirt, mi2);
+
+						var condef = GetManagedType(((IPPropertyInfo)propinfo).ValueType);
+						if (mi2.ReturnType != condef)
+						{
+							EmitUnboxing(il, condef, mi2.ReturnType);
+						}
+						return true;
+					}
+				}
+			}
+			// With no usable type information, a comma list is read through the generic array type
+			// with several indices. Any other index goes through invokeMethod, which gets the
+			// zero-indexer flag as its last argument.
+			if (indexer is ComplementContainer)
+			{
+				RaiseCompileBreak(StringTable.CachedString193(), sender.ActualText + StringTable.CachedString194(), (EmitContext)env, ((ICodeElement)sender).Range);
+				return false;
+			}
+			else if (indexer is カンマ列挙句)
+			{
+				var ary = indexer as カンマ列挙句;
+				EmitTargetLoad(il, sender, WKTypes.配列, env);
+				var indexers = ary.GetElements();
+				EmitAdaptingArrayNodes(il, indexers, isZeroIndexer, env);
+				ILUtils.EmitCall(il, arrayGetByIndicesMethod);
+			}
+			else
+			{
+				EmitPhrase(il, sender, env);
+				TryEmitExpression(il, indexer, env);
+				EmitConstant(il, isZeroIndexer);
+				il.EmitCall(OpCodes.Call, invokeMethod, null);
+			}
+			return true;
+		}
+
+		private bool HasTypeModel(Type type)
+		{
+			return managedTypeMap.ContainsKey(type);
+		}
+
+		private PropertyInfo GetIndexerProperty(IPIndexerInfo info)
+		{
+			if (info is PPropertyInfoPlugin)
+			{
+				return (info as PPropertyInfoPlugin).PropertyInfo;
+			}
+			if (info is PPropertyInfoManaged)
+			{
+				return (info as PPropertyInfoManaged).PropertyInfo;
+			}
+			return null;
+		}
+
+		private PropertyInfo FindTypeIndexer(Type type, Type[] indexTypes)
+		{
+			return FindIndexerByName(StringTable.CachedString94(), type, indexTypes);
+		}
+
+		private static PropertyInfo FindIndexerByName(string name, Type type, Type[] indexTypes)
+		{
+			PropertyInfo found = null;
+			foreach (var prop in type.GetProperties())
+			{
+				if (prop.Name != name) continue;
+				var pars = prop.GetIndexParameters();
+				// A property counts as a match only when every one of its index parameters equals
+				// the type at the same position. Extra entries in indexTypes are ignored, a
+				// shorter indexTypes never matches, and the first match wins, or null if there is
+				// none.
+				var unmatched = pars.Length;
+				for (var i = 0; i < pars.Length && i < indexTypes.Length; i++)
+				{
+					if (pars[i].ParameterType == indexTypes[i]) unmatched--;
+				}
+				if (unmatched == 0)
+				{
+					found = prop;
+					break;
+				}
+			}
+			return found;
+		}
+
+		private void EmitOrdinalReceiver(ILGenerator il, ScopeContext env, 主序数詞句 phrase)
+		{
+			// The arguments are pushed in the same order as the POrdinalReceiver constructor
+			// parameters: receiver, index, then measure word.
+			EmitValueLoadAs(il, phrase.ReceiverPhrase, WKTypes.ILanderoValue, env);
+			EmitValueLoadAs(il, phrase.Index, WKTypes.ILanderoValue, env);
+			il.Emit(OpCodes.Ldstr, phrase.MeasureWord);
+			var ctor = typeof(POrdinalReceiver).GetConstructor(new Type[] { WKTypes.ILanderoValue, WKTypes.ILanderoValue, WKTypes.String });
+			il.Emit(OpCodes.Newobj, ctor);
+		}
+
+		private bool EmitOrdinalVerb(ILGenerator il, IPhrase phrase, ScopeContext env)
+		{
+			var pr = phrase as OrdinalVerbPhrase;
+			return TryEmitExpressionWithPVerbAsContext(il, pr, pr, env, false);
+		}
+
+		private bool EmitOrdinalIndex(ILGenerator il, IPhrase phrase, ScopeContext env)
+		{
+			var pr = (phrase as 序数詞句);
+			EmitPhrase(il, pr.Index, env);
+			return true;
+		}
+
+		private bool EmitComplementNoun(ILGenerator il, IPhrase phrase, ScopeContext env)
+		{
+			var pr = phrase as ComplementBaseNounPhrase;
+			return TryEmitExpressionWithPVerbAsContext(il, pr, pr, env, false);
+		}
+
+		/// <summary>多重助詞用送り手名詞句コンパイル</summary>
+		private bool EmitMultiplexArray(ILGenerator il, IPhrase phrase, ScopeContext env)
+		{
+			var me = phrase as MultiplexParticleDummyPhrase;
+			// The elements are first gathered into an object array, which is then passed to the 配列
+			// constructor that takes object[].
+			EmitPhraseArray(il, env, me.Elements.ToArray(), WKTypes.Object);
+			var ctor = WKTypes.配列.GetConstructor(new Type[] { WKTypes.ArrayObject });
+			il.Emit(OpCodes.Newobj, ctor);
+			return true;
+		}
+		/// <summary>複文条件句</summary>
+		private bool EmitCompoundCondition(ILGenerator il, IPhrase phrase, ScopeContext env)
+		{
+			var pr = phrase as 複文条件句;
+			EmitCallingComparator(il, env, pr.Former, pr.RightPhrase, pr.CompareType);
+			return true;
+		}
+		private bool EmitCompoundStatement(ILGenerator il, IPhrase phrase, ScopeContext env)
+		{
+			EmitCompoundSetup(il, phrase, env);
+			TryEmitExpression(il, EmptyPhrase.Instance, phrase.GetPType(), env);
+			return true;
+		}
+		private void EmitCompoundSetup(ILGenerator il, IPhrase phrase, ScopeContext env)
+		{
+			var state = new BlockState();
+			var ex = (phrase as 複文句);
+			EmitPhrase(il, ex.Expression, env);
+			var tr = GetEmitteringPType(ex.Expression, env);
+			// The expression's value is stored in a temp before the scope is changed, so later
+			// phrases in the new scope read it back through EmitLoadTemp.
+			state.Local = env.DeclareTemp(il, tr);
+			il.Emit(OpCodes.Stloc, state.Local);
+			((EmitContext)env).SetScope(new TypeEmitter(state.EmitLoadTemp));
+		}
+
+		private bool EmitProcedureCallDefault(ILGenerator il, IPhrase phrase, ScopeContext env)
+		{
+			return EmitProcedureCall(il, phrase, (PType)null, env);
+		}
+
+		private bool EmitProcedureCall(ILGenerator il, IPhrase phrase,
+			PType to, ScopeContext env)
+		{
+			var spc = phrase as StaticCallExpression;
+			var exmeth = spc.MethodInfo;
+			var ext = exmeth as 外部手順定義;
+			var returnsome = false;
+			if (ext != null)
+			{
+				switch (ext.SpecialType)
+				{
+					// Special external procedures are emitted inline and return false here. The
+					// cases that use break fall back to the general call when the inline form
+					// isn't emitted.
+					case SpecialMethods.Impl_DotOperatorCore:
+						EmitArrayArgument(il, spc, env);
+						return false;
+					case SpecialMethods.Impl_PhraseBase_GetSelectionPriority:
+						if (this.EmitNumberOperand(il, spc, env, true)) return false; break;
+					case SpecialMethods.Impl_PhraseBase_GetIdealDNAData:
+						if (this.EmitNumberOperand(il, spc, env, false)) return false; break;
+					case SpecialMethods.Impl_OperatorPhrase_GetRangeDNAData:
+						if (this.EmitOperatorCall(il, OperatorTypes.Range, spc, env)) return false; break;
+					case SpecialMethods.Impl_OperatorPhrase_GetDeclareDNAData:
+						if (this.EmitOperatorCall(il, OperatorTypes.Declare, spc, env)) return false; break;
+					case SpecialMethods.Adv_植元D演算子平文:
+						if (this.EmitOperatorCall(il, OperatorTypes.D演算子, spc, env)) return false; break;
+					case SpecialMethods.Adv_植元K演算子平文:
+						if (this.EmitOperatorCall(il, OperatorTypes.K演算子, spc, env)) return false; break;
+				}
+				// Non-private external procedures are called directly. Private ones are emitted
+				// from their expression, and the result is then converted from the declared return
+				// type to the requested type.
+				if ((ext.MethodInfo.Attributes & MethodAttributes.Private)
+					!= MethodAttributes.Private)
+				{
+					returnsome = EmitProcedureCall(il, (ProcedureCallExpression)spc, to, env);
+				}
+				else
+				{
+					returnsome = TryEmitExpressionWithPVerbAsContext(il, spc, spc.Expression, env, false);
+					if (returnsome)
+					{
+						var tfrom = GetManagedType(ext.ReturnValueType);
+						var tto2 = GetManagedType(to);
+						AutoBoxingEmitting(il, tto2, tfrom);
+					}
+				}
+			}
+			else
+			{
+				returnsome = EmitProcedureCall(il, (ProcedureCallExpression)spc, to, env);
+			}
+			return returnsome;
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,11 @@
+namespace Landero {
+	/// <summary>
+	/// スコープ。
+	/// </summary>
+	public interface IScope : IIreServiceContainer {
+		/// <summary>
+		/// ホスト。
+		/// </summary>
+		IreHost Host { get; }
+	}
+}

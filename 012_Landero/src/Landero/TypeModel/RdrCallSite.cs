@@ -1,0 +1,528 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+using Landero;
+using Landero.RuntimeModel;
+
+namespace Landero.TypeModel
+{
+    /// <summary>
+    /// Landero.CoreLibrary内の機能をPreduireから扱いやすくします。
+    /// 
+    /// </summary>
+    /// <remarks>
+    /// 開発用にSystem.Reflection関係の一部を置き換えます。
+    /// 内容は変化する可能性があります。
+    /// あと、そんなに効率よくないと思います・・・。
+    /// </remarks>
+    public class RdrCallSite : ILanderoHost, ICreator, IScope
+    {
+        ReferenceCollection references = new ReferenceCollection();
+
+        //LanderoPlugin とかを読み込むっす。
+        PluginManager manager = new PluginManager();
+
+        //とりあえず、staticメソッド呼ぶ時とかに、呼び出されてないインスタンス作って渡しとくようにする。
+        Dictionary<PType, ILanderoClass> dic = new Dictionary<PType, ILanderoClass>();
+
+        /// <summary>
+        /// コンストラクタです。
+        /// 標準のプラグインを読み込んでます。
+        /// </summary>
+        public RdrCallSite()
+        {
+            foreach (IPNamespace ns in PluginManager.GetStandards())
+            {
+                references.Add(ns);
+            }
+        }
+
+        /// <summary>
+        /// 指定したパスのアセンブリから動詞等情報を読み込みます。
+        /// </summary>
+        /// <param name="fullpath"></param>
+        public void Import(string fullpath)
+        {
+            references.Add((IPNamespace)manager.Load(fullpath, true));
+        }
+
+        /// <summary>
+        /// 現在のプロセスから動詞等を読み込みます。
+        /// </summary>
+        public void ImportSelf()
+        {
+            Assembly assembly = Assembly.GetEntryAssembly();
+            references.Add(PluginManager.Load(assembly));
+        }
+
+        /// <summary>
+        /// verb をコールします。
+        /// </summary>
+        /// <param name="callerObject"></param>
+        /// <param name="verb">動詞名です。</param>
+        /// <param name="names"></param>
+        /// <param name="particles"></param>
+        /// <param name="arguments"></param>
+        /// <returns></returns>
+        public object Invoke(object callerObject, string verb, string[] names, string[] particles, object[] arguments)
+        {
+            return Invoke(callerObject, null, verb, names, particles, arguments);
+        }
+
+        /// <summary>
+        /// verb をコールします。
+        /// </summary>
+        /// <param name="callerObject"></param>
+        /// <param name="targetObject"></param>
+        /// <param name="verbName">動詞名です。</param>
+        /// <param name="names"></param>
+        /// <param name="particles"></param>
+        /// <param name="arguments"></param>
+        /// <returns></returns>
+        public object Invoke(object callerObject, object targetObject, string verbName, string[] names, string[] particles, object[] arguments)
+        {
+            if(targetObject != null && !(targetObject is ILanderoValue)){
+                targetObject = PConverter.CreateValue(targetObject);
+            }
+            //動詞を取得
+            PVerb verb = null;
+            // Only the short verb name is looked up; an unknown name throws before any argument is
+            // examined.
+            if (!references.VerbList.TryGetVerbShort(verbName, ref verb))
+            {
+                throw new Exception("動詞「" + verbName + "」が見つかりません。");
+            }
+
+            //コール用の型
+            Type[] types = new Type[arguments != null? arguments.Length : 0 ];
+
+            // The types array is sized for a null arguments array, but this loop still reads
+            // arguments.Length, so arguments must not be null here.
+            for (int i = 0; i < arguments.Length; i++)
+            {
+                if (arguments[i] is PObject)
+                {
+                    PType type = (arguments[i] as PObject).LanderoType;
+
+                    // For plug-in types, 配列 and 辞書 keep their managed type, primitives use
+                    // CorrespondType, and other types use ManagedType. Non-plugin PObjects use the
+                    // runtime type of the wrapped object.
+                    if (type is PTypePlugin)
+                    {
+                        if (type.ManagedType == typeof(配列))
+                            types[i] = type.ManagedType;
+                        else if (type.ManagedType == typeof(辞書))
+                            types[i] = type.ManagedType;
+                        else if (type.IsPrimitive)
+                            types[i] = (type as PTypePlugin).CorrespondType;
+                        else
+                            types[i] = type.ManagedType;
+                    }
+                    else
+                        types[i] = (arguments[i] as PObject).ManagedObject.GetType();
+                }
+                else
+                {
+                    // A boxed variable is matched by the type of its held value, so Value must not
+                    // be null here.
+                    if (arguments[i] is PVariableNameBox){
+                        types[i] = (arguments[i] as PVariableNameBox).Value.GetType();
+                    }else
+                        types[i] = arguments[i] == null ? null : arguments[i].GetType();
+                }
+            }
+            //コールするメソッド
+            Type calle = callerObject != null ? callerObject.GetType() : null;
+            PMethodInfoPlugin method = null;
+
+            //マッチングする、オーバーロードを検索
+            IList<PMethodInfo> overloads = verb.Overloads;
+            // An exact match is kept, but the scan continues so that a later perfect match can
+            // replace it. With two exact matches and no perfect one, the last exact match wins.
+            for (int i = 0; i < overloads.Count; i++)
+            {
+                PMethodInfo verbInfo = overloads[i];
+                MatchLevel matchLevel = verbInfo.IsMatch(names, particles, types, calle);
+
+                if (matchLevel == MatchLevel.EXACTLY_MATCH || matchLevel == MatchLevel.PERFECTLY_MATCH)
+                {
+                    method = verbInfo as PMethodInfoPlugin;
+
+                    if (matchLevel == MatchLevel.PERFECTLY_MATCH)
+                        break;
+                }
+            }
+
+            // A verb with only one overload is used even if nothing matched, and the complement
+            // loop below then has to convert the arguments.
+            if (method == null && overloads.Count == 1)
+                method = overloads[0] as PMethodInfoPlugin;
+
+            if (method == null)
+            {
+                throw new Exception("動詞「" + verbName + "」の適切な手順が見つかりません。");
+            }
+
+            // Complements are filled in declaration order through argsOffset, not by argument
+            // index. A complement whose particle is absent leaves no gap, so later values shift
+            // forward.
+            object[] complements = new object[arguments != null? arguments.Length : 0];
+            int argsOffset = 0;
+
+            IComplement[] cs = method.Complements;
+            for (int i = 0; i < cs.Length; i++)
+            {
+                IComplement c = cs[i];
+
+                // If particles is null, no complement receives a value, and the method is called
+                // with an array of nulls sized to the arguments.
+                if(particles == null)
+                {
+                }
+                else if (c is ReceiverOrdinalComplement)
+                {
+                    ReceiverOrdinalComplement s = c as ReceiverOrdinalComplement;
+
+                    for(int j=0; j < particles.Length; j++)
+                    {
+                        PType type = s.ValueType;
+
+                        // An ordinal receiver matches a particle spelled as measure word, then
+                        // "目", then the particle text. For example, a measure word "2", a particle
+                        // "を" and "目" give "2目を".
+                        if (s.MeasureWord + "目" + s.Particle.Text != particles[j])
+                            continue;
+
+                        object arg = arguments[j];
+                        if (arg is ILanderoValue)
+                        {
+                            arg = (arg as ILanderoValue).ToManagedValue(s.ManagedValueType);
+                        }
+                        complements[argsOffset++] = arg;
+                        break;
+                    }
+                }else if(c is IReceiverComplement)
+                {
+                    IReceiverComplement v = c as IReceiverComplement;
+
+                    for (int j = 0; j < particles.Length; j++)
+                    {
+                        PType type = v.ValueType;
+
+                        // A receiver complement fills no slot in complements; it only replaces
+                        // targetObject, and a PObject is unwrapped to its managed object. types[j]
+                        // is null for a null argument, so IsAssignableFrom returns false and a
+                        // null argument never becomes the receiver.
+                        if (v.Particle.Contains(particles[j]) && 
+                            (type.ManagedType.IsAssignableFrom(types[j])))
+                        {
+                            if (arguments[j] is PObject)
+                                targetObject = (arguments[j] as PObject).ManagedObject;
+                            else
+                                targetObject = arguments[j];
+                            break;
+                        }
+                    }
+                }
+                else if(c is ParticleComplement)
+                {
+                    ParticleComplement w = c as ParticleComplement;
+
+                    for(int j=0; j < particles.Length; j++)
+                    {
+                        if (!w.Particle.Contains(particles[j]))
+                            continue;
+
+                        object arg = arguments[j];
+
+                        if (arg != null && !w.ManagedValueType.IsAssignableFrom(arg.GetType()))
+                        {
+                            // A parameter of scope type always receives this call site, whatever
+                            // argument was passed.
+                            if(typeof(IScope).IsAssignableFrom(w.ManagedValueType))
+                            {
+                                arg = this;
+                            }else if (arg is PVariableNameBox)
+                            {
+                                arg = (arguments[j] as PVariableNameBox).Value;
+                                arg = PConverter.CastTo(arg, w.ManagedValueType);
+                            }else
+                                arg = PConverter.CastTo(arg, w.ManagedValueType);
+                        }
+
+                        complements[argsOffset++] = arg;
+                        break;
+                    }
+                }
+            }
+
+            // The caller becomes the receiver only when no receiver was found and the caller's
+            // type fits the declaring type. Otherwise a static declaring type gets one shared
+            // instance.
+            if (targetObject == null && callerObject != null && method.DeclaringType.ManagedType.IsAssignableFrom(callerObject.GetType()))
+            {
+                targetObject = callerObject;
+            }else if (method.DeclaringType.IsStatic)
+            {
+                //スタティックで、呼び出しオブジェクトと違う場合ターゲットを作っておく
+                ILanderoClass iClass;
+                // One instance is created per declaring type and cached in dic, so later calls
+                // reuse the same instance and its state.
+                if(!dic.TryGetValue(method.DeclaringType, out iClass))
+                {
+                    iClass = method.DeclaringType.CreateInstance(this, true, new ILanderoValue[0]).ManagedObject as ILanderoClass;
+                    dic[method.DeclaringType] = iClass;
+                }
+                targetObject = iClass;
+            }
+
+            if (targetObject == null){
+                throw new Exception("手順 " + method + "のレシーバが無です。");
+            }
+
+            return method.Call(targetObject, complements);
+        }
+
+        /// <summary>
+        /// プロパティ値を返します。
+        /// </summary>
+        /// <param name="target">返すプロパティなどのオブジェクトです。</param>
+        /// <param name="memberName">プロパティ名などです。</param>
+        /// <returns>target.Property を返します。</returns>
+        public object GetValue(object target, string memberName)
+        {
+            // A non-PObject target is mapped from its CLR type, so target must not be null.
+            PType ptype;
+            if (target is PObject)
+                ptype = (target as PObject).LanderoType;
+            else
+                ptype = PluginManager.ConvertType(target.GetType());
+
+            IPPropertyInfo propertyInfo;
+            // Properties are checked first, then dictionary keys, then fields. A dictionary key
+            // with the same name as a property is therefore unreachable here.
+            if (ptype.TryGetPropertyInfo(memberName, out propertyInfo))
+            {
+                PPropertyInfoPlugin pp = propertyInfo as PPropertyInfoPlugin;
+                if(target is PObject)
+                    return (target as PObject).GetPropertyValueManaged(pp);
+                else
+                    return pp.GetPropertyValue(target as ILanderoClass);
+            }
+            else if(target is 辞書)
+            {
+                辞書 辞書 = target as 辞書;
+
+                return 辞書[memberName];
+            }
+            else
+            {
+                IPField field = null;
+                if (ptype.TryGetField(memberName, ref field))
+                {
+                    // Fields are read only through a PObject; for other targets a matching field
+                    // still returns null.
+                    if (target is PObject)
+                        return (target as PObject).GetFieldValue(field);
+                    else
+                        return null;
+                }
+                else
+                {
+                    return null;
+                }
+            }
+        }
+
+        /// <summary>
+        /// プロパティ値を設定します。
+        /// </summary>
+        /// <param name="target">プロパティを持ったオブジェクトです。</param>
+        /// <param name="memberName">プロパティ名などです。</param>
+        /// <param name="value">設定する値です。</param>
+        /// <returns>target.Property = value となります。</returns>
+        public void SetValue(object target, string memberName, object value)
+        {
+            PType ptype;
+            if (target is PObject)
+                ptype = (target as PObject).LanderoType;
+            else
+                ptype = PluginManager.ConvertType(target.GetType());
+
+            IPPropertyInfo propertyInfo;
+            if (ptype.TryGetPropertyInfo(memberName, out propertyInfo))
+            {
+                PPropertyInfoPlugin pp = propertyInfo as PPropertyInfoPlugin;
+                if(target is PObject)
+                    (target as PObject).SetPropertyValueManaged(pp, value);
+                else
+                    pp.SetPropertyValue(target as ILanderoClass, value);
+            }
+            else if (target is 辞書)
+            {
+                辞書 辞書 = target as 辞書;
+
+                // Dictionary entries always hold ILanderoValue, so raw values are wrapped before
+                // they are stored.
+                if (value is ILanderoValue)
+                    辞書[memberName] = value as ILanderoValue;
+                else
+                    辞書[memberName] = PConverter.CreateValue(value);
+            }
+            else
+            {
+                IPField field = null;
+                if (ptype.TryGetField(memberName, ref field))
+                {
+                    // A PObject field stores an ILanderoValue. A plain PField instead takes the
+                    // managed value, which is converted to the field's CLR type.
+                    if (target is PObject)
+                    {
+                        if (value is ILanderoValue)
+                            (target as PObject).SetFieldValue(field, value as ILanderoValue);
+                        else
+                            (target as PObject).SetFieldValue(field, PConverter.CreateValue(value));
+                    }
+                    else if(field is PField)
+                    {
+                        PField pf = field as PField;
+
+                        if (value is ILanderoValue)
+                            pf.SetValue(target as ILanderoClass, PConverter.ConvertTo(value as ILanderoValue, pf.Field.FieldType));
+                        else
+                            pf.SetValue(target as ILanderoClass, value);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// マネージオブジェクトを生成します。
+        /// </summary>
+        /// <param name="managedObject"></param>
+        /// <returns></returns>
+        public PObject CreatePObject(object managedObject)
+        {
+            // A managed object that does not implement ILanderoClass is passed on as null.
+            return PObjectPluginEx.Create(this, managedObject as ILanderoClass);
+        }
+
+        /// <summary>
+        /// プロデュアオブジェクトを生成します。
+        /// </summary>
+        /// <param name="type"></param>
+        /// <param name="args"></param>
+        /// <returns></returns>
+        public PObjectPlugin CreatePObject(Type type, object[] args)
+        {
+            return PObjectPluginEx.Create(this, CreateInstance(type, args) as ILanderoClass);
+        }
+
+        /// <summary>
+        /// a と b が一致あるいは同じ内容を持つかどうかを調べます。
+        /// (意味的に同一かどうかを調べます。)
+        /// </summary>
+        /// <remarks>
+        /// Landero.PConverter.Compare と似ています。
+        /// remarks を参照してください。
+        /// </remarks>
+        /// <param name="a"></param>
+        /// <param name="b"></param>
+        /// <returns></returns>
+        public static bool Compare(object a, object b)
+        {
+            // Two script values use PConverter's perfect comparison, and two plain objects use
+            // object.Equals. A mix wraps both sides, so for example an int and a script number can
+            // compare equal.
+            if (a is ILanderoValue && b is ILanderoValue)
+                return PConverter.Compare(a as ILanderoValue, b as ILanderoValue, CompareTypes.PERFECTLY);
+
+            if (!(a is ILanderoValue || b is ILanderoValue))
+                return object.Equals(a, b);
+
+            return PConverter.Compare(PConverter.CreateValue(a), PConverter.CreateValue(b), CompareTypes.PERFECTLY);
+        }
+
+        public object CreateInstance(Type type, object[] args)
+        {
+            return Activator.CreateInstance(type, args);
+        }
+
+
+        public void Demand(Landero.RequireActions action)
+        {
+        }
+
+        /// <summary>
+        /// 動詞のキャラクタークラスのインスタンスを使用する場合に、コンテキストに追加します。
+        /// </summary>
+        /// <param name="value"></param>
+        public void AddGlobalObject(ILanderoClass value)
+        {
+            // Dictionary.Add throws if an instance of the same type is already registered,
+            // including one cached earlier by Invoke.
+            dic.Add(this.references.GetLanderoType(value.GetType()), value);
+        }
+
+        public T CreateObject<T>(string 名前)
+        {
+            return Activator.CreateInstance<T>();
+        }
+
+        public void Demand(string path, FileAccess access)
+        {
+        }
+
+        public ILanderoHost Host
+        {
+            get { return this; }
+        }
+
+        public bool IsStoped
+        {
+            get { return false; }
+        }
+    }
+
+
+    public class PVariableNameBox : PVariableName
+    {
+        object value;
+
+        public PVariableNameBox(string variableName, object value)
+            : base(variableName)
+        {
+            // A nested variable is flattened into its current value, so this box never wraps
+            // another variable.
+            if (value is PVariableName)
+                value = (value as PVariableName).GetValue<object>();
+            this.value = value;
+        }
+
+        public override T GetValue<T>()
+        {
+            if (value == null)
+                return default(T);
+
+            // A value of a different type is converted with PConverter.CastTo on each read, while
+            // the stored value stays unchanged.
+            if (typeof(T).IsAssignableFrom(value.GetType()))
+                return (T)value;
+            else
+                return (T)(object)PConverter.CastTo(value, typeof(T));
+        }
+
+        public override void SetValue<T>(T value)
+        {
+            this.value = value;
+        }
+
+        public object Value
+        {
+            get { return value; }
+        }
+    }
+}

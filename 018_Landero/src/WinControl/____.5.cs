@@ -1,0 +1,61 @@
+using System;
+using system = System;
+using system_Security_Cryptography = System.Security.Cryptography;
+
+using 種類Attribute = brirevo.Host.種類Attribute;
+using 手順Attribute = brirevo.Host.手順Attribute;
+
+
+using brirevo.Host;
+namespace Landero.WinControl {
+	[種類Attribute("ハッシュ")]
+	public class ハッシュ {
+	[手順Attribute("計算")]
+	public string 計算([を]string text,[で]string type) {
+		// Unknown or differently cased names return null here, and the next line then throws
+		// NullReferenceException.
+		system_Security_Cryptography.HashAlgorithm hash = this.getHashAlgorithm(type);
+		hash.Initialize();
+		// ASCII turns every non-ASCII character into '?', so different non-ASCII texts of the same
+		// length can hash alike.
+		byte[] src = System.Text.Encoding.ASCII.GetBytes(text);
+		byte[] dst = hash.ComputeHash(src);
+		System.Text.StringBuilder res = new System.Text.StringBuilder(dst.Length * 2 + dst.Length / 8);
+		int i;
+		for(i = 0; i < dst.Length; i++) {
+			// Each byte becomes two uppercase hex digits with no separator, e.g. MD5's 16 bytes
+			// give 32 characters.
+			res.Append(BitConverter.ToString(dst, i, 1));
+		}
+		return res.ToString().TrimEnd(' ');
+	}
+	
+	private system_Security_Cryptography.HashAlgorithm getHashAlgorithm(string type) {
+		system_Security_Cryptography.HashAlgorithm result;
+		switch(type) {
+		case(/*「*/"CRC32"/*」*/ ):
+			result = new CRC32();
+			break;
+		case(/*「*/"MD5"/*」*/ ):
+			result = new system.Security.Cryptography.MD5CryptoServiceProvider();
+			break;
+		case(/*「*/"SHA1"/*」*/ ):
+			result = new system.Security.Cryptography.SHA1Managed();
+			break;
+		case(/*「*/"SHA256"/*」*/ ):
+			result = new system.Security.Cryptography.SHA256Managed();
+			break;
+		case(/*「*/"SHA384"/*」*/ ):
+			result = new system.Security.Cryptography.SHA384Managed();
+			break;
+		case(/*「*/"SHA512"/*」*/ ):
+			result = new system.Security.Cryptography.SHA512Managed();
+			break;
+		default:
+			result = null;
+			break;
+		}
+		return result;
+	}
+}
+}

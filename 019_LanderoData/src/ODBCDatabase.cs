@@ -1,0 +1,353 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+using System.Data.Odbc;
+using Localization;
+
+namespace Landero.Data
+{
+
+    ///<summary>ODBCデータベースを表します</summary>
+    [種類(DocUrl = "/data/db/odbcdatabase.htm")]
+    public class ODBCデータベース : データベースエンジン
+    {
+        private OdbcConnectionStringBuilder connectionStringBuilder = new OdbcConnectionStringBuilder();
+        private String connectionString;
+        private OdbcConnection connection = new OdbcConnection();
+        private OdbcTransaction transaction;
+
+    /// <summary>
+    /// データベースに接続する
+    /// </summary>
+    [自分へ]
+    public override void 接続([で, 省略] String 接続文字列)
+    {
+        // Precedence: an argument string, then a string set through 接続文字列, then the one built from
+        // the individual properties.
+        if (String.IsNullOrEmpty(接続文字列))
+        {
+            if (!String.IsNullOrEmpty(this.connectionString))
+            {
+                this.connection.ConnectionString = this.connectionString;
+            }
+            else
+            {
+                this.connection.ConnectionString = this.connectionStringBuilder.ConnectionString;
+            }
+        }
+        else
+        {
+            this.connection.ConnectionString = 接続文字列;
+        }
+
+        try
+        {
+            this.connection.Open();
+        }
+        catch (OdbcException ex)
+        {
+            // Wraps the ODBC error in the script runtime's exception type.
+            throw new LanderoException(ex);
+        }
+    }
+
+    /// <summary>
+    /// トランザクションを開始する
+    /// </summary>
+    [自分で]
+    [補語("トランザクションを")]
+    [手順("開始")]
+    public override トランザクション トランザクションを開始()
+    {
+        if (this.connection.State == ConnectionState.Open)
+        {
+            // The transaction is kept so that CreateCommand enlists every later command in it. It
+            // is not cleared after commit or rollback.
+            this.transaction = this.connection.BeginTransaction();
+            return new トランザクション(this.transaction);
+        }
+        else
+        {
+            throw new LanderoException(StringTable.LoadString22());
+        }
+    }
+
+    /// <summary>
+    /// トランザクションを完了する
+    /// </summary>
+    [自分で]
+    [補語("トランザクションを")]
+    [手順("完了")]
+    public override void トランザクションを完了()
+    {
+        // Throws when no transaction has been started on this instance.
+        if (this.transaction != null)
+        {
+            this.transaction.Commit();
+        }
+        else
+        {
+            throw new LanderoException(StringTable.LoadString6());
+        }
+    }
+
+    /// <summary>
+    /// トランザクションを取り消す
+    /// </summary>
+    [自分で]
+    [補語("トランザクションを")]
+    [手順("取り消す")]
+    public override void トランザクションを取り消す()
+    {
+        if (this.transaction != null)
+        {
+            this.transaction.Rollback();
+        }
+        else
+        {
+            throw new LanderoException(StringTable.LoadString6());
+        }
+    }
+
+    ///<summary>サーバのアドレスを取得、設定します</summary>
+    public String サーバ
+    {
+        get
+        {
+            // Reading a key that was never set throws, because the builder's indexer does not
+            // return null for absent keys.
+            return this.connectionStringBuilder[StringTable.LoadString23()].ToString();
+        }
+        set
+        {
+            this.connectionStringBuilder[StringTable.LoadString23()] = value;
+        }
+    }
+
+    ///<summary>ドライバ名を取得、設定します</summary>
+    public String ドライバ
+    {
+        get
+        {
+            return this.connectionStringBuilder.Driver;
+        }
+        set
+        {
+            this.connectionStringBuilder.Driver = value;
+        }
+    }
+
+    ///<summary>データベースのDSNを取得、設定します</summary>
+    public String データソース
+    {
+        get
+        {
+            return this.connectionStringBuilder.Dsn;
+        }
+        set
+        {
+            this.connectionStringBuilder.Dsn = value;
+        }
+    }
+
+    ///<summary>データソースファイル</summary>
+    public String データソースファイル
+    {
+        get
+        {
+            return this.connectionStringBuilder[StringTable.LoadString24()].ToString();
+        }
+        set
+        {
+            this.connectionStringBuilder[StringTable.LoadString24()] = value;
+        }
+    }
+
+    ///<summary>データベースのログインユーザを取得、設定します</summary>
+    public String ユーザ名
+    {
+        get
+        {
+            return this.connectionStringBuilder[StringTable.LoadString25()].ToString();
+        }
+        set
+        {
+            this.connectionStringBuilder[StringTable.LoadString25()] = value;
+        }
+    }
+
+    ///<summary>データベースのログインパスワードを取得、設定します</summary>
+    public String パスワード
+    {
+        get
+        {
+            return this.connectionStringBuilder[StringTable.LoadString26()].ToString();
+        }
+        set
+        {
+            this.connectionStringBuilder[StringTable.LoadString26()] = value;
+        }
+    }
+
+    ///<summary>ポート番号を取得、設定します</summary>
+    public String ポート
+    {
+        get
+        {
+            return this.connectionStringBuilder[StringTable.LoadString27()].ToString();
+        }
+        set
+        {
+            this.connectionStringBuilder[StringTable.LoadString27()] = value;
+        }
+    }
+
+    ///<summary>データベース</summary>
+    public String データベース
+    {
+        get
+        {
+            return this.connectionStringBuilder[StringTable.LoadString28()].ToString();
+        }
+        set
+        {
+            this.connectionStringBuilder[StringTable.LoadString28()] = value;
+        }
+    }
+
+    ///<summary>データベースの接続文字列を取得、設定します</summary>
+    public String 接続文字列
+    {
+        get
+        {
+            return this.connectionStringBuilder.ConnectionString;
+        }
+        set
+        {
+            // The raw string is kept as well, so 接続 uses it as given, even if the builder would
+            // normalize it.
+            this.connectionString = value;
+            this.connectionStringBuilder.ConnectionString = this.connectionString;
+        }
+    }
+
+    [除外]
+    public override IDbConnection Connection
+    {
+        get
+        {
+            return this.connection;
+        }
+    }
+
+    [除外]
+    public override DbDataAdapter GetDbDataAdapter(IDbCommand selectCommand)
+    {
+        return new OdbcDataAdapter(selectCommand as OdbcCommand);
+    }
+
+    [除外]
+    public override DbCommandBuilder CreateCommandBuilder(DbDataAdapter adapter)
+    {
+        return new OdbcCommandBuilder(adapter as OdbcDataAdapter);
+    }
+
+    [除外]
+    public override IDbCommand CreateCommand(string query)
+    {
+        var command = new OdbcCommand(query, this.connection);
+        // ODBC requires commands on a connection with an open transaction to carry that
+        // transaction.
+        if (this.transaction != null)
+        {
+            command.Transaction = this.transaction;
+        }
+        return command;
+    }
+
+    protected override IDbDataParameter CreateParameter(IDbCommand command, object value)
+    {
+        var p = ((OdbcCommand)command).CreateParameter();
+        // After the value is set, ResetOdbcType lets the parameter infer its ODBC type from that
+        // value.
+        p.Value = value; //実際の値によって、パラメータの型を自動変換させる
+        p.ResetOdbcType();
+        return p;
+    }
+
+    [除外]
+    public override String[] GetTableNames()
+    {
+        // Opens the connection only for the schema query and closes it again, so the caller's
+        // connection state is preserved.
+        bool isOpen = this.connection.State == ConnectionState.Open;
+        if (!isOpen)
+        {
+            this.接続(null);
+        }
+        var strs = new List<String>();
+        var dt = this.connection.GetSchema(StringTable.LoadString29());
+        foreach (DataRow drow in dt.Rows)
+        {
+            // Filters schema rows by a type column, comparing in upper case so the match ignores
+            // case.
+            if (drow[StringTable.LoadString30()].ToString().ToUpper() != StringTable.LoadString31())
+            {
+                continue;
+            }
+
+            strs.Add(drow[StringTable.LoadString32()].ToString());
+        }
+        if (!isOpen)
+        {
+            this.切断();
+        }
+        return strs.ToArray();
+    }
+
+    [除外]
+    public override String[] GetViewNames()
+    {
+        bool isOpen = this.connection.State == ConnectionState.Open;
+        if (!isOpen)
+        {
+            this.接続(null);
+        }
+        var strs = new List<String>();
+        var dt = this.connection.GetSchema(StringTable.LoadString33());
+        foreach (DataRow drow in dt.Rows)
+        {
+            if (drow[StringTable.LoadString30()].ToString().ToUpper() != StringTable.LoadString31())
+            {
+                continue;
+            }
+
+            strs.Add(drow[StringTable.LoadString32()].ToString());
+        }
+        if (!isOpen)
+        {
+            this.切断();
+        }
+        return strs.ToArray();
+    }
+
+    [除外]
+    public override String[] GetColumnNames(string tableName)
+    {
+        var strs = new List<String>();
+
+        // Restriction order follows the ODBC schema: catalog, schema, table. This needs an already
+        // open connection.
+        String[] restrictions = { null, null, tableName };
+        var dt = this.connection.GetSchema(StringTable.LoadString34(), restrictions);
+        foreach (DataRow drow in dt.Rows)
+        {
+            strs.Add(drow[StringTable.LoadString35()].ToString());
+        }
+
+        return strs.ToArray();
+    }
+}
+
+}

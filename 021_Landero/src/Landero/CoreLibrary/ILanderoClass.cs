@@ -1,0 +1,9 @@
+using Landero.RuntimeModel;
+
+namespace Landero.CoreLibrary
+{
+    public interface ILanderoClass : ISetHost
+    {
+
+    }
+}

@@ -1,0 +1,72 @@
+using Landero.Parser;
+using Landero.Model.Phrase;
+namespace Landero.Model
+{
+	/// <summary>
+	/// 条件接尾辞「ごと・以上・以下・を越える・を越えない・未満」を表します
+	/// </summary>
+	public class ConditionSuffixToken : StringsToken, IConstantPhrase
+	{
+
+		#region コンストラクタ (1)
+
+		internal ConditionSuffixToken( int index )
+			: base( index )
+		{
+		}
+
+		#endregion コンストラクタ
+
+		#region プロパティ (2)
+
+		/// <summary>
+		/// Maps the index into ReservedWords.ConditionSuffixes to a comparison kind. Several
+		/// indexes share one kind, and any index outside 0 to 6 gives None. This must stay aligned
+		/// with the order of that table.
+		/// </summary>
+		public CompareTypes CompareType
+		{
+			get
+			{
+				switch( this.index )
+				{
+					case 0:
+						return CompareTypes.LargerEqual;
+					case 1:
+						return CompareTypes.SmallEqual;
+					case 2:
+					case 3:
+						return CompareTypes.LargerThan;
+					case 4:
+					case 5:
+					case 6:
+						return CompareTypes.SmallerThan;
+				}
+				return CompareTypes.None;
+			}
+		}
+
+
+		public override string this[int index]
+		{
+			get
+			{
+				return ReservedWords.ConditionSuffixes[index];
+			}
+		}
+
+		#endregion プロパティ
+
+		#region IStatement メンバ (1)
+
+		public override PhraseTypes PhraseType
+		{
+			get
+			{
+				return PhraseTypes.ConditionSuffixToken;
+			}
+		}
+
+		#endregion IStatement メンバ
+	}
+}

@@ -1,0 +1,147 @@
+using Landero.Model.Phrase;
+using Landero.Parser;
+
+using Landero.TypeModel;
+
+
+namespace Landero.Model
+{
+    /// <summary>
+    /// Counter suffix after a number; DisplayText tags it with a label for display.
+    /// </summary>
+    public class MeasureSuffixToken : TerminalToken
+    {
+        public MeasureSuffixToken(string value)
+            : base(value)
+        {
+        }
+
+        public MeasureSuffixToken(string value, CodePosition position)
+            : base(value, position)
+        {
+        }
+
+        /// <summary>
+        /// Copies the text and position of the phrase, so the token points at the same source
+        /// place.
+        /// </summary>
+        public static MeasureSuffixToken Create(IPhrase phrase)
+        {
+            string text = phrase.Text;
+            return new MeasureSuffixToken(text)
+            {
+                Position = phrase.Position,
+            };
+        }
+
+        public override string DisplayText
+        {
+            get
+            {
+                return Text + " [助数詞]";
+            }
+        }
+
+        public override PhraseTypes PhraseType
+        {
+            get
+            {
+                return PhraseTypes.MeasureSuffixToken;
+            }
+        }
+    }
+
+
+    public class VerbSuffixToken : TerminalToken
+    {
+        public VerbSuffixToken(string value)
+            : base(value)
+        {
+        }
+
+        public override PhraseTypes PhraseType
+        {
+            get
+            {
+                return PhraseTypes.VerbSuffixToken;
+            }
+        }
+    }
+
+
+    /// <summary>
+    /// Formal complement; ActualText keeps the unquoted text, while Text may keep the quotes.
+    /// </summary>
+    public class FormalComplementToken : TerminalToken
+    {
+        private string actualText;
+        private Sentence parentSentence;
+
+        internal FormalComplementToken(string text)
+            : base(text)
+        {
+            actualText = text;
+        }
+
+        internal FormalComplementToken(DoubleQuotedPhrase phrase, Sentence sentence)
+            : base(phrase.Text)
+        {
+            parentSentence = sentence;
+            // Takes the inner text of the quoted phrase, without the quote marks.
+            actualText = phrase.ActualPhrase.Text;
+        }
+
+        internal FormalComplementToken(string text, CodePosition position)
+            : base(text, position)
+        {
+            actualText = text;
+        }
+
+        public Sentence ParentSentence
+        {
+            get
+            {
+                return parentSentence;
+            }
+            set
+            {
+                parentSentence = value;
+            }
+        }
+
+        public override string ActualText
+        {
+            get
+            {
+                return actualText;
+            }
+        }
+
+        public override string DisplayText
+        {
+            get
+            {
+                // Once the parent call is resolved, it shows the called procedure's name in place
+                // of the raw text.
+                if (parentSentence != null && parentSentence.CallExpression != null)
+                {
+                    PMethodInfo methodInfo = parentSentence.CallExpression.MethodInfo;
+                    if (methodInfo != null)
+                    {
+                        return "「" + methodInfo.Name + "」手順 [形式補語]";
+                    }
+                }
+                return actualText + " [形式補語]";
+            }
+        }
+
+        public override PhraseTypes PhraseType
+        {
+            get
+            {
+                return PhraseTypes.FormalComplementToken;
+            }
+        }
+    }
+
+}

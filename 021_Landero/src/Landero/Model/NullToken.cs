@@ -1,0 +1,36 @@
+using Landero.Parser;
+
+namespace Landero.Model
+{
+    public class NullToken : Token, Phrase.IConstantPhrase
+    {
+        internal NullToken()
+        {
+        }
+
+        /// <summary>
+        /// Always the same fixed text, whatever was written in the source.
+        /// </summary>
+        public override string Text
+        {
+            get
+            {
+                return "無";
+            }
+        }
+
+        public override PhraseTypes PhraseType
+        {
+            get
+            {
+                return PhraseTypes.NullToken;
+            }
+        }
+
+
+        public override string ToString()
+        {
+            return string.Format("{0}({1})", this.Text, this.GetType().Name);
+        }
+    }
+}

@@ -1,0 +1,98 @@
+using System;
+using Landero.TypeModel;
+using Landero.Parser;
+
+namespace Landero.Model
+{
+	/// <summary>
+	/// 助詞のトークンを表します
+	/// </summary>
+	public class ParticleToken : TerminalToken
+	{
+
+		#region 変数 (1)
+
+		/// <summary>
+		/// Particles treated as standard. IsWellKnown checks each in order.
+		/// </summary>
+		private static IPParticle[] WellKnownParticles = new IPParticle[]
+			{
+				PParticle.を,PParticle.へ,PParticle.から,PParticle.まで,
+				PParticle.として, PParticle.Create( "で" )
+			};
+
+		#endregion 変数
+
+
+		#region コンストラクタ (1)
+
+		public ParticleToken( string value ) : base( value ) { }
+		public ParticleToken( string value, CodePosition position ) : base( value, position ) { }
+
+		#endregion コンストラクタ
+
+		#region メソッド (1)
+
+		public static ParticleToken Create( Phrase.IPhrase phrase )
+		{
+			string text = phrase.Text;
+			// The position is copied from the source phrase after construction.
+			return new ParticleToken( text ) { Position = phrase.Position };
+		}
+
+		#endregion メソッド
+
+		#region プロパティ (2)
+
+		/// <summary>
+		/// このトークンが表現する助詞を取得します
+		/// </summary>
+		internal IPParticle Particle
+		{
+			get { return PParticle.Create( base.ActualText ); }
+		}
+
+		/// <summary>
+		/// 標準的な助詞であるかどうかを判定します
+		/// </summary>
+		public bool IsWellKnown
+		{
+			get
+			{
+				bool result = false;
+				for( int i = 0; i < WellKnownParticles.Length; i++ )
+				{
+					// Matching uses each particle's Contains, so a particle may accept more than
+					// one spelling.
+					if( WellKnownParticles[i].Contains( this.text ) )
+					{
+						result = true;
+						break;
+					}
+				}
+				return result;
+			}
+		}
+
+		#endregion プロパティ
+
+		#region IToken メンバ
+
+		/// <summary>
+		/// 現在のPhraseが何を表しているかを表す列挙子を取得する
+		/// </summary>
+		public override PhraseTypes PhraseType
+		{
+			get { return PhraseTypes.ParticleToken; }
+		}
+		#endregion IToken メンバ
+
+		public override string DisplayText
+		{
+			get
+			{
+				return this.Text + " [助詞]";
+			}
+		}
+	}
+}

@@ -1,0 +1,70 @@
+using Landero.TypeModel;
+using Landero.Model.Phrase;
+using Landero.Parser;
+
+namespace Landero.Model
+{
+	/// <summary>
+	/// 動詞のトークンを表します
+	/// </summary>
+	public class VerbToken : TerminalToken
+	{
+
+		#region フィールド (2)
+
+		private Sentence _cmd;
+		public readonly PVerb Verb;
+
+		#endregion フィールド
+
+		#region コンストラクタ (3)
+
+		internal VerbToken( string stopperToken, PVerb verb ) : base( stopperToken ) { Verb = verb; }
+		internal VerbToken( IPhrase phrase, PVerb verb ) : base( phrase.Text, phrase.Position ) { Verb = verb; }
+		/// <summary>
+		/// Takes the verb and position from an existing token but uses new text.
+		/// </summary>
+		internal VerbToken( string stopperToken, VerbToken token ) : base( stopperToken, token.Position ) { Verb = token.Verb; }
+
+		#endregion コンストラクタ
+
+		#region プロパティ (2)
+
+		public Sentence ParentSentence
+		{
+			get{ return _cmd; }
+			set{ _cmd = value; }
+		}
+
+		public override string DisplayText
+		{
+			get
+			{
+				// Once the sentence resolves to a method, it shows the method name and, if any,
+				// the return type. Otherwise it falls back to the verb's short name.
+				if( _cmd != null && _cmd.Clause != null )
+				{
+					PMethodInfo method = _cmd.Clause.MethodInfo;
+					if( method != null )
+					{
+						string name = "「" + method.Name + "」手順";
+						if( method.ReturnValueType == null ) return name + " [動詞]";
+						return name + ":" + method.ReturnValueType.Name + " [動詞]";
+					}
+				}
+				return Verb.ShortName + " [動詞]";
+			}
+		}
+
+		#endregion プロパティ
+
+		#region IToken メンバ
+
+		public override PhraseTypes PhraseType
+		{
+			get { return PhraseTypes.VerbToken; }
+		}
+
+		#endregion IToken メンバ
+	}
+}

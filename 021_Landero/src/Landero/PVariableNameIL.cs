@@ -1,0 +1,58 @@
+namespace Landero {
+	public abstract class PVariableNameIL : PVariableName {
+		protected ConstructScopeIL scope;
+
+		public PVariableNameIL(ConstructScopeIL scope, string variableName) : base(variableName) {
+			this.scope = scope;
+		}
+	}
+
+	public class PVariableNameIL<Tv> : PVariableNameIL {
+		private Tv storedValue;
+
+		public PVariableNameIL(ConstructScopeIL scope, string variableName, Tv value) : base(scope, variableName) {
+			// A variable passed as the initial value is unwrapped to its current value, so this
+			// holder never stores another variable and reads never chain through one.
+			if ((object)value is PVariableName) {
+				value = ((object)value as PVariableName).GetValue<Tv>();
+			}
+			this.storedValue = value;
+		}
+
+		public override T GetValue<T>() {
+			if ((object)this.storedValue == null) {
+				return default(T);
+			}
+			// Primitive targets always go through PConverter even when assignable, so numeric
+			// kinds are converted rather than just unboxed.
+			if (!typeof(T).IsPrimitive && typeof(T).IsAssignableFrom(this.storedValue.GetType())) {
+				return (T)(object)this.storedValue;
+			}
+			return (T)PConverter.CastTo((object)this.storedValue, typeof(T));
+		}
+
+		public override void SetValue<T>(T value) {
+			if ((object)value is Tv) {
+				this.storedValue = (Tv)(object)value;
+				return;
+			}
+			this.storedValue = (Tv)PConverter.CastTo((object)value, typeof(Tv));
+		}
+
+		public override T CreateObject<T>() {
+			T created = scope.CallSite.A<T>();
+			// Storing through SetValue converts the created object to Tv when it is not already
+			// one.
+			this.SetValue<object>((object)created);
+			// Throws InvalidCastException if the created object is not an ILanderoClass.
+			scope.AfterCreateObject(this, (ILanderoClass)created);
+			return created;
+		}
+
+		public Tv Value {
+			get {
+				return this.storedValue;
+			}
+		}
+	}
+}

@@ -1,0 +1,692 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text;
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+using System.Runtime.Remoting;
+using Landero.Model.Phrase;
+using Landero.TypeModel;
+
+namespace Landero.RuntimeModel
+{
+	/// <summary>
+	/// Immutable text value; position arguments from scripts are 1-based and the returned search
+	/// positions are 1-based, with 0 meaning not found.
+	/// </summary>
+	[対応型(typeof(string)), 種類(DocUrl = "/primitive/string.htm")]
+	public sealed class 文字列 : ILanderoValue, IPPrimitiveClass, IPComparable, IPStringConvertable, IPConvertable, IOrdinalObject, ILanderoClass
+	{
+		[ComImport]
+		[Guid("019F7152-E6DB-11D0-83C3-00C04FDDB82E")]
+		[InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+		public interface IFELanguage
+		{
+			void Open();
+
+			void Close();
+
+			IntPtr GetJMorphResult(int dwRequest, int dwCMode, int cwchInput, [MarshalAs(UnmanagedType.LPWStr)] string pwchInput, int pfCInfo);
+
+			int GetConversionModeCaps();
+
+			[return: MarshalAs(UnmanagedType.BStr)]
+			string GetPhonetic([MarshalAs(UnmanagedType.BStr)] string str, int start, int length);
+
+			[return: MarshalAs(UnmanagedType.BStr)]
+			string GetConversion([MarshalAs(UnmanagedType.BStr)] string str, int start, int length);
+		}
+
+		private readonly string 値;
+
+		[設定項目("文字数")]
+		public int 文字数
+		{
+			get
+			{
+				return 値.Length;
+			}
+		}
+
+		[設定項目("大文字")]
+		public string 大文字
+		{
+			get
+			{
+				return 値.ToUpper();
+			}
+		}
+
+		[設定項目("小文字")]
+		public string 小文字
+		{
+			get
+			{
+				return 値.ToLower();
+			}
+		}
+
+		[設定項目("全角")]
+		public string 全角
+		{
+			get
+			{
+				return StringUtils.StringConvert(値, StringUtils.StrConvType.全角);
+			}
+		}
+
+		[設定項目("半角")]
+		public string 半角
+		{
+			get
+			{
+				return StringUtils.StringConvert(値, StringUtils.StrConvType.半角);
+			}
+		}
+
+		[設定項目("カタカナ")]
+		public string カタカナ
+		{
+			get
+			{
+				return StringUtils.StringConvert(値, StringUtils.StrConvType.カタカナ);
+			}
+		}
+
+		[設定項目("ひらがな")]
+		public string ひらがな
+		{
+			get
+			{
+				return StringUtils.StringConvert(値, StringUtils.StrConvType.ひらがな);
+			}
+		}
+
+		[設定項目("文字番号")]
+		public int 文字番号
+		{
+			get
+			{
+				if (値.Length == 0)
+				{
+					return 0;
+				}
+				return 値[0];
+			}
+		}
+
+		public string 内容 => 値;
+
+		[除外]
+		public PPrimitiveType PrimitiveType
+		{
+			get
+			{
+				return PPrimitiveType.String;
+			}
+		}
+
+		[除外]
+		public object this[int index, string measureWord]
+		{
+			get
+			{
+				// One past the last character yields an empty string instead of an error, matching
+				// 以降.
+				if (値.Length + 1 == index)
+				{
+					return "";
+				}
+				if (index < 1 || index > 値.Length)
+				{
+					throw new LanderoInternalException(PErrors.IndexInRange, new object[] { "文字数", index });
+				}
+				return 値.Substring(index - 1, 1);
+			}
+		}
+
+		private static PType 文字列型 = PluginManager.so(typeof(文字列));
+
+		public PType LanderoType => 文字列型;
+
+		public 文字列(string value)
+		{
+			値 = value;
+		}
+
+		public 文字列(IPhrase phrase)
+		{
+			値 = phrase.ActualText;
+		}
+
+		[名詞手順(new string[] { "個数", "いくつ" })]
+		[自分("から")]
+		public int 個数([既定] string 探す文字)
+		{
+			return StringUtils.HowMany(値, 探す文字);
+		}
+
+		[自分("から")]
+		[動詞("数える", 固定 = true)]
+		public int 数える([を] string キーワード)
+		{
+			return StringUtils.HowMany(値, キーワード);
+		}
+
+		[動詞("削除")]
+		[自分("から")]
+		public string 削除([を] string キーワード)
+		{
+			return 値.Replace(キーワード, "");
+		}
+
+		[動詞("消す")]
+		[自分("の先頭から")]
+		public string 先頭から消す([文字] int 文字数)
+		{
+			if (文字数 > 値.Length)
+			{
+				throw new LanderoInternalException(PErrors.IndexInRange, new object[] { "文字数", 文字数 });
+			}
+			if (文字数 < 0)
+			{
+				throw new LanderoInternalException(PErrors.IndexInRange, new object[] { "文字数", 文字数 });
+			}
+			return 値.Substring(文字数);
+		}
+
+		[手順名(new string[] { "先頭から", "消す" })]
+		[自分("から")]
+		public string 先頭から消す2([文字] int 文字数)
+		{
+			return 先頭から消す(文字数);
+		}
+
+		[動詞("消す")]
+		[自分("の末尾から")]
+		public string 末尾から消す([文字] int 文字数)
+		{
+			if (文字数 < 0)
+			{
+				throw new LanderoInternalException(PErrors.IndexInRange, new object[] { "文字数", 文字数 });
+			}
+			// A count larger than the length makes Substring throw rather than returning empty.
+			return 値.Substring(0, 値.Length - 文字数);
+		}
+
+		[手順名(new string[] { "末尾から", "消す" })]
+		[自分("から")]
+		public string 末尾から消す2([文字] int 文字数)
+		{
+			return 末尾から消す(文字数);
+		}
+
+		[動詞("消す")]
+		public string 消す([自分序数詞("文字", "から")] int 開始位置, [文字] int 文字数)
+		{
+			if (開始位置 < 1)
+			{
+				throw new LanderoInternalException(PErrors.IndexInRange, new object[] { "文字数", 開始位置 });
+			}
+			// -1 means "to the end", e.g. start 3 in "abcde" gives count 3 and removes "cde".
+			if (文字数 == -1)
+			{
+				文字数 = 値.Length - 開始位置 + 1;
+			}
+			if (文字数 < 0)
+			{
+				throw new LanderoInternalException(PErrors.IndexInRange, new object[] { "文字数", 文字数 });
+			}
+			// A start past the end removes nothing: start becomes the length with count 0.
+			if (開始位置 > 値.Length)
+			{
+				開始位置 = 値.Length;
+				文字数 = 0;
+			}
+			if (文字数 > 値.Length)
+			{
+				文字数 = 値.Length - 開始位置 + 1;
+			}
+			return 値.Substring(0, 開始位置 - 1) + 値.Substring(開始位置 + 文字数 - 1);
+		}
+
+		[自分("から")]
+		[手順名(new string[] { "スペースを", "消す" })]
+		public string スペースを消す()
+		{
+			return 値.Trim();
+		}
+
+		[手順名(new string[] { "左スペースを", "消す" })]
+		[自分("から")]
+		public string 左スペースを消す()
+		{
+			return 値.TrimStart();
+		}
+
+		[手順名(new string[] { "右スペースを", "消す" })]
+		[自分("から")]
+		public string 右スペースを消す()
+		{
+			return 値.TrimEnd();
+		}
+
+		[補語("後ろから")]
+		[動詞(new string[] { "探す", "検索" })]
+		public int 後ろから探す2([を] string キーワード, [省略(-1)] [自分序数詞("文字", "から")] int 開始位置)
+		{
+			if (開始位置 == -1)
+			{
+				開始位置 = 値.Length;
+			}
+			// The result is 1-based, but the start position goes to LastIndexOf unchanged as a
+			// 0-based index, so it is one character further right than a 1-based reading suggests.
+			return 値.LastIndexOf(キーワード, 開始位置) + 1;
+		}
+
+		[補語("前方向へ")]
+		[動詞(new string[] { "探す", "検索" })]
+		[自分("から")]
+		public int 前方向へ探す([を] string キーワード)
+		{
+			return 値.LastIndexOf(キーワード) + 1;
+		}
+
+		[補語("前方向へ")]
+		[動詞(new string[] { "探す", "検索" })]
+		public int 前方向へ探す([自分序数詞("文字", "から")] int 開始位置, [を] string キーワード)
+		{
+			return 値.LastIndexOf(キーワード, 開始位置) + 1;
+		}
+
+		[動詞(new string[] { "探す", "検索" })]
+		[自分("から")]
+		public int 探す([を] string キーワード)
+		{
+			return 値.IndexOf(キーワード) + 1;
+		}
+
+		[動詞(new string[] { "探す", "検索" })]
+		public int 探す([自分序数詞("文字", "から")] int 開始位置, [を] string キーワード)
+		{
+			// Here too the 1-based start goes to IndexOf unconverted, so searching begins one
+			// character after it.
+			return 値.IndexOf(キーワード, 開始位置) + 1;
+		}
+
+		[動詞("一括検索")]
+		public int[] 一括検索([を] string 内容, [で] string キーワード, [自分序数詞("文字", "から")] [省略(-1)] int 開始位置)
+		{
+			List<int> list = new List<int>();
+			int num = 開始位置;
+			// Pre-increment skips past each hit, so overlapping matches are found; the default -1
+			// starts at 0. Positions returned are 0-based and are searched in the 内容 argument, not
+			// in this string.
+			while ((num = 内容.IndexOf(キーワード, ++num)) != -1)
+			{
+				list.Add(num);
+			}
+			return list.ToArray();
+		}
+
+		[手順("分だけ", 固定 = true)]
+		public string 分だけ([助詞("文字")] int 文字数)
+		{
+			if (文字数 > 値.Length)
+			{
+				throw new LanderoInternalException(PErrors.IndexInRange, new object[] { "文字数", 文字数 });
+			}
+			return 値.Substring(0, 文字数);
+		}
+
+		[名詞手順("以降")]
+		public string 以降([自分序数詞("文字", "の")] int 開始文字位置)
+		{
+			if (値.Length + 1 == 開始文字位置)
+			{
+				return "";
+			}
+			if (開始文字位置 < 1 || 開始文字位置 > 値.Length)
+			{
+				throw new LanderoInternalException(PErrors.IndexInRange, new object[] { "文字数", 開始文字位置 });
+			}
+			return 値.Substring(開始文字位置 - 1);
+		}
+
+		[自分("から")]
+		[手順名(new string[] { "先頭から", "取り出す" })]
+		public string 先頭から取り出す([文字] int 文字数)
+		{
+			if (文字数 > 値.Length)
+			{
+				文字数 = 値.Length;
+			}
+			if (文字数 < 0)
+			{
+				throw new LanderoInternalException(PErrors.IndexInRange, new object[] { "文字数", 文字数 });
+			}
+			return 値.Substring(0, 文字数);
+		}
+
+		[手順名(new string[] { "末尾から", "取り出す" })]
+		[自分("から")]
+		public string 末尾から取り出す2([文字] int 文字数)
+		{
+			return 末尾から取り出す(文字数);
+		}
+
+		[自分("を")]
+		[手順名(new string[] { "末尾から", "取り出す" })]
+		public string 末尾から取り出す([文字] int 文字数)
+		{
+			// Clamped at 0 so asking for more characters than exist returns the whole string.
+			int num = 値.Length - 文字数;
+			if (num < 0)
+			{
+				num = 0;
+			}
+			if (文字数 < 0)
+			{
+				throw new LanderoInternalException(PErrors.IndexInRange, new object[] { "文字数", 文字数 });
+			}
+			return 値.Substring(num);
+		}
+
+		[動詞("取り出す")]
+		public string 取り出す([自分序数詞("文字", "から")] int 開始位置, [省略(-1)] [文字] int 文字数)
+		{
+			if (開始位置 < 1)
+			{
+				throw new LanderoInternalException(PErrors.IndexInRange, new object[] { "文字数", 開始位置 });
+			}
+			if (文字数 == -1)
+			{
+				文字数 = 値.Length - 開始位置 + 1;
+			}
+			if (文字数 < 0)
+			{
+				throw new LanderoInternalException(PErrors.IndexInRange, new object[] { "文字数", 文字数 });
+			}
+			// Counts reaching past the end are cut back to the remainder, e.g. start 4 and count
+			// 10 in "abcde" returns "de".
+			if (開始位置 + 文字数 > 値.Length)
+			{
+				文字数 = 値.Length - 開始位置 + 1;
+			}
+			return 値.Substring(開始位置 - 1, 文字数);
+		}
+
+		[動詞("加えた")]
+		[自分("へ")]
+		public string 加えた([を] string 内容)
+		{
+			return 値 + 内容;
+		}
+
+		[自分("へ")]
+		[手順("加えた")]
+		[補語("先頭に")]
+		public string 先頭に加える([を] string 内容)
+		{
+			return 内容 + 値;
+		}
+
+		[自分("へ")]
+		[手順("加えた")]
+		[補語("末尾に")]
+		public string 末尾に加える([を] string 内容)
+		{
+			return 値 + 内容;
+		}
+
+		[動詞(new string[] { "挟む", "挿入" })]
+		public string 挿入([を] string 内容, [省略(-1)] [自分序数詞("文字", "へ")] int 挿入位置)
+		{
+			StringBuilder stringBuilder = new StringBuilder(値);
+			if (挿入位置 > stringBuilder.Length + 1)
+			{
+				throw new LanderoInternalException(PErrors.IndexInRange, new object[] { "文字数", 挿入位置 });
+			}
+			// -1 means append at the end; other values must lie in 1 to length+1.
+			if (挿入位置 != -1 && 挿入位置 < 1)
+			{
+				throw new LanderoInternalException(PErrors.IndexInRange, new object[] { "文字数", 挿入位置 });
+			}
+			if (挿入位置 != -1)
+			{
+				stringBuilder.Insert(挿入位置 - 1, 内容);
+			}
+			else
+			{
+				stringBuilder.Append(内容);
+			}
+			return stringBuilder.ToString();
+		}
+
+		[動詞(new string[] { "挟む", "挿入" })]
+		public string 挿入2([を] string 内容, [へ] [省略(-1)] int 挿入位置)
+		{
+			return 挿入(内容, 挿入位置);
+		}
+
+		[動詞(new string[] { "置換", "置き換える" })]
+		[自分("から")]
+		public string 置換([を] string 置換文字, [へ] string 置換後)
+		{
+			// Rejected because String.Replace throws on an empty search string.
+			if (string.IsNullOrEmpty(置換文字))
+			{
+				throw new LanderoException("探す文字が指定されていません。");
+			}
+			return 値.Replace(置換文字, 置換後);
+		}
+
+		[動詞("始まる")]
+		[自分("が")]
+		public bool 始まる([で] string キーワード)
+		{
+			return 値.StartsWith(キーワード);
+		}
+
+		[自分("が")]
+		[動詞("終わる")]
+		public bool 終わる([で] string キーワード)
+		{
+			return 値.EndsWith(キーワード);
+		}
+
+		[動詞("含む")]
+		[自分("が")]
+		public bool 含む([を] string キーワード)
+		{
+			return 値.IndexOf(キーワード) != -1;
+		}
+
+		[自分("の")]
+		[名詞手順("よみがな")]
+		public string よみがな()
+		{
+			return よみがなを取得(内容);
+		}
+
+		[自分("を")]
+		[動詞("埋める")]
+		public string 埋める([で] object[] 値一覧)
+		{
+			return string.Format(値, 値一覧);
+		}
+
+		[動詞("配列化")]
+		[自分("を")]
+		public 配列 配列化()
+		{
+			return new 配列(値);
+		}
+
+		[動詞("数列化")]
+		[自分("を")]
+		public 配列 数列化()
+		{
+			配列 obj = new 配列(値);
+			// Each element is converted through double and then wrapped back into a script value.
+			for (int i = 1; i <= obj.個数; i++)
+			{
+				obj[i].ToManagedValue(typeof(double), out var result);
+				obj[i] = PConverter.pv(result);
+			}
+			return obj;
+		}
+
+		[動詞("辞書化")]
+		[自分("を")]
+		public 辞書 辞書化()
+		{
+			return new 辞書(値);
+		}
+
+		[動詞(new string[] { "テーブル化", "表配列化" })]
+		[自分("を")]
+		public 表配列 テーブル化()
+		{
+			return new 表配列(値);
+		}
+
+		/// <summary>
+		/// Gets the reading through the Japanese IME COM object; null is returned when it cannot be
+		/// cast to IFELanguage, and the phonetic result has half-width kana widened.
+		/// </summary>
+		private static string よみがなを取得(string クラス)
+		{
+			文字列.IFELanguage iFELanguage = Activator.CreateInstance(Type.GetTypeFromProgID("MSIME.Japan")) as IFELanguage;
+			if (iFELanguage == null)
+			{
+				return null;
+			}
+			iFELanguage.Open();
+			string phonetic = iFELanguage.GetPhonetic(クラス, 1, -1);
+			iFELanguage.Close();
+			return StringUtils.HalfKanaToWideKana(phonetic);
+		}
+
+		public bool ToManagedValue(Type managedType, out object result)
+		{
+			if (managedType == null || managedType == typeof(string))
+			{
+				result = 値;
+				return true;
+			}
+			if (managedType == typeof(char))
+			{
+				// Takes the first character; empty text throws here.
+				result = 値[0];
+			}
+			else if (managedType == typeof(double))
+			{
+				if (StringNumber.IsNumeric(値))
+				{
+					result = StringNumber.ToDouble(値);
+				}
+				else
+				{
+					// Text that is neither StringNumber numeric nor parseable becomes 0, not an
+					// error.
+					double res;
+					double.TryParse(値, out res);
+					result = res;
+				}
+			}
+			else if (managedType == typeof(int))
+			{
+				if (StringNumber.IsNumeric(値))
+				{
+					result = StringNumber.ToInt(値);
+				}
+				else
+				{
+					int res2 = default(int);
+					int.TryParse(値, out res2);
+					result = res2;
+				}
+			}
+			else if (managedType == typeof(long))
+			{
+				if (StringNumber.IsNumeric(値))
+				{
+					result = StringNumber.ToLong(値);
+				}
+				else
+				{
+					long res3;
+					long.TryParse(値, out res3);
+					result = res3;
+				}
+			}
+			else if (managedType == typeof(bool))
+			{
+				// Only text accepted by eh.btv goes through the ○/真 rules; everything else is
+				// false.
+				if (eh.btv(値))
+				{
+					result = 真偽値.GetInstance(値).値;
+				}
+				else
+				{
+					result = false;
+				}
+			}
+			else if (WKTypes.配列ベース.IsAssignableFrom(managedType))
+			{
+				result = 配列に変換();
+			}
+			else if (managedType == typeof(int[]))
+			{
+				string[] array = StringUtils.SplitComma(値);
+				int[] array2 = new int[array.Length];
+				for (int i = 0; i < array.Length; i++)
+				{
+					array2[i] = StringNumber.ToInt(array[i]);
+				}
+				result = array2;
+			}
+			else
+			{
+				if (!managedType.IsEnum)
+				{
+					result = null;
+					return false;
+				}
+				result = PConverter.EnumFromString(managedType, 値);
+			}
+			return true;
+		}
+
+		internal 配列 配列に変換()
+		{
+			// Splits on both the ASCII comma and the Japanese comma 、.
+			return new 配列(値.Split(new char[2] { ',', '、' }));
+		}
+
+		[除外]
+		bool IPComparable.Compare(IPPrimitiveClass value, CompareTypes compareType)
+		{
+			if (value == null)
+			{
+				return false;
+			}
+			string text = 値;
+			string text2 = ((文字列)value).値;
+			// Only equality can be tested; ordering comparisons on text throw.
+			return compareType switch
+			{
+				CompareTypes.Equal => text == text2,
+				CompareTypes.NotEqual => text != text2,
+				_ => throw new LanderoException("文字列で大小比較はできません。"),
+			};
+		}
+
+		public override string ToString()
+		{
+			return 値 + "(文字列)";
+		}
+	}
+}

@@ -1,0 +1,269 @@
+using System;
+using System.Text;
+using Landero.Model.Phrase;
+
+namespace Landero.TypeModel
+{
+    /// <summary>
+    /// プラグイン実装された実行時の助詞補語定義を表します。
+    /// </summary>
+    [種類("プラグイン実補語定義")]
+    public abstract class ParticleComplement : IParticleComplement
+    {
+        bool essential;
+        IPParticle particleInfo;
+
+        /// <summary>
+        /// この補語の既定値を保持します。
+        /// </summary>
+        public object DefaultValue;
+
+        protected ParticleComplement(IPParticle particleInfo)
+        {
+            this.particleInfo = particleInfo;
+        }
+
+        /// <summary>
+        /// この補語の属する手順内での名前を取得します。
+        /// </summary>
+        public abstract string ParameterName { get; }
+
+        /// <summary>
+        /// この補語を受け取る手順内で用いられる型を取得します。
+        /// </summary>
+        public abstract PType ValueType { get; }
+
+        internal bool TargetIsOrContains(string s)
+        {
+            // The result depends on s alone and not on the complement, so it is true for any
+            // non-null s, and a null s throws.
+            return s.Contains(s);
+        }
+
+        /// <inheritdoc />
+        public virtual bool IsEssential
+        {
+            get { return essential; }
+            set { essential = value; }
+        }
+
+        /// <summary>
+        /// 対象補語が列挙型かどうか調べます。
+        /// </summary>
+        public bool IsEnum
+        {
+            // This is false whenever the managed type cannot be resolved.
+            get { return ManagedValueType != null && ManagedValueType.IsEnum; }
+        }
+
+        /// <summary>
+        /// 対象補語がリテラルのみを受け付けるかどうか調べます。
+        /// </summary>
+        public virtual bool IsLiteral
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// この補語が受け取る助詞を表現するオブジェクトを取得または設定します。
+        /// </summary>
+        public IPParticle Particle
+        {
+            get { return this.particleInfo; }
+            set { this.particleInfo = value; }
+        }
+
+        /// <inheritdoc />
+        public virtual Type ManagedValueType
+        {
+            get
+            {
+                // Plugin types report their CLR type through CorrespondType; other types fall back
+                // to ManagedType. Null is returned when there is no value type.
+                object ot = ValueType;
+                if (ot is PTypePlugin)
+                {
+                    return (ot as PTypePlugin).CorrespondType;
+                }
+                else if (ValueType != null)
+                {
+                    return ValueType.ManagedType;
+                }
+                return null;
+            }
+        }
+
+        /// <inheritdoc />
+        public virtual bool IsStaticTyping
+        {
+            get { return true; }
+        }
+
+        /// <summary>
+        /// この補語を文字列へとキャストして取得します。
+        /// </summary>
+        /// <returns>
+        /// この補語の現在の値を表現した結果。
+        /// </returns>
+        public override string ToString()
+        {
+            StringBuilder sb = new StringBuilder();
+
+            // Optional complements are wrapped in "〈" and "〉" brackets.
+            if (!IsEssential)
+            {
+                sb.Append("〈");
+            }
+
+            if (ValueType != null && ValueType.Name != null)
+            {
+                sb.Append(ValueType.Name + "である");
+            }
+
+            sb.Append("【" + ParameterName + "】");
+            sb.Append(Particle.ToString());
+            if (!IsEssential)
+            {
+                sb.Append("〉");
+            }
+
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// この実行時の助詞補語が要求するプロダイア実装上の助詞情報を
+        /// 文字列で取得または設定します。
+        /// </summary>
+        [設定項目]
+        public string 助詞
+        {
+            get { return this.Particle.Text; }
+            set { this.Particle = PParticle.Create(value); }
+        }
+
+        /// <summary>
+        /// プロダイアにおいて、このプラグイン補語が受け取る型を取得します。
+        /// </summary>
+        [設定項目]
+        public virtual PType 型
+        {
+            get { return this.ValueType; }
+            // The setter ignores the value, because the type comes from ValueType.
+            set { }
+        }
+
+        /// <summary>
+        /// プロダイアにおいて、このプラグイン補語が受け取る型の名前を取得します。
+        /// </summary>
+        [設定項目]
+        public string 型名
+        {
+            // This throws if ValueType is null.
+            get { return this.ValueType.Name; }
+        }
+
+        internal bool HasSpecificForCheckingType(IProcedurePrototype prototype)
+        {
+            // Only PVariableName parameters are restricted. When the prototype supplies no phrase,
+            // the check passes; otherwise the phrase must be a literal, a math-function phrase, an
+            // object access or a double-quoted phrase.
+            if (this.ManagedValueType == typeof(PVariableName))
+            {
+                IPhrase p;
+                if (!prototype.TryGetPhrase(Particle, out p))
+                {
+                    return true;
+                }
+                if (!(p is ILiteralPhrase)
+                    && !(p is MathFunctionStylePhrase)
+                    && !(p is ObjectAccessPhrase)
+                    && !(p is DoubleQuotedPhrase))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <inheritdoc />
+        public virtual PassedResult PassedAt(
+            IProcedurePrototype prototype, PType receiverType, bool dontSayLazy, ref int rank)
+        {
+            bool exactlyPerfect = true;
+
+            // An absent complement is missing only when it is essential; an optional one passes
+            // without changing the rank.
+            if (!prototype.Contains(this))
+            {
+                if (this.IsEssential)
+                {
+                    return PassedResult.Missing;
+                }
+                return PassedResult.Passed;
+            }
+
+            if (this.IsLiteral)
+            {
+                if (HasSpecificForCheckingType(prototype))
+                {
+                    exactlyPerfect = false;
+                }
+                else
+                {
+                    return PassedResult.Mismatch;
+                }
+            }
+            else if (dontSayLazy && !this.IsEnum)
+            {
+                PType myValueType = this.ValueType;
+                PType prototypeType = prototype.GetParameterType(this);
+
+                if (prototypeType == null || myValueType == null)
+                {
+                    exactlyPerfect = false;
+                }
+                else if (myValueType.IsAssignable(prototypeType))
+                {
+                    // An assignable type adds 1 to the rank, and an identical type instance adds 2
+                    // in total, so closer overloads rank higher.
+                    rank++;
+                    if (ReferenceEquals(myValueType, prototypeType))
+                    {
+                        rank++;
+                    }
+                }
+                else if (myValueType.IsSuperClassOf(prototypeType)
+                    || typeof(PTarget).IsAssignableFrom(myValueType.ManagedType)
+                    || myValueType.IsPrimitive && prototypeType.IsPrimitive
+                    || (myValueType is PTypeArray) && typeof(Landero.RuntimeModel.配列ベース).IsAssignableFrom(prototypeType.ManagedType))
+                {
+                    // These looser conversions still match but rule out a perfect count.
+                    exactlyPerfect = false;
+                }
+                else
+                {
+                    return PassedResult.Mismatch;
+                }
+            }
+
+            if (exactlyPerfect)
+            {
+                return PassedResult.CountPerfect;
+            }
+            return PassedResult.CountMatched;
+        }
+        internal MatchLevel CompatibilityWith(PType ptype)
+        {
+            // An untyped complement matches any type.
+            if (ValueType == null)
+            {
+                return MatchLevel.Match;
+            }
+            if (!ptype.IsAssignable(ValueType))
+            {
+                return MatchLevel.Mismatch;
+            }
+            return MatchLevel.Match;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Landero.TypeModel
+{
+	/// <summary>
+	/// Extension parameter kind told apart only by its type; holds no data.
+	/// </summary>
+	public class RevisionParameter : ExtendParameter
+	{
+		public RevisionParameter()
+		{
+		}
+	}
+}

@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using System.Runtime.CompilerServices;
+
+using Landero.Core;
+
+using Landero.Network;
+using Landero.Parser;
+using Landero.TypeModel;
+
+namespace Landero.WebServer
+{
+	public class PageCacheCollection
+	{
+		Dictionary<string, CacheEntry> dictionary = new Dictionary<string, CacheEntry>();
+		PluginManager manager = new PluginManager();
+
+		public PageCacheCollection()
+		{
+			PluginManager.AddStandard(PluginManager.Load(this.GetType().Assembly));
+			PluginManager.AddStandard(PluginManager.Load(typeof(HTTPクッキー).Assembly));
+
+		}
+
+		public LanderoFile GetFile(string path)
+		{
+			LanderoFile file;
+			CacheEntry pfs;
+
+			if (dictionary.TryGetValue(path, out pfs))
+			{
+				file = pfs.Document;
+
+				bool TimeValidation = false;
+
+				foreach (IPNamespace reference in file.References)
+				{
+					if (reference is LanderoFile)
+					{
+						string location = reference.Location;
+
+						CacheEntry rpfs;
+
+						if (dictionary.TryGetValue(location, out rpfs))
+						{
+							// The page counts as stale when any referenced script's recorded write
+							// time differs from the one on disk; the first mismatch stops the
+							// scan.
+							TimeValidation = (rpfs.LastWriteTime != System.IO.File.GetLastWriteTime(location));
+
+							if (TimeValidation) { break; }
+						}
+					}
+				}
+
+				if (TimeValidation)
+				{
+					// Clearing pfs makes the block below parse the page again and replace its
+					// entry.
+					pfs = null;
+					file = null;
+				}
+			}
+			else
+			{
+				file = null;
+			}
+			
+			if (pfs == null)
+			{
+				// For a project file the start script is returned, because LoadProject always
+				// places it first in the list.
+				if (System.IO.Path.GetExtension(path).ToLower() == Files.Project)
+				{
+					SourceUnit unit = LoadProject(path);
+					file = (unit != null) ? unit.List[0].LanderoFile : null;
+				}
+				else
+				{
+					file = new ScriptParser(true).ParseFrom(path, manager);
+				}
+				
+
+				if (file != null)
+				{
+					pfs = new CacheEntry(file, System.IO.File.GetLastWriteTime(path));
+					dictionary[path] = pfs;
+
+					foreach (IPNamespace reference in file.References)
+					{
+						if (reference is LanderoFile)
+						{
+							string location = reference.Location;
+
+							// References are cached with their current write times so later
+							// requests have a baseline to compare against; existing entries are
+							// overwritten.
+							dictionary[location] = new CacheEntry(reference as LanderoFile, System.IO.File.GetLastWriteTime(location));
+						}
+					}
+				}
+			}
+
+			return file;
+		}
+
+
+		private class CacheEntry
+		{
+			public LanderoFile Document;
+			public DateTime LastWriteTime;
+
+			public CacheEntry(LanderoFile document, DateTime lastWriteTime)
+			{
+				this.Document = document;
+				LastWriteTime = lastWriteTime;
+			}
+		}
+
+		const string プロジェクト = "プロジェクト";
+		const string 一覧 = "一覧";
+		const string バージョン = "バージョン";
+		const string リソース = "リソース";
+		const string 位置 = "位置";
+		const string 項目 = "項目";
+		const string 開始 = "開始";
+		const string 開く = "開く";
+		
+		internal SourceUnit LoadProject(string path)
+		{
+			string 基準 = Path.GetDirectoryName(path);
+
+			XmlDocument xml = new XmlDocument();
+			// With no resolver, external DTDs and entities are not fetched while loading.
+			xml.XmlResolver = null;
+
+			try
+			{
+				xml.Load(path);
+			}
+			catch (Exception)
+			{
+				// An unreadable or malformed project yields null, so nothing is cached.
+				return null;
+			}
+
+			if (xml.DocumentElement.Name != プロジェクト)
+			{
+				return null;
+			}
+
+			SourceUnit result = null;
+
+			XmlElement リスト = xml.DocumentElement[一覧];
+
+			if (リスト != null)
+			{
+				List<string> paths = new List<string>();
+
+				foreach (XmlNode item in リスト.ChildNodes)
+				{
+					if (item.Name != 項目) { continue; }
+
+					XmlAttribute locationAttribute = item.Attributes[位置];
+					if (locationAttribute == null) { continue; }
+
+					string buf = locationAttribute.Value;
+
+					if (buf.Length != 0 && (buf.Substring(1, 1) != Path.DirectorySeparatorChar.ToString()))
+					{
+						buf = Path.Combine(基準, buf);
+					}
+
+					XmlAttribute openAttribute = item.Attributes[開く];
+
+					if (openAttribute != null && openAttribute.Value == 開始)
+					{
+						// If several items are marked as the start, the last one ends up first.
+						paths.Insert(0, buf);
+					}
+					else
+					{
+						paths.Add(buf);
+					}
+
+
+				}
+
+				result = SourceUnit.Load(paths.ToArray());
+
+			}
+
+			return result;
+		}
+	}
+}
