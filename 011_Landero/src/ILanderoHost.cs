@@ -3,17 +3,17 @@ using System.Collections.Generic;
 
 namespace Landero
 {
-    public abstract class ILanderoHost
+    public abstract class IreHost
     {
 
         public abstract bool IsStoped { get; }
-        protected Dictionary<System.Type, IRdrHostService> services =
-            new Dictionary<Type, IRdrHostService>();
+        protected Dictionary<System.Type, IIreHostService> services =
+            new Dictionary<Type, IIreHostService>();
 
-        public ILanderoHost() { }
+        public IreHost() { }
 
 
-        public void AddService(System.Type serviceType, IRdrHostService service)
+        public void AddService(System.Type serviceType, IIreHostService service)
         {
             // Overwrites any service already registered under this type.
             services[serviceType] = service;
@@ -21,10 +21,10 @@ namespace Landero
 
 
         public virtual T GetSerivce<T>()
-                where T : IRdrHostService
+                where T : IIreHostService
         {
             System.Type type = typeof(T);
-            IRdrHostService instance;
+            IIreHostService instance;
             if (!services.TryGetValue(type, out instance))
             {
                 // An interface cannot be instantiated, so an unregistered interface yields
@@ -37,7 +37,7 @@ namespace Landero
                 // Missing concrete types are built with their parameterless constructor and
                 // cached, so later calls return the same instance; a type without one makes this
                 // call throw.
-                instance = Activator.CreateInstance(type) as IRdrHostService;
+                instance = Activator.CreateInstance(type) as IIreHostService;
                 services[type] = instance;
             }
 

@@ -1,4 +1,3 @@
-using Utopia;
 namespace Landero;
 [除外]
 public interface IOrdinalObject

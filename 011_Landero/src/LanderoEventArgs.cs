@@ -4,6 +4,13 @@ using System.Collections.Generic;
 namespace Landero
 {
   /// <summary>
+  /// スクリプトのイベントに渡す情報の基底クラスです。
+  /// </summary>
+  public abstract class LanderoEventArgs : EventArgs
+  {
+  }
+
+  /// <summary>
   /// The type constraint limits T to .NET EventArgs types; e holds the wrapped instance.
   /// </summary>
   [非表示]

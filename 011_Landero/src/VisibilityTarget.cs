@@ -9,18 +9,30 @@ namespace Landero {
 		/// <summary>
 		/// なし。
 		/// </summary>
-		None,
+		None = 0,
 		/// <summary>
 		/// フォームデザイナ。
 		/// </summary>
-		FormDesigner,
+		FormDesigner = 1,
 		/// <summary>
 		/// コードアシスト。
 		/// </summary>
-		CodeAssist,
+		CodeAssist = 2,
 		/// <summary>
 		/// 全て。
 		/// </summary>
-		All = FormDesigner | CodeAssist,
+		All = FormDesigner | CodeAssist | Method | LanderoEnglish,
+		/// <summary>
+		/// 手順の一覧。
+		/// </summary>
+		Method = 4,
+		/// <summary>
+		/// 英語版の一覧。
+		/// </summary>
+		LanderoEnglish = 8,
+		/// <summary>
+		/// エディタ（CodeAssist と同じ）。
+		/// </summary>
+		Editor = CodeAssist,
 	}
 }

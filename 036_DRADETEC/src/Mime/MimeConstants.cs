@@ -1,6 +1,6 @@
 using System.Text;
 
-namespace Mime
+namespace DRADETEC
 {
     /// <summary>
     /// 定数を定義するクラス。
@@ -82,4 +82,4 @@ namespace Mime
             get { return addressPattern; }
         }
     }
-} // Mime
+} // DRADETEC

@@ -13,7 +13,7 @@ namespace Landero.CoreLibrary
 		/// <summary>
 		/// The host is ignored and never stored.
 		/// </summary>
-		public void SetHost(ILanderoHost host) { }
+		public void SetHost(IreHost host) { }
 		#endregion
 	}
 }

@@ -18,7 +18,7 @@ namespace Landero.TypeModel
     /// 内容は変化する可能性があります。
     /// あと、そんなに効率よくないと思います・・・。
     /// </remarks>
-    public class RdrCallSite : ILanderoHost, ICreator, IScope
+    public class RdrCallSite : IreHost, ICreator, IScope
     {
         ReferenceCollection references = new ReferenceCollection();
 
@@ -476,7 +476,7 @@ namespace Landero.TypeModel
         {
         }
 
-        public ILanderoHost Host
+        public IreHost Host
         {
             get { return this; }
         }

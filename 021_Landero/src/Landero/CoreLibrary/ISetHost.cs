@@ -6,6 +6,6 @@ namespace Landero.CoreLibrary
 	/// </summary>
 	public interface ISetHost
 	{
-		void SetHost(ILanderoHost host);
+		void SetHost(IreHost host);
 	}
 }

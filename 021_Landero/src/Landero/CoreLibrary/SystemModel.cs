@@ -4,7 +4,7 @@ using Landero.RuntimeModel;
 
 namespace Landero.CoreLibrary
 {
-	public class WinFormMessageNotifier : IMessageNotifier, IRdrHostService, IMessageLogger
+	public class WinFormMessageNotifier : IMessageNotifier, IIreHostService, IMessageLogger
 	{
 		public bool ShowError(string メッセージ)
 		{

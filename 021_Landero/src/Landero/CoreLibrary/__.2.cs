@@ -46,7 +46,7 @@ namespace Landero.CoreLibrary
     /// Landero語の「参照リスト」種類
     /// </summary>
     [種類(DocUrl = "/core/reflection/referencelist.htm")]
-    public class 参照リスト : Landero.CoreLibrary.ILanderoClass
+    public class 参照リスト : Landero.ILanderoClass
     {
         /// <summary>
         /// Loader used only by 登録(string) to load plugin files into this list.

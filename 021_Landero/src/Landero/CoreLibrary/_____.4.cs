@@ -844,7 +844,7 @@ namespace Landero.CoreLibrary
 
 		#region ISetHost メンバ
 
-		public void SetHost(ILanderoHost host)
+		public void SetHost(IreHost host)
 		{
 			fHost = (ScriptEngine)host;
 		}

@@ -9,7 +9,7 @@ namespace Landero.Designer
 	/// <summary>
 	/// An interface that provides the services for component designers.
 	/// </summary>
-	public interface IPDesignerSite : IRdrHostService
+	public interface IPDesignerSite : IIreHostService
 	{
 		/// <summary>
 		/// Called after a script sets a property on a component, so the designer can track the new

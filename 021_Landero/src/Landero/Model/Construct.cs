@@ -4,7 +4,6 @@ using Landero.Model.Statement;
 using Landero.RuntimeModel;
 using Landero.TypeModel;
 using Landero.Model.Phrase;
-using SelectionAssist.Model;
 using a = Landero.TypeModel;
 using App.Delegates;
 using Converters;
@@ -1023,11 +1022,11 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 		}
 	}
 
-	public SelectionAssist.Model.PhraseTypes PhraseType
+	public PhraseTypes PhraseType
 	{
 		get
 		{
-			return SelectionAssist.Model.PhraseTypes.種類定義;
+			return PhraseTypes.種類定義;
 		}
 	}
 	#endregion

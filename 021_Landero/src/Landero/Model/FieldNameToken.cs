@@ -24,7 +24,7 @@ namespace Landero.Model {
 			mFieldInfo = fieldInfo;
 			Position = position;
 		}
-		public override Landero.Model.PhraseTypes PhraseType {
+		public override PhraseTypes PhraseType {
 			get {
 				return PhraseTypes.FieldNameToken;
 			}

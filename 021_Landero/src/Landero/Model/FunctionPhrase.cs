@@ -95,7 +95,7 @@ namespace Landero.Model
 
         public override PhraseTypes PhraseType
         {
-            get { return Landero.Model.PhraseTypes.MathFunctionStyle; }
+            get { return PhraseTypes.MathFunctionStyle; }
         }
 
         public override string ToString()
@@ -153,7 +153,7 @@ namespace Landero.Model
         {
             get
             {
-                return Model.PhraseTypes.MathIndexerAccessPhrase;
+                return PhraseTypes.MathIndexerAccessPhrase;
             }
         }
 

@@ -31,25 +31,4 @@ namespace Landero.Model {
         IPhrase Receiver { get; }
 
     }
-    
-    /// <summary>
-    /// 文の参照状態を表します。
-    /// </summary>
-    public enum ScopeEnds {
-        
-        /// <summary>
-        /// 何も返されていません。
-        /// 走査は、まだ継続しています。
-        /// </summary>
-        None,
-        
-        /// <summary>
-        /// Values other than None record how a scope was left.
-        /// </summary>
-        ReturnedValue,
-        
-        Breaked,
-        
-        Continue,
-    }
 }

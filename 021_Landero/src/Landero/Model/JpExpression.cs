@@ -74,7 +74,7 @@ namespace Landero.Model
                 sb.Append(statements[i]);
                 pps.Add(parser.ParseInto(statements[i], scope));
                 sb.Append(statements[i + 1]);
-                pps.Add(new ParticleToken(statements[i + 1]));
+                pps.Add(new 助詞字句(statements[i + 1]));
                 list.Add(statements[i + 1]);
             }
             var verb = statements[statements.Length - 1];
@@ -82,7 +82,7 @@ namespace Landero.Model
             PVerb verbTag;
             if (scope.Context.References.Registry.TryGet(verb, out verbTag))
             {
-                verbPhrase = new VerbToken(verb, verbTag);
+                verbPhrase = new 動詞字句(verb, verbTag);
                 pVerb = verbTag;
             }
             else
@@ -124,7 +124,7 @@ namespace Landero.Model
 
                 // A particle seen before any verb ends the scan, and the phrases gathered so far
                 // are taken as the verb text.
-                if (pp is ParticleToken || pp is ArgumentEndToken)
+                if (pp is 助詞字句 || pp is ArgumentEndToken)
                 {
                     hasArgument = false;
                     if (viewableVerb == null)
@@ -135,7 +135,7 @@ namespace Landero.Model
                     expression.defaultArgument = PPhrase.CreatePhrase(list);
                     break;
                 }
-                var pvt = pp as VerbToken;
+                var pvt = pp as 動詞字句;
                 if (pvt != null && viewableVerb == null)
                 {
                     viewableVerb = pp;
@@ -185,7 +185,7 @@ namespace Landero.Model
                 if (phrase is ISpaceRemarkToken || phrase is NewLineToken)
                     continue;
 
-                if (phrase is ParticleToken || phrase is ArgumentEndToken || phrase is TerminatorToken)
+                if (phrase is 助詞字句 || phrase is ArgumentEndToken || phrase is TerminatorToken)
                 {
                     expression.defaultArgument = list.CreateParsedPhrase();
                     break;
@@ -272,7 +272,7 @@ namespace Landero.Model
                     list2.Add(phrase);
                     continue;
                 }
-                if (phrase is ParticleToken || phrase is KeywordToken || phrase is TerminatorToken)
+                if (phrase is 助詞字句 || phrase is KeywordToken || phrase is TerminatorToken)
                 {
                     var particle = phrase.Text;
 
@@ -307,9 +307,9 @@ namespace Landero.Model
                     {
                         key = particle;
                     }
-                    if (!(phrase is ParticleToken))
+                    if (!(phrase is 助詞字句))
                     {
-                        phrase = new ParticleToken(particle, phrase.Position);
+                        phrase = new 助詞字句(particle, phrase.Position);
                     }
                     if (list.Count == 0)
                     {
@@ -406,7 +406,7 @@ namespace Landero.Model
             for (i = 0; i < parsedPhrases.Length; i++)
             {
                 var phrase = parsedPhrases[i];
-                if (phrase is ParticleToken && phrase.Text == particle)
+                if (phrase is 助詞字句 && phrase.Text == particle)
                     break;
 
                 if (phrase is ISpaceRemarkToken || phrase is NewLineToken)
@@ -501,7 +501,7 @@ namespace Landero.Model
                         if (phrase is ISpaceRemarkToken)
                             continue;
 
-                        if (phrase is ParticleToken)
+                        if (phrase is 助詞字句)
                         {
                             list.Clear();
                             continue;
@@ -580,7 +580,7 @@ namespace Landero.Model
                 int count = 0;
                 foreach (var phrase in parsedPhrases)
                 {
-                    if (phrase is ParticleToken)
+                    if (phrase is 助詞字句)
                     {
                         count++;
                     }

@@ -251,9 +251,9 @@ namespace Landero.Model
         private static List<Landero.TypeModel.PMethodInfo> FindMethods( Landero.TypeModel.PType type, Landero.Model.Phrase.IPhrase phrase )
         {
             List<Landero.TypeModel.PMethodInfo> methods = new List<Landero.TypeModel.PMethodInfo>();
-            if( phrase is VerbToken )
+            if( phrase is 動詞字句 )
             {
-                VerbToken verbToken = phrase as VerbToken;
+                動詞字句 verbToken = phrase as 動詞字句;
                 foreach( Landero.TypeModel.PMethodInfo overload in verbToken.ahp.Overloads )
                 {
                     if( type.IsInherit( overload.DeclaringType ) )
@@ -1075,7 +1075,7 @@ namespace Landero.CoreLibrary
             List<IProcedureParameter> parameters = new List<IProcedureParameter>(this.procedure.Parameters.Length + 1);
             PArgVariable variable = new PArgVariable(名前, null, this.procedure);
             UserParticleParameter parameter = new UserParticleParameter(variable, PParticle.Create(助詞),
-                new IPhrase[] { new VariableToken(variable) });
+                new IPhrase[] { new 変数字句(variable) });
             parameters.AddRange(this.procedure.Parameters);
             parameters.Add(parameter);
             this.procedure.Parameters = parameters.ToArray();
@@ -1244,13 +1244,13 @@ namespace Landero.CoreLibrary
         [自分("へ")]
         public プロデル変数 変数を加える([というAttribute]string 名前)
         {
-            PFieldVariable field;
-            field = field = new PFieldVariable(名前, null, AccessModifiers.Public, FieldAccessTypes.ReadAndWrite, this.construct);
+            フィールド変数定義 field;
+            field = field = new フィールド変数定義(名前, null, AccessModifiers.Public, FieldAccessTypes.ReadAndWrite, this.construct);
             this.construct.Fields.Add(field);
             // A field is written as three code items: bz(0), the declaration with the field as its
             // only phrase, then a newline.
             this.construct.CodeList.Add(new Model.bz(0));
-            this.construct.CodeList.Add(new DeclareFieldStatement(field, null, new IPhrase[] { new VariableToken(field) }, false));
+            this.construct.CodeList.Add(new DeclareFieldStatement(field, null, new IPhrase[] { new 変数字句(field) }, false));
             this.construct.CodeList.Add(NewLineToken.axk(Environment.NewLine));
             return new プロデル変数(field);
         }

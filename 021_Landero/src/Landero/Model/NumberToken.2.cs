@@ -7,13 +7,13 @@ namespace Landero.Model
     /// <summary>
     /// Number literal keeping its source text; the parsed value lives in the generic subclass.
     /// </summary>
-    public abstract class NumberToken : Token, Phrase.IConstantPhrase
+    public abstract class 数値字句 : Token, Phrase.IConstantPhrase
     {
         private string values;
 
         public abstract double ToDouble();
 
-        internal NumberToken(string text)
+        internal 数値字句(string text)
         {
             // Interned so repeated literals share one string instance.
             values = string.Intern(text);
@@ -31,36 +31,36 @@ namespace Landero.Model
         /// Wraps a boxed int, long, short, float, double or decimal; any other value type gives
         /// null, so callers must check.
         /// </summary>
-        internal static NumberToken Create(ValueType value, string text)
+        internal static 数値字句 Create(ValueType value, string text)
         {
             if (value is int)
             {
-                return new NumberToken<int>((int)value, text);
+                return new 数値字句<int>((int)value, text);
             }
 
             if (value is long)
             {
-                return new NumberToken<long>((long)value, text);
+                return new 数値字句<long>((long)value, text);
             }
 
             if (value is short)
             {
-                return new NumberToken<short>((short)value, text);
+                return new 数値字句<short>((short)value, text);
             }
 
             if (value is float)
             {
-                return new NumberToken<float>((float)value, text);
+                return new 数値字句<float>((float)value, text);
             }
 
             if (value is double)
             {
-                return new NumberToken<double>((double)value, text);
+                return new 数値字句<double>((double)value, text);
             }
 
             if (value is decimal)
             {
-                return new NumberToken<decimal>((decimal)value, text);
+                return new 数値字句<decimal>((decimal)value, text);
             }
 
             return null;

@@ -7,7 +7,7 @@ namespace Landero.Model
 	/// <summary>
 	/// 数値表現トークンを表します
 	/// </summary>
-	public class NumberToken<T> : NumberToken
+	public class 数値字句<T> : 数値字句
 	{
         #region フィールド (2)
 
@@ -18,7 +18,7 @@ namespace Landero.Model
 
         #region コンストラクタ (1)
 
-        internal NumberToken( T number, string inputtext )
+        internal 数値字句( T number, string inputtext )
 			: base( inputtext )
 		{
 			this.value = number;

@@ -8,7 +8,7 @@ namespace Landero.Model
     /// クラスのフィールド変数定義を表します。
     /// </summary>
     [種類("フィールド変数定義")]
-    public class PFieldVariable : PVariable, IPField, IPendingType
+    public class フィールド変数定義 : PVariable, IPField, IPendingType
     {
         AccessModifiers atttr;
         FieldAccessTypes fat;
@@ -19,7 +19,7 @@ namespace Landero.Model
         // Offset of the field. 
         internal int offset = -1;
 
-        internal PFieldVariable(string name, PType type,
+        internal フィールド変数定義(string name, PType type,
             AccessModifiers newVar, FieldAccessTypes koList, Construct declaringType)
             : base(name, type)
         {
@@ -50,7 +50,7 @@ namespace Landero.Model
         }
 
         /// <summary>
-        /// この<see cref="PFieldVariable"/>が、プロダイアにおいて静的に(共有して)扱われるかどうかを取得するか設定します。
+        /// この<see cref="フィールド変数定義"/>が、プロダイアにおいて静的に(共有して)扱われるかどうかを取得するか設定します。
         /// </summary>
         public bool IsStatic
         {
@@ -106,7 +106,7 @@ namespace Landero.Model
         }
 
         /// <summary>
-        /// この<see cref="PFieldVariable"/>オブジェクトへのアクセスがどのようにされるかを制御するアクセス修飾子を取得または設定します。
+        /// この<see cref="フィールド変数定義"/>オブジェクトへのアクセスがどのようにされるかを制御するアクセス修飾子を取得または設定します。
         /// </summary>
         /// <value>
         /// アクセス修飾子。

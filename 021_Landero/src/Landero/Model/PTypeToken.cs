@@ -7,7 +7,7 @@ namespace Landero.Model
 	/// <summary>
 	/// PType名を表します
 	/// </summary>
-	public class PTypeToken : TerminalToken, IRefactorableElement, IPTypePhrase, IPendingType
+	public class 種類字句 : TerminalToken, IRefactorableElement, IPTypePhrase, IPendingType
 	{
 		#region フィールド (1)
 
@@ -17,13 +17,13 @@ namespace Landero.Model
 
 		#region コンストラクタ (2)
 
-		internal PTypeToken( string inputtext, PType ptype )
+		internal 種類字句( string inputtext, PType ptype )
 			: base( inputtext )
 		{
 			this.ptype = ptype;
 		}
 
-		internal PTypeToken( string inputtext, CodePosition position, PType ptype )
+		internal 種類字句( string inputtext, CodePosition position, PType ptype )
 			: base( inputtext, position )
 		{
 			this.ptype = ptype;

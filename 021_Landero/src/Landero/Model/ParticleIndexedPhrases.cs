@@ -225,7 +225,7 @@ namespace Landero.Model
 				for( int i = 0; i < phraseArray.Length; i++ )
 				{
 					IPhrase phrase = phraseArray[i];
-					if( phrase is ParticleToken )
+					if( phrase is 助詞字句 )
 						count++;
 					else if( phrase is ActualComplementPhrase )
 						count++;

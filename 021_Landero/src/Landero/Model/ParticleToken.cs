@@ -7,7 +7,7 @@ namespace Landero.Model
 	/// <summary>
 	/// 助詞のトークンを表します
 	/// </summary>
-	public class ParticleToken : TerminalToken
+	public class 助詞字句 : TerminalToken
 	{
 
 		#region 変数 (1)
@@ -26,18 +26,18 @@ namespace Landero.Model
 
 		#region コンストラクタ (1)
 
-		public ParticleToken( string value ) : base( value ) { }
-		public ParticleToken( string value, CodePosition position ) : base( value, position ) { }
+		public 助詞字句( string value ) : base( value ) { }
+		public 助詞字句( string value, CodePosition position ) : base( value, position ) { }
 
 		#endregion コンストラクタ
 
 		#region メソッド (1)
 
-		public static ParticleToken Create( Phrase.IPhrase phrase )
+		public static 助詞字句 Create( Phrase.IPhrase phrase )
 		{
 			string text = phrase.Text;
 			// The position is copied from the source phrase after construction.
-			return new ParticleToken( text ) { Position = phrase.Position };
+			return new 助詞字句( text ) { Position = phrase.Position };
 		}
 
 		#endregion メソッド

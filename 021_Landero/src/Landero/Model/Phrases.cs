@@ -4,7 +4,7 @@ using System.Text;
 using Landero;
 using Landero.Model;
 using Landero.TypeModel;
-namespace Landero.Model
+namespace Landero.Model.Statement
 {
 	/// <summary>
 	/// 「対象限定文」の内容クラス。

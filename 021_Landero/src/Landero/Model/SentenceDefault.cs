@@ -42,7 +42,7 @@ namespace Landero.Model
 			for(int i = (phrases.Length) - 1; -1 < i; --i){
 				var phrase = phrases[i];
 				if(phrase is ISpaceRemarkToken || phrase is NewLineToken) { continue; }
-				if(phrase is ParticleToken || phrase is ExpressionBoundaryToken || phrase is ActualComplementPhrase || phrase is FormalComplementToken || phrase is NounAttributiveToken){
+				if(phrase is 助詞字句 || phrase is ExpressionBoundaryToken || phrase is ActualComplementPhrase || phrase is FormalComplementToken || phrase is NounAttributiveToken){
 					break;
 				}
 				// Inserting at the front keeps source order, e.g. phrases A B C collected as C, B,

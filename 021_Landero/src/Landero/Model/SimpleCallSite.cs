@@ -18,10 +18,10 @@ namespace Landero.Model
             // Only methods whose declaring type is a base of, or the same as, the type are kept;
             // an empty collection means no candidate.
             OverloadCollection d = new OverloadCollection();
-            VerbToken e;
-            if (b is VerbToken)
+            動詞字句 e;
+            if (b is 動詞字句)
             {
-                e = b as VerbToken;
+                e = b as 動詞字句;
                 foreach (PMethodInfo m in e.Verb.Overloads)
                 {
                     if (a.IsInherit(m.DeclaringType))

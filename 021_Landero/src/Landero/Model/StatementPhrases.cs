@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Landero.Model
+namespace Landero.Model.Statement
 {
 	/// <summary>
 	/// 「変える文」
@@ -319,7 +319,7 @@ namespace Landero.Model
 	}
 }
 
-namespace Landero.Model
+namespace Landero.Model.Statement
 {
 	/// <summary>
 	/// 「もし--なら」内容管理クラス
@@ -524,7 +524,7 @@ namespace Landero.Model
 	}
 }
 
-namespace Landero.Model
+namespace Landero.Model.Statement
 {
 	/// <summary>
 	/// 「繰り返し文」の内容クラス

@@ -7,7 +7,7 @@ namespace Landero.Model
     /// <summary>
     /// Landeroの予約語以外の文字列クラス
     /// </summary>
-	public class UnknownToken : Token, ILiteralPhrase
+	public class 未知語字句 : Token, ILiteralPhrase
 	{
         #region フィールド (3)
 
@@ -22,7 +22,7 @@ namespace Landero.Model
         /// <summary>
         /// Empty or whitespace-only text is rejected with an exception.
         /// </summary>
-        internal UnknownToken( string inputtext )
+        internal 未知語字句( string inputtext )
         {
             if( inputtext.Trim().Length == 0 )
                 throw new ArgumentNullException( "value" );
@@ -30,7 +30,7 @@ namespace Landero.Model
             this._text = String.Intern( inputtext );
         }
 
-        internal UnknownToken( string inputtext, CodePosition position)
+        internal 未知語字句( string inputtext, CodePosition position)
             : this(inputtext)
         {
             this.Position = position;
@@ -47,7 +47,7 @@ namespace Landero.Model
         /// </summary>
         internal void SetVariable(PVariable variable)
         {
-            _actualPhrase = new VariableToken(variable, _text, this.Position);
+            _actualPhrase = new 変数字句(variable, _text, this.Position);
             if( _oldName != null )
                 _oldName.Replace(this, _actualPhrase);
         }

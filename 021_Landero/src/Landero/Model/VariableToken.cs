@@ -8,7 +8,7 @@ namespace Landero.Model
 	/// <summary>
 	/// 命名変数参照表現を表現します。
 	/// </summary>
-	public class VariableToken : TerminalToken, IVariableToken, IRefactorableElement
+	public class 変数字句 : TerminalToken, IVariableToken, IRefactorableElement
 	{
 		#region フィールド (1)
 
@@ -21,24 +21,24 @@ namespace Landero.Model
 		/// <summary>
 		/// The variable's name is used as the token text.
 		/// </summary>
-		internal VariableToken( PVariable variable )
+		internal 変数字句( PVariable variable )
 			: this( variable, variable.Name )
 		{
 			this.variable = variable;
 		}
 
-		internal VariableToken( PVariable variable, string value )
+		internal 変数字句( PVariable variable, string value )
 			: base( value )
 		{
 			this.variable = variable;
 		}
 
-		internal VariableToken( PVariable variable, CodePosition position )
+		internal 変数字句( PVariable variable, CodePosition position )
 			: this( variable, variable.Name, position )
 		{
 		}
 
-		internal VariableToken( PVariable variable, string value, CodePosition position )
+		internal 変数字句( PVariable variable, string value, CodePosition position )
 			: base( value, position )
 		{
 			this.variable = variable;

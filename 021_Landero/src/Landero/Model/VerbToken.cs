@@ -7,7 +7,7 @@ namespace Landero.Model
 	/// <summary>
 	/// 動詞のトークンを表します
 	/// </summary>
-	public class VerbToken : TerminalToken
+	public class 動詞字句 : TerminalToken
 	{
 
 		#region フィールド (2)
@@ -19,12 +19,12 @@ namespace Landero.Model
 
 		#region コンストラクタ (3)
 
-		internal VerbToken( string stopperToken, PVerb verb ) : base( stopperToken ) { Verb = verb; }
-		internal VerbToken( IPhrase phrase, PVerb verb ) : base( phrase.Text, phrase.Position ) { Verb = verb; }
+		internal 動詞字句( string stopperToken, PVerb verb ) : base( stopperToken ) { Verb = verb; }
+		internal 動詞字句( IPhrase phrase, PVerb verb ) : base( phrase.Text, phrase.Position ) { Verb = verb; }
 		/// <summary>
 		/// Takes the verb and position from an existing token but uses new text.
 		/// </summary>
-		internal VerbToken( string stopperToken, VerbToken token ) : base( stopperToken, token.Position ) { Verb = token.Verb; }
+		internal 動詞字句( string stopperToken, 動詞字句 token ) : base( stopperToken, token.Position ) { Verb = token.Verb; }
 
 		#endregion コンストラクタ
 

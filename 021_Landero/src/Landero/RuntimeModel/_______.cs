@@ -11,7 +11,7 @@ namespace Landero.RuntimeModel
 	/// Windows.Forms.Control を派生して作られるコントロールを作成出来ます。
 	/// ただし、Landero に用意されているコントロールと重複するコントロールの作成は避けてください。
 	/// </remarks>
-	[種類(LoadMode = Landero.TypeModel.ClassLoadMode.NonRealtime)]
+	[種類(LoadMode = ClassLoadMode.NonRealtime)]
 	[非表示]
 	[メインスレッド]
 	[対応型(typeof(Control))]

@@ -176,7 +176,7 @@ namespace Landero.Multimedia
 						{
 							for (int j = 0; j < NoteOff.Count; j++)
 							{
-								thisMidiDevice.NoteOff(i, NoteOff[j]);
+								thisMidiDevice.NoteOff(m_channels[i].Channel, NoteOff[j]);
 							}
 
 							// The event index advances only after an earlier event has sounded, so

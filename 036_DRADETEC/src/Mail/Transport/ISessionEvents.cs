@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using Mime.Net;
+using DRADETEC.Net;
 
 namespace Mail.Transport
 {

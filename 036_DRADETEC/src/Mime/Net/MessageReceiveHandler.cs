@@ -1,7 +1,10 @@
 using System;
 
-namespace Mime.Net
+namespace DRADETEC.Net
 {
+	/// <summary>メッセージを受信した時のイベントを処理するメソッドを表します。</summary>
+	public delegate void MessageReceiveHandler(object sender, MessageArgs e);
+
 	internal class ImapProtocolException : Exception
 	{
 		internal ImapProtocolException()

@@ -1,6 +1,6 @@
 using System.IO;
 
-namespace Mime.Reader
+namespace DRADETEC.Reader
 {
 	/// <summary>
 	/// Reads the input one CRLF-terminated line at a time, up to a line that starts with the key.

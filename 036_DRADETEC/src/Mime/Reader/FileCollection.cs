@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace Mime.Reader
+namespace DRADETEC.Reader
 {
 	/// <summary>
 	/// 添付ファイル格納クラスのコレクション

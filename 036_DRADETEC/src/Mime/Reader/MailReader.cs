@@ -1,10 +1,10 @@
-namespace Mime.Reader
+namespace DRADETEC.Reader
 {
   using System;
   using System.IO;
   using System.Text;
-  using Mime.Reader.Header;
-  using Mime.Transfer;
+  using DRADETEC.Reader.Header;
+  using DRADETEC.Transfer;
 
   /// <summary>
   /// Represents the main mail object.

@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace Mime.Reader
+namespace DRADETEC.Reader
 {
 	/// <summary>
 	/// MIME Part要素のコレクション

@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-namespace Mime.Transfer
+namespace DRADETEC.Transfer
 {
     /// <summary>
     /// Base64形式でのエンコードを定義するクラス。
@@ -151,4 +151,4 @@ namespace Mime.Transfer
 
         #endregion
     }
-} // Mime.Transfer
+} // DRADETEC.Transfer

@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-namespace Mime.Transfer
+namespace DRADETEC.Transfer
 {
     /// <summary>
     /// 文字列をQuoted-Printableにエンコードする処理を定義するクラス。
@@ -210,4 +210,4 @@ namespace Mime.Transfer
 
         #endregion
     }
-} // Mime.Transfer
+} // DRADETEC.Transfer

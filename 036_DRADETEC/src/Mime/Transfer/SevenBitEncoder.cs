@@ -1,6 +1,6 @@
 using System.Text;
 
-namespace Mime.Transfer
+namespace DRADETEC.Transfer
 {
     /// <summary>
     /// メール用のコード。
@@ -65,4 +65,4 @@ namespace Mime.Transfer
             get { return "7bit"; }
         }
     }
-} // Mime.Transfer
+} // DRADETEC.Transfer

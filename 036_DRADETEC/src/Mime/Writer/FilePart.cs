@@ -2,10 +2,10 @@ using System.IO;
 using System.Text;
 using System.Collections;
 
-using Mime.Transfer;
-using Mime.Writer.Header;
+using DRADETEC.Transfer;
+using DRADETEC.Writer.Header;
 
-namespace Mime.Writer
+namespace DRADETEC.Writer
 {
     /// <summary>
     /// 添付ファイルを定義するクラス。
@@ -327,4 +327,4 @@ namespace Mime.Writer
             }
         }
     }
-} // Mime.Writer
+} // DRADETEC.Writer

@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 
 using System.Collections;
 
-namespace Mime.Writer
+namespace DRADETEC.Writer
 {
     /// <summary>
     /// メールアドレスのcollectionクラス。
@@ -97,4 +97,4 @@ namespace Mime.Writer
         /// </summary>
         private bool validate;
     }
-} // Mime.Writer
+} // DRADETEC.Writer

@@ -2,10 +2,10 @@ using System;
 using System.IO;
 using System.Text;
 
-using Mime.Transfer;
-using Mime.Writer.Header;
+using DRADETEC.Transfer;
+using DRADETEC.Writer.Header;
 
-namespace Mime.Writer
+namespace DRADETEC.Writer
 {
     /// <summary>
     /// SMTP規格のメッセージを作成する処理を定義するクラス。
@@ -204,4 +204,4 @@ namespace Mime.Writer
         /// </summary>
         private IPart body { get; set; }
     }
-} // Mime.Writer
+} // DRADETEC.Writer

@@ -3,10 +3,10 @@ using System.IO;
 using System.Text;
 using System.Collections;
 
-using Mime.Transfer;
-using Mime.Writer.Header;
+using DRADETEC.Transfer;
+using DRADETEC.Writer.Header;
 
-namespace Mime.Writer
+namespace DRADETEC.Writer
 {
     /// <summary>
     /// メールパーツのリストクラス。
@@ -170,4 +170,4 @@ namespace Mime.Writer
             get { return this.Header; }
         }
     }
-} // Mime.Writer
+} // DRADETEC.Writer

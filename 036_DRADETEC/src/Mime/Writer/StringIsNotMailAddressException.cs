@@ -1,6 +1,6 @@
 using System;
 
-namespace Mime.Writer
+namespace DRADETEC.Writer
 {
     /// <summary>
     /// 文字列がメールアドレスでない時に発生する例外を定義するクラス。
@@ -15,4 +15,4 @@ namespace Mime.Writer
         internal StringIsNotMailAddressException(string e) : base(e) { }
 
     }
-} // Mime.Writer
+} // DRADETEC.Writer

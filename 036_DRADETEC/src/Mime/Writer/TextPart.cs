@@ -1,10 +1,10 @@
 using System.IO;
 using System.Text;
 
-using Mime.Transfer;
-using Mime.Writer.Header;
+using DRADETEC.Transfer;
+using DRADETEC.Writer.Header;
 
-namespace Mime.Writer
+namespace DRADETEC.Writer
 {
     /// <summary>
     /// メール要件のテキストクラス。
@@ -224,4 +224,4 @@ namespace Mime.Writer
         /// </summary>
         private HeaderCollection Header;
     }
-} // Mime.Writer
+} // DRADETEC.Writer

@@ -14,13 +14,13 @@ namespace Landero.Model.Phrase
 		[System.Diagnostics.DebuggerBrowsable( System.Diagnostics.DebuggerBrowsableState.Never )]
 		private IPhrase _expression;
 		[System.Diagnostics.DebuggerBrowsable( System.Diagnostics.DebuggerBrowsableState.Never )]
-		private ParticleToken _particle;
+		private 助詞字句 _particle;
 
 		#endregion フィールド
 
 		#region コンストラクタ (2)
 
-		internal ActualComplementPhrase( IPhrase[] phrases, IPhrase expression, ParticleToken particle )
+		internal ActualComplementPhrase( IPhrase[] phrases, IPhrase expression, 助詞字句 particle )
 		{
 			this._phrases = phrases;
 			this._expression = expression;
@@ -30,12 +30,12 @@ namespace Landero.Model.Phrase
 			// and _expression through Replace.
 			foreach( IPhrase p in phrases )
 			{
-				if( p is UnknownToken )
-					(p as UnknownToken).DefinedByRemesh( this );
+				if( p is 未知語字句 )
+					(p as 未知語字句).DefinedByRemesh( this );
 			}
 		}
 
-		internal ActualComplementPhrase( IPhrase phrase, ParticleToken particle )
+		internal ActualComplementPhrase( IPhrase phrase, 助詞字句 particle )
 			: this( new IPhrase[] { phrase, particle }, phrase, particle )
 		{
 		}
@@ -52,7 +52,7 @@ namespace Landero.Model.Phrase
 		/// <summary>
 		/// 代助詞を取得する
 		/// </summary>
-		public ParticleToken Particle
+		public 助詞字句 Particle
 		{
 			get { return _particle; }
 		}

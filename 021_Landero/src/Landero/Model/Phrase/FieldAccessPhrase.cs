@@ -11,19 +11,19 @@ namespace Landero.Model.Phrase
     /// </summary>
     public class FieldAccessPhrase : ObjectAccessPhrase
     {
-        PFieldVariable field;
+        フィールド変数定義 field;
 
         /// <summary>
         /// FieldAccessPhraseクラスの新しいインスタンスを初期化します。
         /// </summary>
         /// <param name="field">アクセスする変数へのParserによる参照を取得します。</param>
-        public FieldAccessPhrase(PFieldVariable field, IPhrase[] phrases)
+        public FieldAccessPhrase(フィールド変数定義 field, IPhrase[] phrases)
             : base(phrases)
         {
             this.field = field;
         }
 
-        public PFieldVariable FieldVariable
+        public フィールド変数定義 FieldVariable
         {
             get { return field; }
         }

@@ -1,6 +1,6 @@
 using Mail.Transport;
 
-namespace Mime.Pop.Command
+namespace DRADETEC.Pop.Command
 {
 	abstract class PopCommand : ISessionEvents
 	{

@@ -1,6 +1,6 @@
 using System.Text.RegularExpressions;
 
-namespace Mime.Reader.Header
+namespace DRADETEC.Reader.Header
 {
 	/// <summary>
 	/// Content-Typeを抽出し保持する。

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 
-namespace Mime.Reader.Header
+namespace DRADETEC.Reader.Header
 {
 	/// <summary>
 	/// 日時

@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace Mime.Reader.Header
+namespace DRADETEC.Reader.Header
 {
 	/// <summary>
 	/// Hedaer要素を格納するCollection

@@ -1,8 +1,8 @@
 using System.Text.RegularExpressions;
 using System.Text;
-using Mime.Transfer;
+using DRADETEC.Transfer;
 
-namespace Mime.Reader.Header
+namespace DRADETEC.Reader.Header
 {
 	/// <summary>
 	/// ヘッダ内の１行を格納するクラス

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.IO;
 
-namespace Mime.Reader.Header
+namespace DRADETEC.Reader.Header
 {
 	internal class ParameterList
 	{
@@ -106,7 +106,7 @@ namespace Mime.Reader.Header
 				byte[] buff = System.Text.Encoding.ASCII.GetBytes(m.Groups["DATA"].Value);
 
 				// デコード
-				byte[] ed = new Mime.Transfer.QuotedPrintableEncoding('%').Decode(buff);
+				byte[] ed = new DRADETEC.Transfer.QuotedPrintableEncoding('%').Decode(buff);
 
 				// 格納
 				ms.Write(ed, 0, ed.Length);

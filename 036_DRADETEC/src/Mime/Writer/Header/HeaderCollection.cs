@@ -1,7 +1,7 @@
 using System.Text;
 using System.Collections;
 
-namespace Mime.Writer.Header
+namespace DRADETEC.Writer.Header
 {
     /// <summary>
     /// ヘッダー情報のコレクションを定義するクラス。
@@ -118,4 +118,4 @@ namespace Mime.Writer.Header
             }
         }
     }
-} // Mime.Writer.Header
+} // DRADETEC.Writer.Header

@@ -1,9 +1,9 @@
 using System.Text;
 using System.Collections;
 
-using Mime.Transfer;
+using DRADETEC.Transfer;
 
-namespace Mime.Writer.Header
+namespace DRADETEC.Writer.Header
 {
     /// <summary>
     /// ヘッダー情報を定義するクラス。
@@ -428,4 +428,4 @@ namespace Mime.Writer.Header
             }
         }
     }
-} // Mime.Writer.Header
+} // DRADETEC.Writer.Header

@@ -1,0 +1,9 @@
+namespace Landero
+{
+    /// <summary>
+    /// ホストに格納するサービスであることを示します。
+    /// </summary>
+    public interface IIreHostService
+    {
+    }
+}

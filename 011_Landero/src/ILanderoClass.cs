@@ -1,0 +1,10 @@
+namespace Landero
+{
+    /// <summary>
+    /// スクリプトから種類として使える部品であることを示します。
+    /// </summary>
+    public interface ILanderoClass
+    {
+
+    }
+}

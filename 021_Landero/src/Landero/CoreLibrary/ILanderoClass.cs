@@ -1,9 +1,0 @@
-using Landero.RuntimeModel;
-
-namespace Landero.CoreLibrary
-{
-    public interface ILanderoClass : ISetHost
-    {
-
-    }
-}

@@ -1,0 +1,6 @@
+namespace Landero
+{
+	public class LibraryLoader
+	{
+	}
+}

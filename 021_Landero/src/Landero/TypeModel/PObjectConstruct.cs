@@ -1,0 +1,167 @@
+using System;
+using Converters;
+using Landero.Model;
+using Landero.Model.Phrase;
+using Landero.TypeModel;
+
+namespace Landero.RuntimeModel
+{
+	/// <summary>
+	/// スクリプトで定義された種類（<see cref="Construct"/>）のオブジェクトを表します。
+	/// フィールドの値はこのオブジェクトのスコープが持ちます。
+	/// </summary>
+	public class PObjectConstruct : IPObject
+	{
+		readonly ScriptEngine engine;
+		readonly Construct construct;
+		readonly bool isStatic;
+		ConstructScope scope;
+		IPObject inheritance;
+		bool isRemoved;
+
+		public PObjectConstruct(ScriptEngine engine, Construct construct, bool asStatic)
+		{
+			this.engine = engine;
+			this.construct = construct;
+			this.isStatic = asStatic;
+		}
+
+		/// <summary>このオブジェクトの種類を取得します。</summary>
+		public PType LanderoType
+		{
+			get { return construct; }
+		}
+
+		/// <summary>継承元の種類のオブジェクトを取得します。継承元がなければ null です。</summary>
+		public IPObject Inheritance
+		{
+			get { return inheritance; }
+		}
+
+		/// <summary>静的なフィールドも持つ（共有の）オブジェクトかどうかを取得します。</summary>
+		public bool IsStatic
+		{
+			get { return isStatic; }
+		}
+
+		public bool IsRemoved
+		{
+			get { return isRemoved; }
+		}
+
+		/// <summary>
+		/// 継承元のオブジェクトがあればその管理オブジェクトを、なければこのオブジェクト自身を返します。
+		/// </summary>
+		public object ManagedObject
+		{
+			get { return inheritance != null ? inheritance.ManagedObject : this; }
+		}
+
+		/// <summary>このオブジェクトのフィールドを持つスコープを取得します。</summary>
+		internal ConstructScope GetScope()
+		{
+			if (scope == null)
+			{
+				scope = new ConstructScope(engine, this, isStatic);
+			}
+			return scope;
+		}
+
+		/// <summary>
+		/// 継承元のオブジェクトを作り、呼び出し元のスコープで「はじめ」手順を実行します。
+		/// </summary>
+		/// <param name="callerScope">呼び出し元のスコープ。</param>
+		/// <param name="parameters">「はじめ」手順へ渡す値。</param>
+		/// <param name="inherit">作成済みの継承元オブジェクト。null なら継承型から作ります。</param>
+		internal void RawInitialize(ScriptScope callerScope, ILanderoValue[] parameters, IPObject inherit)
+		{
+			inheritance = inherit;
+			var baseType = construct.継承型;
+			if (inheritance == null && baseType != null && baseType.CanInstancing)
+			{
+				inheritance = baseType.CreateInstance(engine, isStatic) as IPObject;
+			}
+			GetScope();
+			if (parameters == null)
+			{
+				parameters = new ILanderoValue[0];
+			}
+			var types = new PType[parameters.Length];
+			for (int i = 0; i < parameters.Length; i++)
+			{
+				types[i] = parameters[i] == null ? null : parameters[i].LanderoType;
+			}
+			FixedProcedure entry = construct.GetEntryCode(types);
+			if (entry != null)
+			{
+				var invoker = new ProcedureInvoker(entry, scope, callerScope);
+				invoker.Execute(parameters);
+			}
+		}
+
+		/// <summary>引数なしで初期化します。</summary>
+		internal void Initialize(ScriptScope callerScope, ILanderoValue[] parameters, IPObject inherit)
+		{
+			RawInitialize(callerScope, parameters, inherit);
+		}
+
+		public bool EqualReference(IPObject pobject)
+		{
+			return ReferenceEquals(this, pobject);
+		}
+
+		/// <summary>
+		/// このオブジェクトか継承元のうち、指定した種類のものを選びます。
+		/// </summary>
+		public bool SelectPObject(PType searchType, out IPObject result)
+		{
+			if (searchType == null || searchType.IsAssignable(construct))
+			{
+				result = this;
+				return true;
+			}
+			if (inheritance != null)
+			{
+				return inheritance.SelectPObject(searchType, out result);
+			}
+			result = null;
+			return false;
+		}
+
+		public string GetDebugName()
+		{
+			return construct.Name;
+		}
+
+		public IPObject GetChild(IPhrase phrase, bool recursive, IScope scope)
+		{
+			return inheritance != null ? inheritance.GetChild(phrase, recursive, scope) : null;
+		}
+
+		public bool ToManagedValue(Type managedType, out object result)
+		{
+			if (managedType.IsInstanceOfType(this))
+			{
+				result = this;
+				return true;
+			}
+			if (inheritance != null)
+			{
+				return inheritance.ToManagedValue(managedType, out result);
+			}
+			result = null;
+			return false;
+		}
+
+		/// <summary>このオブジェクトを破棄済みにします。</summary>
+		internal void Remove()
+		{
+			isRemoved = true;
+		}
+
+		public override string ToString()
+		{
+			return construct.Name;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace DRADETEC.Net
+{
+	/// <summary>
+	/// メールサーバーに接続するクライアントを表します。
+	/// </summary>
+	public interface IClient
+	{
+	}
+}
