@@ -3,7 +3,6 @@ using System.IO;
 using DRADETEC.Net;
 using DRADETEC.Reader;
 using DRADETEC.Reader.Header;
-using Utopia;
 
 namespace Landero.Network.Mail
 {

@@ -1,4 +1,3 @@
-using Utopia;
 
 namespace Landero.Network.Mail
 {

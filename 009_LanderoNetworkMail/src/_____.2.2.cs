@@ -1,6 +1,5 @@
 using System;
 using DRADETEC.Net;
-using Utopia;
 
 namespace Landero.Network.Mail {
 	/// <summary>

@@ -1,7 +1,6 @@
 using Landero.Data;
 using Landero.Data.DBMS;
 using Landero.Host;
-using brirevo.Host;
 
 namespace Landero.Data
 {

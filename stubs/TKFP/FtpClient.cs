@@ -424,6 +424,11 @@ namespace TKFP.Net
 						Stream stream = encrypted ? StartTls(raw) : raw;
 						work(stream);
 						stream.Flush();
+						if (encrypted)
+						{
+							// The server reads a TLS close as the end of an upload.
+							((SslStream)stream).ShutdownAsync().Wait();
+						}
 						stream.Dispose();
 					}
 					data.Close();

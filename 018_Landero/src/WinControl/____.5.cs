@@ -6,7 +6,6 @@ using 種類Attribute = brirevo.Host.種類Attribute;
 using 手順Attribute = brirevo.Host.手順Attribute;
 
 
-using brirevo.Host;
 namespace Landero.WinControl {
 	[種類Attribute("ハッシュ")]
 	public class ハッシュ {

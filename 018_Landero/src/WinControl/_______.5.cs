@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using brirevo.Control.WinForm;
-using brirevo.Host;
 using System.Drawing;
 using Landero.Core;
 

@@ -5,7 +5,6 @@ using System.ComponentModel.Design;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Design;
-using brirevo.Host;
 using System.Drawing.Printing;
 using System.IO;
 

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Windows.Forms;
-using brirevo.Host;
 
 namespace Landero.WinControl
 {

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 
-using brirevo.Host;
 
 namespace Landero.WinControl
 {

@@ -46,7 +46,7 @@ namespace Converters
         {
             // The phrase type is read from the token class's attribute rather than named directly,
             // so it follows whatever that attribute declares.
-            return c == Landero.Model.Phrase.PPhrase.GetPhraseType(typeof(条件末尾字句));
+            return c == Landero.Model.PPhrase.GetPhraseType(typeof(条件末尾字句));
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace Converters
         {
             // The phrase type comes from the token class, so this stays in step with IsType if the
             // class moves.
-            return type == Landero.Model.Phrase.PPhrase.GetPhraseType(typeof(ひらがな字句));
+            return type == Landero.Model.PPhrase.GetPhraseType(typeof(ひらがな字句));
         }
 
         public override Token FindToken(ParseContext<IPhraseResolver> tokenInfo, string value)

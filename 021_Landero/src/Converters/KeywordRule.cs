@@ -37,7 +37,7 @@ namespace Converters
 		///		指定する字の種類が含まれているかを確認します。
 		/// </summary>
 		public bool IsPhraseType(PhraseTypes condition)
-		{ return (condition == Landero.Model.Phrase.PPhrase.GetPhraseType(typeof(KeywordToken))); }
+		{ return (condition == Landero.Model.PPhrase.GetPhraseType(typeof(KeywordToken))); }
 
 		/// <summary>
 		///		指定した分解機を使用して新たな字句解析を行います。

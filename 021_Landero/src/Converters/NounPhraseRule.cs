@@ -31,7 +31,7 @@ namespace Converters
 
         public override bool IsPhraseType(Landero.PhraseTypes type)
         {
-            return type == Landero.Model.Phrase.PPhrase.GetPhraseType(typeof(global::KeywordRules.NaParticleToken));
+            return type == Landero.Model.PPhrase.GetPhraseType(typeof(global::KeywordRules.NaParticleToken));
         }
 
 

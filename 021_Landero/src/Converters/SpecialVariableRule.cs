@@ -29,7 +29,7 @@ namespace Converters
 
 		public override bool IsPhraseType(PhraseTypes type)
 		{
-			return type == Landero.Model.Phrase.PPhrase.GetPhraseType(typeof(Landero.Model.特別変数字句));
+			return type == Landero.Model.PPhrase.GetPhraseType(typeof(Landero.Model.特別変数字句));
 		}
 
 		public override Token FindToken(ParseContext<IPhraseResolver> tokenInfo, string value)

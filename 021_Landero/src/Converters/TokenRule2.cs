@@ -33,7 +33,7 @@ namespace Converters
 
         public override bool IsPhraseType(PhraseTypes type)
         {
-            return type == Landero.Model.Phrase.PPhrase.GetPhraseType(typeof(T0));
+            return type == Landero.Model.PPhrase.GetPhraseType(typeof(T0));
         }
 
 

@@ -30,7 +30,7 @@ namespace Converters
         /// </summary>
         public override bool IsPhraseType(PhraseTypes type)
         {
-            return type == Landero.Model.Phrase.PPhrase.GetPhraseType(typeof(T0));
+            return type == Landero.Model.PPhrase.GetPhraseType(typeof(T0));
         }
     }
 }

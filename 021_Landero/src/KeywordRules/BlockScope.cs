@@ -10,14 +10,14 @@ namespace KeywordRules
 {
     internal class BlockScope : global::Converters.VariableScope
     {
-        private Landero.Model.Phrase.ブロック句 block ;
+        private Landero.Model.ブロック句 block ;
         protected global::Converters.ScriptScope parentScope;
 
         /// <summary>
         /// parent is the lookup scope; outer receives control-flow state and supplies ErrorInfo,
         /// replacing the value copied from parent.
         /// </summary>
-        internal BlockScope(ScriptEngine engine, global::Converters.ScriptScope parent, global::Converters.ScriptScope outer, Landero.Model.Phrase.ブロック句 phrase) : base(engine, parent , phrase.aqn)
+        internal BlockScope(ScriptEngine engine, global::Converters.ScriptScope parent, global::Converters.ScriptScope outer, Landero.Model.ブロック句 phrase) : base(engine, parent , phrase.aqn)
         {
             parentScope = outer;
             block = phrase;

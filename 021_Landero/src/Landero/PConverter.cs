@@ -1,7 +1,213 @@
+using System;
+using Landero.RuntimeModel;
+using Landero.TypeModel;
+
 namespace Landero
 {
-	/// <summary>プロデルの値と .NET の値の変換を行います。</summary>
+	/// <summary>
+	/// プロデルの値と .NET の値を相互に変換します。型ごとの変換は、プラグインの [変換器] が登録した変換器に任せます。
+	/// </summary>
 	public static class PConverter
 	{
+		/// <summary>
+		/// .NET の値からプロデルの値を作ります。プロデルの値ならそのまま、変換器があれば変換器で、プラグインのクラスなら包んで返します。
+		/// </summary>
+		public static ILanderoValue CreateValue(object value)
+		{
+			if (value == null) return null;
+			var pvalue = value as ILanderoValue;
+			if (pvalue != null) return pvalue;
+			IPConverter converter;
+			if (TypeModel.PluginManager.TryGetConverter(value.GetType(), out converter))
+			{
+				var created = converter.CreatePValue(value);
+				if (created != null) return created;
+			}
+			return PObjectPlugin.CreateFrom(value as ILanderoClass);
+		}
+
+		/// <summary>.NET の値からプロデルの値を作ります。</summary>
+		public static ILanderoValue ToLanderoValue(object value)
+		{
+			return CreateValue(value);
+		}
+
+		/// <summary>.NET の値からプロデルの値を作ります。</summary>
+		public static ILanderoValue ToPValue(object value)
+		{
+			return CreateValue(value);
+		}
+
+		/// <summary>
+		/// 値を指定した .NET の型に変換します。変換できなければ null（値型なら既定値）です。
+		/// </summary>
+		public static object ConvertTo(object value, Type outputType)
+		{
+			if (value == null)
+			{
+				return outputType.IsValueType ? Activator.CreateInstance(outputType) : null;
+			}
+			if (outputType.IsInstanceOfType(value)) return value;
+			object result;
+			var convertable = value as IPConvertable;
+			if (convertable != null && convertable.ToManagedValue(outputType, out result))
+			{
+				return result;
+			}
+			IPConverter converter;
+			var pvalue = value as ILanderoValue;
+			if (pvalue != null && TypeModel.PluginManager.TryGetConverter(outputType, out converter))
+			{
+				if (converter.TryConvertTo(pvalue, outputType, out result))
+				{
+					return result;
+				}
+			}
+			if (outputType.IsEnum && value is string)
+			{
+				return EnumFromString(outputType, (string)value);
+			}
+			if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(outputType))
+			{
+				return System.Convert.ChangeType(value, outputType);
+			}
+			return null;
+		}
+
+		/// <summary>値を指定した .NET の型に変換します。</summary>
+		public static T ConvertTo<T>(object value)
+		{
+			return (T)ConvertTo(value, typeof(T));
+		}
+
+		/// <summary>
+		/// 値を指定した型として取り出します。プロデルの値の型を求められたら、先にプロデルの値にしてから変換します。
+		/// </summary>
+		public static object CastTo(object value, Type outputType)
+		{
+			if (value != null && !outputType.IsInstanceOfType(value) && typeof(ILanderoValue).IsAssignableFrom(outputType))
+			{
+				var pvalue = CreateValue(value);
+				if (outputType.IsInstanceOfType(pvalue)) return pvalue;
+				var managed = pvalue as IPManagedValue;
+				if (managed != null && outputType.IsInstanceOfType(managed.ManagedObject)) return managed.ManagedObject;
+			}
+			var wrapper = value as IPManagedValue;
+			if (wrapper != null && outputType.IsInstanceOfType(wrapper.ManagedObject))
+			{
+				return wrapper.ManagedObject;
+			}
+			return ConvertTo(value, outputType);
+		}
+
+		/// <summary>値を指定した型として取り出します。</summary>
+		public static T CastTo<T>(object value)
+		{
+			return (T)CastTo(value, typeof(T));
+		}
+
+		/// <summary>値を .NET の型に変換します。</summary>
+		public static object ToManagedValue(object value, Type managedType)
+		{
+			return ConvertTo(value, managedType);
+		}
+
+		/// <summary>指定した型から型へ変換できるかどうかを判定します。</summary>
+		public static bool CanConvert(Type fromType, Type toType)
+		{
+			IPConverter converter;
+			return CanConvert(fromType, toType, out converter);
+		}
+
+		/// <summary>指定した型から型へ変換できるかどうかを判定し、使う変換器を返します。</summary>
+		public static bool CanConvert(Type fromType, Type toType, out IPConverter converter)
+		{
+			if (fromType == null || toType == null)
+			{
+				converter = null;
+				return false;
+			}
+			if (TypeModel.PluginManager.TryGetConverter(toType, out converter) && converter.CanConvert(fromType, toType))
+			{
+				return true;
+			}
+			if (TypeModel.PluginManager.TryGetConverter(fromType, out converter) && converter.CanConvert(fromType, toType))
+			{
+				return true;
+			}
+			converter = null;
+			return toType.IsAssignableFrom(fromType);
+		}
+
+		/// <summary>
+		/// 種類を指定してプロデルの値を変換します。変換できなければ false で、値はそのままです。
+		/// </summary>
+		public static bool TryCast(PType ptype, ref ILanderoValue value)
+		{
+			if (ptype == null || value == null || ptype.IsAssignable(value.LanderoType)) return true;
+			IPConverter converter;
+			ILanderoValue result;
+			if (ptype.ManagedType != null && TypeModel.PluginManager.TryGetConverter(ptype.ManagedType, out converter))
+			{
+				if (converter.Cast(value, ptype, out result))
+				{
+					value = result;
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>列挙型の値を名前から作ります。名前がなければ例外です。</summary>
+		public static object EnumFromString(Type enumType, string name)
+		{
+			return Enum.Parse(enumType, name.Trim());
+		}
+
+		/// <summary>列挙型の値を名前から作ります。</summary>
+		public static object ToObject(Type enumType, string name)
+		{
+			return EnumFromString(enumType, name);
+		}
+
+		/// <summary>値の文字列表現を取得します。</summary>
+		public static string ToString(object value)
+		{
+			if (value == null) return string.Empty;
+			var str = value as IPStringConvertable;
+			if (str != null) return str.内容;
+			return value.ToString();
+		}
+
+		/// <summary>値を比べます。比べられなければ、等しいかどうかだけを参照で判定します。</summary>
+		public static bool Compare(ILanderoValue left, ILanderoValue right, OperatorTypes compareType)
+		{
+			var comparable = left as IPComparable;
+			var valueType = right as IPValueType;
+			if (comparable != null && valueType != null)
+			{
+				return comparable.Compare(valueType, compareType);
+			}
+			switch (compareType)
+			{
+				case OperatorTypes.Equal:
+					return ReferenceEquals(left, right) || left != null && left.Equals(right);
+				case OperatorTypes.NotEqual:
+					return !Compare(left, right, OperatorTypes.Equal);
+				default:
+					return false;
+			}
+		}
+
+		/// <summary>真偽値を否定します。真偽値でなければ値のままです。</summary>
+		public static ILanderoValue Negate(ILanderoValue value)
+		{
+			object b;
+			if (value != null && value.ToManagedValue(typeof(bool), out b) && b is bool)
+			{
+				return CreateValue(!(bool)b);
+			}
+			return value;
+		}
 	}
 }

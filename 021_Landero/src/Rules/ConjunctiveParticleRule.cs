@@ -29,7 +29,7 @@ namespace Rules
         /// <summary>連用助詞</summary>
         public bool IsPhraseType(PhraseTypes type)
         {
-            return type == Landero.Model.Phrase.PPhrase.GetPhraseType(typeof(連用助詞字句));
+            return type == Landero.Model.PPhrase.GetPhraseType(typeof(連用助詞字句));
         }
 
 

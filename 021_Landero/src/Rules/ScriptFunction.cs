@@ -70,7 +70,7 @@ namespace Rules
     /// </summary>
     internal class BlockPhraseEventBinder : ScriptEventBinder
     {
-		private readonly Landero.Model.Phrase.ブロック句 代替;
+		private readonly Landero.Model.ブロック句 代替;
         Converters.ScriptScope _parent;
 
         /// <summary>
@@ -78,7 +78,7 @@ namespace Rules
         /// </summary>
         /// <param name="代替">実行対象のブロック句です。</param>
         /// <param name="scope">ブロック句を実行するスコープです。</param>
-        internal BlockPhraseEventBinder(Landero.Model.Phrase.ブロック句 代替, Converters.ScriptScope scope)
+        internal BlockPhraseEventBinder(Landero.Model.ブロック句 代替, Converters.ScriptScope scope)
             : base(scope.Engine)
         {
 

@@ -29,7 +29,7 @@ namespace Rules
 
         public bool IsPhraseType(PhraseTypes type)
         {
-            return type == Landero.Model.Phrase.PPhrase.GetPhraseType(typeof(単位数詞字句));
+            return type == Landero.Model.PPhrase.GetPhraseType(typeof(単位数詞字句));
         }
 
 

@@ -36,7 +36,7 @@ namespace Rules
 
         public virtual bool IsPhraseType(PhraseTypes type)
         {
-            return type == Landero.Model.Phrase.PPhrase.GetPhraseType(typeof(動詞字句));
+            return type == Landero.Model.PPhrase.GetPhraseType(typeof(動詞字句));
         }
 
 

@@ -1,3 +1,5 @@
+using DRADETEC.Net;
+using Imap.FlagCommands;
 namespace Caching {
 	/// <summary>
 	/// Session state that owns its own CommandQueue.
@@ -8,5 +10,11 @@ namespace Caching {
 		}
 		private CommandQueue queue;
 		public bool IsReady;
+		/// <summary>
+		/// The session that selects the mailbox, to run before a command on its messages.
+		/// </summary>
+		public ImapSessionBase HaveMailbox(Mailbox mailbox) {
+			return new ImapSelectSession(mailbox);
+		}
 	}
 }

@@ -17,6 +17,8 @@
  *                             read again at every joyGetPosEx, so a test can move the stick.
  *                             No file, no joysticks.
  * There is always one MIDI output device.
+ * Built by the build (Directory.Build.targets, <NativeStub Include="winmm" />):
+ *   gcc -shared -fPIC -O2 -o libwinmm.so winmm.c
  */
 #include <pthread.h>
 #include <stdarg.h>
@@ -67,10 +69,7 @@ static void record(const char *format, ...)
 
 static void copy_text(char *to, size_t size, const char *from)
 {
-	if (size == 0)
-		return;
-	strncpy(to, from, size - 1);
-	to[size - 1] = '\0';
+	snprintf(to, size, "%s", from);
 }
 
 /* ---- MIDI output ---- */
@@ -234,15 +233,20 @@ unsigned int midiInStart(void *handle)
 	return MMSYSERR_NOERROR;
 }
 
-unsigned int midiInStop(void *handle)
+static void stop_feed(void)
 {
-	if (handle != &midi_in || !midi_in.open)
-		return MMSYSERR_INVALHANDLE;
 	if (midi_in.running) {
 		midi_in.stop = 1;
 		pthread_join(midi_in.thread, NULL);
 		midi_in.running = 0;
 	}
+}
+
+unsigned int midiInStop(void *handle)
+{
+	if (handle != &midi_in || !midi_in.open)
+		return MMSYSERR_INVALHANDLE;
+	stop_feed();
 	record("midiInStop");
 	return MMSYSERR_NOERROR;
 }
@@ -251,7 +255,7 @@ unsigned int midiInClose(void *handle)
 {
 	if (handle != &midi_in || !midi_in.open)
 		return MMSYSERR_INVALHANDLE;
-	midiInStop(handle);
+	stop_feed();
 	midi_in.open = 0;
 	record("midiInClose");
 	return MMSYSERR_NOERROR;

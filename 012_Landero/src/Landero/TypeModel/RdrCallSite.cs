@@ -88,7 +88,7 @@ namespace Landero.TypeModel
                 targetObject = PConverter.CreateValue(targetObject);
             }
             //動詞を取得
-            PVerb verb = null;
+            動詞語 verb = null;
             // Only the short verb name is looked up; an unknown name throws before any argument is
             // examined.
             if (!references.VerbList.TryGetVerbShort(verbName, ref verb))

@@ -105,7 +105,7 @@ namespace App.Delegates
 
     internal interface IReferredPhraseHolder
     {
-        Landero.Model.Phrase.IItReferedPhrase Phrase
+        Landero.Model.IItReferedPhrase Phrase
         {
             get;
             set;
@@ -141,7 +141,7 @@ namespace App.Delegates
     /// Tries to match a phrase to a value. It returns false when no match is found. When strict is
     /// true, the match is stricter.
     /// </summary>
-    internal delegate bool PhraseMatchHandler(Landero.Model.Phrase.IPhrase phrase, out Landero.ILanderoValue value, bool strict, global::Converters.ScriptScope scope);
+    internal delegate bool PhraseMatchHandler(Landero.Model.IPhrase phrase, out Landero.ILanderoValue value, bool strict, global::Converters.ScriptScope scope);
 
     /// <summary>
     /// Pairs a match state with the procedures it refers to. As a struct it is copied on
@@ -734,16 +734,16 @@ namespace Landero.Model
     /// </summary>
     public interface ICodeModelWalker<T> where T : class
     {
-        bool Walk(Landero.Model.Phrase.IPhrase phrase, T element);
+        bool Walk(Landero.Model.IPhrase phrase, T element);
 
-        bool Walk(Landero.Model.Phrase.IPhrase[] phrases, T element);
+        bool Walk(Landero.Model.IPhrase[] phrases, T element);
 
         bool Walk(IRefactorableElement refactorableElement, T element);
 
         bool Visit(ITreatElement treatElement, T element);
     }
 
-    public interface ICompareOperator : IOperator, IToken, Landero.Model.Phrase.IPhrase, IStatement, ICodeElement
+    public interface ICompareOperator : IOperator, IToken, Landero.Model.IPhrase, IStatement, ICodeElement
     {
         OperatorTypes CompareType
         {
@@ -751,13 +751,13 @@ namespace Landero.Model
         }
     }
 
-    public interface IComplementsExpression : Landero.TypeModel.IComplementOwner, Landero.Model.Phrase.IExpressionPhrase, Landero.Model.Phrase.IPhrase, IStatement, ICodeElement
+    public interface IComplementsExpression : Landero.TypeModel.IComplementOwner, Landero.Model.IExpressionPhrase, Landero.Model.IPhrase, IStatement, ICodeElement
     {
         bool ContainsFormal(string namePart);
 
-        void Replace(Landero.Model.Phrase.IPhrase oldPhrase, Landero.Model.Phrase.IPhrase counterPhrase);
+        void Replace(Landero.Model.IPhrase oldPhrase, Landero.Model.IPhrase counterPhrase);
 
-        Landero.Model.Phrase.IPhrase[] Phrases
+        Landero.Model.IPhrase[] Phrases
         {
             get;
         }
@@ -809,7 +809,7 @@ namespace Landero.Model
         }
     }
 
-    public interface IKeywordToken : IToken, Landero.Model.Phrase.IPhrase, IStatement, ICodeElement
+    public interface IKeywordToken : IToken, Landero.Model.IPhrase, IStatement, ICodeElement
     {
         Keywords Keyword
         {
@@ -826,7 +826,7 @@ namespace Landero.Model
         }
     }
 
-    public interface IPTypeToken : IToken, Landero.Model.Phrase.IPhrase, IStatement, ICodeElement, IPendingType
+    public interface IPTypeToken : IToken, Landero.Model.IPhrase, IStatement, ICodeElement, IPendingType
     {
         Landero.TypeModel.PType LanderoType
         {
@@ -844,7 +844,7 @@ namespace Landero.Model
 
     public interface IPhraseContainer : ICodeElementContainer, ICodeElement
     {
-        Landero.Model.Phrase.IPhrase[] Phrases
+        Landero.Model.IPhrase[] Phrases
         {
             get;
         }
@@ -852,7 +852,7 @@ namespace Landero.Model
 
     public interface IPhraseConvertible
     {
-        void SetPhrase(Landero.Model.Phrase.IPhrase phrase, IScope scope);
+        void SetPhrase(Landero.Model.IPhrase phrase, IScope scope);
     }
 
     /// <summary>
@@ -868,9 +868,9 @@ namespace Landero.Model
         bool Contains(CodeRange range);
     }
 
-    public interface IPrototypeSentence : IPrototypeExpression, Landero.TypeModel.IProcedurePrototype, Landero.TypeModel.IComplementOwner, Landero.TypeModel.IVerbTokenOwner, Landero.Model.Phrase.IExpressionPhrase, Landero.Model.Phrase.IPhrase, IStatement, ICodeElement, IComplementsExpression
+    public interface IPrototypeSentence : IPrototypeExpression, Landero.TypeModel.IProcedurePrototype, Landero.TypeModel.IComplementOwner, Landero.TypeModel.IVerbTokenOwner, Landero.Model.IExpressionPhrase, Landero.Model.IPhrase, IStatement, ICodeElement, IComplementsExpression
     {
-        Landero.Model.Phrase.複文句 Former
+        Landero.Model.複文句 Former
         {
             get;
         }
@@ -883,14 +883,14 @@ namespace Landero.Model
 
         bool Contains(string particle);
 
-        bool TryGetPhrase(string particle, out Landero.Model.Phrase.IPhrase phrase);
+        bool TryGetPhrase(string particle, out Landero.Model.IPhrase phrase);
     }
 
-    public interface IRefactorableElement : Landero.Model.Phrase.IPhrase, IStatement, ICodeElement
+    public interface IRefactorableElement : Landero.Model.IPhrase, IStatement, ICodeElement
     {
         bool Rename(INamedElement namedElement);
 
-        void Replace(Landero.Model.Phrase.IPhrase oldPhrase, Landero.Model.Phrase.IPhrase newPhrase);
+        void Replace(Landero.Model.IPhrase oldPhrase, Landero.Model.IPhrase newPhrase);
     }
 
     public interface IStatement : ICodeElement
@@ -915,13 +915,13 @@ namespace Landero.Model
         bool Treat<T>(ICodeModelWalker<T> walker, T namedElement) where T : class;
     }
 
-    public interface IUnknownToken : IToken, Landero.Model.Phrase.IPhrase, IStatement, ICodeElement
+    public interface IUnknownToken : IToken, Landero.Model.IPhrase, IStatement, ICodeElement
     {
         void SetActualVariable(PVariable variable);
 
-        void SetActualPhrase(Landero.Model.Phrase.IPhrase phrase);
+        void SetActualPhrase(Landero.Model.IPhrase phrase);
 
-        Landero.Model.Phrase.IPhrase ActualPhrase
+        Landero.Model.IPhrase ActualPhrase
         {
             get;
         }
@@ -936,7 +936,7 @@ namespace Landero.Model
         }
     }
 
-    public interface IVariableToken : IToken, Landero.Model.Phrase.IPhrase, IStatement, ICodeElement, Landero.Model.Phrase.IAssignablePhrase
+    public interface IVariableToken : IToken, Landero.Model.IPhrase, IStatement, ICodeElement, Landero.Model.IAssignablePhrase
     {
         PVariable Variable
         {
@@ -964,39 +964,6 @@ namespace Landero.Model.Phrase
     public interface IConditionPhrase : IPhrase
     {
         IPhrase[] Formula
-        {
-            get;
-        }
-    }
-
-    public interface IItReferedPhrase : IPhrase
-    {
-        void SetRefered();
-
-        bool IsRefered
-        {
-            get;
-        }
-    }
-
-    public interface IPhrase : IStatement, ICodeElement
-    {
-        Landero.TypeModel.PType GetPType();
-
-        string ActualText
-        {
-            get;
-        }
-
-        string DisplayText
-        {
-            get;
-        }
-    }
-
-    public interface IReceiverExpression
-    {
-        IPhrase Receiver
         {
             get;
         }
@@ -1056,7 +1023,7 @@ namespace Landero.RuntimeModel
 
         string GetDebugName();
 
-        IPObject GetChild(Landero.Model.Phrase.IPhrase phrase, bool recursive, IScope scope);
+        IPObject GetChild(Landero.Model.IPhrase phrase, bool recursive, IScope scope);
     }
 
     [非表示Attribute]
@@ -1101,7 +1068,7 @@ namespace Landero.TypeModel
             get;
         }
 
-        bool Match(Landero.Model.Phrase.序数詞句 ordinalPhrase);
+        bool Match(Landero.Model.序数詞句 ordinalPhrase);
 
         bool Match(Landero.RuntimeModel.POrdinal ord);
     }

@@ -11,7 +11,7 @@ namespace Landero.CoreLibrary
         /// <summary>
         /// Verb whose overloads and particles are listed.
         /// </summary>
-        PVerb pverb;
+        動詞語 pverb;
         WarpperCacheCollection cacheList;
 
         /// <summary>
@@ -19,7 +19,7 @@ namespace Landero.CoreLibrary
         /// </summary>
         /// <param name="verb">動詞</param>
         /// <param name="cacheList">キャッシュリスト</param>
-        public 動詞定義(PVerb verb, WarpperCacheCollection cacheList)
+        public 動詞定義(動詞語 verb, WarpperCacheCollection cacheList)
         {
             this.pverb = verb;
             this.cacheList = cacheList;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Text;
 using System.Runtime.CompilerServices;
-using Landero.Attributes;
 using Landero.TypeModel;
 using Landero.Debugger;
 

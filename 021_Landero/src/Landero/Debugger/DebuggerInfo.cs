@@ -6,14 +6,16 @@ namespace Landero.Debugger
 	/// <summary>
 	/// どの処理からよばれているか
 	/// </summary>
-	public struct InspecterCalleeInfo
+	public struct InspectorCalleeInfo
 	{
 		public readonly Procedure Procedure;
-		public readonly CodePosition Position;
-		internal InspecterCalleeInfo( Procedure p, CodePosition pos )
+		public readonly Landero.Model.CodeRange Range;
+		public readonly int Length;
+		internal InspectorCalleeInfo( Procedure p, Landero.Model.CodeRange range, int length )
 		{
 			this.Procedure = p;
-			this.Position = pos;
+			this.Range = range;
+			this.Length = length;
 		}
 	}
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Landero.Model;
 using Landero.TypeModel;
-using brirevo.Host;
 
 namespace Landero.Debugger
 {

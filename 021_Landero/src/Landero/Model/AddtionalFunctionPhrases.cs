@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Landero.TypeModel;
 using Landero.CoreLibrary;
-using Utopia;
 
 namespace Landero.Model
 {

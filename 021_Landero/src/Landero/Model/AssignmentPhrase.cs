@@ -1,5 +1,4 @@
 using Landero.TypeModel;
-using Utopia;
 
 namespace Landero.Model
 {

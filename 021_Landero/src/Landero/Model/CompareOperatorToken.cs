@@ -49,11 +49,11 @@ namespace Landero.Model
     /// <summary>
     /// Equality comparison; CompareType is always Equal, whatever the text.
     /// </summary>
-    public class EqualCompareOperatorToken : Token, ICompareOperator
+    public class 等価比較演算子字句 : Token, ICompareOperator
     {
         private string values;
 
-        internal EqualCompareOperatorToken(string text)
+        internal 等価比較演算子字句(string text)
         {
             values = text;
         }

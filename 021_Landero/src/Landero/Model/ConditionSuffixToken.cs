@@ -5,12 +5,12 @@ namespace Landero.Model
 	/// <summary>
 	/// 条件接尾辞「ごと・以上・以下・を越える・を越えない・未満」を表します
 	/// </summary>
-	public class ConditionSuffixToken : StringsToken, IConstantPhrase
+	public class 条件末尾字句 : StringsToken, IConstantPhrase
 	{
 
 		#region コンストラクタ (1)
 
-		internal ConditionSuffixToken( int index )
+		internal 条件末尾字句( int index )
 			: base( index )
 		{
 		}

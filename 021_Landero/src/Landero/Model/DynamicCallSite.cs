@@ -70,7 +70,7 @@ namespace Landero.Model
 			}
 			else
 			{
-				PVerb verb = this._expression.PVerb;
+				動詞語 verb = this._expression.PVerb;
 
 				// The error lists the overloads whose shape fits the sentence, or every overload
 				// when none fits, so the message is never empty.
@@ -127,7 +127,7 @@ namespace Landero.Model
 						builder.Append(am.Particle.ActualText);
 						continue;
 					}
-					if (e is FormalComplementToken)
+					if (e is 形式補語字句)
 					{
 						builder.Append(e.ActualText);
 						continue;
@@ -181,7 +181,7 @@ namespace Landero.Model
 			}
 		}
 
-		internal SentenceStatus CreateInstanceFromSentenceStatus(RuntimeModel.ProcedureFrame frame, RuntimeModel.PObject receiverObject, PVerb verb)
+		internal SentenceStatus CreateInstanceFromSentenceStatus(RuntimeModel.ProcedureFrame frame, RuntimeModel.PObject receiverObject, 動詞語 verb)
 		{
 			// The error is only reported and execution continues, so a null receiver fails at
 			// LanderoType below.

@@ -1,3 +1,5 @@
+using Landero.Model.Phrase;
+
 namespace Landero.Model
 {
     /// <summary>

@@ -18,7 +18,7 @@ namespace Landero.Model
         /// <summary>
         /// この文章（※中途の※）で使われている動詞を表します。
         /// </summary>
-        PVerb pVerb = null;
+        動詞語 pVerb = null;
 
         /// <summary>
         /// 文章をそのまま取得します。
@@ -79,7 +79,7 @@ namespace Landero.Model
             }
             var verb = statements[statements.Length - 1];
             sb.Append(verb);
-            PVerb verbTag;
+            動詞語 verbTag;
             if (scope.Context.References.Registry.TryGet(verb, out verbTag))
             {
                 verbPhrase = new 動詞字句(verb, verbTag);
@@ -119,7 +119,7 @@ namespace Landero.Model
             for (var i = phrases.Count - 1; i > -1; i--)
             {
                 var pp = phrases[i];
-                if (pp is ISpaceRemarkToken || pp is NewLineToken)
+                if (pp is ISpaceRemarkToken || pp is 改行字句)
                     continue;
 
                 // A particle seen before any verb ends the scan, and the phrases gathered so far
@@ -182,7 +182,7 @@ namespace Landero.Model
             for (var i = phrases.Count - 1; i > -1; i--)
             {
                 var phrase = phrases[i];
-                if (phrase is ISpaceRemarkToken || phrase is NewLineToken)
+                if (phrase is ISpaceRemarkToken || phrase is 改行字句)
                     continue;
 
                 if (phrase is 助詞字句 || phrase is ArgumentEndToken || phrase is TerminatorToken)
@@ -225,7 +225,7 @@ namespace Landero.Model
             for (var i = 0; i < phrases.Count; i++)
             {
                 var phrase = phrases[i];
-                if (phrase is ISpaceRemarkToken || phrase is NewLineToken)
+                if (phrase is ISpaceRemarkToken || phrase is 改行字句)
                 {
                     if (list.Count != 0)
                     {
@@ -344,7 +344,7 @@ namespace Landero.Model
                     for (i++; i < phrases.Count; i++)
                     {
                         phrase = phrases[i];
-                        if (phrase is ArgumentEndToken || phrase is ISpaceRemarkToken || phrase is NewLineToken)
+                        if (phrase is ArgumentEndToken || phrase is ISpaceRemarkToken || phrase is 改行字句)
                         {
                             list2.Add(phrase);
                             continue;
@@ -409,7 +409,7 @@ namespace Landero.Model
                 if (phrase is 助詞字句 && phrase.Text == particle)
                     break;
 
-                if (phrase is ISpaceRemarkToken || phrase is NewLineToken)
+                if (phrase is ISpaceRemarkToken || phrase is 改行字句)
                 {
                     continue;
                 }
@@ -626,7 +626,7 @@ namespace Landero.Model
             }
         }
 
-        public PVerb PVerb
+        public 動詞語 PVerb
         {
             get
             {

@@ -128,7 +128,7 @@ namespace Landero.Model
                 // On a mismatch, the verb is looked up again by name so the 118 message can show
                 // the expected forms. When the lookup finds nothing, the message falls back to the
                 // verb that is attached to the expression.
-                Landero.TypeModel.PVerb verb;
+                Landero.TypeModel.動詞語 verb;
                 scope.cmo.VerbList.akw( this.callExpression.VerbName, out verb );
                 if( verb != null )
                 {
@@ -391,7 +391,7 @@ namespace Landero.Model
         /// An empty argument array produces a bare verb call (bh). Otherwise a SentenceDefault is
         /// built. A null arguments array throws here; CreateSiteOrDefault accepts it.
         /// </summary>
-        internal static VerbCallSite CreateSite( Landero.TypeModel.PVerb verb, Landero.Model.Phrase.IPhrase phrase, Landero.Model.Phrase.IPhrase[] arguments )
+        internal static VerbCallSite CreateSite( Landero.TypeModel.動詞語 verb, Landero.Model.Phrase.IPhrase phrase, Landero.Model.Phrase.IPhrase[] arguments )
         {
             if( arguments.Length == 0 )
             {
@@ -405,7 +405,7 @@ namespace Landero.Model
             }
         }
 
-        internal static VerbCallSite CreateSiteOrDefault( Landero.TypeModel.PVerb verb, Landero.Model.Phrase.IPhrase phrase, Landero.Model.Phrase.IPhrase[] arguments )
+        internal static VerbCallSite CreateSiteOrDefault( Landero.TypeModel.動詞語 verb, Landero.Model.Phrase.IPhrase phrase, Landero.Model.Phrase.IPhrase[] arguments )
         {
             if( arguments == null || arguments.Length == 0 )
             {
@@ -762,9 +762,9 @@ namespace Landero.Model
             else if( valueType == typeof(ILanderoValue) )
             {
                 ILanderoValue argument;
-                if( phrase is ReceiverOrdinalPhrase )
+                if( phrase is 主序数詞句 )
                 {
-                    argument = this.GetOrdinalValue( phrase as ReceiverOrdinalPhrase, complement, this.scope );
+                    argument = this.GetOrdinalValue( phrase as 主序数詞句, complement, this.scope );
                 }
                 else if (!this.argumentValues.cak(particle, out argument))
                 {
@@ -779,9 +779,9 @@ namespace Landero.Model
             else
             {
                 ILanderoValue argument;
-                if( phrase is ReceiverOrdinalPhrase )
+                if( phrase is 主序数詞句 )
                 {
-                    argument = this.GetOrdinalValue( phrase as ReceiverOrdinalPhrase, complement, this.scope );
+                    argument = this.GetOrdinalValue( phrase as 主序数詞句, complement, this.scope );
                 }
                 else if( !this.argumentValues.cak( particle, out argument ) )
                 {
@@ -809,7 +809,7 @@ namespace Landero.Model
         /// <summary>
         /// 順序を示す情報から、その順序の値を求める
         /// </summary>
-        private ILanderoValue GetOrdinalValue( ReceiverOrdinalPhrase phrase, Landero.TypeModel.ParticleComplement complement, Landero.RuntimeModel.ScopeBase currentScope )
+        private ILanderoValue GetOrdinalValue( 主序数詞句 phrase, Landero.TypeModel.ParticleComplement complement, Landero.RuntimeModel.ScopeBase currentScope )
         {
             ILanderoValue value;
             ILanderoValue receiver = null;
@@ -988,7 +988,7 @@ namespace Landero.Model
             }
         }
 
-        public Landero.TypeModel.PVerb PVerb
+        public Landero.TypeModel.動詞語 PVerb
         {
             get
             {

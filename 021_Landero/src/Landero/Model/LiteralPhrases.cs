@@ -4,7 +4,8 @@ using System.Text;
 using System.Diagnostics;
 using Landero.TypeModel;
 using Landero.CoreLibrary;
-using Utopia;
+
+using Landero.Model.Phrase;
 
 namespace Landero.Model
 {

@@ -72,18 +72,18 @@ namespace Landero.Model
     /// <summary>
     /// Formal complement; ActualText keeps the unquoted text, while Text may keep the quotes.
     /// </summary>
-    public class FormalComplementToken : TerminalToken
+    public class 形式補語字句 : TerminalToken
     {
         private string actualText;
         private Sentence parentSentence;
 
-        internal FormalComplementToken(string text)
+        internal 形式補語字句(string text)
             : base(text)
         {
             actualText = text;
         }
 
-        internal FormalComplementToken(DoubleQuotedPhrase phrase, Sentence sentence)
+        internal 形式補語字句(DoubleQuotedPhrase phrase, Sentence sentence)
             : base(phrase.Text)
         {
             parentSentence = sentence;
@@ -91,7 +91,7 @@ namespace Landero.Model
             actualText = phrase.ActualPhrase.Text;
         }
 
-        internal FormalComplementToken(string text, CodePosition position)
+        internal 形式補語字句(string text, CodePosition position)
             : base(text, position)
         {
             actualText = text;

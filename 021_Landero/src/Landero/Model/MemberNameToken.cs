@@ -7,12 +7,12 @@ namespace Landero.Model
     /// <summary>
     /// 設定項目名を表わす字句です。
     /// </summary>
-    public class MemberNameToken : TerminalToken
+    public class メンバ名字句 : TerminalToken
     {
         MemberParticle particle;
         Boundary<PhraseBuilder> boundary;
 
-        internal MemberNameToken(Boundary<PhraseBuilder> boundary, string text, MemberParticle particle)
+        internal メンバ名字句(Boundary<PhraseBuilder> boundary, string text, MemberParticle particle)
             : base(text)
         {
             this.boundary = boundary;

@@ -5,7 +5,7 @@ namespace Landero.Model
     /// <summary>
     /// 改行文字トークンを表します
     /// </summary>
-	public sealed class NewLineToken : Token
+	public sealed class 改行字句 : Token
 	{
         #region フィールド (1)
 
@@ -18,7 +18,7 @@ namespace Landero.Model
         /// <summary>
         /// Private; instances are made only through Create.
         /// </summary>
-        private NewLineToken( string inputtext )
+        private 改行字句( string inputtext )
         {
             _value = String.Intern(inputtext);
         }
@@ -44,9 +44,9 @@ namespace Landero.Model
             }
         }
 
-        public static Landero.Model.NewLineToken Create(string text)
+        public static Landero.Model.改行字句 Create(string text)
         {
-            return new NewLineToken(text);
+            return new 改行字句(text);
         }
 
         #endregion メソッド

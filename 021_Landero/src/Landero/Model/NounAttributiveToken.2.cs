@@ -6,12 +6,12 @@ namespace Landero.Model
 	/// <summary>
 	/// 修飾語・並列助詞のトークンを表します
 	/// </summary>
-	public class NounAttributiveToken : Token
+	public class 連体詞の字句 : Token
 	{
 
 		#region コンストラクタ (1)
 
-		internal NounAttributiveToken() { }
+		internal 連体詞の字句() { }
 
 		#endregion コンストラクタ
 

@@ -1,6 +1,8 @@
 using System;
 using Landero.TypeModel;
 
+using Landero.Model.Phrase;
+
 namespace Landero.Model
 {
     /// <summary>

@@ -79,9 +79,9 @@ namespace Landero.Model
 				for( int j = 0; j < phraseArray.Length; j++ )
 				{
 					IPhrase sen = phraseArray[j];
-					if( sen is FormalComplementToken )
+					if( sen is 形式補語字句 )
 					{
-						FormalComplementToken token = sen as FormalComplementToken;
+						形式補語字句 token = sen as 形式補語字句;
 						if( fcomp.NamePart == token.ActualText )
 						{
 							exists = true;
@@ -99,9 +99,9 @@ namespace Landero.Model
 				IPhrase phrase;
 				// Checked before OrdinalComplement in case the receiver form derives from it;
 				// reordering could change which branch runs.
-				if( particleTable.cak( roc.Particle, out phrase ) && phrase is ReceiverOrdinalPhrase )
+				if( particleTable.cak( roc.Particle, out phrase ) && phrase is 主序数詞句 )
 				{
-					ReceiverOrdinalPhrase rophrase = phrase as ReceiverOrdinalPhrase;
+					主序数詞句 rophrase = phrase as 主序数詞句;
 					return roc.alp( rophrase );
 				}
 				return false;
@@ -133,9 +133,9 @@ namespace Landero.Model
 			for( int j = 0; j < phraseArray.Length; j++ )
 			{
 				IPhrase sen = phraseArray[j];
-				if( sen is FormalComplementToken )
+				if( sen is 形式補語字句 )
 				{
-					FormalComplementToken tk = sen as FormalComplementToken;
+					形式補語字句 tk = sen as 形式補語字句;
 					if( formalText == tk.ActualText )
 					{
 						exists = true;
@@ -157,8 +157,8 @@ namespace Landero.Model
 			{
 				if( phrase != null )
 				{
-					if( phrase is ReceiverOrdinalPhrase )
-						return ( phrase as ReceiverOrdinalPhrase ).Index.GetPType() as PType;
+					if( phrase is 主序数詞句 )
+						return ( phrase as 主序数詞句 ).Index.GetPType() as PType;
 					return phrase.GetPType() as PType;
 				}
 			}
@@ -172,12 +172,12 @@ namespace Landero.Model
 				if( phrase != null )
 				{
 					ReceiverOrdinalComplement roComp = comp as ReceiverOrdinalComplement;
-					ReceiverOrdinalPhrase roPhrase = phrase as ReceiverOrdinalPhrase;
+					主序数詞句 roPhrase = phrase as 主序数詞句;
 					// Only when the complement accepts this ordinal phrase is the receiver's type
 					// used; otherwise the whole phrase's type is. acceptSubNode is not read.
 					if( roComp != null && roPhrase != null && roComp.alp( roPhrase ) )//序数をもつ引数をとるときは
 					{
-						return ( phrase as ReceiverOrdinalPhrase ).Receiver.GetPType() as PType;
+						return ( phrase as 主序数詞句 ).Receiver.GetPType() as PType;
 					}
 					return phrase.GetPType() as PType;
 				}
@@ -229,7 +229,7 @@ namespace Landero.Model
 						count++;
 					else if( phrase is ActualComplementPhrase )
 						count++;
-					else if( phrase is FormalComplementToken )
+					else if( phrase is 形式補語字句 )
 						count++;
 				}
 				return count;
@@ -242,7 +242,7 @@ namespace Landero.Model
 				int count = 0;
 				for( int i = 0; i < phraseArray.Length; i++ )
 				{
-					if( phraseArray[i] is FormalComplementToken )
+					if( phraseArray[i] is 形式補語字句 )
 						count++;
 				}
 				return count;
@@ -255,7 +255,7 @@ namespace Landero.Model
 			for( int i = 0; i < phraseArray.Length; i++ )
 			{
 				IPhrase phrase = phraseArray[i];
-				if( phrase is FormalComplementToken )
+				if( phrase is 形式補語字句 )
 				{
 					list.Add( phrase.Text );
 					continue;
@@ -283,7 +283,7 @@ namespace Landero.Model
 					IPhrase phrase = phraseArray[i];
 					if( phrase is ISpaceRemarkToken )
 						continue;
-					if( phrase is NewLineToken )
+					if( phrase is 改行字句 )
 						continue;
 					builder.Append( phrase.ActualText );
 				}

@@ -8,7 +8,7 @@ namespace Landero.Model
 	/// <summary>
 	/// プロパティ名（設定項目）を表現します。
 	/// </summary>
-	public class PropertyNameToken : TerminalToken
+	public class 設定項目名字句 : TerminalToken
 	{
 
 		#region フィールド (1)
@@ -19,13 +19,13 @@ namespace Landero.Model
 
 		#region コンストラクタ (3)
 
-		internal PropertyNameToken( string inputtext, IPPropertyInfo prop )
+		internal 設定項目名字句( string inputtext, IPPropertyInfo prop )
 			: base( inputtext )
 		{
 			this.prop = prop;
 		}
 
-		internal PropertyNameToken( string inputtext, IPPropertyInfo prop, CodePosition position)
+		internal 設定項目名字句( string inputtext, IPPropertyInfo prop, CodePosition position)
 			: base( inputtext, position)
 		{
 			this.prop = prop;

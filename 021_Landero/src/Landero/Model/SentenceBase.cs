@@ -130,9 +130,9 @@ namespace Landero.Model
                 IPhrase iphrase;
                 if (this.argumentTable.TryGetValue(item.Particle,
                     out iphrase) &&
-                    iphrase is ReceiverOrdinalPhrase)
+                    iphrase is 主序数詞句)
                 {
-                    var phrase = iphrase as ReceiverOrdinalPhrase;
+                    var phrase = iphrase as 主序数詞句;
                     // An ordinal complement only counts when the phrase under its particle is of
                     // the ordinal kind and the ordinals compare equal; a plain phrase under the
                     // same particle gives false.
@@ -231,14 +231,14 @@ namespace Landero.Model
             if (this.argumentTable.TryGetValue(((実補語定義型)complement).Particle, out param) && param != null)
             {
                 var selfOrdinal = complement as SelfOrdinalComplement;
-                var recvOrdinal = param as ReceiverOrdinalPhrase;
+                var recvOrdinal = param as 主序数詞句;
                 if (selfOrdinal != null &&
                     recvOrdinal != null &&
                     selfOrdinal.CompareOrdinal(recvOrdinal))
                 {
                     // When the receiver ordinal matches, the receiver's type is used; otherwise
                     // the phrase's own type.
-                    return (param as ReceiverOrdinalPhrase).ReceiverPhrase.GetPType();
+                    return (param as 主序数詞句).ReceiverPhrase.GetPType();
                 }
                 return param.GetPType();
             }

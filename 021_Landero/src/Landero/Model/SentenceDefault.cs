@@ -20,11 +20,11 @@ namespace Landero.Model
 
 		[DebuggerBrowsable (DebuggerBrowsableState.Never)]
 		protected IPhrase defaultArgument;
-		private PVerb verb;
+		private 動詞語 verb;
 		#endregion
 
 		#region コンストラクタ
-		internal SentenceDefault (PVerb verb, IPhrase[] phrases)
+		internal SentenceDefault (動詞語 verb, IPhrase[] phrases)
 		{
 			this.verb = verb;
 			this.phraseArray = phrases;
@@ -41,8 +41,8 @@ namespace Landero.Model
 			// boundary or complement ends the run; spaces and newlines are skipped.
 			for(int i = (phrases.Length) - 1; -1 < i; --i){
 				var phrase = phrases[i];
-				if(phrase is ISpaceRemarkToken || phrase is NewLineToken) { continue; }
-				if(phrase is 助詞字句 || phrase is ExpressionBoundaryToken || phrase is ActualComplementPhrase || phrase is FormalComplementToken || phrase is NounAttributiveToken){
+				if(phrase is ISpaceRemarkToken || phrase is 改行字句) { continue; }
+				if(phrase is 助詞字句 || phrase is ExpressionBoundaryToken || phrase is ActualComplementPhrase || phrase is 形式補語字句 || phrase is 連体詞の字句){
 					break;
 				}
 				// Inserting at the front keeps source order, e.g. phrases A B C collected as C, B,
@@ -95,7 +95,7 @@ namespace Landero.Model
 			}
 		}
 
-		public PVerb PVerb
+		public 動詞語 PVerb
 		{
 			get { return verb; }
 		}

@@ -1,6 +1,5 @@
 using System;
 using Landero.TypeModel;
-using Utopia;
 
 namespace Landero.Model
 {

@@ -13,14 +13,14 @@ namespace Landero.Model
 		#region フィールド (2)
 
 		private Sentence _cmd;
-		public readonly PVerb Verb;
+		public readonly 動詞語 Verb;
 
 		#endregion フィールド
 
 		#region コンストラクタ (3)
 
-		internal 動詞字句( string stopperToken, PVerb verb ) : base( stopperToken ) { Verb = verb; }
-		internal 動詞字句( IPhrase phrase, PVerb verb ) : base( phrase.Text, phrase.Position ) { Verb = verb; }
+		internal 動詞字句( string stopperToken, 動詞語 verb ) : base( stopperToken ) { Verb = verb; }
+		internal 動詞字句( IPhrase phrase, 動詞語 verb ) : base( phrase.Text, phrase.Position ) { Verb = verb; }
 		/// <summary>
 		/// Takes the verb and position from an existing token but uses new text.
 		/// </summary>

@@ -3,6 +3,8 @@ using Landero.Naked;
 using Landero.TypeModel;
 using Landero.CoreLibrary;
 
+using Landero.Model.Phrase;
+
 namespace Landero.Model
 {
     /// <summary>

@@ -46,9 +46,18 @@ namespace Landero.Parser
 		/// </summary>
 		Or
 	}
+}
+namespace Landero
+{
 	/// <summary>
 	/// キーワードの種類を表します。
 	/// </summary>
+	/// <remarks>
+	/// Declared in Landero so that the parser (Landero.Parser) and the rules that register the
+	/// keywords (App.Delegates, Rules, Converters, KeywordRules) name the same enum. The members
+	/// after 宣言 are the ones the ScriptParser and TokenMatcher use besides these; 手順宣言 is the
+	/// name they give to 手順冒頭.
+	/// </remarks>
 	public enum Keywords
 	{
 		手順冒頭,
@@ -95,6 +104,20 @@ namespace Landero.Parser
 		実装,
 		返す,
 		抜ける,
-		宣言
+		宣言,
+		時の手順,
+		にする,
+		すべて,
+		他でもし,
+		そして,
+		であり,
+		構造体,
+		配列,
+		配列形,
+		ネット型,
+		固定長配列,
+		多次元配列,
+		可変長配列,
+		手順宣言 = 手順冒頭
 	}
 }

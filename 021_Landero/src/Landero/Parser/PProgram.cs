@@ -54,8 +54,8 @@ namespace Landero.Parser
     }
     internal class VerbToken : ParseErrorBase
     {
-        public readonly PVerb Verb;
-        internal VerbToken(string text, PVerb verb) : base(text) { this.Verb = verb; }
+        public readonly 動詞語 Verb;
+        internal VerbToken(string text, 動詞語 verb) : base(text) { this.Verb = verb; }
         /// <summary>
         /// Builds a token over a different piece of text that keeps the source verb, and its
         /// position starts at the source token with the new text's length.

@@ -342,7 +342,7 @@ namespace Landero.Parser
 						}
 						if (p.IsPhraseType(PhraseTypes.空白字句))
 						{
-							v.Add(new Landero.Model.Phrase.インデント空白((Landero.Model.空白字句)p.CurrentToken()));
+							v.Add(new Landero.Model.インデント空白((Landero.Model.空白字句)p.CurrentToken()));
 							p.TryAdvance();
 						}
 					}

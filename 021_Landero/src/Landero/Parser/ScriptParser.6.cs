@@ -454,7 +454,7 @@ namespace Landero.Parser
             }
             // The first phrase is taken from the fragments before they are cleared below, because
             // the cast replaces everything collected so far.
-            var first = Landero.Model.Phrase.PPhrase.c(fragments);
+            var first = Landero.Model.PPhrase.c(fragments);
 
             IPhrase target;
             if (IsStatementEnd(scanner))
@@ -1013,7 +1013,7 @@ namespace Landero.Parser
                 ret = this.ParseStaticAccess(scanner, out phrase, phrases, parentContext, useFollower, useStringToSymbol, useAndDefinition);
                 // Negation and the wave prefix apply to the static-access operand only; the
                 // operator and operand are also passed as the fragments.
-                phrase = new Landero.Model.Phrase.符号付き句(ope, phrase, ope, phrase);
+                phrase = new Landero.Model.符号付き句(ope, phrase, ope, phrase);
             }
             else
             {
@@ -1118,7 +1118,7 @@ namespace Landero.Parser
                     {
                         this.RestoreMultiplexParticles(phrases, phrases2, parentContext);
                     }
-                    phrase = new 反復後置句(Landero.Model.Phrase.PPhrase.c(phrases2), scanner.CurrentToken() as KeywordToken);
+                    phrase = new 反復後置句(Landero.Model.PPhrase.c(phrases2), scanner.CurrentToken() as KeywordToken);
                     phrases2.ReplaceWith(phrase);
                     訪結 = phrase as 反復後置句;
                     scanner.TryAdvance();
@@ -1132,7 +1132,7 @@ namespace Landero.Parser
                 }
                 else if (!followParsed && scanner.CurrentCursor().IsPhraseType(PhraseTypes.連体詞の字句))
                 {
-                    var firstPhrase = Landero.Model.Phrase.PPhrase.c(phrases2);
+                    var firstPhrase = Landero.Model.PPhrase.c(phrases2);
                     var parentPType = phrases2.ResolvePType();
                     if (scanner.IsWhiteSpace())
                     {
@@ -1171,7 +1171,7 @@ namespace Landero.Parser
                     break;
                 }
 
-                phrase = Landero.Model.Phrase.PPhrase.c(phrases2);
+                phrase = Landero.Model.PPhrase.c(phrases2);
 
                 // A repetition suffix from the "all" keyword wraps the phrase after the following
                 // element, so the repetition covers the accessed member or subscript.
@@ -1194,7 +1194,7 @@ namespace Landero.Parser
         /// <param name="phrases">式句。</param>
         private void ParseSubscriptList(ParseCursor scanner, IVariableStore parentContext, Landero.Model.Phrase.PhraseCollection phrases)
         {
-            var frag = Landero.Model.Phrase.PPhrase.c(phrases);
+            var frag = Landero.Model.PPhrase.c(phrases);
             if (scanner.IsWhiteSpace())
             {
                 this.CollectLeadingTrivia(scanner, phrases);
@@ -1322,7 +1322,7 @@ namespace Landero.Parser
             if (parsedParticles > 0)
             {
                 firstFragment.AddRange(q);
-                firstPhrases.Add(Landero.Model.Phrase.PPhrase.c(q));
+                firstPhrases.Add(Landero.Model.PPhrase.c(q));
                 var mp = new MultiplexParticleDummyPhrase(firstFragment.ToArray());
                 mp.Elements.AddRange(firstPhrases);
                 q.ReplaceWith(mp);

@@ -9,9 +9,9 @@ namespace Landero.Parser
     /// </summary>
     internal class VerbTokenFactory : IParser
     {
-        private PVerb verb;
+        private 動詞語 verb;
 
-        internal VerbTokenFactory(PVerb verb)
+        internal VerbTokenFactory(動詞語 verb)
         {
             this.verb = verb;
         }

@@ -47,7 +47,7 @@ namespace Landero.TypeModel
 		/// <summary>
 		/// 動詞を取得します。
 		/// </summary>
-		PVerb PVerb
+		動詞語 PVerb
 		{
 			get;
 		}

@@ -908,7 +908,7 @@ namespace Landero.TypeModel
 		/// <summary>
 		/// 指定した動詞による手順の文字列を取得します。
 		/// </summary>
-		public string GetName(PVerb verb)
+		public string GetName(動詞語 verb)
 		{
 			StringBuilder name = new StringBuilder();
 			IComplement[] complements = this.Complements;

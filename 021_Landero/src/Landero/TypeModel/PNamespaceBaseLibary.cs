@@ -26,10 +26,10 @@ namespace Landero.TypeModel
                 AddType(t, plist);
             }
 
-            // acr runs only after every type has been added, so each type can see all the others.
+            // SetMembers runs only after every type has been added, so each type can see all the others.
             foreach (var pt in plist)
             {
-                pt.acr();
+                pt.SetMembers();
             }
 
             isComplete = true;

@@ -143,7 +143,7 @@ namespace Landero.TypeModel
 			{
 				if (item is PNamespacePlugin plugin && plugin.Assembly == assembly)
 				{
-					result = plugin.C(type);
+					result = plugin.GetPType(type);
 					if (result != null)
 					{
 						return result;

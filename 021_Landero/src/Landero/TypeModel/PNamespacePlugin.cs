@@ -1,16 +1,155 @@
+using System;
+using System.Collections.Generic;
 using System.Reflection;
 
 namespace Landero.TypeModel
 {
-	/// <summary>プラグインのアセンブリを名前空間として表します。</summary>
+	/// <summary>
+	/// プラグインのアセンブリを名前空間として表します。ILanderoClass を実装した公開クラスが種類になります。
+	/// </summary>
 	public class PNamespacePlugin : IPNamespace
 	{
 		protected readonly Assembly assembly;
 		protected bool isComplete;
+		readonly PTypeCollection types = new PTypeCollection();
+		readonly Dictionary<Type, PType> typeTable = new Dictionary<Type, PType>();
 
 		public PNamespacePlugin(Assembly assembly)
 		{
 			this.assembly = assembly;
+		}
+
+		/// <summary>このプラグインのアセンブリを取得します。</summary>
+		public Assembly Assembly
+		{
+			get { return assembly; }
+		}
+
+		public string Name
+		{
+			get { return assembly.GetName().Name; }
+		}
+
+		public string FullName
+		{
+			get { return assembly.FullName; }
+		}
+
+		public virtual string Location
+		{
+			get { return assembly.Location; }
+		}
+
+		public PTypeCollection Types
+		{
+			get
+			{
+				LoadMember(false);
+				return types;
+			}
+		}
+
+		public void AddToReference(ReferenceCollection reference)
+		{
+			reference.Add(this);
+		}
+
+		/// <summary>種類の一覧を読み込みます。</summary>
+		public void Initialize()
+		{
+			LoadMember(false);
+		}
+
+		/// <summary>種類の一覧を読み込みます。</summary>
+		public void LoadTypes(bool throwsOnError)
+		{
+			LoadMember(throwsOnError);
+		}
+
+		/// <summary>
+		/// アセンブリの型から種類を作ります。二度目からは何もしません。
+		/// </summary>
+		public virtual void LoadMember(bool throwsOnError)
+		{
+			if (isComplete) return;
+			Type[] all;
+			try
+			{
+				all = assembly.GetTypes();
+			}
+			catch (ReflectionTypeLoadException ex)
+			{
+				if (throwsOnError) throw;
+				all = ex.Types;
+			}
+			var plist = new List<PTypePlugin>();
+			foreach (var t in all)
+			{
+				if (t != null)
+				{
+					AddType(t, plist);
+				}
+			}
+			isComplete = true;
+		}
+
+		/// <summary>
+		/// 型が種類になるものなら種類を作って登録し、一覧にも加えます。
+		/// </summary>
+		protected void AddType(Type type, List<PTypePlugin> list)
+		{
+			if (!IsPluginType(type) || typeTable.ContainsKey(type)) return;
+			var ptype = new PTypePlugin(type, this, type.IsGenericType);
+			typeTable.Add(type, ptype);
+			types.AddOrReplace(ptype);
+			list.Add(ptype);
+			RegisterConverter(type);
+		}
+
+		/// <summary>型を種類として登録し、その種類を返します。種類にならない型なら null です。</summary>
+		public PType AddType(Type type)
+		{
+			AddType(type, new List<PTypePlugin>());
+			return GetPType(type);
+		}
+
+		/// <summary>型を種類として登録します。</summary>
+		public void DefineType(Type type)
+		{
+			AddType(type);
+		}
+
+		/// <summary>登録済みの種類を取得します。なければ null です。</summary>
+		public PType GetPType(Type type)
+		{
+			PType ptype;
+			typeTable.TryGetValue(type, out ptype);
+			return ptype;
+		}
+
+		/// <summary>公開された ILanderoClass の実装クラス（ジェネリック定義を除く）が種類になります。</summary>
+		static bool IsPluginType(Type type)
+		{
+			return (type.IsPublic || type.IsNestedPublic) && !type.IsGenericTypeDefinition
+				&& typeof(ILanderoClass).IsAssignableFrom(type);
+		}
+
+		/// <summary>[変換器] 属性の付いた型なら、その変換器を登録します。</summary>
+		static void RegisterConverter(Type type)
+		{
+			foreach (変換器Attribute attr in type.GetCustomAttributes(typeof(変換器Attribute), false))
+			{
+				var converter = Activator.CreateInstance(attr.ManagedType, true) as IPConverter;
+				if (converter != null)
+				{
+					PluginManager.Namespaces.AddConverter(converter);
+				}
+			}
+		}
+
+		public override string ToString()
+		{
+			return FullName;
 		}
 	}
 }

@@ -15,9 +15,8 @@ namespace Landero.RuntimeModel
 		readonly ScriptEngine engine;
 		readonly Construct construct;
 		readonly bool isStatic;
-		ConstructScope scope;
+		Converters.ConstructScope scope;
 		IPObject inheritance;
-		bool isRemoved;
 
 		public PObjectConstruct(ScriptEngine engine, Construct construct, bool asStatic)
 		{
@@ -46,7 +45,7 @@ namespace Landero.RuntimeModel
 
 		public bool IsRemoved
 		{
-			get { return isRemoved; }
+			get { return false; }
 		}
 
 		/// <summary>
@@ -58,11 +57,11 @@ namespace Landero.RuntimeModel
 		}
 
 		/// <summary>このオブジェクトのフィールドを持つスコープを取得します。</summary>
-		internal ConstructScope GetScope()
+		internal Converters.ConstructScope GetScope()
 		{
 			if (scope == null)
 			{
-				scope = new ConstructScope(engine, this, isStatic);
+				scope = new Converters.ConstructScope(engine, this, isStatic);
 			}
 			return scope;
 		}
@@ -133,7 +132,7 @@ namespace Landero.RuntimeModel
 			return construct.Name;
 		}
 
-		public IPObject GetChild(IPhrase phrase, bool recursive, IScope scope)
+		public IPObject GetChild(Landero.Model.Phrase.IPhrase phrase, bool recursive, IScope scope)
 		{
 			return inheritance != null ? inheritance.GetChild(phrase, recursive, scope) : null;
 		}
@@ -151,12 +150,6 @@ namespace Landero.RuntimeModel
 			}
 			result = null;
 			return false;
-		}
-
-		/// <summary>このオブジェクトを破棄済みにします。</summary>
-		internal void Remove()
-		{
-			isRemoved = true;
 		}
 
 		public override string ToString()

@@ -123,7 +123,7 @@ namespace Landero.TypeModel
 		protected virtual void ListAllMemberInfo(List<IPMemberInfo> memberInfo, Dictionary<string, string> nameTable)
 		{
 			foreach (var m in Methods) AddMember(memberInfo, nameTable, m);
-			foreach (var p in Properties.Values) AddMember(memberInfo, nameTable, p);
+			foreach (var p in Properties) AddMember(memberInfo, nameTable, p);
 			foreach (var e in Events) AddMember(memberInfo, nameTable, e);
 			foreach (var f in Fields) AddMember(memberInfo, nameTable, f);
 			if (inheritType != null)
@@ -218,6 +218,281 @@ namespace Landero.TypeModel
 		internal virtual bool IsInheritedMarked()
 		{
 			return inheritType != null && inheritType.IsInheritedMarked();
+		}
+
+		/// <summary>継承元の種類を取得します。</summary>
+		public PType InheritType
+		{
+			get { return inheritType; }
+		}
+
+		/// <summary>
+		/// 基本的な値の種類を取得します。値の種類でなければ 物 です。
+		/// </summary>
+		public virtual PPrimitiveType PrimitiveType
+		{
+			get { return PPrimitiveType.物; }
+		}
+
+		/// <summary>数値の種類かどうかを取得します。</summary>
+		public bool IsNumberType
+		{
+			get
+			{
+				switch (PrimitiveType)
+				{
+					case PPrimitiveType.整数:
+					case PPrimitiveType.長整数:
+					case PPrimitiveType.短整数:
+					case PPrimitiveType.倍浮動小数:
+					case PPrimitiveType.浮動小数:
+					case PPrimitiveType.固定小数:
+					case PPrimitiveType.数値:
+						return true;
+					default:
+						return false;
+				}
+			}
+		}
+
+		/// <summary>基本的な値の種類かどうかを取得します。</summary>
+		public bool IsPrimitive
+		{
+			get { return PrimitiveType != PPrimitiveType.物 && PrimitiveType != PPrimitiveType.Struct; }
+		}
+
+		/// <summary>手順を種類名なしで呼べる（広域の）種類かどうかを取得します。</summary>
+		public virtual bool IsGlobalClass
+		{
+			get { return false; }
+		}
+
+		/// <summary>列挙型かどうかを取得します。</summary>
+		public virtual bool IsEnum
+		{
+			get { return false; }
+		}
+
+		/// <summary>手順を派生した種類で置き換えられるかどうかを取得します。</summary>
+		public virtual bool IsVirtual
+		{
+			get { return !IsStatic; }
+		}
+
+		/// <summary>まだ定義が読み込まれていない仮の種類かどうかを取得します。</summary>
+		public virtual bool IsTemporary
+		{
+			get { return false; }
+		}
+
+		/// <summary>指定した場面でこの種類を見せるかどうかを判定します。</summary>
+		public virtual bool IsVisible(VisibilityTarget target)
+		{
+			return true;
+		}
+
+		/// <summary>指定した種類が、この種類の派生した種類かどうかを判定します。</summary>
+		public bool IsSuperClassOf(PType ptype)
+		{
+			return ptype != null && !ReferenceEquals(ptype, this) && IsInherit(ptype);
+		}
+
+		/// <summary>
+		/// 指定した種類からこの種類まで何段継承しているかを返します。継承していなければ -1 です。
+		/// </summary>
+		public int GetInheritLevel(PType baseType)
+		{
+			int level = 0;
+			for (var t = this; t != null; t = t.inheritType)
+			{
+				if (ReferenceEquals(t, baseType)) return level;
+				level++;
+			}
+			return -1;
+		}
+
+		/// <summary>指定した種類の値からこの種類へ変換できるかどうかを判定します。</summary>
+		public virtual bool CanConvertFrom(PType ptype)
+		{
+			return ptype != null && PConverter.CanConvert(ptype.ManagedType, ManagedType);
+		}
+
+		/// <summary>指定した種類の値を、拡張した扱いでこの種類として受け取れるかを判定します。</summary>
+		public bool IsExtendedType(PType ptype)
+		{
+			return IsAssignable(ptype) || IsNumberType && ptype != null && ptype.IsNumberType;
+		}
+
+		/// <summary>すべてのメンバを継承元も含めて集めます。同じ名前は先のものだけです。</summary>
+		public void CollectMembers(List<IPMemberInfo> members)
+		{
+			ListAllMemberInfo(members, new Dictionary<string, string>());
+		}
+
+		/// <summary>すべてのイベント名を取得します。</summary>
+		public string[] GetEventNames()
+		{
+			var list = new List<IPEvent>();
+			CollectEvents(list);
+			var names = new string[list.Count];
+			for (int i = 0; i < names.Length; i++)
+			{
+				names[i] = list[i].Name;
+			}
+			return names;
+		}
+
+		/// <summary>名前から設定項目を探します。継承元も探します。</summary>
+		public virtual bool TryGetPropertyInfo(string name, out IPPropertyInfo propertyInfo)
+		{
+			if (Properties.Contains(name))
+			{
+				propertyInfo = Properties[name];
+				return true;
+			}
+			if (inheritType != null)
+			{
+				return inheritType.TryGetPropertyInfo(name, out propertyInfo);
+			}
+			propertyInfo = null;
+			return false;
+		}
+
+		/// <summary>名前から設定項目、フィールド、イベントの順にメンバを探します。</summary>
+		public bool TryGetAttributeMember(string name, out IPMemberInfo member)
+		{
+			if (TryGetPropertyInfo(name, out IPPropertyInfo property))
+			{
+				member = property;
+				return true;
+			}
+			if (TryGetField(name, out IPField field))
+			{
+				member = field;
+				return true;
+			}
+			if (TryGetEvent(name, out IPEvent e))
+			{
+				member = e;
+				return true;
+			}
+			member = null;
+			return false;
+		}
+
+		/// <summary>指定した添字の種類を受け取るインデクサを探します。</summary>
+		public virtual bool TryGetIndexerInfo(PType[] indexTypes, out IPIndexerInfo indexer)
+		{
+			if (inheritType != null)
+			{
+				return inheritType.TryGetIndexerInfo(indexTypes, out indexer);
+			}
+			indexer = null;
+			return false;
+		}
+
+		/// <summary>
+		/// 受け手の実際の種類で、指定した手順を置き換えている手順を探します。
+		/// 見つからなければ元の手順を返します。
+		/// </summary>
+		public bool TryGetOverridingMethod(PType receiverType, 手順定義 method, out 手順定義 overriding)
+		{
+			for (var t = receiverType; t != null && !ReferenceEquals(t, this); t = t.inheritType)
+			{
+				foreach (var m in t.Methods)
+				{
+					if (!m.IsAbstract && m.IsEqualSignature(method))
+					{
+						overriding = m;
+						return true;
+					}
+				}
+			}
+			overriding = method;
+			return false;
+		}
+
+		/// <summary>種類が未定かどうかを判定します。</summary>
+		public static bool IsUnknown(PType ptype)
+		{
+			return ptype == null;
+		}
+
+		/// <summary>何でも入る種類（物）か未定かどうかを判定します。</summary>
+		public static bool IsVariant(PType ptype)
+		{
+			return ptype == null || ptype is PTypeManaged && (ptype.ManagedType == typeof(ILanderoValue) || ptype.ManagedType == typeof(object));
+		}
+
+		/// <summary>種類がはっきりしない（未定か物）かどうかを判定します。</summary>
+		public static bool IsIndefinite(PType ptype)
+		{
+			return IsVariant(ptype);
+		}
+
+		/// <summary>数値の種類かどうかを判定します。</summary>
+		public static bool IsNumber(PType ptype)
+		{
+			return ptype != null && ptype.IsNumberType;
+		}
+
+		/// <summary>
+		/// 宣言した種類のメンバを、指定した種類から使えるかどうかを判定します。
+		/// </summary>
+		public static bool IsFamily(PType declaringType, PType accessType)
+		{
+			return declaringType == null || accessType != null && declaringType.IsAssignable(accessType);
+		}
+
+		/// <summary>
+		/// 二つの種類をまとめた種類を返します。どちらかが未定なら未定です。
+		/// </summary>
+		public static PType MergeType(PType a, PType b)
+		{
+			if (a == null || b == null) return null;
+			if (ReferenceEquals(a, b) || a.IsAssignable(b)) return a;
+			if (b.IsAssignable(a)) return b;
+			if (a.IsNumberType && b.IsNumberType)
+			{
+				return PluginManager.GetLanderoType(typeof(Landero.CoreLibrary.数値));
+			}
+			for (var t = a.inheritType; t != null; t = t.inheritType)
+			{
+				if (t.IsAssignable(b)) return t;
+			}
+			return null;
+		}
+
+		/// <summary>引数の種類と値の種類の合い具合を返します。</summary>
+		public static MatchLevels MatchTypes(PType paramType, PType valueType)
+		{
+			if (IsVariant(paramType)) return MatchLevels.Matched;
+			if (valueType == null) return MatchLevels.Positive;
+			if (ReferenceEquals(paramType, valueType)) return MatchLevels.Perfect;
+			if (paramType.IsAssignable(valueType)) return MatchLevels.Matched;
+			if (paramType.CanConvertFrom(valueType)) return MatchLevels.Positive;
+			return MatchLevels.Mismatched;
+		}
+
+		/// <summary>
+		/// 受け手の種類の合い具合を返します。変換は考えません。
+		/// </summary>
+		public static MatchLevels CoerceMatchType(PType paramType, PType valueType)
+		{
+			if (ReferenceEquals(paramType, valueType)) return MatchLevels.Perfect;
+			if (paramType.IsAssignable(valueType)) return MatchLevels.Matched;
+			return MatchLevels.Mismatched;
+		}
+
+		/// <summary>.NET の引数の型と値の種類の合い具合を返します。</summary>
+		public static MatchLevels Match(Type parameterType, PType ptype)
+		{
+			if (ptype == null) return MatchLevels.Positive;
+			var managed = ptype.ManagedType;
+			if (managed == parameterType) return MatchLevels.Perfect;
+			if (managed != null && parameterType.IsAssignableFrom(managed)) return MatchLevels.Matched;
+			if (managed != null && PConverter.CanConvert(managed, parameterType)) return MatchLevels.Positive;
+			return MatchLevels.Mismatched;
 		}
 
 		public override string ToString()

@@ -1,15 +1,128 @@
 using System;
+using System.Collections.Generic;
 
 namespace Landero.TypeModel
 {
-	/// <summary>.NET の型をそのまま扱う種類を表します。</summary>
+	/// <summary>
+	/// .NET の型をそのまま扱う種類を表します。
+	/// </summary>
 	public class PTypeManaged : PType
 	{
+		/// <summary>対応する .NET の型。</summary>
 		protected Type correspondType;
+
+		static readonly Dictionary<Type, PTypeManaged> instances = new Dictionary<Type, PTypeManaged>();
+
+		protected PTypeManaged()
+		{
+		}
+
+		protected PTypeManaged(Type managedType)
+		{
+			this.correspondType = managedType;
+			this.name = managedType.Name;
+		}
+
+		/// <summary>
+		/// 指定した .NET の型の種類を取得します。プラグインの種類があればそれを、なければ .NET の型をそのまま包んだ種類を返します。
+		/// </summary>
+		public static PType GetInstance(Type managedType)
+		{
+			var ptype = PluginManager.ConvertType(managedType);
+			if (ptype != null)
+			{
+				return ptype;
+			}
+			lock (instances)
+			{
+				if (!instances.TryGetValue(managedType, out PTypeManaged managed))
+				{
+					managed = new PTypeManaged(managedType);
+					instances.Add(managedType, managed);
+				}
+				return managed;
+			}
+		}
+
+		/// <summary>
+		/// 種類に対応する .NET の型を取得します。種類が未定なら object です。
+		/// </summary>
+		public static Type GetCorrespondType(PType ptype)
+		{
+			if (ptype == null || ptype.ManagedType == null)
+			{
+				return typeof(object);
+			}
+			return ptype.ManagedType;
+		}
 
 		public override Type ManagedType
 		{
 			get { return correspondType; }
+		}
+
+		public override string FullName
+		{
+			get { return correspondType.FullName; }
+		}
+
+		public override bool IsEnum
+		{
+			get { return correspondType.IsEnum; }
+		}
+
+		public override bool IsAbstract
+		{
+			get { return correspondType.IsAbstract; }
+		}
+
+		public override bool IsInterface
+		{
+			get { return correspondType.IsInterface; }
+		}
+
+		public override bool IsStruct
+		{
+			get { return correspondType.IsValueType && !correspondType.IsEnum; }
+		}
+
+		public override bool CanInstancing
+		{
+			get { return !correspondType.IsAbstract && !correspondType.IsInterface; }
+		}
+
+		/// <summary>
+		/// .NET の型名が基本的な値の種類の名前（文字列、整数 ...）なら、その種類です。
+		/// </summary>
+		public override PPrimitiveType PrimitiveType
+		{
+			get
+			{
+				PPrimitiveType primitive;
+				if (correspondType != null && Enum.TryParse(correspondType.Name, out primitive) && primitive != PPrimitiveType.Struct)
+				{
+					return primitive;
+				}
+				return PPrimitiveType.物;
+			}
+		}
+
+		public override bool IsAssignable(IPType ptype)
+		{
+			if (ptype == null) return false;
+			if (ReferenceEquals(ptype, this)) return true;
+			var managed = ptype.ManagedType;
+			return managed != null && correspondType.IsAssignableFrom(managed) && !(ptype is Landero.Model.Construct);
+		}
+
+		public override ILanderoValue CreateInstance(ICreator creator, bool asStatic, params ILanderoValue[] parameters)
+		{
+			var args = new object[parameters == null ? 0 : parameters.Length];
+			for (int i = 0; i < args.Length; i++)
+			{
+				args[i] = parameters[i];
+			}
+			return PConverter.CreateValue(Activator.CreateInstance(correspondType, args));
 		}
 	}
 }

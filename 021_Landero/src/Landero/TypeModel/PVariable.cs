@@ -115,11 +115,7 @@ namespace Landero.Model
 		/// </summary>
 		public bool TryAcceptValue(ref ILanderoValue value)
 		{
-			if (valueType == null || value == null || valueType.IsAssignable(value.LanderoType))
-			{
-				return true;
-			}
-			return PConverter.TryCast(valueType, value, out value);
+			return PConverter.TryCast(valueType, ref value);
 		}
 
 		public override string ToString()

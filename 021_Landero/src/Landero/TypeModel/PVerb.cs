@@ -8,7 +8,7 @@ namespace Landero.TypeModel
     /// 動詞の定義を表します。
     /// </summary>
     [種類("動詞定義")]
-    public class PVerb : ILanderoClass
+    public class 動詞語 : ILanderoClass
     {
         readonly OverloadCollection methods;
         readonly string shortName;
@@ -17,7 +17,7 @@ namespace Landero.TypeModel
 
         /// <param name="name">動詞の基本形。</param>
         /// <exception cref="ArgumentNullException">引数<paramref name="name"/>が<see langword="null"/>です。</exception>
-        internal PVerb(string fullName, string name, string yomigana)
+        internal 動詞語(string fullName, string name, string yomigana)
         {
             // Empty names are rejected as well as null, because the conjugation properties slice
             // fullName by the length of this stem and need a non-empty base form.

@@ -6,7 +6,7 @@ namespace Landero.TypeModel
     /// 予約された動詞定義を表わします。
     /// </summary>
     [非表示]
-    public class ReservedPVerb : PVerb
+    public class ReservedPVerb : 動詞語
     {
         /// <summary>
         /// 動詞の種類を取得します。

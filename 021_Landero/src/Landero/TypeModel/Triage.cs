@@ -30,9 +30,9 @@ namespace Landero.TypeModel
             for (int index = 0; index < indices.Count; index++)
             {
                 手順定義 definition = this[indices[index]];
-                // The definition is added only when A returns false for it, so no definition goes
+                // The definition is added only when ContainsOverload returns false for it, so no definition goes
                 // in twice.
-                if (!targetCollection.A(definition))
+                if (!targetCollection.ContainsOverload(definition))
                 {
                     targetCollection.Add(definition);
                 }

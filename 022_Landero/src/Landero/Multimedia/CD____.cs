@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Management;
 using brirevo;
-using brirevo.Host;
 using System.Resources;
 using Resources.Text;
 

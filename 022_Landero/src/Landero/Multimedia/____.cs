@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using brirevo;
-using brirevo.Host;
 using System.Threading;
 using System.Windows.Forms;
 using Internals;

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using Internals;
 using brirevo;
-using brirevo.Host;
 
 namespace Landero.Multimedia
 {

@@ -110,6 +110,33 @@ namespace DRADETEC.Net{
 		}
 
 		/// <summary>
+		/// Retrieves the header (TOP n 0) once and waits for it; false when not connected or the
+		/// server refused.
+		/// </summary>
+		public bool ReadHeader(){
+			if(_Header!=null) return true;
+			if(!_popclient.Connected) return false;
+
+			RetrHeaderCommand command = new RetrHeaderCommand(_ID);
+			command.WasEnd += new EventHandler(HeaderLoadedMethod);
+			_popclient.m_popqueue.Send(command, command_ProgressChanged);
+			return _Header!=null && !command.IsErr;
+		}
+
+		/// <summary>
+		/// Retrieves the whole message (RETR n) once and waits for it.
+		/// </summary>
+		public bool ReadBody(){
+			if(_Body!=null) return true;
+			if(!_popclient.Connected) return false;
+
+			RetrBodyCommand command = new RetrBodyCommand(_ID);
+			command.WasEnd += new EventHandler(BodyLoadedMethod);
+			_popclient.m_popqueue.Send(command, command_ProgressChanged);
+			return _Body!=null && !command.IsErr;
+		}
+
+		/// <summary>
 		/// Sends DELE and waits for the reply; returns false without sending when the client is not
 		/// connected.
 		/// </summary>
@@ -191,16 +218,16 @@ namespace DRADETEC.Net{
 		//取得済みならコマンドを中止する
 		private void CancelIfBodyLoaded(object sender, ISessionEvents.SessionEventArgs e){
 			// Skips a command whose data is already held, so the message is not fetched twice.
-			if(_Body!=null) e.Cancel = true;
+			if(_Body!=null) e.Result = true;
 		}
 		private void CancelIfBodyLoaded2(object sender, ISessionEvents.SessionEventArgs e){
-			if(_Body!=null) e.Cancel = true;
+			if(_Body!=null) e.Result = true;
 		}
 		private void CancelIfHeaderLoaded(object sender, ISessionEvents.SessionEventArgs e){
-			if(_Header!=null) e.Cancel = true;
+			if(_Header!=null) e.Result = true;
 		}
 		private void CancelIfBodyLoaded3(object sender, ISessionEvents.SessionEventArgs e){
-			if(_Body!=null) e.Cancel = true;
+			if(_Body!=null) e.Result = true;
 		}
 #endregion
 #region メンバ

@@ -261,14 +261,14 @@ namespace DRADETEC.Net {
 			}
 			foreach (List<MailData_Imap> current3 in dictionary.Values) {
 				MailData_Imap mailData_Imap = current3[0];
-				ImapSessionBase queue2 = mailData_Imap.Mailbox.Client.adb.tz(mailData_Imap.Mailbox);
+				ImapSessionBase queue2 = mailData_Imap.Mailbox.Client.Commands.HaveMailbox(mailData_Imap.Mailbox);
 				ImapSessionBase command = queue(current3.ToArray());
 				CompoundCommand queue3 = new CompoundCommand(false, false, new ImapSessionBase[]{
 					queue2,
 					command
 				});
-				mailData_Imap.Mailbox.Client.se(queue3);
-				if (command.abg) {
+				mailData_Imap.Mailbox.Client.SendCommand(queue3);
+				if (command.Error) {
 					return false;
 				}
 				// Results are copied back by position, so adv must line up with the order of mails
@@ -318,7 +318,7 @@ namespace DRADETEC.Net {
 			fetch.DataReceived -= new DataReceiveHandler(this.BodyFetch_DataReceived);
 			fetch.Completed -= new EventHandler(this.BodyFetch_Completed);
 			this.bodyData = fetch.adt;
-			this.OnBodyLoaded(new DataLoadedArgs(fetch.abg));
+			this.OnBodyLoaded(new DataLoadedArgs(fetch.Error));
 		}
 		private void HeaderFetch_DataReceived(object sender, DataReceiveArgs e) {
 			this.headerLoadedLength = e.ReadLength;
@@ -330,7 +330,49 @@ namespace DRADETEC.Net {
 			fetch.DataReceived -= new DataReceiveHandler(this.HeaderFetch_DataReceived);
 			fetch.Completed -= new EventHandler(this.HeaderFetch_Completed);
 			this.headerData = fetch.adu;
-			this.OnHeaderLoaded(new DataLoadedArgs(fetch.abg));
+			this.OnHeaderLoaded(new DataLoadedArgs(fetch.Error));
+		}
+		/// <summary>
+		/// Fetches the header once; later calls return at once. False when it could not be read,
+		/// for example when the client is not connected.
+		/// </summary>
+		public bool ReadHeader() {
+			object obj = this.syncRoot;
+			lock (obj) {
+				if (this.headerData == null) {
+					ImapHeaderFetch fetch = new ImapHeaderFetch(this);
+					fetch.DataReceived += new DataReceiveHandler(this.HeaderFetch_DataReceived);
+					fetch.Completed += new EventHandler(this.HeaderFetch_Completed);
+					this.Mailbox.Client.SendCommand(new CompoundCommand(false, true, new ImapSessionBase[]{
+						this.Mailbox.Client.Commands.HaveMailbox(this.Mailbox),
+						fetch
+					}));
+					// Completed unhooks both when the data came; this covers a fetch that got none.
+					fetch.DataReceived -= new DataReceiveHandler(this.HeaderFetch_DataReceived);
+					fetch.Completed -= new EventHandler(this.HeaderFetch_Completed);
+				}
+				return this.headerData != null;
+			}
+		}
+		/// <summary>
+		/// Fetches the whole message once; later calls return at once.
+		/// </summary>
+		public bool ReadBody() {
+			object obj = this.syncRoot;
+			lock (obj) {
+				if (this.bodyData == null) {
+					ImapBodyFetch fetch = new ImapBodyFetch(this);
+					fetch.DataReceived += new DataReceiveHandler(this.BodyFetch_DataReceived);
+					fetch.Completed += new EventHandler(this.BodyFetch_Completed);
+					this.Mailbox.Client.SendCommand(new CompoundCommand(false, true, new ImapSessionBase[]{
+						this.Mailbox.Client.Commands.HaveMailbox(this.Mailbox),
+						fetch
+					}));
+					fetch.DataReceived -= new DataReceiveHandler(this.BodyFetch_DataReceived);
+					fetch.Completed -= new EventHandler(this.BodyFetch_Completed);
+				}
+				return this.bodyData != null;
+			}
 		}
 		public bool Delete() {
 			return this.AddFlag(new string[]{
@@ -344,7 +386,7 @@ namespace DRADETEC.Net {
 		}
 		/// <summary>
 		/// Queues the store without waiting and returns true once it is queued. The local flags
-		/// update only when the command's abm event fires without failure.
+		/// update only when the command's ReceiveEvent fires without failure.
 		/// </summary>
 		public bool DeleteAnsync() {
 			if (!this.Mailbox.Client.Connected) {
@@ -353,13 +395,13 @@ namespace DRADETEC.Net {
 			object obj = this.syncRoot;
 			bool result;
 			lock (obj) {
-				ImapSessionBase queue = this.Mailbox.Client.adb.tz(this.Mailbox);
+				ImapSessionBase queue = this.Mailbox.Client.Commands.HaveMailbox(this.Mailbox);
 				AddFlagsCommand storeCommand = new AddFlagsCommand(new string[]{
 					"\\Deleted"
 				}, this);
-				storeCommand.abm += delegate(object sender, EventArgs e)
+				storeCommand.ReceiveEvent += delegate(object sender, EventArgs e)
 				{
-					if (!storeCommand.abg) {
+					if (!storeCommand.Error) {
 						this.flagList.Clear();
 						this.flagList.AddRange(storeCommand.adv[0]);
 					}
@@ -368,32 +410,32 @@ namespace DRADETEC.Net {
 					queue,
 					storeCommand
 				});
-				this.Mailbox.Client.se(queue2);
+				this.Mailbox.Client.SendCommand(queue2);
 				result = true;
 			}
 			return result;
 		}
 		/// <summary>
-		/// Sets e.wf when the data is already cached, so a queued fetch can be short-circuited.
+		/// Sets e.Result when the data is already cached, so a queued fetch can be short-circuited.
 		/// </summary>
 		private void CheckBodyCached(object sender, ISessionEvents.SessionEventArgs e) {
 			if (this.bodyData != null) {
-				e.wf = true;
+				e.Result = true;
 			}
 		}
 		private void CheckBodyStreamCached(object sender, ISessionEvents.SessionEventArgs e) {
 			if (this.bodyData != null) {
-				e.wf = true;
+				e.Result = true;
 			}
 		}
 		private void CheckHeaderCached(object sender, ISessionEvents.SessionEventArgs e) {
 			if (this.headerData != null) {
-				e.wf = true;
+				e.Result = true;
 			}
 		}
 		private void CheckBodyLengthCached(object sender, ISessionEvents.SessionEventArgs e) {
 			if (this.bodyData != null) {
-				e.wf = true;
+				e.Result = true;
 			}
 		}
 		private DataReceiveHandler bodyDataReceive;

@@ -8,7 +8,7 @@ namespace DRADETEC.Net {
 		/// <summary>
 		/// 検索文字列の文字コードを表します。既定値は UTF-8 です。
 		/// </summary>
-		internal static Encoding TextEncoding = Encoding.GetEncoding("utf-8");
+		internal static Encoding _Utf8 = Encoding.GetEncoding("utf-8");
 
 		/// <summary>
 		/// 送信するデータを表します。
@@ -56,25 +56,33 @@ namespace DRADETEC.Net {
 		/// </summary>
 		/// <param name="getcommand">コマンドを取得する関数</param>
 		/// <returns></returns>
-		internal abstract SendData BuildCommand(GetCommandMethod getcommand);
+		internal abstract SendData Serialize(GetCommandMethod getcommand);
 
-		#region 検索条件の状態
-		private bool _IsNegated;
 		/// <summary>
-		/// 否定条件かどうかを表す値を取得または設定します。
+		/// 送信データを取得します。
 		/// </summary>
-		internal bool IsNegated {
-			get { return _IsNegated; }
-			set { _IsNegated = value; }
+		/// <param name="getcommand">リテラルを含む部分をコマンド文字列にする関数</param>
+		internal SendData GetSendData(GetCommandMethod getcommand) {
+			return Serialize(getcommand);
 		}
 
-		private bool _IsLiteral;
+		#region 検索条件の状態
+		private bool _NeedsLiteral;
 		/// <summary>
 		/// リテラルとして送信するかどうかを表す値を取得または設定します。
 		/// </summary>
-		internal bool IsLiteral {
-			get { return _IsLiteral; }
-			set { _IsLiteral = value; }
+		internal bool NeedsLiteral {
+			get { return _NeedsLiteral; }
+			set { _NeedsLiteral = value; }
+		}
+
+		private bool _SendToFirst;
+		/// <summary>
+		/// 先に送信するかどうかを表す値を取得または設定します。
+		/// </summary>
+		internal bool SendToFirst {
+			get { return _SendToFirst; }
+			set { _SendToFirst = value; }
 		}
 
 		#endregion

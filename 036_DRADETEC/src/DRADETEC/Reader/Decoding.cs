@@ -5,6 +5,23 @@ namespace DRADETEC.Reader
 {
 	internal class ReaderStub
 	{
+		/// <summary>
+		/// Decodes body text with its charset; a missing or unknown charset falls back to
+		/// iso-2022-jp, the default of Japanese mail.
+		/// </summary>
+		internal static string DecodeText(string charset, byte[] data)
+		{
+			System.Text.Encoding encoding;
+			try
+			{
+				encoding = string.IsNullOrEmpty(charset) ? MimeConstants.DefaultEncoding : System.Text.Encoding.GetEncoding(charset);
+			}
+			catch (ArgumentException)
+			{
+				encoding = MimeConstants.DefaultEncoding;
+			}
+			return encoding.GetString(data);
+		}
 	}
 	/// <summary>
 	/// 受信したメッセージに含まれてるファイルの情報を格納したクラス

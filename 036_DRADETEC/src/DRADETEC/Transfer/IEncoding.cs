@@ -17,7 +17,7 @@ namespace DRADETEC.Transfer
 			throw new System.Exception("8Bitでのエンコードは処理できません。");
 		}
 
-		string ITransferEncoding.EncodeText(byte[] e)
+		string ITransferEncoding.MailEncode(byte[] e)
 		{
 			throw new System.Exception("8Bitでのエンコードは処理できません。");
 		}
@@ -25,11 +25,11 @@ namespace DRADETEC.Transfer
 		/// <summary>
 		/// Binary output needs no conversion, but text encoding is refused.
 		/// </summary>
-		byte[] ITransferEncoding.EncodeBinary(byte[] e)
+		byte[] ITransferEncoding.MailEncodeByte(byte[] e)
 		{
 			return e;
 		}
-		string ITransferEncoding.Name
+		string ITransferEncoding.Description
 		{
 			get
 			{
@@ -53,16 +53,16 @@ namespace DRADETEC.Transfer
 			throw new System.Exception("未知のエンコード方式です");
 		}
 
-		string ITransferEncoding.EncodeText(byte[] e)
+		string ITransferEncoding.MailEncode(byte[] e)
 		{
 			throw new System.Exception("未知のエンコード方式です");
 		}
 
-		byte[] ITransferEncoding.EncodeBinary(byte[] e)
+		byte[] ITransferEncoding.MailEncodeByte(byte[] e)
 		{
 			throw new System.Exception("未知のエンコード方式です");
 		}
-		string ITransferEncoding.Name
+		string ITransferEncoding.Description
 		{
 			get
 			{

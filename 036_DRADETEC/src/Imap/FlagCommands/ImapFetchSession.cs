@@ -7,5 +7,17 @@ namespace Imap.FlagCommands {
 		public ImapFetchSession() : base(false, true) {
 		}
 		private List<string> fetchResults;
+		internal override string CapabilityName {
+			get {
+				return "STARTTLS";
+			}
+		}
+		/// <summary>
+		/// STARTTLS: asks the server to begin TLS; the connection is switched by the caller.
+		/// </summary>
+		protected override void Execute() {
+			string text = this.SendCommand("STARTTLS");
+			this.jf = (this.jf || text == null);
+		}
 	}
 }

@@ -7,5 +7,12 @@ namespace Imap.FlagCommands {
 		public ImapMailboxSession(string mailboxName) : base(false, true) {
 			this.mailboxName = mailboxName;
 		}
+		/// <summary>
+		/// CREATE: makes a mailbox of the (already encoded) name.
+		/// </summary>
+		protected override void Execute() {
+			string text = this.SendCommand("CREATE " + Quote(this.mailboxName));
+			this.CheckNo(text);
+		}
 	}
 }

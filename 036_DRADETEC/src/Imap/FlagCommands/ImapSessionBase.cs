@@ -193,10 +193,10 @@ namespace Imap.FlagCommands {
 			// Passing logText logs that text instead of the real command, so a line holding a
 			// password can be logged in a different form.
 			if (logText == string.Empty) {
-				this.jl(new MessageArgs(text, MessageTypes.Send));
+				this.SendMessage(new MessageArgs(text, MessageTypes.Send));
 			}
 			else {
-				this.jl(new MessageArgs(string.Concat(new string[]
+				this.SendMessage(new MessageArgs(string.Concat(new string[]
 				{
 					(!this.tagless) ? this.currentTag : string.Empty,
 					logText,

@@ -324,13 +324,13 @@ namespace DRADETEC.Reader
       var extractor = new BoundaryReader(stream);
 
       // Read head...
-      this.ContentParse(extractor.ExtractStream(boundary));
+      this.ContentParse(extractor.read(boundary));
 
       // Read body...
-      while (stream.Position < stream.Length && extractor.IsComplated)
+      while (stream.Position < stream.Length && extractor.End)
       {
         // Generate new part...
-        var part = new MailReader(extractor.ExtractStream(boundary), this._noBodyRead);
+        var part = new MailReader(extractor.read(boundary), this._noBodyRead);
         // Parts are added in the order they appear in the stream.
         PartCollection.AddPart(part);
       }
@@ -387,7 +387,7 @@ namespace DRADETEC.Reader
       }
 
       var readMainBytes = new BinaryReader(streamBefore);
-      this.MainData = transfer.Compose(readMainBytes.ReadBytes((int)readMainBytes.BaseStream.Length));
+      this.MainData = transfer.Decode(readMainBytes.ReadBytes((int)readMainBytes.BaseStream.Length));
       this.EncodeCharset = ContentType.Charset;
     }
 
@@ -411,7 +411,7 @@ namespace DRADETEC.Reader
     private void ReadHeader(Stream baseStream)
     {
       var extractor = new BoundaryReader(baseStream);
-      StreamReader reader = new StreamReader(extractor.ExtractStream());
+      StreamReader reader = new StreamReader(extractor.readToEnd());
 
       HeaderString header = null;
 

@@ -168,6 +168,8 @@ namespace DRADETEC.Writer
             // break after it.
             MemoryStream stream = new MemoryStream();
             StreamWriter writer = new StreamWriter(stream, Encoding.GetEncoding(MailWriter.DefaultCharsetName));
+            // Mail lines end in CRLF on every platform, not in Environment.NewLine.
+            writer.NewLine = MimeConstants.NewLine;
             string str = this.encode.MailEncode(this.data.Data());
             writer.WriteLine(str);
             writer.Flush();

@@ -107,6 +107,8 @@ namespace DRADETEC.Writer
         {
             MemoryStream memory = new MemoryStream();
             StreamWriter writer = new StreamWriter(memory, Encoding.GetEncoding(DefaultCharsetName));
+            // Mail lines end in CRLF on every platform, not in Environment.NewLine.
+            writer.NewLine = MimeConstants.NewLine;
             // Writer headers are added first, then body headers. A body header whose name is
             // already present replaces that value at its existing position.
             HeaderCollection head = new HeaderCollection();

@@ -90,6 +90,8 @@ namespace DRADETEC.Writer
         {
             MemoryStream stream = new MemoryStream();
             StreamWriter writer = new StreamWriter(stream, Encoding.GetEncoding(MailWriter.DefaultCharsetName));
+            // Mail lines end in CRLF on every platform, not in Environment.NewLine.
+            writer.NewLine = MimeConstants.NewLine;
             // This preamble comes before the first boundary line.
             writer.WriteLine("This is a multi-part message in MIME format.");
             writer.Flush();

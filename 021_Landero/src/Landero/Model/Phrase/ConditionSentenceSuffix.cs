@@ -8,19 +8,19 @@ namespace Landero.Model.Phrase
 	public class ConditionSentenceSuffix : ConditionSentence
 	{
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-        private ConditionSuffixToken suffixPhrase;
+        private 条件末尾字句 suffixPhrase;
 		
 		/// <summary>
 		/// The left and right phrases, together with the formula, go to the base; this class adds
 		/// only the suffix token.
 		/// </summary>
-		internal ConditionSentenceSuffix(IPhrase[] formula, IPhrase leftPhrase, IPhrase rightPhrase, ConditionSuffixToken suffixPhrase)
+		internal ConditionSentenceSuffix(IPhrase[] formula, IPhrase leftPhrase, IPhrase rightPhrase, 条件末尾字句 suffixPhrase)
 			: base(formula, leftPhrase, rightPhrase)
 		{
 			this.suffixPhrase = suffixPhrase;
 		}
 
-		public ConditionSuffixToken SuffixPhrase
+		public 条件末尾字句 SuffixPhrase
 		{
 			get
 			{

@@ -134,7 +134,7 @@ namespace Landero.Model.Phrase
             }
         }
 
-        public PVerb PVerb
+        public 動詞語 PVerb
         {
             get
             {

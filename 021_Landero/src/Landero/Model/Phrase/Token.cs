@@ -2,7 +2,7 @@ using System.Diagnostics;
 using Landero.TypeModel;
 using Landero.Parser;
 
-namespace Landero.Model.Phrase
+namespace Landero.Model
 {
 	/// <summary>
 	/// Base of all tokens; position defaults to CodePosition.Empty when none is supplied.

@@ -157,6 +157,15 @@ namespace DRADETEC.Smtp.Command
     }
 
     /// <summary>
+    /// Runs the logon exchange from the EHLO reply; the caller reads the outcome from the
+    /// logon's Logon property.
+    /// </summary>
+    protected override bool Execute()
+    {
+      return DoConnect(_Ehlo.LastResponse);
+    }
+
+    /// <summary>
     /// サーバのレスポンスに応じて接続処理を繰り返します
     /// </summary>
     /// <param name="response"></param>

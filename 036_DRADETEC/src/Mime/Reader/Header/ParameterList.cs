@@ -11,6 +11,42 @@ namespace DRADETEC.Reader.Header
 		{
 			lines = new ArrayList();
 		}
+
+		/// <summary>
+		/// Adds one section of a parameter; sections of one name (name*0, name*1, ...) are
+		/// gathered under the name in lower case.
+		/// </summary>
+		public void AddData(string name, ParameterValue value)
+		{
+			MultiPartParameter parameter = Find(name);
+			if (parameter == null)
+			{
+				parameter = new MultiPartParameter(name);
+				lines.Add(parameter);
+			}
+			parameter.AddSection(value);
+		}
+
+		/// <summary>
+		/// The decoded value of the parameter, or defaultValue when the header has none.
+		/// </summary>
+		public string AddData(string name, string defaultValue)
+		{
+			MultiPartParameter parameter = Find(name);
+			return parameter == null ? defaultValue : parameter.Decode();
+		}
+
+		private MultiPartParameter Find(string name)
+		{
+			foreach (MultiPartParameter parameter in lines)
+			{
+				if (parameter.ParameterName == name.ToLower())
+				{
+					return parameter;
+				}
+			}
+			return null;
+		}
 	}
 
 	internal class ParameterValue
@@ -106,7 +142,7 @@ namespace DRADETEC.Reader.Header
 				byte[] buff = System.Text.Encoding.ASCII.GetBytes(m.Groups["DATA"].Value);
 
 				// デコード
-				byte[] ed = new DRADETEC.Transfer.QuotedPrintableEncoding('%').Decode(buff);
+				byte[] ed = ((DRADETEC.Transfer.ITransferEncoding)new DRADETEC.Transfer.QuotedPrintableEncoding('%')).Decode(buff);
 
 				// 格納
 				ms.Write(ed, 0, ed.Length);

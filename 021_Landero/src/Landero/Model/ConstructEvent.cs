@@ -1,0 +1,42 @@
+namespace Landero.Model
+{
+    /// <summary>
+    /// 種類で宣言されたイベントを表します。
+    /// </summary>
+    public class ConstructEvent
+    {
+        private readonly Sentence sentence;
+        private readonly Construct construct;
+
+        public ConstructEvent(Sentence sentence, Construct construct)
+        {
+            this.sentence = sentence;
+            this.construct = construct;
+        }
+
+        /// <summary>
+        /// イベントの名前を取得します。
+        /// </summary>
+        public string Name
+        {
+            get
+            {
+                IPhrase phrase;
+                // The declaring sentence names the event under the を particle.
+                if (sentence.TryGetPhrase(PParticle.を, out phrase))
+                {
+                    return phrase.ActualText;
+                }
+                return sentence.ActualText;
+            }
+        }
+
+        /// <summary>
+        /// 宣言した種類を取得します。
+        /// </summary>
+        public Construct Construct
+        {
+            get { return construct; }
+        }
+    }
+}

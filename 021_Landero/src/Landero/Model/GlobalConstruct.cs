@@ -1,0 +1,13 @@
+namespace Landero.Model
+{
+    /// <summary>
+    /// ファイルの中で種類の外に書かれた手順・変数・文を持つ、ファイルごとの大域の種類です。
+    /// </summary>
+    public class GlobalConstruct : Construct
+    {
+        public GlobalConstruct(LanderoFile file)
+            : base(file, file.Name)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Landero.Model
+{
+    /// <summary>
+    /// 字句そのものが値となるリテラルの句を表します。
+    /// </summary>
+    public interface ILiteralPhrase : IPhrase
+    {
+    }
+}

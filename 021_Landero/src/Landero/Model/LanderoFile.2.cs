@@ -1,0 +1,144 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using Landero.TypeModel;
+
+namespace Landero.Model
+{
+    /// <summary>
+    /// 解析された一つのスクリプトファイル (大域の種類、種類の一覧、参照) を表します。
+    /// The class lives here because Model/LanderoFile.cs holds other (call-site) classes only.
+    /// </summary>
+    public class LanderoFile : IPNamespace
+    {
+        private readonly string fullPath;
+        private readonly GlobalConstruct global;
+        private readonly List<Construct> constructs = new List<Construct>();
+        private readonly ReferenceCollection references = new ReferenceCollection();
+        private readonly ReferedPluginCollection plugins = new ReferedPluginCollection();
+        private readonly PTypeCollection types = new PTypeCollection();
+
+        public LanderoFile(string fullPath)
+        {
+            this.fullPath = fullPath;
+            this.IndexName = GetIndexName(fullPath);
+            this.TextEncoding = Encoding.UTF8;
+            this.global = new GlobalConstruct(this);
+        }
+
+        /// <summary>
+        /// ファイルのフルパスを取得します。
+        /// </summary>
+        public string FullPath
+        {
+            get { return fullPath; }
+        }
+
+        /// <summary>
+        /// 拡張子を除いたファイル名を取得します。
+        /// </summary>
+        public string Name
+        {
+            get { return Path.GetFileNameWithoutExtension(fullPath); }
+        }
+
+        public string Location
+        {
+            get { return fullPath; }
+        }
+
+        public string FullName
+        {
+            get { return fullPath; }
+        }
+
+        /// <summary>
+        /// ファイルを区別する索引名を取得または設定します。
+        /// </summary>
+        public string IndexName { get; set; }
+
+        /// <summary>
+        /// ファイルの文字コードを取得または設定します。
+        /// </summary>
+        public Encoding TextEncoding { get; set; }
+
+        /// <summary>
+        /// 種類の外に書かれたものを持つ大域の種類を取得します。
+        /// </summary>
+        public GlobalConstruct Global
+        {
+            get { return global; }
+        }
+
+        /// <summary>
+        /// ファイルで定義された種類の一覧を取得します。
+        /// </summary>
+        public List<Construct> Constructs
+        {
+            get { return constructs; }
+        }
+
+        public Construct[] GetConstructs()
+        {
+            return constructs.ToArray();
+        }
+
+        public Construct GetConstruct(string name)
+        {
+            foreach (Construct construct in constructs)
+            {
+                if (construct.Name == name)
+                {
+                    return construct;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// このファイルから見える名前空間と型の参照を取得します。
+        /// </summary>
+        public ReferenceCollection References
+        {
+            get { return references; }
+        }
+
+        /// <summary>
+        /// ファイルが参照するプラグインの一覧を取得します。
+        /// </summary>
+        public ReferedPluginCollection Plugins
+        {
+            get { return plugins; }
+        }
+
+        public PTypeCollection Types
+        {
+            get { return types; }
+        }
+
+        public void AddToReference(ReferenceCollection reference)
+        {
+            reference.Add(this);
+        }
+
+        /// <summary>
+        /// このファイルの場所から見た相対パスを絶対パスにします。
+        /// </summary>
+        public string GetAbstrutePath(string path)
+        {
+            if (Path.IsPathRooted(path))
+            {
+                return path;
+            }
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(fullPath) ?? "", path));
+        }
+
+        /// <summary>
+        /// パスから、ファイルを区別する索引名を作ります (大文字小文字を区別しない完全パス)。
+        /// </summary>
+        public static string GetIndexName(string path)
+        {
+            return Path.GetFullPath(path).ToLowerInvariant();
+        }
+    }
+}

@@ -1,0 +1,273 @@
+using System.Collections.Generic;
+using Landero.Model.Statement;
+using Landero.TypeModel;
+
+namespace Landero.Model
+{
+    /// <summary>
+    /// スクリプトで定義された手順を表します。
+    /// </summary>
+    public class Procedure : 手順定義, ICodeElement, IStatementContainer, ICodeElementContainer, INamedElement
+    {
+        /// <summary>
+        /// 手順の種類です。英語名と日本語名は同じ値を持ちます。
+        /// </summary>
+        public enum ProcedureKinds
+        {
+            Method,
+            Procedure = Method,
+            Sub = Method,
+            Function,
+            関数 = Function,
+            ReceiverFunction,
+            Nominal,
+            Getter,
+            Get = Getter,
+            Setter,
+            Set = Setter,
+            EventHandle,
+            EventKind = EventHandle,
+            Generator,
+            はじめ,
+            Constructor = はじめ,
+            終わり,
+            既定,
+            EntryCode = 既定,
+        }
+
+        /// <summary>
+        /// 戻り値を求めるかどうかを表します。
+        /// </summary>
+        public enum ReturnRequestType
+        {
+            None,
+            Void,
+            Required,
+        }
+
+        private readonly Construct construct;
+        private string name;
+        private ProcedureKinds kind = ProcedureKinds.Method;
+        private ReturnRequestType returnRequest;
+        private PType returnValueType;
+        private TypingMode returnTypingMode;
+        private bool isFixedSuffix;
+        private IComplement[] complements = new IComplement[0];
+        private AccessModifiers modifier;
+        private readonly StatementCollection statements = new StatementCollection();
+        private readonly VariableList localVariables = new VariableList();
+        private readonly Dictionary<string, PArgVariable> specialVariables = new Dictionary<string, PArgVariable>();
+
+        public Procedure(Construct construct, string name)
+        {
+            this.construct = construct;
+            this.name = name;
+        }
+
+        /// <summary>
+        /// 宣言している種類を取得します。
+        /// </summary>
+        public Construct Construct
+        {
+            get { return construct; }
+        }
+
+        /// <summary>
+        /// 手順の種類を取得または設定します。
+        /// </summary>
+        public ProcedureKinds Kind
+        {
+            get { return kind; }
+            set { kind = value; }
+        }
+
+        /// <summary>
+        /// 本体の文の一覧を取得します。
+        /// </summary>
+        public StatementCollection Statements
+        {
+            get { return statements; }
+        }
+
+        /// <summary>
+        /// 手順の中で宣言された変数の一覧を取得します。
+        /// </summary>
+        public VariableList LocalVariables
+        {
+            get { return localVariables; }
+        }
+
+        /// <summary>
+        /// 見出しに書かれた動詞の名前を取得または設定します。
+        /// </summary>
+        public string VerbName
+        {
+            get { return name; }
+            set { name = value; }
+        }
+
+        string INamedElement.Name
+        {
+            get { return name; }
+            set { name = value; }
+        }
+
+        /// <summary>
+        /// 戻り値を求めるかどうかを取得します。
+        /// </summary>
+        public ReturnRequestType ReturnRequest
+        {
+            get { return returnRequest; }
+        }
+
+        /// <summary>
+        /// 戻り値を求めるかどうかを設定します。
+        /// </summary>
+        public void A(ReturnRequestType request)
+        {
+            returnRequest = request;
+        }
+
+        /// <summary>
+        /// 戻り値の型を設定します。
+        /// </summary>
+        public void SetReturnValueType(PType type, TypingMode mode)
+        {
+            returnValueType = type;
+            returnTypingMode = mode;
+        }
+
+        /// <summary>
+        /// 送りがなを固定するかどうかを設定します。
+        /// </summary>
+        public void SetIsFixedSuffix(bool value)
+        {
+            isFixedSuffix = value;
+        }
+
+        /// <summary>
+        /// 送りがなを省略できない手順かどうかを取得します。
+        /// </summary>
+        public bool NotCutSuffix
+        {
+            get { return isFixedSuffix; }
+        }
+
+        /// <summary>
+        /// 補語定義を設定します。
+        /// </summary>
+        public void SetComplements(IList<IComplement> parameters)
+        {
+            complements = new IComplement[parameters.Count];
+            parameters.CopyTo(complements, 0);
+        }
+
+        /// <summary>
+        /// 特別な変数 (値、相手 など) を取得します。create が真なら、なければ作ります。
+        /// </summary>
+        public PArgVariable GetSpecialVariable(string name, bool create)
+        {
+            PArgVariable variable;
+            if (!specialVariables.TryGetValue(name, out variable) && create)
+            {
+                variable = new PArgVariable(name, null, this);
+                specialVariables.Add(name, variable);
+                localVariables.Add(variable);
+            }
+            return variable;
+        }
+
+        public void SetModifier(AccessModifiers value)
+        {
+            modifier = value;
+        }
+
+        #region 手順定義
+
+        public override AccessModifiers Modifier
+        {
+            get { return modifier; }
+        }
+
+        public override IComplement[] Complements
+        {
+            get { return complements; }
+        }
+
+        public override bool HasReturnValue
+        {
+            get { return returnRequest == ReturnRequestType.Required; }
+        }
+
+        public override PType ReturnValueType
+        {
+            get { return returnValueType; }
+        }
+
+        public override bool MustUseReturnValue
+        {
+            get { return kind == ProcedureKinds.Getter; }
+        }
+
+        public override PType DeclaringType
+        {
+            get { return construct; }
+        }
+
+        public override string Verb
+        {
+            get { return name; }
+        }
+
+        public override IPName Verbs
+        {
+            get { return new PName(name); }
+        }
+
+        public override IPParticle DefaultParticle
+        {
+            get { return null; }
+        }
+
+        public override bool IsNounForm
+        {
+            get { return kind == ProcedureKinds.Getter || kind == ProcedureKinds.Setter; }
+        }
+
+        #endregion
+
+        #region コード要素
+
+        /// <summary>
+        /// 見出しの範囲を取得または設定します。
+        /// </summary>
+        public CodeRange HeaderRange { get; set; } = CodeRange.Empty;
+
+        public CodeRange Range
+        {
+            get { return CodeRange.Combine(HeaderRange, statements.GetRange()); }
+        }
+
+        public int TextLength
+        {
+            get { return Range.Length; }
+        }
+
+        public virtual PhraseTypes PhraseType
+        {
+            get { return PhraseTypes.ProcedureVerbPhrase; }
+        }
+
+        public IStatement GetStatementFromPosition(IPositionComparer position)
+        {
+            return statements.GetStatementFromPosition(position);
+        }
+
+        public ICodeElement GetElementFromPosition(IPositionComparer position)
+        {
+            return statements.GetElementFromPosition(position);
+        }
+
+        #endregion
+    }
+}

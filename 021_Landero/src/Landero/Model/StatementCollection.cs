@@ -1,0 +1,140 @@
+using System.Collections.Generic;
+using System.Text;
+using Landero.Model.Statement;
+
+namespace Landero.Model
+{
+    /// <summary>
+    /// 手順やブロックの本体となる文の一覧です。
+    /// </summary>
+    public class StatementCollection : List<IStatement>
+    {
+        /// <summary>
+        /// ブロックを閉じる文を取得または設定します。
+        /// </summary>
+        public ブロック終了文 BlockEnd { get; set; }
+
+        /// <summary>
+        /// 各行の前に置く字下げを取得または設定します。
+        /// </summary>
+        public string Indent { get; set; }
+
+        /// <summary>
+        /// 一行を加えます。文を与えなければ空行を加えます。
+        /// </summary>
+        public void AddLine(IStatement statement = null)
+        {
+            if (statement != null)
+            {
+                this.Add(statement);
+            }
+            this.Add(改行字句.Create(System.Environment.NewLine));
+        }
+
+        /// <summary>
+        /// 全ての文 (閉じる文を含む) の範囲を取得します。
+        /// </summary>
+        public CodeRange GetRange()
+        {
+            CodeRange range = CodeRange.Empty;
+            foreach (IStatement statement in this)
+            {
+                range = CodeRange.Combine(range, statement.Range);
+            }
+            if (BlockEnd != null)
+            {
+                range = CodeRange.Combine(range, BlockEnd.Range);
+            }
+            return range;
+        }
+
+        /// <summary>
+        /// 全ての文の文字数を取得します。
+        /// </summary>
+        public int GetTextLength()
+        {
+            int length = 0;
+            foreach (IStatement statement in this)
+            {
+                length += statement.TextLength;
+            }
+            if (BlockEnd != null)
+            {
+                length += BlockEnd.TextLength;
+            }
+            return length;
+        }
+
+        public int TextLength
+        {
+            get { return GetTextLength(); }
+        }
+
+        /// <summary>
+        /// 位置にある文を返します。
+        /// </summary>
+        public IStatement GetStatementFromPosition(IPositionComparer position)
+        {
+            foreach (IStatement statement in this)
+            {
+                if (position.HitTest(statement))
+                {
+                    if (statement is IStatementContainer)
+                    {
+                        IStatement inner = (statement as IStatementContainer).GetStatementFromPosition(position);
+                        if (inner != null)
+                        {
+                            return inner;
+                        }
+                    }
+                    return statement;
+                }
+            }
+            if (BlockEnd != null && position.HitTest(BlockEnd))
+            {
+                return BlockEnd;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// 位置にあるコード要素を返します。
+        /// </summary>
+        public ICodeElement GetElementFromPosition(IPositionComparer position)
+        {
+            foreach (IStatement statement in this)
+            {
+                if (position.HitTest(statement))
+                {
+                    if (statement is ICodeElementContainer)
+                    {
+                        ICodeElement inner = (statement as ICodeElementContainer).GetElementFromPosition(position);
+                        if (inner != null)
+                        {
+                            return inner;
+                        }
+                    }
+                    return statement;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// 文を書かれたとおりに連ねた文字列を返します。
+        /// </summary>
+        public override string ToString()
+        {
+            StringBuilder builder = new StringBuilder();
+            foreach (IStatement statement in this)
+            {
+                builder.Append(statement.Text);
+            }
+            if (BlockEnd != null)
+            {
+                builder.Append(BlockEnd.Text);
+            }
+            return builder.ToString();
+        }
+    }
+}

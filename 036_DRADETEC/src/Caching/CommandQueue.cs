@@ -1,0 +1,7 @@
+namespace Caching {
+	/// <summary>
+	/// The command queue a SessionState owns.
+	/// </summary>
+	internal class CommandQueue {
+	}
+}
