@@ -49,7 +49,7 @@ namespace Rules
 		/// <summary>
 		///		隠されている固有の値を取得します。
 		/// </summary>
-		internal TValue Value => value;
+		internal TValue Value() => value;
 
 
 		TValue value;
