@@ -171,6 +171,8 @@ namespace Landero
             区切り線,
             境界線,
             区切り線部品,
+            ラベル,
+            ボタン,
         }
         [列挙体Attribute(typeof(BorderStyle))]
         public enum 枠enum

@@ -1,6 +1,4 @@
 using Landero.Data;
-using Landero.Data.DBMS;
-using Landero.Host;
 
 namespace Landero.Data
 {

@@ -287,7 +287,7 @@ namespace Landero.Data
             this.接続(null);
         }
         var strs = new List<String>();
-        var dt = this.connection.GetSchema(StringTable.LoadString29());
+        var dt = OdbcCatalog.GetSchema(this.CreateCommand(null), StringTable.LoadString29());
         foreach (DataRow drow in dt.Rows)
         {
             // Filters schema rows by a type column, comparing in upper case so the match ignores
@@ -315,14 +315,9 @@ namespace Landero.Data
             this.接続(null);
         }
         var strs = new List<String>();
-        var dt = this.connection.GetSchema(StringTable.LoadString33());
+        var dt = OdbcCatalog.GetSchema(this.CreateCommand(null), StringTable.LoadString33());
         foreach (DataRow drow in dt.Rows)
         {
-            if (drow[StringTable.LoadString30()].ToString().ToUpper() != StringTable.LoadString31())
-            {
-                continue;
-            }
-
             strs.Add(drow[StringTable.LoadString32()].ToString());
         }
         if (!isOpen)
@@ -340,7 +335,7 @@ namespace Landero.Data
         // Restriction order follows the ODBC schema: catalog, schema, table. This needs an already
         // open connection.
         String[] restrictions = { null, null, tableName };
-        var dt = this.connection.GetSchema(StringTable.LoadString34(), restrictions);
+        var dt = OdbcCatalog.GetSchema(this.CreateCommand(null), StringTable.LoadString34(), restrictions);
         foreach (DataRow drow in dt.Rows)
         {
             strs.Add(drow[StringTable.LoadString35()].ToString());

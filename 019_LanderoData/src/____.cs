@@ -4,7 +4,6 @@ using System.Data;
 using System.IO;
 using System.Text;
 using Localization;
-using VerbAliases;
 
 namespace Landero.Data
 {
@@ -354,7 +353,7 @@ public データ行[] 選択([を, 省略] string 選択文字列, [で, 省略]
 ///並び替えた行一覧を返す
 ///</summary>
 [自分を]
-[VerbAlias]
+[並べ替える動詞]
 public データ行[] 並べ替える([で, 省略] string 項目並び順)
 {
     var rows = this.Select(null, 項目並び順);

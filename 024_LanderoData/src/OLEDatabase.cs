@@ -227,13 +227,25 @@ namespace Landero.Data
             }
         }
 
+        [除外]
+        public override System.Data.Common.DbDataAdapter GetDbDataAdapter(IDbCommand selectCommand)
+        {
+            return new OleDbDataAdapter(selectCommand as OleDbCommand);
+        }
+
+        [除外]
+        public override System.Data.Common.DbCommandBuilder CreateCommandBuilder(System.Data.Common.DbDataAdapter adapter)
+        {
+            return new OleDbCommandBuilder(adapter as OleDbDataAdapter);
+        }
+
         /// <summary>
         /// DataTableへコマンドから作成されるデータを入力します。
         /// </summary>
         /// <param name="selectCommand">データベースからデータを作成するためのコマンド</param>
         /// <param name="table">データを入力するDataTable</param>
         [除外]
-        public override void FillDataTable(IDbCommand selectCommand, DataTable table)
+        public void FillDataTable(IDbCommand selectCommand, DataTable table)
         {
             // If the command is not an OleDbCommand, the `as` cast yields null.
             OleDbDataAdapter da = new OleDbDataAdapter(selectCommand as OleDbCommand);
@@ -245,7 +257,7 @@ namespace Landero.Data
         /// </summary>
         /// <param name="table">データベースへ格納するデータセットテーブル</param>
         [除外]
-        public override void UpdateDataTable(DataTable table)
+        public void UpdateDataTable(DataTable table)
         {
             // カラム名からSELECT句の元を作る
             var columns = new StringBuilder();

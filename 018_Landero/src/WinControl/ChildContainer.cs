@@ -30,6 +30,17 @@ namespace Landero.WinControl
             return (value != null);
         }
 
+        [非生成]
+        public object[] 子部品一覧
+        {
+            get
+            {
+                var result = new object[controls.Count];
+                controls.CopyTo(result, 0);
+                return result;
+            }
+        }
+
         [除外]
         public IList Children
         {

@@ -85,7 +85,7 @@ namespace Landero.WinControl
 					this.Site.Name = value;
 				}
 				else
-					throw new LanderoException(Message.NoName);
+					throw new LanderoException(Messages.NoName);
 			}
 		}
 

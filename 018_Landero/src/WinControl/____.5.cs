@@ -2,8 +2,8 @@ using System;
 using system = System;
 using system_Security_Cryptography = System.Security.Cryptography;
 
-using 種類Attribute = brirevo.Host.種類Attribute;
-using 手順Attribute = brirevo.Host.手順Attribute;
+using 種類Attribute = Landero.種類Attribute;
+using 手順Attribute = Landero.手順Attribute;
 
 
 namespace Landero.WinControl {
@@ -33,7 +33,7 @@ namespace Landero.WinControl {
 		system_Security_Cryptography.HashAlgorithm result;
 		switch(type) {
 		case(/*「*/"CRC32"/*」*/ ):
-			result = new CRC32();
+			result = new Force.Crc32.Crc32Algorithm();
 			break;
 		case(/*「*/"MD5"/*」*/ ):
 			result = new system.Security.Cryptography.MD5CryptoServiceProvider();

@@ -135,7 +135,7 @@ namespace Landero.WinControl
         }
         ToolStripItem Create(PVariableName 名前, バー部品名列挙体 部品名, Image アイコン, ICreatorService services)
         {
-            ToolStripItem item = バー部品.A(部品名, 名前, services, Site);
+            ToolStripItem item = バー部品.CreateFromKind(部品名, 名前, services, Site);
             if (item.Site != null)
                 item.Site.Name = (string)名前;
             else item.Name = (string)名前;

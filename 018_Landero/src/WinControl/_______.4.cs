@@ -11,6 +11,7 @@ using System.ComponentModel;
 using Microsoft.Win32;
 using brirevo;
 using Landero;
+using ba;
 
 namespace Landero.WinControl
 {
@@ -726,13 +727,13 @@ namespace Landero.WinControl
 		[手順名("ID要素を", "取得する")]
 		public ウェブブラウザ要素 ID要素を取得する( [というAttribute()]string 要素名 )
 		{
-			return ウェブブラウザ要素.作る( this._doc.GetElementById(要素名) );
+			return ウェブブラウザ要素.取得( this._doc.GetElementById(要素名) );
 		}
 
 		[手順名("要素を", "取得する")]
 		public ウェブブラウザ要素 要素を取得する( [自分連体詞("から")]System.Drawing.Point 位置 )
 		{
-			return ウェブブラウザ要素.作る( this._doc.GetElementFromPoint(位置) );
+			return ウェブブラウザ要素.取得( this._doc.GetElementFromPoint(位置) );
 		}
 
 		[自分からAttribute()]
@@ -791,7 +792,7 @@ namespace Landero.WinControl
 					if(isTrue)
 					{
 						// Matches are added in the order of the document's All collection.
-						list.Add(ウェブブラウザ要素.作る(e));
+						list.Add(ウェブブラウザ要素.取得(e));
 					}
 				}
 			}
@@ -812,7 +813,7 @@ namespace Landero.WinControl
 
 			foreach(HtmlElement e in Elements)
 			{
-				arr[i++] = ウェブブラウザ要素.作る(e);
+				arr[i++] = ウェブブラウザ要素.取得(e);
 			}
 			return arr;
 		}

@@ -98,7 +98,7 @@ namespace Landero.WinControl
 		[自分から]
 		[手順名( "要素を", "取得する" )]
 		public ウェブブラウザ要素[] 要素を取得する( [というAttribute] string 要素名 ) {
-			return ウェブブラウザページ.取得( element.GetElementsByTagName( 要素名 ) );
+			return ウェブブラウザページ.作る( element.GetElementsByTagName( 要素名 ) );
 		}
 
 		/// <summary>クラス名から要素を取得する</summary>
@@ -107,7 +107,7 @@ namespace Landero.WinControl
 		[手順名( "クラス要素を", "取得する" )]
 		public ウェブブラウザ要素[] クラス要素を取得する( [というAttribute] string クラス名 ) {
 			var col = element.All;
-			return ウェブブラウザページ.取得( クラス名, col );
+			return ウェブブラウザページ.作る( クラス名, col );
 		}
 
 		/// <summary>HtmlElement から ウェブブラウザ要素系クラスのインスタンスを生成します</summary>

@@ -356,7 +356,7 @@ namespace Landero.WinControl
 			get{return this.m_oParent.GetImageListObject().GetImageList().Images[this.ImageIndex];}
 			set
 			{
-				int imageIndex = this.m_oParent.GetImageListObject().追加(value,Message.ImageName);
+				int imageIndex = this.m_oParent.GetImageListObject().追加(value,Messages.ImageName);
 				this.ImageIndex = imageIndex;		
 			}
 		}

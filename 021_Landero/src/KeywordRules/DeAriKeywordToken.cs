@@ -13,11 +13,11 @@ namespace KeywordRules
     {
         #region  コンストラクタ
         /// <summary>
-        /// Takes its fixed text from the string table, so instances carry no text of their own and
-        /// differ only by type.
+        /// Takes its fixed text from the spelling of its keyword, so instances carry no text of
+        /// their own and differ only by type.
         /// </summary>
         public DeAriKeywordToken()
-            : base(StringTable.GetString493())
+            : base(KeywordSpellings.Of(Keywords.であり)[0])
         {
         }
         #endregion

@@ -15,7 +15,7 @@ namespace Resources {
         /// first decoded value for the life of the process. If the array itself is unassigned,
         /// every accessor throws NullReferenceException before decoding.
         /// </summary>
-        internal static string[] CachedStrings;
+        internal static string[] CachedStrings = new string[1162];
         /// <summary>
         /// Decodes bytes [offset, offset + length) of EncodedData as UTF-8 and stores the result in
         /// slot index. The caller passes all three numbers, so nothing here checks that they belong
@@ -24,6 +24,9 @@ namespace Resources {
         /// throws only after the decode has run.
         /// </summary>
         static string DecodeString (int index, int offset, int length) {
+            if (EncodedData == null) {
+                return Lost (index);
+            }
             // Length counts bytes, not characters. An entry whose characters need several UTF-8
             // bytes yields a string shorter than its length argument. Encoding.UTF8 replaces
             // malformed byte sequences with U+FFFD instead of throwing, so a misplaced offset

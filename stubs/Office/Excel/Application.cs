@@ -14,7 +14,6 @@ namespace Microsoft.Office.Interop.Excel
         public Application()
         {
             Workbooks = new Workbooks(this);
-            RunningObjectTable.Register("Excel.Application", this);
         }
 
         public Workbooks Workbooks { get; }
@@ -50,16 +49,6 @@ namespace Microsoft.Office.Interop.Excel
 
         public bool DisplayAlerts { get; set; } = true;
 
-        public string Name
-        {
-            get { return "Microsoft Excel"; }
-        }
-
-        public string Version
-        {
-            get { return "16.0"; }
-        }
-
         /// <summary>
         /// Macros are not run here: the call is recorded and gives no value.
         /// </summary>
@@ -72,7 +61,6 @@ namespace Microsoft.Office.Interop.Excel
         public void Quit()
         {
             RecordedActions.Add("Excel", "Quit");
-            RunningObjectTable.Revoke(this);
         }
     }
 }

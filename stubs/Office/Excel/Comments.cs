@@ -33,18 +33,9 @@ namespace Microsoft.Office.Interop.Excel
 
         public Comment Item(int Index)
         {
-            return this[Index];
-        }
-
-        [System.Runtime.CompilerServices.IndexerName("_Default")]
-        public Comment this[int Index]
-        {
-            get
-            {
-                var all = All;
-                if (Index < 1 || Index > all.Count) throw Microsoft.Office.Core.StandIn.BadIndex(Index);
-                return all[Index - 1];
-            }
+            var all = All;
+            if (Index < 1 || Index > all.Count) throw Microsoft.Office.Core.StandIn.BadIndex(Index);
+            return all[Index - 1];
         }
     }
 

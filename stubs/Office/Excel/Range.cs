@@ -41,7 +41,7 @@ namespace Microsoft.Office.Interop.Excel
             get { return Column2 - Column1 + 1; }
         }
 
-        public Application Application
+        Application Application
         {
             get { return Sheet.Application; }
         }
@@ -154,13 +154,11 @@ namespace Microsoft.Office.Interop.Excel
 
         public object HorizontalAlignment
         {
-            get { return Common(cell => cell.Format.HorizontalAlignment); }
             set { Each(cell => cell.Format.HorizontalAlignment = (Constants)Convert.ToInt32(value)); }
         }
 
         public object VerticalAlignment
         {
-            get { return Common(cell => cell.Format.VerticalAlignment); }
             set { Each(cell => cell.Format.VerticalAlignment = (Constants)Convert.ToInt32(value)); }
         }
 
@@ -210,7 +208,6 @@ namespace Microsoft.Office.Interop.Excel
         /// </summary>
         public object ColumnWidth
         {
-            get { return Same(Enumerable.Range(Column1, ColumnCount).Select(c => (object)Sheet.ColumnWidth(c))); }
             set
             {
                 for (var c = Column1; c <= Column2; c++) Sheet.ColumnWidths[c] = Convert.ToDouble(value);
@@ -222,7 +219,6 @@ namespace Microsoft.Office.Interop.Excel
         /// </summary>
         public object RowHeight
         {
-            get { return Same(Enumerable.Range(Row1, RowCount).Select(r => (object)Sheet.RowHeight(r))); }
             set
             {
                 for (var r = Row1; r <= Row2; r++) Sheet.RowHeights[r] = Convert.ToDouble(value);

@@ -18,11 +18,6 @@ namespace Microsoft.Office.Interop.Excel
             this.application = application;
         }
 
-        public int Count
-        {
-            get { return Items.Count; }
-        }
-
         /// <summary>
         /// A new workbook with one sheet, which becomes the active workbook.
         /// </summary>
@@ -95,24 +90,15 @@ namespace Microsoft.Office.Interop.Excel
             internal set { fullName = value; }
         }
 
-        public string Name
-        {
-            get { return Path.GetFileName(fullName); }
-        }
-
-        public bool Saved { get; set; }
-
         public void Save()
         {
             RecordedActions.Add("Excel", "Workbook.Save", FullName);
-            Saved = true;
         }
 
         public void SaveAs(object Filename = null)
         {
             if (StandIn.Given(Filename)) fullName = Path.GetFullPath(Filename.ToString());
             RecordedActions.Add("Excel", "Workbook.SaveAs", FullName);
-            Saved = true;
         }
 
         public void ExportAsFixedFormat(XlFixedFormatType Type, object Filename = null)

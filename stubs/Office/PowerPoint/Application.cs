@@ -13,7 +13,6 @@ namespace Microsoft.Office.Interop.PowerPoint
         public Application()
         {
             Presentations = new Presentations(this);
-            RunningObjectTable.Register("PowerPoint.Application", this);
         }
 
         public Presentations Presentations { get; }
@@ -67,7 +66,6 @@ namespace Microsoft.Office.Interop.PowerPoint
         public void Quit()
         {
             RecordedActions.Add("PowerPoint", "Quit");
-            RunningObjectTable.Revoke(this);
         }
     }
 

@@ -115,6 +115,7 @@ namespace Microsoft.Office.Interop.PowerPoint
     {
         readonly Slide slide;
         internal readonly List<Shape> Items = new List<Shape>();
+        int pictureNumber;
 
         internal Shapes(Slide slide)
         {
@@ -146,13 +147,13 @@ namespace Microsoft.Office.Interop.PowerPoint
         }
 
         /// <summary>
-        /// Places the picture file; -1 as width or height keeps the picture's own size. Shapes are
-        /// named like "Picture 2", numbered across the slide.
+        /// Places the picture file; -1 as width or height keeps the picture's own size. Pictures are
+        /// named "Picture 1", "Picture 2" ... on each slide.
         /// </summary>
         public Shape AddPicture(string FileName, MsoTriState LinkToFile, MsoTriState SaveWithDocument, float Left, float Top, float Width, float Height)
         {
             var place = StandIn.PicturePlace(FileName, Left, Top, Width, Height);
-            var shape = new Shape(slide, "Picture " + (Items.Count + 1)) { Left = place.Left, Top = place.Top, Width = place.Width, Height = place.Height };
+            var shape = new Shape(slide, "Picture " + ++pictureNumber) { Left = place.Left, Top = place.Top, Width = place.Width, Height = place.Height };
             Items.Add(shape);
             return shape;
         }

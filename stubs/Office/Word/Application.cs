@@ -14,7 +14,6 @@ namespace Microsoft.Office.Interop.Word
         public Application()
         {
             Documents = new Documents(this);
-            RunningObjectTable.Register("Word.Application", this);
         }
 
         public Documents Documents { get; }
@@ -46,16 +45,6 @@ namespace Microsoft.Office.Interop.Word
 
         public bool PrintPreview { get; set; }
 
-        public string Name
-        {
-            get { return "Microsoft Word"; }
-        }
-
-        public string Version
-        {
-            get { return "16.0"; }
-        }
-
         /// <summary>
         /// Macros are not run here: the call is recorded and gives no value.
         /// </summary>
@@ -68,7 +57,6 @@ namespace Microsoft.Office.Interop.Word
         public void Quit(object SaveChanges = null)
         {
             RecordedActions.Add("Word", "Quit", SaveChanges);
-            RunningObjectTable.Revoke(this);
         }
     }
 }

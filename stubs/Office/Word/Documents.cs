@@ -22,11 +22,6 @@ namespace Microsoft.Office.Interop.Word
             this.application = application;
         }
 
-        public int Count
-        {
-            get { return Items.Count; }
-        }
-
         /// <summary>
         /// A new empty document, which becomes the active one.
         /// </summary>
@@ -90,11 +85,6 @@ namespace Microsoft.Office.Interop.Word
         /// </summary>
         public string FullName { get; internal set; }
 
-        public string Name
-        {
-            get { return Path.GetFileName(FullName); }
-        }
-
         /// <summary>
         /// The whole text of the document.
         /// </summary>
@@ -103,7 +93,7 @@ namespace Microsoft.Office.Interop.Word
             get { return new Range(this, 0, Characters.Length); }
         }
 
-        public void Activate()
+        internal void Activate()
         {
             Application.ActiveDocument = this;
         }
@@ -142,8 +132,8 @@ namespace Microsoft.Office.Interop.Word
 
         /// <summary>
         /// Puts text in place of start..end. New characters take the given format, else that of
-        /// the character before them. Positions after the change move with the text; positions
-        /// inside the replaced part go to its start.
+        /// the character before them. Positions after the replaced part move with the text;
+        /// positions inside it go to its start, and those at its start stay there.
         /// </summary>
         internal void Replace(int start, int end, string text, CharacterFormat format = null, CharacterFormat[] formats = null)
         {
@@ -153,7 +143,7 @@ namespace Microsoft.Office.Interop.Word
             Formats.RemoveRange(start, end - start);
             Formats.InsertRange(start, formats ?? Enumerable.Repeat(kept, text.Length));
             var change = text.Length - (end - start);
-            Func<int, int> move = p => p >= end ? p + change : p > start ? start : p;
+            Func<int, int> move = p => p <= start ? p : p >= end ? p + change : start;
             Selection.Place(move(Selection.Start), move(Selection.End));
             foreach (var mark in Marks.Values)
             {

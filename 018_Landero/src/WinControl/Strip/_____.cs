@@ -63,7 +63,7 @@ namespace Landero.WinControl.Strip
 		private ToolStripItem 生成( PVariableName 名前, string 部品名, Image アイコン, ICreatorService creator ) {
 			ToolStripItem item;
 			if ( 部品名 != null ) {
-				item = バー部品.生成( 部品名, 名前, creator, this.Site );
+				item = バー部品.CreateFromName( 部品名, 名前, creator, this.Site );
 			}
 			else {
 				item = creator.CreateObject<ボタン部品>( 名前 );
@@ -85,7 +85,7 @@ namespace Landero.WinControl.Strip
 		}
 
 		private ToolStripItem 生成( PVariableName 名前, バー部品名列挙体 部品名, Image アイコン, ICreatorService creator ) {
-			var item = バー部品.生成( 部品名, 名前, creator, this.Site );
+			var item = バー部品.CreateFromKind( 部品名, 名前, creator, this.Site );
 			if ( item.Site != null ) {
 				item.Site.Name = 名前;
 			}
@@ -232,7 +232,7 @@ namespace Landero.WinControl.Strip
 				var values = new ToolStripItem[ Items.Count ];
 				int i = 0;
 				foreach ( ToolStripItem item in Items ) {
-					values[ i ] = バー部品.Create( item );
+					values[ i ] = バー部品.WrapItem( item );
 					if ( values[ i ] != null ) {
 						i++;
 					}

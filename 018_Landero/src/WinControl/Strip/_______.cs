@@ -87,7 +87,7 @@ namespace Landero.WinControl.Strip
 			// label is the default kind.
 			if( S部品名 != null )
 			{
-				item = バー部品.作る( S部品名, name, manager, Site ) ;
+				item = バー部品.CreateFromName( S部品名, name, manager, Site ) ;
 			}
 			else
 			//	状況ラベル部品
@@ -179,7 +179,7 @@ namespace Landero.WinControl.Strip
 				foreach( ToolStripItem item in Items ) {
 					// バー部品.取得 may return null for an item; the slot is then reused by the next
 					// item, so only non-null results are kept and counted in n.
-					items[ n ] = バー部品.取得( item ) ;
+					items[ n ] = バー部品.WrapItem( item ) ;
 					if( items[ n ] != null ) n++ ;
 				}
 				// Trims the array when some items were skipped, e.g. 5 items with 2 nulls give a

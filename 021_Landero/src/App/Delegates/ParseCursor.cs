@@ -370,7 +370,7 @@ namespace App.Delegates
 			{
 				lex = Clone();
 			}
-			else if (IsWhiteSpace)
+			else if (IsWhiteSpace())
 			{
 				// The cache stores the first non-whitespace position and is cleared on the next
 				// advance.
@@ -379,7 +379,7 @@ namespace App.Delegates
 				{
 					nextLex.TryAdvance();
 				}
-				while (nextLex.IsWhiteSpace);
+				while (nextLex.IsWhiteSpace());
 				if (nextLex.IsToken<TToken>() == false)
 				{
 					return false;
@@ -396,7 +396,7 @@ namespace App.Delegates
 			{
 				return false;
 			}
-			while (lex.IsWhiteSpace)
+			while (lex.IsWhiteSpace())
 			{
 				lex.TryAdvance();
 			}
@@ -559,7 +559,7 @@ namespace App.Delegates
 			// one is added for the line number.
 			if(lexicalAccepted.Range.IsEmpty)
 			{
-				lexicalAccepted.Range = new CodeRange(new CodePosition(this.Line + 1, this.ColumnInLine, position), lexicalAccepted.TextLength);
+				lexicalAccepted.Range = new CodeRange(new CodePosition(this.Line() + 1, this.ColumnInLine(), position), lexicalAccepted.TextLength);
 			}
 		}
 
@@ -639,13 +639,12 @@ namespace App.Delegates
 		/// <summary>
 		///		空白・改行を読み飛ばした位置の字句解析クラスを取得します。
 		/// </summary>
-		internal ParseCursor CurrentCursor
+		internal ParseCursor CurrentCursor()
 		{
-			get
 			{
 				if (nextLex == null)
 				{
-					if (IsWhiteSpace == false)
+					if (IsWhiteSpace() == false)
 					{
 						return this;
 					}
@@ -656,7 +655,7 @@ namespace App.Delegates
 					{
 						nextLex.TryAdvance();
 					}
-					while (nextLex.IsWhiteSpace);
+					while (nextLex.IsWhiteSpace());
 				}
 				return nextLex;
 			}
@@ -668,22 +667,22 @@ namespace App.Delegates
 		/// <summary>
 		///		現在解析した字句を取得します。
 		/// </summary>
-		public Token CurrentToken => lexical;
+		public Token CurrentToken() => lexical;
 
 		/// <summary>
 		///		解析を終了したかを示す値を取得します。
 		/// </summary>
-		public bool IsEnd => last;
+		public bool IsEnd() => last;
 
 		/// <summary>
 		///		現在の行番号を取得します。
 		/// </summary>
-		public int Line => row;
+		public int Line() => row;
 
 		/// <summary>
 		///		行の中の現在の桁位置を取得します。
 		/// </summary>
-		public int ColumnInLine => Column;
+		public int ColumnInLine() => Column;
 
 		/// <summary>
 		///		現在の行の開始位置を取得します。
@@ -693,17 +692,17 @@ namespace App.Delegates
 		/// <summary>
 		///		改行字句にあるかを示す値を取得します。
 		/// </summary>
-		public bool IsLineBreak => IsToken<改行字句>();
+		public bool IsLineBreak() => IsToken<改行字句>();
 
 		/// <summary>
 		///		現在の読み込み位置を取得します。
 		/// </summary>
-		internal int Position => position;
+		internal int Position() => position;
 
 		/// <summary>
 		///		未知語として解析した文字数を取得します。
 		/// </summary>
-		internal int UnknownLength => count;
+		internal int UnknownLength() => count;
 
 		/// <summary>
 		///		未知語として解析した文字数を指定して設定します。
@@ -731,7 +730,7 @@ namespace App.Delegates
 		/// <summary>
 		///		空白・改行の字句解析の途中であるならば true を返します。
 		/// </summary>
-		public bool IsWhiteSpace => (lexical != null) && PPhrase.IsWhiteSpace(lexical);
+		public bool IsWhiteSpace() => (lexical != null) && PPhrase.IsWhiteSpace(lexical);
 		#endregion
 		#region オーバーライド
 
@@ -839,7 +838,7 @@ namespace App.Delegates
 			// only stops partway inside a token fails.
 			while (str.Length < aimed.Length)
 			{
-				str.Append(copied.CurrentToken.Text);
+				str.Append(copied.CurrentToken().Text);
 				if (copied.TryAdvance() == false)
 				{
 					break;

@@ -64,46 +64,47 @@ namespace App.Delegates
 			主要語句.AddTypedToken<global::KeywordRules.ParticleMarker2>(global::Resources.StringTable.GetString259());
 			主要語句.AddStringMatcher(global::Converters.HiraganaRule.Default);
 			主要語句.AddKeywordMatcher(global::Converters.NounPhraseRule.Default);
-			主要語句.AddTypedToken<global::KeywordRules.ParticleMarker>(global::Resources.StringTable.GetString149());
-			主要語句.AddTypedToken<global::KeywordRules.DeAriKeywordToken>(global::Resources.StringTable.GetString493());
+			// Entry 149 is the one registered as the spelling of Keywords.である below.
+			主要語句.AddTypedToken<global::KeywordRules.ParticleMarker>(Words.である);
+			主要語句.AddTypedToken<global::KeywordRules.DeAriKeywordToken>(KeywordSpellings.Of(Keywords.であり)[0]);
 			主要語句.AddKeywordMatcher(global::Converters.PronounRule.Default);
 			主要語句.AddKeywordMatcher(global::Converters.SpecialVariableRule.Default);
 			主要語句.AddTypedToken<無字句>(global::Resources.StringTable.GetString595());
 			主要語句.AddTypedToken<変数型字句>(global::Resources.StringTable.GetString633());
-			主要語句.AddKeywords(Keywords.手順宣言, new string[] { global::Resources.StringTable.GetString403(), global::Resources.StringTable.GetString463(), global::Resources.StringTable.GetString465(), global::Resources.StringTable.GetString466(), global::Resources.StringTable.GetString467(), global::Resources.StringTable.GetString462(), global::Resources.StringTable.GetString468() });
-			主要語句.AddKeywords(Keywords.時の手順, new string[] { global::Resources.StringTable.GetString779() });
-			主要語句.AddKeyword(Keywords.とは, global::Resources.StringTable.GetString780());
-			主要語句.AddKeyword(Keywords.である, global::Resources.StringTable.GetString149());
-			主要語句.AddKeyword(Keywords.とする, global::Resources.StringTable.GetString781());
-			主要語句.AddKeyword(Keywords.にする, global::Resources.StringTable.GetString148());
-			主要語句.AddKeyword(Keywords.すべて, global::Resources.StringTable.GetString782());
-			主要語句.AddKeywords(Keywords.その他の場合, new string[] { global::Resources.StringTable.GetString783(), global::Resources.StringTable.GetString784() });
-			主要語句.AddKeyword(Keywords.の場合, global::Resources.StringTable.GetString785());
-			主要語句.AddKeyword(Keywords.もし, global::Resources.StringTable.GetString710());
-			主要語句.AddKeywords(Keywords.他でもし, new string[] { global::Resources.StringTable.GetString786(), global::Resources.StringTable.GetString787(), global::Resources.StringTable.GetString788() });
-			主要語句.AddKeywords(Keywords.他なら, new string[] { global::Resources.StringTable.GetString789(), global::Resources.StringTable.GetString790(), global::Resources.StringTable.GetString791(), global::Resources.StringTable.GetString792(), global::Resources.StringTable.GetString793(), global::Resources.StringTable.GetString794() });
-			主要語句.AddKeywords(Keywords.なら, new string[] { global::Resources.StringTable.GetString795(), global::Resources.StringTable.GetString747(), global::Resources.StringTable.GetString796(), global::Resources.StringTable.GetString797(), global::Resources.StringTable.GetString798() });
-			主要語句.AddKeyword(Keywords.でなければ, global::Resources.StringTable.GetString799());
-			主要語句.AddKeyword(Keywords.そして, global::Resources.StringTable.GetString800());
-			主要語句.AddKeywords(Keywords.のいずれか, new string[] { global::Resources.StringTable.GetString801(), global::Resources.StringTable.GetString802(), global::Resources.StringTable.GetString803() });
-			主要語句.AddKeywords(Keywords.修飾子, new string[] { global::Resources.StringTable.GetString413(), global::Resources.StringTable.GetString410(), global::Resources.StringTable.GetString416(), global::Resources.StringTable.GetString411(), global::Resources.StringTable.GetString414(), global::Resources.StringTable.GetString412(), global::Resources.StringTable.GetString417(), global::Resources.StringTable.GetString415() });
-			主要語句.AddKeyword(Keywords.例外監視, global::Resources.StringTable.GetString804());
-			主要語句.AddKeyword(Keywords.発生した場合, global::Resources.StringTable.GetString805());
-			主要語句.AddKeyword(Keywords.実装なし, global::Resources.StringTable.GetString806());
-			主要語句.AddKeyword(Keywords.抽象的, global::Resources.StringTable.GetString807());
-			主要語句.AddKeyword(Keywords.単一種類, global::Resources.StringTable.GetString808());
+			主要語句.AddKeywords(Keywords.手順宣言, KeywordSpellings.Of(Keywords.手順宣言));
+			主要語句.AddKeywords(Keywords.時の手順, KeywordSpellings.Of(Keywords.時の手順));
+			主要語句.AddKeywords(Keywords.とは, KeywordSpellings.Of(Keywords.とは));
+			主要語句.AddKeywords(Keywords.である, KeywordSpellings.Of(Keywords.である));
+			主要語句.AddKeywords(Keywords.とする, KeywordSpellings.Of(Keywords.とする));
+			主要語句.AddKeywords(Keywords.にする, KeywordSpellings.Of(Keywords.にする));
+			主要語句.AddKeywords(Keywords.すべて, KeywordSpellings.Of(Keywords.すべて));
+			主要語句.AddKeywords(Keywords.その他の場合, KeywordSpellings.Of(Keywords.その他の場合));
+			主要語句.AddKeywords(Keywords.の場合, KeywordSpellings.Of(Keywords.の場合));
+			主要語句.AddKeywords(Keywords.もし, KeywordSpellings.Of(Keywords.もし));
+			主要語句.AddKeywords(Keywords.他でもし, KeywordSpellings.Of(Keywords.他でもし));
+			主要語句.AddKeywords(Keywords.他なら, KeywordSpellings.Of(Keywords.他なら));
+			主要語句.AddKeywords(Keywords.なら, KeywordSpellings.Of(Keywords.なら));
+			主要語句.AddKeywords(Keywords.でなければ, KeywordSpellings.Of(Keywords.でなければ));
+			主要語句.AddKeywords(Keywords.そして, KeywordSpellings.Of(Keywords.そして));
+			主要語句.AddKeywords(Keywords.のいずれか, KeywordSpellings.Of(Keywords.のいずれか));
+			主要語句.AddKeywords(Keywords.修飾子, KeywordSpellings.Of(Keywords.修飾子));
+			主要語句.AddKeywords(Keywords.例外監視, KeywordSpellings.Of(Keywords.例外監視));
+			主要語句.AddKeywords(Keywords.発生した場合, KeywordSpellings.Of(Keywords.発生した場合));
+			主要語句.AddKeywords(Keywords.実装なし, KeywordSpellings.Of(Keywords.実装なし));
+			主要語句.AddKeywords(Keywords.抽象的, KeywordSpellings.Of(Keywords.抽象的));
+			主要語句.AddKeywords(Keywords.単一種類, KeywordSpellings.Of(Keywords.単一種類));
 			主要語句.AddKeyword(Keywords.構造体, global::Resources.StringTable.GetString809());
-			主要語句.AddKeyword(Keywords.配列, global::Resources.StringTable.GetString810());
-			主要語句.AddKeyword(Keywords.配列形, global::Resources.StringTable.GetString811());
-			主要語句.AddKeyword(Keywords.ネット型, global::Resources.StringTable.GetString448());
+			主要語句.AddKeywords(Keywords.配列, KeywordSpellings.Of(Keywords.配列));
+			主要語句.AddKeywords(Keywords.配列形, KeywordSpellings.Of(Keywords.配列形));
+			主要語句.AddKeywords(Keywords.ネット型, KeywordSpellings.Of(Keywords.ネット型));
 			// 固定長配列 is given two spellings by two separate calls.
-			主要語句.AddKeyword(Keywords.固定長配列, global::Resources.StringTable.GetString812());
+			主要語句.AddKeywords(Keywords.固定長配列, KeywordSpellings.Of(Keywords.固定長配列));
 			主要語句.AddKeyword(Keywords.固定長配列, global::Resources.StringTable.GetString813());
-			主要語句.AddKeyword(Keywords.多次元配列, global::Resources.StringTable.GetString814());
-			主要語句.AddKeyword(Keywords.可変長配列, global::Resources.StringTable.GetString815());
+			主要語句.AddKeywords(Keywords.多次元配列, KeywordSpellings.Of(Keywords.多次元配列));
+			主要語句.AddKeywords(Keywords.可変長配列, KeywordSpellings.Of(Keywords.可変長配列));
 			主要語句.AddToExisting(global::Rules.ParticleRule.Default, new string[] { global::Resources.StringTable.GetString21(), global::Resources.StringTable.GetString22(), global::Resources.StringTable.GetString23(), global::Resources.StringTable.GetString24(), global::Resources.StringTable.GetString196(), global::Resources.StringTable.GetString249(), global::Resources.StringTable.GetString25(), global::Resources.StringTable.GetString26(), global::Resources.StringTable.GetString27(), global::Resources.StringTable.GetString28(), global::Resources.StringTable.GetString29(), global::Resources.StringTable.GetString33(), global::Resources.StringTable.GetString30(), global::Resources.StringTable.GetString31() });
 			主要語句.AddToExisting(global::Rules.ConjunctiveParticleRule.Default, new string[] { global::Resources.StringTable.GetString398(), global::Resources.StringTable.GetString32() });
-			主要語句.AddKeyword(Keywords.は助詞, global::Resources.StringTable.GetString748());
+			主要語句.AddKeywords(Keywords.は助詞, KeywordSpellings.Of(Keywords.は助詞));
 			主要語句.Add(global::Rules.OkuriganaRule.Default, global::Resources.StringTable.GetString152());
 			主要語句.Add(global::Rules.OkuriganaRule.Default, global::Resources.StringTable.GetString816());
 			主要語句.Add(global::Rules.OkuriganaRule.Default, global::Resources.StringTable.GetString817());
@@ -141,28 +142,28 @@ namespace App.Delegates
 			matched = null;
 			// A cursor exactly at the end passes this check, and the scan loop simply does not
 			// run.
-			if (cursor.Position > plain.Length)
+			if (cursor.Position() > plain.Length)
 			{
 				return false;
 			}
-			int srcIndex = cursor.Position;
+			int srcIndex = cursor.Position();
 			CodePosition begining = new CodePosition(cursor);
 			ParseCursor scan = cursor.Clone();
-			while (scan.Position < plain.Length)
+			while (scan.Position() < plain.Length)
 			{
-				char ch = plain[scan.Position];       // 処理する文字列から解析するポイントを抜き出します
+				char ch = plain[scan.Position()];       // 処理する文字列から解析するポイントを抜き出します
 
 				// Digits start a number only at the start position; further on they are stepped
 				// over as part of an unknown word.
 				if (char.IsDigit(ch))       // 数値から始まっている場合は数値です
 				{
-					if (srcIndex == scan.Position)
+					if (srcIndex == scan.Position())
 					{
-						if (global::Rules.HexNumberRule.IsHexPrefix(plain, scan.Position))
+						if (global::Rules.HexNumberRule.IsHexPrefix(plain, scan.Position()))
 						{
 							matched = global::Rules.HexNumberRule.Instance;
 						}
-						else if (global::Rules.BinaryNumberRule.IsBinaryPrefix(plain, scan.Position))
+						else if (global::Rules.BinaryNumberRule.IsBinaryPrefix(plain, scan.Position()))
 						{
 							matched = global::Rules.BinaryNumberRule.Instance;
 						}
@@ -171,7 +172,7 @@ namespace App.Delegates
 							matched = global::Rules.DecimalNumberRule.Instance;
 						}
 						// The return value is ignored; only the rule choice matters here.
-						matched.IndexOfOperand(plain, scan.Position, null);
+						matched.IndexOfOperand(plain, scan.Position(), null);
 						break;
 					}
 					scan.Step();
@@ -182,7 +183,7 @@ namespace App.Delegates
 					matched = FindLongestMatch(scan);
 					if (matched != null)
 					{
-						if (srcIndex == scan.Position)
+						if (srcIndex == scan.Position())
 						{
 							break;
 						}
@@ -205,7 +206,7 @@ namespace App.Delegates
 
 			// The text scanned so far becomes an error fragment or an unknown word; for example,
 			// scanning from 10 to 14 gives a length of 4.
-			if (matched == null && srcIndex < scan.Position)
+			if (matched == null && srcIndex < scan.Position())
 			{
 				if (acceptsError)
 				{
@@ -215,17 +216,17 @@ namespace App.Delegates
 				{
 					matched = global::Rules.UnknownTokenRule.Instance;
 				}
-				cursor.SetUnknownLength(scan.Position - srcIndex);
+				cursor.SetUnknownLength(scan.Position() - srcIndex);
 			}
 
 			if (matched != null)
 			{
-				var end = new CodePosition(scan.Line + 1, scan.Position - scan.LineStart, scan.Position);
+				var end = new CodePosition(scan.Line() + 1, scan.Position() - scan.LineStart, scan.Position());
 				// The range is set after Accepts, so the rule's own range is replaced by the
 				// scanned start and end.
 				matched.Accepts(cursor);
-				cursor.CurrentToken.Range = new CodeRange(begining, end);
-				cursor.SetLocation(scan.Line, scan.LineStart);
+				cursor.CurrentToken().Range = new CodeRange(begining, end);
+				cursor.SetLocation(scan.Line(), scan.LineStart);
 			}
 			// Always returns true, even when nothing matched.
 			return true;
@@ -244,7 +245,7 @@ namespace App.Delegates
 		private IOperandMatcher FindLongestMatch(ParseCursor cursor)
 		{
 			IOperandMatcher laggestCut = null;
-			int ad = cursor.Position;
+			int ad = cursor.Position();
 			int max = 0;
 
 			// 文字列バッファからパターンを求める
@@ -277,7 +278,7 @@ namespace App.Delegates
 			string plain = lex.Source;
 			caretPos = 0;
 			primaryLex = null;
-			if (lex.Position > plain.Length)
+			if (lex.Position() > plain.Length)
 			{
 				// This only clears the parameter copy; the caller's list keeps its old items.
 				lexs = null;
@@ -286,18 +287,18 @@ namespace App.Delegates
 			lexs.Clear();
 
 			// The column is one-based here, though SetLocation stores it zero-based.
-			lex.Column = (lex.Position - lex.LineStart) + 1;
-			var a = lex.Position;
+			lex.Column = (lex.Position() - lex.LineStart) + 1;
+			var a = lex.Position();
 			var b = lex.Clone();
 			var size = 0;
 			var num = 0;
 			var quote = false;
-			while (b.Position < plain.Length)
+			while (b.Position() < plain.Length)
 			{
-				var ab = plain[b.Position];       // 処理する文字列から解析するポイントを抜き出します
+				var ab = plain[b.Position()];       // 処理する文字列から解析するポイントを抜き出します
 
-				var commentSize = global::Rules.WhitespaceRules.Instance.IndexOfOperand(plain, b.Position, null);
-				var isTop = a == b.Position;
+				var commentSize = global::Rules.WhitespaceRules.Instance.IndexOfOperand(plain, b.Position(), null);
+				var isTop = a == b.Position();
 
 				// A break ends the scan: at the start it is the only candidate, and later it marks
 				// the end of an unknown word.
@@ -318,11 +319,11 @@ namespace App.Delegates
 					{
 						var c = lex.Clone();
 						IOperandMatcher lexical;
-						if (global::Rules.HexNumberRule.IsHexPrefix(plain, c.Position))
+						if (global::Rules.HexNumberRule.IsHexPrefix(plain, c.Position()))
 						{
 							lexical = global::Rules.HexNumberRule.Instance;
 						}
-						else if (global::Rules.BinaryNumberRule.IsBinaryPrefix(plain, c.Position))
+						else if (global::Rules.BinaryNumberRule.IsBinaryPrefix(plain, c.Position()))
 						{
 							lexical = global::Rules.BinaryNumberRule.Instance;
 						}
@@ -330,15 +331,15 @@ namespace App.Delegates
 						{
 							lexical = global::Rules.DecimalNumberRule.Instance;
 						}
-						size = lexical.IndexOfOperand(plain, c.Position, null);
+						size = lexical.IndexOfOperand(plain, c.Position(), null);
 						lexs.Add(lexical);
 						break;
 					}
 					//最初の1文字目に来た数値の後に開始位置に来たなら、
 					//それは数値や識別字の一部でなく、別者の識別字の始まり
-					if (a + size < b.Position)
+					if (a + size < b.Position())
 					{
-						caretPos = b.Position - a;
+						caretPos = b.Position() - a;
 						lexs.Add(global::Rules.UnknownTokenRule.Instance);
 					}
 				}
@@ -347,7 +348,7 @@ namespace App.Delegates
 					for (var c = 0; c < this.lexs.Count; c++)
 					{
 						var lexical = this.lexs[c];
-						var fq = lexical.IndexOfOperand(plain, b.Position, null);
+						var fq = lexical.IndexOfOperand(plain, b.Position(), null);
 						if (fq >= 1)
 						{
 							// 解析できる字を発見
@@ -380,9 +381,9 @@ namespace App.Delegates
 							{
 								// A match found after the start ends the unknown word that runs up
 								// to it, with caretPos as its length.
-								if (a + size <= b.Position)
+								if (a + size <= b.Position())
 								{
-									caretPos = b.Position - a;
+									caretPos = b.Position() - a;
 									lexs.Add(global::Rules.UnknownTokenRule.Instance);
 									quote = true;
 								}
@@ -406,9 +407,9 @@ namespace App.Delegates
 
 			// When the end of text comes inside an unknown word, the whole rest of the text is
 			// taken as unknown.
-			if (quote == false && a < b.Position)
+			if (quote == false && a < b.Position())
 			{
-				caretPos = b.Position - a;
+				caretPos = b.Position() - a;
 				lexs.Add(global::Rules.UnknownTokenRule.Instance);
 			}
 
@@ -434,7 +435,7 @@ namespace App.Delegates
 			for (int i = 0; i < this.lexs.Count; i++)
 			{
 				// 一致する字があるかを確認
-				int size = this.lexs[i].IndexOfOperand(v.Source, v.Position, null);
+				int size = this.lexs[i].IndexOfOperand(v.Source, v.Position(), null);
 				if (size > 0)
 				{
 					ParseCursor lex = v.Clone();
@@ -453,7 +454,7 @@ namespace App.Delegates
 		/// <summary>
 		///		分類する字句解析種類の <see cref="global::Rules.ScopeRegistry"/> を取得します。
 		/// </summary>
-		internal global::Rules.ScopeRegistry KeywordRules => 主要語句;
+		internal global::Rules.ScopeRegistry KeywordRules() => 主要語句;
 		#endregion
 		#region フィールド
 		private List<IOperandMatcher> lexs;

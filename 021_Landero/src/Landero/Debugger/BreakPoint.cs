@@ -1,32 +1,22 @@
 using System;
-using Landero.Model;
 
 namespace Landero.Debugger
 {
     /// <summary>
-    /// A place in a script file where the debugger stops: the file's full path and the range of
-    /// the statement (stored breakpoints match on the line only).
+    /// A break place: a stored breakpoint (file and line) or the statement where the debugger
+    /// stopped. Stored breakpoints match on the line only.
     /// </summary>
     [Serializable]
-    public class BreakPoint
+    public class BreakPoint : BreakRange
     {
-        public readonly string FullPath;
-        public readonly int LineNo;
-        public readonly int Row;
-        public readonly int Length;
-
         public BreakPoint(string fullPath, int lineNo)
+            : base(fullPath, lineNo, 0, 0)
         {
-            FullPath = fullPath;
-            LineNo = lineNo;
         }
 
         internal BreakPoint(App.Delegates.IProcedureLookup context, Landero.Model.CodeRange range)
+            : base(context.DefaultConstruct.LanderoFile.FullPath, range)
         {
-            FullPath = context.DefaultConstruct.LanderoFile.FullPath;
-            LineNo = range.Start.LineNo;
-            Row = range.Start.Row;
-            Length = range.Length;
         }
 
         public bool IsMatchLineNo(int lineNo)

@@ -22,7 +22,7 @@ namespace Landero.Debugger
 		/// <summary>
 		/// Returns true only when the engine is in the Stop state after the break has been handled.
 		/// </summary>
-		internal bool ProcessStatement(ObjectScopeBase frame, IStatement statement)
+		internal bool ProcessStatement(Converters.ScriptScope frame, IStatement statement)
 		{
 			//一時停止中ならステップ実行に切り替える
 			if (_scriptEngine.EngineStatus == EngineState.Pause)
@@ -42,7 +42,7 @@ namespace Landero.Debugger
 					{
 						// Breakpoints match on the script's full path and on the line where the
 						// statement starts.
-						string path = frame.ScriptSource.FullPath;
+						string path = frame.CurrentFile().FullPath;
 						for (int i = 0; i < _breakPoints.Count; i++)
 						{
 							BreakPoint b = _breakPoints[i];
@@ -60,11 +60,11 @@ namespace Landero.Debugger
 				case DebugModes.StepOver:
 					// _lastLine stores a subroutine depth, not a line number. Step over breaks at
 					// the same depth or shallower. With depth 2 stored, it breaks at depth 1 or 2.
-					isBreak = _lastLine >= frame.SubroutineLevel;
+					isBreak = _lastLine >= frame.CallDepth();
 					break;
 				case DebugModes.StepOut:
 					// Step out breaks only once the stack is shallower than the stored depth.
-					isBreak = _lastLine > frame.SubroutineLevel;
+					isBreak = _lastLine > frame.CallDepth();
 					break;
 				case DebugModes.Step:
 					isBreak = true;
@@ -115,13 +115,13 @@ namespace Landero.Debugger
 					case DebugModes.StepOut:
 						if (_lastLine == -1)
 						{
-							_lastLine = frame.SubroutineLevel;
+							_lastLine = frame.CallDepth();
 						}
 						break;
 					case DebugModes.StepOver:
 						if (_lastLine == -1)
 						{
-							_lastLine = frame.SubroutineLevel;
+							_lastLine = frame.CallDepth();
 						}
 						break;
 					default:

@@ -96,7 +96,7 @@ namespace Landero.Office.エクセル
 					// FinalReleaseComObject drops every runtime reference to the Workbooks object
 					// at once, so this field must not be used afterwards; setting it to null makes
 					// a second Dispose a no-op.
-					System.Runtime.InteropServices.Marshal.FinalReleaseComObject(this.Workbooks);
+					if (System.Runtime.InteropServices.Marshal.IsComObject(this.Workbooks)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(this.Workbooks);
 					this.Workbooks = null;
 				}
 			}

@@ -1,7 +1,6 @@
 using System;
 using Microsoft.VisualBasic;
 using System.Collections.Generic;
-using static Brirevo.MultiLangua.鯖;
 using System.Reflection;
 
 namespace Landero.Office.エクセル

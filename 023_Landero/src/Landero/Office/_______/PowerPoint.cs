@@ -266,6 +266,8 @@ namespace Landero.Office.パワーポイント
             return 起動中;
         }
 
+        bool 起動中 => ppApp != null;
+
         public bool 警告表示
         {
             get
@@ -443,7 +445,7 @@ namespace Landero.Office.パワーポイント
             bool isContain = Presentations.Contains(Key);
             if (isContain)
             {
-                Value = Presentations[Key];
+                Value = Presentations.Find(p => p.ファイル名 == Key);
             }
             return isContain;
         }
@@ -454,6 +456,16 @@ namespace Landero.Office.パワーポイント
             return "";
         }
 
+        object[] IObjectCollection.子部品一覧 => get_子部品一覧();
+
+        string IObjectContainer.Name => get_Name();
+
+        bool IObjectCollection.TryGeyValue(string Key, out ILanderoClass Value)
+        {
+            Value = null;
+            return TryGeyValue(Key, ref Value);
+        }
+
         internal PowerPoint.Slide 変数からスライドを取り出す(ref string MyIndex)
         {
             PowerPoint.Slide myReturn;
@@ -461,11 +473,11 @@ namespace Landero.Office.パワーポイント
             // 32767 overflow.
             if (Versioned.IsNumeric(MyIndex))
             {
-                myReturn = (PowerPoint.Slide)((object)Presentations[Conversions.ToShort(MyIndex)]);
+                myReturn = (PowerPoint.Slide)((object)ppApp.ActivePresentation.Slides[Conversions.ToShort(MyIndex)]);
             }
             else
             {
-                myReturn = (PowerPoint.Slide)((object)Presentations[MyIndex]);
+                myReturn = (PowerPoint.Slide)((object)ppApp.ActivePresentation.Slides[MyIndex]);
             }
             return myReturn;
         }

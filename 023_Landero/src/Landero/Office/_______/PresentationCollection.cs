@@ -71,7 +71,7 @@ namespace Landero.Office.パワーポイント
                     Clear();
                     // Releases every runtime reference to the COM collection; it cannot be used
                     // after this.
-                    Marshal.FinalReleaseComObject(Presentations);
+                    if (Marshal.IsComObject(Presentations)) Marshal.FinalReleaseComObject(Presentations);
                     Presentations = null;
                 }
             }

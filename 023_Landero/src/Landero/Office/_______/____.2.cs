@@ -43,8 +43,8 @@ namespace Landero.Office.パワーポイント
         {
             if (Strings.Len(移動先) != 0)
             {
-                // The target is looked up by number or name in the application's presentation
-                // list, and only that item is selected.
+                // The target is looked up by number or name among the slides of the active
+                // presentation, and only that slide is selected.
                 RdrPpt.変数からスライドを取り出す(ref 移動先).Select();
             }
         }
