@@ -355,6 +355,14 @@ namespace brirevo.Controls
         Dashdotdot,
         Wave,
         Thick,
-        HairLine
+        HairLine,
+        // Names the designer's RTF writer (016 RTFCodeBuilder) uses, joined to the styles above by
+        // the RTF control word it writes for each: \ul, \ulth, \uld, \uldash, \uldashd, \uldashdd.
+        Single = Line,
+        SingleThick = Thick,
+        Dot = Dotted,
+        DashSpace = Linedash,
+        Dash = Dashdot,
+        ThickDash = Dashdotdot
     }
 }

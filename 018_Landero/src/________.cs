@@ -99,6 +99,35 @@ namespace Landero
             return null;
         }
 
+        // IPConverter / IPStringConverter in the form the engine calls them, over the methods above.
+        public bool TryFromString(string value, Type outputType, out object result)
+        {
+            result = FromString(value, outputType);
+            return true;
+        }
+
+        public ILanderoValue CreatePValue(object value)
+        {
+            return ToLanderoValue(value);
+        }
+
+        public bool CanConvert(Type fromType, Type toType)
+        {
+            return CanConvertTo(toType);
+        }
+
+        public bool TryConvertTo(ILanderoValue value, Type outputType, out object result)
+        {
+            result = FromLanderoValue(value, outputType);
+            return result != null;
+        }
+
+        public bool Cast(ILanderoValue value, PTypeModel ptype, out ILanderoValue result)
+        {
+            result = Cast(value, ptype);
+            return result != null;
+        }
+
         public static string GetKeyString(Keys keyCode)
         {
             string keyString;

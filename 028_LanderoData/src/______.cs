@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 
-using UtopiaWindows;
 
 namespace Landero.Data
 {

@@ -8,14 +8,14 @@ namespace プロデル.ファイル操作機能
 	/// </summary>
 	public class AceArchiver : ClassicFileArchiver
 	{
-		internal override string DllPath
+		internal override string DllPath()
 		{
-			get { return Resources.StringPool.GetString203(); }
+			return Resources.StringPool.GetString203();
 		}
 		
-		internal override string EntryPointName
+		internal override string EntryPointName()
 		{
-			get { return Resources.StringPool.GetString204(); }
+			return Resources.StringPool.GetString204();
 		}
 
 		internal override string BuildExtractCommand(string archiveFile, string destination, string options)
@@ -26,7 +26,7 @@ namespace プロデル.ファイル操作機能
 		
 		internal override string BuildCompressCommand(string targetFile, string archiveFile, string basePath, string options)
 		{
-			throw new System.NotImplementedException(DllPath+Resources.StringPool.GetString66());
+			throw new System.NotImplementedException(DllPath()+Resources.StringPool.GetString66());
 		}
 
 		/// <summary>

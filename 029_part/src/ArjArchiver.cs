@@ -9,14 +9,14 @@ namespace プロデル.ファイル操作機能
 	public class ArjArchiver : ClassicFileArchiver
 	{
 
-		internal override string DllPath
+		internal override string DllPath()
 		{
-			get { return Resources.StringPool.GetString142(); }
+			return Resources.StringPool.GetString142();
 		}
 		
-		internal override string EntryPointName
+		internal override string EntryPointName()
 		{
-			get { return Resources.StringPool.GetString143(); }
+			return Resources.StringPool.GetString143();
 		}
 
 		internal override string BuildExtractCommand(string archiveFile, string destination, string options)
@@ -36,7 +36,7 @@ namespace プロデル.ファイル操作機能
 
 		internal override string BuildDeleteCommand(string archiveFile, string targetFile, string options)
 		{
-			throw new System.NotImplementedException(DllPath+Resources.StringPool.GetString97());
+			throw new System.NotImplementedException(DllPath()+Resources.StringPool.GetString97());
 		}
 		
 		/// <summary>

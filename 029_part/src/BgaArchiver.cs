@@ -7,14 +7,14 @@ namespace プロデル.ファイル操作機能
 	/// </summary>
 	public class BgaArchiver : ClassicFileArchiver
 	{
-		internal override string DllPath
+		internal override string DllPath()
 		{
-			get { return Resources.StringPool.GetString183(); }
+			return Resources.StringPool.GetString183();
 		}
 		
-		internal override string EntryPointName
+		internal override string EntryPointName()
 		{
-			get { return Resources.StringPool.GetString184(); }
+			return Resources.StringPool.GetString184();
 		}
 
 		internal override string BuildExtractCommand(string archiveFile, string destination, string options)

@@ -8,14 +8,14 @@ namespace プロデル.ファイル操作機能
 	/// </summary>
 	public class GcaArchiver : ClassicFileArchiver
 	{
-		internal override string DllPath
+		internal override string DllPath()
 		{
-			get { return Resources.StringPool.GetString117(); }
+			return Resources.StringPool.GetString117();
 		}
 		
-		internal override string EntryPointName
+		internal override string EntryPointName()
 		{
-			get { return Resources.StringPool.GetString118(); }
+			return Resources.StringPool.GetString118();
 		}
 
 		/// <summary>
@@ -30,12 +30,12 @@ namespace プロデル.ファイル操作機能
 		
 		internal override string BuildCompressCommand(string targetFile, string archiveFile, string basePath, string options)
 		{
-			throw new System.NotImplementedException(DllPath+Resources.StringPool.GetString66());
+			throw new System.NotImplementedException(DllPath()+Resources.StringPool.GetString66());
 		}
 
 		internal override string BuildDeleteCommand(string archiveFile, string targetFile, string options)
 		{
-			throw new System.NotImplementedException(DllPath+Resources.StringPool.GetString97());
+			throw new System.NotImplementedException(DllPath()+Resources.StringPool.GetString97());
 		}
 		
 		/// <summary>

@@ -7,14 +7,14 @@ namespace プロデル.ファイル操作機能
 	/// </summary>
 	public class HkiArchiver : ClassicFileArchiver
 	{
-		internal override string DllPath
+		internal override string DllPath()
 		{
-			get { return Resources.StringPool.GetString193(); }
+			return Resources.StringPool.GetString193();
 		}
 		
-		internal override string EntryPointName
+		internal override string EntryPointName()
 		{
-			get { return Resources.StringPool.GetString194(); }
+			return Resources.StringPool.GetString194();
 		}
 
 		internal override string BuildExtractCommand(string archiveFile, string destination, string options)

@@ -8,14 +8,14 @@ namespace プロデル.ファイル操作機能
 	/// </summary>
 	public class IsoArchiver : ClassicFileArchiver
 	{
-		internal override string DllPath
+		internal override string DllPath()
 		{
-			get { return Resources.StringPool.GetString163(); }
+			return Resources.StringPool.GetString163();
 		}
 		
-		internal override string EntryPointName
+		internal override string EntryPointName()
 		{
-			get { return Resources.StringPool.GetString164(); }
+			return Resources.StringPool.GetString164();
 		}
 
 		internal override string BuildExtractCommand(string archiveFile, string destination, string options)
@@ -35,7 +35,7 @@ namespace プロデル.ファイル操作機能
 
 		internal override string BuildDeleteCommand(string archiveFile, string targetFile, string options)
 		{
-			throw new System.NotImplementedException(DllPath+Resources.StringPool.GetString97());
+			throw new System.NotImplementedException(DllPath()+Resources.StringPool.GetString97());
 		}
 		
 		/// <summary>

@@ -8,20 +8,18 @@ namespace プロデル.ファイル操作機能
 	/// </summary>
 	public class TarArchiver : ClassicFileArchiver
 	{
-		internal override string DllPath
+		internal override string DllPath()
 		{
-			get {
-				// The 64-bit and 32-bit processes load different library files, because a native
-				// library can only be loaded into a process of the same bitness.
-				if (!ClassicFileArchiver.IsX86)
-					return Resources.StringPool.GetString128();
-				return Resources.StringPool.GetString129();
-			}
+			// The 64-bit and 32-bit processes load different library files, because a native
+			// library can only be loaded into a process of the same bitness.
+			if (!ClassicFileArchiver.IsX86)
+				return Resources.StringPool.GetString128();
+			return Resources.StringPool.GetString129();
 		}
 		
-		internal override string EntryPointName
+		internal override string EntryPointName()
 		{
-			get { return Resources.StringPool.GetString130(); }
+			return Resources.StringPool.GetString130();
 		}
 
 		internal override string BuildExtractCommand(string archiveFile, string destination, string options)
@@ -46,7 +44,7 @@ namespace プロデル.ファイル操作機能
 
 		internal override string BuildDeleteCommand(string archiveFile, string targetFile, string options)
 		{
-			throw new System.NotImplementedException(DllPath+Resources.StringPool.GetString97());
+			throw new System.NotImplementedException(DllPath()+Resources.StringPool.GetString97());
 		}
 		
 		internal override string FunctionName(ClassicFileArchiver.ArchiverFunction function)

@@ -8,14 +8,14 @@ namespace プロデル.ファイル操作機能
 	/// </summary>
 	public class Yz1Archiver : ClassicFileArchiver
 	{
-		internal override string DllPath
+		internal override string DllPath()
 		{
-			get { return Resources.StringPool.GetString152(); }
+			return Resources.StringPool.GetString152();
 		}
 		
-		internal override string EntryPointName
+		internal override string EntryPointName()
 		{
-			get { return Resources.StringPool.GetString153(); }
+			return Resources.StringPool.GetString153();
 		}
 
 		internal override string BuildExtractCommand(string archiveFile, string destination, string options)
@@ -35,7 +35,7 @@ namespace プロデル.ファイル操作機能
 
 		internal override string BuildDeleteCommand(string archiveFile, string targetFile, string options)
 		{
-			throw new System.NotImplementedException(DllPath+Resources.StringPool.GetString97());
+			throw new System.NotImplementedException(DllPath()+Resources.StringPool.GetString97());
 		}
 		
 		/// <summary>

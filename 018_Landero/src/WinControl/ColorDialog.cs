@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System.Drawing;
-using Landero.Design;
 
 namespace Landero.WinControl
 {

@@ -14,7 +14,7 @@ namespace Landero.WinControl
         [手順名("カーソルとして","取得")]
         public Cursor カーソルとして取得([から] 素材リスト list, [を] string 名前, IScope scope)
         {
-            IQualetroResourceService service = scope.Host.GetSerivce<IQualetroResourceService>();
+            IRdrResourceService service = scope.Host.GetSerivce<IRdrResourceService>();
             // ConvertToCursor returns null for unsupported data, which is reported here as a
             // missing cursor.
             Cursor verify = PCursorConverter.ConvertToCursor(service.GetResourceFor(scope).GetData( 名前 ));

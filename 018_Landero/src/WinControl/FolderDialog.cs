@@ -3,7 +3,6 @@ using System.IO;
 using System.Windows.Forms;
 using brirevo;
 using Landero.CoreLibrary;
-using Landero.Design;
 
 namespace Landero.WinControl
 {

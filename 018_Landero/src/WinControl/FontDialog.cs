@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using Landero.Design;
 
 namespace Landero.WinControl
 {

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using brirevo.Control;
 
 namespace Landero.WinControl {
     /// <summary>

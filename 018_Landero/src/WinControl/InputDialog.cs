@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Landero.CoreLibrary;
-using Landero.Design;
 
 namespace Landero.WinControl
 {

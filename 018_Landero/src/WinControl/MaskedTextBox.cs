@@ -1,4 +1,3 @@
-using Landero.ネイティブ;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Landero.Design;
 
 namespace Landero.WinControl
 {

@@ -162,7 +162,7 @@ namespace Landero.WinControl
 					m_host.AddService(srv);
 				}
 				m_tempForm = new Form();
-				srv.Forms.Add(m_tempForm);
+				srv.fWindows.Add(m_tempForm);
 			}
 			// Checked after the form is registered, so a missing icon still leaves m_tempForm in
 			// place for Dispose to remove.
@@ -273,7 +273,7 @@ namespace Landero.WinControl
 			if(m_tempForm != null)
 			{
 				// Assumes the service looked up here is the one 表示 registered the form with.
-				m_host.GetSerivce<FormManageService>().Forms.Remove(m_tempForm);
+				m_host.GetSerivce<FormManageService>().fWindows.Remove(m_tempForm);
 			}
 		}
 

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using brirevo.Control;
 using system = System;
 namespace Landero.WinControl {
 	[ToolboxItem(false)]

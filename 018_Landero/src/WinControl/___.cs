@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Landero.CoreLibrary;
 using Landero.Debugger;
-using Landero.NodeConverter;
 using Landero.RuntimeModel;
 using Landero.TypeModel;
 

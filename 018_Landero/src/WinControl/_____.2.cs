@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.ComponentModel;
-using utopia;
 using Landero;
 
 namespace Landero.WinControl {

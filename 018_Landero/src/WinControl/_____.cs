@@ -702,7 +702,7 @@ namespace Landero.WinControl
 				winService = new FormManageService();
 				host.AddService(winService);
 			}
-			winService.WinControls.Add(this);
+			winService.fWindows.Add(this);
 			if(Icon == ResourceIcons.GetAppIcon()){
 				var appResource = host.GetSerivce<IRdrResourceService>().GetAppResource();
 				if(appResource != null){
@@ -753,8 +753,8 @@ namespace Landero.WinControl
 			//ウィンドウが１つも残っていない場合はプロデルの終了するメッセージを送る
 			if(Host != null){
 				var winService = Host.GetSerivce<FormManageService>();
-				winService.WinControls.Remove(this);
-				if(winService.WinControls.Count == 0){
+				winService.fWindows.Remove(this);
+				if(winService.fWindows.Count == 0){
 					EngineService gs = Host.GetSerivce<EngineService>();
 					if(gs != null){
 						gs.Stop();
@@ -836,7 +836,7 @@ namespace Landero.WinControl
 		protected override void Dispose(bool disposing) {
 			if(IsDisposed==false && Host!=null) {
 				var winService = Host.GetSerivce<FormManageService>();
-				winService.WinControls.Remove(this);
+				winService.fWindows.Remove(this);
 			}
 			base.Dispose(disposing);
 		}

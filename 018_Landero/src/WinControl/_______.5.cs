@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using brirevo.Control.WinForm;
 using System.Drawing;
-using Landero.Core;
 
 namespace Landero.WinControl {
     [ToolboxItem(false)]
@@ -61,12 +59,12 @@ namespace Landero.WinControl {
             get {
                 // Needs a parent toolbar and an ImageIndex inside the shared list; an unset index
                 // (-1) or a button with no parent throws.
-                return toolbar._containar.ImageList_.Images[ImageIndex];
+                return toolbar.GetImageListObject().GetImageList().Images[ImageIndex];
             }
             set {
                 // Each assignment adds the image to the shared list again and points this button
                 // at the new index; the earlier entry is never removed.
-                Int32 res = toolbar._containar.追加(value, "");
+                Int32 res = toolbar.GetImageListObject().追加(value, "");
                 ImageIndex = res;
             }
         }

@@ -238,7 +238,7 @@ namespace Landero.WinControl
 				{
 					// Reads from BigImageList on the owner; this throws when the item is not in a
 					// list.
-					return Owner.getListView().BigImageList.Images[ImageIndex];
+					return Owner.GetImageListHolder().BigImageList.Images[ImageIndex];
 				}
 				return null;
 			}
@@ -246,8 +246,8 @@ namespace Landero.WinControl
 			{
 				// Owner.imglist() runs before getExImage, so the image list is prepared first; the
 				// item needs an owning list.
-				Owner.imglist();
-				int val = Owner.getListView().getExImage(value);
+				Owner.ApplyImageLists();
+				int val = Owner.GetImageListHolder().GetOrAddImage(value);
 				ImageIndex = val;
 			}
 		}
@@ -261,8 +261,8 @@ namespace Landero.WinControl
 		{
 			set
 			{
-				Owner.imglist();
-				int val = Owner.getListView().getExImage(value);
+				Owner.ApplyImageLists();
+				int val = Owner.GetImageListHolder().GetOrAddIcon(value);
 				ImageIndex = val;
 			}
 		}

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
-using Landero.Core;
 
 namespace Landero.WinControl {
     [ToolboxItem(false)]

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Landero;
-using Landero.Runtime;
 
 namespace Landero.WinControl
 {

@@ -93,7 +93,7 @@ namespace Landero.WinControl
 		public void すべて消す()
 		{
 			this.Buttons.Clear();
-			this.m_oImageList.Clear();
+			this.m_oImageList.ClearImages();
 		}
 
 		[自分から]

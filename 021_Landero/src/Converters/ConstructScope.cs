@@ -11,7 +11,7 @@ namespace Converters
 {
     /// <summary>
     /// Scope for one construct instance: fields live in a flat slot array indexed by each field's
-    /// aoq, with names not bound to a slot kept in Locals.
+    /// SlotIndex, with names not bound to a slot kept in Locals.
     /// </summary>
     internal class ConstructScope: ScriptScope
     {  
@@ -52,13 +52,13 @@ namespace Converters
                 {
                     // The index is written onto the shared field definition, so the last scope
                     // built for this construct decides the slot numbers every scope uses.
-                    fld.aoq = i++;
+                    fld.SlotIndex = i++;
                 }
                 if (includeStatic)
                 {
                     foreach (フィールド変数定義 fld in construct.StaticVariables)
                     {
-                        fld.aoq = i++;
+                        fld.SlotIndex = i++;
                     }
                 }
             }
@@ -70,11 +70,11 @@ namespace Converters
             // the parent, and with neither lookups stop here.
             if (inheritance is PObjectConstruct) 
             {
-                ParentScope = (inheritance as PObjectConstruct).E();
+                ParentScope = (inheritance as PObjectConstruct).GetScope();
             } 
             else if (engine.qt != null)
             {
-                ParentScope = engine.qt.E();
+                ParentScope = engine.qt.GetScope();
             } else
             {
                 ParentScope = null;
@@ -106,16 +106,16 @@ namespace Converters
                     }
                 }
                 //上記以外
-                if (field.aoq == -1)
+                if (field.SlotIndex == -1)
                 {
-                    return Locals.A(field, out value);
+                    return Locals.TryGetValue(field, out value);
                 }
                 else
                 {
                     // A slot never assigned reports a miss even though the array holds null.
-                    if (fieldAssigned[field.aoq])
+                    if (fieldAssigned[field.SlotIndex])
                     {
-                        value = fieldValues[field.aoq];
+                        value = fieldValues[field.SlotIndex];
                         return true;
                     }
                     value = null;
@@ -149,16 +149,16 @@ namespace Converters
                     else
                     {
                         //上記以外
-                        if (l_fld.aoq == -1)
+                        if (l_fld.SlotIndex == -1)
                         {
-                            Locals.a(l_fld, value);
+                            Locals[l_fld] = value;
                         }
                         else
                         {
                             // Set the value and the assigned flag together so ReadField sees the
                             // slot as filled.
-                            fieldValues[l_fld.aoq] = value;
-                            fieldAssigned[l_fld.aoq] = true;
+                            fieldValues[l_fld.SlotIndex] = value;
+                            fieldAssigned[l_fld.SlotIndex] = true;
                         }
                         return true;
                     }
@@ -188,7 +188,7 @@ namespace Converters
                 // The implicit variable is a read-write field of this construct kept in Locals,
                 // not in the slot array.
                 l_var = new フィールド変数定義(name, null, AccessModifiers.None, FieldAccessTypes.ReadAndWrite, construct);
-                Locals.A(l_var, value);
+                Locals.Add(l_var, value);
             }
             else
             {
@@ -207,7 +207,7 @@ namespace Converters
             {
                 try
                 {
-                    value = construct.a(objectConstruct, l_ppi, this);
+                    value = construct.GetPropertyValue(objectConstruct, l_ppi, this);
                 }
                 catch (LanderoException pe)
                 {
@@ -239,7 +239,7 @@ namespace Converters
             // field hides a local or static of the same name.
             if ( 
                 !construct.FieldVariables.TryGetVariable(name, out variable)
-                && !Locals.A(name, out variable) 
+                && !Locals.TryGetVariable(name, out variable) 
                 && !construct.StaticVariables.TryGetVariable(name, out variable)
                )
             {
@@ -251,12 +251,12 @@ namespace Converters
         public override PVariable CreateVariable(string name, global::Landero.TypeModel.PType type, bool local)
         {
             // An existing local with this name blocks creation and null is returned.
-            if (Locals.B(name))
+            if (Locals.ContainsName(name))
             {
                 return null;
             }
             var val = new フィールド変数定義(name, type, AccessModifiers.None, FieldAccessTypes.ReadAndWrite, DefaultConstruct());
-            Locals.A(val, null);
+            Locals.Add(val, null);
             return val ;
         }
 
@@ -282,7 +282,7 @@ namespace Converters
             OverloadCollection overloads = new OverloadCollection();
             // Collect this construct's overloads first; the parent is asked only when none matches
             // perfectly.
-            MatchState state = this.DefaultConstruct().A(prototype, overloads, false);
+            MatchState state = this.DefaultConstruct().MatchProcedure(prototype, overloads, false);
             bool single = (overloads.Count == 1);
 
             if (state != MatchState.PerfectMatch)
@@ -297,7 +297,7 @@ namespace Converters
                     procedure = null;
                 }
                 // A successful parent match joins the candidates unless it is already present.
-                if (MatchCandidate.IsSuccessful(state) && !overloads.A(procedure))
+                if (MatchCandidate.IsSuccessful(state) && !overloads.Contains(procedure))
                 {
                     overloads.Add(procedure);
                 }
@@ -381,7 +381,7 @@ namespace Converters
             Delegate del = binder.GetDelegate(targetEvent.EventHandlerType);
 
             // The target's type attaches the delegate; its result is the outcome of the binding.
-            return pt.A(target, targetEvent, del);
+            return pt.BindEvent(target, targetEvent, del);
         }
 
         internal override void CollectCallees(List<PVariable> list)
@@ -396,7 +396,7 @@ namespace Converters
                 list.Add(i);
             }
 
-            foreach (PVariable i in LocalStorage().a())
+            foreach (PVariable i in LocalStorage().Variables())
             {
                 list.Add(i);
             }

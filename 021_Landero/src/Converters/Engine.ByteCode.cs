@@ -21,14 +21,14 @@ namespace Converters
         {
             if (phrase is 未知語字句 || phrase is 列挙体名字句 || phrase is メンバ名字句 || phrase is 定数値名字句)
             {
-                if (DefaultConstruct().LanderoFile.References.Namespaces.A(type, out IPConverter converter))
+                if (PluginManager.TryGetConverter(type, out IPConverter converter))
                 {
                     value = converter.CreatePValue(phrase.ActualText);
                     return true;
                 }
                 if (type.IsEnum)
                 {
-                    value = PConverter.EnumFromPValue(type, phrase.ActualText);
+                    value = PConverter.ToPValue(PConverter.EnumFromString(type, phrase.ActualText));
                     return true;
                 }
             }
@@ -113,9 +113,9 @@ namespace Converters
 
             // Nested wrappers are unwrapped until a real phrase is reached. An empty wrapper
             // yields default with no error.
-            while (囲い句.A(phrase))
+            while (phrase is Landero.Model.囲い句)
             {
-                if ((phrase = ((囲い句)phrase).ActualPhrase) == null)
+                if ((phrase = ((Landero.Model.囲い句)phrase).ActualPhrase) == null)
                 {
                     result = default;
                     return false;
@@ -128,7 +128,7 @@ namespace Converters
             {
                 try
                 {
-                    result = PConverter.A<T>(value);
+                    result = PConverter.ConvertTo<T>(value);
                     return true;
                 }
                 catch (LanderoException exception)
@@ -168,7 +168,7 @@ namespace Converters
             {
                 try
                 {
-                    result = PConverter.a(value);
+                    result = PConverter.ConvertTo<int>(value);
                 }
                 catch (LanderoException exception)
                 {
@@ -190,13 +190,13 @@ namespace Converters
 
             if (value is 真偽値)
             {
-                result = ((真偽値)value).agr;
+                result = ((真偽値)value).値;
             }
             else
             {
                 try
                 {
-                    result = PConverter.A<bool>(value);
+                    result = PConverter.ConvertTo<bool>(value);
                 }
                 catch (LanderoException exception)
                 {
@@ -227,7 +227,7 @@ namespace Converters
             IPhrase phrase = parser.ParsePhraseText(text, this);
             if (phrase is ParseErrorPhrase)
             {
-                return PConverter.A<T>(PConverter.a(((ParseErrorPhrase)phrase).Reason));
+                return PConverter.ConvertTo<T>(PConverter.ToPValue(((ParseErrorPhrase)phrase).Reason));
             }
             else
             {

@@ -1,6 +1,7 @@
 using System;
 using Landero;
 using Landero.CoreLibrary;
+using Landero.Model;
 using Landero.Model.Phrase;
 using Landero.RuntimeModel;
 using Landero.TypeModel;

@@ -110,7 +110,7 @@ namespace Converters
                     }
                 }
             }
-            receiver.LanderoType.a(receiver, property, value, this);
+            receiver.LanderoType.SetPropertyValue(receiver, property, value, this);
         }
 
         /// <summary>
@@ -262,7 +262,7 @@ namespace Converters
                                 }
                                 // The field's type check can rewrite value by conversion. A
                                 // mismatch reports 115 with the expected and actual type names.
-                                if (!field.A(ref value))
+                                if (!field.TryAcceptValue(ref value))
                                 {
                                     ReportErrorNumber(115, field.ValueType.Name, field.Name, value.LanderoType.Name);
                                     return false;
@@ -398,7 +398,7 @@ namespace Converters
             if (receiverType is PTypeArray && value != null)
             {
                 var elementType = ((PTypeArray)receiverType).GetElementPType(indexes.Length);
-                if (!PConverter.A(elementType, ref value))
+                if (!PConverter.TryCast(elementType, ref value))
                 {
                     ReportErrorWithArgs(phrase, 131, elementType.Name, phrase.ActualText, value.LanderoType.Name);
                     return false;
@@ -447,7 +447,7 @@ namespace Converters
             }
 
             PType valueType = value.LanderoType;
-            return type.IsAssignable(valueType) || type.CanConvertFrom(valueType) && PConverter.A(type, value, out value);
+            return type.IsAssignable(valueType) || type.CanConvertFrom(valueType) && PConverter.TryCast(type, ref value);
         }
 
         private bool AssignFieldAccess(フィールドアクセス句 access, IPhrase valuePhrase, out ILanderoValue value)
@@ -540,7 +540,7 @@ namespace Converters
                 return false;
             }
 
-            if (囲い句.A(target))
+            if (target is Landero.Model.囲い句)
             {
                 target = PPhrase.GetActual(target);
             }
@@ -548,7 +548,7 @@ namespace Converters
             {
                 PVariable variable = ((変数宣言句)target).Variable;
                 ILanderoValue original = value;
-                if (!variable.A(ref value))
+                if (!variable.TryAcceptValue(ref value))
                 {
                     ReportErrorNumber(115, variable.ValueType.Name, variable.Name, original.LanderoType.Name);
                     return false;
@@ -564,7 +564,7 @@ namespace Converters
             if (target is 変数字句)
             {
                 PVariable variable = ((変数字句)target).Variable;
-                if (!variable.A(ref value))
+                if (!variable.TryAcceptValue(ref value))
                 {
                     string typeName = value != null ? value.LanderoType.Name : Resources.StringTable.fl();
                     ReportErrorNumber(115, variable.ValueType.Name, variable.Name, typeName);
@@ -601,7 +601,7 @@ namespace Converters
                 if (receiver == null && ordinal.ReceiverPhrase is 変数字句 && ordinal.MeasureWord == Resources.StringTable.Kb() && indexType != null && indexType.IsNumberType)
                 {
                     変数字句 variablePhrase = (変数字句)ordinal.ReceiverPhrase;
-                    receiver = 配列形.A(variablePhrase.Variable.ValueType as PTypeArray, null);
+                    receiver = 配列形.CreateFrom(variablePhrase.Variable.ValueType as PTypeArray, null);
                     SetVariable(variablePhrase.Variable, receiver);
                 }
                 if (receiver != null && receiver.LanderoType.HasIndexer)
@@ -664,7 +664,7 @@ namespace Converters
                         else if (member is フィールド変数定義)
                         {
                             フィールド変数定義 field = (フィールド変数定義)member;
-                            if (!PConverter.A(field, ref value))
+                            if (!field.TryAcceptValue(ref value))
                             {
                                 ReportErrorNumber(115, field.ValueType.Name, field.Name, value.LanderoType.Name);
                                 return false;
@@ -723,7 +723,7 @@ namespace Converters
         {
             if (variable is PLocalVariable)
             {
-                Locals.a(variable, value);
+                Locals[variable] = value;
                 return;
             }
 
@@ -737,13 +737,13 @@ namespace Converters
         /// </summary>
         internal bool AssignVariable(PVariable variable, ILanderoValue value)
         {
-            if (variable.a() == TypingMode.Static)
+            if (variable.GetTypingMode() == TypingMode.Static)
             {
                 if (!(variable.Kind == VariableKind.Argument && ((PArgVariable)variable).IsByRef))
                 {
                     if (variable.ValueType != null)
                     {
-                        PConverter.A(variable.ValueType, value, out value);
+                        PConverter.TryCast(variable.ValueType, ref value);
                     }
                 }
             }
@@ -758,7 +758,7 @@ namespace Converters
         {
             if (Locals.ContainsVariable(variable))
             {
-                Locals.a(variable, value);
+                Locals[variable] = value;
             }
             else if (ParentScope != null)
             {
@@ -802,7 +802,7 @@ namespace Converters
             {
                 // A statically typed variable whose type has no indexer cannot be indexed or
                 // turned into a container.
-                if (variable.a() == TypingMode.Static && !variable.ValueType.HasIndexer)
+                if (variable.GetTypingMode() == TypingMode.Static && !variable.ValueType.HasIndexer)
                 {
                     ReportMessage(Resources.StringTable.Kc(), Resources.StringTable.KD());
                     return false;
@@ -872,7 +872,7 @@ namespace Converters
                     if (container == null)
                     {
                         // Here variable may be null when the receiver was an expression.
-                        container = 配列形.A(variable.ValueType, null);
+                        container = 配列形.CreateFrom(variable.ValueType, null);
                         created = true;
                     }
                     if (container is 配列形)

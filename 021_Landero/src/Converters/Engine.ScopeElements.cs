@@ -99,7 +99,7 @@ namespace Converters
                 return;
             }
 
-            CodeRange range;
+            Landero.Model.CodeRange range;
             int length;
             if (CurrentStatement != null)
             {

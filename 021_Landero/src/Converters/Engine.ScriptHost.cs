@@ -147,7 +147,7 @@ namespace Converters
                     {
                         continue;
                     }
-                    instanceType.a(instance, property, propertyValue, this);
+                    instanceType.SetPropertyValue(instance, property, propertyValue, this);
                 }
                 else if (member is フィールド変数定義 && EvaluateAny(assignment.AssignValue, out ILanderoValue fieldValue))
                 {

@@ -2,6 +2,7 @@ using System;
 using App.Delegates;
 using Landero;
 using Landero.Model;
+using Landero.Parser;
 
 namespace Converters
 {

@@ -16,16 +16,16 @@ namespace Converters
             ParentScope = parent;
         }
 
-        protected void AssignLocal(global::Landero.Model.PVariable variable, global::Landero.ILanderoValue value, global::Landero.Model.PLocalVariable local)
+        protected void AssignLocal(global::Landero.Model.PVariable variable, global::Landero.ILanderoValue value, global::Landero.Model.PVariable local)
         {
-            // aok of -1 means the variable has no slot and is kept in Locals.
-            if (local.aok == -1)
+            // SlotIndex of -1 means the variable has no slot and is kept in Locals.
+            if (local.SlotIndex == -1)
             {
-                Locals.a(variable, value);
+                Locals[variable] = value;
             }
             else
             {
-                localValues[local.aok] = value;
+                localValues[local.SlotIndex] = value;
             }
         }
 
@@ -33,7 +33,7 @@ namespace Converters
         {
             lastValue = value;
             // In Snoop status a produced value also ends execution of this scope.
-            if (Engine.EngineStatus == global::Landero.EngineStatus.Snoop)
+            if (Engine.EngineStatus == global::Landero.EngineState.Snoop)
             {
                 ErrorHandler = App.Delegates.MemberKind.End;
             }

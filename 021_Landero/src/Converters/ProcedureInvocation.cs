@@ -257,7 +257,7 @@ namespace Converters
 				returnValue = null;
 				return false;
 			}
-			returnValue = this.receiver.LanderoType.InvokeProcManaged(this.receiver, this);
+			returnValue = this.receiver.LanderoType.CallProcedure(this.receiver, this);
 			// When a statement's result is not used, it becomes the scope's current value so the
 			// next statement can use it as an implicit pronoun.
 			if( !rtnUsing && overload.HasReturnValue )
@@ -389,7 +389,7 @@ namespace Converters
 								{
 									return null;
 								}
-								values[i] = PConverter.ToP(v, simpleComplement.ParameterType);
+								values[i] = PConverter.ConvertTo(v, simpleComplement.ParameterType);
 							}
 						}
 					}
@@ -402,7 +402,7 @@ namespace Converters
 						}
 						// After each complement, a stop or interrupt raised during its evaluation
 						// ends building at once.
-						if( Scope.EngineStatus() != EngineState.Run )
+						if( Scope.EngineStatus() != EngineState.Running )
 						{
 							return null;
 						}
@@ -707,7 +707,7 @@ namespace Converters
 			{
 				if( this.GetComplement(complement, phrase, out ILanderoValue _value, this.Scope) )
 				{
-					value = PConverter.ToP(_value, t);
+					value = PConverter.ConvertTo(_value, t);
 				}
 				else {
 					value = null;
@@ -1104,7 +1104,7 @@ namespace Converters
 				// The engine state is checked after every argument so that an error or interrupt
 				// raised while evaluating one argument stops the rest from being evaluated; the
 				// caller then gets null rather than a partial array.
-				if( Scope.EngineStatus() != EngineState.Run )	// 引数評価でエラーかインタラプトしていればスルー
+				if( Scope.EngineStatus() != EngineState.Running )	// 引数評価でエラーかインタラプトしていればスルー
 				{
 					return null;
 				}

@@ -29,10 +29,10 @@ namespace Converters
         {
             // Only inner variables of this scope's own list with a slot are read here; others go
             // to the base scope.
-            if (variable.InnerVariables == variables && variable.aok != -1)
+            if (variable.InnerVariables == variables && variable.SlotIndex != -1)
             {
                 // A slot never written reads as null and still counts as found.
-                value = localValues[variable.aok];
+                value = localValues[variable.SlotIndex];
                 return true;
             }
             return base.ReadInner(variable, out value);
@@ -43,7 +43,7 @@ namespace Converters
             if (variable.Kind == VariableKind.Inner)
             {
                 PInnerVariable inner = variable as PInnerVariable;
-                if (inner.InnerVariables == variables && inner.aok != -1)
+                if (inner.InnerVariables == variables && inner.SlotIndex != -1)
                 {
                     AssignLocal(variable, value, inner);
                     return true;
@@ -78,13 +78,13 @@ namespace Converters
             {
                 return true;
             }
-            return Locals.A(name, out variable);
+            return Locals.TryGetVariable(name, out variable);
         }
 
         public override bool TryGetLocal(PLocalVariable variable, out ILanderoValue value)
         {
             // Locals of this block are checked before the parent chain.
-            if (Locals.A((PVariable)variable, out value))
+            if (Locals.TryGetValue((PVariable)variable, out value))
             {
                 return true;
             }
@@ -116,10 +116,10 @@ namespace Converters
                 // Non-local variables are created in the parent scope.
                 variable = ParentScope.CreateVariable(name, type, local);
             }
-            else if (!Locals.B(name))
+            else if (!Locals.ContainsName(name))
             {
                 variable = new PLocalVariable(name, type, CurrentProcedure());
-                Locals.A(variable, (ILanderoValue)null);
+                Locals.Add(variable, (ILanderoValue)null);
                 // The new local is also registered as a keyword so later phrases can resolve it by
                 // name.
                 if (ExecutionFrame() != null)
@@ -140,7 +140,7 @@ namespace Converters
             {
                 list.Add(variable);
             }
-            foreach (PVariable variable in Locals.a())
+            foreach (PVariable variable in Locals.Variables())
             {
                 list.Add(variable);
             }

@@ -1,3 +1,4 @@
+using Landero.Model;
 using Landero.Model.Phrase;
 using Landero;
 using Landero.Debugger;
@@ -33,7 +34,7 @@ namespace KeywordRules
             if (instance != null)
             {
                 System.Collections.Generic.List<global::Landero.TypeModel.手順定義> candidates = new System.Collections.Generic.List<global::Landero.TypeModel.手順定義>();
-                MatchState state = instance.LanderoType.A(prototype, candidates, false);
+                MatchState state = instance.LanderoType.MatchProcedure(prototype, candidates, false);
                 bool single = (candidates.Count == 1);
                 if (state != MatchState.PerfectMatch)
                 {
@@ -98,7 +99,7 @@ namespace KeywordRules
             if (instance is PObjectConstruct)
             {
                 PObjectConstruct objectConstruct = instance as PObjectConstruct;
-                return objectConstruct.E().EvaluateAs(phrase, out value);
+                return objectConstruct.GetScope().EvaluateAs(phrase, out value);
             } else {
                 return base.EvaluateAs(phrase, out value);
             }
@@ -131,7 +132,7 @@ namespace KeywordRules
                 // Field writes go to the instance's own scope when its type is assignable from the
                 // field's declaring type; otherwise the write fails without reaching the base.
                 return instance is PObjectConstruct && instance.LanderoType.IsAssignable(field.DeclaringType)
-                    && (instance as PObjectConstruct).E().AssignVariable(variable, value);
+                    && (instance as PObjectConstruct).GetScope().AssignVariable(variable, value);
             }
 
             return base.SetVariable(variable, value);
@@ -146,7 +147,7 @@ namespace KeywordRules
                 // does not apply.
                 if (instance is PObjectConstruct && instance.LanderoType.IsAssignable(declared.DeclaringType))
                 {
-                    return (instance as PObjectConstruct).E().ReadField(field, out value);
+                    return (instance as PObjectConstruct).GetScope().ReadField(field, out value);
                 }
             }
             return base.ReadField(field, out value);

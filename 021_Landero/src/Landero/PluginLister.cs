@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Xml;
 
 using brirevo;
+using Landero.TypeModel;
 
 namespace Landero
 {

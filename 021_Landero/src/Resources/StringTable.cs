@@ -4,18 +4,18 @@ namespace Resources {
     [StructLayout (LayoutKind.Auto, CharSet=CharSet.Auto)]
     internal partial class StringTable {
         /// <summary>
-        /// Shared UTF-8 block holding every entry back to back, with no separators. It is assigned
-        /// outside the code shown. If it is still null when an entry is first requested, GetString
-        /// throws ArgumentNullException.
+        /// Shared UTF-8 block holding every entry back to back, with no separators. Nothing in this
+        /// project assigns it: while it is null, DecodeString yields the marker of the entry (see
+        /// Lost in StringTable.Lost.cs).
         /// </summary>
         internal static byte[] EncodedData;
         /// <summary>
         /// One slot per entry, indexed the same way as the GetStringN accessors. A null slot means
         /// "not decoded yet". Nothing here ever clears a slot, so once decoded, an entry keeps its
-        /// first decoded value for the life of the process. If the array itself is unassigned,
-        /// every accessor throws NullReferenceException before decoding.
+        /// first decoded value for the life of the process. It has one slot for every entry number
+        /// that an accessor uses.
         /// </summary>
-        internal static string[] CachedStrings = new string[1162];
+        internal static string[] CachedStrings = new string[1222];
         /// <summary>
         /// Decodes bytes [offset, offset + length) of EncodedData as UTF-8 and stores the result in
         /// slot index. The caller passes all three numbers, so nothing here checks that they belong

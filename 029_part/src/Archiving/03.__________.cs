@@ -101,7 +101,7 @@ namespace プロデル.ファイル操作機能 {
 				}
 			}
 			// YenSuffix is applied to the destination path before it is handed to the archiver.
-			return アーカイバ.解凍(書庫ファイル名, 解凍先.YenSuffix(), new ArchiverOptions(オプション));
+			return アーカイバ.解凍(書庫ファイル名, FileUtils.YenSuffix(解凍先), new ArchiverOptions(オプション));
 		}
 		[手順名("書庫ファイルとして", "開く")]
 		public 書庫ファイル 書庫ファイルとして開く([を] string 書庫ファイル名) {
@@ -157,7 +157,7 @@ namespace プロデル.ファイル操作機能 {
 			if (archiver == null) {
 				throw new LanderoException(StringPool.GetString1());
 			}
-			return archiver.解凍(this.archiveFileName, 解凍先.YenSuffix(), new ArchiverOptions(オプション));
+			return archiver.解凍(this.archiveFileName, FileUtils.YenSuffix(解凍先), new ArchiverOptions(オプション));
 		}
 
 		[自分から, 動詞("削除")]

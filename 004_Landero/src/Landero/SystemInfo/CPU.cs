@@ -1,4 +1,4 @@
-using ba;
+using Strings;
 using Microsoft.Win32;
 using System.Diagnostics;
 
@@ -12,9 +12,9 @@ namespace Landero.SystemInfo
         public CPU()
         {
             mPC = new PerformanceCounter();
-            mPC.CategoryName = LocalizedStrings.k();
-            mPC.CounterName = LocalizedStrings.L();
-            mPC.InstanceName = LocalizedStrings.l();
+            mPC.CategoryName = LocalizedStrings.GetString21();
+            mPC.CounterName = LocalizedStrings.GetString22();
+            mPC.InstanceName = LocalizedStrings.GetString23();
             // The first NextValue of a rate counter always returns 0, so it is read once here to
             // prime it; without this the first 使用率 read would report 100.
             mPC.NextValue();
@@ -35,8 +35,8 @@ namespace Landero.SystemInfo
             {
                 // The key is read afresh on each access, and Close runs only when GetValue and the
                 // cast succeed; a missing key makes hKey null and throws.
-                RegistryKey hKey = Registry.LocalMachine.OpenSubKey(LocalizedStrings.M());
-                string ret = (string)hKey.GetValue(LocalizedStrings.m());
+                RegistryKey hKey = Registry.LocalMachine.OpenSubKey(LocalizedStrings.GetString24());
+                string ret = (string)hKey.GetValue(LocalizedStrings.GetString25());
                 hKey.Close();
                 return ret.Trim();
             }
@@ -45,8 +45,8 @@ namespace Landero.SystemInfo
         {
             get
             {
-                RegistryKey hKey = Registry.LocalMachine.OpenSubKey(LocalizedStrings.M());
-                string ret = (string)hKey.GetValue(LocalizedStrings.N());
+                RegistryKey hKey = Registry.LocalMachine.OpenSubKey(LocalizedStrings.GetString24());
+                string ret = (string)hKey.GetValue(LocalizedStrings.GetString26());
                 hKey.Close();
                 return ret.Trim();
             }
@@ -55,10 +55,10 @@ namespace Landero.SystemInfo
         {
             get
             {
-                RegistryKey hKey = Registry.LocalMachine.OpenSubKey(LocalizedStrings.M());
+                RegistryKey hKey = Registry.LocalMachine.OpenSubKey(LocalizedStrings.GetString24());
                 // The registry value is read as an int and suffixed with a unit string. Example:
                 // 2400 becomes "2400" plus that suffix.
-                string ret = ((int)hKey.GetValue(LocalizedStrings.n())).ToString() + LocalizedStrings.O();
+                string ret = ((int)hKey.GetValue(LocalizedStrings.GetString27())).ToString() + LocalizedStrings.GetString28();
                 hKey.Close();
                 return ret;
             }
@@ -67,8 +67,8 @@ namespace Landero.SystemInfo
         {
             get
             {
-                RegistryKey hKey = Registry.LocalMachine.OpenSubKey(LocalizedStrings.M());
-                string ret = (string)hKey.GetValue(LocalizedStrings.o());
+                RegistryKey hKey = Registry.LocalMachine.OpenSubKey(LocalizedStrings.GetString24());
+                string ret = (string)hKey.GetValue(LocalizedStrings.GetString29());
                 hKey.Close();
                 return ret.Trim();
             }

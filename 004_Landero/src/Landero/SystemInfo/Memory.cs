@@ -1,4 +1,4 @@
-using ba;
+using Strings;
 using System;
 using System.Runtime.InteropServices;
 

@@ -1,6 +1,6 @@
 using Microsoft.Win32;
 using System;
-using ba;
+using Strings;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.IO;
@@ -40,15 +40,15 @@ namespace Landero.SystemInfo
                 switch (SystemInformation.PowerStatus.PowerLineStatus)
                 {
                     case PowerLineStatus.Offline:
-                        return LocalizedStrings.P();
+                        return LocalizedStrings.GetString30();
                     case PowerLineStatus.Online:
-                        return LocalizedStrings.p();
+                        return LocalizedStrings.GetString31();
                     case PowerLineStatus.Unknown:
-                        return LocalizedStrings.Q();
+                        return LocalizedStrings.GetString32();
                 }
                 // Reached for any status value not listed above, and returns the same text as
                 // Unknown.
-                return LocalizedStrings.Q();
+                return LocalizedStrings.GetString32();
             }
         }
         public string 状態
@@ -60,20 +60,20 @@ namespace Landero.SystemInfo
                 switch (SystemInformation.PowerStatus.BatteryChargeStatus)
                 {
                     case BatteryChargeStatus.Charging:
-                        return LocalizedStrings.q();
+                        return LocalizedStrings.GetString33();
                     case BatteryChargeStatus.Critical:
-                        return LocalizedStrings.R();
+                        return LocalizedStrings.GetString34();
                     case BatteryChargeStatus.High:
-                        return LocalizedStrings.r();
+                        return LocalizedStrings.GetString35();
                     case BatteryChargeStatus.Low:
-                        return LocalizedStrings.S();
+                        return LocalizedStrings.GetString36();
                     case BatteryChargeStatus.NoSystemBattery:
-                        return LocalizedStrings.s();
+                        return LocalizedStrings.GetString37();
                     case BatteryChargeStatus.Unknown:
-                        return LocalizedStrings.Q();
+                        return LocalizedStrings.GetString32();
                 }
                 // Fallback for combined or unlisted flag values.
-                return LocalizedStrings.Q();
+                return LocalizedStrings.GetString32();
             }
         }
     }
@@ -93,7 +93,7 @@ namespace Landero.SystemInfo
             // process's working directory.
             string path = Path.GetFullPath(ファイル名);
 
-            using (var regkey = Registry.CurrentUser.OpenSubKey(LocalizedStrings.T(), true))
+            using (var regkey = Registry.CurrentUser.OpenSubKey(LocalizedStrings.GetString38(), true))
             {
                 if (regkey == null)
                 {
@@ -103,11 +103,11 @@ namespace Landero.SystemInfo
                 }
 
                 // 基準の設定値
-                regkey.SetValue(LocalizedStrings.t(), tileStyle.ToString());
-                regkey.SetValue(LocalizedStrings.U(), horizonStyle.ToString());
-                regkey.SetValue(LocalizedStrings.u(), positionStyle.ToString());
-                regkey.SetValue(LocalizedStrings.V(), verticalStyle.ToString());
-                regkey.SetValue(LocalizedStrings.v(), path);
+                regkey.SetValue(LocalizedStrings.GetString39(), tileStyle.ToString());
+                regkey.SetValue(LocalizedStrings.GetString40(), horizonStyle.ToString());
+                regkey.SetValue(LocalizedStrings.GetString41(), positionStyle.ToString());
+                regkey.SetValue(LocalizedStrings.GetString42(), verticalStyle.ToString());
+                regkey.SetValue(LocalizedStrings.GetString43(), path);
             }
 
             // 0x02 broadcasts the change only, while 0x03 also writes the user profile; on NT the
@@ -234,12 +234,12 @@ namespace Landero.SystemInfo
                 if (!OpenProcessToken(ProcessHandle,
                     TOKEN_ADJUST_PRIVILEGES | TOKEN_QUERY, ref TokenHandle))
                 {
-                    throw new LanderoException(LocalizedStrings.ax());
+                    throw new LanderoException(LocalizedStrings.GetString99());
                 }
                 long luid = 0;
-                if (!LookupPrivilegeValue(null, LocalizedStrings.aY(), ref luid))
+                if (!LookupPrivilegeValue(null, LocalizedStrings.GetString100(), ref luid))
                 {
-                    throw new LanderoException(LocalizedStrings.ay());
+                    throw new LanderoException(LocalizedStrings.GetString101());
                 }
                 TokenPrivileges NewState = new TokenPrivileges();
                 NewState.PrivilegeCount = 1;
@@ -251,7 +251,7 @@ namespace Landero.SystemInfo
                 if (!AdjustTokenPrivileges(TokenHandle, false, ref NewState, 0,
                     IntPtr.Zero, IntPtr.Zero))
                 {
-                    throw new LanderoException(LocalizedStrings.aZ());
+                    throw new LanderoException(LocalizedStrings.GetString102());
                 }
             }
             private static void Win9xReboot()
@@ -260,7 +260,7 @@ namespace Landero.SystemInfo
                 {
                     foreach (Process c in Process.GetProcesses())
                     {
-                        if (c.ProcessName.StartsWith(LocalizedStrings.az()))
+                        if (c.ProcessName.StartsWith(LocalizedStrings.GetString103()))
                         {
                             c.Kill();
                         }
@@ -360,11 +360,11 @@ namespace Landero.SystemInfo
                                 switch (os.Version.Minor)
                                 {
                                     case 0:
-                                        return LocalizedStrings.W();
+                                        return LocalizedStrings.GetString44();
                                     case 10:
-                                        return LocalizedStrings.w();
+                                        return LocalizedStrings.GetString45();
                                     case 90:
-                                        return LocalizedStrings.X();
+                                        return LocalizedStrings.GetString46();
                                 }
                             }
                         }
@@ -378,7 +378,7 @@ namespace Landero.SystemInfo
                                 {
                                     if (os.Version.Minor == 0)
                                     {
-                                        return LocalizedStrings.x();
+                                        return LocalizedStrings.GetString47();
                                     }
                                     break;
                                 }
@@ -386,11 +386,11 @@ namespace Landero.SystemInfo
                                 {
                                     if (os.Version.Minor == 0)
                                     {
-                                        return LocalizedStrings.Y();
+                                        return LocalizedStrings.GetString48();
                                     }
                                     if (os.Version.Minor == 1)
                                     {
-                                        return LocalizedStrings.y();
+                                        return LocalizedStrings.GetString49();
                                     }
                                     break;
                                 }
@@ -398,19 +398,19 @@ namespace Landero.SystemInfo
                                 {
                                     if (os.Version.Minor == 0)
                                     {
-                                        return LocalizedStrings.Z();
+                                        return LocalizedStrings.GetString50();
                                     }
                                     if (os.Version.Minor == 1)
                                     {
-                                        return LocalizedStrings.z();
+                                        return LocalizedStrings.GetString51();
                                     }
                                     if (os.Version.Minor == 2)
                                     {
-                                        return LocalizedStrings.aA();
+                                        return LocalizedStrings.GetString52();
                                     }
                                     if (os.Version.Minor == 3)
                                     {
-                                        return LocalizedStrings.aa();
+                                        return LocalizedStrings.GetString53();
                                     }
                                     break;
                                 }
@@ -418,20 +418,20 @@ namespace Landero.SystemInfo
                                 {
                                     // Every NT 10.x build returns the same text; builds are not
                                     // checked here.
-                                    return LocalizedStrings.ab();
+                                    return LocalizedStrings.GetString55();
                                 }
                                 default:
                                 {
                                     // Unknown NT major versions append the full version string
                                     // rather than returning empty.
-                                    return LocalizedStrings.aC() + Environment.OSVersion.ToString();
+                                    return LocalizedStrings.GetString56() + Environment.OSVersion.ToString();
                                 }
                             }
                         }
                         break;
                 }
                 // Returned for platforms, or major/minor pairs, not matched above.
-                return LocalizedStrings.C();
+                return LocalizedStrings.GetString4();
             }
         }
         // 名称
@@ -509,141 +509,141 @@ namespace Landero.SystemInfo
             NativeInterop.WindowsVersionInfo os = new NativeInterop.WindowsVersionInfo();
             // The extended struct size is tried first; if the call fails, it is retried with the
             // smaller basic size, so the suite and product fields stay zero.
-            os.A = 156;
-            if (NativeInterop.cp(ref os) == 0 )
+            os.StructSize = 156;
+            if (NativeInterop.GetVersionExA(ref os) == 0 )
             {
-                os.A = 148;
-                NativeInterop.cp(ref os);
+                os.StructSize = 148;
+                NativeInterop.GetVersionExA(ref os);
             }
 
-            string productName = LocalizedStrings.ac();
-            switch( os.C )
+            string productName = LocalizedStrings.GetString57();
+            switch( os.PlatformId )
             {
                 case VER_PLATFORM_WIN32_WINDOWS:
-                    switch( os.a )
+                    switch( os.MajorVersion )
                     {
                         case 4:
-                            switch( os.B )
+                            switch( os.MinorVersion )
                             {
                                 case 0:
-                                    productName = LocalizedStrings.W();
+                                    productName = LocalizedStrings.GetString44();
                                     break;
                                 case 10:
                                     // The extra version text is compared after a replacement, to
                                     // tell an edition within minor 10.
-                                    if( os.cq.Length>0 && os.cq.Replace( LocalizedStrings.aD(), LocalizedStrings.C() ) == LocalizedStrings.ad())
+                                    if( os.ServicePackText.Length>0 && os.ServicePackText.Replace( LocalizedStrings.GetString58(), LocalizedStrings.GetString4() ) == LocalizedStrings.GetString59())
                                     {
-                                        productName = LocalizedStrings.aE();
+                                        productName = LocalizedStrings.GetString60();
                                     }
                                     else
                                     {
-                                        productName = LocalizedStrings.w();
+                                        productName = LocalizedStrings.GetString45();
                                     }
                                     break;
                                 case 90:
-                                    productName = LocalizedStrings.X();
+                                    productName = LocalizedStrings.GetString46();
                                     break;
                             }
                             break;
                     }
                     break;
                 case VER_PLATFORM_WIN32_NT:
-                    switch( os.a )
+                    switch( os.MajorVersion )
                     {
                         case 4:
-                            productName = LocalizedStrings.ae();
+                            productName = LocalizedStrings.GetString61();
                             break;
                         case 5:
-                            switch( os.B )
+                            switch( os.MinorVersion )
                             {
                                 case 0:
-                                    productName = LocalizedStrings.Y();
+                                    productName = LocalizedStrings.GetString48();
                                     // Datacenter is tested before Enterprise because both checks
                                     // are bit masks and the first match wins.
-                                    if( ( os.ct & VER_SUITE_DATACENTER ) == VER_SUITE_DATACENTER )
+                                    if( ( os.SuiteMask & VER_SUITE_DATACENTER ) == VER_SUITE_DATACENTER )
                                     {
-                                        productName += LocalizedStrings.aF();
+                                        productName += LocalizedStrings.GetString62();
                                     }
-                                    else if( ( os.ct & VER_SUITE_ENTERPRISE ) == VER_SUITE_ENTERPRISE )
+                                    else if( ( os.SuiteMask & VER_SUITE_ENTERPRISE ) == VER_SUITE_ENTERPRISE )
                                     {
-                                        productName += LocalizedStrings.af();
+                                        productName += LocalizedStrings.GetString63();
                                     }
                                     else 
                                     {
-                                        productName += LocalizedStrings.aG();
+                                        productName += LocalizedStrings.GetString64();
                                     }
                                     break;
                                 case 1:
-                                    productName = LocalizedStrings.y();
-                                    if( ( os.ct & VER_SUITE_PERSONAL ) == VER_SUITE_PERSONAL )
+                                    productName = LocalizedStrings.GetString49();
+                                    if( ( os.SuiteMask & VER_SUITE_PERSONAL ) == VER_SUITE_PERSONAL )
                                     {
-                                        productName += LocalizedStrings.ag();
+                                        productName += LocalizedStrings.GetString65();
                                     }
                                     else
                                     {
-                                        productName += LocalizedStrings.aH();
+                                        productName += LocalizedStrings.GetString66();
                                     }
                                     break;
                                 case 2:
-                                    productName = LocalizedStrings.ah();
-                                    if( ( os.ct & VER_SUITE_DATACENTER ) == VER_SUITE_DATACENTER )
+                                    productName = LocalizedStrings.GetString67();
+                                    if( ( os.SuiteMask & VER_SUITE_DATACENTER ) == VER_SUITE_DATACENTER )
                                     {
-                                        productName += LocalizedStrings.aI();
+                                        productName += LocalizedStrings.GetString68();
                                     }
-                                    else if( ( os.ct & VER_SUITE_ENTERPRISE ) == VER_SUITE_ENTERPRISE )
+                                    else if( ( os.SuiteMask & VER_SUITE_ENTERPRISE ) == VER_SUITE_ENTERPRISE )
                                     {
-                                        productName += LocalizedStrings.ai();
+                                        productName += LocalizedStrings.GetString69();
                                     }
-                                    else if( ( os.ct & VER_SUITE_BLADE ) == VER_SUITE_BLADE )
+                                    else if( ( os.SuiteMask & VER_SUITE_BLADE ) == VER_SUITE_BLADE )
                                     {
-                                        productName += LocalizedStrings.aJ();
+                                        productName += LocalizedStrings.GetString70();
                                     }
-                                    else if( ( os.ct & VER_SUITE_WH_SERVER ) == VER_SUITE_WH_SERVER )
+                                    else if( ( os.SuiteMask & VER_SUITE_WH_SERVER ) == VER_SUITE_WH_SERVER )
                                     {
-                                        productName += LocalizedStrings.aj();
+                                        productName += LocalizedStrings.GetString71();
                                     }
                                     else
                                     {
-                                        productName += LocalizedStrings.aK();
+                                        productName += LocalizedStrings.GetString72();
                                     }
                                     break;
                             }
                             break;
                         case 6:
-                            switch( os.B )
+                            switch( os.MinorVersion )
                             {
                                 case 0:
-                                    if(os.cu == VER_NT_WORKSTATION)
+                                    if(os.ProductType == VER_NT_WORKSTATION)
                                     {
-                                        productName = LocalizedStrings.Z();
+                                        productName = LocalizedStrings.GetString50();
                                     }
                                     else
                                     {
-                                        productName = LocalizedStrings.ak();
+                                        productName = LocalizedStrings.GetString73();
                                     }
                                     break;
                                 case 1:
-                                    if(os.cu == VER_NT_WORKSTATION)
+                                    if(os.ProductType == VER_NT_WORKSTATION)
                                     {
-                                        productName = LocalizedStrings.z();
+                                        productName = LocalizedStrings.GetString51();
                                     }
                                     else
                                     {
-                                        productName = LocalizedStrings.aL();
+                                        productName = LocalizedStrings.GetString74();
                                     }
                                     break;
                                 case 2:
-                                        productName = LocalizedStrings.aA();
+                                        productName = LocalizedStrings.GetString52();
                                     break;
                                 case 3:
-                                    productName = LocalizedStrings.aa();
+                                    productName = LocalizedStrings.GetString53();
                                     break;
                             }
                             // The product-type lookup runs after the base name is set; its result
                             // only appends an edition suffix, and unknown codes append a separator
                             // and the raw number.
                             UInt32 pdwReturnedProductType = 0;
-                            if( NativeInterop.cp(os.a, os.B, os.cr, os.cs, out pdwReturnedProductType ) ) {
+                            if( NativeInterop.GetProductInfo(os.MajorVersion, os.MinorVersion, os.ServicePackMajor, os.ServicePackMinor, out pdwReturnedProductType ) ) {
                                 switch(pdwReturnedProductType)
                                 {
                                     // Code 101 leaves the name as is here, but appends a suffix on
@@ -651,61 +651,61 @@ namespace Landero.SystemInfo
                                     case 101:
                                         break;
                                     case 4:
-                                        productName += LocalizedStrings.ai();
+                                        productName += LocalizedStrings.GetString69();
                                         break;
                                     case 1:
-                                        productName += LocalizedStrings.al();
+                                        productName += LocalizedStrings.GetString75();
                                         break;
                                     case 6:
-                                        productName += LocalizedStrings.aM();
+                                        productName += LocalizedStrings.GetString76();
                                         break;
                                     case 3:
-                                        productName += LocalizedStrings.am();
+                                        productName += LocalizedStrings.GetString77();
                                         break;
                                     case 2:
-                                        productName += LocalizedStrings.aN();
+                                        productName += LocalizedStrings.GetString78();
                                         break;
                                     case 11:
-                                        productName += LocalizedStrings.an();
+                                        productName += LocalizedStrings.GetString79();
                                         break;
                                     case 47:
-                                        productName += LocalizedStrings.aO();
+                                        productName += LocalizedStrings.GetString80();
                                         break;
                                     case 48:
-                                        productName += LocalizedStrings.ao();
+                                        productName += LocalizedStrings.GetString81();
                                         break;
                                     case 49:
-                                        productName += LocalizedStrings.aP();
+                                        productName += LocalizedStrings.GetString82();
                                         break;
                                     case 16:
-                                        productName += LocalizedStrings.ap();
+                                        productName += LocalizedStrings.GetString83();
                                         break;
                                     case 19:
-                                        productName += LocalizedStrings.aQ();
+                                        productName += LocalizedStrings.GetString84();
                                         break;
                                     case 7:
-                                        productName += LocalizedStrings.aq();
+                                        productName += LocalizedStrings.GetString85();
                                         break;
                                     case 79:
-                                        productName += LocalizedStrings.aR();
+                                        productName += LocalizedStrings.GetString86();
                                         break;
                                     case 72:
-                                        productName += LocalizedStrings.ar();
+                                        productName += LocalizedStrings.GetString87();
                                         break;
                                     case 10:
-                                        productName += LocalizedStrings.aS();
+                                        productName += LocalizedStrings.GetString88();
                                         break;
                                     case 14:
-                                        productName += LocalizedStrings.@as();
+                                        productName += LocalizedStrings.GetString89();
                                         break;
                                     case 65:
-                                        productName += LocalizedStrings.aT();
+                                        productName += LocalizedStrings.GetString90();
                                         break;
                                     case 98:
-                                        productName += LocalizedStrings.at();
+                                        productName += LocalizedStrings.GetString91();
                                         break;
                                     default:
-                                        productName = productName + LocalizedStrings.aU() + pdwReturnedProductType.ToString();
+                                        productName = productName + LocalizedStrings.GetString92() + pdwReturnedProductType.ToString();
                                         break;
                                 }
                             }
@@ -713,44 +713,44 @@ namespace Landero.SystemInfo
                         case 10:
                             // Build 22000 is the threshold used to choose between the two names
                             // under major version 10.
-                            if(os.b<22000)
+                            if(os.BuildNumber<22000)
                             {
-                                productName = LocalizedStrings.ab();
+                                productName = LocalizedStrings.GetString55();
                             }
                             else
                             {
-                                productName = LocalizedStrings.au();
+                                productName = LocalizedStrings.GetString93();
                             }
                             UInt32 productType = 0;
-                            if(NativeInterop.cp( os.a, os.B, os.cr, os.cs, out productType ))
+                            if(NativeInterop.GetProductInfo( os.MajorVersion, os.MinorVersion, os.ServicePackMajor, os.ServicePackMinor, out productType ))
                             {
                                 // Product types not listed here append nothing, unlike the 6.x
                                 // branch, which appends the raw code.
                                 switch(productType)
                                 {
                                     case 4:
-                                        productName += LocalizedStrings.ai();
+                                        productName += LocalizedStrings.GetString69();
                                         break;
                                     case 6:
-                                        productName += LocalizedStrings.aV();
+                                        productName += LocalizedStrings.GetString94();
                                         break;
                                     case 121:
-                                        productName += LocalizedStrings.av();
+                                        productName += LocalizedStrings.GetString95();
                                         break;
                                     case 123:
-                                        productName += LocalizedStrings.aW();
+                                        productName += LocalizedStrings.GetString96();
                                         break;
                                     case 101:
-                                        productName += LocalizedStrings.aw();
+                                        productName += LocalizedStrings.GetString97();
                                         break;
                                     case 48:
-                                        productName += LocalizedStrings.aX();
+                                        productName += LocalizedStrings.GetString98();
                                         break;
                                     case 14:
-                                        productName += LocalizedStrings.@as();
+                                        productName += LocalizedStrings.GetString89();
                                         break;
                                     case 10:
-                                        productName += LocalizedStrings.aS();
+                                        productName += LocalizedStrings.GetString88();
                                         break;
                                 }
                             }

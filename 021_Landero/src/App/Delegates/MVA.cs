@@ -135,6 +135,9 @@ namespace App.Delegates
         Block = 6,
         Marker = 7,
         Complete = 8,
+        DoubleQuote = 9,
+        Colon = 10,
+        OpenBracket = 11,
     }
 
     /// <summary>

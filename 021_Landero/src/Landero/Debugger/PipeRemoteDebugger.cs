@@ -57,7 +57,7 @@ namespace Landero.Debugger
             return server.Break(codeRange);
         }
 
-        public void SetScope(IInspectorScope scope)
+        public void SetScope(InspectorScope scope)
         {
             if (server == null)
             {
@@ -191,7 +191,7 @@ namespace Landero.Debugger
                           }
                           else if (method == Consts.SetScope)
                           {
-                              observer.SetScope((IInspectorScope)command.Arguments[0]);
+                              observer.SetScope((InspectorScope)command.Arguments[0]);
                           }
                           else if (method == Consts.Error)
                           {

@@ -438,6 +438,7 @@ namespace Landero
         VerbToken = 321,
         WhileHead = 322,
         Wildcard = 323,
-        Yield = 324
+        Yield = 324,
+        ComplementContainer = 325
     }
 }

@@ -7,7 +7,7 @@ namespace Landero.Model
     /// <summary>
     /// Pronoun whose type depends on the sentence it is bound to through SetSentence.
     /// </summary>
-    public abstract class PronounToken : StringsToken, Phrase.IExpressionPhrase
+    public abstract class PronounToken : StringsToken, IExpressionPhrase
     {
         internal abstract void SetSentence(Sentence sentence);
 
@@ -32,11 +32,15 @@ namespace Landero.Model
         }
     }
 
-    public class ItPronounToken : PronounToken
+    public class それ代名詞字句 : PronounToken
     {
         private Sentence sentence;
 
-        internal ItPronounToken() : base(0)
+        internal それ代名詞字句() : base(0)
+        {
+        }
+
+        protected それ代名詞字句(int index) : base(index)
         {
         }
 
@@ -67,11 +71,11 @@ namespace Landero.Model
         }
     }
 
-    public class ThisPronounToken : PronounToken
+    public class これ代名詞字句 : PronounToken
     {
         private Sentence sentence;
 
-        internal ThisPronounToken()
+        internal これ代名詞字句()
             : base(1)
         {
         }
@@ -101,11 +105,11 @@ namespace Landero.Model
         }
     }
 
-    public class SelfPronounToken : PronounToken
+    public class 自分代名詞字句 : PronounToken
     {
         private Sentence sentence;
 
-        internal SelfPronounToken()
+        internal 自分代名詞字句()
             : base(2)
         {
         }

@@ -7,7 +7,6 @@ namespace Landero.Model
     using Phrase;
     using TypeModel;
     using RuntimeModel;
-    using static Consts;
 
     /// <summary>
     /// 文を表すクラス。
@@ -59,7 +58,7 @@ namespace Landero.Model
         public IPhrase GetPhrase(IPParticle particle)
         {
             IPhrase phrase;
-            if (this.argumentTable.TryGetValue(particle, out phrase))
+            if (this.argumentTable.TryGetEntry(particle, out phrase))
             {
                 return phrase;
             }
@@ -84,7 +83,7 @@ namespace Landero.Model
         /// <returns>句</returns>
         public bool TryGetPhrase(IPParticle particle, out IPhrase phrase)
         {
-            return this.argumentTable.TryGetValue(particle, out phrase);
+            return this.argumentTable.TryGetEntry(particle, out phrase);
         }
 
         /// <summary>
@@ -128,7 +127,7 @@ namespace Landero.Model
             {
                 var item = complement as SelfOrdinalComplement;
                 IPhrase iphrase;
-                if (this.argumentTable.TryGetValue(item.Particle,
+                if (this.argumentTable.TryGetEntry(item.Particle,
                     out iphrase) &&
                     iphrase is 主序数詞句)
                 {
@@ -144,7 +143,7 @@ namespace Landero.Model
             {
                 var item = complement as SelfAttributiveIndicatorComplement;
                 IPhrase iphrase;
-                if (this.argumentTable.TryGetValue(item.Particle,
+                if (this.argumentTable.TryGetEntry(item.Particle,
                     out iphrase) &&
                     iphrase is ObjectAccessPhrase)
                 {
@@ -155,11 +154,11 @@ namespace Landero.Model
             {
                 var item = complement as OrdinalComplement;
                 IPhrase iphrase;
-                if (this.argumentTable.TryGetValue(item.Particle,
+                if (this.argumentTable.TryGetEntry(item.Particle,
                     out iphrase) &&
-                    iphrase is OrdinalPhrase)
+                    iphrase is 序数詞句)
                 {
-                    var phrase = iphrase as OrdinalPhrase;
+                    var phrase = iphrase as 序数詞句;
                     result = item.CompareOrdinal(phrase);
                 }
             }
@@ -169,7 +168,7 @@ namespace Landero.Model
                 IPhrase iphrase;
                 // For a plain complement, the presence of the particle key alone is enough,
                 // whatever phrase it holds.
-                result = this.argumentTable.TryGetValue(item.Particle,
+                result = this.argumentTable.TryGetEntry(item.Particle,
                     out iphrase);
             }
             return result;
@@ -209,15 +208,15 @@ namespace Landero.Model
         public PType GetParameterType(実補語定義型 complement)
         {
             IPhrase param;
-            if (this.argumentTable.TryGetValue(complement.Particle, out param) && 
+            if (this.argumentTable.TryGetEntry(complement.Particle, out param) && 
                 param != null)
             {
                 // For an ordinal pair the type of the index expression is returned, not that of
                 // the whole phrase.
                 if (complement is OrdinalComplement &&
-                    param is OrdinalPhrase)
+                    param is 序数詞句)
                 {
-                    return (param as OrdinalPhrase).Index.GetPType();
+                    return (param as 序数詞句).Index.GetPType();
                 }
 
                 return param.GetPType();
@@ -228,7 +227,7 @@ namespace Landero.Model
         public PType GetReceiverType(ISelfComplement complement)
         {
             IPhrase param;
-            if (this.argumentTable.TryGetValue(((実補語定義型)complement).Particle, out param) && param != null)
+            if (this.argumentTable.TryGetEntry(((実補語定義型)complement).Particle, out param) && param != null)
             {
                 var selfOrdinal = complement as SelfOrdinalComplement;
                 var recvOrdinal = param as 主序数詞句;
@@ -317,7 +316,7 @@ namespace Landero.Model
             }
 
             this._Add(methodInfo.DefaultParticle,
-                collection.buk());
+                collection.GetCombinedPhrase());
         }
 
 
@@ -335,7 +334,7 @@ namespace Landero.Model
                 return;
             }
             // A null phrase removes the particle rather than storing null.
-            this.argumentTable.NullTo(particle);
+            this.argumentTable.RemoveParticle(particle);
         }
 
         /// <summary>
@@ -411,7 +410,7 @@ namespace Landero.Model
                 }
 
                 IPhrase phrase;
-                if (this.argumentTable.TryGetValue(particle, out phrase) &&
+                if (this.argumentTable.TryGetEntry(particle, out phrase) &&
                     phrase != null)
                 {
                     return phrase.ActualText;
@@ -444,7 +443,7 @@ namespace Landero.Model
                 if (this.statement == null)
                 {
                     this.statement =
-                        PPhrase.CreateFrom(this.parsedPhrases);
+                        PPhrase.ToString(this.parsedPhrases);
                 }
                 return this.statement;
             }

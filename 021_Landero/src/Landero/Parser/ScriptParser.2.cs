@@ -619,7 +619,7 @@ namespace Landero.Parser
                         UserSingleParameter firstParameter = new UserSingleParameter(variable, parameters.Count, Array.Empty<IPhrase>());
                         parameters.Add(firstParameter);
                     }
-                    else if (KeywordToken.A(token, Keywords.時の手順))
+                    else if ((token as KeywordToken)?.Match(Keywords.時の手順) == true)
                     {
                         procedure.Kind = Model.Procedure.ProcedureKinds.EventHandle;
                         // Event handlers get three special variables declared up front, so the

@@ -15,7 +15,7 @@ namespace Landero
     /// Statements and phrases are run through the handler tables (RegisterStatement /
     /// RegisterPhrase), keyed by PhraseTypes.
     /// </summary>
-    public partial class ScriptEngine : IreHost
+    public class ScriptEngine : IreHost, ICreator
     {
         public delegate bool RuntimeErrorHandler(string message, BreakPoint breakPoint, InspectorScope scope);
 
@@ -275,7 +275,7 @@ namespace Landero
 
         #region scope services
 
-        internal object CreateInstance(Type type, object[] args)
+        public object CreateInstance(Type type, object[] args)
         {
             return Activator.CreateInstance(type, args);
         }

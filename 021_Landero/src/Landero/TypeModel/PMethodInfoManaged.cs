@@ -8,7 +8,7 @@ namespace Landero.TypeModel
 	#region PMethodInfoManaged
 
 	[種類("ドットネット手順定義")]
-	public class PMethodInfoManaged : PMethodInfo
+	public class PMethodInfoManaged : 手順定義
 	{
 		#region Fields
 		public readonly MethodInfo MethodInfo;
@@ -37,7 +37,7 @@ namespace Landero.TypeModel
 
 		private IComplement MakeComplements(ParameterInfo parameterInfo)
 		{
-			return new PTypeManagedParameter(parameterInfo);
+			return new PTypeManagedParameter(parameterInfo, parameterInfo.Position);
 		}
 
 		#endregion
@@ -59,7 +59,12 @@ namespace Landero.TypeModel
 			get { return null; }
 		}
 
-		public override bool IsFixedSuffix
+		public override bool IsNounForm
+		{
+			get { return false; }
+		}
+
+		public override bool MustUseReturnValue
 		{
 			get { return false; }
 		}

@@ -8,7 +8,7 @@ using Landero.RuntimeModel;
 namespace Landero.TypeModel
 {
 	[種類("プラグイン手順定義")]
-	public class PMethodInfoPlugin : PMethodInfo, ILanderoClass
+	public class 外部手順定義 : 手順定義, ILanderoClass
 	{
 		#region Fields
 
@@ -34,7 +34,7 @@ namespace Landero.TypeModel
 
 		#region Constructor
 
-		internal PMethodInfoPlugin(MethodInfo methodInfo, PTypePlugin typeInfo, IPName verbs, IPName yomigana, bool isFixedSuffix, string[] complementOrders)
+		internal 外部手順定義(MethodInfo methodInfo, PTypePlugin typeInfo, IPName verbs, IPName yomigana, bool isFixedSuffix, string[] complementOrders)
 		{
 			bool hasDefault = false;
 			this.declaringType = typeInfo;
@@ -47,7 +47,7 @@ namespace Landero.TypeModel
 			for (int i = 0; i < pparam.Length; i++) {
 				var item = this.NewComplement(pparam[i]);
 				if (item != null) {
-					if (item is IDefaultComplement) {
+					if (item is IAttributiveComplement) {
 						if (hasDefault) {
 							PluginManager.ReportWarning("", methodInfo);
 						} else {
@@ -71,11 +71,11 @@ namespace Landero.TypeModel
 			if (complementOrders == null) {
 				var comp = methodInfo.GetCustomAttributes(typeof(補語Attribute), false) as 補語Attribute[];
 				for (int i = 0; i < comp.Length; i++) {
-					prairy.Add(new FormalComplement(comp[i].Literal));
+					prairy.Add(new 形式補語定義(comp[i].形式補語));
 				}
 			} else {
 				for (int i = 0; i < complementOrders.Length; i++) {
-					prairy.Add(new FormalComplement(complementOrders[i]));
+					prairy.Add(new 形式補語定義(complementOrders[i]));
 				}
 			}
 			var vri = PTypePlugin.GetCustomAttribute<要求動作Attribute>(methodInfo);
@@ -89,7 +89,7 @@ namespace Landero.TypeModel
 		private IComplement NewComplement(ParameterInfo param)
 		{
 			if (typeof(IScope).IsAssignableFrom(param.ParameterType)) {
-				return new PScopeParameter(param);
+				return new PScopeParameter();
 			}
 			var partAttr = PTypePlugin.GetCustomAttribute<助詞Attribute>(param);
 			if (partAttr == null) return null;
@@ -101,14 +101,14 @@ namespace Landero.TypeModel
 			bool isDefault = param.IsDefined(typeof(既定Attribute), false);
 			var optionAttr = PTypePlugin.GetCustomAttribute<省略Attribute>(param);
 			var optional = optionAttr == null;
-			ParticleComplement temp;
+			実補語定義 temp;
 			if (isDefault) {
 				temp = new DefaultComplement(param, part);
 			} else if (type.IsEnum) {
 				var enumAttr = PTypePlugin.GetCustomAttribute<列挙体Attribute>(type);
 				Type enumType;
 				if (enumAttr != null) {
-					enumType = enumAttr.列挙体;
+					enumType = enumAttr.EnumType;
 					if (enumType == null) {
 						enumType = type;
 					}
@@ -119,23 +119,23 @@ namespace Landero.TypeModel
 				}
 				temp = new EnumParticleInfo(part, param, enumType);
 			} else {
-				PluginParticleComplement p;
+				外部実補語定義 p;
 				if (partAttr is 自分序数詞Attribute) {
 					var attr = partAttr as 自分序数詞Attribute;
-					p = new ReceiverOrdinalComplement(this.DeclaringType, param, part, attr.MeasureWord);
+					p = new SelfOrdinalComplement(this.DeclaringType, param, part, attr.MeasureWord);
 				} else if (partAttr is 自分連体詞Attribute) {
-					p = new ReceiverAttributiveIndicatorComplement(this.DeclaringType, param, part);
+					p = new SelfAttributiveIndicatorComplement(this.DeclaringType, param, part);
 				} else if (partAttr is 序数詞Attribute) {
 					var attr = partAttr as 序数詞Attribute;
 					p = new OrdinalComplement(param, part, attr.MeasureWord);
 				} else if (param.ParameterType == typeof(PTarget)) {
 					p = new AttributiveIndicatorComplement(param, part);
 				} else {
-					p = new PluginParticleComplement(param, part);
+					p = new 外部実補語定義(param, part);
 				}
 
 				if (!optional)
-					p.DefaultValue = optionAttr.既定値;
+					p.DefaultValue = optionAttr.DefaultValue;
 
 				temp = p;
 			}
@@ -146,21 +146,21 @@ namespace Landero.TypeModel
 
 
 		#region Method
-		internal override bool CheckMatch(IProcedurePrototype callInfo, bool exception, Landero.Model.IPosition position)
+		internal bool CheckMatch(IProcedurePrototype callInfo, bool exception, Landero.Model.IPosition position)
 		{
 			bool b = true;
 			for (int i = 0; i < complements.Length; i++) {
-				if (complements[i] is ParticleComplement &&
+				if (complements[i] is 実補語定義 &&
 					!(complements[i] is IReceiverComplement)) {
-					ParticleComplement c = complements[i] as ParticleComplement;
+					実補語定義 c = complements[i] as 実補語定義;
 					if (!callInfo.Contains(c)) {
-						if (!(c is IDefaultComplement) ||
-							callInfo.動詞字句 == null) {
+						if (!(c is IAttributiveComplement) ||
+							((IVerbTokenOwner)callInfo).動詞字句 == null) {
 							if (c.IsEssential) {
 								if (!exception)
 									throw new LanderoException(106, string.Format(
 										"{0}({1}:{2})",
-										callInfo.動詞字句.ActualText,
+										((IVerbTokenOwner)callInfo).動詞字句.ActualText,
 										methodInfo.DeclaringType.Name,
 										Verb),
 										c.Particle.Text);
@@ -174,15 +174,15 @@ namespace Landero.TypeModel
 			return b;
 		}
 
-		internal ILanderoValue Call(PTypePlugin typeInfo, ILanderoClass baseObject, Object[] args, IScopeImpl scope)
+		internal ILanderoValue Call(PTypePlugin typeInfo, object baseObject, Object[] args, Converters.ScriptScope scope)
 		{
 			if (this.requireActions != 0) {
 				scope.Demand(this.requireActions);
 			}
 			object result;
 			try {
-				if (typeInfo.RunsAtMainThread && scope.Runtime.IsOtherThread()) {
-					result = scope.Runtime.Invoke(() =>
+				if (typeInfo.RunsAtMainThread && scope.Engine.IsOtherThread()) {
+					result = scope.Engine.Invoke(() =>
 					{
 						if (ScriptEngine.SecurityPolicy == SecurityPolicy.InRuntime) {
 							return Call2(baseObject, args);
@@ -196,18 +196,18 @@ namespace Landero.TypeModel
 					result = Call(baseObject, args);
 				}
 			} catch (LanderoException ex) {
-				scope.Abort(ex);
+				scope.ReportError(ex);
 				return null;
 			}
 
 			if (this.HasReturnValue) {
-				return PConverter.ToLanderoValue(result, scope);
+				return PConverter.ToLanderoValue(result);
 			} else {
 				return null;
 			}
 		}
 
-		internal ILanderoValue Call(ILanderoClass baseObject, IScopeImpl scope, Model.Phrase.IPhrase[] phList)
+		internal ILanderoValue Call(ILanderoClass baseObject, Converters.ScriptScope scope, Landero.Model.Phrase.IPhrase[] phList)
 		{
 			var prm = this.methodInfo.GetParameters();
 			if (phList.Length < prm.Length)
@@ -216,9 +216,10 @@ namespace Landero.TypeModel
 
 			object[] vlList = new object[prm.Length];
 			for (int i = 0; i < prm.Length; i++) {
-				vlList[i] = PConverter.ToManagedValue(scope.GetValue(phList[i]), prm[i].ParameterType);
-				if (scope.ExceptionState != ExceptionState.Runnable)
+				ILanderoValue value;
+				if (!scope.EvaluateValue(phList[i], out value))
 					return null;
+				vlList[i] = PConverter.ToManagedValue(value, prm[i].ParameterType);
 			}
 			object result;
 			try {
@@ -228,12 +229,12 @@ namespace Landero.TypeModel
 					result = Call(baseObject, vlList);
 				}
 			} catch (LanderoException ex) {
-				scope.Abort(ex);
+				scope.ReportError(ex);
 				return null;
 			}
 
 			if (this.HasReturnValue) {
-				return PConverter.ToLanderoValue(result, scope);
+				return PConverter.ToLanderoValue(result);
 			} else {
 				return null;
 			}
@@ -264,9 +265,24 @@ namespace Landero.TypeModel
 		}
 
 
-		public override bool IsFixedSuffix
+		public override bool IsNounForm
 		{
 			get { return this.isFixedSuffix; }
+		}
+
+		public override bool MustUseReturnValue
+		{
+			get { return false; }
+		}
+
+		/// <summary>[特殊手順] 属性で示された特別な役割を取得します。無ければ None です。</summary>
+		public SpecialMethods SpecialType
+		{
+			get
+			{
+				var attr = PTypePlugin.GetCustomAttribute<特殊手順Attribute>(this.methodInfo);
+				return attr == null ? SpecialMethods.None : attr.Type;
+			}
 		}
 
 
@@ -415,7 +431,7 @@ namespace Landero.TypeModel
 	#region PluginComplement
 
 	[非表示]
-	public class PluginParticleComplement : ParticleComplement
+	public class 外部実補語定義 : 実補語定義
 	{
 		#region Fields
 
@@ -425,7 +441,7 @@ namespace Landero.TypeModel
 
 
 		#region Constructor
-		internal PluginParticleComplement(ParameterInfo param, IPParticle particle)
+		internal 外部実補語定義(ParameterInfo param, IPParticle particle)
 			: base(particle)
 		{
 			this.parameterInfo = param;
@@ -446,7 +462,7 @@ namespace Landero.TypeModel
 						(mvType == typeof(PLiteral) ||
 						mvType == typeof(PVariableName) ||
 						mvType == typeof(PTypeName) ||
-						mvType == typeof(Model.Phrase.IPhrase)));
+						mvType == typeof(Landero.Model.Phrase.IPhrase)));
 
 			}
 		}
@@ -465,6 +481,11 @@ namespace Landero.TypeModel
 		public override Type ManagedValueType
 		{
 			get { return this.parameterInfo.ParameterType; }
+		}
+
+		public override bool IsByRef
+		{
+			get { return this.parameterInfo.ParameterType.IsByRef; }
 		}
 		#endregion
 	}

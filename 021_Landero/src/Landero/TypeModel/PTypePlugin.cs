@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using Converters;
 using Landero.Model;
 
 namespace Landero.TypeModel
@@ -76,8 +77,19 @@ namespace Landero.TypeModel
 			}
 		}
 
+		public override 手順定義Collection Methods
+		{
+			get
+			{
+				SetMembers();
+				return base.Methods;
+			}
+		}
+
 		/// <summary>
-		/// 継承元の種類と設定項目を読み込みます。二度目からは何もしません。
+		/// 継承元の種類と設定項目、手順を読み込みます。二度目からは何もしません。
+		/// 手順は [手順]/[動詞] か [手順名] 属性の付いた公開メソッドです（[除外] は除きます）。
+		/// [手順名] の最後の名前が動詞、その前の名前は形式補語です。
 		/// </summary>
 		public void SetMembers()
 		{
@@ -99,12 +111,72 @@ namespace Landero.TypeModel
 					props.Add(info);
 				}
 			}
+			var methods = base.Methods;
+			foreach (var method in correspondType.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly))
+			{
+				if (method.IsSpecialName || method.IsDefined(typeof(除外Attribute), false)) continue;
+				var verbAttr = GetCustomAttribute<動詞Attribute>(method);
+				var nameAttr = GetCustomAttribute<手順名Attribute>(method);
+				if (verbAttr == null && nameAttr == null) continue;
+				IPName verbs;
+				string[] complementOrders = null;
+				if (nameAttr != null && nameAttr.Names != null && nameAttr.Names.Length > 0)
+				{
+					verbs = new PName(nameAttr.Names[nameAttr.Names.Length - 1]);
+					complementOrders = new string[nameAttr.Names.Length - 1];
+					Array.Copy(nameAttr.Names, complementOrders, complementOrders.Length);
+				}
+				else if (verbAttr != null && verbAttr.Names != null)
+				{
+					verbs = verbAttr.Names;
+				}
+				else
+				{
+					verbs = new PName(method.Name);
+				}
+				methods.Add(new 外部手順定義(method, this, verbs,
+					verbAttr == null ? null : verbAttr.Yomi,
+					verbAttr != null && verbAttr.固定, complementOrders));
+			}
 		}
 
 		/// <summary>型に付いた属性を取得します。なければ null です。</summary>
 		public static T GetAttribute<T>(Type type) where T : Attribute
 		{
 			return (T)Attribute.GetCustomAttribute(type, typeof(T), true);
+		}
+
+		/// <summary>
+		/// 呼び出しが選んだプラグインの手順を実行します。実引数を補語定義の順に作り、受け手の .NET オブジェクトのメソッドを呼び、
+		/// 参照渡しの補語へ値を書き戻します。
+		/// </summary>
+		internal override ILanderoValue CallProcedure(ILanderoValue spaceObject, ProcedureInvocation verb)
+		{
+			var proc = verb.GetCurrentProcedure() as 外部手順定義;
+			if (proc == null)
+			{
+				return base.CallProcedure(spaceObject, verb);
+			}
+			object[] args = verb.BuildExternalArguments(proc);
+			if (args == null)
+			{
+				return null;
+			}
+			object target = null;
+			if (!proc.MethodInfo.IsStatic)
+			{
+				var pobject = spaceObject as Landero.RuntimeModel.PObjectPlugin;
+				target = pobject != null ? pobject.ManagedObject : PConverter.ToManagedValue(spaceObject, proc.MethodInfo.DeclaringType);
+			}
+			ILanderoValue result = proc.Call(this, target, args, verb.Scope);
+			verb.WriteBackByRefArguments(ref args);
+			return result;
+		}
+
+		/// <summary>引数に付いた属性を取得します。なければ null です。</summary>
+		public static T GetCustomAttribute<T>(ParameterInfo parameter) where T : Attribute
+		{
+			return (T)Attribute.GetCustomAttribute(parameter, typeof(T), true);
 		}
 
 		/// <summary>メンバに付いた属性を取得します。なければ null です。</summary>

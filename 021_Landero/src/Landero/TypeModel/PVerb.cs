@@ -35,7 +35,7 @@ namespace Landero.TypeModel
         /// Adding is idempotent: the same method info is kept only once, so repeated registration
         /// does not create duplicate overloads.
         /// </summary>
-        internal void AddOverload(PMethodInfo overload)
+        internal void AddOverload(手順定義 overload)
         {
             if (methods.Contains(overload)) return;
             methods.Add(overload);
@@ -43,16 +43,16 @@ namespace Landero.TypeModel
 
         internal virtual bool HasParticle(string s)
         {
-            foreach (PMethodInfo mi in methods)
+            foreach (手順定義 mi in methods)
             {
                 foreach (IComplement comple in mi.Complements)
                 {
-                    // Particle complements that also implement IDefaultComplement are skipped, so
+                    // Particle complements that also implement IAttributiveComplement are skipped, so
                     // a particle that only a default complement supplies does not count as one the
                     // verb accepts.
-                    if (comple is ParticleComplement && !(comple is IDefaultComplement))
+                    if (comple is 実補語定義 && !(comple is IAttributiveComplement))
                     {
-                        ParticleComplement pc = comple as ParticleComplement;
+                        実補語定義 pc = comple as 実補語定義;
                         if (pc.Particle.Contains(s))
                         {
                             return true;
@@ -70,13 +70,13 @@ namespace Landero.TypeModel
         internal virtual bool FindFormalComplement(string s)
         {
             bool exitFlag = false;
-            foreach (PMethodInfo mi in methods)
+            foreach (手順定義 mi in methods)
             {
                 foreach (IComplement comple in mi.Complements)
                 {
-                    if (comple is FormalComplement)
+                    if (comple is 形式補語定義)
                     {
-                        FormalComplement fc = comple as FormalComplement;
+                        形式補語定義 fc = comple as 形式補語定義;
                         exitFlag = (fc.NamePart == s);
                         if (exitFlag)
                         {
@@ -100,7 +100,7 @@ namespace Landero.TypeModel
         /// <param name="list">助詞補語の格納先。</param>
         public virtual void EnumerateParticles(List<string> list)
         {
-            foreach (PMethodInfo js in methods)
+            foreach (手順定義 js in methods)
             {
                 IComplement[] cjarray = js.Complements;
                 // Complements may be null for some method infos, so overloads without a complement
@@ -110,9 +110,9 @@ namespace Landero.TypeModel
                     for (int i = 0; i < cjarray.Length; i++)
                     {
                         IComplement c = cjarray[i];
-                        if (c is ParticleComplement)
+                        if (c is 実補語定義)
                         {
-                            ParticleComplement ic = c as ParticleComplement;
+                            実補語定義 ic = c as 実補語定義;
                             // Names are appended as AddNamesTo produces them; this base method
                             // does no duplicate check of its own.
                             ic.Particle.AddNamesTo(list);
@@ -123,12 +123,12 @@ namespace Landero.TypeModel
         }
 
         /// <summary>
-        /// 自分自身を参照する全ての<see cref="PMethodInfo"/>オブジェクトを取得します。
+        /// 自分自身を参照する全ての<see cref="手順定義"/>オブジェクトを取得します。
         /// </summary>
         /// <returns>
-        /// <see cref="PMethodInfo"/>コレクション。
+        /// <see cref="手順定義"/>コレクション。
         /// </returns>
-        public IList<PMethodInfo> GetMethodInfos()
+        public IList<手順定義> GetMethodInfos()
         {
             // The live collection is returned, not a copy, so callers see later AddOverload calls
             // and can change it.
@@ -183,7 +183,7 @@ namespace Landero.TypeModel
         }
 
         /// <summary>
-        /// 動詞が持つ<see cref="PMethodInfo"/>オブジェクトのコレクションを取得します。
+        /// 動詞が持つ<see cref="手順定義"/>オブジェクトのコレクションを取得します。
         /// </summary>
         /// <value>
         /// 動詞定義が定義している手順定義。
@@ -429,16 +429,16 @@ namespace Landero.TypeModel
         /// 参照手順情報コレクション。
         /// </returns>
         [手順名("手順一覧を", "取得"), 自分("から")]
-        public PMethodInfo[] 手順一覧を取得()
+        public 手順定義[] 手順一覧を取得()
         {
-            List<PMethodInfo> list = new List<PMethodInfo>();
-            foreach (PMethodInfo mi in methods)
+            List<手順定義> list = new List<手順定義>();
+            foreach (手順定義 mi in methods)
             {
-                // Only plugin methods and Procedure instances are listed; other PMethodInfo kinds
+                // Only plugin methods and Procedure instances are listed; other 手順定義 kinds
                 // are left out of the result.
-                if (mi is PMethodInfoPlugin)
+                if (mi is 外部手順定義)
                 {
-                    list.Add((mi as PMethodInfoPlugin));
+                    list.Add((mi as 外部手順定義));
                 }
                 else if (mi is Landero.Model.Procedure)
                 {

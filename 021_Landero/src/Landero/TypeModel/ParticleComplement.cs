@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using Landero.Model;
 using Landero.Model.Phrase;
 
 namespace Landero.TypeModel
@@ -8,7 +9,7 @@ namespace Landero.TypeModel
     /// プラグイン実装された実行時の助詞補語定義を表します。
     /// </summary>
     [種類("プラグイン実補語定義")]
-    public abstract class ParticleComplement : IParticleComplement
+    public abstract class 実補語定義 : IParticleComplement, 実補語定義型, IComplementMatch
     {
         bool essential;
         IPParticle particleInfo;
@@ -18,7 +19,7 @@ namespace Landero.TypeModel
         /// </summary>
         public object DefaultValue;
 
-        protected ParticleComplement(IPParticle particleInfo)
+        protected 実補語定義(IPParticle particleInfo)
         {
             this.particleInfo = particleInfo;
         }
@@ -32,6 +33,38 @@ namespace Landero.TypeModel
         /// この補語を受け取る手順内で用いられる型を取得します。
         /// </summary>
         public abstract PType ValueType { get; }
+
+        /// <summary>
+        /// この補語の型を取得します（<see cref="ValueType"/> と同じです）。
+        /// </summary>
+        public PType ParamType
+        {
+            get { return ValueType; }
+        }
+
+        /// <summary>
+        /// 手順の表示で補語の型名を示すかどうかを取得します。型が無いか不定の型なら示しません。
+        /// </summary>
+        public bool IsDisplayValueType
+        {
+            get { return ValueType != null && !PType.IsVariant(ValueType); }
+        }
+
+        /// <summary>
+        /// この補語が参照渡しで値を書き戻すかどうかを取得します。
+        /// </summary>
+        public virtual bool IsByRef
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// 省略されたときに渡す既定値を取得します。
+        /// </summary>
+        public object GetDefaultValue()
+        {
+            return DefaultValue;
+        }
 
         internal bool TargetIsOrContains(string s)
         {
@@ -252,6 +285,36 @@ namespace Landero.TypeModel
             }
             return PassedResult.CountMatched;
         }
+        /// <summary>
+        /// 補語が呼び出しの原型に合うかどうかを判定します。<see cref="PassedAt"/> の結果を照合レベルにします：
+        /// 同じ型（rank 2）または型を問わない照合は Perfect、代入できる型（rank 1）は Matched、緩い変換で通るものは Positive です。
+        /// </summary>
+        public MatchLevels Match(IProcedurePrototype prototype, PType receiverType, bool dontSayLazy)
+        {
+            int rank = 0;
+            switch (PassedAt(prototype, receiverType, dontSayLazy, ref rank))
+            {
+                case PassedResult.Passed:
+                    return MatchLevels.Passed;
+                case PassedResult.CountPerfect:
+                    return rank == 1 ? MatchLevels.Matched : MatchLevels.Perfect;
+                case PassedResult.CountMatched:
+                    return MatchLevels.Positive;
+                case PassedResult.Missing:
+                    return MatchLevels.Missing;
+                default:
+                    return MatchLevels.Mismatched;
+            }
+        }
+
+        /// <summary>
+        /// 定数（リテラル）を受け取る補語に、呼び出しの句が渡せるかどうかを判定します。
+        /// </summary>
+        internal MatchLevels MatchLiteralType(IProcedurePrototype prototype)
+        {
+            return HasSpecificForCheckingType(prototype) ? MatchLevels.Matched : MatchLevels.Mismatched;
+        }
+
         internal MatchLevel CompatibilityWith(PType ptype)
         {
             // An untyped complement matches any type.

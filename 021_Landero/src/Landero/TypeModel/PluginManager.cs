@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Xml;
+using brirevo;
 
 namespace Landero.TypeModel
 {
@@ -14,6 +16,14 @@ namespace Landero.TypeModel
 		/// <summary>読み込んだ名前空間と変換器の表。</summary>
 		internal static readonly PNamespaceCollection Namespaces = new PNamespaceCollection();
 		static readonly List<IPNamespace> standards = new List<IPNamespace>();
+
+		/// <summary>列挙体属性を持たない .NET の列挙型と、それに結び付ける列挙体の表です。</summary>
+		public static readonly Dictionary<Type, Type> EnumTable = new Dictionary<Type, Type>();
+
+		/// <summary>
+		/// 読み込んだプラグインをファイル名で引く表です。大文字小文字を区別しないので "Foo.dll" と "foo.DLL" は同じものです。
+		/// </summary>
+		static readonly Dictionary<string, PNamespacePlugin> files = new Dictionary<string, PNamespacePlugin>(StringComparer.CurrentCultureIgnoreCase);
 
 		/// <summary>プラグインを探すフォルダ（最後に設定したもの）を取得します。</summary>
 		public static string PluginsPath { get; private set; }
@@ -54,39 +64,136 @@ namespace Landero.TypeModel
 		}
 
 		/// <summary>
-		/// プラグインのファイルを探して読み込みます。見つからなければ、throwsOnError なら例外、そうでなければ null です。
+		/// プラグインのファイルを探して読み込みます。同じファイル名なら二度目からは読み込んだものを返します。
+		/// lateLoad なら、ファイルのあるフォルダの一覧（index.config）に載ったアセンブリが読み込み済みのとき、それを返します。
+		/// ファイルが見つからなければ例外です。
 		/// </summary>
-		public PNamespacePlugin Load(string fileName, bool throwsOnError)
+		public PNamespacePlugin Load(string fileName, bool lateLoad)
 		{
-			var assembly = LoadAssambly(fileName);
-			if (assembly == null)
+			PNamespacePlugin space;
+			if (files.TryGetValue(Path.GetFileName(fileName), out space))
 			{
-				if (throwsOnError)
-				{
-					throw new FileNotFoundException(fileName);
-				}
-				return null;
+				return space;
 			}
-			return Load(assembly);
+			string filePath = FindFile(fileName);
+			if (filePath == null)
+			{
+				throw new FileNotFoundException(fileName + "が見つかりません。", fileName);
+			}
+			if (lateLoad)
+			{
+				string assemblyName = FindListedAssembly(filePath);
+				if (assemblyName != null)
+				{
+					space = Namespaces[assemblyName] as PNamespacePlugin;
+				}
+			}
+			if (space == null)
+			{
+				var assembly = Assembly.LoadFrom(filePath);
+				space = Load(assembly);
+			}
+			lock (files)
+			{
+				files[Path.GetFileName(fileName)] = space;
+			}
+			return space;
 		}
 
 		/// <summary>
-		/// プラグインを探すフォルダ、実行ファイルのフォルダの順にファイルを探して読み込みます。見つからなければ null です。
+		/// プラグインのファイルを探して読み込みます。見つからないか読み込めなければ null です。
 		/// </summary>
 		public Assembly LoadAssambly(string fileName)
 		{
+			string filePath = FindFile(fileName);
+			if (filePath == null)
+			{
+				return null;
+			}
+			try
+			{
+				return Assembly.LoadFrom(filePath);
+			}
+			catch (ReflectionTypeLoadException)
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// ファイルをそのままの場所、プラグインを探す各フォルダとその plugins フォルダ、
+		/// 実行環境のフォルダとその plugins フォルダの順に探します。見つからなければ null です。
+		/// </summary>
+		string FindFile(string fileName)
+		{
 			if (File.Exists(fileName))
 			{
-				return Assembly.LoadFrom(fileName);
+				return Path.GetFullPath(fileName);
 			}
 			var paths = new List<string>(pluginPaths);
 			paths.Add(AppDomain.CurrentDomain.BaseDirectory);
 			foreach (var path in paths)
 			{
-				var p = Path.Combine(path, fileName);
-				if (File.Exists(p))
+				foreach (var folder in new string[] { path, Path.Combine(path, "plugins") })
 				{
-					return Assembly.LoadFrom(p);
+					var p = Path.Combine(folder, fileName);
+					if (File.Exists(p))
+					{
+						return p;
+					}
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// プラグインのフォルダの一覧（index.config、無ければ利用者の実行環境のフォルダのもの）から、ファイルのアセンブリ名を引きます。
+		/// 一覧が無いか、DLL の個数・更新日が一覧と違うときは PluginLister で一覧を作り直します。載っていなければ null です。
+		/// </summary>
+		static string FindListedAssembly(string filePath)
+		{
+			string pluginPath = Path.GetDirectoryName(filePath);
+			string indexFileName = Path.Combine(pluginPath, PluginLister.ConfigFileName);
+			if (!File.Exists(indexFileName))
+			{
+				indexFileName = Path.Combine(AppPaths.IndexFolder, PluginLister.ConfigFileName);
+			}
+			bool updateRequired = true;
+			XmlElement unit = null;
+			if (File.Exists(indexFileName))
+			{
+				XmlDocument indexFile = new XmlDocument();
+				// With a null resolver, external resources referenced by the index file are not fetched.
+				indexFile.XmlResolver = null;
+				indexFile.Load(indexFileName);
+				unit = indexFile["Landero"];
+				string[] dlls = FileUtils.GetFileList(Path.Combine(pluginPath, "*.dll"), FileFolderListResult.FileName);
+				// The stored count must equal the number of DLLs now in the folder; adding or
+				// removing one forces a rebuild, and so does a changed timestamp or a missing name.
+				updateRequired = unit == null || unit.GetAttribute("個数") != dlls.Length.ToString();
+				if (!updateRequired)
+				{
+					foreach (XmlElement node in unit.ChildNodes)
+					{
+						string listed = Path.Combine(pluginPath, node.GetAttribute("位置"));
+						if (File.Exists(listed) && node.GetAttribute("更新日") != File.GetLastWriteTime(listed).ToString()
+							|| node.GetAttribute("アセンブリ").Length == 0)
+						{
+							updateRequired = true;
+							break;
+						}
+					}
+				}
+			}
+			if (updateRequired)
+			{
+				unit = new PluginLister().MakeList(pluginPath)["Landero"];
+			}
+			foreach (XmlElement child in unit.ChildNodes)
+			{
+				if (string.Equals(child.GetAttribute("位置"), Path.GetFileName(filePath), StringComparison.CurrentCultureIgnoreCase))
+				{
+					return child.GetAttribute("アセンブリ");
 				}
 			}
 			return null;
@@ -180,6 +287,25 @@ namespace Landero.TypeModel
 			}
 			var plugin = Load(type.Assembly);
 			return plugin.GetPType(type) ?? plugin.AddType(type);
+		}
+
+		/// <summary>
+		/// .NET の型に対応するプラグインの種類を取得します。プラグインの種類が無ければ、managed なら .NET の型を包んだ種類、そうでなければ null です。
+		/// </summary>
+		public static PType ConvertType(Type type, bool managed)
+		{
+			PType ptype = ConvertType(type);
+			if (ptype == null && managed && type != null)
+			{
+				ptype = GetLanderoType(type);
+			}
+			return ptype;
+		}
+
+		/// <summary>プラグインの定義の誤りのうち、読み込みを止めないものを知らせます。</summary>
+		internal static void ReportWarning(string info, MemberInfo member)
+		{
+			System.Diagnostics.Trace.WriteLine(string.Format("Landero plug-in warning: {0} {1}.{2}", info, member.DeclaringType, member.Name));
 		}
 
 		/// <summary>.NET の型に対応する種類を取得します。プラグインの種類がなければ .NET の型を包んだ種類です。</summary>

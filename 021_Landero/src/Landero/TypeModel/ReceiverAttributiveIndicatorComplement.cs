@@ -3,7 +3,6 @@ using System.Reflection;
 using System.Text;
 using Landero.Model;
 using Landero.Model.Phrase;
-using Landero.Model.ParserService;
 using Landero.TypeModel;
 
 namespace Landero.TypeModel
@@ -12,11 +11,11 @@ namespace Landero.TypeModel
 /// 自分を受ける実補語定義
 /// </summary>
 [非表示]
-public class ReceiverAttributiveIndicatorComplement : 外部実補語定義 , IReceiverComplement
+public class SelfAttributiveIndicatorComplement : 外部実補語定義 , IReceiverComplement
 {
 	PType _receiverType;
 
-	internal ReceiverAttributiveIndicatorComplement(PType receiverType,ParameterInfo parameterInfo, IPParticle info):base(parameterInfo,info)
+	internal SelfAttributiveIndicatorComplement(PType receiverType,ParameterInfo parameterInfo, IPParticle info):base(parameterInfo,info)
 	{
 		this._receiverType=receiverType;
 	}

@@ -3,7 +3,6 @@ using System.Reflection;
 using System.Text;
 using Landero.Model;
 using Landero.Model.Phrase;
-using Landero.Model.ParserService;
 using Landero.TypeModel;
 using Landero.RuntimeModel;
 
@@ -13,11 +12,11 @@ namespace Landero.TypeModel
  /// 自分を受ける序数詞補語定義
  /// </summary>
  [非表示]
- public class ReceiverOrdinalComplement : OrdinalComplement,IReceiverComplement
+ public class SelfOrdinalComplement : OrdinalComplement,IReceiverComplement
  {
 	private PType _receiverType;
 
-	internal ReceiverOrdinalComplement(PType receiverType,ParameterInfo parameterInfo, IPParticle info, string mesureParticle):base(parameterInfo,info,mesureParticle)
+	internal SelfOrdinalComplement(PType receiverType,ParameterInfo parameterInfo, IPParticle info, string mesureParticle):base(parameterInfo,info,mesureParticle)
 	{
 		this._receiverType = receiverType;
 	}
@@ -60,7 +59,7 @@ namespace Landero.TypeModel
 		}
 
 		if(IsLiteral){ //定数型（へ）のとき
-			if(IsRecieveLiteral(prototype)){
+			if(HasSpecificForCheckingType(prototype)){
 				isLazy = false;
 			}else{
 				return PassedResult.Mismatch;

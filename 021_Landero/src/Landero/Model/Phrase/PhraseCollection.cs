@@ -70,7 +70,7 @@ namespace Landero.Model.Phrase
                 }
                 else if ((phr2 is IPhraseContainer))
                 {
-                    global::Landero.Model.Phrase.PPhrase.Replace((phr2 as IPhraseContainer).Phrases, phr0, phr1);
+                    global::Landero.Model.PPhrase.Replace((phr2 as IPhraseContainer).Phrases, phr0, phr1);
                 }
             }
         }
@@ -122,16 +122,16 @@ namespace Landero.Model.Phrase
             {
                 return base[0];
             }
-            return PPhrase.c(this);
+            return PPhrase.CreatePhrase((System.Collections.Generic.ICollection<IPhrase>)this);
         }
 
         //     集合を一つの句にまとめて得ます。
         //     句。
-        internal IPhrase GetCollapsedPhrase() => PPhrase.C(this);
+        internal IPhrase GetCollapsedPhrase() => PPhrase.CreateActualPhrase(this);
 
         //     本体の範囲を取得します。
         //     本体の範囲。
-        public CodeRange GetRange() => PPhrase.A(this);
+        public CodeRange GetRange() => PPhrase.GetRange(this);
 
         //     本体中の空白でない句の個数を取得します。
         //     空白でない句の個数。
@@ -152,6 +152,6 @@ namespace Landero.Model.Phrase
 
         //     このインスタンスの文字列による表記を返します。
         //     String型の値。
-        public override string ToString() => PPhrase.B(this);
+        public override string ToString() => PPhrase.ToString((System.Collections.Generic.ICollection<IPhrase>)this);
     }
 }
