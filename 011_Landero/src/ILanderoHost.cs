@@ -19,6 +19,14 @@ namespace Landero
             services[serviceType] = service;
         }
 
+        /// <summary>
+        /// Registers the service under its own type, which is what GetSerivce looks up.
+        /// </summary>
+        public void AddService(IIreHostService service)
+        {
+            AddService(service.GetType(), service);
+        }
+
 
         public virtual T GetSerivce<T>()
                 where T : IIreHostService

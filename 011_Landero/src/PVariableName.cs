@@ -46,7 +46,7 @@ namespace Landero
       throw new InvalidOperationException("「" + name + "」は名前だけで、部品を作れません。");
     }
 
-    public static explicit operator string(PVariableName variable)
+    public static implicit operator string(PVariableName variable)
     {
       return variable == null ? null : variable.name;
     }

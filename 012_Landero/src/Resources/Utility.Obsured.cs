@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Security.Cryptography;
 
-namespace Resources
+namespace FileOperations.Resources
 {
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
     internal class StringTable
