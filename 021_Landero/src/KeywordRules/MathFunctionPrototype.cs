@@ -136,7 +136,7 @@ namespace KeywordRules
         {
             // Binding succeeds only with exactly one argument and a particle that contains the
             // given string table entry; zero or several arguments never bind.
-            if (this.fParameters.Length == 1 && particle.Contains(Resources.StringTable.GetString144()))
+            if (this.fParameters.Length == 1 && particle.Contains(App.Delegates.CharacterTables.NoParticle))
             {
                 phrase = this.fParameters[0];
                 return true;

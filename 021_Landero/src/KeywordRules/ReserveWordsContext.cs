@@ -18,7 +18,7 @@ namespace KeywordRules
         /// </summary>
         public override char this[int index]
         {
-            get { return StringTable.GetString758()[index]; }
+            get { return CharacterTables.HashChars[index]; }
         }
         public override PhraseTypes PhraseType
         {
@@ -32,7 +32,7 @@ namespace KeywordRules
         }
         public override char this[int index]
         {
-            get { return StringTable.GetString759()[index]; }
+            get { return CharacterTables.TildeChars[index]; }
         }
         public override PhraseTypes PhraseType
         {
@@ -46,7 +46,7 @@ namespace KeywordRules
         }
         public override char this[int index]
         {
-            get { return StringTable.GetString760()[index]; }
+            get { return CharacterTables.ColonChars[index]; }
         }
         public override PhraseTypes PhraseType
         {
@@ -60,7 +60,7 @@ namespace KeywordRules
         }
         public override char this[int index]
         {
-            get { return StringTable.GetString761()[index]; }
+            get { return CharacterTables.ReferenceMarkNote[index]; }
         }
         public override PhraseTypes PhraseType
         {
@@ -74,7 +74,7 @@ namespace KeywordRules
         }
         public override char this[int index]
         {
-            get { return StringTable.GetString762()[index]; }
+            get { return CharacterTables.MiddleDot[index]; }
         }
         public override PhraseTypes PhraseType
         {
@@ -88,7 +88,7 @@ namespace KeywordRules
         }
         public override char this[int index]
         {
-            get { return StringTable.GetString763()[index]; }
+            get { return CharacterTables.ExclamationChars[index]; }
         }
         public override PhraseTypes PhraseType
         {
@@ -141,7 +141,7 @@ namespace KeywordRules
         }
         public override char this[int index]
         {
-            get { return StringTable.GetString156()[index]; }
+            get { return CharacterTables.PeriodChars[index]; }
         }
         public override PhraseTypes PhraseType
         {

@@ -14,6 +14,10 @@ namespace Landero
 		SmallerThan,
 		SmallEqual,
 		And,
-		Or
+		Or,
+		/// <summary>同じ種類で値も等しいことを比べます。</summary>
+		PERFECTLY,
+		/// <summary>種類の違いは問わず（変換して情報が落ちても）値が等しいことを比べます。</summary>
+		LostInformation
 	}
 }

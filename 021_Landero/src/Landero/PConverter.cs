@@ -199,6 +199,22 @@ namespace Landero
 			}
 		}
 
+		/// <summary>
+		/// 値が等しいかどうかを比べます。PERFECTLY は種類も同じであること、LostInformation は種類を問わず値が等しいことです。
+		/// </summary>
+		public static bool Compare(ILanderoValue left, ILanderoValue right, CompareTypes compareType)
+		{
+			if (left == null || right == null)
+			{
+				return left == null && right == null;
+			}
+			if (compareType == CompareTypes.PERFECTLY && !ReferenceEquals(left.LanderoType, right.LanderoType))
+			{
+				return false;
+			}
+			return Compare(left, right, OperatorTypes.Equal);
+		}
+
 		/// <summary>真偽値を否定します。真偽値でなければ値のままです。</summary>
 		public static ILanderoValue Negate(ILanderoValue value)
 		{

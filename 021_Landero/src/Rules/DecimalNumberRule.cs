@@ -18,7 +18,7 @@ namespace Rules
 
         /// <summary>
         /// The first character may be a sign from one of two sets; only the second set negates.
-        /// Full-width and ASCII digits are accepted, and a single separator from GetString156 may
+        /// Full-width and ASCII digits are accepted, and a single separator from CharacterTables.PeriodChars may
         /// follow at least one character and switches to fractional digits.
         /// </summary>
         public bool Accepts(ParseCursor cursor)
@@ -32,11 +32,11 @@ namespace Rules
             value = default(decimal);
             bool negative = false;
 
-            if (StringTable.GetString765().IndexOf(source[position]) != -1)
+            if (CharacterTables.PlusChars.IndexOf(source[position]) != -1)
             {
                 position++;
             }
-            else if (StringTable.GetString766().IndexOf(source[position]) != -1)
+            else if (CharacterTables.MinusChars.IndexOf(source[position]) != -1)
             {
                 negative = true;
                 position++;
@@ -74,7 +74,7 @@ namespace Rules
                 {
                     // A separator right at the start ends the literal. Another separator after the
                     // fraction has started is accepted again, and it resets digits.
-                    if (start >= position || StringTable.GetString156().IndexOf(c) <= -1)
+                    if (start >= position || CharacterTables.PeriodChars.IndexOf(c) <= -1)
                         break;
                     isFraction = true;
                     digits = 0;
@@ -134,8 +134,8 @@ namespace Rules
         {
             int position = index;
             int start = position;
-            if (StringTable.GetString765().IndexOf(text[position]) != -1
-                || StringTable.GetString766().IndexOf(text[position]) != -1)
+            if (CharacterTables.PlusChars.IndexOf(text[position]) != -1
+                || CharacterTables.MinusChars.IndexOf(text[position]) != -1)
             {
                 position++;
             }
@@ -144,7 +144,7 @@ namespace Rules
                 char c = text[position];
                 if ((c < '０' || c > '９')
                     && (c < '0' || c > '9')
-                    && (start >= position || StringTable.GetString156().IndexOf(c) <= -1))
+                    && (start >= position || CharacterTables.PeriodChars.IndexOf(c) <= -1))
                 {
                     break;
                 }

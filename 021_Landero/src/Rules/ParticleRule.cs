@@ -39,13 +39,13 @@ namespace Rules
 
             // The special particles are tested first and return their own token types before the
             // main particle list is searched.
-            if (target == StringTable.GetString149())
+            if (target == Words.である)
                 return new global::KeywordRules.ParticleMarker();
             if (target == StringTable.GetString143())
                 return new global::KeywordRules.SymbolOperatorToken();
             if (target == StringTable.GetString27())
                 return new global::KeywordRules.NaParticleToken(target);
-            if (target == StringTable.GetString144())
+            if (target == CharacterTables.NoParticle)
                 return new 連体詞の字句();
 
             // A linear search over seven entries, so the first hit ends the loop.

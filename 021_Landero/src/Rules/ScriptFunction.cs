@@ -31,7 +31,7 @@ namespace Rules
 
         protected override Converters.NestedScope CreateContext()
         {
-            return new Converters.ProcedureScope(_proc, _parent);
+            return new Converters.ProcedureInvoker(_proc, _parent, null);
             
         }
 

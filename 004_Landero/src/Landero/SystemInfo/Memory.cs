@@ -54,7 +54,9 @@ namespace Landero.SystemInfo
         public メモリ()
         {
             OperatingSystem os = Environment.OSVersion;
-            mNT = os.Platform == PlatformID.Win32NT;
+            // Unix (Mono) takes the Ex call too: the kernel32 stand-in has it, and only its 64-bit
+            // fields hold memory above 4 GB.
+            mNT = os.Platform == PlatformID.Win32NT || os.Platform == PlatformID.Unix;
         }
 
         [自分("を")]

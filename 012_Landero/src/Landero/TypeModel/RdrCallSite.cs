@@ -136,20 +136,20 @@ namespace Landero.TypeModel
             }
             //コールするメソッド
             Type calle = callerObject != null ? callerObject.GetType() : null;
-            PMethodInfoPlugin method = null;
+            外部手順定義 method = null;
 
             //マッチングする、オーバーロードを検索
-            IList<PMethodInfo> overloads = verb.Overloads;
+            IList<手順定義> overloads = verb.Overloads;
             // An exact match is kept, but the scan continues so that a later perfect match can
             // replace it. With two exact matches and no perfect one, the last exact match wins.
             for (int i = 0; i < overloads.Count; i++)
             {
-                PMethodInfo verbInfo = overloads[i];
+                手順定義 verbInfo = overloads[i];
                 MatchLevel matchLevel = verbInfo.IsMatch(names, particles, types, calle);
 
                 if (matchLevel == MatchLevel.EXACTLY_MATCH || matchLevel == MatchLevel.PERFECTLY_MATCH)
                 {
-                    method = verbInfo as PMethodInfoPlugin;
+                    method = verbInfo as 外部手順定義;
 
                     if (matchLevel == MatchLevel.PERFECTLY_MATCH)
                         break;
@@ -159,7 +159,7 @@ namespace Landero.TypeModel
             // A verb with only one overload is used even if nothing matched, and the complement
             // loop below then has to convert the arguments.
             if (method == null && overloads.Count == 1)
-                method = overloads[0] as PMethodInfoPlugin;
+                method = overloads[0] as 外部手順定義;
 
             if (method == null)
             {
@@ -182,9 +182,9 @@ namespace Landero.TypeModel
                 if(particles == null)
                 {
                 }
-                else if (c is ReceiverOrdinalComplement)
+                else if (c is SelfOrdinalComplement)
                 {
-                    ReceiverOrdinalComplement s = c as ReceiverOrdinalComplement;
+                    SelfOrdinalComplement s = c as SelfOrdinalComplement;
 
                     for(int j=0; j < particles.Length; j++)
                     {
@@ -227,9 +227,9 @@ namespace Landero.TypeModel
                         }
                     }
                 }
-                else if(c is ParticleComplement)
+                else if(c is 実補語定義)
                 {
-                    ParticleComplement w = c as ParticleComplement;
+                    実補語定義 w = c as 実補語定義;
 
                     for(int j=0; j < particles.Length; j++)
                     {

@@ -50,7 +50,7 @@ namespace App.Delegates
             // both sides in SameReadingChars.
             return text.EndsWith(Resources.StringTable.GetString147())
                 || text.EndsWith(Resources.StringTable.GetString148())
-                || text.EndsWith(Resources.StringTable.GetString149())
+                || text.EndsWith(Landero.Words.である)
                 || text.EndsWith(Resources.StringTable.GetString150());
         }
 

@@ -241,6 +241,7 @@ namespace Landero
         Stop = 1,
         Pause = 2,
         ErrorOneSkip = 3,
+        Snoop = 4,
     }
 
     public interface IAppEnvironment : IIreHostService

@@ -300,7 +300,7 @@ namespace App.Delegates
 		[DebuggerStepThrough]
 		internal bool IsTokenKind(NodeKind kind)
 		{
-			return lexical is global::KeywordRules.PunctuationToken token && token.GetKind() == kind;
+			return lexical is 閉じ括弧字句 token && token.GetKind() == kind;
 		}
 
 		/// <summary>
@@ -309,7 +309,7 @@ namespace App.Delegates
 		[DebuggerStepThrough]
 		internal bool IsSecondaryKind(NodeKind kind)
 		{
-			return lexical is global::KeywordRules.BracketToken token && token.GetKind() == kind;
+			return lexical is 開き括弧字句 token && token.GetKind() == kind;
 		}
 
 		/// <summary>

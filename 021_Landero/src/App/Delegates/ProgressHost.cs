@@ -36,8 +36,8 @@ namespace App.Delegates
         [除外]
         public void Process(int current, int total, string description)
         {
-            // A null parent gives the procedure a scope not nested in any caller.
-            var sub = new Converters.ProcedureScope(Procedure, null);
+            // The procedure runs in the root object's scope, not nested in any caller.
+            var sub = new Converters.ProcedureInvoker(Procedure, Engine.RootObject.GetScope(), null);
             // The result of the depth check is ignored, so the statements run even when it fails.
             sub.CheckCallDepth();
             

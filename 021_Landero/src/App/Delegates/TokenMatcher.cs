@@ -19,37 +19,37 @@ namespace App.Delegates
 			// The list order matters: when lengths tie, the rule added first wins in
 			// FindLongestMatch.
 			lexs = new List<IOperandMatcher>();
-			lexs.Add(new global::Converters.TokenRule<カンマ字句>(global::Resources.StringTable.GetString754()));
-			lexs.Add(new global::Converters.TokenRule<global::KeywordRules.BracketToken>(global::Resources.StringTable.GetString745()));
-			lexs.Add(new global::Converters.TokenRule<global::KeywordRules.PunctuationToken>(global::Resources.StringTable.GetString746()));
+			lexs.Add(new global::Converters.TokenRule<カンマ字句>(CharacterTables.CommaChars));
+			lexs.Add(new global::Converters.TokenRule<開き括弧字句>(CharacterTables.OpenBracketChars));
+			lexs.Add(new global::Converters.TokenRule<閉じ括弧字句>(CharacterTables.CloseBracketChars));
 			lexs.Add(global::Rules.WhitespaceRules.Instance);
 			lexs.Add(global::Rules.WhitespaceRule.Instance);
-			lexs.Add(new global::Converters.TokenRule<global::KeywordRules.PeriodToken>(global::Resources.StringTable.GetString156()));
-			lexs.Add(new global::Converters.TokenRule<句点字句>(global::Resources.StringTable.GetString755()));
+			lexs.Add(new global::Converters.TokenRule<global::KeywordRules.PeriodToken>(CharacterTables.PeriodChars));
+			lexs.Add(new global::Converters.TokenRule<句点字句>(CharacterTables.IdeographicStop));
 			lexs.Add(new global::Converters.TokenRule<global::KeywordRules.NameToken>(global::Resources.StringTable.GetString756()));
-			lexs.Add(new global::Converters.TokenRule<アンパサンド字句>(global::Resources.StringTable.GetString757()));
-			lexs.Add(new global::Converters.TokenRule<global::KeywordRules.SharpSymbolToken>(global::Resources.StringTable.GetString758()));
-			lexs.Add(new global::Converters.TokenRule<global::KeywordRules.WaveSymbolToken>(global::Resources.StringTable.GetString759()));
-			lexs.Add(new global::Converters.TokenRule<global::KeywordRules.ColonToken>(global::Resources.StringTable.GetString760()));
-			lexs.Add(new global::Converters.TokenRule<global::KeywordRules.AsteriskToken>(global::Resources.StringTable.GetString761()));
-			lexs.Add(new global::Converters.TokenRule<global::KeywordRules.DotToken>(global::Resources.StringTable.GetString762()));
-			lexs.Add(new global::Converters.TokenRule<global::KeywordRules.ExclamationToken>(global::Resources.StringTable.GetString763()));
+			lexs.Add(new global::Converters.TokenRule<アンパサンド字句>(CharacterTables.AmpersandChars));
+			lexs.Add(new global::Converters.TokenRule<global::KeywordRules.SharpSymbolToken>(CharacterTables.HashChars));
+			lexs.Add(new global::Converters.TokenRule<global::KeywordRules.WaveSymbolToken>(CharacterTables.TildeChars));
+			lexs.Add(new global::Converters.TokenRule<global::KeywordRules.ColonToken>(CharacterTables.ColonChars));
+			lexs.Add(new global::Converters.TokenRule<global::KeywordRules.AsteriskToken>(CharacterTables.ReferenceMarkNote));
+			lexs.Add(new global::Converters.TokenRule<global::KeywordRules.DotToken>(CharacterTables.MiddleDot));
+			lexs.Add(new global::Converters.TokenRule<global::KeywordRules.ExclamationToken>(CharacterTables.ExclamationChars));
 			lexs.Add(new global::Converters.TokenRule<global::KeywordRules.ArrowToken>(global::Resources.StringTable.GetString764()));
-			lexs.Add(new global::Converters.TokenRule<バツ字句>(global::Resources.StringTable.GetString46()));
+			lexs.Add(new global::Converters.TokenRule<バツ字句>(CharacterTables.MultiplySign));
 			lexs.Add(global::Rules.OperatorSymbolRules.Instance);
-			lexs.Add(new global::Converters.TokenRule<加算演算子>(global::Resources.StringTable.GetString765()));
-			lexs.Add(new global::Converters.TokenRule<減算演算子>(global::Resources.StringTable.GetString766()));
-			lexs.Add(new global::Converters.TokenRule<乗算演算子>(global::Resources.StringTable.GetString767()));
-			lexs.Add(new global::Converters.TokenRule<除算演算子>(global::Resources.StringTable.GetString768()));
+			lexs.Add(new global::Converters.TokenRule<加算演算子>(CharacterTables.PlusChars));
+			lexs.Add(new global::Converters.TokenRule<減算演算子>(CharacterTables.MinusChars));
+			lexs.Add(new global::Converters.TokenRule<乗算演算子>(CharacterTables.AsteriskChars));
+			lexs.Add(new global::Converters.TokenRule<除算演算子>(CharacterTables.SlashChars));
 			lexs.Add(new global::Converters.TokenRule<除余算演算子>(global::Resources.StringTable.GetString769()));
-			lexs.Add(new global::Converters.TokenRule<剰余算演算子>(global::Resources.StringTable.GetString770()));
-			lexs.Add(new global::Converters.TokenRule<冪乗算演算子>(global::Resources.StringTable.GetString771()));
-			lexs.Add(new global::Converters.TokenRule<否定論理演算子>(global::Resources.StringTable.GetString772()));
-			lexs.Add(new global::Converters.TokenRule<論理積演算子>(global::Resources.StringTable.GetString773()));
-			lexs.Add(new global::Converters.TokenRule<論理和演算子>(global::Resources.StringTable.GetString774()));
-			lexs.Add(new global::Converters.TokenRule<排他的論理和演算子>(global::Resources.StringTable.GetString775()));
-			lexs.Add(new global::Converters.TokenRule<左シフト演算子>(global::Resources.StringTable.GetString776()));
-			lexs.Add(new global::Converters.TokenRule<右シフト演算子>(global::Resources.StringTable.GetString777()));
+			lexs.Add(new global::Converters.TokenRule<剰余算演算子>(CharacterTables.PercentChars));
+			lexs.Add(new global::Converters.TokenRule<冪乗算演算子>(CharacterTables.CaretChars));
+			lexs.Add(new global::Converters.TokenRule<否定論理演算子>(CharacterTables.NotSymbols));
+			lexs.Add(new global::Converters.TokenRule<論理積演算子>(CharacterTables.AndSymbol));
+			lexs.Add(new global::Converters.TokenRule<論理和演算子>(CharacterTables.OrSymbols));
+			lexs.Add(new global::Converters.TokenRule<排他的論理和演算子>(CharacterTables.XorSymbols));
+			lexs.Add(new global::Converters.TokenRule<左シフト演算子>(CharacterTables.LessLessSymbol));
+			lexs.Add(new global::Converters.TokenRule<右シフト演算子>(CharacterTables.GreaterGreaterSymbol));
 			lexs.Add(global::Rules.ComparisonOperatorRule.Instance);
 			// Keywords, particles and words share one registry, so the candidate search treats
 			// them as one rule that can later be split by keyword.
@@ -59,7 +59,7 @@ namespace App.Delegates
 			主要語句.AddKeywordMatcher(global::Converters.ConditionEndRule.Instance);
 			主要語句.AddTypedToken<global::KeywordRules.NotConditionEndToken>(global::Resources.StringTable.GetString778());
 			主要語句.AddKeywordMatcher(global::Converters.BooleanRule.Instance);
-			主要語句.AddTypedToken<連体詞の字句>(global::Resources.StringTable.GetString144());
+			主要語句.AddTypedToken<連体詞の字句>(CharacterTables.NoParticle);
 			主要語句.AddTypedToken<global::KeywordRules.SymbolOperatorToken>(global::Resources.StringTable.GetString143());
 			主要語句.AddTypedToken<global::KeywordRules.ParticleMarker2>(global::Resources.StringTable.GetString259());
 			主要語句.AddStringMatcher(global::Converters.HiraganaRule.Default);
@@ -69,7 +69,7 @@ namespace App.Delegates
 			主要語句.AddTypedToken<global::KeywordRules.DeAriKeywordToken>(KeywordSpellings.Of(Keywords.であり)[0]);
 			主要語句.AddKeywordMatcher(global::Converters.PronounRule.Default);
 			主要語句.AddKeywordMatcher(global::Converters.SpecialVariableRule.Default);
-			主要語句.AddTypedToken<無字句>(global::Resources.StringTable.GetString595());
+			主要語句.AddTypedToken<無字句>(CharacterTables.NoneWord);
 			主要語句.AddTypedToken<変数型字句>(global::Resources.StringTable.GetString633());
 			主要語句.AddKeywords(Keywords.手順宣言, KeywordSpellings.Of(Keywords.手順宣言));
 			主要語句.AddKeywords(Keywords.時の手順, KeywordSpellings.Of(Keywords.時の手順));
@@ -102,7 +102,7 @@ namespace App.Delegates
 			主要語句.AddKeyword(Keywords.固定長配列, global::Resources.StringTable.GetString813());
 			主要語句.AddKeywords(Keywords.多次元配列, KeywordSpellings.Of(Keywords.多次元配列));
 			主要語句.AddKeywords(Keywords.可変長配列, KeywordSpellings.Of(Keywords.可変長配列));
-			主要語句.AddToExisting(global::Rules.ParticleRule.Default, new string[] { global::Resources.StringTable.GetString21(), global::Resources.StringTable.GetString22(), global::Resources.StringTable.GetString23(), global::Resources.StringTable.GetString24(), global::Resources.StringTable.GetString196(), global::Resources.StringTable.GetString249(), global::Resources.StringTable.GetString25(), global::Resources.StringTable.GetString26(), global::Resources.StringTable.GetString27(), global::Resources.StringTable.GetString28(), global::Resources.StringTable.GetString29(), global::Resources.StringTable.GetString33(), global::Resources.StringTable.GetString30(), global::Resources.StringTable.GetString31() });
+			主要語句.AddToExisting(global::Rules.ParticleRule.Default, new string[] { CharacterTables.GaParticle, CharacterTables.HaParticle, CharacterTables.NoParticle, CharacterTables.ToParticle, CharacterTables.WoParticle, CharacterTables.DeParticle, CharacterTables.NiParticle, CharacterTables.HeParticle, CharacterTables.AsParticle, CharacterTables.ToIuParticle, CharacterTables.KaraParticle, CharacterTables.MadeParticle });
 			主要語句.AddToExisting(global::Rules.ConjunctiveParticleRule.Default, new string[] { global::Resources.StringTable.GetString398(), global::Resources.StringTable.GetString32() });
 			主要語句.AddKeywords(Keywords.は助詞, KeywordSpellings.Of(Keywords.は助詞));
 			主要語句.Add(global::Rules.OkuriganaRule.Default, global::Resources.StringTable.GetString152());
@@ -111,8 +111,8 @@ namespace App.Delegates
 			// The field is static but set on each construction, so the last TokenMatcher built
 			// sets the list that every instance uses.
 			平叙文分解専用列 = new List<IOperandMatcher>();
-			平叙文分解専用列.Add(new global::Converters.TokenRule<global::KeywordRules.BracketToken>(global::Resources.StringTable.GetString745()));
-			平叙文分解専用列.Add(new global::Converters.TokenRule<global::KeywordRules.PunctuationToken>(global::Resources.StringTable.GetString746()));
+			平叙文分解専用列.Add(new global::Converters.TokenRule<開き括弧字句>(CharacterTables.OpenBracketChars));
+			平叙文分解専用列.Add(new global::Converters.TokenRule<閉じ括弧字句>(CharacterTables.CloseBracketChars));
 		}
 		#endregion
 		#region 利用

@@ -5,19 +5,19 @@ namespace Landero.Model
     /// <summary>
     /// Comparison keyword whose kind is fixed when it is built; the text is kept as written.
     /// </summary>
-    public class CompareOperatorToken : Token, ICompareOperator
+    public class 比較演算子字句 : Token, ICompareOperator
     {
         private string values;
 
-        private CompareTypes compareType;
+        private OperatorTypes compareType;
 
-        internal CompareOperatorToken(string text, CompareTypes compareType)
+        internal 比較演算子字句(string text, OperatorTypes compareType)
         {
             values = text;
             this.compareType = compareType;
         }
 
-        public CompareTypes CompareType
+        public OperatorTypes CompareType
         {
             get
             {
@@ -58,11 +58,11 @@ namespace Landero.Model
             values = text;
         }
 
-        public CompareTypes CompareType
+        public OperatorTypes CompareType
         {
             get
             {
-                return CompareTypes.Equal;
+                return OperatorTypes.Equal;
             }
         }
 

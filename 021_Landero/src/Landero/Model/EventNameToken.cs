@@ -7,11 +7,11 @@ namespace Landero.Model
     /// <summary>
     /// Event handler name that carries its event info; it has no value type.
     /// </summary>
-    public class EventNameToken : TerminalToken
+    public class イベント手順名字句 : TerminalToken
     {
         IPEventInfo _EventInfo;
 
-        internal EventNameToken(string text, IPEventInfo eventInfo)
+        internal イベント手順名字句(string text, IPEventInfo eventInfo)
             : base(text)
         {
             _EventInfo = eventInfo;
@@ -51,11 +51,22 @@ namespace Landero.Model
     /// <summary>
     /// Name of an enum member.
     /// </summary>
-    public class EnumNameToken : TerminalToken
+    public class 列挙体名字句 : TerminalToken
     {
-        internal EnumNameToken(string text)
+        private readonly PTypeEnum enumType;
+
+        internal 列挙体名字句(string text, PTypeEnum enumType)
             : base(text)
         {
+            this.enumType = enumType;
+        }
+
+        /// <summary>
+        /// The token takes the type of its enum; without one (a declared enum name) it has none.
+        /// </summary>
+        public override PType GetPType()
+        {
+            return enumType;
         }
 
 
@@ -71,9 +82,9 @@ namespace Landero.Model
     /// <summary>
     /// Name of a named constant.
     /// </summary>
-    public class ConstValueNameToken : TerminalToken
+    public class 定数値名字句 : TerminalToken
     {
-        internal ConstValueNameToken(string text)
+        internal 定数値名字句(string text)
             : base(text)
         {
         }
@@ -88,9 +99,9 @@ namespace Landero.Model
     }
 
 
-    public class ConstTemplateKeyToken : TerminalToken
+    public class 定型字句 : TerminalToken
     {
-        internal ConstTemplateKeyToken(string text)
+        internal 定型字句(string text)
             : base(text)
         {
         }

@@ -9,17 +9,17 @@ namespace Landero.Model {
 	/// <summary>
 	/// 種類変数トークンを表します。
 	/// </summary>
-	public class FieldNameToken : TerminalToken {
+	public class フィールド名字句 : TerminalToken {
 		IPField mFieldInfo;
 		/// <summary>
 		/// Keeps the field descriptor as given; GetPType and DisplayText dereference it, so a null
 		/// fieldInfo fails only when they are first used.
 		/// </summary>
-		internal FieldNameToken(string value, IPField fieldInfo)
+		internal フィールド名字句(string value, IPField fieldInfo)
 			: base(value) {
 			mFieldInfo = fieldInfo;
 		}
-		internal FieldNameToken(string value, IPField fieldInfo, CodePosition position)
+		internal フィールド名字句(string value, IPField fieldInfo, CodePosition position)
 			: base(value, position) {
 			mFieldInfo = fieldInfo;
 			Position = position;

@@ -463,7 +463,7 @@ namespace Landero.Model
         /// </summary>
         private static readonly Dictionary<Type, PhraseTypes> g_ttype = new Dictionary<Type, PhraseTypes>();
 
-        internal static PhraseTypes GetPhraseTypes(Type t)
+        internal static PhraseTypes GetPhraseType(Type t)
         {
             PhraseTypes pt;
             if (!g_ttype.TryGetValue(t, out pt))

@@ -5,7 +5,7 @@ namespace Landero.Model
 	/// <summary>
 	/// 　記号の空白シンボルを表します
 	/// </summary>
-	public sealed class SpaceToken : Token, ISpaceRemarkToken
+	public sealed class 空白字句 : Token, ISpaceRemarkToken
 	{
 		#region フィールド (1) 
 
@@ -15,7 +15,7 @@ namespace Landero.Model
 
 		#region コンストラクタ (1) 
 
-		internal SpaceToken( string inputtext )
+		internal 空白字句( string inputtext )
 		{
 			// Interned so that identical whitespace runs share one instance.
 			_value = String.Intern(inputtext);

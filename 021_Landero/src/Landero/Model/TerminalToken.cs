@@ -5,7 +5,7 @@ namespace Landero.Model
 	/// <summary>
 	///		文字列をそのまま保持する終端の字句を表します。
 	/// </summary>
-	public abstract class TerminalToken : Token, Landero.Model.Phrase.ILiteralPhrase, Landero.Model.Phrase.IPhrase, IStatement, ICodeElement
+	public abstract class TerminalToken : Token, ILiteralPhrase, IPhrase, IStatement, ICodeElement
 	{
 		protected string text;
 

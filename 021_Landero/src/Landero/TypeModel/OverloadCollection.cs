@@ -53,6 +53,31 @@ namespace Landero.TypeModel
 		}
 
 		/// <summary>
+		/// 候補の位置の中から、呼び出しの原型にいちばんよく合う手順定義の位置の一覧を返します。同じくらい合うものはすべて返します。
+		/// </summary>
+		internal static List<int> GetMostMatch(IList<手順定義> overloads, IProcedurePrototype prototype, PType receiverType, List<int> candidates)
+		{
+			var result = new List<int>();
+			MatchCandidate best = default(MatchCandidate);
+			foreach (int i in candidates)
+			{
+				MatchCandidate candidate = overloads[i].MatchPrototype(prototype, receiverType);
+				int r = result.Count == 0 ? 1 : candidate.CompareWith(best);
+				if (r == 0)
+				{
+					result.Add(i);
+				}
+				else if (r > 0)
+				{
+					result.Clear();
+					result.Add(i);
+					best = candidate;
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
 		/// 呼び出しの原型の補語を持つ手順定義の一覧を返します。どれも合わなければすべてを返します。
 		/// </summary>
 		internal OverloadCollection Matches(IProcedurePrototype prototype)

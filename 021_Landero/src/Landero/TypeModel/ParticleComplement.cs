@@ -203,7 +203,7 @@ namespace Landero.TypeModel
             if (this.ManagedValueType == typeof(PVariableName))
             {
                 IPhrase p;
-                if (!prototype.TryGetPhrase(Particle, out p))
+                if (!prototype.TryGetPhrase(this, out p))
                 {
                     return true;
                 }

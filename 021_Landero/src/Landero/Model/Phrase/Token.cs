@@ -11,9 +11,12 @@ namespace Landero.Model
 	{
 		[DebuggerBrowsable( DebuggerBrowsableState.Never )]
 		private CodePosition code;
+		[DebuggerBrowsable( DebuggerBrowsableState.Never )]
+		private CodeRange range;
 		#region コンストラクタ
 		public Token() { code = CodePosition.Empty; }
 		public Token( CodePosition position ) { code = position; }
+		public Token( CodeRange range ) { this.range = range; code = range.Start; }
 		#endregion
 		#region プロパティ
 		public abstract string Text { get; }
@@ -27,14 +30,23 @@ namespace Landero.Model
 		public CodePosition Position
 		{
 			get { return code; }
-			set { code = value; }
+			set { code = value; range = null; }
 		}
+		/// <summary>
+		/// Without a range given, the range starts at Position and spans Text.
+		/// </summary>
+		public CodeRange Range
+		{
+			get { return range ?? new CodeRange( code, TextLength ); }
+			set { range = value; code = value.Start; }
+		}
+		public abstract PhraseTypes PhraseType { get; }
 		#endregion
 		#region メソッド
 		/// <summary>
 		/// Returns null unless a subclass knows its type; callers must handle null.
 		/// </summary>
-		public virtual IPType GetPType() { return null; }
+		public virtual PType GetPType() { return null; }
 		public override string ToString()
 		{
 			return string.Format( "{0} ({1})@{2}",
