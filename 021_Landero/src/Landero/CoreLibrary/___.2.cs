@@ -11,7 +11,7 @@ namespace Landero.CoreLibrary
 		/// The verb takes no arguments and only marks the scope as faulted.
 		/// </summary>
 		[動詞("無視"), 自分を]
-		internal void SuppressError(ExecutionScope scope)
+		internal void SuppressError(Converters.ScriptScope scope)
 		{
 			// The flag is set on the calling scope; a block scope forwards it to its parent.
 			scope.IsFaulted = true;

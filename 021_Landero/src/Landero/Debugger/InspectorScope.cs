@@ -41,7 +41,7 @@ namespace Landero.Debugger
         {
             ILanderoValue value;
             scope.TryReadVariable(variable, out value);
-            return ToInspectData(value);
+            return InspectData.A(value);
         }
 
         public IStatement CurrentElement
@@ -51,16 +51,7 @@ namespace Landero.Debugger
 
         public IInspectData LastResultValue
         {
-            get { return ToInspectData(scope.GetCurrentValue()); }
-        }
-
-        private static IInspectData ToInspectData(ILanderoValue value)
-        {
-            if (value is IInspectable)
-            {
-                return ((IInspectable)value).GetInspectData();
-            }
-            return new StringInspectData(PConverter.ToString(value));
+            get { return InspectData.A(scope.GetCurrentValue()); }
         }
     }
 }

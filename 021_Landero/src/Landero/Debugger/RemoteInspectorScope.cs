@@ -30,14 +30,14 @@ namespace Landero.Debugger
 		public RemoteInspectorScope()
 		{
 		}
-		internal RemoteInspectorScope(B.L source)
+		internal RemoteInspectorScope(Converters.ScriptScope source)
 		{
 			List<PVariable> list = new List<PVariable>();
-			source.A(list);
+			source.CollectCallees(list);
 			foreach (PVariable pVariable in list)
 			{
 				ILanderoValue iLanderoValue;
-				source.A(pVariable, out iLanderoValue);
+				source.ReadVariable(pVariable, out iLanderoValue);
 				IInspectable iInspectable = iLanderoValue as IInspectable;
 				if (iInspectable != null)
 				{
@@ -51,14 +51,14 @@ namespace Landero.Debugger
 				}
 			}
 			List<InspectorCalleeInfo> list2 = new List<InspectorCalleeInfo>();
-			source.A(list2);
+			source.CollectCallees(list2);
 			foreach (InspectorCalleeInfo inspectorCalleeInfo in list2)
 			{
 				// Each entry joins the unique name, the range start and the length with the same
 				// separator text.
-				this.callStack.Add(inspectorCalleeInfo.Procedure.UniqueName + oa.ph.DY() + inspectorCalleeInfo.Range.Start + oa.ph.DY() + inspectorCalleeInfo.Length);
+				this.callStack.Add(inspectorCalleeInfo.Procedure.UniqueName + Resources.StringTable.DY() + inspectorCalleeInfo.Range.Start + Resources.StringTable.DY() + inspectorCalleeInfo.Length);
 			}
-			this.lastResult = InspectData.A(source.F());
+			this.lastResult = InspectData.A(source.CurrentValue());
 		}
 		public string Eval(string expression)
 		{
@@ -67,7 +67,7 @@ namespace Landero.Debugger
 			// An unknown name gives a fixed fallback text instead of failing.
 			if (data == null)
 			{
-				return oa.ph.KF();
+				return Resources.StringTable.KF();
 			}
 			return InspectData.GetText(data);
 		}

@@ -1,7 +1,5 @@
 using System;
-using Landero.ComponentModel;
 using Landero.RuntimeModel;
-using Quamelio.Hosting;
 using Landero.TypeModel;
 
 namespace Landero.Designer

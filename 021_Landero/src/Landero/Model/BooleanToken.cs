@@ -9,9 +9,9 @@ namespace Landero.Model
     /// <summary>
     /// And or Or word; the index selects its spelling from Words.Conjunctions.
     /// </summary>
-    public abstract class ConjunctionToken : StringsToken, ICompareOperator
+    public abstract class 接続詞字句 : StringsToken, ICompareOperator
     {
-        protected ConjunctionToken(int index)
+        protected 接続詞字句(int index)
             : base(index)
         {
         }
@@ -19,7 +19,7 @@ namespace Landero.Model
         /// <summary>
         /// Lets conjunctions sit where comparison operators are accepted.
         /// </summary>
-        public abstract CompareTypes CompareType
+        public abstract OperatorTypes CompareType
         {
             get;
         }
@@ -33,19 +33,19 @@ namespace Landero.Model
         }
     }
 
-    public sealed class OrConjunctionToken : ConjunctionToken
+    public sealed class 論理和字句 : 接続詞字句
     {
-        internal OrConjunctionToken(int index)
+        internal 論理和字句(int index)
             : base(index)
         {
         }
 
 
-        public override CompareTypes CompareType
+        public override OperatorTypes CompareType
         {
             get
             {
-                return CompareTypes.Or;
+                return OperatorTypes.Or;
             }
         }
 
@@ -58,7 +58,7 @@ namespace Landero.Model
         }
     }
 
-    public sealed class AndConjunctionToken : ConjunctionToken
+    public sealed class AndConjunctionToken : 接続詞字句
     {
         internal AndConjunctionToken(int index)
             : base(index)
@@ -66,11 +66,11 @@ namespace Landero.Model
         }
 
 
-        public override CompareTypes CompareType
+        public override OperatorTypes CompareType
         {
             get
             {
-                return CompareTypes.And;
+                return OperatorTypes.And;
             }
         }
 
@@ -87,9 +87,9 @@ namespace Landero.Model
     /// <summary>
     /// True or false literal whose spelling comes from Words.Booleans.
     /// </summary>
-    public abstract class BooleanToken : StringsToken, Phrase.IConstantPhrase
+    public abstract class 真偽値字句 : StringsToken, IConstantPhrase
     {
-        protected BooleanToken(int index)
+        protected 真偽値字句(int index)
             : base(index)
         {
         }
@@ -110,7 +110,7 @@ namespace Landero.Model
         /// <summary>
         /// Index 0 is used for true and 1 for false; these must match the order of Words.Booleans.
         /// </summary>
-        internal static BooleanToken Create(bool value)
+        internal static 真偽値字句 Create(bool value)
         {
             if (value)
             {
@@ -120,7 +120,7 @@ namespace Landero.Model
         }
     }
 
-    public class BooleanTrueToken : BooleanToken
+    public class BooleanTrueToken : 真偽値字句
     {
         internal BooleanTrueToken(int index)
             : base(index)
@@ -136,7 +136,7 @@ namespace Landero.Model
         }
     }
 
-    public class BooleanFalseToken : BooleanToken
+    public class BooleanFalseToken : 真偽値字句
     {
         internal BooleanFalseToken(int index)
             : base(index)

@@ -9,14 +9,14 @@ namespace Landero.Model
     /// <summary>
     /// Counter suffix after a number; DisplayText tags it with a label for display.
     /// </summary>
-    public class MeasureSuffixToken : TerminalToken
+    public class 助数詞字句 : TerminalToken
     {
-        public MeasureSuffixToken(string value)
+        public 助数詞字句(string value)
             : base(value)
         {
         }
 
-        public MeasureSuffixToken(string value, CodePosition position)
+        public 助数詞字句(string value, CodePosition position)
             : base(value, position)
         {
         }
@@ -25,10 +25,10 @@ namespace Landero.Model
         /// Copies the text and position of the phrase, so the token points at the same source
         /// place.
         /// </summary>
-        public static MeasureSuffixToken Create(IPhrase phrase)
+        public static 助数詞字句 Create(IPhrase phrase)
         {
             string text = phrase.Text;
-            return new MeasureSuffixToken(text)
+            return new 助数詞字句(text)
             {
                 Position = phrase.Position,
             };

@@ -439,6 +439,7 @@ namespace Landero
         WhileHead = 322,
         Wildcard = 323,
         Yield = 324,
-        ComplementContainer = 325
+        ComplementContainer = 325,
+        単位数詞字句 = 326
     }
 }

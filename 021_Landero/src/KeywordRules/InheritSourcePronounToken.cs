@@ -1,0 +1,30 @@
+namespace KeywordRules
+{
+    using Landero;
+    using Landero.Model;
+
+    /// <summary>
+    /// 代名詞「継承元」の字句です。
+    /// </summary>
+    internal class InheritSourcePronounToken : PronounToken
+    {
+        /// <summary>
+        /// Index 3 is 継承元 in the pronoun table, as PronounRule's tag 3 is.
+        /// </summary>
+        internal InheritSourcePronounToken() : base(3)
+        {
+        }
+
+        /// <summary>
+        /// The inherited construct is found when the statement runs, not from the sentence.
+        /// </summary>
+        internal override void SetSentence(Sentence sentence)
+        {
+        }
+
+        public override PhraseTypes PhraseType
+        {
+            get { return PhraseTypes.継承元代名詞字句; }
+        }
+    }
+}
