@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DRADETEC.Net;
-using 種類Attribute = Landero.Document.Namespace.種類Attribute;
+using 種類Attribute = Landero.種類Attribute;
 
 namespace Landero.Network.Mail {
 	/// <summary>

@@ -1,7 +1,7 @@
 using System;
 
 namespace Landero.Network.Mail {
-	using 種類Attribute = Landero.Document.Namespace.種類Attribute;
+	using 種類Attribute = Landero.種類Attribute;
 
 	/// <summary>
 	/// メール情報抽象クラス

@@ -1,4 +1,4 @@
-using 種類Attribute = Landero.Document.Namespace.種類Attribute;
+using 種類Attribute = Landero.種類Attribute;
 
 namespace Landero.Network.Mail {
 	/// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using DRADETEC.Reader;
 using DRADETEC.Reader.Header;
-using 種類Attribute = Landero.Document.Namespace.種類Attribute;
+using 種類Attribute = Landero.種類Attribute;
 
 namespace Landero.Network.Mail {
 	/// <summary>

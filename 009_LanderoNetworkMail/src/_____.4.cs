@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Specialized;
 using System.IO;
-using 種類Attribute = Landero.Document.Namespace.種類Attribute;
+using 種類Attribute = Landero.種類Attribute;
 
 namespace Landero.Network.Mail {
 	/// <summary>

@@ -1,5 +1,5 @@
 using System.Text;
-using 種類Attribute = Landero.Document.Namespace.種類Attribute;
+using 種類Attribute = Landero.種類Attribute;
 
 namespace Landero.Network.Mail {
 	/// <summary>

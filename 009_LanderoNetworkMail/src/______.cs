@@ -1,6 +1,6 @@
 using System;
 using DRADETEC.Reader;
-using 種類Attribute = Landero.Document.Namespace.種類Attribute;
+using 種類Attribute = Landero.種類Attribute;
 
 namespace Landero.Network.Mail {
 	/// <summary>

@@ -1,4 +1,3 @@
-using Landero.Type;
 using System;
 
 namespace Landero.Speech

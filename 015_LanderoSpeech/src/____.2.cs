@@ -1,4 +1,3 @@
-using Landero.Type;
 
 namespace Landero.Speech
 {

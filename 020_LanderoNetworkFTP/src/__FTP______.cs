@@ -73,6 +73,8 @@ namespace Landero.Network.FTP
             // be set before any request.
             serverUri = new UriBuilder();
             serverUri.Scheme = "ftp";
+            // Process-wide: this callback governs the certificate check of every SSL connection in the AppDomain.
+            ServicePointManager.ServerCertificateValidationCallback = 証明書を検証;
         }
 
         /// <summary>初期化を行う。
@@ -516,6 +518,16 @@ namespace Landero.Network.FTP
         {
             get { return usePassive; }
             set { usePassive = value; }
+        }
+
+        /// <summary>サーバ証明書を検証する。プラットフォームの検証で誤りがなければ受け入れる。
+        /// </summary>
+        private static bool 証明書を検証(object sender,
+            System.Security.Cryptography.X509Certificates.X509Certificate certificate,
+            System.Security.Cryptography.X509Certificates.X509Chain chain,
+            System.Net.Security.SslPolicyErrors sslPolicyErrors)
+        {
+            return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
         }
     }
 }

@@ -3,12 +3,6 @@ using System.Net.Sockets;
 using System.Collections.Generic;
 using System.IO;
 
-using Brirevo;
-using Brirevo.Ast;
-using Brirevo.Plugins;
-using Brirevo.Interop;
-using Brirevo.StandardLibrary;
-using Brirevo.StandardLibrary.Collections;
 using Renci.SshNet;
 using Renci.SshNet.Common;
 

@@ -19,37 +19,31 @@ namespace Converters {
 		public abstract bool TryGetProcedure (string name, out Procedure procedure);
 		public abstract MatchState MatchProcedure (IProcedurePrototype prototype, out 手順定義 procedure);
 		public abstract bool IsDeclared (IPMemberInfo member);
-		public abstract Construct DefaultConstruct {get;}
-		internal abstract LibraryLoader ScriptFile {get;}
-		public abstract PluginManager Plugins {get;}
+		public abstract Construct DefaultConstruct();
+		internal abstract LibraryLoader ScriptFile();
+		public abstract PluginManager Plugins();
 		internal abstract IPhraseResolver BindVariable (PVariable variable);
 		public virtual void AddVariable (PVariable variable) {}
-		public virtual bool IsActive {
-			get {
-				return isActive;
-			}
-			set {
-				isActive = value;
-			}
+		public virtual bool IsActive() {
+			return isActive;
 		}
-		public LanderoFile CurrentFile {
-			get {
-				return ScriptFile.abv;
-			}
+		public virtual void SetActive(bool value) {
+			isActive = value;
 		}
-		internal TokenMatcher GetVariableTable {
-			get {
-				return ScriptFile.A();
-			}
+		public LanderoFile CurrentFile() {
+			return ScriptFile().File;
+		}
+		internal TokenMatcher GetVariableTable() {
+			return ScriptFile().Matcher();
 		}
 		internal void DeclareVariable (PVariable variable) {
-			GetVariableTable.KeywordRules().A(BindVariable(variable), variable.Name);
+			GetVariableTable().KeywordRules().Add(BindVariable(variable), variable.Name);
 		}
 		internal void UndeclareVariable (PVariable variable) {
-			GetVariableTable.KeywordRules().C<VariableTokenFactory>(variable.Name);
+			GetVariableTable().KeywordRules().RemoveIfType<VariableTokenFactory>(variable.Name);
 		}
 		public bool TryGetVerb (string name, out 動詞語 verb) {
-			return this.CurrentFile.References.VerbList.A(name, out verb);
+			return this.CurrentFile().References.VerbList.TryGetVerb(name, out verb);
 		}
 	}
 }namespace Converters {
@@ -61,11 +55,11 @@ namespace Converters {
 		public override PVariable CreateVariable (string name, PType type, bool local) {
 			// A name already used by a field yields null rather than a second variable of that
 			// name. Callers must handle null.
-			if (DefaultConstruct.FieldVariables.Contains(name)) {
+			if (DefaultConstruct().FieldVariables.Contains(name)) {
 				return null;
 			}
-			フィールド変数定義 v = new フィールド変数定義(name, type, AccessModifiers.None, FieldAccessTypes.ReadAndWrite, DefaultConstruct);
-			DefaultConstruct.FieldVariables.Add(v);
+			フィールド変数定義 v = new フィールド変数定義(name, type, AccessModifiers.None, FieldAccessTypes.ReadAndWrite, DefaultConstruct());
+			DefaultConstruct().FieldVariables.Add(v);
 			DeclareVariable(v);
 			return v;
 		}
@@ -75,8 +69,8 @@ namespace Converters {
 		/// passed to the enclosing scope.
 		/// </summary>
 		public override void AddVariable (PVariable variable) {
-			if (DefaultConstruct.FieldVariables.Contains(variable)) {
-				DefaultConstruct.FieldVariables.Remove(variable);
+			if (DefaultConstruct().FieldVariables.Contains(variable)) {
+				DefaultConstruct().FieldVariables.Remove(variable);
 				UndeclareVariable(variable);
 			}
 			else {
@@ -99,15 +93,11 @@ namespace Converters {
 		internal override IPhraseResolver BindVariable (PVariable variable) {
 			return innerContext.BindVariable(variable);
 		}
-		internal override LibraryLoader ScriptFile {
-			get {
-				return innerContext.ScriptFile;
-			}
+		internal override LibraryLoader ScriptFile() {
+			return innerContext.ScriptFile();
 		}
-		public override PluginManager Plugins {
-			get {
-				return innerContext.Plugins;
-			}
+		public override PluginManager Plugins() {
+			return innerContext.Plugins();
 		}
 	}
 }namespace Converters {
@@ -135,7 +125,7 @@ namespace Converters {
 			throw new System.InvalidOperationException();
 		}
 		public override bool TryGetVariable3 (string name, out PVariable variable) {
-			if (CurrentFile.Global.TryGetVariable(name, out variable))
+			if (CurrentFile().Global.TryGetVariable(name, out variable))
 				return true;
 			variable = null;
 			return false;
@@ -144,7 +134,7 @@ namespace Converters {
 		{
 			// Removal at file level: drops the variable from the global construct and unregisters
 			// its name from the token matcher.
-			CurrentFile.Global.RemoveVariable(variable);
+			CurrentFile().Global.RemoveVariable(variable);
 			UndeclareVariable(variable);
 		}
 		/// <summary>
@@ -152,10 +142,10 @@ namespace Converters {
 		/// it is a global class in any referenced namespace.
 		/// </summary>
 		public override bool IsDeclared (IPMemberInfo member) {
-			if (CurrentFile.Global.IsInherit(member.DeclaringType))
+			if (CurrentFile().Global.IsInherit(member.DeclaringType))
 				return true;
 			var flg = false;
-			foreach (var ns in CurrentFile.References.Namespaces.Values) {
+			foreach (var ns in CurrentFile().References.Namespaces.Values) {
 				foreach (var t in ns.Types.GetList()) {
 					if (t.IsGlobalClass && t == member.DeclaringType) {
 						flg = true;
@@ -168,7 +158,7 @@ namespace Converters {
 			return flg;
 		}
 		public override bool TryGetProcedure (string name, out Procedure procedure) {
-			if (CurrentFile.Global.Procedures.TryGetProcedure(name, out procedure))
+			if (CurrentFile().Global.Procedures.TryGetProcedure(name, out procedure))
 				return true;
 			return false;
 		}
@@ -180,22 +170,16 @@ namespace Converters {
 			return parser.GetVariableAdapter(variable);
 		}
 		public override string ToString() {
-			return string.Format(StringTable.GetString194(), FileUtils.OnlyFileName(loader.abv.FullPath), GetType().Name);
+			return string.Format(StringTable.GetString194(), FileUtils.OnlyFileName(loader.File.FullPath), GetType().Name);
 		}
-		public override Construct DefaultConstruct {
-			get {
-				return loader.abv.Global;
-			}
+		public override Construct DefaultConstruct() {
+			return loader.File.Global;
 		}
-		internal override LibraryLoader ScriptFile {
-			get {
-				return loader;
-			}
+		internal override LibraryLoader ScriptFile() {
+			return loader;
 		}
-		public override PluginManager Plugins {
-			get {
-				return plugins;
-			}
+		public override PluginManager Plugins() {
+			return plugins;
 		}
 	}
 }namespace Converters {
@@ -207,19 +191,19 @@ namespace Converters {
 			this.construct = construct;
 		}
 		public override bool IsDeclared (IPMemberInfo member) {
-			if (DefaultConstruct.IsInherit(member.DeclaringType)) {
+			if (DefaultConstruct().IsInherit(member.DeclaringType)) {
 				return true;
 			}
 			return base.IsDeclared(member);
 		}
 		public override bool TryGetVariable3 (string name, out PVariable variable) {
-			if (DefaultConstruct.TryGetVariable(name, out variable)) {
+			if (DefaultConstruct().TryGetVariable(name, out variable)) {
 				return true;
 			}
 			return innerContext.TryGetVariable3(name, out variable);
 		}
 		public override bool TryGetProcedure (string name, out Procedure procedure) {
-			if (DefaultConstruct.Procedures.TryGetProcedure(name, out procedure)) {
+			if (DefaultConstruct().Procedures.TryGetProcedure(name, out procedure)) {
 				return true;
 			}
 			return base.TryGetProcedure(name, out procedure);
@@ -233,7 +217,7 @@ namespace Converters {
 		public override MatchState MatchProcedure (IProcedurePrototype prototype, out 手順定義 procedure)
 		{
 			var list = new List<手順定義>();
-			var state = DefaultConstruct.A(prototype, list, false);
+			var state = DefaultConstruct().A(prototype, list, false);
 			// Records whether the construct alone produced exactly one candidate. A later Match
 			// from the enclosing scope can then push the count to two without making the local one
 			// ambiguous.
@@ -271,10 +255,8 @@ namespace Converters {
 			}
 			return state;
 		}
-		public override Construct DefaultConstruct {
-			get {
-				return construct;
-			}
+		public override Construct DefaultConstruct() {
+			return construct;
 		}
 		public IItReferedPhrase Phrase {
 			get {
@@ -285,10 +267,8 @@ namespace Converters {
 				isReferred = true;
 			}
 		}
-		public bool IsReferred {
-			get {
-				return isReferred;
-			}
+		public bool IsReferred() {
+			return isReferred;
 		}
 	}
 }namespace Converters {
@@ -306,15 +286,15 @@ namespace Converters {
 		/// locals. A name that already exists returns null.
 		/// </summary>
 		public override PVariable CreateVariable (string name, PType type, bool local) {
-			if (!local || procedure == DefaultConstruct.EntryCode) {
-				if (!DefaultConstruct.FieldVariables.Contains(name) && !DefaultConstruct.StaticVariables.Contains(name)) {
-					var v = new フィールド変数定義(name, type, AccessModifiers.None, FieldAccessTypes.ReadAndWrite, DefaultConstruct);
-					if (DefaultConstruct is GlobalConstruct) {
+			if (!local || procedure == DefaultConstruct().EntryCode) {
+				if (!DefaultConstruct().FieldVariables.Contains(name) && !DefaultConstruct().StaticVariables.Contains(name)) {
+					var v = new フィールド変数定義(name, type, AccessModifiers.None, FieldAccessTypes.ReadAndWrite, DefaultConstruct());
+					if (DefaultConstruct() is GlobalConstruct) {
 						(v as フィールド変数定義).IsStatic = true;
-						DefaultConstruct.StaticVariables.Add(v);
+						DefaultConstruct().StaticVariables.Add(v);
 					}
 					else {
-						DefaultConstruct.FieldVariables.Add(v);
+						DefaultConstruct().FieldVariables.Add(v);
 					}
 					DeclareVariable(v);
 					return v;
@@ -385,10 +365,9 @@ namespace Converters {
 				scopeEnd = end;
 		}
 		/// <summary>
-		/// Re-registers every local with the token matcher. It hides the inherited property of the
-		/// same name, which returns the matcher.
+		/// Re-registers every local with the token matcher; UndeclareLocals takes them out again.
 		/// </summary>
-		internal new void GetVariableTable() {
+		internal void DeclareLocals() {
 			foreach (var v in procedure.LocalVariables) {
 				DeclareVariable(v);
 			}
@@ -398,10 +377,8 @@ namespace Converters {
 				UndeclareVariable(v);
 			}
 		}
-		public override Construct DefaultConstruct {
-			get {
-				return procedure.Construct;
-			}
+		public override Construct DefaultConstruct() {
+			return procedure.Construct;
 		}
 		public IItReferedPhrase Phrase {
 			get {
@@ -412,10 +389,8 @@ namespace Converters {
 				isReferred = true;
 			}
 		}
-		public bool IsReferred {
-			get {
-				return isReferred;
-			}
+		public bool IsReferred() {
+			return isReferred;
 		}
 		public Procedure GetProcedure {
 			get {
@@ -429,10 +404,8 @@ namespace Converters {
 		public PropertyScope(PropertyProcedure procedure, ExecutionContext inner) : base(inner) {
 			this.propertyProcedure = procedure;
 		}
-		public override Construct DefaultConstruct {
-			get {
-				return propertyProcedure.Construct;
-			}
+		public override Construct DefaultConstruct() {
+			return propertyProcedure.Construct;
 		}
 	}
 }namespace Converters {
@@ -451,16 +424,16 @@ namespace Converters {
 		public StatementScope(IVariableStore parent) : this(parent, null) {
 		}
 		public StatementScope(IVariableStore parent, IStatement statement) {
-			file = parent.CurrentFile;
+			file = parent.CurrentFile();
 			// The loader is taken from the parent so that this scope registers names in the same
 			// token matcher. A new loader is created only for a parent of another kind.
 			if (parent is ExecutionContext) {
 				var fs = parent as ExecutionContext;
-				loader = fs.ScriptFile;
+				loader = fs.ScriptFile();
 			}
 			else if (parent is StatementScope) {
 				var us = parent as StatementScope;
-				loader = us.ScriptFile;
+				loader = us.ScriptFile();
 			}
 			else {
 				loader = new LibraryLoader(StringTable.GetString77(), file);
@@ -474,7 +447,7 @@ namespace Converters {
 		/// </summary>
 		public StatementScope(LibraryLoader loader) {
 			this.loader = loader;
-			file = loader.abv;
+			file = loader.File;
 		}
 
 		public PVariable CreateVariable (string name, PType type, bool local) {
@@ -543,30 +516,24 @@ namespace Converters {
 					(v as PInnerVariable).aok = i++;
 			}
 		}
-		public Construct DefaultConstruct {
-			get {
-				if (parentScope == null)
-					return null;
-				return parentScope.DefaultConstruct;
-			}
+		public Construct DefaultConstruct() {
+			if (parentScope == null)
+				return null;
+			return parentScope.DefaultConstruct();
 		}
-		public bool IsActive {
-			get {
-				// A scope that is not set active itself reports its parent's state, so activity
-				// set on an outer scope covers nested blocks.
-				if (!isActive && parentScope != null)
-					return parentScope.IsActive;
-				
-				return isActive;
-			}
-			set {
-				isActive = value;
-			}
+		public bool IsActive() {
+			// A scope that is not set active itself reports its parent's state, so activity
+			// set on an outer scope covers nested blocks.
+			if (!isActive && parentScope != null)
+				return parentScope.IsActive();
+			
+			return isActive;
 		}
-		internal LibraryLoader ScriptFile {
-			get {
-				return loader;
-			}
+		public void SetActive(bool value) {
+			isActive = value;
+		}
+		internal LibraryLoader ScriptFile() {
+			return loader;
 		}
 		internal IStatement GetStatement {
 			get {
@@ -574,10 +541,8 @@ namespace Converters {
 			}
 		}
 
-		public PluginManager Plugins {
-			get {
-				return parentScope.Plugins;
-			}
+		public PluginManager Plugins() {
+			return parentScope.Plugins();
 		}
 		public virtual IItReferedPhrase Phrase { 
 			get {
@@ -593,19 +558,15 @@ namespace Converters {
 			}
 		}
 
-		public virtual bool IsReferred {
-			get {
-				if (parentScope is IReferredPhraseHolder) {
-					return (parentScope as IReferredPhraseHolder).IsReferred;
-				}
-				return false;
+		public virtual bool IsReferred() {
+			if (parentScope is IReferredPhraseHolder) {
+				return (parentScope as IReferredPhraseHolder).IsReferred();
 			}
+			return false;
 		}
 
-		public LanderoFile CurrentFile {
-			get {
-				return file;
-			}
+		public LanderoFile CurrentFile() {
+			return file;
 		}
 
 		public virtual void ApplyPType (PType type) {
@@ -631,21 +592,19 @@ namespace Converters {
 			}
 		}
 
-		public bool HasReturnedValue {
-			get {
-				return scopeEnd == ScopeEnds.ReturnedValue;
-			}
+		public bool HasReturnedValue() {
+			return scopeEnd == ScopeEnds.ReturnedValue;
 		}
 		internal void DeclareVariable(PVariable variable) {
 			// Each registration uses a fresh VariableTokenFactory. Removing a name removes that
 			// factory type's rule for the name.
-			loader.A().KeywordRules().A(new VariableTokenFactory(variable), variable.Name);
+			loader.Matcher().KeywordRules().Add(new VariableTokenFactory(variable), variable.Name);
 		}
 		internal void UndeclareVariable(PVariable variable) {
-			loader.A().KeywordRules().C<VariableTokenFactory>(variable.Name);
+			loader.Matcher().KeywordRules().RemoveIfType<VariableTokenFactory>(variable.Name);
 		}
 		public bool TryGetVerb (string name, out 動詞語 verb) {
-			return this.CurrentFile.References.VerbList.A(name, out verb);
+			return this.CurrentFile().References.VerbList.TryGetVerb(name, out verb);
 		}
 	}
 }

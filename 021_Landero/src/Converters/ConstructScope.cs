@@ -11,7 +11,7 @@ namespace Converters
 {
     /// <summary>
     /// Scope for one construct instance: fields live in a flat slot array indexed by each field's
-    /// SlotIndex, with names not bound to a slot kept in Locals.
+    /// offset, with names not bound to a slot kept in Locals.
     /// </summary>
     internal class ConstructScope: ScriptScope
     {  
@@ -52,13 +52,13 @@ namespace Converters
                 {
                     // The index is written onto the shared field definition, so the last scope
                     // built for this construct decides the slot numbers every scope uses.
-                    fld.SlotIndex = i++;
+                    fld.offset = i++;
                 }
                 if (includeStatic)
                 {
                     foreach (フィールド変数定義 fld in construct.StaticVariables)
                     {
-                        fld.SlotIndex = i++;
+                        fld.offset = i++;
                     }
                 }
             }
@@ -106,16 +106,16 @@ namespace Converters
                     }
                 }
                 //上記以外
-                if (field.SlotIndex == -1)
+                if (field.offset == -1)
                 {
                     return Locals.TryGetValue(field, out value);
                 }
                 else
                 {
                     // A slot never assigned reports a miss even though the array holds null.
-                    if (fieldAssigned[field.SlotIndex])
+                    if (fieldAssigned[field.offset])
                     {
-                        value = fieldValues[field.SlotIndex];
+                        value = fieldValues[field.offset];
                         return true;
                     }
                     value = null;
@@ -149,7 +149,7 @@ namespace Converters
                     else
                     {
                         //上記以外
-                        if (l_fld.SlotIndex == -1)
+                        if (l_fld.offset == -1)
                         {
                             Locals[l_fld] = value;
                         }
@@ -157,8 +157,8 @@ namespace Converters
                         {
                             // Set the value and the assigned flag together so ReadField sees the
                             // slot as filled.
-                            fieldValues[l_fld.SlotIndex] = value;
-                            fieldAssigned[l_fld.SlotIndex] = true;
+                            fieldValues[l_fld.offset] = value;
+                            fieldAssigned[l_fld.offset] = true;
                         }
                         return true;
                     }

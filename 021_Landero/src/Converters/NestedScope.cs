@@ -16,16 +16,16 @@ namespace Converters
             ParentScope = parent;
         }
 
-        protected void AssignLocal(global::Landero.Model.PVariable variable, global::Landero.ILanderoValue value, global::Landero.Model.PVariable local)
+        protected void AssignLocal(global::Landero.Model.PVariable variable, global::Landero.ILanderoValue value, global::Landero.Model.PInnerVariable local)
         {
-            // SlotIndex of -1 means the variable has no slot and is kept in Locals.
-            if (local.SlotIndex == -1)
+            // A slot index (aok) of -1 means the variable has no slot and is kept in Locals.
+            if (local.aok == -1)
             {
                 Locals[variable] = value;
             }
             else
             {
-                localValues[local.SlotIndex] = value;
+                localValues[local.aok] = value;
             }
         }
 

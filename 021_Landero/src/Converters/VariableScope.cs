@@ -29,10 +29,10 @@ namespace Converters
         {
             // Only inner variables of this scope's own list with a slot are read here; others go
             // to the base scope.
-            if (variable.InnerVariables == variables && variable.SlotIndex != -1)
+            if (variable.InnerVariables == variables && variable.aok != -1)
             {
                 // A slot never written reads as null and still counts as found.
-                value = localValues[variable.SlotIndex];
+                value = localValues[variable.aok];
                 return true;
             }
             return base.ReadInner(variable, out value);
@@ -43,7 +43,7 @@ namespace Converters
             if (variable.Kind == VariableKind.Inner)
             {
                 PInnerVariable inner = variable as PInnerVariable;
-                if (inner.InnerVariables == variables && inner.SlotIndex != -1)
+                if (inner.InnerVariables == variables && inner.aok != -1)
                 {
                     AssignLocal(variable, value, inner);
                     return true;
@@ -124,7 +124,7 @@ namespace Converters
                 // name.
                 if (ExecutionFrame() != null)
                 {
-                    ExecutionFrame().KeywordRules().A((IPhraseResolver)new Rules.VariableTokenFactory(variable), variable.Name);
+                    ExecutionFrame().KeywordRules().Add((IPhraseResolver)new Rules.VariableTokenFactory(variable), variable.Name);
                 }
             }
             else

@@ -17,7 +17,7 @@ namespace KeywordRules
         /// parent is the lookup scope; outer receives control-flow state and supplies ErrorInfo,
         /// replacing the value copied from parent.
         /// </summary>
-        internal BlockScope(ScriptEngine engine, global::Converters.ScriptScope parent, global::Converters.ScriptScope outer, Landero.Model.ブロック句 phrase) : base(engine, parent , phrase.aqn)
+        internal BlockScope(ScriptEngine engine, global::Converters.ScriptScope parent, global::Converters.ScriptScope outer, Landero.Model.ブロック句 phrase) : base(engine, parent , phrase.VariableList)
         {
             parentScope = outer;
             block = phrase;

@@ -1,7 +1,5 @@
 using System.Windows.Forms;
 
-using Brirevo.Ire;
-
 namespace Landero {
 	public class DefaultUIThreadInvoker : IUIThreadInvoker, IIreHostService {
 		public DefaultUIThreadInvoker() {

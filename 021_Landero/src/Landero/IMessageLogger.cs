@@ -1,6 +1,4 @@
-using Landero.ComponentModel;
 using Landero.TypeModel;
-using Quamelio.Hosting;
 
 namespace Landero
 {

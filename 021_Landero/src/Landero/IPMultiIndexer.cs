@@ -1,5 +1,5 @@
 using Landero;
-using Landero.Model.Phrase;
+using Landero.Model;
 
 namespace Landero
 {

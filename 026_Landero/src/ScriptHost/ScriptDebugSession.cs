@@ -39,7 +39,7 @@ namespace ScriptHost
 
 			foreach(var callee in scope.GetCallStack())
 			{
-				CodeRange range = callee.Range;
+				Landero.Model.CodeRange range = callee.Range;
 				CodePosition start = range.Start;
 				builder.Append(StringTable.StringValue51() + callee.Procedure.Construct.LanderoFile.FullName + StringTable.StringValue52());
 				// Every call-stack frame's procedure must be a 手順定義, or this cast throws.

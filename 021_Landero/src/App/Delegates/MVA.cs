@@ -111,10 +111,7 @@ namespace App.Delegates
             set;
         }
 
-        bool IsReferred
-        {
-            get;
-        }
+        bool IsReferred();
     }
 
     internal interface IPhraseResolver
@@ -191,10 +188,7 @@ namespace App.Delegates
         Landero.TypeModel.MatchState MatchProcedure(Landero.TypeModel.IProcedurePrototype prototype, out Landero.TypeModel.手順定義 procedure);
         bool TryGetProcedure(string name, out Landero.Model.Procedure procedure);
 
-        Landero.Model.Construct DefaultConstruct
-        {
-            get;
-        }
+        Landero.Model.Construct DefaultConstruct();
     }
 
     internal interface IOperandMatcher

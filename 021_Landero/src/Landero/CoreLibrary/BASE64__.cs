@@ -59,18 +59,18 @@ namespace Landero.CoreLibrary
 
         [自分から]
         [手順名("画像へ", "変換")]
-        public Landero.RuntimeModel.プロデル画像 画像へ変換([を] string BASE64文字列)
+        public WinControl.プロデル画像 画像へ変換([を] string BASE64文字列)
         {
             // Image, icon and sound conversions all decode through バイナリ配列へ変換, so invalid Base64
             // fails there before the media object is built.
-            return new Landero.RuntimeModel.プロデル画像(バイナリ配列へ変換(BASE64文字列));
+            return new WinControl.プロデル画像(バイナリ配列へ変換(BASE64文字列));
         }
 
         [自分から]
         [手順名("アイコンへ", "変換")]
-        public Landero.RuntimeModel.プロデルアイコン アイコンへ変換([を] string BASE64文字列)
+        public WinControl.プロデルアイコン アイコンへ変換([を] string BASE64文字列)
         {
-            return new Landero.RuntimeModel.プロデルアイコン(バイナリ配列へ変換(BASE64文字列));
+            return new WinControl.プロデルアイコン(バイナリ配列へ変換(BASE64文字列));
         }
 
         [自分から]

@@ -97,6 +97,22 @@ namespace Landero.CoreLibrary
 			}
 		}
 
+		[自分を][補語("大きい順に"), 並べ替える動詞]
+		public override void 大きい順に並べ替える()
+		{
+			// The numeric ordering of 小さい順に並べ替える, reversed.
+			if (typeof(T) == WKTypes.String || typeof(T) == WKTypes.ILanderoValue)
+			{
+				double[] rawArray = this.ToTypedArray<double>();
+				Array.Sort(rawArray, ReverseComparer<double>.Reversed);
+				this.SetElements(rawArray);
+			}
+			else
+			{
+				this.EnsureAsList().Sort(ReverseComparer<T>.Reversed);
+			}
+		}
+
 		[自分を][補語("昇順に"), 並べ替える動詞]
 		public override void 昇順に並べ替える()
 		{
@@ -784,7 +800,7 @@ namespace Landero.CoreLibrary
 
 			foreach (var item in list)
 			{
-				this.SetPItem(i, PConverter.ConvertTo(item));
+				this.SetPItem(i, PConverter.ToLanderoValue(item));
 				i++;
 			}
 		}
@@ -814,7 +830,7 @@ namespace Landero.CoreLibrary
 
 			for (int i = 0; i < cnt; i++)
 			{
-				SetPItem(i + 1, PConverter.ConvertTo(m.GetValue(i)));
+				SetPItem(i + 1, PConverter.ToLanderoValue(m.GetValue(i)));
 			}
 		}
 
@@ -847,10 +863,10 @@ namespace Landero.CoreLibrary
 				}
 				else
 				{
-					target = PConverter.ConvertTo(item);
+					target = PConverter.ToLanderoValue(item);
 				}
 
-				PConverter.CastContents(elementPType, ref target);
+				PConverter.TryCast(elementPType, ref target);
 
 				this.SetPItem(i + 1, target);
 			}

@@ -23,13 +23,13 @@ namespace Landero.CoreLibrary
         internal 辞書(IDictionary c)
             : this()
         {
-            // Each key goes through PConverter.B before the cast to TKey, while values are cast
+            // Each key goes through PConverter.ToLanderoValue before the cast to TKey, while values are cast
             // directly. Entries.Add throws on a duplicate, so two source keys that convert to the
             // same TKey fail the whole construction.
             foreach (object key in c.Keys)
             {
                 object value = c[key];
-                TKey tkey = PConverter.CastTo<TKey>(PConverter.B(key));
+                TKey tkey = PConverter.CastTo<TKey>(PConverter.ToLanderoValue(key));
                 TValue tvalue = PConverter.CastTo<TValue>(value);
                 Entries.Add(tkey, tvalue);
             }

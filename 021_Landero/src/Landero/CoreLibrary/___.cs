@@ -514,7 +514,7 @@ namespace Landero.CoreLibrary
 				dims[dimension] = i;
 				if (rank == dimensionCount - 1)
 				{
-					destArray.SetValue(PConverter.ConvertToManaged((IPConvertable)pitem, elementType), dims);
+					destArray.SetValue(PConverter.ToManagedValue((IPConvertable)pitem, elementType), dims);
 				}
 				else
 				{
@@ -525,7 +525,7 @@ namespace Landero.CoreLibrary
 					else
 					{
 						dims[dimension + 1] = 0;
-						destArray.SetValue(PConverter.ConvertToManaged((IPConvertable)pitem, elementType), dims);
+						destArray.SetValue(PConverter.ToManagedValue((IPConvertable)pitem, elementType), dims);
 					}
 				}
 			}

@@ -939,7 +939,7 @@ namespace Landero.CoreLibrary
                 }
                 else
                 {
-                    array[i] = PConverter.ConvertValue<U>((IPConvertable)GetPItem(i + 1));
+                    array[i] = PConverter.ConvertTo<U>((IPConvertable)GetPItem(i + 1));
                 }
             }
             return array;
@@ -972,7 +972,7 @@ namespace Landero.CoreLibrary
                 {
                     item = PConverter.ToLanderoValue(val);
                 }
-                PConverter.CastToType(ref item, elementType);
+                PConverter.TryCast(elementType, ref item);
                 SetPItem(i + 1, item);
             }
         }

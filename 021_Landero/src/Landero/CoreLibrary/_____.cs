@@ -87,6 +87,22 @@ namespace Landero.CoreLibrary
 			}
 		}
 
+		[自分を][補語("大きい順に"), 並べ替える動詞]
+		public override void 大きい順に並べ替える()
+		{
+			// The numeric ordering of 小さい順に並べ替える, reversed.
+			if (typeof(T) == WKTypes.String || typeof(T) == WKTypes.ILanderoValue)
+			{
+				double[] rawArray = this.ToTypedArray<double>();
+				Array.Sort(rawArray, ReverseComparer<double>.Reversed);
+				this.SetElements(rawArray);
+			}
+			else
+			{
+				Array.Sort(this.rawArray, ReverseComparer<T>.Reversed);
+			}
+		}
+
 		[自分を][補語("昇順に"), 並べ替える動詞]
 		public override void 昇順に並べ替える()
 		{
@@ -432,10 +448,10 @@ namespace Landero.CoreLibrary
 				}
 				else
 				{
-					target = PConverter.ConvertTo(item);
+					target = PConverter.ToLanderoValue(item);
 				}
 
-				PConverter.CastContents(elementType, ref target);
+				PConverter.TryCast(elementType, ref target);
 				this.SetPItem(i + 1, target);
 			}
 		}
@@ -448,7 +464,7 @@ namespace Landero.CoreLibrary
 		/// </summary>
 		public override ILanderoValue GetPItem(int index1)
 		{
-			return PConverter.ConvertTo(this[index1]);
+			return PConverter.ToLanderoValue(this[index1]);
 		}
 
 		public override void SetPItem(int index1, ILanderoValue value)
@@ -486,7 +502,7 @@ namespace Landero.CoreLibrary
 
 			for (int i = 0; i < cnt; i++)
 			{
-				SetPItem(i + 1, PConverter.ConvertTo(m.GetValue(i)));
+				SetPItem(i + 1, PConverter.ToLanderoValue(m.GetValue(i)));
 			}
 		}
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using brirevo.Host.Objects;
 using LP = RaldeFen.言語調整.言語調整_文字列関連操作;
 namespace Landero.CoreLibrary {
 	/// <summary>
@@ -408,7 +407,7 @@ namespace Landero.CoreLibrary {
 		/// <returns>ひらがなならば真。</returns>
 		[手順]
 		public static bool ひらがなである([がAttribute] string 内容) {
-			return StringUtils.A(内容);
+			return StringUtils.IsHiragana(内容);
 		}
 		/// <summary>
 		/// カタカナだったら真を返します。
@@ -417,7 +416,7 @@ namespace Landero.CoreLibrary {
 		/// <returns>カタカナならば真。</returns>
 		[手順]
 		public static bool カタカナである([がAttribute] string 内容) {
-			return StringUtils.a(内容);
+			return StringUtils.IsKatakana(内容);
 		}
 		/// <summary>
 		/// 内容が半角だったら真を返します。
@@ -428,7 +427,7 @@ namespace Landero.CoreLibrary {
 		/// <returns>半角ならば真。</returns>
 		[手順]
 		public static bool 半角である([がAttribute] string 内容) {
-			return StringUtils.C(内容);
+			return StringUtils.IsHalfWidth(内容);
 		}
 		/// <summary>
 		/// 内容が全角だったら真を返します。
@@ -439,7 +438,7 @@ namespace Landero.CoreLibrary {
 		/// <returns>全角ならば真。</returns>
 		[手順]
 		public static bool 全角である([がAttribute] string 内容) {
-			return StringUtils.b(内容);
+			return StringUtils.IsFullWidth(内容);
 		}
 
 		/// <summary>
@@ -449,7 +448,7 @@ namespace Landero.CoreLibrary {
 		/// <returns>アルファベットならば真。</returns>
 		[手順]
 		public static bool アルファベットである([がAttribute] string 内容) {
-			return StringUtils.B(内容);
+			return StringUtils.IsAlphabet(内容);
 		}
 
         /// <summary>

@@ -99,7 +99,7 @@ namespace Landero.Model
             }
             else
             {
-                _Text = text.Substring(range.Start.CharPosition + 1, range.Length - 2);
+                _Text = text.Substring(range.Start.Index + 1, range.Length - 2);
             }
         }
 

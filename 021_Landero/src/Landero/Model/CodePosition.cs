@@ -38,7 +38,7 @@ namespace Landero.Model
         /// 解析カーソルの現在位置から作ります。
         /// </summary>
         internal CodePosition(ParseCursor cursor)
-            : this(cursor.Line + 1, cursor.ColumnInLine, cursor.Position)
+            : this(cursor.Line() + 1, cursor.ColumnInLine(), cursor.Position())
         {
         }
 

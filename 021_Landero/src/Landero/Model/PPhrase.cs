@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Landero.TypeModel;
-using Landero.Naked;
 
 namespace Landero.Model
 {
@@ -265,11 +264,6 @@ namespace Landero.Model
             return result;
         }
 
-        internal static IPhrase GetPhraseFast(_FastList<IPhrase> phrases)
-        {
-            return CreatePhrase(phrases.ToCollection());
-        }
-
         internal static IPhrase CreatePhrase(ICollection<IPhrase> phrases)
         {
             if (phrases.Count == 0)
@@ -468,7 +462,7 @@ namespace Landero.Model
             PhraseTypes pt;
             if (!g_ttype.TryGetValue(t, out pt))
             {
-                var ptattr = PTypePlugin.GetCustomAttribute<TokenKindAttribute>(t, true);
+                var ptattr = (TokenKindAttribute)Attribute.GetCustomAttribute(t, typeof(TokenKindAttribute), true);
                 if (ptattr != null)
                     pt = ptattr.PhraseType;
                 else

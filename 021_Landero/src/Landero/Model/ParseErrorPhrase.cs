@@ -1,5 +1,3 @@
-using Landero.Naked;
-using utils;
 
 namespace Landero.Model
 {

@@ -1,4 +1,3 @@
-using Landero.Naked;
 using Landero.TypeModel;
 
 namespace Landero.Model

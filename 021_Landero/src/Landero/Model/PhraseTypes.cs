@@ -398,6 +398,7 @@ namespace Landero
         SpecialPhrase = 281,
         SpecialSentence = 282,
         SquareBracketed = 283,
+        四角囲い句 = SquareBracketed,
         StaticCall = 284,
         String = 285,
         StringLiteral = 286,

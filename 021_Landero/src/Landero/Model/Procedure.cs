@@ -7,7 +7,7 @@ namespace Landero.Model
     /// <summary>
     /// スクリプトで定義された手順を表します。
     /// </summary>
-    public class Procedure : 手順定義, ICodeElement, IStatementContainer, ICodeElementContainer, INamedElement
+    public class Procedure : 手順定義, IDeclarationCode, ITreatElement
     {
         /// <summary>
         /// 手順の種類です。英語名と日本語名は同じ値を持ちます。
@@ -53,6 +53,8 @@ namespace Landero.Model
         private TypingMode returnTypingMode;
         private bool isFixedSuffix;
         private IComplement[] complements = new IComplement[0];
+        private IUserParameter[] parameters = new IUserParameter[0];
+        private List<アノテーション文> annotationList;
         private AccessModifiers modifier;
         private readonly StatementCollection statements = new StatementCollection();
         private readonly VariableList localVariables = new VariableList();
@@ -154,12 +156,52 @@ namespace Landero.Model
         }
 
         /// <summary>
-        /// 補語定義を設定します。
+        /// 見出しに書かれた仮引数 (補語定義) を設定します。
         /// </summary>
-        public void SetComplements(IList<IComplement> parameters)
+        public void SetComplements(IList<IUserParameter> parameters)
         {
+            this.parameters = new IUserParameter[parameters.Count];
+            parameters.CopyTo(this.parameters, 0);
             complements = new IComplement[parameters.Count];
-            parameters.CopyTo(complements, 0);
+            for (int i = 0; i < parameters.Count; i++)
+            {
+                complements[i] = parameters[i];
+            }
+        }
+
+        /// <summary>
+        /// 見出しに書かれた仮引数の一覧を取得します。
+        /// </summary>
+        public IUserParameter[] Parameters
+        {
+            get { return parameters; }
+        }
+
+        /// <summary>
+        /// 戻り値の型の決め方 (宣言されたか、推論するか) を取得します。
+        /// </summary>
+        public TypingMode GetTypingMode()
+        {
+            return returnTypingMode;
+        }
+
+        /// <summary>
+        /// 見出しを構成する句を取得または設定します。
+        /// </summary>
+        public IPhrase[] HeaderPhrases { get; set; }
+
+        /// <summary>
+        /// はじめの手順の見出しに書かれた、継承元を作るときの引数の式を取得または設定します。
+        /// </summary>
+        public List<IPhrase> ConstructorParamList { get; set; }
+
+        /// <summary>
+        /// 本体の各行の前に置く字下げを取得または設定します。
+        /// </summary>
+        public string Indent
+        {
+            get { return statements.Indent; }
+            set { statements.Indent = value; }
         }
 
         /// <summary>
@@ -175,11 +217,6 @@ namespace Landero.Model
                 localVariables.Add(variable);
             }
             return variable;
-        }
-
-        public void SetModifier(AccessModifiers value)
-        {
-            modifier = value;
         }
 
         #region 手順定義
@@ -236,6 +273,75 @@ namespace Landero.Model
 
         #endregion
 
+        #region 宣言
+
+        AccessModifiers IDeclarationCode.Modifier
+        {
+            get { return modifier; }
+            set { modifier = value; }
+        }
+
+        /// <summary>
+        /// 手順に付けられた注釈の一覧を取得します。
+        /// </summary>
+        public List<アノテーション文> AnnotationList
+        {
+            get
+            {
+                if (annotationList == null)
+                {
+                    annotationList = new List<アノテーション文>();
+                }
+                return annotationList;
+            }
+        }
+
+        /// <summary>
+        /// 手順に付けられた注釈の名前の一覧を取得します。
+        /// </summary>
+        public List<string> Annotations
+        {
+            get
+            {
+                List<string> result = new List<string>();
+                if (annotationList != null)
+                {
+                    foreach (アノテーション文 annotation in annotationList)
+                    {
+                        result.Add(annotation.名前);
+                    }
+                }
+                return result;
+            }
+        }
+
+        /// <summary>
+        /// 手順の中の行番号を、ファイルの行番号にして取得します。
+        /// </summary>
+        public int GetLineNo(int localLineNo)
+        {
+            return localLineNo + (Range.Start.LineNo + 1);
+        }
+
+        /// <summary>
+        /// 見出しの句と本体の文を巡回者に渡します。一つでも扱われれば真を返します。
+        /// </summary>
+        public bool Treat<T>(ICodeModelWalker<T> walker, T element) where T : class
+        {
+            bool treated = false;
+            if (HeaderPhrases != null && walker.Walk(HeaderPhrases, element))
+            {
+                treated = true;
+            }
+            if (statements.Walk<T>(walker, element))
+            {
+                treated = true;
+            }
+            return treated;
+        }
+
+        #endregion
+
         #region コード要素
 
         /// <summary>
@@ -243,7 +349,7 @@ namespace Landero.Model
         /// </summary>
         public CodeRange HeaderRange { get; set; } = CodeRange.Empty;
 
-        public CodeRange Range
+        public virtual CodeRange Range
         {
             get { return CodeRange.Combine(HeaderRange, statements.GetRange()); }
         }

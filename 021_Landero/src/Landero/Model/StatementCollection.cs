@@ -121,6 +121,48 @@ namespace Landero.Model
         }
 
         /// <summary>
+        /// 全ての文を巡回者に渡します。一つでも扱われれば真を返します。
+        /// </summary>
+        public bool Walk<T>(ICodeModelWalker<T> walker, T element) where T : class
+        {
+            // Every statement is visited even after a match, as Construct.Treat does.
+            bool treated = false;
+            foreach (IStatement statement in this)
+            {
+                if (statement is IRefactorableElement)
+                {
+                    if (walker.Walk(statement as IRefactorableElement, element))
+                    {
+                        treated = true;
+                    }
+                }
+                else if (statement is IPhraseContainer)
+                {
+                    if (walker.Walk((statement as IPhraseContainer).Phrases, element))
+                    {
+                        treated = true;
+                    }
+                }
+                else if (statement is ITreatElement && walker.Visit(statement as ITreatElement, element))
+                {
+                    if ((statement as ITreatElement).Treat<T>(walker, element))
+                    {
+                        treated = true;
+                    }
+                }
+            }
+            return treated;
+        }
+
+        /// <summary>
+        /// 巡回者にこの文の一覧を扱わせます。<see cref="Walk{T}"/> と同じです。
+        /// </summary>
+        public bool Treat<T>(ICodeModelWalker<T> walker, T element) where T : class
+        {
+            return Walk<T>(walker, element);
+        }
+
+        /// <summary>
         /// 文を書かれたとおりに連ねた文字列を返します。
         /// </summary>
         public override string ToString()

@@ -1,5 +1,3 @@
-using Landero.Naked;
-using utils;
 using Landero.TypeModel;
 
 namespace Landero.Model

@@ -1,4 +1,3 @@
-using utils;
 using Landero.TypeModel;
 using Landero.CoreLibrary;
 

@@ -1,5 +1,4 @@
 using System.Text;
-using Landero.Naked;
 using Landero.TypeModel;
 using Landero.CoreLibrary;
 

@@ -227,7 +227,7 @@ namespace Landero.Parser
                                         {
                                             if (modifierAction == AccessModifiers.Private)
                                             {
-                                                ApplyInitialValue(element, result_fieldPhrase);
+                                                MergeVariableType(element, result_fieldPhrase);
                                             }
                                         }
 
@@ -711,7 +711,7 @@ namespace Landero.Parser
                 // undeclared again afterwards.
                 if (cursor.IsSecondaryKind(NodeKind.Group))
                 {
-                    result.GetVariableTable();
+                    result.DeclareLocals();
                     phraseList.Add(cursor.CurrentToken());
                     cursor.TryAdvance();
 

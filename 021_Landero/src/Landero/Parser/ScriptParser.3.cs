@@ -228,7 +228,7 @@ namespace Landero.Parser
                 // type text, whether it came from である or from the colon.
                 if(gomi != null && gomi.LanderoType == null)
                 {
-                    adf.Add(new PendingTypeEntry(pVariable, gomi.ActualText, context));
+                    pendingTypeFixes.Add(new PendingTypeEntry(pVariable, gomi.ActualText, context));
                 }
                 src.TryAdvance();
 
@@ -442,7 +442,7 @@ namespace Landero.Parser
                 // A type that is not resolved yet is queued in adf under the parameter name.
                 if(result != null && result.LanderoType == null)
                 {
-                    adf.Add(new PendingTypeEntry(result, name.Name, context));
+                    pendingTypeFixes.Add(new PendingTypeEntry(result, name.Name, context));
                 }
             }
             else if(src.IsPhraseType(PhraseTypes.コロン字句))
@@ -846,7 +846,7 @@ namespace Landero.Parser
 
                     if(protogonist is IItReferedPhrase)
                     {
-                        RegisterItReference(context, protogonist as IItReferedPhrase);
+                        SetItReference(context, protogonist as IItReferedPhrase);
                     }
                 }
 

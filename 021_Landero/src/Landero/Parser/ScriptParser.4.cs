@@ -24,7 +24,7 @@ namespace Landero.Parser
 		{
 			if (p is IVariableToken)
 			{
-				this.ApplyInferredType((p as IVariableToken).Variable, q);
+				this.MergeVariableType((p as IVariableToken).Variable, q);
 				return;
 			}
 			if (p is ObjectAccessPhrase)
@@ -85,11 +85,11 @@ namespace Landero.Parser
 						if (u.IsNumberType)
 						{
 							s = PTypeArray.GetInstance(null, PTypeArray.ArrayKind.Flex);
-							this.ApplyValueType(t, s);
+							this.MergeVariableType(t, s);
 						}
 						else if (u.PrimitiveType == PPrimitiveType.文字列)
 						{
-							this.ApplyValueType(t, PluginManager.GetLanderoType(typeof(辞書)));
+							this.MergeVariableType(t, PluginManager.GetLanderoType(typeof(辞書)));
 						}
 					}
 				}
@@ -292,7 +292,7 @@ namespace Landero.Parser
 			PhraseCollection t = new PhraseCollection();
 			ParseCursor u = p.Clone();
 			StatementCollection v = r.Statements;
-			this.ConsumeWhitespace(p, v);
+			this.TryGetEmpty(p, v);
 			bool w = !p.IsLineBreak();
 			s.IsSingleLine = w;
 			// x: an explicit block end was read. y: an else part has been seen. z: stays true only
@@ -304,7 +304,7 @@ namespace Landero.Parser
 			StatementScope aa = new StatementScope((IVariableStore)q, s);
 			while (!p.IsEnd())
 			{
-				if (!this.ConsumeWhitespace(p, v))
+				if (!this.TryGetEmpty(p, v))
 				{
 					if (p.IsLineBreak())
 					{
@@ -458,7 +458,7 @@ namespace Landero.Parser
 							s.CaseList.Add(r);
 							continue;
 						}
-						if (!this.ParseCodeBlockElements(v, p, aa))
+						if (!this.TrySplitStatements(v, p, aa))
 						{
 							break;
 						}
@@ -782,7 +782,7 @@ namespace Landero.Parser
 				if (!(v is IVariableToken))
 				{
 					IPhrase ae = v;
-					PVariable af = this.ResolveVariablePhrase(ae, null, false, out v, z);
+					PVariable af = this.ParseWriteReceiver(ae, null, false, out v, z);
 					if (af != null)
 					{
 						if (u.UsesCountVariable)
@@ -803,14 +803,14 @@ namespace Landero.Parser
 				}
 				else if (u.UsesCountVariable)
 				{
-					this.ApplyTypeToPhrase(v, y);
+					this.ApplyTypeToPhrase2(v, y);
 				}
 				else if (q)
 				{
 					PType ah = u.GetIterateType();
 					if (ah != null)
 					{
-						this.ApplyTypeToPhrase(v, ah);
+						this.ApplyTypeToPhrase2(v, ah);
 					}
 				}
 			}
@@ -882,7 +882,7 @@ namespace Landero.Parser
 				{
 					// Positive result means a new indented line starts, where end markers are
 					// checked; negative means content continues on the current line.
-					int al = this.ConsumeIndentedWhitespace(s, ac);
+					int al = this.ScanIndentForStatements(s, ac);
 					if (al != 0)
 					{
 						if (al > 0)
@@ -906,7 +906,7 @@ namespace Landero.Parser
 								break;
 							}
 						}
-						else if (s.IsTokenKind(NodeKind.Literal) || !this.ParseCodeBlockElements(ac, s, z))
+						else if (s.IsTokenKind(NodeKind.Literal) || !this.TrySplitStatements(ac, s, z))
 						{
 							break;
 						}
@@ -971,7 +971,7 @@ namespace Landero.Parser
 			bool v = false;
 			while (!q.IsEnd())
 			{
-				int w = this.ConsumeIndentedWhitespace(q, u);
+				int w = this.ScanIndentForStatements(q, u);
 				if (w != 0)
 				{
 					Landero.Model.Statement.SwitchCaseBase x = null;
@@ -1072,7 +1072,7 @@ namespace Landero.Parser
 							// until the line break.
 							while (!q.IsEnd())
 							{
-								if (!this.ConsumeWhitespace(q, u))
+								if (!this.TryGetEmpty(q, u))
 								{
 									if (q.IsLineBreak() || q.IsPhraseType(PhraseTypes.カンマ字句))
 									{
@@ -1093,7 +1093,7 @@ namespace Landero.Parser
 								}
 							}
 						}
-						else if (!this.ParseCodeBlockElements(u, q, r))
+						else if (!this.TrySplitStatements(u, q, r))
 						{
 							break;
 						}
@@ -1131,7 +1131,7 @@ namespace Landero.Parser
 			StatementCollection x = w.Statements;
 			while (!q.IsEnd())
 			{
-				int y = this.ConsumeIndentedWhitespace(q, x);
+				int y = this.ScanIndentForStatements(q, x);
 				if (y != 0)
 				{
 					if (y > 0)
@@ -1148,7 +1148,7 @@ namespace Landero.Parser
 							break;
 						}
 					}
-					else if (!this.ParseCodeBlockElements(x, q, t))
+					else if (!this.TrySplitStatements(x, q, t))
 					{
 						break;
 					}

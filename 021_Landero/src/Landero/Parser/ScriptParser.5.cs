@@ -36,7 +36,7 @@ namespace Landero.Parser
                 // A positive result means a new line began at block indentation, so the line has
                 // to be checked for a block end or the handler keyword. A negative result means
                 // code sits on the current line.
-                int result = this.ConsumeIndentedWhitespace(p, collection);
+                int result = this.ScanIndentForStatements(p, collection);
                 if (result == 0)
                 {
                     continue;
@@ -62,7 +62,7 @@ namespace Landero.Parser
                 phrases.Add(p.CurrentToken());
                 // A failed element stops the body loop. The handler section is then read from
                 // wherever the cursor stopped.
-                if (!this.ParseCodeBlockElements(collection, p, q))
+                if (!this.TrySplitStatements(collection, p, q))
                 {
                     break;
                 }
@@ -87,7 +87,7 @@ namespace Landero.Parser
             {
                 while (!p.IsEnd())
                 {
-                    int result = this.ConsumeIndentedWhitespace(p, collection2);
+                    int result = this.ScanIndentForStatements(p, collection2);
                     if (result == 0)
                     {
                         continue;
@@ -116,7 +116,7 @@ namespace Landero.Parser
                         collection2.Add(item);
                         break;
                     }
-                    if (!this.ParseCodeBlockElements(collection2, p, q))
+                    if (!this.TrySplitStatements(collection2, p, q))
                     {
                         break;
                     }
@@ -1055,7 +1055,7 @@ namespace Landero.Parser
                     // the method, so later member lookups on it resolve.
                     if (method != null && method.GetReceiverComplement() != null && ((IComplementOwner)prototype).TryGetPhrase(((実補語定義型)method.GetReceiverComplement()).Particle, out IPhrase target))
                     {
-                        this.ApplyTypeToPhrase(target, method.DeclaringType);
+                        this.ApplyTypeToPhrase2(target, method.DeclaringType);
                     }
                     if (verb.IsMatch(ReservedVerbs.作る))
                     {
@@ -1111,7 +1111,7 @@ namespace Landero.Parser
                     // resolved to variables. Tokens that are already variables are skipped.
                     if (typeof(PVariableName).IsAssignableFrom(definition.ManagedValueType) && ((IComplementOwner)expression.Expression).TryGetPhrase(definition.Particle, out IPhrase value) && value is ILiteralPhrase && !(value is IVariableToken))
                     {
-                        PVariable variable = this.ResolveVariablePhrase(value, null, false, out IPhrase replaced, statements);
+                        PVariable variable = this.ParseWriteReceiver(value, null, false, out IPhrase replaced, statements);
                         if (variable != null)
                         {
                             Sentence sentence = expression.Expression.BaseSentence;

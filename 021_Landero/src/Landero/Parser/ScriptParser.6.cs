@@ -49,7 +49,7 @@ namespace Landero.Parser
                     && phrase is ILiteralPhrase && !(phrase is IVariableToken))
                 {
                     IPhrase newPhrase;
-                    var variable = this.ResolveVariablePhrase(phrase, null, false, out newPhrase, context);
+                    var variable = this.ParseWriteReceiver(phrase, null, false, out newPhrase, context);
                     if (variable != null)
                     {
                         var sentence = callExpression.Expression.BaseSentence;

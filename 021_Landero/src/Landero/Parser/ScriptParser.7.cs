@@ -20,7 +20,7 @@ namespace Landero.Parser
             // The current token is skipped before anything else is read; if that leaves a
             // terminator or a particle, there is no member to access and nothing is built.
             p.TryAdvance();
-            if (IsTerminator(p.CurrentCursor()) || isJoshi(p))
+            if (IsTerminator(p.CurrentCursor()) || IsTokenOfType<助詞字句>(p))
             {
                 u = null;
                 return false;

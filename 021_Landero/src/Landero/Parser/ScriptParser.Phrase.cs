@@ -298,7 +298,7 @@ namespace Landero.Parser
                     DeclareFieldStatement dfs = new DeclareFieldStatement(v, exp, left.ToPhraseArray(), ml);
                     if (exp != null)
                     {
-                        this.ApplyInitialValue(v, exp);
+                        this.MergeVariableType(v, exp);
                     }
 
                     IPMemberInfo member;
@@ -343,7 +343,7 @@ namespace Landero.Parser
                         left.Push(exp);
 
                         IStatement ast = ParseAssignmentStatement(left, cursor, context);
-                        this.WrapIncompleteStatement(cursor, receiveLine.Position(), ref ast);
+                        this.AddGenerateIncompleteStatementIf(cursor, receiveLine.Position(), ref ast);
                         construct.CodeList.Add(ast);
 
                         if (cursor.IsPhraseType(PhraseTypes.米印字句))
@@ -499,7 +499,7 @@ namespace Landero.Parser
         /// </summary>
         private void ParseScript(ExecutionContext document)
         {
-            ParseCursor cursor = document.GetVariableTable().A(document.ScriptFile().a());
+            ParseCursor cursor = document.GetVariableTable().CreateCursor(document.ScriptFile().Source());
             document.CurrentFile().a = false;
             string codehead = null;
             PhraseCollection phrases = new PhraseCollection();
@@ -684,7 +684,7 @@ namespace Landero.Parser
         private void ApplyAnnotation(ExecutionContext sf, ParseCursor line)
         {
             var global = sf.DefaultConstruct();
-            var stat = this.A(line, (IDeclarationCode)global);
+            var stat = this.ParseAnnotation(line);
             var name = stat.名前;
             if (name == StringTable.GetString62())
             {
@@ -722,7 +722,7 @@ namespace Landero.Parser
             }
             else if (name == StringTable.GetString64())
             {
-                var registry = sf.GetVariableTable().A();
+                var registry = sf.GetVariableTable().KeywordRules();
                 foreach (string l in stat.A())
                 {
                     registry.Add(OkuriganaRule.Default, l);
@@ -815,7 +815,7 @@ namespace Landero.Parser
                                 break;
                             plugin.LoadTypes(false);
                             option.CurrentFile().References.Add(plugin);
-                            this.A(option.GetVariableTable().A(), (IPNamespace)plugin);
+                            this.A(option.GetVariableTable().KeywordRules(), (IPNamespace)plugin);
                             return;
                         }
 

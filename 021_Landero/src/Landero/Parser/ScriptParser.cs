@@ -112,7 +112,7 @@ namespace Landero.Parser
 			CodeElementCollection cl = part.CodeList;
 			while (!sorc.IsEnd())
 			{
-				Int32 state = ConsumeIndentedWhitespace(sorc, cl);
+				Int32 state = ScanIndentForStatements(sorc, cl);
 				if (state == 0)
 				{
 					continue;
@@ -161,10 +161,10 @@ namespace Landero.Parser
 			// Members must be visible before the body is parsed, and ClearTypeSymbols at the end
 			// takes them out again. Any early return between the two would leave them in the
 			// scope.
-			this.WriteTypeSymbols(cns, constructScope.GetVariableTable().A(), constructScope);
+			this.WriteTypeSymbols(cns, constructScope.GetVariableTable().KeywordRules(), constructScope);
 			while (!sorc.IsEnd())
 			{
-				Int32 state = ConsumeIndentedWhitespace(sorc, cl);
+				Int32 state = ScanIndentForStatements(sorc, cl);
 				if (state == 0)
 				{
 					continue;
@@ -178,7 +178,7 @@ namespace Landero.Parser
 					}
 					if (sorc.IsPhraseType(PhraseTypes.米印字句))
 					{
-						アノテーション文 c1 = this.A(sorc, cns);
+						アノテーション文 c1 = this.ParseAnnotation(sorc);
 						cl.Add(c1);
 						// An annotation with this particular name also passes its trimmed content
 						// to the type.
@@ -224,7 +224,7 @@ namespace Landero.Parser
 					}
 				}
 			}
-			this.ClearTypeSymbols(cns, constructScope.GetVariableTable().A(), constructScope);
+			this.ClearTypeSymbols(cns, constructScope.GetVariableTable().KeywordRules(), constructScope);
 		}
 
 		private Boolean IsSentenceEnd(ParseCursor sorc)
@@ -544,12 +544,12 @@ namespace Landero.Parser
 					break;
 				}
 			}
-			procedureScope.GetVariableTable();
+			procedureScope.DeclareLocals();
 			StatementCollection cl = pro.Statements;
 			cl.Indent = null;
 			while (!sorc.IsEnd())
 			{
-				Int32 state = ConsumeIndentedWhitespace(sorc, cl);
+				Int32 state = ScanIndentForStatements(sorc, cl);
 				if (state == 0)
 				{
 					continue;
@@ -572,7 +572,7 @@ namespace Landero.Parser
 					}
 				}
 				else {
-					if (!this.ParseCodeBlockElements(cl, sorc, procedureScope))
+					if (!this.TrySplitStatements(cl, sorc, procedureScope))
 					{
 						break;
 					}
@@ -613,7 +613,7 @@ namespace Landero.Parser
 			CodeElementCollection cl = property.CodeList;
 			while (!sorc.IsEnd())
 			{
-				Int32 state = ConsumeIndentedWhitespace(sorc, cl);
+				Int32 state = ScanIndentForStatements(sorc, cl);
 				if (state == 0)
 				{
 					continue;

@@ -578,7 +578,7 @@ namespace Landero.Parser
 			p.Phrase( null );
 
 			var block = new StatementCollection();
-			ParseStatements( block , buffer , p );
+			TryParseStatements( block , buffer , p );
 
 			p.FinishDeclaring();
 			p.Close();

@@ -1,6 +1,7 @@
 using System;
 using Landero.TypeModel;
-namespace Landero.RuntimeModel
+using Landero.RuntimeModel;
+namespace Landero.CoreLibrary
 {
 
 	/// <summary>
@@ -12,7 +13,7 @@ namespace Landero.RuntimeModel
 		private object __value;
 		private Type __type;
 
-		private static Landero.TypeModel.PType __landeroType = Landero.TypeModel.PluginManager.__GetLanderoType( typeof( 列挙値 ) );
+		private static Landero.TypeModel.PType __landeroType = Landero.TypeModel.PluginManager.GetLanderoType( typeof( 列挙値 ) );
 
 		internal 列挙値( Type type, object value )
 		{
@@ -30,11 +31,11 @@ namespace Landero.RuntimeModel
 		{
 			get
 			{
-				return PConverter.EnumToString( __type, this.__value, false );
+				return PConverter.ToString( this.__value );
 			}
 			set
 			{
-				this.__value = PConverter.StringToEnum( __type, value );
+				this.__value = PConverter.EnumFromString( __type, value );
 			}
 		}
 
@@ -81,9 +82,9 @@ namespace Landero.RuntimeModel
 		/// <param name="b"></param>
 		/// <returns></returns>
 		[除外]
-		bool IPComparable.Compare( IPPrimitiveClass a, CompareTypes b )
+		bool IPComparable.Compare(IPValueType a, OperatorTypes b)
 		{
-			if ( b == CompareTypes.Equal )
+			if ( b == OperatorTypes.Equal )
 			{
 				// Values are compared by their text, so any value whose 内容 matches counts as
 				// equal.

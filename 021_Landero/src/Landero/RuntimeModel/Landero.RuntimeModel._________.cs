@@ -2,8 +2,9 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.IO;
+using Landero.RuntimeModel;
 
-namespace Landero.RuntimeModel
+namespace Landero.WinControl
 {
 	/// <summary>
 	/// アイコン型です。
@@ -133,7 +134,7 @@ namespace Landero.RuntimeModel
 
 		#region IPComparable メンバ
 
-		bool IPComparable.Compare(IPPrimitiveClass a, CompareTypes b)
+		bool IPComparable.Compare(IPValueType a, OperatorTypes b)
 		{
 			if (!(a is プロデルアイコン))
 			{
@@ -142,7 +143,7 @@ namespace Landero.RuntimeModel
 
 			プロデルアイコン arg = a as プロデルアイコン;
 			bool flag = this == a ? true : (this.IconImage == arg.IconImage ? true : 内容 == arg.内容);
-			if (b == CompareTypes.Equal)
+			if (b == OperatorTypes.Equal)
 			{
 				return flag;
 			}

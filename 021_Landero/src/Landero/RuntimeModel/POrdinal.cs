@@ -22,7 +22,7 @@ namespace Landero.RuntimeModel
         {
             // The cast throws InvalidCastException if the indexer value does not implement
             // IPConvertable.
-            return PConverter.As<T>((IPConvertable)this.Indexer);
+            return PConverter.ConvertTo<T>((IPConvertable)this.Indexer);
         }
         public virtual bool ToManagedValue(Type managedType, out object result)
         {

@@ -1,7 +1,8 @@
 using System;
 using System.Text;
 using Landero.TypeModel;
-namespace Landero.RuntimeModel
+using Landero.RuntimeModel;
+namespace Landero.CoreLibrary
 {
 	/// <summary>
 	/// プロデルのバイナリーデータはこのクラスです。
@@ -24,7 +25,7 @@ namespace Landero.RuntimeModel
 		/// </summary>
 		internal バイナリデータ( byte[] data )
 		{
-			this.landeroType = PluginManager.__GetLanderoType( typeof( バイナリデータ ) );
+			this.landeroType = PluginManager.GetLanderoType( typeof( バイナリデータ ) );
 			this.baseObject = this;
 			__stream = new System.IO.MemoryStream( data );
 		}
@@ -34,7 +35,7 @@ namespace Landero.RuntimeModel
 		/// </summary>
 		internal バイナリデータ( string data )
 		{
-			this.landeroType = PluginManager.__GetLanderoType( typeof( バイナリデータ ) );
+			this.landeroType = PluginManager.GetLanderoType( typeof( バイナリデータ ) );
 			this.baseObject = this;
 			__stream = new System.IO.MemoryStream();
 			byte b;
@@ -52,7 +53,7 @@ namespace Landero.RuntimeModel
 		/// </summary>
 		public バイナリデータ()
 		{
-			this.landeroType = PluginManager.__GetLanderoType( typeof( バイナリデータ ) );
+			this.landeroType = PluginManager.GetLanderoType( typeof( バイナリデータ ) );
 			this.baseObject = this;
 			// 内部的に管理するデータのオブジェクトを生成
 			__stream = new System.IO.MemoryStream();
@@ -569,11 +570,11 @@ namespace Landero.RuntimeModel
 		/// <param name="b"></param>
 		/// <returns></returns>
 		[除外]
-		bool IPComparable.Compare( IPPrimitiveClass a, CompareTypes b )
+		bool IPComparable.Compare(IPValueType a, OperatorTypes b)
 		{
 			// Equality here means reference identity only; two buffers holding the same bytes are
 			// not equal. Every other comparison kind returns "not the same object".
-			if ( b == CompareTypes.Equal )
+			if ( b == OperatorTypes.Equal )
 			{
 				//そのときだけ同値
 				return ( object )a == ( object )this;

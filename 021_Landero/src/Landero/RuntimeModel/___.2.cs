@@ -4,12 +4,10 @@ using System.Collections.Generic;
 using Landero.RuntimeModel;
 using Landero.Debugger;
 using Landero.Model;
-using Landero.Model.ParserService;
 using Landero.Model.Phrase;
-using Landero.Model.Phrase.Primitive;
 using Landero.TypeModel;
 
-namespace Landero.RuntimeModel {
+namespace Landero.CoreLibrary {
 /// <summary>
 /// 範囲型 プリミティブクラス
 /// </summary>
@@ -73,7 +71,7 @@ public struct 範囲型 : ILanderoValue ,IPPrimitiveClass, ILanderoClass, IPComp
 			result = 内容;
 		}else {
 			// Other targets are converted from the text form, not from the two numbers.
-			result = PConverter.ConvertFrom( 内容 , managedType );
+			result = PConverter.ConvertTo( 内容 , managedType );
 		}
 		return true;
 	}
@@ -86,8 +84,8 @@ public struct 範囲型 : ILanderoValue ,IPPrimitiveClass, ILanderoClass, IPComp
 	/// <param name="b"></param>
 	/// <returns></returns>
 	[除外]
-	bool IPComparable.Compare(IPPrimitiveClass a , CompareTypes b){
-		if(b==CompareTypes.Equal){
+	bool IPComparable.Compare(IPValueType a, OperatorTypes b){
+		if(b==OperatorTypes.Equal){
 			// Equality compares text forms, so 1～3 equals any value whose 内容 is 1～3. Every
 			// non-Equal compare type is treated as not-equal.
 			return ( a.内容==内容 ) ;
@@ -107,7 +105,7 @@ public struct 範囲型 : ILanderoValue ,IPPrimitiveClass, ILanderoClass, IPComp
 	#endregion
 
 	#region ILanderoClass
-	static PType landeroType = PluginManager.LanderoType(typeof(範囲型));
+	static PType landeroType = PluginManager.GetLanderoType(typeof(範囲型));
 	public PType LanderoType {
 		get {
 			return landeroType;

@@ -171,7 +171,7 @@ namespace Landero.RuntimeModel
 			}
 			else 
 			{
-				return PConverter.ChangeType(this.内容, managedType);
+				return PConverter.ConvertTo(this.内容, managedType);
 			}
 		}
 
@@ -185,9 +185,9 @@ namespace Landero.RuntimeModel
 		}
 
 		[除外]
-		bool IPComparable.Compare(IPPrimitiveClass a, CompareTypes b)
+		bool IPComparable.Compare(IPValueType a, OperatorTypes b)
 		{
-			if (b == CompareTypes.Equal)
+			if (b == OperatorTypes.Equal)
 			{
 				// Colors are compared by their text form, so two colors are equal exactly when 内容
 				// renders them the same way; any type other than Equal is treated as not-equal.

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 
-using Landero.Model.ParserService;
+using Landero.CoreLibrary;
 using Landero.Model.Phrase;
 using Landero.Model;
 using Landero.TypeModel;
@@ -34,7 +34,7 @@ public sealed class 表配列 : PObjectPlugin
 	/// before calling this.
 	/// </summary>
 	internal 表配列(List<配列> list){
-		landeroType = PluginManager.LanderoType(typeof(表配列));
+		landeroType = PluginManager.GetLanderoType(typeof(表配列));
 		rows = list;
 	}
 	public 表配列(): this(new List<配列>())
@@ -128,7 +128,7 @@ public sealed class 表配列 : PObjectPlugin
 			IPPrimitiveClass iaPrimitive = (IPPrimitiveClass)a;
 			IPPrimitiveClass ibPrimitive = (IPPrimitiveClass)b;
 			if(a.GetType()==b.GetType()) PConverter.AlignToString(ref iaPrimitive,ref ibPrimitive );
-			isHit = ((IPComparable)iaPrimitive).Compare( ibPrimitive , CompareTypes.Equal);
+			isHit = ((IPComparable)iaPrimitive).Compare( ibPrimitive , OperatorTypes.Equal);
 		}else{
 			string conditionValue = PConverter.ToString(b);
 			string targetValue = PConverter.ToString(a);

@@ -1,6 +1,7 @@
 using System;
 using Landero.TypeModel;
-namespace Landero.RuntimeModel
+using Landero.RuntimeModel;
+namespace Landero.CoreLibrary
 {
 	/// <summary>
 	/// 日時形式のプロデル版
@@ -445,7 +446,7 @@ namespace Landero.RuntimeModel
 		}
 
 		[除外]
-		bool IPComparable.Compare( IPPrimitiveClass a, CompareTypes b )
+		bool IPComparable.Compare(IPValueType a, OperatorTypes b)
 		{
 			System.DateTime target;
 			if ( a is 日時形式 )
@@ -460,17 +461,17 @@ namespace Landero.RuntimeModel
 			}
 			switch ( b )
 			{
-				case CompareTypes.Equal:
+				case OperatorTypes.Equal:
 					return ( this.__data == target );
-				case CompareTypes.NotEqual:
+				case OperatorTypes.NotEqual:
 					return ( this.__data != target );
-				case CompareTypes.LargerThan:
+				case OperatorTypes.LargerThan:
 					return ( this.__data > target );
-				case CompareTypes.LargerEqual:
+				case OperatorTypes.LargerEqual:
 					return ( this.__data >= target );
-				case CompareTypes.SmallerThan:
+				case OperatorTypes.SmallerThan:
 					return ( this.__data < target );
-				case CompareTypes.SmallEqual:
+				case OperatorTypes.SmallEqual:
 					return ( this.__data <= target );
 			}
 			// Comparison kinds not listed above always yield false.
@@ -484,7 +485,7 @@ namespace Landero.RuntimeModel
 		{
 			get
 			{
-				return PluginManager.__GetLanderoType( typeof( 日時形式 ) );
+				return PluginManager.GetLanderoType( typeof( 日時形式 ) );
 			}
 		}
 

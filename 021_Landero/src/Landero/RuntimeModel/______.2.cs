@@ -5,7 +5,7 @@ using System.IO;
 using System.Text;
 using Landero.RuntimeModel;
 
-namespace Landero.RuntimeModel
+namespace Landero.WinControl
 {
 	/// <summary>
 	/// 画像を表します。

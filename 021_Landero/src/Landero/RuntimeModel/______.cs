@@ -14,7 +14,7 @@ namespace Landero.RuntimeModel
 		/// <summary>
 		/// The type is looked up once and cached for all instances.
 		/// </summary>
-		internal static PType __type = PluginManager.__GetLanderoType( typeof( 日時期間形式 ) );
+		internal static PType __type = PluginManager.GetLanderoType( typeof( 日時期間形式 ) );
 		internal 日時期間形式( System.TimeSpan value )
 		{
 			this.__data = value;
@@ -310,7 +310,7 @@ namespace Landero.RuntimeModel
 
 
 		[除外]
-		bool IPComparable.Compare( IPPrimitiveClass a, CompareTypes b )
+		bool IPComparable.Compare(IPValueType a, OperatorTypes b)
 		{
 			System.TimeSpan target;
 			if ( a is 日時期間形式 )
@@ -325,17 +325,17 @@ namespace Landero.RuntimeModel
 			}
 			switch(b)
 			{
-				case CompareTypes.Equal:
+				case OperatorTypes.Equal:
 					return ( this.__data == target);
-				case CompareTypes.NotEqual:
+				case OperatorTypes.NotEqual:
 					return ( this.__data != target );
-				case CompareTypes.LargerThan:
+				case OperatorTypes.LargerThan:
 					return ( this.__data > target );
-				case CompareTypes.LargerEqual:
+				case OperatorTypes.LargerEqual:
 					return ( this.__data >= target );
-				case CompareTypes.SmallerThan:
+				case OperatorTypes.SmallerThan:
 					return ( this.__data < target );
-				case CompareTypes.SmallEqual:
+				case OperatorTypes.SmallEqual:
 					return ( this.__data <= target );
 			}
 			return false;

@@ -7,8 +7,9 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Remoting;
 using Landero.Model.Phrase;
 using Landero.TypeModel;
+using Landero.RuntimeModel;
 
-namespace Landero.RuntimeModel
+namespace Landero.CoreLibrary
 {
 	/// <summary>
 	/// Immutable text value; position arguments from scripts are 1-based and the returned search
@@ -145,7 +146,7 @@ namespace Landero.RuntimeModel
 			}
 		}
 
-		private static PType 文字列型 = PluginManager.so(typeof(文字列));
+		private static PType 文字列型 = PluginManager.GetLanderoType(typeof(文字列));
 
 		public PType LanderoType => 文字列型;
 
@@ -532,7 +533,7 @@ namespace Landero.RuntimeModel
 			for (int i = 1; i <= obj.個数; i++)
 			{
 				obj[i].ToManagedValue(typeof(double), out var result);
-				obj[i] = PConverter.pv(result);
+				obj[i] = PConverter.ToPValue(result);
 			}
 			return obj;
 		}
@@ -634,7 +635,7 @@ namespace Landero.RuntimeModel
 					result = false;
 				}
 			}
-			else if (WKTypes.配列ベース.IsAssignableFrom(managedType))
+			else if (WKTypes.配列形.IsAssignableFrom(managedType))
 			{
 				result = 配列に変換();
 			}
@@ -667,7 +668,7 @@ namespace Landero.RuntimeModel
 		}
 
 		[除外]
-		bool IPComparable.Compare(IPPrimitiveClass value, CompareTypes compareType)
+		bool IPComparable.Compare(IPValueType value, OperatorTypes compareType)
 		{
 			if (value == null)
 			{
@@ -678,8 +679,8 @@ namespace Landero.RuntimeModel
 			// Only equality can be tested; ordering comparisons on text throw.
 			return compareType switch
 			{
-				CompareTypes.Equal => text == text2,
-				CompareTypes.NotEqual => text != text2,
+				OperatorTypes.Equal => text == text2,
+				OperatorTypes.NotEqual => text != text2,
 				_ => throw new LanderoException("文字列で大小比較はできません。"),
 			};
 		}

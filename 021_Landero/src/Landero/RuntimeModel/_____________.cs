@@ -1,7 +1,8 @@
 using System;
 using Landero.TypeModel;
+using Landero.RuntimeModel;
 
-namespace Landero.RuntimeModel
+namespace Landero.CoreLibrary
 {
 	/// <summary>
 	/// Boolean value shown to scripts as ○ or ×.
@@ -9,7 +10,7 @@ namespace Landero.RuntimeModel
 	[対応型(typeof(bool)), 種類(よみ = "しんぎち", DocUrl = "/primitive/boolean.htm")]
 	public struct 真偽値 : ILanderoValue, IPPrimitiveClass, ILanderoClass, IPComparable, IPStringConvertable, IPConvertable
 	{
-		internal static PType 真偽値型 = PluginManager.so(typeof(真偽値));
+		internal static PType 真偽値型 = PluginManager.GetLanderoType(typeof(真偽値));
 
 		public static readonly 真偽値 True = new 真偽値(value: true);
 
@@ -99,7 +100,7 @@ namespace Landero.RuntimeModel
 		}
 
 		[除外]
-		bool IPComparable.Compare(IPPrimitiveClass value, CompareTypes compareType)
+		bool IPComparable.Compare(IPValueType value, OperatorTypes compareType)
 		{
 			bool flag = 値;
 			// The cast assumes the other operand is also a 真偽値; And and Or are handled here as
@@ -108,16 +109,16 @@ namespace Landero.RuntimeModel
 			bool result;
 			switch (compareType)
 			{
-			case CompareTypes.Equal:
+			case OperatorTypes.Equal:
 				result = flag == flag2;
 				break;
-			case CompareTypes.NotEqual:
+			case OperatorTypes.NotEqual:
 				result = flag != flag2;
 				break;
-			case CompareTypes.And:
+			case OperatorTypes.And:
 				result = flag && flag2;
 				break;
-			case CompareTypes.Or:
+			case OperatorTypes.Or:
 				result = flag || flag2;
 				break;
 			default:

@@ -39,6 +39,6 @@ namespace Landero.TypeModel
 		PType GetReceiverType(ISelfComplement complement);
 
 		/// <summary>指定した補語に与えられた句を取得します。</summary>
-		bool TryGetPhrase(IComplement complement, out Landero.Model.Phrase.IPhrase phrase);
+		bool TryGetPhrase(IComplement complement, out Landero.Model.IPhrase phrase);
 	}
 }

@@ -24,7 +24,7 @@ namespace Landero.TypeModel
 		/// <param name="particle">補語の助詞。</param>
 		/// <param name="phrase">助詞に対応する句。</param>
 		/// <returns>助詞に対応する句がある場合は、 <c>true</c> それ以外の場合は <c>false</c>。</returns>
-		bool TryGetPhrase(IPParticle particle, out Landero.Model.Phrase.IPhrase phrase);
+		bool TryGetPhrase(IPParticle particle, out Landero.Model.IPhrase phrase);
 		/// <summary>
 		/// あらかじめ宣言された補語の数を取得します。
 		/// </summary>

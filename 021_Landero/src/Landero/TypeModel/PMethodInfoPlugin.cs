@@ -207,7 +207,7 @@ namespace Landero.TypeModel
 			}
 		}
 
-		internal ILanderoValue Call(ILanderoClass baseObject, Converters.ScriptScope scope, Landero.Model.Phrase.IPhrase[] phList)
+		internal ILanderoValue Call(ILanderoClass baseObject, Converters.ScriptScope scope, Landero.Model.IPhrase[] phList)
 		{
 			var prm = this.methodInfo.GetParameters();
 			if (phList.Length < prm.Length)
@@ -462,7 +462,7 @@ namespace Landero.TypeModel
 						(mvType == typeof(PLiteral) ||
 						mvType == typeof(PVariableName) ||
 						mvType == typeof(PTypeName) ||
-						mvType == typeof(Landero.Model.Phrase.IPhrase)));
+						mvType == typeof(Landero.Model.IPhrase)));
 
 			}
 		}

@@ -132,7 +132,7 @@ namespace Landero.RuntimeModel
 			return construct.Name;
 		}
 
-		public IPObject GetChild(Landero.Model.Phrase.IPhrase phrase, bool recursive, IScope scope)
+		public IPObject GetChild(Landero.Model.IPhrase phrase, bool recursive, IScope scope)
 		{
 			return inheritance != null ? inheritance.GetChild(phrase, recursive, scope) : null;
 		}

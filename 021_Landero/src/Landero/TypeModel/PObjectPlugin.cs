@@ -123,7 +123,7 @@ namespace Landero.RuntimeModel
 		/// <summary>
 		/// 管理オブジェクトが部品なら、句の文字列を名前に持つ中の部品を探します。
 		/// </summary>
-		public IPObject GetChild(Landero.Model.Phrase.IPhrase phrase, bool recursive, IScope scope)
+		public IPObject GetChild(Landero.Model.IPhrase phrase, bool recursive, IScope scope)
 		{
 			var control = baseObject as Control;
 			if (control == null) return null;

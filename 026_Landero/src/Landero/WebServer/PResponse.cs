@@ -54,7 +54,7 @@ namespace Landero.WebServer
 		{
 			// session is set by PSession.SetSession before the script starts; without it this
 			// throws NullReferenceException.
-			session.SetValue(項目名, 値);
+			session.Set(項目名, 値);
 		}
 
 		/// <summary>

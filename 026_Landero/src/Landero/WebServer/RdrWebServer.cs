@@ -151,6 +151,19 @@ namespace Landero.WebServer
 			}
 		}
 
+		/// <summary>WEBサーバをポートで開始する。localOnly ならこの機械からの要求だけを受け付ける。</summary>
+		public void Start(int port, bool localOnly, string documentRoot) => Start((localOnly ? "http://localhost:" : "http://+:") + port + "/", documentRoot);
+
+		/// <summary>名前付きパイプのデバッガにつないで WEBサーバを開始する。</summary>
+		public void StartDebug(int port, bool localOnly, string documentRoot, string pipeName)
+		{
+			SetDebugger(PipeRemoteDebugger.GetRemoteDebugger(pipeName));
+			Start(port, localOnly, documentRoot);
+		}
+
+		/// <summary>ブラウザで開くサーバの URL を取得する。</summary>
+		public string GetServerUrl(int port, bool localOnly) => "http://" + (localOnly ? "localhost" : Dns.GetHostName()) + ":" + port + "/";
+
 		/// <summary>起動中かどうかの値を取得する。</summary>
 		public bool IsLaunch => Launching;
 
@@ -263,7 +276,8 @@ namespace Landero.WebServer
 						// and the file is sent in full.
 						if (DateTime.TryParse(sinceAtRequest, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out DateTime atRequest))
 						{
-							if (atRequest >= fileTimestamp)
+							// The header holds whole seconds (as Last-Modified was sent), so the file time is cut to seconds too.
+							if (atRequest >= fileTimestamp.AddTicks(-(fileTimestamp.Ticks % TimeSpan.TicksPerSecond)))
 							{
 								isNewFile = false;
 							}
