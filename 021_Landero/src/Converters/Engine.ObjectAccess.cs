@@ -719,7 +719,7 @@ namespace Converters
         /// Local variables are stored in this scope's store. Other kinds are declared again by name
         /// on the default construct.
         /// </summary>
-        private void StoreVariable(PVariable variable, ILanderoValue value)
+        internal void StoreVariable(PVariable variable, ILanderoValue value)
         {
             if (variable is PLocalVariable)
             {

@@ -25,13 +25,13 @@ namespace Landero.CoreLibrary
 		public 配列(params int[] value)
 			: this()
 		{
-			this.A(value);
+			this.SetElements(value);
 		}
 
 		public 配列(params float[] value)
 			: this()
 		{
-			this.A(value);
+			this.SetElements(value);
 		}
 
 		public 配列(object[] value) : base(value)
@@ -95,7 +95,7 @@ namespace Landero.CoreLibrary
 				// The list is emptied before parsing, so assigning text replaces every element
 				// rather than appending to them.
 				rawList.Clear();
-				配列形<ILanderoValue>.A(tkz, rawList);
+				配列形<ILanderoValue>.ParseLines(tkz, rawList);
 			}
 		}
 	}

@@ -8,7 +8,7 @@ namespace Landero.CoreLibrary
 {
 	public class 関連付け
 	{
-		[セキュリティ( Security.SecureLevel.FileDialog )]
+		[セキュリティ( SecureLevel.FileDialog )]
 		[手順( "確認" )]
 		internal bool IsRegistered( string 拡張子 )
 		{
@@ -25,7 +25,7 @@ namespace Landero.CoreLibrary
 			return false;
 		}
 		[手順( "追加" )]
-		[セキュリティ( Security.SecureLevel.FileDialog )]
+		[セキュリティ( SecureLevel.FileDialog )]
 		[自分( "へ" )]
 		internal void Register( [を] string 拡張子, [へ] string 実行ファイル, [として] string キー名, [で] [省略("")]string アイコンファイル )
 		{
@@ -58,7 +58,7 @@ namespace Landero.CoreLibrary
 			iconKey.SetValue( "", アイコンファイル );
 			iconKey.Close();
 		}
-		[セキュリティ( Security.SecureLevel.FileDialog )]
+		[セキュリティ( SecureLevel.FileDialog )]
 		[自分("から")]
 		[手順( "削除" )]
 		internal void Unregister( [を] string 拡張子 )

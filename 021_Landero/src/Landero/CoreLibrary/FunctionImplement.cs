@@ -1,6 +1,4 @@
-using Landero.CoreLibrary.Reflection;
 using System;
-using static Landero.CoreLibrary.LanderoEnviroment;
 
 namespace Landero.CoreLibrary
 {

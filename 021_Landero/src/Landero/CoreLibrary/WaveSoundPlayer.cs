@@ -2,11 +2,8 @@ using System;
 using System.IO;
 using System.Media;
 using System.IO.Ports;
-using Landero.ComponentModel;
 using Landero.TypeModel;
 using Landero.Model;
-using Landero.SoundIO;
-using Quamelio.Hosting;
 
 namespace Landero.CoreLibrary
 {

@@ -694,14 +694,14 @@ namespace Landero.CoreLibrary
 
         internal static void ParseLines(TextCursor h, List<ILanderoValue> values)
         {
-            if (h.IsAtEnd())
+            if (h.IsAtEnd)
             {
                 return;
             }
 
             // Text that starts with '{' is read as nested braces. Otherwise the first line is read
             // as comma-separated items.
-            if (h.CurrentChar() == '{')
+            if (h.CurrentChar == '{')
             {
                 ParseBracedItems(h, values);
                 return;
@@ -709,16 +709,16 @@ namespace Landero.CoreLibrary
             var tmp = new List<ILanderoValue>();
             ParseItems(h, tmp);
 
-            if (!h.IsAtEnd())
+            if (!h.IsAtEnd)
             {
 
                 // If a line break follows the first line, every line becomes its own 配列 row. So
                 // "a,b" newline "c" gives [[a,b],[c]], while "a,b" alone gives the flat [a,b].
-                if (h.IsLineBreak())
+                if (h.IsLineBreak)
                 {
                     List<ILanderoValue> rol = new List<ILanderoValue>();
                     rol.Add(new 配列(tmp));
-                    while (!h.IsAtEnd() && h.IsLineBreak())
+                    while (!h.IsAtEnd && h.IsLineBreak)
                     {
 
                         // A false return from AdvanceLine stops reading further rows, and the rows
@@ -744,45 +744,45 @@ namespace Landero.CoreLibrary
 
         private static void ParseItems(TextCursor h, List<ILanderoValue> values)
         {
-            while (!h.IsAtEnd())
+            while (!h.IsAtEnd)
             {
                 // Whitespace before a field is skipped, but a line break is not, because a line
                 // break ends the row.
-                while (h.IsAtEnd() == false && (Char.IsWhiteSpace(h.CurrentChar()) && h.IsLineBreak() == false))
+                while (h.IsAtEnd == false && (Char.IsWhiteSpace(h.CurrentChar) && h.IsLineBreak == false))
                 {
                     h.AdvanceLine();
                 }
                 //次の文字まで空白だった場合の処理
-                if (h.IsAtEnd())
+                if (h.IsAtEnd)
                 {
                     break;
                 }
 
                 bool isEscape = false;
-                if (h.CurrentChar() == '"')
+                if (h.CurrentChar == '"')
                 {
                     isEscape = true;
                     h.AdvanceLine();
                 }
 
                 // An opening quote with nothing after it throws.
-                if (h.IsAtEnd())
+                if (h.IsAtEnd)
                 {
                     throw new LanderoException(StringTable.LoadString1109());
                 }
 
                 var sb = new StringBuilder();
                 char c;
-                while (!h.IsAtEnd())
+                while (!h.IsAtEnd)
                 {
-                    c = h.CurrentChar();
+                    c = h.CurrentChar;
                     // Inside quotes, a doubled quote is a literal quote and a single quote closes
                     // the field. For example, "a""b" gives a"b.
                     if (isEscape && c == '\"')
                     {
                         h.AdvanceLine();
                         //次が閉じる場合
-                        if (h.IsAtEnd() || h.CurrentChar() != '\"')
+                        if (h.IsAtEnd || h.CurrentChar != '\"')
                         {
                             break;
                         }
@@ -799,7 +799,7 @@ namespace Landero.CoreLibrary
 
                         // A quoted field keeps a line break as a newline. An unquoted field ends
                         // at the line break.
-                        if (h.IsLineBreak())
+                        if (h.IsLineBreak)
                         {
                             if (isEscape)
                             {
@@ -820,11 +820,11 @@ namespace Landero.CoreLibrary
                 values.Add(value);
 
                 // 終わっている場合
-                if (h.IsAtEnd() || h.IsLineBreak())
+                if (h.IsAtEnd || h.IsLineBreak)
                 {
                     break;
                 }
-                if (h.CurrentChar() == ',')
+                if (h.CurrentChar == ',')
                 {
                     h.AdvanceLine();
                 }
@@ -837,23 +837,23 @@ namespace Landero.CoreLibrary
             h.AdvanceLine();
 
 
-            while (!h.IsAtEnd())
+            while (!h.IsAtEnd)
             {
                 // Unlike ParseItems, this skips line breaks too, so braced items may span lines
                 // freely.
-                while (h.IsAtEnd() == false && Char.IsWhiteSpace(h.CurrentChar()))
+                while (h.IsAtEnd == false && Char.IsWhiteSpace(h.CurrentChar))
                 {
                     h.AdvanceLine();
                 }
                 //次の文字まで空白またはEOS。
-                if (h.IsAtEnd())
+                if (h.IsAtEnd)
                 {
                     break;
                 }
 
                 ILanderoValue value = null;
                 bool isEscape = false;
-                char c = h.CurrentChar();
+                char c = h.CurrentChar;
                 if (c == '"')
                 {
                     isEscape = true;
@@ -865,7 +865,7 @@ namespace Landero.CoreLibrary
                     ParseBracedItems(h, items);
                     value = new 配列(items);
                 }
-                if (h.IsAtEnd())
+                if (h.IsAtEnd)
                 {
                     throw new LanderoException(StringTable.LoadString1109());
                 }
@@ -873,14 +873,14 @@ namespace Landero.CoreLibrary
                 if (value == null)
                 {
                     var sb = new StringBuilder();
-                    while (!h.IsAtEnd())
+                    while (!h.IsAtEnd)
                     {
-                        c = h.CurrentChar();
+                        c = h.CurrentChar;
                         if (isEscape && c == '\"')
                         {
                             h.AdvanceLine();
                             //次が「\"」だった場合は。
-                            if (h.IsAtEnd() || h.CurrentChar() != '\"')
+                            if (h.IsAtEnd || h.CurrentChar != '\"')
                             {
                                 break;
                             }
@@ -896,7 +896,7 @@ namespace Landero.CoreLibrary
                                 break;
                             }
 
-                            if (h.IsLineBreak())
+                            if (h.IsLineBreak)
                             {
                                 sb.AppendLine();
                             }
@@ -915,12 +915,12 @@ namespace Landero.CoreLibrary
 
                 values.Add(value);
 
-                if (h.IsAtEnd())
+                if (h.IsAtEnd)
                 {
                     break;
                 }
 
-                c = h.CurrentChar();
+                c = h.CurrentChar;
                 if (c == ',')
                 {
                     h.AdvanceLine();

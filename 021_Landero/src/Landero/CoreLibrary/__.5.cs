@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using Landero.RuntimeModel;
 using Landero.TypeModel;
-using Landero.Model.Phrase;
+using Landero.Model;
 using Landero.Debugger;
 using System.Collections;
 using Converters;
@@ -68,7 +68,7 @@ namespace Landero.CoreLibrary
         /// <summary>
         /// 辞書定数句から辞書を作成する<br/>
         /// </summary>
-        internal static 辞書 FromConstant(ScriptScope ctx, Landero.Model.Phrase.辞書定数句 c) {
+        internal static 辞書 FromConstant(ScriptScope ctx, 辞書定数句 c) {
             // Unlike the constructor, this evaluates both keys and values, and any evaluation
             // failure returns null instead of a partial dictionary.
             辞書 dic = new 辞書();
@@ -294,7 +294,7 @@ namespace Landero.CoreLibrary
 
 
         /// <summary>デバッガ向けのデータを作成する</summary>
-        public override IInspectData GetInspectData()
+        public IInspectData GetInspectData()
         {
             List<IInspectData> 子 = new List<IInspectData>(this.Entries.Count);
             foreach(KeyValuePair<TKey, TValue> kvp in this.Entries)

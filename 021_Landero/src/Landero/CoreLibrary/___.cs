@@ -618,7 +618,7 @@ namespace Landero.CoreLibrary
 			{
 				IPValueType left = (IPValueType)value;
 				IPValueType right = (IPValueType)search;
-				result = PConverter.Compare(left, right, OperatorTypes.Equal);
+				result = left.Compare(right, OperatorTypes.Equal);
 			}
 			else
 			{

@@ -303,7 +303,7 @@ namespace Landero.Model
         /// <returns>指定した位置にある<see cref="ICodeElement"/>。</returns>
         public ICodeElement GetElementFromPosition(IPositionComparer comp)
         {
-            return PPhrase.GetElementFromPosition(comp, _phrases);
+            return PPhrase.FindElementFromPosition(comp, _phrases);
         }
 
         /// <summary>

@@ -1249,7 +1249,7 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 		// The variable is registered and its declaration appended to the code list, followed by a
 		// newline.
 		FieldVariables.Add(newVariable);
-		CodeList.Add(new Phrase.加算演算子(0));
+		CodeList.Add(new 加算演算子(0));
 		CodeList.Add(new DeclareFieldStatement(newVariable, null, new IPhrase[] { new 変数字句(newVariable) }, false));
 		CodeList.Add(改行字句.Create(Environment.NewLine));
 		return newVariable;

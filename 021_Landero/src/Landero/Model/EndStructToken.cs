@@ -5,7 +5,7 @@ namespace Landero.Model
     /// <summary>
     /// Word that ends a block structure; the index selects its spelling from Words.EndsOfStruct.
     /// </summary>
-    public class EndStructToken : StringsToken, Phrase.IConstantPhrase
+    public class EndStructToken : StringsToken, IConstantPhrase
     {
         internal EndStructToken(int index)
             : base(index)

@@ -7,6 +7,6 @@ namespace Landero.Model
 		void Rename (IRenameableItem renameable, string name);
 
 		/// <summary>オブジェクト要素を置換します。</summary>
-		void Replace (Phrase.IPhrase oldPhrase, Phrase.IPhrase newPhrase);
+		void Replace (IPhrase oldPhrase, IPhrase newPhrase);
 	}
 }

@@ -30,7 +30,7 @@ namespace Landero.Model
             string text = phrase.Text;
             return new 助数詞字句(text)
             {
-                Position = phrase.Position,
+                Position = phrase.Range.Start,
             };
         }
 

@@ -2,7 +2,7 @@ using Landero.Parser;
 
 namespace Landero.Model
 {
-    public class NullToken : Token, Phrase.IConstantPhrase
+    public class NullToken : Token, IConstantPhrase
     {
         internal NullToken()
         {

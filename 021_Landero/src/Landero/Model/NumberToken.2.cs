@@ -7,7 +7,7 @@ namespace Landero.Model
     /// <summary>
     /// Number literal keeping its source text; the parsed value lives in the generic subclass.
     /// </summary>
-    public abstract class 数値字句 : Token, Phrase.IConstantPhrase
+    public abstract class 数値字句 : Token, IConstantPhrase
     {
         private string values;
 

@@ -45,7 +45,7 @@ namespace Landero.Model
                     // rename can reach it; member-side unknown words are not registered here.
                     if (phrase is 未知語字句)
                     {
-                        (phrase as 未知語字句).RefactorEvent(this);
+                        (phrase as 未知語字句).DefinedByRemesh(this);
                     }
                     ownerSource.Add(phrase);
 

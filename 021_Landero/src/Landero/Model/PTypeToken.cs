@@ -88,7 +88,7 @@ namespace Landero.Model
 		/// Renames only when the named element is the very instance held as this token's type;
 		/// equal names are not enough. Returns whether the text changed.
 		/// </summary>
-		public bool Rename(INamedElement namedElement)
+		public bool Rename(string oldName, INamedElement namedElement)
 		{
 			if( object.ReferenceEquals(namedElement, ptype) )
 			{

@@ -33,11 +33,11 @@ namespace Landero.Model
 
 		#region メソッド (1)
 
-		public static 助詞字句 Create( Phrase.IPhrase phrase )
+		public static 助詞字句 Create( IPhrase phrase )
 		{
 			string text = phrase.Text;
 			// The position is copied from the source phrase after construction.
-			return new 助詞字句( text ) { Position = phrase.Position };
+			return new 助詞字句( text ) { Position = phrase.Range.Start };
 		}
 
 		#endregion メソッド

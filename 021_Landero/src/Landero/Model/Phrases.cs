@@ -432,7 +432,7 @@ namespace Landero.Model.Statement
 		/// </summary>
 		public ICodeElement GetElementFromPosition(IPositionComparer position)
 		{
-			return PPhrase.GetElementFromPosition(position, this._Phrases);
+			return PPhrase.FindElementFromPosition(position, this._Phrases);
 		}
 		/// <summary>
 		/// Phrases

@@ -46,16 +46,16 @@ namespace Landero.Model
 
 	}
 	[非表示]
-	public class UserDefaultReceiverComplement : ユーザ主補語定義
+	public class UserDefaultReceiverComplement : UserReceiverComplement
 	{
-		public UserDefaultReceiverComplement(string parameterName, PType valueType, IPParticle particle, Phrase.IPhrase[] phrases):base(parameterName, valueType, particle, phrases)
+		public UserDefaultReceiverComplement(string parameterName, PType valueType, IPParticle particle, IPhrase[] phrases):base(parameterName, valueType, particle, phrases)
 		{
 		}
     }
 	[種類(ClassLoadMode.ユーザ序数詞補語)]
-	public class ユーザ序数詞実補語定義 : ユーザ実補語定義, IOrdinalComplement
+	public class ユーザ序数詞実補語定義 : UserActualParticleParameter, IOrdinalComplement
 	{
-		public ユーザ序数詞実補語定義(PArgVariable variable, OrdinalParticle particle, params Phrase.IPhrase[] phrases) : base(variable, particle, phrases)
+		public ユーザ序数詞実補語定義(PArgVariable variable, OrdinalParticle particle, params IPhrase[] phrases) : base(variable, particle, phrases)
 		{
 		}
 		public OrdinalParticle OrdinalParticle
@@ -63,14 +63,14 @@ namespace Landero.Model
 			get {
 				// The constructor only accepts an OrdinalParticle, so the cast is expected to
 				// succeed.
-				return particle as OrdinalParticle;
+				return Particle as OrdinalParticle;
 			}
 		}
 		/// <summary>
 		/// An ordinal phrase matches only when its counter word equals this complement's counter
 		/// word.
 		/// </summary>
-		public bool Match(Landero.Model.Phrase.序数詞句 ordinalPhrase)
+		public bool Match(Landero.Model.序数詞句 ordinalPhrase)
 		{
 			return OrdinalParticle.MeasureWord == ordinalPhrase.MeasureWord;
 		}

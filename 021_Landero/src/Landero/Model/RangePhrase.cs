@@ -92,7 +92,7 @@ namespace Landero.Model
         /// <returns>指定した位置にある<see cref="ICodeElement"/>。</returns>
         public ICodeElement GetElementFromPosition(IPositionComparer comp)
         {
-            return PPhrase.GetElementFromPosition(comp, new IPhrase[] { Begin, _sep, this.End });
+            return PPhrase.FindElementFromPosition(comp, new IPhrase[] { Begin, _sep, this.End });
         }
 
         /// <summary>

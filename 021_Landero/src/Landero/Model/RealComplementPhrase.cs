@@ -29,7 +29,7 @@ namespace Landero.Model
             {
                 if (p is 未知語字句)
                 {
-                    (p as 未知語字句).RefactorEvent(this);
+                    (p as 未知語字句).DefinedByRemesh(this);
                 }
             }
         }

@@ -68,7 +68,7 @@ namespace Landero.Model
                 verb = new 動詞字句(array[last], found);
                 array[last] = verb;
             }
-            return new Sentence(array, verb, context == null ? null : context.DefaultConstruct);
+            return new Sentence(array, verb, context == null ? null : context.DefaultConstruct());
         }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace Landero.Model
                 verbToken = new 動詞字句(verbPhrase, verb);
             }
             taken.Add(verbToken);
-            return new Sentence(taken.ToArray(), verbToken, context.DefaultConstruct);
+            return new Sentence(taken.ToArray(), verbToken, context.DefaultConstruct());
         }
 
         /// <summary>

@@ -665,7 +665,7 @@ namespace Landero.Model.Statement
 		/// </summary>
 		public ICodeElement GetElementFromPosition(IPositionComparer position)
 		{
-			ICodeElement element = PPhrase.GetElementFromPosition(position, new IPhrase[] { this.Proto });
+			ICodeElement element = PPhrase.FindElementFromPosition(position, new IPhrase[] { this.Proto });
 			if (element == null)
 			{
 				element = this.statements.GetElementFromPosition(position);
@@ -927,7 +927,7 @@ namespace Landero.Model.Statement
 			ICodeElement element = Sentence.GetElementFromPosition(position);
 			if (element != null) return element;
 			if (position.HitTest(Expression))
-				return PPhrase.GetElementFromPosition(position, new IPhrase[] { Expression });
+				return PPhrase.FindElementFromPosition(position, new IPhrase[] { Expression });
 			element = _Statements.GetElementFromPosition(position);
 			if (element == null && position.Contains(Range))
 			{

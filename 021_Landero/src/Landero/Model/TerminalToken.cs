@@ -22,6 +22,11 @@ namespace Landero.Model
 			text = value;
 		}
 
+		protected TerminalToken(string value, CodePosition position) : base(position)
+		{
+			text = value;
+		}
+
 		/// <summary>
 		///		字句の文字列が指定した一覧に含まれているかを検査します。
 		/// </summary>

@@ -7,7 +7,7 @@ namespace Landero.Model
     /// <summary>
     /// Landeroの予約語以外の文字列クラス
     /// </summary>
-	public class 未知語字句 : Token, ILiteralPhrase
+	public class 未知語字句 : Token, ILiteralPhrase, IUnknownToken
 	{
         #region フィールド (3)
 
@@ -36,6 +36,12 @@ namespace Landero.Model
             this.Position = position;
         }
 
+        internal 未知語字句( string inputtext, CodeRange range )
+            : this(inputtext)
+        {
+            this.Range = range;
+        }
+
         #endregion コンストラクタ
 
         #region メソッド (3)
@@ -61,6 +67,24 @@ namespace Landero.Model
             _oldName = element;
         }
 
+        /// <summary>
+        /// Resolves this word to the given variable, as SetVariable does.
+        /// </summary>
+        public void SetActualVariable(PVariable variable)
+        {
+            SetVariable(variable);
+        }
+
+        /// <summary>
+        /// Resolves this word to the given phrase and tells the registered container.
+        /// </summary>
+        public void SetActualPhrase(IPhrase phrase)
+        {
+            _actualPhrase = phrase;
+            if( _oldName != null )
+                _oldName.Replace(this, _actualPhrase);
+        }
+
         #endregion メソッド
 
         #region プロパティ (3)
@@ -69,7 +93,7 @@ namespace Landero.Model
         {
             get
             {
-                return StringUtil.IsHiragana( _text );
+                return Landero.CoreLibrary.StringUtils.IsHiragana( _text );
             }
         }
 

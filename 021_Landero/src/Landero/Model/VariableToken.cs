@@ -94,7 +94,7 @@ namespace Landero.Model
 		/// Renames only when the named element is the same instance as this token's variable.
 		/// Returns whether the text changed.
 		/// </summary>
-		public bool Rename(INamedElement namedElement)
+		public bool Rename(string oldName, INamedElement namedElement)
 		{
 			if( object.ReferenceEquals(namedElement, variable) )
 			{

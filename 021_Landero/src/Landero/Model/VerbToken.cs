@@ -20,7 +20,7 @@ namespace Landero.Model
 		#region コンストラクタ (3)
 
 		internal 動詞字句( string stopperToken, 動詞語 verb ) : base( stopperToken ) { Verb = verb; }
-		internal 動詞字句( IPhrase phrase, 動詞語 verb ) : base( phrase.Text, phrase.Position ) { Verb = verb; }
+		internal 動詞字句( IPhrase phrase, 動詞語 verb ) : base( phrase.Text, phrase.Range.Start ) { Verb = verb; }
 		/// <summary>
 		/// Takes the verb and position from an existing token but uses new text.
 		/// </summary>

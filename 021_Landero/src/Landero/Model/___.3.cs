@@ -24,7 +24,7 @@ namespace Landero.Model
             {
                 if (p is 未知語字句)
                 {
-                    (p as 未知語字句).SetReferer(this);
+                    (p as 未知語字句).DefinedByRemesh(this);
                 }
             }
         }

@@ -3,7 +3,7 @@ namespace Landero.Model
 	/// <summary>
 	///		一文字の記号からなる字句を表します。
 	/// </summary>
-	public abstract class 一文字記号字句 : Token, ISymbolToken, IToken, Landero.Model.Phrase.IPhrase, IStatement, ICodeElement
+	public abstract class 一文字記号字句 : Token, ISymbolToken, IToken, Landero.Model.IPhrase, IStatement, ICodeElement
 	{
 		/// <summary>
 		///		記号の一覧の中のインデックス。

@@ -646,16 +646,16 @@ namespace Landero.Parser
             // The script's own directory is added as a plugin search path before the file is
             // loaded.
             pluginManager.AddPluginPath(FileUtils.OnlyDirectory(fullPath));
-            LibraryLoader tokenizer = LibraryLoader.A(fullPath);
+            LibraryLoader tokenizer = LibraryLoader.Load(fullPath);
             // When the loader cannot be created, null is returned rather than an exception being
             // thrown.
             if (tokenizer == null)
             {
                 return null;
             }
-            if (this.A(tokenizer, pluginManager))
+            if (this.ParseFile(tokenizer, pluginManager))
             {
-                return tokenizer.abv;
+                return tokenizer.File;
             }
             return null;
         }
@@ -668,10 +668,10 @@ namespace Landero.Parser
         {
             // Unlike the one-argument overload, this one does not check the loader for null before
             // using it.
-            LibraryLoader tokenizer = LibraryLoader.A(fullPath);
-            if (this.A(tokenizer, pluginManager))
+            LibraryLoader tokenizer = LibraryLoader.Load(fullPath);
+            if (this.ParseFile(tokenizer, pluginManager))
             {
-                return tokenizer.abv;
+                return tokenizer.File;
             }
             return null;
         }

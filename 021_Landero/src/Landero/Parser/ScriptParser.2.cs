@@ -44,7 +44,7 @@ namespace Landero.Parser
             // This scope is the context handed to every type, expression and field parse below, so
             // names declared in the construct resolve against it.
             ConstructScope2 constructDeclarationy2 = new ConstructScope2(construct, context);
-            context.ScriptFile().A(parent, constructDeclarationy2);
+            context.ScriptFile().SetContext(parent, constructDeclarationy2);
 
             // 構築ブロック
             PhraseStack phraseStack = new PhraseStack();
@@ -272,7 +272,7 @@ namespace Landero.Parser
                                 }
                             }
                         }
-                        else if (TryParseAlternateModifier(cursor, out modifierAction))
+                        else if (TryParseAccessModifier(cursor, out modifierAction))
                         {
                             cursor.TryAdvance();
                         }
@@ -514,7 +514,7 @@ namespace Landero.Parser
 
             // 仮引数リストと動詞の部分
             List<IUserParameter>? parameters =
-                ParseParameterList(context, cursor, out Model.Phrase.名前句? verbPhrase, out bool modifierFlag, phraseList);
+                ParseParameterList(context, cursor, out Model.名前句? verbPhrase, out bool modifierFlag, phraseList);
             if (parameters == null || verbPhrase == null)
             {
                 return null;
@@ -751,7 +751,7 @@ namespace Landero.Parser
                         // A group that is never closed replaces all header phrases collected so
                         // far with a single error phrase.
                         phraseList = NewPhraseCollection();
-                        AddErrorPhrase(cursor, cursor, phraseList, context, StringTable.ea(), StringTable.eB() + Model.Phrase.ParseErrorPhrase.b);
+                        AddErrorPhrase(cursor, cursor, phraseList, context, StringTable.ea(), StringTable.eB() + Model.ParseErrorPhrase.b);
                     }
                     else
                     {
@@ -774,7 +774,7 @@ namespace Landero.Parser
                 else
                 {
                     phraseList = NewPhraseCollection();
-                    AddErrorPhrase(cursor, cursor, phraseList, context, StringTable.eb(), StringTable.eB() + Model.Phrase.ParseErrorPhrase.b);
+                    AddErrorPhrase(cursor, cursor, phraseList, context, StringTable.eb(), StringTable.eB() + Model.ParseErrorPhrase.b);
                 }
             }
 
@@ -784,7 +784,7 @@ namespace Landero.Parser
         }
 
         // メソッド手順ヘッダー引数群および メソッド名
-        private List<IUserParameter>? ParseParameterList(ExecutionContext context, ParseCursor cursor, out Model.Phrase.名前句? verbPhrase, out bool hasArgumentBlock, PhraseCollection headerPhrases)
+        private List<IUserParameter>? ParseParameterList(ExecutionContext context, ParseCursor cursor, out Model.名前句? verbPhrase, out bool hasArgumentBlock, PhraseCollection headerPhrases)
         {
             // Reads the parameter list and the procedure name. The name is either the words before
             // the procedure keyword, or the words before an argument group. The out flag reports
@@ -811,7 +811,7 @@ namespace Landero.Parser
                     }
                     if (!IsTokenOfType<カンマ字句>(verb_start) && (verb_start.IsPhraseType(PhraseTypes.コロン字句) || IsBlockOpen(verb_start) || IsStatementEnd(verb_start.CurrentCursor())))
                     {
-                        verbPhrase = new Model.Phrase.名前句(phraseList_temp.ToString(), phraseList_temp.GetRange());
+                        verbPhrase = new Model.名前句(phraseList_temp.ToString(), phraseList_temp.GetRange());
                         headerPhrases.Add(verbPhrase);
                         cursor.CopyStateFrom(start_Param);
                         return parameters;
@@ -857,7 +857,7 @@ namespace Landero.Parser
                     cursor.CopyStateFrom(start);
                     return null;
                 }
-                verbPhrase = new Model.Phrase.名前句(phraseList_temp.ToString(), verbRange);
+                verbPhrase = new Model.名前句(phraseList_temp.ToString(), verbRange);
                 headerPhrases.Add(verbPhrase);
                 if (cursor.IsSecondaryKind(NodeKind.Group))
                 {
@@ -898,7 +898,7 @@ namespace Landero.Parser
                     if (!cursor.IsTokenKind(NodeKind.Group))
                     {
                         headerPhrases = NewPhraseCollection();
-                        AddErrorPhrase(cursor, start, headerPhrases, context, StringTable.eD(), StringTable.eB() + Model.Phrase.ParseErrorPhrase.b);
+                        AddErrorPhrase(cursor, start, headerPhrases, context, StringTable.eD(), StringTable.eB() + Model.ParseErrorPhrase.b);
                         return null;
                     }
                     else
@@ -984,7 +984,7 @@ namespace Landero.Parser
                             // onward.
                             if (cursor.IsPhraseType(PhraseTypes.コロン字句) || IsStatementEnd(cursor.CurrentCursor()))
                             {
-                                verbPhrase = new Model.Phrase.名前句(phraseList_temp.ToString(), verbRange);
+                                verbPhrase = new Model.名前句(phraseList_temp.ToString(), verbRange);
                                 headerPhrases.Add(verbPhrase);
                                 cursor.CopyStateFrom(start_Param);
                                 break;
@@ -999,7 +999,7 @@ namespace Landero.Parser
                             break;
                         }
 
-                        phraseList_temp.Add(new Model.Phrase.名前句(tokenCluster));
+                        phraseList_temp.Add(new Model.名前句(tokenCluster));
                     }
                 }
             }

@@ -278,7 +278,7 @@ namespace Landero.Parser
                     IPhrase exp;
                     // An initial value is optional. When the statement ends right after the value
                     // token, exp stays null and no initial value is applied.
-                    if (this.A(cursor, out value))
+                    if (this.TryReadAssignToken(cursor, out value))
                     {
                         left.Push(value);
 
@@ -317,7 +317,7 @@ namespace Landero.Parser
                     return true;
                 }
             }
-            else if (this.A(cursor, out acm))
+            else if (this.TryParseAccessModifier(cursor, out acm))
             {
                 left.Push(cursor.CurrentToken());
                 cursor.TryAdvance();
@@ -338,7 +338,7 @@ namespace Landero.Parser
                 if (this.ParseVerbPhrase(cursor, left, out exp, context, false, true, true))
                 {
                     //statement
-                    if (C(cursor) && exp != null)
+                    if (cursor.IsKeyword(Keywords.は助詞) && exp != null)
                     {
                         left.Push(exp);
 
@@ -815,7 +815,7 @@ namespace Landero.Parser
                                 break;
                             plugin.LoadTypes(false);
                             option.CurrentFile().References.Add(plugin);
-                            this.A(option.GetVariableTable().KeywordRules(), (IPNamespace)plugin);
+                            this.WriteNamespaceSymbols(option.GetVariableTable().KeywordRules(), (IPNamespace)plugin, option);
                             return;
                         }
 
@@ -893,12 +893,12 @@ namespace Landero.Parser
 
                         try
                         {
-                            var sys = LibraryLoader.A(library_fn, option.CurrentFile().References, option.GetVariableTable());
+                            var sys = LibraryLoader.Load(library_fn, option.CurrentFile().References, option.GetVariableTable());
                             if (sys != null)
                             {
                                 // The loaded library gets the caller's index name so that later
                                 // references to the same file match in the duplicate check above.
-                                sys.abv.IndexName = calling_indexName;
+                                sys.File.IndexName = calling_indexName;
                                 loadedLibraries.Push(sys);
                             }
                         }
@@ -924,7 +924,7 @@ namespace Landero.Parser
 
             //名前空間解析開始
             var proc = new FileContext(this, declarationPart, sf.ScriptFile(), sf.Plugins());
-            sf.ScriptFile().A(left, proc); //新コンテキスト
+            sf.ScriptFile().SetContext(left, proc); //新コンテキスト
             var keep = new List<Token>();
 
             left.TryAdvance();
@@ -978,7 +978,7 @@ namespace Landero.Parser
             var method = head.procedure;
 
             //この手続きの解析コンテキストに入る
-            sf.ScriptFile().A(left, head);
+            sf.ScriptFile().SetContext(left, head);
             // The cursor is rewound to the line start after the context switch, so the body scan
             // starts with the header line.
             left.CopyStateFrom(beginLine);
@@ -1048,7 +1048,7 @@ namespace Landero.Parser
             var p = new PropertyProcedure(construct, name);
 
             ExecutionContext propertyParser = new PropertyScope(p, document);
-            propertyParser.ScriptFile().A(left, propertyParser);
+            propertyParser.ScriptFile().SetContext(left, propertyParser);
 
             AccessModifiers acm;
             // The access modifier is read from the start of the line.

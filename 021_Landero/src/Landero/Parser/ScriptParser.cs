@@ -189,7 +189,7 @@ namespace Landero.Parser
 					}
 				}
 				else {
-					ExecutionContext cs = constructScope.ScriptFile().A(sorc);
+					ExecutionContext cs = constructScope.ScriptFile().GetContext(sorc);
 					if (cs is ProcedureScope)
 					{
 						ProcedureScope procedureScope = cs as ProcedureScope;
@@ -386,7 +386,7 @@ namespace Landero.Parser
 				動詞語 v;
 				if (vl.TryGetVerbShort(m, out v))
 				{
-					this.A(sa, v);
+					this.WriteVerbSymbols(sa, v);
 				}
 			}
 			foreach (KeyValuePair<String, IPPropertyInfo> pid in ptype.Properties)
@@ -452,7 +452,7 @@ namespace Landero.Parser
 				動詞語 v;
 				if (vl.TryGetVerbShort(m, out v))
 				{
-					this.A(sa, v, containsAnnotation);
+					this.ClearVerbSymbols(sa, v, containsAnnotation);
 				}
 			}
 			PType b = ptype.InheritType;
@@ -627,7 +627,7 @@ namespace Landero.Parser
 					}
 				}
 				else {
-					ExecutionContext cs = propertyScope.ScriptFile().A(sorc);
+					ExecutionContext cs = propertyScope.ScriptFile().GetContext(sorc);
 					if (cs is ProcedureScope)
 					{
 						ProcedureScope procedureScope = cs as ProcedureScope;
@@ -822,7 +822,7 @@ namespace Landero.Parser
 				}
 				else if (!this.ParseEventAssignment(sorc, cp, bps, out st))
 				{
-					if (c(sorc) & cl)
+					if (sorc.IsKeyword(Keywords.は助詞) & cl)
 					{
 						if (cp != null)
 						{
@@ -856,7 +856,7 @@ namespace Landero.Parser
 						{
 							elementStack.Push(cp);
 						}
-						st = this.ParseSimpleAssignment(elementStack, sorc, bps);
+						st = this.ParseDescriptiveStatement(elementStack, sorc, bps);
 					}
 					else if (IsElseClause(sorc.CurrentCursor()))
 					{

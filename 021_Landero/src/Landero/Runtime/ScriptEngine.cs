@@ -59,6 +59,10 @@ namespace Landero
         {
             AddService(typeof(IMessageNotifier), CreateNamed<IMessageNotifier>(messageNotifierName));
             AddService(typeof(IAppEnvironment), EngineEnvironment);
+            // Every scope asks for the debugger service; without a debugger it must find none
+            // rather than have GetSerivce make one.
+            AddService(typeof(DebuggerHostService), null);
+            AddService(typeof(EngineService), new EngineService(this));
         }
 
         #region static configuration
@@ -350,7 +354,47 @@ namespace Landero
         /// <summary>The message of a numbered error (the message texts are kept by LanderoException).</summary>
         internal static string A(int number, params object[] arguments)
         {
-            return LanderoException.FormatNumber(number, arguments);
+            return new LanderoException(number, arguments).Message;
+        }
+
+        /// <summary>
+        /// True when the caller runs on another thread than the user interface (plug-in types
+        /// marked [メインスレッド] are then called through Invoke).
+        /// </summary>
+        internal bool IsOtherThread()
+        {
+            IUIThreadInvoker invoker = GetSerivce<IUIThreadInvoker>();
+            return invoker != null && invoker.InvokeRequired;
+        }
+
+        /// <summary>Runs the function on the user-interface thread and gives its result.</summary>
+        internal object Invoke(Func<object> function)
+        {
+            IUIThreadInvoker invoker = GetSerivce<IUIThreadInvoker>();
+            if (invoker == null)
+            {
+                return function();
+            }
+            return invoker.InvokeUIThread(() => function());
+        }
+
+        /// <summary>
+        /// Demands an action of the script (the [要求動作] of a plug-in member). Actions granted by
+        /// SetDreamer pass; any other is left to the host's security service, and refused when
+        /// there is none.
+        /// </summary>
+        internal void Demand(RequireActions actions)
+        {
+            if ((grantedActions & actions) == actions)
+            {
+                return;
+            }
+            IPSecurityService security = GetSerivce<IPSecurityService>();
+            if (security == null)
+            {
+                throw new System.Security.SecurityException(actions.ToString());
+            }
+            security.Demand(actions);
         }
 
         #endregion

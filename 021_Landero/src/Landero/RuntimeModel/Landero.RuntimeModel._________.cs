@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.IO;
 using Landero.RuntimeModel;
+using Landero.TypeModel;
 
 namespace Landero.WinControl
 {
@@ -16,7 +17,7 @@ namespace Landero.WinControl
 		public System.Drawing.Icon IconImage;
 		private string fileName;
 
-		internal プロデルアイコン(System.Drawing.Icon value)
+		public プロデルアイコン(System.Drawing.Icon value)
 		{
 			IconImage = value;
 		}
@@ -159,7 +160,9 @@ namespace Landero.WinControl
 		/// <summary>
 		/// 対応する.NET Framework の型にある値を抽出します。
 		/// </summary>
-		public override object ToManagedValue(Type managedType)
+		public override bool ToManagedValue(Type managedType, out object result) { result = ToManagedValue(managedType); return true; }
+
+		public object ToManagedValue(Type managedType)
 		{
 			object result;
 			if (WKTypes.ILanderoValue == managedType)

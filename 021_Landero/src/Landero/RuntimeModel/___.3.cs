@@ -1,8 +1,7 @@
 using System;
 using System.Drawing;
 
-using Landero.Host;
-using Toolkit=Landero.Toolkit;
+using Landero.TypeModel;
 using runtime=Landero.RuntimeModel;
 using model=Landero.Model;
 
@@ -150,6 +149,8 @@ namespace Landero.RuntimeModel
 		}
 		#endregion // コンストラクタ
 
+		public override bool ToManagedValue(Type managedType, out object result) { result = ToManagedValue(managedType); return true; }
+
 		/// <summary>
 		/// この主体に含まれる実データを、マネージドな値に変換して取得します。
 		/// </summary>
@@ -158,7 +159,7 @@ namespace Landero.RuntimeModel
 		/// 内部の値を<see cref="Color"/>で取得します。
 		/// <paramref name="managedType"/>によっては、<see cref="string" />型などとして値を取得することもあります。
 		/// </returns>
-		public override object ToManagedValue(Type managedType)
+		public object ToManagedValue(Type managedType)
 		{
 			if (managedType == null || managedType == typeof(Color)) 
 			{

@@ -184,8 +184,7 @@ public sealed class 表配列 : PObjectPlugin
 				isEqual = true;
 				break;
 		}
-		Environment ev = workScope.Host.GetSerivce<Environment>();
-		IProgressHost pg = ev!=null?ev.Progress:null;
+		IProgressHost pg = workScope.Host.GetSerivce<IAppEnvironment>() as IProgressHost;
 
 		List<int> lst = new List<int>();
 
@@ -298,7 +297,8 @@ public sealed class 表配列 : PObjectPlugin
 		List<配列> tmp = new List<配列>();
 		for(int i=0;i<rows.Count;i++) {
 			配列 r = (rows[i] as 配列);
-			r = r.消す(col+1);
+			r = (配列)r.クローン;
+			r.消す(col+1);
 			tmp.Add(r);
 		}
 
@@ -445,35 +445,24 @@ public sealed class 表配列 : PObjectPlugin
 
 	private static List<配列> ParseRows(string text){
 		List<配列> result = new List<配列>();
-		CharReader reader = new CharReader(text,0);
-		// A leading brace is optional. A closing brace ends parsing early, and anything after it
-		// is ignored.
-		if(reader.Current=='{') reader.MoveNext();
-		while(!reader.IsEnd){
-			List<ILanderoValue> elements = 配列.ParseElements(reader);
-			// Parsing stops when ParseElements returns null, so all rows parsed so far are kept.
-			if(elements==null) break;
-			配列 row = new 配列(elements);
-			if(!reader.IsEnd){
-				char c = reader.Current;
-				// Accepts CRLF, lone CR and LF as row breaks.
-				if(c=='\r'){
-					if(reader.MoveNext() && reader.Current=='\n') reader.MoveNext();
-				}else if(c=='\n'){
-					reader.MoveNext();
-				}
-			}
-			result.Add(row);
-			if(!reader.IsEnd){
-				if(reader.Current==','){
-					reader.MoveNext();
-				}else if(reader.Current=='}'){
-					reader.MoveNext();
-					break;
-				}
-			}
+		List<ILanderoValue> values = new List<ILanderoValue>();
+		// The array parser reads "{a,b},{c,d}" and one row per line into 配列 rows; a single line
+		// comes back as its items, which make one row.
+		配列形<ILanderoValue>.ParseLines(new App.Delegates.TextCursor(text,0), values);
+		List<ILanderoValue> loose = new List<ILanderoValue>();
+		foreach(ILanderoValue value in values){
+			if(value is 配列) result.Add((配列)value);
+			else loose.Add(value);
 		}
+		if(loose.Count>0) result.Add(new 配列(loose));
 		return result;
+	}
+
+	/// <summary>Evaluates an index phrase to a number in the caller's scope; a phrase that gives none counts as 0.</summary>
+	private static int Count(Converters.ScriptScope program, IPhrase phrase){
+		int value;
+		program.EvaluateInt(phrase, out value);
+		return value;
 	}
 	#endregion
 	#region ・個数
@@ -512,28 +501,28 @@ public sealed class 表配列 : PObjectPlugin
 	}
 	public ILanderoValue this[IPhrase[] indexPhrases,IScope workScope]{
 		get{
-			Program program = workScope as Program;
+			Converters.ScriptScope program = workScope as Converters.ScriptScope;
 			// The first index is converted to 0-based. The second index is passed unchanged
 			// because 配列 indexers are 1-based.
-			int index = (program).Count(indexPhrases[0])-1;
+			int index = Count(program, indexPhrases[0])-1;
 			if(index==-1) throw new LanderoException(PErrors.NotFound,"配列の要素番号");
 
 			if(indexPhrases.Length>1
 
 				){
-				int index2 = program.Count(indexPhrases[1]);
+				int index2 = Count(program, indexPhrases[1]);
 				return (ILanderoValue)rows[index][index2];
 			}else{
 				return (ILanderoValue)rows[index];
 			}
 		}
 		set{
-			Program program = workScope as Program;
-			int index = (program).Count(indexPhrases[0])-1;
+			Converters.ScriptScope program = workScope as Converters.ScriptScope;
+			int index = Count(program, indexPhrases[0])-1;
 			if(index==-1) throw new LanderoException(PErrors.NotFound,"配列の要素番号");
 			if(indexPhrases.Length>1
 			){
-				int index2 = program.Count(indexPhrases[1]);
+				int index2 = Count(program, indexPhrases[1]);
 				rows[index][index2] = value;
 			}else{
 				配列 newData = value as 配列;
@@ -545,14 +534,14 @@ public sealed class 表配列 : PObjectPlugin
 	}
 	public ILanderoValue this[IPhrase indexPhrase,IScope scope] {
 		get {
-			Program program = scope as Program;
-			int index = (program).Count(indexPhrase)-1;
+			Converters.ScriptScope program = scope as Converters.ScriptScope;
+			int index = Count(program, indexPhrase)-1;
 			if(index==-1) throw new LanderoException(PErrors.NotFound,"配列の要素番号");
 			return (ILanderoValue)rows[index];
 		}
 		set {
-			Program program = scope as Program;
-			int index = (program).Count(indexPhrase)-1;
+			Converters.ScriptScope program = scope as Converters.ScriptScope;
+			int index = Count(program, indexPhrase)-1;
 			if(index==-1) throw new LanderoException(PErrors.NotFound,"配列の要素番号");
 
 			配列 newData = value as 配列;
@@ -598,7 +587,7 @@ public sealed class 表配列 : PObjectPlugin
 	/// <param name="compareType"></param>
 	/// <returns></returns>
 	[除外]
-	public bool Compare(IPPrimitiveClass value , CompareTypes compareType){
+	public bool Compare(IPValueType value , OperatorTypes compareType){
 		配列 arr = value as 配列;
 		if(arr==null)return false;
 
@@ -629,7 +618,7 @@ public sealed class 表配列 : PObjectPlugin
 
 	#region IInspectable
 	[除外]
-	public override IInspectData GetInspectData() {
+	public IInspectData GetInspectData() {
 		//とりあえず配列要素をコレクションインスペクト
 		List<IInspectData> lst = new List<IInspectData>();
 		for(int i = 0;i<rows.Count;i++) {
@@ -660,7 +649,7 @@ public sealed class 表配列 : PObjectPlugin
 		表配列 clone = new 表配列();
 		foreach(配列 arr in rows) {
 			// Clones each row; this throws on a null padding row.
-			clone.rows.Add(arr.クローン);
+			clone.rows.Add((配列)arr.クローン);
 		}
 		return clone;
 	}

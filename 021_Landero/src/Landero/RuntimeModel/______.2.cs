@@ -4,6 +4,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Text;
 using Landero.RuntimeModel;
+using Landero.TypeModel;
 
 namespace Landero.WinControl
 {
@@ -218,7 +219,7 @@ namespace Landero.WinControl
 
 		#region プロデル形式の値に必須のメソッド
 
-		public bool Compare(IPPrimitiveClass value, CompareTypes compareType)
+		public bool Compare(IPValueType value, OperatorTypes compareType)
 		{
 			if (!(value is プロデル画像))
 				return false;
@@ -232,7 +233,7 @@ namespace Landero.WinControl
 					result = 内容 == that.内容;
 				}
 			}
-			return compareType == CompareTypes.Equal ? result : !result;
+			return compareType == OperatorTypes.Equal ? result : !result;
 		}
 		[除外]
 		public PPrimitiveType PrimitiveType
@@ -244,7 +245,9 @@ namespace Landero.WinControl
 
 		#region 管理型の値に必須のメソッド
 
-		public override object ToManagedValue(Type managedType)
+		public override bool ToManagedValue(Type managedType, out object result) { result = ToManagedValue(managedType); return true; }
+
+		public object ToManagedValue(Type managedType)
 		{
 			if (WKTypes.ILanderoValue.IsAssignableFrom(managedType))
 				return this;

@@ -5,7 +5,7 @@ using System.Text;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using System.Runtime.Remoting;
-using Landero.Model.Phrase;
+using Landero.Model;
 using Landero.TypeModel;
 using Landero.RuntimeModel;
 
@@ -624,9 +624,8 @@ namespace Landero.CoreLibrary
 			}
 			else if (managedType == typeof(bool))
 			{
-				// Only text accepted by eh.btv goes through the ○/真 rules; everything else is
-				// false.
-				if (eh.btv(値))
+				// Text goes through the ○/真 rules of 真偽値.GetInstance; empty text is false.
+				if (!string.IsNullOrEmpty(値))
 				{
 					result = 真偽値.GetInstance(値).値;
 				}

@@ -67,7 +67,7 @@ namespace Landero.TypeModel
         /// Returns true as soon as any overload has a formal complement whose name equals s
         /// exactly; the flag stops both loops at the first match.
         /// </summary>
-        internal virtual bool FindFormalComplement(string s)
+        internal virtual bool HasFormalComplement(string s)
         {
             bool exitFlag = false;
             foreach (手順定義 mi in methods)
@@ -91,6 +91,14 @@ namespace Landero.TypeModel
             }
 
             return exitFlag;
+        }
+
+        /// <summary>
+        /// Only a reserved verb of the given kind matches; an ordinary verb never does.
+        /// </summary>
+        internal virtual bool IsMatch(ReservedVerbs type)
+        {
+            return false;
         }
 
         /// <summary>
@@ -133,42 +141,6 @@ namespace Landero.TypeModel
             // The live collection is returned, not a copy, so callers see later AddOverload calls
             // and can change it.
             return methods;
-        }
-
-        ImperfectTermination imperfectTermination;
-
-        /// <summary>
-        /// Created lazily and cached, so every caller gets the same instance for this verb.
-        /// </summary>
-        internal ImperfectTermination GetImperfectTermination()
-        {
-            if (imperfectTermination == null)
-            {
-                imperfectTermination = new ImperfectTermination(this);
-            }
-            return imperfectTermination;
-        }
-
-        PerfectTermination perfectTermination;
-
-        internal PerfectTermination GetPerfectTermination()
-        {
-            if (perfectTermination == null)
-            {
-                perfectTermination = new PerfectTermination(this);
-            }
-            return perfectTermination;
-        }
-
-        NewOverload newOverload;
-
-        internal NewOverload GetNewOverload()
-        {
-            if (newOverload == null)
-            {
-                newOverload = new NewOverload(this);
-            }
-            return newOverload;
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ namespace Landero.TypeModel
     /// 予約された動詞定義を表わします。
     /// </summary>
     [非表示]
-    public class ReservedPVerb : 動詞語
+    public class 予約動詞語 : 動詞語
     {
         /// <summary>
         /// 動詞の種類を取得します。
@@ -17,7 +17,7 @@ namespace Landero.TypeModel
         string[] fmNames;
         bool visible = true;
 
-        internal ReservedPVerb(ReservedVerbs type, string fullName, string termination, params string[] particles)
+        internal 予約動詞語(ReservedVerbs type, string fullName, string termination, params string[] particles)
             : base(fullName, Conjugation.GetStem(fullName), termination)
         {
             this.VerbType = type;
@@ -27,7 +27,7 @@ namespace Landero.TypeModel
             this.fmNames = new string[0];
         }
 
-        internal ReservedPVerb(ReservedVerbs type, string fullName, string termination, string[] cts, string[] fcts)
+        internal 予約動詞語(ReservedVerbs type, string fullName, string termination, string[] cts, string[] fcts)
             : base(fullName, Conjugation.GetStem(fullName), termination)
         {
             this.VerbType = type;
@@ -46,13 +46,18 @@ namespace Landero.TypeModel
             return System.Array.IndexOf(this.particles, s) != -1;
         }
 
-        internal override bool FindFormalComplement(string s)
+        internal override bool HasFormalComplement(string s)
         {
-            if (base.FindFormalComplement(s))
+            if (base.HasFormalComplement(s))
             {
                 return true;
             }
             return System.Array.IndexOf(this.fmNames, s) != -1;
+        }
+
+        internal override bool IsMatch(ReservedVerbs type)
+        {
+            return this.VerbType == type;
         }
 
         /// <inheritdoc />

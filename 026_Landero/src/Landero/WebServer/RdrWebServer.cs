@@ -368,7 +368,8 @@ namespace Landero.WebServer
 		{
 			if (pair.GetMessages().Count != 0)
 			{
-				response.StatusCode = 500;
+				// Mono refuses a status change once the page output has begun; the messages still follow it.
+				try { response.StatusCode = 500; } catch (InvalidOperationException) { }
 				var buf = new System.Text.StringBuilder();
 				foreach (string error in pair.GetMessages())
 				{

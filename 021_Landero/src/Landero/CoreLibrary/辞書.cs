@@ -1,0 +1,17 @@
+using System.Collections;
+
+namespace Landero.CoreLibrary
+{
+	/// <summary>
+	/// キーと値の組み合わせを管理する辞書。キーも値もプロデルの値です。
+	/// </summary>
+	[種類(ClassLoadMode.Type)]
+	public class 辞書 : 辞書<ILanderoValue, ILanderoValue>
+	{
+		public 辞書() { }
+
+		public 辞書(string value) : base(value) { }
+
+		internal 辞書(IDictionary c) : base(c) { }
+	}
+}

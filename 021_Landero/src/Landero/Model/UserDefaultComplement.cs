@@ -1,0 +1,15 @@
+using Landero.TypeModel;
+
+namespace Landero.Model
+{
+    /// <summary>
+    /// 「の」で受け取る既定の仮引数 (連体の補語) です。
+    /// </summary>
+    public class UserDefaultComplement : UserActualParticleParameter, IAttributiveComplement
+    {
+        public UserDefaultComplement(PArgVariable variable, IPhrase[] phrases)
+            : base(variable, PParticle.の, phrases)
+        {
+        }
+    }
+}

@@ -1,0 +1,377 @@
+using System;
+using System.Collections.Generic;
+using App.Delegates;
+using Converters;
+using Landero.Model;
+using Landero.Model.Phrase;
+using Landero.TypeModel;
+using Rules;
+
+namespace Landero.Parser
+{
+    /// <summary>
+    /// 解析器の状態と、ファイル全体の解析の流れを表します。
+    /// </summary>
+    public sealed partial class ScriptParser
+    {
+        #region 構築
+
+        /// <summary>
+        /// コードを生成するための情報 (空白、改行、文末の記号) も残す解析器を構築します。
+        /// </summary>
+        public ScriptParser()
+            : this(false)
+        {
+        }
+
+        /// <summary>
+        /// 解析器を構築します。
+        /// </summary>
+        /// <param name="notGenerateCode">実行するだけで、コードを書き戻すための情報を残さない場合は true。</param>
+        public ScriptParser(bool notGenerateCode)
+        {
+            this.NotGenerateCode = notGenerateCode;
+        }
+
+        #endregion
+
+        #region フィールド
+
+        /// <summary>
+        /// When true, whitespace, line breaks and sentence ends are skipped instead of being kept
+        /// in the code lists.
+        /// </summary>
+        private readonly bool NotGenerateCode;
+
+        private ScriptErrorHandler errorHandler;
+
+        /// <summary>
+        /// The grammar revision named by the file's revision annotation; without one the newest
+        /// grammar is read.
+        /// </summary>
+        private int ampersandMinLevel = int.MaxValue;
+
+        /// <summary>
+        /// Set by the file's annotation; verbs of a type then stay registered after the type's
+        /// scope ends.
+        /// </summary>
+        private bool containsAnnotation;
+
+        /// <summary>
+        /// Types and unknown words met while a file is parsed are queued here and resolved once
+        /// the whole file is read; both are null outside a file parse.
+        /// </summary>
+        private List<PendingTypeEntry> pendingTypeFixes;
+        private List<UnknownTokenEntry> unknownTokens;
+
+        /// <summary>
+        /// Library files referred to while the declarations are read; each is parsed before the
+        /// bodies of the referring file.
+        /// </summary>
+        private readonly Stack<LibraryLoader> loadedLibraries = new Stack<LibraryLoader>();
+
+        private readonly Dictionary<PType, TypeKindTokenFactory> typeWrappers = new Dictionary<PType, TypeKindTokenFactory>();
+        private readonly Dictionary<IPPropertyInfo, PropertyNameTokenFactory> propertyWrappers = new Dictionary<IPPropertyInfo, PropertyNameTokenFactory>();
+        private readonly Dictionary<PVariable, VariableTokenFactory> variableAdapterCache = new Dictionary<PVariable, VariableTokenFactory>();
+
+        /// <summary>
+        /// 定型句として読む語と、その句です。
+        /// </summary>
+        private readonly Dictionary<string, IPhrase> fixedPhrases = new Dictionary<string, IPhrase>();
+
+        /// <summary>
+        /// Token kinds the cursor is re-read as at each place; each list holds the kinds the code
+        /// right after that place tests for.
+        /// </summary>
+        private static readonly Type[] phraseStopTypes = new Type[] { typeof(設定項目名字句), typeof(フィールド名字句), typeof(メンバ名字句), typeof(変数字句), typeof(イベント手順名字句), typeof(形式補語字句) };
+        private static readonly Type[] memberStopTypes = new Type[] { typeof(設定項目名字句), typeof(変数字句), typeof(イベント手順名字句) };
+        private static readonly Type[] complementSkipTypes = new Type[] { typeof(形式補語字句) };
+        private static readonly Type[] skipTypes = new Type[] { typeof(単位数詞字句) };
+
+        /// <summary>
+        /// 解析の後で解決する記録に付ける印です。
+        /// </summary>
+        internal interface IParseItem
+        {
+        }
+
+        #endregion
+
+        #region ファイルの解析
+
+        /// <summary>
+        /// ファイルを解析します。一巡目で宣言 (種類、手順、設定項目、名前空間、利用・参照) を読み、
+        /// 参照したライブラリを解析してから、二巡目で本体と最上位の文を読みます。
+        /// </summary>
+        private bool ParseFile(LibraryLoader loader, PluginManager plugins)
+        {
+            LanderoFile file = loader.File;
+            FileContext document = new FileContext(this, loader, plugins);
+            ScopeRegistry registry = loader.Matcher().KeywordRules();
+            this.pendingTypeFixes = new List<PendingTypeEntry>();
+            this.unknownTokens = new List<UnknownTokenEntry>();
+
+            foreach (IPNamespace standard in PluginManager.GetStandards())
+            {
+                file.References.Add(standard);
+                this.WriteNamespaceSymbols(registry, standard, document);
+            }
+
+            this.ParseScript(document);
+
+            while (this.loadedLibraries.Count > 0)
+            {
+                LibraryLoader library = this.loadedLibraries.Pop();
+                this.ParseFile(library, plugins);
+            }
+
+            this.WriteTypeSymbols(file.Global, registry, document);
+            this.ParseFileBody(document, loader);
+            this.ClearTypeSymbols(file.Global, registry, document);
+
+            this.ResolvePendingTypes();
+            this.ResolveUnknownTokens();
+            this.pendingTypeFixes = null;
+            this.unknownTokens = null;
+            return true;
+        }
+
+        /// <summary>
+        /// 二巡目: 一巡目で記録した宣言の行ではその本体を読み、それ以外の文はファイルの開始手順に加えます。
+        /// </summary>
+        private void ParseFileBody(FileContext document, LibraryLoader loader)
+        {
+            ParseCursor cursor = loader.Matcher().CreateCursor(loader.Source());
+            cursor.TryAdvance();
+            this.ParseComment(cursor, null);
+            Construct global = document.CurrentFile().Global;
+            ProcedureScope entryScope = null;
+            while (!cursor.IsEnd())
+            {
+                // Blank lines and indentation go to the entry procedure once it exists, before that
+                // to the global construct's code list.
+                ICodeElementCollection codes = entryScope == null ? (ICodeElementCollection)global.CodeList : entryScope.procedure.Statements;
+                int state = this.ScanIndentForStatements(cursor, codes);
+                if (state >= 0)
+                {
+                    continue;
+                }
+                ExecutionContext declaration = loader.GetContext(cursor);
+                if (declaration is ConstructScope2)
+                {
+                    this.ParseConstructBody(declaration as ConstructScope2, cursor);
+                }
+                else if (declaration is ProcedureScope)
+                {
+                    global.CodeList.Add((declaration as ProcedureScope).procedure);
+                    this.ParseProcedureBody(declaration as ProcedureScope, cursor);
+                }
+                else if (declaration is PropertyScope)
+                {
+                    this.ParsePropertyBody(declaration as PropertyScope, cursor);
+                    global.CodeList.Add((declaration as PropertyScope).propertyProcedure);
+                }
+                else if (declaration is FileContext && (declaration as FileContext).namespacePart != null)
+                {
+                    this.ParseNamespaceBody((declaration as FileContext).namespacePart, declaration, cursor);
+                }
+                else if (cursor.IsPhraseType(PhraseTypes.米印字句))
+                {
+                    // Annotations were applied while the declarations were read.
+                    this.ParseAnnotation(cursor);
+                }
+                else
+                {
+                    if (entryScope == null)
+                    {
+                        Procedure entry = global.EntryCode ?? global.CreateFixedProcedure(Procedure.ProcedureKinds.はじめ);
+                        entryScope = new ProcedureScope(entry, document);
+                        entryScope.DeclareLocals();
+                    }
+                    if (this.IsSentenceEnd(cursor))
+                    {
+                        if (!NotGenerateCode)
+                        {
+                            entryScope.procedure.Statements.Add(cursor.CurrentToken());
+                        }
+                        cursor.TryAdvance();
+                    }
+                    else if (!this.TrySplitStatements(entryScope.procedure.Statements, cursor, entryScope))
+                    {
+                        // A line that gives no statement is passed over, so the rest of the file
+                        // is still read.
+                        while (!cursor.IsEnd() && !cursor.IsLineBreak())
+                        {
+                            cursor.TryAdvance();
+                        }
+                    }
+                }
+            }
+            if (entryScope != null)
+            {
+                entryScope.UndeclareLocals();
+            }
+        }
+
+        /// <summary>
+        /// 後から宣言された種類の名前で、保留した種類を決めます。
+        /// </summary>
+        private void ResolvePendingTypes()
+        {
+            foreach (PendingTypeEntry entry in this.pendingTypeFixes)
+            {
+                PType type = this.ResolvePTypeByName(entry.Name, entry.Context.CurrentFile());
+                if (type != null && !PType.IsVariant(type))
+                {
+                    entry.PendingType.SetPendingType(type);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 未知語のうち、後から宣言された変数の名前であるものをその変数にします。
+        /// </summary>
+        private void ResolveUnknownTokens()
+        {
+            foreach (UnknownTokenEntry entry in this.unknownTokens)
+            {
+                PVariable variable;
+                if (this.TryFindVariable(entry.Context, entry.Token.Text, out variable))
+                {
+                    entry.Token.SetActualVariable(variable);
+                }
+            }
+        }
+
+        #endregion
+
+        #region 記号の登録
+
+        /// <summary>
+        /// 名前空間の種類の名前を登録します。広域種類はその手順の動詞も登録します。
+        /// </summary>
+        private void WriteNamespaceSymbols(ScopeRegistry sa, IPNamespace ns, IVariableStore op)
+        {
+            foreach (PType type in ns.Types.Values)
+            {
+                if (type.IsGlobalClass)
+                {
+                    this.WriteTypeSymbols(type, sa, op);
+                }
+                else
+                {
+                    sa.Add(this.GetTypeWrapper(type), type.Name);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 動詞をその活用形ごとに、その形の字句を作る規則で登録します。
+        /// </summary>
+        private void WriteVerbSymbols(ScopeRegistry sa, 動詞語 verb)
+        {
+            sa.Add(new VerbRule(verb), verb.FullName);
+            if (verb.TermName != null)
+            {
+                sa.Add(new ContinuativeVerbRule(verb), verb.TermName);
+            }
+            if (verb.NotTerm != null)
+            {
+                sa.Add(new VerbNegativeRule(verb), verb.NotTerm);
+            }
+            if (verb.ThingName != null)
+            {
+                sa.Add(new NominalizedVerbRule(verb), verb.ThingName);
+            }
+        }
+
+        /// <summary>
+        /// WriteVerbSymbols で登録した動詞を外します。keep が true の場合は残します。
+        /// </summary>
+        private void ClearVerbSymbols(ScopeRegistry sa, 動詞語 verb, bool keep)
+        {
+            if (keep)
+            {
+                return;
+            }
+            sa.RemoveIfType<VerbRule>(verb.FullName);
+            if (verb.TermName != null)
+            {
+                sa.RemoveIfType<VerbRule>(verb.TermName);
+            }
+            if (verb.NotTerm != null)
+            {
+                sa.RemoveIfType<VerbRule>(verb.NotTerm);
+            }
+            if (verb.ThingName != null)
+            {
+                sa.RemoveIfType<VerbRule>(verb.ThingName);
+            }
+        }
+
+        #endregion
+
+        #region 補助
+
+        /// <summary>
+        /// 「それ」が指す句を文脈に記録します。
+        /// </summary>
+        private void SetItReference(IVariableStore context, IItReferedPhrase phrase)
+        {
+            if (context is IReferredPhraseHolder)
+            {
+                (context as IReferredPhraseHolder).Phrase = phrase;
+            }
+        }
+
+        /// <summary>
+        /// 代入先の受け手の種類を、代入する値の種類から決めます。
+        /// </summary>
+        private void MergeReceiverType(IAssignablePhrase target, IPhrase value, IVariableStore context)
+        {
+            this.ApplyTypeToPhrase2(target, value.GetPType());
+        }
+
+        /// <summary>
+        /// 初期値を与える等号を読みます。
+        /// </summary>
+        private static bool TryReadAssignToken(ParseCursor cursor, out Token token)
+        {
+            if (!cursor.IsToken<等価比較演算子字句>())
+            {
+                token = null;
+                return false;
+            }
+            token = cursor.CurrentToken();
+            cursor.TryAdvance();
+            return true;
+        }
+
+        /// <summary>
+        /// 文の指示語 (等号など) を読みます。
+        /// </summary>
+        private static void ReadDirective(ParseCursor cursor, out Token directive)
+        {
+            directive = cursor.CurrentToken();
+            cursor.TryAdvance();
+        }
+
+        /// <summary>
+        /// ブロック句が始まるかを調べます。
+        /// </summary>
+        private static bool IsBlockOpen(ParseCursor cursor)
+        {
+            return cursor.IsSecondaryKind(NodeKind.Literal);
+        }
+
+        /// <summary>
+        /// 欄の宣言が、初期値の等号で終わるかを調べます。
+        /// </summary>
+        private static bool IsDeclarationEnd(ParseCursor cursor)
+        {
+            return cursor.IsToken<等価比較演算子字句>();
+        }
+
+        #endregion
+    }
+}
