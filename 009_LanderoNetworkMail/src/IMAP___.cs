@@ -44,7 +44,7 @@ namespace Landero.Network.Mail {
 		/// <summary>サーバ名</summary>
 		private string server;
 		/// <summary>ポート番号</summary>
-		private int serverPort = 110;
+		private int serverPort = 143;
 		/// <summary>ユーザ名</summary>
 		private string user;
 		/// <summary>パスワード</summary>
@@ -203,7 +203,7 @@ namespace Landero.Network.Mail {
 		/// <summary>
 		/// ポート番号を取得したり設定したりします。
 		/// </summary>
-		/// <value>デフォルトは110です</value>
+		/// <value>デフォルトは143です</value>
 		public int ポート番号 {
 			get { return serverPort; }
 			set { serverPort = value; }

@@ -8,18 +8,18 @@ namespace ConsoleDebugging {
 		/// <summary>
 		/// Returning true never pauses at breakpoints.
 		/// </summary>
-		public bool Break(BreakPoint breakPoint) { return true; }
+		public bool Break(BreakRange breakPoint) { return true; }
 		public void UpdateStatus() { }
 		public void Finish() { }
-		public System.Windows.Forms.DialogResult Error(string message, int code) {
+		public BreakResult Error(string message, int code) {
 			var originalColor = System.Console.ForegroundColor;
 			// The separator fills the full buffer width, so the message always starts on a new
 			// line; writing it with Write rather than WriteLine avoids an extra blank line.
 			System.Console.Error.Write(new string('-', System.Console.BufferWidth));
 			System.Console.Error.WriteLine("エラー:" + message);
 			System.Console.ForegroundColor = originalColor;
-			// Returning OK tells the runtime to continue after the error.
-			return System.Windows.Forms.DialogResult.OK;
+			// Returning Continue tells the runtime to continue after the error.
+			return BreakResult.Continue;
 		}
 		public void SetScope(InspectorScope scope) { }
 	}

@@ -476,7 +476,7 @@ namespace TKFP.Net
 				string command = directory.Length == 0 ? "LIST" : "LIST " + directory;
 				Transfer(command, TransferTypes.Ascii, IsListTransferEncrypted, stream =>
 				{
-					using (var reader = new StreamReader(stream, encoding))
+					using (var reader = new StreamReader(stream, encoding, false, 1024, true))
 					{
 						string line;
 						while ((line = reader.ReadLine()) != null)

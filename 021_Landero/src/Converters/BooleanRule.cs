@@ -55,7 +55,7 @@ namespace Converters
         /// <returns>具象字句</returns>
         public override Token FindToken(字句表現 c, string e)
         {
-            int g = (c.GetResolver() as オブジェクト).Value();
+            int g = (c.GetMatchedRule() as オブジェクト).Value();
             // Even identifiers and anything above 5 give true; only 1, 3 and 5 give false. For
             // example 4 gives true, 5 gives false and 7 gives true. Negative odd values are not
             // even under %, so they give false.

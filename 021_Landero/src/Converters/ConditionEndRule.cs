@@ -58,7 +58,7 @@ namespace Converters
         public override Token FindToken(字句表現 c, string e)
         {
             // The identifier is passed through unchanged, with no check on its range.
-            return new 条件末尾字句((c.GetResolver() as オブジェクト).Value());
+            return new 条件末尾字句((c.GetMatchedRule() as オブジェクト).Value());
         }
 
         public static readonly ConditionEndRule Instance = new ConditionEndRule();

@@ -57,7 +57,7 @@ namespace Converters
         {
             // Assumes the resolver is a TaggedRule<int>; any other resolver makes the as-cast null
             // and the call throws.
-            int g = (c.GetResolver() as オブジェクト).Value();
+            int g = (c.GetMatchedRule() as オブジェクト).Value();
             // Only identifier 0 gives an And token; any other value, negative ones included, gives
             // an Or token.
             if (g == 0)

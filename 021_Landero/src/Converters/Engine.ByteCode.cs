@@ -70,7 +70,7 @@ namespace Converters
 
             if (value is POrdinalReceiver)
             {
-                value = PConverter.a(((POrdinalReceiver)value).d());
+                value = PConverter.ToPValue(((POrdinalReceiver)value).GetElement());
             }
 
             return true;

@@ -3,6 +3,7 @@ using App.Delegates;
 using Landero;
 using Landero.Debugger;
 using Landero.Model;
+using Landero.Model.Statement;
 using Landero.RuntimeModel;
 using Landero.TypeModel;
 
@@ -262,6 +263,41 @@ namespace Converters
             }
             int lineNo = element?.Range.Start.LineNo ?? 0;
             return Resources.StringTable.Kj() + number.ToString() + Resources.StringTable.KK() + location + lineNo.ToString() + Resources.StringTable.Kk();
+        }
+
+        /// <summary>
+        /// 例外監視: the watched statements run with an error record attached, so an error in
+        /// them (or in a procedure they call) ends them and is written to the record instead of
+        /// stopping the script. Then the 発生した場合 statements run, with the record in the error
+        /// variable.
+        /// </summary>
+        internal void ExecuteTry(TryCatchStatement statement)
+        {
+            Landero.CoreLibrary.エラー情報 previous = ErrorInfo;
+            Landero.CoreLibrary.エラー情報 info = new Landero.CoreLibrary.エラー情報();
+            ErrorInfo = info;
+            ExecuteStatements(statement.TryStatements);
+            ErrorInfo = previous;
+            if (ErrorHandler != MemberKind.Finish)
+            {
+                return;
+            }
+            ErrorHandler = default(MemberKind);
+            if (statement.ErrorVariable != null)
+            {
+                ILanderoValue value = PConverter.CreateValue(info);
+                if (!AssignVariable(statement.ErrorVariable, value))
+                {
+                    StoreVariable(statement.ErrorVariable, value);
+                }
+            }
+            ExecuteStatements(statement.CatchStatements);
+        }
+
+        /// <summary>A phrase the parser could not read reports its reason when it is run.</summary>
+        internal void ReportParseError(ParseErrorPhrase phrase)
+        {
+            ReportErrorMessage(phrase, phrase.ActualText, phrase.Reason);
         }
     }
 }

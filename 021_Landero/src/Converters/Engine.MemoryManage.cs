@@ -122,7 +122,7 @@ namespace Converters
             // intermediate form.
             if (value is POrdinalReceiver)
             {
-                value = PConverter.a(((POrdinalReceiver)value).d());
+                value = PConverter.ToPValue(((POrdinalReceiver)value).GetElement());
             }
             return result;
         }

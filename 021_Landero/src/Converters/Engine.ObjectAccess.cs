@@ -4,6 +4,7 @@ using Landero;
 using Landero.CoreLibrary;
 using Landero.Model;
 using Landero.Model.Phrase;
+using Landero.Model.Statement;
 using Landero.RuntimeModel;
 using Landero.TypeModel;
 
@@ -941,6 +942,144 @@ namespace Converters
             {
                 SetVariable(variable, container);
             }
+            return true;
+        }
+
+        /// <summary>
+        /// An assignment: the value goes to the variable, member or element the target names; an
+        /// assignment without a value assigns the current value (それ).
+        /// </summary>
+        internal void ExecuteAssign(IPhrase target, IPhrase valuePhrase)
+        {
+            if (valuePhrase == null)
+            {
+                BindPhraseValue(target, CurrentValue());
+                return;
+            }
+            TryAssignPhrase(target, valuePhrase, true);
+        }
+
+        /// <summary>
+        /// Reads a member of an object: a property or a field the parser resolved, an element of
+        /// an indexer, or a member found by its name on the value's type.
+        /// </summary>
+        internal bool EvaluateObjectAccess(ObjectAccessPhrase access, out ILanderoValue value)
+        {
+            value = null;
+            if (!EvaluatePhrase(access.ReceiverPhrase, out ILanderoValue receiver) || receiver == null)
+            {
+                ReportErrorWithArgs(access.ReceiverPhrase, 119, access.ReceiverPhrase.ActualText);
+                return false;
+            }
+            if (access is インデクサアクセス句 || access is 零インデクサアクセス句)
+            {
+                return EvaluateMember(receiver, access, access is 零インデクサアクセス句, out value);
+            }
+            IPMemberInfo member = null;
+            if (access is 設定項目アクセス句)
+            {
+                member = ((設定項目アクセス句)access).PropertyInfo as IPMemberInfo;
+            }
+            else if (access is フィールドアクセス句)
+            {
+                member = ((フィールドアクセス句)access).FieldVariable;
+            }
+            if (member != null && !member.DeclaringType.IsAssignable(receiver.LanderoType))
+            {
+                member = null;
+            }
+            if (member == null && !receiver.LanderoType.TryGetAttributeMember(access.MemberPhrase.ActualText, out member))
+            {
+                return EvaluateMember(receiver, access, false, out value);
+            }
+            if (!CheckAccess(member))
+            {
+                return false;
+            }
+            if (member is IPPropertyInfo)
+            {
+                value = receiver.LanderoType.GetPropertyValue(receiver, (IPPropertyInfo)member, this);
+            }
+            else
+            {
+                value = receiver.LanderoType.GetFieldValue(receiver, member as IPField);
+            }
+            return true;
+        }
+
+        /// <summary>「AのN番目」: the element at the ordinal position (counted from 1).</summary>
+        internal bool EvaluateOrdinal(主序数詞句 ordinal, out ILanderoValue value)
+        {
+            value = null;
+            if (!EvaluateValue(ordinal.ReceiverPhrase, out ILanderoValue receiver) || receiver == null)
+            {
+                ReportErrorWithArgs(ordinal.ReceiverPhrase, 119, ordinal.ReceiverPhrase.ActualText);
+                return false;
+            }
+            if (!EvaluateValue(ordinal.Index, out ILanderoValue index))
+            {
+                return false;
+            }
+            return EvaluateIndexer(receiver, ordinal, new[] { index }, false, out value);
+        }
+
+        /// <summary>「A(1)」 written after a value: an element of the value's indexer or array.</summary>
+        internal bool EvaluateFunctionStyle(FunctionStyleBasePhrase function, out ILanderoValue value)
+        {
+            value = null;
+            if (!EvaluatePhrase(function.FunctionName, out ILanderoValue receiver) || receiver == null)
+            {
+                ReportErrorWithArgs(function.FunctionName, 127, function.FunctionName.ActualText);
+                return false;
+            }
+            if (!EvaluateAll(function.GetElements(), out ILanderoValue[] indexes))
+            {
+                return false;
+            }
+            return EvaluateIndexer(receiver, function.FunctionName, indexes, false, out value);
+        }
+
+        /// <summary>
+        /// 「XをYとして作る」: a new object of the type, named when a name is written; the new
+        /// object becomes the current value. A creation the parser bound to a procedure runs as
+        /// that call.
+        /// </summary>
+        internal bool EvaluateCreateObject(CreateObjectExpression creation, out ILanderoValue value)
+        {
+            PType type = creation.GetPType();
+            if (type == null)
+            {
+                if (creation.CallExpr != null)
+                {
+                    return EvaluateCall(creation.CallExpr, out value, true);
+                }
+                IPhrase typePhrase = creation.CreateTypePhrase;
+                ReportErrorNumber(305, typePhrase != null ? typePhrase.ActualText : creation.Text);
+                value = null;
+                return false;
+            }
+            if (type.IsAbstract || !type.CanInstancing)
+            {
+                ReportErrorNumber(126, type.Name);
+                value = null;
+                return false;
+            }
+            IPhrase[] parameters = null;
+            IPhrase createPhrase = creation.CreateTypePhrase;
+            if (createPhrase is FunctionStyleBasePhrase)
+            {
+                parameters = ((FunctionStyleBasePhrase)createPhrase).GetElements();
+            }
+            value = CreateInstanceOfType(type, false, parameters);
+            if (value == null)
+            {
+                return false;
+            }
+            if (creation.NamePhrase != null && value is IPObject)
+            {
+                BindName(new PhraseVariable(this, creation.NamePhrase), (IPObject)value);
+            }
+            SetCurrentValue(value);
             return true;
         }
     }

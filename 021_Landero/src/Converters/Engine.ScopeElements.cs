@@ -25,7 +25,7 @@ namespace Converters
 
         public bool TryGetVerb(string name, out 動詞語 verb)
         {
-            return DefaultConstruct().LanderoFile.References.VerbList.A(name, out verb);
+            return DefaultConstruct().LanderoFile.References.VerbList.TryGetVerb(name, out verb);
         }
 
         /// <summary>

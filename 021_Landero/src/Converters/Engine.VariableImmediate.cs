@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using Landero;
+using Landero.CoreLibrary;
 using Landero.Model;
 using Landero.Model.Phrase;
+using Landero.RuntimeModel;
 using Landero.TypeModel;
 
 namespace Converters
@@ -111,6 +114,150 @@ namespace Converters
                 return ((IPTypeToken)actual).LanderoType;
             }
             return References().GetLanderoType(actual.Text);
+        }
+
+        /// <summary>
+        /// The value of a variable phrase. A variable that exists but was never given a value
+        /// reads as nothing (null).
+        /// </summary>
+        internal bool EvaluateVariable(IVariableToken token, out ILanderoValue value)
+        {
+            PVariable variable = token.Variable;
+            if (variable == null)
+            {
+                value = null;
+                return false;
+            }
+            if (!ReadVariable(variable, out value))
+            {
+                value = null;
+            }
+            return true;
+        }
+
+        /// <summary>A special variable of the procedure (an event's values and the like), kept among its arguments.</summary>
+        internal bool EvaluateSpecialVariable(SpecialVariableToken token, out ILanderoValue value)
+        {
+            Procedure procedure = CurrentProcedure();
+            PArgVariable variable = procedure == null ? null : procedure.GetSpecialVariable(token.Text, false);
+            if (variable == null || !ReadVariable(variable, out value))
+            {
+                value = null;
+            }
+            return true;
+        }
+
+        /// <summary>それ is the current value; これ and 自分 are the object the code runs on.</summary>
+        internal bool EvaluatePronoun(IPhrase pronoun, out ILanderoValue value)
+        {
+            if (pronoun is それ代名詞字句)
+            {
+                value = CurrentValue();
+            }
+            else
+            {
+                value = ObjectConstruct();
+            }
+            return true;
+        }
+
+        /// <summary>A property of the object the code runs on, written by its name alone.</summary>
+        internal bool EvaluatePropertyName(設定項目名字句 token, out ILanderoValue value)
+        {
+            PObjectConstruct current = ObjectConstruct();
+            if (!CheckAccess((IPMemberInfo)token.PropertyInfo))
+            {
+                value = null;
+                return false;
+            }
+            value = current.LanderoType.GetPropertyValue(current, token.PropertyInfo, this);
+            return true;
+        }
+
+        /// <summary>
+        /// A type written as a value stands for its shared object (a static or global type, as in
+        /// 「画面に表示する」).
+        /// </summary>
+        internal bool EvaluateTypeToken(IPTypeToken token, out ILanderoValue value)
+        {
+            value = GetSingletonValue(token.LanderoType);
+            return value != null;
+        }
+
+        /// <summary>A number written in the script.</summary>
+        internal static bool EvaluateNumberToken<T>(IPhrase phrase, out ILanderoValue value, bool strict, ScriptScope scope)
+        {
+            value = PConverter.CreateValue(((数値字句<T>)phrase).NumberValue);
+            return true;
+        }
+
+        /// <summary>
+        /// A text written in the script: a quoted text gives its inner text, a word the script
+        /// does not know gives itself.
+        /// </summary>
+        internal static bool EvaluateText(IPhrase phrase, out ILanderoValue value)
+        {
+            if (phrase is 文字列定数句)
+            {
+                value = new 文字列(((文字列定数句)phrase).inner ?? string.Empty);
+            }
+            else
+            {
+                value = new 文字列(phrase.ActualText);
+            }
+            return true;
+        }
+
+        /// <summary>Texts and values joined into one text, in order.</summary>
+        internal bool EvaluateJoinedText(連結文字列句 phrase, out ILanderoValue value)
+        {
+            System.Text.StringBuilder text = new System.Text.StringBuilder();
+            foreach (IPhrase part in phrase.phrases)
+            {
+                if (part == null || PPhrase.IsWhiteSpace(part) || part is AmpersandToken)
+                {
+                    continue;
+                }
+                if (!EvaluateValue(part, out ILanderoValue partValue))
+                {
+                    value = null;
+                    return false;
+                }
+                text.Append(PConverter.ToString(partValue));
+            }
+            value = new 文字列(text.ToString());
+            return true;
+        }
+
+        /// <summary>An array written in the script: its elements evaluated in order.</summary>
+        internal bool EvaluateArray(配列句 phrase, out ILanderoValue value)
+        {
+            List<ILanderoValue> elements = new List<ILanderoValue>();
+            foreach (IPhrase element in phrase.ActualPhrases)
+            {
+                if (!EvaluateValue(element, out ILanderoValue elementValue))
+                {
+                    value = null;
+                    return false;
+                }
+                elements.Add(elementValue);
+            }
+            value = new 配列(elements);
+            return true;
+        }
+
+        /// <summary>A dictionary written in the script.</summary>
+        internal bool EvaluateDictionary(辞書定数句 phrase, out ILanderoValue value)
+        {
+            value = 辞書.FromConstant(this, phrase);
+            return value != null;
+        }
+
+        /// <summary>An anonymous block: a procedure value that runs the block in this scope when called.</summary>
+        internal bool EvaluateBlock(ブロック句 block, out ILanderoValue value)
+        {
+            value = PConverter.CreateValue(new 匿名手順(this, new CodeBlockDelegate(block, this)));
+            return true;
         }
     }
 

@@ -103,7 +103,7 @@ namespace Converters
 				// Abstract declaring types cannot be invoked, so their overloads never take part
 				// in matching.
 				if( overloads[i].DeclaringType.IsAbstract ) continue;
-				if( overloads[i].Matches(this, type).IsMatched() )
+				if( overloads[i].MatchPrototype(this, type).IsMatched() )
 				{
 					ovlds.Add(i);
 				}
@@ -145,7 +145,7 @@ namespace Converters
 					// to show the possible forms.
 					for( int i = 0; i < overloads.Count; i++ )
 					{
-						if( overloads[i].CallableCheck(this) )
+						if( overloads[i].MatchesFormalComplements(this) )
 						{
 							if( !ovlds.Contains(i) ) ovlds.Add(i);
 						}
@@ -784,7 +784,7 @@ namespace Converters
 			
 		internal bool ResolveReceiver(手順定義 proc)
 		{
-			ISelfComplement receiverComplement = proc.GetReceiverComplement();
+			ISelfComplement receiverComplement = proc.FindReceiverComplement();
 			// A receiver call already carries its receiver from Create, so nothing more is
 			// resolved.
 			if( this.prototypeExpression is レシーバ呼出句 )
@@ -817,9 +817,9 @@ namespace Converters
 						{
 							receiver = obj;
 						}
-						else if( PConverter.TryStaticConvert(proc.DeclaringType, obj, out ILanderoValue ov ) )
+						else if( PConverter.TryCast(proc.DeclaringType, ref obj) )
 						{
-							receiver = ov;
+							receiver = obj;
 						}
 						else receiver = obj;
 					}
@@ -830,9 +830,9 @@ namespace Converters
 				if(receiver == null) {
 					string verb = proc.Name;
 					if(proc.Verbs.Length > 1) verb += Resources.StringTable.ParenL() + proc.Verbs + Resources.StringTable.ParenR();
-					if(proc.GetReceiverComplement() != null)
+					if(proc.FindReceiverComplement() != null)
 					{
-						this.Scope.ReportErrorNumber(310, new object[]{ ((実補語定義型)proc.GetReceiverComplement()).Particle.Text, verb });
+						this.Scope.ReportErrorNumber(310, new object[]{ ((実補語定義型)proc.FindReceiverComplement()).Particle.Text, verb });
 					}
 					else {
 						this.Scope.ReportErrorNumber(311, new object[]{ proc.Name });
@@ -854,9 +854,9 @@ namespace Converters
 				}
 				else if( receiver == null )
 				{
-					if( proc.GetReceiverComplement() != null )
+					if( proc.FindReceiverComplement() != null )
 					{
-						this.Scope.ReportErrorNumber(310, new object[]{ ((実補語定義型)proc.GetReceiverComplement()).Particle.Text, proc.Name });
+						this.Scope.ReportErrorNumber(310, new object[]{ ((実補語定義型)proc.FindReceiverComplement()).Particle.Text, proc.Name });
 					}
 					else {
 						this.Scope.ReportErrorNumber(311, new object[]{ proc.Name });
@@ -1161,11 +1161,35 @@ namespace Converters
 			}
 		}
 		
+		/// <summary>
+		/// Finds the overload that matches the call best: with exactly one, its match state and
+		/// the procedure; with several equally good ones, a mismatch listing them; with none, a
+		/// mismatch without a list.
+		/// </summary>
+		private ProcedureMatch MatchOverloads(out 手順定義 selected)
+		{
+			OverloadCollection overloads = Overloads;
+			List<int> best = overloads.Matches(this, ReceiverType);
+			ProcedureMatch info = new ProcedureMatch();
+			selected = null;
+			info.Match = MatchState.Mismatch;
+			if( best.Count == 1 )
+			{
+				selected = overloads[best[0]];
+				info.Match = selected.MatchPrototype(this, ReceiverType).State;
+			}
+			else if( best.Count > 1 )
+			{
+				info.Procedures = best.ConvertAll(i => overloads[i]).ToArray();
+			}
+			return info;
+		}
+
 		internal bool TryBindOverloads(bool checkReceiver)
 		{
 			ProcedureMatch info;
 			手順定義 over;
-			info = Overloads.Matches(this, out over);
+			info = MatchOverloads(out over);
 			if(MatchCandidate.IsSuccessful(info.Match))
 			{
 				if(ResolveReceiver(over))

@@ -12,6 +12,7 @@ namespace Converters
     internal sealed class ProcedureInvoker : VariableScope
     {
         private readonly Procedure procedure;
+        private readonly ScriptScope caller;
         private ILanderoValue[] arguments;
 
         /// <summary>
@@ -22,6 +23,7 @@ namespace Converters
             : base(objectScope.Engine, objectScope, procedure.LocalVariables)
         {
             this.procedure = procedure;
+            this.caller = caller;
             StepCount = caller != null ? caller.CallDepth() + 1 : 1;
             if (caller != null)
             {
@@ -41,10 +43,15 @@ namespace Converters
                 return null;
             }
             ExecuteStatements(procedure.Statements);
-            // The end state left by a return only ends this procedure.
+            // The end state left by a return only ends this procedure; an error handled by a
+            // 例外監視 of the caller ends the caller's watched statements too.
             if (ErrorHandler == MemberKind.End)
             {
                 ErrorHandler = default(MemberKind);
+            }
+            else if (ErrorHandler == MemberKind.Finish && caller != null)
+            {
+                caller.SetErrorHandler(MemberKind.Finish);
             }
             return lastValue ?? CurrentValue();
         }

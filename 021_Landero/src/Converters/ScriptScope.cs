@@ -34,11 +34,6 @@ namespace Converters
             debuggerService = engine.GetSerivce<Landero.Debugger.DebuggerHostService>();
         }
 
-        Construct IProcedureLookup.DefaultConstruct
-        {
-            get { return DefaultConstruct(); }
-        }
-
         #region IScope実装
         public ILanderoValue GetCurrentValue()
         {

@@ -11,7 +11,11 @@ namespace Landero
         /// <summary>
         /// The reserved verbs are registered first, before any namespace types are added.
         /// </summary>
-        internal readonly TypeRegistry Registry;
+        internal readonly VerbCollection VerbList = new VerbCollection();
+        /// <summary>
+        /// The types the file refers to, by name.
+        /// </summary>
+        internal readonly PTypeCollection Registry = new PTypeCollection();
         PNamespaceCollection modules = new PNamespaceCollection();
         /// <summary>
         /// This cache is static, so it is shared across all collections and persists for the whole
@@ -20,28 +24,27 @@ namespace Landero
         static System.Collections.Generic.Dictionary<Type, PType> managedPTypeCache = new System.Collections.Generic.Dictionary<Type, PType>();
         public ReferenceCollection()
         {
-            this.Registry = new TypeRegistry();
-            Registry.Add(new ReservedPVerb(Keywords.作る, "作る", new string[] { "を", "として", "という" }));
-            Registry.Add(new ReservedPVerb(Keywords.とする, "とする", new string[] { "を", "って", "して", "番目を" }));
-            Registry.Add(new ReservedPVerb(Keywords.持つ, "持つ", new string[] { "を" }));
+            VerbList.Add(new 予約動詞語(ReservedVerbs.作る, "作る", null, new string[] { "を", "として", "という" }));
+            VerbList.Add(new 予約動詞語(ReservedVerbs.とする, "とする", null, new string[] { "を", "って", "して", "番目を" }));
+            VerbList.Add(new 予約動詞語(ReservedVerbs.持つ, "持つ", null, new string[] { "を" }));
             // 受け継 and 継承 are two spellings that map to the same keyword.
-            Registry.Add(new ReservedPVerb(Keywords.継承, "受け継", new string[] { "を" }));
-            Registry.Add(new ReservedPVerb(Keywords.継承, "継承", new string[] { "を" }));
-            Registry.Add(new ReservedPVerb(Keywords.実装, "実装", new string[] { "を" }));
-            Registry.Add(new ReservedPVerb(Keywords.繰り返す, RepeatVerbSpelling.RepeatWords[0], RepeatVerbSpelling.ParticleWords));
-            Registry.Add(new ReservedPVerb(Keywords.繰り返す, RepeatVerbSpelling.RepeatWords[1], RepeatVerbSpelling.ParticleWords));
-            Registry.Add(new ReservedPVerb(Keywords.それぞれ繰り返す, RepeatVerbSpelling.RepeatWords[2], RepeatVerbSpelling.ParticleWords));
-            Registry.Add(new ReservedPVerb(Keywords.利用, "利用", new string[] { "を" }));
-            Registry.Add(new ReservedPVerb(Keywords.抜ける, "抜ける", new string[] { "を", "で", "から" }));
-            Registry.Add(new ReservedPVerb(Keywords.返す, "返す", new string[] { "を" }));
+            VerbList.Add(new 予約動詞語(ReservedVerbs.継承, "受け継", null, new string[] { "を" }));
+            VerbList.Add(new 予約動詞語(ReservedVerbs.継承, "継承", null, new string[] { "を" }));
+            VerbList.Add(new 予約動詞語(ReservedVerbs.実装, "実装", null, new string[] { "を" }));
+            VerbList.Add(new 予約動詞語(ReservedVerbs.繰り返す, RepeatVerbSpelling.RepeatWords[0], null, RepeatVerbSpelling.ParticleWords));
+            VerbList.Add(new 予約動詞語(ReservedVerbs.繰り返す, RepeatVerbSpelling.RepeatWords[1], null, RepeatVerbSpelling.ParticleWords));
+            VerbList.Add(new 予約動詞語(ReservedVerbs.それぞれ繰り返す, RepeatVerbSpelling.RepeatWords[2], null, RepeatVerbSpelling.ParticleWords));
+            VerbList.Add(new 予約動詞語(ReservedVerbs.利用, "利用", null, new string[] { "を" }));
+            VerbList.Add(new 予約動詞語(ReservedVerbs.抜ける, "抜ける", null, new string[] { "を", "で", "から" }));
+            VerbList.Add(new 予約動詞語(ReservedVerbs.返す, "返す", null, new string[] { "を" }));
         }
 
         public void Add(IPNamespace pNamespace)
         {
-            this.modules.Add(pNamespace);
+            this.modules.AddNamespace(pNamespace);
             foreach (PType pType in pNamespace.Types.Values)
             {
-                Registry.Add(pType);
+                Registry.AddOrReplace(pType);
             }
         }
 
@@ -49,9 +52,10 @@ namespace Landero
         /// Looks through the loaded namespaces first and only then falls back to a managed type
         /// looked up case-insensitively.
         /// </summary>
-        internal PType FindType(string typeFullName)
+        public PType GetLanderoType(string typeFullName)
         {
             PType dest = null;
+            if (!Registry.TryGetValue(typeFullName, out dest))
             foreach (IPNamespace module in modules.Values)
             {
                 // The first namespace that defines the name wins when several do.
@@ -75,11 +79,11 @@ namespace Landero
                 }
                 // Only types found in a namespace are added to the registry here, managed
                 // fallbacks are not.
-                Registry.Add(dest);
+                Registry.AddOrReplace(dest);
             }
             return dest;
         }
-        internal PType FindType(Type managedType)
+        public PType GetLanderoType(Type managedType)
         {
             PType ret = null;
             // Only successful lookups are cached, so a miss scans every namespace again on each
@@ -87,7 +91,7 @@ namespace Landero
             if (managedPTypeCache.TryGetValue(managedType, out ret)) return ret;
             foreach (IPNamespace module in modules.Values)
             {
-                foreach (PType type in module.Types.List)
+                foreach (PType type in module.Types.Values)
                 {
                     PTypePlugin ptypePlugin = type as PTypePlugin;
                     // Matching is by full type name, so two plugins exposing the same name resolve
@@ -95,7 +99,7 @@ namespace Landero
                     if (ptypePlugin != null && ptypePlugin.ManagedTypeName == managedType.FullName)
                     {
                         managedPTypeCache[managedType] = type;
-                        Registry.Add(type);
+                        Registry.AddOrReplace(type);
                         ret = type;
                         break;
                     }
@@ -104,6 +108,21 @@ namespace Landero
             }
             return ret;
         }
+        /// <summary>
+        /// Registers a type the file refers to, so that it is found by name and its procedures' verbs
+        /// are known.
+        /// </summary>
+        internal void Add(PType type)
+        {
+            Registry.AddOrReplace(type);
+            VerbList.AddVerbs(type);
+        }
+
+        internal void AddVerbs(PType type)
+        {
+            VerbList.AddVerbs(type);
+        }
+
         internal PNamespaceCollection Namespaces
         {
             get { return this.modules; }

@@ -8,7 +8,7 @@ namespace Resources {
         /// The one place where the marker of a lost entry is made: its number (or, for an accessor
         /// that carries no number, its name) between tortoise-shell brackets.
         /// </summary>
-        static string Marker (string key) {
+        internal static string Marker (string key) {
             return "\u3014" + key + "\u3015";
         }
         static string Lost (int index) {

@@ -29,7 +29,7 @@ namespace Rules
 		/// </summary>
 		public bool Accepts(ParseCursor cursor)
 		{
-			char symbol = cursor.Source[cursor.Position];
+			char symbol = cursor.Source[cursor.Position()];
 			int index = IndexOfChar(symbol);
 			if (index == -1)
 			{

@@ -22,7 +22,7 @@ namespace Rules
 		/// 指し得るかを検証する。
 		/// </summary>
 		public bool IsType(System.Type 型) => 型.IsAssignableFrom(typeof(形式補語字句));
-		public bool IsPhraseType(PhraseTypes 字句種別) => 字句種別 == PPhrase.Get(typeof(形式補語字句));
+		public bool IsPhraseType(PhraseTypes 字句種別) => 字句種別 == PPhrase.GetPhraseType(typeof(形式補語字句));
 		/// <summary>
 		/// The token keeps only the matched text, since a complement carries no model object.
 		/// </summary>

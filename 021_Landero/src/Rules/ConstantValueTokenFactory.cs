@@ -18,7 +18,7 @@ namespace Rules
 		/// 指し得るかを検証する。
 		/// </summary>
 		public bool IsType(System.Type 型) => 型.IsAssignableFrom(typeof(定数値名字句));
-		public bool IsPhraseType(PhraseTypes 字句種別) => 字句種別 == PPhrase.Get(typeof(定数値名字句));
+		public bool IsPhraseType(PhraseTypes 字句種別) => 字句種別 == PPhrase.GetPhraseType(typeof(定数値名字句));
 		/// <summary>
 		/// The token keeps only the text, so the constant is found later by its name.
 		/// </summary>

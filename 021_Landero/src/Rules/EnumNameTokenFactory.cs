@@ -18,7 +18,7 @@ namespace Rules
 		/// 指し得るかを検証する。
 		/// </summary>
 		public bool IsType(System.Type 型) => 型.IsAssignableFrom(typeof(列挙体名字句));
-		public bool IsPhraseType(PhraseTypes 字句種別) => 字句種別 == PPhrase.Get(typeof(列挙体名字句));
+		public bool IsPhraseType(PhraseTypes 字句種別) => 字句種別 == PPhrase.GetPhraseType(typeof(列挙体名字句));
 		/// <summary>
 		/// Every token shares the enum type, which BuildDisplayName in MemberNameTokenFactory also
 		/// reads.

@@ -18,7 +18,7 @@ namespace Rules
 		/// 指し得るかを検証する。
 		/// </summary>
 		public bool IsType(System.Type 型) => 型.IsAssignableFrom(typeof(イベント手順名字句));
-		public bool IsPhraseType(PhraseTypes 字句種別) => 字句種別 == PPhrase.Get(typeof(イベント手順名字句));
+		public bool IsPhraseType(PhraseTypes 字句種別) => 字句種別 == PPhrase.GetPhraseType(typeof(イベント手順名字句));
 		/// <summary>
 		/// The token is created with no procedure bound, because this shared instance holds none.
 		/// </summary>

@@ -21,7 +21,7 @@ namespace Rules
 		/// <summary>
 		/// Only the kind for フィールド名字句 matches, even though the stored member is called 設定項目.
 		/// </summary>
-		public bool IsPhraseType(PhraseTypes 字句種別) => 字句種別 == PPhrase.Get(typeof(フィールド名字句));
+		public bool IsPhraseType(PhraseTypes 字句種別) => 字句種別 == PPhrase.GetPhraseType(typeof(フィールド名字句));
 		/// <summary>
 		/// Each token refers to the same IPField instance held by this resolver.
 		/// </summary>

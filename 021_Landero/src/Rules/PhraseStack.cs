@@ -15,7 +15,7 @@ internal class PhraseStack : Stack<IPhrase>
 
     #region プロトタイプ関係
     /// <summary>この実体の範囲。</summary>
-    internal CodeRange GetRange() => PPhrase.A(ToPhraseCollection());
+    internal CodeRange GetRange() => PPhrase.GetRange(ToPhraseCollection());
 
     internal void SetSingle(IPhrase phrase)
     {
@@ -75,7 +75,7 @@ internal class PhraseStack : Stack<IPhrase>
             // itself.
             if (((phr2 is 実補語句)))
             {
-                return PPhrase.C((phr2 as 実補語句).Phrases);
+                return PPhrase.CreatePhrase((phr2 as 実補語句).Phrases);
             }
             return phr2;
         }
@@ -90,7 +90,7 @@ internal class PhraseStack : Stack<IPhrase>
             phrs2[phrs.Length - i - 1] = phrs[i];
         }
         while (i != 0);
-        return PPhrase.C(phrs2);
+        return PPhrase.CreatePhrase(phrs2);
     }
     #endregion
 

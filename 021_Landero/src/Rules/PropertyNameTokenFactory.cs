@@ -23,7 +23,7 @@ namespace Rules
 		/// This must name the same token kind as the TokenKind attribute on the class, or the two
 		/// will disagree.
 		/// </summary>
-		public bool IsPhraseType(PhraseTypes 字句種別) => 字句種別 == PPhrase.Get(typeof(設定項目名字句));
+		public bool IsPhraseType(PhraseTypes 字句種別) => 字句種別 == PPhrase.GetPhraseType(typeof(設定項目名字句));
 		/// <summary>
 		/// Binds the matched text to the property given at construction; two names for the same
 		/// property give two tokens that share it.

@@ -18,7 +18,7 @@ namespace Rules
 		/// 指し得るかを検証する。
 		/// </summary>
 		public bool IsType(System.Type 型) => 型.IsAssignableFrom(typeof(定型字句));
-		public bool IsPhraseType(PhraseTypes 字句種別) => 字句種別 == PPhrase.Get(typeof(定型字句));
+		public bool IsPhraseType(PhraseTypes 字句種別) => 字句種別 == PPhrase.GetPhraseType(typeof(定型字句));
 		/// <summary>
 		/// The shared instance has no state, so every token differs only in its text.
 		/// </summary>

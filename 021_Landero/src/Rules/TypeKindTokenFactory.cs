@@ -21,7 +21,7 @@ namespace Rules
 		/// Token type also succeeds.
 		/// </summary>
 		public bool IsType(System.Type 型) => 型.IsAssignableFrom(typeof(種類字句));
-		public bool IsPhraseType(PhraseTypes 字句種別) => 字句種別 == PPhrase.Get(typeof(種類字句));
+		public bool IsPhraseType(PhraseTypes 字句種別) => 字句種別 == PPhrase.GetPhraseType(typeof(種類字句));
 
 		/// <summary>
 		/// Every call creates a new token that carries the same 項目型 given at construction; the text

@@ -22,7 +22,7 @@ namespace Rules
 		/// Compares against the kind registered for 変数字句, so it must stay in step with the class
 		/// that FindToken creates.
 		/// </summary>
-		public bool IsPhraseType(PhraseTypes 字句種別) => 字句種別 == PPhrase.Get(typeof(変数字句));
+		public bool IsPhraseType(PhraseTypes 字句種別) => 字句種別 == PPhrase.GetPhraseType(typeof(変数字句));
 		/// <summary>
 		/// Each call creates a fresh 変数字句 bound to the one PVariable held here, whatever text was
 		/// matched.

@@ -104,13 +104,13 @@ namespace Rules
 			if (this.MemberCount() == 1)
 			{
 				if (this.欄s?.Count == 1)
-					return 字句種別 == PPhrase.Get(typeof(フィールド名字句));
+					return 字句種別 == PPhrase.GetPhraseType(typeof(フィールド名字句));
 				else if (this.項目s?.Count == 1)
-					return 字句種別 == PPhrase.Get(typeof(設定項目名字句));
+					return 字句種別 == PPhrase.GetPhraseType(typeof(設定項目名字句));
 			}
 			// This must follow the same branches as IsType and FindToken, or a token may not match
 			// the kind it was checked for.
-			return 字句種別 == PPhrase.Get(typeof(メンバ名字句));
+			return 字句種別 == PPhrase.GetPhraseType(typeof(メンバ名字句));
 		}
 		public Token FindToken(ParseContext<IPhraseResolver> 解析中, string 文字列)
 		{

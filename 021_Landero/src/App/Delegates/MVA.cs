@@ -212,7 +212,7 @@ namespace Converters
         void ApplyScopeEnd(Landero.Parser.ScopeEnds scopeEnd);
         Landero.Model.PArgVariable GetArgument(string name);
 
-        Landero.Model.Procedure CurrentProcedure
+        Landero.Model.Procedure GetProcedure
         {
             get;
         }
@@ -995,6 +995,7 @@ namespace Landero.Parser
         ReturnedValue = 1,
         Breaked = 2,
         Continue = 3,
+        EndBlockEntering = 4,
     }
 
     /// <summary>

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Reflection;
 using Landero.Debugger;
 using Landero.TypeModel;
+using Landero.RuntimeModel;
 using Landero.CoreLibrary;
 using System.Linq;
 using App.Delegates;

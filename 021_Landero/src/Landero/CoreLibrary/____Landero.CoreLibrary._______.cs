@@ -175,7 +175,7 @@ namespace Landero.CoreLibrary
 				// Rows shorter than the column are skipped.
 				if (row != null && 列番号 >= 0 && row.個数 >= 列番号)
 				{
-					row.A(列番号);
+					row.ToList().RemoveAt(列番号 - 1);
 				}
 			}
 		}
@@ -196,7 +196,7 @@ namespace Landero.CoreLibrary
 					行番号
 				});
 			}
-			array2d.A(行番号);
+			array2d.ToList().RemoveAt(行番号 - 1);
 		}
 	}
 }

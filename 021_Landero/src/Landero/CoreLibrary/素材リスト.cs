@@ -71,12 +71,12 @@ namespace Landero.CoreLibrary
 		public void 保存([を]string 名前, [へ]string 保存先, IScope scope)
 		{
 			var res = scope.Host.GetSerivce<IRdrResourceService>().GetResourceFor(scope);
-			var scope0 = scope as Converters.ScriptScope;
-			if (scope0 != null)
+			var security = scope.Host.GetSerivce<IPSecurityService>();
+			if (security != null)
 			{
-				// Write access to the destination is demanded only when the scope is a script
-				// scope.
-				scope0.Demand(保存先, System.IO.FileAccess.Write);
+				// Write access to the destination is demanded only when the host has a security
+				// service.
+				security.Demand(保存先, System.IO.FileAccess.Write);
 			}
 			res.Save(名前, 保存先);
 		}

@@ -15,7 +15,7 @@ namespace Landero.Debugger
         }
 
         internal BreakPoint(App.Delegates.IProcedureLookup context, Landero.Model.CodeRange range)
-            : base(context.DefaultConstruct.LanderoFile.FullPath, range)
+            : base(context.DefaultConstruct().LanderoFile.FullPath, range)
         {
         }
 

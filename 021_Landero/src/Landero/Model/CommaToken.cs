@@ -5,11 +5,11 @@ namespace Landero.Model
 	/// <summary>
 	/// 切り出し文字を表します
 	/// </summary>
-	public sealed class CommaToken : SymbolCharsToken
+	public sealed class カンマ字句 : SymbolCharsToken
 	{
 		#region コンストラクタ (1)
 
-		internal CommaToken( int index )
+		internal カンマ字句( int index )
 			: base( index )
 		{
 		}

@@ -185,7 +185,7 @@ namespace Landero.Model
                     OverloadCollection methods = new OverloadCollection();
                     foreach (手順定義 mi in type.Methods)
                     {
-                        if (mi.Name == PVerb.Name)
+                        if (mi.Name == PVerb.FullName)
                         {
                             methods.Add(mi);
                         }

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using Landero.Model;
 using Landero.TypeModel;
 
-namespace Landero.Model
+namespace Landero
 {
     /// <summary>
     /// 解析された一つのスクリプトファイル (大域の種類、種類の一覧、参照) を表します。
@@ -114,6 +115,24 @@ namespace Landero.Model
         public PTypeCollection Types
         {
             get { return types; }
+        }
+
+        /// <summary>
+        /// 宣言していない名前の変数を誤りとするかどうかを取得または設定します。注釈で真にされます。
+        /// </summary>
+        public bool StrictDeclaration { get; set; }
+
+        /// <summary>
+        /// 注釈で指定された処理系の版 (リビジョン番号) を取得または設定します。
+        /// </summary>
+        public int IreRevision { get; set; }
+
+        /// <summary>
+        /// このファイルが指定したパスのファイルかどうかを判定します (大文字小文字を区別しません)。
+        /// </summary>
+        public bool EqualsPath(string fullPath)
+        {
+            return IndexName == GetIndexName(fullPath);
         }
 
         public void AddToReference(ReferenceCollection reference)

@@ -52,9 +52,9 @@ namespace Landero.Model
     }
 
 
-    public class VerbSuffixToken : TerminalToken
+    public class 送りがな字句 : TerminalToken
     {
-        public VerbSuffixToken(string value)
+        public 送りがな字句(string value)
             : base(value)
         {
         }
@@ -125,7 +125,7 @@ namespace Landero.Model
                 // of the raw text.
                 if (parentSentence != null && parentSentence.CallExpression != null)
                 {
-                    PMethodInfo methodInfo = parentSentence.CallExpression.MethodInfo;
+                    手順定義 methodInfo = parentSentence.CallExpression.MethodInfo;
                     if (methodInfo != null)
                     {
                         return "「" + methodInfo.Name + "」手順 [形式補語]";

@@ -11,7 +11,7 @@ namespace Landero.Model
 
 		#region コンストラクタ (1)
 
-		internal 連体詞の字句() { }
+		public 連体詞の字句() { }
 
 		#endregion コンストラクタ
 

@@ -2,9 +2,9 @@ using Landero.Parser;
 
 namespace Landero.Model
 {
-    public class NullToken : Token, IConstantPhrase
+    public class 無字句 : Token, IConstantPhrase
     {
-        internal NullToken()
+        public 無字句()
         {
         }
 

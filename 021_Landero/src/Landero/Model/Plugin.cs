@@ -46,14 +46,14 @@ namespace Landero.Model
 
 	}
 	[非表示]
-	public class UserDefaultReceiverComplement : UserReceiverComplement
+	public class UserDefaultReceiverComplement : ユーザ主補語定義
 	{
 		public UserDefaultReceiverComplement(string parameterName, PType valueType, IPParticle particle, IPhrase[] phrases):base(parameterName, valueType, particle, phrases)
 		{
 		}
     }
 	[種類(ClassLoadMode.ユーザ序数詞補語)]
-	public class ユーザ序数詞実補語定義 : UserActualParticleParameter, IOrdinalComplement
+	public class ユーザ序数詞実補語定義 : ユーザ実補語定義, IOrdinalComplement
 	{
 		public ユーザ序数詞実補語定義(PArgVariable variable, OrdinalParticle particle, params IPhrase[] phrases) : base(variable, particle, phrases)
 		{

@@ -7,9 +7,9 @@ namespace Landero.Model
     /// <summary>
     /// Accepts both the full-width and ASCII ampersand; the index picks one of them.
     /// </summary>
-    public class AmpersandToken : SymbolCharsToken
+    public class アンパサンド字句 : SymbolCharsToken
     {
-        internal AmpersandToken(int index)
+        internal アンパサンド字句(int index)
             : base(index)
         {
         }
@@ -60,9 +60,9 @@ namespace Landero.Model
     /// <summary>
     /// Multiplication sign token, a one-character table, so only index 0 is valid.
     /// </summary>
-    public class BatuToken : OperatorToken, IMultiDivideOperator
+    public class バツ字句 : OperatorToken, IMultiDivideOperator
     {
-        internal BatuToken(int index)
+        internal バツ字句(int index)
             : base(index)
         {
         }
@@ -93,9 +93,9 @@ namespace Landero.Model
     /// <summary>
     /// Sentence end mark; only index 0 is valid.
     /// </summary>
-    public class PunctuationToken : SymbolCharsToken, IStatement
+    public class 句点字句 : SymbolCharsToken, IStatement
     {
-        internal PunctuationToken(int index)
+        internal 句点字句(int index)
             : base(index)
         {
         }

@@ -7,11 +7,42 @@ namespace Landero.Model
     /// <summary>
     /// Pronoun whose type depends on the sentence it is bound to through SetSentence.
     /// </summary>
-    public abstract class PronounToken : StringsToken, IExpressionPhrase
+    public abstract class 代名詞字句 : StringsToken, IExpressionPhrase
     {
         internal abstract void SetSentence(Sentence sentence);
 
-        protected PronounToken(int index)
+        private PType boundType;
+
+        /// <summary>
+        /// 解析中の文脈に結び付けます。「それ」は文脈が持つ直前の結果の句を指し (その句は参照されたものになります)、
+        /// ほかの代名詞は解析中の種類を指します。文と結び付いていないときの型になります。
+        /// </summary>
+        internal void Bind(Rules.IVariableStore context)
+        {
+            App.Delegates.IReferredPhraseHolder holder = context as App.Delegates.IReferredPhraseHolder;
+            if (this is それ代名詞字句)
+            {
+                if (holder != null && holder.Phrase != null)
+                {
+                    holder.Phrase.SetRefered();
+                    boundType = holder.Phrase.GetPType();
+                }
+            }
+            else
+            {
+                boundType = context.DefaultConstruct();
+            }
+        }
+
+        /// <summary>
+        /// Bind で結び付けた文脈から決まる型です。
+        /// </summary>
+        protected PType BoundType
+        {
+            get { return boundType; }
+        }
+
+        protected 代名詞字句(int index)
             : base(index)
         {
         }
@@ -21,8 +52,8 @@ namespace Landero.Model
             get
             {
                 // The index given by each subclass (0, 1 or 2) must match the order of
-                // Words.Pronous.
-                return Words.Pronous[index];
+                // Words.代名詞.
+                return Words.代名詞[index];
             }
         }
 
@@ -32,7 +63,7 @@ namespace Landero.Model
         }
     }
 
-    public class それ代名詞字句 : PronounToken
+    public class それ代名詞字句 : 代名詞字句
     {
         private Sentence sentence;
 
@@ -53,10 +84,10 @@ namespace Landero.Model
 
         public override PType GetPType()
         {
-            // Before SetSentence is called the type is unknown, so null is returned.
+            // Before SetSentence is called the type comes from the context given to Bind.
             if (sentence == null)
             {
-                return null;
+                return BoundType;
             }
             // Resolves to the sentence subject, while the other two pronouns use ActSubject.
             return sentence.Subject;
@@ -71,7 +102,7 @@ namespace Landero.Model
         }
     }
 
-    public class これ代名詞字句 : PronounToken
+    public class これ代名詞字句 : 代名詞字句
     {
         private Sentence sentence;
 
@@ -91,7 +122,7 @@ namespace Landero.Model
         {
             if (sentence == null)
             {
-                return null;
+                return BoundType;
             }
             return sentence.ActSubject;
         }
@@ -105,7 +136,7 @@ namespace Landero.Model
         }
     }
 
-    public class 自分代名詞字句 : PronounToken
+    public class 自分代名詞字句 : 代名詞字句
     {
         private Sentence sentence;
 
@@ -125,7 +156,7 @@ namespace Landero.Model
         {
             if (sentence == null)
             {
-                return null;
+                return BoundType;
             }
             // Same resolution as ThisPronounToken; the two differ only in spelling and PhraseType.
             return sentence.ActSubject;

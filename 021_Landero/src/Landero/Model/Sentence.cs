@@ -172,6 +172,17 @@ namespace Landero.Model
         }
 
         /// <summary>
+        /// 実行時に選ばれた手順を記録します。解析時に手順が決まっていなかった文は、この手順の呼び出し式を持つようになります。
+        /// </summary>
+        internal void SetSelectedOverload(手順定義 overload)
+        {
+            if (callExpression == null && overload != null)
+            {
+                callExpression = new StaticCallExpression(this, overload);
+            }
+        }
+
+        /// <summary>
         /// 文が書かれている種類を取得します。
         /// </summary>
         public PType ScopeType

@@ -1,7 +1,8 @@
 using System.Collections.Generic;
+using Landero.Model;
 using Landero.Parser;
 
-namespace Landero.Model
+namespace Landero
 {
     /// <summary>
     /// 一緒に読み込まれる一組のスクリプトファイルを表します。

@@ -3,16 +3,16 @@ using Landero.Parser;
 
 namespace Landero.Model
 {
-    public class SpecialVariableToken : StringsToken , IExpressionPhrase , IPhrase
+    public class 特別変数字句 : StringsToken , IExpressionPhrase , IPhrase
     {
-        internal SpecialVariableToken(int index) : base(index)
+        internal 特別変数字句(int index) : base(index)
         {
         }
         public override string this[int index]
         {
-            // The index is a position in SpecialVariables.Names, so this token only holds values
+            // The index is a position in Words.特別変数, so this token only holds values
             // that fall within that table's range.
-            get { return SpecialVariables.Names[index]; }
+            get { return Words.特別変数[index]; }
         }
         public override PhraseTypes PhraseType
         {

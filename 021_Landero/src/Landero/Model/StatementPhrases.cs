@@ -749,13 +749,13 @@ namespace Landero.Model.Statement
 			if (this.Proto is Landero.TypeModel.IVerbTokenOwner)
 			{
 				var verb = (this.Proto as Landero.TypeModel.IVerbTokenOwner).PVerb;
-				if (verb != null && verb.Is(verbType)) return true;
+				if (verb != null && verb.IsMatch(verbType)) return true;
 			}
 			if (this.Proto is Model.Sentence)
 			{
 				var sentence = this.Proto as Model.Sentence;
 				// PVerb is read on Former without a null check.
-				if (sentence.Former != null && sentence.Former.PVerb.Is(verbType))
+				if (sentence.Former != null && sentence.Former.PVerb.IsMatch(verbType))
 				{
 					// A match on the former clause also calls Make on the sentence, so this check
 					// changes the sentence.

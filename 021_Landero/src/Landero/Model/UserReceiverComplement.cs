@@ -4,7 +4,7 @@ using Landero.TypeModel;
 namespace Landero.Model
 {
     [種類("ユーザ主補語定義")]
-    public class UserReceiverComplement : UserParticleParameter, IReceiverComplement
+    public class ユーザ主補語定義 : UserParticleParameter, IReceiverComplement
     {
         string parameterName;
         PType declType;
@@ -12,7 +12,7 @@ namespace Landero.Model
         /// <summary>
         /// 初期化します。
         /// </summary>
-        public UserReceiverComplement(
+        public ユーザ主補語定義(
             string parameterName, PType declaringType, IPParticle particle, IPhrase[] phrases)
             : base(particle, phrases)
         {

@@ -20,6 +20,7 @@ namespace Landero.Model
 		#region コンストラクタ (3)
 
 		internal 動詞字句( string stopperToken, 動詞語 verb ) : base( stopperToken ) { Verb = verb; }
+		internal 動詞字句( string stopperToken, 動詞語 verb, CodeRange range ) : base( stopperToken, range ) { Verb = verb; }
 		internal 動詞字句( IPhrase phrase, 動詞語 verb ) : base( phrase.Text, phrase.Range.Start ) { Verb = verb; }
 		/// <summary>
 		/// Takes the verb and position from an existing token but uses new text.
@@ -42,9 +43,9 @@ namespace Landero.Model
 			{
 				// Once the sentence resolves to a method, it shows the method name and, if any,
 				// the return type. Otherwise it falls back to the verb's short name.
-				if( _cmd != null && _cmd.Clause != null )
+				if( _cmd != null && _cmd.CallExpression != null )
 				{
-					PMethodInfo method = _cmd.Clause.MethodInfo;
+					手順定義 method = _cmd.CallExpression.MethodInfo;
 					if( method != null )
 					{
 						string name = "「" + method.Name + "」手順";
@@ -54,6 +55,14 @@ namespace Landero.Model
 				}
 				return Verb.ShortName + " [動詞]";
 			}
+		}
+
+		/// <summary>
+		/// 否定の形 (「～しなければ」など) の動詞かどうかを取得します。否定の形の字句が真を返します。
+		/// </summary>
+		public virtual bool IsNegative
+		{
+			get { return false; }
 		}
 
 		#endregion プロパティ

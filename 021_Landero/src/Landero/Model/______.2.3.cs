@@ -6,15 +6,15 @@ namespace Landero.Model
         {
         }
 
-        internal 閉じ括弧字句(BracketTypes bracketType, bool variant) : base(括弧字句.A(bracketType, variant))
+        internal 閉じ括弧字句(NodeKind bracketType, bool variant) : base(括弧字句.GetIndex(bracketType, variant))
         {
         }
 
         /// <summary>
-        /// Characters come from the string returned by oa.pi.hT(); an index outside its length
+        /// Characters come from CharacterTables.CloseBracketChars, the set TokenMatcher registers; an index outside its length
         /// throws.
         /// </summary>
-        public override char this[int index] => oa.pi.hT()[index];
+        public override char this[int index] => App.Delegates.CharacterTables.CloseBracketChars[index];
 
         public override bool IsOpen => false;
         public override PhraseTypes PhraseType => PhraseTypes.閉じ括弧字句;

@@ -6,15 +6,15 @@ namespace Landero.Model
         {
         }
 
-        internal 開き括弧字句(BracketTypes bracketType, bool variant) : base(括弧字句.A(bracketType, variant))
+        internal 開き括弧字句(NodeKind bracketType, bool variant) : base(括弧字句.GetIndex(bracketType, variant))
         {
         }
 
         /// <summary>
-        /// Characters come from the string returned by oa.pi.hs(); an index outside its length
+        /// Characters come from CharacterTables.OpenBracketChars, the set TokenMatcher registers; an index outside its length
         /// throws.
         /// </summary>
-        public override char this[int index] => oa.pi.hs()[index];
+        public override char this[int index] => App.Delegates.CharacterTables.OpenBracketChars[index];
         
         /// <summary>
         /// IsOpen lets callers tell opening from closing brackets through the shared base type.

@@ -3,7 +3,7 @@ namespace Landero.Model
 	/// <summary>
 	/// 減算の演算子を表します。
 	/// </summary>
-	public class 減算演算子字句 : 加減演算子字句
+	public abstract class 減算演算子字句 : 加減演算子字句
 	{
 		/// <summary>
 		/// The integer is passed unchanged to the base operator token constructor.

@@ -7,7 +7,7 @@ namespace Landero.Model
 	/// <summary>
 	/// 除算の演算子を表します。
 	/// </summary>
-	public class 除算演算子字句 : 乗除演算子字句
+	public abstract class 除算演算子字句 : 乗除演算子字句
 	{
 		/// <summary>
 		/// The integer is passed unchanged to the base operator token constructor.

@@ -6,7 +6,7 @@ namespace Landero.Model
 	/// <summary>
 	/// 加算の演算子を表します。
 	/// </summary>
-	public class 加算演算子字句 : 加減演算子字句
+	public abstract class 加算演算子字句 : 加減演算子字句
 	{
 		/// <summary>
 		/// The integer is passed unchanged to the base operator token constructor.

@@ -6,7 +6,7 @@ namespace Landero.Model
 	/// <summary>
 	/// 除余算の演算子を表します。
 	/// </summary>
-	public class 除余算演算子字句 : 乗除演算子字句
+	public abstract class 除余算演算子字句 : 乗除演算子字句
 	{
 		/// <summary>
 		/// The integer is passed unchanged to the base operator token constructor.

@@ -870,7 +870,7 @@ namespace Landero.Parser
                 {
                     if (verb != null)
                     {
-                        if (verb.AcceptsComplement(p.CurrentToken().ActualText))
+                        if (verb.HasFormalComplement(p.CurrentToken().ActualText))
                         {
                             phrases.Push(p.CurrentToken());
                             p.TryAdvance();

@@ -158,7 +158,7 @@ namespace Landero.Parser
                     // A real complement stops the match without failing when neither its particle
                     // nor its text fits; after one used complement, a multiplexing particle may
                     // still be counted.
-                    if (!verb.A(t.Particle.Text) && !verb.a(t.Text) && (used <= 0 || !(t.Particle is ParticleMarker2)))
+                    if (!verb.HasParticle(t.Particle.Text) && !verb.HasFormalComplement(t.Text) && (used <= 0 || !(t.Particle is ParticleMarker2)))
                     {
                         break;
                     }
@@ -167,7 +167,7 @@ namespace Landero.Parser
                 else if (p is 形式補語字句)
                 {
                     var t = p as 形式補語字句;
-                    if (!verb.a(t.Text))
+                    if (!verb.HasFormalComplement(t.Text))
                     {
                         succeeded = false;
                         break;
@@ -177,7 +177,7 @@ namespace Landero.Parser
                 else if (p is DoubleQuotedPhrase)
                 {
                     var t = p as DoubleQuotedPhrase;
-                    if (!(t.ActualPhrase is 動詞字句) && !verb.a(t.ActualText))
+                    if (!(t.ActualPhrase is 動詞字句) && !verb.HasFormalComplement(t.ActualText))
                     {
                         succeeded = false;
                         break;
@@ -187,7 +187,7 @@ namespace Landero.Parser
                 else if (p is 序数詞句)
                 {
                     var t = p as 序数詞句;
-                    if (!verb.A(t.MeasureWord))
+                    if (!verb.HasParticle(t.MeasureWord))
                     {
                         succeeded = false;
                         break;
@@ -200,7 +200,7 @@ namespace Landero.Parser
                     used++;
                     break;
                 }
-                else if (p is WhileSuffixPhrase && verb.A(ReservedVerbs.繰り返す))
+                else if (p is WhileSuffixPhrase && verb.IsMatch(ReservedVerbs.繰り返す))
                 {
                     used++;
                 }
@@ -454,7 +454,7 @@ namespace Landero.Parser
             }
             // The first phrase is taken from the fragments before they are cleared below, because
             // the cast replaces everything collected so far.
-            var first = Landero.Model.PPhrase.c(fragments);
+            var first = Landero.Model.PPhrase.CreateActualPhrase(fragments);
 
             IPhrase target;
             if (IsStatementEnd(scanner))
@@ -1118,7 +1118,7 @@ namespace Landero.Parser
                     {
                         this.RestoreMultiplexParticles(phrases, phrases2, parentContext);
                     }
-                    phrase = new 反復後置句(Landero.Model.PPhrase.c(phrases2), scanner.CurrentToken() as KeywordToken);
+                    phrase = new 反復後置句(Landero.Model.PPhrase.CreateActualPhrase(phrases2), scanner.CurrentToken() as KeywordToken);
                     phrases2.ReplaceWith(phrase);
                     訪結 = phrase as 反復後置句;
                     scanner.TryAdvance();
@@ -1132,7 +1132,7 @@ namespace Landero.Parser
                 }
                 else if (!followParsed && scanner.CurrentCursor().IsPhraseType(PhraseTypes.連体詞の字句))
                 {
-                    var firstPhrase = Landero.Model.PPhrase.c(phrases2);
+                    var firstPhrase = Landero.Model.PPhrase.CreateActualPhrase(phrases2);
                     var parentPType = phrases2.ResolvePType();
                     if (scanner.IsWhiteSpace())
                     {
@@ -1171,7 +1171,7 @@ namespace Landero.Parser
                     break;
                 }
 
-                phrase = Landero.Model.PPhrase.c(phrases2);
+                phrase = Landero.Model.PPhrase.CreateActualPhrase(phrases2);
 
                 // A repetition suffix from the "all" keyword wraps the phrase after the following
                 // element, so the repetition covers the accessed member or subscript.
@@ -1194,7 +1194,7 @@ namespace Landero.Parser
         /// <param name="phrases">式句。</param>
         private void ParseSubscriptList(ParseCursor scanner, IVariableStore parentContext, Landero.Model.Phrase.PhraseCollection phrases)
         {
-            var frag = Landero.Model.PPhrase.c(phrases);
+            var frag = Landero.Model.PPhrase.CreateActualPhrase(phrases);
             if (scanner.IsWhiteSpace())
             {
                 this.CollectLeadingTrivia(scanner, phrases);
@@ -1322,7 +1322,7 @@ namespace Landero.Parser
             if (parsedParticles > 0)
             {
                 firstFragment.AddRange(q);
-                firstPhrases.Add(Landero.Model.PPhrase.c(q));
+                firstPhrases.Add(Landero.Model.PPhrase.CreateActualPhrase(q));
                 var mp = new MultiplexParticleDummyPhrase(firstFragment.ToArray());
                 mp.Elements.AddRange(firstPhrases);
                 q.ReplaceWith(mp);

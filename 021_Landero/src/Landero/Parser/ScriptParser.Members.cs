@@ -325,6 +325,19 @@ namespace Landero.Parser
         }
 
         /// <summary>
+        /// 「作る」の手順呼び出しを、物を作る式にします。文でない呼び出しは null です。
+        /// </summary>
+        private IPhrase ToCreateSentence(ProcedureCallExpression call, IVariableStore context)
+        {
+            IPrototypeSentence sentence = call.Expression as IPrototypeSentence;
+            if (sentence == null)
+            {
+                return null;
+            }
+            return new CreateObjectExpression(call, sentence, context);
+        }
+
+        /// <summary>
         /// 代入先の受け手の種類を、代入する値の種類から決めます。
         /// </summary>
         private void MergeReceiverType(IAssignablePhrase target, IPhrase value, IVariableStore context)

@@ -234,13 +234,13 @@ namespace Landero.Parser
 
 		private Boolean IsBlockEndVerb(ParseCursor sorc)
 		{
-			return this.TryReadVerbPhraseCore(sorc, ReservedVerbs.終わり, false, out 動詞字句 v2) && v2.Verb.A(ReservedVerbs.終わり);
+			return this.TryReadVerbPhraseCore(sorc, ReservedVerbs.終わり, false, out 動詞字句 v2) && v2.Verb.IsMatch(ReservedVerbs.終わり);
 		}
 
 		private Boolean TryMatchVerb(ParseCursor sorc, ReservedVerbs op)
 		{
 			Landero.Model.動詞字句 v = null;
-			return this.TryReadVerbPhraseCore(sorc, op, false, out v) && v.Verb.A(op);
+			return this.TryReadVerbPhraseCore(sorc, op, false, out v) && v.Verb.IsMatch(op);
 		}
 
 		private Boolean TryReadBlockEnd(ParseCursor sorc, ReservedVerbs op, BlockTypes b, IStatementContainer s, out ブロック終了文 e)
@@ -274,7 +274,7 @@ namespace Landero.Parser
 				return false;
 			}
 			v = src.CurrentToken() as 動詞字句;
-			if (!v.Verb.A(op))
+			if (!v.Verb.IsMatch(op))
 			{
 				v = null;
 				return false;

@@ -4,6 +4,7 @@ using App.Delegates;
 using Converters;
 using Landero.Debugger;
 using Landero.Model;
+using Landero.Model.Statement;
 using Landero.RuntimeModel;
 using Landero.TypeModel;
 
@@ -63,6 +64,126 @@ namespace Landero
             // rather than have GetSerivce make one.
             AddService(typeof(DebuggerHostService), null);
             AddService(typeof(EngineService), new EngineService(this));
+        }
+
+        /// <summary>
+        /// Fills the handler tables: what each kind of statement the parser produces does when it
+        /// runs, and how each kind of phrase gives its value. The statements of a control kind run
+        /// their bodies through the scope; a phrase standing as a statement is evaluated with its
+        /// value unused (strict false).
+        /// </summary>
+        static ScriptEngine()
+        {
+            RegisterStatement(PhraseTypes.もし文, (s, scope) => scope.ExecuteIf((もし文)s));
+            RegisterStatement(PhraseTypes.繰り返し文, (s, scope) => scope.ExecuteLoop((繰り返し文)s));
+            RegisterStatement(PhraseTypes.分岐文, (s, scope) => scope.ExecuteSwitch((分岐文)s));
+            RegisterStatement(PhraseTypes.代入文, (s, scope) => scope.ExecuteAssign(((代入文)s).Left, ((代入文)s).Right));
+            RegisterStatement(PhraseTypes.変える文, (s, scope) => scope.ExecuteAssign(((変える文)s).対象, ((変える文)s).内容));
+            RegisterStatement(PhraseTypes.AssignVerbStatement, (s, scope) => scope.ExecuteAssign(((AssignVerbStatement)s).左辺, ((AssignVerbStatement)s).右辺));
+            RegisterStatement(PhraseTypes.SetPropertyValueStatement, (s, scope) => scope.ExecuteAssign(((SetPropertyValueStatement)s).対象, ((SetPropertyValueStatement)s).内容));
+            RegisterStatement(PhraseTypes.返す文, (s, scope) => scope.ExecuteReturn((返す文)s));
+            RegisterStatement(PhraseTypes.抜け出す文, (s, scope) => scope.SetErrorHandler(ScriptScope.BreakLoop));
+            RegisterStatement(PhraseTypes.続ける文, (s, scope) => scope.SetErrorHandler(ScriptScope.ContinueLoop));
+            RegisterStatement(PhraseTypes.TryCatchStatement, (s, scope) => scope.ExecuteTry((TryCatchStatement)s));
+            RegisterStatement(PhraseTypes.対象限定文, (s, scope) => scope.ExecuteTargetLimited((対象限定文)s));
+            RegisterStatement(PhraseTypes.使う文, (s, scope) => scope.ExecuteRefer((使う文)s));
+            RegisterStatement(PhraseTypes.AssignEventStatement, (s, scope) => scope.ExecuteAssignEvent((AssignEventStatement)s));
+            RegisterStatement(PhraseTypes.RaiseEventStatement, (s, scope) => scope.ExecuteRaiseEvent((RaiseEventStatement)s));
+            RegisterStatement(PhraseTypes.ParseError, (s, scope) => scope.ReportParseError((ParseErrorPhrase)s));
+            // Block ends, remarks and the ends of sentences do nothing when run.
+            StatementAction nothing = (s, scope) => { };
+            RegisterStatement(PhraseTypes.ブロック終了文, nothing);
+            RegisterStatement(PhraseTypes.コメント字句, nothing);
+            RegisterStatement(PhraseTypes.一行コメント字句, nothing);
+            RegisterStatement(PhraseTypes.改行字句, nothing);
+            RegisterStatement(PhraseTypes.空白字句, nothing);
+            RegisterStatement(PhraseTypes.インデント空白, nothing);
+
+            // Calls.
+            PhraseMatchHandler call = (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateCall((ProcedureCallExpression)p, out v, used);
+            RegisterPhrase(PhraseTypes.StaticCall, call);
+            RegisterPhrase(PhraseTypes.DynamicCall, call);
+            RegisterPhrase(PhraseTypes.ParticalCallExpression, call);
+            PhraseMatchHandler prototype = (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluatePrototypeCall((IPrototypeExpression)p, out v, used);
+            RegisterPhrase(PhraseTypes.Sentence, prototype);
+            RegisterPhrase(PhraseTypes.NoArgsProcedureCall, prototype);
+            RegisterPhrase(PhraseTypes.レシーバ呼出句, prototype);
+            RegisterPhrase(PhraseTypes.CreateObjectExpression, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateCreateObject((CreateObjectExpression)p, out v));
+
+            // Values written in the script.
+            RegisterPhrase(PhraseTypes.NumberTokenInt, ScriptScope.EvaluateNumberToken<int>);
+            RegisterPhrase(PhraseTypes.NumberTokenLong, ScriptScope.EvaluateNumberToken<long>);
+            RegisterPhrase(PhraseTypes.NumberTokenFloat, ScriptScope.EvaluateNumberToken<float>);
+            RegisterPhrase(PhraseTypes.NumberTokenDouble, ScriptScope.EvaluateNumberToken<double>);
+            RegisterPhrase(PhraseTypes.NumberTokenDecimal, ScriptScope.EvaluateNumberToken<decimal>);
+            PhraseMatchHandler text = (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => ScriptScope.EvaluateText(p, out v);
+            RegisterPhrase(PhraseTypes.文字列定数句, text);
+            RegisterPhrase(PhraseTypes.文字列字句片, text);
+            RegisterPhrase(PhraseTypes.文字列定数字句, text);
+            RegisterPhrase(PhraseTypes.StringToken, text);
+            RegisterPhrase(PhraseTypes.定型句, text);
+            RegisterPhrase(PhraseTypes.未知語, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) =>
+                ((未知語字句)p).ActualPhrase != null ? scope.EvaluateAny(((未知語字句)p).ActualPhrase, out v) : ScriptScope.EvaluateText(p, out v));
+            RegisterPhrase(PhraseTypes.連結文字列句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateJoinedText((連結文字列句)p, out v));
+            RegisterPhrase(PhraseTypes.BooleanTrueToken, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => { v = CoreLibrary.真偽値.True; return true; });
+            RegisterPhrase(PhraseTypes.BooleanFalseToken, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => { v = CoreLibrary.真偽値.False; return true; });
+            RegisterPhrase(PhraseTypes.無字句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => { v = null; return true; });
+            RegisterPhrase(PhraseTypes.配列句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateArray((配列句)p, out v));
+            RegisterPhrase(PhraseTypes.辞書定数句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateDictionary((辞書定数句)p, out v));
+            RegisterPhrase(PhraseTypes.ブロック句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateBlock((ブロック句)p, out v));
+
+            // Variables, pronouns, members of this object, types.
+            PhraseMatchHandler variable = (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateVariable((IVariableToken)p, out v);
+            RegisterPhrase(PhraseTypes.VariableToken, variable);
+            RegisterPhrase(PhraseTypes.変数宣言句, variable);
+            RegisterPhrase(PhraseTypes.SpecialVariableToken, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateSpecialVariable((SpecialVariableToken)p, out v));
+            PhraseMatchHandler pronoun = (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluatePronoun(p, out v);
+            RegisterPhrase(PhraseTypes.それ代名詞字句, pronoun);
+            RegisterPhrase(PhraseTypes.これ代名詞字句, pronoun);
+            RegisterPhrase(PhraseTypes.自分代名詞字句, pronoun);
+            RegisterPhrase(PhraseTypes.設定項目名字句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluatePropertyName((設定項目名字句)p, out v));
+            RegisterPhrase(PhraseTypes.PTypeToken, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateTypeToken((IPTypeToken)p, out v));
+            RegisterPhrase(PhraseTypes.ParameteredType, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) =>
+            {
+                ParameteredTypePhrase typePhrase = (ParameteredTypePhrase)p;
+                v = scope.CreateInstanceOfType(typePhrase.LanderoType, false, typePhrase.GetElements());
+                return v != null;
+            });
+
+            // Enclosures and clauses give the value of what they hold.
+            PhraseMatchHandler inner = (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateAny(PPhrase.GetActual(p), out v);
+            RegisterPhrase(PhraseTypes.丸囲い句, inner);
+            RegisterPhrase(PhraseTypes.DoubleQuotedPhrase, inner);
+            RegisterPhrase(PhraseTypes.実補語句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateAny(((実補語句)p).Expression, out v));
+            RegisterPhrase(PhraseTypes.複文句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateAny(((複文句)p).Expression, out v));
+
+            // Operators and conditions.
+            RegisterPhrase(PhraseTypes.二項演算式, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateBinary((二項演算式)p, out v));
+            RegisterPhrase(PhraseTypes.符号付き句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateSigned((符号付き句)p, out v));
+            RegisterPhrase(PhraseTypes.否定条件句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) =>
+            {
+                bool result = scope.EvaluateCondition(((否定条件句)p).式句, out bool holds);
+                v = CoreLibrary.真偽値.Create(!holds);
+                return result;
+            });
+            PhraseMatchHandler japanese = (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateJapaneseCondition((日本語条件句)p, out v);
+            RegisterPhrase(PhraseTypes.日本語条件句, japanese);
+            RegisterPhrase(PhraseTypes.末尾付き日本語条件句, japanese);
+            RegisterPhrase(PhraseTypes.複文条件句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateClauseCondition((複文条件句)p, out v));
+            RegisterPhrase(PhraseTypes.TypeOfCondition, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateTypeOf((TypeOfCondition)p, out v));
+            RegisterPhrase(PhraseTypes.キャスト句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateCast((キャスト句)p, out v));
+
+            // Members, elements and ordinals.
+            PhraseMatchHandler access = (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateObjectAccess((ObjectAccessPhrase)p, out v);
+            RegisterPhrase(PhraseTypes.ObjectAccess, access);
+            RegisterPhrase(PhraseTypes.設定項目アクセス句, access);
+            RegisterPhrase(PhraseTypes.フィールドアクセス句, access);
+            RegisterPhrase(PhraseTypes.インデクサアクセス句, access);
+            RegisterPhrase(PhraseTypes.零インデクサアクセス句, access);
+            RegisterPhrase(PhraseTypes.主序数詞句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateOrdinal((主序数詞句)p, out v));
+            PhraseMatchHandler function = (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateFunctionStyle((FunctionStyleBasePhrase)p, out v);
+            RegisterPhrase(PhraseTypes.MathFunctionStyle, function);
+            RegisterPhrase(PhraseTypes.MathIndexerAccessPhrase, function);
         }
 
         #region static configuration

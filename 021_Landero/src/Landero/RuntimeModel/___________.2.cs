@@ -553,12 +553,28 @@ namespace Landero.CoreLibrary
 		}
 
 		/// <summary>
-		/// Gets the reading through the Japanese IME COM object; null is returned when it cannot be
-		/// cast to IFELanguage, and the phonetic result has half-width kana widened.
+		/// Gets the reading through the Japanese IME COM object; null is returned when there is no
+		/// such object (no MSIME.Japan, or no COM at all as under Mono on Linux) or it cannot be cast
+		/// to IFELanguage, and the phonetic result has half-width kana widened. Text that is all kana
+		/// reads as itself in full-width katakana, without the IME.
 		/// </summary>
 		private static string よみがなを取得(string クラス)
 		{
-			文字列.IFELanguage iFELanguage = Activator.CreateInstance(Type.GetTypeFromProgID("MSIME.Japan")) as IFELanguage;
+			string kana = StringUtils.ConvertToWideKatakana(クラス);
+			if (StringUtils.IsKatakana(kana))
+			{
+				return kana;
+			}
+			文字列.IFELanguage iFELanguage;
+			try
+			{
+				Type type = Type.GetTypeFromProgID("MSIME.Japan");
+				iFELanguage = type == null ? null : Activator.CreateInstance(type) as IFELanguage;
+			}
+			catch (Exception e) when (e is NotImplementedException || e is COMException)
+			{
+				iFELanguage = null;
+			}
 			if (iFELanguage == null)
 			{
 				return null;

@@ -26,7 +26,7 @@ namespace Landero.Model
 		/// Measures Text, not ActualText or DisplayText, so subclasses overriding those do not
 		/// change it.
 		/// </summary>
-		public int TextLength { get { return Text.Length; } }
+		public virtual int TextLength { get { return Text.Length; } }
 		public CodePosition Position
 		{
 			get { return code; }

@@ -5,11 +5,11 @@ namespace Landero.Model
     /// <summary>
     /// スクリプトの手順の、助詞で値を受け取る仮引数 (例: 「【名前】を」) です。値は引数の変数に入ります。
     /// </summary>
-    public class UserActualParticleParameter : UserParticleParameter, IVariableParameter
+    public class ユーザ実補語定義 : UserParticleParameter, IVariableParameter
     {
         private PArgVariable variable;
 
-        public UserActualParticleParameter(PArgVariable variable, IPParticle particle, IPhrase[] phrases)
+        public ユーザ実補語定義(PArgVariable variable, IPParticle particle, IPhrase[] phrases)
             : base(particle, phrases)
         {
             this.variable = variable;
@@ -18,13 +18,13 @@ namespace Landero.Model
         /// <summary>
         /// 助詞に合った仮引数を作ります。序数詞の助詞 (「番目を」など) なら序数詞の仮引数です。
         /// </summary>
-        public static UserActualParticleParameter Create(PArgVariable variable, IPParticle particle, IPhrase[] phrases)
+        public static ユーザ実補語定義 Create(PArgVariable variable, IPParticle particle, IPhrase[] phrases)
         {
             if (particle is OrdinalParticle)
             {
                 return new ユーザ序数詞実補語定義(variable, particle as OrdinalParticle, phrases);
             }
-            return new UserActualParticleParameter(variable, particle, phrases);
+            return new ユーザ実補語定義(variable, particle, phrases);
         }
 
         /// <summary>

@@ -1,0 +1,32 @@
+namespace Landero.RuntimeModel
+{
+    /// <summary>
+    /// An ordinal complement as a call receives it (「Aの3番目」): the container, the position and
+    /// its counting word, so a procedure can take the container or the element.
+    /// </summary>
+    internal sealed class POrdinalReceiver : POrdinal
+    {
+        public readonly ILanderoValue Receiver;
+
+        internal POrdinalReceiver(ILanderoValue receiver, ILanderoValue indexer, string measureWord)
+            : base(indexer, measureWord)
+        {
+            Receiver = receiver;
+        }
+
+        /// <summary>The element at the position (counted from 1) of the container.</summary>
+        internal object GetElement()
+        {
+            int index = PConverter.ConvertTo<int>(Indexer);
+            if (Receiver is IOrdinalObject)
+            {
+                return ((IOrdinalObject)Receiver)[index, MeasureWord];
+            }
+            if (Receiver is CoreLibrary.配列形)
+            {
+                return ((CoreLibrary.配列形)Receiver).GetPItem(index);
+            }
+            return null;
+        }
+    }
+}

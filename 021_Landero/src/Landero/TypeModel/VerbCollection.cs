@@ -1,0 +1,73 @@
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Landero.TypeModel
+{
+    /// <summary>
+    /// The verbs a file can use, keyed by their full names: the reserved verbs and the verbs of the
+    /// procedures of the types the file refers to.
+    /// </summary>
+    internal class VerbCollection : IEnumerable<動詞語>
+    {
+        readonly Dictionary<string, 動詞語> verbs = new Dictionary<string, 動詞語>();
+
+        /// <summary>
+        /// A verb registered again under the same name replaces the earlier one.
+        /// </summary>
+        internal void Add(動詞語 verb)
+        {
+            verbs[verb.FullName] = verb;
+        }
+
+        internal 動詞語 AddVerb(string name, string yomigana)
+        {
+            動詞語 verb = new 動詞語(name, Conjugation.GetStem(name), yomigana);
+            Add(verb);
+            return verb;
+        }
+
+        /// <summary>
+        /// Each procedure of the type joins the overloads of the verb of each of its names; verbs not
+        /// yet known are created.
+        /// </summary>
+        internal void AddVerbs(PType type)
+        {
+            foreach (手順定義 method in type.Methods)
+            {
+                IPName names = method.Verbs;
+                for (int i = 0; i < names.Length; i++)
+                {
+                    動詞語 verb;
+                    if (!verbs.TryGetValue(names[i], out verb))
+                    {
+                        verb = AddVerb(names[i], method.Yomigana);
+                    }
+                    verb.AddOverload(method);
+                }
+            }
+        }
+
+        internal bool TryGetVerb(string name, out 動詞語 verb)
+        {
+            return verbs.TryGetValue(name, out verb);
+        }
+
+        /// <summary>
+        /// Finds the verb the procedure is called by (its first name).
+        /// </summary>
+        internal bool TryGetVerbShort(手順定義 method, out 動詞語 verb)
+        {
+            return verbs.TryGetValue(method.Verb, out verb);
+        }
+
+        public IEnumerator<動詞語> GetEnumerator()
+        {
+            return verbs.Values.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+}
