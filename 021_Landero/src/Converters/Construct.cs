@@ -217,7 +217,7 @@ namespace Converters {
 		public override MatchState MatchProcedure (IProcedurePrototype prototype, out 手順定義 procedure)
 		{
 			var list = new List<手順定義>();
-			var state = DefaultConstruct().A(prototype, list, false);
+			var state = DefaultConstruct().MatchProcedure(prototype, list, false);
 			// Records whether the construct alone produced exactly one candidate. A later Match
 			// from the enclosing scope can then push the count to two without making the local one
 			// ambiguous.
@@ -312,7 +312,7 @@ namespace Converters {
 			// Checked before GetSpecialVariable, because that call may add the argument. Only an
 			// argument that did not exist beforehand is registered with the token matcher, so a
 			// name is never registered twice.
-			var exists = procedure.amw != null && procedure.amw.ContainsKey(name);
+			var exists = procedure.GetSpecialVariable(name, false) != null;
 			var argument = procedure.GetSpecialVariable(name, true);
 			if (!exists) DeclareVariable(argument);
 			return argument;
@@ -348,7 +348,7 @@ namespace Converters {
 		/// merged type.
 		/// </summary>
 		public void ApplyPType (PType type) {
-			if (procedure.a() == TypingMode.Static) 
+			if (procedure.GetTypingMode() == TypingMode.Static) 
 				return;
 			if (returnType == null) returnType = type;
 			else

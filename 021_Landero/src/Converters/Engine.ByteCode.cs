@@ -158,7 +158,7 @@ namespace Converters
             }
             if (value is 整数)
             {
-                result = ((整数)value).agu;
+                result = ((整数)value).値;
             }
             else if (value is 数値)
             {

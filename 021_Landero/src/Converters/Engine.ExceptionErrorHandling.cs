@@ -299,5 +299,15 @@ namespace Converters
         {
             ReportErrorMessage(phrase, phrase.ActualText, phrase.Reason);
         }
+
+        /// <summary>
+        /// Set by エラーを無視する: errors of this scope (and of the blocks in it) are no longer
+        /// reported, as while the scope is active.
+        /// </summary>
+        internal bool IsFaulted
+        {
+            get { return IsActive(); }
+            set { SetActive(value); }
+        }
     }
 }

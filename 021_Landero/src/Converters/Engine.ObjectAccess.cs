@@ -708,12 +708,12 @@ namespace Converters
                 {
                     // Other expression targets fall back to declaring a variable named by the
                     // phrase text.
-                    return DeclareVariable(target.Text, value, DefaultConstruct().LanderoFile.a) != null;
+                    return DeclareVariable(target.Text, value, DefaultConstruct().LanderoFile.StrictDeclaration) != null;
                 }
                 return true;
             }
 
-            return DeclareVariable(target.Text, value, DefaultConstruct().LanderoFile.a) != null;
+            return DeclareVariable(target.Text, value, DefaultConstruct().LanderoFile.StrictDeclaration) != null;
         }
 
         /// <summary>
@@ -728,7 +728,7 @@ namespace Converters
                 return;
             }
 
-            DeclareVariable(variable.Name, value, DefaultConstruct().LanderoFile.a);
+            DeclareVariable(variable.Name, value, DefaultConstruct().LanderoFile.StrictDeclaration);
         }
 
         /// <summary>
@@ -795,7 +795,7 @@ namespace Converters
                 string name = receiverPhrase.ActualText;
                 if (!TryGetVariable3(name, out variable))
                 {
-                    variable = DeclareVariable(name, null, DefaultConstruct().LanderoFile.a);
+                    variable = DeclareVariable(name, null, DefaultConstruct().LanderoFile.StrictDeclaration);
                 }
             }
 

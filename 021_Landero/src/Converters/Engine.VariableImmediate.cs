@@ -136,7 +136,7 @@ namespace Converters
         }
 
         /// <summary>A special variable of the procedure (an event's values and the like), kept among its arguments.</summary>
-        internal bool EvaluateSpecialVariable(SpecialVariableToken token, out ILanderoValue value)
+        internal bool EvaluateSpecialVariable(特別変数字句 token, out ILanderoValue value)
         {
             Procedure procedure = CurrentProcedure();
             PArgVariable variable = procedure == null ? null : procedure.GetSpecialVariable(token.Text, false);
@@ -214,7 +214,7 @@ namespace Converters
             System.Text.StringBuilder text = new System.Text.StringBuilder();
             foreach (IPhrase part in phrase.phrases)
             {
-                if (part == null || PPhrase.IsWhiteSpace(part) || part is AmpersandToken)
+                if (part == null || PPhrase.IsWhiteSpace(part) || part is アンパサンド字句)
                 {
                     continue;
                 }

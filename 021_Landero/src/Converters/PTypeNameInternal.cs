@@ -2,6 +2,7 @@ using System.Windows.Forms;
 using Landero;
 using Landero.Model;
 using Landero.TypeModel;
+using Landero.RuntimeModel;
 
 namespace Converters
 {
@@ -35,7 +36,7 @@ namespace Converters
             ILanderoValue instance = scope.CreateInstanceOfType(type, false);
             if (!string.IsNullOrEmpty(名前))
             {
-                scope.DeclareVariable(名前, instance, false);
+                scope.DeclareVariable(名前, instance, scope.CurrentFile().StrictDeclaration);
             }
             IPObject pobject = instance as IPObject;
             return pobject != null ? pobject.ManagedObject : instance;

@@ -691,6 +691,15 @@ namespace Converters
 				// The parsed value is cast back to the parameter's own enum type t.
 				value = Enum.ToObject(t, value);
 			}
+			else if( t == typeof(番目) || t == typeof(列目) )
+			{	// 序数（3番目、2列目）を受け取る引数には位置の値を渡す
+				if( this.GetComplement(complement, phrase, out ILanderoValue _value, this.Scope) )
+				{
+					int index = PConverter.ConvertTo<int>(_value is POrdinal ? (_value as POrdinal).Indexer : _value);
+					value = t == typeof(番目) ? (object)new 番目(index) : new 列目(index);
+				}
+				else value = null;
+			}
 			else if( t == WKTypes.ILanderoValue )
 			{	// 引数型がILanderoValueもしくは同インタフェースを実装した者であれば何でも通る
 				if( this.GetComplement(complement, phrase, out ILanderoValue _value, this.Scope) )
@@ -953,7 +962,7 @@ namespace Converters
 				{
 					POrdinalReceiver ord = value as POrdinalReceiver;
 					if( complement is SelfOrdinalComplement ) value = ord.Receiver;
-					else if(ord.Receiver.LanderoType.IsRefIndexableType()) value = PConverter.ToPValue(ord.GetElement());
+					else if(ord.Receiver is IOrdinalObject) value = PConverter.ToPValue(ord.GetElement());
 					else value = null;
 				}
 				if( value == null ) return null;

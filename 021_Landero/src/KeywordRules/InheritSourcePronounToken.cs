@@ -6,7 +6,7 @@ namespace KeywordRules
     /// <summary>
     /// 代名詞「継承元」の字句です。
     /// </summary>
-    internal class InheritSourcePronounToken : PronounToken
+    internal class InheritSourcePronounToken : 代名詞字句
     {
         /// <summary>
         /// Index 3 is 継承元 in the pronoun table, as PronounRule's tag 3 is.

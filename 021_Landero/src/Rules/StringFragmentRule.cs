@@ -37,5 +37,15 @@ namespace Rules
         {
             return Accepts(cursor);
         }
+
+        /// <summary>
+        /// The text runs up to the next whitespace or line break.
+        /// </summary>
+        public int IndexOfOperand(string text, int index, Type type)
+        {
+            int end = index;
+            ParseCursor.SkipToBoundary(text, ref end);
+            return end - index;
+        }
     }
 }

@@ -27,7 +27,7 @@ namespace Rules
             }
             else
             {
-                token = 未知語字句.Create(text);
+                token = new 未知語字句(text);
             }
             cursor.SetCurrentToken(token);
             return true;
@@ -39,6 +39,16 @@ namespace Rules
         public bool CanAcceptAs(ParseCursor cursor, Type type)
         {
             return Accepts(cursor);
+        }
+
+        /// <summary>
+        /// The text runs up to the next whitespace or line break.
+        /// </summary>
+        public int IndexOfOperand(string text, int index, Type type)
+        {
+            int end = index;
+            ParseCursor.SkipToBoundary(text, ref end);
+            return end - index;
         }
     }
 }

@@ -5,9 +5,11 @@ using System.Linq;
 using System.Reflection;
 
 using Landero;
+using Landero.CoreLibrary;
 using Landero.RuntimeModel;
+using Landero.TypeModel;
 
-namespace Landero.TypeModel
+namespace Landero
 {
     /// <summary>
     /// Landero.CoreLibrary内の機能をPreduireから扱いやすくします。
@@ -91,7 +93,7 @@ namespace Landero.TypeModel
             動詞語 verb = null;
             // Only the short verb name is looked up; an unknown name throws before any argument is
             // examined.
-            if (!references.VerbList.TryGetVerbShort(verbName, ref verb))
+            if (!references.VerbList.TryGetVerb(verbName, out verb))
             {
                 throw new Exception("動詞「" + verbName + "」が見つかりません。");
             }
@@ -103,9 +105,9 @@ namespace Landero.TypeModel
             // arguments.Length, so arguments must not be null here.
             for (int i = 0; i < arguments.Length; i++)
             {
-                if (arguments[i] is PObject)
+                if (arguments[i] is IPObject)
                 {
-                    PType type = (arguments[i] as PObject).LanderoType;
+                    PType type = (arguments[i] as IPObject).LanderoType;
 
                     // For plug-in types, 配列 and 辞書 keep their managed type, primitives use
                     // CorrespondType, and other types use ManagedType. Non-plugin PObjects use the
@@ -122,7 +124,7 @@ namespace Landero.TypeModel
                             types[i] = type.ManagedType;
                     }
                     else
-                        types[i] = (arguments[i] as PObject).ManagedObject.GetType();
+                        types[i] = (arguments[i] as IPObject).ManagedObject.GetType();
                 }
                 else
                 {
@@ -147,11 +149,11 @@ namespace Landero.TypeModel
                 手順定義 verbInfo = overloads[i];
                 MatchLevel matchLevel = verbInfo.IsMatch(names, particles, types, calle);
 
-                if (matchLevel == MatchLevel.EXACTLY_MATCH || matchLevel == MatchLevel.PERFECTLY_MATCH)
+                if (matchLevel == MatchLevel.Match || matchLevel == MatchLevel.PerfectMatch)
                 {
                     method = verbInfo as 外部手順定義;
 
-                    if (matchLevel == MatchLevel.PERFECTLY_MATCH)
+                    if (matchLevel == MatchLevel.PerfectMatch)
                         break;
                 }
             }
@@ -193,13 +195,13 @@ namespace Landero.TypeModel
                         // An ordinal receiver matches a particle spelled as measure word, then
                         // "目", then the particle text. For example, a measure word "2", a particle
                         // "を" and "目" give "2目を".
-                        if (s.MeasureWord + "目" + s.Particle.Text != particles[j])
+                        if (s.MeasureParticle + "目" + s.Particle.Text != particles[j])
                             continue;
 
                         object arg = arguments[j];
                         if (arg is ILanderoValue)
                         {
-                            arg = (arg as ILanderoValue).ToManagedValue(s.ManagedValueType);
+                            arg = PConverter.ToManagedValue(arg, s.ManagedValueType);
                         }
                         complements[argsOffset++] = arg;
                         break;
@@ -213,14 +215,14 @@ namespace Landero.TypeModel
                         PType type = v.ValueType;
 
                         // A receiver complement fills no slot in complements; it only replaces
-                        // targetObject, and a PObject is unwrapped to its managed object. types[j]
+                        // targetObject, and a IPObject is unwrapped to its managed object. types[j]
                         // is null for a null argument, so IsAssignableFrom returns false and a
                         // null argument never becomes the receiver.
                         if (v.Particle.Contains(particles[j]) && 
                             (type.ManagedType.IsAssignableFrom(types[j])))
                         {
-                            if (arguments[j] is PObject)
-                                targetObject = (arguments[j] as PObject).ManagedObject;
+                            if (arguments[j] is IPObject)
+                                targetObject = (arguments[j] as IPObject).ManagedObject;
                             else
                                 targetObject = arguments[j];
                             break;
@@ -273,7 +275,7 @@ namespace Landero.TypeModel
                 // reuse the same instance and its state.
                 if(!dic.TryGetValue(method.DeclaringType, out iClass))
                 {
-                    iClass = method.DeclaringType.CreateInstance(this, true, new ILanderoValue[0]).ManagedObject as ILanderoClass;
+                    iClass = (method.DeclaringType.CreateInstance(this, true, new ILanderoValue[0]) as IPManagedValue).ManagedObject as ILanderoClass;
                     dic[method.DeclaringType] = iClass;
                 }
                 targetObject = iClass;
@@ -294,10 +296,10 @@ namespace Landero.TypeModel
         /// <returns>target.Property を返します。</returns>
         public object GetValue(object target, string memberName)
         {
-            // A non-PObject target is mapped from its CLR type, so target must not be null.
+            // A non-IPObject target is mapped from its CLR type, so target must not be null.
             PType ptype;
-            if (target is PObject)
-                ptype = (target as PObject).LanderoType;
+            if (target is IPObject)
+                ptype = (target as IPObject).LanderoType;
             else
                 ptype = PluginManager.ConvertType(target.GetType());
 
@@ -307,8 +309,8 @@ namespace Landero.TypeModel
             if (ptype.TryGetPropertyInfo(memberName, out propertyInfo))
             {
                 PPropertyInfoPlugin pp = propertyInfo as PPropertyInfoPlugin;
-                if(target is PObject)
-                    return (target as PObject).GetPropertyValueManaged(pp);
+                if(target is IPObject)
+                    return pp.GetPropertyValue((target as IPObject).ManagedObject as ILanderoClass);
                 else
                     return pp.GetPropertyValue(target as ILanderoClass);
             }
@@ -321,12 +323,12 @@ namespace Landero.TypeModel
             else
             {
                 IPField field = null;
-                if (ptype.TryGetField(memberName, ref field))
+                if (ptype.TryGetField(memberName, out field))
                 {
-                    // Fields are read only through a PObject; for other targets a matching field
+                    // Fields are read only through a IPObject; for other targets a matching field
                     // still returns null.
-                    if (target is PObject)
-                        return (target as PObject).GetFieldValue(field);
+                    if (target is IPObject)
+                        return ptype.GetFieldValue(target as IPObject, field);
                     else
                         return null;
                 }
@@ -347,8 +349,8 @@ namespace Landero.TypeModel
         public void SetValue(object target, string memberName, object value)
         {
             PType ptype;
-            if (target is PObject)
-                ptype = (target as PObject).LanderoType;
+            if (target is IPObject)
+                ptype = (target as IPObject).LanderoType;
             else
                 ptype = PluginManager.ConvertType(target.GetType());
 
@@ -356,8 +358,8 @@ namespace Landero.TypeModel
             if (ptype.TryGetPropertyInfo(memberName, out propertyInfo))
             {
                 PPropertyInfoPlugin pp = propertyInfo as PPropertyInfoPlugin;
-                if(target is PObject)
-                    (target as PObject).SetPropertyValueManaged(pp, value);
+                if(target is IPObject)
+                    pp.SetPropertyValue((target as IPObject).ManagedObject as ILanderoClass, value);
                 else
                     pp.SetPropertyValue(target as ILanderoClass, value);
             }
@@ -375,25 +377,15 @@ namespace Landero.TypeModel
             else
             {
                 IPField field = null;
-                if (ptype.TryGetField(memberName, ref field))
+                if (ptype.TryGetField(memberName, out field))
                 {
-                    // A PObject field stores an ILanderoValue. A plain PField instead takes the
-                    // managed value, which is converted to the field's CLR type.
-                    if (target is PObject)
+                    // A script object's field stores an ILanderoValue.
+                    if (target is IPObject)
                     {
                         if (value is ILanderoValue)
-                            (target as PObject).SetFieldValue(field, value as ILanderoValue);
+                            ptype.SetFieldValue(target as IPObject, field, value as ILanderoValue);
                         else
-                            (target as PObject).SetFieldValue(field, PConverter.CreateValue(value));
-                    }
-                    else if(field is PField)
-                    {
-                        PField pf = field as PField;
-
-                        if (value is ILanderoValue)
-                            pf.SetValue(target as ILanderoClass, PConverter.ConvertTo(value as ILanderoValue, pf.Field.FieldType));
-                        else
-                            pf.SetValue(target as ILanderoClass, value);
+                            ptype.SetFieldValue(target as IPObject, field, PConverter.CreateValue(value));
                     }
                 }
             }
@@ -404,10 +396,10 @@ namespace Landero.TypeModel
         /// </summary>
         /// <param name="managedObject"></param>
         /// <returns></returns>
-        public PObject CreatePObject(object managedObject)
+        public IPObject CreatePObject(object managedObject)
         {
             // A managed object that does not implement ILanderoClass is passed on as null.
-            return PObjectPluginEx.Create(this, managedObject as ILanderoClass);
+            return PObjectPlugin.CreateFrom(this, managedObject as ILanderoClass);
         }
 
         /// <summary>
@@ -418,7 +410,7 @@ namespace Landero.TypeModel
         /// <returns></returns>
         public PObjectPlugin CreatePObject(Type type, object[] args)
         {
-            return PObjectPluginEx.Create(this, CreateInstance(type, args) as ILanderoClass);
+            return PObjectPlugin.CreateFrom(this, CreateInstance(type, args) as ILanderoClass);
         }
 
         /// <summary>
@@ -481,7 +473,7 @@ namespace Landero.TypeModel
             get { return this; }
         }
 
-        public bool IsStoped
+        public override bool IsStoped
         {
             get { return false; }
         }

@@ -850,7 +850,7 @@ namespace App.Delegates
 			{
 				// The joined tokens become a single unknown-word token, but position is not moved
 				// here.
-				lexical = 未知語字句.Create(aimed);
+				lexical = new 未知語字句(aimed);
 				SetCurrentToken(lexical);
 			}
 			return hit;

@@ -8,6 +8,7 @@ namespace Landero.CoreLibrary
 	[種類(ClassLoadMode.Type, DocUrl = "/primitive/array.htm")]
 	[対応型(typeof(List<object>))]
 	[変換型(typeof(System.Collections.ArrayList))]
+	[変換器(typeof(配列変換器))]
 	public class 配列 : 配列<ILanderoValue>
 	{
 		public 配列()

@@ -8,6 +8,7 @@ namespace Landero.CoreLibrary
 	/// が .NET の Encoding をこれに包んで渡します。文字列としてはエンコーディングの名前です。
 	/// </summary>
 	[種類]
+	[変換器(typeof(Converters.EncodingConverter))]
 	public class 文字エンコーディング : ClassWarpper<Encoding>, IPStringConvertable
 	{
 		public 文字エンコーディング(Encoding encoding)

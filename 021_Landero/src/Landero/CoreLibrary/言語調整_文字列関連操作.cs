@@ -2,13 +2,13 @@ namespace RaldeFen.言語調整
 {
 	/// <summary>
 	/// The text table 文字列関連操作 reads its literals from. The table is not in this project, so
-	/// its text is lost: every entry yields the marker of its name, made in one place.
+	/// its text is lost: every entry yields the marker of its name, made in Resources.StringTable.Marker.
 	/// </summary>
 	internal static class 言語調整_文字列関連操作
 	{
 		private static string Lost(string entry)
 		{
-			return "\u3014言語調整_文字列関連操作." + entry + "\u3015";
+			return Resources.StringTable.Marker("言語調整_文字列関連操作." + entry);
 		}
 
 		internal static string 空 { get { return Lost("空"); } }

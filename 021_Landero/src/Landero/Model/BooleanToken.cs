@@ -7,7 +7,7 @@ using Landero.TypeModel;
 namespace Landero.Model
 {
     /// <summary>
-    /// And or Or word; the index selects its spelling from Words.Conjunctions.
+    /// And or Or word; the index selects its spelling from Words.接続詞.
     /// </summary>
     public abstract class 接続詞字句 : StringsToken, ICompareOperator
     {
@@ -28,7 +28,7 @@ namespace Landero.Model
         {
             get
             {
-                return Words.Conjunctions[index];
+                return Words.接続詞[index];
             }
         }
     }
@@ -85,7 +85,7 @@ namespace Landero.Model
 
 
     /// <summary>
-    /// True or false literal whose spelling comes from Words.Booleans.
+    /// True or false literal whose spelling comes from Words.真偽値.
     /// </summary>
     public abstract class 真偽値字句 : StringsToken, IConstantPhrase
     {
@@ -98,7 +98,7 @@ namespace Landero.Model
         {
             get
             {
-                return Words.Booleans[index];
+                return Words.真偽値[index];
             }
         }
 
@@ -108,7 +108,7 @@ namespace Landero.Model
         }
 
         /// <summary>
-        /// Index 0 is used for true and 1 for false; these must match the order of Words.Booleans.
+        /// Index 0 is used for true and 1 for false; these must match the order of Words.真偽値.
         /// </summary>
         internal static 真偽値字句 Create(bool value)
         {

@@ -20,29 +20,29 @@ namespace Landero.Model
 		#region プロパティ (2)
 
 		/// <summary>
-		/// Maps the index into ReservedWords.ConditionSuffixes to a comparison kind. Several
+		/// Maps the index into Words.条件末尾 to a comparison kind. Several
 		/// indexes share one kind, and any index outside 0 to 6 gives None. This must stay aligned
 		/// with the order of that table.
 		/// </summary>
-		public CompareTypes CompareType
+		public OperatorTypes CompareType
 		{
 			get
 			{
 				switch( this.index )
 				{
 					case 0:
-						return CompareTypes.LargerEqual;
+						return OperatorTypes.LargerEqual;
 					case 1:
-						return CompareTypes.SmallEqual;
+						return OperatorTypes.SmallEqual;
 					case 2:
 					case 3:
-						return CompareTypes.LargerThan;
+						return OperatorTypes.LargerThan;
 					case 4:
 					case 5:
 					case 6:
-						return CompareTypes.SmallerThan;
+						return OperatorTypes.SmallerThan;
 				}
-				return CompareTypes.None;
+				return OperatorTypes.None;
 			}
 		}
 
@@ -51,7 +51,7 @@ namespace Landero.Model
 		{
 			get
 			{
-				return ReservedWords.ConditionSuffixes[index];
+				return Words.条件末尾[index];
 			}
 		}
 

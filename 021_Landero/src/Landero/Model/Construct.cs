@@ -42,6 +42,7 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 	bool correspondTypeFlag = false;
 	ブロック終了文? blockEndStatement;
 	private PFieldList? fieldList;
+	private PType[]? implements;
 
 	private AccessModifiers accessModifier;
 	public readonly ProcedureCollection Procedures = new ProcedureCollection();
@@ -188,7 +189,7 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 		// when the inherited object's type accepts the declaring type.
 		if (field.DeclaringType == this)
 		{
-			cspace.GetScope().AddEvent(field as ConstructEvent, cmd);
+			cspace.GetScope().AddEventHandler(field as ConstructEvent, cmd);
 
 			return true;
 		}
@@ -358,7 +359,7 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 			{
 				break;
 			}
-			else if (element is アノテーション文 == false && !Phrase.PPhrase.IsWhiteSpaceNewLine(element))
+			else if (element is アノテーション文 == false && !PPhrase.IsWhiteSpaceNewLine(element))
 			{
 				if (element is FixedProcedure)
 				{
@@ -547,9 +548,9 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 		ICodeElement found = null;
 		foreach (ICodeElement item in codeList)
 		{
-			if (item is Phrase.変数宣言句)
+			if (item is 変数宣言句)
 			{
-				var decl = item as Phrase.変数宣言句;
+				var decl = item as 変数宣言句;
 				if (JapaneseTextHelper.SameReading(varName, decl.Variable.Name))
 				{
 					found = decl;
@@ -595,6 +596,14 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 	public void SetInheritance(PType inheritType)
 	{
 		this.inheritType = inheritType;
+	}
+
+	/// <summary>
+	/// 実装する種類 (インターフェイス) の一覧を取得します。なければ null です。
+	/// </summary>
+	public PType[]? Implements
+	{
+		get { return implements; }
 	}
 
 	public void SetImplements(PType[] implements)
@@ -787,8 +796,8 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 				fieldList.Clear();
 				foreach (PVariable variable in FieldVariables)
 				{
-					var field = variable as フィールド変数定義;
-					fieldList.Add(field);
+					var @field = variable as フィールド変数定義;
+					fieldList.Add(@field);
 				}
 			}
 			return fieldList;

@@ -1,9 +1,11 @@
+using Landero.TypeModel;
+
 namespace Landero.Model
 {
     /// <summary>
     /// 種類で宣言されたイベントを表します。
     /// </summary>
-    public class ConstructEvent
+    public class ConstructEvent : IPEvent
     {
         private readonly Sentence sentence;
         private readonly Construct construct;
@@ -37,6 +39,32 @@ namespace Landero.Model
         public Construct Construct
         {
             get { return construct; }
+        }
+
+        public string Yomigana
+        {
+            get { return Name; }
+        }
+
+        /// <summary>
+        /// 種類で宣言されたイベントは公開されています。
+        /// </summary>
+        public AccessModifiers Modifier
+        {
+            get { return AccessModifiers.Public; }
+        }
+
+        public PType DeclaringType
+        {
+            get { return construct; }
+        }
+
+        /// <summary>
+        /// 種類のイベントの処理手順は <see cref="LanderoConstructEventHandler"/> で呼ばれます。
+        /// </summary>
+        public System.Type EventHandlerType
+        {
+            get { return typeof(LanderoConstructEventHandler); }
         }
     }
 }

@@ -9,26 +9,20 @@ namespace Landero.Model
     /// </summary>
     public class メンバ名字句 : TerminalToken
     {
-        MemberParticle particle;
-        Boundary<PhraseBuilder> boundary;
+        Rules.MemberNameTokenFactory particle;
 
-        internal メンバ名字句(Boundary<PhraseBuilder> boundary, string text, MemberParticle particle)
+        internal メンバ名字句(App.Delegates.ParseContext<App.Delegates.IPhraseResolver> boundary, string text, Rules.MemberNameTokenFactory particle)
             : base(text)
         {
-            this.boundary = boundary;
             this.particle = particle;
         }
 
-        internal IPhrase CreatePhrase(PhraseBuilder tm)
+        /// <summary>
+        /// この名前に当たりうるメンバ (フィールド、設定項目) を集めた解決器を取得します。
+        /// </summary>
+        internal Rules.MemberNameTokenFactory GetMemberFactory()
         {
-            // The phrase is built from the boundary captured at tokenization and the member name
-            // text.
-            return tm.NmPhrase(boundary, this.text);
-        }
-
-        internal MemberParticle Particle
-        {
-            get { return particle; }
+            return particle;
         }
 
         /// <summary>

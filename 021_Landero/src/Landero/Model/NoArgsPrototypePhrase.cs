@@ -80,6 +80,11 @@ namespace Landero.Model
             return new 動詞字句[] { _verbPhrase };
         }
 
+        public IPhrase[] Phrases
+        {
+            get { return GetPhrases(); }
+        }
+
         /// <summary>
         /// Nothing is replaced; the verb phrase is readonly.
         /// </summary>

@@ -7,7 +7,7 @@ namespace Landero.Model
 	/// <summary>
 	/// PType名を表します
 	/// </summary>
-	public class 種類字句 : TerminalToken, IRefactorableElement, IPTypePhrase, IPendingType
+	public class 種類字句 : TerminalToken, IRefactorableElement, IPTypeToken, IPendingType
 	{
 		#region フィールド (1)
 
@@ -25,6 +25,12 @@ namespace Landero.Model
 
 		internal 種類字句( string inputtext, CodePosition position, PType ptype )
 			: base( inputtext, position )
+		{
+			this.ptype = ptype;
+		}
+
+		internal 種類字句( string inputtext, CodeRange range, PType ptype )
+			: base( inputtext, range )
 		{
 			this.ptype = ptype;
 		}

@@ -25,6 +25,23 @@ namespace Landero.Model
         }
 
         /// <summary>
+        /// 名前 (動詞) が同じ手順 (多重定義) を全て探します。見つからなければ procedures は null です。
+        /// </summary>
+        public bool TryGetValue(string name, out Procedure[] procedures)
+        {
+            List<Procedure> found = new List<Procedure>();
+            foreach (Procedure item in this)
+            {
+                if (item.VerbName == name)
+                {
+                    found.Add(item);
+                }
+            }
+            procedures = found.Count == 0 ? null : found.ToArray();
+            return procedures != null;
+        }
+
+        /// <summary>
         /// 種類の決まった手順 (はじめ、終わり、既定) を探します。
         /// </summary>
         public FixedProcedure FindFixedProcedure(Procedure.ProcedureKinds kind)

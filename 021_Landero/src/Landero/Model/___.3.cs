@@ -54,7 +54,7 @@ namespace Landero.Model
 
         public Landero.TypeModel.動詞語 PVerb
         {
-            get { return _verbPhrase.PVerb; }
+            get { return _verbPhrase.Verb; }
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ namespace Landero.Model
         {
         }
 
-        internal 閉じ括弧字句(NodeKind bracketType, bool variant) : base(括弧字句.GetIndex(bracketType, variant))
+        internal 閉じ括弧字句(App.Delegates.NodeKind bracketType, bool variant) : base(括弧字句.GetIndex(bracketType, variant))
         {
         }
 

@@ -7,6 +7,7 @@ using Landero.Model;
 using Landero.Model.Phrase;
 using Landero.TypeModel;
 using Landero.Debugger;
+using CodeRange = Landero.Model.CodeRange;
 
 namespace Landero.Parser
 {

@@ -949,7 +949,7 @@ namespace Landero.Parser
                         }
                         // Any of these tokens ends the verb phrase. The phrase is handed back for
                         // the caller's construct to consume.
-                        if (next.IsKeyword(Keywords.とする) || next.IsKeyword(Keywords.にする) || this.IsConditionalPhrase(phrase2) || next.IsPhraseType(PhraseTypes.コロン字句) || next.IsPhraseType(PhraseTypes.連体詞の字句) || next.IsPhraseType(PhraseTypes.等価比較演算子字句) || next.IsToken<PunctuationToken>() || this.IsPhraseTypeBoundary(next, PhraseTypes.でない条件末尾字句) || IsConditionClause(next) || IsElseClause(next) || next.IsKeyword(Keywords.とは) || next.MatchText(StringTable.GetConditionSuffix()))
+                        if (next.IsKeyword(Keywords.とする) || next.IsKeyword(Keywords.にする) || this.IsConditionalPhrase(phrase2) || next.IsPhraseType(PhraseTypes.コロン字句) || next.IsPhraseType(PhraseTypes.連体詞の字句) || next.IsPhraseType(PhraseTypes.等価比較演算子字句) || next.IsToken<閉じ括弧字句>() || this.IsPhraseTypeBoundary(next, PhraseTypes.でない条件末尾字句) || IsConditionClause(next) || IsElseClause(next) || next.IsKeyword(Keywords.とは) || next.MatchText(StringTable.GetConditionSuffix()))
                         {
                             phrase = phrase2;
                             break;

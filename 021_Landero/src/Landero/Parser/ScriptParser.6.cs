@@ -492,7 +492,7 @@ namespace Landero.Parser
             }
             else if (!scanner.IsKeyword(Keywords.は助詞))
             {
-                if (scanner.IsToken<IKeywordToken>() || scanner.IsPhraseType(PhraseTypes.カンマ字句) || scanner.IsToken<PunctuationToken>())
+                if (scanner.IsToken<IKeywordToken>() || scanner.IsPhraseType(PhraseTypes.カンマ字句) || scanner.IsToken<閉じ括弧字句>())
                 {
                     phrase = scanner.CurrentToken();
                     scanner.TryAdvance();

@@ -667,7 +667,7 @@ namespace Landero.Parser
 
     private bool IsTerminator(ParseCursor cursor)
     {
-      return IsConditionClause(cursor) || IsStatementEnd(cursor) || cursor.IsToken<PunctuationToken>();
+      return IsConditionClause(cursor) || IsStatementEnd(cursor) || cursor.IsToken<閉じ括弧字句>();
     }
 
     private static bool IsWordBoundary(ParseCursor cursor, ParamKind kind)

@@ -572,16 +572,16 @@ namespace Landero.Parser
 				return true;
 			}
 
-			var p = new BlockContext( args );
+			var p = new StatementScope( args );
 			// Statements are parsed in a child scope that closes before the closing token is
 			// checked. The scope is finished even when the block is unterminated.
-			p.Phrase( null );
+			p.Phrase = null;
 
 			var block = new StatementCollection();
 			TryParseStatements( block , buffer , p );
 
-			p.FinishDeclaring();
-			p.Close();
+			p.NumberInnerVariables();
+			p.UndeclareInner();
 
 			if( buffer.IsTokenKind( NodeKind.Colon ) == false )
 			{
@@ -592,7 +592,7 @@ namespace Landero.Parser
 
 			buffer.TryAdvance();
 
-			var block_phrase = new ブロック句( block , dec_phrase , ni_taisaku , p.LocalStackFrame );
+			var block_phrase = new ブロック句( block , dec_phrase , ni_taisaku , p.innerVariables );
 			block_phrase.SetSource( buffer.Source );
 			phrase = block_phrase;
 

@@ -136,7 +136,7 @@ namespace Landero
             PhraseMatchHandler variable = (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateVariable((IVariableToken)p, out v);
             RegisterPhrase(PhraseTypes.VariableToken, variable);
             RegisterPhrase(PhraseTypes.変数宣言句, variable);
-            RegisterPhrase(PhraseTypes.SpecialVariableToken, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateSpecialVariable((SpecialVariableToken)p, out v));
+            RegisterPhrase(PhraseTypes.SpecialVariableToken, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateSpecialVariable((特別変数字句)p, out v));
             PhraseMatchHandler pronoun = (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluatePronoun(p, out v);
             RegisterPhrase(PhraseTypes.それ代名詞字句, pronoun);
             RegisterPhrase(PhraseTypes.これ代名詞字句, pronoun);
@@ -180,6 +180,13 @@ namespace Landero
             RegisterPhrase(PhraseTypes.フィールドアクセス句, access);
             RegisterPhrase(PhraseTypes.インデクサアクセス句, access);
             RegisterPhrase(PhraseTypes.零インデクサアクセス句, access);
+            RegisterPhrase(PhraseTypes.序数詞句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) =>
+            {
+                // A position alone (「3番目」) is the position with its counting word.
+                bool result = scope.EvaluateValue(((序数詞句)p).Index, out ILanderoValue index);
+                v = new POrdinal(index, ((序数詞句)p).MeasureWord);
+                return result;
+            });
             RegisterPhrase(PhraseTypes.主序数詞句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateOrdinal((主序数詞句)p, out v));
             PhraseMatchHandler function = (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateFunctionStyle((FunctionStyleBasePhrase)p, out v);
             RegisterPhrase(PhraseTypes.MathFunctionStyle, function);

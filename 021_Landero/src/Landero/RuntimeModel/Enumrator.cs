@@ -8,6 +8,7 @@ namespace Landero.CoreLibrary
 	/// 列挙体の値を示すプロデルのオブジェクト
 	/// </summary>
 	[種類]
+	[変換器(typeof(EnumPConverter))]
 	public struct 列挙値 : ILanderoValue, IPPrimitiveClass, ILanderoClass, IPComparable, IPStringConvertable, IPConvertable
 	{
 		private object __value;
@@ -15,7 +16,7 @@ namespace Landero.CoreLibrary
 
 		private static Landero.TypeModel.PType __landeroType = Landero.TypeModel.PluginManager.GetLanderoType( typeof( 列挙値 ) );
 
-		internal 列挙値( Type type, object value )
+		public 列挙値( Type type, object value )
 		{
 			// Turns a plain number or enum into a boxed value of the given enum type, so later
 			// casts and string lookups see the typed value.

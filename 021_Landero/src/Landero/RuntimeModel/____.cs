@@ -7,6 +7,7 @@ namespace Landero.CoreLibrary
 	/// 日時形式のプロデル版
 	/// </summary>
 	[対応型( typeof( System.DateTime ) )]
+	[変換器(typeof(Converters.DateTimeConverter))]
 	[種類(DocUrl="/primitive/datetime.htm")]
 	public struct 日時形式 : ILanderoValue, IPPrimitiveClass, ILanderoClass, IPComparable, IPStringConvertable, IPConvertable
 	{

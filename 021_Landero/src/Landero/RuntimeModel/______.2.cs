@@ -31,6 +31,28 @@ namespace Landero.WinControl
 			m_managedValue = Image.FromStream(stream);
 		}
 
+		/// <summary>
+		/// A copy of the image turned by angle degrees clockwise about its centre, on a canvas just
+		/// large enough to hold it (PGraphics 画像方向.回転).
+		/// </summary>
+		[除外]
+		public static Image Rotate(Image image, float angle)
+		{
+			double radians = angle * Math.PI / 180;
+			double cos = Math.Abs(Math.Cos(radians));
+			double sin = Math.Abs(Math.Sin(radians));
+			int width = Math.Max(1, (int)Math.Ceiling(image.Width * cos + image.Height * sin));
+			int height = Math.Max(1, (int)Math.Ceiling(image.Width * sin + image.Height * cos));
+			Bitmap result = new Bitmap(width, height);
+			using (Graphics g = Graphics.FromImage(result))
+			{
+				g.TranslateTransform(width / 2f, height / 2f);
+				g.RotateTransform(angle);
+				g.DrawImage(image, -image.Width / 2f, -image.Height / 2f, image.Width, image.Height);
+			}
+			return result;
+		}
+
 		[自分("を")]
 		[動詞("保存")]
 		public void 保存([へ] string ファイル名)

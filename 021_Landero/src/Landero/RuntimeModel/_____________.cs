@@ -12,6 +12,9 @@ namespace Landero.CoreLibrary
 	{
 		internal static PType 真偽値型 = PluginManager.GetLanderoType(typeof(真偽値));
 
+		/// <summary>The script type of this class, for the parser's type inference.</summary>
+		public static PType DeclaredType => 真偽値型;
+
 		public static readonly 真偽値 True = new 真偽値(value: true);
 
 		public static readonly 真偽値 False = new 真偽値(value: false);

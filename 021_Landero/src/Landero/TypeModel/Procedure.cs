@@ -795,6 +795,148 @@ namespace Landero.TypeModel
 		}
 
 		/// <summary>
+		/// 呼び出しに該当するかを返します。名前（形式補語）と助詞の一つ一つがちょうど一つの補語に当たらなければ不一致です。
+		/// </summary>
+		/// <param name="names">語尾、識別子の名前コレクション</param>
+		/// <param name="particles">助詞名のコレクション</param>
+		/// <param name="types">型のコレクション（particles と同じ並び）</param>
+		/// <param name="scopeType">レシーバ補語の不明省略時のスコープ型</param>
+		internal MatchLevel IsMatch(string[] names, string[] particles, Type[] types, Type scopeType)
+		{
+			MatchLevel level = MatchLevel.PerfectMatch;
+			int particleCount = particles != null ? particles.Length : 0;
+			int passedParamCount = (names != null ? names.Length : 0) + particleCount;
+			if (particles != null && types != null && particles.Length != types.Length)
+			{
+				throw new ArgumentException("引数は同数である必要があります。");
+			}
+
+			int formalParamCount = 0;
+			IComplement[] complements = this.Complements;
+			for (int i = 0; i < complements.Length; i++)
+			{
+				IComplement complement = complements[i];
+				if (complement is 形式補語定義)
+				{
+					if (names == null)
+					{
+						continue;
+					}
+					if (Array.IndexOf(names, (complement as 形式補語定義).NamePart) == -1)
+					{
+						return MatchLevel.Mismatch;
+					}
+					formalParamCount++;
+				}
+				else if (particles == null || types == null)
+				{
+					continue;
+				}
+
+				if (complement is SelfOrdinalComplement)
+				{
+					SelfOrdinalComplement ordinal = complement as SelfOrdinalComplement;
+					for (int j = 0; j < particleCount; j++)
+					{
+						if (ordinal.MeasureParticle == particles[j])
+						{
+							if (ordinal.ValueType != null && types[j] != null)
+							{
+								if (!Accepts(ordinal.ValueType, types[j]))
+								{
+									return MatchLevel.Mismatch;
+								}
+							}
+							else
+							{
+								level = MatchLevel.Match;
+							}
+							formalParamCount++;
+							break;
+						}
+					}
+				}
+				else if (complement is IReceiverComplement)
+				{
+					IReceiverComplement receiver = complement as IReceiverComplement;
+					bool isSpecified = false;
+					for (int j = 0; j < particleCount; j++)
+					{
+						if (receiver.Particle.Contains(particles[j]))
+						{
+							if (receiver.ValueType != null && types[j] != null)
+							{
+								if (!Accepts(receiver.ValueType, types[j]))
+								{
+									return MatchLevel.Mismatch;
+								}
+							}
+							else if (this.DeclaringType.IsAssignable(receiver.ValueType) || PType.IsUnknown(receiver.ValueType))
+							{
+								level = MatchLevel.Match;
+							}
+							else
+							{
+								level = MatchLevel.Mismatch;
+								break;
+							}
+							formalParamCount++;
+							isSpecified = true;
+							break;
+						}
+					}
+					// A receiver no particle names is taken as implied when the scope's type fits.
+					if (!isSpecified && scopeType != null && this.DeclaringType.ManagedType.IsAssignableFrom(scopeType))
+					{
+						passedParamCount++;
+						formalParamCount++;
+					}
+				}
+				else if (complement is 実補語定義)
+				{
+					実補語定義 param = complement as 実補語定義;
+					for (int j = 0; j < particleCount; j++)
+					{
+						if (param.Particle.Contains(particles[j]))
+						{
+							// 変数名・型名・リテラルはコールバック判定
+							if (typeof(PVariableName).IsAssignableFrom(param.ManagedValueType) || typeof(PTypeName).IsAssignableFrom(param.ManagedValueType) || param.IsLiteral)
+							{
+								level = MatchLevel.Match;
+							}
+							else if (param.ValueType != null && types[j] != null)
+							{
+								if (!Accepts(param.ValueType, types[j]))
+								{
+									return MatchLevel.Mismatch;
+								}
+							}
+							else
+							{
+								level = MatchLevel.Match;
+							}
+							formalParamCount++;
+							break;
+						}
+					}
+				}
+			}
+			if (formalParamCount != passedParamCount)
+			{
+				level = MatchLevel.Mismatch;
+			}
+			return level;
+		}
+
+		/// <summary>
+		/// A .NET argument type fits a complement type that it is assignable to, or that is a number type when it is one.
+		/// </summary>
+		private static bool Accepts(PType complementType, Type argumentType)
+		{
+			return complementType.ManagedType.IsAssignableFrom(argumentType) || complementType.IsExtendedType(PluginManager.ConvertType(argumentType, true));
+		}
+
+		/// <summary>
 		/// 指定の助詞の補語定義が存在すれば実補語定義オブジェクトを取得します。
 		/// </summary>
 		public 実補語定義型 FindComplement(IPParticle particle)
