@@ -145,6 +145,15 @@ namespace Landero.Designer
 
 		public event EventHandler StatusChanged;
 
+		/// <summary>元に戻す・やり直すの状態が変わったことを通知します。</summary>
+		void OnStatusChanged()
+		{
+			if (StatusChanged != null)
+			{
+				StatusChanged(this, EventArgs.Empty);
+			}
+		}
+
 		/// <summary>ある時点のテキストの状態を保持します。</summary>
 		private class EditSnapshot
 		{

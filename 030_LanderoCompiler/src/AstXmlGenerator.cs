@@ -584,14 +584,14 @@ namespace Landero.Compiler {
             writer.WriteEndElement();
         }
         private void Generate代入文NF(IStatement element, XmlWriter writer) {
-            var assign = element as ProcessAndAssignStatement;
+            var assign = element as 変える文;
             var list = assign.Phrases;
             writer.WriteStartElement("とする");
             writer.WriteStartElement("変数");
-            Generate(assign.VariablePhrase, writer);
+            Generate(assign.対象, writer);
             writer.WriteEndElement();
             writer.WriteStartElement("式");
-            Generate(assign.ExprPhrase, writer);
+            Generate(assign.内容, writer);
             writer.WriteEndElement();
             writer.WriteEndElement();
         }
@@ -739,7 +739,7 @@ namespace Landero.Compiler {
         }
 
         private void GenerateAnnotation(IStatement element, XmlWriter writer) {
-            var annotation = element as AnnotationStatement;
+            var annotation = element as アノテーション文;
             writer.WriteStartElement("Annotation");
             writer.WriteAttributeString("value", annotation.Text);
             writer.WriteEndElement();
@@ -751,7 +751,7 @@ namespace Landero.Compiler {
         private void GenerateAssignEventStatement(IStatement element, XmlWriter writer) {
             IPhrase[] list = (element as AssignEventStatement).Phrases;
             for (int i = 0; i < list.Length; i++) {
-                if (list[i] is KeywordToken) {
+                if (list[i] is Landero.Parser.KeywordToken) {
                     // Keyword tokens are written as plain Phrase elements holding their text,
                     // bypassing the phrase table.
                     Generate(list[i], CodePartsType.Annotation, writer);

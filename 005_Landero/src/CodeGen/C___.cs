@@ -335,7 +335,7 @@ namespace CodeGen
         public Label ExitLabel;
         public Label EntryLabel;
         public bool IsClosed;
-        private Dictionary<Landero.Model.Phrase.IPhrase, LocalBuilder> phraseLocals;
+        private Dictionary<Landero.Model.IPhrase, LocalBuilder> phraseLocals;
 
         internal abstract LocalBuilder DeclareLocal(ILGenerator generator, System.Type type, Landero.Model.PLocalVariable variable);
 
@@ -374,9 +374,9 @@ namespace CodeGen
         /// <summary>
         /// Dictionary.Add throws if the same phrase is registered twice in one scope.
         /// </summary>
-        internal void RegisterPhraseLocal(Landero.Model.Phrase.IPhrase phrase, LocalBuilder local) {
+        internal void RegisterPhraseLocal(Landero.Model.IPhrase phrase, LocalBuilder local) {
             if (phraseLocals == null) {
-                phraseLocals = new Dictionary<Landero.Model.Phrase.IPhrase, LocalBuilder>();
+                phraseLocals = new Dictionary<Landero.Model.IPhrase, LocalBuilder>();
             }
             phraseLocals.Add(phrase, local);
         }
@@ -385,7 +385,7 @@ namespace CodeGen
         /// Searches this scope first, then outer scopes, so an inner registration hides an outer
         /// one for the same phrase.
         /// </summary>
-        internal bool TryGetPhraseLocal(Landero.Model.Phrase.IPhrase phrase, out LocalBuilder local) {
+        internal bool TryGetPhraseLocal(Landero.Model.IPhrase phrase, out LocalBuilder local) {
             if (phraseLocals == null) {
                 if (inner is ScopeContext) {
                     if (((ScopeContext)inner).TryGetPhraseLocal(phrase, out local)) {

@@ -13,6 +13,7 @@ using Landero.Compiler;
 using Landero.Debugger;
 using Landero.Parser;
 using brirevo;
+using ConsoleDebugging;
 
 namespace CodeGen
 {

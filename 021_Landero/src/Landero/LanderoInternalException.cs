@@ -19,7 +19,7 @@ namespace Landero {
 		/// <param name="errorNumber"></param>
 		/// <param name="arguments"></param>
 		public LanderoInternalException(int errorNumber, params object[] arguments)
-			: base(ScriptEngine.nw(errorNumber, arguments)) {
+			: base(ScriptEngine.A(errorNumber, arguments)) {
 			// The message is built by the base constructor from the number and arguments; both are
 			// also kept here so handlers can read the raw error data.
 			this.errorNumber = errorNumber;

@@ -164,6 +164,24 @@ namespace Landero
 			return Enum.Parse(enumType, name.Trim());
 		}
 
+		/// <summary>
+		/// スクリプトで列挙値として扱う列挙型を取得します。PluginManager.EnumTable の関連付け、[列挙体] 属性の型、なければその型自身です。
+		/// </summary>
+		internal static Type GetEnumType(Type type)
+		{
+			Type enumType;
+			if (PluginManager.EnumTable.TryGetValue(type, out enumType))
+			{
+				return enumType;
+			}
+			列挙体Attribute attribute = PTypePlugin.GetAttribute<列挙体Attribute>(type);
+			if (attribute != null && attribute.EnumType != null)
+			{
+				return attribute.EnumType;
+			}
+			return type;
+		}
+
 		/// <summary>列挙型の値を名前から作ります。</summary>
 		public static object ToObject(Type enumType, string name)
 		{

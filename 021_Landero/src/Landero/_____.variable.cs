@@ -69,7 +69,7 @@ namespace Landero
          // Enum and integer script values convert directly; an integer lets a script pass the
          // underlying numeric value.
          if (value is Landero.CoreLibrary.列挙値)
-            return (value as Landero.CoreLibrary.列挙値).ToManagedValue(outputType, out result);
+            return ((Landero.CoreLibrary.列挙値)value).ToManagedValue(outputType, out result);
          else if (value is Landero.CoreLibrary.整数)
             return (value as Landero.CoreLibrary.整数).ToManagedValue(outputType, out result);
          // Anything else is converted through its text form, as a member name.

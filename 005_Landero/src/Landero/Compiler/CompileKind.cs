@@ -8,6 +8,9 @@ namespace Landero.Compiler
         Executable,
         Library,
         Console,
-        Test
+        Test,
+        // The windowed executable, as the entry-point and save code name it.
+        Window = Executable,
+        Windows = Executable
     }
 }

@@ -54,7 +54,7 @@ namespace Landero.Compiler
 				var kind = this.Parameter.Kind;
 				// Setting the kind to WinForm forces the notifier setup even if no Windows control
 				// is found.
-				if (kind == MachineKind.WinForm || compiler.ContainsWinControl())
+				if (kind == CompileKind.Window || compiler.ContainsWinControl())
 				{
 					this.Parameter.MessageNotifierName = StringTable.CachedString10();
 					this.Parameter.AppEnvironmentName = StringTable.CachedString11();

@@ -266,11 +266,11 @@ namespace Landero.Compiler
 						Construct construct, System.Reflection.Emit.TypeBuilder tb,
 						System.Reflection.Emit.FieldBuilder fb_rootProp)
 		{
-			foreach (KeyValuePair<string, Landero.TypeModel.IPPropertyInfo> pro in ((Landero.TypeModel.PType)construct).Properties)
+			foreach (Landero.TypeModel.IPPropertyInfo pro in ((Landero.TypeModel.PType)construct).Properties)
 			{
 				// The as cast assumes every property is a PPropertyInfoProcedure; any other kind
 				// gives null and fails on the next line.
-				Landero.TypeModel.PPropertyInfoProcedure P = pro.Value as Landero.TypeModel.PPropertyInfoProcedure;
+				Landero.TypeModel.PPropertyInfoProcedure P = pro as Landero.TypeModel.PPropertyInfoProcedure;
 				Type valueType = _GetPType(P.ValueType);
 				System.Reflection.Emit.PropertyBuilder proB = tb.DefineProperty(
 																P.Name, System.Reflection.PropertyAttributes.None,
@@ -302,7 +302,7 @@ namespace Landero.Compiler
 				case AccessModifiers.Private:
 					attr = System.Reflection.MethodAttributes.Private;
 					break;
-				case AccessModifiers.Friend:
+				case AccessModifiers.Internal:
 					attr = System.Reflection.MethodAttributes.Assembly;
 					break;
 				case AccessModifiers.Protected:
@@ -520,7 +520,7 @@ namespace Landero.Compiler
 			{
 				il.Emit(System.Reflection.Emit.OpCodes.Dup);
 				DynamicAssemblyBuilder.EmitIntConstant(il, n);
-				var type = _GetPType(((Landero.Model.Phrase.IPhrase)param).GetPType());
+				var type = _GetPType(((Landero.Model.IPhrase)param).GetPType());
 				// Argument 0 is this, so script parameters start at index 1 while array slots
 				// start at 0.
 				il.Emit(System.Reflection.Emit.OpCodes.Ldarg, nn++);

@@ -57,7 +57,7 @@ namespace Landero.Compiler
 			{
 				return;
 			}
-			Assembly a = pm.LoadAssembly(filePath);
+			Assembly a = pm.LoadAssambly(filePath);
 			if (a == null)
 			{
 				return;
@@ -200,7 +200,7 @@ namespace Landero.Compiler
 			rm.Icon = iconFile;
 			rm.VersionInfo = v;
 			rm.Manifest = MakeManifest(asmLabel, runAsAdmin);
-			rm.Save(resultFileName);
+			rm.MakeResourceFile(resultFileName);
 			// The temporary .res file is deleted in Close, so Close must run only after the module
 			// has been saved.
 			createdFiles.Add(resultFileName);
@@ -336,7 +336,7 @@ namespace Landero.Compiler
 			}
 			if (options.Packaging == PluginPackaging.All)
 			{
-				List<string> list = FileUtils.GetFileList(libDir + StringTable.CachedString82(), FileFolderListResult.FileWithPath);
+				string[] list = FileUtils.GetFileList(libDir + StringTable.CachedString82(), FileFolderListResult.FileWithPath);
 				foreach (string path in list)
 				{
 					this.AddPlugin(path, pm);
@@ -346,7 +346,7 @@ namespace Landero.Compiler
 				{
 					// Also takes the Plugin folder next to each script; files that are not valid
 					// .NET images are skipped.
-					List<string> fileList = FileUtils.GetFileList(Path.GetDirectoryName(pf.FullPath) + "\\Plugin\\", FileFolderListResult.FileWithPath);
+					string[] fileList = FileUtils.GetFileList(Path.GetDirectoryName(pf.FullPath) + "\\Plugin\\", FileFolderListResult.FileWithPath);
 					foreach (string path in fileList)
 					{
 						try

@@ -215,7 +215,7 @@ namespace Landero
                         PType type = v.ValueType;
 
                         // A receiver complement fills no slot in complements; it only replaces
-                        // targetObject, and a IPObject is unwrapped to its managed object. types[j]
+                        // targetObject, and an IPObject is unwrapped to its managed object. types[j]
                         // is null for a null argument, so IsAssignableFrom returns false and a
                         // null argument never becomes the receiver.
                         if (v.Particle.Contains(particles[j]) && 
@@ -325,7 +325,7 @@ namespace Landero
                 IPField field = null;
                 if (ptype.TryGetField(memberName, out field))
                 {
-                    // Fields are read only through a IPObject; for other targets a matching field
+                    // Fields are read only through an IPObject; for other targets a matching field
                     // still returns null.
                     if (target is IPObject)
                         return ptype.GetFieldValue(target as IPObject, field);

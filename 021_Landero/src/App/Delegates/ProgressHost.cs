@@ -143,7 +143,7 @@ namespace App.Delegates
                 {
                     // The same converted value is assigned under two names, so either name works
                     // in the script.
-                    var values = PConverter.a(args.Values);
+                    var values = PConverter.ToPValue(args.Values);
                     SetVariable(runtime, Resources.StringTable.GetString13(), values);
                     SetVariable(runtime, Resources.StringTable.GetString157(), values);
                 }

@@ -8,7 +8,7 @@ namespace RaldeFen.言語調整
 	{
 		private static string Lost(string entry)
 		{
-			return Resources.StringTable.Marker("言語調整_文字列関連操作." + entry);
+			return global::Resources.StringTable.Marker("言語調整_文字列関連操作." + entry);
 		}
 
 		internal static string 空 { get { return Lost("空"); } }

@@ -6,6 +6,7 @@ namespace Landero.CoreLibrary
 	/// キーと値の組み合わせを管理する辞書。キーも値もプロデルの値です。
 	/// </summary>
 	[種類(ClassLoadMode.Type)]
+	[変換器(typeof(辞書変換器))]
 	public class 辞書 : 辞書<ILanderoValue, ILanderoValue>
 	{
 		public 辞書() { }

@@ -1,4 +1,3 @@
-using Landero.Core;
 
 namespace Landero.Model
 {

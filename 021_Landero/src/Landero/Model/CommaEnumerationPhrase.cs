@@ -38,7 +38,7 @@ namespace Landero.Model
                     if (p.PhraseType == PhraseTypes.カンマ字句)
                     {
                         // Consecutive commas add an empty element; a trailing comma adds none.
-                        container.Add(phrase.ToArray());
+                        container.Add(phrase.GetCombinedPhrase());
                         phrase.Clear();
                     }
                     else
@@ -49,7 +49,7 @@ namespace Landero.Model
 
                 if (phrase.Count != 0)
                 {
-                    container.Add(phrase.ToArray());
+                    container.Add(phrase.GetCombinedPhrase());
                 }
                 _Elements = container.ToArray();
             }

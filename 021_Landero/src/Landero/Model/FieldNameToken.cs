@@ -9,7 +9,7 @@ namespace Landero.Model {
 	/// <summary>
 	/// 種類変数トークンを表します。
 	/// </summary>
-	public class フィールド名字句 : TerminalToken {
+	public class フィールド名字句 : 種類メンバ名字句 {
 		IPField mFieldInfo;
 		/// <summary>
 		/// Keeps the field descriptor as given; GetPType and DisplayText dereference it, so a null
@@ -33,6 +33,11 @@ namespace Landero.Model {
 			return mFieldInfo.ValueType;
 		}
 		public IPField FieldInfo {
+			get {
+				return mFieldInfo;
+			}
+		}
+		public override IPMemberInfo MemberInfo {
 			get {
 				return mFieldInfo;
 			}

@@ -51,7 +51,7 @@ namespace Landero.Model
 
                 }
             }
-            ReceiverPhrase = PPhrase.GetActual(ownerSource.ToArray());
+            ReceiverPhrase = PPhrase.GetActual(ownerSource.GetCombinedPhrase());
             // Skips the attributive token itself. If none was found, i is already past the end and
             // the member part stays empty.
             i++;
@@ -64,7 +64,7 @@ namespace Landero.Model
                     memberSource.Add(phrase);
                 }
             }
-            MemberPhrase = PPhrase.GetActual(memberSource.ToArray());
+            MemberPhrase = PPhrase.GetActual(memberSource.GetCombinedPhrase());
         }
 
         /// <summary>

@@ -1,3 +1,5 @@
+using Landero.TypeModel;
+
 namespace Landero.Model
 {
     /// <summary>
@@ -80,7 +82,7 @@ namespace Landero.Model
                 {
                     return (_OrdinalPhrase as 主序数詞句).ReceiverPhrase.GetPType();
                 }
-                else if (_OrdinalPhrase is 指定序数詞句)
+                else if (_OrdinalPhrase is 序数詞句)
                 {
                     //指定序数詞法
                     return null ;
@@ -230,7 +232,7 @@ namespace Landero.Model
                 {
                     return (_OrdinalPhrase as 主序数詞句).ReceiverPhrase;
                 }
-                else if (_OrdinalPhrase is 指定序数詞句)
+                else if (_OrdinalPhrase is 序数詞句)
                 {
                     //指定序数詞法
                     return null;

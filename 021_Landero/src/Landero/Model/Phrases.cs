@@ -665,7 +665,7 @@ namespace Landero.Model.Statement
 		/// ActualText
 		/// </summary>
 		public string ActualText { get { return Prototype.ActualText; } }
-		internal CreateObjectExpression(ProcedureCallExpression callExpr, IPrototypeSentence sentence, ProjectTemplate projectTemplate)
+		internal CreateObjectExpression(ProcedureCallExpression callExpr, IPrototypeSentence sentence, Rules.IVariableStore context)
 			: base(sentence)
 		{
 			this.CallExpr = callExpr;
@@ -705,7 +705,7 @@ namespace Landero.Model.Statement
 				}
 				if (cp1 != null)
 				{
-					this._Type = projectTemplate.CompileProject.References.GetLanderoType(cp1.ActualText);
+					this._Type = context.CurrentFile().References.GetLanderoType(cp1.ActualText);
 					if (this._Type != null)
 					{
 						// Once the name resolves to a type, the name token in the sentence is
@@ -725,7 +725,7 @@ namespace Landero.Model.Statement
 						// The call expression is rebuilt from the rewritten sentence, replacing
 						// the callExpr argument. This assumes the sentence is an
 						// IPrototypeExpression.
-						CallExpr = ProcedureCallExpression.Create((IPrototypeExpression)sentence, projectTemplate);
+						CallExpr = ProcedureCallExpression.Create((IPrototypeExpression)sentence, context);
 					}
 				}
 			}

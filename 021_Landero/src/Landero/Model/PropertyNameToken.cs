@@ -8,7 +8,7 @@ namespace Landero.Model
 	/// <summary>
 	/// プロパティ名（設定項目）を表現します。
 	/// </summary>
-	public class 設定項目名字句 : TerminalToken
+	public class 設定項目名字句 : 種類メンバ名字句
 	{
 
 		#region フィールド (1)
@@ -68,6 +68,11 @@ namespace Landero.Model
 		/// この複合語クラス内部のプロパティ表現を取得する
 		/// </summary>
 		public IPPropertyInfo PropertyInfo
+		{
+			get { return prop; }
+		}
+
+		public override IPMemberInfo MemberInfo
 		{
 			get { return prop; }
 		}

@@ -18,9 +18,9 @@ namespace Landero.Model
         /// </summary>
         public readonly IPhrase End;
 
-        internal readonly Sep _sep;
+        internal readonly KeywordRules.WaveSymbolToken _sep;
 
-        internal 範囲句(IPhrase begin, Sep sep, IPhrase end)
+        internal 範囲句(IPhrase begin, KeywordRules.WaveSymbolToken sep, IPhrase end)
         {
             this.Begin = begin;
             _sep = sep;

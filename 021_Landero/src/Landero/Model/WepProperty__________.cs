@@ -65,7 +65,7 @@ namespace Landero.Model
         /// Called during environment setup. The element type token must already be resolved by
         /// then, because implementers read its LanderoType.
         /// </summary>
-        internal abstract void OnOnSetupEnvironment(CheckContext context);
+        internal abstract void OnOnSetupEnvironment(Rules.IVariableStore context);
 
 
         public override IPhrase[] Phrases
@@ -111,7 +111,7 @@ namespace Landero.Model
         /// Builds the array type from the resolved element type and the kind given to the
         /// constructor.
         /// </summary>
-        internal override void OnOnSetupEnvironment(CheckContext context)
+        internal override void OnOnSetupEnvironment(Rules.IVariableStore context)
         {
             PType etype = this.elementTypeToken.LanderoType;
             this.landeroType = PTypeArray.GetInstance(etype, this.arrayKind);
@@ -131,11 +131,11 @@ namespace Landero.Model
         /// Creates the generic type in the array-type namespace and adds its verbs to the program's
         /// references. landeroType is not assigned here.
         /// </summary>
-        internal override void OnOnSetupEnvironment(CheckContext context)
+        internal override void OnOnSetupEnvironment(Rules.IVariableStore context)
         {
             PType etype = this.elementTypeToken.LanderoType;
             PTypeGenerics pg = ((PNamespacePlugin)CoreLibrary.配列形.ClassType.Namespace).CreateGenericType(etype, genericType);
-            context.GetProgram().References.AddVerbs(pg);
+            context.CurrentFile().References.AddVerbs(pg);
         }
     }
 

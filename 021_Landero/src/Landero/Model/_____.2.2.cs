@@ -17,9 +17,9 @@ namespace Landero.Model
 		/// </summary>
         public readonly IPhrase Inner;
 
-        internal readonly 静的演算子 StaticOperator;
+        internal readonly KeywordRules.ExclamationToken StaticOperator;
 
-        internal 静的変数式(IPhrase left, 静的演算子 op)
+        internal 静的変数式(IPhrase left, KeywordRules.ExclamationToken op)
         {
             this.StaticOperator = op;
             this.Inner = left;

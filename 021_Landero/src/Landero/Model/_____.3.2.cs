@@ -20,13 +20,13 @@ namespace Landero.Model
 		/// <summary>
 		/// ほとんどがOpenであるが、後置対策でOpenTokenではない
 		/// </summary>
-        internal readonly KeywordToken IteratedToken;
+        internal readonly Landero.Parser.KeywordToken IteratedToken;
 		/// <summary>
 		/// 接続する字句
 		/// </summary>
         public readonly IPhrase ArrayPhrase;
 
-        internal 反復後置句(IPhrase arrayPhrase, KeywordToken token)
+        internal 反復後置句(IPhrase arrayPhrase, Landero.Parser.KeywordToken token)
         {
             this.IteratedToken = token;
             this.ArrayPhrase = arrayPhrase;

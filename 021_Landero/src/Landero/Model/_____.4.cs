@@ -15,7 +15,7 @@ namespace Landero.Model
         /// <summary>
         /// キャスト演算子
         /// </summary>
-        internal readonly キャスト演算子 目名キャスト演算子;
+        internal readonly KeywordRules.ArrowToken 目名キャスト演算子;
 
         /// <summary>
         /// キャストする型
@@ -28,7 +28,7 @@ namespace Landero.Model
         /// The target type is resolved once here, so a later change to castType is not reflected;
         /// Phrases keeps the order expression, operator, type.
         /// </summary>
-        internal キャスト句(IPhrase expression, キャスト演算子 symbol, IPhrase castType)
+        internal キャスト句(IPhrase expression, KeywordRules.ArrowToken symbol, IPhrase castType)
         {
             Expression = expression;
             this.目名キャスト演算子 = symbol;

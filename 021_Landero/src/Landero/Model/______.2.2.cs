@@ -58,7 +58,7 @@ namespace Landero.Model
             get
             {
                 if (actual == null)
-                    actual = 文字列字句片.マジック解除(inner);
+                    actual = 文字列字句片.GetActualText(inner);
                 return actual;
             }
         }

@@ -751,7 +751,7 @@ namespace Landero.Parser
                 // suffix strings.
                 string typeName = name.Substring(0, name.Length - 3).Trim();
                 PType pType = this.ResolvePTypeByName(typeName, context.CurrentFile());
-                pTypeF = PTypeArray.A(pType, PTypeArray.ArrayKind.Flex);
+                pTypeF = PTypeArray.GetInstance(pType, PTypeArray.ArrayKind.Flex);
                 // Unresolved names are queued only while pendingTypeFixes exists, so they can be
                 // fixed up once more types are known.
                 if (this.pendingTypeFixes != null && pType == null)
@@ -772,7 +772,7 @@ namespace Landero.Parser
                     typeName = name.Substring(0, name.Length - 5).Trim();
                 }
                 PType pType = this.ResolvePTypeByName(typeName, context.CurrentFile());
-                pTypeF = PTypeArray.A(pType, PTypeArray.ArrayKind.Fixed);
+                pTypeF = PTypeArray.GetInstance(pType, PTypeArray.ArrayKind.Fixed);
                 if (this.pendingTypeFixes != null && pType == null)
                 {
                     isUnknown = true;

@@ -40,7 +40,7 @@ namespace Landero.Parser
                 // still checked.
                 ReportParseError(StringTable.EU(), StringTable.Eu(), context, (IStatement)construct.NamePhrase);
             }
-            file.Constructs.A(construct);
+            file.Constructs.Add(construct);
             // This scope is the context handed to every type, expression and field parse below, so
             // names declared in the construct resolve against it.
             ConstructScope2 constructDeclarationy2 = new ConstructScope2(construct, context);
@@ -211,7 +211,7 @@ namespace Landero.Parser
                                             CreateErrorPhrase(cursor, blockStart, StringTable.EV(), StringTable.Ev(), constructDeclarationy2);
                                             continue;
                                         }
-                                        element.A(type.LanderoType);
+                                        element.SetPType(type.LanderoType);
 
                                     }
                                     SkipTrivia(cursor);
@@ -411,7 +411,7 @@ namespace Landero.Parser
                             }
                             else
                             {
-                                tokenClusterSentence = Sentence.A(ReversePhraseStack(phraseStack), constructDeclarationy2);
+                                tokenClusterSentence = Sentence.Create(ReversePhraseStack(phraseStack), constructDeclarationy2);
                             }
                             if (tokenClusterSentence != null)
                             {
@@ -696,7 +696,7 @@ namespace Landero.Parser
                         procedure.SetReturnValueType(result_returnTypeToken.LanderoType, Model.TypingMode.Static);
                         if (procedure.Kind == Model.Procedure.ProcedureKinds.Setter)
                         {
-                            procedure.GetSpecialVariable(StringTable.ET(), true).A(result_returnTypeToken.LanderoType);
+                            procedure.GetSpecialVariable(StringTable.ET(), true).SetPType(result_returnTypeToken.LanderoType);
                         }
                     }
                 }
@@ -867,7 +867,7 @@ namespace Landero.Parser
                     while (!cursor.IsEnd() && !cursor.IsTokenKind(NodeKind.Group))
                     {
                         ParseCursor start2 = cursor.Clone();
-                        if (!ParseSingleParameter(context, cursor, parameters.Count, out IUserParameter? result_paramAction指定))
+                        if (!TryParseArguments(context, cursor, parameters.Count, out IUserParameter? result_paramAction指定))
                         {
                             AddErrorPhraseUntilType(cursor, start2, headerPhrases, context, StringTable.eC(), StringTable.ec(), PhraseTypes.カンマ字句, true);
                             // After a failed parameter, the loop stops if recovery lands on white
@@ -923,7 +923,7 @@ namespace Landero.Parser
                             parameters.Add(paramAction指定);
                             headerPhrases.Add(paramAction指定);
                         }
-                        else if (ParseParticleParameter(context, cursor, out paramAction指定))
+                        else if (TryParseArgument(context, cursor, out paramAction指定))
                         {
                             parameters.Add(paramAction指定);
                             headerPhrases.Add(paramAction指定);

@@ -268,7 +268,7 @@ namespace Landero.Parser
             }
             else if (pr is 動詞字句)
             {
-                procExp = new NoArgsPrototypePhrase(pr as 動詞字句, parentContext.B());
+                procExp = new NoArgsPrototypePhrase(pr as 動詞字句, parentContext.DefaultConstruct());
             }
             else if (pr is FunctionStyleBasePhrase)
             {
@@ -298,7 +298,7 @@ namespace Landero.Parser
                     // The function name is replaced by the resolved verb token so the new call
                     // phrase holds the verb in place of the raw name.
                     pseudoPhrases.Replace2(fp.FunctionName, verb);
-                    procExp = new FunctionCallPhrase(verb, fp.ParameterPhrase, pseudoPhrases.ToArray(), parentContext.B());
+                    procExp = new FunctionCallPhrase(verb, fp.ParameterPhrase, pseudoPhrases.ToArray(), parentContext.DefaultConstruct());
                 }
                 else
                 {
@@ -337,10 +337,10 @@ namespace Landero.Parser
                 return true;
             }
             fragments.Add((IPhrase)procExp);
-            var methodCall = new レシーバ呼出句(first, procExp, fragments.ToArray(), parentContext.B());
+            var methodCall = new レシーバ呼出句(first, procExp, fragments.ToArray(), parentContext.DefaultConstruct());
             // A null result means no matching procedure definition was found; the unresolved
             // receiver call is returned as it stands.
-            var exp = ProcedureCallExpression.A(methodCall, parentContext);
+            var exp = ProcedureCallExpression.Create(methodCall, parentContext);
             if (exp != null)
             {
                 this.RegisterArrayReturnVerbs(exp.MethodInfo, parentContext);
@@ -811,7 +811,7 @@ namespace Landero.Parser
         {
             // A null result means no procedure matched, and the prototype expression is returned
             // unchanged.
-            var result = ProcedureCallExpression.A(procExp, context);
+            var result = ProcedureCallExpression.Create(procExp, context);
             if (result != null)
             {
                 this.RegisterArrayReturnVerbs(result.MethodInfo, context);

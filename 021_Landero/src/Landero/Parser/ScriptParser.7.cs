@@ -106,7 +106,7 @@ namespace Landero.Parser
                                 var pvp = p.CurrentToken() as 動詞字句;
                                 v.Add(pvp);
 
-                                var op = new OrdinalVerbPhrase(phrase, pvp, v.ToArray(), r.CurrentSentence());
+                                var op = new OrdinalVerbPhrase(phrase, pvp, v.ToArray(), r.DefaultConstruct());
 
                                 u = op;
                                 p.TryAdvance();
@@ -426,7 +426,7 @@ namespace Landero.Parser
                 }
                 else if (v is 動詞字句)
                 {
-                    var callExpr = new FunctionCallPhrase(v as 動詞字句, v3, v6.ToArray(), q.CurrentSentence());
+                    var callExpr = new FunctionCallPhrase(v as 動詞字句, v3, v6.ToArray(), q.DefaultConstruct());
 
                     var expr = ProcedureCallExpression.Create(
                         callExpr
@@ -559,7 +559,7 @@ namespace Landero.Parser
                     && add.FormalComplementCount == 0)
                 {
                     v5.Add(v2);
-                    var v4 = new BaseNounPhrase(add.DefaultArgument, v2, v5.ToArray(), u.CurrentSentence());
+                    var v4 = new BaseNounPhrase(add.DefaultArgument, v2, v5.ToArray(), u.DefaultConstruct());
                     v = CreateProcedureCall(v4, u);
                     return true;
                 }
@@ -655,11 +655,11 @@ namespace Landero.Parser
                 && v5.FormalComplementCount == 0
                 && v5.DefaultArgument != null)
             {
-                v9 = new BaseNounPhrase(v5.DefaultArgument, s, v6, t.CurrentSentence());
+                v9 = new BaseNounPhrase(v5.DefaultArgument, s, v6, t.DefaultConstruct());
             }
             else
             {
-                v9 = new ComplementBaseNounPhrase(v5, r, s, v6, t.CurrentSentence());
+                v9 = new ComplementBaseNounPhrase(v5, r, s, v6, t.DefaultConstruct());
             }
             return CreateProcedureCall(v9, t);
         }
@@ -671,7 +671,7 @@ namespace Landero.Parser
         bool TryParseMemberAccess(ParseCursor p, PType q, IPhrase r, PhraseCollection s, ParseCursor t, IVariableStore u)
         {
             if (q.IsEnum) return false;
-            var v = p.Matcher.CurrentScope();
+            var v = p.Matcher.KeywordRules();
             var v3 = new List<IPMemberInfo>();
             q.CollectMembers(v3);
             RegisterMemberNames(p, v3);
@@ -760,7 +760,7 @@ namespace Landero.Parser
 
         void UnregisterMemberNames(ParseCursor p, List<IPMemberInfo> q)
         {
-            var v = p.Matcher.CurrentScope();
+            var v = p.Matcher.KeywordRules();
             var v2 = q.Count;
             // Removal runs in reverse of registration order, so names registered more than once
             // are undone innermost first.
@@ -784,7 +784,7 @@ namespace Landero.Parser
 
         private void RegisterMemberNames(ParseCursor p, List<IPMemberInfo> q)
         {
-            var v = p.Matcher.CurrentScope();
+            var v = p.Matcher.KeywordRules();
             foreach (var v3 in q)
             {
                 if (v3 is IPPropertyInfo)
@@ -993,7 +993,7 @@ namespace Landero.Parser
                             if (v11 != null)
                             {
                                 var v18 = v11.GetSpecialVariable(q.ActualText, true);
-                                p.Matcher.CurrentScope().Add(GetVariableAdapter(v18), v18.Name);
+                                p.Matcher.KeywordRules().Add(GetVariableAdapter(v18), v18.Name);
                             }
                         }
                         p.TryAdvance();

@@ -1,4 +1,5 @@
 using App.Delegates;
+using Converters;
 using KeywordRules;
 using Landero.Model;
 using Landero.Model.Phrase;

@@ -309,6 +309,32 @@ namespace Landero.Parser
             }
         }
 
+        /// <summary>
+        /// 実行中の文脈から見える変数を登録します。
+        /// </summary>
+        private void WriteScopeSymbols(ScriptScope scope, ScopeRegistry sa)
+        {
+            List<PVariable> variables = new List<PVariable>();
+            scope.CollectCallees(variables);
+            foreach (PVariable variable in variables)
+            {
+                sa.Add(this.GetVariableAdapter(variable), variable.Name);
+            }
+        }
+
+        /// <summary>
+        /// WriteScopeSymbols で登録した変数を外します。
+        /// </summary>
+        private void ClearScopeSymbols(ScriptScope scope, ScopeRegistry sa)
+        {
+            List<PVariable> variables = new List<PVariable>();
+            scope.CollectCallees(variables);
+            foreach (PVariable variable in variables)
+            {
+                sa.RemoveTyped<VariableTokenFactory>(variable.Name);
+            }
+        }
+
         #endregion
 
         #region 補助
@@ -375,6 +401,23 @@ namespace Landero.Parser
         private static bool IsBlockOpen(ParseCursor cursor)
         {
             return cursor.IsSecondaryKind(NodeKind.Literal);
+        }
+
+        /// <summary>
+        /// 助詞「は」が句を終えるかを調べます。すぐ後にひらがなや送りがなが続く「は」は語の一部です。
+        /// </summary>
+        private static bool IsParticleEnd(ParseCursor cursor)
+        {
+            if (!cursor.IsKeyword(Keywords.は助詞))
+            {
+                return false;
+            }
+            ParseCursor next = cursor.Clone();
+            if (!next.TryAdvance())
+            {
+                return true;
+            }
+            return !next.IsToken<ひらがな字句>() && !next.IsPhraseType(PhraseTypes.送りがな字句);
         }
 
         /// <summary>

@@ -266,7 +266,7 @@ namespace Landero.Parser
                         else
                         {
                             left.Push((IPhrase)type);
-                            v.A(type.LanderoType);
+                            v.SetPType(type.LanderoType);
                         }
                     }
                     else
@@ -393,7 +393,7 @@ namespace Landero.Parser
                         if (left.Count > 0)
                         {
                             left.Push(exp);
-                            sentence = Sentence.A(left.ToPhraseCollection(), context);
+                            sentence = Sentence.Create(left.ToPhraseCollection(), context);
                         }
                         else
                         {
@@ -763,7 +763,7 @@ namespace Landero.Parser
         /// </summary>
         private void ProcessReservedSentence(PhraseCollection list, ExecutionContext option)
         {
-            var st = Sentence.A(list, option);
+            var st = Sentence.Create(list, option);
             if (st == null)
                 return;
             var rv = st.PVerb as 予約動詞語;
@@ -1126,15 +1126,15 @@ namespace Landero.Parser
                         var v = pro.GetSpecialVariable(StringTable.GetString454(), true);
                         if (pro.ReturnValueType != null)
                         {
-                            v.A(pro.ReturnValueType);
+                            v.SetPType(pro.ReturnValueType);
                         }
 
-                        p.A = pro;
+                        p.Setter = pro;
                     }
                     else if (pro.VerbName == StringTable.GetString455())
                     {
                         pro.Kind = Procedure.ProcedureKinds.Getter;
-                        p.a = pro;
+                        p.Getter = pro;
                         // A getter is required to return a value.
                         pro.A(Procedure.ReturnRequestType.Required);
                     }

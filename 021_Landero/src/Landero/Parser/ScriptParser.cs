@@ -940,7 +940,7 @@ namespace Landero.Parser
 			{
 				return false;
 			}
-			もし文 ifStatement = t.GetStatement() as もし文;
+			もし文 ifStatement = t.GetStatement as もし文;
 			if (ifStatement == null)
 			{
 				return false;

@@ -1,6 +1,5 @@
 using System;
 using Landero.Model;
-using Landero.PModel;
 
 namespace Landero.TypeModel
 {

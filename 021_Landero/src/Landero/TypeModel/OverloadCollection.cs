@@ -14,6 +14,14 @@ namespace Landero.TypeModel
 			get { return Count == 0 ? null : this[0]; }
 		}
 
+		/// <summary>
+		/// 名詞形（「の」の形）で呼ばれる動詞かどうかを取得します。最初の手順定義で決まります。
+		/// </summary>
+		internal bool IsNounForm
+		{
+			get { return Count != 0 && this[0].IsNounForm; }
+		}
+
 		/// <summary>同じ手順定義が含まれているかどうかを判定します。</summary>
 		public bool ContainsOverload(手順定義 procedure)
 		{

@@ -146,7 +146,7 @@ namespace Landero.TypeModel
 
 
 		#region Method
-		internal bool CheckMatch(IProcedurePrototype callInfo, bool exception, Landero.Model.IPosition position)
+		internal bool CheckMatch(IProcedurePrototype callInfo, bool exception, Landero.Model.CodePosition position)
 		{
 			bool b = true;
 			for (int i = 0; i < complements.Length; i++) {

@@ -2,8 +2,6 @@ using System.Reflection;
 using System.Collections.Generic;
 using Landero.TypeModel;
 using System.Runtime.CompilerServices;
-using Brirevo;
-using Landero.Resources;
 using Landero.CoreLibrary;
 
 namespace Landero.TypeModel

@@ -268,7 +268,7 @@ namespace Landero.TypeModel
                 else if (myValueType.IsSuperClassOf(prototypeType)
                     || typeof(PTarget).IsAssignableFrom(myValueType.ManagedType)
                     || myValueType.IsPrimitive && prototypeType.IsPrimitive
-                    || (myValueType is PTypeArray) && typeof(Landero.RuntimeModel.配列ベース).IsAssignableFrom(prototypeType.ManagedType))
+                    || (myValueType is PTypeArray) && typeof(Landero.CoreLibrary.配列形).IsAssignableFrom(prototypeType.ManagedType))
                 {
                     // These looser conversions still match but rule out a perfect count.
                     exactlyPerfect = false;

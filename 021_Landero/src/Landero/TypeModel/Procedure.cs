@@ -6,8 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Text;
-using brirevo.Extensibility;
-using brirevo.IO;
 
 namespace Landero.TypeModel
 {
@@ -86,7 +84,7 @@ namespace Landero.TypeModel
 				IComplement[] comp = this.Complements;
 				if (comp != null && comp.Length > 0)
 				{
-					SortedArrayList<string> sorted = new SortedArrayList<string>();
+					List<string> sorted = new List<string>();
 					for (int i = 0; i < comp.Length; i++)
 					{
 						IComplement complement = comp[i];
@@ -109,6 +107,7 @@ namespace Landero.TypeModel
 						else if (complement is UserSingleParameter)
 							sorted.Add(i.ToString());
 					}
+					sorted.Sort();
 					foreach (string part in sorted)
 					{
 						builder.Append(part);
@@ -997,17 +996,6 @@ namespace Landero.TypeModel
 		}
 
 		/// <summary>
-		/// この手順の名前のローマ字を取得します。
-		/// </summary>
-		public virtual string Roman
-		{
-			get
-			{
-				return NamingComparer.ToRoman(Yomigana);
-			}
-		}
-
-		/// <summary>
 		/// この手順が抽象メソッドかどうかを表す値を取得します。
 		/// </summary>
 		public virtual bool IsAbstract
@@ -1096,11 +1084,10 @@ namespace Landero.TypeModel
 				StringBuilder builder = new StringBuilder();
 
 				IComplement[] comp = this.Complements;
-				// Formal name parts go through SortedArrayList, and the result is used by
-				// GetSignature.
+				// Formal name parts are sorted, and the result is used by GetSignature.
 				if (comp != null && comp.Length > 0)
 				{
-					SortedArrayList<string> sorted = new SortedArrayList<string>();
+					List<string> sorted = new List<string>();
 					for (int i = 0; i < comp.Length; i++)
 					{
 						if (comp[i] is 形式補語定義)
@@ -1110,6 +1097,7 @@ namespace Landero.TypeModel
 						}
 					}
 
+					sorted.Sort();
 					foreach (string part in sorted)
 						builder.Append(part);
 				}

@@ -63,7 +63,7 @@ namespace Landero.Model.Phrase
         {
             get
             {
-                return PPhrase.GetActualPhrase(this.ContentPhrases);
+                return PPhrase.CreateActualPhrase(this.ContentPhrases);
             }
         }
 

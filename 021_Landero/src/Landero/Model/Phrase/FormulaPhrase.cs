@@ -10,7 +10,7 @@ namespace Landero.Model.Phrase
     /// This is the base class for arithmetic formulas. It keeps the raw phrases for text and
     /// position, keeps the filtered phrases for evaluation, and works out a result precision.
     /// </summary>
-    public abstract class FormulaPhrase : IPhrase, IStatement, IPhraseContainer, ICodeElementContainer, ICodeElement
+    public abstract class 演算式句 : IPhrase, IStatement, IPhraseContainer, ICodeElementContainer, ICodeElement
     {
         /// <summary>
         /// The raw phrases include spaces, newlines and commas, so Text, TextLength and Position
@@ -35,8 +35,8 @@ namespace Landero.Model.Phrase
         /// </summary>
         public abstract PhraseTypes PhraseType { get; }
 
-        /// <summary><paramref name="phrases"/>から<see cref="FormulaPhrase"/>オブジェクトを初期化します。</summary>
-        protected FormulaPhrase(IPhrase[] phrases)
+        /// <summary><paramref name="phrases"/>から<see cref="演算式句"/>オブジェクトを初期化します。</summary>
+        protected 演算式句(IPhrase[] phrases)
         {
             _phrases = phrases;
             bool isComplex = false;
@@ -136,7 +136,7 @@ namespace Landero.Model.Phrase
         #region IPhrase
 
         /// <summary>
-        /// この<see cref="FormulaPhrase"/>オブジェクトによって表わされる文字列をそのまま取得します。
+        /// この<see cref="演算式句"/>オブジェクトによって表わされる文字列をそのまま取得します。
         /// </summary>
         public string DisplayText
         {
@@ -144,7 +144,7 @@ namespace Landero.Model.Phrase
         }
 
         /// <summary>
-        /// この<see cref="FormulaPhrase"/>オブジェクトによって表わされる文字列をそのまま取得します。
+        /// この<see cref="演算式句"/>オブジェクトによって表わされる文字列をそのまま取得します。
         /// </summary>
         public virtual string ActualText
         {
@@ -152,7 +152,7 @@ namespace Landero.Model.Phrase
         }
 
         /// <summary>
-        /// この<see cref="FormulaPhrase"/>オブジェクトによって表わされる文字列をそのまま取得します。
+        /// この<see cref="演算式句"/>オブジェクトによって表わされる文字列をそのまま取得します。
         /// </summary>
         public string Text
         {
@@ -160,7 +160,7 @@ namespace Landero.Model.Phrase
         }
 
         /// <summary>
-        /// この<see cref="FormulaPhrase"/>オブジェクトによって表わされる文字列の長さを取得します。
+        /// この<see cref="演算式句"/>オブジェクトによって表わされる文字列の長さを取得します。
         /// </summary>
         public int TextLength
         {
@@ -168,7 +168,7 @@ namespace Landero.Model.Phrase
         }
 
         /// <summary>
-        /// この<see cref="FormulaPhrase"/>オブジェクトの字句が記録されている最初の位置を取得します。
+        /// この<see cref="演算式句"/>オブジェクトの字句が記録されている最初の位置を取得します。
         /// </summary>
         public CodePosition Position
         {

@@ -11,6 +11,14 @@ namespace Landero.Model.Phrase
         IPTypeToken pt;
         #endregion
         /// <summary>
+        /// 括弧で囲まれた種類の名前から作ります。
+        /// </summary>
+        internal 型名囲い句(IPhrase start, IPTypeToken typeToken, IPhrase end)
+            : base(start, new IPhrase[] { typeToken }, end)
+        {
+            pt = typeToken;
+        }
+        /// <summary>
         /// Both members delegate to pt, so pt must be set before either is used.
         /// </summary>
         public PType LanderoType => pt.LanderoType;

@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+using Landero.Model;
+
+namespace Landero.Compiler
+{
+	public sealed partial class LibraryRuntimeMaker
+	{
+		/// <summary>
+		/// Declares the method of one script procedure, without body, and records it for the second
+		/// pass (BuildProcImplementMethod), whose body returns the runtime's Invoke result.
+		/// </summary>
+		private void BuildEmptyProcedureMethod(System.Reflection.Emit.TypeBuilder tb,
+			Dictionary<Procedure, System.Reflection.Emit.MethodBuilder> methods, Procedure proc)
+		{
+			var argsType = new Type[proc.Parameters.Length];
+			for (int i = 0; i < argsType.Length; i++)
+			{
+				argsType[i] = _GetPType(((Landero.Model.IPhrase)proc.Parameters[i]).GetPType());
+			}
+			var mb = tb.DefineMethod(proc.Name,
+				System.Reflection.MethodAttributes.Public | System.Reflection.MethodAttributes.HideBySig,
+				typeof(object), argsType);
+			mb.InitLocals = true;
+			methods[proc] = mb;
+		}
+	}
+}
