@@ -48,16 +48,16 @@ list = Landero.TypeModel.PluginManager.GetResourceAssemblies(list);
 // through the embedded resources.
 AppDomain.CurrentDomain.AssemblyResolve -= Resolve;
 var pm = new Landero.TypeModel.PluginManager();
-pm.LoadAsStandard(list["brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],"brirevo.Host.dll");
-pm.LoadAsStandard(list["Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],"Landero.Core.dll");
-pm.LoadAsStandard(list["Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],"Landero.WinControl.dll");
-pm.LoadAsStandard(list["Landero.PGraphics, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],"Landero.PGraphics.dll");
-Landero.ScriptEngine.SetEngineEnvironmentName("Landero.WinFormAppEnvironment, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11");
+pm.LoadAsStandard(list["brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"],"brirevo.Host.dll");
+pm.LoadAsStandard(list["Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"],"Landero.Core.dll");
+pm.LoadAsStandard(list["Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"],"Landero.WinControl.dll");
+pm.LoadAsStandard(list["Landero.PGraphics, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"],"Landero.PGraphics.dll");
+Landero.ScriptEngine.SetEngineEnvironmentName("Landero.WinFormAppEnvironment, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null");
 広域種類.binder = new Landero.RdrCallSite();
 // Derived from the clock time on each redraw: seconds times 6 degrees, so 15 s gives 90.
 広域種類.binder.ImportSelf();
 広域種類.binder.SetRemoteDebugger();
-広域種類.binder.SetMessageNotifierName("Landero.CoreLibrary.WinFormMessageNotifier, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11");
+広域種類.binder.SetMessageNotifierName("Landero.CoreLibrary.WinFormMessageNotifier, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null");
 広域種類.binder.LoadAppResource("アナログ時計.PApplication");
 広域種類.binder.SetUnhandledException();
 広域種類.binder.IreRevision = 1388;
@@ -67,16 +67,16 @@ static メイン種類()
 {
 list = new Dictionary<string,Assembly>();
 rm = new ResourceManager("アナログ時計.PApplication", typeof(メイン種類).Assembly);
-var temp = Assembly.Load((byte[])rm.GetObject("brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+var temp = Assembly.Load((byte[])rm.GetObject("brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"));
 list[temp.FullName] = temp;
-temp = Assembly.Load((byte[])rm.GetObject("Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+temp = Assembly.Load((byte[])rm.GetObject("Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"));
 list[temp.FullName] = temp;
 // Registered only after the first two assemblies are loaded by hand, so the later loads can
 // resolve their references through this handler.
 AppDomain.CurrentDomain.AssemblyResolve += Resolve;
-temp = Assembly.Load((byte[])rm.GetObject("Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+temp = Assembly.Load((byte[])rm.GetObject("Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"));
 list[temp.FullName] = temp;
-temp = Assembly.Load((byte[])rm.GetObject("Landero.PGraphics, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+temp = Assembly.Load((byte[])rm.GetObject("Landero.PGraphics, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"));
 list[temp.FullName] = temp;
 }
 
@@ -160,11 +160,11 @@ Landero.PConverter.CastTo<Landero.PGraphics.キャンバス>(作る(キャンバ
 public virtual void 描画する時(object 発生元, EventArgs この時)
 {
 // Derived from the clock time on each redraw: seconds times 6 degrees, so 15 s gives 90.
-広域種類.binder.SetValue(子キャンバス1, "角度", Landero.PConverter.CastTo<Landero.CoreLibrary.日時形式>(広域種類.日付時刻関連操作.今日).秒 * 360 / 60d);
-広域種類.binder.SetValue(子キャンバス2, "角度", Landero.PConverter.CastTo<Landero.CoreLibrary.日時形式>(広域種類.日付時刻関連操作.今日).分 * 360 / 60d);
+広域種類.binder.SetValue(子キャンバス1, "角度", Landero.PConverter.CastTo<Landero.CoreLibrary.日時形式>(Landero.CoreLibrary.日付時刻関連操作.今日).秒 * 360 / 60d);
+広域種類.binder.SetValue(子キャンバス2, "角度", Landero.PConverter.CastTo<Landero.CoreLibrary.日時形式>(Landero.CoreLibrary.日付時刻関連操作.今日).分 * 360 / 60d);
 // The hour hand moves 30 degrees per hour plus 0.5 degrees per minute, so 3:30 gives 90 + 15 =
 // 105. The % 12 maps 15 o'clock onto the same angle as 3.
-広域種類.binder.SetValue(子キャンバス3, "角度", Landero.PConverter.CastTo<Landero.CoreLibrary.日時形式>(広域種類.日付時刻関連操作.今日).時 % 12 * 360 / 12d + Landero.PConverter.CastTo<Landero.CoreLibrary.日時形式>(広域種類.日付時刻関連操作.今日).分 * 360 / 12d / 60d);
+広域種類.binder.SetValue(子キャンバス3, "角度", Landero.PConverter.CastTo<Landero.CoreLibrary.日時形式>(Landero.CoreLibrary.日付時刻関連操作.今日).時 % 12 * 360 / 12d + Landero.PConverter.CastTo<Landero.CoreLibrary.日時形式>(Landero.CoreLibrary.日付時刻関連操作.今日).分 * 360 / 12d / 60d);
 // Repaints the canvas after all three angles are set, so the hands are drawn together from one set
 // of values.
 キャンバス1.更新();

@@ -51,14 +51,14 @@ internal class メイン種類
         // requests no longer go to the resource set.
         System.AppDomain.CurrentDomain.AssemblyResolve -= Resolve;
         var manager = new Landero.TypeModel.PluginManager();
-        manager.LoadAsStandard(list["brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], "brirevo.Host.dll");
-        manager.LoadAsStandard(list["Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], "Landero.Core.dll");
-        manager.LoadAsStandard(list["Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], "Landero.WinControl.dll");
-        Landero.ScriptEngine.SetEngineEnvironmentName("Landero.WinFormAppEnvironment, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11");
+        manager.LoadAsStandard(list["brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"], "brirevo.Host.dll");
+        manager.LoadAsStandard(list["Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"], "Landero.Core.dll");
+        manager.LoadAsStandard(list["Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"], "Landero.WinControl.dll");
+        Landero.ScriptEngine.SetEngineEnvironmentName("Landero.WinFormAppEnvironment, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null");
         広域種類.binder = new Landero.RdrCallSite();
         広域種類.binder.ImportSelf();
         広域種類.binder.SetRemoteDebugger();
-        広域種類.binder.SetMessageNotifierName("Landero.CoreLibrary.WinFormMessageNotifier, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11");
+        広域種類.binder.SetMessageNotifierName("Landero.CoreLibrary.WinFormMessageNotifier, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null");
         広域種類.binder.LoadAppResource("ストップウォッチ.PApplication");
         広域種類.binder.SetUnhandledException();
         広域種類.binder.IreRevision = 1388;
@@ -70,12 +70,12 @@ internal class メイン種類
         rm = new System.Resources.ResourceManager("ストップウォッチ.PApplication", typeof(メイン種類).Assembly);
         // The first two are loaded before the resolver is attached; WinControl is loaded after it,
         // so its dependencies can be found in the resource set.
-        var loadasm = System.Reflection.Assembly.Load((byte[])rm.GetObject("brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+        var loadasm = System.Reflection.Assembly.Load((byte[])rm.GetObject("brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"));
         list[loadasm.FullName] = loadasm;
-        loadasm = System.Reflection.Assembly.Load((byte[])rm.GetObject("Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+        loadasm = System.Reflection.Assembly.Load((byte[])rm.GetObject("Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"));
         list[loadasm.FullName] = loadasm;
         System.AppDomain.CurrentDomain.AssemblyResolve += Resolve;
-        loadasm = System.Reflection.Assembly.Load((byte[])rm.GetObject("Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+        loadasm = System.Reflection.Assembly.Load((byte[])rm.GetObject("Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"));
         list[loadasm.FullName] = loadasm;
     }
 

@@ -5,7 +5,6 @@ using Landero;
 using Landero.CoreLibrary;
 using Landero.WinControl;
 using System.Drawing;
-using 標準;
 
 public partial class メイン画面 : ウィンドウ
 {

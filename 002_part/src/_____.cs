@@ -3,7 +3,6 @@ namespace ストップウォッチ
     using Landero;
     using Landero.CoreLibrary;
     using Landero.WinControl;
-    using 標準;
 public partial class メイン画面 : Landero.WinControl.ウィンドウ 
 {
     private Landero.ConstructScopeIL _scope;

@@ -19,16 +19,16 @@ namespace gain
             var pluginManager = new PluginManager();
             // Keys must match each assembly's FullName exactly as stored by the static
             // constructor, or the indexer throws.
-            pluginManager.LoadAsStandard(list["brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], "brirevo.Host.dll");
-            pluginManager.LoadAsStandard(list["Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], "Landero.Core.dll");
-            pluginManager.LoadAsStandard(list["Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], "Landero.WinControl.dll");
-            pluginManager.LoadAsStandard(list["Landero.File, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], "Landero.File.dll");
-            pluginManager.LoadAsStandard(list["Landero.CoreLibrary, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], "Landero.CoreLibrary.dll");
+            pluginManager.LoadAsStandard(list["brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"], "brirevo.Host.dll");
+            pluginManager.LoadAsStandard(list["Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"], "Landero.Core.dll");
+            pluginManager.LoadAsStandard(list["Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"], "Landero.WinControl.dll");
+            pluginManager.LoadAsStandard(list["Landero.File, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"], "Landero.File.dll");
+            pluginManager.LoadAsStandard(list["Landero.CoreLibrary, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"], "Landero.CoreLibrary.dll");
             var entryAssembly = Assembly.GetEntryAssembly();
             // These type names are assembly-qualified, so they bind to the WinControl assembly
             // already loaded above.
-            ScriptEngine.SetMessageNotifierName("Landero.CoreLibrary.WinFormMessageNotifier, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11");
-            ScriptEngine.SetEngineEnvironmentName("Landero.WinFormAppEnvironment, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11");
+            ScriptEngine.SetMessageNotifierName("Landero.CoreLibrary.WinFormMessageNotifier, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null");
+            ScriptEngine.SetEngineEnvironmentName("Landero.WinFormAppEnvironment, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null");
             var engine = new ScriptEngine();
             engine.ApplicationArguments = args;
             engine.SetDreamer();
@@ -52,15 +52,15 @@ namespace gain
             rm = new ResourceManager("gain.PApplication", typeof(メイン種類).Assembly);
             AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(HandleException);
             Assembly asm;
-            asm = Assembly.Load((byte[])rm.GetObject("brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+            asm = Assembly.Load((byte[])rm.GetObject("brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"));
             list[asm.FullName] = asm;
-            asm = Assembly.Load((byte[])rm.GetObject("Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+            asm = Assembly.Load((byte[])rm.GetObject("Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"));
             list[asm.FullName] = asm;
-            asm = Assembly.Load((byte[])rm.GetObject("Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+            asm = Assembly.Load((byte[])rm.GetObject("Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"));
             list[asm.FullName] = asm;
-            asm = Assembly.Load((byte[])rm.GetObject("Landero.File, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+            asm = Assembly.Load((byte[])rm.GetObject("Landero.File, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"));
             list[asm.FullName] = asm;
-            asm = Assembly.Load((byte[])rm.GetObject("Landero.CoreLibrary, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+            asm = Assembly.Load((byte[])rm.GetObject("Landero.CoreLibrary, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"));
             list[asm.FullName] = asm;
             AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(Resolve);
         }

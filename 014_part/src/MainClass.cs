@@ -41,22 +41,22 @@ partial class MainClass
 		// that references them. A missing resource makes the type initializer throw and the
 		// program cannot start.
 		Assembly assembly = Assembly.Load ((byte[])rm.GetObject (
-			"brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+			"brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"));
 		list [assembly.FullName] = assembly;
 		assembly = Assembly.Load ((byte[])rm.GetObject (
-			"Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+			"Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"));
 		list [assembly.FullName] = assembly;
 		assembly = Assembly.Load ((byte[])rm.GetObject (
-			"Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+			"Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"));
 		list [assembly.FullName] = assembly;
 		assembly = Assembly.Load ((byte[])rm.GetObject (
-			"brirevo.Control, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+			"brirevo.Control, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"));
 		list [assembly.FullName] = assembly;
 		assembly = Assembly.Load ((byte[])rm.GetObject (
-			"Landero.File, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+			"Landero.File, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"));
 		list [assembly.FullName] = assembly;
 		assembly = Assembly.Load ((byte[])rm.GetObject (
-			"Landero.Crypto, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+			"Landero.Crypto, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"));
 		list [assembly.FullName] = assembly;
 	}
 
@@ -80,28 +80,28 @@ partial class MainClass
 		// Each key must match a name registered in the static constructor exactly, or the indexer
 		// throws KeyNotFoundException.
 		manager.LoadAsStandard (list[
-			"brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],
+			"brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"],
 			"brirevo.Host.dll");
 		manager.LoadAsStandard (list[
-			"Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],
+			"Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"],
 			"Landero.Core.dll");
 		manager.LoadAsStandard (list[
-			"Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],
+			"Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"],
 			"Landero.WinControl.dll");
 		manager.LoadAsStandard (list[
-			"brirevo.Control, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],
+			"brirevo.Control, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"],
 			"brirevo.Control.dll");
 		manager.LoadAsStandard (list[
-			"Landero.File, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],
+			"Landero.File, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"],
 			"Landero.File.dll");
 		manager.LoadAsStandard (list[
-			"Landero.Crypto, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],
+			"Landero.Crypto, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"],
 			"Landero.Crypto.dll");
 		Assembly entry = Assembly.GetEntryAssembly ();
 		// Must be set before the engine is constructed so messages go through the Windows Forms
 		// notifier.
 		ScriptEngine.SetMessageNotifierName (
-			"Landero.CoreLibrary.WinFormMessageNotifier, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11");
+			"Landero.CoreLibrary.WinFormMessageNotifier, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null");
 		se = new ScriptEngine ();
 		ScriptEngine local = se;
 		local.ApplicationArguments = args;

@@ -221,7 +221,7 @@ namespace Landero.Designer
 			{
 				// Clearing first once the handle exists replaces the whole content rather than
 				// merging into the existing formatting.
-				if (value != null && !DesignMode && IsHandleCreated)
+				if (!string.IsNullOrEmpty(value) && !DesignMode && IsHandleCreated)
 				{
 					base.Clear();
 					base.Text = value;

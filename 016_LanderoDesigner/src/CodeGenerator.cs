@@ -188,7 +188,7 @@ namespace Landero.Designer
             }
         }
 
-        private IPhrase PhraseOfLanderoCode(global::Landero.Model.Phrase.IPhrase obj, string localComplement)
+        private IPhrase PhraseOfLanderoCode(global::Landero.Model.IPhrase obj, string localComplement)
         {
             return this.modelBuilder.ActualComplement(obj,localComplement);
         }

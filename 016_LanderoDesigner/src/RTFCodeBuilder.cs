@@ -243,7 +243,7 @@ namespace Landero.Designer
         internal void WriteFontTable()
         {
             //append font-family-list
-            AppendText("");
+            AppendText(@"{\fonttbl{");
 
             int counter = 0;
             foreach (var font in fonts.ToArray())

@@ -51,7 +51,7 @@ namespace Landero.Compiler {
             generatorTable.Add(PhraseTypes.Return, Generate返戻文NF);
             generatorTable.Add(PhraseTypes.CreateObject, GenerateCreateObject);
             generatorTable.Add(PhraseTypes.SetPropertyValue, GenerateSetPropertyValue);
-            generatorTable.Add(PhraseTypes.ParseErrorStatements, GenerateParseError);
+            generatorTable.Add(PhraseTypes.ParseError, GenerateParseError);
             generatorTable.Add(PhraseTypes.IfHead, GenerateContainer);
             generatorTable.Add(PhraseTypes.WhileHead, GenerateHeadPhrase); 
             generatorTable.Add(PhraseTypes.OtherwiseHead, GenerateHeadPhrase);
@@ -81,6 +81,8 @@ namespace Landero.Compiler {
             generatorTable.Add(PhraseTypes.RealObject, GenerateRealObject);
             generatorTable.Add(PhraseTypes.OpenCloseParticle, Generate囲い句);
             generatorTable.Add(PhraseTypes.MathExpressionPhrase, GenerateMathExpression);
+            // Expressions are built as 二項演算式 (the formula phrase classes are no longer built).
+            generatorTable.Add(PhraseTypes.二項演算式, GenerateMathExpression);
             generatorTable.Add(PhraseTypes.ConditionalExpressionPhrase, GenerateBooleanExpressionPhrase);
             generatorTable.Add(PhraseTypes.ComparisonExpressionPhrase, GenerateBooleanExpressionPhrase);
             generatorTable.Add(PhraseTypes.LogicalExpressionPhrase, GenerateBooleanExpressionPhrase);
@@ -181,7 +183,7 @@ namespace Landero.Compiler {
                 bool found = false;
                 for (int i = 0; i < list.Count; i++) {
                     var st = list[i] as IStatement;
-                    if (st is ImportStatement) {
+                    if (st is 使う文) {
                         found = true;
                         break;
                     }
@@ -198,7 +200,7 @@ namespace Landero.Compiler {
             if (list.Count != 0) {
                 for (int i = 0; i < list.Count; i++) {
                     var st = list[i] as IStatement;
-                    if (st is ImportStatement) {
+                    if (st is 使う文) {
                         // This removes import statements from the file's own entry code
                         // collection, not from a copy, so the model passed in is changed. The i--
                         // keeps the index on the element that shifted into the removed slot.
@@ -542,13 +544,13 @@ namespace Landero.Compiler {
         private void GenerateCreateObject(IStatement element, XmlWriter writer) {
             var createExp = element as CreateObjectExpression;
             writer.WriteStartElement("生成文");
-            GenerateSentence(createExp.Sentence, writer);
+            GenerateSentence(createExp.Prototype as Sentence, writer);
             writer.WriteEndElement();
         }
         private void GenerateSetPropertyValue(IStatement element, XmlWriter writer) {
             var seterExp = element as SetPropertyValueStatement;
             writer.WriteStartElement("設定文");
-            GenerateSentence(seterExp.Sentence, writer);
+            GenerateSentence(seterExp.Prototype as Sentence, writer);
             writer.WriteEndElement();
         }
         private void GenerateProcedureCall(IStatement element, XmlWriter writer) {
@@ -597,9 +599,9 @@ namespace Landero.Compiler {
         }
 
         private void GenerateParseError(IStatement element, XmlWriter writer) {
-            var errorStatements = element as ParseErrorStatements;
+            var errorStatements = element as ParseErrorPhrase;
             // Parse-error statements are written inline, with no element marking them as errors.
-            Generate(errorStatements.Statements, writer);
+            Generate(errorStatements.Phrases, writer);
         }
 
         /// <summary>
@@ -833,20 +835,20 @@ namespace Landero.Compiler {
         }
 
         private void GenerateMathExpression(IStatement element, XmlWriter writer) {
-            var exp = element as 演算式句;
+            var exp = element as 二項演算式;
             writer.WriteStartElement("算術式");
             // 型 is the CLR class name of the phrase object, not a type of the source language.
             writer.WriteAttributeString("型", element.GetType().Name);
-            Generate(exp.Formula, writer);
+            Generate(((IPhraseContainer)exp).Phrases, writer);
             writer.WriteEndElement();
         }
 
         private void GenerateBooleanExpressionPhrase(IStatement element, XmlWriter writer) {
-            var exp = element as 条件式句;
+            var exp = element as 二項演算式;
             writer.WriteStartElement("条件式");
             // As with arithmetic expressions, 型 holds the CLR class name of the phrase object.
             writer.WriteAttributeString("型", element.GetType().Name);
-            Generate(exp.Formula, writer);
+            Generate(((IPhraseContainer)exp).Phrases, writer);
             writer.WriteEndElement();
         }
 
@@ -948,10 +950,10 @@ namespace Landero.Compiler {
             var indexerAccess = element as IndexerAccessPhrase;
             writer.WriteStartElement("配列アクセス");
             writer.WriteStartElement("式");
-            Generate(indexerAccess.FunctionName, writer);
+            Generate(indexerAccess.ReceiverPhrase, writer);
             writer.WriteEndElement();
             writer.WriteStartElement("添字");
-            Generate(indexerAccess.ParameterPhrase, writer);
+            Generate(indexerAccess.MemberPhrase, writer);
             writer.WriteEndElement();
             writer.WriteEndElement();
         }

@@ -21,23 +21,23 @@ internal partial class MainClass
 		PluginManager plm_final = new PluginManager();
 		// The indexer throws KeyNotFoundException if a preloaded assembly's FullName differs from
 		// this literal key.
-		plm_final.LoadAsStandard(list["brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], "brirevo.Host.dll");
+		plm_final.LoadAsStandard(list["brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"], "brirevo.Host.dll");
 
-		plm_final.LoadAsStandard(list["Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], "Landero.Core.dll");
+		plm_final.LoadAsStandard(list["Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"], "Landero.Core.dll");
 
-		plm_final.LoadAsStandard(list["Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], "Landero.WinControl.dll");
+		plm_final.LoadAsStandard(list["Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"], "Landero.WinControl.dll");
 
-		plm_final.LoadAsStandard(list["Landero.File, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], "Landero.File.dll");
+		plm_final.LoadAsStandard(list["Landero.File, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"], "Landero.File.dll");
 
-		plm_final.LoadAsStandard(list["Landero.PGraphics, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], "Landero.PGraphics.dll");
+		plm_final.LoadAsStandard(list["Landero.PGraphics, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"], "Landero.PGraphics.dll");
 
-		plm_final.LoadAsStandard(list["Landero.CoreLibrary, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], "Landero.CoreLibrary.dll");
+		plm_final.LoadAsStandard(list["Landero.CoreLibrary, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"], "Landero.CoreLibrary.dll");
 
-		plm_final.LoadAsStandard(list["Landero.Network, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"], "Landero.Network.dll");
+		plm_final.LoadAsStandard(list["Landero.Network, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"], "Landero.Network.dll");
 
 		Assembly MyAsm = Assembly.GetEntryAssembly();
 		// Set before the engine is constructed.
-		ScriptEngine.SetMessageNotifierName("Landero.CoreLibrary.WinFormMessageNotifier, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11");
+		ScriptEngine.SetMessageNotifierName("Landero.CoreLibrary.WinFormMessageNotifier, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null");
 		se = new ScriptEngine();
 
 		ScriptEngine engine = se;
@@ -60,25 +60,25 @@ internal partial class MainClass
 		AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(HandleException);
 
 			Assembly assembly;
-			assembly = Assembly.Load((byte[]) rm.GetObject("brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+			assembly = Assembly.Load((byte[]) rm.GetObject("brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"));
 			list[assembly.FullName] = assembly;
 
-			assembly = Assembly.Load((byte[]) rm.GetObject("Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+			assembly = Assembly.Load((byte[]) rm.GetObject("Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"));
 			list[assembly.FullName] = assembly;
 
-			assembly = Assembly.Load((byte[]) rm.GetObject("Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+			assembly = Assembly.Load((byte[]) rm.GetObject("Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"));
 			list[assembly.FullName] = assembly;
 
-			assembly = Assembly.Load((byte[]) rm.GetObject("Landero.File, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+			assembly = Assembly.Load((byte[]) rm.GetObject("Landero.File, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"));
 			list[assembly.FullName] = assembly;
 
-			assembly = Assembly.Load((byte[]) rm.GetObject("Landero.PGraphics, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+			assembly = Assembly.Load((byte[]) rm.GetObject("Landero.PGraphics, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"));
 			list[assembly.FullName] = assembly;
 
-			assembly = Assembly.Load((byte[]) rm.GetObject("Landero.CoreLibrary, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+			assembly = Assembly.Load((byte[]) rm.GetObject("Landero.CoreLibrary, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"));
 			list[assembly.FullName] = assembly;
 
-			assembly = Assembly.Load((byte[]) rm.GetObject("Landero.Network, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+			assembly = Assembly.Load((byte[]) rm.GetObject("Landero.Network, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"));
 			list[assembly.FullName] = assembly;
 
 		// Hooked only after the preload, so later requests for these names are answered from the

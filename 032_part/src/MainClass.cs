@@ -39,15 +39,15 @@ partial class MainClass
 
 
     Assembly asm;
-      asm = Assembly.Load((byte[])(rm.GetObject("brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11")));
+      asm = Assembly.Load((byte[])(rm.GetObject("brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null")));
       list[asm.FullName]=asm;
-      asm = Assembly.Load((byte[])(rm.GetObject("Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11")));
+      asm = Assembly.Load((byte[])(rm.GetObject("Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null")));
       list[asm.FullName]=asm;
-      asm = Assembly.Load((byte[])(rm.GetObject("Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11")));
+      asm = Assembly.Load((byte[])(rm.GetObject("Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null")));
       list[asm.FullName]=asm;
-      asm = Assembly.Load((byte[])(rm.GetObject("Landero.Data.Base, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11")));
+      asm = Assembly.Load((byte[])(rm.GetObject("Landero.Data.Base, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null")));
       list[asm.FullName]=asm;
-      asm = Assembly.Load((byte[])(rm.GetObject("Landero.Data.Grid, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11")));
+      asm = Assembly.Load((byte[])(rm.GetObject("Landero.Data.Grid, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null")));
       list[asm.FullName]=asm;
     // Resolve is hooked only after the five preloads, so the fixed set is loaded directly and the
     // handler serves any other name the runtime asks for.
@@ -66,14 +66,14 @@ partial class MainClass
 
     // Each lookup throws KeyNotFoundException if its preload stored the assembly under a different
     // full name.
-    pm.LoadAsStandard(list["brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],"brirevo.Host.dll");
-    pm.LoadAsStandard(list["Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],"Landero.Core.dll");
-    pm.LoadAsStandard(list["Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],"Landero.WinControl.dll");
-    pm.LoadAsStandard(list["Landero.Data.Base, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],"Landero.Data.Base.dll");
-    pm.LoadAsStandard(list["Landero.Data.Grid, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],"Landero.Data.Grid.dll");
+    pm.LoadAsStandard(list["brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"],"brirevo.Host.dll");
+    pm.LoadAsStandard(list["Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"],"Landero.Core.dll");
+    pm.LoadAsStandard(list["Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"],"Landero.WinControl.dll");
+    pm.LoadAsStandard(list["Landero.Data.Base, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"],"Landero.Data.Base.dll");
+    pm.LoadAsStandard(list["Landero.Data.Grid, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"],"Landero.Data.Grid.dll");
     Assembly main = Assembly.GetEntryAssembly();
-    Landero.ScriptEngine.SetMessageNotifierName("Landero.CoreLibrary.WinFormMessageNotifier, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11");
-    Landero.ScriptEngine.SetEngineEnvironmentName("Landero.WinFormAppEnvironment, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11");
+    Landero.ScriptEngine.SetMessageNotifierName("Landero.CoreLibrary.WinFormMessageNotifier, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null");
+    Landero.ScriptEngine.SetEngineEnvironmentName("Landero.WinFormAppEnvironment, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null");
     ScriptEngine se = new ScriptEngine();
     se.ApplicationArguments = a;
     se.SetDreamer();

@@ -13,15 +13,15 @@ public partial class メイン種類
     rm = new System.Resources.ResourceManager("youtube-save.PApplication",typeof(メイン種類).Assembly);
     System.AppDomain.CurrentDomain.UnhandledException += HandleException;
     System.Reflection.Assembly asm;
-    asm = System.Reflection.Assembly.Load((byte[])rm.GetObject("brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+    asm = System.Reflection.Assembly.Load((byte[])rm.GetObject("brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"));
     list[asm.FullName] = asm;
-    asm = System.Reflection.Assembly.Load((byte[])rm.GetObject("Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+    asm = System.Reflection.Assembly.Load((byte[])rm.GetObject("Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"));
     list[asm.FullName] = asm;
-    asm = System.Reflection.Assembly.Load((byte[])rm.GetObject("Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+    asm = System.Reflection.Assembly.Load((byte[])rm.GetObject("Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"));
     list[asm.FullName] = asm;
-    asm = System.Reflection.Assembly.Load((byte[])rm.GetObject("Landero.File, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+    asm = System.Reflection.Assembly.Load((byte[])rm.GetObject("Landero.File, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"));
     list[asm.FullName] = asm;
-    asm = System.Reflection.Assembly.Load((byte[])rm.GetObject("Landero.CoreLibrary, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"));
+    asm = System.Reflection.Assembly.Load((byte[])rm.GetObject("Landero.CoreLibrary, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"));
     list[asm.FullName] = asm;
     // The handler is attached only after the five core assemblies are loaded and cached, so their
     // own references resolve from this map.
@@ -55,16 +55,16 @@ Landero.TypeModel.PluginManager pluginManager;
 pluginManager = new Landero.TypeModel.PluginManager();
 // The keys must match the resource names used in the static constructor exactly, or the indexer
 // throws KeyNotFoundException.
-pluginManager.LoadAsStandard(list["brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],"brirevo.Host.dll");
-pluginManager.LoadAsStandard(list["Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],"Landero.Core.dll");
-pluginManager.LoadAsStandard(list["Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],"Landero.WinControl.dll");
-pluginManager.LoadAsStandard(list["Landero.File, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],"Landero.File.dll");
-pluginManager.LoadAsStandard(list["Landero.CoreLibrary, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11"],"Landero.CoreLibrary.dll");
+pluginManager.LoadAsStandard(list["brirevo.Host, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"],"brirevo.Host.dll");
+pluginManager.LoadAsStandard(list["Landero.Core, Version=0.1.0.0, Culture=neutral, PublicKeyToken=null"],"Landero.Core.dll");
+pluginManager.LoadAsStandard(list["Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"],"Landero.WinControl.dll");
+pluginManager.LoadAsStandard(list["Landero.File, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"],"Landero.File.dll");
+pluginManager.LoadAsStandard(list["Landero.CoreLibrary, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"],"Landero.CoreLibrary.dll");
 System.Reflection.Assembly entryAssembly = System.Reflection.Assembly.GetEntryAssembly();
 // Both names are set before the engine is constructed and point at types in Landero.WinControl,
 // giving the engine a windowed environment.
-Landero.ScriptEngine.SetMessageNotifierName("Landero.CoreLibrary.WinFormMessageNotifier, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11");
-Landero.ScriptEngine.SetEngineEnvironmentName("Landero.WinFormAppEnvironment, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=cdfd51753ea89a11");
+Landero.ScriptEngine.SetMessageNotifierName("Landero.CoreLibrary.WinFormMessageNotifier, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null");
+Landero.ScriptEngine.SetEngineEnvironmentName("Landero.WinFormAppEnvironment, Landero.WinControl, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null");
 Landero.ScriptEngine engine;
 engine = new Landero.ScriptEngine();
 engine.ApplicationArguments = args;

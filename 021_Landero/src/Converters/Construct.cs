@@ -164,7 +164,7 @@ namespace Converters {
 		}
 		public override MatchState MatchProcedure (IProcedurePrototype prototype, out 手順定義 procedure)
 		{
-			return prototype.PVerb.Overloads.A(prototype, out procedure).A;
+			return prototype.PVerb.Overloads.FindOverload(prototype, out procedure).State;
 		}
 		internal override IPhraseResolver BindVariable (PVariable variable) {
 			return parser.GetVariableAdapter(variable);

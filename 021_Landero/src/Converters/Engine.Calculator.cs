@@ -18,7 +18,7 @@ namespace Converters
         {
             PType receiverType = receiver.LanderoType;
             IPhrase memberPhrase = access.MemberPhrase;
-            if (receiverType.b() && receiver is IPObject)
+            if (receiverType.IsChildCreatable && receiver is IPObject)
             {
                 value = ((IPObject)receiver).GetChild(memberPhrase, false, this);
                 return value != null;
@@ -76,16 +76,16 @@ namespace Converters
                 return true;
             }
 
-            PType[] indexTypes = PType.A(indexes);
+            PType[] indexTypes = PType.GetValueTypes(indexes);
             if (receiver.LanderoType.TryGetIndexerInfo(indexTypes, out IPIndexerInfo indexer))
             {
-                value = PType.A(receiver, indexer, indexes, true);
+                value = PType.GetIndexerValue(receiver, indexer, indexes);
                 return true;
             }
 
             if (receiver is 配列形)
             {
-                value = ((配列形)receiver).GetPItem(PTypeArray.A(indexes, zeroBased));
+                value = ((配列形)receiver).GetPItem(PTypeArray.GetIndices(indexes, zeroBased));
                 return true;
             }
 

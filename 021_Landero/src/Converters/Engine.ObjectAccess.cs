@@ -129,7 +129,7 @@ namespace Converters
                 }
             }
             name.SetValue<IPObject>(target);
-            CurrentObject().A(target, (string)name);
+            CurrentObject().AddChild(target, (string)name);
         }
 
         /// <summary>
@@ -232,7 +232,7 @@ namespace Converters
                             {
                                 return false;
                             }
-                            managedType.A(receiver, access.MemberPhrase.ActualText, value);
+                            managedType.SetMemberValue(receiver, access.MemberPhrase.ActualText, value);
                             assigned = true;
                         }
                         else
@@ -406,12 +406,12 @@ namespace Converters
                 }
             }
 
-            PType[] indexTypes = PType.A(indexes);
+            PType[] indexTypes = PType.GetValueTypes(indexes);
             if (receiver.LanderoType.TryGetIndexerInfo(indexTypes, out IPIndexerInfo indexer))
             {
                 try
                 {
-                    PType.A(receiver, indexer, indexes, value, true);
+                    PType.SetIndexerValue(receiver, indexer, indexes, value);
                 }
                 catch (LanderoException exception)
                 {
@@ -427,7 +427,7 @@ namespace Converters
                 return false;
             }
 
-            ((配列形)receiver).SetPItem(PTypeArray.A(indexes, zeroBased), value);
+            ((配列形)receiver).SetPItem(PTypeArray.GetIndices(indexes, zeroBased), value);
             return true;
         }
 
@@ -846,7 +846,7 @@ namespace Converters
                     return false;
                 }
 
-                array.SetPItem(PTypeArray.A(indexes, zeroBased), value);
+                array.SetPItem(PTypeArray.GetIndices(indexes, zeroBased), value);
             }
             else
             {
@@ -919,7 +919,7 @@ namespace Converters
                 else
                 {
                     ILanderoValue[] indexes = { index };
-                    PType[] indexTypes = PType.A(indexes);
+                    PType[] indexTypes = PType.GetValueTypes(indexes);
                     if (!container.LanderoType.TryGetIndexerInfo(indexTypes, out IPIndexerInfo indexer))
                     {
                         ReportErrorMessage(indexPhrase, Resources.StringTable.KI(), Resources.StringTable.Ki());
@@ -928,7 +928,7 @@ namespace Converters
 
                     try
                     {
-                        PType.A(container, indexer, indexes, value, true);
+                        PType.SetIndexerValue(container, indexer, indexes, value);
                     }
                     catch (LanderoException exception)
                     {

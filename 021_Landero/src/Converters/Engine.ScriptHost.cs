@@ -92,7 +92,7 @@ namespace Converters
 
             if (instance != null)
             {
-                object managed = PType.A(instance);
+                object managed = PType.GetManagedObject(instance);
                 if (managed is IDisposable)
                 {
                     RegisterDisposable((IDisposable)managed);

@@ -29,7 +29,7 @@ namespace Converters
             _Owner.EvaluateAs(_Phrase, out T value);
             return value;
         }
-        public override void SetValue<T>(T value) => _Owner.BindPhraseValue(_Phrase, PConverter.GetObject(value));
+        public override void SetValue<T>(T value) => _Owner.BindPhraseValue(_Phrase, PConverter.ToPValue(value));
         public override T CreateObject<T>() => _Owner.BindPlugin<T>(this);
         public PType LanderoType => null;
         internal ScriptScope GetOwner() => _Owner;

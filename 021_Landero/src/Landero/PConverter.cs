@@ -158,6 +158,13 @@ namespace Landero
 			return false;
 		}
 
+		/// <summary>二つの値をどちらも文字列の値にそろえます（同じ種類の値を文字で比べるときに使います）。</summary>
+		internal static void AlignToString(ref IPPrimitiveClass left, ref IPPrimitiveClass right)
+		{
+			left = new CoreLibrary.文字列(ToString(left));
+			right = new CoreLibrary.文字列(ToString(right));
+		}
+
 		/// <summary>列挙型の値を名前から作ります。名前がなければ例外です。</summary>
 		public static object EnumFromString(Type enumType, string name)
 		{

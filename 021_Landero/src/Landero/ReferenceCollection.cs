@@ -123,6 +123,30 @@ namespace Landero
             VerbList.AddVerbs(type);
         }
 
+        /// <summary>
+        /// Finds, in the referenced plug-in namespaces, the generic type definition with the given script
+        /// name (its [種類] name, or its .NET name without the arity mark) and number of type parameters.
+        /// </summary>
+        internal Type FindGenericType(string name, int typeParameterCount)
+        {
+            foreach (IPNamespace module in modules.Values)
+            {
+                PNamespacePlugin plugin = module as PNamespacePlugin;
+                if (plugin == null) continue;
+                foreach (Type type in plugin.Assembly.GetExportedTypes())
+                {
+                    if (!type.IsGenericTypeDefinition || type.GetGenericArguments().Length != typeParameterCount) continue;
+                    種類Attribute attribute = PTypePlugin.GetAttribute<種類Attribute>(type);
+                    string typeName = attribute != null && attribute.Name != null ? attribute.Name : type.Name.Substring(0, type.Name.IndexOf('`'));
+                    if (typeName == name)
+                    {
+                        return type;
+                    }
+                }
+            }
+            return null;
+        }
+
         internal PNamespaceCollection Namespaces
         {
             get { return this.modules; }

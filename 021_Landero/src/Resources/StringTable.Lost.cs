@@ -884,6 +884,9 @@ namespace Resources {
         public static string KE () {
             return Marker ("KE");
         }
+        public static string DY () {
+            return Marker ("DY");
+        }
         public static string KF () {
             return Marker ("KF");
         }
@@ -1069,6 +1072,39 @@ namespace Resources {
         }
         public static string 日時期間文字列形式例外 () {
             return Marker ("日時期間文字列形式例外");
+        }
+        public static string dH () {
+            return Marker ("dH");
+        }
+        public static string dI () {
+            return Marker ("dI");
+        }
+        public static string dJ () {
+            return Marker ("dJ");
+        }
+        public static string dK () {
+            return Marker ("dK");
+        }
+        public static string dL () {
+            return Marker ("dL");
+        }
+        public static string dg () {
+            return Marker ("dg");
+        }
+        public static string dh () {
+            return Marker ("dh");
+        }
+        public static string di () {
+            return Marker ("di");
+        }
+        public static string dj () {
+            return Marker ("dj");
+        }
+        public static string dk () {
+            return Marker ("dk");
+        }
+        public static string dl () {
+            return Marker ("dl");
         }
     }
 }

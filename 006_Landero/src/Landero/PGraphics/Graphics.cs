@@ -26,7 +26,7 @@ namespace Landero.PGraphics
         {
             if (対象 == null)
             {
-                throw new LanderoException(ExceptionID.ArgumentEmpty);
+                throw new LanderoException(PErrors.ArgumentEmpty);
             }
 
             // Color.Empty means the colour was omitted, so the shared pen keeps its current
@@ -100,7 +100,7 @@ namespace Landero.PGraphics
         {
             if (対象 == null)
             {
-                throw new LanderoException(ExceptionID.ArgumentEmpty);
+                throw new LanderoException(PErrors.ArgumentEmpty);
             }
             DrawerInvokeHandler drawFunc = (g) =>
             {
@@ -139,7 +139,7 @@ namespace Landero.PGraphics
             var ctrl = 対象.GetTargetObject<Control>();
             if(ctrl==null)
             {
-                throw new LanderoException(ExceptionID.ArgumentEmpty);
+                throw new LanderoException(PErrors.ArgumentEmpty);
             }
             var point = 対象.GetElement<Point>();
             DrawerInvokeHandler drawFunc = (g) =>
@@ -178,7 +178,7 @@ namespace Landero.PGraphics
         { 
             if (対象 == null)
             {
-                throw new LanderoException(ExceptionID.ArgumentEmpty);
+                throw new LanderoException(PErrors.ArgumentEmpty);
             }
             if (色 != Color.Empty)
             {
@@ -262,7 +262,7 @@ namespace Landero.PGraphics
         {
             if (対象 == null)
             {
-                throw new LanderoException(ExceptionID.ArgumentEmpty);
+                throw new LanderoException(PErrors.ArgumentEmpty);
             }
             DrawerInvokeHandler drawFunc = (g) =>
             {
@@ -318,7 +318,7 @@ namespace Landero.PGraphics
         {
             if (対象 == null)
             {
-                throw new LanderoException(ExceptionID.ArgumentEmpty);
+                throw new LanderoException(PErrors.ArgumentEmpty);
             }
             // As with the ellipse, the end point is used as width and height; the angles are in
             // degrees, clockwise from the positive x axis.
@@ -360,7 +360,7 @@ namespace Landero.PGraphics
         {
             if (対象 == null)
             {
-                throw new LanderoException(ExceptionID.ArgumentEmpty);
+                throw new LanderoException(PErrors.ArgumentEmpty);
             }
             // The end point is used as width and height here as well.
             RectangleF rect = new RectangleF(始点.X, 始点.Y, 終点.X, 終点.Y);

@@ -55,7 +55,9 @@ namespace Landero.PGraphics
 			this._ImageList=new ImageList();
 			// Set before AddStrip so the white background of the strip is drawn transparent.
 			this._ImageList.TransparentColor=Color.White;
-			Bitmap bmp=new Bitmap(this.GetType(),StringTable.GetString14());
+			// The sprite strip resource is not in the repository: a blank strip of the same shape
+			// (24 frames of 32x32) is made here in its place, so the turtle's icon is invisible.
+			Bitmap bmp=new Bitmap(32*24,32);
 			_ImageList.ImageSize=new Size(32,32);
 			// The strip is cut into 32x32 frames. Angle indexes frames 0..23, so the resource
 			// needs at least 24 frames.

@@ -4,8 +4,6 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using global::Landero.WinControls;
-using global::Landero.Attributes;
 using System.Collections.Generic;
 
 namespace Landero.PGraphics

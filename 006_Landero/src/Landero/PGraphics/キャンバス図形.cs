@@ -325,7 +325,10 @@ namespace Landero.PGraphics
 				this.fude = new 筆(source.fude.色);
 				this.fude.線種 = source.fude.線種;
 				this.fude.太さ = source.fude.太さ;
-				this.fude.刷毛 = source.fude.刷毛;
+				if (source.fude.刷毛 != null)
+				{
+					this.fude.刷毛 = source.fude.刷毛;
+				}
 			}
 		}
 
@@ -545,6 +548,18 @@ namespace Landero.PGraphics
 			set
 			{
 				刷毛 = value.IsEmpty ? null : new 塗りつぶしブラシ(value);
+			}
+		}
+
+		/// <summary>
+		/// The zoom the shape is drawn at: its parent's.
+		/// </summary>
+		[非表示]
+		public float 描画倍率
+		{
+			get
+			{
+				return parent.描画倍率;
 			}
 		}
 

@@ -530,6 +530,10 @@ namespace Landero
         もし終わり = 36,
         監視終わり = 37,
         分岐終わり = 38,
+        公開 = 39,
+        とする = 40,
+        未満 = 41,
+        以下 = 42,
     }
 
     public delegate bool RunCodeHandler(ScriptEngine engine);

@@ -6,7 +6,7 @@ namespace Landero.Model
     /// <summary>
     /// 数式表現の関数に相当する句を表します。
     /// </summary>
-    public abstract class FunctionStyleBasePhrase : PhraseContainer, IExpressionPhrase
+    public abstract class FunctionStyleBasePhrase : PhraseContainer, IExpressionPhrase, IAssignablePhrase
     {
         /// <summary>
         /// 関数名を表す句を取得またはを設定します。

@@ -135,7 +135,7 @@ namespace Landero.Model
         public ILanderoValue 取得([から] ILanderoValue target)
         {
             ILanderoValue ipv;
-            (target as PObjectConstruct).Variables.TryGetField(this, out ipv);
+            (target as PObjectConstruct).GetScope().ReadField(this, out ipv);
             return ipv;
         }
 
@@ -145,7 +145,7 @@ namespace Landero.Model
         [手順名("設定"), 自分("へ")]
         public void 設定([で] ILanderoValue target, [を] ILanderoValue value)
         {
-            (target as PObjectConstruct).Variables.AssignField(this, value);
+            (target as PObjectConstruct).GetScope().AssignVariable(this, value);
         }
     }
 }

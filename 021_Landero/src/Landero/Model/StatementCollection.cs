@@ -7,7 +7,7 @@ namespace Landero.Model
     /// <summary>
     /// 手順やブロックの本体となる文の一覧です。
     /// </summary>
-    public class StatementCollection : List<IStatement>
+    public class StatementCollection : List<IStatement>, ICodeElementCollection
     {
         /// <summary>
         /// ブロックを閉じる文を取得または設定します。
@@ -18,6 +18,22 @@ namespace Landero.Model
         /// 各行の前に置く字下げを取得または設定します。
         /// </summary>
         public string Indent { get; set; }
+
+        /// <summary>
+        /// コード要素 (字句や文) を加えます。文の一覧に加えるものは全て文です。
+        /// </summary>
+        void ICodeElementCollection.Add(ICodeElement value)
+        {
+            Add((IStatement)value);
+        }
+
+        void ICodeElementCollection.AddRange(IEnumerable<ICodeElement> collection)
+        {
+            foreach (ICodeElement element in collection)
+            {
+                Add((IStatement)element);
+            }
+        }
 
         /// <summary>
         /// 一行を加えます。文を与えなければ空行を加えます。

@@ -95,9 +95,21 @@ namespace Landero.Model.Statement
 		/// </summary>
 		public CaseIfElse ElseCase;
 		/// <summary>
-		/// all is only declared here; nothing in this class reads it.
+		/// 一行で書かれた (条件の後に改行のない) もし文かどうかです。
 		/// </summary>
 		internal bool all;
+		/// <summary>
+		/// 一行で書かれた (条件の後に改行のない) もし文かどうかを取得または設定します。
+		/// </summary>
+		public bool IsSingleLine
+		{
+			get { return all; }
+			set { all = value; }
+		}
+		/// <summary>
+		/// もし文の中で宣言された変数の一覧です。
+		/// </summary>
+		public VariableList ScopeVariables;
 		ブロック終了文 _BlockEnd;
 		CodeRange _Range;
 		/// <summary>
@@ -586,9 +598,9 @@ namespace Landero.Model.Statement
 		/// </summary>
 		public ForTypes ForLoopType;
 		/// <summary>
-		/// innerVariables is only declared here; the shown code does not read it.
+		/// 繰り返しの中で宣言された変数の一覧です。
 		/// </summary>
-		internal VariableList innerVariables;
+		public VariableList ScopeVariables;
 		/// <summary>
 		/// 変数を指定の回数繰り返す文
 		/// </summary>
@@ -617,6 +629,51 @@ namespace Landero.Model.Statement
 		public bool InLine
 		{
 			get { return singleLine; }
+		}
+		/// <summary>
+		/// 繰り返す処理を見出しの中のブロック句で書いているか (一行で完結するか) を取得または設定します。
+		/// </summary>
+		public bool UsesBlockPhrase
+		{
+			get { return singleLine; }
+			set { singleLine = value; }
+		}
+		/// <summary>
+		/// カウンタ変数を使う (宣言する) かどうかを取得または設定します。
+		/// </summary>
+		public bool UsesCountVariable
+		{
+			get { return declareCounter; }
+			set { declareCounter = value; }
+		}
+		/// <summary>
+		/// 見出しの文を取得します。文でなければ null です。
+		/// </summary>
+		public Sentence Sentence
+		{
+			get { return Proto as Sentence; }
+		}
+		/// <summary>
+		/// 見出しの補語の数を取得します。
+		/// </summary>
+		public int ComplementCount
+		{
+			get { return Proto is Landero.TypeModel.IProcedurePrototype ? (Proto as Landero.TypeModel.IProcedurePrototype).ComplementCount : 0; }
+		}
+		/// <summary>
+		/// 見出しに指定した助詞の補語があるかどうかを判定します。
+		/// </summary>
+		public bool HasComplement(IPParticle particle)
+		{
+			IPhrase phrase;
+			return Proto.TryGetPhrase(particle, out phrase);
+		}
+		/// <summary>
+		/// 見出しの、指定した助詞の補語の句を取得します。
+		/// </summary>
+		public bool TryGetComplement(IPParticle particle, out IPhrase phrase)
+		{
+			return Proto.TryGetPhrase(particle, out phrase);
 		}
 		/// <summary>
 		/// Text
@@ -732,7 +789,7 @@ namespace Landero.Model.Statement
 		{
 			return string.Format(System.Globalization.CultureInfo.CurrentCulture, "{0}:Line{1}", GetType().Name, Range.Start.LineNo);
 		}
-		internal Landero.TypeModel.PType GetCounterUpperType()
+		internal Landero.TypeModel.PType GetIterateType()
 		{
 			// Requires IterateArray to be set, which holds for Each loops; the counter type is the
 			// element type of the iterated array.

@@ -93,7 +93,7 @@ namespace Landero.Model
         {
             get
             {
-                return Landero.CoreLibrary.StringUtils.IsHiragana( _text );
+                return StringUtils.IsHiragana( _text );
             }
         }
 

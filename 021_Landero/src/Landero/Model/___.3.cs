@@ -566,7 +566,7 @@ namespace Landero.Model
     }
 
 
-    public class 主序数詞句 : 序数詞句
+    public class 主序数詞句 : 序数詞句, IAssignablePhrase
     {
         public readonly IPhrase ReceiverPhrase;
 

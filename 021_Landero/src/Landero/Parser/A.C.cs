@@ -730,7 +730,7 @@ namespace Landero.Parser
                 // The fixed 5 is the character length cut from the end, and it must match the
                 // length of the suffix string.
                 string baseTypeName = name.Substring(0, name.Length - 5).Trim();
-                Type netType = context.Plugins().b(baseTypeName);
+                Type netType = context.Plugins().FindType(baseTypeName);
                 PType pType;
                 if (netType != null)
                 {

@@ -580,7 +580,7 @@ namespace Landero.Parser
                         procedure.Kind = Model.Procedure.ProcedureKinds.Method;
                         procedure.A(Model.Procedure.ReturnRequestType.Required);
                         IsHasSuffix = true;
-                        procedure.SetReturnValueType(真偽値.agq, Model.TypingMode.Static);
+                        procedure.SetReturnValueType(真偽値.DeclaredType, Model.TypingMode.Static);
                     }
                     else if (text == StringTable.Ey())
                     {

@@ -610,7 +610,7 @@ namespace Landero.Parser
             // the consumed source is kept as written.
             if(actualText.GetHashCode() != stm.Text.GetHashCode())
             {
-                stm = new GenerateIncompleteStatement(actualText, stm);
+                stm = new GenerateIncompleteStatement(actualText, stm, new CodePosition(src));
             }
         }
 

@@ -80,7 +80,7 @@ namespace Landero.Parser
 				PType u = q.GetPType();
 				if (u != null)
 				{
-					if (t == null || t.GetTypeKind() != PVariableTypeKind.Default || !t.HasExplicitType())
+					if (t == null || t.GetTypingMode() != TypingMode.Static || !t.HasExplicitType())
 					{
 						if (u.IsNumberType)
 						{
@@ -140,7 +140,7 @@ namespace Landero.Parser
 			// null.
 			if (p.IsSecondaryKind(NodeKind.Literal))
 			{
-				if (!ScriptParser.ParseBlockPhrase(p, out v, r))
+				if (!this.ParseBlockPhrase(p, out v, r))
 				{
 					s = this.CreateParseErrorPhrase(StringTable.GetString505(), ParseErrorPhrase.DefaultDetail, r, t.ToArray());
 					return false;
@@ -730,7 +730,7 @@ namespace Landero.Parser
 			}
 			// Counter type defaults to a long integer, falls back to the count or end value's
 			// number type, and finally to 整数 when neither is numeric.
-			PType y = 長整数.LanderoType;
+			PType y = 長整数.DeclaredType;
 			StatementScope z;
 			if (v != null)
 			{
@@ -743,7 +743,7 @@ namespace Landero.Parser
 					変数宣言句 ad = v as 変数宣言句;
 					// Registers a newly declared counter name with the matcher so later text in
 					// the body resolves to it.
-					s.Matcher.GetResolverTable().Register((IPhraseResolver)this.GetVariableAdapter(ad.Variable), ad.Text);
+					s.Matcher.KeywordRules().Add((IPhraseResolver)this.GetVariableAdapter(ad.Variable), ad.Text);
 				}
 				else if (v is 二項演算式)
 				{
@@ -770,7 +770,7 @@ namespace Landero.Parser
 				}
 				if (y == null || !global::Landero.TypeModel.PType.IsNumber(y))
 				{
-					y = 整数.LanderoType;
+					y = 整数.DeclaredType;
 				}
 			}
 			u.CounterPType = y;

@@ -1053,7 +1053,7 @@ namespace Landero.Parser
                     手順定義 method = call.MethodInfo;
                     // The receiver complement found in the prototype takes the declaring type of
                     // the method, so later member lookups on it resolve.
-                    if (method != null && method.GetReceiverComplement() != null && ((IComplementOwner)prototype).TryGetPhrase(((実補語定義型)method.GetReceiverComplement()).Particle, out IPhrase target))
+                    if (method != null && method.FindReceiverComplement() != null && ((IComplementOwner)prototype).TryGetPhrase(((実補語定義型)method.FindReceiverComplement()).Particle, out IPhrase target))
                     {
                         this.ApplyTypeToPhrase2(target, method.DeclaringType);
                     }

@@ -343,7 +343,7 @@ namespace Landero.Parser
             var exp = ProcedureCallExpression.Create(methodCall, parentContext);
             if (exp != null)
             {
-                this.RegisterArrayReturnVerbs(exp.MethodInfo, parentContext);
+                RegisterArrayReturnVerbs(exp.MethodInfo, parentContext);
                 methodCall.A(exp);
                 // The sentence keeps a link back to its resolved call expression so it can refer
                 // to the chosen method.
@@ -353,7 +353,7 @@ namespace Landero.Parser
                     sentence.CallExpression = exp;
                 }
 
-                this.A((IPhrase)exp, parentContext);
+                this.SetItReference(parentContext, exp);
                 phrase = exp;
             }
             else
@@ -391,7 +391,7 @@ namespace Landero.Parser
             手順定義[] overloads;
             // Selected stays unset when the type has no overloads under this name; the phrase is
             // still returned.
-            if (ptype.A(op, out overloads))
+            if (ptype.TryGetMethods(op.ActualText, out overloads))
             {
                 手順定義 selected;
                 // The try result is ignored, so a failed match leaves whatever the out value
@@ -814,8 +814,8 @@ namespace Landero.Parser
             var result = ProcedureCallExpression.Create(procExp, context);
             if (result != null)
             {
-                this.RegisterArrayReturnVerbs(result.MethodInfo, context);
-                this.A((IPhrase)result, context);
+                RegisterArrayReturnVerbs(result.MethodInfo, context);
+                this.SetItReference(context, result);
                 return result;
             }
             return procExp;

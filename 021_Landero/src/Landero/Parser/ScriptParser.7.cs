@@ -435,7 +435,7 @@ namespace Landero.Parser
                     // references so that later array operations resolve.
                     RegisterArrayReturnVerbs(expr.MethodInfo, q);
 
-                    CheckPhrase(expr, q);
+                    SetItReference(q, expr);
                     r.Add(expr);
                     return;
                 }
@@ -554,7 +554,7 @@ namespace Landero.Parser
             if (t2 == null || !t2.HasMembers())
             {
                 p.TryAdvance();
-                var add = new ComplementContainer(v5.ToArray(), v2.PVerb);
+                var add = new ComplementContainer(v5.ToArray(), v2.Verb);
                 if (add.DefaultArgument != null && add.ComplementCount == 1
                     && add.FormalComplementCount == 0)
                 {
@@ -644,7 +644,7 @@ namespace Landero.Parser
             q.InsertRange(0, v7);
 
 
-            var v5 = new ComplementContainer(v7.ToArray(), s.PVerb);
+            var v5 = new ComplementContainer(v7.ToArray(), s.Verb);
             var v6 = q.ToArray();
             IPrototypeExpression v9 = null;
 
@@ -770,7 +770,7 @@ namespace Landero.Parser
                 if (v3 is IPPropertyInfo)
                 {
                     var v4 = v3 as IPPropertyInfo;
-                    v.RemoveAll<PropertyNameTokenFactory>(v4.Names);
+                    v.RemoveAll(v4.Names);
                 }
                 else if (v3 is フィールド変数定義)
                 {
@@ -989,7 +989,7 @@ namespace Landero.Parser
                         // resolve as ordinary variables.
                         if (s is IProcedureContext)
                         {
-                            Procedure v11 = (s as IProcedureContext).CurrentProcedure();
+                            Procedure v11 = (s as IProcedureContext).GetProcedure;
                             if (v11 != null)
                             {
                                 var v18 = v11.GetSpecialVariable(q.ActualText, true);

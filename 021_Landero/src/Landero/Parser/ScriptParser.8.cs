@@ -167,7 +167,7 @@ namespace Landero.Parser
       {
         phrase = cursor.CurrentToken();
         cursor.TryAdvance();
-        verb = (phrase as 動詞名詞化字句).PVerb;
+        verb = (phrase as 動詞名詞化字句).Verb;
       }
       else
       {
@@ -274,7 +274,7 @@ namespace Landero.Parser
               return false;
             }
             phrase = verbToken;
-            verb = verbToken.PVerb;
+            verb = verbToken.Verb;
           }
         }
       }

@@ -4,6 +4,7 @@ using App.Delegates;
 using Converters;
 using Landero.Model;
 using Landero.Model.Phrase;
+using Landero.Model.Statement;
 using Landero.TypeModel;
 using Rules;
 
@@ -348,6 +349,18 @@ namespace Landero.Parser
             {
                 (context as IReferredPhraseHolder).Phrase = phrase;
             }
+        }
+
+        /// <summary>
+        /// 文末に一つだけ残った句を、そのまま文にします。後の文の「それ」はこの句を指します。
+        /// </summary>
+        private IStatement ToPhraseStatement(IPhrase phrase, IVariableStore context)
+        {
+            if (phrase is IItReferedPhrase)
+            {
+                this.SetItReference(context, phrase as IItReferedPhrase);
+            }
+            return phrase;
         }
 
         /// <summary>

@@ -278,7 +278,7 @@ namespace Landero.Parser
                     IPhrase exp;
                     // An initial value is optional. When the statement ends right after the value
                     // token, exp stays null and no initial value is applied.
-                    if (this.TryReadAssignToken(cursor, out value))
+                    if (TryReadAssignToken(cursor, out value))
                     {
                         left.Push(value);
 
@@ -647,7 +647,7 @@ namespace Landero.Parser
                     nc = cursor.CurrentToken();
                     // Type tokens met at top level are recorded as references of the current file.
                     if (nc is 種類字句)
-                        document.CurrentFile().References.A((nc as 種類字句).LanderoType);
+                        document.CurrentFile().References.Add((nc as 種類字句).LanderoType);
                     cursor.TryAdvance();
                 }
 
@@ -717,8 +717,8 @@ namespace Landero.Parser
             }
             else if (name == StringTable.GetString59())
             {
-                sf.Plugins().B(StringTable.GetString440());
-                sf.Plugins().B(StringTable.GetString441());
+                sf.Plugins().TryLoad(StringTable.GetString440());
+                sf.Plugins().TryLoad(StringTable.GetString441());
             }
             else if (name == StringTable.GetString64())
             {
@@ -827,7 +827,7 @@ namespace Landero.Parser
 
                         try
                         {
-                            if (!option.Plugins().B(pname))
+                            if (!option.Plugins().TryLoad(pname))
                             {
                                 ReportParseError(StringTable.GetString449(), StringTable.GetString450() + pname, option, (IStatement)st);
                                 break;
@@ -1017,7 +1017,7 @@ namespace Landero.Parser
                         continue;
                     }
                     else if (left.IsToken<種類字句>())
-                        sf.CurrentFile().References.A((left.CurrentToken() as 種類字句).LanderoType);
+                        sf.CurrentFile().References.Add((left.CurrentToken() as 種類字句).LanderoType);
                 }
 
                 left.TryAdvance();

@@ -18,6 +18,13 @@ namespace Landero.Parser
 	public sealed partial class ScriptParser
 	{
 		/// <summary>
+		/// The key the compiler encrypts a script with when it embeds it in a program, and the one
+		/// the loaders decrypt it with. The original value is not in the repository, so this value
+		/// was chosen here, once.
+		/// </summary>
+		public static readonly string PID = "Landero.ScriptParser.PID.2026";
+
+		/// <summary>
 		/// Reads a marker, a name up to the boundary, and an optional content part. The content is
 		/// either a comment token or text up to whitespace. The full text, name, content and range
 		/// are kept, and content is null when the statement ends right after the name.
@@ -296,7 +303,7 @@ namespace Landero.Parser
 				c.Add(v);
 				do
 				{
-					if (!this.IsKanaSuffix(src))
+					if (!IsKanaSuffix(src))
 					{
 						break;
 					}
@@ -389,9 +396,9 @@ namespace Landero.Parser
 					this.WriteVerbSymbols(sa, v);
 				}
 			}
-			foreach (KeyValuePair<String, IPPropertyInfo> pid in ptype.Properties)
+			foreach (IPPropertyInfo pid in ptype.Properties)
 			{
-				sa.Add(this.GetPropertyWrapper(pid.Value), pid.Key);
+				sa.Add(this.GetPropertyWrapper(pid), pid.Name);
 			}
 			if (ptype.Fields != null)
 			{
@@ -442,9 +449,9 @@ namespace Landero.Parser
 					}
 				}
 			}
-			foreach (KeyValuePair<String, IPPropertyInfo> pid in ptype.Properties)
+			foreach (IPPropertyInfo pid in ptype.Properties)
 			{
-				sa.RemoveTyped<PropertyNameTokenFactory>(pid.Key);
+				sa.RemoveTyped<PropertyNameTokenFactory>(pid.Name);
 			}
 			VerbCollection vl = op.CurrentFile().References.VerbList;
 			foreach (手順定義 m in ptype.Methods)
@@ -799,7 +806,7 @@ namespace Landero.Parser
 					{
 						if (cp != null)
 						{
-							return this.A(sorc, bps, cp);
+							return this.ToPhraseStatement(cp, bps);
 						}
 						else {
 							return null;

@@ -7,7 +7,7 @@ namespace Landero.RuntimeModel
 	/// 基本型を表すクラスのインターフェイスです。
 	/// </summary>
 	[種類("値型"), 非表示]
-	public interface IPPrimitiveClass : IPValueType
+	public interface IPPrimitiveClass : IPValueType, ILanderoValue
 	{
 		/// <summary>
 		/// Tells which built-in value kind this class wraps.

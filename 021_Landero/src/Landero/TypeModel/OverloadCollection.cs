@@ -22,6 +22,66 @@ namespace Landero.TypeModel
 			get { return Count != 0 && this[0].IsNounForm; }
 		}
 
+		/// <summary>省略可能な助詞を持つ手順定義があるかどうかを取得します。</summary>
+		internal bool HasDefaultParticle
+		{
+			get
+			{
+				foreach (var item in this)
+				{
+					if (item.HasDefaultParticle) return true;
+				}
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// 呼び出しの原型にいちばんよく合う手順定義を一つ選びます。合うものが無いか、同じくらい合うものが複数なら
+		/// procedure は null、状態は Mismatch です。
+		/// </summary>
+		internal MatchCandidate FindOverload(IProcedurePrototype prototype, out 手順定義 procedure)
+		{
+			List<int> best = Matches(prototype, prototype.ReceiverType);
+			if (best.Count == 1)
+			{
+				procedure = this[best[0]];
+				return procedure.MatchPrototype(prototype, prototype.ReceiverType);
+			}
+			procedure = null;
+			MatchCandidate none = default(MatchCandidate);
+			none.State = MatchState.Mismatch;
+			return none;
+		}
+
+		/// <summary>
+		/// .NET の形の呼び出しの引数の種類に合う手順定義を選びます。ぴったり合うものを先に、無ければ最初に合うものです。
+		/// hasConstructor でなければ生成の手順は選びません。
+		/// </summary>
+		internal static bool TryGetMethodInfoSimple(手順定義[] overloads, Landero.Model.IPhrase[] parameters, bool hasConstructor, out 手順定義 selected)
+		{
+			var types = new PType[parameters.Length];
+			for (int i = 0; i < parameters.Length; i++)
+			{
+				types[i] = parameters[i].GetPType();
+			}
+			selected = null;
+			foreach (var item in overloads)
+			{
+				if (item.IsCreateMethod && !hasConstructor) continue;
+				MatchState state = item.MatchArgumentTypes(types).State;
+				if (state == MatchState.PerfectMatch)
+				{
+					selected = item;
+					return true;
+				}
+				if (state != MatchState.Mismatch && selected == null)
+				{
+					selected = item;
+				}
+			}
+			return selected != null;
+		}
+
 		/// <summary>同じ手順定義が含まれているかどうかを判定します。</summary>
 		public bool ContainsOverload(手順定義 procedure)
 		{

@@ -13,6 +13,7 @@ namespace Landero.TypeModel
 		protected bool isComplete;
 		readonly PTypeCollection types = new PTypeCollection();
 		readonly Dictionary<Type, PType> typeTable = new Dictionary<Type, PType>();
+		readonly List<PTypeGenerics> generics = new List<PTypeGenerics>();
 
 		public PNamespacePlugin(Assembly assembly)
 		{
@@ -104,6 +105,7 @@ namespace Landero.TypeModel
 			types.AddOrReplace(ptype);
 			list.Add(ptype);
 			RegisterConverter(type);
+			RegisterCorrespondType(type, ptype);
 		}
 
 		/// <summary>型を種類として登録し、その種類を返します。種類にならない型なら null です。</summary>
@@ -111,6 +113,36 @@ namespace Landero.TypeModel
 		{
 			AddType(type, new List<PTypePlugin>());
 			return GetPType(type);
+		}
+
+		/// <summary>
+		/// ジェネリック型の定義に種類を当てはめた種類を作ります。同じ定義と同じ種類の組なら前に作ったものを返します。
+		/// 作った種類は .NET の型から引けるように登録します（名前の一覧には加えません）。
+		/// </summary>
+		public PTypeGenerics CreateGenericType(Type templeteType, List<PType> typeParams)
+		{
+			foreach (var item in generics)
+			{
+				if (item.MatchesTemplate(templeteType, typeParams))
+				{
+					return item;
+				}
+			}
+			var arguments = new Type[typeParams.Count];
+			for (int i = 0; i < arguments.Length; i++)
+			{
+				arguments[i] = PTypeManaged.GetCorrespondType(typeParams[i]);
+			}
+			var ptype = new PTypeGenerics(templeteType.MakeGenericType(arguments), templeteType, typeParams.ToArray(), this);
+			generics.Add(ptype);
+			typeTable[ptype.ManagedType] = ptype;
+			return ptype;
+		}
+
+		/// <summary>要素の種類が一つのジェネリック型の種類を作ります。</summary>
+		public PTypeGenerics CreateGenericType(PType elementType, Type templeteType)
+		{
+			return CreateGenericType(templeteType, new List<PType> { elementType });
 		}
 
 		/// <summary>型を種類として登録します。</summary>
@@ -132,6 +164,19 @@ namespace Landero.TypeModel
 		{
 			return (type.IsPublic || type.IsNestedPublic) && !type.IsGenericTypeDefinition
 				&& typeof(ILanderoClass).IsAssignableFrom(type);
+		}
+
+		/// <summary>
+		/// [対応型] 属性の付いた型なら、その .NET の型（string なら 文字列 など）をこの種類に対応付けます。先に対応付けた種類が残ります。
+		/// </summary>
+		static void RegisterCorrespondType(Type type, PType ptype)
+		{
+			var attr = PTypePlugin.GetAttribute<対応型Attribute>(type);
+			PType registered;
+			if (attr != null && !PluginManager.Namespaces.TryGetDirectType(attr.ManagedType, out registered))
+			{
+				PluginManager.Namespaces.SetType(attr.ManagedType, ptype);
+			}
 		}
 
 		/// <summary>[変換器] 属性の付いた型なら、その変換器を登録します。</summary>

@@ -17,6 +17,7 @@ namespace Landero.RuntimeModel
 		readonly bool isStatic;
 		Converters.ConstructScope scope;
 		IPObject inheritance;
+		System.Collections.Generic.Dictionary<string, IPObject> children;
 
 		public PObjectConstruct(ScriptEngine engine, Construct construct, bool asStatic)
 		{
@@ -132,8 +133,24 @@ namespace Landero.RuntimeModel
 			return construct.Name;
 		}
 
+		/// <summary>名前を付けて作った子のオブジェクトを登録します。同じ名前なら置き換えます。</summary>
+		internal void AddChild(IPObject child, string name)
+		{
+			if (children == null)
+			{
+				children = new System.Collections.Generic.Dictionary<string, IPObject>();
+			}
+			children[name] = child;
+		}
+
+		/// <summary>登録した子のオブジェクトを名前で探し、無ければ継承元のオブジェクトに尋ねます。</summary>
 		public IPObject GetChild(Landero.Model.IPhrase phrase, bool recursive, IScope scope)
 		{
+			IPObject child;
+			if (children != null && children.TryGetValue(phrase.ActualText, out child))
+			{
+				return child;
+			}
 			return inheritance != null ? inheritance.GetChild(phrase, recursive, scope) : null;
 		}
 

@@ -14,9 +14,14 @@ namespace Landero.TypeModel
 		readonly PTypePlugin declaringType;
 
 		public PPropertyInfoPlugin(PropertyInfo propertyInfo, 設定項目Attribute attribute, PTypePlugin declaringType)
+			: this(propertyInfo, attribute.PName ?? new PName(propertyInfo.Name), declaringType)
+		{
+		}
+
+		protected PPropertyInfoPlugin(PropertyInfo propertyInfo, IPName names, PTypePlugin declaringType)
 		{
 			this.propertyInfo = propertyInfo;
-			this.names = attribute.PName ?? new PName(propertyInfo.Name);
+			this.names = names;
 			this.declaringType = declaringType;
 		}
 

@@ -392,6 +392,108 @@ namespace Landero.TypeModel
 		}
 
 		/// <summary>
+		/// 名前から、設定項目・フィールド・イベント、または手順を探します。継承元も探します。
+		/// </summary>
+		internal bool TryGetMemberInfo(string name, out IPMemberInfo member)
+		{
+			if (TryGetAttributeMember(name, out member))
+			{
+				return true;
+			}
+			for (var t = this; t != null; t = t.inheritType)
+			{
+				foreach (var m in t.Methods)
+				{
+					if (m.Name == name)
+					{
+						member = m;
+						return true;
+					}
+				}
+			}
+			member = null;
+			return false;
+		}
+
+		/// <summary>メンバ（継承元のものも含む）を一つでも持つかどうかを判定します。</summary>
+		internal bool HasMembers()
+		{
+			var members = new List<IPMemberInfo>();
+			CollectMembers(members);
+			return members.Count > 0;
+		}
+
+		/// <summary>
+		/// 指定した名前（.NET の形で呼ぶときの名前）の手順を、継承元も含めて集めます。一つもなければ false です。
+		/// </summary>
+		internal bool TryGetMethods(string name, out 手順定義[] overloads)
+		{
+			var list = new List<手順定義>();
+			for (var t = this; t != null; t = t.inheritType)
+			{
+				foreach (var m in t.Methods)
+				{
+					if (m.Verb == name)
+					{
+						list.Add(m);
+					}
+				}
+			}
+			overloads = list.ToArray();
+			return overloads.Length > 0;
+		}
+
+		/// <summary>
+		/// 演算子に当たる特殊手順（[特殊手順] の Addition など）のうち、右の値の種類を受け取るものを探します。継承元も探します。
+		/// </summary>
+		internal bool TyrGetOperator(OperatorTypes operatorType, PType right, out 手順定義 procedure)
+		{
+			SpecialMethods special;
+			switch (operatorType)
+			{
+				case OperatorTypes.Plus: special = SpecialMethods.Addition; break;
+				case OperatorTypes.Minus: special = SpecialMethods.Subtraction; break;
+				case OperatorTypes.Multiply: special = SpecialMethods.Multiply; break;
+				default: procedure = null; return false;
+			}
+			for (var t = this; t != null; t = t.inheritType)
+			{
+				foreach (var m in t.Methods)
+				{
+					外部手順定義 method = m as 外部手順定義;
+					if (method != null && method.SpecialType == special && AcceptsOperand(method, right))
+					{
+						procedure = method;
+						return true;
+					}
+				}
+			}
+			procedure = null;
+			return false;
+		}
+
+		/// <summary>右の値を受け取る補語（受け手でない最初の実補語）がその値の種類に合うかどうかを判定します。</summary>
+		static bool AcceptsOperand(手順定義 method, PType operand)
+		{
+			foreach (IComplement c in method.Complements)
+			{
+				if (c is 実補語定義 && !(c is IReceiverComplement))
+				{
+					return MatchTypes((c as 実補語定義).ParamType, operand) != MatchLevels.Mismatched;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// 序数添字（「3番目」のように助数詞で指す添字）を探します。無ければ継承元を探し、どこにも無ければ null です。
+		/// </summary>
+		internal virtual IPOrdinalIndexerInfo GetOrdinalProperty(string measureWord)
+		{
+			return inheritType != null ? inheritType.GetOrdinalProperty(measureWord) : null;
+		}
+
+		/// <summary>
 		/// 受け手の実際の種類で、指定した手順を置き換えている手順を探します。
 		/// 見つからなければ元の手順を返します。
 		/// </summary>
@@ -412,6 +514,47 @@ namespace Landero.TypeModel
 			return false;
 		}
 
+		/// <summary>値それぞれの種類を返します。null の値は未定（null）です。</summary>
+		internal static PType[] GetValueTypes(ILanderoValue[] values)
+		{
+			var types = new PType[values.Length];
+			for (int i = 0; i < values.Length; i++)
+			{
+				types[i] = values[i] == null ? null : values[i].LanderoType;
+			}
+			return types;
+		}
+
+		/// <summary>インデクサで値を読みます。添字はインデクサの引数の型に変換します。</summary>
+		internal static ILanderoValue GetIndexerValue(ILanderoValue receiver, IPIndexerInfo indexer, ILanderoValue[] indexes)
+		{
+			return PConverter.CreateValue(indexer.GetIndexerValue(receiver, ToIndexerArguments(indexer, indexes)));
+		}
+
+		/// <summary>インデクサで値を書きます。添字と値はインデクサの型に変換します。</summary>
+		internal static void SetIndexerValue(ILanderoValue receiver, IPIndexerInfo indexer, ILanderoValue[] indexes, ILanderoValue value)
+		{
+			indexer.SetIndexerValue(receiver, ToIndexerArguments(indexer, indexes), PConverter.ConvertTo(value, indexer.PropertyType));
+		}
+
+		static object[] ToIndexerArguments(IPIndexerInfo indexer, ILanderoValue[] indexes)
+		{
+			var parameters = indexer.Parameters;
+			var arguments = new object[indexes.Length];
+			for (int i = 0; i < indexes.Length; i++)
+			{
+				arguments[i] = PConverter.ConvertTo(indexes[i], parameters[i].ParameterType);
+			}
+			return arguments;
+		}
+
+		/// <summary>値が包んでいる .NET のオブジェクトを返します。包んでいなければ値そのものです。</summary>
+		internal static object GetManagedObject(ILanderoValue value)
+		{
+			IPManagedValue managed = value as IPManagedValue;
+			return managed != null ? managed.ManagedObject : value;
+		}
+
 		/// <summary>種類が未定かどうかを判定します。</summary>
 		public static bool IsUnknown(PType ptype)
 		{
@@ -421,7 +564,9 @@ namespace Landero.TypeModel
 		/// <summary>何でも入る種類（物）か未定かどうかを判定します。</summary>
 		public static bool IsVariant(PType ptype)
 		{
-			return ptype == null || ptype is PTypeManaged && (ptype.ManagedType == typeof(ILanderoValue) || ptype.ManagedType == typeof(object));
+			if (ptype == null) return true;
+			var managed = PTypeManaged.GetCorrespondType(ptype);
+			return ptype is PTypeManaged && (managed == typeof(ILanderoValue) || managed == typeof(object));
 		}
 
 		/// <summary>種類がはっきりしない（未定か物）かどうかを判定します。</summary>

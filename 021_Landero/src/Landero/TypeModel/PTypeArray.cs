@@ -94,6 +94,19 @@ namespace Landero.TypeModel
 			return array == null ? null : array.elementPType;
 		}
 
+		/// <summary>
+		/// 添字の値を 配列形.GetPItem/SetPItem に渡す 1 から数える添字にします。zeroBased なら値は 0 から数えています。
+		/// </summary>
+		internal static int[] GetIndices(ILanderoValue[] indexes, bool zeroBased)
+		{
+			var indices = new int[indexes.Length];
+			for (int i = 0; i < indexes.Length; i++)
+			{
+				indices[i] = PConverter.ConvertTo<int>(indexes[i]) + (zeroBased ? 1 : 0);
+			}
+			return indices;
+		}
+
 		/// <summary>要素の種類を取得します。未定なら null です。</summary>
 		public PType ElementPType
 		{

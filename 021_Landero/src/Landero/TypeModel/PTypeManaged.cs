@@ -45,7 +45,7 @@ namespace Landero.TypeModel
 		}
 
 		/// <summary>
-		/// 種類に対応する .NET の型を取得します。種類が未定なら object です。
+		/// 種類に対応する .NET の型を取得します。プラグインの種類なら [対応型] の型（文字列 なら string）です。種類が未定なら object です。
 		/// </summary>
 		public static Type GetCorrespondType(PType ptype)
 		{
@@ -53,12 +53,37 @@ namespace Landero.TypeModel
 			{
 				return typeof(object);
 			}
+			if (ptype is PTypePlugin)
+			{
+				return (ptype as PTypePlugin).CorrespondType;
+			}
 			return ptype.ManagedType;
 		}
 
 		public override Type ManagedType
 		{
 			get { return correspondType; }
+		}
+
+		/// <summary>
+		/// .NET のオブジェクトの、名前で指定した公開プロパティかフィールドに値を設定します。値はその型に変換します。どちらも無ければ例外です。
+		/// </summary>
+		internal void SetMemberValue(ILanderoValue receiver, string memberName, ILanderoValue value)
+		{
+			object target = GetManagedObject(receiver);
+			var property = correspondType.GetProperty(memberName);
+			if (property != null)
+			{
+				property.SetValue(target, PConverter.ConvertTo(value, property.PropertyType), null);
+				return;
+			}
+			var field = correspondType.GetField(memberName);
+			if (field != null)
+			{
+				field.SetValue(target, PConverter.ConvertTo(value, field.FieldType));
+				return;
+			}
+			throw new MissingMemberException(correspondType.FullName, memberName);
 		}
 
 		public override string FullName

@@ -9,7 +9,7 @@ namespace Landero.TypeModel
 	/// プラグインのクラス（ILanderoClass を実装した .NET の型）を種類として表します。
 	/// 名前は [種類] 属性から、設定項目は [設定項目] 属性の付いたプロパティから取ります。
 	/// </summary>
-	public class PTypePlugin : PTypeManaged
+	public class PTypePlugin : PTypeManaged, ICorrespondType
 	{
 		readonly PNamespacePlugin plugin;
 		bool membersLoaded;
@@ -25,10 +25,16 @@ namespace Landero.TypeModel
 			}
 		}
 
-		/// <summary>対応する .NET の型を取得します。</summary>
+		/// <summary>
+		/// 対応する .NET の型（[対応型] 属性の型、例えば 文字列 なら string）を取得します。属性が無ければクラスの型です。
+		/// </summary>
 		public Type CorrespondType
 		{
-			get { return correspondType; }
+			get
+			{
+				var attr = GetAttribute<対応型Attribute>(correspondType);
+				return attr != null ? attr.ManagedType : correspondType;
+			}
 		}
 
 		/// <summary>対応する .NET の型の完全名を取得します。</summary>
@@ -84,6 +90,23 @@ namespace Landero.TypeModel
 				SetMembers();
 				return base.Methods;
 			}
+		}
+
+		/// <summary>
+		/// 序数添字は <c>this[int, string]</c> のインデクサです（[除外] でも使います）。この種類に無ければ継承元を探します。
+		/// </summary>
+		internal override IPOrdinalIndexerInfo GetOrdinalProperty(string measureWord)
+		{
+			SetMembers();
+			foreach (var property in correspondType.GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly))
+			{
+				var parameters = property.GetIndexParameters();
+				if (parameters.Length == 2 && parameters[0].ParameterType == typeof(int) && parameters[1].ParameterType == typeof(string))
+				{
+					return new POrdinalIndexerInfoPlugin(property, this);
+				}
+			}
+			return base.GetOrdinalProperty(measureWord);
 		}
 
 		/// <summary>

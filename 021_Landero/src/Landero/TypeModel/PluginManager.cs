@@ -101,6 +101,79 @@ namespace Landero.TypeModel
 		}
 
 		/// <summary>
+		/// 名前（ファイル名、拡張子の無いアセンブリ名でも可）でプラグインを探して読み込みます。見つからなければ false です。
+		/// </summary>
+		internal bool TryLoad(string name)
+		{
+			string fileName = FindFile(name) != null ? name : name + ".dll";
+			if (FindFile(fileName) == null)
+			{
+				return false;
+			}
+			return Load(fileName, false) != null;
+		}
+
+		/// <summary>
+		/// 参照するライブラリのファイルを、プラグインと同じ順（そのままの場所、プラグインを探す各フォルダ、実行環境のフォルダ）で探します。見つからなければ null です。
+		/// </summary>
+		internal string FindLibrary(string name)
+		{
+			return FindFile(name);
+		}
+
+		/// <summary>
+		/// 名前空間付きの名前で .NET の型を、読み込み済みのアセンブリから探します。見つからなければ null です。
+		/// </summary>
+		internal Type FindType(string typeName)
+		{
+			Type type = Type.GetType(typeName, false);
+			if (type != null)
+			{
+				return type;
+			}
+			foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				type = assembly.GetType(typeName, false);
+				if (type != null)
+				{
+					return type;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// 名前空間付きの名前（「`」と型引数の数を除いたもの）でジェネリック型の定義を、読み込み済みのアセンブリから探します。見つからなければ null です。
+		/// </summary>
+		internal Type FindGenericType(string typeName)
+		{
+			foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type[] types;
+				try
+				{
+					types = assembly.GetTypes();
+				}
+				catch (ReflectionTypeLoadException ex)
+				{
+					types = ex.Types;
+				}
+				foreach (var type in types)
+				{
+					if (type != null && type.IsGenericTypeDefinition && type.FullName != null)
+					{
+						int mark = type.FullName.IndexOf('`');
+						if (mark > 0 && type.FullName.Substring(0, mark) == typeName)
+						{
+							return type;
+						}
+					}
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
 		/// プラグインのファイルを探して読み込みます。見つからないか読み込めなければ null です。
 		/// </summary>
 		public Assembly LoadAssambly(string fileName)
@@ -283,7 +356,10 @@ namespace Landero.TypeModel
 			}
 			if (!typeof(ILanderoClass).IsAssignableFrom(type))
 			{
-				return null;
+				// string, int, DateTime ... stand for the base library's types marked [対応型].
+				LoadBaseLibrary();
+				Namespaces.TryGetDirectType(type, out ptype);
+				return ptype;
 			}
 			var plugin = Load(type.Assembly);
 			return plugin.GetPType(type) ?? plugin.AddType(type);

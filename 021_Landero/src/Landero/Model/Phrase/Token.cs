@@ -35,7 +35,7 @@ namespace Landero.Model
 		/// <summary>
 		/// Without a range given, the range starts at Position and spans Text.
 		/// </summary>
-		public CodeRange Range
+		public virtual CodeRange Range
 		{
 			get { return range ?? new CodeRange( code, TextLength ); }
 			set { range = value; code = value.Start; }

@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using Landero.Model;
+using Landero.TypeModel;
+
+namespace Landero.RuntimeModel
+{
+	/// <summary>
+	/// スクリプトで定義された種類のオブジェクトを直列化できる形に写し取ったものです（セッションに入れる値などに使います）。
+	/// 種類の名前と、インスタンスのフィールドの値を .NET の値で持ちます。フィールドが持つオブジェクトも同じく写し取ります。
+	/// </summary>
+	[Serializable]
+	public class RdrSerializeObject
+	{
+		readonly string constructName;
+		readonly Dictionary<string, object> fieldValues = new Dictionary<string, object>();
+
+		public RdrSerializeObject(PObjectConstruct value)
+		{
+			var construct = (Construct)value.LanderoType;
+			constructName = construct.Name;
+			foreach (フィールド変数定義 field in construct.Fields)
+			{
+				ILanderoValue fieldValue;
+				if (!field.IsStatic && value.GetScope().ReadField(field, out fieldValue))
+				{
+					fieldValues[field.Name] = fieldValue is PObjectConstruct
+						? new RdrSerializeObject((PObjectConstruct)fieldValue)
+						: PConverter.ToManagedValue(fieldValue, typeof(object));
+				}
+			}
+		}
+
+		/// <summary>
+		/// エンジンの主なファイルにある同じ名前の種類のオブジェクトを新しく作り、写し取ったフィールドの値を入れて返します。
+		/// 「はじめ」手順は実行しません。
+		/// </summary>
+		public object Create(ScriptEngine engine)
+		{
+			Construct construct = engine.PrimaryLanderoFile.GetConstruct(constructName);
+			if (construct == null)
+			{
+				throw new LanderoException(constructName);
+			}
+			var result = new PObjectConstruct(engine, construct, false);
+			var scope = result.GetScope();
+			foreach (フィールド変数定義 field in construct.Fields)
+			{
+				object value;
+				if (!field.IsStatic && fieldValues.TryGetValue(field.Name, out value))
+				{
+					scope.AssignVariable(field, value is RdrSerializeObject
+						? (ILanderoValue)((RdrSerializeObject)value).Create(engine)
+						: PConverter.CreateValue(value));
+				}
+			}
+			return result;
+		}
+	}
+}
