@@ -28,6 +28,7 @@ namespace Landero {
 		Number減未満 = 範囲外,
 		NotFound = 範囲外,
 		RequireNonEmpty = 指定してください,
+		ArgumentEmpty = 指定してください,
 		配列の添字要素なし = 指定してください,
 		RequirePositiveNumber = 指定できません,
 		式への代入はできない = 指定できません,

@@ -7,7 +7,7 @@ namespace Landero
         {
             // The namespace is registered on the call site only for the global scope, not for
             // other construct scopes.
-            callSite.A(ns);
+            callSite.SetNamespace(ns);
         }
     }
 }

@@ -40,7 +40,7 @@ namespace Landero {
 		}
 
 		public override T CreateObject<T>() {
-			T created = scope.CallSite.A<T>();
+			T created = scope.CallSite.CreateObject<T>(Name);
 			// Storing through SetValue converts the created object to Tv when it is not already
 			// one.
 			this.SetValue<object>((object)created);

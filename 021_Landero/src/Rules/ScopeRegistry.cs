@@ -110,6 +110,18 @@ namespace Rules
                 }
             }
         }
+        /// <summary>
+        /// A multi-name phrase is merged under every one of its names.
+        /// </summary>
+        internal void AddToExisting(IPhraseResolver value, IPName name)
+        {
+            if (name is PMultiName)
+            {
+                AddToExisting(value, ((PMultiName)name).Names);
+                return;
+            }
+            AddToExisting(value, name.Text);
+        }
         internal void AddKeywords(Keywords kwd, params string[] keys)
         {
             IPhraseResolver element = KeywordRule.ForKeyword(kwd);

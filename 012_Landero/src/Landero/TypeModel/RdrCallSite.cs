@@ -20,7 +20,7 @@ namespace Landero
     /// 内容は変化する可能性があります。
     /// あと、そんなに効率よくないと思います・・・。
     /// </remarks>
-    public class RdrCallSite : IreHost, ICreator, IScope
+    public partial class RdrCallSite : IreHost, ICreator, IScope
     {
         ReferenceCollection references = new ReferenceCollection();
 

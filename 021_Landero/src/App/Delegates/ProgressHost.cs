@@ -154,7 +154,7 @@ namespace App.Delegates
                 // Event arguments that implement ILanderoClass are wrapped as plugin objects, and
                 // other EventArgs as managed objects, so the script sees a script value.
                 var type = Landero.TypeModel.PluginManager.GetLanderoType(e.GetType()) as Landero.TypeModel.PTypePlugin;
-                var mres = Landero.RuntimeModel.PObjectPluginEx.Create(engine, type, proudireClass);
+                var mres = new Landero.RuntimeModel.PObjectPlugin(type, proudireClass);
                 SetVariable(runtime, Resources.StringTable.GetString13(), mres);
                 SetVariable(runtime, Resources.StringTable.GetString15(), mres);
             }

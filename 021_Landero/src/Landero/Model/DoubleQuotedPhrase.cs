@@ -24,6 +24,14 @@ namespace Landero.Model
         }
 
         /// <summary>
+        /// 囲まれた名前が指す種類の字句を結び付けます。中身はその種類字句になります (型の表示に使われます)。
+        /// </summary>
+        internal void SetResolvedToken(種類字句 typeToken)
+        {
+            SetActualPhrase(typeToken);
+        }
+
+        /// <summary>
         /// 中身の句を取得します。変数と結び付いていればその変数字句です。
         /// </summary>
         public new IPhrase 中身

@@ -117,6 +117,21 @@ namespace Landero
             get { return types; }
         }
 
+        private readonly DesignerResource resources = new DesignerResource();
+
+        /// <summary>
+        /// ファイルで使われている改行の種類を取得または設定します。解析で最初の改行から決まります。
+        /// </summary>
+        public NewLineMode NewLine { get; set; }
+
+        /// <summary>
+        /// ファイルに加えられた素材 (ファイル名で引くリソース) を取得します。
+        /// </summary>
+        public IRdrResource Resources
+        {
+            get { return resources; }
+        }
+
         /// <summary>
         /// 宣言していない名前の変数を誤りとするかどうかを取得または設定します。注釈で真にされます。
         /// </summary>

@@ -31,6 +31,25 @@ namespace Landero.Model
         /// Wraps a boxed int, long, short, float, double or decimal; any other value type gives
         /// null, so callers must check.
         /// </summary>
+        /// <summary>
+        /// 句が整数の値を持つ数値字句なら、その値を取得します。
+        /// </summary>
+        internal static bool TryGetInteger(IPhrase phrase, out int value)
+        {
+            数値字句 number = phrase as 数値字句;
+            if (number != null)
+            {
+                double d = number.ToDouble();
+                if (d == Math.Floor(d) && d >= int.MinValue && d <= int.MaxValue)
+                {
+                    value = (int)d;
+                    return true;
+                }
+            }
+            value = 0;
+            return false;
+        }
+
         internal static 数値字句 Create(ValueType value, string text)
         {
             if (value is int)

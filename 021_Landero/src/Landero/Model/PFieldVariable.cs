@@ -50,6 +50,11 @@ namespace Landero.Model
         }
 
         /// <summary>
+        /// 宣言で初期値が与えられているかどうかを取得または設定します。与えられていれば翻訳時に既定値を代入しません。
+        /// </summary>
+        public bool HasInitialValue { get; set; }
+
+        /// <summary>
         /// この<see cref="フィールド変数定義"/>が、プロダイアにおいて静的に(共有して)扱われるかどうかを取得するか設定します。
         /// </summary>
         public bool IsStatic

@@ -441,6 +441,7 @@ namespace Landero
         Wildcard = 323,
         Yield = 324,
         ComplementContainer = 325,
-        単位数詞字句 = 326
+        単位数詞字句 = 326,
+        変数型字句 = 327
     }
 }

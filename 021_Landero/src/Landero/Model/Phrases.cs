@@ -461,6 +461,13 @@ namespace Landero.Model.Statement
 		/// </summary>
 		public readonly IPrototypeSentence Prototype;
 		/// <summary>
+		/// 文の見出しの文 (<see cref="Prototype"/>) を取得します。
+		/// </summary>
+		public IPrototypeSentence Sentence
+		{
+			get { return Prototype; }
+		}
+		/// <summary>
 		/// 「に」句へのリファレンス
 		/// </summary>
 		public IPhrase PrepositionPhrase;

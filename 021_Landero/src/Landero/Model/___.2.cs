@@ -20,7 +20,7 @@ namespace Landero.Model
         /// <summary>
         /// 中身の字句
         /// </summary>
-        public readonly IPhrase ActualPhrase;
+        public IPhrase ActualPhrase;
         /// <summary>
         /// 開き記号
         /// </summary>
@@ -30,6 +30,14 @@ namespace Landero.Model
         /// 閉じ記号
         /// </summary>
         internal readonly IPhrase EndPhrase;
+
+        /// <summary>
+        /// 中身の句を、解析で分かった句 (動詞字句、種類字句など) に置き換えます。
+        /// </summary>
+        internal void SetActualPhrase(IPhrase phrase)
+        {
+            this.ActualPhrase = phrase;
+        }
 
         protected 囲い句(IPhrase start, IPhrase end)
             : this(start, new IPhrase[0], end)

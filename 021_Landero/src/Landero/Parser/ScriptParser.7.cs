@@ -770,7 +770,7 @@ namespace Landero.Parser
                 if (v3 is IPPropertyInfo)
                 {
                     var v4 = v3 as IPPropertyInfo;
-                    v.RemoveAll(v4.Names);
+                    v.RemoveTypedPhrase<PropertyNameTokenFactory>(v4.Names);
                 }
                 else if (v3 is フィールド変数定義)
                 {

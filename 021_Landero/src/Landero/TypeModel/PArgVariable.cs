@@ -5,7 +5,7 @@ namespace Landero.Model
 	/// <summary>
 	/// 手順の引数を表す変数です。
 	/// </summary>
-	public class PArgVariable : PVariable
+	public class PArgVariable : PVariable, IPendingType
 	{
 		readonly Procedure declared;
 		bool isByRef;
@@ -49,6 +49,12 @@ namespace Landero.Model
 		public void SetArgumentType(PType type)
 		{
 			SetType(type);
+		}
+
+		/// <summary>宣言の時にまだ決まらなかった引数の種類を、後で決まった種類に設定します。</summary>
+		public void SetPendingType(PType ptype)
+		{
+			SetArgumentType(ptype);
 		}
 
 		public override VariableKind Kind

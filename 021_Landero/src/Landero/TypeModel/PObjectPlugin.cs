@@ -14,7 +14,7 @@ namespace Landero.RuntimeModel
 	{
 		/// <summary>包んでいる管理オブジェクト。</summary>
 		protected object baseObject;
-		PType landeroType;
+		protected PType landeroType;
 
 		/// <summary>自分自身を管理オブジェクトとするオブジェクトを作成します。</summary>
 		protected PObjectPlugin()

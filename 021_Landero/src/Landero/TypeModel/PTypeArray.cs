@@ -18,6 +18,8 @@ namespace Landero.TypeModel
 			Fixed,
 			/// <summary>多次元の配列。</summary>
 			Multi,
+			/// <summary>形を問わない配列（配列形）。</summary>
+			Abstract,
 		}
 
 		static readonly Dictionary<string, PTypeArray> instances = new Dictionary<string, PTypeArray>();
@@ -142,6 +144,10 @@ namespace Landero.TypeModel
 		{
 			get
 			{
+				if (kind == ArrayKind.Abstract)
+				{
+					return typeof(配列形);
+				}
 				if (elementPType is PTypePlugin && kind == ArrayKind.Flex)
 				{
 					return typeof(配列<>).MakeGenericType(elementPType.ManagedType);

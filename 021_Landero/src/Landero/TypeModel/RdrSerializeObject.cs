@@ -40,7 +40,7 @@ namespace Landero.RuntimeModel
 			Construct construct = engine.PrimaryLanderoFile.GetConstruct(constructName);
 			if (construct == null)
 			{
-				throw new LanderoException(constructName);
+				throw new LanderoException(PErrors.NotFound, constructName);
 			}
 			var result = new PObjectConstruct(engine, construct, false);
 			var scope = result.GetScope();

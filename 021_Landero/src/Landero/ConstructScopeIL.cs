@@ -1,0 +1,110 @@
+using System;
+using System.Reflection;
+
+using App.Delegates;
+
+namespace Landero
+{
+    /// <summary>
+    /// The scope of an object of a compiled program (a construct of the script compiled to a .NET
+    /// class). It makes the objects the object's code creates and binds the object's event
+    /// procedures: methods named 「(event)時」 for the object's own events, and 「(variable)が(event)時」
+    /// or 「(variable)の(event)時」 for the events of an object made into one of its variables.
+    /// </summary>
+    public class ConstructScopeIL
+    {
+        /// <summary>The ending of the name of an event procedure.</summary>
+        const string EventProcedureEnding = "時";
+
+        readonly string ns;
+        readonly RdrCallSite callSite;
+        readonly ILanderoClass myObject;
+
+        public ConstructScopeIL(string ns, RdrCallSite callSite, ILanderoClass myObject)
+        {
+            this.ns = ns;
+            this.callSite = callSite;
+            this.myObject = myObject;
+            BindEvents(myObject, null);
+        }
+
+        /// <summary>The binder of the program.</summary>
+        public RdrCallSite CallSite
+        {
+            get { return callSite; }
+        }
+
+        /// <summary>
+        /// The type name the code hands to 作る: it makes a T, with the given arguments if any.
+        /// </summary>
+        public PTypeName CreatePTypeName<T>(params object[] args)
+        {
+            return new PTypeNameIL<T>(this, args);
+        }
+
+        /// <summary>
+        /// An object was made into one of this object's variables: binds the event procedures named
+        /// after that variable to its events.
+        /// </summary>
+        public void AfterCreateObject(PVariableNameIL variable, ILanderoClass created)
+        {
+            BindEvents(created, variable.Name);
+        }
+
+        private void BindEvents(object target, string variableName)
+        {
+            foreach (MethodInfo method in myObject.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                string eventName = GetEventName(method.Name, variableName);
+                EventInfo targetEvent = eventName == null ? null : target.GetType().GetEvent(eventName);
+                if (targetEvent == null)
+                {
+                    continue;
+                }
+                // A procedure whose parameters do not fit the event's handler is not bound.
+                Delegate handler = Delegate.CreateDelegate(targetEvent.EventHandlerType, myObject, method, false);
+                if (handler != null)
+                {
+                    targetEvent.AddEventHandler(target, handler);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The event an event procedure handles: for the object's own events (no variable) the name
+        /// without 「時」; else the part after 「(variable)が」, tried at the first and then at the
+        /// last 「が」, or after 「(variable)の」. Null when the procedure is not about the variable.
+        /// </summary>
+        private static string GetEventName(string procedureName, string variableName)
+        {
+            if (!procedureName.EndsWith(EventProcedureEnding, StringComparison.Ordinal))
+            {
+                return null;
+            }
+            string name = procedureName.Substring(0, procedureName.Length - EventProcedureEnding.Length);
+            if (variableName == null)
+            {
+                return name;
+            }
+            int first = name.IndexOf('が');
+            if (first != -1)
+            {
+                int last = name.LastIndexOf('が');
+                if (NamingComparer.Default.Equals(name.Substring(0, first), variableName))
+                {
+                    return name.Substring(first + 1);
+                }
+                if (NamingComparer.Default.Equals(name.Substring(0, last), variableName))
+                {
+                    return name.Substring(last + 1);
+                }
+            }
+            string attributive = variableName + "の";
+            if (name.Length > attributive.Length && NamingComparer.Default.Equals(name.Substring(0, attributive.Length), attributive))
+            {
+                return name.Substring(attributive.Length);
+            }
+            return null;
+        }
+    }
+}

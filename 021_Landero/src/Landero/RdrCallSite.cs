@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Resources;
+
+using Landero.TypeModel;
+
+namespace Landero
+{
+    /// <summary>
+    /// The binder's part that sets up a compiled program: the runtime the program carries, its
+    /// message notifier, its unhandled exceptions, and the shared objects the program's code fetches
+    /// by type (the program's windows and the global classes such as 基本).
+    /// </summary>
+    public partial class RdrCallSite
+    {
+        /// <summary>
+        /// The namespace of the program's own types: the name of the script file it was compiled
+        /// from (set by the global scope).
+        /// </summary>
+        string programNamespace;
+
+        /// <summary>The language revision the program was compiled for.</summary>
+        public int IreRevision { get; set; }
+
+        /// <summary>
+        /// Makes the message notifier the program's messages go through, from its assembly-qualified
+        /// type name.
+        /// </summary>
+        public void SetMessageNotifierName(string typeName)
+        {
+            Type type = Type.GetType(typeName, false);
+            if (type != null)
+            {
+                AddService(typeof(IMessageNotifier), (IMessageNotifier)Activator.CreateInstance(type));
+            }
+        }
+
+        /// <summary>
+        /// Makes the assemblies bundled in the named resource set of the program (full name ->
+        /// assembly bytes) resolvable by name.
+        /// </summary>
+        public void LoadAppResource(string resourceName)
+        {
+            var resources = new ResourceManager(resourceName, Assembly.GetEntryAssembly());
+            var loaded = new Dictionary<string, Assembly>();
+            AppDomain.CurrentDomain.AssemblyResolve += delegate(object sender, ResolveEventArgs e)
+            {
+                Assembly assembly;
+                if (!loaded.TryGetValue(e.Name, out assembly))
+                {
+                    byte[] image = resources.GetObject(e.Name) as byte[];
+                    assembly = image == null ? null : Assembly.Load(image);
+                    loaded[e.Name] = assembly;
+                }
+                return assembly;
+            };
+        }
+
+        /// <summary>An exception nobody handled is shown as the runtime shows it.</summary>
+        public void SetUnhandledException()
+        {
+            AppDomain.CurrentDomain.UnhandledException += delegate(object sender, UnhandledExceptionEventArgs e)
+            {
+                RuntimeHelper.SetHandlerException((Exception)e.ExceptionObject);
+            };
+        }
+
+        /// <summary>
+        /// Attaches the remote debugger when the program was started for remote debugging.
+        /// </summary>
+        public void SetRemoteDebugger()
+        {
+            // TODO(programs): waits on core-types/core-engine (see requests-core-types.txt): how a
+            // compiled program learns it runs under the remote debugger.
+        }
+
+        /// <summary>Sets the namespace of the program's own types (the global scope calls it).</summary>
+        internal void SetNamespace(string ns)
+        {
+            programNamespace = ns;
+        }
+
+        /// <summary>
+        /// The one shared object of the type: the one registered with AddGlobalObject, else one made
+        /// now and kept.
+        /// </summary>
+        public T GetStaticObject<T>() where T : ILanderoClass
+        {
+            PType type = references.GetLanderoType(typeof(T));
+            ILanderoClass value;
+            if (!dic.TryGetValue(type, out value))
+            {
+                value = CreateObject<T>(null);
+                dic[type] = value;
+            }
+            return (T)value;
+        }
+
+        /// <summary>
+        /// Disposes the shared objects at the end of the program (controls on their own thread,
+        /// through the application environment).
+        /// </summary>
+        public void DisposeObjects()
+        {
+            IAppEnvironment environment = ScriptEngine.EngineEnvironment;
+            foreach (ILanderoClass value in dic.Values)
+            {
+                IDisposable disposable = value as IDisposable;
+                if (disposable != null)
+                {
+                    environment.DisposeObject(disposable);
+                }
+            }
+            dic.Clear();
+        }
+    }
+}
