@@ -1,6 +1,7 @@
 // Stand-in for brirevo.Controls.RichTextBoxEx of the brirevo.Control library (not in the repo).
 // Written from its callers (018 書式付きテキスト, 016 CodeEditBox) over WinForms' own RichTextBox.
 using System.Drawing;
+using System.Drawing.Printing;
 using System.Windows.Forms;
 
 namespace brirevo.Controls
@@ -132,6 +133,41 @@ namespace brirevo.Controls
 				Select(GetFirstCharIndexFromLine(GetLineFromCharIndex(index)), 0);
 				ScrollToCaret();
 				Select(start, length);
+			}
+		}
+
+		/// <summary>
+		/// Line spacing of the selected paragraphs in pixels. Kept as a setting: WinForms'
+		/// RichTextBox here has no paragraph line spacing.
+		/// </summary>
+		public int SelectionLineHeight { get; set; }
+
+		/// <summary>
+		/// Draws the characters from charFrom up to charTo into the page's margin bounds, in the
+		/// box's font, and returns the index after the last character that fit on the page.
+		/// </summary>
+		public int Print(int charFrom, int charTo, PrintPageEventArgs e)
+		{
+			if (charFrom >= charTo)
+			{
+				return charTo;
+			}
+			string text = Text.Substring(charFrom, charTo - charFrom);
+			RectangleF bounds = e.MarginBounds;
+			using (StringFormat format = new StringFormat(StringFormat.GenericTypographic))
+			{
+				format.Trimming = StringTrimming.Word;
+				int fitted, lines;
+				e.Graphics.MeasureString(text, Font, bounds.Size, format, out fitted, out lines);
+				if (fitted == 0)
+				{
+					fitted = 1;
+				}
+				using (Brush brush = new SolidBrush(ForeColor))
+				{
+					e.Graphics.DrawString(text.Substring(0, fitted), Font, brush, bounds, format);
+				}
+				return charFrom + fitted;
 			}
 		}
 	}

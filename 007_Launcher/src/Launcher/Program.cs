@@ -119,11 +119,12 @@ namespace Launcher
             ScriptEngine.SetMessageNotifierName(StringTable.GetString8());
             ScriptEngine.SetEngineEnvironmentName(StringTable.GetString9());
             app = new ScriptEngine();
+            AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
             app.SetDreamer();
             app.ApplicationArguments = appArgs;
             if (debugMode)
             {
-                app.SetDebugHost(RemoteDebugger.GetRemoteDebugger(args[2]));
+                app.SetDebugHost(PipeRemoteDebugger.GetRemoteDebugger(args[2]));
             }
             // The engine is created and configured before this check, so a missing file still runs
             // the setup above.

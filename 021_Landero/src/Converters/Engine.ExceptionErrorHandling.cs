@@ -11,7 +11,7 @@ namespace Converters
 {
     partial class ScriptScope
     {
-        public T BindPlugin<T>(PVariableName name) where T : ILanderoClass
+        public T BindPlugin<T>(PVariableName name)
         {
             Type type = typeof(T);
             PType pluginType = PluginManager.GetLanderoType(type);

@@ -29,7 +29,7 @@ namespace Converters
         /// </summary>
         internal void ExecuteLoop(繰り返し文 loop)
         {
-            ScriptScope body = BodyScope(loop.innerVariables);
+            ScriptScope body = BodyScope(loop.ScopeVariables);
             switch (loop.ForLoopType)
             {
                 case 繰り返し文.ForTypes.Count:

@@ -146,13 +146,13 @@ namespace Converters
                 }
                 if (holds != ifCase.NotCondition)
                 {
-                    BodyScope(ifCase.VariableList).ExecuteStatements(ifCase.Statements);
+                    BodyScope(statement.ScopeVariables).ExecuteStatements(ifCase.Statements);
                     return;
                 }
             }
             if (statement.ElseCase != null)
             {
-                BodyScope(statement.ElseCase.VariableList).ExecuteStatements(statement.ElseCase.Statements);
+                BodyScope(statement.ScopeVariables).ExecuteStatements(statement.ElseCase.Statements);
             }
         }
 
@@ -350,13 +350,7 @@ namespace Converters
                 LanderoFile imported = space as LanderoFile;
                 if (imported != null && imported != file && string.Equals(imported.IndexName, indexName, StringComparison.CurrentCultureIgnoreCase))
                 {
-                    if (!Engine.RootScope.a.ContainsKey(imported.Global))
-                    {
-                        PObjectConstruct main = new PObjectConstruct(Engine, imported.Global, true);
-                        Engine.RootScope.a[imported.Global] = main;
-                        Engine.RootScope.aau.Add(main);
-                        main.RawInitialize(this, null, null);
-                    }
+                    Engine.Refer(imported, true, this);
                     return;
                 }
             }

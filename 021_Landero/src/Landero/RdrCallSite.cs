@@ -69,10 +69,12 @@ namespace Landero
         /// <summary>
         /// Attaches the remote debugger when the program was started for remote debugging.
         /// </summary>
+        /// <remarks>
+        /// How the IDE tells a compiled program to do so is not in the repo (the Launcher's debug
+        /// flag is in its own string table), so no program is started that way: nothing attaches.
+        /// </remarks>
         public void SetRemoteDebugger()
         {
-            // TODO(programs): waits on core-types/core-engine (see requests-core-types.txt): how a
-            // compiled program learns it runs under the remote debugger.
         }
 
         /// <summary>Sets the namespace of the program's own types (the global scope calls it).</summary>
@@ -87,7 +89,9 @@ namespace Landero
         /// </summary>
         public T GetStaticObject<T>() where T : ILanderoClass
         {
-            PType type = references.GetLanderoType(typeof(T));
+            // A type of the program that the references do not list (a window of the program) is
+            // taken from its assembly.
+            PType type = references.GetLanderoType(typeof(T)) ?? PluginManager.ConvertType(typeof(T));
             ILanderoClass value;
             if (!dic.TryGetValue(type, out value))
             {
@@ -97,19 +101,15 @@ namespace Landero
             return (T)value;
         }
 
-        /// <summary>
-        /// Disposes the shared objects at the end of the program (controls on their own thread,
-        /// through the application environment).
-        /// </summary>
+        /// <summary>Disposes the shared objects at the end of the program.</summary>
         public void DisposeObjects()
         {
-            IAppEnvironment environment = ScriptEngine.EngineEnvironment;
             foreach (ILanderoClass value in dic.Values)
             {
                 IDisposable disposable = value as IDisposable;
                 if (disposable != null)
                 {
-                    environment.DisposeObject(disposable);
+                    disposable.Dispose();
                 }
             }
             dic.Clear();

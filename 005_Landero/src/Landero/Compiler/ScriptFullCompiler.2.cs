@@ -20,7 +20,7 @@ public sealed partial class ScriptFullCompiler
     {
         var proto = pce.Expression;
         if (ptype == null) ptype = pce.GetPType();
-        var returnType = ConvertType(ptype);
+        var returnType = GetManagedType(ptype);
         var sentence = proto.BaseSentence;
         var isFormerUsed = sentence != null && sentence.Former != null;
 
@@ -76,7 +76,7 @@ public sealed partial class ScriptFullCompiler
         {
             var pfix = methodInfo as 外部手順定義;
 
-            var targetType = ConvertType(phrase.GetPType());
+            var targetType = GetManagedType(phrase.GetPType());
             var tt = pfix.MethodInfo.DeclaringType;
             // When the method is declared on another instantiation of the same generic type as the
             // receiver, the method at the same index in the receiver's own plugin type is used
@@ -148,7 +148,7 @@ public sealed partial class ScriptFullCompiler
                 else if (phrase != null)
                 {
                     if (declaringType is PTypePlugin) EmitPluginValue(ig, phrase, declaringType as PTypePlugin, c);
-                    else Store(ig, phrase, declaringType, c);
+                    else EmitValueLoad(ig, phrase, declaringType, c);
                 }
                 else if (useEmptyReceiver)
                     EmitValueLoad(ig, EmptyPhrase.Instance, declaringType, c);
@@ -164,7 +164,7 @@ public sealed partial class ScriptFullCompiler
             {
                 // Unlike external procedures, an explicit receiver phrase is tried before the
                 // implicit this.
-                if (phrase != null) Store(ig, phrase, declaringType, c);
+                if (phrase != null) EmitValueLoad(ig, phrase, declaringType, c);
                 else if (declaringType.IsAssignable(c.GetTypeModel())) ig.Emit(OpCodes.Ldarg_0);
                 else if (declaringType.IsGlobalClass) EmitLoadTarget(ig, declaringType);
                 else if (useEmptyReceiver) EmitValueLoad(ig, EmptyPhrase.Instance, declaringType, c);
@@ -179,7 +179,7 @@ public sealed partial class ScriptFullCompiler
             {
                 // For .NET methods with no matching receiver source, nothing is pushed and no
                 // error is raised.
-                if (phrase != null) Store(ig, phrase, declaringType, c);
+                if (phrase != null) EmitValueLoad(ig, phrase, declaringType, c);
                 else if (declaringType.IsAssignable(c.GetTypeModel())) ig.Emit(OpCodes.Ldarg_0);
                 else if (useEmptyReceiver) EmitValueLoad(ig, EmptyPhrase.Instance, declaringType, c);
             }
@@ -211,11 +211,11 @@ public sealed partial class ScriptFullCompiler
 
                 if (others.ParameterPType != null)
                 {
-                    Store(ig, simplePhrase, others.ParameterPType, c);
+                    EmitValueLoad(ig, simplePhrase, others.ParameterPType, c);
                 }
                 else
                 {
-                    Load(ig, simplePhrase, others.ParameterType, c);
+                    EmitConvertedPhrase(ig, simplePhrase, others.ParameterType, c);
                 }
             }
             else if (c1 is ISelfComplement)
@@ -232,14 +232,14 @@ public sealed partial class ScriptFullCompiler
                         var soh = p2 as 主序数詞句;
                         // For an ordinal, the receiver was pushed earlier, and only the index is
                         // passed as the argument.
-                        Load(ig, soh.Index, sco.ManagedValueType, c);
+                        EmitConvertedPhrase(ig, soh.Index, sco.ManagedValueType, c);
                         continue;
                     }
                     if (c1 is SelfAttributiveIndicatorComplement && p2 is ObjectAccessPhrase)
                     {
                         var sco = c1 as SelfAttributiveIndicatorComplement;
                         var oa = p2 as ObjectAccessPhrase;
-                        Load(ig, oa.MemberPhrase, sco.ManagedValueType, c);
+                        EmitConvertedPhrase(ig, oa.MemberPhrase, sco.ManagedValueType, c);
                         continue;
                     }
                 }
@@ -254,7 +254,7 @@ public sealed partial class ScriptFullCompiler
 
                     var type = c2.ManagedValueType;
 
-                    if (isFormerUsed && c2.IsEssential) Store(ig, EmptyPhrase.Instance, c2.ManagedValueType, c);
+                    if (isFormerUsed && c2.IsEssential) EmitConvertedPhrase(ig, EmptyPhrase.Instance, c2.ManagedValueType, c);
                     else if (type != null && type.IsValueType)
                     {
                         var qtt = c2.GetDefaultValue();
@@ -266,7 +266,7 @@ public sealed partial class ScriptFullCompiler
                         {
                             // Falls back to int 0 when no typed zero can be emitted for this value
                             // type.
-                            if (!EmitLoadConstZero(ig, type, 0d))
+                            if (!EmitNumberConstant(ig, type, 0d))
                             {
                                 ig.Emit(OpCodes.Ldc_I4_0);
                             }
@@ -293,11 +293,11 @@ public sealed partial class ScriptFullCompiler
 
                 if (c2 is 外部実補語定義)
                 {
-                    Store(ig, p, c2.ManagedValueType, c);
+                    EmitConvertedPhrase(ig, p, c2.ManagedValueType, c);
                 }
                 else
                 {
-                    Store(ig, p, ConvertType(c2.ParamType), c); // スクリプトから呼ぶ場合
+                    EmitConvertedPhrase(ig, p, GetManagedType(c2.ParamType), c); // スクリプトから呼ぶ場合
                 }
             }
         }
@@ -317,7 +317,7 @@ public sealed partial class ScriptFullCompiler
         #region 呼び出しコードの生成
         if (phrase is not null)
         {
-            var pt = ConvertType(phrase.GetPType());
+            var pt = GetManagedType(phrase.GetPType());
             Call(ig, pt, methodInfo2);
         }
         else
@@ -334,7 +334,7 @@ public sealed partial class ScriptFullCompiler
             // Brings the CLR return type into line with the type the script expects.
             if (returnType != methodInfo2.ReturnType)
             {
-                Convert(ig, returnType, methodInfo2.ReturnType);
+                EmitConversion(ig, returnType, methodInfo2.ReturnType);
             }
 
             if (returnType == WKTypes.Boolean)
@@ -381,16 +381,16 @@ public sealed partial class ScriptFullCompiler
         if (sentence != null && sentence.Former != null)
         {
             EmitCompoundSetup(ig, sentence.Former, c);
-            Emit(ig, EmptyPhrase.Instance, c);
+            EmitPhrase(ig, EmptyPhrase.Instance, c);
 
             st = c.GetStorageType();
         }
         else
         {
             proto.TryGetPhrase(PParticle.を, out var phrase);
-            Emit(ig, phrase, c);
+            EmitPhrase(ig, phrase, c);
 
-            st = GetPType(phrase, c);
+            st = GetEmitteringPType(phrase, c);
         }
 
 
@@ -518,13 +518,13 @@ public sealed partial class ScriptFullCompiler
         // subtract uses から and を, and divide uses を and で.
         switch (oper)
         {
-            case OperatorTypes.Add:
+            case OperatorTypes.Plus:
             case OperatorTypes.Multiply:
                 proto.TryGetPhrase((IPParticle)PParticle.へ, out sentenceObject);
                 proto.TryGetPhrase(PParticle.を, out dakeObject);
                 ss = pce.MethodInfo.FindComplement(PParticle.を) as 実補語定義;
                 break;
-            case OperatorTypes.Substract:
+            case OperatorTypes.Minus:
                 proto.TryGetPhrase(PParticle.から, out sentenceObject);
                 proto.TryGetPhrase(PParticle.を, out dakeObject);
                 ss = pce.MethodInfo.FindComplement(PParticle.を) as 実補語定義;
@@ -687,8 +687,8 @@ public sealed partial class ScriptFullCompiler
         }
         else
         {
-            t1 = GetPType(phrase, c);
-            if (t1.IsValueType) Emit(ig, phrase, c);
+            t1 = GetEmitteringPType(phrase, c);
+            if (t1.IsValueType) EmitPhrase(ig, phrase, c);
             else Load(ig, phrase, c);
             // An object value is boxed straight to the type the parameter needs.
             if (t1 == WKTypes.Object)
@@ -705,12 +705,12 @@ public sealed partial class ScriptFullCompiler
             //まだ変換できていない、つまり、PObjectやPNumberの時は変換する
             if (!IsLanderoValueType(t1))
             {
-                ConvertToLanderoValue(ig, paramNeedType, t1);
+                EmitConversion(ig, paramNeedType, t1);
                 if (paramNeedType == WKTypes.ILanderoValue) return;
                 t1 = WKTypes.ILanderoValue;
             }
         }
-        ConvertToLanderoValue(ig, paramNeedType, t1);
+        EmitConversion(ig, paramNeedType, t1);
     }
 
     /// <summary>
@@ -798,7 +798,7 @@ public sealed partial class ScriptFullCompiler
             else if (local is TypedLocalPhrase)
             {
                 var typed = local as TypedLocalPhrase;
-                Load(ig, typed.SourcePhrase, typed.TargetType, c);
+                EmitConvertedPhrase(ig, typed.SourcePhrase, typed.TargetType, c);
                 ig.Emit(OpCodes.Stloc, typed.Builder);
             }
         }
@@ -814,12 +814,12 @@ public sealed partial class ScriptFullCompiler
         if (phrase is IVariableToken || phrase is ObjectAccessPhrase || phrase is MathIndexerAccessPhrase)
         {
             ig.Emit(OpCodes.Ldstr, phrase.ActualText);
-            Load(ig, phrase, entry.SourceType, c);
+            EmitConvertedPhrase(ig, phrase, entry.SourceType, c);
         }
         else if (phrase is IConstantPhrase)
         {
             ig.Emit(OpCodes.Ldstr, StringTable.CachedString20());
-            Load(ig, phrase, entry.SourceType, c);
+            EmitConvertedPhrase(ig, phrase, entry.SourceType, c);
         }
         else
         {

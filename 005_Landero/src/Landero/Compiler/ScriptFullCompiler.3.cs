@@ -519,7 +519,7 @@ namespace Landero.Compiler
 			// The local is declared as cellType, while the entry records the generic cell closed
 			// over the phrase's own type.
 			LocalBuilder local = il.DeclareLocal(cellType);
-			Type valueType = this.ResolvePhraseType(phrase, scope);
+			Type valueType = this.GetEmitteringPType(phrase, scope);
 			Type resultType = genericCellType.MakeGenericType(new Type[] { valueType });
 			return new TypedPhraseEntry(phrase, local, valueType, resultType);
 		}
@@ -662,18 +662,18 @@ namespace Landero.Compiler
 			if (phrase is IVariableToken)
 			{
 				PVariable variable = (phrase as IVariableToken).Variable;
-				this.EmitVariableAccess(state.Il, variable, new Action<Type>(state.EmitVariableNameGet), scope);
+				this.代入する句を出力する(state.Il, variable, new Action<Type>(state.EmitVariableNameGet), scope);
 				return;
 			}
 			if (phrase is ObjectAccessPhrase)
 			{
-				this.EmitObjectAccess(state.Il, null, phrase, new Action<Type>(state.EmitVariableNameLookup), scope);
+				this.添字アクセスの代入を出力する(state.Il, null, phrase, new Action<Type>(state.EmitVariableNameLookup), scope);
 				return;
 			}
 			if (phrase is MathFunctionStylePhrase)
 			{
 				MathFunctionStylePhrase function = phrase as MathFunctionStylePhrase;
-				this.EmitFunctionAccess(state.Il, function.FunctionName, function.ParameterPhrase, false,
+				this.要素へ代入する(state.Il, function.FunctionName, function.ParameterPhrase, false,
 					new Action<Type>(state.EmitVariableNameFetch), scope);
 			}
 		}
@@ -834,19 +834,19 @@ namespace Landero.Compiler
 			switch (compareCallExpression.VerbType)
 			{
 			case ReservedVerbs.等しい:
-				operatorType = OperatorTypes.EQUAL;
+				operatorType = OperatorTypes.Equal;
 				break;
 			case ReservedVerbs.以下:
-				operatorType = OperatorTypes.LessEqual;
+				operatorType = OperatorTypes.SmallEqual;
 				break;
 			case ReservedVerbs.小さい:
 			// Both verbs map to LessThan. Verbs without a mapping return false with nothing
 			// emitted.
 			case ReservedVerbs.未満:
-				operatorType = OperatorTypes.LessThan;
+				operatorType = OperatorTypes.SmallerThan;
 				break;
 			case ReservedVerbs.大きい:
-				operatorType = OperatorTypes.GratterThan;
+				operatorType = OperatorTypes.LargerThan;
 				break;
 			default:
 				return false;

@@ -429,7 +429,7 @@ namespace Landero.Compiler
                 if (item8 is 代入文)
                 {
                     代入文 代入文2 = item8 as 代入文;
-                    EmitAssignment(il2, 代入文2.Left, 代入文2.Right, procedureContext);
+                    句へ代入する(il2, 代入文2.Left, 代入文2.Right, procedureContext);
                     if (代入文2.Left is 変数字句)
                     {
                         // Only a plain variable phrase on the left is recorded as assigned.
@@ -441,7 +441,7 @@ namespace Landero.Compiler
                     DeclareFieldStatement var4 = item8 as DeclareFieldStatement;
                     if (var4.ValuePhrase != null)
                     {
-                        EmitAssignment(il2, ((変数宣言句)var4).Variable, var4.ValuePhrase, procedureContext);
+                        代入する句を出力する(il2, ((変数宣言句)var4).Variable, var4.ValuePhrase, procedureContext);
                         pes[((変数宣言句)var4).Variable] = true;
                     }
                 }
@@ -586,7 +586,7 @@ namespace Landero.Compiler
         {
             var w = new ZeroIntEmitter();
             w.Il = il;
-            EmitStoreVariable(w.Il, (PVariable)field, new Action<Type>(w.EmitZeroInt), context);
+            代入する句を出力する(w.Il, (PVariable)field, new Action<Type>(w.EmitZeroInt), context);
         }
 
         void EmitNewInstance(ILGenerator gen, PVariable pv, ScopeContext scope)
@@ -630,7 +630,7 @@ namespace Landero.Compiler
                 gen.Emit(OpCodes.Newobj, longis);
             }
             gen.Emit(OpCodes.Stloc, lb);
-            EmitStoreVariable(gen, pv, lb, scope);
+            代入する句を出力する(gen, pv, lb, scope);
         }
 
         /// <summary>
@@ -719,7 +719,7 @@ namespace Landero.Compiler
                             {
                                 // A primitive return type gets zero: EmitConstant with 0.0 first,
                                 // then an int 0 when it reports false.
-                                if (!EmitConstant(g, type, 0.0))
+                                if (!EmitNumberConstant(g, type, 0.0))
                                 {
                                     ILUtils.EmitFastInt(g, 0);
                                 }

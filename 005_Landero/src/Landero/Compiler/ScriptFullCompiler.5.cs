@@ -9,6 +9,7 @@ using Landero.Model.Statement;
 using Landero.TypeModel;
 using Landero.RuntimeModel;
 using Landero.Debugger;
+using CodeRange = Landero.Model.CodeRange;
 using App.Text;
 using CodeGen;
 using CodeGen.Scopes;
@@ -170,7 +171,7 @@ namespace Landero.Compiler
 
 		private Type ResolveArrayType(PTypeArray arrayType, bool array2array)
 		{
-			var elementType = this.ResolveType(arrayType.ElementPType);
+			var elementType = this.GetManagedType(arrayType.ElementPType);
 			var canContain = ((PType)arrayType).ManagedType;
 			// An already closed 固定長配列T or 多次元配列T is returned unchanged, before any element-type
 			// check.
@@ -416,17 +417,17 @@ namespace Landero.Compiler
 			public 代入文 Assignment;
 			internal void EmitAssignTarget(ILGenerator il, PType type, ScopeContext scope)
 			{
-				Compiler.EmitReference(il, Assignment.Left, scope);
+				Compiler.EmitPhrase(il, Assignment.Left, scope);
 			}
 		}
 
 		private sealed class ProcessAssignEmitter
 		{
 			public ScriptFullCompiler Compiler;
-			public ProcessAndAssignStatement ProcessStatement;
+			public 変える文 ProcessStatement;
 			internal void EmitProcessVariable(ILGenerator il, PType type, ScopeContext scope)
 			{
-				Compiler.EmitReference(il, ProcessStatement.VariablePhrase, scope);
+				Compiler.EmitPhrase(il, ProcessStatement.対象, scope);
 			}
 		}
 
@@ -537,7 +538,7 @@ namespace Landero.Compiler
 			public ScopeContext Scope;
 			internal void EmitCreateTarget(ILGenerator il, PType type, ScopeContext scope)
 			{
-				Compiler.EmitReference(il, Phrase, scope);
+				Compiler.EmitPhrase(il, Phrase, scope);
 			}
 		}
 
@@ -548,8 +549,8 @@ namespace Landero.Compiler
 			internal void EmitCreateObject(Type type)
 			{
 				Context.Compiler.EmitConstructorCall(Context.Il, Context.CreateExpression, Context.TargetType, Context.Arguments, Context.Constructor, Context.ArgumentTypes, Context.Scope);
-				Type createdType = Context.Compiler.ResolveType(Context.TargetType);
-				Type variableType = Context.Compiler.ResolveType(Variable.ValueType);
+				Type createdType = Context.Compiler.GetManagedType(Context.TargetType);
+				Type variableType = Context.Compiler.GetManagedType(Variable.ValueType);
 				// A conversion is emitted only when the created type cannot be stored in the
 				// variable as is.
 				if (!variableType.IsAssignableFrom(createdType))
@@ -558,7 +559,7 @@ namespace Landero.Compiler
 					// class-to-value wrap and skips the general conversion.
 					if (WKTypes.ILanderoClass.IsAssignableFrom(createdType) && variableType == WKTypes.ILanderoValue)
 					{
-						ScriptFullCompiler.EmitClassToValue(Context.Il, createdType);
+						ScriptFullCompiler.EmitConversion(Context.Il, WKTypes.ILanderoValue, createdType);
 						return;
 					}
 					ScriptFullCompiler.EmitConversion(Context.Il, variableType, createdType);
@@ -714,7 +715,7 @@ namespace Landero.Compiler
 			{
 				// Zero is pushed as an int and then converted to the requested type.
 				ScriptFullCompiler.EmitConstant(Il, 0);
-				ScriptFullCompiler.EmitTypeConversion(Il, type, WKTypes.Int);
+				ScriptFullCompiler.EmitConversion(Il, type, WKTypes.Int);
 			}
 		}
 		#endregion

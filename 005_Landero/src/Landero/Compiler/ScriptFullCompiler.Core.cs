@@ -40,7 +40,7 @@ namespace Landero.Compiler
 			}
 			else
 			{
-				this.式を出力する(イルジェネレータ, 代入する文.Target, 構築情報);
+				this.EmitPhrase(イルジェネレータ, 代入する文.Target, 構築情報);
 			}
 			イルジェネレータ.Emit(OpCodes.Ldstr, 代入する文.EventName);
 			イルジェネレータ.Emit(OpCodes.Ldarg_0);
@@ -257,7 +257,7 @@ namespace Landero.Compiler
 				}
 				else
 				{
-					要素の実型 = this.組込型_ValueType_を取得_引数番号付き_非検証(要素型);
+					要素の実型 = this.GetManagedType(要素型);
 				}
 				var 配列の実型 = this.ResolveArrayType(配列型, false);
 				// The index is long only when the index phrase is typed Long; otherwise it is int.
@@ -267,7 +267,7 @@ namespace Landero.Compiler
 
 				if (添字句 is カンマ列挙句)
 				{
-					this.受側を型で出力する(イルジェネレータ, 受側句, 配列の実型, 構築情報);
+					this.EmitConvertedPhrase(イルジェネレータ, 受側句, 配列の実型, 構築情報);
 					var 添字一覧 = (添字句 as カンマ列挙句).GetElements();
 					if (配列の種類 == PTypeArray.ArrayKind.MultiDimensional)
 					{
@@ -297,8 +297,8 @@ namespace Landero.Compiler
 					return;
 				}
 
-				this.受側を型で出力する(イルジェネレータ, 受側句, 配列の実型, 構築情報);
-				this.前状態で句から値を取得する(イルジェネレータ, 添字句, 添字の実型, 構築情報);
+				this.EmitConvertedPhrase(イルジェネレータ, 受側句, 配列の実型, 構築情報);
+				this.EmitConvertedPhrase(イルジェネレータ, 添字句, 添字の実型, 構築情報);
 				// The indexer setter takes a one-based index, so a zero-based access adds 1 here.
 				// The constant is long or int to match the index already on the stack.
 				if (零起点)
@@ -335,7 +335,7 @@ namespace Landero.Compiler
 			if (添字句 is カンマ列挙句)
 			{
 				var 添字一覧 = (添字句 as カンマ列挙句).GetElements();
-				this.受側を型で出力する(イルジェネレータ, 受側句, WKTypes.配列形, 構築情報);
+				this.EmitConvertedPhrase(イルジェネレータ, 受側句, WKTypes.配列形, 構築情報);
 				this.添字配列を出力する(イルジェネレータ, 添字一覧, 零起点, 構築情報);
 				値発行(WKTypes.ILanderoValue);
 				ILUtils.EmitCall(イルジェネレータ, BuildArrayLiteral);
@@ -347,11 +347,11 @@ namespace Landero.Compiler
 			if (受側型 != null && 受側型.TryGetIndexerInfo(添字型一覧, out 索引子情報))
 			{
 				var 索引子 = this.GetIndexerProperty(索引子情報);
-				this.受側を型で出力する(イルジェネレータ, 受側句, 受側型.ManagedType, 構築情報);
+				this.EmitConvertedPhrase(イルジェネレータ, 受側句, 受側型.ManagedType, 構築情報);
 				var 引数一覧 = 索引子.GetIndexParameters();
 				for (int i = 0; i < 引数一覧.Length; i++)
 				{
-					this.前状態で句から値を取得する(イルジェネレータ, 添字句, 引数一覧[i].ParameterType, 構築情報);
+					this.EmitConvertedPhrase(イルジェネレータ, 添字句, 引数一覧[i].ParameterType, 構築情報);
 				}
 				値発行(索引子.PropertyType);
 				イルジェネレータ.Emit(OpCodes.Callvirt, 索引子.GetSetMethod());
@@ -360,8 +360,8 @@ namespace Landero.Compiler
 
 			// Fallback: the receiver, the index, the value as object and the zero-based flag go to
 			// SetDynamicMember.
-			値型を変換する(イルジェネレータ, 受側句, 構築情報);
-			this.式を出力する(イルジェネレータ, 添字句, 構築情報);
+			TryEmitExpression(イルジェネレータ, 受側句, 構築情報);
+			this.EmitPhrase(イルジェネレータ, 添字句, 構築情報);
 			値発行(typeof(object));
 			EmitConstant(イルジェネレータ, 零起点);
 			イルジェネレータ.EmitCall(OpCodes.Call, SetDynamicMember, null);
@@ -392,7 +392,7 @@ namespace Landero.Compiler
 				return;
 			}
 
-			this.前状態で句から値を取得する(イルジェネレータ, 会話句, 型, 構築情報);
+			this.EmitConvertedPhrase(イルジェネレータ, 会話句, 型, 構築情報);
 
 			// The offset for decimal goes through a decimal method instead of add or sub. A zero
 			// offset emits nothing.
@@ -475,7 +475,7 @@ namespace Landero.Compiler
 					}
 					else if (受側プレーズ != null)
 					{
-						値型を変換する(イルジェネレータ, 受側プレーズ, 構築情報);
+						TryEmitExpression(イルジェネレータ, 受側プレーズ, 構築情報);
 					}
 					else
 					{
@@ -549,7 +549,7 @@ namespace Landero.Compiler
 					// A static field is stored with stsfld, so no receiver is loaded.
 					if (添字フィールド変数ファーストビルド.IsStatic)
 					{
-						値発行(this.組込型_ValueType_を取得_引数番号付き_非検証(添字フィールド変数定義.ValueType));
+						値発行(this.GetManagedType(添字フィールド変数定義.ValueType));
 						イルジェネレータ.Emit(OpCodes.Stsfld, 添字フィールド変数ファーストビルド);
 						return;
 					}
@@ -567,7 +567,7 @@ namespace Landero.Compiler
 						イルジェネレータ.Emit(OpCodes.Ldarg_0);
 					}
 
-					値発行(this.組込型_ValueType_を取得_引数番号付き_非検証(添字フィールド変数定義.ValueType));
+					値発行(this.GetManagedType(添字フィールド変数定義.ValueType));
 					イルジェネレータ.Emit(OpCodes.Stfld, 添字フィールド変数ファーストビルド);
 				}
 				else
@@ -581,7 +581,7 @@ namespace Landero.Compiler
 					}
 					else
 					{
-						値型を変換する(イルジェネレータ, 第一ビルトフィールドアクセス句.ReceiverPhrase, 構築情報);
+						TryEmitExpression(イルジェネレータ, 第一ビルトフィールドアクセス句.ReceiverPhrase, 構築情報);
 					}
 					イルジェネレータ.Emit(OpCodes.Ldstr, 第一ビルトフィールドアクセス句.MemberPhrase.ActualText);
 					値発行(typeof(object));
@@ -598,7 +598,7 @@ namespace Landero.Compiler
 				}
 				else
 				{
-					値型を変換する(イルジェネレータ, 添字ObjectAccess句.ReceiverPhrase, 構築情報);
+					TryEmitExpression(イルジェネレータ, 添字ObjectAccess句.ReceiverPhrase, 構築情報);
 				}
 				イルジェネレータ.Emit(OpCodes.Ldstr, 添字ObjectAccess句.MemberPhrase.ActualText);
 				値発行(typeof(object));
@@ -698,7 +698,7 @@ namespace Landero.Compiler
 				}
 				else
 				{
-					var 引数を変数にする = この構築情報がステートか.GetOrDefineField(変数, this.組込型_ValueType_を取得_引数番号付き_非検証(変数.ValueType));
+					var 引数を変数にする = この構築情報がステートか.GetOrDefineField(変数, this.GetManagedType(変数.ValueType));
 
 					// The closure object is loaded through this before the value, so stfld gets
 					// the closure as its target.
@@ -712,7 +712,7 @@ namespace Landero.Compiler
 			else if (変数 is PLocalVariable)
 			{
 				var 局所変数 = 変数 as PLocalVariable;
-				var 局所変数の型 = this.組込型_ValueType_を取得_引数番号付き_非検証(局所変数.ValueType);
+				var 局所変数の型 = this.GetManagedType(局所変数.ValueType);
 				値発行(局所変数の型);
 
 				LocalBuilder 局所変数設定内容;
@@ -732,7 +732,7 @@ namespace Landero.Compiler
 			{
 				var 引数変数 = 変数 as PArgVariable;
 				var 引数位置 = 構築情報.GetArgIndex(引数変数);
-				var 型 = this.組込型_ValueType_を取得_引数番号付き_非検証(引数変数.ValueType);
+				var 型 = this.GetManagedType(引数変数.ValueType);
 
 				if (引数変数.IsByRef)
 				{
@@ -828,13 +828,13 @@ namespace Landero.Compiler
 				Type 戻り値型;
 				if (手順戻り値処理系 == null)
 				{
-					戻り値型 = this.組込型_ValueType_を取得_引数番号付き_非検証(((手順定義)構築情報.GetProcedure()).ReturnValueType);
+					戻り値型 = this.GetManagedType(((手順定義)構築情報.GetProcedure()).ReturnValueType);
 				}
 				else
 				{
 					戻り値型 = 手順戻り値処理系.GetTypeParameter();
 				}
-				this.前状態で句から値を取得する(イルジェネレータ, 返す文.ReturnPhrase, 戻り値型, 構築情報);
+				this.EmitConvertedPhrase(イルジェネレータ, 返す文.ReturnPhrase, 戻り値型, 構築情報);
 
 				if (戻り値型.IsValueType)
 				{
@@ -878,7 +878,7 @@ namespace Landero.Compiler
 
 		private void 参照文を出力する(ILGenerator イルジェネレータ, IStatement 文, ScopeContext 構築情報)
 		{
-			var 参照文 = (ReferStatement)文;
+			var 参照文 = (使う文)文;
 			var 対象産物構築情報 = ((DelegatingContext)構築情報).FindAncestor<ModuleContext>();
 			var 参照プロデューサーファイル = 参照文.ReferLanderoFile;
 			if (参照プロデューサーファイル != null)
@@ -894,7 +894,7 @@ namespace Landero.Compiler
 			}
 			else
 			{
-				値型を変換する(イルジェネレータ, (IPhrase)参照文.Sentence, 構築情報);
+				TryEmitExpression(イルジェネレータ, (IPhrase)参照文.Sentence, 構築情報);
 			}
 		}
 

@@ -30,7 +30,7 @@ namespace Landero.Compiler
 				il.Emit(OpCodes.Ldstr, pi.Name);
 				ILUtils.EmitCall(il, getMemberValue);
 				var pimp = GetManagedType(pi.ValueType);
-				EmitUnboxing(il, pimp, pi.ManagedType);
+				EmitConversion(il, pimp, pi.ManagedType);
 			}
 			else if (pi is PPropertyInfoPlugin)
 			{
@@ -40,7 +40,7 @@ namespace Landero.Compiler
 					EmitPluginValue(il, pr.ReceiverPhrase, pi.DeclaringType as PTypePlugin, env);
 				ILUtils.EmitCall(il, getter);
 				var pimp = GetManagedType(pi.ValueType);
-				EmitUnboxing(il, pimp, plugin_pi.PropertyInfo.PropertyType);
+				EmitConversion(il, pimp, plugin_pi.PropertyInfo.PropertyType);
 			}
 			else if (pi is PPropertyInfoProcedure)
 			{
@@ -51,7 +51,7 @@ namespace Landero.Compiler
 					EmitValueLoad(il, pr.ReceiverPhrase, pi.DeclaringType, env);
 				ILUtils.EmitCall(il, mi);
 				var landero = GetManagedType(pi.ValueType);
-				EmitUnboxing(il, landero, mi.ReturnType);
+				EmitConversion(il, landero, mi.ReturnType);
 			}
 			else if (pi is PPropertyInfoManaged)
 			{
@@ -136,11 +136,11 @@ namespace Landero.Compiler
 				}
 				else if (ept != context && ept.IsAssignable(context))
 				{
-					EmitBoxing(il, from, ebt);
+					EmitConversion(il, from, ebt);
 				}
 				else if (context.IsAssignable(ept))
 				{
-					EmitUnboxing(il, intf_type, ebt);
+					EmitConversion(il, intf_type, ebt);
 					if (intf_type.IsValueType) isNeedUnboxing = true;
 				}
 				else
@@ -148,9 +148,8 @@ namespace Landero.Compiler
 					// When neither type is assignable to the other, the value is unboxed,
 					// converted and then explicitly cast to the plugin's managed type.
 					var from2 = DereferencePByrefType(ept);
-					EmitUnboxing(il, from2);
-					EmitValueConversion(il, from2);
-					EmitCastTo(il, context.ManagedType, true);
+					EmitConversion(il, from2, ebt);
+					EmitConversion(il, context.ManagedType, from2);
 				}
 			}
 			// An instance getter on a value type needs a managed pointer as its receiver. The
@@ -213,7 +212,7 @@ namespace Landero.Compiler
 					// lookup and the +1 constant depend on this choice.
 					var idx_element_rtt = idxem ? WKTypes.Long : WKTypes.Int;
 
-					EmitTargetLoad(il, sender, etype, env);
+					EmitConvertedPhrase(il, sender, etype, env);
 
 					var kind = array_info.Kind;
 					if (indexer is カンマ列挙句)
@@ -257,7 +256,7 @@ namespace Landero.Compiler
 							// from the expected element type.
 							if (last_idx_rtt != etype_generic_m)
 							{
-								EmitUnboxing(il, etype_generic_m, last_idx_rtt);
+								EmitConversion(il, etype_generic_m, last_idx_rtt);
 							}
 						}
 						else
@@ -267,7 +266,7 @@ namespace Landero.Compiler
 							var last_idx_rtt = WKTypes.ILanderoValue;
 							if (last_idx_rtt != etype_generic_m)
 							{
-								EmitUnboxing(il, etype_generic_m, last_idx_rtt);
+								EmitConversion(il, etype_generic_m, last_idx_rtt);
 							}
 						}
 					}
@@ -277,7 +276,7 @@ namespace Landero.Compiler
 						var etype2_m = GetManagedType(etype2);
 
 						// インデクス生成
-						EmitValueLoadAs(il, indexer, idx_element_rtt, env);
+						EmitConvertedPhrase(il, indexer, idx_element_rtt, env);
 
 						// The runtime getters below take one-based indices, so a zero-indexer
 						// index gets 1 added. For example, index 0 becomes 1.
@@ -313,7 +312,7 @@ namespace Landero.Compiler
 							var last_idx_rtt = etype.GenericTypeArguments[idx_ptype];
 							if (last_idx_rtt != etype2_m)
 							{
-								EmitUnboxing(il, etype2_m, method_info.ReturnType);
+								EmitConversion(il, etype2_m, method_info.ReturnType);
 							}
 						}
 						else
@@ -322,7 +321,7 @@ namespace Landero.Compiler
 							il.Emit(OpCodes.Callvirt, m1);
 							if (m1.ReturnType != etype2_m)
 							{
-								EmitUnboxing(il, etype2_m, m1.ReturnType);
+								EmitConversion(il, etype2_m, m1.ReturnType);
 							}
 						}
 					}
@@ -340,14 +339,14 @@ namespace Landero.Compiler
 						var pars = propmnfo.GetIndexParameters();
 						for (var i = 0; i < pars.Length; i++)
 						{
-							EmitValueLoadAs(il, indexer, pars[i].ParameterType, env);
+							EmitConvertedPhrase(il, indexer, pars[i].ParameterType, env);
 						}
 						il.Emit(OpCodes.Callvirt, mi2);
 
 						var condef = GetManagedType(((IPPropertyInfo)propinfo).ValueType);
 						if (mi2.ReturnType != condef)
 						{
-							EmitUnboxing(il, condef, mi2.ReturnType);
+							EmitConversion(il, condef, mi2.ReturnType);
 						}
 						return true;
 					}
@@ -364,7 +363,7 @@ namespace Landero.Compiler
 			else if (indexer is カンマ列挙句)
 			{
 				var ary = indexer as カンマ列挙句;
-				EmitTargetLoad(il, sender, WKTypes.配列, env);
+				EmitConvertedPhrase(il, sender, WKTypes.配列, env);
 				var indexers = ary.GetElements();
 				EmitAdaptingArrayNodes(il, indexers, isZeroIndexer, env);
 				ILUtils.EmitCall(il, arrayGetByIndicesMethod);
@@ -431,8 +430,8 @@ namespace Landero.Compiler
 		{
 			// The arguments are pushed in the same order as the POrdinalReceiver constructor
 			// parameters: receiver, index, then measure word.
-			EmitValueLoadAs(il, phrase.ReceiverPhrase, WKTypes.ILanderoValue, env);
-			EmitValueLoadAs(il, phrase.Index, WKTypes.ILanderoValue, env);
+			EmitConvertedPhrase(il, phrase.ReceiverPhrase, WKTypes.ILanderoValue, env);
+			EmitConvertedPhrase(il, phrase.Index, WKTypes.ILanderoValue, env);
 			il.Emit(OpCodes.Ldstr, phrase.MeasureWord);
 			var ctor = typeof(POrdinalReceiver).GetConstructor(new Type[] { WKTypes.ILanderoValue, WKTypes.ILanderoValue, WKTypes.String });
 			il.Emit(OpCodes.Newobj, ctor);
@@ -472,7 +471,7 @@ namespace Landero.Compiler
 		private bool EmitCompoundCondition(ILGenerator il, IPhrase phrase, ScopeContext env)
 		{
 			var pr = phrase as 複文条件句;
-			EmitCallingComparator(il, env, pr.Former, pr.RightPhrase, pr.CompareType);
+			EmitComparison(il, env, pr.Former, pr.RightPhrase, pr.CompareType);
 			return true;
 		}
 		private bool EmitCompoundStatement(ILGenerator il, IPhrase phrase, ScopeContext env)
@@ -544,7 +543,7 @@ namespace Landero.Compiler
 					{
 						var tfrom = GetManagedType(ext.ReturnValueType);
 						var tto2 = GetManagedType(to);
-						AutoBoxingEmitting(il, tto2, tfrom);
+						EmitConversion(il, tto2, tfrom);
 					}
 				}
 			}

@@ -712,6 +712,12 @@ namespace Landero.CoreLibrary
 			private set;
 		} = (PluginManager.GetLanderoType(WKTypes.配列) as PTypeArray);
 
+		/// <summary>The type of the flexible array (配列), as the code model names it.</summary>
+		public static PTypeArray DeclaredType
+		{
+			get { return ArrayType; }
+		}
+
 		internal static PTypeArray FixedArrayType
 		{
 			get;

@@ -8,7 +8,7 @@ namespace Landero.Model
     /// 補語の句 (「Aを」「Bで」など) の並びを、助詞で引けるようにまとめた句です。
     /// 助詞の付かない句は既定の引数 (DefaultArgument) になります。
     /// </summary>
-    public class ComplementContainer : PhraseContainer, IExpressionPhrase
+    public class ComplementContainer : PhraseContainer, IExpressionPhrase, IComplementsExpression
     {
         private readonly IPhrase[] phrases;
         private readonly 動詞語 verb;

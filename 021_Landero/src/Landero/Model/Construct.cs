@@ -584,6 +584,14 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 		return composeTypePhrases;
 	}
 
+	/// <summary>
+	/// 種類をファイルの中で別の名前でも引けるようにします (ファイルの参照の種類の表に登録します)。
+	/// </summary>
+	internal void AddTypeAlias(string name, PType type)
+	{
+		LanderoFile.References.Registry[name] = type;
+	}
+
 	internal void AddPhrase(IPhrase complementPhrase)
 	{
 		if (composeTypePhrases == null)

@@ -156,6 +156,22 @@ namespace Landero
         }
 
         /// <summary>
+        /// 大域の種類とファイルの全ての種類を巡回者に渡します。一つでも扱われれば真を返します。
+        /// </summary>
+        public bool Treat<T>(ICodeModelWalker<T> walker, T element) where T : class
+        {
+            bool treated = global.Treat(walker, element);
+            foreach (Construct construct in constructs)
+            {
+                if (construct.Treat(walker, element))
+                {
+                    treated = true;
+                }
+            }
+            return treated;
+        }
+
+        /// <summary>
         /// このファイルの場所から見た相対パスを絶対パスにします。
         /// </summary>
         public string GetAbstrutePath(string path)

@@ -163,7 +163,7 @@ namespace Landero.Model
             }
             // Starts as the declared array type; SetType can replace it later with a more specific
             // element type.
-            _pTypeArray = 配列形.DeclaredType;
+            _pTypeArray = 配列形.ArrayType;
             ActualPhrases = list.ToArray();
 
             // Phrases exposes the brackets around the contents so text and range cover the whole

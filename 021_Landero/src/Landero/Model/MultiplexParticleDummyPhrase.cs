@@ -29,7 +29,7 @@ namespace Landero.Model
         public override Landero.TypeModel.PType GetPType()
         {
             // Always reports the same array type, whatever the elements are.
-            return Landero.CoreLibrary.配列形.akr;
+            return Landero.CoreLibrary.配列形.ArrayType;
         }
 
         public override string ToString() => String.Format(oa.pi.bz(), Text, GetType().Name);

@@ -14,6 +14,18 @@ namespace Landero.Model
         internal static string NeverClosedReason = Strings.Properties.NeverClosedReason;
         internal static string NoIdentifierText = Strings.Properties.NoIdentifierText;
         internal static string NoIdentifierReason = Strings.Properties.NoIdentifierReason;
+        // Texts the parser appends to its error phrases. Their table is not in this project, so each
+        // yields the marker of its name (Resources.StringTable.Marker).
+        internal static string DefaultDetail = global::Resources.StringTable.Marker("ParseErrorPhrase.DefaultDetail");
+        internal static string DefaultHint = global::Resources.StringTable.Marker("ParseErrorPhrase.DefaultHint");
+        internal static string TrackerString = global::Resources.StringTable.Marker("ParseErrorPhrase.TrackerString");
+        internal static string BlockTrackerString = global::Resources.StringTable.Marker("ParseErrorPhrase.BlockTrackerString");
+        internal static string UnclosedHint = global::Resources.StringTable.Marker("ParseErrorPhrase.UnclosedHint");
+        internal static string CloseBracketHint = global::Resources.StringTable.Marker("ParseErrorPhrase.CloseBracketHint");
+        internal static string b = global::Resources.StringTable.Marker("ParseErrorPhrase.b");
+        internal static string B = global::Resources.StringTable.Marker("ParseErrorPhrase.B");
+        internal static string c = global::Resources.StringTable.Marker("ParseErrorPhrase.c");
+        internal static string C = global::Resources.StringTable.Marker("ParseErrorPhrase.C");
         /// <summary>
         /// 解析エラーの字句
         /// </summary>

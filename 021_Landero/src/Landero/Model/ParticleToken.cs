@@ -28,6 +28,7 @@ namespace Landero.Model
 
 		public 助詞字句( string value ) : base( value ) { }
 		public 助詞字句( string value, CodePosition position ) : base( value, position ) { }
+		public 助詞字句( string value, CodeRange range ) : base( value, range ) { }
 
 		#endregion コンストラクタ
 

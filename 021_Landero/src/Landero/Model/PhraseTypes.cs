@@ -442,6 +442,7 @@ namespace Landero
         Yield = 324,
         ComplementContainer = 325,
         単位数詞字句 = 326,
-        変数型字句 = 327
+        変数型字句 = 327,
+        判断冒頭句 = 328
     }
 }

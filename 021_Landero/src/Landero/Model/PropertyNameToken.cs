@@ -32,6 +32,12 @@ namespace Landero.Model
 			this.Position = position;
 		}
 
+		internal 設定項目名字句( string inputtext, IPPropertyInfo prop, CodeRange range )
+			: base( inputtext, range )
+		{
+			this.prop = prop;
+		}
+
 		#endregion コンストラクタ
 
 		#region プロパティ (2)

@@ -25,6 +25,12 @@ namespace Landero.Model.Statement
 			内容 = content;
 		}
 		/// <summary>
+		/// 「XをYとする」の形で書かれた文から作ります。書かれた句の並びがそのまま見出しの文になります。
+		/// </summary>
+		internal 変える文(IPhrase target, IPhrase content, IPhrase[] phrases) : this(new Sentence(phrases, null, null), target, content)
+		{
+		}
+		/// <summary>
 		/// PhraseType
 		/// </summary>
 		public override PhraseTypes PhraseType

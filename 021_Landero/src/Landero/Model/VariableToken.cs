@@ -43,6 +43,17 @@ namespace Landero.Model
 		{
 			this.variable = variable;
 		}
+
+		internal 変数字句( PVariable variable, CodeRange range )
+			: this( variable, variable.Name, range )
+		{
+		}
+
+		internal 変数字句( PVariable variable, string value, CodeRange range )
+			: base( value, range )
+		{
+			this.variable = variable;
+		}
 		#endregion コンストラクタ
 
 		#region プロパティ (2)

@@ -134,7 +134,7 @@ namespace Landero.Model
         internal override void OnOnSetupEnvironment(Rules.IVariableStore context)
         {
             PType etype = this.elementTypeToken.LanderoType;
-            PTypeGenerics pg = ((PNamespacePlugin)CoreLibrary.配列形.ClassType.Namespace).CreateGenericType(etype, genericType);
+            PTypeGenerics pg = ((PNamespacePlugin)CoreLibrary.配列形.ArrayType.Namespace).CreateGenericType(etype, genericType);
             context.CurrentFile().References.AddVerbs(pg);
         }
     }
@@ -165,7 +165,7 @@ namespace Landero.Model
 
         public override Landero.TypeModel.PType GetPType()
         {
-            return Landero.CoreLibrary.配列形.ClassType;
+            return Landero.CoreLibrary.配列形.ArrayType;
         }
 
         public override string ToString()

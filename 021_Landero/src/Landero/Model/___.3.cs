@@ -404,7 +404,7 @@ namespace Landero.Model
         }
         public override Landero.TypeModel.PType GetPType()
         {
-            return Landero.CoreLibrary.真偽値.ClassType;
+            return Landero.CoreLibrary.真偽値.DeclaredType;
         }
 
         public override string ToString()

@@ -64,7 +64,7 @@ namespace Landero.Model
             // named 倍浮動小数.
             if (this.Prefix.PhraseType == PhraseTypes.減算演算子 && PType.IsVariant(p))
             {
-                p = 倍浮動小数.Type;
+                p = 倍浮動小数.DeclaredType;
             }
             return p;
         }

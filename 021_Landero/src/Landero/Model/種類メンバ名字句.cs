@@ -17,6 +17,11 @@ namespace Landero.Model
         {
         }
 
+        protected 種類メンバ名字句(string value, CodeRange range)
+            : base(value, range)
+        {
+        }
+
         /// <summary>
         /// 名前が指すメンバを取得します。
         /// </summary>

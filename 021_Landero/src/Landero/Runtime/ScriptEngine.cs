@@ -49,7 +49,8 @@ namespace Landero
 
         public LanderoFile PrimaryLanderoFile { get; private set; }
 
-        public PluginManager PluginManager { get; private set; }
+        /// <summary>Finds the plug-ins the script refers to; set by the host, else one that looks beside the engine.</summary>
+        public PluginManager PluginManager { get; set; }
 
         /// <summary>Called once when the engine stops (a message loop host ends its loop here).</summary>
         public Action<ScriptEngine> FinalizeAction;
@@ -328,6 +329,10 @@ namespace Landero
         /// <summary>Runs the file and, while the script has not stopped, the host's message loop.</summary>
         public void Run(LanderoFile file, PluginManager plugins)
         {
+            if (plugins != null)
+            {
+                PluginManager = plugins;
+            }
             Start(file, null);
             if (state != EngineState.Stop)
             {
@@ -342,20 +347,68 @@ namespace Landero
         /// </summary>
         public void Start(LanderoFile file, RunCodeHandler beforeRun)
         {
-            PrimaryLanderoFile = file;
-            if (ProgramTitle == null)
-            {
-                ProgramTitle = file.Name;
-            }
+            CreateMainObject(file);
             state = EngineState.Running;
-            qt = new PObjectConstruct(this, file.Global, true);
-            RootScope.a[file.Global] = qt;
-            RootScope.aau.Add(qt);
             if (beforeRun != null && !beforeRun(this))
             {
                 return;
             }
             qt.RawInitialize(null, null, null);
+        }
+
+        /// <summary>
+        /// Makes the main object of the file without running its code. Without a plug-in manager
+        /// from the host, plug-ins are looked for beside the engine (the program's folder and its
+        /// plugins folder).
+        /// </summary>
+        private void CreateMainObject(LanderoFile file)
+        {
+            PrimaryLanderoFile = file;
+            if (ProgramTitle == null)
+            {
+                ProgramTitle = file.Name;
+            }
+            if (PluginManager == null)
+            {
+                PluginManager = new PluginManager();
+            }
+            qt = new PObjectConstruct(this, file.Global, true);
+            RootScope.a[file.Global] = qt;
+            RootScope.aau.Add(qt);
+        }
+
+        /// <summary>
+        /// Prepares the file for running code piece by piece (a designer runs the procedures of a
+        /// form): the main object is made, its code is not run.
+        /// </summary>
+        public PInteractive CreateInteractive(LanderoFile file)
+        {
+            CreateMainObject(file);
+            return new PInteractive(this);
+        }
+
+        /// <summary>
+        /// Makes the main object of a file the script refers to (once per file); when run is set,
+        /// its code runs as well.
+        /// </summary>
+        public void Refer(LanderoFile file, bool run)
+        {
+            Refer(file, run, null);
+        }
+
+        internal void Refer(LanderoFile file, bool run, ScriptScope callerScope)
+        {
+            if (RootScope.a.ContainsKey(file.Global))
+            {
+                return;
+            }
+            PObjectConstruct main = new PObjectConstruct(this, file.Global, true);
+            RootScope.a[file.Global] = main;
+            RootScope.aau.Add(main);
+            if (run)
+            {
+                main.RawInitialize(callerScope, null, null);
+            }
         }
 
         public void Pause()
@@ -406,6 +459,25 @@ namespace Landero
         #endregion
 
         #region scope services
+
+        /// <summary>
+        /// A service registered under its own type is also found by an interface it implements
+        /// (a designer registers itself and is looked up as IPDesignerSite).
+        /// </summary>
+        public override T GetSerivce<T>()
+        {
+            if (typeof(T).IsInterface && !services.ContainsKey(typeof(T)))
+            {
+                foreach (IIreHostService service in services.Values)
+                {
+                    if (service is T)
+                    {
+                        return (T)service;
+                    }
+                }
+            }
+            return base.GetSerivce<T>();
+        }
 
         public object CreateInstance(Type type, object[] args)
         {

@@ -1,0 +1,645 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using System.Reflection.Emit;
+using App.Text;
+using CodeGen;
+using CodeGen.Scopes;
+using Landero.CoreLibrary;
+using Landero.Model;
+using Landero.Model.Statement;
+using Landero.TypeModel;
+
+namespace Landero.Compiler
+{
+	/// <summary>
+	/// Emitters for the statement and phrase kinds that neither 005's parts nor 030's hold in a
+	/// form over 005's contexts: literals, variables, operators and the control statements. What
+	/// each does follows the interpreter (Converters/Engine.*.cs).
+	/// </summary>
+	public sealed partial class ScriptFullCompiler
+	{
+		#region 定数・変数
+		private bool EmitNumberToken(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			var number = (数値字句)phrase;
+			return EmitNumberConstant(il, GetEmitteringPType(phrase, scope), number.ToDouble());
+		}
+
+		/// <summary>
+		/// Pushes value as a constant of the given numeric type; false (nothing pushed) for any other
+		/// type.
+		/// </summary>
+		private bool EmitNumberConstant(ILGenerator il, Type type, double value)
+		{
+			if (type == WKTypes.Int || type == WKTypes.Short || type == WKTypes.Boolean) { ILUtils.EmitFastInt(il, (int)value); return true; }
+			if (type == WKTypes.Long) { il.Emit(OpCodes.Ldc_I8, (long)value); return true; }
+			if (type == WKTypes.Float) { il.Emit(OpCodes.Ldc_R4, (float)value); return true; }
+			if (type == WKTypes.Double) { il.Emit(OpCodes.Ldc_R8, value); return true; }
+			if (type == WKTypes.Decimal)
+			{
+				il.Emit(OpCodes.Ldc_R8, value);
+				il.Emit(OpCodes.Newobj, typeof(decimal).GetConstructor(new Type[] { typeof(double) }));
+				return true;
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// A quoted text gives its inner text, any other text phrase itself.
+		/// </summary>
+		private bool EmitText(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			var constant = phrase as 文字列定数句;
+			il.Emit(OpCodes.Ldstr, constant != null ? (constant.inner ?? string.Empty) : phrase.ActualText);
+			return true;
+		}
+
+		/// <summary>
+		/// それ: the value the scope holds as its current value, or null when there is none.
+		/// </summary>
+		private bool EmitItValue(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			var current = scope.GetScope();
+			if (current == null)
+			{
+				il.Emit(OpCodes.Ldnull);
+				return true;
+			}
+			current(il, null, scope);
+			return true;
+		}
+
+		private bool EmitVariable(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			return TryEmitVariableToken(il, ((IVariableToken)phrase).Variable, scope, false);
+		}
+
+		private bool EmitInnerPhrase(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			EmitPhrase(il, ((囲い句)phrase).ActualPhrase, scope);
+			return true;
+		}
+
+		private void EmitVariableLoad(ILGenerator il, PVariable variable, ScopeContext scope)
+		{
+			TryEmitVariableToken(il, variable, scope, false);
+		}
+
+		/// <summary>
+		/// Loads a variable's value, or with asAddress its address when it holds a value type (the
+		/// receiver form an instance call on a value type needs).
+		/// </summary>
+		private bool TryEmitVariableToken(ILGenerator il, PVariable variable, ScopeContext scope, bool asAddress)
+		{
+			var type = GetManagedType(variable.ValueType);
+			asAddress = asAddress && type.IsValueType;
+			var closure = ((DelegatingContext)scope).FindAncestor<GenericScopeContext>();
+			if (closure != null && closure.IsCaptured(variable))
+			{
+				var field = closure.GetOrDefineField(variable, type);
+				il.Emit(OpCodes.Ldarg_0);
+				il.Emit(OpCodes.Ldfld, closure.ClosureField);
+				il.Emit(asAddress ? OpCodes.Ldflda : OpCodes.Ldfld, field);
+				return true;
+			}
+			if (variable is PLocalVariable)
+			{
+				LocalBuilder local;
+				if (!((EmitContext)scope).TryGetLocal((PLocalVariable)variable, out local))
+				{
+					// A variable read before any store gets its slot here and reads its default.
+					local = scope.DeclareLocal(il, type, (PLocalVariable)variable);
+				}
+				il.Emit(asAddress ? OpCodes.Ldloca : OpCodes.Ldloc, local);
+			}
+			else if (variable is PArgVariable)
+			{
+				var argument = (PArgVariable)variable;
+				var index = scope.GetArgIndex(argument);
+				if (asAddress && !argument.IsByRef)
+				{
+					il.Emit(OpCodes.Ldarga, index);
+					return true;
+				}
+				ILEmitHelper.EmitLoadArgument(il, index);
+				if (argument.IsByRef && !asAddress)
+				{
+					値をポインタ化する(il, type, false);
+				}
+			}
+			else if (variable is フィールド変数定義)
+			{
+				var field = scope.GetFieldBuilder((フィールド変数定義)variable);
+				if (field.IsStatic)
+				{
+					il.Emit(asAddress ? OpCodes.Ldsflda : OpCodes.Ldsfld, field);
+					return true;
+				}
+				il.Emit(OpCodes.Ldarg_0);
+				if (closure != null)
+				{
+					il.Emit(OpCodes.Ldfld, closure.ClosureField);
+				}
+				il.Emit(asAddress ? OpCodes.Ldflda : OpCodes.Ldfld, field);
+			}
+			else
+			{
+				il.Emit(OpCodes.Ldnull);
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Reads (store false) or writes (store true) a value of the given type through the address
+		/// on the stack.
+		/// </summary>
+		private void 値をポインタ化する(ILGenerator il, Type type, bool store)
+		{
+			il.Emit(store ? OpCodes.Stobj : OpCodes.Ldobj, type);
+		}
+
+		private bool EmitArrayLiteral(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			EmitPhraseArray(il, scope, ((配列句)phrase).ActualPhrases, WKTypes.Object);
+			il.Emit(OpCodes.Newobj, WKTypes.配列.GetConstructor(new Type[] { WKTypes.ArrayObject }));
+			return true;
+		}
+
+		private bool EmitJoinedText(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			il.Emit(OpCodes.Ldstr, string.Empty);
+			foreach (IPhrase part in ((連結文字列句)phrase).phrases)
+			{
+				if (part == null || PPhrase.IsWhiteSpace(part) || part is アンパサンド字句)
+				{
+					continue;
+				}
+				EmitConvertedPhrase(il, part, WKTypes.String, scope);
+				il.Emit(OpCodes.Call, typeof(string).GetMethod("Concat", new Type[] { typeof(string), typeof(string) }));
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// A sentence (a call by its verb and particles) goes through the scope's dynamic call.
+		/// </summary>
+		private bool EmitSentenceCall(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			return EmitPrototypeCall(il, phrase, phrase as IPrototypeExpression, scope, false);
+		}
+		#endregion
+
+		#region 演算
+		private bool EmitBinaryExpression(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			var expression = (二項演算式)phrase;
+			var resultType = GetEmitteringPType(phrase, scope);
+			var compare = expression.OperatorPhrase as ICompareOperator;
+			if (compare != null)
+			{
+				if (compare.CompareType == OperatorTypes.And || compare.CompareType == OperatorTypes.Or)
+				{
+					// The right side is evaluated only when the left side does not decide.
+					var end = il.DefineLabel();
+					EmitConvertedPhrase(il, expression.LeftPhrase, WKTypes.Boolean, scope);
+					il.Emit(OpCodes.Dup);
+					il.Emit(compare.CompareType == OperatorTypes.Or ? OpCodes.Brtrue : OpCodes.Brfalse, end);
+					il.Emit(OpCodes.Pop);
+					EmitConvertedPhrase(il, expression.RightPhrase, WKTypes.Boolean, scope);
+					il.MarkLabel(end);
+				}
+				else
+				{
+					EmitComparison(il, scope, expression.LeftPhrase, expression.RightPhrase, compare.CompareType);
+				}
+				EmitConversion(il, resultType, WKTypes.Boolean);
+				return true;
+			}
+			var leftType = expression.LeftPhrase.GetPType();
+			var rightType = expression.RightPhrase.GetPType();
+			bool numbers = leftType != null && leftType.IsNumberType && rightType != null && rightType.IsNumberType;
+			if (expression.OperatorPhrase is PowerOperatorToken)
+			{
+				EmitConvertedPhrase(il, expression.LeftPhrase, WKTypes.Double, scope);
+				EmitConvertedPhrase(il, expression.RightPhrase, WKTypes.Double, scope);
+				il.Emit(OpCodes.Call, typeof(Math).GetMethod("Pow"));
+				EmitConversion(il, resultType, WKTypes.Double);
+				return true;
+			}
+			var operatorType = GetOperatorType(expression.OperatorPhrase);
+			if (operatorType == OperatorTypes.Plus && !numbers)
+			{
+				// ＋ joins anything that is not two numbers as text.
+				EmitConvertedPhrase(il, expression.LeftPhrase, WKTypes.String, scope);
+				EmitConvertedPhrase(il, expression.RightPhrase, WKTypes.String, scope);
+				il.Emit(OpCodes.Call, typeof(string).GetMethod("Concat", new Type[] { typeof(string), typeof(string) }));
+				EmitConversion(il, resultType, WKTypes.String);
+				return true;
+			}
+			// Whole numbers count in long, everything else in double; ÷ always gives a real
+			// quotient and 除余算 (the whole quotient) is floored.
+			bool whole = IsWholeNumber(GetEmitteringPType(expression.LeftPhrase, scope)) && IsWholeNumber(GetEmitteringPType(expression.RightPhrase, scope))
+				&& !(operatorType == OperatorTypes.Divide && !(expression.OperatorPhrase is 除余算演算子字句));
+			var operandType = whole ? WKTypes.Long : WKTypes.Double;
+			EmitConvertedPhrase(il, expression.LeftPhrase, operandType, scope);
+			EmitConvertedPhrase(il, expression.RightPhrase, whole && (operatorType == OperatorTypes.LeftShift || operatorType == OperatorTypes.RightShift) ? WKTypes.Int : operandType, scope);
+			switch (operatorType)
+			{
+				case OperatorTypes.Plus: il.Emit(OpCodes.Add); break;
+				case OperatorTypes.Minus: il.Emit(OpCodes.Sub); break;
+				case OperatorTypes.Multiply: il.Emit(OpCodes.Mul); break;
+				case OperatorTypes.Divide:
+					il.Emit(OpCodes.Div);
+					if (!whole && expression.OperatorPhrase is 除余算演算子字句)
+					{
+						il.Emit(OpCodes.Call, typeof(Math).GetMethod("Floor", new Type[] { typeof(double) }));
+					}
+					break;
+				case OperatorTypes.Remainder: il.Emit(OpCodes.Rem); break;
+				case OperatorTypes.LeftShift: il.Emit(OpCodes.Shl); break;
+				case OperatorTypes.RightShift: il.Emit(OpCodes.Shr); break;
+				default:
+					RaiseCompileBreak(StringTable.CachedString193(), expression.OperatorPhrase.ActualText, (EmitContext)scope, phrase.Range);
+					break;
+			}
+			EmitConversion(il, resultType, operandType);
+			return true;
+		}
+
+		private static bool IsWholeNumber(Type type)
+		{
+			return type == WKTypes.Int || type == WKTypes.Long || type == WKTypes.Short;
+		}
+
+		/// <summary>The arithmetic the operator token stands for (as the interpreter reads it).</summary>
+		private static OperatorTypes GetOperatorType(IPhrase operatorPhrase)
+		{
+			if (operatorPhrase is 加算演算子字句) return OperatorTypes.Plus;
+			if (operatorPhrase is 減算演算子字句) return OperatorTypes.Minus;
+			if (operatorPhrase is 乗算演算子字句) return OperatorTypes.Multiply;
+			if (operatorPhrase is 除算演算子字句 || operatorPhrase is 除余算演算子字句) return OperatorTypes.Divide;
+			if (operatorPhrase is 剰演算子字句) return OperatorTypes.Remainder;
+			if (operatorPhrase is 左シフト演算子) return OperatorTypes.LeftShift;
+			if (operatorPhrase is 右シフト演算子) return OperatorTypes.RightShift;
+			return OperatorTypes.None;
+		}
+
+		/// <summary>
+		/// Compares two values as script values and leaves a bool.
+		/// </summary>
+		private void EmitComparison(ILGenerator il, ScopeContext scope, IPhrase left, IPhrase right, OperatorTypes compareType)
+		{
+			EmitConvertedPhrase(il, left, WKTypes.ILanderoValue, scope);
+			EmitConvertedPhrase(il, right, WKTypes.ILanderoValue, scope);
+			ILUtils.EmitFastInt(il, (int)compareType);
+			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("Compare", new Type[] { WKTypes.ILanderoValue, WKTypes.ILanderoValue, typeof(OperatorTypes) }));
+		}
+
+		private bool EmitSigned(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			var signed = (符号付き句)phrase;
+			var resultType = GetEmitteringPType(phrase, scope);
+			EmitConvertedPhrase(il, signed.Expr, WKTypes.ILanderoValue, scope);
+			if (signed.Prefix is 減算演算子字句)
+			{
+				il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("Negate"));
+			}
+			EmitConversion(il, resultType, WKTypes.ILanderoValue);
+			return true;
+		}
+
+		private bool EmitNotCondition(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			EmitConvertedPhrase(il, ((否定条件句)phrase).式句, WKTypes.Boolean, scope);
+			il.Emit(OpCodes.Ldc_I4_0);
+			il.Emit(OpCodes.Ceq);
+			return true;
+		}
+		#endregion
+
+		#region 値の変換
+		/// <summary>
+		/// Converts the value on the stack from one managed type to another: boxing for object,
+		/// the script value wrap for ILanderoValue, numeric widening or narrowing between numbers,
+		/// and PConverter for everything else.
+		/// </summary>
+		private static void EmitConversion(ILGenerator il, Type to, Type from)
+		{
+			if (to == null || to == WKTypes.Void || to == from || to.IsGenericParameter)
+			{
+				return;
+			}
+			if (from == null || from == WKTypes.Void)
+			{
+				from = WKTypes.Object;
+			}
+			if (to.IsAssignableFrom(from))
+			{
+				if (from.IsValueType && !to.IsValueType)
+				{
+					il.Emit(OpCodes.Box, from);
+				}
+				return;
+			}
+			if (to.IsPrimitive && from.IsPrimitive)
+			{
+				if (to == WKTypes.Int || to == WKTypes.Boolean) il.Emit(OpCodes.Conv_I4);
+				else if (to == WKTypes.Long) il.Emit(OpCodes.Conv_I8);
+				else if (to == WKTypes.Short) il.Emit(OpCodes.Conv_I2);
+				else if (to == WKTypes.Float) il.Emit(OpCodes.Conv_R4);
+				else if (to == WKTypes.Double) il.Emit(OpCodes.Conv_R8);
+				return;
+			}
+			if (from.IsValueType)
+			{
+				il.Emit(OpCodes.Box, from);
+			}
+			if (to == WKTypes.ILanderoValue)
+			{
+				il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("ToLanderoValue"));
+			}
+			else if (to == WKTypes.String)
+			{
+				il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("ToString", new Type[] { typeof(object) }));
+			}
+			else if (WKTypes.ILanderoClass.IsAssignableFrom(to) && !to.IsValueType)
+			{
+				il.Emit(OpCodes.Call, GetGenericConverter("CastTo").MakeGenericMethod(to));
+			}
+			else
+			{
+				il.Emit(OpCodes.Call, GetGenericConverter("ConvertTo").MakeGenericMethod(to));
+			}
+		}
+
+		private static MethodInfo GetGenericConverter(string name)
+		{
+			foreach (var method in typeof(PConverter).GetMethods())
+			{
+				if (method.Name == name && method.IsGenericMethodDefinition)
+				{
+					return method;
+				}
+			}
+			return null;
+		}
+		#endregion
+
+		#region 制御文
+		/// <summary>
+		/// Emits a phrase as a condition (a bool).
+		/// </summary>
+		private void EmitCondition(ILGenerator il, IPhrase condition, ScopeContext scope)
+		{
+			EmitConvertedPhrase(il, condition, WKTypes.Boolean, scope);
+		}
+
+		/// <summary>
+		/// Emits statements in a nested scope that keeps the given jump targets.
+		/// </summary>
+		private void EmitBlock(ILGenerator il, StatementCollection statements, ScopeContext scope, Label exitLabel, Label entryLabel)
+		{
+			var block = new LocalScopeContext(scope);
+			block.ExitLabel = exitLabel;
+			block.EntryLabel = entryLabel;
+			EmitStatement(il, statements, block);
+		}
+
+		/// <summary>
+		/// もし: the cases in order (でない cases inverted), then the else case.
+		/// </summary>
+		private void EmitIfStatement(ILGenerator il, IStatement statement, ScopeContext scope)
+		{
+			var ifStatement = (もし文)statement;
+			var end = il.DefineLabel();
+			foreach (CaseIf caseIf in ifStatement.CaseList)
+			{
+				var next = il.DefineLabel();
+				EmitCondition(il, caseIf.Condition, scope);
+				il.Emit(caseIf.NotCondition ? OpCodes.Brtrue : OpCodes.Brfalse, next);
+				EmitBlock(il, caseIf.Statements, scope, scope.ExitLabel, scope.EntryLabel);
+				il.Emit(OpCodes.Br, end);
+				il.MarkLabel(next);
+			}
+			if (ifStatement.ElseCase != null)
+			{
+				EmitBlock(il, ifStatement.ElseCase.Statements, scope, scope.ExitLabel, scope.EntryLabel);
+			}
+			il.MarkLabel(end);
+		}
+
+		/// <summary>
+		/// 繰り返し: counted (LoopCount passes, or InitValue to EndValue by Steps in the CountBound
+		/// direction), while/until a condition, endless, or over each element of a collection.
+		/// 抜ける jumps to the end, 続ける to the next pass.
+		/// </summary>
+		private void EmitLoopStatement(ILGenerator il, IStatement statement, ScopeContext scope)
+		{
+			var loop = (繰り返し文)statement;
+			var check = il.DefineLabel();
+			var next = il.DefineLabel();
+			var exit = il.DefineLabel();
+			switch (loop.ForLoopType)
+			{
+				case 繰り返し文.ForTypes.Count:
+				case 繰り返し文.ForTypes.ToNumber:
+					{
+						var counter = il.DeclareLocal(WKTypes.Double);
+						var step = il.DeclareLocal(WKTypes.Double);
+						var end = il.DeclareLocal(WKTypes.Double);
+						var direction = il.DeclareLocal(WKTypes.Double);
+						var passes = il.DeclareLocal(WKTypes.Long);
+						var pass = il.DeclareLocal(WKTypes.Long);
+						if (loop.InitValue != null) EmitConvertedPhrase(il, loop.InitValue, WKTypes.Double, scope); else il.Emit(OpCodes.Ldc_R8, 1d);
+						il.Emit(OpCodes.Stloc, counter);
+						if (loop.Steps != null) EmitConvertedPhrase(il, loop.Steps, WKTypes.Double, scope); else il.Emit(OpCodes.Ldc_R8, 1d);
+						il.Emit(OpCodes.Call, typeof(Math).GetMethod("Abs", new Type[] { typeof(double) }));
+						il.Emit(OpCodes.Stloc, step);
+						il.Emit(OpCodes.Ldc_I8, -1L);
+						il.Emit(OpCodes.Stloc, passes);
+						if (loop.ForLoopType == 繰り返し文.ForTypes.Count)
+						{
+							if (loop.LoopCount != null)
+							{
+								EmitConvertedPhrase(il, loop.LoopCount, WKTypes.Long, scope);
+								il.Emit(OpCodes.Stloc, passes);
+							}
+							il.Emit(OpCodes.Ldc_R8, loop.CountBound < 0 ? -1d : 1d);
+						}
+						else
+						{
+							EmitConvertedPhrase(il, loop.EndValue, WKTypes.Double, scope);
+							il.Emit(OpCodes.Stloc, end);
+							if (loop.CountBound != 0)
+							{
+								il.Emit(OpCodes.Ldc_R8, loop.CountBound < 0 ? -1d : 1d);
+							}
+							else
+							{
+								// Up unless the end lies below the start.
+								var up = il.DefineLabel();
+								var set = il.DefineLabel();
+								il.Emit(OpCodes.Ldloc, end);
+								il.Emit(OpCodes.Ldloc, counter);
+								il.Emit(OpCodes.Bge, up);
+								il.Emit(OpCodes.Ldc_R8, -1d);
+								il.Emit(OpCodes.Br, set);
+								il.MarkLabel(up);
+								il.Emit(OpCodes.Ldc_R8, 1d);
+								il.MarkLabel(set);
+							}
+						}
+						il.Emit(OpCodes.Stloc, direction);
+						il.Emit(OpCodes.Ldc_I8, 0L);
+						il.Emit(OpCodes.Stloc, pass);
+
+						il.MarkLabel(check);
+						var bounded = il.DefineLabel();
+						var body = il.DefineLabel();
+						il.Emit(OpCodes.Ldloc, passes);
+						il.Emit(OpCodes.Ldc_I8, 0L);
+						il.Emit(OpCodes.Blt, bounded);
+						il.Emit(OpCodes.Ldloc, pass);
+						il.Emit(OpCodes.Ldloc, passes);
+						il.Emit(OpCodes.Bge, exit);
+						il.Emit(OpCodes.Br, body);
+						il.MarkLabel(bounded);
+						if (loop.ForLoopType == 繰り返し文.ForTypes.ToNumber)
+						{
+							var down = il.DefineLabel();
+							il.Emit(OpCodes.Ldloc, direction);
+							il.Emit(OpCodes.Ldc_R8, 0d);
+							il.Emit(OpCodes.Blt, down);
+							il.Emit(OpCodes.Ldloc, counter);
+							il.Emit(OpCodes.Ldloc, end);
+							il.Emit(OpCodes.Bgt, exit);
+							il.Emit(OpCodes.Br, body);
+							il.MarkLabel(down);
+							il.Emit(OpCodes.Ldloc, counter);
+							il.Emit(OpCodes.Ldloc, end);
+							il.Emit(OpCodes.Blt, exit);
+						}
+						il.MarkLabel(body);
+						if (loop.CountVariable != null)
+						{
+							var value = new ConvertedLocalLoader();
+							value.Il = il;
+							value.Local = counter;
+							句へ代入する(il, loop.CountVariable, new Action<Type>(value.EmitConvertedLocal), scope);
+						}
+						EmitBlock(il, loop.Statements, scope, exit, next);
+						il.MarkLabel(next);
+						il.Emit(OpCodes.Ldloc, counter);
+						il.Emit(OpCodes.Ldloc, direction);
+						il.Emit(OpCodes.Ldloc, step);
+						il.Emit(OpCodes.Mul);
+						il.Emit(OpCodes.Add);
+						il.Emit(OpCodes.Stloc, counter);
+						il.Emit(OpCodes.Ldloc, pass);
+						il.Emit(OpCodes.Ldc_I8, 1L);
+						il.Emit(OpCodes.Add);
+						il.Emit(OpCodes.Stloc, pass);
+						il.Emit(OpCodes.Br, check);
+						break;
+					}
+				case 繰り返し文.ForTypes.While:
+				case 繰り返し文.ForTypes.Until:
+					il.MarkLabel(check);
+					il.MarkLabel(next);
+					EmitCondition(il, loop.Condition, scope);
+					il.Emit(loop.ForLoopType == 繰り返し文.ForTypes.While ? OpCodes.Brfalse : OpCodes.Brtrue, exit);
+					EmitBlock(il, loop.Statements, scope, exit, next);
+					il.Emit(OpCodes.Br, check);
+					break;
+				case 繰り返し文.ForTypes.Each:
+					{
+						// Each element becomes the counter variable's value and the current value
+						// (それ) of the pass.
+						var enumerator = il.DeclareLocal(typeof(IEnumerator));
+						var element = new BlockState();
+						element.Local = il.DeclareLocal(WKTypes.Object);
+						EmitConvertedPhrase(il, loop.IterateArray, WKTypes.Object, scope);
+						il.Emit(OpCodes.Castclass, typeof(IEnumerable));
+						il.Emit(OpCodes.Callvirt, typeof(IEnumerable).GetMethod("GetEnumerator"));
+						il.Emit(OpCodes.Stloc, enumerator);
+						il.MarkLabel(check);
+						il.MarkLabel(next);
+						il.Emit(OpCodes.Ldloc, enumerator);
+						il.Emit(OpCodes.Callvirt, typeof(IEnumerator).GetMethod("MoveNext"));
+						il.Emit(OpCodes.Brfalse, exit);
+						il.Emit(OpCodes.Ldloc, enumerator);
+						il.Emit(OpCodes.Callvirt, typeof(IEnumerator).GetProperty("Current").GetGetMethod());
+						il.Emit(OpCodes.Stloc, element.Local);
+						if (loop.CountVariable != null)
+						{
+							var value = new ConvertedLocalLoader();
+							value.Il = il;
+							value.Local = element.Local;
+							句へ代入する(il, loop.CountVariable, new Action<Type>(value.EmitConvertedLocal), scope);
+						}
+						var block = new LocalScopeContext(scope);
+						block.ExitLabel = exit;
+						block.EntryLabel = next;
+						block.SetScope(new TypeEmitter(element.EmitLoadTemp));
+						EmitStatement(il, loop.Statements, block);
+						il.Emit(OpCodes.Br, check);
+						break;
+					}
+				default:
+					il.MarkLabel(check);
+					il.MarkLabel(next);
+					EmitBlock(il, loop.Statements, scope, exit, next);
+					il.Emit(OpCodes.Br, check);
+					break;
+			}
+			il.MarkLabel(exit);
+		}
+
+		/// <summary>
+		/// 代入文 and its verb and property forms: the right side is stored into the left side.
+		/// </summary>
+		private void EmitAssignStatement(ILGenerator il, IStatement statement, ScopeContext scope)
+		{
+			if (statement is 代入文)
+			{
+				句へ代入する(il, ((代入文)statement).Left, ((代入文)statement).Right, scope);
+			}
+			else if (statement is AssignVerbStatement)
+			{
+				句へ代入する(il, ((AssignVerbStatement)statement).左辺, ((AssignVerbStatement)statement).右辺, scope);
+			}
+			else if (statement is SetPropertyValueStatement)
+			{
+				句へ代入する(il, ((SetPropertyValueStatement)statement).対象, ((SetPropertyValueStatement)statement).内容, scope);
+			}
+		}
+
+		/// <summary>
+		/// 分岐: not emitted yet; reported as a compile break.
+		/// </summary>
+		private void EmitSwitchStatement(ILGenerator il, IStatement statement, ScopeContext scope)
+		{
+			RaiseCompileBreak(StringTable.CachedString193(), statement.Text, (EmitContext)scope, statement.Range);
+		}
+
+		/// <summary>
+		/// 例外監視: the watched statements in a try block; the 発生した場合 statements in its catch.
+		/// </summary>
+		private void EmitTryStatement(ILGenerator il, IStatement statement, ScopeContext scope)
+		{
+			var tryStatement = (TryCatchStatement)statement;
+			var end = il.BeginExceptionBlock();
+			var watched = new LocalScopeContext(scope);
+			EmitStatement(il, tryStatement.TryStatements, watched);
+			il.BeginCatchBlock(typeof(Exception));
+			il.Emit(OpCodes.Pop);
+			if (tryStatement.CatchStatements != null)
+			{
+				EmitStatement(il, tryStatement.CatchStatements, new LocalScopeContext(scope));
+			}
+			il.EndExceptionBlock();
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,324 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Reflection.Emit;
+using App.Text;
+using CodeGen;
+using CodeGen.Scopes;
+using Landero.CoreLibrary;
+using Landero.Model;
+using Landero.Model.Statement;
+using Landero.TypeModel;
+
+namespace Landero.Compiler
+{
+	/// <summary>
+	/// The main part of the full compiler: its state, the tables that send each statement and phrase
+	/// kind to its emitter, and the dispatch and value conversion the other parts call. Joined from
+	/// 030's older main part (ScriptFullCompiler.cs: fields, constructor, Register*Handlers; .2.cs:
+	/// EmitStatements; .4.cs: EmitPhrase), under the names 005's parts call.
+	/// </summary>
+	public sealed partial class ScriptFullCompiler
+	{
+		#region 状態
+		/// <summary>
+		/// オプションパラメータ
+		/// </summary>
+		public CompileOptions Options = new CompileOptions();
+
+		/// <summary>
+		/// コンパイルエラーが発生したときのハンドラ
+		/// </summary>
+		public event CompileErrorHandler CompileError
+		{
+			add { breakHandler += value; }
+			remove { breakHandler -= value; }
+		}
+
+		private CompileErrorHandler breakHandler;
+		private int breakCount;
+		private int warningCount;
+
+		private ModuleBuilder moduleBuilder;
+		private TypeBuilder mainTypeBuilder;
+		private TypeBuilder globalTypeBuilder;
+		private TypeBuilder stringArrayTypeBuilder;
+		private FieldBuilder hostField;
+		private ILGenerator constructorIl;
+		private ILGenerator staticConstructorIl;
+		private MethodBuilder initMethod;
+		private LanderoFile rootFile;
+
+		private readonly Dictionary<PType, FieldBuilder> staticFieldsByType = new Dictionary<PType, FieldBuilder>();
+		private readonly Dictionary<Procedure, MethodBuilder> procedureBuilders = new Dictionary<Procedure, MethodBuilder>();
+		private readonly Dictionary<Construct, TypeContext> constructBuilders = new Dictionary<Construct, TypeContext>();
+		/// <summary>
+		/// A constructor builder for each constructor procedure, whatever its parameters.
+		/// </summary>
+		private readonly Dictionary<FixedProcedure, ConstructorBuilder> fixedProcedureConstructors = new Dictionary<FixedProcedure, ConstructorBuilder>();
+		/// <summary>
+		/// The parameterless constructor of each construct that declares none.
+		/// </summary>
+		private readonly Dictionary<Construct, ConstructorBuilder> constructConstructors = new Dictionary<Construct, ConstructorBuilder>();
+		private readonly Dictionary<ConstructEvent, FieldBuilder> eventFields = new Dictionary<ConstructEvent, FieldBuilder>();
+		/// <summary>
+		/// Closed generic array types made for script arrays, with the script array each stands for.
+		/// </summary>
+		private readonly Dictionary<Type, PTypeArray> managedTypeMap = new Dictionary<Type, PTypeArray>();
+		private readonly HashSet<PType> pluginGlobalTypes = new HashSet<PType>();
+		private readonly List<TypeContext> pendingTypes = new List<TypeContext>();
+		private readonly Dictionary<string, FieldBuilder> stringArrayFieldsByKey = new Dictionary<string, FieldBuilder>();
+		private readonly Dictionary<FieldBuilder, string[]> stringArrayFields = new Dictionary<FieldBuilder, string[]>();
+		private static MethodInfo callMethodInfo;
+		private static MethodInfo callWithResultMethodInfo;
+
+		private readonly DelegateList<StatementEmitDelegate> statementEmitters = new DelegateList<StatementEmitDelegate>();
+		private readonly DelegateList<PhraseEmitDelegate> phraseEmitters = new DelegateList<PhraseEmitDelegate>();
+		#endregion
+
+		public ScriptFullCompiler()
+		{
+			// Both tables are filled here, before any compile call can use them.
+			RegisterStatementEmitters();
+			RegisterPhraseEmitters();
+		}
+
+		/// <summary>
+		/// The statement kinds the parser produces (the interpreter's table in ScriptEngine keys the
+		/// same kinds).
+		/// </summary>
+		private void RegisterStatementEmitters()
+		{
+			statementEmitters.Add(PhraseTypes.もし文, EmitIfStatement);
+			statementEmitters.Add(PhraseTypes.繰り返し文, EmitLoopStatement);
+			statementEmitters.Add(PhraseTypes.分岐文, EmitSwitchStatement);
+			statementEmitters.Add(PhraseTypes.代入文, EmitAssignStatement);
+			statementEmitters.Add(PhraseTypes.変える文, 変える文を出力する);
+			statementEmitters.Add(PhraseTypes.AssignVerbStatement, EmitAssignStatement);
+			statementEmitters.Add(PhraseTypes.SetPropertyValueStatement, EmitAssignStatement);
+			statementEmitters.Add(PhraseTypes.返す文, 返す文を出力する);
+			statementEmitters.Add(PhraseTypes.抜け出す文, 抜ける文を出力する);
+			statementEmitters.Add(PhraseTypes.続ける文, 続ける文を出力する);
+			statementEmitters.Add(PhraseTypes.TryCatchStatement, EmitTryStatement);
+			statementEmitters.Add(PhraseTypes.対象限定文, 対象限定文を出力する);
+			statementEmitters.Add(PhraseTypes.使う文, 参照文を出力する);
+			statementEmitters.Add(PhraseTypes.AssignEventStatement, 代入する文);
+			// Blocks ends, comments and layout emit nothing.
+			StatementEmitDelegate nothing = (il, statement, scope) => { };
+			statementEmitters.Add(PhraseTypes.ブロック終了文, nothing);
+			statementEmitters.Add(PhraseTypes.アノテーション文, nothing);
+			statementEmitters.Add(PhraseTypes.コメント字句, nothing);
+			statementEmitters.Add(PhraseTypes.一行コメント字句, nothing);
+			statementEmitters.Add(PhraseTypes.改行字句, nothing);
+			statementEmitters.Add(PhraseTypes.空白字句, nothing);
+			statementEmitters.Add(PhraseTypes.インデント空白, nothing);
+			statementEmitters.Add(PhraseTypes.句点字句, nothing);
+		}
+
+		private void RegisterPhraseEmitters()
+		{
+			phraseEmitters.Add(PhraseTypes.StaticCall, EmitProcedureCallDefault);
+			phraseEmitters.Add(PhraseTypes.DynamicCall, EmitProcedureCall);
+			phraseEmitters.Add(PhraseTypes.DynamicCall2, EmitDynamicCall);
+			phraseEmitters.Add(PhraseTypes.NoArgsProcedureCall, EmitNoArgsCall);
+			phraseEmitters.Add(PhraseTypes.Sentence, EmitSentenceCall);
+			phraseEmitters.Add(PhraseTypes.レシーバ呼出句, EmitSentenceCall);
+			phraseEmitters.Add(PhraseTypes.NumberTokenInt, EmitNumberToken);
+			phraseEmitters.Add(PhraseTypes.NumberTokenLong, EmitNumberToken);
+			phraseEmitters.Add(PhraseTypes.NumberTokenFloat, EmitNumberToken);
+			phraseEmitters.Add(PhraseTypes.NumberTokenDouble, EmitNumberToken);
+			phraseEmitters.Add(PhraseTypes.NumberTokenDecimal, EmitNumberToken);
+			phraseEmitters.Add(PhraseTypes.文字列定数句, EmitText);
+			phraseEmitters.Add(PhraseTypes.文字列字句片, EmitText);
+			phraseEmitters.Add(PhraseTypes.文字列定数字句, EmitText);
+			phraseEmitters.Add(PhraseTypes.StringToken, EmitText);
+			phraseEmitters.Add(PhraseTypes.定型句, EmitText);
+			phraseEmitters.Add(PhraseTypes.未知語, EmitText);
+			phraseEmitters.Add(PhraseTypes.BooleanTrueToken, (il, phrase, scope) => { il.Emit(OpCodes.Ldc_I4_1); return true; });
+			phraseEmitters.Add(PhraseTypes.BooleanFalseToken, (il, phrase, scope) => { il.Emit(OpCodes.Ldc_I4_0); return true; });
+			phraseEmitters.Add(PhraseTypes.無字句, (il, phrase, scope) => { il.Emit(OpCodes.Ldnull); return true; });
+			phraseEmitters.Add(PhraseTypes.検書句, EmitItValue);
+			phraseEmitters.Add(PhraseTypes.それ代名詞字句, EmitItValue);
+			phraseEmitters.Add(PhraseTypes.これ代名詞字句, (il, phrase, scope) => { il.Emit(OpCodes.Ldarg_0); return true; });
+			phraseEmitters.Add(PhraseTypes.自分代名詞字句, (il, phrase, scope) => { il.Emit(OpCodes.Ldarg_0); return true; });
+			phraseEmitters.Add(PhraseTypes.VariableToken, EmitVariable);
+			phraseEmitters.Add(PhraseTypes.変数宣言句, EmitVariable);
+			phraseEmitters.Add(PhraseTypes.丸囲い句, EmitInnerPhrase);
+			phraseEmitters.Add(PhraseTypes.DoubleQuotedPhrase, EmitInnerPhrase);
+			phraseEmitters.Add(PhraseTypes.実補語句, (il, phrase, scope) => { EmitPhrase(il, ((実補語句)phrase).Expression, scope); return true; });
+			phraseEmitters.Add(PhraseTypes.複文句, EmitCompoundStatement);
+			phraseEmitters.Add(PhraseTypes.複文条件句, EmitCompoundCondition);
+			phraseEmitters.Add(PhraseTypes.二項演算式, EmitBinaryExpression);
+			phraseEmitters.Add(PhraseTypes.符号付き句, EmitSigned);
+			phraseEmitters.Add(PhraseTypes.否定条件句, EmitNotCondition);
+			phraseEmitters.Add(PhraseTypes.連結文字列句, EmitJoinedText);
+			phraseEmitters.Add(PhraseTypes.配列句, EmitArrayLiteral);
+			phraseEmitters.Add(PhraseTypes.ObjectAccess, EmitObjectAccess);
+			phraseEmitters.Add(PhraseTypes.設定項目アクセス句, EmitSettingAccess);
+			phraseEmitters.Add(PhraseTypes.インデクサアクセス句, EmitIndexerAccess);
+			phraseEmitters.Add(PhraseTypes.零インデクサアクセス句, EmitZeroIndexerAccess);
+			phraseEmitters.Add(PhraseTypes.MathIndexerAccessPhrase, EmitMathIndexerAccess);
+			phraseEmitters.Add(PhraseTypes.序数詞句, EmitOrdinalIndex);
+			phraseEmitters.Add(PhraseTypes.主序数詞句, (il, phrase, scope) => { EmitOrdinalReceiver(il, scope, (主序数詞句)phrase); return true; });
+			phraseEmitters.Add(PhraseTypes.OrdinalVerb, EmitOrdinalVerb);
+			phraseEmitters.Add(PhraseTypes.BaseNoun, EmitVerbPhrase);
+			phraseEmitters.Add(PhraseTypes.ComplementBaseNoun, EmitComplementNoun);
+			phraseEmitters.Add(PhraseTypes.MultipleParticleDummy, EmitMultiplexArray);
+		}
+
+		#region 文と句の振り分け
+		/// <summary>
+		/// Emits each statement in order and stops once the scope is closed (after a return or a
+		/// jump), so nothing after it is emitted.
+		/// </summary>
+		internal void EmitStatement(ILGenerator il, StatementCollection statements, ScopeContext scope)
+		{
+			for (int i = 0; i < statements.Count; i++)
+			{
+				if (scope.IsClosed)
+				{
+					break;
+				}
+				EmitStatement(il, statements[i], scope);
+			}
+		}
+
+		private void EmitStatement(ILGenerator il, IStatement statement, ScopeContext scope)
+		{
+			StatementEmitDelegate emitter;
+			if (statementEmitters.TryGetValue(statement.PhraseType, out emitter))
+			{
+				emitter(il, statement, scope);
+				return;
+			}
+			var phrase = statement as IPhrase;
+			PhraseEmitDelegate phraseEmitter;
+			if (phrase != null && phraseEmitters.TryGetValue(statement.PhraseType, out phraseEmitter))
+			{
+				var valueType = GetEmitteringPType(phrase, scope);
+				// A true result means the handler left a value on the stack. It becomes the value
+				// later statements read as それ, held in a temporary.
+				if (phraseEmitter(il, phrase, scope) && valueType != WKTypes.Void)
+				{
+					var state = new BlockState();
+					state.Local = scope.DeclareTemp(il, valueType);
+					il.Emit(OpCodes.Stloc, state.Local);
+					scope.SetScope(new TypeEmitter(state.EmitLoadTemp));
+				}
+				return;
+			}
+			RaiseCompileBreak(StringTable.CachedString193(), statement.Text, (EmitContext)scope, statement.Range);
+		}
+
+		/// <summary>
+		/// Emits a phrase and leaves its value, of the type GetEmitteringPType gives, on the stack.
+		/// </summary>
+		private void EmitPhrase(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			if (phrase == null)
+			{
+				il.Emit(OpCodes.Ldnull);
+				return;
+			}
+			PhraseEmitDelegate emitter;
+			if (phraseEmitters.TryGetValue(phrase.PhraseType, out emitter))
+			{
+				// A false return means the handler produced no value, so null is pushed in its place.
+				if (!emitter(il, phrase, scope))
+				{
+					il.Emit(OpCodes.Ldnull);
+				}
+				return;
+			}
+			RaiseCompileBreak(StringTable.CachedString193(), phrase.Text, (EmitContext)scope, phrase.Range);
+			il.Emit(OpCodes.Ldnull);
+		}
+
+		/// <summary>
+		/// The managed type of the value EmitPhrase leaves for the phrase.
+		/// </summary>
+		private Type GetEmitteringPType(IPhrase phrase, ScopeContext scope)
+		{
+			if (phrase == null || phrase is 無字句)
+			{
+				return WKTypes.Object;
+			}
+			if (phrase is EmptyPhrase || phrase is それ代名詞字句)
+			{
+				return scope.GetScope() == null ? WKTypes.Object : scope.GetStorageType();
+			}
+			if (phrase is 囲い句)
+			{
+				return GetEmitteringPType(((囲い句)phrase).ActualPhrase, scope);
+			}
+			if (phrase is 実補語句)
+			{
+				return GetEmitteringPType(((実補語句)phrase).Expression, scope);
+			}
+			if (phrase is 数値字句)
+			{
+				return ((数値字句)phrase).GetType().GetGenericArguments()[0];
+			}
+			if (phrase is 真偽値字句 || phrase is 否定条件句)
+			{
+				return WKTypes.Boolean;
+			}
+			switch (phrase.PhraseType)
+			{
+				case PhraseTypes.文字列定数句:
+				case PhraseTypes.文字列字句片:
+				case PhraseTypes.文字列定数字句:
+				case PhraseTypes.StringToken:
+				case PhraseTypes.定型句:
+				case PhraseTypes.未知語:
+				case PhraseTypes.連結文字列句:
+					return WKTypes.String;
+				case PhraseTypes.これ代名詞字句:
+				case PhraseTypes.自分代名詞字句:
+					return scope.GetStorageType();
+				case PhraseTypes.配列句:
+				case PhraseTypes.MultipleParticleDummy:
+					return WKTypes.配列;
+			}
+			if (phrase is IVariableToken)
+			{
+				return GetManagedType(((IVariableToken)phrase).Variable.ValueType);
+			}
+			return GetManagedType(phrase.GetPType());
+		}
+
+		/// <summary>
+		/// Emits a phrase converted to the given managed type; numbers written in the script are
+		/// emitted straight in that type.
+		/// </summary>
+		private void EmitConvertedPhrase(ILGenerator il, IPhrase phrase, Type type, ScopeContext scope)
+		{
+			if (type == null)
+			{
+				type = WKTypes.Object;
+			}
+			var actual = phrase is 囲い句 ? ((囲い句)phrase).ActualPhrase : phrase;
+			if (actual is 数値字句 && EmitNumberConstant(il, type, ((数値字句)actual).ToDouble()))
+			{
+				return;
+			}
+			var from = GetEmitteringPType(phrase, scope);
+			EmitPhrase(il, phrase, scope);
+			EmitConversion(il, type, from);
+		}
+
+		/// <summary>
+		/// Emits a phrase as an object (boxed when it is a value).
+		/// </summary>
+		private void TryEmitExpression(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			EmitConvertedPhrase(il, phrase, WKTypes.Object, scope);
+		}
+
+		private void TryEmitExpression(ILGenerator il, IPhrase phrase, PType type, ScopeContext scope)
+		{
+			EmitConvertedPhrase(il, phrase, GetManagedType(type), scope);
+		}
+		#endregion
+	}
+}
