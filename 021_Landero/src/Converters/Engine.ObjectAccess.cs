@@ -1023,7 +1023,10 @@ namespace Converters
             return EvaluateIndexer(receiver, ordinal, new[] { index }, false, out value);
         }
 
-        /// <summary>「A(1)」 written after a value: an element of the value's indexer or array.</summary>
+        /// <summary>
+        /// 「A(1)」 written after a value: an element of the value's indexer or array;
+        /// 「A(項目=値、…)」 sets those members of the value and gives the value.
+        /// </summary>
         internal bool EvaluateFunctionStyle(FunctionStyleBasePhrase function, out ILanderoValue value)
         {
             value = null;
@@ -1031,6 +1034,12 @@ namespace Converters
             {
                 ReportErrorWithArgs(function.FunctionName, 127, function.FunctionName.ActualText);
                 return false;
+            }
+            if (function.ParameterPhrase is 初期属性値列挙句)
+            {
+                ApplyInitializers(receiver, (初期属性値列挙句)function.ParameterPhrase);
+                value = receiver;
+                return true;
             }
             if (!EvaluateAll(function.GetElements(), out ILanderoValue[] indexes))
             {
@@ -1080,6 +1089,90 @@ namespace Converters
                 BindName(new PhraseVariable(this, creation.NamePhrase), (IPObject)value);
             }
             SetCurrentValue(value);
+            return true;
+        }
+
+        /// <summary>
+        /// 「種類(項目=値、…)」 or 「項目=値 の 種類」: a new object of the type with those members
+        /// set.
+        /// </summary>
+        internal bool EvaluateAttributedCreation(AttributedTypeNamePhrase creation, out ILanderoValue value)
+        {
+            PType type = creation.GetPType();
+            if (type.IsAbstract || !type.CanInstancing)
+            {
+                ReportErrorNumber(126, type.Name);
+                value = null;
+                return false;
+            }
+            value = CreateInitializedInstance(type, false, creation.Assigns);
+            return value != null;
+        }
+
+        /// <summary>
+        /// 「項目=値、…」 standing alone: sets those members of the current value (それ) and gives
+        /// it.
+        /// </summary>
+        internal bool EvaluateInitializers(初期属性値列挙句 initializers, out ILanderoValue value)
+        {
+            value = CurrentValue();
+            if (value == null)
+            {
+                ReportErrorWithArgs(initializers, 119, initializers.ActualText);
+                return false;
+            }
+            ApplyInitializers(value, initializers);
+            return true;
+        }
+
+        /// <summary>
+        /// 「X!」: for a type, the shared object of the type (made on first use; its static
+        /// members live in it); for a variable, its value (the parser bound it to the global or
+        /// static variable).
+        /// </summary>
+        internal bool EvaluateStatic(静的変数式 phrase, out ILanderoValue value)
+        {
+            IPTypeToken typeToken = phrase.Inner as IPTypeToken;
+            if (typeToken == null)
+            {
+                return EvaluateAny(phrase.Inner, out value);
+            }
+            PType type = typeToken.LanderoType;
+            if (!Engine.RootScope.a.TryGetValue(type, out value) || value == null)
+            {
+                value = CreateInstanceOfType(type, true);
+                Engine.RootScope.a[type] = value;
+            }
+            return value != null;
+        }
+
+        /// <summary>
+        /// A property written after its receiver (the older postfix form): the property the
+        /// parser found, else the one of that name on the receiver's type.
+        /// </summary>
+        internal bool EvaluatePostfixAccess(過去後置アクセス句 access, out ILanderoValue value)
+        {
+            value = null;
+            if (!EvaluatePhrase(access.ReceiverPhrase, out ILanderoValue receiver) || receiver == null)
+            {
+                ReportErrorWithArgs(access.ReceiverPhrase, 119, access.ReceiverPhrase.ActualText);
+                return false;
+            }
+            IPPropertyInfo property = access.MemberPhrase is 設定項目名字句 ? ((設定項目名字句)access.MemberPhrase).PropertyInfo : null;
+            if (property == null || !property.DeclaringType.IsAssignable(receiver.LanderoType))
+            {
+                receiver.LanderoType.TryGetPropertyInfo(access.MemberPhrase.ActualText, out property);
+            }
+            if (property == null)
+            {
+                ReportErrorWithArgs(access.MemberPhrase, 127, access.MemberPhrase.ActualText);
+                return false;
+            }
+            if (!CheckAccess(property))
+            {
+                return false;
+            }
+            value = receiver.LanderoType.GetPropertyValue(receiver, property, this);
             return true;
         }
     }

@@ -120,6 +120,16 @@ namespace Converters
                 instance = type.CreateInstance(Engine, flag, arguments);
             }
 
+            ApplyInitializers(instance, initializers);
+            return instance;
+        }
+
+        /// <summary>
+        /// Sets the properties and fields the initializers name on the value, in order (the same
+        /// list outside a creation, 「値(項目=値、…)」, sets them on an existing value).
+        /// </summary>
+        internal void ApplyInitializers(ILanderoValue instance, 初期属性値列挙句 initializers)
+        {
             PType instanceType = instance.LanderoType;
             foreach (IPhrase phrase in initializers.Phrases)
             {
@@ -154,8 +164,6 @@ namespace Converters
                     instanceType.SetFieldValue(instance, (フィールド変数定義)member, fieldValue);
                 }
             }
-
-            return instance;
         }
     }
 }

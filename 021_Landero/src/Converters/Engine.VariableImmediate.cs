@@ -184,6 +184,23 @@ namespace Converters
             return value != null;
         }
 
+        /// <summary>「A～B」: the range of whole numbers from the first value to the second.</summary>
+        internal bool EvaluateRange(範囲句 range, out ILanderoValue value)
+        {
+            value = null;
+            if (!EvaluateValue(range.Begin, out ILanderoValue begin) || !EvaluateValue(range.End, out ILanderoValue end))
+            {
+                return false;
+            }
+            if (!TryGetNumber(begin, out double first, out bool _) || !TryGetNumber(end, out double last, out bool _))
+            {
+                ReportErrorWithArgs(range, 130, PConverter.ToString(begin), PConverter.ToString(end));
+                return false;
+            }
+            value = new 範囲型((int)first, (int)last);
+            return true;
+        }
+
         /// <summary>A number written in the script.</summary>
         internal static bool EvaluateNumberToken<T>(IPhrase phrase, out ILanderoValue value, bool strict, ScriptScope scope)
         {

@@ -139,15 +139,15 @@ namespace App.Text
 		internal static string CachedString250() { return Lost(250); }
 		internal static string CachedString251() { return Lost(251); }
 		internal static string CachedString252() { return Lost(252); }
-		internal static string CachedString253() { return Lost(253); }
+		internal static string CachedString253() { return "Compare"; } // 030 ScriptFullCompiler.7 static fields: CompareValuesMethod (PConverter, ILanderoValue x2 + operator), valuesEqualMethod (RdrCallSite, object x2), RuntimeCompareMethod (RuntimeHelper, name only) — the same statements as .5.cs's converterOperatorValueMethod, rdrBinaryMethod, runtimeHelperMethod
 		internal static string CachedString254() { return Lost(254); }
 		internal static string CachedString255() { return Lost(255); }
-		internal static string CachedString256() { return Lost(256); }
-		internal static string CachedString257() { return Lost(257); }
+		internal static string CachedString256() { return "CreatePTypeName"; } // 030 ScriptFullCompiler.7 CreatePTypeNameWithArgsMethod / CreatePTypeNameWithNamesAndArgsMethod (ConstructScopeIL; (string, object[]) and (string, string[], object[])) = .5.cs constructScopeStringArrayMethod / constructScopeNamedArrayMethod
+		internal static string CachedString257() { return "InvokeSimple"; } // 030 ScriptFullCompiler.7 InvokeSimpleObjectMethod / InvokeSimpleMethod (ConstructScopeIL, same flags, (object, string, object[]) and (string, object[])) = .5.cs constructScopeInvokeWithTargetMethod / constructScopeInvokeMethod
 		internal static string CachedString258() { return Lost(258); }
 		internal static string CachedString259() { return "GetStaticObject"; } // 001 ______.cs:142 (binder.GetStaticObject<T>() in the 広域種類 static constructor, ScriptFullCompiler.4.cs:60)
 		internal static string CachedString260() { return Lost(260); }
-		internal static string CachedString261() { return Lost(261); }
+		internal static string CachedString261() { return "Equals"; } // 030 ScriptFullCompiler.7 stringEqualsMethod (String.GetMethod(name, string, string)) = .5.cs stringEqualityMethod
 		internal static string CachedString262() { return Lost(262); }
 		internal static string CachedString263() { return Lost(263); }
 		internal static string CachedString264() { return Lost(264); }

@@ -605,7 +605,7 @@ namespace Landero.Compiler
 			il.Emit(OpCodes.Castclass, typeof(Exception));
 			il.Emit(OpCodes.Stloc_0);
 			il.Emit(OpCodes.Ldloc_0);
-			il.Emit(OpCodes.Callvirt, typeof(RuntimeHelper).GetMethod("OnError", new Type[] { typeof(Exception) }));
+			il.Emit(OpCodes.Call, typeof(RuntimeHelper).GetMethod("SetHandlerException", new Type[] { typeof(Exception) }));
 			il.Emit(OpCodes.Ret);
 		}
 		public ModuleBuilder ModuleBuilder

@@ -29,7 +29,8 @@ public sealed partial class ScriptFullCompiler
             EmitCompoundSetup(ig, sentence.Former, c);
         }
 
-        Store(ig, c, pce, false);
+        // Store(ig, c, pce, false): written nowhere, and what it does is not shown (030's twin of
+        // this method has no such step); kept out.
 
         var methodInfo = pce.MethodInfo;
 
@@ -112,7 +113,7 @@ public sealed partial class ScriptFullCompiler
             if (c1 is ISelfComplement) continue;
             if (c1 is not 実補語定義 m) continue;
             if (!proto.TryGetPhrase(m.Particle, out var argPhrase)) continue;
-            var ret = LoadParameter(ig, argPhrase, m.ManagedValueType, m.IsByRef, false, c);
+            var ret = EmitPhraseArgument(ig, argPhrase, m.ManagedValueType, m.IsByRef, false, c);
             if (ret != null)
             {
                 retvals ??= new LocalPhraseBase[complements.Length];
@@ -171,7 +172,7 @@ public sealed partial class ScriptFullCompiler
                 else RaiseCompileBreak(StringTable.CachedString200(), StringTable.CachedString199(), (EmitContext)c, pce.Range);
             }
         }
-        else if (methodInfo is ドットネット手順定義 ddd)
+        else if (methodInfo is PMethodInfoManaged ddd)
         {
             methodInfo2 = ddd.MethodInfo;
 
@@ -207,7 +208,7 @@ public sealed partial class ScriptFullCompiler
             {
                 var others = c1 as ISimpleComplement;
 
-                proto.TryGetPhrase(others, ref simplePhrase);
+                proto.TryGetPhrase(others, out simplePhrase);
 
                 if (others.ParameterPType != null)
                 {
@@ -445,6 +446,14 @@ public sealed partial class ScriptFullCompiler
         foreach (var item2 in tp)
         {
             var item = item2;
+            // The element idx goes to this target (the closure class of this loop, in .5).
+            var element = new ArrayElementEmitter();
+            element.Il = ig;
+            element.Array = retPLV;
+            element.Index = idx;
+            element.Compiler = this;
+            element.ElementType = elementType;
+            element.GetItemMethod = getmethod;
             UnwrapPhrase(ref item);
             if (item is IVariableToken)
             {
@@ -452,25 +461,17 @@ public sealed partial class ScriptFullCompiler
                 // type.
                 if (st.IsArray)
                 {
-                    Load(ig, (item as IVariableToken).Variable, type =>
-                    {
-                        AddArray(ig, type, elementType, c);
-                    }, c);
+                    代入する句を出力する(ig, (item as IVariableToken).Variable, element.EmitArrayElement, c);
                 }
                 else if (getmethod != null)
                 {
-                    Load(ig, (item as IVariableToken).Variable, type =>
-                    {
-                        AddArray(ig, type, getmethod.ReturnType, c);
-                    }, c);
+                    element.ElementType = getmethod.ReturnType;
+                    代入する句を出力する(ig, (item as IVariableToken).Variable, element.EmitArrayIndexedCall, c);
                 }
             }
             else
             {
-                Load(ig, item, t =>
-                {
-                    AddArray(ig, t, elementType, c);
-                }, c); // リテラルの場合はそれ用の処理をする((強制型変換する))
+                句へ代入する(ig, item, st.IsArray ? element.EmitArrayElement : new Action<Type>(element.EmitArrayCallAt), c); // リテラルの場合はそれ用の処理をする((強制型変換する))
             }
             idx++;
         }
@@ -496,10 +497,18 @@ public sealed partial class ScriptFullCompiler
         var type2 = hasdake ? dakeObject.GetPType() : type1;
         if (type1 != null && type2 != null && PType.IsNumberAssignable(type1, type2))
         {
-            Load(ig, sentenceObject, t =>
-            {
-                EmitDoIncrementCall(ig, t, isIncrement, c);
-            }, c);
+            // The new value (IncrementEmitter, the closure class of this step) is stored back.
+            var increment = new IncrementEmitter();
+            increment.Compiler = this;
+            increment.Il = ig;
+            increment.Phrase = sentenceObject;
+            increment.Scope = c;
+            increment.HasAlternate = hasdake;
+            increment.AlternatePhrase = dakeObject;
+            increment.HasFormer = isFormerUsed;
+            increment.Sentence = sentence;
+            increment.IsIncrement = isIncrement;
+            句へ代入する(ig, sentenceObject, increment.EmitIncrement, c);
             return true;
         }
         return false;
@@ -554,13 +563,15 @@ public sealed partial class ScriptFullCompiler
         // false.
         if (type1 != null && type1.IsNumberType && type2 != null && type2.IsNumberType && PType.IsNumberAssignable(type1, type2))
         {
-            Load(ig, sentenceObject, t =>
-            {
-                var m = GetOperatorMethodInfo(oper);
-                // The generic operator method is closed over the target's type and the operand's
-                // type.
-                Call(ig, t, m.MakeGenericMethod(t, dakeObject.GetPType()));
-            }, c);
+            // The result (OperatorCallState, the closure class of this step) is stored back.
+            var operation = new OperatorCallState();
+            operation.Compiler = this;
+            operation.Il = ig;
+            operation.Scope = c;
+            operation.LeftPhrase = sentenceObject;
+            operation.RightPhrase = dakeObject;
+            operation.Operator = oper;
+            句へ代入する(ig, sentenceObject, operation.EmitOperatorOperands, c);
             return true;
         }
         return false;
@@ -683,27 +694,27 @@ public sealed partial class ScriptFullCompiler
         else if (phrase is 無字句)
         {
             t1 = WKTypes.Object;
-            LoadConstantTo(ig, phrase, c);
+            EmitPhrase(ig, phrase, c);
         }
         else
         {
             t1 = GetEmitteringPType(phrase, c);
             if (t1.IsValueType) EmitPhrase(ig, phrase, c);
-            else Load(ig, phrase, c);
+            else TryEmitExpression(ig, phrase, c);
             // An object value is boxed straight to the type the parameter needs.
             if (t1 == WKTypes.Object)
             {
-                Box(ig, paramNeedType);
+                EmitConversion(ig, paramNeedType, t1);
                 return;
             }
             else if (WKTypes.数値.IsAssignableFrom(paramNeedType))
             {
-                Box(ig, t1, !paramNeedType.IsValueType);
+                組み込み値オブジェクトから取得する(ig, t1, !paramNeedType.IsValueType);
                 return;
             }
 
             //まだ変換できていない、つまり、PObjectやPNumberの時は変換する
-            if (!IsLanderoValueType(t1))
+            if (!適切な型か確認する(t1))
             {
                 EmitConversion(ig, paramNeedType, t1);
                 if (paramNeedType == WKTypes.ILanderoValue) return;

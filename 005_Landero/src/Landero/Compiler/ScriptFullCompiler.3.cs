@@ -555,7 +555,7 @@ namespace Landero.Compiler
 			{
 				mi = GetCallMethodInfo();
 			}
-			this.EmitContextLoad(il, scope);
+			this.Load(il, (DelegatingContext)scope);
 			if (target != null)
 			{
 				this.EmitPhrase(il, target, scope);
@@ -645,7 +645,7 @@ namespace Landero.Compiler
 				}
 				else if (argument is TypedLocalPhrase)
 				{
-					this.EmitPhraseToLocal(il, (argument as TypedLocalPhrase).SourcePhrase, argument.Builder, scope);
+					this.句へ代入する(il, (argument as TypedLocalPhrase).SourcePhrase, argument.Builder, scope);
 				}
 			}
 		}

@@ -387,7 +387,7 @@ namespace Landero.Compiler
                     }
                     else
                     {
-                        if (gc.ImplementType == Construct.ImplementTypes.Clone)
+                        if (gc.ImplementType == Construct.ImplementTypes.実装なし)
                         {
                             // Inheriting with the Clone implement type reports a compile break,
                             // and no base call is emitted.
@@ -487,7 +487,7 @@ namespace Landero.Compiler
 
         void EmitEventHandlers(ILGenerator il, ScopeContext scope, PType type, string prefix)
         {
-            foreach (IPEvent ipev in type.GetEvents())
+            foreach (IPEvent ipev in type.Events)
             {
                 foreach (手順定義 method in type.Methods)
                 {
@@ -501,7 +501,7 @@ namespace Landero.Compiler
                     string text2 = string.IsNullOrEmpty(prefix) ? StringTable.CachedString20() : prefix + StringTable.CachedString206();
                     string text3 = ipev.Name + StringTable.CachedString240();
                     string uniqueName = method.UniqueName;
-                    if (NamingComparer.Default.Equals(uniqueName, text + text3) || NamingComparer.Default.Equals(uniqueName, text2 + text3))
+                    if (App.Delegates.NamingComparer.Default.Equals(uniqueName, text + text3) || App.Delegates.NamingComparer.Default.Equals(uniqueName, text2 + text3))
                     {
                         EmitEventAttach(il, scope, null, mb, ipev);
                         // Breaks after the first match, so at most one handler is attached per
@@ -542,7 +542,7 @@ namespace Landero.Compiler
         {
             if (ev is PEventInfoPlugin)
             {
-                EmitPhrase(il, target, null, ev.DeclaringType, scope);
+                代入する句を出力する(il, target, null, ev.DeclaringType, scope);
                 PEventInfoPlugin pluginEvent = ev as PEventInfoPlugin;
                 il.Emit(OpCodes.Ldarg_0);
                 il.Emit(OpCodes.Ldftn, handler);
@@ -668,7 +668,7 @@ namespace Landero.Compiler
             if (p is カンマ列挙句)
             {
                 IPhrase[] ps = (p as カンマ列挙句).GetElements();
-                EmitPhrases(gen, ps, false, scope);
+                添字配列を出力する(gen, ps, false, scope);
             }
             else
             {

@@ -185,7 +185,7 @@ namespace Landero.Compiler
 			{
 				if (元の型 != typeof(string))
 				{
-					組込み値オブジェクトに変換する(イルジェネレータ, typeof(string), 元の型);
+					EmitConversion(イルジェネレータ, typeof(string), 元の型);
 				}
 				取替メソッド呼出し(イルジェネレータ, WKTypes.数値);
 				return;
@@ -269,7 +269,7 @@ namespace Landero.Compiler
 				{
 					this.EmitConvertedPhrase(イルジェネレータ, 受側句, 配列の実型, 構築情報);
 					var 添字一覧 = (添字句 as カンマ列挙句).GetElements();
-					if (配列の種類 == PTypeArray.ArrayKind.MultiDimensional)
+					if (配列の種類 == PTypeArray.ArrayKind.Multi)
 					{
 						var 多次元配列型 = 要素の実型.MakeArrayType(添字一覧.Length);
 						var 配列フィールド = ((PType)配列型).ManagedType.GetField(StringTable.CachedString153());
@@ -619,7 +619,7 @@ namespace Landero.Compiler
 		{
 			// For wrapper types, the host is pushed under the value, so the accessor is called on
 			// the host with the value as its argument.
-			var 手順設定値アクセスメソッド = !受側型.IsWarpperType ? null : 万象型内部属性取得(受側型.ManagedType);
+			var 手順設定値アクセスメソッド = !受側型.IsWarpperType ? null : getUnboxMethodInfo(受側型.ManagedType);
 
 			if (値 != null)
 			{

@@ -616,11 +616,72 @@ namespace Landero.Compiler
 		}
 
 		/// <summary>
-		/// 分岐: not emitted yet; reported as a compile break.
+		/// 分岐: the value is taken once; the first case whose value (any of a comma list) equals
+		/// it, or whose condition (〜以上 ...) holds, runs and the statement ends; else the
+		/// otherwise case (030 EmitSwitchStatement; comparisons as the interpreter makes them).
 		/// </summary>
 		private void EmitSwitchStatement(ILGenerator il, IStatement statement, ScopeContext scope)
 		{
-			RaiseCompileBreak(StringTable.CachedString193(), statement.Text, (EmitContext)scope, statement.Range);
+			var switchStatement = (分岐文)statement;
+			var value = il.DeclareLocal(WKTypes.ILanderoValue);
+			EmitConvertedPhrase(il, switchStatement.Expression, WKTypes.ILanderoValue, scope);
+			il.Emit(OpCodes.Stloc, value);
+			var end = il.DefineLabel();
+			SwitchCaseBase otherwise = switchStatement.ElseCase;
+			foreach (IStatement element in switchStatement.Statements)
+			{
+				var switchCase = element as SwitchCase;
+				if (switchCase == null)
+				{
+					if (element is SwitchCaseBase && otherwise == null)
+					{
+						otherwise = (SwitchCaseBase)element;
+					}
+					continue;
+				}
+				var next = il.DefineLabel();
+				if (switchCase.CasePhrase is カンマ列挙句)
+				{
+					var matched = il.DefineLabel();
+					foreach (IPhrase casePhrase in ((カンマ列挙句)switchCase.CasePhrase).GetElements())
+					{
+						EmitCaseComparison(il, value, casePhrase, OperatorTypes.Equal, scope);
+						il.Emit(OpCodes.Brtrue, matched);
+					}
+					il.Emit(OpCodes.Br, next);
+					il.MarkLabel(matched);
+				}
+				else if (switchCase.CasePhrase is SwitchConditionPhrase)
+				{
+					var condition = (SwitchConditionPhrase)switchCase.CasePhrase;
+					EmitCaseComparison(il, value, condition.ValuePhrase, condition.CompareType, scope);
+					il.Emit(OpCodes.Brfalse, next);
+				}
+				else
+				{
+					EmitCaseComparison(il, value, switchCase.CasePhrase, OperatorTypes.Equal, scope);
+					il.Emit(OpCodes.Brfalse, next);
+				}
+				EmitBlock(il, switchCase.Statements, scope, scope.ExitLabel, scope.EntryLabel);
+				il.Emit(OpCodes.Br, end);
+				il.MarkLabel(next);
+			}
+			if (otherwise != null)
+			{
+				EmitBlock(il, otherwise.Statements, scope, scope.ExitLabel, scope.EntryLabel);
+			}
+			il.MarkLabel(end);
+		}
+
+		/// <summary>
+		/// Leaves whether the switch value compares to the case value as the operator says.
+		/// </summary>
+		private void EmitCaseComparison(ILGenerator il, LocalBuilder value, IPhrase casePhrase, OperatorTypes compareType, ScopeContext scope)
+		{
+			il.Emit(OpCodes.Ldloc, value);
+			EmitConvertedPhrase(il, casePhrase, WKTypes.ILanderoValue, scope);
+			ILUtils.EmitFastInt(il, (int)compareType);
+			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("Compare", new Type[] { WKTypes.ILanderoValue, WKTypes.ILanderoValue, typeof(OperatorTypes) }));
 		}
 
 		/// <summary>

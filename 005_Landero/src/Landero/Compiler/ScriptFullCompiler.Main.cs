@@ -122,6 +122,7 @@ namespace Landero.Compiler
 			phraseEmitters.Add(PhraseTypes.DynamicCall2, EmitDynamicCall);
 			phraseEmitters.Add(PhraseTypes.NoArgsProcedureCall, EmitNoArgsCall);
 			phraseEmitters.Add(PhraseTypes.Sentence, EmitSentenceCall);
+			phraseEmitters.Add(PhraseTypes.CreateObjectExpression, EmitCreateObject);
 			phraseEmitters.Add(PhraseTypes.レシーバ呼出句, EmitSentenceCall);
 			phraseEmitters.Add(PhraseTypes.NumberTokenInt, EmitNumberToken);
 			phraseEmitters.Add(PhraseTypes.NumberTokenLong, EmitNumberToken);

@@ -23,7 +23,7 @@ namespace Landero.Compiler
 			var pi = pr.PropertyInfo;
 			// Static properties are read by name through the host's member lookup, and the result
 			// is unboxed to the property's managed type.
-			if (TryEmitStaticPropertyAccess(pr.ReceiverPhrase, pi))
+			if (プラグインか判別する(pr.ReceiverPhrase, pi))
 			{
 				il.Emit(OpCodes.Ldsfld, this.hostField);
 				TryEmitExpression(il, pr.ReceiverPhrase, env);
@@ -118,7 +118,7 @@ namespace Landero.Compiler
 				// Only a value-type result then needs its address taken.
 				if (!from.IsAssignableFrom(ebt))
 				{
-					EmitWrapper(il, from, ebt);
+					EmitConversion(il, from, ebt);
 					if (from.IsValueType) isNeedUnboxing = true;
 				}
 				else
@@ -227,7 +227,7 @@ namespace Landero.Compiler
 							: etype_generic is PTypeArray ? etype_generic.ManagedType
 							: !etype_generic.IsPrimitive ? etype_generic.ManagedType
 							: DereferencePByrefType(etype_generic);
-						if (kind == PTypeArray.ArrayKind.Array)
+						if (kind == PTypeArray.ArrayKind.Multi)
 						{
 							var m_type = etype_generic_m.MakeArrayType(ayh.Length);
 
@@ -246,7 +246,7 @@ namespace Landero.Compiler
 							var is_array = isZeroIndexer ? 0 : -1;
 							for (var i = 0; i < ayh.Length; i++)
 							{
-								TryEmitExpression(il, ayh[i], WKTypes.Int, is_array, env);
+								置換式を出力する(il, ayh[i], WKTypes.Int, is_array, env);
 							}
 							var m_indexer = m_type.GetMethod(StringTable.CachedString192(), BindingFlags.Instance | BindingFlags.Public);
 							il.Emit(OpCodes.Callvirt, m_indexer);
@@ -261,7 +261,7 @@ namespace Landero.Compiler
 						}
 						else
 						{
-							EmitAdaptingArrayNodes(il, ayh, isZeroIndexer, env);
+							添字配列を出力する(il, ayh, isZeroIndexer, env);
 							ILUtils.EmitCall(il, arrayGetByIndicesMethod);
 							var last_idx_rtt = WKTypes.ILanderoValue;
 							if (last_idx_rtt != etype_generic_m)
@@ -365,7 +365,7 @@ namespace Landero.Compiler
 				var ary = indexer as カンマ列挙句;
 				EmitConvertedPhrase(il, sender, WKTypes.配列, env);
 				var indexers = ary.GetElements();
-				EmitAdaptingArrayNodes(il, indexers, isZeroIndexer, env);
+				添字配列を出力する(il, indexers, isZeroIndexer, env);
 				ILUtils.EmitCall(il, arrayGetByIndicesMethod);
 			}
 			else
@@ -440,7 +440,7 @@ namespace Landero.Compiler
 		private bool EmitOrdinalVerb(ILGenerator il, IPhrase phrase, ScopeContext env)
 		{
 			var pr = phrase as OrdinalVerbPhrase;
-			return TryEmitExpressionWithPVerbAsContext(il, pr, pr, env, false);
+			return EmitPrototypeCall(il, pr, pr, env, false);
 		}
 
 		private bool EmitOrdinalIndex(ILGenerator il, IPhrase phrase, ScopeContext env)
@@ -453,7 +453,7 @@ namespace Landero.Compiler
 		private bool EmitComplementNoun(ILGenerator il, IPhrase phrase, ScopeContext env)
 		{
 			var pr = phrase as ComplementBaseNounPhrase;
-			return TryEmitExpressionWithPVerbAsContext(il, pr, pr, env, false);
+			return EmitPrototypeCall(il, pr, pr, env, false);
 		}
 
 		/// <summary>多重助詞用送り手名詞句コンパイル</summary>
@@ -512,13 +512,22 @@ namespace Landero.Compiler
 					// Special external procedures are emitted inline and return false here. The
 					// cases that use break fall back to the general call when the inline form
 					// isn't emitted.
+					// Increase/Decrease: the isIncrement argument of EmitNumberOperand names them.
+					// The five other roles carry names that exist nowhere (Impl_DotOperatorCore,
+					// Impl_OperatorPhrase_*, Adv_植元*演算子平文, with OperatorTypes Range, Declare,
+					// D演算子, K演算子); which SpecialMethods and OperatorTypes members they stand for
+					// is not shown by the code, so they stay out of the build. No library method
+					// carries [特殊手順], so SpecialType is None at run time anyway.
+#if LOST_SPECIAL_METHODS
 					case SpecialMethods.Impl_DotOperatorCore:
 						EmitArrayArgument(il, spc, env);
 						return false;
-					case SpecialMethods.Impl_PhraseBase_GetSelectionPriority:
+#endif
+					case SpecialMethods.Increase:
 						if (this.EmitNumberOperand(il, spc, env, true)) return false; break;
-					case SpecialMethods.Impl_PhraseBase_GetIdealDNAData:
+					case SpecialMethods.Decrease:
 						if (this.EmitNumberOperand(il, spc, env, false)) return false; break;
+#if LOST_SPECIAL_METHODS
 					case SpecialMethods.Impl_OperatorPhrase_GetRangeDNAData:
 						if (this.EmitOperatorCall(il, OperatorTypes.Range, spc, env)) return false; break;
 					case SpecialMethods.Impl_OperatorPhrase_GetDeclareDNAData:
@@ -527,6 +536,7 @@ namespace Landero.Compiler
 						if (this.EmitOperatorCall(il, OperatorTypes.D演算子, spc, env)) return false; break;
 					case SpecialMethods.Adv_植元K演算子平文:
 						if (this.EmitOperatorCall(il, OperatorTypes.K演算子, spc, env)) return false; break;
+#endif
 				}
 				// Non-private external procedures are called directly. Private ones are emitted
 				// from their expression, and the result is then converted from the declared return
@@ -538,7 +548,7 @@ namespace Landero.Compiler
 				}
 				else
 				{
-					returnsome = TryEmitExpressionWithPVerbAsContext(il, spc, spc.Expression, env, false);
+					returnsome = EmitPrototypeCall(il, spc, spc.Expression, env, false);
 					if (returnsome)
 					{
 						var tfrom = GetManagedType(ext.ReturnValueType);

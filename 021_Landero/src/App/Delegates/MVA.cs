@@ -890,7 +890,7 @@ namespace Landero.Model
 
     public interface IRefactorableElement : Landero.Model.IPhrase, IStatement, ICodeElement
     {
-        bool Rename(INamedElement namedElement);
+        bool Rename(string oldName, INamedElement namedElement);
 
         void Replace(Landero.Model.IPhrase oldPhrase, Landero.Model.IPhrase newPhrase);
     }

@@ -35,6 +35,14 @@ namespace Landero.Model
         /// </summary>
         internal readonly VariableList VariableList;
 
+        /// <summary>
+        /// 引数のないブロック句を作ります (Args は null です)。
+        /// </summary>
+        internal ブロック句(StatementCollection statements, IPhrase start, IPhrase end, VariableList vars)
+            : this(statements, null, start, end, vars)
+        {
+        }
+
         internal ブロック句(StatementCollection statements, PVariable[] args, IPhrase start, IPhrase end, VariableList vars)
         {
             Statements = statements;

@@ -11,7 +11,6 @@ namespace Landero.Model
     public class ComplementContainer : PhraseContainer, IExpressionPhrase, IComplementsExpression
     {
         private readonly IPhrase[] phrases;
-        private readonly 動詞語 verb;
         private readonly ParticleTable<IPhrase> argumentTable = new ParticleTable<IPhrase>();
         private readonly IPhrase defaultArgument;
         private readonly int realCount;
@@ -23,7 +22,6 @@ namespace Landero.Model
         internal ComplementContainer(IPhrase[] phrases, 動詞語 verb)
         {
             this.phrases = phrases;
-            this.verb = verb;
 
             // Phrases after the last particle or complement, with no particle of their own, make
             // the default argument.
@@ -78,14 +76,6 @@ namespace Landero.Model
         public IPhrase DefaultArgument
         {
             get { return defaultArgument; }
-        }
-
-        /// <summary>
-        /// 補語を受ける動詞を取得します。分からなければ null です。
-        /// </summary>
-        public 動詞語 PVerb
-        {
-            get { return verb; }
         }
 
         /// <summary>

@@ -4,7 +4,7 @@ using Landero.TypeModel;
 
 namespace Landero.Model{
 	public class ConstructCollection : Dictionary<string,Construct>,IPTypeCollection{
-		public ConstructCollection():base(NamingComparer.Default){
+		public ConstructCollection():base(App.Delegates.NamingComparer.Default){
 		}
 		public void Add(Construct value){
 			// A duplicate name under NamingComparer is ignored, keeping the first entry.
@@ -13,7 +13,6 @@ namespace Landero.Model{
 			}
 		}
 		public void Remove(Construct value){
-			value.LanderoFile.CodeList.auf(value);
 			base.Remove(value.Name);
 		}
 

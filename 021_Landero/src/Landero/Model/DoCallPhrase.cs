@@ -35,7 +35,10 @@ namespace Landero.Model
 
         #region IDynamicCall メンバ
 
-        ProcedureCallExpression IDynamicCall.Argument
+        /// <summary>
+        /// この呼び出しから選ばれた手順呼び出し式を取得または設定します。
+        /// </summary>
+        internal ProcedureCallExpression Argument
         {
             get { return CallExpression; }
             set { CallExpression = value; }

@@ -14,7 +14,7 @@ namespace Landero
     {
         private readonly string fullPath;
         private readonly GlobalConstruct global;
-        private readonly List<Construct> constructs = new List<Construct>();
+        private readonly ConstructCollection constructs = new ConstructCollection();
         private readonly ReferenceCollection references = new ReferenceCollection();
         private readonly ReferedPluginCollection plugins = new ReferedPluginCollection();
         private readonly PTypeCollection types = new PTypeCollection();
@@ -74,26 +74,21 @@ namespace Landero
         /// <summary>
         /// ファイルで定義された種類の一覧を取得します。
         /// </summary>
-        public List<Construct> Constructs
+        public ConstructCollection Constructs
         {
             get { return constructs; }
         }
 
         public Construct[] GetConstructs()
         {
-            return constructs.ToArray();
+            return new List<Construct>(constructs.Values).ToArray();
         }
 
         public Construct GetConstruct(string name)
         {
-            foreach (Construct construct in constructs)
-            {
-                if (construct.Name == name)
-                {
-                    return construct;
-                }
-            }
-            return null;
+            Construct construct;
+            constructs.TryGetValue(name, out construct);
+            return construct;
         }
 
         /// <summary>
@@ -161,7 +156,7 @@ namespace Landero
         public bool Treat<T>(ICodeModelWalker<T> walker, T element) where T : class
         {
             bool treated = global.Treat(walker, element);
-            foreach (Construct construct in constructs)
+            foreach (Construct construct in constructs.Values)
             {
                 if (construct.Treat(walker, element))
                 {

@@ -5,13 +5,11 @@ namespace Landero.Model
     /// </summary>
     public class NamespacePart : IStatementContainer
     {
-        private readonly LanderoFile file;
         private readonly string name;
         private readonly CodeElementCollection codeList = new CodeElementCollection();
 
         public NamespacePart(LanderoFile file, string name)
         {
-            this.file = file;
             this.name = name;
         }
 
@@ -21,14 +19,6 @@ namespace Landero.Model
         public string Name
         {
             get { return name; }
-        }
-
-        /// <summary>
-        /// 宣言しているファイルを取得します。
-        /// </summary>
-        public LanderoFile LanderoFile
-        {
-            get { return file; }
         }
 
         /// <summary>

@@ -84,5 +84,46 @@ namespace Landero.Model
 
             return null;
         }
+
+        /// <summary>
+        /// 符号と数値を一つの数値字句にまとめます。text は符号を含めた書かれたとおりの文字列で、
+        /// 先頭が負の符号 (減算の記号) なら値を負にします。
+        /// </summary>
+        internal static 数値字句 CreateSigned(数値字句 number, string text)
+        {
+            string trimmed = text.TrimStart();
+            bool negative = trimmed.Length > 0 && App.Delegates.CharacterTables.MinusChars.IndexOf(trimmed[0]) >= 0;
+            if (number is 数値字句<int>)
+            {
+                int v = ((数値字句<int>)number).NumberValue;
+                return Create(negative ? -v : v, text);
+            }
+            if (number is 数値字句<long>)
+            {
+                long v = ((数値字句<long>)number).NumberValue;
+                return Create(negative ? -v : v, text);
+            }
+            if (number is 数値字句<short>)
+            {
+                short v = ((数値字句<short>)number).NumberValue;
+                return Create(negative ? (short)-v : v, text);
+            }
+            if (number is 数値字句<float>)
+            {
+                float v = ((数値字句<float>)number).NumberValue;
+                return Create(negative ? -v : v, text);
+            }
+            if (number is 数値字句<double>)
+            {
+                double v = ((数値字句<double>)number).NumberValue;
+                return Create(negative ? -v : v, text);
+            }
+            if (number is 数値字句<decimal>)
+            {
+                decimal v = ((数値字句<decimal>)number).NumberValue;
+                return Create(negative ? -v : v, text);
+            }
+            return null;
+        }
     }
 }

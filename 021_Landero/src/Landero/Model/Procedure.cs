@@ -125,7 +125,7 @@ namespace Landero.Model
         /// <summary>
         /// 戻り値を求めるかどうかを設定します。
         /// </summary>
-        public void A(ReturnRequestType request)
+        public void SetReturnRequest(ReturnRequestType request)
         {
             returnRequest = request;
         }

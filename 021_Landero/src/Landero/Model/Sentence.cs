@@ -63,7 +63,7 @@ namespace Landero.Model
             }
             動詞字句 verb = array[last] as 動詞字句;
             動詞語 found;
-            if (verb == null && context != null && array[last] is ILiteralPhrase && context.TryGetVerb(array[last].ActualText, out found))
+            if (verb == null && context != null && context.TryGetVerb(array[last].ActualText, out found))
             {
                 verb = new 動詞字句(array[last], found);
                 array[last] = verb;

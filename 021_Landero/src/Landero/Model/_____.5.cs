@@ -18,7 +18,7 @@ namespace Landero.Model
         public readonly IPhrase Prefix;
         public readonly IPhrase Expr;
 
-        internal 符号付き句(IPhrase prefix, IPhrase pmn, IPhrase[] phrases)
+        internal 符号付き句(IPhrase prefix, IPhrase pmn, params IPhrase[] phrases)
         {
             this.Prefix = prefix;
             this.Expr = pmn;
@@ -55,6 +55,14 @@ namespace Landero.Model
         public PhraseTypes PhraseType
         {
             get { return PhraseTypes.符号付き句; }
+        }
+
+        /// <summary>
+        /// 負の符号 (減算の記号) が付いているかどうかを取得します。
+        /// </summary>
+        public bool IsNegative
+        {
+            get { return this.Prefix.PhraseType == PhraseTypes.減算演算子; }
         }
 
         public PType GetPType()

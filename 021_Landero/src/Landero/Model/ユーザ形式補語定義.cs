@@ -10,7 +10,7 @@ namespace Landero.Model
         private readonly IPhrase[] phrases;
 
         public ユーザ形式補語定義(IPhrase[] phrases)
-            : base(PPhrase.ToString(phrases))
+            : base(PPhrase.CreateActualPhrase(phrases).ActualText)
         {
             this.phrases = phrases;
         }

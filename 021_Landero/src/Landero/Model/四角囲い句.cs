@@ -11,6 +11,19 @@ namespace Landero.Model
         {
         }
 
+        public 四角囲い句(IPhrase start, IPhrase[] contents, IPhrase end)
+            : base(start, contents, end)
+        {
+        }
+
+        /// <summary>
+        /// 閉じられていない角括弧 (開き括弧と中身だけ) から作ります。閉じ括弧はありません。
+        /// </summary>
+        public 四角囲い句(IPhrase start, IPhrase inner)
+            : base(start, new IPhrase[] { inner }, null)
+        {
+        }
+
         public override PhraseTypes PhraseType
         {
             get { return PhraseTypes.四角囲い句; }

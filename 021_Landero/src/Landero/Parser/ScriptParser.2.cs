@@ -233,12 +233,12 @@ namespace Landero.Parser
 
                                         if (cursor.IsPhraseType(PhraseTypes.米印字句))
                                         {
-                                            element.Annotation = ParseAnnotation(cursor);
+                                            element.Annotation = ParseAnnotation(cursor).Text;
                                         }
                                     }
                                     else if (cursor.IsPhraseType(PhraseTypes.米印字句))
                                     {
-                                        element.Annotation = ParseAnnotation(cursor);
+                                        element.Annotation = ParseAnnotation(cursor).Text;
                                     }
                                     else
                                     {
@@ -299,7 +299,7 @@ namespace Landero.Parser
                         construct.FieldVariables.Add(element);
                         if (cursor.IsPhraseType(PhraseTypes.米印字句))
                         {
-                            element.Annotation = ParseAnnotation(cursor);
+                            element.Annotation = ParseAnnotation(cursor).Text;
                         }
                         modifierAction = AccessModifiers.None;
                         continue;
@@ -437,7 +437,7 @@ namespace Landero.Parser
                                             {
                                                 if (tokenClusterSentence.TryGetPhrase(StringTable.GetString21(), out var phrase_object))
                                                 {
-                                                    construct.A(phrase_object);
+                                                    construct.AddPhrase(phrase_object);
                                                 }
                                                 break;
                                             }
@@ -578,14 +578,14 @@ namespace Landero.Parser
                     if (text == StringTable.Ex() || text == StringTable.EY())
                     {
                         procedure.Kind = Model.Procedure.ProcedureKinds.Method;
-                        procedure.A(Model.Procedure.ReturnRequestType.Required);
+                        procedure.SetReturnRequest(Model.Procedure.ReturnRequestType.Required);
                         IsHasSuffix = true;
                         procedure.SetReturnValueType(真偽値.DeclaredType, Model.TypingMode.Static);
                     }
                     else if (text == StringTable.Ey())
                     {
                         procedure.Kind = Model.Procedure.ProcedureKinds.Method;
-                        procedure.A(Model.Procedure.ReturnRequestType.Required);
+                        procedure.SetReturnRequest(Model.Procedure.ReturnRequestType.Required);
                         bool flag = false;
                         for (int i = 0; i < parameters.Count; i++)
                         {
@@ -607,7 +607,7 @@ namespace Landero.Parser
                     else if (text == StringTable.EZ() && parameters.Count == 0)
                     {
                         procedure.Kind = Model.Procedure.ProcedureKinds.Getter;
-                        procedure.A(Model.Procedure.ReturnRequestType.Required);
+                        procedure.SetReturnRequest(Model.Procedure.ReturnRequestType.Required);
                     }
                     else if (text == StringTable.Ez() && parameters.Count == 0)
                     {
@@ -655,7 +655,7 @@ namespace Landero.Parser
                     // Any argument group in the header forces the method to return a value.
                     if (modifierFlag)
                     {
-                        procedure.A(Model.Procedure.ReturnRequestType.Required);
+                        procedure.SetReturnRequest(Model.Procedure.ReturnRequestType.Required);
                     }
                 }
                 else
@@ -683,13 +683,13 @@ namespace Landero.Parser
                 // 無型指定
                 if (IsPhraseTypeBoundary(cursor, PhraseTypes.無字句))
                 {
-                    procedure.A(Model.Procedure.ReturnRequestType.Void);
+                    procedure.SetReturnRequest(Model.Procedure.ReturnRequestType.Void);
                     phraseList.Add(cursor.CurrentToken());
                     cursor.TryAdvance();
                 }
                 else
                 {
-                    procedure.A(Model.Procedure.ReturnRequestType.Required);
+                    procedure.SetReturnRequest(Model.Procedure.ReturnRequestType.Required);
                     if (ParseTypeReference(cursor, context, true, out IPTypeToken result_returnTypeToken))
                     {
                         phraseList.Add(result_returnTypeToken);

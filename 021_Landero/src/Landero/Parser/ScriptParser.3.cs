@@ -85,7 +85,7 @@ namespace Landero.Parser
                         var particleToken = src.CurrentToken() as 助詞字句;
                         src.TryAdvance();
                         phrases.Add(particleToken);
-                        IPParticle particle = particleToken.GetParticle();
+                        IPParticle particle = particleToken.Particle;
                         UserParticleParameter p;
 
                         if(particleToken.Text == StringTable.GetString144())
@@ -296,7 +296,7 @@ namespace Landero.Parser
                         return false;
                     }
 
-                    pPhrase = new 助詞字句(composite.ToArray());
+                    pPhrase = new 助詞字句(PPhrase.ToString(composite.ToArray()), PPhrase.GetRange(composite.ToArray()));
                 }
                 else if(TryParseIdentName(src, out name1, ParamKind.Body, new Keywords[] { Keywords.手順宣言, Keywords.時の手順 }))
                 {
@@ -337,7 +337,7 @@ namespace Landero.Parser
                     src.TryAdvance();
                 }
 
-                particle1 = pPhrase.GetParticle();
+                particle1 = pPhrase.Particle;
 
                 // A particle whose text equals GetString144 selects the default variants.
                 if(isReceiver)
@@ -842,7 +842,7 @@ namespace Landero.Parser
                         phrases.Replace2(protogonist, release);
                     }
 
-                    Statement0 = new ProcessAndAssignStatement(protogonist, source, phrases.ToArray());
+                    Statement0 = new 変える文(protogonist, source, phrases.ToArray());
 
                     if(protogonist is IItReferedPhrase)
                     {
@@ -857,7 +857,7 @@ namespace Landero.Parser
                     IPhrase Phrase3 = CreateErrorPhrase(src, save, StringTable.GetString494(), StringTable.GetString491(), context);
                     phrases.Add(Phrase3);
 
-                    Statement0 = new ProcessAndAssignStatement(protogonist, Phrase3, phrases.ToArray());
+                    Statement0 = new 変える文(protogonist, Phrase3, phrases.ToArray());
                 }
                 else
                 {
@@ -1131,7 +1131,7 @@ namespace Landero.Parser
 
                 if(type is PTypeArray)
                 {
-                    doc.SetArrayType(type as PTypeArray);
+                    doc.SetType(type as PTypeArray);
                 }
             }
 

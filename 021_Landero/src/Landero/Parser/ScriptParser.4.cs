@@ -734,7 +734,7 @@ namespace Landero.Parser
 			StatementScope z;
 			if (v != null)
 			{
-				if (囲い句.IsEnclosed(v))
+				if (囲い句.IsSuitable(v))
 				{
 					v = PPhrase.GetActual(v);
 				}

@@ -131,7 +131,7 @@ namespace Landero.Parser
             var sentence = phrase as Sentence;
             if (sentence != null)
             {
-                sentence.A(useParenthesisExpression);
+                sentence.SetUseReturnValue(useParenthesisExpression);
             }
         }
 
@@ -344,7 +344,7 @@ namespace Landero.Parser
             if (exp != null)
             {
                 RegisterArrayReturnVerbs(exp.MethodInfo, parentContext);
-                methodCall.A(exp);
+                methodCall.Argument = exp;
                 // The sentence keeps a link back to its resolved call expression so it can refer
                 // to the chosen method.
                 var sentence = pr as Sentence;
@@ -607,7 +607,7 @@ namespace Landero.Parser
                         // text, so a minus sign and a number give one negative literal.
                         if (phrase is 数値字句)
                         {
-                            phrase = 数値字句.A(phrase as 数値字句, frag.ToString());
+                            phrase = 数値字句.CreateSigned(phrase as 数値字句, frag.ToString());
                         }
                         else
                         {

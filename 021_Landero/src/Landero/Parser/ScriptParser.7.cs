@@ -188,7 +188,7 @@ namespace Landero.Parser
             if (q is ジェネリック型名句)
             {
                 var v4 = q as ジェネリック型名句;
-                v3 = v4.TypeName;
+                v3 = v4.Target;
                 var v2 = p.Plugins().FindGenericType(v3.ActualText);
                 if (v2 != null)
                 {

@@ -737,7 +737,7 @@ namespace Landero.Parser
         括弧字句 closing = cursor.CurrentToken() as 括弧字句;
         cursor.TryAdvance();
         parts.Add(closing);
-        phrase = new 文字列定数句(opening.Text, closing.Text, parts.GetRange());
+        phrase = new 文字列定数句(opening, closing);
         return;
       }
       if (cursor.IsSecondaryKind(NodeKind.Unknown))
@@ -809,8 +809,7 @@ namespace Landero.Parser
       // constant. Anything with an expression becomes a joined string.
       if (parts.Count == 3 && pieceCount == 1)
       {
-        CodeRange wholeRange = parts.GetRange();
-        phrase = new 文字列定数句(parts[0].Text, parts[1], parts[2].Text, wholeRange);
+        phrase = new 文字列定数句(parts[0], parts[1], parts[2]);
         return;
       }
       phrase = new 連結文字列句(parts);
@@ -867,7 +866,7 @@ namespace Landero.Parser
         return;
       }
       content = new 文字列字句片(text.ToString(), range);
-      phrase = new 文字列定数句(parts.ToString(), content, closing.ToString(), parts.GetRange());
+      phrase = new 文字列定数句(parts.GetCombinedPhrase(), content, closing.GetCombinedPhrase());
     }
 
     /// <summary>
@@ -1049,7 +1048,7 @@ namespace Landero.Parser
       }
       括弧字句 closing = cursor.CurrentToken() as 括弧字句;
       cursor.TryAdvance();
-      quoted = new DoubleQuotedPhrase(opening, PPhrase.Combine(phraseCollection.ToArray()), closing);
+      quoted = new DoubleQuotedPhrase(opening, PPhrase.CreatePhrase(phraseCollection.ToArray()), closing);
       return true;
     }
   }

@@ -377,6 +377,70 @@ namespace Landero.Parser
         }
 
         /// <summary>
+        /// 「XをYとする」「XをYにする」を読みます。「を」の補語の中身を対象に、とする・にするの直前の句を内容にした
+        /// 変える文を作ります。対象がまだ変数でなければ、その名前の変数を作ります。
+        /// </summary>
+        private IStatement ParseVerbAssignment(PhraseStack complements, IPhrase content, PhraseCollection phrases, IVariableStore context)
+        {
+            実補語句 targetComplement = null;
+            foreach (IPhrase item in complements)
+            {
+                実補語句 complement = item as 実補語句;
+                if (complement != null && PParticle.を.Contains(complement.Particle.Text))
+                {
+                    targetComplement = complement;
+                    break;
+                }
+            }
+            if (targetComplement == null || content == null)
+            {
+                if (content != null)
+                {
+                    complements.Push(content);
+                }
+                return this.BuildIncompleteStatement(complements, context);
+            }
+            IPhrase target = targetComplement.Expression;
+            if (!(target is IVariableToken))
+            {
+                IPhrase release;
+                this.ParseWriteReceiver(target, content, true, out release, context);
+                if (release != null)
+                {
+                    targetComplement.Replace(target, release);
+                    target = release;
+                }
+            }
+            this.MergeVariableType(target, content);
+            return new 変える文(target, content, phrases.ToArray());
+        }
+
+        /// <summary>
+        /// 「…を持つ」の文の「を」の句に書かれた名前 (読点で並べたものはそれぞれ) を、種類の欄として宣言します。
+        /// 文はそのまま返します。
+        /// </summary>
+        private IStatement AddFieldsFromSentence(FieldAccessTypes access, Sentence sentence, ExecutionContext context)
+        {
+            IPhrase names;
+            if (sentence.TryGetPhrase(PParticle.を, out names))
+            {
+                IPhrase[] items = names is カンマ列挙句 ? (names as カンマ列挙句).GetElements() : new IPhrase[] { names };
+                Construct construct = context.DefaultConstruct();
+                foreach (IPhrase item in items)
+                {
+                    if (PPhrase.IsWhiteSpace(item) || item.PhraseType == PhraseTypes.カンマ字句 || construct.FieldVariables.Contains(item.ActualText))
+                    {
+                        continue;
+                    }
+                    フィールド変数定義 field = new フィールド変数定義(item.ActualText, null, AccessModifiers.None, access, construct);
+                    construct.FieldVariables.Add(field);
+                    context.DeclareVariable(field);
+                }
+            }
+            return sentence;
+        }
+
+        /// <summary>
         /// 代入先の受け手の種類を、代入する値の種類から決めます。
         /// </summary>
         private void MergeReceiverType(IAssignablePhrase target, IPhrase value, IVariableStore context)

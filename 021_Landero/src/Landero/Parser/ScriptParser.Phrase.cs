@@ -81,7 +81,7 @@ namespace Landero.Parser
 
                 if (cursor.ConsumeToken<主要助詞字句>())
                 {
-                    par = new 助詞字句(new IPhrase[] { par, cursor.CurrentToken() });
+                    par = new 助詞字句(PPhrase.ToString(par, cursor.CurrentToken()), PPhrase.GetRange(par, cursor.CurrentToken()));
                     cursor.TryAdvance();
                 }
             }
@@ -368,7 +368,7 @@ namespace Landero.Parser
                         cursor.TryAdvance();
 
                         this.ReadOkurigana(decName, cursor);
-                        var lit = this.A(left, exp, decName, context);
+                        var lit = this.ParseVerbAssignment(left, exp, decName, context);
                         construct.CodeList.Add(lit);
                         return true;
                     }
@@ -416,7 +416,7 @@ namespace Landero.Parser
                         {
                             case ReservedVerbs.持つ:
                                 {
-                                    var fixedStatement = this.a(FieldAccessTypes.ReadAndWrite, sentence, context);
+                                    var fixedStatement = this.AddFieldsFromSentence(FieldAccessTypes.ReadAndWrite, sentence, context);
                                     construct.CodeList.Add(fixedStatement);
                                 }
                                 break;
@@ -500,7 +500,7 @@ namespace Landero.Parser
         private void ParseScript(ExecutionContext document)
         {
             ParseCursor cursor = document.GetVariableTable().CreateCursor(document.ScriptFile().Source());
-            document.CurrentFile().a = false;
+            document.CurrentFile().StrictDeclaration = false;
             string codehead = null;
             PhraseCollection phrases = new PhraseCollection();
             ParseCursor receiveLine = cursor.Clone();
@@ -688,7 +688,7 @@ namespace Landero.Parser
             var name = stat.名前;
             if (name == StringTable.GetString62())
             {
-                sf.CurrentFile().a = true;
+                sf.CurrentFile().StrictDeclaration = true;
             }
             else if (name == StringTable.GetString58())
             {
@@ -709,10 +709,10 @@ namespace Landero.Parser
                     sf.CurrentFile().References.Add(plugin);
 
                     var 未チェックの配列型 = this.ResolvePTypeByName(StringTable.GetString436(), sf.CurrentFile());
-                    global.A(StringTable.GetString437(), 未チェックの配列型);
+                    global.AddTypeAlias(StringTable.GetString437(), 未チェックの配列型);
 
                     var 無効型 = this.ResolvePTypeByName(StringTable.GetString438(), sf.CurrentFile());
-                    global.A(StringTable.GetString439(), 無効型);
+                    global.AddTypeAlias(StringTable.GetString439(), 無効型);
                 }
             }
             else if (name == StringTable.GetString59())
@@ -1136,7 +1136,7 @@ namespace Landero.Parser
                         pro.Kind = Procedure.ProcedureKinds.Getter;
                         p.Getter = pro;
                         // A getter is required to return a value.
-                        pro.A(Procedure.ReturnRequestType.Required);
+                        pro.SetReturnRequest(Procedure.ReturnRequestType.Required);
                     }
                 }
                 else

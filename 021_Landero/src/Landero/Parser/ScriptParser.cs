@@ -203,7 +203,7 @@ namespace Landero.Parser
 						Landero.Model.Procedure pro = procedureScope.procedure;
 						// A verb name that is already defined on the type raises an error, but the
 						// procedure is still added and parsed.
-						if (cns.B(pro.VerbName) != null)
+						if (cns.GetProcedures(pro.VerbName) != null)
 						{
 							this.RaiseScriptError(pd.GetString368(), pro.VerbName + pd.GetString369(), pro.HeaderRange, constructScope);
 						}
@@ -677,7 +677,7 @@ namespace Landero.Parser
 				l.Add((IPhrase)sorc.CurrentToken());
 				sorc.TryAdvance();
 				this.ReadOkurigana(l, sorc);
-				st = this.A(elementStack, cp, l, bps);
+				st = this.ParseVerbAssignment(elementStack, cp, l, bps);
 			}
 			else if (elementStack.Count != 0 && sorc.CurrentCursor().IsKeyword(Keywords.にする))
 			{
@@ -690,7 +690,7 @@ namespace Landero.Parser
 				l.Add((IPhrase)sorc.CurrentToken());
 				sorc.TryAdvance();
 				this.ReadOkurigana(l, sorc);
-				st = this.a(elementStack, cp, l, bps);
+				st = this.ParseVerbAssignment(elementStack, cp, l, bps);
 			}
 			else if (sorc.CurrentCursor().IsKeyword(Keywords.なら) || (sorc.CurrentCursor().IsKeyword(Keywords.でなければ) && !this.IsIfStatementBlock(bps)))
 			{
@@ -722,7 +722,7 @@ namespace Landero.Parser
 				if (ne == null)
 				{
 					elementStack.Push(cp);
-					ne = new ComplementsPhrase(elementStack.ToPhraseCollection().ToArray(), null);
+					ne = new ComplementContainer(elementStack.ToPhraseCollection().ToArray(), null);
 				}
 				st = this.ParseLoopStatement(ne, false, cp as ブロック句, sorc, bps);
 			}
@@ -764,7 +764,7 @@ namespace Landero.Parser
 						{
 							elementStack.Push(cp);
 						}
-						ComplementsPhrase ne = new ComplementsPhrase(elementStack.ToPhraseCollection().ToArray(), null);
+						ComplementContainer ne = new ComplementContainer(elementStack.ToPhraseCollection().ToArray(), null);
 						return this.ParseLoopStatement(ne, false, cp as ブロック句, sorc, bps);
 					}
 				}
@@ -778,7 +778,7 @@ namespace Landero.Parser
 						 this.PeekParticle(elementStack, PParticle.Create(pd.GetString27())))
 					{
 						elementStack.Push(cp);
-						ComplementsPhrase ne = new ComplementsPhrase(elementStack.ToPhraseCollection().ToArray(), null);
+						ComplementContainer ne = new ComplementContainer(elementStack.ToPhraseCollection().ToArray(), null);
 						return this.ParseLoopStatement(ne, true, cp as ブロック句, sorc, bps);
 					}
 				}
@@ -795,7 +795,7 @@ namespace Landero.Parser
 							return this.ParseTargetScopeStatement(ih, sorc, bps);
 						}
 						else {
-							ComplementsPhrase ne = new ComplementsPhrase(elementStack.ToPhraseCollection().ToArray(), null);
+							ComplementContainer ne = new ComplementContainer(elementStack.ToPhraseCollection().ToArray(), null);
 							return this.ParseLoopStatement(ne, true, null, sorc, bps);
 						}
 					}
@@ -952,7 +952,7 @@ namespace Landero.Parser
 			{
 				return false;
 			}
-			return ifStatement.arr;
+			return ifStatement.IsSingleLine;
 		}
 
 		private Boolean IsConditionalPhrase(IPhrase phrase)

@@ -417,9 +417,9 @@ namespace Landero.Parser
 				if( declarePhrase )
 				{
 					var et = new 列挙型定義( enumDefinition );
-					// The enumeration is registered as a file-level construct only when the caller
+					// The enumeration is registered in the file's type table only when the caller
 					// asks for a declaration.
-					args.CurrentFile().Constructs.Add( et );
+					args.CurrentFile().Types.AddOrReplace( et );
 				}
 				buffer.TryAdvance();
 			}
@@ -484,7 +484,7 @@ namespace Landero.Parser
 			}
 			// The particle, its trivia and its commas become one は keyword token, so later stages
 			// see a single separator.
-			p3.Add( new KeywordToken( PPhrase.JoinText( phrase ) , Keywords.は助詞 ) );
+			p3.Add( new KeywordToken( PPhrase.ToString( phrase ) , Keywords.は助詞 ) );
 			buffer.CopyStateFrom( x );
 
 			return true;
@@ -593,7 +593,7 @@ namespace Landero.Parser
 			buffer.TryAdvance();
 
 			var block_phrase = new ブロック句( block , dec_phrase , ni_taisaku , p.innerVariables );
-			block_phrase.SetSource( buffer.Source );
+			block_phrase.SetProgramString( buffer.Source );
 			phrase = block_phrase;
 
 			var t = block_phrase.GetPType();
@@ -1013,7 +1013,7 @@ namespace Landero.Parser
 					{
 						phbuff.Add( buffer.CurrentToken() );
 						string generic_type_name = phbuff.ToString();
-						var explicit_generic_type = ( ( PNamespacePlugin )Landero.CoreLibrary.配列形.ArrayLibrary.Namespace ).CreateGenericType( gnet_type , refTypes );
+						var explicit_generic_type = ( ( PNamespacePlugin )Landero.CoreLibrary.配列形.DeclaredType.Namespace ).CreateGenericType( gnet_type , refTypes );
 						args.CurrentFile().References.AddVerbs( explicit_generic_type );
 
 						typeToken = new 種類字句( generic_type_name , phbuff.GetRange() , explicit_generic_type );

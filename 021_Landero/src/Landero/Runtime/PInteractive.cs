@@ -1,6 +1,6 @@
 using Landero.RuntimeModel;
 
-namespace Landero
+namespace Landero.Typed
 {
     /// <summary>
     /// A script file run piece by piece on its engine (ScriptEngine.CreateInteractive): the main

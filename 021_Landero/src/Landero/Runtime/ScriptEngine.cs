@@ -7,6 +7,7 @@ using Landero.Model;
 using Landero.Model.Statement;
 using Landero.RuntimeModel;
 using Landero.TypeModel;
+using Landero.Typed;
 
 namespace Landero
 {
@@ -110,6 +111,8 @@ namespace Landero
             RegisterPhrase(PhraseTypes.NoArgsProcedureCall, prototype);
             RegisterPhrase(PhraseTypes.レシーバ呼出句, prototype);
             RegisterPhrase(PhraseTypes.CreateObjectExpression, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateCreateObject((CreateObjectExpression)p, out v));
+            RegisterPhrase(PhraseTypes.AttributedTypeName, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateAttributedCreation((AttributedTypeNamePhrase)p, out v));
+            RegisterPhrase(PhraseTypes.設定項目初期値列挙句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateInitializers((初期属性値列挙句)p, out v));
 
             // Values written in the script.
             RegisterPhrase(PhraseTypes.NumberTokenInt, ScriptScope.EvaluateNumberToken<int>);
@@ -132,6 +135,7 @@ namespace Landero
             RegisterPhrase(PhraseTypes.配列句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateArray((配列句)p, out v));
             RegisterPhrase(PhraseTypes.辞書定数句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateDictionary((辞書定数句)p, out v));
             RegisterPhrase(PhraseTypes.ブロック句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateBlock((ブロック句)p, out v));
+            RegisterPhrase(PhraseTypes.範囲句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateRange((範囲句)p, out v));
 
             // Variables, pronouns, members of this object, types.
             PhraseMatchHandler variable = (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateVariable((IVariableToken)p, out v);
@@ -144,6 +148,7 @@ namespace Landero
             RegisterPhrase(PhraseTypes.自分代名詞字句, pronoun);
             RegisterPhrase(PhraseTypes.設定項目名字句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluatePropertyName((設定項目名字句)p, out v));
             RegisterPhrase(PhraseTypes.PTypeToken, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateTypeToken((IPTypeToken)p, out v));
+            RegisterPhrase(PhraseTypes.静的変数式, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateStatic((静的変数式)p, out v));
             RegisterPhrase(PhraseTypes.ParameteredType, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) =>
             {
                 ParameteredTypePhrase typePhrase = (ParameteredTypePhrase)p;
@@ -181,6 +186,7 @@ namespace Landero
             RegisterPhrase(PhraseTypes.フィールドアクセス句, access);
             RegisterPhrase(PhraseTypes.インデクサアクセス句, access);
             RegisterPhrase(PhraseTypes.零インデクサアクセス句, access);
+            RegisterPhrase(PhraseTypes.過去後置アクセス句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluatePostfixAccess((過去後置アクセス句)p, out v));
             RegisterPhrase(PhraseTypes.序数詞句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) =>
             {
                 // A position alone (「3番目」) is the position with its counting word.

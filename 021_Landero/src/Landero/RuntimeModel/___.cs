@@ -391,8 +391,8 @@ public sealed class 表配列 : PObjectPlugin
 			string[] strary = new string[value.個数];
 			for(int i=1;i<=value.個数;i++){
 				string str = PConverter.ToString(value[i]);
-				// 文変数 values are always written unquoted, even in CSV.
-				if(value[i] is 文変数){
+				// Statement values (プロデル文, named 文変数 here before) are always written unquoted, even in CSV.
+				if(value[i] is プロデル文){
 					//非引用符要素
 					strary[i-1] = str;
 					continue;

@@ -33,11 +33,17 @@ namespace Landero.Model
 			set { code = value; range = null; }
 		}
 		/// <summary>
-		/// Without a range given, the range starts at Position and spans Text.
+		/// Without a range given, the range starts at Position and spans Text; a token with neither
+		/// has the empty range, which the parse cursor then fills in.
 		/// </summary>
 		public virtual CodeRange Range
 		{
-			get { return range ?? new CodeRange( code, TextLength ); }
+			get
+			{
+				if( range != null ) return range;
+				if( ReferenceEquals( code, CodePosition.Empty ) ) return CodeRange.Empty;
+				return new CodeRange( code, TextLength );
+			}
 			set { range = value; code = value.Start; }
 		}
 		public abstract PhraseTypes PhraseType { get; }

@@ -1,0 +1,384 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Reflection.Emit;
+using App.Text;
+using CodeGen;
+using CodeGen.Scopes;
+using Landero.Model;
+using Landero.Model.Statement;
+using Landero.TypeModel;
+
+namespace Landero.Compiler
+{
+	/// <summary>
+	/// The calls the compiler does not bind (resolved at run time by the object's scope), object
+	/// creation, and the small load and store helpers the other parts call.
+	/// </summary>
+	public sealed partial class ScriptFullCompiler
+	{
+		#region 動的呼び出し
+		/// <summary>
+		/// A call found at run time: the object's scope (ConstructScopeIL.Invoke, see GetCallMethodInfo)
+		/// looks the procedure up from the verb, the formal names written (形式補語), the particle of
+		/// each value and the values, as 012's RdrCallSite.Invoke(caller, target, verb, names,
+		/// particles, arguments) does. The receiver phrase, if the call has one, is the target. The
+		/// value returned is converted to the type GetEmitteringPType gives the phrase.
+		/// </summary>
+		private bool EmitPrototypeCall(ILGenerator il, IPhrase phrase, IPrototypeExpression prototype, ScopeContext scope, bool callFlag)
+		{
+			if (prototype == null)
+			{
+				RaiseCompileBreak(StringTable.CachedString193(), phrase.Text, (EmitContext)scope, phrase.Range);
+				return false;
+			}
+			IPhrase target = prototype is IReceiverExpression ? ((IReceiverExpression)prototype).Receiver : null;
+			var particles = new List<string>();
+			var values = new List<IPhrase>();
+			foreach (string particle in prototype.GetParticleNames())
+			{
+				IPhrase value;
+				if (((IComplementOwner)prototype).TryGetPhrase(PParticle.Create(particle), out value))
+				{
+					particles.Add(particle);
+					values.Add(value);
+				}
+			}
+			List<string> names = null;
+			var container = prototype as PhraseContainer;
+			if (container != null && container.Phrases != null)
+			{
+				foreach (IPhrase part in container.Phrases)
+				{
+					if (part is 形式補語字句)
+					{
+						if (names == null)
+						{
+							names = new List<string>();
+						}
+						names.Add(part.ActualText);
+					}
+				}
+			}
+			LocalSlots slots = BuildCallArguments(il, scope, prototype, particles, names, values, null);
+			// The current value (それ) goes along only when it is held as an object; EmitVerbCall
+			// passes it without boxing.
+			bool withCurrent = scope.GetScope() != null && !scope.GetStorageType().IsValueType;
+			EmitVerbCall(il, target, slots, ((IVerbTokenOwner)prototype).動詞字句, scope, withCurrent, callFlag);
+			EmitConversion(il, GetEmitteringPType(phrase, scope), WKTypes.Object);
+			return true;
+		}
+
+		/// <summary>
+		/// A noun made from a verb with its receiver (「Xの…」): the verb is called at run time on
+		/// the receiver with no other values.
+		/// </summary>
+		private void TryEmitExpressionWithPVerbAsContext(ILGenerator il, ScopeContext scope, IPhrase receiver, 動詞語 verb)
+		{
+			Load(il, (DelegatingContext)scope);
+			if (receiver != null)
+			{
+				EmitPhrase(il, receiver, scope);
+			}
+			else
+			{
+				il.Emit(OpCodes.Ldnull);
+			}
+			il.Emit(OpCodes.Ldstr, verb.ShortName);
+			il.Emit(OpCodes.Ldnull);
+			il.Emit(OpCodes.Ldnull);
+			il.Emit(OpCodes.Ldnull);
+			il.Emit(OpCodes.Ldc_I4_0);
+			il.Emit(OpCodes.Callvirt, GetCallMethodInfo());
+		}
+
+		/// <summary>
+		/// The object's scope (the ConstructScopeIL in its this field), reached through the closure
+		/// object inside a closure (030 EmitLoadContextField).
+		/// </summary>
+		private void Load(ILGenerator il, DelegatingContext context)
+		{
+			var closure = context.FindAncestor<GenericScopeContext>();
+			il.Emit(OpCodes.Ldarg_0);
+			if (closure != null)
+			{
+				il.Emit(OpCodes.Ldfld, closure.ClosureField);
+			}
+			il.Emit(OpCodes.Ldfld, context.FindThisField());
+		}
+
+		/// <summary>
+		/// Calls a method on the receiver just pushed: a value-type receiver (pushed by address) or a
+		/// static method takes call, any other callvirt.
+		/// </summary>
+		private static void Call(ILGenerator il, Type receiverType, MethodInfo method)
+		{
+			if (method.IsStatic || receiverType.IsValueType || (method.DeclaringType != null && method.DeclaringType.IsValueType))
+			{
+				il.Emit(OpCodes.Call, method);
+				return;
+			}
+			il.Emit(OpCodes.Callvirt, method);
+		}
+		#endregion
+
+		#region オブジェクトの生成
+		/// <summary>
+		/// 「…を作る」: an object of the type, made with the arguments written after the type name
+		/// (種類(…)); with a name (という/として) it is stored into that variable too. A type the
+		/// compiler does not know is made by the call the parser bound, as the interpreter does.
+		/// </summary>
+		private bool EmitCreateObject(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			var creation = (CreateObjectExpression)phrase;
+			var type = creation.GetPType();
+			if (type == null)
+			{
+				if (creation.CallExpr != null)
+				{
+					EmitPhrase(il, creation.CallExpr, scope);
+					return true;
+				}
+				RaiseCompileBreak(StringTable.CachedString193(), creation.Text, (EmitContext)scope, creation.Range);
+				return false;
+			}
+			var arguments = creation.CreateTypePhrase is FunctionStyleBasePhrase ? ((FunctionStyleBasePhrase)creation.CreateTypePhrase).GetElements() : new IPhrase[0];
+			var argumentTypes = new PType[arguments.Length];
+			var managedArgumentTypes = new Type[arguments.Length];
+			for (int i = 0; i < arguments.Length; i++)
+			{
+				argumentTypes[i] = arguments[i].GetPType();
+				managedArgumentTypes[i] = GetManagedType(argumentTypes[i]);
+			}
+			var context = new ConstructorCallEmitter();
+			context.Compiler = this;
+			context.Il = il;
+			context.CreateExpression = creation;
+			context.TargetType = type;
+			context.Arguments = arguments;
+			context.Constructor = FindConstructorMethod(type, managedArgumentTypes);
+			context.ArgumentTypes = argumentTypes;
+			context.Scope = scope;
+			var name = creation.NamePhrase as IVariableToken;
+			if (name == null)
+			{
+				EmitConstructorCall(il, creation, type, arguments, context.Constructor, argumentTypes, scope);
+				return true;
+			}
+			var creating = new ObjectCreationEmitter();
+			creating.Variable = name.Variable;
+			creating.Context = context;
+			代入する句を出力する(il, name.Variable, new Action<Type>(creating.EmitCreateObject), scope);
+			EmitConvertedPhrase(il, (IPhrase)name, GetManagedType(type), scope);
+			return true;
+		}
+
+		/// <summary>
+		/// Pushes the arguments converted to the constructor's parameters and makes the object; a
+		/// type with no fitting constructor is a compile break (null pushed in its place).
+		/// </summary>
+		private void EmitConstructorCall(ILGenerator il, CreateObjectExpression creation, PType type, IPhrase[] arguments, ConstructorInfo constructor, PType[] argumentTypes, ScopeContext scope)
+		{
+			if (constructor == null)
+			{
+				RaiseCompileBreak(StringTable.CachedString241(), type.Name, (EmitContext)scope, creation.Range);
+				il.Emit(OpCodes.Ldnull);
+				return;
+			}
+			var parameters = constructor is ConstructorBuilder ? null : constructor.GetParameters();
+			for (int i = 0; i < arguments.Length; i++)
+			{
+				var parameterType = parameters != null && i < parameters.Length ? parameters[i].ParameterType : GetManagedType(argumentTypes[i]);
+				EmitConvertedPhrase(il, arguments[i], parameterType, scope);
+			}
+			il.Emit(OpCodes.Newobj, constructor);
+		}
+
+		/// <summary>
+		/// The constructor of a type taking the given argument types (none when null): for a script
+		/// construct the one defined for it, else the managed type's public one; null if there is
+		/// none.
+		/// </summary>
+		private ConstructorInfo FindConstructorMethod(PType type, Type[] argumentTypes)
+		{
+			if (argumentTypes == null)
+			{
+				argumentTypes = Type.EmptyTypes;
+			}
+			var construct = type as Construct;
+			if (construct != null)
+			{
+				ConstructorBuilder builder;
+				if (argumentTypes.Length == 0 && constructConstructors.TryGetValue(construct, out builder))
+				{
+					return builder;
+				}
+				foreach (var pair in fixedProcedureConstructors)
+				{
+					if (pair.Key.Construct == construct && CountParameters(pair.Key) == argumentTypes.Length)
+					{
+						return pair.Value;
+					}
+				}
+				return null;
+			}
+			var managed = GetManagedType(type);
+			return managed == null ? null : managed.GetConstructor(argumentTypes);
+		}
+
+		private static int CountParameters(Procedure procedure)
+		{
+			int count = 0;
+			foreach (IUserParameter parameter in procedure.Parameters)
+			{
+				if (parameter is UserSingleParameter)
+				{
+					count++;
+				}
+			}
+			return count;
+		}
+
+		/// <summary>
+		/// Whether a variable of the type gets an object made for it when nothing is assigned: the
+		/// script arrays and the managed array and dictionary types (030 IsCollectionType).
+		/// </summary>
+		private static bool IsManagedGenerating(PType type)
+		{
+			return type != null && (type is PTypeArray || type.ManagedType == WKTypes.配列 || type.ManagedType == WKTypes.辞書);
+		}
+
+		/// <summary>
+		/// The value on the stack put into a new one-element array of the given array type.
+		/// </summary>
+		private static void ConstructorEmit(ILGenerator il, Type arrayType)
+		{
+			var elementType = arrayType.GetElementType();
+			var value = il.DeclareLocal(elementType);
+			il.Emit(OpCodes.Stloc, value);
+			il.Emit(OpCodes.Ldc_I4_1);
+			il.Emit(OpCodes.Newarr, elementType);
+			il.Emit(OpCodes.Dup);
+			il.Emit(OpCodes.Ldc_I4_0);
+			il.Emit(OpCodes.Ldloc, value);
+			EmitStoreElement(il, elementType, true);
+		}
+		#endregion
+
+		#region 値の補助
+		/// <summary>
+		/// The host's method that gives the managed object a wrapper-type value stands for, as the
+		/// type (RdrCallSite.UnwrapObject&lt;T&gt;(object): named here, requested of the runtime's
+		/// owner; no file names it).
+		/// </summary>
+		private static MethodInfo getUnboxMethodInfo(Type managedType)
+		{
+			var method = runtimeType.GetMethod("UnwrapObject", new Type[] { WKTypes.Object });
+			return method == null ? null : method.MakeGenericMethod(managedType);
+		}
+
+		/// <summary>
+		/// A value of no known script type (an object) made into the given managed type.
+		/// </summary>
+		private static void EmitForwardPType(ILGenerator il, Type type)
+		{
+			EmitConversion(il, type, WKTypes.Object);
+		}
+
+		/// <summary>
+		/// The CLR type a script type's values have: a plug-in primitive's corresponding type (整数 ->
+		/// int), else its managed type.
+		/// </summary>
+		private Type DereferencePByrefType(PType type)
+		{
+			var plugin = type as PTypePlugin;
+			if (plugin != null && plugin.CorrespondType != null)
+			{
+				return plugin.CorrespondType;
+			}
+			return GetManagedType(type);
+		}
+
+		/// <summary>
+		/// Stores the value on the stack into the array element below it; typed uses the element
+		/// type's own store, else a reference store.
+		/// </summary>
+		private static void EmitStoreElement(ILGenerator il, Type elementType, bool typed)
+		{
+			if (typed && elementType.IsValueType)
+			{
+				il.Emit(OpCodes.Stelem, elementType);
+				return;
+			}
+			il.Emit(OpCodes.Stelem_Ref);
+		}
+
+		/// <summary>
+		/// Two values of a phrase pair combined by an arithmetic operator, in the given type (whole
+		/// and real numbers with the IL operators, anything else counted in double).
+		/// </summary>
+		private void EmitBinaryOperation(ILGenerator il, ScopeContext scope, IPhrase left, IPhrase right, OperatorTypes operatorType, Type type)
+		{
+			var operandType = type.IsPrimitive && type != WKTypes.Boolean ? type : WKTypes.Double;
+			EmitConvertedPhrase(il, left, operandType, scope);
+			EmitConvertedPhrase(il, right, operandType, scope);
+			switch (operatorType)
+			{
+				case OperatorTypes.Plus: il.Emit(OpCodes.Add); break;
+				case OperatorTypes.Minus: il.Emit(OpCodes.Sub); break;
+				case OperatorTypes.Multiply: il.Emit(OpCodes.Mul); break;
+				case OperatorTypes.Divide: il.Emit(OpCodes.Div); break;
+			}
+			EmitConversion(il, type, operandType);
+		}
+
+		/// <summary>
+		/// A number written in the script emitted in the given type, with the index offset added.
+		/// </summary>
+		private void 数値字句を出力する(ILGenerator il, 数値字句 number, Type type, int offset, ScopeContext scope)
+		{
+			if (!EmitNumberConstant(il, type, number.ToDouble() + offset))
+			{
+				EmitNumberConstant(il, WKTypes.Double, number.ToDouble() + offset);
+				EmitConversion(il, type, WKTypes.Double);
+			}
+		}
+
+		/// <summary>
+		/// Whether a value of the type is already a script value.
+		/// </summary>
+		private static bool 適切な型か確認する(Type type)
+		{
+			return WKTypes.ILanderoValue.IsAssignableFrom(type);
+		}
+
+		/// <summary>
+		/// The value on the stack as an object (boxed when it is a value type).
+		/// </summary>
+		private static void オブジェクトに変換する(ILGenerator il, Type type)
+		{
+			if (type.IsValueType)
+			{
+				il.Emit(OpCodes.Box, type);
+			}
+		}
+
+		/// <summary>
+		/// The constructor of a script literal type taking the CLR value (cached).
+		/// </summary>
+		private static ConstructorInfo 値コンストラクタを取得する(Type literalType, Type valueType)
+		{
+			ConstructorInfo constructor;
+			lock (cachedConstructors)
+			{
+				if (!cachedConstructors.TryGetValue(literalType, out constructor) || constructor.GetParameters()[0].ParameterType != valueType)
+				{
+					constructor = literalType.GetConstructor(new Type[] { valueType });
+					cachedConstructors[literalType] = constructor;
+				}
+			}
+			return constructor;
+		}
+		#endregion
+	}
+}
