@@ -43,6 +43,16 @@ namespace Landero
         }
 
         /// <summary>
+        /// Calls a procedure by its verb, the way the program's code calls one the compiler did not
+        /// bind: the binder picks the procedure from the particles and values, with this scope's
+        /// object as the caller. The last flag changes nothing here.
+        /// </summary>
+        public object Invoke(object target, string verb, string[] names, string[] particles, object[] values, bool flag)
+        {
+            return callSite.Invoke(myObject, target, verb, names, particles, values);
+        }
+
+        /// <summary>
         /// An object was made into one of this object's variables: binds the event procedures named
         /// after that variable to its events.
         /// </summary>

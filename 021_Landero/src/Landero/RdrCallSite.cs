@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Resources;
 
+using Landero.RuntimeModel;
 using Landero.TypeModel;
 
 namespace Landero
@@ -99,6 +100,16 @@ namespace Landero
                 dic[type] = value;
             }
             return (T)value;
+        }
+
+        /// <summary>
+        /// The .NET object a value of a wrapper type stands for, as T: the managed object of a
+        /// Landero object, else the value itself.
+        /// </summary>
+        public T UnwrapObject<T>(object value)
+        {
+            IPObject wrapper = value as IPObject;
+            return (T)(wrapper != null ? wrapper.ManagedObject : value);
         }
 
         /// <summary>Disposes the shared objects at the end of the program.</summary>

@@ -21,8 +21,8 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 	public enum ImplementTypes
 	{
 		実装, 実装なし, 抽象的, 単一種類, 構造体,
-		// The compilers name the no-implementation kind 名のみ (030) and Clone (005): inheriting it is an error in both.
-		名のみ = 実装なし, Clone = 実装なし
+		// 030 names the no-implementation kind 名のみ: inheriting it is an error.
+		名のみ = 実装なし
 	}
 	#region メンバ変数
 	public readonly LanderoFile LanderoFile;

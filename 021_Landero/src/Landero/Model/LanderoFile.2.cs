@@ -1,7 +1,10 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Security.Cryptography;
 using System.Text;
 using Landero.Model;
+using Landero.Parser;
 using Landero.TypeModel;
 
 namespace Landero
@@ -176,6 +179,60 @@ namespace Landero
                 return path;
             }
             return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(fullPath) ?? "", path));
+        }
+
+        /// <summary>
+        /// 翻訳されたプログラムに埋め込まれたスクリプト (リソース「scope.name」) を読み込んで解析します。リソースがなければ null です。
+        /// </summary>
+        public static LanderoFile Load(Assembly entry, string scope, string name)
+        {
+            return Load(new PluginManager(), entry, scope, name);
+        }
+
+        /// <summary>
+        /// 指定のプラグイン管理を使って、埋め込まれたスクリプトを読み込んで解析します。リソースがなければ null です。
+        /// リソースは翻訳器が ScriptParser.PID を鍵として DES で暗号化したもので、名前の末尾の「x」を除いた名前のファイルとして解析します。
+        /// </summary>
+        public static LanderoFile Load(PluginManager plugins, Assembly entry, string scope, string name)
+        {
+            Stream stream = entry.GetManifestResourceStream(scope + "." + name);
+            if (stream == null)
+            {
+                return null;
+            }
+            string fileName = name.EndsWith("x") ? name.Substring(0, name.Length - 1) : name;
+            LanderoFile file = new LanderoFile(fileName);
+            string source;
+            using (DESCryptoServiceProvider des = new DESCryptoServiceProvider())
+            {
+                byte[] key = Encoding.UTF8.GetBytes(ScriptParser.PID);
+                des.Key = FitKeyLength(key, des.Key.Length);
+                des.IV = FitKeyLength(key, des.IV.Length);
+                using (CryptoStream decrypted = new CryptoStream(stream, des.CreateDecryptor(), CryptoStreamMode.Read))
+                using (StreamReader reader = new StreamReader(decrypted, file.TextEncoding, true))
+                {
+                    source = reader.ReadToEnd();
+                }
+            }
+            if (new ScriptParser().ParseFile(new LibraryLoader(source, file), plugins))
+            {
+                return file;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// 鍵のバイト列を長さ length にそろえます。短ければ 0 で埋め、長ければ後ろのバイトを先頭から順に XOR で重ねます
+        /// (翻訳器が暗号化に使うのと同じそろえ方です)。
+        /// </summary>
+        private static byte[] FitKeyLength(byte[] bytes, int length)
+        {
+            byte[] result = new byte[length];
+            for (int i = 0; i < bytes.Length; i++)
+            {
+                result[i % length] ^= bytes[i];
+            }
+            return result;
         }
 
         /// <summary>

@@ -10,11 +10,29 @@ namespace Landero.Model
     public class メンバ名字句 : TerminalToken
     {
         Rules.MemberNameTokenFactory particle;
+        App.Delegates.ParseContext<App.Delegates.IPhraseResolver> boundary;
 
         internal メンバ名字句(App.Delegates.ParseContext<App.Delegates.IPhraseResolver> boundary, string text, Rules.MemberNameTokenFactory particle)
             : base(text)
         {
+            this.boundary = boundary;
             this.particle = particle;
+        }
+
+        /// <summary>
+        /// この名前を、メンバの代わりに当たる一つの解決器 (列挙体名・定数値名など) の字句として
+        /// 作り直します。範囲はこの字句のものを引き継ぎます。
+        /// </summary>
+        internal Token CreateToken(App.Delegates.IPhraseResolver source, App.Delegates.ParseCursor cursor)
+        {
+            // The same hand-off MemberNameTokenFactory.FindToken makes for a single source, done
+            // late: the word's registry entry kept from construction is passed on unchanged.
+            Token token = source.FindToken(this.boundary, this.Text);
+            if (token != null && !ReferenceEquals(this.Range, CodeRange.Empty))
+            {
+                token.Range = this.Range;
+            }
+            return token;
         }
 
         /// <summary>

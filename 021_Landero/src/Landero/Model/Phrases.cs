@@ -481,6 +481,71 @@ namespace Landero.Model.Statement
 			Prototype = proto;
 		}
 		/// <summary>
+		/// 予約動詞 (返す・抜ける・続ける・使う・発生) で終わる文を、その特別な文にします。
+		/// 補語のない予約動詞の字句だけでも、その動詞一つの文として扱います。
+		/// 予約動詞の文でないとき、またはその動詞に特別な文がないときは null を返します。
+		/// </summary>
+		/// <param name="phrase">文の終わりまで読んだ句 (<see cref="Model.Sentence"/> か <see cref="動詞字句"/>)。</param>
+		/// <param name="context">解析コンテキスト (イベントを探す種類を与えます)。</param>
+		internal static SpecialStatement Create(IPhrase phrase, App.Delegates.IProcedureLookup context)
+		{
+			Model.Sentence sentence = phrase as Model.Sentence;
+			if (sentence == null && phrase is 動詞字句)
+			{
+				// A verb with no complements is kept by the parser as its bare token
+				// (Sentence.Create returns it unchanged when no complement matched).
+				動詞字句 verbToken = phrase as 動詞字句;
+				sentence = new Model.Sentence(new IPhrase[] { verbToken }, verbToken, context == null ? null : context.DefaultConstruct());
+			}
+			if (sentence == null)
+			{
+				return null;
+			}
+			予約動詞語 reserved = sentence.PVerb as 予約動詞語;
+			if (reserved == null)
+			{
+				return null;
+			}
+			IPhrase target;
+			switch (reserved.VerbType)
+			{
+				case ReservedVerbs.返す:
+					// 「Xを返す」 returns X; a bare 「返す」 returns with no value.
+					sentence.TryGetPhrase(PParticle.を, out target);
+					return new 返す文(sentence, target);
+				case ReservedVerbs.抜ける:
+				case ReservedVerbs.抜け出す:
+				case ReservedVerbs.出る:
+					return new 抜け出す文(sentence);
+				case ReservedVerbs.続ける:
+					return new 続ける文(sentence);
+				case ReservedVerbs.使う:
+					sentence.TryGetPhrase(PParticle.を, out target);
+					return new 使う文(sentence, target);
+				case ReservedVerbs.発生:
+					{
+						// The event is one declared in the current construct (「Xを発生する」 in its
+						// body, see ConstructEvent), named by the を complement.
+						Construct construct = context == null ? null : context.DefaultConstruct();
+						if (construct == null || !sentence.TryGetPhrase(PParticle.を, out target))
+						{
+							return null;
+						}
+						foreach (IPEvent item in construct.Events)
+						{
+							ConstructEvent declared = item as ConstructEvent;
+							if (declared != null && declared.Name == target.ActualText)
+							{
+								return new RaiseEventStatement(sentence, declared);
+							}
+						}
+						return null;
+					}
+				default:
+					return null;
+			}
+		}
+		/// <summary>
 		/// DisplayText
 		/// </summary>
 		public string DisplayText { get { return Text; } }

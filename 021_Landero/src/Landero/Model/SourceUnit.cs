@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Landero.Model;
 using Landero.Parser;
+using Landero.TypeModel;
 
 namespace Landero
 {
@@ -46,6 +47,24 @@ namespace Landero
                 if (file != null)
                 {
                     unit.list.Add(new Item(path, file));
+                }
+            }
+            return unit;
+        }
+
+        /// <summary>
+        /// 翻訳されたプログラムに埋め込まれたスクリプトを順に読み込みます。見つからないものや解析できなかったものは含みません。
+        /// </summary>
+        public static SourceUnit Load(System.Reflection.Assembly entry, string scope, string[] names)
+        {
+            SourceUnit unit = new SourceUnit();
+            PluginManager plugins = new PluginManager();
+            foreach (string name in names)
+            {
+                LanderoFile file = LanderoFile.Load(plugins, entry, scope, name);
+                if (file != null)
+                {
+                    unit.list.Add(new Item(name, file));
                 }
             }
             return unit;

@@ -60,7 +60,7 @@ namespace Landero.Parser
 
         /// <summary>
         /// Types and unknown words met while a file is parsed are queued here and resolved once
-        /// the whole file is read; both are null outside a file parse.
+        /// the whole file is read; both are null outside a file parse (a runtime parse queues nothing).
         /// </summary>
         private List<PendingTypeEntry> pendingTypeFixes;
         private List<UnknownTokenEntry> unknownTokens;
@@ -104,11 +104,15 @@ namespace Landero.Parser
         /// ファイルを解析します。一巡目で宣言 (種類、手順、設定項目、名前空間、利用・参照) を読み、
         /// 参照したライブラリを解析してから、二巡目で本体と最上位の文を読みます。
         /// </summary>
-        private bool ParseFile(LibraryLoader loader, PluginManager plugins)
+        internal bool ParseFile(LibraryLoader loader, PluginManager plugins)
         {
             LanderoFile file = loader.File;
             FileContext document = new FileContext(this, loader, plugins);
             ScopeRegistry registry = loader.Matcher().KeywordRules();
+            // A referred library is parsed inside the parse of the file that refers to it, so the
+            // outer file's queues are kept and given back at the end.
+            List<PendingTypeEntry> outerTypeFixes = this.pendingTypeFixes;
+            List<UnknownTokenEntry> outerUnknownTokens = this.unknownTokens;
             this.pendingTypeFixes = new List<PendingTypeEntry>();
             this.unknownTokens = new List<UnknownTokenEntry>();
 
@@ -132,8 +136,8 @@ namespace Landero.Parser
 
             this.ResolvePendingTypes();
             this.ResolveUnknownTokens();
-            this.pendingTypeFixes = null;
-            this.unknownTokens = null;
+            this.pendingTypeFixes = outerTypeFixes;
+            this.unknownTokens = outerUnknownTokens;
             return true;
         }
 

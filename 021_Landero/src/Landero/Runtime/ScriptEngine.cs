@@ -159,7 +159,9 @@ namespace Landero
             // Enclosures and clauses give the value of what they hold.
             PhraseMatchHandler inner = (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateAny(PPhrase.GetActual(p), out v);
             RegisterPhrase(PhraseTypes.丸囲い句, inner);
-            RegisterPhrase(PhraseTypes.DoubleQuotedPhrase, inner);
+            RegisterPhrase(PhraseTypes.DoubleQuotedPhrase, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateAny(((DoubleQuotedPhrase)p).中身, out v));
+            RegisterPhrase(PhraseTypes.SquareBracketed, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateAny(((四角囲い句)p).中身, out v));
+            RegisterPhrase(PhraseTypes.判断冒頭句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateAny(((判断冒頭句)p).Expression, out v));
             RegisterPhrase(PhraseTypes.実補語句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateAny(((実補語句)p).Expression, out v));
             RegisterPhrase(PhraseTypes.複文句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateAny(((複文句)p).Expression, out v));
 
