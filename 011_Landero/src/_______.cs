@@ -22,5 +22,7 @@ namespace Landero {
     /// <summary>外部入力禁止にします</summary>
     Extention,
     Network,
+    /// <summary>ファイルの関連付けなど、ファイルを扱う操作（FileIO と同じ）。</summary>
+    FileDialog = FileIO,
   }
 }

@@ -31,9 +31,9 @@ namespace Converters
 
         internal ConstructScope(ScriptEngine engine, PObjectConstruct instance, bool includeStatic) : base(engine)
         {
-            BindParentScope(engine, instance.Inheritance);
             objectConstruct = instance;
             construct = instance.LanderoType as Construct;
+            BindParentScope(engine, instance.Inheritance);
             // Slot counter shared by instance and static fields, so static slots follow instance
             // slots.
             int i = 0; //インデックスカウンタ
@@ -66,13 +66,14 @@ namespace Converters
 
         internal void BindParentScope(ScriptEngine engine, IPObject inheritance)
         {
-            // A construct parent chains to that object's scope; otherwise the engine's qt scope is
-            // the parent, and with neither lookups stop here.
+            // A construct parent chains to that object's scope; otherwise the engine's qt scope (the
+            // main object's) is the parent, and with neither, or for the main object itself, lookups
+            // stop here.
             if (inheritance is PObjectConstruct) 
             {
                 ParentScope = (inheritance as PObjectConstruct).GetScope();
             } 
-            else if (engine.qt != null)
+            else if (engine.qt != null && engine.qt != objectConstruct)
             {
                 ParentScope = engine.qt.GetScope();
             } else

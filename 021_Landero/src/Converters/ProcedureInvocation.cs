@@ -585,6 +585,8 @@ namespace Converters
 			// A complement with no managed type is treated as object, which goes through the
 			// general conversion at the end.
 			if(t == null) t = WKTypes.Object;
+			// A ref parameter takes a value of its element type (written back after the call).
+			if(t.IsByRef) t = t.GetElementType();
 			
 			if(t == typeof(PLiteral))
 			{

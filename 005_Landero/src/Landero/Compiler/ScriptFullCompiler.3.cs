@@ -821,6 +821,9 @@ namespace Landero.Compiler
 			return this.EmitPrototypeCall(il, call, call.Expression, scope, true);
 		}
 
+#if COMPARE_CALL_EXPRESSION
+		// CompareCallExpression (a call whose verb is 等しい/以下/未満/小さい/大きい) is written
+		// nowhere and nothing builds one (core-model, round 3), so this emitter stays out.
 		bool EmitCompareCall(ILGenerator il, IPhrase phrase, ScopeContext scope)
 		{
 			CompareCallExpression compareCallExpression = phrase as CompareCallExpression;
@@ -861,5 +864,6 @@ namespace Landero.Compiler
 			}
 			return true;
 		}
+#endif
 	}
 }

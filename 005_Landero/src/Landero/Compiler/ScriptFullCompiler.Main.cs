@@ -280,6 +280,9 @@ namespace Landero.Compiler
 				case PhraseTypes.配列句:
 				case PhraseTypes.MultipleParticleDummy:
 					return WKTypes.配列;
+				case PhraseTypes.BaseNoun:
+					// Called at run time (TryEmitExpressionWithPVerbAsContext): an object.
+					return WKTypes.Object;
 			}
 			if (phrase is IVariableToken)
 			{

@@ -471,7 +471,7 @@ namespace Landero.Compiler
 		private bool EmitCompoundCondition(ILGenerator il, IPhrase phrase, ScopeContext env)
 		{
 			var pr = phrase as 複文条件句;
-			EmitComparison(il, env, pr.Former, pr.RightPhrase, pr.CompareType);
+			EmitComparison(il, env, pr.LeftPhrase, pr.RightPhrase, pr.CompareType);
 			return true;
 		}
 		private bool EmitCompoundStatement(ILGenerator il, IPhrase phrase, ScopeContext env)

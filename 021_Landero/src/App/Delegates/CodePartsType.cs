@@ -1,4 +1,4 @@
-namespace Landero
+namespace Landero.Model
 {
     /// <summary>
     /// コードを書き出すときの各部分の種類です。書き出し先 (色付け、整形、XML) が部分ごとに扱いを変えます。

@@ -985,6 +985,7 @@ namespace Landero.Model.Statement
         名前空間 = 6,
         監視 = 7,
         対象限定 = 8,
+        EntryCode = 手順,
     }
 }
 

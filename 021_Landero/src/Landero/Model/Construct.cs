@@ -880,11 +880,11 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 						}
 						if (proc.Kind == Procedure.ProcedureKinds.Getter)
 						{
-							p.GetProcedure = proc;
+							p.GetterProcedure = proc;
 						}
 						else
 						{
-							p.SetProcedure = proc;
+							p.SetterProcedure = proc;
 						}
 					}
 				}
@@ -892,8 +892,8 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 				foreach (PropertyProcedure proc in PropertyProcedures)
 				{
 					var prop = new a.PPropertyInfoProcedure(proc.Name, this);
-					prop.SetProcedure = proc.Setter;
-					prop.GetProcedure = proc.Getter;
+					prop.SetterProcedure = proc.Setter;
+					prop.GetterProcedure = proc.Getter;
 					// A PropertyProcedure is skipped when a property of that name already came
 					// from Procedures.
 					if (propList.ContainsKey(proc.Name) == false)
@@ -1421,7 +1421,9 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 						// An equally good candidate is added alongside the others, so ties can
 						// leave several overloads. A better one replaces the whole list and
 						// becomes the new bar.
-						var r = p1.CompareWith(p);
+						// The first match of this type is taken as it is (p is still unset: None
+						// ranks below everything in CompareWith), as OverloadCollection.Matches does.
+						var r = p.State == a.MatchState.None ? 1 : p1.CompareWith(p);
 						if (r == 0)
 						{
 							result.Add(over);

@@ -9,5 +9,13 @@ namespace Landero.Model
             : base(file, file.Name)
         {
         }
+
+        /// <summary>
+        /// ファイルの大域の種類の手順は種類名なしで呼べます (広域の種類です)。
+        /// </summary>
+        public override bool IsGlobalClass
+        {
+            get { return true; }
+        }
     }
 }

@@ -363,8 +363,9 @@ namespace Landero.Model
         public static IPhrase GetActual(IPhrase phrase)
         {
             // Nested enclosures are unwrapped one level at a time, and an empty enclosure gives
-            // null.
-            while (囲い句.IsSuitable(phrase))
+            // null. A 文字列定数句 counts as an enclosure (IsSuitable) but is not a 囲い句: it is its
+            // own actual phrase.
+            while (囲い句.IsSuitable(phrase) && phrase is 囲い句)
             {
                 phrase = (phrase as 囲い句).ActualPhrase;
                 if (phrase == null) return null;

@@ -520,8 +520,11 @@ namespace Landero.Model.Statement
 				case ReservedVerbs.続ける:
 					return new 続ける文(sentence);
 				case ReservedVerbs.使う:
-					sentence.TryGetPhrase(PParticle.を, out target);
-					return new 使う文(sentence, target);
+					{
+						sentence.TryGetPhrase(PParticle.を, out target);
+						Construct owner = context == null ? null : context.DefaultConstruct();
+						return new 使う文(sentence, target, owner == null ? null : owner.LanderoFile);
+					}
 				case ReservedVerbs.発生:
 					{
 						// The event is one declared in the current construct (「Xを発生する」 in its

@@ -166,6 +166,19 @@ namespace Landero.Model
             for (int i = 0; i < parameters.Count; i++)
             {
                 complements[i] = parameters[i];
+                // A parameter's variable is made in the header, before the procedure exists: it
+                // becomes an argument of this procedure (the engine reads an argument only for its
+                // own procedure) and is listed with the locals, as the special variables are, so
+                // the body can name it (ProcedureScope.DeclareLocals).
+                IVariableParameter variableParameter = parameters[i] as IVariableParameter;
+                if (variableParameter != null && variableParameter.Variable != null)
+                {
+                    variableParameter.Variable.Declared = this;
+                    if (!localVariables.Contains(variableParameter.Variable))
+                    {
+                        localVariables.Add(variableParameter.Variable);
+                    }
+                }
             }
         }
 

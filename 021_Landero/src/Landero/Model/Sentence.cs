@@ -260,7 +260,9 @@ namespace Landero.Model
         {
             if (complement is 実補語定義型)
             {
-                return GetParameterType(complement as 実補語定義型);
+                // base: the overload taking 実補語定義型 is SentenceBase's; unqualified, this
+                // method would pick itself again (derived-class overloads win) and never return.
+                return base.GetParameterType(complement as 実補語定義型);
             }
             return null;
         }

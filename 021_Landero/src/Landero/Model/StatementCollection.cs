@@ -42,6 +42,11 @@ namespace Landero.Model
         {
             if (statement != null)
             {
+                // Each written line starts with this collection's indent (see Indent).
+                if (!string.IsNullOrEmpty(Indent))
+                {
+                    this.Add(new インデント空白(new 空白字句(Indent)));
+                }
                 this.Add(statement);
             }
             this.Add(改行字句.Create(System.Environment.NewLine));

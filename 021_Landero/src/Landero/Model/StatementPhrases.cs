@@ -52,9 +52,56 @@ namespace Landero.Model.Statement
 		/// </summary>
 		public readonly IPhrase 対象;
 
+		/// <summary>
+		/// この文が書かれたファイル (使うファイルを探す起点)。
+		/// </summary>
+		readonly LanderoFile file;
+
 		internal 使う文(Sentence sentence, IPhrase phrase) : base(sentence)
 		{
 			対象 = phrase;
+		}
+
+		internal 使う文(Sentence sentence, IPhrase phrase, LanderoFile file) : this(sentence, phrase)
+		{
+			this.file = file;
+		}
+
+		/// <summary>
+		/// 使うファイルを取得します。このファイルの参照に読み込まれたファイルのうち、対象の名前に当たるものです。
+		/// プラグインや見つからないときは null です。
+		/// </summary>
+		public LanderoFile ReferLanderoFile
+		{
+			get
+			{
+				if (file == null || 対象 == null || string.IsNullOrEmpty(対象.ActualText))
+				{
+					return null;
+				}
+				// The same lookup the engine makes when it runs the statement (ScriptScope.ExecuteRefer):
+				// the name relative to this file, else under the plug-ins folder; matched by index name.
+				string name = 対象.ActualText;
+				string path = System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(file.FullPath) ?? string.Empty, name));
+				if (!string.IsNullOrEmpty(Landero.TypeModel.PluginManager.PluginsPath) && !System.IO.File.Exists(path))
+				{
+					string pluginFile = System.IO.Path.GetFullPath(System.IO.Path.Combine(Landero.TypeModel.PluginManager.PluginsPath, name));
+					if (System.IO.File.Exists(pluginFile))
+					{
+						path = pluginFile;
+					}
+				}
+				string indexName = LanderoFile.GetIndexName(file.GetAbstrutePath(path));
+				foreach (Landero.TypeModel.IPNamespace space in file.References.Namespaces.Values)
+				{
+					LanderoFile imported = space as LanderoFile;
+					if (imported != null && imported != file && string.Equals(imported.IndexName, indexName, StringComparison.CurrentCultureIgnoreCase))
+					{
+						return imported;
+					}
+				}
+				return null;
+			}
 		}
 		/// <summary>
 		/// PhraseType

@@ -34,6 +34,20 @@ namespace Landero.Model.Statement
             this.range = range;
         }
 
+        /// <summary>
+        /// 内容を空白で区切った語の一覧を返します (名前だけの注釈では空です)。
+        /// </summary>
+        public string[] GetWords()
+        {
+            // The parser reads a content word up to white space (ScriptParser.ParseAnnotation), so
+            // white space is what separates the words of a longer (comment) content.
+            if (内容 == null)
+            {
+                return new string[0];
+            }
+            return 内容.Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries);
+        }
+
         public string Text
         {
             get { return text; }

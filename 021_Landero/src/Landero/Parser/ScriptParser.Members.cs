@@ -356,10 +356,17 @@ namespace Landero.Parser
         }
 
         /// <summary>
-        /// 文末に一つだけ残った句を、そのまま文にします。後の文の「それ」はこの句を指します。
+        /// 文末に一つだけ残った句を文にします。予約動詞の文はその特別な文に、ほかの句はそのまま文になり、
+        /// 後の文の「それ」はこの句を指します。
         /// </summary>
         private IStatement ToPhraseStatement(IPhrase phrase, IVariableStore context)
         {
+            // A sentence of a reserved verb (返す, 抜ける, 続ける, 使う, 発生) is its own statement.
+            var special = SpecialStatement.Create(phrase, context);
+            if (special != null)
+            {
+                return special;
+            }
             if (phrase is IItReferedPhrase)
             {
                 this.SetItReference(context, phrase as IItReferedPhrase);

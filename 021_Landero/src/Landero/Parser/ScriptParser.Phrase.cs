@@ -723,7 +723,7 @@ namespace Landero.Parser
             else if (name == StringTable.GetString64())
             {
                 var registry = sf.GetVariableTable().KeywordRules();
-                foreach (string l in stat.A())
+                foreach (string l in stat.GetWords())
                 {
                     registry.Add(OkuriganaRule.Default, l);
                 }

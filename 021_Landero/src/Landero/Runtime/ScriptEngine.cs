@@ -92,6 +92,7 @@ namespace Landero
             RegisterStatement(PhraseTypes.AssignEventStatement, (s, scope) => scope.ExecuteAssignEvent((AssignEventStatement)s));
             RegisterStatement(PhraseTypes.RaiseEventStatement, (s, scope) => scope.ExecuteRaiseEvent((RaiseEventStatement)s));
             RegisterStatement(PhraseTypes.ParseError, (s, scope) => scope.ReportParseError((ParseErrorPhrase)s));
+            RegisterStatement(PhraseTypes.IncompleteStatement, (s, scope) => scope.ReportParseError((IncompleteStatement)s));
             // Block ends, remarks and the ends of sentences do nothing when run.
             StatementAction nothing = (s, scope) => { };
             RegisterStatement(PhraseTypes.ブロック終了文, nothing);
@@ -383,6 +384,18 @@ namespace Landero
             qt = new PObjectConstruct(this, file.Global, true);
             RootScope.a[file.Global] = qt;
             RootScope.aau.Add(qt);
+            // The global plug-in classes of the referenced namespaces own the procedures a script
+            // calls without a receiver (FindProcedureOwner looks them up here).
+            foreach (IPNamespace space in file.References.Namespaces.Values)
+            {
+                foreach (PType type in space.Types.Values)
+                {
+                    if (type is PTypePlugin && type.IsGlobalClass && !RootScope.a.ContainsKey(type))
+                    {
+                        RootScope.a[type] = type.CreateInstance(this, true);
+                    }
+                }
+            }
         }
 
         /// <summary>
