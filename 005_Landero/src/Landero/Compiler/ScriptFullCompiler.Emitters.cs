@@ -277,7 +277,7 @@ namespace Landero.Compiler
 		{
 			if (operatorPhrase is 加算演算子字句) return OperatorTypes.Plus;
 			if (operatorPhrase is 減算演算子字句) return OperatorTypes.Minus;
-			if (operatorPhrase is 乗算演算子字句) return OperatorTypes.Multiply;
+			if (operatorPhrase is 乗算演算子字句 || operatorPhrase is バツ字句) return OperatorTypes.Multiply;
 			if (operatorPhrase is 除算演算子字句 || operatorPhrase is 除余算演算子字句) return OperatorTypes.Divide;
 			if (operatorPhrase is 剰演算子字句) return OperatorTypes.Remainder;
 			if (operatorPhrase is 左シフト演算子) return OperatorTypes.LeftShift;

@@ -253,19 +253,31 @@ namespace Landero.Parser
         #region 記号の登録
 
         /// <summary>
-        /// 名前空間の種類の名前を登録します。広域種類はその手順の動詞も登録します。
+        /// 名前空間の種類の名前とその手順の動詞を登録します。広域種類は設定項目なども登録します。
         /// </summary>
         private void WriteNamespaceSymbols(ScopeRegistry sa, IPNamespace ns, IVariableStore op)
         {
-            foreach (PType type in ns.Types.Values)
+            // Reading a type's members may load more types into the namespace, so a copy of the
+            // list is walked.
+            foreach (PType type in new List<PType>(ns.Types.Values))
             {
                 if (type.IsGlobalClass)
                 {
                     this.WriteTypeSymbols(type, sa, op);
+                    continue;
                 }
-                else
+                // The members of other types are reached through a receiver, so only the type name
+                // and the verbs are registered, as WriteTypeSymbols does for them.
+                sa.Add(this.GetTypeWrapper(type), type.Name);
+                ReferenceCollection references = op.CurrentFile().References;
+                references.AddVerbs(type);
+                foreach (手順定義 method in type.Methods)
                 {
-                    sa.Add(this.GetTypeWrapper(type), type.Name);
+                    動詞語 verb;
+                    if (references.VerbList.TryGetVerbShort(method, out verb))
+                    {
+                        this.WriteVerbSymbols(sa, verb);
+                    }
                 }
             }
         }

@@ -52,8 +52,9 @@ namespace Landero.Compiler.Properties {
         /// </summary>
         public static System.Drawing.Icon cpappli {
             get {
-                object obj = ResourceManager.GetObject("cpappli", resourceCulture);
-                return ((System.Drawing.Icon)(obj));
+                // The icon resource is not in the repository (no .resx): a blank icon is made in
+                // its place.
+                return BlankIcon();
             }
         }
         
@@ -62,9 +63,32 @@ namespace Landero.Compiler.Properties {
         /// </summary>
         public static System.Drawing.Icon pappli {
             get {
-                object obj = ResourceManager.GetObject("pappli", resourceCulture);
-                return ((System.Drawing.Icon)(obj));
+                // The icon resource is not in the repository (no .resx): a blank icon is made in
+                // its place.
+                return BlankIcon();
             }
+        }
+
+        /// <summary>
+        /// A blank 32x32 icon (32-bit, fully transparent), read from the bytes of an .ico file.
+        /// </summary>
+        private static System.Drawing.Icon BlankIcon() {
+            const int size = 32;
+            var stream = new global::System.IO.MemoryStream();
+            var writer = new global::System.IO.BinaryWriter(stream);
+            int imageLength = 40 + size * size * 4 + size * size / 8;
+            writer.Write((short)0); writer.Write((short)1); writer.Write((short)1);
+            writer.Write((byte)size); writer.Write((byte)size); writer.Write((byte)0); writer.Write((byte)0);
+            writer.Write((short)1); writer.Write((short)32); writer.Write(imageLength); writer.Write(6 + 16);
+            writer.Write(40); writer.Write(size); writer.Write(size * 2); writer.Write((short)1); writer.Write((short)32);
+            writer.Write(0); writer.Write(size * size * 4); writer.Write(0); writer.Write(0); writer.Write(0); writer.Write(0);
+            writer.Write(new byte[size * size * 4]);
+            var mask = new byte[size * size / 8];
+            for (int i = 0; i < mask.Length; i++) mask[i] = 0xFF;
+            writer.Write(mask);
+            writer.Flush();
+            stream.Position = 0;
+            return new System.Drawing.Icon(stream);
         }
     }
 }
