@@ -7,7 +7,7 @@ namespace Landero.Model
 	/// </summary>
 	public class PArgVariable : PVariable, IPendingType
 	{
-		readonly Procedure declared;
+		Procedure declared;
 		bool isByRef;
 		bool isForOut;
 
@@ -21,6 +21,7 @@ namespace Landero.Model
 		public Procedure Declared
 		{
 			get { return declared; }
+			internal set { declared = value; }
 		}
 
 		/// <summary>参照渡しの引数かどうかを取得または設定します。</summary>

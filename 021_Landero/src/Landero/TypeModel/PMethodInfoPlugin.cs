@@ -373,13 +373,18 @@ namespace Landero.TypeModel
 					baseType.Module);
 			}
 			var il = dynamicMethod.GetILGenerator();
+			var byRefLocals = new LocalBuilder[arrInfo.Length];
 			il.Emit(OpCodes.Ldarg_0);
 			for (int i = 0; i < arrInfo.Length; i++) {
 				il.Emit(OpCodes.Ldarg_1);
 				il.Emit(OpCodes.Ldc_I4, i);
 				var prmType = arrInfo[i].ParameterType;
 
-				if (prmType.IsValueType) {
+				if (prmType.IsByRef) {
+					// A ref parameter gets the address of a local holding args[i]; the local is
+					// copied back into args after the call.
+					byRefLocals[i] = EmitByRefArgument(il, prmType.GetElementType());
+				} else if (prmType.IsValueType) {
 					il.Emit(OpCodes.Ldelem, typeof(Object));
 					if (args[i] != null) {
 						il.Emit(OpCodes.Unbox, prmType);
@@ -394,8 +399,41 @@ namespace Landero.TypeModel
 			if (this.methodInfo.ReturnType != typeof(void) && this.methodInfo.ReturnType.IsValueType) {
 				il.Emit(OpCodes.Box, this.methodInfo.ReturnType);
 			}
+			for (int i = 0; i < arrInfo.Length; i++) {
+				if (byRefLocals[i] != null) {
+					il.Emit(OpCodes.Ldarg_1);
+					il.Emit(OpCodes.Ldc_I4, i);
+					il.Emit(OpCodes.Ldloc, byRefLocals[i]);
+					if (byRefLocals[i].LocalType.IsValueType) {
+						il.Emit(OpCodes.Box, byRefLocals[i].LocalType);
+					}
+					il.Emit(OpCodes.Stelem_Ref);
+				}
+			}
 			il.Emit(OpCodes.Ret);
 			return dynamicMethod;
+		}
+
+		/// <summary>
+		/// 配列要素（スタック上の配列と添字）を参照渡しの引数にします。要素を型の局所変数に入れ、
+		/// その番地を積みます。要素が null ならば局所変数は既定値のままです。
+		/// </summary>
+		private static LocalBuilder EmitByRefArgument(ILGenerator il, Type elementType)
+		{
+			var local = il.DeclareLocal(elementType);
+			var isNull = il.DefineLabel();
+			var loaded = il.DefineLabel();
+			il.Emit(OpCodes.Ldelem_Ref);
+			il.Emit(OpCodes.Dup);
+			il.Emit(OpCodes.Brfalse, isNull);
+			il.Emit(elementType.IsValueType ? OpCodes.Unbox_Any : OpCodes.Castclass, elementType);
+			il.Emit(OpCodes.Stloc, local);
+			il.Emit(OpCodes.Br, loaded);
+			il.MarkLabel(isNull);
+			il.Emit(OpCodes.Pop);
+			il.MarkLabel(loaded);
+			il.Emit(OpCodes.Ldloca, local);
+			return local;
 		}
 
 		private object Call2(object baseObject, Object[] args)

@@ -168,6 +168,7 @@ namespace Landero.TypeModel
 
 		/// <summary>
 		/// [対応型] 属性の付いた型なら、その .NET の型（string なら 文字列 など）をこの種類に対応付けます。先に対応付けた種類が残ります。
+		/// その .NET の値から種類の値を作る変換器（その型を受け取るコンストラクタ）も登録します。[変換器] の変換器があれば、そちらが使われます。
 		/// </summary>
 		static void RegisterCorrespondType(Type type, PType ptype)
 		{
@@ -176,6 +177,7 @@ namespace Landero.TypeModel
 			if (attr != null && !PluginManager.Namespaces.TryGetDirectType(attr.ManagedType, out registered))
 			{
 				PluginManager.Namespaces.SetType(attr.ManagedType, ptype);
+				PluginManager.Namespaces.AddConverter(new Rules.ConstructorConverter(attr.ManagedType, ptype));
 			}
 		}
 

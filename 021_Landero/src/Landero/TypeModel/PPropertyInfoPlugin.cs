@@ -1,152 +1,20 @@
-using System;
 using System.Reflection;
-using Landero.Model;
 
 namespace Landero.TypeModel
 {
 	/// <summary>
-	/// プラグインの種類の設定項目（[設定項目] 属性の付いたプロパティ）を表します。
+	/// プラグインの種類の設定項目（[設定項目] 属性の付いたプロパティ）を表します。名前は属性から取ります。
 	/// </summary>
-	public class PPropertyInfoPlugin : IPPropertyInfo
+	public class PPropertyInfoPlugin : PPropertyInfoManaged
 	{
-		readonly PropertyInfo propertyInfo;
-		readonly IPName names;
-		readonly PTypePlugin declaringType;
-
 		public PPropertyInfoPlugin(PropertyInfo propertyInfo, 設定項目Attribute attribute, PTypePlugin declaringType)
 			: this(propertyInfo, attribute.PName ?? new PName(propertyInfo.Name), declaringType)
 		{
 		}
 
 		protected PPropertyInfoPlugin(PropertyInfo propertyInfo, IPName names, PTypePlugin declaringType)
+			: base(propertyInfo, names, declaringType)
 		{
-			this.propertyInfo = propertyInfo;
-			this.names = names;
-			this.declaringType = declaringType;
-		}
-
-		/// <summary>元の .NET のプロパティを取得します。</summary>
-		public PropertyInfo PropertyInfo
-		{
-			get { return propertyInfo; }
-		}
-
-		public string Name
-		{
-			get { return names[0]; }
-		}
-
-		public IPName Names
-		{
-			get { return names; }
-		}
-
-		public string Yomigana
-		{
-			get { return null; }
-		}
-
-		public AccessModifiers Modifier
-		{
-			get { return AccessModifiers.Public; }
-		}
-
-		public PType DeclaringType
-		{
-			get { return declaringType; }
-		}
-
-		public bool CanWrite
-		{
-			get { return propertyInfo.CanWrite && propertyInfo.GetSetMethod() != null; }
-		}
-
-		public bool CanRead
-		{
-			get { return propertyInfo.CanRead && propertyInfo.GetGetMethod() != null; }
-		}
-
-		public bool IsStatic
-		{
-			get
-			{
-				var accessor = propertyInfo.GetGetMethod() ?? propertyInfo.GetSetMethod();
-				return accessor != null && accessor.IsStatic;
-			}
-		}
-
-		public bool IsDynamic
-		{
-			get { return false; }
-		}
-
-		public Type ManagedType
-		{
-			get { return propertyInfo.PropertyType; }
-		}
-
-		public PType ValueType
-		{
-			get { return PTypeManaged.GetInstance(propertyInfo.PropertyType); }
-		}
-
-		public RequireActions RequireAction
-		{
-			get
-			{
-				var attr = PTypePlugin.GetCustomAttribute<要求動作Attribute>(propertyInfo);
-				return attr == null ? RequireActions.None : attr.Action;
-			}
-		}
-
-		/// <summary>言語ごとに値を変える設定項目かどうかを取得します。</summary>
-		public bool IsLocalizable
-		{
-			get
-			{
-				var attr = PTypePlugin.GetCustomAttribute<System.ComponentModel.LocalizableAttribute>(propertyInfo);
-				return attr != null && attr.IsLocalizable;
-			}
-		}
-
-		/// <summary>フォームデザイナに表示する設定項目かどうかを取得します。</summary>
-		public bool VisibleOnDesigner
-		{
-			get { return IsVisible(VisibilityTarget.FormDesigner); }
-		}
-
-		public bool IsVisible(VisibilityTarget target)
-		{
-			var attr = PTypePlugin.GetCustomAttribute<非表示Attribute>(propertyInfo);
-			return attr == null;
-		}
-
-		public string GetDescription()
-		{
-			var attr = PTypePlugin.GetCustomAttribute<System.ComponentModel.DescriptionAttribute>(propertyInfo);
-			return attr == null ? string.Empty : attr.Description;
-		}
-
-		public Type GetEnumType()
-		{
-			return propertyInfo.PropertyType.IsEnum ? propertyInfo.PropertyType : null;
-		}
-
-		/// <summary>オブジェクトから値を取得します。</summary>
-		public object GetPropertyValue(ILanderoClass target)
-		{
-			return propertyInfo.GetValue(IsStatic ? null : target, null);
-		}
-
-		/// <summary>オブジェクトに値を設定します。値は設定項目の型に変換します。</summary>
-		public void SetPropertyValue(ILanderoClass target, object value)
-		{
-			propertyInfo.SetValue(IsStatic ? null : target, PConverter.ConvertTo(value, propertyInfo.PropertyType), null);
-		}
-
-		public override string ToString()
-		{
-			return Name;
 		}
 	}
 }

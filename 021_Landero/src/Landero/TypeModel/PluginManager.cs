@@ -396,6 +396,20 @@ namespace Landero.TypeModel
 			return ConvertType(type);
 		}
 
+		/// <summary>読み込まれたプラグインの種類を名前で探します。なければ null です。</summary>
+		public static PType GetPType(string typeName)
+		{
+			PType ptype;
+			foreach (IPNamespace space in Namespaces.GetList())
+			{
+				if (space.Types.TryGetValue(typeName, out ptype))
+				{
+					return ptype;
+				}
+			}
+			return null;
+		}
+
 		/// <summary>指定した型の値を作る変換器を探します。</summary>
 		public static bool TryGetConverter(Type type, out IPConverter converter)
 		{

@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Linq;
+using Landero.Debugger;
+using Landero.Model;
+using Landero.Model.Statement;
+using Xunit;
+
+namespace Landero.Tests.Core
+{
+    [Collection("Core")]
+    public class ParseTests
+    {
+        [Fact]
+        public void ParseFrom_ReadsEveryStatementKindIntoTheFile()
+        {
+            var errors = new List<BreakPoint>();
+            LanderoFile file = CoreScripts.Parse("statements.rdr", errors);
+
+            Assert.Empty(errors.Select(e => e.LineNo + ":" + e.Row));
+            IStatement[] main = file.Global.EntryCode.Statements.ToArray();
+            Assert.Equal(new[] { PhraseTypes.変える文, PhraseTypes.もし文, PhraseTypes.繰り返し文, PhraseTypes.繰り返し文, PhraseTypes.繰り返し文,
+                PhraseTypes.繰り返し文, PhraseTypes.分岐文, PhraseTypes.TryCatchStatement }, main.Take(8).Select(s => s.PhraseType));
+            もし文 ifStatement = (もし文)main[1];
+            Assert.Equal(2, ifStatement.CaseList.Count);
+            Assert.NotNull(ifStatement.ElseCase);
+            Assert.Equal(new[] { 繰り返し文.ForTypes.Count, 繰り返し文.ForTypes.ToNumber, 繰り返し文.ForTypes.While, 繰り返し文.ForTypes.Infinity },
+                main.OfType<繰り返し文>().Select(l => l.ForLoopType));
+            var calls = new[] { PhraseTypes.StaticCall, PhraseTypes.DynamicCall, PhraseTypes.ParticalCallExpression, PhraseTypes.Sentence, PhraseTypes.NoArgsProcedureCall, PhraseTypes.レシーバ呼出句 };
+            Assert.Contains(main[8].PhraseType, calls);
+            Assert.Contains(main[9].PhraseType, calls);
+
+            Procedure twice = file.Global.Procedures.Single(p => p.VerbName == "倍にする");
+            Assert.IsType<返す文>(Assert.Single(twice.Statements));
+            Construct dog = file.GetConstruct("犬");
+            Assert.Contains(dog.Procedures, p => p.VerbName == "吠える");
+        }
+
+        [Fact]
+        public void ParseFrom_ReportsASyntaxErrorWithItsPlaceAndGoesOn()
+        {
+            var errors = new List<BreakPoint>();
+            LanderoFile file = CoreScripts.Parse("syntax_error.rdr", errors);
+
+            BreakPoint error = Assert.Single(errors);
+            Assert.Equal(new[] { 2, 1 }, new[] { error.LineNo, error.Row });
+            IStatement[] main = file.Global.EntryCode.Statements.ToArray();
+            Assert.Equal(new[] { 1, 2, 3 }, main.Select(s => s.Range.Start.LineNo));
+            Assert.Equal(PhraseTypes.変える文, main[0].PhraseType);
+            Assert.DoesNotContain(main[2].PhraseType, new[] { PhraseTypes.ParseError, PhraseTypes.IncompleteStatement });
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using Xunit;
+
+namespace Landero.Tests.Core
+{
+    /// <summary>The rules the runs rest on; each script leaves its results in variables of the main object.</summary>
+    [Collection("Core")]
+    public class RuleTests
+    {
+        [Fact]
+        public void ArgumentsBindByTheirParticlesNotByTheirOrder()
+        {
+            CoreScripts.Run("particles.rdr", out ScriptEngine engine);
+
+            Assert.Equal("7", CoreScripts.Variable(engine, "順"));
+            Assert.Equal("7", CoreScripts.Variable(engine, "逆"));
+        }
+
+        [Fact]
+        public void TheProcedureWhoseComplementsMatchTheCallIsChosen()
+        {
+            CoreScripts.Run("overloads.rdr", out ScriptEngine engine);
+
+            Assert.Equal("(a)", CoreScripts.Variable(engine, "一つ"));
+            Assert.Equal("*a*", CoreScripts.Variable(engine, "二つ"));
+        }
+
+        [Fact]
+        public void OperatorsKeepWholeNumbersDivideIntoRealsAndJoinText()
+        {
+            CoreScripts.Run("conversions.rdr", out ScriptEngine engine);
+
+            Assert.Equal("9", CoreScripts.Variable(engine, "和"));
+            Assert.Equal("3.5", CoreScripts.Variable(engine, "商"));
+            Assert.Equal("a1", CoreScripts.Variable(engine, "連結"));
+        }
+
+        [Fact]
+        public void AProcedureSeesTheFileVariablesAndKeepsItsOwnLocal()
+        {
+            CoreScripts.Run("scopes.rdr", out ScriptEngine engine);
+
+            Assert.Equal("11", CoreScripts.Variable(engine, "全体"));
+            Assert.False(engine.RootObject.LanderoType.TryGetField("局所", out _));
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using Landero.Debugger;
+using Xunit;
+
+namespace Landero.Tests.Core
+{
+    [Collection("Core")]
+    public class RunTests
+    {
+        [Fact]
+        public void Launcher_RunsAScriptAndShowsItsResults()
+        {
+            string output = CoreScripts.RunLauncher(out ScriptEngine engine, CoreScripts.PathOf("program.rdr"));
+
+            Assert.Equal(new[] { "3", "三回", "分岐三", "6", "ポチがほえた" }, CoreScripts.Lines(output));
+            Assert.Null(engine.ApplicationArguments);
+        }
+
+        [Fact]
+        public void Launcher_GivesTheArgumentsAfterTheFileToTheScript()
+        {
+            string output = CoreScripts.RunLauncher(out ScriptEngine engine, CoreScripts.PathOf("first.rdr"), "甲", "乙");
+
+            Assert.Equal(new[] { "甲", "乙" }, engine.ApplicationArguments);
+            Assert.Equal(new[] { "一つ目" }, CoreScripts.Lines(output));
+        }
+
+        [Fact]
+        public void Launcher_MarkerFormLoadsSeveralFilesRunsTheFirstAndPassesTheRest()
+        {
+            string output = CoreScripts.RunLauncher(out ScriptEngine engine, CoreScripts.LauncherString(0),
+                CoreScripts.PathOf("first.rdr"), CoreScripts.PathOf("second.rdr"), CoreScripts.LauncherString(1), "甲", "乙");
+
+            Assert.Equal(new[] { "甲", "乙" }, engine.ApplicationArguments);
+            Assert.Equal(new[] { "一つ目" }, CoreScripts.Lines(output));
+        }
+
+        [Theory]
+        [InlineData("syntax_error.rdr", false)]
+        [InlineData("runtime_error.rdr", true)]
+        public void Run_StopsAtAnErrorWithItsMessageAndPlace(string script, bool divideByZero)
+        {
+            var errors = new List<KeyValuePair<string, BreakPoint>>();
+            string output = CoreScripts.Run(script, out ScriptEngine engine, errors);
+
+            var error = Assert.Single(errors);
+            Assert.False(string.IsNullOrWhiteSpace(error.Key));
+            if (divideByZero)
+            {
+                Assert.Contains(new DivideByZeroException().Message, error.Key);
+            }
+            Assert.Equal(2, error.Value.LineNo);
+            Assert.InRange(error.Value.Row, 1, 9);
+            Assert.Equal("1", CoreScripts.Variable(engine, "A"));
+            Assert.DoesNotContain("続き", output);
+        }
+    }
+}
