@@ -6,7 +6,7 @@ using Landero.Parser;
 
 namespace Landero
 {
-    public class ReferenceCollection
+    public class ReferenceCollection : System.Collections.Generic.IEnumerable<IPNamespace>
     {
         /// <summary>
         /// The reserved verbs are registered first, before any namespace types are added.
@@ -37,6 +37,19 @@ namespace Landero
             VerbList.Add(new 予約動詞語(ReservedVerbs.利用, "利用", null, new string[] { "を" }));
             VerbList.Add(new 予約動詞語(ReservedVerbs.抜ける, "抜ける", null, new string[] { "を", "で", "から" }));
             VerbList.Add(new 予約動詞語(ReservedVerbs.返す, "返す", null, new string[] { "を" }));
+            VerbList.Add(new 予約動詞語(ReservedVerbs.抜け出す, Words.抜け出す, null, new string[] { "を", "で", "から" }));
+            VerbList.Add(new 予約動詞語(ReservedVerbs.続ける, Words.続ける, null, new string[0]));
+            VerbList.Add(new 予約動詞語(ReservedVerbs.使う, "使う", null, new string[] { "を" }));
+            VerbList.Add(new 予約動詞語(ReservedVerbs.発生, Words.発生, null, new string[] { "を" }));
+            // Block ends: 終わり (both spellings) and the ends named after their block.
+            foreach (string end in Words.終わり予約語)
+            {
+                VerbList.Add(new 予約動詞語(ReservedVerbs.終わり, end, null, new string[0]));
+            }
+            VerbList.Add(new 予約動詞語(ReservedVerbs.もし終わり, "もし終わり", null, new string[0]));
+            VerbList.Add(new 予約動詞語(ReservedVerbs.繰り返し終わり, Words.繰り返し終わり, null, new string[0]));
+            VerbList.Add(new 予約動詞語(ReservedVerbs.監視終わり, "監視終わり", null, new string[0]));
+            VerbList.Add(new 予約動詞語(ReservedVerbs.分岐終わり, Words.分岐終わり, null, new string[0]));
         }
 
         public void Add(IPNamespace pNamespace)
@@ -150,6 +163,17 @@ namespace Landero
         internal PNamespaceCollection Namespaces
         {
             get { return this.modules; }
+        }
+
+        /// <summary>参照している名前空間（プラグイン、ファイル）を順に返します。</summary>
+        public System.Collections.Generic.IEnumerator<IPNamespace> GetEnumerator()
+        {
+            return ((System.Collections.Generic.IEnumerable<IPNamespace>)this.modules.GetList()).GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 }

@@ -46,8 +46,9 @@ namespace Rules
             nv = m_Constructor.Invoke(new object[] { value });
          else
             nv = Activator.CreateInstance(this.m_PType.ManagedType, new[] { value });
-         // A constructed object that is not an ILanderoClass reaches CreateFrom as null.
-         return (nv == null) ? null : PObjectPlugin.CreateFrom(nv as ILanderoClass);
+         // A constructed script value is returned as it is; another object is wrapped as a plug-in
+         // object (one that is not an ILanderoClass reaches CreateFrom as null).
+         return (nv as Landero.ILanderoValue) ?? PObjectPlugin.CreateFrom(nv as ILanderoClass);
       }
 
       public bool TryConvertTo(Landero.ILanderoValue value, Type outputType, out object result)

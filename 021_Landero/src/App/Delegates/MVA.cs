@@ -132,7 +132,8 @@ namespace App.Delegates
         Block = 6,
         Marker = 7,
         Complete = 8,
-        DoubleQuote = 9,
+        // The quote marks (“ ” ") are the bracket indexes 括弧字句.GetKind calls Marker.
+        DoubleQuote = Marker,
         Colon = 10,
         OpenBracket = 11,
     }

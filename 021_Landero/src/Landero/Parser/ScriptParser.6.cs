@@ -206,7 +206,7 @@ namespace Landero.Parser
                 }
             }
             // A noun procedure needs at least one matching complement.
-            if (verb is 名詞手順語 && used == 0)
+            if (verb.Overloads.IsNounForm && used == 0)
             {
                 return false;
             }

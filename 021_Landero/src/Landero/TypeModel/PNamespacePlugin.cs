@@ -26,6 +26,32 @@ namespace Landero.TypeModel
 			get { return assembly; }
 		}
 
+		/// <summary>このプラグインのアセンブリが参照しているプラグインを取得します（見つからないアセンブリは除きます）。</summary>
+		public IEnumerable<PNamespacePlugin> ReferedPlugins
+		{
+			get
+			{
+				var list = new List<PNamespacePlugin>();
+				foreach (AssemblyName name in assembly.GetReferencedAssemblies())
+				{
+					Assembly referred;
+					try
+					{
+						referred = Assembly.Load(name);
+					}
+					catch (System.IO.IOException)
+					{
+						continue;
+					}
+					if (PluginManager.IsPlugin(referred))
+					{
+						list.Add(PluginManager.Load(referred));
+					}
+				}
+				return list;
+			}
+		}
+
 		public string Name
 		{
 			get { return assembly.GetName().Name; }

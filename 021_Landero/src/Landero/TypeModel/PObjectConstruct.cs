@@ -68,6 +68,15 @@ namespace Landero.RuntimeModel
 		}
 
 		/// <summary>
+		/// このオブジェクトで手順を引数なしに実行します。エンジンが止まらなければ（手順が誤りで終わらなければ）真です。
+		/// </summary>
+		public bool Run(Procedure procedure)
+		{
+			new ProcedureInvoker(procedure, GetScope(), null).Execute(new ILanderoValue[0]);
+			return engine.EngineStatus != EngineState.Stop;
+		}
+
+		/// <summary>
 		/// 継承元のオブジェクトを作り、呼び出し元のスコープで「はじめ」手順を実行します。
 		/// </summary>
 		/// <param name="callerScope">呼び出し元のスコープ。</param>

@@ -555,6 +555,44 @@ namespace Landero.TypeModel
 			return managed != null ? managed.ManagedObject : value;
 		}
 
+		/// <summary>配列の種類かどうかを取得します。</summary>
+		public bool IsArray
+		{
+			get { return this is PTypeArray; }
+		}
+
+		/// <summary>種類が指定した基本の種類かどうかを判定します。未定なら偽です。</summary>
+		public static bool IsTypeOf(PType ptype, PPrimitiveType primitive)
+		{
+			return ptype != null && ptype.PrimitiveType == primitive;
+		}
+
+		/// <summary>
+		/// source の数値を、値を失わずに target の数値の種類に入れられるかどうかを判定します
+		/// （短整数・整数・長整数・浮動小数・倍浮動小数の順に広く、固定小数は整数の仲間を受け取ります）。
+		/// </summary>
+		public static bool IsNumberAssignable(PType target, PType source)
+		{
+			if (target == null || source == null || !target.IsNumberType || !source.IsNumberType) return false;
+			if (target.PrimitiveType == PPrimitiveType.固定小数)
+			{
+				return source.PrimitiveType == PPrimitiveType.固定小数 || NumberRank(source.PrimitiveType) <= NumberRank(PPrimitiveType.長整数);
+			}
+			return source.PrimitiveType != PPrimitiveType.固定小数 && NumberRank(source.PrimitiveType) <= NumberRank(target.PrimitiveType);
+		}
+
+		static int NumberRank(PPrimitiveType primitive)
+		{
+			switch (primitive)
+			{
+				case PPrimitiveType.短整数: return 1;
+				case PPrimitiveType.整数: return 2;
+				case PPrimitiveType.長整数: return 3;
+				case PPrimitiveType.浮動小数: return 4;
+				default: return 5;
+			}
+		}
+
 		/// <summary>種類が未定かどうかを判定します。</summary>
 		public static bool IsUnknown(PType ptype)
 		{

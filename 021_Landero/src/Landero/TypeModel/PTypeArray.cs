@@ -156,6 +156,21 @@ namespace Landero.TypeModel
 			}
 		}
 
+		/// <summary>この配列の形の、要素の型を決める前の型（可変長なら 配列&lt;&gt;、固定長なら 固定長配列&lt;&gt; など）を取得します。</summary>
+		public Type GenericsTemplate
+		{
+			get
+			{
+				switch (kind)
+				{
+					case ArrayKind.Fixed: return typeof(固定長配列<>);
+					case ArrayKind.Multi: return typeof(多次元配列<>);
+					case ArrayKind.Abstract: return typeof(配列形<>);
+					default: return typeof(配列<>);
+				}
+			}
+		}
+
 		public override bool HasIndexer
 		{
 			get { return true; }

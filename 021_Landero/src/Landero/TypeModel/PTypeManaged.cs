@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using Converters;
 
 namespace Landero.TypeModel
 {
@@ -84,6 +86,100 @@ namespace Landero.TypeModel
 				return;
 			}
 			throw new MissingMemberException(correspondType.FullName, memberName);
+		}
+
+		/// <summary>.NET のプロパティの値を読み、プロデルの値にします。</summary>
+		internal override ILanderoValue GetPropertyValue(ILanderoValue space, IPPropertyInfo pro, IScope scope)
+		{
+			var property = pro as PPropertyInfoManaged;
+			if (property == null)
+			{
+				return base.GetPropertyValue(space, pro, scope);
+			}
+			object target = GetManagedObject(space);
+			return PConverter.CreateValue(InvokeMember(scope, () => property.GetPropertyValue(target)));
+		}
+
+		/// <summary>.NET のプロパティに値を設定します。値はプロパティの型に変換します。</summary>
+		internal override void SetPropertyValue(ILanderoValue spaceObj, IPPropertyInfo field, ILanderoValue value, IScope callerScope)
+		{
+			var property = field as PPropertyInfoManaged;
+			if (property == null)
+			{
+				base.SetPropertyValue(spaceObj, field, value, callerScope);
+				return;
+			}
+			object target = GetManagedObject(spaceObj);
+			InvokeMember(callerScope, () =>
+			{
+				property.SetPropertyValue(target, value);
+				return null;
+			});
+		}
+
+		/// <summary>
+		/// メンバを読み書きします。[メインスレッド] の種類ならメインスレッドで行います。プラグインの誤りはスクリプトの誤りとして知らせます。
+		/// </summary>
+		object InvokeMember(IScope scope, Func<object> access)
+		{
+			var scriptScope = scope as ScriptScope;
+			var plugin = this as PTypePlugin;
+			try
+			{
+				try
+				{
+					if (plugin != null && plugin.RunsAtMainThread && scriptScope != null && scriptScope.Engine.IsOtherThread())
+					{
+						return scriptScope.Engine.Invoke(access);
+					}
+					return access();
+				}
+				catch (TargetInvocationException ex)
+				{
+					throw ex.InnerException as LanderoException ?? new LanderoException(ex.InnerException);
+				}
+			}
+			catch (LanderoException ex)
+			{
+				if (scriptScope == null) throw;
+				scriptScope.ReportError(ex);
+				return null;
+			}
+		}
+
+		/// <summary>添字の種類を受け取る公開インデクサ（[除外] を除きます）を探します。無ければ継承元を探します。</summary>
+		public override bool TryGetIndexerInfo(PType[] indexTypes, out IPIndexerInfo indexer)
+		{
+			foreach (var property in correspondType.GetProperties(BindingFlags.Public | BindingFlags.Instance))
+			{
+				var parameters = property.GetIndexParameters();
+				if (parameters.Length != indexTypes.Length || property.IsDefined(typeof(除外Attribute), true)) continue;
+				bool match = true;
+				for (int i = 0; i < parameters.Length && match; i++)
+				{
+					match = indexTypes[i] == null || parameters[i].ParameterType == typeof(object)
+						|| parameters[i].ParameterType.IsAssignableFrom(GetCorrespondType(indexTypes[i]))
+						|| PType.IsNumberAssignable(PTypeManaged.GetInstance(parameters[i].ParameterType), indexTypes[i]);
+				}
+				if (match)
+				{
+					indexer = new PPropertyInfoManaged(property, this);
+					return true;
+				}
+			}
+			return base.TryGetIndexerInfo(indexTypes, out indexer);
+		}
+
+		/// <summary>.NET のイベントに代理を結び付けます。</summary>
+		internal override bool BindEvent(ILanderoValue space, IPEvent field, Delegate cmd)
+		{
+			var eventInfo = field as PEventInfoPlugin;
+			if (eventInfo == null)
+			{
+				return base.BindEvent(space, field, cmd);
+			}
+			eventInfo.EventInfo.AddEventHandler(GetManagedObject(space), cmd);
+			return true;
 		}
 
 		public override string FullName

@@ -12,6 +12,7 @@ namespace Landero.TypeModel
 	public class PTypePlugin : PTypeManaged, ICorrespondType
 	{
 		readonly PNamespacePlugin plugin;
+		readonly System.Collections.Generic.List<IPEvent> events = new System.Collections.Generic.List<IPEvent>();
 		bool membersLoaded;
 
 		public PTypePlugin(Type managedType, PNamespacePlugin plugin, bool isGeneric)
@@ -92,6 +93,16 @@ namespace Landero.TypeModel
 			}
 		}
 
+		/// <summary>この種類で宣言された公開イベント（[除外] を除きます）です。継承元のイベントは継承元の種類が持ちます。</summary>
+		public override System.Collections.Generic.List<IPEvent> Events
+		{
+			get
+			{
+				SetMembers();
+				return events;
+			}
+		}
+
 		/// <summary>
 		/// 序数添字は <c>this[int, string]</c> のインデクサです（[除外] でも使います）。この種類に無ければ継承元を探します。
 		/// </summary>
@@ -133,6 +144,11 @@ namespace Landero.TypeModel
 				{
 					props.Add(info);
 				}
+			}
+			foreach (var eventInfo in correspondType.GetEvents(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly))
+			{
+				if (eventInfo.IsDefined(typeof(除外Attribute), false)) continue;
+				events.Add(new PEventInfoPlugin(eventInfo, this));
 			}
 			var methods = base.Methods;
 			foreach (var method in correspondType.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly))
