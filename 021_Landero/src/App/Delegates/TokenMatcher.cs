@@ -36,7 +36,6 @@ namespace App.Delegates
 			lexs.Add(new global::Converters.TokenRule<global::KeywordRules.ExclamationToken>(CharacterTables.ExclamationChars));
 			lexs.Add(new global::Converters.TokenRule<global::KeywordRules.ArrowToken>(global::Resources.StringTable.GetString764()));
 			lexs.Add(new global::Converters.TokenRule<バツ字句>(CharacterTables.MultiplySign));
-			lexs.Add(global::Rules.OperatorSymbolRules.Instance);
 			lexs.Add(new global::Converters.TokenRule<加算演算子>(CharacterTables.PlusChars));
 			lexs.Add(new global::Converters.TokenRule<減算演算子>(CharacterTables.MinusChars));
 			lexs.Add(new global::Converters.TokenRule<乗算演算子>(CharacterTables.AsteriskChars));

@@ -790,7 +790,7 @@ namespace Landero.Parser
                     {
                         aVariable = (protogonist as 変数宣言句).Variable;
                     }
-                    else if(protogonist is 変数字句 && (protogonist as 変数字句).Variable.Kind == MemberKind.Variable)
+                    else if(protogonist is 変数字句 && (protogonist as 変数字句).Variable.Kind == VariableKind.Local)
                     {
                         aVariable = (protogonist as 変数字句).Variable;
                     }

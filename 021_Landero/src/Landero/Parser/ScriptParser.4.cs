@@ -942,11 +942,6 @@ namespace Landero.Parser
 			{
 				z.ApplyScopeEnd(ScopeEnds.ReturnedValue);
 			}
-			// Called for its side effect on the call expression; the return value is ignored.
-			if (p is IPrototypeSentence)
-			{
-				this.IsVerbPhraseOf((p as IPrototypeSentence).CallExpression);
-			}
 			return u;
 		}
 

@@ -666,12 +666,10 @@ namespace Landero.Parser
             // Runtime parse of a single phrase. Type and scope symbols are written to the keyword
             // rules for this parse and removed afterward in reverse order. An exception in between
             // leaves them registered.
-            this.BeginScope(scope);
             TokenMatcher matcher = scope.ExecutionFrame();
             this.WriteTypeSymbols((PType)scope.DefaultConstruct(), matcher.KeywordRules(), (IVariableStore)scope);
             this.WriteScopeSymbols(scope, matcher.KeywordRules());
             IPhrase phrase = this.ParsePhraseFromSource(text, (IVariableStore)scope, matcher);
-            this.EndScope();
             this.ClearScopeSymbols(scope, matcher.KeywordRules());
             this.ClearTypeSymbols((PType)scope.DefaultConstruct(), matcher.KeywordRules(), (IVariableStore)scope);
             return phrase;
@@ -692,7 +690,6 @@ namespace Landero.Parser
 
         internal IStatement ParseStatementText(string text, ScriptScope scope)
         {
-            this.BeginScope(scope);
             TokenMatcher matcher = scope.ExecutionFrame();
             this.WriteTypeSymbols((PType)scope.DefaultConstruct(), matcher.KeywordRules(), (IVariableStore)scope);
             this.WriteScopeSymbols(scope, matcher.KeywordRules());
@@ -701,8 +698,6 @@ namespace Landero.Parser
             StatementScope statementScope = new StatementScope((IVariableStore)scope);
             ParseCursor cursor = matcher.CreateCursor(text);
             IStatement statement;
-            // This method never calls EndScope after BeginScope, which differs from
-            // ParsePhraseText.
             if (cursor.TryAdvance())
             {
                 statement = this.ParseStatement(cursor, (IProcedureContext)statementScope);
@@ -1066,7 +1061,6 @@ namespace Landero.Parser
                         }
                     }
                     this.ReplaceVariableNameArguments(dynamicCall, statements);
-                    this.ResolvePhraseTarget(dynamicCall, statements);
                 }
                 if (phrase is ProcedureCallExpression)
                 {

@@ -763,12 +763,6 @@ namespace Landero.Parser
                 }
 
                 var isConditionSentence = false;
-                // A comparison ending in a conditional verb form ends the chain: the binary
-                // expression becomes the start of a decision and no more operators are read.
-                if (r is CompareCallExpression && (r as CompareCallExpression).動詞字句 is 仮定形動詞字句)
-                {
-                    isConditionSentence = true;
-                }
 
                 {
                     frag.Add(r); // 後置助詞も

@@ -90,6 +90,19 @@ namespace Landero.Parser
         private static readonly Type[] skipTypes = new Type[] { typeof(単位数詞字句) };
 
         /// <summary>
+        /// ブロックを閉じる語 (終わり、もし終わり、繰り返し終わり、監視終わり、分岐終わり) です。
+        /// </summary>
+        private static readonly 動詞語[] BlockEndVerbs = new 動詞語[]
+        {
+            new 予約動詞語(ReservedVerbs.終わり, Words.終わり予約語[0], null),
+            new 予約動詞語(ReservedVerbs.終わり, Words.終わり予約語[1], null),
+            new 予約動詞語(ReservedVerbs.もし終わり, CharacterTables.IfEndWord, null),
+            new 予約動詞語(ReservedVerbs.繰り返し終わり, Words.繰り返し終わり, null),
+            new 予約動詞語(ReservedVerbs.監視終わり, CharacterTables.WatchEndWord, null),
+            new 予約動詞語(ReservedVerbs.分岐終わり, Words.分岐終わり, null),
+        };
+
+        /// <summary>
         /// 解析の後で解決する記録に付ける印です。
         /// </summary>
         internal interface IParseItem
@@ -120,6 +133,20 @@ namespace Landero.Parser
             {
                 file.References.Add(standard);
                 this.WriteNamespaceSymbols(registry, standard, document);
+            }
+
+            // The reserved verbs (作る, 返す, 繰り返す ...) and the block-end words are words of the
+            // language, not of any type, so they are written into the file's registry here.
+            foreach (動詞語 verb in file.References.VerbList)
+            {
+                if (verb is 予約動詞語)
+                {
+                    this.WriteVerbSymbols(registry, verb);
+                }
+            }
+            foreach (動詞語 verb in BlockEndVerbs)
+            {
+                this.WriteVerbSymbols(registry, verb);
             }
 
             this.ParseScript(document);
@@ -379,6 +406,11 @@ namespace Landero.Parser
             {
                 return special;
             }
+            // A verb standing alone is a call without complements.
+            if (phrase is 動詞字句)
+            {
+                this.ResolvePrototype(ref phrase, context);
+            }
             if (phrase is IItReferedPhrase)
             {
                 this.SetItReference(context, phrase as IItReferedPhrase);
@@ -518,6 +550,23 @@ namespace Landero.Parser
                 return true;
             }
             return !next.IsToken<ひらがな字句>() && !next.IsPhraseType(PhraseTypes.送りがな字句);
+        }
+
+        /// <summary>
+        /// 辞書や属性の並びで、名前と値を分ける記号 (コロン) かを調べます。等号と SymbolOperatorToken は呼び出し側が調べます。
+        /// </summary>
+        private static bool TestIfOfStatement(ParseCursor cursor)
+        {
+            return cursor.IsPhraseType(PhraseTypes.コロン字句);
+        }
+
+        /// <summary>
+        /// 種類の名前の後の字句が種類を終えるか (初期値の等号、読点、である、とする、空白) を調べます。
+        /// </summary>
+        private static bool IsTypeContinuation(ParseCursor cursor)
+        {
+            return cursor.IsToken<等価比較演算子字句>() || cursor.IsPhraseType(PhraseTypes.カンマ字句) || cursor.IsKeyword(Keywords.である)
+                || cursor.IsKeyword(Keywords.とする) || cursor.IsWhiteSpace();
         }
 
         /// <summary>

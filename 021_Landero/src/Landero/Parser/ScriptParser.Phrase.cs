@@ -586,10 +586,6 @@ namespace Landero.Parser
                     }
                     else if (cursor.IsKeyword(Keywords.とは) && !IsSingleKeyword(phrases))
                     {
-                        IPhrase term;
-                        if (!this.ParseCallPhrase(cursor, phrases.GetCombinedPhrase(), document, out term, true))
-                            continue;
-                        phrases.Clear();
                         continue;
                     }
                     else if (IsProcedureStart(cursor))

@@ -187,12 +187,6 @@ namespace Landero.Parser
 					{
 						アノテーション文 c1 = this.ParseAnnotation(sorc);
 						cl.Add(c1);
-						// An annotation with this particular name also passes its trimmed content
-						// to the type.
-						if (c1.名前 == pd.GetString53())
-						{
-							cns.b(c1.内容.Trim());
-						}
 					}
 				}
 				else {
@@ -571,10 +565,6 @@ namespace Landero.Parser
 					if (sorc.IsPhraseType(PhraseTypes.米印字句))
 					{
 						アノテーション文 c1 = this.ParseAnnotation(sorc);
-						if (c1.名前 == pd.GetString53())
-						{
-							pro.A(c1.内容.Trim());
-						}
 						pro.Statements.Add(c1);
 					}
 				}
@@ -839,7 +829,6 @@ namespace Landero.Parser
 					}
 					else if (sorc.IsKeyword(Keywords.とは) & cl)
 					{
-						IPhrase ie;
 						if (elementStack.Count > 0)
 						{
 							PhraseCollection rc = this.CreatePhraseCollection(new IPhrase[] { elementStack.PopUntilWhiteSpace() });
@@ -849,13 +838,7 @@ namespace Landero.Parser
 							}
 							cp = rc.GetCombinedPhrase();
 						}
-						if (this.ParseCallPhrase(sorc, cp, bps, out ie, false))
-						{
-							st = ie;
-						}
-						else {
-							st = cp;
-						}
+						st = cp;
 					}
 					else if (sorc.CurrentCursor().IsToken<等価比較演算子字句>() & cl)
 					{
