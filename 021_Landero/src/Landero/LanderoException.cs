@@ -25,6 +25,14 @@ namespace Landero
 		public LanderoException(string title, string message)
 			: base(title + ": " + message) { }
 
+		/// <summary>
+		/// An error whose message is already composed, carrying its number (Office's VB errors).
+		/// </summary>
+		public LanderoException(string message, int errorNumber) : base(message)
+		{
+			this.errorNumber = errorNumber;
+		}
+
 		public LanderoException(PErrors errorNumber, params object[] arguments)
 			: this((int)errorNumber, arguments) { }
 

@@ -426,7 +426,7 @@ namespace Landero.Compiler
 		}
 		public IResourceWriter CreateAppResources()
 		{
-			return moduleBuilder.DefineResource(moduleBuilder.ScopeName + ".PApplication", "");
+			return moduleBuilder.DefineResource(moduleBuilder.ScopeName + ".PApplication.resources", "");
 		}
 		public void AttendResources(IResourceWriter resourceWriter)
 		{
@@ -481,7 +481,7 @@ namespace Landero.Compiler
 			// method's stack depth depends on this order, so keep the pairs together when editing.
 			il.Emit(OpCodes.Ldsfld, asmlistField);
 
-			il.Emit(OpCodes.Call, typeof(PluginManager).GetMethod("GetCurrentPluginManager"));
+			il.Emit(OpCodes.Call, typeof(PluginManager).GetMethod("GetResourceAssemblies"));
 			il.Emit(OpCodes.Stsfld, asmlistField);
 
 			il.Emit(OpCodes.Call, typeof(AppDomain).GetProperty("CurrentDomain").GetGetMethod());
@@ -500,7 +500,7 @@ namespace Landero.Compiler
 			// packaging mode unpacks them through PluginManager.UnpackPlugins instead.
 			if ((value == PluginPackaging.All) || (value == PluginPackaging.IncludeRequiredOnly))
 			{
-				System.Reflection.MethodInfo addPlugin = typeof(PluginManager).GetMethod("AddPlugin", new Type[] { typeof(Assembly), typeof(string) });
+				System.Reflection.MethodInfo addPlugin = typeof(PluginManager).GetMethod("LoadAsStandard", new Type[] { typeof(Assembly), typeof(string) });
 				foreach (PluginFile pf in pluginFiles)
 				{
 					il.Emit(OpCodes.Ldloc, pluginManagerLB);
@@ -511,7 +511,7 @@ namespace Landero.Compiler
 					il.Emit(OpCodes.Callvirt, dictType.GetProperty("Item").GetGetMethod());
 					il.Emit(OpCodes.Ldstr, Path.GetFileName(pf.Location));
 					il.Emit(OpCodes.Callvirt, addPlugin);
-					// The return value of AddPlugin is discarded so the evaluation stack stays
+					// The return value of LoadAsStandard is discarded so the evaluation stack stays
 					// balanced on every loop pass.
 					il.Emit(OpCodes.Pop);
 				}

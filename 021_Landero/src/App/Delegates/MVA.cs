@@ -685,7 +685,7 @@ namespace Landero.Model
 
         void FinishBuild();
 
-        void Write(IStatement statement, CodePartsType type);
+        void Write(string text);
 
         void Write(string text, CodePartsType type);
 
