@@ -481,7 +481,6 @@ namespace Landero.Designer
             if (procedure == null)
             {
                 procedure = this.construct.CreateFixedProcedure(Landero.Model.Procedure.ProcedureKinds.EntryCode);
-                this.construct.Procedures.Add(procedure, null);
             }
             Landero.Model.Procedure item;
 

@@ -391,7 +391,7 @@ namespace Landero.Parser
             手順定義[] overloads;
             // Selected stays unset when the type has no overloads under this name; the phrase is
             // still returned.
-            if (ptype.TryGetMethods(op.ActualText, out overloads))
+            if (ptype.TryGetMethodInfo(op.ActualText, out overloads))
             {
                 手順定義 selected;
                 // The try result is ignored, so a failed match leaves whatever the out value

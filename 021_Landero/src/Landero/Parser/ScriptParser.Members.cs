@@ -315,6 +315,10 @@ namespace Landero.Parser
         private void WriteVerbSymbols(ScopeRegistry sa, 動詞語 verb)
         {
             sa.Add(new VerbRule(verb), verb.FullName);
+            if (verb.EndName != verb.FullName)
+            {
+                sa.Add(new VerbRule(verb), verb.EndName);
+            }
             if (verb.TermName != null)
             {
                 sa.Add(new ContinuativeVerbRule(verb), verb.TermName);
@@ -339,6 +343,10 @@ namespace Landero.Parser
                 return;
             }
             sa.RemoveIfType<VerbRule>(verb.FullName);
+            if (verb.EndName != verb.FullName)
+            {
+                sa.RemoveIfType<VerbRule>(verb.EndName);
+            }
             if (verb.TermName != null)
             {
                 sa.RemoveIfType<VerbRule>(verb.TermName);

@@ -41,8 +41,9 @@ namespace Landero.WinControl
 			double radians = angle * Math.PI / 180;
 			double cos = Math.Abs(Math.Cos(radians));
 			double sin = Math.Abs(Math.Sin(radians));
-			int width = Math.Max(1, (int)Math.Ceiling(image.Width * cos + image.Height * sin));
-			int height = Math.Max(1, (int)Math.Ceiling(image.Width * sin + image.Height * cos));
+			// Rounding error of the sine and cosine (cos 90° is not exactly 0) must not add a pixel.
+			int width = Math.Max(1, (int)Math.Ceiling(Math.Round(image.Width * cos + image.Height * sin, 6)));
+			int height = Math.Max(1, (int)Math.Ceiling(Math.Round(image.Width * sin + image.Height * cos, 6)));
 			Bitmap result = new Bitmap(width, height);
 			using (Graphics g = Graphics.FromImage(result))
 			{

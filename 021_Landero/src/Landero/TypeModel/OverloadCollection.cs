@@ -103,7 +103,7 @@ namespace Landero.TypeModel
 			for (int i = 0; i < Count; i++)
 			{
 				if (this[i].IsAbstract) continue;
-				MatchCandidate candidate = this[i].MatchPrototype(prototype, receiverType);
+				MatchCandidate candidate = this[i].MatchLenient(prototype, receiverType);
 				if (!candidate.IsMatched()) continue;
 				int r = result.Count == 0 ? 1 : candidate.CompareWith(best);
 				if (r == 0)
@@ -129,7 +129,7 @@ namespace Landero.TypeModel
 			MatchCandidate best = default(MatchCandidate);
 			foreach (int i in candidates)
 			{
-				MatchCandidate candidate = overloads[i].MatchPrototype(prototype, receiverType);
+				MatchCandidate candidate = overloads[i].MatchLenient(prototype, receiverType);
 				int r = result.Count == 0 ? 1 : candidate.CompareWith(best);
 				if (r == 0)
 				{

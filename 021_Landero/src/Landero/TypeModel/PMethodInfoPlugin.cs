@@ -343,7 +343,7 @@ namespace Landero.TypeModel
 		{
 			if (this.dynamicMethod == null) {
 				var prm = this.methodInfo.GetParameters();
-				dynamicMethod = CreateDynamicMethod(baseObject.GetType(), prm, args);
+				dynamicMethod = CreateDynamicMethod(this.methodInfo.DeclaringType, prm, args);
 				if (this.methodInfo.ReturnType != typeof(void)) {
 					this.method = this.dynamicMethod.CreateDelegate(typeof(Func<object, object, object[]>)) as Func<object, object, object[]>;
 				} else {
@@ -374,7 +374,7 @@ namespace Landero.TypeModel
 			}
 			var il = dynamicMethod.GetILGenerator();
 			var byRefLocals = new LocalBuilder[arrInfo.Length];
-			il.Emit(OpCodes.Ldarg_0);
+			if (!this.methodInfo.IsStatic) il.Emit(OpCodes.Ldarg_0);
 			for (int i = 0; i < arrInfo.Length; i++) {
 				il.Emit(OpCodes.Ldarg_1);
 				il.Emit(OpCodes.Ldc_I4, i);

@@ -426,7 +426,7 @@ namespace Landero.TypeModel
 		/// <summary>
 		/// 指定した名前（.NET の形で呼ぶときの名前）の手順を、継承元も含めて集めます。一つもなければ false です。
 		/// </summary>
-		internal bool TryGetMethods(string name, out 手順定義[] overloads)
+		public bool TryGetMethodInfo(string name, out 手順定義[] overloads)
 		{
 			var list = new List<手順定義>();
 			for (var t = this; t != null; t = t.inheritType)

@@ -7,7 +7,7 @@ namespace Landero.TypeModel
 {
 	/// <summary>
 	/// プラグインのクラス（ILanderoClass を実装した .NET の型）を種類として表します。
-	/// 名前は [種類] 属性から、設定項目は [設定項目] 属性の付いたプロパティから取ります。
+	/// 名前は [種類] 属性から、設定項目は公開プロパティ（[除外] とインデクサを除きます）から取ります。
 	/// </summary>
 	public class PTypePlugin : PTypeManaged, ICorrespondType
 	{
@@ -84,6 +84,24 @@ namespace Landero.TypeModel
 			}
 		}
 
+		/// <summary>継承元のものも含めた設定項目の一覧を取得します。継承先と同じ名前の継承元の設定項目は除きます。</summary>
+		public System.Collections.Generic.List<IPPropertyInfo> GetAllProperties()
+		{
+			var list = new System.Collections.Generic.List<IPPropertyInfo>();
+			var names = new System.Collections.Generic.HashSet<string>();
+			for (PType t = this; t != null; t = t.InheritType)
+			{
+				foreach (var property in t.Properties)
+				{
+					if (names.Add(property.Name))
+					{
+						list.Add(property);
+					}
+				}
+			}
+			return list;
+		}
+
 		public override 手順定義Collection Methods
 		{
 			get
@@ -122,7 +140,7 @@ namespace Landero.TypeModel
 
 		/// <summary>
 		/// 継承元の種類と設定項目、手順を読み込みます。二度目からは何もしません。
-		/// 手順は [手順]/[動詞] か [手順名] 属性の付いた公開メソッドです（[除外] は除きます）。
+		/// 手順は [手順]/[動詞]、[手順名] か [自分…]（メソッド名が動詞）属性の付いた公開メソッドです（[除外] は除きます）。
 		/// [手順名] の最後の名前が動詞、その前の名前は形式補語です。
 		/// </summary>
 		public void SetMembers()
@@ -137,8 +155,8 @@ namespace Landero.TypeModel
 			var props = base.Properties;
 			foreach (var property in correspondType.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly))
 			{
+				if (property.GetIndexParameters().Length > 0 || property.IsDefined(typeof(除外Attribute), false)) continue;
 				var attr = GetCustomAttribute<設定項目Attribute>(property);
-				if (attr == null) continue;
 				var info = new PPropertyInfoPlugin(property, attr, this);
 				if (!props.Contains(info.Name))
 				{
@@ -156,7 +174,7 @@ namespace Landero.TypeModel
 				if (method.IsSpecialName || method.IsDefined(typeof(除外Attribute), false)) continue;
 				var verbAttr = GetCustomAttribute<動詞Attribute>(method);
 				var nameAttr = GetCustomAttribute<手順名Attribute>(method);
-				if (verbAttr == null && nameAttr == null) continue;
+				if (verbAttr == null && nameAttr == null && GetCustomAttribute<自分Attribute>(method) == null) continue;
 				IPName verbs;
 				string[] complementOrders = null;
 				if (nameAttr != null && nameAttr.Names != null && nameAttr.Names.Length > 0)

@@ -353,6 +353,14 @@ namespace Landero.TypeModel
         }
 
         /// <summary>
+        /// 文として成り立つ末尾の形です。送りがなの無い名前（「表示」）には「する」を付けます。
+        /// </summary>
+        internal string EndName
+        {
+            get { return fullName == shortName ? fullName + Words.する : fullName; }
+        }
+
+        /// <summary>
         /// Builds the past form followed by "もの". The branch order mirrors TermName, and copula
         /// names again return null.
         /// </summary>
