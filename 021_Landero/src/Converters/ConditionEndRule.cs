@@ -21,7 +21,7 @@ namespace Converters
         /// コンストラクタ
         /// </summary>
         private ConditionEndRule()
-            : base(キイワード.VerbWords)
+            : base(Words.条件末尾)
         {
         }
 

@@ -47,6 +47,8 @@ namespace Rules
                 return new global::KeywordRules.NaParticleToken(target);
             if (target == CharacterTables.NoParticle)
                 return new 連体詞の字句();
+            if (target == CharacterTables.GaParticle)
+                return new が助詞字句(value);
 
             // A linear search over seven entries, so the first hit ends the loop.
             bool result = false;

@@ -46,12 +46,12 @@ namespace Landero.Compiler
 		}
 
 		/// <summary>
-		/// A quoted text gives its inner text, any other text phrase itself.
+		/// A text phrase gives its text (a quoted text the text between the quotes: its ActualText,
+		/// the public form of the inner text the interpreter reads).
 		/// </summary>
 		private bool EmitText(ILGenerator il, IPhrase phrase, ScopeContext scope)
 		{
-			var constant = phrase as 文字列定数句;
-			il.Emit(OpCodes.Ldstr, constant != null ? (constant.inner ?? string.Empty) : phrase.ActualText);
+			il.Emit(OpCodes.Ldstr, phrase.ActualText ?? string.Empty);
 			return true;
 		}
 
@@ -169,7 +169,7 @@ namespace Landero.Compiler
 		private bool EmitJoinedText(ILGenerator il, IPhrase phrase, ScopeContext scope)
 		{
 			il.Emit(OpCodes.Ldstr, string.Empty);
-			foreach (IPhrase part in ((連結文字列句)phrase).phrases)
+			foreach (IPhrase part in ((連結文字列句)phrase).Phrases)
 			{
 				if (part == null || PPhrase.IsWhiteSpace(part) || part is アンパサンド字句)
 				{

@@ -306,7 +306,7 @@ namespace Landero
         EndStructToken = 189,
         EnumNameToken = 190,
         Equal = 191,
-        EqualCompareOperatorToken = 192,
+        EqualCompareOperatorToken = 等価比較演算子字句,
         EqualOperator = 193,
         EventArgument = 194,
         EventNameToken = 195,
