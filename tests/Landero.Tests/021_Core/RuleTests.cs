@@ -6,7 +6,7 @@ namespace Landero.Tests.Core
     [Collection("Core")]
     public class RuleTests
     {
-        [Fact(Skip = "a procedure with 返す but no declared return type does not return its value yet (#109)")]
+        [Fact]
         public void ArgumentsBindByTheirParticlesNotByTheirOrder()
         {
             CoreScripts.Run("particles.rdr", out ScriptEngine engine);
@@ -15,7 +15,7 @@ namespace Landero.Tests.Core
             Assert.Equal("7", CoreScripts.Variable(engine, "逆"));
         }
 
-        [Fact(Skip = "a procedure with 返す but no declared return type does not return its value yet (#109)")]
+        [Fact(Skip = "「X&「)」を返す」 (a text literal after & followed by を) is a parse error, so the first 包む returns nothing (#109)")]
         public void TheProcedureWhoseComplementsMatchTheCallIsChosen()
         {
             CoreScripts.Run("overloads.rdr", out ScriptEngine engine);
@@ -24,7 +24,7 @@ namespace Landero.Tests.Core
             Assert.Equal("*a*", CoreScripts.Variable(engine, "二つ"));
         }
 
-        [Fact(Skip = "「a」+1 throws in the 二項演算式 constructor (no merged type for 文字列 and 整数)")]
+        [Fact]
         public void OperatorsKeepWholeNumbersDivideIntoRealsAndJoinText()
         {
             CoreScripts.Run("conversions.rdr", out ScriptEngine engine);

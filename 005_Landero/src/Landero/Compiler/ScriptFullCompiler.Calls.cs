@@ -27,7 +27,9 @@ namespace Landero.Compiler
 		/// </summary>
 		private bool EmitPrototypeCall(ILGenerator il, IPhrase phrase, IPrototypeExpression prototype, ScopeContext scope, bool callFlag)
 		{
-			if (prototype == null)
+			var verb = prototype == null ? null : ((IVerbTokenOwner)prototype).動詞字句;
+			// Without a verb (a sentence the parser left unresolved) there is nothing to call.
+			if (verb == null || verb.Verb == null)
 			{
 				RaiseCompileBreak(StringTable.CachedString193(), phrase.Text, (EmitContext)scope, phrase.Range);
 				return false;
@@ -35,7 +37,8 @@ namespace Landero.Compiler
 			IPhrase target = prototype is IReceiverExpression ? ((IReceiverExpression)prototype).Receiver : null;
 			var particles = new List<string>();
 			var values = new List<IPhrase>();
-			foreach (string particle in prototype.GetParticleNames())
+			// A call without arguments (NoArgsPrototypePhrase) gives no particle names (null).
+			foreach (string particle in prototype.GetParticleNames() ?? new string[0])
 			{
 				IPhrase value;
 				if (((IComplementOwner)prototype).TryGetPhrase(PParticle.Create(particle), out value))
@@ -64,7 +67,7 @@ namespace Landero.Compiler
 			// The current value (それ) goes along only when it is held as an object; EmitVerbCall
 			// passes it without boxing.
 			bool withCurrent = scope.GetScope() != null && !scope.GetStorageType().IsValueType;
-			EmitVerbCall(il, target, slots, ((IVerbTokenOwner)prototype).動詞字句, scope, withCurrent, callFlag);
+			EmitVerbCall(il, target, slots, verb, scope, withCurrent, callFlag);
 			EmitConversion(il, GetEmitteringPType(phrase, scope), WKTypes.Object);
 			return true;
 		}

@@ -309,6 +309,23 @@ namespace Landero.Compiler
 			return true;
 		}
 
+		/// <summary>
+		/// 「AがBなら」 (日本語条件句): the two sides compared as script values, equal unless the
+		/// suffix (〜以上 ...) names another comparison (Engine.Calculator EvaluateJapaneseCondition).
+		/// </summary>
+		private bool EmitJapaneseCondition(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			var condition = (Landero.Model.日本語条件句)phrase;
+			var compareType = OperatorTypes.Equal;
+			var suffixed = condition as Landero.Model.末尾付き日本語条件句;
+			if (suffixed != null && suffixed.末尾 != null)
+			{
+				compareType = suffixed.末尾.CompareType;
+			}
+			EmitComparison(il, scope, condition.左辺, condition.右辺, compareType);
+			return true;
+		}
+
 		private bool EmitNotCondition(ILGenerator il, IPhrase phrase, ScopeContext scope)
 		{
 			EmitConvertedPhrase(il, ((否定条件句)phrase).式句, WKTypes.Boolean, scope);

@@ -120,7 +120,9 @@ namespace Landero.Compiler
 			phraseEmitters.Add(PhraseTypes.StaticCall, EmitProcedureCallDefault);
 			phraseEmitters.Add(PhraseTypes.DynamicCall, EmitProcedureCall);
 			phraseEmitters.Add(PhraseTypes.DynamicCall2, EmitDynamicCall);
-			phraseEmitters.Add(PhraseTypes.NoArgsProcedureCall, EmitNoArgsCall);
+			// The parser now makes a NoArgsPrototypePhrase of this kind (the interpreter runs it as a
+			// prototype); a bare verb token of it still goes through EmitNoArgsCall.
+			phraseEmitters.Add(PhraseTypes.NoArgsProcedureCall, (il, phrase, scope) => phrase is IPrototypeExpression ? EmitSentenceCall(il, phrase, scope) : EmitNoArgsCall(il, phrase, scope));
 			phraseEmitters.Add(PhraseTypes.Sentence, EmitSentenceCall);
 			phraseEmitters.Add(PhraseTypes.CreateObjectExpression, EmitCreateObject);
 			phraseEmitters.Add(PhraseTypes.レシーバ呼出句, EmitSentenceCall);
@@ -152,6 +154,8 @@ namespace Landero.Compiler
 			phraseEmitters.Add(PhraseTypes.二項演算式, EmitBinaryExpression);
 			phraseEmitters.Add(PhraseTypes.符号付き句, EmitSigned);
 			phraseEmitters.Add(PhraseTypes.否定条件句, EmitNotCondition);
+			phraseEmitters.Add(PhraseTypes.日本語条件句, EmitJapaneseCondition);
+			phraseEmitters.Add(PhraseTypes.末尾付き日本語条件句, EmitJapaneseCondition);
 			phraseEmitters.Add(PhraseTypes.連結文字列句, EmitJoinedText);
 			phraseEmitters.Add(PhraseTypes.配列句, EmitArrayLiteral);
 			phraseEmitters.Add(PhraseTypes.ObjectAccess, EmitObjectAccess);
@@ -260,7 +264,7 @@ namespace Landero.Compiler
 			{
 				return ((数値字句)phrase).GetType().GetGenericArguments()[0];
 			}
-			if (phrase is 真偽値字句 || phrase is 否定条件句)
+			if (phrase is 真偽値字句 || phrase is 否定条件句 || phrase is Landero.Model.日本語条件句 || phrase is 複文条件句)
 			{
 				return WKTypes.Boolean;
 			}

@@ -137,9 +137,14 @@ namespace Landero.Model
             {
                 _type = PType.MergeType(left1, right1);
 
-                // A merged type that is not numeric while only one side is numeric, for example
-                // text plus a number, is also computed as a number.
-                if (_type.IsNumberType == false && (left1.IsNumberType || right1.IsNumberType))
+                // No merged type (for example text plus a number) leaves the type to the run.
+                if (_type == null)
+                {
+                    calcAsNumber = false;
+                }
+                // A merged type that is not numeric while only one side is numeric is also
+                // computed as a number.
+                else if (_type.IsNumberType == false && (left1.IsNumberType || right1.IsNumberType))
                 {
                     calcAsNumber = true;
                 }

@@ -412,6 +412,9 @@ namespace Landero.Parser
             var special = SpecialStatement.Create(phrase, context);
             if (special != null)
             {
+                // 「Xを返す」 makes a procedure with no declared return type one that returns a value.
+                if (special is 返す文 && (special as 返す文).ReturnPhrase != null && (context as IProcedureContext)?.GetProcedure?.ReturnRequest == Procedure.ReturnRequestType.None)
+                    (context as IProcedureContext).GetProcedure.SetReturnRequest(Procedure.ReturnRequestType.Required);
                 return special;
             }
             // A verb standing alone is a call without complements.
