@@ -102,7 +102,11 @@ namespace Landero
 
 		public void Run( IreHost engine )
 		{
-
+			// The message loop runs while the script has windows; closing the last one stops the
+			// engine, whose finalize action ends the loop.
+			var windows = engine.GetSerivce<FormManageService>();
+			if( windows != null && windows.fWindows.Count > 0 )
+				new QualetroApplicationContext( (ScriptEngine)engine ).Run();
 		}
 
 		public static void Activate()
