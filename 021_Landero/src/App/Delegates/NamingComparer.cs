@@ -6,9 +6,9 @@ namespace App.Delegates
     /// <summary>
     /// 識別名を、全角・半角の違いと英字の大文字・小文字の違いを無視して比べます。
     /// </summary>
-    internal sealed class NamingComparer : IEqualityComparer<string>
+    public sealed class NamingComparer : IEqualityComparer<string>
     {
-        internal static readonly NamingComparer Default = new NamingComparer();
+        public static readonly NamingComparer Default = new NamingComparer();
 
         private NamingComparer()
         {

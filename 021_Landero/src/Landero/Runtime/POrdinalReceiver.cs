@@ -4,7 +4,7 @@ namespace Landero.RuntimeModel
     /// An ordinal complement as a call receives it (「Aの3番目」): the container, the position and
     /// its counting word, so a procedure can take the container or the element.
     /// </summary>
-    internal sealed class POrdinalReceiver : POrdinal
+    public sealed class POrdinalReceiver : POrdinal
     {
         public readonly ILanderoValue Receiver;
 
