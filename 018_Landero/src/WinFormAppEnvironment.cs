@@ -104,7 +104,7 @@ namespace Landero
 		{
 			// The message loop runs while the script has windows; closing the last one stops the
 			// engine, whose finalize action ends the loop.
-			var windows = engine.GetSerivce<FormManageService>();
+			var windows = engine.GetSerivce<Landero.WinControl.FormManageService>();
 			if( windows != null && windows.fWindows.Count > 0 )
 				new QualetroApplicationContext( (ScriptEngine)engine ).Run();
 		}
