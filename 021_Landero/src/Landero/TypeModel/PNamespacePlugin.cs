@@ -114,6 +114,9 @@ namespace Landero.TypeModel
 			{
 				if (t != null)
 				{
+					// An enum bound to a .NET enum by [列挙体(typeof(...))] stands for it in plug-in parameters.
+					var enumAttr = t.IsEnum ? PTypePlugin.GetCustomAttribute<列挙体Attribute>(t) : null;
+					if (enumAttr != null && enumAttr.EnumType != null) PluginManager.EnumTable[enumAttr.EnumType] = t;
 					AddType(t, plist);
 				}
 			}
