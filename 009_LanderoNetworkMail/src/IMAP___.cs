@@ -77,8 +77,9 @@ namespace Landero.Network.Mail {
 			// Connect either returns true or throws, so this is only a defensive check.
 			if (client == null) { return null; }
 			IMAPメールボックス imapMailBox = new IMAPメールボックス(this, client.DefaultMailbox);
-			// Unless 接続 turned on KeepAlive, each call opens and closes its own connection.
-			if (!client.KeepAlive) { Disconnect(); }
+			// Unless 接続 turned on KeepAlive, each call opens and closes its own connection; the
+			// mails are read first, as a later connection's new client cannot serve this mail data.
+			if (!client.KeepAlive) { _ = imapMailBox.一覧; Disconnect(); }
 			return imapMailBox;
 		}
 

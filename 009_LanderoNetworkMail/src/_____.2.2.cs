@@ -46,8 +46,10 @@ namespace Landero.Network.Mail {
 			}
 			受信トレイ inbox = new 受信トレイ(this, client.MailDatas);
 			// KeepAlive is set only by 接続, so a tray fetched without an explicit connection is
-			// closed right after the raw data is taken.
+			// closed right after the raw data is taken (its mails are read first: a later
+			// connection is a new client, which the tray's mail data cannot read through).
 			if(!client.KeepAlive) {
+				_ = inbox.一覧;
 				Disconnect();
 			}
 			return inbox;

@@ -64,7 +64,7 @@ namespace Landero.Data
         /// <returns>作成したトランザクション</returns>
         [補語("トランザクションを")]
         [手順("開始")]
-        [自分("で")]
+        [自分で]
         public override トランザクション トランザクションを開始()
         {
             // A transaction needs an open connection.
@@ -83,7 +83,7 @@ namespace Landero.Data
         /// <summary>
         /// トランザクションを完了してデータベースへデータを反映します。
         /// </summary>
-        [自分("で")]
+        [自分で]
         [手順("完了")]
         [補語("トランザクションを")]
         public override void トランザクションを完了()
@@ -104,7 +104,7 @@ namespace Landero.Data
         /// </summary>
         [補語("トランザクションを")]
         [手順("取り消す")]
-        [自分("で")]
+        [自分で]
         public override void トランザクションを取り消す()
         {
             // Rollback needs a transaction from トランザクションを開始.

@@ -65,7 +65,7 @@ namespace Landero.Data
         /// <returns>作成したトランザクション</returns>
         [補語("トランザクションを")]
         [手順("開始")]
-        [自分("で")]
+        [自分で]
         public override トランザクション トランザクションを開始()
         {
             // A transaction needs an open connection.
@@ -86,7 +86,7 @@ namespace Landero.Data
         /// トランザクションを完了してデータベースへデータを反映します。
         /// </summary>
         [補語("トランザクションを")]
-        [自分("で")]
+        [自分で]
         [手順("完了")]
         public override void トランザクションを完了() 
         {
@@ -105,7 +105,7 @@ namespace Landero.Data
         /// トランザクションを取り消してデータベースを前の状態へ戻します。
         /// </summary>
         [手順("取り消す")]
-        [自分("で")]
+        [自分で]
         [補語("トランザクションを")]
         public override void トランザクションを取り消す()
         {

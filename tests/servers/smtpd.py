@@ -1,13 +1,19 @@
-# Test SMTP server on 127.0.0.1:10025 (aiosmtpd). Accepts AUTH PLAIN/LOGIN for taro/secret
-# (also mail without AUTH) and delivers each message into the Maildir that dovecot serves.
+# Test SMTP server on 127.0.0.1 (aiosmtpd) for Landero.Network.Mail, started by start-mail.sh.
+# Accepts AUTH PLAIN/LOGIN for the test account (also mail without AUTH) and delivers each message
+# into the Maildir that dovecot serves. Settings come from the same variables as start-mail.sh.
 import mailbox, os, time
 from aiosmtpd.controller import Controller
 from aiosmtpd.smtp import AuthResult, LoginPassword
 
+MAIL_DIR = os.environ.get('LANDERO_MAIL_DIR', '/tmp/landero-mail')
+PORT = int(os.environ.get('LANDERO_SMTP_PORT', '10025'))
+USER = os.environ.get('LANDERO_MAIL_USER', 'taro').encode()
+PASSWORD = os.environ.get('LANDERO_MAIL_PASSWORD', 'secret').encode()
+
 class Deliver:
     async def handle_DATA(self, server, session, envelope):
         for rcpt in envelope.rcpt_tos:
-            root = '/tmp/plugins/servers/mail/maildir/' + rcpt.split('@')[0]
+            root = os.path.join(MAIL_DIR, 'maildir', rcpt.split('@')[0])
             for sub in ('tmp', 'new', 'cur'):
                 os.makedirs(os.path.join(root, sub), exist_ok=True)
             box = mailbox.Maildir(root, create=True)
@@ -15,10 +21,10 @@ class Deliver:
         return '250 OK delivered'
 
 def authenticate(server, session, envelope, mechanism, auth_data):
-    ok = isinstance(auth_data, LoginPassword) and auth_data.login == b'taro' and auth_data.password == b'secret'
+    ok = isinstance(auth_data, LoginPassword) and auth_data.login == USER and auth_data.password == PASSWORD
     return AuthResult(success=ok)
 
-controller = Controller(Deliver(), hostname='127.0.0.1', port=10025,
+controller = Controller(Deliver(), hostname='127.0.0.1', port=PORT,
                         authenticator=authenticate, auth_require_tls=False)
 controller.start()
 while True:

@@ -413,7 +413,7 @@ namespace CodeGen
 			{
 				indexName = Path.GetFileName(path);
 			}
-			string text2 = FileUtils.YenSuffix(Path.GetTempPath()) + indexName + StringTable.CachedString296();
+			string text2 = FileUtils.YenSuffix(Path.GetTempPath()) + Path.GetFileName(indexName) + StringTable.CachedString296();
 			FileStream fileStream2 = new FileStream(text2, FileMode.Create, FileAccess.Write);
 			ICryptoTransform cryptoTransform = descryptoServiceProvider.CreateEncryptor();
 			CryptoStream cryptoStream = new CryptoStream(fileStream2, cryptoTransform, CryptoStreamMode.Write);

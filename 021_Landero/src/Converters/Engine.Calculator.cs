@@ -222,6 +222,11 @@ namespace Converters
                 case OperatorTypes.RightShift: real = (long)x >> (int)y; break;
                 default: real = x % y; break;
             }
+            // The kind the parser gives the expression (BinaryExpression): fixed-point with a fixed-point operand, single with two singles.
+            if (left.LanderoType.PrimitiveType == PPrimitiveType.固定小数 || right.LanderoType.PrimitiveType == PPrimitiveType.固定小数)
+                return PConverter.CreateValue((decimal)real);
+            if (left.LanderoType.PrimitiveType == PPrimitiveType.浮動小数 && right.LanderoType.PrimitiveType == PPrimitiveType.浮動小数)
+                return PConverter.CreateValue((float)real);
             return PConverter.CreateValue(real);
         }
 

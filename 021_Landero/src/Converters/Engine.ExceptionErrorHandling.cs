@@ -74,6 +74,7 @@ namespace Converters
                 return;
             }
 
+            if (System.Environment.GetEnvironmentVariable("ZZDBG") != null) System.Console.Error.WriteLine("ZE " + exception);
             ReportErrorWithArgs(statement, 901, exception.Message);
         }
 
@@ -193,6 +194,7 @@ namespace Converters
             {
                 exception = exception.InnerException;
             }
+            if (System.Environment.GetEnvironmentVariable("ZZDBG") != null) System.Console.Error.WriteLine("ZE " + exception);
             ReportErrorWithArgs(statement, 901, exception.Message);
         }
 

@@ -120,6 +120,11 @@ namespace Converters
                 if (loop.CountVariable != null)
                 {
                     ILanderoValue value = whole ? PConverter.CreateValue((long)counter) : PConverter.CreateValue(counter);
+                    // A counter the parser typed 整数 takes an 整数 (a 長整数 would not fit it).
+                    if (whole && loop.CounterPType == Landero.CoreLibrary.整数.DeclaredType)
+                    {
+                        value = PConverter.CreateValue((int)counter);
+                    }
                     if (!body.BindPhraseValue(loop.CountVariable, value))
                     {
                         break;

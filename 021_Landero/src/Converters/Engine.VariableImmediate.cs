@@ -170,7 +170,10 @@ namespace Converters
                 value = null;
                 return false;
             }
-            value = current.LanderoType.GetPropertyValue(current, token.PropertyInfo, this);
+            // A property of a global class (今, 円周率 ...) is read from that class's shared object.
+            PType owner = token.PropertyInfo.DeclaringType;
+            ILanderoValue receiver = owner != null && owner.IsGlobalClass ? GetSingletonValue(owner) : current;
+            value = receiver.LanderoType.GetPropertyValue(receiver, token.PropertyInfo, this);
             return true;
         }
 

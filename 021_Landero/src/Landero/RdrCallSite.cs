@@ -92,7 +92,7 @@ namespace Landero
         {
             // A type of the program that the references do not list (a window of the program) is
             // taken from its assembly.
-            PType type = references.GetLanderoType(typeof(T)) ?? PluginManager.ConvertType(typeof(T));
+            PType type = references.GetLanderoType(typeof(T)) ?? PluginManager.ConvertType(typeof(T), true);
             ILanderoClass value;
             if (!dic.TryGetValue(type, out value))
             {

@@ -10,7 +10,7 @@ namespace Landero.Tests.Core
     [Collection("Core")]
     public class ParseTests
     {
-        [Fact(Skip = "loops (回/の間: lost spellings), 分岐 and 種類 member declarations do not parse yet")]
+        [Fact]
         public void ParseFrom_ReadsEveryStatementKindIntoTheFile()
         {
             var errors = new List<BreakPoint>();
@@ -18,13 +18,14 @@ namespace Landero.Tests.Core
 
             Assert.Empty(errors.Select(e => e.LineNo + ":" + e.Row));
             IStatement[] main = file.Global.EntryCode.Statements.ToArray();
+            // Arrays on both sides: xunit under Mono reads an enum array as Int32 and a query as the enum.
             Assert.Equal(new[] { PhraseTypes.変える文, PhraseTypes.もし文, PhraseTypes.繰り返し文, PhraseTypes.繰り返し文, PhraseTypes.繰り返し文,
-                PhraseTypes.繰り返し文, PhraseTypes.分岐文, PhraseTypes.TryCatchStatement }, main.Take(8).Select(s => s.PhraseType));
+                PhraseTypes.繰り返し文, PhraseTypes.分岐文, PhraseTypes.TryCatchStatement }, main.Take(8).Select(s => s.PhraseType).ToArray());
             もし文 ifStatement = (もし文)main[1];
             Assert.Equal(2, ifStatement.CaseList.Count);
             Assert.NotNull(ifStatement.ElseCase);
             Assert.Equal(new[] { 繰り返し文.ForTypes.Count, 繰り返し文.ForTypes.ToNumber, 繰り返し文.ForTypes.While, 繰り返し文.ForTypes.Infinity },
-                main.OfType<繰り返し文>().Select(l => l.ForLoopType));
+                main.OfType<繰り返し文>().Select(l => l.ForLoopType).ToArray());
             var calls = new[] { PhraseTypes.StaticCall, PhraseTypes.DynamicCall, PhraseTypes.ParticalCallExpression, PhraseTypes.Sentence, PhraseTypes.NoArgsProcedureCall, PhraseTypes.レシーバ呼出句 };
             Assert.Contains(main[8].PhraseType, calls);
             Assert.Contains(main[9].PhraseType, calls);

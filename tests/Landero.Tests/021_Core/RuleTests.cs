@@ -15,7 +15,7 @@ namespace Landero.Tests.Core
             Assert.Equal("7", CoreScripts.Variable(engine, "逆"));
         }
 
-        [Fact(Skip = "「X&「)」を返す」 (a text literal after & followed by を) is a parse error, so the first 包む returns nothing (#109)")]
+        [Fact]
         public void TheProcedureWhoseComplementsMatchTheCallIsChosen()
         {
             CoreScripts.Run("overloads.rdr", out ScriptEngine engine);

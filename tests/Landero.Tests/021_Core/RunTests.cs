@@ -8,7 +8,7 @@ namespace Landero.Tests.Core
     [Collection("Core")]
     public class RunTests
     {
-        [Fact(Skip = "loops, 分岐 and 種類 declarations in the script do not parse yet")]
+        [Fact]
         public void Launcher_RunsAScriptAndShowsItsResults()
         {
             string output = CoreScripts.RunLauncher(out ScriptEngine engine, CoreScripts.PathOf("program.rdr"));

@@ -58,8 +58,9 @@ namespace Landero.Compiler
 				{
 					this.Parameter.MessageNotifierName = StringTable.CachedString10();
 					this.Parameter.AppEnvironmentName = StringTable.CachedString11();
-					compiler.AddAssembly(this.Parameter.ResolveMessageNotifierType().Assembly);
 				}
+				// The notifier's assembly goes with the program: WinControl's for windows, ConsoleDebugging's for the console.
+				compiler.AddAssembly(this.Parameter.ResolveMessageNotifierType().Assembly);
 
 				var resw = compiler.CreateAppResources();
 				string iconFile = this.Parameter.IconFile;

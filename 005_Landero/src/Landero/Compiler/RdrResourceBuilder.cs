@@ -88,9 +88,9 @@ namespace Landero.Compiler
 		}
 		public void AddAssembly(Assembly assembly)
 		{
-			// Only the core library and assemblies that PluginManager recognizes as plugins are
-			// packed; any other assembly is ignored here.
-			if (!assembly.FullName.StartsWith("Landero.Core")
+			// Only the core library, the console debugger console programs are built with, and
+			// assemblies that PluginManager recognizes as plugins are packed; any other assembly is ignored here.
+			if (!assembly.FullName.StartsWith("Landero.Core") && !assembly.FullName.StartsWith("ConsoleDebugging,")
 			 && !PluginManager.IsPlugin(assembly))
 			{
 				return;

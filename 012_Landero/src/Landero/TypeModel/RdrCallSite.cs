@@ -456,7 +456,7 @@ namespace Landero
         {
             // Dictionary.Add throws if an instance of the same type is already registered,
             // including one cached earlier by Invoke.
-            dic.Add(this.references.GetLanderoType(value.GetType()), value);
+            dic.Add(this.references.GetLanderoType(value.GetType()) ?? PluginManager.ConvertType(value.GetType(), true), value);
         }
 
         public T CreateObject<T>(string 名前)

@@ -14,7 +14,7 @@ namespace Landero.CoreLibrary
     /// キーと値の組み合わせを管理する辞書
     /// </summary>
     [変換器(typeof(辞書変換器))]
-    public class 辞書<TKey, TValue> : PObjectPlugin
+    public class 辞書<TKey, TValue> : PObjectPlugin, ILanderoClass
     {
 
         internal Dictionary<TKey, TValue> Entries = new Dictionary<TKey, TValue>();

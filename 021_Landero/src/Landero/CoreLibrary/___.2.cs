@@ -11,10 +11,10 @@ namespace Landero.CoreLibrary
 		/// The verb takes no arguments and only marks the scope as faulted.
 		/// </summary>
 		[動詞("無視"), 自分を]
-		internal void SuppressError(Converters.ScriptScope scope)
+		public void SuppressError(IScope scope)
 		{
 			// The flag is set on the calling scope; a block scope forwards it to its parent.
-			scope.IsFaulted = true;
+			((Converters.ScriptScope)scope).IsFaulted = true;
 		}
 	}
 }

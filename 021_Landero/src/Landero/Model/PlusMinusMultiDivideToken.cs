@@ -7,7 +7,7 @@ namespace Landero.Model
     /// <summary>
     /// Accepts both the full-width and ASCII ampersand; the index picks one of them.
     /// </summary>
-    public class アンパサンド字句 : SymbolCharsToken
+    public class アンパサンド字句 : 一文字記号字句
     {
         internal アンパサンド字句(int index)
             : base(index)

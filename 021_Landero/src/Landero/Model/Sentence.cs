@@ -11,7 +11,7 @@ namespace Landero.Model
     /// 補語の句は助詞で引け、前に続く文 (「～して」) は <see cref="Former"/> で取得できます。
     /// 動詞のない文 (「AがB」など) では動詞字句は null です。
     /// </summary>
-    public class Sentence : SentenceBase, IPrototypeSentence
+    public class Sentence : SentenceBase, IPrototypeSentence, IComplementsExpression
     {
         private readonly 動詞字句 verbToken;
         private readonly PType scopeType;

@@ -196,7 +196,7 @@ namespace Landero.Parser
             {
                 return false;
             }
-            return status.IsTokenKind(NodeKind.Group) || status.IsTokenKind(NodeKind.Token) || status.IsTokenKind(NodeKind.Chain) || status.CurrentToken().Text == StringTable.GetString28() || status.CurrentToken().Text == StringTable.GetString33() || status.IsToken<ICompareOperator>()
+            return status.IsTokenKind(NodeKind.Group) || status.IsTokenKind(NodeKind.Token) || status.IsTokenKind(NodeKind.Chain) || status.CurrentToken().Text == CharacterTables.UntilWord || status.CurrentToken().Text == CharacterTables.AsLongAsWord || status.IsToken<ICompareOperator>()
                 || status.IsToken<接続詞字句>() || ScriptParser.IsAdnominalStart(status) || ScriptParser.IsComparisonStart(status);
         }
         /// <summary>
@@ -210,7 +210,7 @@ namespace Landero.Parser
                 // moves the caller's cursor.
                 ParseCursor next = status.Clone();
                 next.TryAdvance();
-                if (next.MatchText(StringTable.GetString34()))
+                if (next.MatchText(CharacterTables.DuringWord))
                 {
                     return true;
                 }
@@ -219,7 +219,7 @@ namespace Landero.Parser
         }
         private static bool IsComparisonStart(ParseCursor status)
         {
-            if (status.MatchText(StringTable.GetString28()) || status.MatchText(StringTable.GetString33()))
+            if (status.MatchText(CharacterTables.UntilWord) || status.MatchText(CharacterTables.AsLongAsWord))
             {
                 return true;
             }

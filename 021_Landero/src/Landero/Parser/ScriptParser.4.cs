@@ -591,7 +591,7 @@ namespace Landero.Parser
 		private IStatement ParseLoopStatement(IComplementsExpression p, bool q, ブロック句 r, ParseCursor s, IVariableStore t)
 		{
 			繰り返し文 u = new 繰り返し文(p);
-			if (u.HasComplement(PParticle.まで) && u.HasComplement(PParticle.Create(StringTable.GetString35())))
+			if (u.HasComplement(PParticle.まで) && u.HasComplement(PParticle.Create(CharacterTables.TimesWord)))
 			{
 				this.ReportParseError(StringTable.GetString523(), StringTable.GetString524(), t, (IStatement)p);
 			}
@@ -599,7 +599,7 @@ namespace Landero.Parser
 			u.EndValue = null;
 			IPhrase v = null;
 			IPhrase w;
-			if (u.TryGetComplement(PParticle.Create(StringTable.GetString35()), out w))
+			if (u.TryGetComplement(PParticle.Create(CharacterTables.TimesWord), out w))
 			{
 				if (w == null)
 				{
@@ -617,7 +617,7 @@ namespace Landero.Parser
 				u.EndValue = w;
 				u.ForLoopType = 繰り返し文.ForTypes.ToNumber;
 			}
-			else if (u.TryGetComplement(PParticle.Create(StringTable.GetString34()), out w))
+			else if (u.TryGetComplement(PParticle.Create(CharacterTables.DuringWord), out w))
 			{
 				if (w == null)
 				{
@@ -626,7 +626,7 @@ namespace Landero.Parser
 				u.Condition = w;
 				u.ForLoopType = 繰り返し文.ForTypes.While;
 			}
-			else if (u.TryGetComplement(PParticle.Create(StringTable.GetString33()), out w))
+			else if (u.TryGetComplement(PParticle.Create(CharacterTables.AsLongAsWord), out w))
 			{
 				if (w == null)
 				{
@@ -635,7 +635,7 @@ namespace Landero.Parser
 				u.Condition = w;
 				u.ForLoopType = 繰り返し文.ForTypes.While;
 			}
-			else if (u.TryGetComplement(PParticle.Create(StringTable.GetString28()), out w) || u.TryGetComplement(PParticle.Create(StringTable.GetString29()), out w))
+			else if (u.TryGetComplement(PParticle.Create(CharacterTables.UntilWord), out w) || u.TryGetComplement(PParticle.Create(CharacterTables.UntilBecomesWord), out w))
 			{
 				if (w == null)
 				{
@@ -654,7 +654,7 @@ namespace Landero.Parser
 					});
 				}
 				u.ForLoopType = 繰り返し文.ForTypes.Each;
-				if (u.TryGetComplement(PParticle.Create(StringTable.GetString26()), out w))
+				if (u.TryGetComplement(PParticle.Create(CharacterTables.AllOfWord), out w))
 				{
 					u.IterateArray = w;
 					if (u.IterateArray == null)
@@ -822,7 +822,7 @@ namespace Landero.Parser
 			{
 				u.InitValue = null;
 			}
-			if (u.TryGetComplement(PParticle.Create(StringTable.GetString31()), out w))
+			if (u.TryGetComplement(PParticle.Create(CharacterTables.EachWord), out w))
 			{
 				u.Steps = PPhrase.GetActual(w);
 				if (u.Steps == null)
@@ -953,7 +953,7 @@ namespace Landero.Parser
 		private IStatement ParseBranchStatement(Sentence p, ParseCursor q, IProcedureContext r)
 		{
 			IPhrase s;
-			if (!p.TryGetPhrase(StringTable.GetString249(), out s) && !p.TryGetPhrase(StringTable.GetString27(), out s))
+			if (!p.TryGetPhrase(CharacterTables.YoutteWord, out s) && !p.TryGetPhrase(CharacterTables.AboutWord, out s))
 			{
 				return this.CreateParseErrorPhrase(StringTable.GetString548(), StringTable.GetString549(), (IVariableStore)r, new IPhrase[]
 				{

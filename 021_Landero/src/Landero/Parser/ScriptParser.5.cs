@@ -161,9 +161,9 @@ namespace Landero.Parser
                 {
                     Token token = p.CurrentToken();
                     p.TryAdvance();
-                    // The token after the adnominal is taken as a particle without any check.
-                    // particle is null if it is not a 助詞字句, and the cursor still advances past it.
-                    助詞字句 particle = p.CurrentToken() as 助詞字句;
+                    // The token after the adnominal (間, matched by IsAdnominalStart) is taken as the
+                    // particle; the word is no particle of the tokenizer, so its text becomes one here.
+                    助詞字句 particle = p.CurrentToken() as 助詞字句 ?? new 助詞字句(p.CurrentToken().Text, p.CurrentToken().Range);
                     phrase = new WhileSuffixPhrase(new IPhrase[] { phrase, token, particle }, phrase, particle);
                     p.TryAdvance();
                 }

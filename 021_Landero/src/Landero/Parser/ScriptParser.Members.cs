@@ -90,7 +90,7 @@ namespace Landero.Parser
         private static readonly Type[] skipTypes = new Type[] { typeof(単位数詞字句) };
 
         /// <summary>
-        /// ブロックを閉じる語 (終わり、もし終わり、繰り返し終わり、監視終わり、分岐終わり) です。
+        /// ブロックを閉じる語 (終わり、もし終わり、繰り返し終わり、監視終わり、分岐終わり) と、分岐の文を始める「分岐」です。
         /// </summary>
         private static readonly 動詞語[] BlockEndVerbs = new 動詞語[]
         {
@@ -100,6 +100,7 @@ namespace Landero.Parser
             new 予約動詞語(ReservedVerbs.繰り返し終わり, Words.繰り返し終わり, null),
             new 予約動詞語(ReservedVerbs.監視終わり, CharacterTables.WatchEndWord, null),
             new 予約動詞語(ReservedVerbs.分岐終わり, Words.分岐終わり, null),
+            new 予約動詞語(ReservedVerbs.分岐, Words.分岐, null, CharacterTables.YoutteWord, CharacterTables.AboutWord),
         };
 
         /// <summary>
@@ -157,6 +158,23 @@ namespace Landero.Parser
                 this.ParseFile(library, plugins);
             }
 
+            // The 種類 of the file are known by name in the whole file (「ポチは犬」 in the entry code).
+            foreach (Construct construct in file.Constructs.Values)
+            {
+                if (construct != file.Global)
+                {
+                    registry.Add(this.GetTypeWrapper(construct), construct.Name);
+                    file.References.AddVerbs(construct);
+                    foreach (手順定義 method in construct.Methods)
+                    {
+                        動詞語 verb;
+                        if (file.References.VerbList.TryGetVerbShort(method, out verb))
+                        {
+                            this.WriteVerbSymbols(registry, verb);
+                        }
+                    }
+                }
+            }
             this.WriteTypeSymbols(file.Global, registry, document);
             this.ParseFileBody(document, loader);
             this.ClearTypeSymbols(file.Global, registry, document);
@@ -314,6 +332,12 @@ namespace Landero.Parser
         /// </summary>
         private void WriteVerbSymbols(ScopeRegistry sa, 動詞語 verb)
         {
+            // 繰り返す opens a loop block: ParseStatement knows it by its 付帯連用形動詞字句.
+            if (verb.IsMatch(ReservedVerbs.繰り返す) || verb.IsMatch(ReservedVerbs.それぞれ繰り返す))
+            {
+                sa.Add(new AttendantVerbRule(verb), verb.FullName);
+                return;
+            }
             sa.Add(new VerbRule(verb), verb.FullName);
             if (verb.EndName != verb.FullName)
             {
@@ -467,7 +491,8 @@ namespace Landero.Parser
                 return this.BuildIncompleteStatement(complements, context);
             }
             IPhrase target = targetComplement.Expression;
-            if (!(target is IVariableToken))
+            // A member of an object (「ポチの名前」) is written through the object, not made a variable.
+            if (!(target is IVariableToken) && !(target is ObjectAccessPhrase))
             {
                 IPhrase release;
                 this.ParseWriteReceiver(target, content, true, out release, context);

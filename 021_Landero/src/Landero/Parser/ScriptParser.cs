@@ -197,7 +197,7 @@ namespace Landero.Parser
 						Landero.Model.Procedure pro = procedureScope.procedure;
 						// A verb name that is already defined on the type raises an error, but the
 						// procedure is still added and parsed.
-						if (cns.GetProcedures(pro.VerbName) != null)
+						if (cns.FindVariableDeclaration(pro.VerbName) != null)
 						{
 							this.RaiseScriptError(pd.GetString368(), pro.VerbName + pd.GetString369(), pro.HeaderRange, constructScope);
 						}
@@ -708,13 +708,17 @@ namespace Landero.Parser
 			}
 			else if (this.IsVerbPhraseOf<付帯連用形動詞字句>(cp))
 			{
-				IComplementsExpression ne = (cp is ProcedureCallExpression) ? (cp as ProcedureCallExpression).Expression as IComplementsExpression : null;
+				IComplementsExpression ne = (cp is ProcedureCallExpression) ? (cp as ProcedureCallExpression).Expression as IComplementsExpression : cp as IComplementsExpression;
 				if (ne == null)
 				{
 					elementStack.Push(cp);
 					ne = new ComplementContainer(elementStack.ToPhraseCollection().ToArray(), null);
 				}
 				st = this.ParseLoopStatement(ne, false, cp as ブロック句, sorc, bps);
+			}
+			else if (cp is Sentence && (cp as Sentence).PVerb.IsMatch(ReservedVerbs.分岐))
+			{
+				st = this.ParseBranchStatement(cp as Sentence, sorc, bps);
 			}
 			else if (this.PeekVerbPhrase<付帯連用形動詞字句>(elementStack))
 			{
@@ -745,10 +749,10 @@ namespace Landero.Parser
 			else {
 				if (IsStatementEnd(sorc.CurrentCursor()))
 				{
-					if (this.PeekParticle(elementStack, PParticle.Create(pd.GetString35())) ||
-						  this.PeekParticle(elementStack, PParticle.Create(pd.GetString28())) ||
-						  this.PeekParticle(elementStack, PParticle.Create(pd.GetString29())) ||
-						  this.PeekParticle(elementStack, PParticle.Create(pd.GetString34())))
+					if (this.PeekParticle(elementStack, PParticle.Create(CharacterTables.TimesWord)) ||
+						  this.PeekParticle(elementStack, PParticle.Create(CharacterTables.UntilWord)) ||
+						  this.PeekParticle(elementStack, PParticle.Create(CharacterTables.UntilBecomesWord)) ||
+						  this.PeekParticle(elementStack, PParticle.Create(CharacterTables.DuringWord)))
 					{
 						if (cp != null)
 						{
@@ -762,9 +766,9 @@ namespace Landero.Parser
 				// does not end here.
 				if (elementStack.Count != 1 && cp != null)
 				{
-					if (this.PeekParticle(elementStack, PParticle.Create(pd.GetString35())) ||
-						 this.PeekParticle(elementStack, PParticle.Create(pd.GetString28())) ||
-						 this.PeekParticle(elementStack, PParticle.Create(pd.GetString34())) ||
+					if (this.PeekParticle(elementStack, PParticle.Create(CharacterTables.TimesWord)) ||
+						 this.PeekParticle(elementStack, PParticle.Create(CharacterTables.UntilWord)) ||
+						 this.PeekParticle(elementStack, PParticle.Create(CharacterTables.DuringWord)) ||
 						 this.PeekParticle(elementStack, PParticle.Create(pd.GetString27())))
 					{
 						elementStack.Push(cp);
@@ -915,7 +919,8 @@ namespace Landero.Parser
 
 		private Boolean IsVerbPhraseOf<T>(IPhrase phrase)
 		{
-			return phrase is IVerbTokenOwner && (phrase as IVerbTokenOwner).動詞字句 is T;
+			// A verb standing alone (「繰り返す」 with no complement) is its own verb token.
+			return phrase is T || phrase is IVerbTokenOwner && (phrase as IVerbTokenOwner).動詞字句 is T;
 		}
 
 		private Boolean IsSentenceBoundary(ParseCursor sorc)

@@ -23,7 +23,7 @@ namespace Landero.CoreLibrary
 		/// A MemoryStream built over an existing array has a fixed size, so writes past the array's
 		/// end throw instead of growing the data.
 		/// </summary>
-		internal バイナリデータ( byte[] data )
+		public バイナリデータ( byte[] data )
 		{
 			this.landeroType = PluginManager.GetLanderoType( typeof( バイナリデータ ) );
 			this.baseObject = this;

@@ -15,7 +15,7 @@ namespace Landero.CoreLibrary
 		/// <summary>
 		/// A struct constructor must assign every field, so the whole value is zeroed first.
 		/// </summary>
-		internal 日時形式( System.DateTime value )
+		public 日時形式( System.DateTime value )
 		{
 			this = new 日時形式( );
 			__data = value;

@@ -15,7 +15,7 @@ namespace Landero.RuntimeModel
 		/// The type is looked up once and cached for all instances.
 		/// </summary>
 		internal static PType __type = PluginManager.GetLanderoType( typeof( 日時期間形式 ) );
-		internal 日時期間形式( System.TimeSpan value )
+		public 日時期間形式( System.TimeSpan value )
 		{
 			this.__data = value;
 		}

@@ -704,5 +704,17 @@ namespace Landero.CoreLibrary
 		{
 			return 値 + "(文字列)";
 		}
+
+		/// <summary>同じ文字の並びなら同じ値です（辞書の見出しに使います）。</summary>
+		public override bool Equals(object obj)
+		{
+			var other = obj as 文字列;
+			return other != null && 値 == other.値;
+		}
+
+		public override int GetHashCode()
+		{
+			return 値 == null ? 0 : 値.GetHashCode();
+		}
 	}
 }

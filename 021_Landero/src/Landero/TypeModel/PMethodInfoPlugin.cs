@@ -25,7 +25,7 @@ namespace Landero.TypeModel
 		private PType returnValueType;
 
 		private DynamicMethod dynamicMethod = null;
-		private Func<object, object, object[]> method = null;
+		private Func<object, object[], object> method = null;
 		private Action<object, object[]> method2 = null;
 
 		private RequireActions requireActions;
@@ -345,7 +345,7 @@ namespace Landero.TypeModel
 				var prm = this.methodInfo.GetParameters();
 				dynamicMethod = CreateDynamicMethod(this.methodInfo.DeclaringType, prm, args);
 				if (this.methodInfo.ReturnType != typeof(void)) {
-					this.method = this.dynamicMethod.CreateDelegate(typeof(Func<object, object, object[]>)) as Func<object, object, object[]>;
+					this.method = this.dynamicMethod.CreateDelegate(typeof(Func<object, object[], object>)) as Func<object, object[], object>;
 				} else {
 					this.method2 = this.dynamicMethod.CreateDelegate(typeof(Action<object, object[]>)) as Action<object, object[]>;
 				}

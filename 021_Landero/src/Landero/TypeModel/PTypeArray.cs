@@ -171,6 +171,38 @@ namespace Landero.TypeModel
 			}
 		}
 
+		/// <summary>
+		/// 配列の設定項目と手順は、配列のクラス（配列、配列&lt;T&gt;、固定長配列 …）の種類が持ちます。それを継承元として引きます。
+		/// </summary>
+		PType ClassType
+		{
+			get
+			{
+				if (inheritType == null) inheritType = PluginManager.ConvertType(ManagedType);
+				return inheritType;
+			}
+		}
+
+		public override bool TryGetPropertyInfo(string name, out IPPropertyInfo propertyInfo)
+		{
+			return ClassType == null ? base.TryGetPropertyInfo(name, out propertyInfo) : ClassType.TryGetPropertyInfo(name, out propertyInfo);
+		}
+
+		internal override ILanderoValue GetPropertyValue(ILanderoValue space, IPPropertyInfo pro, IScope scope)
+		{
+			return ClassType == null ? null : ClassType.GetPropertyValue(space, pro, scope);
+		}
+
+		internal override void SetPropertyValue(ILanderoValue spaceObj, IPPropertyInfo field, ILanderoValue value, IScope callerScope)
+		{
+			if (ClassType != null) ClassType.SetPropertyValue(spaceObj, field, value, callerScope);
+		}
+
+		internal override ILanderoValue CallProcedure(ILanderoValue spaceObject, Converters.ProcedureInvocation verb)
+		{
+			return ClassType == null ? null : ClassType.CallProcedure(spaceObject, verb);
+		}
+
 		public override bool HasIndexer
 		{
 			get { return true; }

@@ -232,6 +232,8 @@ namespace Landero.TypeModel
 		{
 			if (ptype == null) return false;
 			if (ReferenceEquals(ptype, this)) return true;
+			// 基本オブジェクト (its [対応型] is ILanderoValue) and 物 (object) take every value.
+			if (IsVariant(this)) return true;
 			var managed = ptype.ManagedType;
 			return managed != null && correspondType.IsAssignableFrom(managed) && !(ptype is Landero.Model.Construct);
 		}

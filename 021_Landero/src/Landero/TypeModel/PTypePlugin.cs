@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Reflection;
 using Converters;
 using Landero.Model;
@@ -140,7 +140,7 @@ namespace Landero.TypeModel
 
 		/// <summary>
 		/// 継承元の種類と設定項目、手順を読み込みます。二度目からは何もしません。
-		/// 手順は [手順]/[動詞]、[手順名] か [自分…]（メソッド名が動詞）属性の付いた公開メソッドです（[除外] は除きます）。
+		/// 手順は [除外] の無い公開メソッドです。[手順]/[動詞] か [手順名] が無ければメソッド名が動詞です。
 		/// [手順名] の最後の名前が動詞、その前の名前は形式補語です。
 		/// </summary>
 		public void SetMembers()
@@ -174,7 +174,6 @@ namespace Landero.TypeModel
 				if (method.IsSpecialName || method.IsDefined(typeof(除外Attribute), false)) continue;
 				var verbAttr = GetCustomAttribute<動詞Attribute>(method);
 				var nameAttr = GetCustomAttribute<手順名Attribute>(method);
-				if (verbAttr == null && nameAttr == null && GetCustomAttribute<自分Attribute>(method) == null) continue;
 				IPName verbs;
 				string[] complementOrders = null;
 				if (nameAttr != null && nameAttr.Names != null && nameAttr.Names.Length > 0)
@@ -194,6 +193,15 @@ namespace Landero.TypeModel
 				methods.Add(new 外部手順定義(method, this, verbs,
 					verbAttr == null ? null : verbAttr.Yomi,
 					verbAttr != null && verbAttr.固定, complementOrders));
+			}
+			// A closed generic base (スタック<ILanderoValue> of スタック, 辞書<,> of 辞書 ...) is no type of the namespace: its procedures are listed here.
+			var generic = inheritType as PTypePlugin;
+			if (generic != null && baseType.IsGenericType)
+			{
+				foreach (var m in generic.Methods)
+				{
+					if (!methods.Contains(m)) methods.Add(m);
+				}
 			}
 		}
 

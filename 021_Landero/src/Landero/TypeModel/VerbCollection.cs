@@ -16,7 +16,7 @@ namespace Landero.TypeModel
         /// </summary>
         internal void Add(動詞語 verb)
         {
-            verbs[verb.FullName] = verb;
+            verbs[Key(verb.FullName)] = verb;
         }
 
         internal 動詞語 AddVerb(string name, string yomigana)
@@ -38,7 +38,7 @@ namespace Landero.TypeModel
                 for (int i = 0; i < names.Length; i++)
                 {
                     動詞語 verb;
-                    if (!verbs.TryGetValue(names[i], out verb))
+                    if (!verbs.TryGetValue(Key(names[i]), out verb))
                     {
                         verb = AddVerb(names[i], method.Yomigana);
                     }
@@ -49,7 +49,7 @@ namespace Landero.TypeModel
 
         internal bool TryGetVerb(string name, out 動詞語 verb)
         {
-            return verbs.TryGetValue(name, out verb);
+            return verbs.TryGetValue(Key(name), out verb);
         }
 
         /// <summary>
@@ -57,7 +57,15 @@ namespace Landero.TypeModel
         /// </summary>
         internal bool TryGetVerbShort(手順定義 method, out 動詞語 verb)
         {
-            return verbs.TryGetValue(method.Verb, out verb);
+            return verbs.TryGetValue(Key(method.Verb), out verb);
+        }
+
+        /// <summary>
+        /// "取得する" and "取得" are one verb (plug-ins name it either way): a name ending in する is keyed by its stem.
+        /// </summary>
+        static string Key(string name)
+        {
+            return name.Length > 2 && name.EndsWith("する") ? name.Substring(0, name.Length - 2) : name;
         }
 
         public IEnumerator<動詞語> GetEnumerator()

@@ -216,19 +216,18 @@ namespace Landero.WebServer
 		[自分("として"), 動詞("設定")]
 		public override void クッキーへ設定([を]HTTPクッキー cookie)
 		{
-			// Goes straight to HttpListenerResponse, not through the cookies dictionary, so
-			// クッキーを削除 does not see it.
-			response.SetCookie(cookie.Cookie);
+			// Kept in the cookies dictionary, which SendHeader writes out and クッキーを削除 marks.
+			SetCookie(cookie.Cookie);
 		}
 
 		/// <summary>クッキーを設定する</summary>
 		[自分("として"), 手順名("クッキーへ", "設定")]
 		public override HTTPクッキー クッキーへ設定([という]string クッキー名, [を]string 値)
 		{
-			// The value is URL-encoded to match the UrlDecode in the request cookie parser; e.g.
-			// "a b" is stored as "a+b".
-			Cookie cookie = new Cookie(クッキー名, System.Web.HttpUtility.UrlEncode(値));
-			response.SetCookie(cookie);
+			// SendHeader URL-encodes the value with the response's encoding, to match the UrlDecode in
+			// the request cookie parser; e.g. "a b" is sent as "a+b".
+			Cookie cookie = new Cookie(クッキー名, 値);
+			SetCookie(cookie);
 			return new HTTPクッキー(cookie);
 		}
 

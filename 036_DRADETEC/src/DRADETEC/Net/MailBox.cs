@@ -148,9 +148,9 @@ namespace DRADETEC.Net
 		{
 			get
 			{
-				// Split on the separator; an empty name gives one empty element, so null is never
-				// returned.
-				string[] splts = EncodeName.Split(Separator);
+				// Split the decoded path on the separator (the script shows this name); an empty
+				// name gives one empty element, so null is never returned.
+				string[] splts = FullName.Split(Separator);
 
 				if (0 < splts.Length)
 				{

@@ -177,9 +177,9 @@ namespace DRADETEC.Writer
         /// <returns>送信時刻 Transmission time</returns>
         private string CreateDateTime()
         {
-            // The "r" pattern ends with the literal "GMT", which is replaced by a fixed +0900
-            // offset.
-            return DateTime.Now.ToString("r").Replace("GMT", "+0900");
+            // Local time with this machine's own offset (a fixed +0900 was wrong outside Japan).
+            DateTime now = DateTime.Now;
+            return now.ToString("ddd, dd MMM yyyy HH:mm:ss ", System.Globalization.CultureInfo.InvariantCulture) + now.ToString("zzz").Replace(":", "");
         }
 
         /// <summary>

@@ -262,6 +262,8 @@ namespace DRADETEC.Reader.Header
 						break;
 					case "q":
 						dec = new QuotedPrintableEncoding();
+						// In a Q encoded word "_" stands for a space (RFC 2047 4.2).
+						ss = ss.Replace('_', ' ');
 						break;
 					default:
 						// Unknown methods pass the bytes through NullEncoding.

@@ -1,0 +1,214 @@
+using System.IO;
+using System.Linq;
+using System.Text;
+using DRADETEC.Net;
+using DRADETEC.Reader;
+using Xunit;
+
+namespace Landero.Tests.Mail
+{
+    /// <summary>The jobs of Landero.Network.Mail, each from a script run by the Launcher against the servers of start-mail.sh.</summary>
+    [Collection("Mail")]
+    public class MailJobTests
+    {
+        public MailJobTests() => MailServer.Clear();
+
+        const string Pop3Server = @"
+箱はPOP3サーバ
+箱のサーバ名を「{host}」とする
+箱のポート番号を{pop3}とする
+箱のユーザ名を「{user}」とする
+箱のパスワードを「{password}」とする
+";
+
+        const string ImapServer = @"
+箱はIMAPサーバ
+箱のサーバ名を「{host}」とする
+箱のポート番号を{imap}とする
+箱のユーザ名を「{user}」とする
+箱のパスワードを「{password}」とする
+";
+
+        static readonly byte[] Sample = MailServer.Sample("sample.eml");
+
+        [Fact]
+        public void Send_MailWithJapaneseSubjectBodyAndAttachmentThroughSmtpAuth()
+        {
+            var attachment = Encoding.UTF8.GetBytes("議事録の中身\r\n");
+
+            string output = MailServer.Run(@"
+鯖は送信サーバ
+鯖のサーバ名を「{host}」とする
+鯖のポート番号を{smtp}とする
+鯖の送信者名を「{address}」とする
+鯖の認証を真とする
+鯖のユーザ名を「{user}」とする
+鯖のパスワードを「{password}」とする
+手紙は送信メール
+手紙の宛先を「{address}」とする
+手紙の件名を「会議の議事録」とする
+手紙の本文を「本日の議事録を送ります。」とする
+手紙の添付ファイル一覧を「議事録.txt」とする
+鯖へ手紙を送信する
+コンソールへ「送信しました」を表示して改行する
+", MailServer.File_("議事録.txt", attachment));
+
+            Assert.Contains("送信しました", output);
+            var mail = new MailReader(new MemoryStream(Assert.Single(MailServer.Inbox())), false);
+            Assert.Equal("会議の議事録", mail.HeaderCollection["Subject"]);
+            Assert.Equal("本日の議事録を送ります。", mail.MainText.TrimEnd());
+            var file = Assert.Single(mail.FileCollection.Cast<DRADETEC.Reader.File>());
+            Assert.Equal("議事録.txt", file.FileName);
+            Assert.Equal(attachment, file.GetData(0, file.FileSize));
+        }
+
+        [Fact]
+        public void Pop3_ReceivesAndReadsAMailAndSavesItsAttachment()
+        {
+            MailServer.Deliver(Sample);
+
+            string output = MailServer.Run(Pop3Server + @"
+トレイは、箱から受信したもの
+コンソールへトレイの件数を表示して改行する
+手紙は、トレイの1番目
+コンソールへ手紙の件名を表示して改行する
+コンソールへ手紙の差出人を表示して改行する
+コンソールへ手紙の本文を表示して改行する
+添付は、手紙の添付ファイル一覧の1番目
+コンソールへ添付のファイル名を表示して改行する
+添付を「.」へ保存する
+");
+
+            Assert.Equal(new[] { "1", "見積書の送付", "山田太郎 <yamada@example.com>", "これは本文です。", "二行目です。", "見積.txt" }, MailServer.Lines(output));
+            Assert.Equal("添付の中身", System.IO.File.ReadAllText(Path.Combine(MailServer.Folder, "見積.txt")));
+        }
+
+        [Fact]
+        public void Pop3_DeletesAMailWhenTheConnectionCloses()
+        {
+            MailServer.Deliver(Sample);
+
+            string output = MailServer.Run(Pop3Server + @"
+箱へ接続する
+トレイは、箱から受信したもの
+手紙は、トレイの1番目
+手紙を削除する
+箱から切断する
+コンソールへ「削除しました」を表示して改行する
+");
+
+            Assert.Contains("削除しました", output);
+            Assert.Empty(MailServer.Inbox());
+        }
+
+        [Fact]
+        public void Imap_ReceivesAndReadsTheInbox()
+        {
+            MailServer.Deliver(Sample);
+
+            string output = MailServer.Run(ImapServer + @"
+受信箱は、箱から受信したもの
+コンソールへ受信箱の名前を表示して改行する
+コンソールへ受信箱の件数を表示して改行する
+手紙は、受信箱の1番目
+コンソールへ手紙の件名を表示して改行する
+コンソールへ手紙の本文を表示して改行する
+");
+
+            Assert.Equal(new[] { "INBOX", "1", "見積書の送付", "これは本文です。", "二行目です。" }, MailServer.Lines(output));
+        }
+
+        [Fact]
+        public void Imap_DeletesAMail()
+        {
+            MailServer.Deliver(Sample);
+
+            string output = MailServer.Run(ImapServer + @"
+箱へ接続する
+受信箱は、箱から受信したもの
+手紙は、受信箱の1番目
+手紙を削除する
+箱から切断する
+コンソールへ「削除しました」を表示して改行する
+");
+
+            Assert.Contains("削除しました", output);
+            Assert.Empty(MailServer.Inbox());
+        }
+
+        [Fact]
+        public void Imap_FindsRenamesAndDeletesAFolder()
+        {
+            var client = new ImapClient(new BasicImapLogon(MailServer.User, MailServer.Password), MailServer.Host, MailServer.ImapPort);
+            Assert.True(client.Connect());
+            Assert.True(client.CreateMailbox("資料"));
+            client.Close();
+
+            string output = MailServer.Run(ImapServer + @"
+箱へ接続する
+一覧は、箱から受信トレイをすべて取得したもの
+コンソールへ一覧の要素数を表示して改行する
+資料箱は、箱から「資料」を取得したもの
+コンソールへ資料箱の名前を表示して改行する
+資料箱を「古い資料」へ変更する
+古い箱は、箱から「古い資料」を取得したもの
+コンソールへ古い箱の名前を表示して改行する
+古い箱を消す
+箱から切断する
+");
+
+            Assert.Equal(new[] { "2", "資料", "古い資料" }, MailServer.Lines(output));
+            Assert.Empty(Directory.GetDirectories(MailServer.Maildir, ".*"));
+        }
+
+        [Fact]
+        public void Account_SendsAndReceivesAMail()
+        {
+            string output = MailServer.Run(Pop3Server + @"
+鯖は送信サーバ
+鯖のサーバ名を「{host}」とする
+鯖のポート番号を{smtp}とする
+鯖の送信者名を「{address}」とする
+口座はアカウント
+口座の送信サーバを鯖とする
+口座の受信サーバを箱とする
+手紙は送信メール
+手紙の宛先を「{address}」とする
+手紙の件名を「口座から」とする
+手紙の本文を「こんにちは」とする
+口座から手紙を送る
+トレイは、口座から受信したもの
+コンソールへトレイの1番目の件名を表示して改行する
+");
+
+            Assert.Equal(new[] { "口座から" }, MailServer.Lines(output));
+        }
+
+        [Fact]
+        public void Eml_ReadsAMailFile()
+        {
+            string output = MailServer.Run(@"
+手紙は、メール管理で「見積.eml」から読み込んだもの
+コンソールへ手紙の件名を表示して改行する
+コンソールへ手紙の差出人を表示して改行する
+コンソールへ手紙の添付ファイル一覧の1番目のファイル名を表示して改行する
+", MailServer.File_("見積.eml", Sample));
+
+            Assert.Equal(new[] { "見積書の送付", "山田太郎 <yamada@example.com>", "見積.txt" }, MailServer.Lines(output));
+        }
+
+        [Fact]
+        public void WrongPassword_StopsTheScriptWithTheServersAnswer()
+        {
+            string output = MailServer.Run(Pop3Server + @"
+箱のパスワードを「wrong」とする
+トレイは、箱から受信したもの
+コンソールへ「続き」を表示して改行する
+");
+
+            Assert.Contains("受信メールサーバへ接続できませんでした", output);
+            Assert.Contains("-ERR [AUTH] Authentication failed.", output);
+            Assert.DoesNotContain("続き", output);
+        }
+    }
+}

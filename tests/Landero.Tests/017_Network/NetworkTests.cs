@@ -1,0 +1,63 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
+using Xunit;
+
+namespace Landero.Tests.Network
+{
+    /// <summary>
+    /// ネットワーク from scripts run by the Launcher. The address asked about is this machine's: the setting
+    /// LANDERO_NET_HOST (127.0.0.1 by default).
+    /// </summary>
+    public class NetworkTests
+    {
+        static readonly string host = Environment.GetEnvironmentVariable("LANDERO_NET_HOST") ?? "127.0.0.1";
+
+        /// <summary>The script's console lines (stdout; what Mono's X11 start-up writes to stderr comes after them).</summary>
+        static string[] Lines(string script, int count) =>
+            LauncherProcess.Run(script).Split(new[] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries).Take(count).ToArray();
+
+        [Fact]
+        public void Script_ReadsHostNameAddressAndAvailability()
+        {
+            string[] lines = Lines(
+                "コンソールへネットワークのホスト名を表示して改行する\n" +
+                "コンソールへネットワークのIPアドレスを表示して改行する\n" +
+                "もしネットワークのネットワーク利用状態なら\n  コンソールへ「利用可」を表示して改行する\n" +
+                "他なら\n  コンソールへ「利用不可」を表示して改行する\nもし終わり\n", 3);
+
+            Assert.Equal(Dns.GetHostName(), lines[0]);
+            Assert.Contains(lines[1], Dns.GetHostEntry(Dns.GetHostName()).AddressList.Select(a => a.ToString()));
+            Assert.Equal(NetworkInterface.GetIsNetworkAvailable() ? "利用可" : "利用不可", lines[2]);
+        }
+
+        [Fact]
+        public void Script_ResolvesAnAddressToItsHostName()
+        {
+            string[] lines = Lines("コンソールへネットワークで「" + host + "」を解決したものを表示して改行する\n", 1);
+
+            Assert.Equal(new[] { Dns.GetHostEntry(host).HostName }, lines);
+        }
+
+        [Fact]
+        public void Ping_AnswersForThisMachineAndNotForANameThatDoesNotResolve()
+        {
+            string[] lines = Lines(
+                "もしネットワークで「" + host + "」へ1000までPingしたものなら\n  コンソールへ「応答あり」を表示して改行する\n" +
+                "他なら\n  コンソールへ「応答なし」を表示して改行する\nもし終わり\n" +
+                "もしネットワークで「nosuchhost.invalid」へ1000までPingしたものなら\n  コンソールへ「応答あり」を表示して改行する\n" +
+                "他なら\n  コンソールへ「応答なし」を表示して改行する\nもし終わり\n", 2);
+
+            Assert.Equal(new[] { "応答あり", "応答なし" }, lines);
+        }
+
+        [Fact(Skip = "core: 「…をIPアドレスへ変換」 runs BASE64エンコード.変換 instead (requests-core-lib.txt, net 14:11)")]
+        public void Script_TurnsAHostNameIntoItsAddress()
+        {
+            string[] lines = Lines("コンソールへネットワークで「localhost」をIPアドレスへ変換したものを表示して改行する\n", 1);
+
+            Assert.Equal(new[] { Dns.GetHostEntry("localhost").AddressList[0].ToString() }, lines);
+        }
+    }
+}

@@ -1,0 +1,124 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+namespace Landero.Tests.WinControl
+{
+    /// <summary>Window tests start X servers and send keys; they run one at a time.</summary>
+    [CollectionDefinition("Desktop", DisableParallelization = true)]
+    public class DesktopCollection
+    {
+    }
+
+    /// <summary>
+    /// Runs a script with bin/Launcher.exe on an X server of its own (Xvfb) and works its windows with xdotool,
+    /// as a person at the screen would: keys go to the focused window.
+    /// </summary>
+    public sealed class Desktop : IDisposable
+    {
+        readonly Process server;
+        readonly Process launcher;
+        readonly StringBuilder output = new StringBuilder();
+        readonly string display;
+
+        public readonly string Folder = Path.Combine(Path.GetTempPath(), "landero-tests", Guid.NewGuid().ToString("N"));
+
+        public Desktop(string script)
+        {
+            Directory.CreateDirectory(Folder);
+            string path = Path.Combine(Folder, "script.rdr");
+            File.WriteAllText(path, script, new UTF8Encoding(false));
+
+            // -displayfd writes the number of the display the server took.
+            server = Process.Start(new ProcessStartInfo("Xvfb", "-displayfd 1 -screen 0 800x600x24 -nolisten tcp")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            });
+            display = ":" + server.StandardOutput.ReadLine();
+
+            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(LauncherProcess.Root, "bin", "Launcher.exe") + "\" \"" + path + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                StandardOutputEncoding = Encoding.UTF8,
+                StandardErrorEncoding = Encoding.UTF8,
+                WorkingDirectory = Folder,
+            };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            info.EnvironmentVariables["DISPLAY"] = display;
+            string fonts = Path.Combine(LauncherProcess.Root, ".ci", "fonts.conf");
+            if (File.Exists(fonts)) info.EnvironmentVariables["FONTCONFIG_FILE"] = fonts;
+            launcher = new Process { StartInfo = info };
+            launcher.OutputDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+            launcher.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+            launcher.Start();
+            launcher.BeginOutputReadLine();
+            launcher.BeginErrorReadLine();
+        }
+
+        /// <summary>Waits (30 s at most) until the program shows a window.</summary>
+        public void WaitForWindow()
+        {
+            for (int i = 0; i < 60; i++)
+            {
+                if (Xdo("search", "--onlyvisible", "--name", ".").Trim().Length > 0)
+                {
+                    Thread.Sleep(1000);
+                    return;
+                }
+                Assert.False(launcher.HasExited, "the program ended without a window: " + Output);
+                Thread.Sleep(500);
+            }
+            throw new TimeoutException("no window: " + Output);
+        }
+
+        /// <summary>Runs xdotool on this display, e.g. Xdo("type", "abc") or Xdo("key", "Return").</summary>
+        public string Xdo(params string[] arguments)
+        {
+            var info = new ProcessStartInfo("xdotool", string.Join(" ", Array.ConvertAll(arguments, a => "\"" + a + "\"")))
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            info.EnvironmentVariables["DISPLAY"] = display;
+            using (var process = Process.Start(info))
+            {
+                string text = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                Thread.Sleep(300);
+                return text;
+            }
+        }
+
+        /// <summary>What the program wrote so far.</summary>
+        public string Output
+        {
+            get { lock (output) return output.ToString(); }
+        }
+
+        /// <summary>Waits for the program to end by itself and gives what it wrote.</summary>
+        public string Finish(int seconds = 30)
+        {
+            if (!launcher.WaitForExit(seconds * 1000))
+            {
+                throw new TimeoutException("the program did not end: " + Output);
+            }
+            launcher.WaitForExit();
+            return Output;
+        }
+
+        public void Dispose()
+        {
+            if (!launcher.HasExited) launcher.Kill();
+            if (!server.HasExited) server.Kill();
+            launcher.Dispose();
+            server.Dispose();
+        }
+    }
+}

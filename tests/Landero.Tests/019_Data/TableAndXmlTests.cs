@@ -1,0 +1,110 @@
+using System;
+using System.IO;
+using System.Text;
+using Xunit;
+
+namespace Landero.Tests.Data
+{
+    /// <summary>データ表, データセット and XML文章 (Landero.Data.Base) from scripts run by the Launcher, on files in a folder of their own.</summary>
+    public class TableAndXmlTests
+    {
+        readonly string folder = Path.Combine(Path.GetTempPath(), "landero-tests", Guid.NewGuid().ToString("N"));
+
+        public TableAndXmlTests()
+        {
+            Directory.CreateDirectory(folder);
+        }
+
+        string In(string name) => Path.Combine(folder, name);
+
+        string Run(string script)
+        {
+            string path = In("script.rdr");
+            File.WriteAllText(path, script, new UTF8Encoding(false));
+            return LauncherProcess.RunFile(path);
+        }
+
+        [Fact(Skip = "the file extensions, separators and quotes of データ表's CSV/TSV reading and writing are StringTable entries 15-21, whose text is lost")]
+        public void DataTable_SavesAndLoadsCsvAndTabSeparatedFilesInTheirEncodings()
+        {
+            File.WriteAllText(In("元.csv"), "番号,名前\r\n1,\"甲,乙\"\r\n2,丙\r\n", Encoding.GetEncoding(932));
+
+            string output = Run("表は、データ表()\n表へ「元.csv」から読み込む\n" +
+                "コンソールへ「行数:」&表の行数を表示して改行する\n" +
+                "表を「先.tsv」へ保存する\n");
+
+            Assert.Contains("行数:2", output);
+            Assert.Contains("甲,乙\t", File.ReadAllText(In("先.tsv"), Encoding.GetEncoding(932)));
+        }
+
+        [Fact(Skip = "waits on Core: plug-in procedures with a 補語 and parameters are no call candidates (データ表 「…という列を加える」; requests-core-lib)")]
+        public void DataTable_SelectsSortsAndReadsColumns()
+        {
+            string output = Run("表は、データ表()\n表へ「番号」という列を加える\n表へ「名前」という列を加える\n" +
+                "表へ「2,乙」を「,」で区切ったものを加える\n表へ「1,甲」を「,」で区切ったものを加える\n" +
+                "選んだ行は、表から「番号 = '1'」を選択\nコンソールへ「選択:」&選んだ行の要素数を表示して改行する\n" +
+                "並びは、表を「番号」で並べ替える\n" +
+                "名前一覧は、表から「名前」を一覧で取得\nコンソールへ「名前:」&名前一覧を表示して改行する\n");
+
+            Assert.Contains("選択:1", output);
+            Assert.Matches("名前:.*乙.*甲", output);
+        }
+
+        const string Books = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
+            "<本棚><本><番号>1</番号><題>坊っちゃん</題></本><本><番号>2</番号><題>こころ</題></本></本棚>\n";
+
+        [Fact]
+        public void DataSet_LoadsAndSavesXml()
+        {
+            File.WriteAllText(In("元.xml"), Books);
+
+            string output = Run("セットは、データセット()\nセットへ「元.xml」を読み込む\nセットを「先.xml」へ保存する\n" +
+                "新セットは、データセット()\n新セットへ「先.xml」を読み込む\n" +
+                "コンソールへ「表:」&新セットのテーブル一覧を表示して改行する\n" +
+                "コンソールへ「数:」&新セットのテーブル数を表示して改行する\n");
+
+            Assert.Contains("表:", output);
+            Assert.Contains("本", output.Substring(output.IndexOf("表:")));
+            Assert.Contains("数:1", output);
+            Assert.Contains("<題>こころ</題>", File.ReadAllText(In("先.xml")));
+        }
+
+        [Fact(Skip = "waits on Core: 「…をスキーマとして保存する」 (手順名 with a として word) does not parse (requests-core-parse)")]
+        public void DataSet_SavesAndLoadsItsSchema()
+        {
+            File.WriteAllText(In("元.xml"), Books);
+
+            string output = Run("セットは、データセット()\nセットへ「元.xml」を読み込む\nセットを「先.xsd」へスキーマとして保存する\n" +
+                "新セットは、データセット()\n新セットへ「先.xsd」をスキーマとして読み込む\n" +
+                "コンソールへ「数:」&新セットのテーブル数を表示して改行する\n");
+
+            Assert.Contains("数:1", output);
+            Assert.Contains("name=\"題\"", File.ReadAllText(In("先.xsd")));
+        }
+
+        [Fact(Skip = "waits on Core: 「XML文章(「…」, 偽)」 finds no constructor (script values reach it unconverted; requests-core-lib)")]
+        public void Xml_LoadsQueriesUpdatesAndSavesFormatted()
+        {
+            File.WriteAllText(In("元.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<本棚><本>坊っちゃん</本></本棚>\n");
+
+            string output = Run("文書は、XML文章(「元.xml」, 偽)\n" +
+                "題は、文書から「/本棚/本」を内容だけ取得\nコンソールへ「題:」&題を表示して改行する\n" +
+                "文書から「/本棚/本」を「こころ」へ内容更新する\n" +
+                "文書の整形は、真\n文書を「先.xml」へ保存する\n");
+
+            Assert.Contains("題:坊っちゃん", output);
+            Assert.Contains("\n  <本>こころ</本>", File.ReadAllText(In("先.xml")).Replace("\r\n", "\n"));
+        }
+
+        [Fact(Skip = "waits on Core: plug-in procedures with a 補語 and parameters are no call candidates (XML文章 「…という要素を作る」; requests-core-lib)")]
+        public void Xml_CreatesNodesAndSavesThem()
+        {
+            string output = Run("文書は、XML文章()\n文書へ「本棚」という要素を作る\n文書へ「メモ」でコメントを加える\n" +
+                "文書を「先.xml」へ保存する\n");
+
+            string saved = File.ReadAllText(In("先.xml"));
+            Assert.Contains("<本棚", saved);
+            Assert.Contains("<!--メモ-->", saved);
+        }
+    }
+}

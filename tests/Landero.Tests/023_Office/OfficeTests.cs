@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Landero.Tests.Office
+{
+    /// <summary>
+    /// エクセル and ワード of Landero.Office, run from scripts by the Launcher over the Office stand-in
+    /// (stubs/Office), which keeps books and documents in memory.
+    /// </summary>
+    public class OfficeTests
+    {
+        readonly string folder = Path.Combine(Path.GetTempPath(), "landero-tests", Guid.NewGuid().ToString("N"));
+
+        public OfficeTests()
+        {
+            Directory.CreateDirectory(folder);
+        }
+
+        string Run(string script)
+        {
+            string path = Path.Combine(folder, "script.rdr");
+            File.WriteAllText(path, script);
+            return LauncherProcess.RunFile(path);
+        }
+
+        [Fact]
+        public void Excel_CellsAreWrittenReadBackAndTheBookSaved()
+        {
+            string saved = Path.Combine(folder, "保存.xlsx");
+
+            string output = Run("エクセルを起動する\n本は、エクセルで「" + Path.Combine(folder, "本.xlsx") + "」を開く\n表は、エクセルの選択シート\n" +
+                "表の選択範囲は、「A1」\n升は、エクセルの選択セル\n升の内容は、「りんご」\n" +
+                "表の選択範囲は、「B2」\n升は、エクセルの選択セル\n升の内容は、「0123」\n" +
+                "表の選択範囲は、「A1」\nコンソールへエクセルの選択セルの内容を表示して改行する\n" +
+                "表の選択範囲は、「B2」\nコンソールへエクセルの選択セルの内容を表示して改行する\n" +
+                "本を「" + saved + "」へ保存する\nコンソールへ本のファイル名を表示して改行する\n");
+
+            string[] lines = output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal("りんご", lines[0]);
+            // Excel reads "0123" as the number 123.
+            Assert.Equal("123", lines[1]);
+            Assert.Equal(saved, lines[2]);
+        }
+
+        [Fact]
+        public void Excel_ARangeIsSortedByItsKeyCell()
+        {
+            string script = "エクセルを起動する\n本は、エクセルで「" + Path.Combine(folder, "並.xlsx") + "」を開く\n表は、エクセルの選択シート\n";
+            foreach (var cell in new[] { "A1=3", "A2=1", "A3=2" })
+            {
+                script += "表の選択範囲は、「" + cell.Substring(0, 2) + "」\n升は、エクセルの選択セル\n升の内容は、「" + cell.Substring(3) + "」\n";
+            }
+            script += "表の選択範囲は、「A1」\n鍵は、エクセルの選択セル\n範囲は、表の使用範囲\n範囲を鍵で並び替える\n";
+            foreach (var cell in new[] { "A1", "A2", "A3" })
+            {
+                script += "表の選択範囲は、「" + cell + "」\nコンソールへエクセルの選択セルの内容を表示して改行する\n";
+            }
+
+            string output = Run(script);
+
+            Assert.Equal(new[] { "1", "2", "3" }, output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Take(3));
+        }
+
+        [Fact]
+        public void Word_TextIsWrittenAndAWordReplaced()
+        {
+            string output = Run("ワードを起動する\n書類は、ワードで「" + Path.Combine(folder, "手紙.docx") + "」を開く\n範囲は、ワードの選択範囲\n" +
+                "範囲の内容は、「今日は晴れです。明日も晴れです。」\n範囲で「晴れ」を「雨」へすべて置換する\n" +
+                "範囲は、ワードの選択範囲\nコンソールへ範囲の内容を表示して改行する\n");
+
+            Assert.Contains("今日は雨です。明日も雨です。", output);
+        }
+    }
+}

@@ -1,0 +1,186 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+namespace Landero.Tests.WebServer
+{
+    /// <summary>
+    /// Runs bin/RdrWebServer.exe as users do (document root, port, local only) on a free port of 127.0.0.1
+    /// and asks it for pages over HTTP.
+    /// </summary>
+    public sealed class WebServerTests : IDisposable
+    {
+        readonly string root = Path.Combine(Path.GetTempPath(), "landero-tests", "www-" + Guid.NewGuid().ToString("N"));
+        readonly int port;
+        readonly Process server;
+
+        public WebServerTests()
+        {
+            Directory.CreateDirectory(root);
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+
+            // The option names are the program's own, read through its StringTable at run time.
+            Type strings = Assembly.LoadFrom(Path.Combine(LauncherProcess.Root, "bin", "RdrWebServer.exe")).GetType("Strings.StringTable");
+            Func<string, string> option = name => (string)strings.GetMethod("DashPrefix").Invoke(null, null) + (string)strings.GetMethod(name).Invoke(null, null);
+            var info = new ProcessStartInfo("mono", string.Format("\"{0}\" {1} \"{2}\" {3} {4} {5}",
+                Path.Combine(LauncherProcess.Root, "bin", "RdrWebServer.exe"), option("PathFlag"), root, option("PortFlag"), port, option("LocalFlag")))
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            server = Process.Start(info);
+            for (int i = 0; i < 100; i++)
+            {
+                try
+                {
+                    using (new TcpClient("127.0.0.1", port)) return;
+                }
+                catch (SocketException)
+                {
+                    Thread.Sleep(200);
+                }
+            }
+            throw new TimeoutException("RdrWebServer did not answer on port " + port);
+        }
+
+        public void Dispose()
+        {
+            server.Kill();
+            server.WaitForExit();
+            server.Dispose();
+        }
+
+        HttpWebResponse Get(string path, Action<HttpWebRequest> setup = null)
+        {
+            var request = (HttpWebRequest)WebRequest.Create("http://localhost:" + port + "/" + path);
+            request.AllowAutoRedirect = false;
+            setup?.Invoke(request);
+            try
+            {
+                return (HttpWebResponse)request.GetResponse();
+            }
+            catch (WebException e) when (e.Response != null)
+            {
+                return (HttpWebResponse)e.Response;
+            }
+        }
+
+        static string Body(HttpWebResponse response)
+        {
+            using (response)
+            using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
+                return reader.ReadToEnd();
+        }
+
+        [Fact]
+        public void StaticFile_IsServedThen304WhenNotModifiedSince()
+        {
+            File.WriteAllText(Path.Combine(root, "index.html"), "<p>静的ページ</p>", new UTF8Encoding(false));
+
+            string lastModified;
+            using (var response = Get(""))
+            {
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                Assert.StartsWith("text/html", response.ContentType);
+                lastModified = response.Headers["Last-Modified"];
+                Assert.Equal("<p>静的ページ</p>", Body(response));
+            }
+            using (var response = Get("index.html", r => r.IfModifiedSince = DateTime.Parse(lastModified)))
+                Assert.Equal(HttpStatusCode.NotModified, response.StatusCode);
+            using (var response = Get("index.html", r => r.IfModifiedSince = DateTime.Parse(lastModified).AddDays(-1)))
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        }
+
+        [Fact]
+        public void MissingFile_Gives404()
+        {
+            using (var response = Get("missing.html"))
+                Assert.Equal(HttpStatusCode.NotFound, response.StatusCode);
+        }
+
+        [Fact]
+        public void Folder_RedirectsToItsSlashForm()
+        {
+            Directory.CreateDirectory(Path.Combine(root, "sub"));
+            using (var response = Get("sub"))
+            {
+                Assert.Equal(HttpStatusCode.Found, response.StatusCode);
+                Assert.EndsWith("/sub/", response.Headers["Location"]);
+            }
+        }
+
+        [Fact]
+        public void Page_RunsAndStartsASessionOf30Minutes()
+        {
+            File.WriteAllText(Path.Combine(root, "ok.rdr"), "Aを1とする\n", new UTF8Encoding(false));
+
+            using (var response = Get("ok.rdr"))
+            {
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                string cookie = response.Headers["Set-Cookie"];
+                Assert.StartsWith("psid=", cookie);
+                var expires = DateTime.Parse(cookie.Substring(cookie.IndexOf("expires=") + 8)).ToUniversalTime();
+                Assert.InRange(expires, DateTime.UtcNow.AddMinutes(29), DateTime.UtcNow.AddMinutes(31));
+                Assert.Equal("", Body(response));
+            }
+        }
+
+        [Fact]
+        public void FailingPage_Gives500WithTheErrorAndItsPlace()
+        {
+            string page = Path.Combine(root, "bad.rdr");
+            File.WriteAllText(page, "Aを1とする\nBを1÷0とする\n", new UTF8Encoding(false));
+
+            using (var response = Get("bad.rdr"))
+            {
+                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+                string body = Body(response);
+                Assert.Contains(new DivideByZeroException().Message, body);
+                Assert.Contains(page + " はじめ 2行", body);
+            }
+        }
+
+        [Fact(Skip = "core: a page reaches RdrWebServerRequest/RdrWebServerResponse only once an unknown word looks up run-time variables (requests-core-lib.txt, net 14:12)")]
+        public void Page_ReadsQueryAndFormSetsACookieAndKeepsASessionValue()
+        {
+            File.WriteAllText(Path.Combine(root, "form.rdr"),
+                "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n" +
+                "名前は、要求から「name」という引数を得る\n" +
+                "応答として「色」というクッキーへ「青」を設定\n" +
+                "応答として「名前」というセッション項目へ名前を設定\n" +
+                "応答として「こんにちは」&名前&要求から「city」というフィールド値を得たものを送る\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "again.rdr"),
+                "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n" +
+                "応答として要求から「名前」というセッション項目を取得したものを送る\n", new UTF8Encoding(false));
+
+            string psid;
+            using (var response = Get("form.rdr?name=" + Uri.EscapeDataString("太郎"), r =>
+            {
+                r.Method = "POST";
+                r.ContentType = "application/x-www-form-urlencoded";
+                byte[] form = Encoding.UTF8.GetBytes("city=" + Uri.EscapeDataString("東京"));
+                using (var stream = r.GetRequestStream()) stream.Write(form, 0, form.Length);
+            }))
+            {
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                string cookies = response.Headers["Set-Cookie"];
+                Assert.Contains("psid=", cookies);
+                psid = cookies.Substring(cookies.IndexOf("psid=") + 5, 36);
+                Assert.Contains(Uri.EscapeDataString("青"), cookies);
+                Assert.Equal("こんにちは太郎東京", Body(response));
+            }
+            using (var response = Get("again.rdr", r => r.Headers["Cookie"] = "psid=" + psid))
+                Assert.Equal("太郎", Body(response));
+        }
+    }
+}

@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace Landero.Tests.FilePlugin
+{
+    /// <summary>Archives, GZIP and deflate of Landero.File, run from scripts by the Launcher.</summary>
+    public class ArchiveTests
+    {
+        readonly string folder = Path.Combine(Path.GetTempPath(), "landero-tests", Guid.NewGuid().ToString("N"));
+
+        public ArchiveTests()
+        {
+            Directory.CreateDirectory(folder);
+        }
+
+        string Run(string script)
+        {
+            string path = Path.Combine(folder, "script.rdr");
+            File.WriteAllText(path, script);
+            return LauncherProcess.RunFile(path);
+        }
+
+        string In(params string[] names) => Path.Combine(folder, Path.Combine(names));
+
+        [Fact]
+        public void Zip_ArchivesAFolderWithJapaneseNamesAndExtractsTheSameBytes()
+        {
+            Directory.CreateDirectory(In("元", "サブ"));
+            File.WriteAllText(In("元", "日本語ファイル.txt"), "日本語の中身");
+            var data = new byte[3000];
+            new Random(7).NextBytes(data);
+            File.WriteAllBytes(In("元", "サブ", "データ.bin"), data);
+
+            string output = Run("「元」を「書庫.zip」へ圧縮する\n「書庫.zip」を「展開」へ解凍する\nコンソールへ「済」を表示して改行する\n");
+
+            Assert.Contains("済", output);
+            Assert.True(File.Exists(In("書庫.zip")));
+            Assert.Equal("日本語の中身", File.ReadAllText(In("展開", "日本語ファイル.txt")));
+            Assert.Equal(data, File.ReadAllBytes(In("展開", "サブ", "データ.bin")));
+        }
+
+        [Fact(Skip = "waits on Core: 「「書庫.zip」を書庫ファイルとして開く」 is read as the type 書庫ファイル + として (requests-core-parse)")]
+        public void Zip_ListsItsEntriesAndDeletesOne()
+        {
+            Directory.CreateDirectory(In("元"));
+            File.WriteAllText(In("元", "一.txt"), "1");
+            File.WriteAllText(In("元", "二.txt"), "2");
+
+            string output = Run("「元」を「書庫.zip」へ圧縮する\n書庫は、「書庫.zip」を書庫ファイルとして開く\n書庫から「一.txt」を削除する\n" +
+                "一覧は、書庫のファイル一覧を取得\nコンソールへ一覧の個数を表示して改行する\n");
+
+            Assert.Contains("1", output);
+        }
+
+        [Fact]
+        public void Gzip_FileComesBackUnchanged()
+        {
+            File.WriteAllText(In("元.txt"), "圧縮する中身です。圧縮する中身です。");
+
+            string output = Run("GZIP圧縮方式で「元.txt」を「元.gz」へ圧縮する\nGZIP圧縮方式で「元.gz」を「戻り.txt」へ解凍する\nコンソールへ「済」を表示して改行する\n");
+
+            Assert.Contains("済", output);
+            Assert.Equal(new byte[] { 0x1F, 0x8B }, Head(In("元.gz"), 2));
+            Assert.Equal(File.ReadAllBytes(In("元.txt")), File.ReadAllBytes(In("戻り.txt")));
+        }
+
+        [Fact]
+        public void Deflate_FileComesBackUnchanged()
+        {
+            File.WriteAllText(In("元.txt"), "圧縮する中身です。圧縮する中身です。");
+
+            string output = Run("デフレート圧縮方式で「元.txt」を「元.df」へ圧縮する\nデフレート圧縮方式で「元.df」を「戻り.txt」へ解凍する\nコンソールへ「済」を表示して改行する\n");
+
+            Assert.Contains("済", output);
+            Assert.True(new FileInfo(In("元.df")).Length < new FileInfo(In("元.txt")).Length);
+            Assert.Equal(File.ReadAllBytes(In("元.txt")), File.ReadAllBytes(In("戻り.txt")));
+        }
+
+        [Fact]
+        public void ArchiveWhoseLibraryIsAbsent_FailsAndExtractsNothing()
+        {
+            var data = new byte[100];
+            new Random(3).NextBytes(data);
+            File.WriteAllBytes(In("古い.lzh"), data);
+
+            Directory.CreateDirectory(In("元"));
+            File.WriteAllText(In("元", "一.txt"), "1");
+
+            // The same verb takes a zip (the built-in archiver), then fails on the format whose DLL is not here.
+            string output = Run("「元」を「書庫.zip」へ圧縮する\nコンソールへ「圧縮した」を表示して改行する\n" +
+                "例外監視\n  「古い.lzh」を「展開」へ解凍する\n  コンソールへ「解凍した」を表示して改行する\n" +
+                "発生した場合\n  コンソールへ「失敗」を表示して改行する\n監視終わり\n");
+
+            Assert.Contains("圧縮した", output);
+            Assert.Contains("失敗", output);
+            Assert.DoesNotContain("解凍した", output);
+            Assert.False(Directory.Exists(In("展開")));
+        }
+
+        static byte[] Head(string path, int count)
+        {
+            var head = new byte[count];
+            using (var stream = File.OpenRead(path)) stream.Read(head, 0, count);
+            return head;
+        }
+    }
+}

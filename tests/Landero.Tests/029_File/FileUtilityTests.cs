@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace Landero.Tests.FilePlugin
+{
+    /// <summary>Drives, shortcuts, binary files and version information of Landero.File, run from scripts by the Launcher.</summary>
+    public class FileUtilityTests
+    {
+        readonly string folder = Path.Combine(Path.GetTempPath(), "landero-tests", Guid.NewGuid().ToString("N"));
+
+        public FileUtilityTests()
+        {
+            Directory.CreateDirectory(folder);
+        }
+
+        string Run(string script)
+        {
+            string path = Path.Combine(folder, "script.rdr");
+            File.WriteAllText(path, script);
+            return LauncherProcess.RunFile(path);
+        }
+
+        string In(string name) => Path.Combine(folder, name);
+
+        [Fact]
+        public void Drives_AreListedWithTheirSizes()
+        {
+            string output = Run("コンソールへドライブの一覧を表示して改行する\n情報は、「/」というドライブを取得\n" +
+                "コンソールへ情報の容量を表示して改行する\nもし「/」というドライブが利用できるなら\n  コンソールへ「利用できる」を表示して改行する\nもし終わり\n");
+
+            Assert.Contains("/", output);
+            Assert.Contains(new DriveInfo("/").TotalSize.ToString(), output);
+            Assert.Contains("利用できる", output);
+        }
+
+        [Fact]
+        public void Shortcut_IsWrittenAndReadBack()
+        {
+            File.WriteAllText(In("対象.txt"), "中身");
+
+            string output = Run("ショートカットファイルとして「" + In("対象.txt") + "」を「-x 引数」で「" + In("近道.lnk") + "」へ作成する\n" +
+                "情報は、ショートカットファイルとして「" + In("近道.lnk") + "」を開く\n" +
+                "コンソールへ情報の対象ファイル名を表示して改行する\nコンソールへ情報の引数を表示して改行する\n");
+
+            Assert.Contains(In("対象.txt"), output);
+            Assert.Contains("-x 引数", output);
+            // The Shell Link header: its size, 0x4C, little-endian.
+            Assert.Equal(new byte[] { 0x4C, 0, 0, 0 }, Head(In("近道.lnk"), 4));
+        }
+
+        [Fact(Skip = "waits on Core: 「Bはバイナリファイル」 makes no object (requests-core-parse)")]
+        public void BinaryFile_MixedTypesAreWrittenAndReadBack()
+        {
+            string output = Run("Bはバイナリファイル\nBに「data.bin」を開く\nBへ258を整数として書き込む\nBへ真を真偽値として書き込む\nBを閉じる\n" +
+                "Cはバイナリファイル\nCに「data.bin」を読み取り専用で開く\nコンソールへCから読み取ったものを表示して改行する\nCを閉じる\n");
+
+            Assert.Equal(new byte[] { 2, 1, 0, 0, 1 }, File.ReadAllBytes(In("data.bin")));
+            Assert.Contains("2", output);
+        }
+
+        [Fact(Skip = "waits on Core: 「ファイルバージョン情報(「…」)」 hands script values to the constructor unconverted (requests-core-lib)")]
+        public void VersionInformation_OfAnAssemblyIsRead()
+        {
+            string launcher = Path.Combine(LauncherProcess.Root, "bin", "Launcher.exe");
+
+            string output = Run("情報は、ファイルバージョン情報(「" + launcher + "」)\nコンソールへ情報のバージョンを表示して改行する\n");
+
+            Assert.Contains(System.Diagnostics.FileVersionInfo.GetVersionInfo(launcher).FileVersion, output);
+        }
+
+        static byte[] Head(string path, int count)
+        {
+            var head = new byte[count];
+            using (var stream = File.OpenRead(path)) stream.Read(head, 0, count);
+            return head;
+        }
+    }
+}
