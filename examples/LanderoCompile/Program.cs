@@ -8,54 +8,58 @@ using Landero.Parser;
 namespace LanderoCompile
 {
     /// <summary>
-    /// Compiles a script given on the command line:
-    ///   LanderoCompile.exe exe|full|dll script.rdr output [window]
-    /// exe: a program that runs the script with the interpreter it carries (ExcutableRuntimeMaker);
-    /// full: the script compiled to IL (ScriptFullCompiler); dll: a plug-in library (LibraryRuntimeMaker).
+    /// Compiles a script the three ways Landero.Compiler offers: LanderoCompile.exe script.rdr [window]
+    /// writes beside the script <name>.exe (a program carrying the script and the interpreter),
+    /// <name>_full.exe (the script compiled to IL) and <name>.dll (a plug-in library).
+    /// Console programs are made unless "window" is given.
     /// </summary>
     static class Program
     {
         static int Main(string[] args)
         {
-            if (args.Length < 3)
-            {
-                Console.Error.WriteLine("usage: LanderoCompile.exe exe|full|dll script.rdr output [window]");
-                return 2;
-            }
-            string mode = args[0], output = Path.GetFullPath(args[2]);
-            var kind = args.Length > 3 && args[3] == "window" ? CompileKind.Window : CompileKind.Console;
+            string script = Path.GetFullPath(args[0]);
+            string stem = Path.Combine(Path.GetDirectoryName(script), Path.GetFileNameWithoutExtension(script));
+            var kind = args.Length > 1 && args[1] == "window" ? CompileKind.Window : CompileKind.Console;
             RuntimeHelper.InitApp();
-            var file = new ScriptParser().ParseFrom(Path.GetFullPath(args[1]));
-            var files = new List<LanderoFile> { file };
-            bool built;
-            string error = null;
-            if (mode == "exe")
+            var files = new List<LanderoFile> { new ScriptParser().ParseFrom(script) };
+            int failed = 0;
+
+            var program = new ExcutableRuntimeMaker();
+            program.Parameter.Kind = kind;
+            failed += Report(stem + ".exe", () => program.Build(files, stem + ".exe"), () => program.ErrorMessage);
+
+            var compiler = new ScriptFullCompiler();
+            compiler.Options.Kind = kind;
+            compiler.CompileError += (code, message, range) =>
             {
-                var maker = new ExcutableRuntimeMaker();
-                maker.Parameter.Kind = kind;
-                built = maker.Build(files, output);
-                error = maker.ErrorMessage;
-            }
-            else if (mode == "dll")
+                Console.Error.WriteLine(code + ": " + message);
+                return true;
+            };
+            failed += Report(stem + "_full.exe", () => compiler.Compile(files, stem + "_full.exe"), () => null);
+
+            var library = new LibraryRuntimeMaker();
+            library.Parameter.Kind = CompileKind.Library;
+            failed += Report(stem + ".dll", () => library.Build(files, stem + ".dll"), () => library.ErrorMessage);
+            return failed;
+        }
+
+        /// <summary>Builds one output and prints its path, or why it was not made.</summary>
+        static int Report(string output, Func<bool> build, Func<string> error)
+        {
+            try
             {
-                var maker = new LibraryRuntimeMaker();
-                maker.Parameter.Kind = CompileKind.Library;
-                built = maker.Build(files, output);
-                error = maker.ErrorMessage;
-            }
-            else
-            {
-                var compiler = new ScriptFullCompiler();
-                compiler.Options.Kind = kind;
-                compiler.CompileError += (code, message, range) =>
+                if (build())
                 {
-                    Console.Error.WriteLine(code + ": " + message);
-                    return true;
-                };
-                built = compiler.Compile(files, output);
+                    Console.WriteLine(output);
+                    return 0;
+                }
+                Console.WriteLine(output + " failed: " + error());
             }
-            Console.WriteLine(built ? output : "failed: " + error);
-            return built ? 0 : 1;
+            catch (Exception e)
+            {
+                Console.WriteLine(output + " failed: " + e);
+            }
+            return 1;
         }
     }
 }

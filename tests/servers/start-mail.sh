@@ -29,7 +29,7 @@ if [ -n "$missing" ]; then
   fi
   apt-get update -qq
   DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $missing
-  [ -n "$policy" ] && rm -f /usr/sbin/policy-rc.d
+  if [ -n "$policy" ]; then rm -f /usr/sbin/policy-rc.d; fi
 fi
 
 box="$dir/maildir/$LANDERO_MAIL_USER"

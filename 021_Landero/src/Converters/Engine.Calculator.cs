@@ -24,6 +24,13 @@ namespace Converters
                 return value != null;
             }
 
+            // A member word the parser did not know (a property of a type that registers no words) names a property of the receiver.
+            if (memberPhrase is 未知語字句 && receiverType.TryGetPropertyInfo(memberPhrase.ActualText, out IPPropertyInfo property))
+            {
+                value = receiverType.GetPropertyValue(receiver, property, this);
+                return true;
+            }
+
             IPhrase[] indexPhrases;
             if (memberPhrase is カンマ列挙句)
             {

@@ -74,7 +74,6 @@ namespace Converters
                 return;
             }
 
-            if (System.Environment.GetEnvironmentVariable("ZZDBG") != null) System.Console.Error.WriteLine("ZE " + exception);
             ReportErrorWithArgs(statement, 901, exception.Message);
         }
 
@@ -194,7 +193,6 @@ namespace Converters
             {
                 exception = exception.InnerException;
             }
-            if (System.Environment.GetEnvironmentVariable("ZZDBG") != null) System.Console.Error.WriteLine("ZE " + exception);
             ReportErrorWithArgs(statement, 901, exception.Message);
         }
 

@@ -179,11 +179,17 @@ namespace Converters
 
         /// <summary>
         /// A type written as a value stands for its shared object (a static or global type, as in
-        /// 「画面に表示する」).
+        /// 「画面に表示する」); a plug-in type that has none and can be made without arguments gives a new object (「Sはスタック」).
         /// </summary>
         internal bool EvaluateTypeToken(IPTypeToken token, out ILanderoValue value)
         {
             value = GetSingletonValue(token.LanderoType);
+            System.Type managed = token.LanderoType is PTypeManaged ? token.LanderoType.ManagedType : null;
+            if (value == null && managed != null && !token.LanderoType.IsStatic && !managed.IsAbstract
+                && (managed.IsValueType || managed.GetConstructor(System.Type.EmptyTypes) != null))
+            {
+                value = CreateInstanceOfType(token.LanderoType, false);
+            }
             return value != null;
         }
 
@@ -226,6 +232,26 @@ namespace Converters
                 value = new 文字列(phrase.ActualText);
             }
             return true;
+        }
+
+        /// <summary>
+        /// A word the parser did not know: a variable of that name declared while the script runs (a host's
+        /// RootScope.SetVariableValue, as the web server's request and response), else the word's own text.
+        /// </summary>
+        internal bool EvaluateUnknownWord(未知語字句 word, out ILanderoValue value)
+        {
+            for (ScriptScope scope = this; scope != null; scope = scope.ParentScope)
+            {
+                if (scope.TryGetVariable2(word.ActualText, out PVariable variable))
+                {
+                    if (!ReadVariable(variable, out value))
+                    {
+                        value = null;
+                    }
+                    return true;
+                }
+            }
+            return EvaluateText(word, out value);
         }
 
         /// <summary>Texts and values joined into one text, in order.</summary>

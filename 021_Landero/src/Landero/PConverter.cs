@@ -131,7 +131,8 @@ namespace Landero
 			{
 				return true;
 			}
-			if (TypeModel.PluginManager.TryGetConverter(fromType, out converter) && converter.CanConvert(fromType, toType))
+			// A constructor converter found by the value's own type only makes its type; converting the value to another type asks the value itself.
+			if (TypeModel.PluginManager.TryGetConverter(fromType, out converter) && !(converter is global::Rules.ConstructorConverter) && converter.CanConvert(fromType, toType))
 			{
 				return true;
 			}

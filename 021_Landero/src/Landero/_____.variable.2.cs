@@ -74,9 +74,9 @@ namespace Landero
       /// <returns>常にtrueを返します。</returns>
       public bool TryConvertTo(ILanderoValue value, Type outputType, out object result)
       {
-         // Always reports success; a failed conversion shows up only in the result
-         // PConverter.ConvertTo returns.
-         result = PConverter.ConvertTo(value, outputType);
+         // Always reports success; a failed conversion shows up only in the result (null). The value itself is asked:
+         // PConverter.ConvertTo would come back to this converter.
+         value.ToManagedValue(outputType, out result);
          return true;
       }
 

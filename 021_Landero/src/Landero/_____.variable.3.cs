@@ -70,7 +70,10 @@ namespace Landero
       /// <returns>常にtrueを返します。</returns>
       public bool TryConvertTo(ILanderoValue value, Type outputType, out object result)
       {
-         result = PConverter.ConvertTo(value, outputType);
+         // PConverter.ConvertTo would come back here for a value that is no array: a text is taken as the array it makes
+         // (「a,b」 -> {a, b}), anything else is asked itself.
+         ILanderoValue array = value is Landero.CoreLibrary.文字列 ? ((Landero.CoreLibrary.文字列)value).配列に変換() : value;
+         array.ToManagedValue(outputType, out result);
          return true;
       }
 

@@ -73,7 +73,8 @@ namespace Landero
       /// <returns>常にtrueを返します。</returns>
       public bool TryConvertTo(ILanderoValue value, Type outputType, out object result)
       {
-         result = PConverter.ConvertTo(value, outputType);
+         // The value itself is asked: PConverter.ConvertTo would come back to this converter.
+         value.ToManagedValue(outputType, out result);
          return true;
       }
 

@@ -117,6 +117,12 @@ namespace Landero
       /// <returns>キャストできた場合はtrueを返します。</returns>
       public bool Cast(ILanderoValue value, Landero.TypeModel.PType ptype, out ILanderoValue result)
       {
+         // An enum value is held as 列挙値 whatever its enum type (a variable typed by an enum property takes it).
+         if (value is Landero.CoreLibrary.列挙値 && ptype.ManagedType != null && ptype.ManagedType.IsEnum)
+         {
+            result = value;
+            return true;
+         }
          result = null;
          return false;
       }

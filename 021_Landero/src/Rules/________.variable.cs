@@ -20,8 +20,9 @@ namespace Rules
          this.m_CorrespondType = correspondType;
          this.m_PType = ptype;
          // GetConstructor returns null when no exact single-parameter constructor exists;
-         // CreatePValue then uses Activator to resolve an overload.
-         this.m_Constructor = ptype.ManagedType.GetConstructor(new Type[] { correspondType });
+         // CreatePValue then uses Activator to resolve an overload. The constructor may be internal
+         // (バイナリデータ(byte[])): scripts reach it only through this conversion.
+         this.m_Constructor = ptype.ManagedType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new Type[] { correspondType }, null);
       }
 
       #region IPConverter メンバ

@@ -45,10 +45,10 @@ namespace Landero.Tests.Mail
 鯖のユーザ名を「{user}」とする
 鯖のパスワードを「{password}」とする
 手紙は送信メール
-手紙の宛先を「{address}」とする
+手紙の宛先を{「{address}」}とする
 手紙の件名を「会議の議事録」とする
 手紙の本文を「本日の議事録を送ります。」とする
-手紙の添付ファイル一覧を「議事録.txt」とする
+手紙の添付ファイル一覧を{「議事録.txt」}とする
 鯖へ手紙を送信する
 コンソールへ「送信しました」を表示して改行する
 ", MailServer.File_("議事録.txt", attachment));
@@ -84,11 +84,12 @@ namespace Landero.Tests.Mail
         }
 
         [Fact]
-        public void Pop3_DeletesAMailWhenTheConnectionCloses()
+        public void Pop3_DeletesAMailWhenTheConnectionClosesAfterApop()
         {
             MailServer.Deliver(Sample);
 
             string output = MailServer.Run(Pop3Server + @"
+箱のAPOP認証を真とする
 箱へ接続する
 トレイは、箱から受信したもの
 手紙は、トレイの1番目
@@ -119,11 +120,12 @@ namespace Landero.Tests.Mail
         }
 
         [Fact]
-        public void Imap_DeletesAMail()
+        public void Imap_DeletesAMailAfterAuthenticatePlain()
         {
             MailServer.Deliver(Sample);
 
             string output = MailServer.Run(ImapServer + @"
+箱のクリアテキスト認証を真とする
 箱へ接続する
 受信箱は、箱から受信したもの
 手紙は、受信箱の1番目
@@ -173,15 +175,17 @@ namespace Landero.Tests.Mail
 口座の送信サーバを鯖とする
 口座の受信サーバを箱とする
 手紙は送信メール
-手紙の宛先を「{address}」とする
+手紙の宛先を{「{address}」}とする
 手紙の件名を「口座から」とする
 手紙の本文を「こんにちは」とする
 口座から手紙を送る
 トレイは、口座から受信したもの
-コンソールへトレイの1番目の件名を表示して改行する
+コンソールへトレイの件数を表示して改行する
 ");
 
-            Assert.Equal(new[] { "口座から" }, MailServer.Lines(output));
+            Assert.Equal(new[] { "1" }, MailServer.Lines(output));
+            var mail = new MailReader(new MemoryStream(Assert.Single(MailServer.Inbox())), false);
+            Assert.Equal("口座から", mail.HeaderCollection["Subject"]);
         }
 
         [Fact]

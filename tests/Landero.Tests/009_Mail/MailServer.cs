@@ -52,8 +52,8 @@ namespace Landero.Tests.Mail
 
         public static KeyValuePair<string, byte[]> File_(string name, byte[] data) => new KeyValuePair<string, byte[]>(name, data);
 
-        /// <summary>A test mail of the Data folder.</summary>
-        public static byte[] Sample(string name) => File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "009_Mail", "Data", name));
+        /// <summary>A test mail of the Data folder beside these tests.</summary>
+        public static byte[] Sample(string name) => File.ReadAllBytes(Path.Combine(LauncherProcess.Root, "tests", "Landero.Tests", "009_Mail", "Data", name));
 
         /// <summary>Empties the account's mailbox (INBOX and its folders). start-mail.sh made the folders, owned by the servers' user.</summary>
         public static void Clear()

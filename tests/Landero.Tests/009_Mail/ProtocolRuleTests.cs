@@ -87,7 +87,7 @@ namespace Landero.Tests.Mail
         }
 
         [Fact]
-        public void Imap_CreatesListsRenamesAndDeletesAJapaneseFolderInModifiedUtf7()
+        public void Imap_CreatesListsRenamesAndDeletesEvenTheSelectedJapaneseFolderInModifiedUtf7()
         {
             var client = new ImapClient(new BasicImapLogon(MailServer.User, MailServer.Password), MailServer.Host, MailServer.ImapPort);
             Assert.True(client.Connect());
@@ -102,7 +102,9 @@ namespace Landero.Tests.Mail
                 Assert.Contains("受信箱2", client.GetMailBox().Select(box => box.Name));
                 Assert.DoesNotContain("日本語", client.GetMailBox().Select(box => box.Name));
 
-                Assert.True(client.FindMailbox("受信箱2").Delete());
+                var renamed = client.FindMailbox("受信箱2");
+                Assert.Empty(renamed.MailDatas);
+                Assert.True(renamed.Delete());
                 client.Refresh();
                 Assert.Equal(new[] { "INBOX" }, client.GetMailBox().Select(box => box.Name));
             }

@@ -15,8 +15,6 @@ namespace Landero.Tests.FTP
     /// </summary>
     public class FtpTests
     {
-        const string Blocked = "core: 「Fを接続する」 etc. are ambiguous (#117) across the FTP/SFTP/mail clients (requests-core-lib.txt, net 14:11)";
-
         static string Setting(string name, string fallback) => Environment.GetEnvironmentVariable(name) ?? fallback;
         static readonly string host = Setting("LANDERO_FTP_HOST", "127.0.0.1");
         static readonly string tlsHost = Setting("LANDERO_FTP_TLS_HOST", "localhost");
@@ -26,90 +24,100 @@ namespace Landero.Tests.FTP
         static readonly string certificates = Setting("LANDERO_FTP_CERTS", "/tmp/landero-servers/ftp/config");
 
         readonly string folder = Path.Combine(Path.GetTempPath(), "landero-tests", "ftp-" + Guid.NewGuid().ToString("N"));
-        readonly string remote = "t" + Guid.NewGuid().ToString("N");
+        readonly string id = Guid.NewGuid().ToString("N").Substring(0, 8);
         readonly byte[] content = Encoding.UTF8.GetBytes("日本語の中身\r\n\0\x7f");
 
         string Local(string name) => Path.Combine(folder, name);
+        string Name => "日本語ファイル" + id + ".txt";
+        string NewName => "改名" + id + ".txt";
 
-        static string[] Lines(string script, IDictionary<string, string> environment = null) =>
-            LauncherProcess.Run(script, environment).Split(new[] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries);
+        /// <summary>The script's console lines (stdout; what Mono's X11 start-up writes to stderr comes after them).</summary>
+        static string[] Lines(string script, int count, IDictionary<string, string> environment = null) =>
+            LauncherProcess.Run(script, environment).Split(new[] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries).Take(count).ToArray();
 
-        string SimpleClient(string server, string secret, bool ssl) =>
-            "Fは簡易FTPクライアント\n" +
+        static IDictionary<string, string> Trusting(string store) => new Dictionary<string, string> { { "XDG_CONFIG_HOME", store } };
+
+        static string SimpleClient(string server, string secret, bool ssl) =>
+            "Fは、簡易FTPクライアント()\n" +
             "Fのサーバ名を「" + server + "」とする\n" +
             "Fのユーザ名を「" + user + "」とする\n" +
             "Fのパスワードを「" + secret + "」とする\n" +
             "FのSSL有効を" + (ssl ? "真" : "偽") + "とする\n";
 
-        /// <summary>Every job of 簡易FTPクライアント in one script; gives its console lines.</summary>
-        string[] RunAllJobs(string server, bool ssl)
+        const string TryConnect =
+            "例外監視\n  Fを接続する\n  コンソールへ「接続した」を表示して改行する\n" +
+            "発生した場合\n  コンソールへ「接続できない」を表示して改行する\n監視終わり\n";
+
+        /// <summary>Upload (Japanese name), rename, download, delete, and deleting again is the script's error.</summary>
+        void TransferWithSimpleClient(string server, bool ssl, IDictionary<string, string> environment)
         {
             Directory.CreateDirectory(folder);
-            File.WriteAllBytes(Local("日本語ファイル.txt"), content);
-            string file = remote + "/日本語ファイル.txt";
-            return Lines(SimpleClient(server, password, ssl) +
-                "Fを接続する\n" +
-                "Fで「" + remote + "」というディレクトリを作成する\n" +
-                "Fで「" + Local("日本語ファイル.txt") + "」を「" + remote + "/」へアップロードする\n" +
-                "コンソールへFで「" + file + "」からファイルサイズを取得したものを表示して改行する\n" +
-                "コンソールへFで「" + file + "」から更新日時を取得したものを表示して改行する\n" +
-                "コンソールへFで「" + remote + "/」からファイル一覧を取得したものを表示して改行する\n" +
-                "Fで「" + file + "」を「改名.txt」へ変更する\n" +
-                "Fで「" + remote + "/改名.txt」を「" + Local("戻り.txt") + "」へダウンロードする\n" +
-                "コンソールへFで「" + remote + "/」からファイル一覧を取得したものを表示して改行する\n" +
-                "Fで「" + remote + "/改名.txt」を削除する\n" +
-                "Fで「" + remote + "」というディレクトリを削除する\n" +
-                "Fを切断する\n" +
-                "コンソールへ「済」を表示して改行する\n",
-                ssl ? new Dictionary<string, string> { { "XDG_CONFIG_HOME", certificates } } : null);
-        }
+            File.WriteAllBytes(Local(Name), content);
 
-        void AssertAllJobs(string[] lines)
-        {
-            Assert.Equal(content.Length.ToString(), lines[0]);
-            Assert.Contains(DateTime.Now.Year.ToString(), lines[1]);
-            Assert.Contains("日本語ファイル.txt", lines[2]);
-            Assert.Contains("改名.txt", lines[3]);
-            Assert.DoesNotContain("日本語ファイル.txt", lines[3]);
-            Assert.Equal("済", lines[4]);
+            string[] lines = Lines(SimpleClient(server, password, ssl) + TryConnect +
+                "Fで「" + Local(Name) + "」を「/」へアップロードする\n" +
+                "Fで「" + Name + "」を「" + NewName + "」へ変更する\n" +
+                "Fで「" + NewName + "」を「" + Local("戻り.txt") + "」へダウンロードする\n" +
+                "Fで「" + NewName + "」を削除する\n" +
+                "例外監視\n  Fで「" + NewName + "」を削除する\n発生した場合\n  コンソールへ「もうない」を表示して改行する\n監視終わり\n" +
+                "Fを切断する\n" +
+                "コンソールへ「済」を表示して改行する\n", 3, environment);
+
+            Assert.Equal(new[] { "接続した", "もうない", "済" }, lines);
             Assert.Equal(content, File.ReadAllBytes(Local("戻り.txt")));
         }
 
-        [Fact(Skip = Blocked)]
-        public void SimpleClient_UploadsListsRenamesDownloadsAndDeletes()
+        [Fact]
+        public void SimpleClient_UploadsRenamesDownloadsAndDeletes()
         {
-            AssertAllJobs(RunAllJobs(host, false));
+            TransferWithSimpleClient(host, false, null);
         }
 
-        [Fact(Skip = Blocked)]
+        [Fact]
         public void SimpleClient_DoesTheSameOverExplicitTls()
         {
-            AssertAllJobs(RunAllJobs(tlsHost, true));
+            TransferWithSimpleClient(tlsHost, true, Trusting(certificates));
         }
 
-        [Fact(Skip = Blocked)]
+        [Fact]
         public void SimpleClient_WrongPasswordIsTheScriptsError()
         {
-            string[] lines = Lines(SimpleClient(host, password + "x", false) +
-                "例外監視\n  Fを接続する\n  コンソールへ「接続した」を表示して改行する\n" +
-                "発生した場合\n  コンソールへ「接続できない」を表示して改行する\n監視終わり\n");
-
-            Assert.Equal("接続できない", lines[0]);
+            Assert.Equal(new[] { "接続できない" }, Lines(SimpleClient(host, password + "x", false) + TryConnect, 1));
         }
 
-        [Fact(Skip = Blocked)]
+        [Fact]
         public void SimpleClient_RefusesAServerItsCertificateStoreDoesNotTrust()
         {
-            string[] lines = Lines(SimpleClient(tlsHost, password, true) +
-                "例外監視\n  Fを接続する\n  コンソールへ「接続した」を表示して改行する\n" +
-                "発生した場合\n  コンソールへ「接続できない」を表示して改行する\n監視終わり\n",
-                new Dictionary<string, string> { { "XDG_CONFIG_HOME", folder } });
+            Assert.Equal(new[] { "接続できない" }, Lines(SimpleClient(tlsHost, password, true) + TryConnect, 1, Trusting(folder)));
+        }
 
-            Assert.Equal("接続できない", lines[0]);
+        [Fact(Skip = "core: verbs named with a 補語 word (ディレクトリを作成, ファイルサイズを取得 …) are ambiguous (#117) (requests-core-lib.txt, net 14:23)")]
+        public void SimpleClient_MakesAFolderAndGivesSizeTimeAndLists()
+        {
+            Directory.CreateDirectory(folder);
+            File.WriteAllBytes(Local(Name), content);
+            string remote = "t" + id, file = remote + "/" + Name;
+
+            string[] lines = Lines(SimpleClient(host, password, false) + "Fを接続する\n" +
+                "Fで「" + remote + "」というディレクトリを作成する\n" +
+                "Fで「" + Local(Name) + "」を「" + remote + "/」へアップロードする\n" +
+                "コンソールへFで「" + file + "」からファイルサイズを取得したものを表示して改行する\n" +
+                "コンソールへFで「" + file + "」から更新日時を取得したものを表示して改行する\n" +
+                "コンソールへFで「" + remote + "/」からファイル一覧を取得したものを表示して改行する\n" +
+                "コンソールへFで「" + remote + "/」からファイル詳細一覧を取得したものを表示して改行する\n" +
+                "Fで「" + file + "」を削除する\n" +
+                "Fで「" + remote + "」というディレクトリを削除する\n" +
+                "コンソールへFで「/」からファイル一覧を取得したものを表示して改行する\n", 5);
+
+            Assert.Equal(content.Length.ToString(), lines[0]);
+            Assert.Contains(DateTime.Now.Year.ToString(), lines[1]);
+            Assert.Contains(Name, lines[2]);
+            Assert.Contains(Name, lines[3]);
+            Assert.DoesNotContain(remote, lines[4]);
         }
 
         string Client(string secret) =>
-            "CはFTPクライアント\n" +
+            "Cは、FTPクライアント()\n" +
             "Cのサーバ名を「" + host + "」とする\n" +
             "Cのポート番号を" + port + "とする\n" +
             "Cのユーザ名を「" + user + "」とする\n" +
@@ -117,31 +125,28 @@ namespace Landero.Tests.FTP
             "もしCを接続したものなら\n  コンソールへ「接続した」を表示して改行する\n" +
             "他なら\n  コンソールへ「接続できない」を表示して改行する\nもし終わり\n";
 
-        [Fact(Skip = Blocked)]
-        public void Client_UploadsListsDownloadsAndDeletesAFolder()
+        [Fact]
+        public void Client_UploadsRenamesDownloadsAndDeletes()
         {
             Directory.CreateDirectory(folder);
-            File.WriteAllBytes(Local("日本語ファイル.txt"), content);
+            File.WriteAllBytes(Local(Name), content);
 
             string[] lines = Lines(Client(password) +
-                "Cで「" + remote + "」というディレクトリを作成する\n" +
-                "Cで「" + Local("日本語ファイル.txt") + "」を「" + remote + "/」へアップロードする\n" +
-                "コンソールへCで「" + remote + "/日本語ファイル.txt」からファイルサイズを取得したものを表示して改行する\n" +
-                "コンソールへCで「" + remote + "」からファイル一覧を取得したものを表示して改行する\n" +
-                "Cで「" + remote + "/日本語ファイル.txt」を「" + Local("戻り.txt") + "」へダウンロードする\n" +
-                "Cで「" + remote + "」というディレクトリを削除する\n" +
-                "Cを切断する\n");
+                "Cで「" + Local(Name) + "」を「./」へアップロードする\n" +
+                "Cで「" + Name + "」を「" + NewName + "」へ変更する\n" +
+                "Cで「" + NewName + "」を「" + Local("戻り.txt") + "」へダウンロードする\n" +
+                "Cで「" + NewName + "」を削除する\n" +
+                "Cを切断する\n" +
+                "コンソールへ「済」を表示して改行する\n", 2);
 
-            Assert.Equal("接続した", lines[0]);
-            Assert.Equal(content.Length.ToString(), lines[1]);
-            Assert.Contains("日本語ファイル.txt", lines[2]);
+            Assert.Equal(new[] { "接続した", "済" }, lines);
             Assert.Equal(content, File.ReadAllBytes(Local("戻り.txt")));
         }
 
-        [Fact(Skip = Blocked)]
+        [Fact]
         public void Client_WrongPasswordGivesFalse()
         {
-            Assert.Equal("接続できない", Lines(Client(password + "x"))[0]);
+            Assert.Equal(new[] { "接続できない" }, Lines(Client(password + "x"), 1));
         }
     }
 }

@@ -34,20 +34,43 @@ namespace Landero.Tests.Speech
             Assert.Contains("English", output);
         }
 
-        [Fact(Skip = "waits on Core: 「声は話者」 makes no object (requests-core-parse)")]
-        public void Speaker_SpeaksASentenceIntoTheWaveFileWithItsEvents()
+        [Fact]
+        public void Speaker_SpeaksASentenceIntoTheWaveFile()
         {
             string wav = Path.Combine(folder, "声.wav");
 
-            string output = Run("声は話者\n声が「こんにちは、今日はいい天気ですね。」を話す\nコンソールへ「済」を表示して改行する\n\n" +
-                "声が話し始めた時の手順\n  コンソールへ「始」を表示して改行する\n終わり\n" +
-                "声が話し終わった時の手順\n  コンソールへ「終」を表示して改行する\n終わり\n",
+            string output = Run("話者を声として作る\n声が「こんにちは、今日はいい天気ですね。」を話す\nコンソールへ「済」を表示して改行する\n",
                 new Dictionary<string, string> { ["LANDERO_SPEECH_WAV"] = wav });
 
-            Assert.Contains("始\n終\n済", output);
+            Assert.Contains("済", output);
             byte[] sound = File.ReadAllBytes(wav);
             Assert.Equal("RIFF", System.Text.Encoding.ASCII.GetString(sound, 0, 4));
-            Assert.True(sound.Length > 10000);
+            Assert.Equal("WAVE", System.Text.Encoding.ASCII.GetString(sound, 8, 4));
+            // Some seconds of 22 kHz 16-bit sound, not only a header.
+            Assert.True(sound.Length > 44100);
+        }
+
+        [Fact]
+        public void Recognition_StartsAndStopsWithNothingHeard()
+        {
+            // No microphone here: the stand-in hears nothing, so 認識した never comes; 初期化する must
+            // still return (it waits for the engine's thread).
+            string output = Run("音声認識を耳として作る\n耳を初期化する\n耳を開始する\n耳を終了する\nコンソールへ「済」を表示して改行する\n\n" +
+                "耳が認識した時の手順\n  コンソールへ「聞いた」を表示して改行する\n終わり\n");
+
+            Assert.Contains("済", output);
+            Assert.DoesNotContain("聞いた", output);
+        }
+
+        [Fact(Skip = "waits on Core: event procedures of an object made by 作る are not bound (requests-core-lib)")]
+        public void Speaker_RaisesStartedAndFinished()
+        {
+            string output = Run("話者を声として作る\n声が「こんにちは」を話す\nコンソールへ「済」を表示して改行する\n\n" +
+                "声が話し始めた時の手順\n  コンソールへ「始」を表示して改行する\n終わり\n" +
+                "声が話し終わった時の手順\n  コンソールへ「終」を表示して改行する\n終わり\n",
+                new Dictionary<string, string> { ["LANDERO_SPEECH_WAV"] = Path.Combine(folder, "声.wav") });
+
+            Assert.Contains("始\n終\n済", output);
         }
     }
 }

@@ -22,6 +22,7 @@ namespace Landero.Tests.WinControl
         readonly Process server;
         readonly Process launcher;
         readonly StringBuilder output = new StringBuilder();
+        readonly StringBuilder errors = new StringBuilder();
         readonly string display;
 
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "landero-tests", Guid.NewGuid().ToString("N"));
@@ -55,7 +56,7 @@ namespace Landero.Tests.WinControl
             if (File.Exists(fonts)) info.EnvironmentVariables["FONTCONFIG_FILE"] = fonts;
             launcher = new Process { StartInfo = info };
             launcher.OutputDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
-            launcher.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+            launcher.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (errors) errors.AppendLine(e.Data); };
             launcher.Start();
             launcher.BeginOutputReadLine();
             launcher.BeginErrorReadLine();
@@ -71,10 +72,10 @@ namespace Landero.Tests.WinControl
                     Thread.Sleep(1000);
                     return;
                 }
-                Assert.False(launcher.HasExited, "the program ended without a window: " + Output);
+                Assert.False(launcher.HasExited, "the program ended without a window: " + Everything);
                 Thread.Sleep(500);
             }
-            throw new TimeoutException("no window: " + Output);
+            throw new TimeoutException("no window: " + Everything);
         }
 
         /// <summary>Runs xdotool on this display, e.g. Xdo("type", "abc") or Xdo("key", "Return").</summary>
@@ -96,18 +97,23 @@ namespace Landero.Tests.WinControl
             }
         }
 
-        /// <summary>What the program wrote so far.</summary>
+        /// <summary>What the program wrote to the console so far.</summary>
         public string Output
         {
             get { lock (output) return output.ToString(); }
         }
 
-        /// <summary>Waits for the program to end by itself and gives what it wrote.</summary>
+        string Everything
+        {
+            get { lock (errors) return Output + errors; }
+        }
+
+        /// <summary>Waits for the program to end by itself and gives what it wrote to the console.</summary>
         public string Finish(int seconds = 30)
         {
             if (!launcher.WaitForExit(seconds * 1000))
             {
-                throw new TimeoutException("the program did not end: " + Output);
+                throw new TimeoutException("the program did not end: " + Everything);
             }
             launcher.WaitForExit();
             return Output;

@@ -21,12 +21,14 @@ namespace Landero.Tests.WinControl
         {
             using (var desktop = new Desktop("結果は、開く画面を表示したもの\nコンソールへ結果を表示して改行する\nコンソールへ開く画面のファイル名を表示する\n"))
             {
-                File.WriteAllText(Path.Combine(desktop.Folder, "選ぶ.txt"), "x");
+                string file = Path.Combine(desktop.Folder, "pick.txt");
+                File.WriteAllText(file, "x");
                 desktop.WaitForWindow();
-                desktop.Xdo("type", "選ぶ.txt");
+                // The whole path: Mono's dialog opens in the folder it was last used in.
+                desktop.Xdo("type", file);
                 desktop.Xdo("key", "Return");
 
-                Assert.Equal(new[] { "○", Path.Combine(desktop.Folder, "選ぶ.txt") }, Lines(desktop.Finish()));
+                Assert.Equal(new[] { "○", file }, Lines(desktop.Finish()));
             }
         }
 
@@ -43,11 +45,11 @@ namespace Landero.Tests.WinControl
         }
 
         [Theory]
-        [InlineData("Return", "[abc]")]
-        [InlineData("Escape", "[]")]
+        [InlineData("Return", "名前=abc")]
+        [InlineData("Escape", "名前=")]
         public void InputDialog_ReturnsTheTypedTextOrNothingOnCancel(string key, string expected)
         {
-            using (var desktop = new Desktop("名前は、入力画面で「名前は？」を入力したもの\nコンソールへ「[」を表示する\nコンソールへ名前を表示する\nコンソールへ「]」を表示する\n"))
+            using (var desktop = new Desktop("名前は、入力画面で「名前は？」を入力したもの\nコンソールへ「名前=」を表示する\nコンソールへ名前を表示する\n"))
             {
                 desktop.WaitForWindow();
                 desktop.Xdo("type", "abc");

@@ -83,7 +83,7 @@ namespace Landero.Tests.Data
             Assert.Contains("丁", Regex.Match(output, "行:.*").Value);
         }
 
-        [Theory(Skip = "waits on Core: a call to an abstract plug-in method (データベースエンジン.トランザクションを開始) gives #901 Bad IL format (requests-core-lib)")]
+        [Theory]
         [MemberData(nameof(Servers))]
         public void Odbc_TransactionIsRolledBackOrCommitted(string server)
         {

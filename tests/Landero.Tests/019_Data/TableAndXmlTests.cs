@@ -82,18 +82,30 @@ namespace Landero.Tests.Data
             Assert.Contains("name=\"題\"", File.ReadAllText(In("先.xsd")));
         }
 
-        [Fact(Skip = "waits on Core: 「XML文章(「…」, 偽)」 finds no constructor (script values reach it unconverted; requests-core-lib)")]
-        public void Xml_LoadsQueriesUpdatesAndSavesFormatted()
+        [Fact]
+        public void Xml_LoadsAFileAndSavesItFormatted()
         {
             File.WriteAllText(In("元.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<本棚><本>坊っちゃん</本></本棚>\n");
 
             string output = Run("文書は、XML文章(「元.xml」, 偽)\n" +
-                "題は、文書から「/本棚/本」を内容だけ取得\nコンソールへ「題:」&題を表示して改行する\n" +
-                "文書から「/本棚/本」を「こころ」へ内容更新する\n" +
+                "コンソールへ「根:」&文書のルート要素名を表示して改行する\n" +
                 "文書の整形は、真\n文書を「先.xml」へ保存する\n");
 
-            Assert.Contains("題:坊っちゃん", output);
-            Assert.Contains("\n  <本>こころ</本>", File.ReadAllText(In("先.xml")).Replace("\r\n", "\n"));
+            Assert.Contains("根:本棚", output);
+            Assert.Contains("<本棚>\n  <本>坊っちゃん</本>\n</本棚>", File.ReadAllText(In("先.xml")).Replace("\r\n", "\n"));
+        }
+
+        [Fact(Skip = "waits on Core: plug-in procedures with a 補語 and parameters are no call candidates (XML文章 「…という要素をすべて取得」; requests-core-lib)")]
+        public void Xml_SelectsElementsByXPath()
+        {
+            File.WriteAllText(In("元.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<本棚><本>坊っちゃん</本><本>こころ</本><雑誌 /></本棚>\n");
+
+            string output = Run("文書は、XML文章(「元.xml」, 偽)\n" +
+                "本たちは、文書から「/本棚/本」という要素をすべて取得\n" +
+                "コンソールへ「本:」&本たちを表示して改行する\n");
+
+            Assert.Matches("本:.*XML要素.*XML要素", output);
+            Assert.DoesNotMatch("本:.*XML要素.*XML要素.*XML要素", output);
         }
 
         [Fact(Skip = "waits on Core: plug-in procedures with a 補語 and parameters are no call candidates (XML文章 「…という要素を作る」; requests-core-lib)")]

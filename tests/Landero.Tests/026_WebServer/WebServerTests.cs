@@ -150,7 +150,39 @@ namespace Landero.Tests.WebServer
             }
         }
 
-        [Fact(Skip = "core: a page reaches RdrWebServerRequest/RdrWebServerResponse only once an unknown word looks up run-time variables (requests-core-lib.txt, net 14:12)")]
+        [Fact]
+        public void Page_ReadsTheRequestAndAnswersThroughTheResponse()
+        {
+            File.WriteAllText(Path.Combine(root, "echo.rdr"),
+                "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n" +
+                "応答として要求のHTTPメソッドを送る\n応答として要求のクエリを送る\n応答として「|」を送る\n応答として要求のボディを送る\n", new UTF8Encoding(false));
+
+            using (var response = Get("echo.rdr?name=abc", r =>
+            {
+                r.Method = "POST";
+                r.ContentType = "application/x-www-form-urlencoded";
+                byte[] form = Encoding.UTF8.GetBytes("city=東京");
+                using (var stream = r.GetRequestStream()) stream.Write(form, 0, form.Length);
+            }))
+            {
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                Assert.Equal("POST?name=abc|city=東京", Body(response));
+            }
+        }
+
+        [Fact]
+        public void Page_Redirects()
+        {
+            File.WriteAllText(Path.Combine(root, "go.rdr"), "応答は、RdrWebServerResponse\n応答として「/index.html」へリダイレクトする\n", new UTF8Encoding(false));
+
+            using (var response = Get("go.rdr"))
+            {
+                Assert.Equal(HttpStatusCode.Found, response.StatusCode);
+                Assert.EndsWith("/index.html", response.Headers["Location"]);
+            }
+        }
+
+        [Fact(Skip = "core: verbs named with a 補語 word (引数を得る, クッキーへ設定, セッション項目へ設定 …) are ambiguous (#117) (requests-core-lib.txt, net 14:23)")]
         public void Page_ReadsQueryAndFormSetsACookieAndKeepsASessionValue()
         {
             File.WriteAllText(Path.Combine(root, "form.rdr"),

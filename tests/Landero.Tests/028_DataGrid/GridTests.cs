@@ -12,7 +12,7 @@ namespace Landero.Tests.DataGrid
         static readonly string PostgreSql = Environment.GetEnvironmentVariable("LANDERO_PG_ODBC")
             ?? "Driver={PostgreSQL Unicode};Server=127.0.0.1;Port=5432;Database=landero;Uid=landero;Pwd=landero";
 
-        [Fact(Skip = "waits on Core: inherited .NET members of a plug-in type (表部品's DataSource, Columns) give #130 (requests-core-lib)")]
+        [Fact(Skip = "waits on Core: setting 表部品's inherited DataSource to a データ表 gives #901 Type cannot be bound (requests-core-lib)")]
         public void Grid_ShowsATablesRowsInTypedColumns()
         {
             string output = LauncherProcess.Run(

@@ -48,9 +48,12 @@ namespace Landero.Tests.FilePlugin
             File.WriteAllText(In("元", "二.txt"), "2");
 
             string output = Run("「元」を「書庫.zip」へ圧縮する\n書庫は、「書庫.zip」を書庫ファイルとして開く\n書庫から「一.txt」を削除する\n" +
-                "一覧は、書庫のファイル一覧を取得\nコンソールへ一覧の個数を表示して改行する\n");
+                "一覧は、書庫からファイル一覧を取得\nコンソールへ一覧を表示して改行する\n「書庫.zip」を「展開」へ解凍する\n");
 
-            Assert.Contains("1", output);
+            // One entry is left, and it is the one not deleted.
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "標準Zip書庫項目"));
+            Assert.False(File.Exists(In("展開", "一.txt")));
+            Assert.Equal("2", File.ReadAllText(In("展開", "二.txt")));
         }
 
         [Fact]
@@ -87,7 +90,8 @@ namespace Landero.Tests.FilePlugin
             Directory.CreateDirectory(In("元"));
             File.WriteAllText(In("元", "一.txt"), "1");
 
-            // The same verb takes a zip (the built-in archiver), then fails on the format whose DLL is not here.
+            // The same verb takes a zip (the built-in archiver), then fails on an LZH: its DLL is not here, so no
+            // archiver accepts it but the built-in zip reader, which refuses it.
             string output = Run("「元」を「書庫.zip」へ圧縮する\nコンソールへ「圧縮した」を表示して改行する\n" +
                 "例外監視\n  「古い.lzh」を「展開」へ解凍する\n  コンソールへ「解凍した」を表示して改行する\n" +
                 "発生した場合\n  コンソールへ「失敗」を表示して改行する\n監視終わり\n");

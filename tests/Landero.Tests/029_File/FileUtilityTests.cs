@@ -49,24 +49,36 @@ namespace Landero.Tests.FilePlugin
             Assert.Equal(new byte[] { 0x4C, 0, 0, 0 }, Head(In("近道.lnk"), 4));
         }
 
-        [Fact(Skip = "waits on Core: 「Bはバイナリファイル」 makes no object (requests-core-parse)")]
-        public void BinaryFile_MixedTypesAreWrittenAndReadBack()
+        [Fact]
+        public void BinaryFile_BytesAreWrittenAndReadBack()
         {
-            string output = Run("Bはバイナリファイル\nBに「data.bin」を開く\nBへ258を整数として書き込む\nBへ真を真偽値として書き込む\nBを閉じる\n" +
-                "Cはバイナリファイル\nCに「data.bin」を読み取り専用で開く\nコンソールへCから読み取ったものを表示して改行する\nCを閉じる\n");
+            string output = Run("バイナリファイルを帳として作る\n帳に「data.bin」を開く\n帳へ65を書き込む\n帳へ200を書き込む\n帳を閉じる\n" +
+                "バイナリファイルを読として作る\n読に「data.bin」を開く\nコンソールへ読から読み取ったものを表示して改行する\n" +
+                "コンソールへ読から読み取ったものを表示して改行する\n読を閉じる\n");
 
-            Assert.Equal(new byte[] { 2, 1, 0, 0, 1 }, File.ReadAllBytes(In("data.bin")));
-            Assert.Contains("2", output);
+            Assert.Equal(new byte[] { 65, 200 }, File.ReadAllBytes(In("data.bin")));
+            Assert.StartsWith("65\n200\n", output);
         }
 
-        [Fact(Skip = "waits on Core: 「ファイルバージョン情報(「…」)」 hands script values to the constructor unconverted (requests-core-lib)")]
+        [Fact(Skip = "waits on Core: procedures named by a として 補語 (「帳へ258を整数として書き込む」) are not taken (requests-core-parse)")]
+        public void BinaryFile_MixedTypesAreWrittenAndReadBack()
+        {
+            string output = Run("バイナリファイルを帳として作る\n帳に「data.bin」を開く\n帳へ258を整数として書き込む\n帳へ真を真偽値として書き込む\n帳を閉じる\n" +
+                "バイナリファイルを読として作る\n読に「data.bin」を読み取り専用で開く\nコンソールへ読から整数として読み取ったものを表示して改行する\n読を閉じる\n");
+
+            Assert.Equal(new byte[] { 2, 1, 0, 0, 1 }, File.ReadAllBytes(In("data.bin")));
+            Assert.StartsWith("258", output);
+        }
+
+        [Fact]
         public void VersionInformation_OfAnAssemblyIsRead()
         {
             string launcher = Path.Combine(LauncherProcess.Root, "bin", "Launcher.exe");
 
-            string output = Run("情報は、ファイルバージョン情報(「" + launcher + "」)\nコンソールへ情報のバージョンを表示して改行する\n");
+            string output = Run("情報は、ファイルバージョン情報(「" + launcher + "」)\nコンソールへ情報のバージョンを表示して改行する\n" +
+                "コンソールへ情報のファイル名を表示して改行する\n");
 
-            Assert.Contains(System.Diagnostics.FileVersionInfo.GetVersionInfo(launcher).FileVersion, output);
+            Assert.StartsWith(System.Diagnostics.FileVersionInfo.GetVersionInfo(launcher).FileVersion + "\n" + launcher + "\n", output);
         }
 
         static byte[] Head(string path, int count)

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Xunit;
 
@@ -12,7 +13,7 @@ namespace Landero.Tests.SSH
     /// </summary>
     public class SftpTests
     {
-        const string Blocked = "core: 「Sを接続する」 etc. are ambiguous (#117) across the FTP/SFTP/mail clients (requests-core-lib.txt, net 14:11)";
+        const string NoComplementWords = "core: verbs named with a 補語 word (ディレクトリを作成, ファイルサイズを取得 …) are ambiguous (#117) (requests-core-lib.txt, net 14:23)";
 
         static string Setting(string name, string fallback) => Environment.GetEnvironmentVariable(name) ?? fallback;
         static readonly string host = Setting("LANDERO_SSH_HOST", "127.0.0.1");
@@ -22,87 +23,92 @@ namespace Landero.Tests.SSH
         static readonly string key = Setting("LANDERO_SSH_KEY", "/tmp/landero-servers/ssh/id_ed25519");
 
         readonly string folder = Path.Combine(Path.GetTempPath(), "landero-tests", "sftp-" + Guid.NewGuid().ToString("N"));
-        readonly string remote = "s" + Guid.NewGuid().ToString("N");
+        readonly string id = Guid.NewGuid().ToString("N").Substring(0, 8);
         readonly byte[] content = Encoding.UTF8.GetBytes("日本語の中身\r\n\0\x7f");
 
         string Local(string name) => Path.Combine(folder, name);
+        string Name => "日本語ファイル" + id + ".txt";
+        string NewName => "改名" + id + ".txt";
 
-        static string[] Lines(string script) =>
-            LauncherProcess.Run(script).Split(new[] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries);
+        /// <summary>The script's console lines (stdout; what Mono's X11 start-up writes to stderr comes after them).</summary>
+        static string[] Lines(string script, int count) =>
+            LauncherProcess.Run(script).Split(new[] { '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries).Take(count).ToArray();
 
         static string PasswordClient(string secret) =>
-            "SはSFTPクライアント\n" +
+            "Sは、SFTPクライアント()\n" +
             "Sのサーバ名を「" + host + "」とする\n" +
             "Sのポートを" + port + "とする\n" +
             "Sのユーザ名を「" + user + "」とする\n" +
             "Sのパスワードを「" + secret + "」とする\n";
 
-        /// <summary>Every job of SFTPクライアント after the given opening lines; gives the console lines.</summary>
-        string[] RunAllJobs(string opening)
+        const string TryConnect =
+            "例外監視\n  Sを接続する\n  コンソールへ「接続した」を表示して改行する\n" +
+            "発生した場合\n  コンソールへ「接続できない」を表示して改行する\n監視終わり\n";
+
+        /// <summary>Upload (Japanese name), rename, download, delete, and deleting again is the script's error.</summary>
+        void Transfer(string opening)
         {
             Directory.CreateDirectory(folder);
-            File.WriteAllBytes(Local("日本語ファイル.txt"), content);
-            string file = remote + "/日本語ファイル.txt";
-            return Lines(opening +
-                "Sを接続する\n" +
+            File.WriteAllBytes(Local(Name), content);
+
+            string[] lines = Lines(opening + TryConnect +
+                "Sで「" + Local(Name) + "」を「./」へアップロードする\n" +
+                "Sで「" + Name + "」を「" + NewName + "」へ変更する\n" +
+                "Sで「" + NewName + "」を「" + Local("戻り.txt") + "」へダウンロードする\n" +
+                "Sで「" + NewName + "」を削除する\n" +
+                "例外監視\n  Sで「" + NewName + "」を削除する\n発生した場合\n  コンソールへ「もうない」を表示して改行する\n監視終わり\n" +
+                "Sを切断する\n" +
+                "コンソールへ「済」を表示して改行する\n", 3);
+
+            Assert.Equal(new[] { "接続した", "もうない", "済" }, lines);
+            Assert.Equal(content, File.ReadAllBytes(Local("戻り.txt")));
+        }
+
+        [Fact]
+        public void PasswordLogin_UploadsRenamesDownloadsAndDeletes()
+        {
+            Transfer(PasswordClient(password));
+        }
+
+        [Fact]
+        public void KeyLogin_DoesTheSame()
+        {
+            // The key constructor (ホスト名, ユーザ名, パスワード = the key's passphrase, キーファイル) has no port: it uses 22.
+            Transfer("Sは、SFTPクライアント(「" + host + "」, 「" + user + "」, 「" + password + "」, 「" + key + "」)\n");
+        }
+
+        [Fact]
+        public void WrongPasswordIsTheScriptsError()
+        {
+            Assert.Equal(new[] { "接続できない" }, Lines(PasswordClient(password + "x") + TryConnect, 1));
+        }
+
+        [Fact(Skip = NoComplementWords)]
+        public void MakesFoldersAndGivesSizeTimeAndLists()
+        {
+            Directory.CreateDirectory(folder);
+            File.WriteAllBytes(Local(Name), content);
+            string remote = "s" + id, file = remote + "/" + Name;
+
+            string[] lines = Lines(PasswordClient(password) + "Sを接続する\n" +
                 "Sで「" + remote + "」というディレクトリを作成する\n" +
                 "Sで「" + remote + "/下」というディレクトリを作成する\n" +
-                "Sで「" + Local("日本語ファイル.txt") + "」を「" + remote + "/」へアップロードする\n" +
+                "Sで「" + Local(Name) + "」を「" + remote + "/」へアップロードする\n" +
                 "コンソールへSで「" + file + "」からファイルサイズを取得したものを表示して改行する\n" +
                 "コンソールへSで「" + file + "」から更新日時を取得したものを表示して改行する\n" +
                 "コンソールへSで「" + remote + "」からファイル一覧を取得したものを表示して改行する\n" +
                 "コンソールへSで「" + remote + "」からディレクトリ一覧を取得したものを表示して改行する\n" +
-                "Sで「" + file + "」を「" + remote + "/改名.txt」へ変更する\n" +
-                "Sで「" + remote + "/改名.txt」を「" + Local("戻り.txt") + "」へダウンロードする\n" +
-                "Sで「" + remote + "/改名.txt」を削除する\n" +
+                "Sで「" + file + "」を削除する\n" +
                 "Sで「" + remote + "/下」というディレクトリを削除する\n" +
                 "Sで「" + remote + "」というディレクトリを削除する\n" +
-                "Sを切断する\n" +
-                "コンソールへ「済」を表示して改行する\n");
-        }
+                "コンソールへSで「.」からディレクトリ一覧を取得したものを表示して改行する\n", 5);
 
-        void AssertAllJobs(string[] lines)
-        {
             Assert.Equal(content.Length.ToString(), lines[0]);
             Assert.Contains(DateTime.Now.Year.ToString(), lines[1]);
-            Assert.Contains("日本語ファイル.txt", lines[2]);
+            Assert.Contains(Name, lines[2]);
             Assert.DoesNotContain("下", lines[2]);
             Assert.Contains("下", lines[3]);
-            Assert.Equal("済", lines[4]);
-            Assert.Equal(content, File.ReadAllBytes(Local("戻り.txt")));
-        }
-
-        [Fact(Skip = Blocked)]
-        public void PasswordLogin_UploadsListsRenamesDownloadsAndDeletes()
-        {
-            AssertAllJobs(RunAllJobs(PasswordClient(password)));
-        }
-
-        [Fact(Skip = Blocked + "; and the script form of constructor arguments (same file)")]
-        public void KeyLogin_DoesTheSame()
-        {
-            // The key constructor (ホスト名, ユーザ名, パスワード = the key's passphrase, キーファイル) has no port: it uses 22.
-            AssertAllJobs(RunAllJobs("Sは、SFTPクライアント(「" + host + "」, 「" + user + "」, 「" + password + "」, 「" + key + "」)\n"));
-        }
-
-        [Fact(Skip = Blocked)]
-        public void WrongPasswordIsTheScriptsError()
-        {
-            string[] lines = Lines(PasswordClient(password + "x") +
-                "例外監視\n  Sを接続する\n  コンソールへ「接続した」を表示して改行する\n" +
-                "発生した場合\n  コンソールへ「接続できない」を表示して改行する\n監視終わり\n");
-
-            Assert.Equal("接続できない", lines[0]);
-        }
-
-        [Fact(Skip = Blocked)]
-        public void MissingPathIsTheScriptsError()
-        {
-            string[] lines = Lines(PasswordClient(password) + "Sを接続する\n" +
-                "例外監視\n  Sで「" + remote + "/ない.txt」を削除する\n" +
-                "発生した場合\n  コンソールへ「見つからない」を表示して改行する\n監視終わり\n");
-
-            Assert.Equal("見つからない", lines[0]);
+            Assert.DoesNotContain(remote, lines[4]);
         }
     }
 }

@@ -158,7 +158,7 @@ namespace Landero.Compiler
 		}
 
 		/// <summary>
-		/// One method per procedure, its parameters the procedure's single parameters (by reference
+		/// One method per procedure, its parameters the procedure's variable parameters, single and particle ones (by reference
 		/// when the variable is), plus the two trailing values a noun-form procedure takes. Each gets
 		/// its context, with the argument index of each parameter variable, for EmitMethodBodies.
 		/// </summary>
@@ -177,7 +177,7 @@ namespace Landero.Compiler
 				short index = (short)(definition.IsStatic ? 0 : 1);
 				foreach (IUserParameter parameter in procedure.Parameters)
 				{
-					var single = parameter as UserSingleParameter;
+					var single = parameter as IVariableParameter;
 					if (single == null)
 					{
 						continue;

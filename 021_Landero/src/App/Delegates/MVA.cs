@@ -135,7 +135,9 @@ namespace App.Delegates
         // The quote marks (“ ” ") are the bracket indexes 括弧字句.GetKind calls Marker.
         DoubleQuote = Marker,
         Colon = 10,
-        OpenBracket = 11,
+        // The declaration brackets 【】: ParseVariableDeclaration is entered on an opening Block
+        // (種類 body) and closes on OpenBracket, so the two are one kind.
+        OpenBracket = Block,
     }
 
     /// <summary>

@@ -105,5 +105,16 @@ namespace Landero.CoreLibrary
 		{
 			return 内容;
 		}
+
+		/// <summary>同じ数なら同じ値です（種類が違っても。辞書の見出しや要素集合で使います）。</summary>
+		public override bool Equals(object obj)
+		{
+			return obj is 数値 && NumberArithmetic.Compare(this, (数値)obj) == 0;
+		}
+
+		public override int GetHashCode()
+		{
+			return ToDouble().GetHashCode();
+		}
 	}
 }

@@ -427,7 +427,7 @@ namespace Landero.Parser
                                                 // Inherit and implement take their type from the
                                                 // phrase under the same particle key. A missing
                                                 // phrase leaves the construct unchanged.
-                                                if (tokenClusterSentence.TryGetPhrase(StringTable.GetString21(), out var phrase_object))
+                                                if (tokenClusterSentence.TryGetPhrase(CharacterTables.WoParticle, out var phrase_object))
                                                 {
                                                     construct.InheritTypePhrase = phrase_object;
                                                 }
@@ -435,7 +435,7 @@ namespace Landero.Parser
                                             }
                                         case ReservedVerbs.実装:
                                             {
-                                                if (tokenClusterSentence.TryGetPhrase(StringTable.GetString21(), out var phrase_object))
+                                                if (tokenClusterSentence.TryGetPhrase(CharacterTables.WoParticle, out var phrase_object))
                                                 {
                                                     construct.AddPhrase(phrase_object);
                                                 }

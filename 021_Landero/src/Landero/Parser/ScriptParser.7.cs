@@ -431,6 +431,13 @@ namespace Landero.Parser
                     var expr = ProcedureCallExpression.Create(
                         callExpr
                         , q as IProcedureLookup);
+                    // No procedure takes these arguments (Create gives null): the call stays unbound
+                    // and is reported when it runs.
+                    if (expr == null)
+                    {
+                        r.Add(callExpr);
+                        return;
+                    }
                     // Procedures returning arrays register their verbs with the current file's
                     // references so that later array operations resolve.
                     RegisterArrayReturnVerbs(expr.MethodInfo, q);

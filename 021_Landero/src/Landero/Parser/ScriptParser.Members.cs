@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using App.Delegates;
 using Converters;
 using Landero.Model;
@@ -163,6 +164,12 @@ namespace Landero.Parser
             {
                 if (construct != file.Global)
                 {
+                    // 「動物を継承する」 read before 動物 was known names its base by the word only.
+                    PType inherited;
+                    if (construct.InheritType == null && construct.InheritTypePhrase != null && file.Constructs.TryGetValue(construct.InheritTypePhrase.ActualText, out inherited))
+                    {
+                        construct.継承型 = inherited;
+                    }
                     registry.Add(this.GetTypeWrapper(construct), construct.Name);
                     file.References.AddVerbs(construct);
                     foreach (手順定義 method in construct.Methods)
@@ -339,6 +346,13 @@ namespace Landero.Parser
                 return;
             }
             sa.Add(new VerbRule(verb), verb.FullName);
+            // 「取得」 and 「取得する」 are one verb (VerbCollection keys both by the stem): a procedure named
+            // without する keeps its name as a word.
+            string noun = verb.FullName.EndsWith(Words.する) ? verb.FullName.Substring(0, verb.FullName.Length - Words.する.Length) : null;
+            if (!string.IsNullOrEmpty(noun) && verb.GetMethodInfos().Any(method => method.Verbs.Contains(noun)))
+            {
+                sa.Add(new VerbRule(verb), noun);
+            }
             if (verb.EndName != verb.FullName)
             {
                 sa.Add(new VerbRule(verb), verb.EndName);
@@ -440,6 +454,22 @@ namespace Landero.Parser
                 if (special is 返す文 && (special as 返す文).ReturnPhrase != null && (context as IProcedureContext)?.GetProcedure?.ReturnRequest == Procedure.ReturnRequestType.None)
                     (context as IProcedureContext).GetProcedure.SetReturnRequest(Procedure.ReturnRequestType.Required);
                 return special;
+            }
+            // 「犬をポチとして作る」 that no procedure of 作る takes (a 種類 of the script) makes a new object.
+            if (phrase is Sentence && (phrase as Sentence).PVerb != null && (phrase as Sentence).PVerb.IsMatch(ReservedVerbs.作る))
+            {
+                CreateObjectExpression creation = new CreateObjectExpression(null, phrase as Sentence, context);
+                // The name given (ポチ) is a variable of the file from here on, typed by the 種類.
+                IPhrase name = creation.NamePhrase;
+                if (name != null && !(name is IVariableToken))
+                {
+                    IPhrase release;
+                    if (this.ParseWriteReceiver(name, creation.CreateTypePhrase, false, out release, context) != null)
+                    {
+                        (phrase as Sentence).Replace(name, release);
+                    }
+                }
+                return creation;
             }
             // A verb standing alone is a call without complements.
             if (phrase is 動詞字句)

@@ -408,8 +408,9 @@ namespace Landero.Parser
                     else
                         sentence = null;
 
-                    // Only the reserved verbs 持つ, 作る, 返す, 公開 and 対応 are accepted at declaration
-                    // level. Any other reserved verb is reported as a parse error.
+                    // Only the reserved verbs 持つ, 作る, 返す, 公開 and 対応 (and 継承, 実装, which the first
+                    // pass applied to the 種類) are accepted at declaration level. Any other reserved verb is
+                    // reported as a parse error.
                     if (sentence != null && sentence.PVerb is 予約動詞語)
                     {
                         switch ((sentence.PVerb as 予約動詞語).VerbType)
@@ -423,6 +424,8 @@ namespace Landero.Parser
                             case ReservedVerbs.作る:
                             case ReservedVerbs.返す:
                             case ReservedVerbs.公開:
+                            case ReservedVerbs.継承:
+                            case ReservedVerbs.実装:
                                 {
                                     construct.CodeList.Add(sentence);
                                 }
@@ -771,10 +774,10 @@ namespace Landero.Parser
                 case ReservedVerbs.利用:
                     //プラグイン名
                     {
-                        if (!st.TryGetPhrase(StringTable.GetString21(), out ip))
+                        if (!st.TryGetPhrase(CharacterTables.WoParticle, out ip))
                             break;
 
-                        string pname = st.GetPhrase(StringTable.GetString21()).ActualText;
+                        string pname = st.GetPhrase(CharacterTables.WoParticle).ActualText;
                         // Without the second phrase, the name is loaded as a plugin. A load error
                         // is reported and stops processing of this line. Success adds the plugin's
                         // types to the file's references and the variable table.
@@ -838,7 +841,7 @@ namespace Landero.Parser
                 case ReservedVerbs.参照:
                     {
                         //参照ファイル名
-                        var need_ref_name = st[StringTable.GetString21()];
+                        var need_ref_name = st[CharacterTables.WoParticle];
                         if (string.IsNullOrEmpty(need_ref_name))
                             break;
                         bool continue_loaded = false;

@@ -66,6 +66,8 @@ namespace Landero
             // rather than have GetSerivce make one.
             AddService(typeof(DebuggerHostService), null);
             AddService(typeof(EngineService), new EngineService(this));
+            AddService(typeof(IPSecurityService), new EngineSecurityService(this));
+            AddService(typeof(IRdrResourceService), new Rules.ResourceServiceHost());
         }
 
         /// <summary>
@@ -128,7 +130,7 @@ namespace Landero
             RegisterPhrase(PhraseTypes.StringToken, text);
             RegisterPhrase(PhraseTypes.定型句, text);
             RegisterPhrase(PhraseTypes.未知語, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) =>
-                ((未知語字句)p).ActualPhrase != null ? scope.EvaluateAny(((未知語字句)p).ActualPhrase, out v) : ScriptScope.EvaluateText(p, out v));
+                ((未知語字句)p).ActualPhrase != null ? scope.EvaluateAny(((未知語字句)p).ActualPhrase, out v) : scope.EvaluateUnknownWord((未知語字句)p, out v));
             RegisterPhrase(PhraseTypes.連結文字列句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateJoinedText((連結文字列句)p, out v));
             RegisterPhrase(PhraseTypes.BooleanTrueToken, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => { v = CoreLibrary.真偽値.True; return true; });
             RegisterPhrase(PhraseTypes.BooleanFalseToken, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => { v = CoreLibrary.真偽値.False; return true; });
@@ -242,7 +244,23 @@ namespace Landero
                 return null;
             }
             Type type = Type.GetType(typeName, false);
+            int comma = typeName.IndexOf(',');
+            if (type == null && comma > 0)
+            {
+                // A full name made for another build: the assembly's simple name only (its version and key are not this
+                // build's), and the first dotted segment of the type and assembly names is this engine's root namespace.
+                string root = typeof(ScriptEngine).Namespace.Split('.')[0];
+                string assembly = new System.Reflection.AssemblyName(typeName.Substring(comma + 1).Trim()).Name;
+                type = Type.GetType(WithRoot(typeName.Substring(0, comma).Trim(), root) + ", " + WithRoot(assembly, root), false);
+            }
             return type == null ? null : Activator.CreateInstance(type) as T;
+        }
+
+        /// <summary>The name with its first dotted segment replaced by root.</summary>
+        private static string WithRoot(string name, string root)
+        {
+            int dot = name.IndexOf('.');
+            return dot < 0 ? root : root + name.Substring(dot);
         }
 
         /// <summary>Sets the window icon file of the program (compiled programs).</summary>
@@ -606,7 +624,7 @@ namespace Landero
         /// </summary>
         internal void Demand(RequireActions actions)
         {
-            if ((grantedActions & actions) == actions)
+            if (IsGranted(actions))
             {
                 return;
             }
@@ -616,6 +634,12 @@ namespace Landero
                 throw new System.Security.SecurityException(actions.ToString());
             }
             security.Demand(actions);
+        }
+
+        /// <summary>True when every one of the actions was granted to the script (SetDreamer).</summary>
+        internal bool IsGranted(RequireActions actions)
+        {
+            return (grantedActions & actions) == actions;
         }
 
         #endregion

@@ -91,6 +91,9 @@ namespace Landero.TypeModel
 			if (typeof(IScope).IsAssignableFrom(param.ParameterType)) {
 				return new PScopeParameter();
 			}
+			if (typeof(IreHost).IsAssignableFrom(param.ParameterType)) {
+				return new IreHostParameter();
+			}
 			var partAttr = PTypePlugin.GetCustomAttribute<助詞Attribute>(param);
 			if (partAttr == null) return null;
 			var part = partAttr.Particle;
@@ -341,8 +344,13 @@ namespace Landero.TypeModel
 		#region Emit
 		public Object Call(object baseObject, Object[] args)
 		{
+			var parameters = this.methodInfo.GetParameters();
+			for (int i = 0; i < parameters.Length && i < args.Length; i++) {
+				// An omitted value-type argument is its type's default value (the method is unboxing it).
+				if (args[i] == null && parameters[i].ParameterType.IsValueType) args[i] = Activator.CreateInstance(parameters[i].ParameterType);
+			}
 			if (this.dynamicMethod == null) {
-				var prm = this.methodInfo.GetParameters();
+				var prm = parameters;
 				dynamicMethod = CreateDynamicMethod(this.methodInfo.DeclaringType, prm, args);
 				if (this.methodInfo.ReturnType != typeof(void)) {
 					this.method = this.dynamicMethod.CreateDelegate(typeof(Func<object, object[], object>)) as Func<object, object[], object>;
@@ -386,16 +394,14 @@ namespace Landero.TypeModel
 					byRefLocals[i] = EmitByRefArgument(il, prmType.GetElementType());
 				} else if (prmType.IsValueType) {
 					il.Emit(OpCodes.Ldelem, typeof(Object));
-					if (args[i] != null) {
-						il.Emit(OpCodes.Unbox, prmType);
-						il.Emit(OpCodes.Ldobj, prmType);
-					}
+					il.Emit(OpCodes.Unbox, prmType);
+					il.Emit(OpCodes.Ldobj, prmType);
 				} else {
 					il.Emit(OpCodes.Ldelem, prmType);
 					il.Emit(OpCodes.Castclass, prmType);
 				}
 			}
-			il.Emit(OpCodes.Call, this.methodInfo);
+			il.Emit(this.methodInfo.IsVirtual ? OpCodes.Callvirt : OpCodes.Call, this.methodInfo);
 			if (this.methodInfo.ReturnType != typeof(void) && this.methodInfo.ReturnType.IsValueType) {
 				il.Emit(OpCodes.Box, this.methodInfo.ReturnType);
 			}

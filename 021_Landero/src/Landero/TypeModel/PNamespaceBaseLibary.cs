@@ -24,6 +24,9 @@ namespace Landero.TypeModel
                 AddType(t, plist);
             }
 
+            // The drawing values of window properties (Size, Point, Rectangle ...) come from arrays.
+            PluginManager.Namespaces.AddConverter(new Converters.DrawingConverter());
+
             // SetMembers runs only after every type has been added, so each type can see all the others.
             foreach (var pt in plist)
             {

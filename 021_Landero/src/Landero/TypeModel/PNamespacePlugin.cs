@@ -191,7 +191,7 @@ namespace Landero.TypeModel
 		/// <summary>公開された ILanderoClass の実装クラス（ジェネリック定義を除く）が種類になります。</summary>
 		static bool IsPluginType(Type type)
 		{
-			return (type.IsPublic || type.IsNestedPublic) && !type.IsGenericTypeDefinition
+			return (type.IsPublic || type.IsNestedPublic) && !type.IsGenericTypeDefinition && !type.IsInterface
 				&& typeof(ILanderoClass).IsAssignableFrom(type);
 		}
 

@@ -241,11 +241,25 @@ namespace Landero.TypeModel
 		public override ILanderoValue CreateInstance(ICreator creator, bool asStatic, params ILanderoValue[] parameters)
 		{
 			var args = new object[parameters == null ? 0 : parameters.Length];
-			for (int i = 0; i < args.Length; i++)
+			// A constructor of that many parameters that takes every script value as it is, or as its .NET value: first one whose
+			// parameter types are the values' own .NET types (a text for string), then one that takes them converted (a text for int).
+			for (int pass = 0; pass < 2; pass++)
 			{
-				args[i] = parameters[i];
+				foreach (var constructor in correspondType.GetConstructors())
+				{
+					var info = constructor.GetParameters();
+					if (info.Length != args.Length) continue;
+					int i = 0;
+					for (; i < args.Length; i++)
+					{
+						if (info[i].ParameterType.IsInstanceOfType(parameters[i])) args[i] = parameters[i];
+						else if (parameters[i] == null || pass == 0 && !info[i].ParameterType.IsAssignableFrom(GetCorrespondType(parameters[i].LanderoType))
+							|| !parameters[i].ToManagedValue(info[i].ParameterType, out args[i]) || args[i] != null && !info[i].ParameterType.IsInstanceOfType(args[i])) break;
+					}
+					if (i == args.Length) return PConverter.CreateValue(constructor.Invoke(args));
+				}
 			}
-			return PConverter.CreateValue(Activator.CreateInstance(correspondType, args));
+			return PConverter.CreateValue(Activator.CreateInstance(correspondType, parameters));
 		}
 	}
 }

@@ -67,7 +67,11 @@ namespace Landero.TypeModel
 
 		public override bool IsComplete
 		{
-			get { return membersLoaded; }
+			get
+			{
+				SetMembers();
+				return membersLoaded;
+			}
 		}
 
 		public override bool IsVisible(VisibilityTarget target)
@@ -247,7 +251,9 @@ namespace Landero.TypeModel
 		/// <summary>メンバに付いた属性を取得します。なければ null です。</summary>
 		public static T GetCustomAttribute<T>(MemberInfo member) where T : Attribute
 		{
-			return (T)Attribute.GetCustomAttribute(member, typeof(T), true);
+			// An override may repeat its base's attribute: the nearest one counts.
+			var attributes = Attribute.GetCustomAttributes(member, typeof(T), true);
+			return attributes.Length == 0 ? null : (T)attributes[0];
 		}
 	}
 }

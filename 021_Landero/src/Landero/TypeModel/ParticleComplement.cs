@@ -251,7 +251,6 @@ namespace Landero.TypeModel
                 PType myValueType = this.ValueType;
                 PType prototypeType = prototype.GetParameterType(this);
 
-                if (System.Environment.GetEnvironmentVariable("ZZDBG") != null) System.Console.Error.WriteLine("ZP " + this.Particle + " my=" + (myValueType == null ? "null" : myValueType.Name + "/" + myValueType.GetType().Name + "/" + myValueType.ManagedType) + " proto=" + (prototypeType == null ? "null" : prototypeType.Name + "/" + prototypeType.GetType().Name + "/" + prototypeType.ManagedType));
                 if (prototypeType == null || myValueType == null)
                 {
                     exactlyPerfect = false;

@@ -59,7 +59,6 @@ namespace Landero.TypeModel
 			{
 				return PassedResult.CountMatched;
 			}
-			if (System.Environment.GetEnvironmentVariable("ZZDBG") != null) System.Console.Error.WriteLine("ZR " + declaringType.Name + "/" + declaringType.GetType().Name + " rec=" + recType.Name + "/" + recType.GetType().Name + " " + recType.ManagedType);
 			if (!declaringType.IsAssignable(recType))
 			{
 				return PassedResult.Mismatch;

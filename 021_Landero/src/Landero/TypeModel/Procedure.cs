@@ -1,4 +1,4 @@
-﻿using App.Delegates;
+using App.Delegates;
 using Landero.Model;
 using Resources;
 using Rules;
@@ -357,7 +357,6 @@ namespace Landero.TypeModel
 			// Added even after a mismatch, so Order is meaningful for ranking failed candidates
 			// too.
 			info.Order += matchCount;
-			if (Environment.GetEnvironmentVariable("ZZDBG") != null) Console.Error.WriteLine("ZZ " + DeclaringType.Name + "." + Name + " st=" + info.State + " mc=" + matchCount + " cc=" + prototype.ComplementCount + " miss=" + missingCount + " w=" + info.Weight + " ord=" + info.Order + " prio=" + info.HasPriority + " part=" + info.IsPartial + " ex=" + info.IsExcluded);
 
 			// Reports a single missing complement when no receiver could have filled it. The gap
 			// set Mismatch above, so b is false here.

@@ -12,6 +12,10 @@ namespace Imap.FlagCommands {
 		}
 
 		protected override void Execute() {
+			// The mailbox is often the selected one (reading it selects it); deleting the selected
+			// mailbox makes the server (dovecot) drop the connection, so nothing stays selected.
+			// A server with nothing selected answers BAD, which changes nothing.
+			this.SendCommand("UNSELECT");
 			string text = this.SendCommand("DELETE " + Quote(this.mailbox.EncodeName));
 			this.CheckNo(text);
 		}

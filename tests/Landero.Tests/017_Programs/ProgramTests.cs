@@ -1,0 +1,33 @@
+using Xunit;
+
+namespace Landero.Tests.Programs
+{
+    /// <summary>The compiled programs started as their Main does: `mono bin/x.exe`.</summary>
+    public class ProgramTests
+    {
+        [Fact]
+        public void Clock_OpensItsWindow()
+        {
+            Assert.NotNull(ProgramWindow.Shows("アナログ時計.exe", "", "ウィンドウ", out string output));
+        }
+
+        [Fact]
+        public void Stopwatch_OpensItsWindow()
+        {
+            // The constructor's 初期化する ends by showing the count "0" in ラベル1 (Mono's X11 window of the label bears its text).
+            Assert.NotNull(ProgramWindow.Shows("ストップウォッチ.exe", "", "0", out string output));
+        }
+
+        [Theory]
+        [InlineData("gain.exe")]
+        [InlineData("MakePlayList.exe")]
+        [InlineData("スクショマスター.exe")]
+        [InlineData("CSV2TEXT_FREE.exe")]
+        [InlineData("youtube-save.exe")]
+        public void InterpreterProgram_WithoutItsScript_EndsQuietly(string program)
+        {
+            // Their .rdrx is not in the repo: LanderoFile.Load finds none and RunCode returns.
+            Assert.Equal("", LauncherProcess.RunFile(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "none.rdr"), program: program).Trim());
+        }
+    }
+}

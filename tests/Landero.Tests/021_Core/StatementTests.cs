@@ -1,0 +1,34 @@
+using Xunit;
+
+namespace Landero.Tests.Core
+{
+    /// <summary>The block statements run from Launcher's steps; each script prints one line per case.</summary>
+    [Collection("Core")]
+    public class StatementTests
+    {
+        [Fact]
+        public void Loops_RunByCountRangeWhileUntilAndUntilLeft()
+        {
+            string output = CoreScripts.Run("loops.rdr", out ScriptEngine engine);
+
+            // 3回; i へ 1 から 4 まで, skipping 3 with 続ける; の間; になるまで; 繰り返す left with 抜ける.
+            Assert.Equal(new[] { "3", "7", "11", "15", "20" }, CoreScripts.Lines(output));
+        }
+
+        [Fact]
+        public void Branch_RunsTheCaseHoldingTheValueElseTheOtherCase()
+        {
+            string output = CoreScripts.Run("branch.rdr", out ScriptEngine engine);
+
+            Assert.Equal(new[] { "一", "二か三", "二か三", "他" }, CoreScripts.Lines(output));
+        }
+
+        [Fact]
+        public void Kind_ObjectsMadeWith作るKeepTheirOwnFields()
+        {
+            string output = CoreScripts.Run("class.rdr", out ScriptEngine engine);
+
+            Assert.Equal(new[] { "ポチがほえた", "タマがほえた", "ポチ" }, CoreScripts.Lines(output));
+        }
+    }
+}
