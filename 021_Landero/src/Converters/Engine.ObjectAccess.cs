@@ -130,6 +130,7 @@ namespace Converters
             }
             name.SetValue<IPObject>(target);
             CurrentObject().AddChild(target, (string)name);
+            BindNamedEvents((string)name, target);
         }
 
         /// <summary>
@@ -529,6 +530,37 @@ namespace Converters
             return false;
         }
 
+        /// <summary>Event procedures already bound, per object, so that a second assignment binds nothing twice.</summary>
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<IPObject, System.Collections.Generic.List<Procedure>> boundEvents = new System.Runtime.CompilerServices.ConditionalWeakTable<IPObject, System.Collections.Generic.List<Procedure>>();
+
+        /// <summary>
+        /// The event procedures of the running object named after a variable (「ボタン1がクリックされた時の手順」: the
+        /// variable, が, the event) are bound to the object the variable now holds.
+        /// </summary>
+        internal void BindNamedEvents(string name, ILanderoValue value)
+        {
+            IPObject target = value as IPObject;
+            PObjectConstruct owner = ObjectConstruct();
+            if (target == null || owner == null || string.IsNullOrEmpty(name) || !(owner.LanderoType is Construct))
+            {
+                return;
+            }
+            System.Collections.Generic.List<Procedure> bound = boundEvents.GetOrCreateValue(target);
+            foreach (Procedure procedure in ((Construct)owner.LanderoType).GetProcedures(Procedure.ProcedureKinds.EventHandle))
+            {
+                string text = procedure.Name;
+                if (text == null || !text.StartsWith(name + "が") || bound.Contains(procedure))
+                {
+                    continue;
+                }
+                string eventName = text.Substring(name.Length + 1).TrimEnd('時');
+                if (target.LanderoType.TryGetEvent(eventName, out IPEvent targetEvent) && owner.GetScope().BindEvent(target, targetEvent, procedure))
+                {
+                    bound.Add(procedure);
+                }
+            }
+        }
+
         /// <summary>
         /// Binds an already evaluated value to a target phrase, declaring a variable when the
         /// target names nothing known. Constants cannot be assigned, except type tokens.
@@ -560,6 +592,7 @@ namespace Converters
                 {
                     StoreVariable(variable, value);
                 }
+                BindNamedEvents(variable.Name, value);
                 return variable != null;
             }
             if (target is 変数字句)

@@ -37,6 +37,7 @@ namespace Converters
             if (!string.IsNullOrEmpty(名前))
             {
                 scope.DeclareVariable(名前, instance, scope.CurrentFile().StrictDeclaration);
+                scope.BindNamedEvents(名前, instance);
             }
             IPObject pobject = instance as IPObject;
             return pobject != null ? pobject.ManagedObject : instance;

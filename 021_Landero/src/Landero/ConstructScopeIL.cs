@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 
 using App.Delegates;
+using Landero.TypeModel;
 
 namespace Landero
 {
@@ -69,6 +70,10 @@ namespace Landero
                 EventInfo targetEvent = eventName == null ? null : target.GetType().GetEvent(eventName);
                 if (targetEvent == null)
                 {
+                    if (eventName != null)
+                    {
+                        BindTypeEvent(target, eventName, method);
+                    }
                     continue;
                 }
                 // A procedure whose parameters do not fit the event's handler is not bound.
@@ -77,6 +82,25 @@ namespace Landero
                 {
                     targetEvent.AddEventHandler(target, handler);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Binds an event the object's .NET type does not declare but its Landero type has (the
+        /// common events of controls, such as a ボタン's クリックされた, stand in ウィンドウ部品).
+        /// </summary>
+        private void BindTypeEvent(object target, string eventName, MethodInfo method)
+        {
+            PType type = PluginManager.ConvertType(target.GetType());
+            IPEvent targetEvent;
+            if (type == null || !type.TryGetEvent(eventName, out targetEvent) || !(targetEvent is PEventInfoPlugin))
+            {
+                return;
+            }
+            Delegate handler = Delegate.CreateDelegate(((PEventInfoPlugin)targetEvent).EventHandlerType, myObject, method, false);
+            if (handler != null)
+            {
+                type.BindEvent(callSite.CreatePObject(target), targetEvent, handler);
             }
         }
 

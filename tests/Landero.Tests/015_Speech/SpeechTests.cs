@@ -62,7 +62,7 @@ namespace Landero.Tests.Speech
             Assert.DoesNotContain("聞いた", output);
         }
 
-        [Fact(Skip = "waits on Core: event procedures of an object made by 作る are not bound (requests-core-lib)")]
+        [Fact]
         public void Speaker_RaisesStartedAndFinished()
         {
             string output = Run("話者を声として作る\n声が「こんにちは」を話す\nコンソールへ「済」を表示して改行する\n\n" +

@@ -14,8 +14,8 @@ namespace Landero.Tests.Programs
         [Fact]
         public void Stopwatch_OpensItsWindow()
         {
-            // The constructor's 初期化する ends by showing the count "0" in ラベル1 (Mono's X11 window of the label bears its text).
-            Assert.NotNull(ProgramWindow.Shows("ストップウォッチ.exe", "", "0", out string output));
+            // 初期化する sets the window's text to カウントタイマー.
+            Assert.NotNull(ProgramWindow.Shows("ストップウォッチ.exe", "", "カウントタイマー", out string output));
         }
 
         [Theory]

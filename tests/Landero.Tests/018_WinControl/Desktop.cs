@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using Xunit;
@@ -62,20 +63,35 @@ namespace Landero.Tests.WinControl
             launcher.BeginErrorReadLine();
         }
 
-        /// <summary>Waits (30 s at most) until the program shows a window.</summary>
+        /// <summary>Waits (30 s at most) until the program shows a window and its windows stay the same for a second.</summary>
         public void WaitForWindow()
         {
+            string last = "";
             for (int i = 0; i < 60; i++)
             {
-                if (Xdo("search", "--onlyvisible", "--name", ".").Trim().Length > 0)
+                string shown = Xdo("search", "--onlyvisible", "--name", ".").Trim();
+                if (shown.Length > 0 && shown == last)
                 {
-                    Thread.Sleep(1000);
+                    Thread.Sleep(500);
                     return;
                 }
+                last = shown;
                 Assert.False(launcher.HasExited, "the program ended without a window: " + Everything);
-                Thread.Sleep(500);
+                Thread.Sleep(1000);
             }
             throw new TimeoutException("no window: " + Everything);
+        }
+
+        /// <summary>The shown windows, the controls in them too (each is an X window named by its text), as "text WIDTHxHEIGHT".</summary>
+        public string[] Windows()
+        {
+            var ids = Xdo("search", "--onlyvisible", "--name", ".").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            return Array.ConvertAll(ids, id =>
+            {
+                string shell = Xdo("getwindowgeometry", "--shell", id);
+                Func<string, string> value = key => shell.Split('\n').First(l => l.StartsWith(key + "=")).Substring(key.Length + 1).Trim();
+                return Xdo("getwindowname", id).Trim() + " " + value("WIDTH") + "x" + value("HEIGHT");
+            });
         }
 
         /// <summary>Runs xdotool on this display, e.g. Xdo("type", "abc") or Xdo("key", "Return").</summary>

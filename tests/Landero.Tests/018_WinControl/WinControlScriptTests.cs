@@ -59,7 +59,7 @@ namespace Landero.Tests.WinControl
             }
         }
 
-        [Fact(Skip = "waits on the Launcher's strings 8/9: they name Produire.* types with PublicKeyToken=cdfd51753ea89a11, so no message notifier is made (requests-lead, core-lib)")]
+        [Fact]
         public void ErrorBox_ShowsARunTimeErrorAndOkEndsTheProgram()
         {
             using (var desktop = new Desktop("コンソールへ「前」を表示する\n数は、1÷0\nコンソールへ「後」を表示する\n"))
@@ -71,32 +71,57 @@ namespace Landero.Tests.WinControl
             }
         }
 
-        [Fact(Skip = "waits on Core: 種類 with 「ウィンドウを継承する」 does not parse; controls' common members and events (ウィンドウ部品) are not built (requests-core-parse, requests-core-lib)")]
-        public void Window_ShowsItsControlsRunsTheirEventsAndClosingItEndsTheProgram()
+        [Fact]
+        public void Window_OpensWithTheTextsAndSizesTheScriptSets()
         {
             using (var desktop = new Desktop(
-                "メイン画面を表示する\n" +
+                "ウィンドウを窓として作る\n" +
+                "窓の内容を「テスト画面」とする\n" +
+                "ボタンをボタン1として作る\n" +
+                "ボタン1の内容を「押して」とする\n" +
+                "ボタン1の位置と大きさを{10,10,120,30}とする\n" +
+                "窓へボタン1を貼る\n" +
+                "チェックボックスをチェック1として作る\n" +
+                "チェック1の内容を「確認する」とする\n" +
+                "チェック1の位置と大きさを{10,50,160,24}とする\n" +
+                "窓へチェック1を貼る\n" +
+                "コンソールへボタン1の横を表示して改行する\n" +
+                "窓を表示する\n" +
+                "待機する\n"))
+            {
+                desktop.WaitForWindow();
+
+                Assert.Equal("10", desktop.Output.Trim());
+                Assert.Subset(new System.Collections.Generic.HashSet<string>(desktop.Windows()),
+                    new System.Collections.Generic.HashSet<string> { "押して 120x30", "確認する 160x24" });
+                Assert.Contains(desktop.Windows(), w => w.StartsWith("テスト画面 "));
+            }
+        }
+
+        [Fact(Skip = "waits on Core: event procedures are not bound by name (「ボタン1がクリックされた時の手順」), and nothing calls ISetHost.SetHost, so closing the window does not end the loop (requests-core-lib)")]
+        public void Window_KeysAndAClickRunTheScriptsProcedureAndClosingTheLastWindowEndsTheProgram()
+        {
+            using (var desktop = new Desktop(
+                "ウィンドウを窓として作る\n" +
+                "窓の内容を「テスト画面」とする\n" +
+                "ボタンをボタン1として作る\n" +
+                "ボタン1の内容を「押して」とする\n" +
+                "ボタン1の位置と大きさを{10,10,120,30}とする\n" +
+                "窓へボタン1を貼る\n" +
+                "テキストをテキスト1として作る\n" +
+                "テキスト1の位置と大きさを{10,50,160,24}とする\n" +
+                "窓へテキスト1を貼る\n" +
+                "窓を表示する\n" +
                 "\n" +
-                "メイン画面とは\n" +
-                "  ウィンドウを継承する\n" +
-                "  初期化する手順\n" +
-                "    ボタン1というボタンを作る\n" +
-                "    テキスト1というテキストを作る\n" +
-                "    内容は「テスト画面」\n" +
-                "    ボタン1の位置と大きさは{10,10,120,30}\n" +
-                "    ボタン1の内容は「押して」\n" +
-                "    テキスト1の位置と大きさは{10,50,120,24}\n" +
-                "  終わり\n" +
-                "  ボタン1がクリックされた時の手順\n" +
-                "    コンソールへテキスト1の内容を表示して改行する\n" +
-                "    閉じる\n" +
-                "  終わり\n" +
+                "ボタン1がクリックされた時の手順\n" +
+                "  コンソールへテキスト1の内容を表示して改行する\n" +
+                "  窓を閉じる\n" +
                 "終わり\n"))
             {
                 desktop.WaitForWindow();
-                desktop.Xdo("search", "--name", "テスト画面");
-                desktop.Xdo("type", "xyz");
                 desktop.Xdo("key", "Tab");
+                desktop.Xdo("type", "xyz");
+                desktop.Xdo("key", "shift+Tab");
                 desktop.Xdo("key", "space");
 
                 Assert.Equal("xyz", desktop.Finish().Trim());

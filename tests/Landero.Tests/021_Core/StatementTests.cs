@@ -24,11 +24,11 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
-        public void Kind_ObjectsMadeWith作るKeepTheirOwnFields()
+        public void Kind_ObjectsMadeWith作るKeepTheirOwnFieldsAndTakeTheInheritedProcedures()
         {
             string output = CoreScripts.Run("class.rdr", out ScriptEngine engine);
 
-            Assert.Equal(new[] { "ポチがほえた", "タマがほえた", "ポチ" }, CoreScripts.Lines(output));
+            Assert.Equal(new[] { "ポチがほえた", "タマがほえた", "ポチがごはんに鳴いた" }, CoreScripts.Lines(output));
         }
     }
 }

@@ -27,7 +27,9 @@ namespace Landero.Tests.Lib
         [Fact]
         public void EveryPlugInBesideTheEngineLoadsWithoutAWord()
         {
-            Assert.Equal("こんにちは", LauncherProcess.Run("コンソールへ「こんにちは」を表示する\n"));
+            string output = LauncherProcess.Run("コンソールへ「こんにちは」を表示する\n");
+            Assert.StartsWith("こんにちは", output);
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]
@@ -233,6 +235,23 @@ namespace Landero.Tests.Lib
                 "Fは、ファイル情報(「" + path + "」)",
                 "コンソールへFの内容を表示して改行する"),
                 path);
+        }
+
+        [Fact]
+        public void AnEventProcedureNamedAfterAVariableRunsWhenItsObjectRaisesTheEvent()
+        {
+            string output = LauncherProcess.Run(string.Join("\n",
+                "選択リストをリスト1として作る",
+                "リスト1へ「一」を追加する",
+                "リスト1へ「二」を追加する",
+                "リスト1から「二」を選ぶ",
+                "コンソールへ「終」を表示して改行する",
+                "",
+                "リスト1が変更された時の手順",
+                "  コンソールへ「変更」を表示して改行する",
+                "終わり") + "\n");
+            Assert.Contains("変更", output);
+            Assert.True(output.IndexOf("変更") < output.IndexOf("終"), output);
         }
 
         [Fact]

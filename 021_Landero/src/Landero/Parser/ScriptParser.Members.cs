@@ -357,6 +357,18 @@ namespace Landero.Parser
             {
                 sa.Add(new VerbRule(verb), verb.EndName);
             }
+            // The words a procedure name holds before its verb (「値だけ」取得, 「書庫ファイルとして」開く) are
+            // formal complements: ParseVerbPhrase takes them by their 形式補語字句.
+            foreach (手順定義 method in verb.GetMethodInfos())
+            {
+                foreach (IComplement complement in method.Complements)
+                {
+                    if (complement is 形式補語定義)
+                    {
+                        sa.Add(ComplementTokenFactory.Instance, (complement as 形式補語定義).NamePart);
+                    }
+                }
+            }
             if (verb.TermName != null)
             {
                 sa.Add(new ContinuativeVerbRule(verb), verb.TermName);

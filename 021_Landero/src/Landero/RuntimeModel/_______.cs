@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Landero.CoreLibrary;
+using Landero.WinControl;
 namespace Landero.RuntimeModel
 {
 	/// <summary>

@@ -183,6 +183,7 @@ namespace Landero.TypeModel
 				scope.Demand(this.requireActions);
 			}
 			object result;
+			baseObject = PTypeManaged.Target(this.methodInfo.DeclaringType, baseObject);
 			try {
 				if (typeInfo.RunsAtMainThread && scope.Engine.IsOtherThread()) {
 					result = scope.Engine.Invoke(() =>

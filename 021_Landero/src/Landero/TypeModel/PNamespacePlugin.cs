@@ -206,7 +206,9 @@ namespace Landero.TypeModel
 			if (attr != null && !PluginManager.Namespaces.TryGetDirectType(attr.ManagedType, out registered))
 			{
 				PluginManager.Namespaces.SetType(attr.ManagedType, ptype);
-				PluginManager.Namespaces.AddConverter(new Rules.ConstructorConverter(attr.ManagedType, ptype));
+				// A driver (IExtraTypeInfo) is not made from the value it drives.
+				if (!typeof(IExtraTypeInfo).IsAssignableFrom(type))
+					PluginManager.Namespaces.AddConverter(new Rules.ConstructorConverter(attr.ManagedType, ptype));
 			}
 		}
 

@@ -135,13 +135,13 @@ namespace Landero.TypeModel
 		/// <summary>オブジェクトから値を取得します。</summary>
 		public object GetPropertyValue(object target)
 		{
-			return propertyInfo.GetValue(IsStatic ? null : target, null);
+			return propertyInfo.GetValue(IsStatic ? null : PTypeManaged.Target(propertyInfo.DeclaringType, target), null);
 		}
 
 		/// <summary>オブジェクトに値を設定します。値は設定項目の型に変換します。</summary>
 		public void SetPropertyValue(object target, object value)
 		{
-			propertyInfo.SetValue(IsStatic ? null : target, PConverter.ConvertTo(value, propertyInfo.PropertyType), null);
+			propertyInfo.SetValue(IsStatic ? null : PTypeManaged.Target(propertyInfo.DeclaringType, target), PConverter.ConvertTo(value, propertyInfo.PropertyType), null);
 		}
 
 		/// <summary>インデクサの値の型を取得します。</summary>

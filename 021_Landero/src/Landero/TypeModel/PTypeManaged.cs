@@ -73,6 +73,12 @@ namespace Landero.TypeModel
 		internal void SetMemberValue(ILanderoValue receiver, string memberName, ILanderoValue value)
 		{
 			object target = GetManagedObject(receiver);
+			IPPropertyInfo info;
+			if (TryGetPropertyInfo(memberName, out info) && info is PPropertyInfoManaged)
+			{
+				((PPropertyInfoManaged)info).SetPropertyValue(target, value);
+				return;
+			}
 			var property = correspondType.GetProperty(memberName);
 			if (property != null)
 			{
@@ -170,6 +176,32 @@ namespace Landero.TypeModel
 			return base.TryGetIndexerInfo(indexTypes, out indexer);
 		}
 
+		static readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, Dictionary<Type, object>> drivers = new System.Runtime.CompilerServices.ConditionalWeakTable<object, Dictionary<Type, object>>();
+
+		/// <summary>
+		/// The object a member declared on type acts on: the target itself, or, when the member belongs to a driver type
+		/// (IExtraTypeInfo, e.g. ウィンドウ部品 for every Control) the target is not an instance of, that target's one driver.
+		/// </summary>
+		internal static object Target(Type type, object target)
+		{
+			if (target == null || type.IsInstanceOfType(target) || !typeof(IExtraTypeInfo).IsAssignableFrom(type))
+			{
+				return target;
+			}
+			var byType = drivers.GetOrCreateValue(target);
+			lock (byType)
+			{
+				object driver;
+				if (!byType.TryGetValue(type, out driver))
+				{
+					driver = Activator.CreateInstance(type, true);
+					((IExtraTypeInfo)driver).SetBaseObject(target);
+					byType[type] = driver;
+				}
+				return driver;
+			}
+		}
+
 		/// <summary>.NET のイベントに代理を結び付けます。</summary>
 		internal override bool BindEvent(ILanderoValue space, IPEvent field, Delegate cmd)
 		{
@@ -178,7 +210,7 @@ namespace Landero.TypeModel
 			{
 				return base.BindEvent(space, field, cmd);
 			}
-			eventInfo.EventInfo.AddEventHandler(GetManagedObject(space), cmd);
+			eventInfo.EventInfo.AddEventHandler(Target(eventInfo.EventInfo.DeclaringType, GetManagedObject(space)), cmd);
 			return true;
 		}
 

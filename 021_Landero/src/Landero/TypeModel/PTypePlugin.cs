@@ -144,7 +144,7 @@ namespace Landero.TypeModel
 
 		/// <summary>
 		/// 継承元の種類と設定項目、手順を読み込みます。二度目からは何もしません。
-		/// 手順は [除外] の無い公開メソッドです。[手順]/[動詞] か [手順名] が無ければメソッド名が動詞です。
+		/// 手順は [除外] の無い公開メソッド（object のメンバの上書きを除きます）です。[手順]/[動詞] か [手順名] が無ければメソッド名が動詞です。
 		/// [手順名] の最後の名前が動詞、その前の名前は形式補語です。
 		/// </summary>
 		public void SetMembers()
@@ -155,6 +155,15 @@ namespace Landero.TypeModel
 			if (baseType != null && typeof(ILanderoClass).IsAssignableFrom(baseType))
 			{
 				inheritType = PluginManager.ConvertType(baseType);
+			}
+			else
+			{
+				// A plug-in class over a .NET class (ボタン : Button) takes the members of the type that stands for its nearest
+				// .NET base ([対応型(typeof(Control))] ウィンドウ部品); they are reached through a driver (PTypeManaged.Target).
+				for (var type = baseType; type != null && inheritType == null; type = type.BaseType)
+				{
+					PluginManager.Namespaces.TryGetDirectType(type, out inheritType);
+				}
 			}
 			var props = base.Properties;
 			foreach (var property in correspondType.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly))
@@ -175,7 +184,8 @@ namespace Landero.TypeModel
 			var methods = base.Methods;
 			foreach (var method in correspondType.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly))
 			{
-				if (method.IsSpecialName || method.IsDefined(typeof(除外Attribute), false)) continue;
+				// ToString, Equals and GetHashCode (object's own members) are no procedures.
+				if (method.IsSpecialName || method.IsDefined(typeof(除外Attribute), false) || method.GetBaseDefinition().DeclaringType == typeof(object)) continue;
 				var verbAttr = GetCustomAttribute<動詞Attribute>(method);
 				var nameAttr = GetCustomAttribute<手順名Attribute>(method);
 				IPName verbs;

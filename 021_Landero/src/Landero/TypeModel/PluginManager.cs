@@ -275,6 +275,11 @@ namespace Landero.TypeModel
 		/// <summary>アセンブリをプラグインとして読み込みます。読み込み済みならその名前空間を返します。</summary>
 		public static PNamespacePlugin Load(Assembly assembly)
 		{
+			// A program's bundled copy of this engine (same full name, loaded from bytes) is this base library.
+			if (assembly.FullName == typeof(PluginManager).Assembly.FullName)
+			{
+				assembly = typeof(PluginManager).Assembly;
+			}
 			lock (Namespaces)
 			{
 				var space = Namespaces[assembly.FullName] as PNamespacePlugin;
