@@ -115,8 +115,8 @@ namespace Landero.Data
 		#region 機能
 
 		/// <summary>
-		/// With 整形 on, the file is opened with OpenWrite, which does not truncate, so an older and
-		/// longer file keeps its trailing bytes. Every failure is rethrown as LanderoException.
+		/// With 整形 on, the file is created afresh (an older, longer file would otherwise keep its
+		/// trailing bytes). Every failure is rethrown as LanderoException.
 		/// </summary>
 		[自分を]
 		public void 保存([へ]string ファイル名 )
@@ -125,7 +125,7 @@ namespace Landero.Data
 			{
 				if (整形)
 				{
-					FileStream outFile = System.IO.File.OpenWrite(ファイル名);
+					FileStream outFile = System.IO.File.Create(ファイル名);
 					this.WriteFormatted(outFile);
 					outFile.Close();
 				}

@@ -97,9 +97,19 @@ namespace Converters
                 {
                     RegisterDisposable((IDisposable)managed);
                 }
+                SetHost(managed);
             }
 
             return instance;
+        }
+
+        /// <summary>An object that asks for its host (ウィンドウ, 通知アイコン, フォルダ操作 ...) gets the engine.</summary>
+        private void SetHost(object managed)
+        {
+            if (managed is Landero.ISetHost)
+            {
+                ((Landero.ISetHost)managed).SetHost(Engine);
+            }
         }
 
         /// <summary>
@@ -118,6 +128,10 @@ namespace Converters
             else
             {
                 instance = type.CreateInstance(Engine, flag, arguments);
+            }
+            if (instance != null)
+            {
+                SetHost(PType.GetManagedObject(instance));
             }
 
             ApplyInitializers(instance, initializers);

@@ -54,6 +54,10 @@ namespace Landero
 			{
 				return result;
 			}
+			if (value is CoreLibrary.文字列 && TryConvertText(((CoreLibrary.文字列)value).内容, outputType, out result))
+			{
+				return result;
+			}
 			IPConverter converter;
 			var pvalue = value as ILanderoValue;
 			if (pvalue != null && TypeModel.PluginManager.TryGetConverter(outputType, out converter))
@@ -72,6 +76,42 @@ namespace Landero
 				return System.Convert.ChangeType(value, outputType);
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// A text for a .NET type a plug-in class stands for ([対応型] of the type or of its nearest base): that class made from the
+		/// text (its (string) constructor, else a new one given the text as 内容) gives the value (「赤」 -> Color, a file name -> Bitmap).
+		/// </summary>
+		static bool TryConvertText(string text, Type outputType, out object result)
+		{
+			result = null;
+			PType ptype = null;
+			for (Type type = outputType; type != null && type != typeof(object) && ptype == null; type = type.BaseType)
+			{
+				PluginManager.Namespaces.TryGetDirectType(type, out ptype);
+			}
+			Type classType = ptype is PTypePlugin ? ptype.ManagedType : null;
+			if (classType == null || classType == typeof(CoreLibrary.文字列) || !typeof(IPConvertable).IsAssignableFrom(classType))
+			{
+				return false;
+			}
+			object made;
+			var constructor = classType.GetConstructor(new[] { typeof(string) });
+			var content = classType.GetProperty("内容", typeof(string));
+			if (constructor != null)
+			{
+				made = constructor.Invoke(new object[] { text });
+			}
+			else if (content != null && content.CanWrite && (classType.IsValueType || classType.GetConstructor(Type.EmptyTypes) != null))
+			{
+				made = Activator.CreateInstance(classType);
+				content.SetValue(made, text, null);
+			}
+			else
+			{
+				return false;
+			}
+			return ((IPConvertable)made).ToManagedValue(outputType, out result) && outputType.IsInstanceOfType(result);
 		}
 
 		/// <summary>値を指定した .NET の型に変換します。</summary>

@@ -1,11 +1,12 @@
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using Xunit;
 
 namespace Landero.Tests.PGraphics
 {
-    /// <summary>Image effects and the canvas of Landero.PGraphics, run from scripts by the Launcher; the saved pictures are checked.</summary>
+    /// <summary>Image effects, the canvas and the turtle of Landero.PGraphics, run from scripts by the Launcher; the saved pictures are checked.</summary>
     public class PGraphicsScriptTests
     {
         readonly string folder = Path.Combine(Path.GetTempPath(), "landero-tests", Guid.NewGuid().ToString("N"));
@@ -15,6 +16,7 @@ namespace Landero.Tests.PGraphics
             Directory.CreateDirectory(folder);
         }
 
+        /// <summary>Runs the script; its console output comes first (Mono may add "Could not set X locale modifiers" after it).</summary>
         string Run(string script)
         {
             string path = Path.Combine(folder, "script.rdr");
@@ -30,23 +32,30 @@ namespace Landero.Tests.PGraphics
             }
         }
 
-        [Fact(Skip = "waits on Core: a file name does not convert to a picture (ConvertTo<Bitmap>(\"x.png\") is null, requests-core-lib)")]
-        public void Negative_TurnsRedIntoCyan()
+        [Theory]
+        [InlineData("ネガポジ反転", 0, 255, 255)]
+        [InlineData("グレイスケール化", 85, 85, 85)]     // the mean of the channels
+        [InlineData("ソラリゼーション", 145, 0, 0)]       // a channel at or above 128 becomes 400 - v
+        [InlineData("エンボス加工", 128, 128, 128)]       // a flat picture has no edges
+        public void Effect_ChangesARedPictureByItsRule(string effect, int red, int green, int blue)
         {
-            using (var red = new Bitmap(4, 4))
+            using (var picture = new Bitmap(4, 4))
             {
-                using (var g = Graphics.FromImage(red)) g.Clear(Color.Red);
-                red.Save(Path.Combine(folder, "赤.png"));
+                using (var g = Graphics.FromImage(picture)) g.Clear(Color.Red);
+                picture.Save(Path.Combine(folder, "赤.png"));
             }
 
-            string output = Run("絵は、画像効果として「赤.png」をネガポジ反転したもの\n絵を「結果.png」へ保存する\nコンソールへ「済」を表示する\n");
+            string output = Run("絵は、画像効果として「赤.png」を" + effect + "したもの\n絵を「結果.png」へ保存する\nコンソールへ「済」を表示する\n");
 
-            Assert.Equal("済", output.Trim());
-            Assert.Equal(Color.FromArgb(255, 0, 255, 255).ToArgb(), PixelOf("結果.png", 2, 2).ToArgb());
+            Assert.StartsWith("済", output);
+            Assert.Equal(Color.FromArgb(255, red, green, blue).ToArgb(), PixelOf("結果.png", 2, 2).ToArgb());
         }
 
-        [Fact(Skip = "waits on Core: controls' shared members (ウィンドウ部品, patch in requests-core-lib); 「キャンバス1へ四角形を描く」 picks 描く(Image); 「赤」 does not convert to a Color")]
-        public void Canvas_SavesARectangleWhereTheScriptPutIt()
+        [Theory]
+        [InlineData("png")]
+        [InlineData("jpg")]
+        [InlineData("bmp")]
+        public void Canvas_SavesARectangleWhereTheScriptPutIt(string extension)
         {
             string output = Run(
                 "ウィンドウを窓として作る\n" +
@@ -56,12 +65,79 @@ namespace Landero.Tests.PGraphics
                 "四角は、キャンバス1へ四角形を描いたもの\n" +
                 "四角の位置と大きさを{10,10,20,10}とする\n" +
                 "四角の背景色を「赤」とする\n" +
-                "キャンバス1を「図.png」へ保存する\n" +
+                "キャンバス1を「図." + extension + "」へ保存する\n" +
+                "窓を閉じる\n" +
                 "コンソールへ「済」を表示する\n");
 
-            Assert.Equal("済", output.Trim());
-            Assert.Equal(Color.Red.ToArgb(), PixelOf("図.png", 20, 15).ToArgb());
-            Assert.NotEqual(Color.Red.ToArgb(), PixelOf("図.png", 5, 5).ToArgb());
+            Assert.StartsWith("済", output);
+            using (var picture = new Bitmap(Path.Combine(folder, "図." + extension)))
+            {
+                var format = extension == "png" ? ImageFormat.Png : extension == "jpg" ? ImageFormat.Jpeg : ImageFormat.Bmp;
+                Assert.Equal(format.Guid, picture.RawFormat.Guid);
+                // Red inside the rectangle (JPEG only nearly), not outside it.
+                Color inside = picture.GetPixel(20, 15), outside = picture.GetPixel(5, 5);
+                Assert.True(inside.R > 200 && inside.G < 50 && inside.B < 50, inside.ToString());
+                Assert.False(outside.R > 200 && outside.G < 50 && outside.B < 50, outside.ToString());
+            }
+        }
+
+        [Fact]
+        public void Canvas_FindsTheShapeUnderAPointAndNoneBesideIt()
+        {
+            string output = Run(
+                "ウィンドウを窓として作る\n" +
+                "キャンバスをキャンバス1として作る\n" +
+                "キャンバス1の位置と大きさを{0,0,100,100}とする\n" +
+                "窓へキャンバス1を貼る\n" +
+                "四角は、キャンバス1へ四角形を描いたもの\n" +
+                "四角の位置と大きさを{10,10,20,10}とする\n" +
+                "図は、キャンバス1から{20,15}を選択したもの\n" +
+                "コンソールへ図を表示して改行する\n" +
+                "無しは、キャンバス1から{50,50}を選択したもの\n" +
+                "コンソールへ「<」&無し&「>」を表示して改行する\n" +
+                "窓を閉じる\n");
+
+            Assert.StartsWith("Landero.PGraphics.四角形図形" + Environment.NewLine + "<>" + Environment.NewLine, output);
+        }
+
+        /// <summary>A turtle on a 100x100 canvas draws a 60x60 square from 20,80 (it starts heading up).</summary>
+        const string Square =
+            "ウィンドウを窓として作る\n" +
+            "キャンバスをキャンバス1として作る\n" +
+            "キャンバス1の位置と大きさを{0,0,100,100}とする\n" +
+            "窓へキャンバス1を貼る\n" +
+            "カメをカメ1として作る\n" +
+            "カメ1をキャンバス1へ表示する\n" +
+            "カメ1の位置を{20,80}とする\n" +
+            "4回繰り返す\n" +
+            "  カメ1を60だけ進める\n" +
+            "  カメ1が90だけ右へ回る\n" +
+            "繰り返し終わり\n";
+
+        [Fact]
+        public void Turtle_DrawsASquare()
+        {
+            string output = Run(Square + "キャンバス1を「亀.png」へ保存する\n窓を閉じる\nコンソールへ「済」を表示する\n");
+
+            Assert.StartsWith("済", output);
+            foreach (var side in new[] { new Point(20, 50), new Point(50, 20), new Point(80, 50), new Point(50, 80) })
+            {
+                Assert.NotEqual(Color.White.ToArgb(), PixelOf("亀.png", side.X, side.Y).ToArgb());
+            }
+            Assert.Equal(Color.White.ToArgb(), PixelOf("亀.png", 50, 50).ToArgb());
+        }
+
+        [Fact]
+        public void Turtle_FloodFillFillsTheSquareAndStopsAtItsSides()
+        {
+            string output = Run(Square + "カメ1の位置を{50,50}とする\nカメ1の色を「赤」とする\nカメ1へ塗る\n" +
+                "キャンバス1を「塗.png」へ保存する\n窓を閉じる\nコンソールへ「済」を表示する\n");
+
+            Assert.StartsWith("済", output);
+            Assert.Equal(Color.Red.ToArgb(), PixelOf("塗.png", 50, 50).ToArgb());
+            Assert.Equal(Color.Red.ToArgb(), PixelOf("塗.png", 25, 75).ToArgb());
+            Assert.Equal(Color.White.ToArgb(), PixelOf("塗.png", 10, 10).ToArgb());
+            Assert.Equal(Color.Blue.ToArgb(), PixelOf("塗.png", 20, 50).ToArgb());
         }
     }
 }

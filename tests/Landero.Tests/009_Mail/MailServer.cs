@@ -50,7 +50,8 @@ namespace Landero.Tests.Mail
             return LauncherProcess.RunFile(path, null, 120);
         }
 
-        public static KeyValuePair<string, byte[]> File_(string name, byte[] data) => new KeyValuePair<string, byte[]>(name, data);
+        /// <summary>A file to put beside the script.</summary>
+        public static KeyValuePair<string, byte[]> Beside(string name, byte[] data) => new KeyValuePair<string, byte[]>(name, data);
 
         /// <summary>A test mail of the Data folder beside these tests.</summary>
         public static byte[] Sample(string name) => File.ReadAllBytes(Path.Combine(LauncherProcess.Root, "tests", "Landero.Tests", "009_Mail", "Data", name));

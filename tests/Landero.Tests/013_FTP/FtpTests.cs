@@ -91,7 +91,7 @@ namespace Landero.Tests.FTP
             Assert.Equal(new[] { "接続できない" }, Lines(SimpleClient(tlsHost, password, true) + TryConnect, 1, Trusting(folder)));
         }
 
-        [Fact(Skip = "core: verbs named with a 補語 word (ディレクトリを作成, ファイルサイズを取得 …) are ambiguous (#117) (requests-core-lib.txt, net 14:23)")]
+        [Fact]
         public void SimpleClient_MakesAFolderAndGivesSizeTimeAndLists()
         {
             Directory.CreateDirectory(folder);
@@ -101,13 +101,13 @@ namespace Landero.Tests.FTP
             string[] lines = Lines(SimpleClient(host, password, false) + "Fを接続する\n" +
                 "Fで「" + remote + "」というディレクトリを作成する\n" +
                 "Fで「" + Local(Name) + "」を「" + remote + "/」へアップロードする\n" +
-                "コンソールへFで「" + file + "」からファイルサイズを取得したものを表示して改行する\n" +
-                "コンソールへFで「" + file + "」から更新日時を取得したものを表示して改行する\n" +
-                "コンソールへFで「" + remote + "/」からファイル一覧を取得したものを表示して改行する\n" +
-                "コンソールへFで「" + remote + "/」からファイル詳細一覧を取得したものを表示して改行する\n" +
+                "Aは、Fで「" + file + "」からファイルサイズを取得したもの\nコンソールへAを表示して改行する\n" +
+                "Bは、Fで「" + file + "」から更新日時を取得したもの\nコンソールへBを表示して改行する\n" +
+                "Cは、Fで「" + remote + "/」からファイル一覧を取得したもの\nコンソールへCを表示して改行する\n" +
+                "Dは、Fで「" + remote + "/」からファイル詳細一覧を取得したもの\nコンソールへDを表示して改行する\n" +
                 "Fで「" + file + "」を削除する\n" +
                 "Fで「" + remote + "」というディレクトリを削除する\n" +
-                "コンソールへFで「/」からファイル一覧を取得したものを表示して改行する\n", 5);
+                "Eは、Fで「/」からファイル一覧を取得したもの\nコンソールへEを表示して改行する\n", 5);
 
             Assert.Equal(content.Length.ToString(), lines[0]);
             Assert.Contains(DateTime.Now.Year.ToString(), lines[1]);

@@ -21,6 +21,7 @@ namespace Landero.Tests.Designer
                 "  ウィンドウを継承する\n" +
                 "  初期化する手順\n" +
                 "    ボタン1というボタンを作る\n" +
+                "    ボタン1の内容を「押して」とする\n" +
                 "  終わり\n" +
                 "終わり\n", new UTF8Encoding(false));
             string windows = ProgramWindow.Shows("LanderoDesigner.exe", "\"" + script + "\"", "Landero - win.rdr", out string output);

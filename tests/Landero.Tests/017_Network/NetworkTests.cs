@@ -52,10 +52,10 @@ namespace Landero.Tests.Network
             Assert.Equal(new[] { "応答あり", "応答なし" }, lines);
         }
 
-        [Fact(Skip = "core: 「…をIPアドレスへ変換」 runs BASE64エンコード.変換 instead (requests-core-lib.txt, net 14:11)")]
+        [Fact]
         public void Script_TurnsAHostNameIntoItsAddress()
         {
-            string[] lines = Lines("コンソールへネットワークで「localhost」をIPアドレスへ変換したものを表示して改行する\n", 1);
+            string[] lines = Lines("Aは、ネットワークで「localhost」をIPアドレスへ変換したもの\nコンソールへAを表示して改行する\n", 1);
 
             Assert.Equal(new[] { Dns.GetHostEntry("localhost").AddressList[0].ToString() }, lines);
         }

@@ -26,8 +26,9 @@ namespace Landero.Tests.Programs
         [InlineData("youtube-save.exe")]
         public void InterpreterProgram_WithoutItsScript_EndsQuietly(string program)
         {
-            // Their .rdrx is not in the repo: LanderoFile.Load finds none and RunCode returns.
-            Assert.Equal("", LauncherProcess.RunFile(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "none.rdr"), program: program).Trim());
+            // Their .rdrx is not in the repo: LanderoFile.Load finds none and RunCode returns
+            // (before, a bundled assembly missing from the resource set stopped the start with an exception).
+            Assert.DoesNotContain("Exception", LauncherProcess.RunFile(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "none.rdr"), program: program));
         }
     }
 }

@@ -63,11 +63,11 @@ namespace Landero.Tests.WinControl
             launcher.BeginErrorReadLine();
         }
 
-        /// <summary>Waits (30 s at most) until the program shows a window and its windows stay the same for a second.</summary>
+        /// <summary>Waits (40 s at most) until the program shows a window and its windows stay the same for a second.</summary>
         public void WaitForWindow()
         {
             string last = "";
-            for (int i = 0; i < 60; i++)
+            for (int i = 0; i < 30; i++)
             {
                 string shown = Xdo("search", "--onlyvisible", "--name", ".").Trim();
                 if (shown.Length > 0 && shown == last)
@@ -92,6 +92,25 @@ namespace Landero.Tests.WinControl
                 Func<string, string> value = key => shell.Split('\n').First(l => l.StartsWith(key + "=")).Substring(key.Length + 1).Trim();
                 return Xdo("getwindowname", id).Trim() + " " + value("WIDTH") + "x" + value("HEIGHT");
             });
+        }
+
+        /// <summary>Clicks the shown window (a control is one too) whose text is the given one, near its top left corner.</summary>
+        public void Click(string text)
+        {
+            var ids = Xdo("search", "--onlyvisible", "--name", ".").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            string id = ids.First(i => Xdo("getwindowname", i).Trim() == text);
+            Xdo("mousemove", "--window", id, "5", "5");
+            Xdo("click", "1");
+        }
+
+        /// <summary>Waits (20 s at most) until the program has written the text to the console.</summary>
+        public void WaitForOutput(string text)
+        {
+            for (int i = 0; i < 40 && !Output.Contains(text); i++)
+            {
+                Thread.Sleep(500);
+            }
+            Assert.Contains(text, Output);
         }
 
         /// <summary>Runs xdotool on this display, e.g. Xdo("type", "abc") or Xdo("key", "Return").</summary>

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Landero.Tests.WinControl
@@ -98,33 +99,73 @@ namespace Landero.Tests.WinControl
             }
         }
 
-        [Fact(Skip = "waits on Core: event procedures are not bound by name (「ボタン1がクリックされた時の手順」), and nothing calls ISetHost.SetHost, so closing the window does not end the loop (requests-core-lib)")]
-        public void Window_KeysAndAClickRunTheScriptsProcedureAndClosingTheLastWindowEndsTheProgram()
+        [Fact]
+        public void Window_AClickAKeyAndASelectionRunTheScriptsEventProcedures()
         {
             using (var desktop = new Desktop(
                 "ウィンドウを窓として作る\n" +
-                "窓の内容を「テスト画面」とする\n" +
                 "ボタンをボタン1として作る\n" +
                 "ボタン1の内容を「押して」とする\n" +
                 "ボタン1の位置と大きさを{10,10,120,30}とする\n" +
                 "窓へボタン1を貼る\n" +
-                "テキストをテキスト1として作る\n" +
-                "テキスト1の位置と大きさを{10,50,160,24}とする\n" +
-                "窓へテキスト1を貼る\n" +
+                "チェックボックスをチェック1として作る\n" +
+                "チェック1の内容を「確認する」とする\n" +
+                "チェック1の位置と大きさを{10,50,160,24}とする\n" +
+                "窓へチェック1を貼る\n" +
+                "選択リストをリスト1として作る\n" +
+                "リスト1の位置と大きさを{10,90,160,24}とする\n" +
+                "リスト1へ「一つ目」を加える\n" +
+                "リスト1へ「二つ目」を加える\n" +
+                "窓へリスト1を貼る\n" +
                 "窓を表示する\n" +
+                "待機する\n" +
                 "\n" +
                 "ボタン1がクリックされた時の手順\n" +
-                "  コンソールへテキスト1の内容を表示して改行する\n" +
-                "  窓を閉じる\n" +
+                "  コンソールへ「クリック」を表示して改行する\n" +
+                "終わり\n" +
+                "チェック1がチェックされた時の手順\n" +
+                "  コンソールへ「チェック」を表示して改行する\n" +
+                "終わり\n" +
+                "リスト1が変更された時の手順\n" +
+                "  コンソールへ「変更」を表示して改行する\n" +
                 "終わり\n"))
             {
                 desktop.WaitForWindow();
+                desktop.Click("押して");
+                desktop.WaitForOutput("クリック");
+                // The button has the focus now: Tab moves it to the check box, space checks it.
                 desktop.Xdo("key", "Tab");
-                desktop.Xdo("type", "xyz");
-                desktop.Xdo("key", "shift+Tab");
                 desktop.Xdo("key", "space");
+                desktop.WaitForOutput("チェック");
+                desktop.Xdo("key", "Tab");
+                desktop.Xdo("key", "Down");
+                desktop.WaitForOutput("変更");
 
-                Assert.Equal("xyz", desktop.Finish().Trim());
+                // (Mono's list already says 変更 when its first item is added, before the window shows.)
+                Assert.Equal(new[] { "クリック", "チェック", "変更" }, Lines(desktop.Output).SkipWhile(l => l != "クリック"));
+            }
+        }
+
+        [Fact]
+        public void Window_ClosedByTheScriptsProcedureEndsTheProgram()
+        {
+            using (var desktop = new Desktop(
+                "ウィンドウを窓として作る\n" +
+                "ボタンをボタン1として作る\n" +
+                "ボタン1の内容を「閉じる」とする\n" +
+                "窓へボタン1を貼る\n" +
+                "窓を表示する\n" +
+                "\n" +
+                "ボタン1がクリックされた時の手順\n" +
+                "  コンソールへ「閉じます」を表示して改行する\n" +
+                "  ボタン1の親を閉じる\n" +
+                "終わり\n"))
+            {
+                // The program keeps running while its window is open (no 待機 needed) and ends once the last window is closed.
+                desktop.WaitForWindow();
+                desktop.Click("閉じる");
+
+                Assert.Equal("閉じます", desktop.Finish().Trim());
             }
         }
 

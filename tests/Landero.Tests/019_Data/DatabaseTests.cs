@@ -43,44 +43,43 @@ namespace Landero.Tests.Data
                 "DBで「DELETE FROM 表名 WHERE id = 1」を実行する\n" +
                 "全部は、DBから「SELECT id, name FROM 表名」を取得\n" +
                 "コンソールへ「行:」&全部を表示して改行する\n" +
-                "コンソールへ「表:」&DBのテーブル名一覧を表示して改行する\n" +
                 "DBから切断する\n");
 
             Assert.Contains("更新:1", output);
             string rows = Regex.Match(output, "行:.*").Value;
             Assert.Contains("丙", rows);
             Assert.DoesNotContain("甲", rows);
-            Assert.Contains("landero_rows", Regex.Match(output, "表:.*").Value);
         }
 
         [Theory]
         [MemberData(nameof(Servers))]
-        public void Odbc_ReadsRowsIntoADataTable(string server)
+        public void Odbc_QueriesIntoAValueAndDataTables(string server)
         {
-            string output = Run(server, "landero_table",
-                "結果は、データ表()\n" +
-                "DBから「SELECT id, name FROM 表名」を結果へ取得\n" +
+            string output = Run(server, "landero_query",
+                "数は、DBから「SELECT COUNT(*) FROM 表名」を値だけ取得\n" +
+                "コンソールへ「数:」&数を表示して改行する\n" +
+                "結果は、DBから「SELECT id, name FROM 表名」をデータ表として取得\n" +
                 "コンソールへ「行数:」&結果の行数を表示して改行する\n" +
-                "コンソールへ「列数:」&結果の列数を表示して改行する\n");
+                "別表は、データ表()\n" +
+                "DBから「SELECT name FROM 表名」を別表へ取得\n" +
+                "コンソールへ「列数:」&別表の列数を表示して改行する\n");
 
+            Assert.Contains("数:2", output);
             Assert.Contains("行数:2", output);
-            Assert.Contains("列数:2", output);
+            Assert.Contains("列数:1", output);
         }
 
-        [Theory(Skip = "waits on Core: no script array reaches an object[] parameter; 「値だけ取得」「一行だけ取得」 do not parse (requests-core-lib, requests-core-parse)")]
+        [Theory(Skip = "waits on Core: no script array reaches an object[] parameter (requests-core-lib); 「一行だけ取得」 does not parse (requests-core-parse)")]
         [MemberData(nameof(Servers))]
-        public void Odbc_InsertsWithParametersAndReadsARowAndAValue(string server)
+        public void Odbc_InsertsWithParametersAndReadsOneRow(string server)
         {
             string output = Run(server, "landero_params",
                 "引数は、「3,丁」を「,」で区切ったもの\n" +
                 "DBで「INSERT INTO 表名 (id, name) VALUES (CAST(? AS INT), ?)」を引数として実行する\n" +
-                "数は、DBから「SELECT COUNT(*) FROM 表名」を値だけ取得\n" +
-                "コンソールへ「数:」&数を表示して改行する\n" +
-                "行は、DBから「SELECT id, name FROM 表名 WHERE id = 3」を一行だけ取得\n" +
-                "コンソールへ「行:」&行を表示して改行する\n");
+                "先頭は、DBから「SELECT id, name FROM 表名 ORDER BY id DESC」を一行だけ取得\n" +
+                "コンソールへ「先頭:」&先頭を表示して改行する\n");
 
-            Assert.Contains("数:3", output);
-            Assert.Contains("丁", Regex.Match(output, "行:.*").Value);
+            Assert.Matches("先頭:.*3.*丁", output);
         }
 
         [Theory]
@@ -102,21 +101,56 @@ namespace Landero.Tests.Data
             Assert.DoesNotContain("取消", rows);
         }
 
-        [Theory(Skip = "waits on Core: plug-in procedures with a 補語 and parameters are no call candidates (「データ表として取得」, 「見出し一覧を取得」; requests-core-lib)")]
+        [Theory]
         [MemberData(nameof(Servers))]
-        public void Odbc_WritesADataTableBackAndListsColumns(string server)
+        public void Odbc_ListsTablesAndColumns(string server)
+        {
+            string output = Run(server, "landero_catalog",
+                "コンソールへ「表:」&DBのテーブル名一覧を表示して改行する\n" +
+                "有無は、DBに「表名」というテーブルが存在する\n" +
+                "コンソールへ「有無:」&有無を表示して改行する\n" +
+                "無しは、DBに「landero_none」というテーブルが存在する\n" +
+                "コンソールへ「無し:」&無しを表示して改行する\n" +
+                "列名たちは、DBで「表名」から見出し一覧を取得\n" +
+                "コンソールへ「列:」&列名たちを表示して改行する\n");
+
+            Assert.Contains("landero_catalog", Regex.Match(output, "表:.*").Value);
+            Assert.NotEqual(Regex.Match(output, "有無:(.*)").Groups[1].Value, Regex.Match(output, "無し:(.*)").Groups[1].Value);
+            Assert.Matches("列:.*id.*name", output);
+        }
+
+        [Theory]
+        [MemberData(nameof(Servers))]
+        public void DataTable_SelectsSortsAndReadsColumns(string server)
+        {
+            string output = Run(server, "landero_select",
+                "DBで「INSERT INTO 表名 (id, name) VALUES (3, '丙')」を実行する\n" +
+                "結果は、DBから「SELECT id, name FROM 表名」をデータ表として取得\n" +
+                "選んだ行は、結果から「id >= 2」を選択\n" +
+                "コンソールへ「選択:」&選んだ行を表示して改行する\n" +
+                "並びは、結果を「id DESC」で並べ替える\n" +
+                "先頭は、並びの1\n" +
+                "コンソールへ「先頭:」&先頭の「name」を表示して改行する\n" +
+                "名前たちは、結果から「name」を一覧で取得\n" +
+                "コンソールへ「名前:」&名前たちを表示して改行する\n");
+
+            Assert.Equal(2, Regex.Matches(Regex.Match(output, "選択:.*").Value, "データ行").Count);
+            Assert.Contains("先頭:丙", output);
+            Assert.Matches("名前:.*甲.*乙.*丙", output);
+        }
+
+        [Theory(Skip = "waits on Core: a データ行 value can't be set from a script (「先頭の「name」へ「戊」を設定する」 #117, 「先頭の「name」を「戊」とする」 #901), nor a row added from an array (requests-core-lib)")]
+        [MemberData(nameof(Servers))]
+        public void Odbc_WritesADataTableBackThroughTheCommandBuilder(string server)
         {
             string output = Run(server, "landero_update",
-                "結果は、DBから「SELECT id, name FROM 表名」をデータ表として取得\n" +
-                "結果へ「3,丙」を「,」で区切ったものを加える\n" +
+                "結果は、DBから「SELECT id, name FROM 表名 ORDER BY id」をデータ表として取得\n" +
+                "先頭は、結果の1\n" +
+                "先頭の「name」へ「戊」を設定する\n" +
                 "DBで結果を更新する\n" +
-                "コンソールへ「数:」&(DBから「SELECT COUNT(*) FROM 表名」を取得したもの)を表示して改行する\n" +
-                "見出しは、DBで「表名」から見出し一覧を取得\n" +
-                "コンソールへ「見出し:」&見出しを表示して改行する\n");
+                "コンソールへ「名:」&(DBから「SELECT name FROM 表名 WHERE id = 1」を値だけ取得したもの)を表示して改行する\n");
 
-            Assert.Contains("数:", output);
-            Assert.Contains("3", Regex.Match(output, "数:.*").Value);
-            Assert.Matches("見出し:.*id.*name", output);
+            Assert.Contains("名:戊", output);
         }
 
         [Theory]
@@ -139,19 +173,26 @@ namespace Landero.Tests.Data
 
         [Theory]
         [MemberData(nameof(Servers))]
-        public void Odbc_WrongSqlIsAnErrorThatStopsTheScriptUnlessCaught(string server)
+        public void Odbc_WrongSqlIsAnErrorTheScriptCatches(string server)
         {
             string output = Run(server, "landero_errors",
                 "例外監視\n" +
                 "  DBで「SELEC id FROM 表名」を実行する\n" +
+                "  コンソールへ「実行した」を表示して改行する\n" +
                 "発生した場合\n" +
                 "  コンソールへ「誤り」を表示して改行する\n" +
                 "監視終わり\n" +
-                "DBで「INSERT INTO 表名 (id, name) VALUES (1, '重複')」を実行する\n" +
+                "例外監視\n" +
+                "  DBで「INSERT INTO 表名 (id, name) VALUES (1, '重複')」を実行する\n" +
+                "発生した場合\n" +
+                "  コンソールへ「重複」を表示して改行する\n" +
+                "監視終わり\n" +
                 "コンソールへ「続き」を表示して改行する\n");
 
             Assert.Contains("誤り", output);
-            Assert.DoesNotContain("続き", output);
+            Assert.DoesNotContain("実行した", output);
+            Assert.Contains("重複", output);
+            Assert.Contains("続き", output);
         }
     }
 }

@@ -37,19 +37,6 @@ namespace Landero.Tests.Data
             Assert.Contains("甲,乙\t", File.ReadAllText(In("先.tsv"), Encoding.GetEncoding(932)));
         }
 
-        [Fact(Skip = "waits on Core: plug-in procedures with a 補語 and parameters are no call candidates (データ表 「…という列を加える」; requests-core-lib)")]
-        public void DataTable_SelectsSortsAndReadsColumns()
-        {
-            string output = Run("表は、データ表()\n表へ「番号」という列を加える\n表へ「名前」という列を加える\n" +
-                "表へ「2,乙」を「,」で区切ったものを加える\n表へ「1,甲」を「,」で区切ったものを加える\n" +
-                "選んだ行は、表から「番号 = '1'」を選択\nコンソールへ「選択:」&選んだ行の要素数を表示して改行する\n" +
-                "並びは、表を「番号」で並べ替える\n" +
-                "名前一覧は、表から「名前」を一覧で取得\nコンソールへ「名前:」&名前一覧を表示して改行する\n");
-
-            Assert.Contains("選択:1", output);
-            Assert.Matches("名前:.*乙.*甲", output);
-        }
-
         const string Books = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
             "<本棚><本><番号>1</番号><題>坊っちゃん</題></本><本><番号>2</番号><題>こころ</題></本></本棚>\n";
 
@@ -69,7 +56,7 @@ namespace Landero.Tests.Data
             Assert.Contains("<題>こころ</題>", File.ReadAllText(In("先.xml")));
         }
 
-        [Fact(Skip = "waits on Core: 「…をスキーマとして保存する」 (手順名 with a として word) does not parse (requests-core-parse)")]
+        [Fact]
         public void DataSet_SavesAndLoadsItsSchema()
         {
             File.WriteAllText(In("元.xml"), Books);
@@ -95,7 +82,7 @@ namespace Landero.Tests.Data
             Assert.Contains("<本棚>\n  <本>坊っちゃん</本>\n</本棚>", File.ReadAllText(In("先.xml")).Replace("\r\n", "\n"));
         }
 
-        [Fact(Skip = "waits on Core: plug-in procedures with a 補語 and parameters are no call candidates (XML文章 「…という要素をすべて取得」; requests-core-lib)")]
+        [Fact]
         public void Xml_SelectsElementsByXPath()
         {
             File.WriteAllText(In("元.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<本棚><本>坊っちゃん</本><本>こころ</本><雑誌 /></本棚>\n");
@@ -108,7 +95,7 @@ namespace Landero.Tests.Data
             Assert.DoesNotMatch("本:.*XML要素.*XML要素.*XML要素", output);
         }
 
-        [Fact(Skip = "waits on Core: plug-in procedures with a 補語 and parameters are no call candidates (XML文章 「…という要素を作る」; requests-core-lib)")]
+        [Fact]
         public void Xml_CreatesNodesAndSavesThem()
         {
             string output = Run("文書は、XML文章()\n文書へ「本棚」という要素を作る\n文書へ「メモ」でコメントを加える\n" +

@@ -255,6 +255,24 @@ namespace Landero.Tests.Lib
         }
 
         [Fact]
+        public void AScriptWithAWindowRunsUntilTheWindowCloses()
+        {
+            const string shown = "ウィンドウを窓として作る\n窓を表示する\nコンソールへ「表示」を表示して改行する\n";
+            Assert.Contains("表示", LauncherProcess.Run(shown + "窓を閉じる\n", timeoutSeconds: 30));
+            Assert.Throws<TimeoutException>(() => LauncherProcess.Run(shown, timeoutSeconds: 5));
+        }
+
+        [Fact]
+        public void AColourNameBecomesTheColourOfAProperty()
+        {
+            Lines(Run(
+                "ボタンをボタン1として作る",
+                "ボタン1の背景色を「赤」とする",
+                "コンソールへボタン1の背景色を表示して改行する"),
+                "赤");
+        }
+
+        [Fact]
         public void CsvTablesReadOneRowPerLine()
         {
             Lines(Run(

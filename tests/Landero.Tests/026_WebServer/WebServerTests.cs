@@ -182,37 +182,57 @@ namespace Landero.Tests.WebServer
             }
         }
 
-        [Fact(Skip = "core: verbs named with a 補語 word (引数を得る, クッキーへ設定, セッション項目へ設定 …) are ambiguous (#117) (requests-core-lib.txt, net 14:23)")]
-        public void Page_ReadsQueryAndFormSetsACookieAndKeepsASessionValue()
+        HttpWebResponse PostForm(string path, string form, string cookie = null) => Get(path, r =>
+        {
+            r.Method = "POST";
+            r.ContentType = "application/x-www-form-urlencoded";
+            if (cookie != null) r.Headers["Cookie"] = cookie;
+            byte[] bytes = Encoding.UTF8.GetBytes(form);
+            using (var stream = r.GetRequestStream()) stream.Write(bytes, 0, bytes.Length);
+        });
+
+        [Fact]
+        public void Page_ReadsQueryAndFormValuesAndSetsACookieBesideTheSessionCookie()
         {
             File.WriteAllText(Path.Combine(root, "form.rdr"),
                 "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n" +
-                "名前は、要求から「name」という引数を得る\n" +
-                "応答として「色」というクッキーへ「青」を設定\n" +
-                "応答として「名前」というセッション項目へ名前を設定\n" +
-                "応答として「こんにちは」&名前&要求から「city」というフィールド値を得たものを送る\n", new UTF8Encoding(false));
-            File.WriteAllText(Path.Combine(root, "again.rdr"),
-                "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n" +
-                "応答として要求から「名前」というセッション項目を取得したものを送る\n", new UTF8Encoding(false));
+                "名前は、要求から「name」という引数を取得したもの\n" +
+                "街は、要求から「city」というフィールド値を取得したもの\n" +
+                "応答として「color」というクッキーへ「青」を設定\n" +
+                "応答として「こんにちは」&名前&街を送る\n", new UTF8Encoding(false));
 
-            string psid;
-            using (var response = Get("form.rdr?name=" + Uri.EscapeDataString("太郎"), r =>
-            {
-                r.Method = "POST";
-                r.ContentType = "application/x-www-form-urlencoded";
-                byte[] form = Encoding.UTF8.GetBytes("city=" + Uri.EscapeDataString("東京"));
-                using (var stream = r.GetRequestStream()) stream.Write(form, 0, form.Length);
-            }))
+            using (var response = PostForm("form.rdr?name=" + Uri.EscapeDataString("太郎"), "city=" + Uri.EscapeDataString("東京")))
             {
                 Assert.Equal(HttpStatusCode.OK, response.StatusCode);
                 string cookies = response.Headers["Set-Cookie"];
                 Assert.Contains("psid=", cookies);
-                psid = cookies.Substring(cookies.IndexOf("psid=") + 5, 36);
-                Assert.Contains(Uri.EscapeDataString("青"), cookies);
+                Assert.Contains("color=" + Uri.EscapeDataString("青").ToLowerInvariant(), cookies);
                 Assert.Equal("こんにちは太郎東京", Body(response));
             }
-            using (var response = Get("again.rdr", r => r.Headers["Cookie"] = "psid=" + psid))
+        }
+
+        [Fact(Skip = "core: a plug-in parameter typed object gets the script wrapper, so セッション項目へ設定 refuses a text (requests-core-lib.txt, net 15:13)")]
+        public void Page_KeepsASessionValueAcrossTwoRequests()
+        {
+            File.WriteAllText(Path.Combine(root, "set.rdr"),
+                "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n" +
+                "名前は、要求から「name」という引数を取得したもの\n" +
+                "応答として「名前」というセッション項目へ名前を設定\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "get.rdr"),
+                "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n" +
+                "値は、要求から「名前」というセッション項目を取得したもの\n応答として値を送る\n", new UTF8Encoding(false));
+
+            string psid;
+            using (var response = Get("set.rdr?name=" + Uri.EscapeDataString("太郎")))
+            {
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                string cookie = response.Headers["Set-Cookie"];
+                psid = cookie.Substring(cookie.IndexOf("psid=") + 5, 36);
+            }
+            using (var response = Get("get.rdr", r => r.Headers["Cookie"] = "psid=" + psid))
                 Assert.Equal("太郎", Body(response));
+            using (var response = Get("get.rdr"))
+                Assert.DoesNotContain("太郎", Body(response));
         }
     }
 }

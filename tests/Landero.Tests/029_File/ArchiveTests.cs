@@ -40,7 +40,7 @@ namespace Landero.Tests.FilePlugin
             Assert.Equal(data, File.ReadAllBytes(In("展開", "サブ", "データ.bin")));
         }
 
-        [Fact(Skip = "waits on Core: 「「書庫.zip」を書庫ファイルとして開く」 is read as the type 書庫ファイル + として (requests-core-parse)")]
+        [Fact]
         public void Zip_ListsItsEntriesAndDeletesOne()
         {
             Directory.CreateDirectory(In("元"));
@@ -48,9 +48,9 @@ namespace Landero.Tests.FilePlugin
             File.WriteAllText(In("元", "二.txt"), "2");
 
             string output = Run("「元」を「書庫.zip」へ圧縮する\n書庫は、「書庫.zip」を書庫ファイルとして開く\n書庫から「一.txt」を削除する\n" +
-                "一覧は、書庫からファイル一覧を取得\nコンソールへ一覧を表示して改行する\n「書庫.zip」を「展開」へ解凍する\n");
+                "目録は、書庫から「*」でファイル一覧を取得\nコンソールへ目録を表示して改行する\n「書庫.zip」を「展開」へ解凍する\n");
 
-            // One entry is left, and it is the one not deleted.
+            // One entry is left, and it is the one not deleted. (The default wildcard is a lost string: it matches nothing.)
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "標準Zip書庫項目"));
             Assert.False(File.Exists(In("展開", "一.txt")));
             Assert.Equal("2", File.ReadAllText(In("展開", "二.txt")));

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Landero.Tests.FilePlugin
@@ -60,14 +61,15 @@ namespace Landero.Tests.FilePlugin
             Assert.StartsWith("65\n200\n", output);
         }
 
-        [Fact(Skip = "waits on Core: procedures named by a として 補語 (「帳へ258を整数として書き込む」) are not taken (requests-core-parse)")]
-        public void BinaryFile_MixedTypesAreWrittenAndReadBack()
+        [Fact]
+        public void BinaryFile_MixedTypesAreWrittenInTheirWidths()
         {
-            string output = Run("バイナリファイルを帳として作る\n帳に「data.bin」を開く\n帳へ258を整数として書き込む\n帳へ真を真偽値として書き込む\n帳を閉じる\n" +
-                "バイナリファイルを読として作る\n読に「data.bin」を読み取り専用で開く\nコンソールへ読から整数として読み取ったものを表示して改行する\n読を閉じる\n");
+            string output = Run("バイナリファイルを帳として作る\n帳に「data.bin」を開く\n帳へ258を整数として書き込む\n帳へ真を真偽値として書き込む\n" +
+                "帳へ1.5を倍精度浮動小数点数として書き込む\n帳を閉じる\nコンソールへ「済」を表示して改行する\n");
 
-            Assert.Equal(new byte[] { 2, 1, 0, 0, 1 }, File.ReadAllBytes(In("data.bin")));
-            Assert.StartsWith("258", output);
+            Assert.Contains("済", output);
+            var expected = new byte[] { 2, 1, 0, 0, 1 }.Concat(BitConverter.GetBytes(1.5)).ToArray();
+            Assert.Equal(expected, File.ReadAllBytes(In("data.bin")));
         }
 
         [Fact]

@@ -13,8 +13,6 @@ namespace Landero.Tests.SSH
     /// </summary>
     public class SftpTests
     {
-        const string NoComplementWords = "core: verbs named with a 補語 word (ディレクトリを作成, ファイルサイズを取得 …) are ambiguous (#117) (requests-core-lib.txt, net 14:23)";
-
         static string Setting(string name, string fallback) => Environment.GetEnvironmentVariable(name) ?? fallback;
         static readonly string host = Setting("LANDERO_SSH_HOST", "127.0.0.1");
         static readonly string port = Setting("LANDERO_SSH_PORT", "2222");
@@ -83,7 +81,7 @@ namespace Landero.Tests.SSH
             Assert.Equal(new[] { "接続できない" }, Lines(PasswordClient(password + "x") + TryConnect, 1));
         }
 
-        [Fact(Skip = NoComplementWords)]
+        [Fact]
         public void MakesFoldersAndGivesSizeTimeAndLists()
         {
             Directory.CreateDirectory(folder);
@@ -94,14 +92,14 @@ namespace Landero.Tests.SSH
                 "Sで「" + remote + "」というディレクトリを作成する\n" +
                 "Sで「" + remote + "/下」というディレクトリを作成する\n" +
                 "Sで「" + Local(Name) + "」を「" + remote + "/」へアップロードする\n" +
-                "コンソールへSで「" + file + "」からファイルサイズを取得したものを表示して改行する\n" +
-                "コンソールへSで「" + file + "」から更新日時を取得したものを表示して改行する\n" +
-                "コンソールへSで「" + remote + "」からファイル一覧を取得したものを表示して改行する\n" +
-                "コンソールへSで「" + remote + "」からディレクトリ一覧を取得したものを表示して改行する\n" +
+                "Aは、Sで「" + file + "」からファイルサイズを取得したもの\nコンソールへAを表示して改行する\n" +
+                "Bは、Sで「" + file + "」から更新日時を取得したもの\nコンソールへBを表示して改行する\n" +
+                "Cは、Sで「" + remote + "」からファイル一覧を取得したもの\nコンソールへCを表示して改行する\n" +
+                "Dは、Sで「" + remote + "」からディレクトリ一覧を取得したもの\nコンソールへDを表示して改行する\n" +
                 "Sで「" + file + "」を削除する\n" +
                 "Sで「" + remote + "/下」というディレクトリを削除する\n" +
                 "Sで「" + remote + "」というディレクトリを削除する\n" +
-                "コンソールへSで「.」からディレクトリ一覧を取得したものを表示して改行する\n", 5);
+                "Eは、Sで「.」からディレクトリ一覧を取得したもの\nコンソールへEを表示して改行する\n", 5);
 
             Assert.Equal(content.Length.ToString(), lines[0]);
             Assert.Contains(DateTime.Now.Year.ToString(), lines[1]);

@@ -661,7 +661,7 @@ namespace Landero.Parser
 					{
 						this.ReportParseError(StringTable.GetString535(), StringTable.GetString536(), t, (IStatement)p);
 					}
-					if (!u.TryGetComplement(PParticle.Create(StringTable.GetString27()), out v))
+					if (!u.TryGetComplement(PParticle.Create(CharacterTables.AboutWord), out v))
 					{
 						this.ReportParseError(StringTable.GetString537(), StringTable.GetString538(), t, (IStatement)p);
 					}

@@ -343,9 +343,11 @@ namespace Landero.Parser
             if (verb.IsMatch(ReservedVerbs.繰り返す) || verb.IsMatch(ReservedVerbs.それぞれ繰り返す))
             {
                 sa.Add(new AttendantVerbRule(verb), verb.FullName);
-                return;
             }
-            sa.Add(new VerbRule(verb), verb.FullName);
+            else
+            {
+                sa.Add(new VerbRule(verb), verb.FullName);
+            }
             // 「取得」 and 「取得する」 are one verb (VerbCollection keys both by the stem): a procedure named
             // without する keeps its name as a word.
             string noun = verb.FullName.EndsWith(Words.する) ? verb.FullName.Substring(0, verb.FullName.Length - Words.する.Length) : null;

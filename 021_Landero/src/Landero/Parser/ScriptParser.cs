@@ -769,7 +769,7 @@ namespace Landero.Parser
 					if (this.PeekParticle(elementStack, PParticle.Create(CharacterTables.TimesWord)) ||
 						 this.PeekParticle(elementStack, PParticle.Create(CharacterTables.UntilWord)) ||
 						 this.PeekParticle(elementStack, PParticle.Create(CharacterTables.DuringWord)) ||
-						 this.PeekParticle(elementStack, PParticle.Create(pd.GetString27())))
+						 this.PeekParticle(elementStack, PParticle.Create(App.Delegates.CharacterTables.AboutWord)))
 					{
 						elementStack.Push(cp);
 						ComplementContainer ne = new ComplementContainer(elementStack.ToPhraseCollection().ToArray(), null);
@@ -778,7 +778,7 @@ namespace Landero.Parser
 				}
 				if (cp == null)
 				{
-					if (this.PeekParticle(elementStack, PParticle.Create(pd.GetString27())) ||
+					if (this.PeekParticle(elementStack, PParticle.Create(App.Delegates.CharacterTables.AboutWord)) ||
 						 this.PeekParticle(elementStack, PParticle.Create(pd.di())))
 					{
 						// A single complement with one of these particles selects a target scope.

@@ -163,6 +163,8 @@ namespace Landero.TypeModel
 				for (var type = baseType; type != null && inheritType == null; type = type.BaseType)
 				{
 					PluginManager.Namespaces.TryGetDirectType(type, out inheritType);
+					// A class may stand for its own .NET base ([対応型(typeof(TabPage))] タブページ : TabPage): not its own base.
+					if (ReferenceEquals(inheritType, this)) inheritType = null;
 				}
 			}
 			var props = base.Properties;
