@@ -292,6 +292,12 @@ namespace Converters
         /// </summary>
         internal bool EvaluatePrototypeCall(IPrototypeExpression expression, out ILanderoValue value, bool useValue)
         {
+            // 「…を利用する」 / 「…を参照する」 loaded their plug-in or file when the script was parsed (ScriptParser.ProcessReservedSentence).
+            if (expression.PVerb is 予約動詞語 && (((予約動詞語)expression.PVerb).VerbType == ReservedVerbs.利用 || ((予約動詞語)expression.PVerb).VerbType == ReservedVerbs.参照))
+            {
+                value = null;
+                return true;
+            }
             if (useValue)
             {
                 return EvaluatePrototype(expression, out value, true);

@@ -14,7 +14,7 @@ namespace Converters
 	{
         #region  コンストラクタ
         /// <summary>代名詞</summary>
-        PronounRule() : base(CharacterTables.MathSymbols) { }
+        PronounRule() : base(Landero.Words.代名詞) { }
         #endregion
 
 

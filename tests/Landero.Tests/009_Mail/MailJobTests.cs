@@ -32,7 +32,7 @@ namespace Landero.Tests.Mail
         static readonly byte[] Sample = MailServer.Sample("sample.eml");
 
         /// <summary>Why the jobs that take one mail of a tray wait (the plug-in side of each was run from C# against the servers).</summary>
-        const string Ordinal = "Core: 「手紙は、トレイの1番目」 gives parse error 〔502〕 (no 助数詞字句 for 番目), and the tray's 一覧 (受信メール[]) can't be held in a variable (#115)";
+        const string Ordinal = "Core: 「手紙は、トレイの1番目」 gives parse error 〔502〕, 「トレイのN番目」 #130 (the plug-in indexer this[番目] is not found), and the tray's 一覧 (受信メール[]) can't be held in a variable (#115)";
 
         [Fact]
         public void Send_MailWithJapaneseSubjectBodyAndAttachmentThroughSmtpAuth()

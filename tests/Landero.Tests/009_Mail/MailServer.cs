@@ -80,6 +80,8 @@ namespace Landero.Tests.Mail
             .Select(sub => Path.Combine(Maildir, sub)).Where(Directory.Exists)
             .SelectMany(Directory.GetFiles).Select(File.ReadAllBytes).ToArray();
 
-        public static string[] Lines(string output) => output.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+        /// <summary>The output's lines, without the X warning WinForms may write to stderr under xvfb.</summary>
+        public static string[] Lines(string output) => output.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries)
+            .Where(line => line != "Could not set X locale modifiers").ToArray();
     }
 }

@@ -123,6 +123,9 @@ namespace Landero.Tests.WinControl
                 "ボタン1がクリックされた時の手順\n" +
                 "  コンソールへ「クリック」を表示して改行する\n" +
                 "終わり\n" +
+                "ボタン1がキーが押された時の手順\n" +
+                "  コンソールへ「キー」を表示して改行する\n" +
+                "終わり\n" +
                 "チェック1がチェックされた時の手順\n" +
                 "  コンソールへ「チェック」を表示して改行する\n" +
                 "終わり\n" +
@@ -133,7 +136,9 @@ namespace Landero.Tests.WinControl
                 desktop.WaitForWindow();
                 desktop.Click("押して");
                 desktop.WaitForOutput("クリック");
-                // The button has the focus now: Tab moves it to the check box, space checks it.
+                // The button has the focus now: it gets the key a; Tab moves the focus to the check box, space checks it.
+                desktop.Xdo("key", "a");
+                desktop.WaitForOutput("キー");
                 desktop.Xdo("key", "Tab");
                 desktop.Xdo("key", "space");
                 desktop.WaitForOutput("チェック");
@@ -141,8 +146,8 @@ namespace Landero.Tests.WinControl
                 desktop.Xdo("key", "Down");
                 desktop.WaitForOutput("変更");
 
-                // (Mono's list already says 変更 when its first item is added, before the window shows.)
-                Assert.Equal(new[] { "クリック", "チェック", "変更" }, Lines(desktop.Output).SkipWhile(l => l != "クリック"));
+                // (Mono's list already says 変更 when its first item is added, before the window shows; Tab may reach the button as a key too.)
+                Assert.Equal(new[] { "クリック", "キー", "チェック", "変更" }, Lines(desktop.Output).SkipWhile(l => l != "クリック").Distinct());
             }
         }
 

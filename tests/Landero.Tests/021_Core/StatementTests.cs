@@ -16,6 +16,23 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void EachLoop_GivesEveryElementOnceToTheVariableByのすべてのAndByそれぞれ()
+        {
+            string output = CoreScripts.Run("each.rdr", out ScriptEngine engine);
+
+            // それぞれ繰り返す without a variable gives the element as それ.
+            Assert.Equal(new[] { "1", "2", "3", "ポチ!", "タマ!", "10", "20", "30" }, CoreScripts.Lines(output));
+        }
+
+        [Fact]
+        public void Pronoun_それIsTheResultOfThePreviousCall()
+        {
+            string output = CoreScripts.Run("sore.rdr", out ScriptEngine engine);
+
+            Assert.Equal(new[] { "LxL", "WxW" }, CoreScripts.Lines(output));
+        }
+
+        [Fact]
         public void Branch_RunsTheCaseHoldingTheValueElseTheOtherCase()
         {
             string output = CoreScripts.Run("branch.rdr", out ScriptEngine engine);

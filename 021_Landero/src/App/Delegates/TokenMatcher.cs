@@ -103,6 +103,8 @@ namespace App.Delegates
 			主要語句.AddKeywords(Keywords.可変長配列, KeywordSpellings.Of(Keywords.可変長配列));
 			主要語句.AddToExisting(global::Rules.ParticleRule.Default, new string[] { CharacterTables.GaParticle, CharacterTables.NoParticle, CharacterTables.ToParticle, CharacterTables.WoParticle, CharacterTables.DeParticle, CharacterTables.NiParticle, CharacterTables.HeParticle, CharacterTables.AsParticle, CharacterTables.ToIuParticle, CharacterTables.KaraParticle, CharacterTables.MadeParticle, CharacterTables.AllOfWord, CharacterTables.UntilWord, CharacterTables.UntilBecomesWord, CharacterTables.AsLongAsWord, CharacterTables.EachWord, CharacterTables.TimesWord, CharacterTables.YoutteWord, CharacterTables.AboutWord, PParticle.だけ.Text });
 			主要語句.AddToExisting(global::Rules.ConjunctiveParticleRule.Default, new string[] { global::Resources.StringTable.GetString398(), global::Resources.StringTable.GetString32() });
+			// 「数列の2番目」: the ordinal measure word (also the name of the library's 番目 type).
+			主要語句.Add(global::Rules.CounterRule.Default, global::Landero.Parser.RepeatVerbSpelling.OrdinalSuffix);
 			主要語句.AddKeywords(Keywords.は助詞, KeywordSpellings.Of(Keywords.は助詞));
 			// 「数は10」: the bare は is the subject particle too (the spellings above take the mark after it).
 			主要語句.AddKeyword(Keywords.は助詞, CharacterTables.HaParticle);

@@ -591,6 +591,8 @@ namespace Landero.Parser
 		private IStatement ParseLoopStatement(IComplementsExpression p, bool q, ブロック句 r, ParseCursor s, IVariableStore t)
 		{
 			繰り返し文 u = new 繰り返し文(p);
+			// それぞれ繰り返す and a のすべての complement make a for-each loop as the particle forms do.
+			q = q || u.ContainsVerb(ReservedVerbs.それぞれ繰り返す) || u.HasComplement(PParticle.Create(CharacterTables.AllOfWord));
 			if (u.HasComplement(PParticle.まで) && u.HasComplement(PParticle.Create(CharacterTables.TimesWord)))
 			{
 				this.ReportParseError(StringTable.GetString523(), StringTable.GetString524(), t, (IStatement)p);
@@ -654,6 +656,8 @@ namespace Landero.Parser
 					});
 				}
 				u.ForLoopType = 繰り返し文.ForTypes.Each;
+				// それ in the body is the element (the engine sets it before each pass).
+				this.SetItReference(t, null);
 				if (u.TryGetComplement(PParticle.Create(CharacterTables.AllOfWord), out w))
 				{
 					u.IterateArray = w;

@@ -148,6 +148,7 @@ namespace Landero.Parser
             var ph = phrases.ToArray();
             var succeeded = true;
             used = 0;
+            var takenParticles = new HashSet<string>();
 
             for (int i = 0; i < ph.Length; i++)
             {
@@ -159,6 +160,12 @@ namespace Landero.Parser
                     // nor its text fits; after one used complement, a multiplexing particle may
                     // still be counted.
                     if (!verb.HasParticle(t.Particle.Text) && !verb.HasFormalComplement(t.Text) && (used <= 0 || !(t.Particle is ParticleMarker2)))
+                    {
+                        break;
+                    }
+                    // A particle the verb has already taken belongs to an outer verb
+                    // (「コンソールへ文から…を…へ置換したものを表示する」).
+                    if (!(t.Particle is ParticleMarker2) && !takenParticles.Add(t.Particle.Text))
                     {
                         break;
                     }

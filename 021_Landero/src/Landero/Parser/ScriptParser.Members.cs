@@ -91,7 +91,7 @@ namespace Landero.Parser
         private static readonly Type[] skipTypes = new Type[] { typeof(単位数詞字句) };
 
         /// <summary>
-        /// ブロックを閉じる語 (終わり、もし終わり、繰り返し終わり、監視終わり、分岐終わり) と、分岐の文を始める「分岐」です。
+        /// ブロックを閉じる語 (終わり、もし終わり、繰り返し終わり、監視終わり、分岐終わり) と、分岐の文を始める「分岐」、ファイルを参照する「参照」です。
         /// </summary>
         private static readonly 動詞語[] BlockEndVerbs = new 動詞語[]
         {
@@ -102,6 +102,7 @@ namespace Landero.Parser
             new 予約動詞語(ReservedVerbs.監視終わり, CharacterTables.WatchEndWord, null),
             new 予約動詞語(ReservedVerbs.分岐終わり, Words.分岐終わり, null),
             new 予約動詞語(ReservedVerbs.分岐, Words.分岐, null, CharacterTables.YoutteWord, CharacterTables.AboutWord),
+            new 予約動詞語(ReservedVerbs.参照, Words.参照, null, CharacterTables.WoParticle),
         };
 
         /// <summary>
@@ -131,6 +132,11 @@ namespace Landero.Parser
             this.pendingTypeFixes = new List<PendingTypeEntry>();
             this.unknownTokens = new List<UnknownTokenEntry>();
 
+            // The block words come first: 「参照」 is also a verb of 中間コード, and the first word written wins.
+            foreach (動詞語 verb in BlockEndVerbs)
+            {
+                this.WriteVerbSymbols(registry, verb);
+            }
             foreach (IPNamespace standard in PluginManager.GetStandards())
             {
                 file.References.Add(standard);
@@ -146,10 +152,6 @@ namespace Landero.Parser
                     this.WriteVerbSymbols(registry, verb);
                 }
             }
-            foreach (動詞語 verb in BlockEndVerbs)
-            {
-                this.WriteVerbSymbols(registry, verb);
-            }
 
             this.ParseScript(document);
 
@@ -157,6 +159,8 @@ namespace Landero.Parser
             {
                 LibraryLoader library = this.loadedLibraries.Pop();
                 this.ParseFile(library, plugins);
+                // The referred file's procedures were taken out of the shared registry at its end.
+                this.WriteTypeSymbols(library.File.Global, registry, document);
             }
 
             // The 種類 of the file are known by name in the whole file (「ポチは犬」 in the entry code).
@@ -368,6 +372,20 @@ namespace Landero.Parser
                     if (complement is 形式補語定義)
                     {
                         sa.Add(ComplementTokenFactory.Instance, (complement as 形式補語定義).NamePart);
+                    }
+                    else if (complement is 実補語定義 && (complement as 実補語定義).Particle != null)
+                    {
+                        // A particle a plug-in declares ([助詞("型の")]) is read as a particle; one-letter
+                        // ones (度, 個) and words already known are left as they are.
+                        List<string> names = new List<string>();
+                        (complement as 実補語定義).Particle.AddNamesTo(names);
+                        foreach (string name in names)
+                        {
+                            if (name.Length > 1 && !sa.Contains(name))
+                            {
+                                sa.Add(ParticleRule.Default, name);
+                            }
+                        }
                     }
                 }
             }

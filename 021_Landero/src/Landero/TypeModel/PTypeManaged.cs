@@ -266,6 +266,8 @@ namespace Landero.TypeModel
 			if (ReferenceEquals(ptype, this)) return true;
 			// 基本オブジェクト (its [対応型] is ILanderoValue) and 物 (object) take every value.
 			if (IsVariant(this)) return true;
+			// A script 種類 (its .NET type is ILanderoValue) is taken where the type it inherits is: its object hands over the base's.
+			if (ptype is Landero.Model.Construct) return IsAssignable(((PType)ptype).InheritType);
 			var managed = ptype.ManagedType;
 			return managed != null && correspondType.IsAssignableFrom(managed) && !(ptype is Landero.Model.Construct);
 		}
