@@ -103,7 +103,9 @@ namespace Landero.Designer
             string name;
             if (item is global::System.Windows.Forms.Control)
             {
-                name = ((global::System.Windows.Forms.Control)item).Name;
+                // Mono's Control.Name does not fall back to the site's name as .NET's does.
+                var control = (global::System.Windows.Forms.Control)item;
+                name = control.Site != null ? control.Site.Name : control.Name;
             }
             else if (item is IContainerItem)
             {

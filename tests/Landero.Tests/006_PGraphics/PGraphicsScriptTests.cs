@@ -139,5 +139,17 @@ namespace Landero.Tests.PGraphics
             Assert.Equal(Color.White.ToArgb(), PixelOf("塗.png", 10, 10).ToArgb());
             Assert.Equal(Color.Blue.ToArgb(), PixelOf("塗.png", 20, 50).ToArgb());
         }
+
+        [Fact]
+        public void Turtle_FloodFillTakesAPointAndAColorWrittenInTheCall()
+        {
+            // {50,50} goes to the Point parameter and 「赤」 to the Color one (a text and an array given where .NET values are asked).
+            string output = Run(Square + "カメ1へ{50,50}を「赤」で塗る\n" +
+                "キャンバス1を「塗2.png」へ保存する\n窓を閉じる\nコンソールへ「済」を表示する\n");
+
+            Assert.StartsWith("済", output);
+            Assert.Equal(Color.Red.ToArgb(), PixelOf("塗2.png", 50, 50).ToArgb());
+            Assert.Equal(Color.White.ToArgb(), PixelOf("塗2.png", 10, 10).ToArgb());
+        }
     }
 }

@@ -94,12 +94,12 @@ namespace Landero.Tests.WinControl
             });
         }
 
-        /// <summary>Clicks the shown window (a control is one too) whose text is the given one, near its top left corner.</summary>
-        public void Click(string text)
+        /// <summary>Clicks the shown window (a control is one too) whose text is the given one, near its top left corner or at x, y in it.</summary>
+        public void Click(string text, int x = 5, int y = 5)
         {
             var ids = Xdo("search", "--onlyvisible", "--name", ".").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
             string id = ids.First(i => Xdo("getwindowname", i).Trim() == text);
-            Xdo("mousemove", "--window", id, "5", "5");
+            Xdo("mousemove", "--window", id, x.ToString(), y.ToString());
             Xdo("click", "1");
         }
 

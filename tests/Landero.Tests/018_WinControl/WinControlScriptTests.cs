@@ -174,6 +174,60 @@ namespace Landero.Tests.WinControl
             }
         }
 
+        [Fact]
+        public void WindowType_AScriptTypeInheritingWindowShowsItsButtonAndRunsItsClickProcedure()
+        {
+            using (var desktop = new Desktop(
+                "メイン画面を画面として作る\n" +
+                "画面:初期化する\n" +
+                "画面を表示する\n" +
+                "\n" +
+                "メイン画面とは\n" +
+                "  ウィンドウを継承する\n" +
+                "  初期化する手順\n" +
+                "    ボタン1というボタンを作る\n" +
+                "    ボタン1の内容を「押して」とする\n" +
+                "    ボタン1の位置と大きさを{10,10,120,30}とする\n" +
+                "    自分へボタン1を貼る\n" +
+                "  終わり\n" +
+                "  ボタン1がクリックされた時の手順\n" +
+                "    コンソールへ「押された」を表示して改行する\n" +
+                "    自分を閉じる\n" +
+                "  終わり\n" +
+                "終わり\n"))
+            {
+                desktop.WaitForWindow();
+                Assert.Contains("押して 120x30", desktop.Windows());
+                desktop.Click("押して");
+
+                Assert.Equal("押された", desktop.Finish().Trim());
+            }
+        }
+
+        [Fact]
+        public void Menu_PickingAnItemAddedByTheScriptRunsItsClickProcedure()
+        {
+            using (var desktop = new Desktop(
+                "ウィンドウを窓として作る\n" +
+                "窓の内容を「メニュー画面」とする\n" +
+                "メニューをメニュー1として作る\n" +
+                "窓へメニュー1を貼る\n" +
+                "メニュー1へファイルという項目を追加する\n" +
+                "窓を表示する\n" +
+                "待機する\n" +
+                "\n" +
+                "ファイルがクリックされた時の手順\n" +
+                "  コンソールへ「選ばれた」を表示して改行する\n" +
+                "終わり\n"))
+            {
+                desktop.WaitForWindow();
+                // The menu bar is the top of the window; its one item (text 項目) begins a few points in.
+                desktop.Click("メニュー画面", 30, 12);
+
+                desktop.WaitForOutput("選ばれた");
+            }
+        }
+
         static string[] Lines(string output) => output.Trim().Replace("\r", "").Split('\n');
     }
 }

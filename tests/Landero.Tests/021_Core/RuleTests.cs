@@ -25,6 +25,24 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void ANestedCallLeavesTheOuterVerbItsOwnParticle()
+        {
+            // 置換したもの takes から, を and its へ; コンソールへ stays with 表示.
+            string output = CoreScripts.Run("nested.rdr", out ScriptEngine engine);
+
+            Assert.Equal(new[] { "LxL" }, CoreScripts.Lines(output));
+        }
+
+        [Fact]
+        public void MeasureWordsBindTheNumberBeforeThem()
+        {
+            // 3文字 (a particle the library declares) and 2番目 (the ordinal of an array).
+            string output = CoreScripts.Run("measure.rdr", out ScriptEngine engine);
+
+            Assert.Equal(new[] { "abc", "6" }, CoreScripts.Lines(output));
+        }
+
+        [Fact]
         public void OperatorsKeepWholeNumbersDivideIntoRealsAndJoinText()
         {
             CoreScripts.Run("conversions.rdr", out ScriptEngine engine);

@@ -33,6 +33,24 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void Kind_DeclaredBeforeTheMainCodeWithTheInheritClauseInItsHeaderRuns()
+        {
+            // 「犬とは、動物を継承する」, both 種類 above the statements that use them.
+            string output = CoreScripts.Run("kindfirst.rdr", out ScriptEngine engine);
+
+            Assert.Equal(new[] { "ポチがほえた", "ポチが鳴いた" }, CoreScripts.Lines(output));
+        }
+
+        [Fact]
+        public void Reference_TheProceduresOfAReferredFileBesideTheScriptCanBeCalled()
+        {
+            // 「referred.rdr」を参照する: the file is found beside refer.rdr, whatever the current folder.
+            string output = CoreScripts.Run("refer.rdr", out ScriptEngine engine);
+
+            Assert.Equal(new[] { "こんにちは、太郎" }, CoreScripts.Lines(output));
+        }
+
+        [Fact]
         public void Branch_RunsTheCaseHoldingTheValueElseTheOtherCase()
         {
             string output = CoreScripts.Run("branch.rdr", out ScriptEngine engine);

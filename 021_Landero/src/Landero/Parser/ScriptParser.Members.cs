@@ -174,16 +174,7 @@ namespace Landero.Parser
                     {
                         construct.継承型 = inherited;
                     }
-                    registry.Add(this.GetTypeWrapper(construct), construct.Name);
-                    file.References.AddVerbs(construct);
-                    foreach (手順定義 method in construct.Methods)
-                    {
-                        動詞語 verb;
-                        if (file.References.VerbList.TryGetVerbShort(method, out verb))
-                        {
-                            this.WriteVerbSymbols(registry, verb);
-                        }
-                    }
+                    this.WriteFileConstruct(construct, registry, file);
                 }
             }
             this.WriteTypeSymbols(file.Global, registry, document);
@@ -221,6 +212,14 @@ namespace Landero.Parser
                 if (declaration is ConstructScope2)
                 {
                     this.ParseConstructBody(declaration as ConstructScope2, cursor);
+                    // The body's end took its 種類's (and base 種類') names and verbs out; the statements after it still use them.
+                    foreach (Construct known in document.CurrentFile().Constructs.Values)
+                    {
+                        if (known != global)
+                        {
+                            this.WriteFileConstruct(known, loader.Matcher().KeywordRules(), document.CurrentFile());
+                        }
+                    }
                 }
                 else if (declaration is ProcedureScope)
                 {
@@ -271,6 +270,23 @@ namespace Landero.Parser
             if (entryScope != null)
             {
                 entryScope.UndeclareLocals();
+            }
+        }
+
+        /// <summary>
+        /// ファイルの種類の名前と手順の動詞を、ファイル全体で使えるように登録します。
+        /// </summary>
+        private void WriteFileConstruct(Construct construct, ScopeRegistry registry, LanderoFile file)
+        {
+            registry.Add(this.GetTypeWrapper(construct), construct.Name);
+            file.References.AddVerbs(construct);
+            foreach (手順定義 method in construct.Methods)
+            {
+                動詞語 verb;
+                if (file.References.VerbList.TryGetVerbShort(method, out verb))
+                {
+                    this.WriteVerbSymbols(registry, verb);
+                }
             }
         }
 

@@ -589,6 +589,10 @@ namespace Landero.Parser
                     }
                     else if (cursor.IsKeyword(Keywords.とは) && !IsSingleKeyword(phrases))
                     {
+                        // 「メイン画面とは、ウィンドウを継承する」: the clause after とは is the first
+                        // sentence of the construct (it never advanced here before).
+                        ParseConstruct(cursor, document, phrases, receiveLine);
+                        cursor.TryAdvance();
                         continue;
                     }
                     else if (IsProcedureStart(cursor))
@@ -892,7 +896,7 @@ namespace Landero.Parser
 
                         try
                         {
-                            var sys = LibraryLoader.Load(library_fn, option.CurrentFile().References, option.GetVariableTable());
+                            var sys = LibraryLoader.Load(option.CurrentFile().GetAbstrutePath(library_fn), option.CurrentFile().References, option.GetVariableTable());
                             if (sys != null)
                             {
                                 // The loaded library gets the caller's index name so that later

@@ -159,7 +159,11 @@ namespace Landero.Parser
 					sorc.TryAdvance();
 					if (!IsStatementEnd(sorc.CurrentCursor()))
 					{
-						continue;
+						// 「Xとは、Yを継承する」: the clause was read in pass 1; the body starts on the next line.
+						while (!sorc.IsEnd() && !sorc.IsLineBreak())
+						{
+							sorc.TryAdvance();
+						}
 					}
 					break;
 				}

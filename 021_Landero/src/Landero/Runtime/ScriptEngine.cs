@@ -67,6 +67,7 @@ namespace Landero
             AddService(typeof(DebuggerHostService), null);
             AddService(typeof(EngineService), new EngineService(this));
             AddService(typeof(IPSecurityService), new EngineSecurityService(this));
+            AddService(typeof(ICreatorService), new EngineCreatorService(this));
             AddService(typeof(IRdrResourceService), new Rules.ResourceServiceHost());
         }
 

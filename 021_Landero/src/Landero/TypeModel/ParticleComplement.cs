@@ -251,7 +251,13 @@ namespace Landero.TypeModel
                 PType myValueType = this.ValueType;
                 PType prototypeType = prototype.GetParameterType(this);
 
-                if (prototypeType == null || myValueType == null)
+                if (myValueType == null && prototypeType is PTypeArray && ManagedValueType != null && ManagedValueType.IsArray)
+                {
+                    // A script array goes to a .NET array parameter (object[] ...): the arrays'
+                    // ToManagedValue converts it element by element.
+                    rank++;
+                }
+                else if (prototypeType == null || myValueType == null)
                 {
                     exactlyPerfect = false;
                 }
@@ -268,7 +274,8 @@ namespace Landero.TypeModel
                 else if (myValueType.IsSuperClassOf(prototypeType)
                     || typeof(PTarget).IsAssignableFrom(myValueType.ManagedType)
                     || myValueType.IsPrimitive && prototypeType.IsPrimitive
-                    || (myValueType is PTypeArray) && typeof(Landero.CoreLibrary.配列形).IsAssignableFrom(prototypeType.ManagedType))
+                    || (myValueType is PTypeArray) && typeof(Landero.CoreLibrary.配列形).IsAssignableFrom(prototypeType.ManagedType)
+                    || myValueType.CanConvertFrom(prototypeType))
                 {
                     // These looser conversions still match but rule out a perfect count.
                     exactlyPerfect = false;

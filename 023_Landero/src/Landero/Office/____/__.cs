@@ -147,32 +147,39 @@ public class セル : DisposableObject, ILanderoClass
     /// セルの内部文字列から特定の文字列を検索します。
     /// </summary>
     [自分からAttribute]
-    public Microsoft.Office.Interop.Excel.Range 検索([をAttribute] string キーワード)
+    public セル 検索([をAttribute] string キーワード)
     {
         // Searches forward from the range's start and returns null when nothing matches. The
-        // returned Range is what 次を検索 and 前を検索 expect as their starting point.
-        return MyRange.Find(キーワード, Missing.Value, Missing.Value, Missing.Value, Missing.Value, XlSearchDirection.xlNext, Missing.Value, Missing.Value, Missing.Value);
+        // returned セル is what 次を検索 and 前を検索 expect as their starting point.
+        return 包む(MyRange.Find(キーワード, Missing.Value, Missing.Value, Missing.Value, Missing.Value, XlSearchDirection.xlNext, Missing.Value, Missing.Value, Missing.Value));
     }
     /// <summary>
     /// セルの内部文字列から特定の文字列を検索して、次を返します。
     /// </summary>
     [手順名Attribute(new string[] { "次を", "検索" })]
     [自分でAttribute]
-    public Microsoft.Office.Interop.Excel.Range 次を検索([からAttribute] Microsoft.Office.Interop.Excel.Range セル)
+    public セル 次を検索([からAttribute] セル セル)
     {
         // Continues with the settings of the last Find, and wraps around to the first match after
         // the last one. A caller looping on this must stop when the first match address comes
         // back.
-        return MyRange.FindNext(セル);
+        return 包む(MyRange.FindNext(セル.MyRange));
     }
     /// <summary>
     /// セルの内部文字列から特定の文字列を検索して、前を返します。
     /// </summary>
     [手順名Attribute(new string[] { "前を", "検索" })]
     [自分でAttribute]
-    public Microsoft.Office.Interop.Excel.Range 前を検索([からAttribute] Microsoft.Office.Interop.Excel.Range セル)
+    public セル 前を検索([からAttribute] セル セル)
     {
-        return MyRange.FindPrevious(セル);
+        return 包む(MyRange.FindPrevious(セル.MyRange));
+    }
+    /// <summary>
+    /// 検索で見つかったセル範囲をセルにします。見つからなかった時は null のままです。
+    /// </summary>
+    private セル 包む(Microsoft.Office.Interop.Excel.Range 見つかった範囲)
+    {
+        return 見つかった範囲 == null ? null : new セル(ar, 見つかった範囲);
     }
 
     /// <summary>
