@@ -309,7 +309,7 @@ namespace Landero.Designer
                     if (ploc.CanWrite)
                     {
                         var obj = this.GetPropertyValueOnForm(sourceObject, ploc);
-                        statementBuilder.AddChangeStatement(PhraseOfProperty(item, ploc), ModelBuilder.GetPhrase(obj as IPPrimitiveClass));
+                        statementBuilder.AddChangeStatement(PhraseOfProperty(item, ploc), ModelBuilder.GetPhrase(obj as IPStringConvertable));
                     }
                 }
             }
@@ -516,7 +516,7 @@ namespace Landero.Designer
             // 0は自分
             var itPhrase = this.modelBuilder.NewThis();
 
-            GeneratePropertyOnVariable(builder, itPhrase, pOConstruct, type, form.Name);
+            GeneratePropertyOnVariable(builder, itPhrase, pOConstruct, type, form.Site != null ? form.Site.Name : form.Name);
 
             // 1は独立子供
             builder.IncreaseLevel();

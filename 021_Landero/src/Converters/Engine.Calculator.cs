@@ -83,6 +83,7 @@ namespace Converters
                 return true;
             }
 
+            if (!(receiver is 配列形) && indexes.Length == 1 && indexes[0] is POrdinal && ((POrdinal)indexes[0]).MeasureWord.StartsWith("番")) indexes = new[] { PConverter.CreateValue(new 番目(((POrdinal)indexes[0]).GetIndex<int>())) };
             PType[] indexTypes = PType.GetValueTypes(indexes);
             if (receiver.LanderoType.TryGetIndexerInfo(indexTypes, out IPIndexerInfo indexer))
             {

@@ -1053,6 +1053,7 @@ namespace Converters
             {
                 return false;
             }
+            if (!(receiver is 配列形)) index = new POrdinal(index, ordinal.MeasureWord);
             return EvaluateIndexer(receiver, ordinal, new[] { index }, false, out value);
         }
 

@@ -47,7 +47,12 @@ namespace Landero
 			{
 				return outputType.IsValueType ? Activator.CreateInstance(outputType) : null;
 			}
-			if (outputType.IsInstanceOfType(value)) return value;
+			if (outputType.IsInstanceOfType(value))
+			{
+				// A plug-in object asked for as object gives the .NET object it wraps (a データ表 for DataGridView.DataSource).
+				var plugin = value as PObjectPlugin;
+				return outputType == typeof(object) && plugin != null ? plugin.ManagedObject : value;
+			}
 			object result;
 			var convertable = value as IPConvertable;
 			if (convertable != null && convertable.ToManagedValue(outputType, out result))
@@ -186,6 +191,8 @@ namespace Landero
 		public static bool TryCast(PType ptype, ref ILanderoValue value)
 		{
 			if (ptype == null || value == null || ptype.IsAssignable(value.LanderoType)) return true;
+			// A plug-in's T[] reaches scripts as a 配列 (CreateValue), so a variable typed T[] holds that 配列.
+			if (ptype.ManagedType != null && ptype.ManagedType.IsArray && value is CoreLibrary.配列形) return true;
 			IPConverter converter;
 			ILanderoValue result;
 			if (ptype.ManagedType != null && TypeModel.PluginManager.TryGetConverter(ptype.ManagedType, out converter))

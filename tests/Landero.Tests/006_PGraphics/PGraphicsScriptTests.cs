@@ -141,6 +141,29 @@ namespace Landero.Tests.PGraphics
         }
 
         [Fact]
+        public void ScreenShot_TakesThePixelsOfTheScreenInTheRectangle()
+        {
+            // An X server of its own: no other test's window is on that screen.
+            using (var desktop = new Landero.Tests.WinControl.Desktop(
+                "ウィンドウを窓として作る\n" +
+                "窓の背景色を「赤」とする\n" +
+                "窓を表示する\n" +
+                // The window stands at 44,44 and is 292x273 big on this screen (no window manager).
+                "絵は、スクリーンショットとして{100,100,100,50}を取り込んだもの\n" +
+                "絵を「画面.png」へ保存する\n" +
+                "コンソールへ「済」を表示する\n"))
+            {
+                // The window stays open; the program ends when the test is done.
+                desktop.WaitForOutput("済");
+                using (var bitmap = new Bitmap(Path.Combine(desktop.Folder, "画面.png")))
+                {
+                    Assert.Equal(new Size(100, 50), bitmap.Size);
+                    Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(50, 25).ToArgb());
+                }
+            }
+        }
+
+        [Fact]
         public void Turtle_FloodFillTakesAPointAndAColorWrittenInTheCall()
         {
             // {50,50} goes to the Point parameter and 「赤」 to the Color one (a text and an array given where .NET values are asked).

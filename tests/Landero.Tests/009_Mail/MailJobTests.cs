@@ -31,9 +31,6 @@ namespace Landero.Tests.Mail
 
         static readonly byte[] Sample = MailServer.Sample("sample.eml");
 
-        /// <summary>Why the jobs that take one mail of a tray wait (the plug-in side of each was run from C# against the servers).</summary>
-        const string Ordinal = "Core: 「手紙は、トレイの1番目」 gives parse error 〔502〕, 「トレイのN番目」 #130 (the plug-in indexer this[番目] is not found), and the tray's 一覧 (受信メール[]) can't be held in a variable (#115)";
-
         [Fact]
         public void Send_MailWithJapaneseSubjectBodyAndAttachmentThroughSmtpAuth()
         {
@@ -65,7 +62,7 @@ namespace Landero.Tests.Mail
             Assert.Equal(attachment, file.GetData(0, file.FileSize));
         }
 
-        [Fact(Skip = Ordinal)]
+        [Fact]
         public void Pop3_ReceivesAndReadsAMailAndSavesItsAttachment()
         {
             MailServer.Deliver(Sample);
@@ -86,7 +83,7 @@ namespace Landero.Tests.Mail
             Assert.Equal("添付の中身", System.IO.File.ReadAllText(Path.Combine(MailServer.Folder, "見積.txt")));
         }
 
-        [Fact(Skip = Ordinal)]
+        [Fact]
         public void Pop3_DeletesAMailWhenTheConnectionClosesAfterApop()
         {
             MailServer.Deliver(Sample);
@@ -105,7 +102,7 @@ namespace Landero.Tests.Mail
             Assert.Empty(MailServer.Inbox());
         }
 
-        [Fact(Skip = Ordinal)]
+        [Fact]
         public void Imap_ReceivesAndReadsTheInbox()
         {
             MailServer.Deliver(Sample);
@@ -122,7 +119,7 @@ namespace Landero.Tests.Mail
             Assert.Equal(new[] { "INBOX", "1", "見積書の送付", "これは本文です。", "二行目です。" }, MailServer.Lines(output));
         }
 
-        [Fact(Skip = Ordinal)]
+        [Fact]
         public void Imap_DeletesAMailAfterAuthenticatePlain()
         {
             MailServer.Deliver(Sample);
@@ -164,7 +161,7 @@ namespace Landero.Tests.Mail
             Assert.Empty(Directory.GetDirectories(MailServer.Maildir, ".*"));
         }
 
-        [Fact(Skip = "Core: 「箱から受信トレイをすべて取得したもの」 gives #118 (受信トレイ is read as the 種類, not the 形式補語 of the procedure name), and a plug-in's managed array can't be held in a variable (#115)")]
+        [Fact]
         public void Imap_ListsTheFolders()
         {
             var client = new ImapClient(new BasicImapLogon(MailServer.User, MailServer.Password), MailServer.Host, MailServer.ImapPort);
@@ -174,10 +171,11 @@ namespace Landero.Tests.Mail
 
             string output = MailServer.Run(ImapServer + @"
 一覧は、箱から受信トレイをすべて取得したもの
-コンソールへ一覧の要素数を表示して改行する
+コンソールへ一覧の1番目の名前を表示して改行する
+コンソールへ一覧の2番目の名前を表示して改行する
 ");
 
-            Assert.Equal(new[] { "2" }, MailServer.Lines(output));
+            Assert.Equal(new[] { "INBOX", "資料" }, MailServer.Lines(output).OrderBy(name => name != "INBOX"));
         }
 
         [Fact]

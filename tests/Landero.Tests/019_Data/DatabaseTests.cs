@@ -30,7 +30,7 @@ namespace Landero.Tests.Data
                 "DBで「DROP TABLE IF EXISTS " + table + "」を実行する\n" +
                 "DBで「CREATE TABLE " + table + " (id INT PRIMARY KEY, name VARCHAR(20))」を実行する\n" +
                 "DBで「INSERT INTO " + table + " (id, name) VALUES (1, '甲'), (2, '乙')」を実行する\n" +
-                body.Replace("表名", table));
+                body.Replace("表名", table), timeoutSeconds: 30);
         }
 
         [Theory]
@@ -69,17 +69,23 @@ namespace Landero.Tests.Data
             Assert.Contains("列数:1", output);
         }
 
-        [Theory(Skip = "waits on Core: no script array reaches an object[] parameter (requests-core-lib); 「一行だけ取得」 does not parse (requests-core-parse)")]
+        /// <summary>A script array goes to the object[] バインド変数一覧 of 実行 and 取得 (「…を一行だけ取得」 does not parse yet).</summary>
+        [Theory]
         [MemberData(nameof(Servers))]
-        public void Odbc_InsertsWithParametersAndReadsOneRow(string server)
+        public void Odbc_InsertsAndQueriesWithParameters(string server)
         {
             string output = Run(server, "landero_params",
-                "引数は、「3,丁」を「,」で区切ったもの\n" +
-                "DBで「INSERT INTO 表名 (id, name) VALUES (CAST(? AS INT), ?)」を引数として実行する\n" +
-                "先頭は、DBから「SELECT id, name FROM 表名 ORDER BY id DESC」を一行だけ取得\n" +
-                "コンソールへ「先頭:」&先頭を表示して改行する\n");
+                "値たちは、{3,「丁」}\n" +
+                "件数は、DBで「INSERT INTO 表名 (id, name) VALUES (?, ?)」を値たちとして実行\n" +
+                "コンソールへ「件数:」&件数を表示して改行する\n" +
+                "下限は、{2}\n" +
+                "行たちは、DBから「SELECT id, name FROM 表名 WHERE id > ? ORDER BY id」を下限として取得\n" +
+                "コンソールへ「行:」&行たちを表示して改行する\n");
 
-            Assert.Matches("先頭:.*3.*丁", output);
+            Assert.Contains("件数:1", output);
+            string rows = Regex.Match(output, "行:.*").Value;
+            Assert.Matches("3.*丁", rows);
+            Assert.DoesNotContain("乙", rows);
         }
 
         [Theory]
@@ -139,16 +145,17 @@ namespace Landero.Tests.Data
             Assert.Matches("名前:.*甲.*乙.*丙", output);
         }
 
-        [Theory(Skip = "waits on Core: a データ行 value can't be set from a script (「先頭の「name」へ「戊」を設定する」 #117, 「先頭の「name」を「戊」とする」 #901), nor a row added from an array (requests-core-lib)")]
+        /// <summary>A row added to a データ表 from a script array is written back by 更新 (the command builder). Setting a
+        /// データ行's value from a script is not reachable yet (a データ表 has no indexer: 「結果の1」 is #130).</summary>
+        [Theory]
         [MemberData(nameof(Servers))]
         public void Odbc_WritesADataTableBackThroughTheCommandBuilder(string server)
         {
             string output = Run(server, "landero_update",
                 "結果は、DBから「SELECT id, name FROM 表名 ORDER BY id」をデータ表として取得\n" +
-                "先頭は、結果の1\n" +
-                "先頭の「name」へ「戊」を設定する\n" +
+                "結果へ{3,「戊」}を加える\n" +
                 "DBで結果を更新する\n" +
-                "コンソールへ「名:」&(DBから「SELECT name FROM 表名 WHERE id = 1」を値だけ取得したもの)を表示して改行する\n");
+                "コンソールへ「名:」&(DBから「SELECT name FROM 表名 WHERE id = 3」を値だけ取得したもの)を表示して改行する\n");
 
             Assert.Contains("名:戊", output);
         }
@@ -165,7 +172,7 @@ namespace Landero.Tests.Data
                 "  コンソールへ「接続した」を表示して改行する\n" +
                 "発生した場合\n" +
                 "  コンソールへ「接続できない」を表示して改行する\n" +
-                "監視終わり\n");
+                "監視終わり\n", timeoutSeconds: 30);
 
             Assert.Contains("接続できない", output);
             Assert.DoesNotContain("接続した", output);

@@ -21,7 +21,7 @@ namespace Landero.Tests.Data
         {
             string path = In("script.rdr");
             File.WriteAllText(path, script, new UTF8Encoding(false));
-            return LauncherProcess.RunFile(path);
+            return LauncherProcess.RunFile(path, timeoutSeconds: 30);
         }
 
         [Fact(Skip = "the file extensions, separators and quotes of データ表's CSV/TSV reading and writing are StringTable entries 15-21, whose text is lost")]

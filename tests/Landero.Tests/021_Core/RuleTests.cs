@@ -60,5 +60,32 @@ namespace Landero.Tests.Core
             Assert.Equal("11", CoreScripts.Variable(engine, "全体"));
             Assert.False(engine.RootObject.LanderoType.TryGetField("局所", out _));
         }
+
+        [Fact]
+        public void AOneStepVerbTakesItsWholeOkuriganaInThePastForm()
+        {
+            // 数える -> 数えたもの (not 数えったもの).
+            string output = CoreScripts.Run("ichidan.rdr", out ScriptEngine engine);
+
+            Assert.Equal(new[] { "4" }, CoreScripts.Lines(output));
+        }
+
+        [Fact]
+        public void AFormalComplementWordTheVerbDoesNotTakeIsReadAsTypeAndParticle()
+        {
+            // テキストを is a formal complement of XML's テキストを作成; 作る takes WinControl's 種類 テキスト + を.
+            string output = LauncherProcess.RunFile(CoreScripts.PathOf("typeword.rdr"), null, 30);
+
+            Assert.Contains("abc", output);
+        }
+
+        [Fact]
+        public void ANounProcedureIsCalledInItsのForm()
+        {
+            // 文字列.個数 is a 名詞手順: 文から「o」の個数.
+            string output = CoreScripts.Run("nounproc.rdr", out ScriptEngine engine);
+
+            Assert.Equal(new[] { "4" }, CoreScripts.Lines(output));
+        }
     }
 }

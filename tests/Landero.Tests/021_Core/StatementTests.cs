@@ -65,5 +65,13 @@ namespace Landero.Tests.Core
 
             Assert.Equal(new[] { "ポチがほえた", "タマがほえた", "ポチがごはんに鳴いた" }, CoreScripts.Lines(output));
         }
+
+        [Fact]
+        public void Kind_Itsはじめ手順RunsWhenAnObjectIsMade()
+        {
+            string output = CoreScripts.Run("kindstart.rdr", out ScriptEngine engine);
+
+            Assert.Equal(new[] { "ポチがほえた" }, CoreScripts.Lines(output));
+        }
     }
 }

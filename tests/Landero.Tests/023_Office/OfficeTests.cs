@@ -77,6 +77,23 @@ namespace Landero.Tests.Office
         }
 
         [Fact]
+        public void Excel_AValueIsFoundAndTheNextOneAfterIt()
+        {
+            string script = "エクセルを起動する\n本は、エクセルで「" + Path.Combine(folder, "探.xlsx") + "」を開く\n表は、エクセルの選択シート\n";
+            foreach (var cell in new[] { "A1=りんご", "A2=みかん", "A3=みかん" })
+            {
+                script += "表の選択範囲は、「" + cell.Substring(0, 2) + "」\n升は、エクセルの選択セル\n升の内容は、「" + cell.Substring(3) + "」\n";
+            }
+            script += "範囲は、表の使用範囲\n見つけたは、範囲から「みかん」を検索\nコンソールへ見つけたの内容を表示して改行する\n" +
+                "コンソールへ見つけたの縦を表示して改行する\n次は、範囲で見つけたから次を検索\nコンソールへ次の縦を表示して改行する\n";
+
+            string output = Run(script);
+
+            // 縦 is the cell's top in points: rows are 15 points high, so A2 is at 15 and A3 at 30.
+            Assert.Equal(new[] { "みかん", "15", "30" }, output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Take(3));
+        }
+
+        [Fact]
         public void Word_TextIsWrittenAndAWordReplaced()
         {
             string output = Run("ワードを起動する\n書類は、ワードで「" + Path.Combine(folder, "手紙.docx") + "」を開く\n範囲は、ワードの選択範囲\n" +

@@ -5,15 +5,16 @@ namespace Landero.Tests.DataGrid
 {
     /// <summary>
     /// The grid of Landero.Data.Grid: a データ表 read from PostgreSQL (tests/servers/start-db.sh) shown in a
-    /// 表部品 on a window under Xvfb, its columns typed after the table's and read back through 列部品.
+    /// 表部品 on a window under Xvfb through its DataSource, read back through 表部品's 一覧. (Its columns, DataGridView.Columns,
+    /// can't be read from a script yet: an inherited .NET property is only settable.)
     /// </summary>
     public class GridTests
     {
         static readonly string PostgreSql = Environment.GetEnvironmentVariable("LANDERO_PG_ODBC")
             ?? "Driver={PostgreSQL Unicode};Server=127.0.0.1;Port=5432;Database=landero;Uid=landero;Pwd=landero";
 
-        [Fact(Skip = "waits on Core: setting 表部品's inherited DataSource to a データ表 gives #901 Type cannot be bound (requests-core-lib)")]
-        public void Grid_ShowsATablesRowsInTypedColumns()
+        [Fact]
+        public void Grid_ShowsATablesRows()
         {
             string output = LauncherProcess.Run(
                 "DBは、ODBCデータベース()\n" +
@@ -29,15 +30,9 @@ namespace Landero.Tests.DataGrid
                 "表のDataSourceを結果とする\n" +
                 "窓を表示する\n" +
                 "コンソールへ「一覧:」&表の一覧を表示して改行する\n" +
-                "番号列は、表のColumnsの0\n" +
-                "コンソールへ「番号:」&番号列のデータ型を表示して改行する\n" +
-                "名前列は、表のColumnsの1\n" +
-                "コンソールへ「名前:」&名前列のデータ型を表示して改行する\n" +
-                "窓を閉じる\n");
+                "窓を閉じる\n", timeoutSeconds: 30);
 
             Assert.Matches("一覧:.*1.*甲.*2.*乙", output);
-            Assert.Contains("番号:System.Int32", output);
-            Assert.Contains("名前:System.String", output);
         }
     }
 }

@@ -501,6 +501,20 @@ namespace Landero.CoreLibrary
 			}
 		}
 
+		/// <summary>
+		/// An element for a .NET array. For object[] a value (文字列, 整数 ...) gives its own .NET value (string, int ...), as the
+		/// object[] fallback's ConvertTo(item, null) means; a データベースエンジン's バインド変数一覧 needs them so.
+		/// </summary>
+		static object ElementValue(ILanderoValue pitem, Type elementType)
+		{
+			object value;
+			if (elementType == typeof(object) && pitem is IPValueType && pitem.ToManagedValue(null, out value))
+			{
+				return value;
+			}
+			return PConverter.ToManagedValue((IPConvertable)pitem, elementType);
+		}
+
 		protected void SetValues(Array destArray, Type elementType, int[] dims, int rank)
 		{
 			int dimensionCount = dims.Length;
@@ -514,7 +528,7 @@ namespace Landero.CoreLibrary
 				dims[dimension] = i;
 				if (rank == dimensionCount - 1)
 				{
-					destArray.SetValue(PConverter.ToManagedValue((IPConvertable)pitem, elementType), dims);
+					destArray.SetValue(ElementValue(pitem, elementType), dims);
 				}
 				else
 				{
@@ -525,7 +539,7 @@ namespace Landero.CoreLibrary
 					else
 					{
 						dims[dimension + 1] = 0;
-						destArray.SetValue(PConverter.ToManagedValue((IPConvertable)pitem, elementType), dims);
+						destArray.SetValue(ElementValue(pitem, elementType), dims);
 					}
 				}
 			}

@@ -146,14 +146,16 @@ namespace Landero.Debugger
         #endregion
 
         /// <summary>
-        /// Starts a single-instance message-mode pipe, then waits on a background thread for one
+        /// Starts a single-instance pipe (message mode where the system has it), then waits on a background thread for one
         /// client. Each received command is dispatched to the observer until the client
         /// disconnects.
         /// </summary>
         public void StartServer(string pipeName, ILanderoDebugger observer)
         {
             server = observer;
-            NamedPipeServerStream namedPipe = new NamedPipeServerStream(pipeName, PipeDirection.InOut, 1, PipeTransmissionMode.Message, PipeOptions.Asynchronous);
+            // Unix pipes have no message mode; the length prefix written by WriteString frames each
+            // command on either kind.
+            NamedPipeServerStream namedPipe = new NamedPipeServerStream(pipeName, PipeDirection.InOut, 1, Environment.OSVersion.Platform == PlatformID.Unix ? PipeTransmissionMode.Byte : PipeTransmissionMode.Message, PipeOptions.Asynchronous);
             readThread = new Thread(delegate()
               {
                   try

@@ -541,8 +541,8 @@ namespace Landero.Parser
 
             // 手順名から処理区分を推測
             #region 実装検査
-            // "はじめ" 特殊
-            if (text2 == StringTable.Ew())
+            // "はじめ" 特殊 (its StringTable entry is lost: the plain word of ProcedureKinds.はじめ)
+            if (text2 == Words.はじめ)
             {
                 if (construct is GlobalConstruct)
                 {

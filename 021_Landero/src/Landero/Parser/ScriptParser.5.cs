@@ -872,9 +872,9 @@ namespace Landero.Parser
                         }
                         else
                         {
-                            // When the current verb does not accept this complement, skippable
-                            // tokens are passed over to find one more formal complement.
-                            p.MatchTypes(complementSkipTypes);
+                            // When the current verb does not accept this complement, the words are
+                            // read again as a type or variable (「テキストを」 -> 種類 テキスト + を).
+                            p.MatchTypes(complementRereadTypes);
                             if (p.IsPhraseType(PhraseTypes.形式補語字句))
                             {
                                 phrases.Push(p.CurrentToken());

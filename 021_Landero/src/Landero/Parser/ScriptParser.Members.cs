@@ -88,6 +88,7 @@ namespace Landero.Parser
         private static readonly Type[] phraseStopTypes = new Type[] { typeof(設定項目名字句), typeof(フィールド名字句), typeof(メンバ名字句), typeof(変数字句), typeof(イベント手順名字句), typeof(形式補語字句) };
         private static readonly Type[] memberStopTypes = new Type[] { typeof(設定項目名字句), typeof(変数字句), typeof(イベント手順名字句) };
         private static readonly Type[] complementSkipTypes = new Type[] { typeof(形式補語字句) };
+        private static readonly Type[] complementRereadTypes = new Type[] { typeof(種類字句), typeof(変数字句) };
         private static readonly Type[] skipTypes = new Type[] { typeof(単位数詞字句) };
 
         /// <summary>
@@ -363,6 +364,11 @@ namespace Landero.Parser
             if (verb.IsMatch(ReservedVerbs.繰り返す) || verb.IsMatch(ReservedVerbs.それぞれ繰り返す))
             {
                 sa.Add(new AttendantVerbRule(verb), verb.FullName);
+            }
+            else if (verb.Overloads.IsNounForm)
+            {
+                // A noun procedure (平方根, 個数) is called in the の form: ParseNounProcedure takes its 名詞手順名字句.
+                sa.Add(new NounProcedureTokenFactory(verb), verb.FullName);
             }
             else
             {

@@ -219,7 +219,7 @@ namespace Landero.TypeModel
         /// Builds the te-form from fullName. The offset is the number of characters fullName adds
         /// to shortName, so an offset of 1 means a single kana ending on the stem. For example,
         /// with fullName "取る" and shortName "取", the offset is 1, giving "取って"; with "食べる" and
-        /// "食べ", the offset is 1 as well, giving "食べって".
+        /// "食", the offset is 2, giving "食べて".
         /// </summary>
         internal string TermName
         {

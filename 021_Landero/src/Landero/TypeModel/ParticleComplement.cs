@@ -254,8 +254,19 @@ namespace Landero.TypeModel
                 if (myValueType == null && prototypeType is PTypeArray && ManagedValueType != null && ManagedValueType.IsArray)
                 {
                     // A script array goes to a .NET array parameter (object[] ...): the arrays'
-                    // ToManagedValue converts it element by element.
-                    rank++;
+                    // ToManagedValue converts it element by element. It ranks as assignable where
+                    // its elements fit the parameter's element type (any do for object[]).
+                    Type elementType = ManagedValueType.GetElementType();
+                    PType parameterElement = PluginManager.ConvertType(elementType);
+                    PType argumentElement = PTypeArray.GetElementType(prototypeType);
+                    if (elementType == typeof(object) || parameterElement != null && argumentElement != null && parameterElement.IsAssignable(argumentElement))
+                    {
+                        rank++;
+                    }
+                    else
+                    {
+                        exactlyPerfect = false;
+                    }
                 }
                 else if (prototypeType == null || myValueType == null)
                 {
