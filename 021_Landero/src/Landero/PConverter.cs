@@ -74,7 +74,7 @@ namespace Landero
 			}
 			if (outputType.IsEnum && value is string)
 			{
-				return EnumFromString(outputType, (string)value);
+				return Enum.ToObject(outputType, EnumFromString(GetEnumType(outputType), (string)value));
 			}
 			if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(outputType))
 			{

@@ -151,7 +151,7 @@ namespace Landero.Tests.PGraphics
                 // The window stands at 44,44 and is 292x273 big on this screen (no window manager).
                 "絵は、スクリーンショットとして{100,100,100,50}を取り込んだもの\n" +
                 "絵を「画面.png」へ保存する\n" +
-                "コンソールへ「済」を表示する\n"))
+                "コンソールへ「済」を表示して改行する\n"))
             {
                 // The window stays open; the program ends when the test is done.
                 desktop.WaitForOutput("済");

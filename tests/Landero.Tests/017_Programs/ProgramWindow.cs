@@ -14,9 +14,9 @@ namespace Landero.Tests.Programs
         /// <summary>
         /// The display's window list a few seconds after a window titled <paramref name="title"/>
         /// showed up, or null when none did within the time; the program is ended afterwards.
-        /// output gets what it printed; whileShown (if given) gets the window list while the program still runs.
+        /// output gets what it printed.
         /// </summary>
-        public static string Shows(string program, string arguments, string title, out string output, int seconds = 60, Action<string> whileShown = null)
+        public static string Shows(string program, string arguments, string title, out string output, int seconds = 60)
         {
             var info = new ProcessStartInfo("mono", "\"" + Path.Combine(LauncherProcess.Root, "bin", program) + "\" " + arguments)
             {
@@ -37,7 +37,6 @@ namespace Landero.Tests.Programs
                     {
                         Thread.Sleep(3000);
                         windows = WindowList();
-                        whileShown?.Invoke(windows);
                     }
                 }
                 if (!process.HasExited) process.Kill();

@@ -78,14 +78,5 @@ namespace Landero.Tests.Core
 
             Assert.Contains("abc", output);
         }
-
-        [Fact]
-        public void ANounProcedureIsCalledInItsのForm()
-        {
-            // 文字列.個数 is a 名詞手順: 文から「o」の個数.
-            string output = CoreScripts.Run("nounproc.rdr", out ScriptEngine engine);
-
-            Assert.Equal(new[] { "4" }, CoreScripts.Lines(output));
-        }
     }
 }

@@ -22,7 +22,7 @@ namespace Landero.Tests.Office
         {
             string path = Path.Combine(folder, "script.rdr");
             File.WriteAllText(path, script);
-            return LauncherProcess.RunFile(path);
+            return LauncherProcess.RunFile(path, timeoutSeconds: 30);
         }
 
         [Fact]

@@ -365,11 +365,6 @@ namespace Landero.Parser
             {
                 sa.Add(new AttendantVerbRule(verb), verb.FullName);
             }
-            else if (verb.Overloads.IsNounForm)
-            {
-                // A noun procedure (平方根, 個数) is called in the の form: ParseNounProcedure takes its 名詞手順名字句.
-                sa.Add(new NounProcedureTokenFactory(verb), verb.FullName);
-            }
             else
             {
                 sa.Add(new VerbRule(verb), verb.FullName);
