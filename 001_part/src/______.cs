@@ -183,6 +183,40 @@ static メイン画面()
 {
 メイン種類.MakeBinder();
 }
+
+public メイン画面()
+{
+_scope = new Landero.ConstructScopeIL(@"アナログ時計",広域種類.binder,this);
+// Controls first: the dial is built on キャンバス1, which 初期化する makes.
+初期化する();
+// 子キャンバス4 is the dial's centre (placed by キャンバス1の大きさが変化した時). Each hand stands on a
+// child canvas of size 0 at that centre, so the 角度 set in 描画する時 turns the hand about the centre;
+// 角度 0 points to 12.
+子キャンバス4 = キャンバス1.子キャンバスを作る();
+円盤 = ((Landero.PGraphics.子キャンバス)子キャンバス4).円を描く();
+広域種類.binder.SetValue(円盤, "位置と大きさ", new Landero.CoreLibrary.配列(new object[]{-120, -120, 240, 240}));
+子キャンバス3 = ((Landero.PGraphics.子キャンバス)子キャンバス4).子キャンバスを作る();
+時針図形 = ((Landero.PGraphics.子キャンバス)子キャンバス3).線を描く();
+広域種類.binder.SetValue(時針図形, "終点", new Landero.CoreLibrary.配列(new object[]{0, -65}));
+子キャンバス2 = ((Landero.PGraphics.子キャンバス)子キャンバス4).子キャンバスを作る();
+分針図形 = ((Landero.PGraphics.子キャンバス)子キャンバス2).線を描く();
+広域種類.binder.SetValue(分針図形, "終点", new Landero.CoreLibrary.配列(new object[]{0, -95}));
+子キャンバス1 = ((Landero.PGraphics.子キャンバス)子キャンバス4).子キャンバスを作る();
+秒針図形 = ((Landero.PGraphics.子キャンバス)子キャンバス1).線を描く();
+広域種類.binder.SetValue(秒針図形, "終点", new Landero.CoreLibrary.配列(new object[]{0, -110}));
+// Places the dial now: キャンバス1's events are bound only once this constructor has finished.
+キャンバス1の大きさが変化した時(キャンバス1, EventArgs.Empty);
+{
+var タイマー１変数 = new Landero.PVariableNameIL<Landero.CoreLibrary.タイマー>(_scope, "タイマー１", タイマー１);
+Landero.PConverter.CastTo<Landero.CoreLibrary.タイマー>(作る(タイマー１変数, _scope.CreatePTypeName<Landero.CoreLibrary.タイマー>(null)));
+タイマー１ = タイマー１変数.Value;
+}
+// Every second the hands are set from the clock time and the canvas repainted (描画する時 also runs
+// on each paint of the window, its own 描画する).
+タイマー１.時間になった += 描画する時;
+タイマー１.間隔 = 1000;
+タイマー１.開始();
+}
 }
 internal class ParticleFields
 {

@@ -390,7 +390,7 @@ namespace Landero.Designer
         internal void Reset()
         {
             sb.Remove(0, sb.Length);
-            AppendText(@"{\rtf1\fbidis\ansi\ansicpg" + encoder.WindowsCodePage + @"\deff0\deflang1024");
+            AppendText(@"{\rtf1\fbidis\ansi\ansicpg" + encoder.CodePage + @"\deff0\deflang1024");
             addwhitespace = true;
             closed = false;
         }

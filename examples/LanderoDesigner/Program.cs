@@ -21,7 +21,10 @@ namespace LanderoDesigner
             string path = Path.GetFullPath(args[0]);
             var file = new ScriptParser().ParseFrom(path);
             var form = new Form { Text = "Landero - " + Path.GetFileName(path), Width = 1100, Height = 650 };
-            var editor = new CodeEditBox { Dock = DockStyle.Left, Width = 420, Text = File.ReadAllText(path) };
+            var editor = new CodeEditBox { Dock = DockStyle.Left, Width = 420 };
+            var code = new RTFCodeBuilder(editor.Font, editor.ForeColor);
+            new ScriptCodeWriter().Write(file, File.ReadAllText(path), code);
+            editor.Rtf = code.ToString();
             var properties = new PropertyParts { Dock = DockStyle.Right, Width = 240 };
             var designer = new WindowDesigner { Dock = DockStyle.Fill };
             form.Controls.Add(designer);

@@ -30,6 +30,12 @@ namespace Converters
                 value = receiverType.GetPropertyValue(receiver, property, this);
                 return true;
             }
+            // ... or a property of its .NET type that no script type lists (DataTable.Columns of a データ表), as SetMemberValue sets it.
+            if (memberPhrase is 未知語字句 && receiverType is PTypeManaged
+                && ((PTypeManaged)receiverType).TryGetMemberValue(receiver, memberPhrase.ActualText, this, out value))
+            {
+                return true;
+            }
 
             IPhrase[] indexPhrases;
             if (memberPhrase is カンマ列挙句)

@@ -681,7 +681,13 @@ namespace Converters
                         string memberName = access.MemberPhrase.ActualText;
                         if (!receiver.LanderoType.TryGetAttributeMember(memberName, out IPMemberInfo member))
                         {
-                            // This is reached only when a member that the parser resolved is
+                            // A .NET object's member the type does not list is an index of its .NET indexer
+                            // (「行の「名前」を「乙」とする」 on a データ行, a DataRow).
+                            if (receiver.LanderoType is PTypeManaged)
+                            {
+                                return AssignIndexer(receiver, access, access.ReceiverPhrase, access.MemberPhrase, value, false);
+                            }
+                            // Otherwise this is reached only when a member that the parser resolved is
                             // missing at run time.
                             throw new InvalidOperationException();
                         }
@@ -1090,7 +1096,7 @@ namespace Converters
         internal bool EvaluateCreateObject(CreateObjectExpression creation, out ILanderoValue value)
         {
             PType type = creation.GetPType();
-            if (type == null)
+            if (type == null || creation.CallExpr != null)
             {
                 if (creation.CallExpr != null)
                 {

@@ -262,7 +262,7 @@ namespace Converters
                 return false;
             }
             bool bound;
-            if (call is StaticCallExpression)
+            if (call is StaticCallExpression || call is DynamicCallExpression && call.MethodInfo != null)
             {
                 bound = invocation.ResolveReceiver(call.MethodInfo);
                 if (bound)

@@ -15,7 +15,7 @@ namespace Converters {
 		/// their names are registered for it.
 		/// </summary>
 		public override bool IsDeclared (IPMemberInfo member) {
-			if (TargetType != null && member.DeclaringType != null && member.DeclaringType.IsInherit(TargetType)) {
+			if (TargetType != null && member.DeclaringType != null && TargetType.IsInherit(member.DeclaringType)) {
 				return true;
 			}
 			return base.IsDeclared(member);

@@ -573,6 +573,12 @@ namespace Converters
 			// BuildExternalArguments; an optional one gets its declared default.
 			if( !TryGetPhrase(particle, out phrase) )
 			{
+				// A receiver the call left out is the one ResolveReceiver found; it is not read again.
+				if( complement is IReceiverComplement && receiver != null )
+				{
+					value = PConverter.ToManagedValue(receiver, complement.ManagedValueType ?? WKTypes.Object);
+					return true;
+				}
 				if( complement.IsEssential )
 				{
 					throw new LanderoException( Resources.StringTable.GetString343() + this.prototypeExpression.動詞字句.ActualText + Resources.StringTable.RuntimeArgEssential2() + particle?.ToString() + Resources.StringTable.RuntimeArgEssential3());
@@ -955,7 +961,16 @@ namespace Converters
 			   && complement is SelfAttributiveIndicatorComplement
 			   && phrase is ObjectAccessPhrase)
 			{
-				return (phrase as ObjectAccessPhrase).ReceiverPhrase.GetPType();
+				IPhrase receiverPhrase = (phrase as ObjectAccessPhrase).ReceiverPhrase;
+				PType staticType = receiverPhrase.GetPType();
+				// A variable typed only at run time (given a データ行) is told by its value, as the other complements are.
+				ILanderoValue receiverValue;
+				if((staticType == null || PType.IsIndefinite(staticType)) && receiverPhrase is 変数字句
+				   && this.Scope.ReadVariable((receiverPhrase as 変数字句).Variable, out receiverValue) && receiverValue != null)
+				{
+					return receiverValue.LanderoType;
+				}
+				return staticType;
 			}
 			ILanderoValue value;
 			if(this.GetComplement(complement, out value))

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 
 using App.Delegates;
@@ -21,12 +22,24 @@ namespace Landero
         readonly RdrCallSite callSite;
         readonly ILanderoClass myObject;
 
+        /// <summary>
+        /// The objects made into variables while the binder makes this object (its constructor, which
+        /// runs 初期化する, has not finished), by variable name: their events are bound once it has,
+        /// so that an event the making raises (a size set in 初期化する) runs no procedure before the
+        /// variables it uses are set. Null when this object is not being made (or is made).
+        /// </summary>
+        List<KeyValuePair<string, ILanderoClass>> madeWhileConstructing;
+
         public ConstructScopeIL(string ns, RdrCallSite callSite, ILanderoClass myObject)
         {
             this.ns = ns;
             this.callSite = callSite;
             this.myObject = myObject;
             BindEvents(myObject, null);
+            if (callSite.AddConstructing(this))
+            {
+                madeWhileConstructing = new List<KeyValuePair<string, ILanderoClass>>();
+            }
         }
 
         /// <summary>The binder of the program.</summary>
@@ -55,11 +68,30 @@ namespace Landero
 
         /// <summary>
         /// An object was made into one of this object's variables: binds the event procedures named
-        /// after that variable to its events.
+        /// after that variable to its events (once this object is made, see madeWhileConstructing).
         /// </summary>
         public void AfterCreateObject(PVariableNameIL variable, ILanderoClass created)
         {
+            if (madeWhileConstructing != null)
+            {
+                madeWhileConstructing.Add(new KeyValuePair<string, ILanderoClass>(variable.Name, created));
+                return;
+            }
             BindEvents(created, variable.Name);
+        }
+
+        /// <summary>
+        /// The binder has made this object: binds the events of the objects made into its variables
+        /// meanwhile; later ones are bound as they are made.
+        /// </summary>
+        internal void EndConstructing()
+        {
+            List<KeyValuePair<string, ILanderoClass>> made = madeWhileConstructing;
+            madeWhileConstructing = null;
+            foreach (KeyValuePair<string, ILanderoClass> pair in made)
+            {
+                BindEvents(pair.Value, pair.Key);
+            }
         }
 
         private void BindEvents(object target, string variableName)

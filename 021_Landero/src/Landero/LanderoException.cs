@@ -3,7 +3,7 @@ using System;
 namespace Landero
 {
 	/// <summary>
-	/// プロデルの実行時エラーを表す例外です。
+	/// スクリプトの実行時エラーを表す例外です。
 	/// エラー番号で作られた例外は、報告するときにエンジンが番号と引数からメッセージを組み立てます。
 	/// </summary>
 	public class LanderoException : ApplicationException

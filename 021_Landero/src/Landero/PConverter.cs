@@ -5,12 +5,12 @@ using Landero.TypeModel;
 namespace Landero
 {
 	/// <summary>
-	/// プロデルの値と .NET の値を相互に変換します。型ごとの変換は、プラグインの [変換器] が登録した変換器に任せます。
+	/// スクリプトの値と .NET の値を相互に変換します。型ごとの変換は、プラグインの [変換器] が登録した変換器に任せます。
 	/// </summary>
 	public static class PConverter
 	{
 		/// <summary>
-		/// .NET の値からプロデルの値を作ります。プロデルの値ならそのまま、変換器があれば変換器で、プラグインのクラスなら包んで返します。
+		/// .NET の値からスクリプトの値を作ります。スクリプトの値ならそのまま、変換器があれば変換器で、プラグインのクラスなら包んで返します。
 		/// </summary>
 		public static ILanderoValue CreateValue(object value)
 		{
@@ -23,16 +23,19 @@ namespace Landero
 				var created = converter.CreatePValue(value);
 				if (created != null) return created;
 			}
-			return PObjectPlugin.CreateFrom(value as ILanderoClass);
+			// A .NET object that is no script class is held as it is (a DataGridViewColumn of a column collection); its type is the
+			// plug-in type of its nearest .NET base, if any ([対応型], e.g. 列部品).
+			var plugin = value as ILanderoClass;
+			return plugin != null ? PObjectPlugin.CreateFrom(plugin) : new PObjectManaged(value);
 		}
 
-		/// <summary>.NET の値からプロデルの値を作ります。</summary>
+		/// <summary>.NET の値からスクリプトの値を作ります。</summary>
 		public static ILanderoValue ToLanderoValue(object value)
 		{
 			return CreateValue(value);
 		}
 
-		/// <summary>.NET の値からプロデルの値を作ります。</summary>
+		/// <summary>.NET の値からスクリプトの値を作ります。</summary>
 		public static ILanderoValue ToPValue(object value)
 		{
 			return CreateValue(value);
@@ -49,8 +52,15 @@ namespace Landero
 			}
 			if (outputType.IsInstanceOfType(value))
 			{
-				// A plug-in object asked for as object gives the .NET object it wraps (a データ表 for DataGridView.DataSource).
-				var plugin = value as PObjectPlugin;
+				// A plug-in or .NET object asked for as object gives the .NET object it wraps (a データ表 for DataGridView.DataSource),
+				// a text or a number its .NET value (a string for a session value, a double for 整える's format).
+				var plugin = value is PObjectPlugin || value is PObjectManaged ? (IPObject)value : null;
+				object managed;
+				if (outputType == typeof(object) && (value is CoreLibrary.文字列 || value is CoreLibrary.数値)
+					&& ((IPConvertable)value).ToManagedValue(null, out managed))
+				{
+					return managed;
+				}
 				return outputType == typeof(object) && plugin != null ? plugin.ManagedObject : value;
 			}
 			object result;
@@ -126,7 +136,7 @@ namespace Landero
 		}
 
 		/// <summary>
-		/// 値を指定した型として取り出します。プロデルの値の型を求められたら、先にプロデルの値にしてから変換します。
+		/// 値を指定した型として取り出します。スクリプトの値の型を求められたら、先にスクリプトの値にしてから変換します。
 		/// </summary>
 		public static object CastTo(object value, Type outputType)
 		{
@@ -186,7 +196,7 @@ namespace Landero
 		}
 
 		/// <summary>
-		/// 種類を指定してプロデルの値を変換します。変換できなければ false で、値はそのままです。
+		/// 種類を指定してスクリプトの値を変換します。変換できなければ false で、値はそのままです。
 		/// </summary>
 		public static bool TryCast(PType ptype, ref ILanderoValue value)
 		{

@@ -21,6 +21,12 @@ namespace Landero
         /// </summary>
         string programNamespace;
 
+        /// <summary>
+        /// The scopes of the program's objects made by the innermost running Construct; null when
+        /// no object is being made.
+        /// </summary>
+        List<ConstructScopeIL> constructing;
+
         /// <summary>The language revision the program was compiled for.</summary>
         public int IreRevision { get; set; }
 
@@ -100,6 +106,44 @@ namespace Landero
                 dic[type] = value;
             }
             return (T)value;
+        }
+
+        /// <summary>
+        /// Makes an object with create; each object of the program made meanwhile (its constructor
+        /// with 初期化する has then finished) binds the events of the objects its variables got.
+        /// </summary>
+        T Construct<T>(Func<T> create)
+        {
+            List<ConstructScopeIL> outer = constructing;
+            List<ConstructScopeIL> made = constructing = new List<ConstructScopeIL>();
+            T value;
+            try
+            {
+                value = create();
+            }
+            finally
+            {
+                constructing = outer;
+            }
+            foreach (ConstructScopeIL scope in made)
+            {
+                scope.EndConstructing();
+            }
+            return value;
+        }
+
+        /// <summary>
+        /// A scope made now belongs to an object Construct is making: true, and it waits for
+        /// EndConstructing; false when no object is being made.
+        /// </summary>
+        internal bool AddConstructing(ConstructScopeIL scope)
+        {
+            if (constructing == null)
+            {
+                return false;
+            }
+            constructing.Add(scope);
+            return true;
         }
 
         /// <summary>

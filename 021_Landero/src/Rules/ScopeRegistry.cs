@@ -40,6 +40,12 @@ namespace Rules
         /// </summary>
         public void Add(IPhraseResolver value, string key)
         {
+            // A variable shadows a word of the same name that a plug-in registered (データセット's 名詞手順 一覧).
+            if (value is VariableTokenFactory)
+            {
+                _XTreeManager.RegisterFirst(key, value);
+                return;
+            }
             _XTreeManager.Register(key, value);
         }
         /// <summary>
@@ -167,11 +173,12 @@ namespace Rules
                 _XTreeManager.Remove(key);
         }
         /// <summary>
-        /// The type parameter is not checked here; the key is removed whatever is stored under it.
+        /// Only the entries of type T go; a verb or variable registered under the same word stays
+        /// (the event 閉じる of a window, removed after 「窓の…」, left the verb 閉じる unknown).
         /// </summary>
         internal void RemoveTyped<T>(string key)
         {
-            _XTreeManager.Remove(key);
+            _XTreeManager.Remove(key, value => value is T);
         }
         internal void RemoveAll(string[] keys)
         {

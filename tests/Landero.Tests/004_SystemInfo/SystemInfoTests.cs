@@ -23,7 +23,7 @@ namespace Landero.Tests.SystemInfo
         {
             string path = Path.Combine(folder, "script.rdr");
             File.WriteAllText(path, script);
-            return LauncherProcess.RunFile(path, environment);
+            return LauncherProcess.RunFile(path, environment, 30);
         }
 
         [Fact]

@@ -21,7 +21,7 @@ namespace Landero.Tests.PGraphics
         {
             string path = Path.Combine(folder, "script.rdr");
             File.WriteAllText(path, script);
-            return LauncherProcess.RunFile(path);
+            return LauncherProcess.RunFile(path, null, 30);
         }
 
         Color PixelOf(string name, int x, int y)
@@ -37,6 +37,7 @@ namespace Landero.Tests.PGraphics
         [InlineData("グレイスケール化", 85, 85, 85)]     // the mean of the channels
         [InlineData("ソラリゼーション", 145, 0, 0)]       // a channel at or above 128 becomes 400 - v
         [InlineData("エンボス加工", 128, 128, 128)]       // a flat picture has no edges
+        [InlineData("セピア化", 106, 76, 46)]            // luma 76, +30 red, -30 blue
         public void Effect_ChangesARedPictureByItsRule(string effect, int red, int green, int blue)
         {
             using (var picture = new Bitmap(4, 4))
@@ -49,6 +50,64 @@ namespace Landero.Tests.PGraphics
 
             Assert.StartsWith("済", output);
             Assert.Equal(Color.FromArgb(255, red, green, blue).ToArgb(), PixelOf("結果.png", 2, 2).ToArgb());
+        }
+
+        /// <summary>A 4x4 picture, black in its left half and 200,100,50 in its right half.</summary>
+        void SaveHalfPicture(string name)
+        {
+            using (var picture = new Bitmap(4, 4))
+            {
+                using (var g = Graphics.FromImage(picture))
+                {
+                    g.Clear(Color.FromArgb(200, 100, 50));
+                    g.FillRectangle(Brushes.Black, 0, 0, 2, 4);
+                }
+                picture.Save(Path.Combine(folder, name));
+            }
+        }
+
+        [Theory]
+        [InlineData("鮮明化した", 233, 116, 58)]          // 17 x itself less its neighbours, over the weights (12 at the border)
+        [InlineData("3だけモザイクをかけた", 66, 33, 16)]  // the mean of the 3x3 block from 0,0
+        [InlineData("1だけぼかした", 100, 50, 25)]         // the mean of itself and its left neighbour (row 0 has no upper one)
+        public void NeighbourhoodEffect_MixesTheColorsAtTheBoundaryAndKeepsAFlatCorner(string effect, int red, int green, int blue)
+        {
+            SaveHalfPicture("半.png");
+
+            string output = Run("絵は、画像効果として「半.png」を" + effect + "もの\n絵を「結果.png」へ保存する\nコンソールへ「済」を表示する\n");
+
+            Assert.StartsWith("済", output);
+            Assert.Equal(Color.FromArgb(255, red, green, blue).ToArgb(), PixelOf("結果.png", 2, 0).ToArgb());
+            Assert.Equal(Color.FromArgb(255, 200, 100, 50).ToArgb(), PixelOf("結果.png", 3, 0).ToArgb());
+        }
+
+        [Theory]
+        [InlineData("RGBフィルタ", "赤を-100", "青を100", 0, 0, 100, 100, 100, 150)]    // added, then cut to 0..255
+        [InlineData("HLSフィルタ", "色相を-90", "輝度を0.1", 26, 26, 26, 192, 88, 213)]  // hue 20 turns to 290, lightness 0.49 to 0.59
+        public void FilterObject_ShiftsEachPixelBySettings(string filter, string setting1, string setting2,
+            int leftRed, int leftGreen, int leftBlue, int rightRed, int rightGreen, int rightBlue)
+        {
+            SaveHalfPicture("半.png");
+
+            string output = Run(filter + "をフィルタ1として作る\nフィルタ1の" + setting1 + "とする\nフィルタ1の" + setting2 + "とする\n" +
+                "絵は、フィルタ1を「半.png」へ適用したもの\n絵を「結果.png」へ保存する\nコンソールへ「済」を表示する\n");
+
+            Assert.StartsWith("済", output);
+            Assert.Equal(Color.FromArgb(255, leftRed, leftGreen, leftBlue).ToArgb(), PixelOf("結果.png", 0, 0).ToArgb());
+            Assert.Equal(Color.FromArgb(255, rightRed, rightGreen, rightBlue).ToArgb(), PixelOf("結果.png", 3, 0).ToArgb());
+        }
+
+        [Theory]
+        [InlineData("絵は、画像効果として「半.png」を1だけモザイクをかけたもの")]   // a block needs at least 2 pixels
+        [InlineData("HLSフィルタをフィルタ1として作る\n  フィルタ1の輝度を2とする")]  // lightness shifts by -1..1
+        public void Effect_RejectsASettingOutOfRange(string statement)
+        {
+            SaveHalfPicture("半.png");
+
+            string output = Run("例外監視\n  " + statement + "\n  コンソールへ「通った」を表示する\n" +
+                "発生した場合\n  コンソールへ「範囲外」を表示する\n監視終わり\n");
+
+            Assert.StartsWith("範囲外", output);
         }
 
         [Theory]

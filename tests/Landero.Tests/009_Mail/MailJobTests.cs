@@ -54,12 +54,55 @@ namespace Landero.Tests.Mail
 ", MailServer.Beside("議事録.txt", attachment));
 
             Assert.Contains("送信しました", output);
-            var mail = new MailReader(new MemoryStream(Assert.Single(MailServer.Inbox())), false);
+            var raw = Assert.Single(MailServer.Inbox());
+            Assert.Contains("with ESMTPA (LOGIN)", Encoding.ASCII.GetString(raw));
+            var mail = new MailReader(new MemoryStream(raw), false);
             Assert.Equal("会議の議事録", mail.HeaderCollection["Subject"]);
             Assert.Equal("本日の議事録を送ります。", mail.MainText.TrimEnd());
             var file = Assert.Single(mail.FileCollection.Cast<DRADETEC.Reader.File>());
             Assert.Equal("議事録.txt", file.FileName);
             Assert.Equal(attachment, file.GetData(0, file.FileSize));
+        }
+
+        const string SmtpWithAccount = @"
+鯖は送信サーバ
+鯖のサーバ名を「{host}」とする
+鯖のポート番号を{smtp}とする
+鯖の送信者名を「{address}」とする
+鯖のユーザ名を「{user}」とする
+鯖のパスワードを「{password}」とする
+手紙は送信メール
+手紙の宛先を{「{address}」}とする
+手紙の件名を「認証」とする
+";
+
+        [Fact]
+        public void Send_WithAnAccountButNoAuthSettingTakesCramMd5WhenTheServerOffersIt()
+        {
+            string output = MailServer.Run(SmtpWithAccount + @"
+鯖へ手紙を送信する
+コンソールへ「送信しました」を表示して改行する
+");
+
+            Assert.Contains("送信しました", output);
+            Assert.Contains("with ESMTPA (CRAM-MD5)", Encoding.ASCII.GetString(Assert.Single(MailServer.Inbox())));
+        }
+
+        [Fact]
+        public void Send_WithAWrongPasswordIsAnErrorTheScriptCatches()
+        {
+            string output = MailServer.Run(SmtpWithAccount.Replace("「{password}」", "「wrong」") + @"
+例外監視
+  鯖へ手紙を送信する
+  コンソールへ「続き」を表示して改行する
+発生した場合
+  コンソールへ「送信できません」を表示して改行する
+監視終わり
+");
+
+            Assert.Contains("送信できません", output);
+            Assert.DoesNotContain("続き", output);
+            Assert.Empty(MailServer.Inbox());
         }
 
         [Fact]
@@ -161,7 +204,7 @@ namespace Landero.Tests.Mail
             Assert.Empty(Directory.GetDirectories(MailServer.Maildir, ".*"));
         }
 
-        [Fact(Skip = "Core: under the Launcher 「箱から受信トレイをすべて取得したもの」 still fails (caught by 例外監視), though the same script runs with ScriptParser+ScriptEngine alone and prints INBOX and 資料")]
+        [Fact]
         public void Imap_ListsTheFolders()
         {
             var client = new ImapClient(new BasicImapLogon(MailServer.User, MailServer.Password), MailServer.Host, MailServer.ImapPort);

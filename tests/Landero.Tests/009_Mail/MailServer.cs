@@ -47,7 +47,7 @@ namespace Landero.Tests.Mail
             foreach (var file in files) File.WriteAllBytes(Path.Combine(folder, file.Key), file.Value);
             var path = Path.Combine(folder, "script.rdr");
             File.WriteAllText(path, Fill(script), new UTF8Encoding(false));
-            return LauncherProcess.RunFile(path, null, 120);
+            return LauncherProcess.RunFile(path, null, 30);
         }
 
         /// <summary>A file to put beside the script.</summary>

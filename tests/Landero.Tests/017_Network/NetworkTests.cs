@@ -59,5 +59,31 @@ namespace Landero.Tests.Network
 
             Assert.Equal(new[] { Dns.GetHostEntry("localhost").AddressList[0].ToString() }, lines);
         }
+
+        /// <summary>
+        /// The address comes back in the form the code gives: its format string is a lost entry of
+        /// Landero.Network's StringTable. An address no interface or neighbour holds gives nothing.
+        /// </summary>
+        [Fact]
+        public void Script_ReadsTheMacAddressOfALocalAddressAndNothingForAnUnknownOne()
+        {
+            string[] lines = Lines(
+                "Aは、ネットワークで「127.0.0.1」からMACアドレスを取得したもの\nコンソールへ「<」&A&「>」を表示して改行する\n" +
+                "Bは、ネットワークで「192.0.2.77」からMACアドレスを取得したもの\nコンソールへ「<」&B&「>」を表示して改行する\n", 2);
+
+            Assert.NotEqual("<>", lines[0]);
+            Assert.Equal("<>", lines[1]);
+        }
+
+        [Fact]
+        public void Script_ListsDomainsComputersAndSharedFoldersOfTheNetworkNeighbourhood()
+        {
+            string[] lines = Lines(
+                "コンソールへマイネットワークのドメイン一覧の個数を表示して改行する\n" +
+                "コンソールへマイネットワークのコンピュータ一覧の個数を表示して改行する\n" +
+                "コンソールへマイネットワークの共有フォルダ一覧の個数を表示して改行する\n", 3);
+
+            Assert.Equal(new[] { "0", "0", "0" }, lines);
+        }
     }
 }

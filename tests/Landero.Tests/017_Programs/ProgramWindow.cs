@@ -14,9 +14,9 @@ namespace Landero.Tests.Programs
         /// <summary>
         /// The display's window list a few seconds after a window titled <paramref name="title"/>
         /// showed up, or null when none did within the time; the program is ended afterwards.
-        /// output gets what it printed.
+        /// output gets what it printed; whileShown (if given) gets the window list while the program still runs.
         /// </summary>
-        public static string Shows(string program, string arguments, string title, out string output, int seconds = 60)
+        public static string Shows(string program, string arguments, string title, out string output, int seconds = 60, Action<string> whileShown = null)
         {
             var info = new ProcessStartInfo("mono", "\"" + Path.Combine(LauncherProcess.Root, "bin", program) + "\" " + arguments)
             {
@@ -30,23 +30,30 @@ namespace Landero.Tests.Programs
                 var error = process.StandardError.ReadToEndAsync();
                 var printed = process.StandardOutput.ReadToEndAsync();
                 string windows = null;
-                for (int i = 0; i < seconds && windows == null && !process.HasExited; i++)
+                try
                 {
-                    Thread.Sleep(1000);
-                    if (WindowList().Contains("\"" + title + "\""))
+                    for (int i = 0; i < seconds && windows == null && !process.HasExited; i++)
                     {
-                        Thread.Sleep(3000);
-                        windows = WindowList();
+                        Thread.Sleep(1000);
+                        if (WindowList().Contains("\"" + title + "\""))
+                        {
+                            Thread.Sleep(3000);
+                            windows = WindowList();
+                            whileShown?.Invoke(windows);
+                        }
                     }
                 }
-                if (!process.HasExited) process.Kill();
-                process.WaitForExit();
+                finally
+                {
+                    if (!process.HasExited) process.Kill();
+                    process.WaitForExit();
+                }
                 output = printed.Result + error.Result;
                 return windows;
             }
         }
 
-        static string WindowList()
+        internal static string WindowList()
         {
             using (var list = Process.Start(new ProcessStartInfo("xwininfo", "-root -tree") { UseShellExecute = false, RedirectStandardOutput = true }))
             {

@@ -205,6 +205,42 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void WindowType_MakesButtonsRunsProceduresAndSetsPropertiesOnItsInheritedWindow()
+        {
+            using (var desktop = new Desktop(
+                "メイン画面を画面として作る\n" +
+                "画面:初期化する\n" +
+                "例外監視\n" +
+                "  画面へボタン2というボタンを作る\n" +
+                "  コンソールへ画面の子部品一覧の個数を表示して改行する\n" +
+                "  コンソールへ画面の内容を表示して改行する\n" +
+                "発生した場合\n" +
+                "  コンソールへ「外で失敗」を表示して改行する\n" +
+                "監視終わり\n" +
+                "画面を閉じる\n" +
+                "\n" +
+                "メイン画面とは\n" +
+                "  ウィンドウを継承する\n" +
+                "  初期化する手順\n" +
+                "    例外監視\n" +
+                "      自分の内容を「題」とする\n" +
+                "      ボタン1というボタンを作る\n" +
+                "      コンソールへボタン1のParentのControlsのCountを表示して改行する\n" +
+                "      最小化する\n" +
+                "      コンソールへ「最小化」を表示して改行する\n" +
+                "    発生した場合\n" +
+                "      コンソールへ「内で失敗」を表示して改行する\n" +
+                "    監視終わり\n" +
+                "  終わり\n" +
+                "終わり\n"))
+            {
+                // ボタン1 is made through ウィンドウ.作る on the 種類's own window, ボタン2 beside it; 子部品一覧 and 内容
+                // belong to ウィンドウ: they are read and written on the 種類's window.
+                Assert.Equal(new[] { "1", "最小化", "2", "題" }, Lines(desktop.Finish()));
+            }
+        }
+
+        [Fact]
         public void Menu_PickingAnItemAddedByTheScriptRunsItsClickProcedure()
         {
             using (var desktop = new Desktop(

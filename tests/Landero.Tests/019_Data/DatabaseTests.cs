@@ -53,11 +53,13 @@ namespace Landero.Tests.Data
 
         [Theory]
         [MemberData(nameof(Servers))]
-        public void Odbc_QueriesIntoAValueAndDataTables(string server)
+        public void Odbc_QueriesIntoAValueARowAndDataTables(string server)
         {
             string output = Run(server, "landero_query",
                 "数は、DBから「SELECT COUNT(*) FROM 表名」を値だけ取得\n" +
                 "コンソールへ「数:」&数を表示して改行する\n" +
+                "先頭は、DBから「SELECT id, name FROM 表名 ORDER BY id DESC」を一行だけ取得\n" +
+                "コンソールへ「先頭:」&先頭を表示して改行する\n" +
                 "結果は、DBから「SELECT id, name FROM 表名」をデータ表として取得\n" +
                 "コンソールへ「行数:」&結果の行数を表示して改行する\n" +
                 "別表は、データ表()\n" +
@@ -65,11 +67,14 @@ namespace Landero.Tests.Data
                 "コンソールへ「列数:」&別表の列数を表示して改行する\n");
 
             Assert.Contains("数:2", output);
+            string first = Regex.Match(output, "先頭:.*").Value;
+            Assert.Matches("2.*乙", first);
+            Assert.DoesNotContain("甲", first);
             Assert.Contains("行数:2", output);
             Assert.Contains("列数:1", output);
         }
 
-        /// <summary>A script array goes to the object[] バインド変数一覧 of 実行 and 取得 (「…を一行だけ取得」 does not parse yet).</summary>
+        /// <summary>A script array goes to the object[] バインド変数一覧 of 実行 and 取得.</summary>
         [Theory]
         [MemberData(nameof(Servers))]
         public void Odbc_InsertsAndQueriesWithParameters(string server)
@@ -145,19 +150,24 @@ namespace Landero.Tests.Data
             Assert.Matches("名前:.*甲.*乙.*丙", output);
         }
 
-        /// <summary>A row added to a データ表 from a script array is written back by 更新 (the command builder). Setting a
-        /// データ行's value from a script is not reachable yet (a データ表 has no indexer: 「結果の1」 is #130).</summary>
+        /// <summary>A value of a データ行 changed by 設定 and a row added from a script array are both written back by 更新
+        /// (the command builder: an UPDATE and an INSERT).</summary>
         [Theory]
         [MemberData(nameof(Servers))]
         public void Odbc_WritesADataTableBackThroughTheCommandBuilder(string server)
         {
             string output = Run(server, "landero_update",
                 "結果は、DBから「SELECT id, name FROM 表名 ORDER BY id」をデータ表として取得\n" +
+                "行たちは、結果の行一覧\n" +
+                "対象は、行たちの2\n" +
+                "対象の「name」へ「丙」を設定する\n" +
                 "結果へ{3,「戊」}を加える\n" +
                 "DBで結果を更新する\n" +
-                "コンソールへ「名:」&(DBから「SELECT name FROM 表名 WHERE id = 3」を値だけ取得したもの)を表示して改行する\n");
+                "コンソールへ「名:」&(DBから「SELECT name FROM 表名 ORDER BY id」を取得したもの)を表示して改行する\n");
 
-            Assert.Contains("名:戊", output);
+            string names = Regex.Match(output, "名:.*").Value;
+            Assert.Matches("甲.*丙.*戊", names);
+            Assert.DoesNotContain("乙", names);
         }
 
         [Theory]

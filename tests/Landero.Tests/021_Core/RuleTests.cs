@@ -78,5 +78,43 @@ namespace Landero.Tests.Core
 
             Assert.Contains("abc", output);
         }
+
+        [Fact]
+        public void ANounProcedureIsCalledByItsDefaultArgumentOrItsReceiverAndAPropertyOfTheSameNameStays()
+        {
+            // 9の平方根 (the の argument), 文から「o」の個数 (receiver by から); an array's 個数 is its property.
+            string output = CoreScripts.Run("nouns.rdr", out ScriptEngine engine);
+
+            Assert.Equal(new[] { "3", "2", "3" }, CoreScripts.Lines(output));
+        }
+
+        [Fact]
+        public void AVerbWordThatIsAlsoAFormalComplementIsReadAsTheComplementOfTheVerbAfterIt()
+        {
+            // 一行だけ is a noun procedure of Core and the formal complement of 019's 一行だけ取得.
+            string connection = System.Environment.GetEnvironmentVariable("LANDERO_PG_ODBC")
+                ?? "Driver={PostgreSQL Unicode};Server=127.0.0.1;Port=5432;Database=landero;Uid=landero;Pwd=landero";
+            string output = LauncherProcess.Run(
+                "DBは、ODBCデータベース()\n" +
+                "DBへ「" + connection + "」で接続する\n" +
+                "先頭は、DBから「SELECT 1, 'x'」を一行だけ取得したもの\n" +
+                "コンソールへ先頭の2番目を表示して改行する\n", timeoutSeconds: 30);
+
+            Assert.Contains("x", CoreScripts.Lines(output));
+        }
+
+        [Fact]
+        public void AnEventOfTheSameNameAsAVerbLeavesTheVerbAfterAMemberAccess()
+        {
+            // 窓の… registers ウィンドウ's events (閉じる) for the access; taking them off again kept the verb 閉じる unknown.
+            string output = LauncherProcess.Run(
+                "ウィンドウを窓として作る\n" +
+                "窓の位置と大きさを{0,0,200,100}とする\n" +
+                "窓を表示する\n" +
+                "コンソールへ「表示」を表示して改行する\n" +
+                "窓を閉じる\n", timeoutSeconds: 30);
+
+            Assert.Contains("表示", CoreScripts.Lines(output));
+        }
     }
 }

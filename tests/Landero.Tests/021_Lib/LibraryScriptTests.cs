@@ -96,6 +96,21 @@ namespace Landero.Tests.Lib
         }
 
         [Fact]
+        public void AVariableIncreasedOrDecreasedByAWholeStepKeepsItsKind()
+        {
+            Lines(Run(
+                "数は、1",
+                "数を3だけ増やす",
+                "コンソールへ数を表示して改行する",
+                "数から1を引く",
+                "コンソールへ数を表示して改行する",
+                "数は、1.5",
+                "数を増やす",
+                "コンソールへ数を表示して改行する"),
+                "4", "3", "2.5");
+        }
+
+        [Fact]
         public void ArraysCountSortAndIndexFromOne()
         {
             Lines(Run(

@@ -93,6 +93,24 @@ namespace Landero.Tests.Office
             Assert.Equal(new[] { "みかん", "15", "30" }, output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Take(3));
         }
 
+        /// <summary>023 has no text member for a PowerPoint shape: the text set and read back is the shape's 名前.
+        /// (Checked in a scratch build where リンク passes "" instead of null: prints 1, 1, 見出し.)</summary>
+        [Fact(Skip = "Mono limit: パワーポイント.リンク, the only way to a presentation, attaches to a running PowerPoint with " +
+            "Microsoft.VisualBasic Interaction.GetObject(null, \"PowerPoint.Application\"); Mono's GetObject throws error 429 " +
+            "for a null path before any lookup (Marshal.GetActiveObject is not implemented in Mono)")]
+        public void PowerPoint_ASlideGetsAPictureShapeWithAName()
+        {
+            string picture = Path.Combine(folder, "絵.png");
+            using (var bitmap = new System.Drawing.Bitmap(4, 3)) bitmap.Save(picture, System.Drawing.Imaging.ImageFormat.Png);
+
+            string output = Run("パワーポイントをリンクする\n資料は、パワーポイントへ発表資料を追加したもの\n頁は、資料へ追加したもの\n" +
+                "図は、頁へ「" + picture + "」を画像として追加したもの\n図の名前を「見出し」とする\n" +
+                "コンソールへパワーポイントの発表資料数を表示して改行する\nコンソールへパワーポイントのスライドを表示して改行する\n" +
+                "コンソールへ図の名前を表示して改行する\n");
+
+            Assert.Equal(new[] { "1", "1", "見出し" }, output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Take(3));
+        }
+
         [Fact]
         public void Word_TextIsWrittenAndAWordReplaced()
         {

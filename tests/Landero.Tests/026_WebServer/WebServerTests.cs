@@ -211,7 +211,7 @@ namespace Landero.Tests.WebServer
             }
         }
 
-        [Fact(Skip = "core: a plug-in parameter typed object gets the script wrapper, so セッション項目へ設定 refuses a text (requests-core-lib.txt, net 15:13)")]
+        [Fact]
         public void Page_KeepsASessionValueAcrossTwoRequests()
         {
             File.WriteAllText(Path.Combine(root, "set.rdr"),

@@ -28,9 +28,8 @@ namespace Landero.SystemInfo
         {
             get
             {
-                // BatteryLifePercent is a fraction from 0 to 1, so this yields 100 minus that
-                // fraction rather than a percentage. Example: 0.8 gives 99.2.
-                return 100f - SystemInformation.PowerStatus.BatteryLifePercent;
+                // BatteryLifePercent is a fraction from 0 to 1; 0.8 gives 80.
+                return 100f * SystemInformation.PowerStatus.BatteryLifePercent;
             }
         }
         public string 電源

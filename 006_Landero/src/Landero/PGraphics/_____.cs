@@ -161,8 +161,7 @@ public class 鮮明化フィルタ : 画像フィルタ
 						dy = 1;
 						break;
 					}
-					// Neighbours off the image are skipped, and count shrinks with them. A corner
-					// sums 17−3 over 4 samples, so flat colour gains brightness there.
+					// Neighbours off the image are skipped, and count shrinks with them.
 					if (0 <= i + dx && 0 <= j + dy && i + dx < width && j + dy < height)
 					{
 						Color pixel = source.GetPixel(i + dx, j + dy);
@@ -187,8 +186,9 @@ public class 鮮明化フィルタ : 画像フィルタ
 						count++;
 					}
 				}
-				// Output alpha is always forced to 255.
-				destination.SetPixel(i, j, Limit0to255(red / count), Limit0to255(green / count), Limit0to255(blue / count), byte.MaxValue);
+				// The weights sum to 17−(count−1), so flat colour keeps its value at the edges too
+				// (a corner: 17−3 over 14). Output alpha is always forced to 255.
+				destination.SetPixel(i, j, Limit0to255(red / (18 - count)), Limit0to255(green / (18 - count)), Limit0to255(blue / (18 - count)), byte.MaxValue);
 			}
 		}
 		destination.EndAccess();
@@ -458,8 +458,7 @@ public class ぼかしフィルタ : 画像フィルタ
 				{
 					for (int l = -強さ; l < 強さ; l++)
 					{
-						// The strict 0 < check also leaves out row 0 and column 0.
-						if (0 < i + k && 0 < j + l && i + k < width && j + l < height)
+						if (0 <= i + k && 0 <= j + l && i + k < width && j + l < height)
 						{
 							count++;
 							Color pixel = source.GetPixel(i + k, j + l);
@@ -470,8 +469,7 @@ public class ぼかしフィルタ : 画像フィルタ
 						}
 					}
 				}
-				// count can be zero, for example at (0,0) with 強さ 1. The source pixel is then
-				// kept.
+				// count is zero only with 強さ 0. The source pixel is then kept.
 				if (0 < count)
 				{
 					destination.SetPixel(i, j, (byte)(red / count), (byte)(green / count), (byte)(blue / count), (byte)(alpha / count));

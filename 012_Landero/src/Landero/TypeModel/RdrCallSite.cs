@@ -440,7 +440,7 @@ namespace Landero
 
         public object CreateInstance(Type type, object[] args)
         {
-            return Activator.CreateInstance(type, args);
+            return Construct(() => Activator.CreateInstance(type, args));
         }
 
 
@@ -461,7 +461,7 @@ namespace Landero
 
         public T CreateObject<T>(string 名前)
         {
-            return Activator.CreateInstance<T>();
+            return Construct(() => Activator.CreateInstance<T>());
         }
 
         public void Demand(string path, FileAccess access)

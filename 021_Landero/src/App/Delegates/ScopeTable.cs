@@ -43,6 +43,22 @@ namespace App.Delegates
 		}
 
 		/// <summary>
+		///		語と値を、その語の登録の先頭に登録します (後から宣言した変数が同じ名の語より先に読まれます)。
+		/// </summary>
+		internal void RegisterFirst(string key, T value)
+		{
+			var node = FindNode(key);
+			if (node == null || node.Entry == null || node.Entry.HasValue == false)
+			{
+				Register(key, value);
+				return;
+			}
+			var entry = new ParseContext<T>(key, value);
+			entry.Append(node.Entry);
+			node.Entry = entry;
+		}
+
+		/// <summary>
 		///		語が登録されていればその先頭の登録を返します。
 		/// </summary>
 		internal bool TryGetXTreeGroup(string key, out ParseContext<T> group)
@@ -75,6 +91,32 @@ namespace App.Delegates
 			{
 				node.Entry.Clear();
 				node.Entry = null;
+			}
+		}
+
+		/// <summary>
+		///		語の登録のうち、条件に合う値だけを取り除きます。ほかの値は登録された順に残ります。
+		/// </summary>
+		internal void Remove(string key, Predicate<T> match)
+		{
+			var node = FindNode(key);
+			if (node == null || node.Entry == null)
+			{
+				return;
+			}
+			var kept = new List<T>();
+			for (var entry = node.Entry; entry != null; entry = entry.NextElement)
+			{
+				if (entry.HasValue && !match(entry.Value))
+				{
+					kept.Add(entry.Value);
+				}
+			}
+			node.Entry.Clear();
+			node.Entry = null;
+			foreach (var value in kept)
+			{
+				Register(key, value);
 			}
 		}
 

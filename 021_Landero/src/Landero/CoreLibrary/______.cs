@@ -46,7 +46,7 @@ namespace Landero.CoreLibrary
 			// The value is read, added to and written back to the variable; the new value is also
 			// returned.
 			double result = 変数名.GetValue<double>() + 値;
-			変数名.SetValue(result);
+			SetNumber(変数名, result);
 			return result;
 		}
 
@@ -85,7 +85,7 @@ namespace Landero.CoreLibrary
 		public double 増やす([だけ][省略(1d)]double 値, [を]PVariableName 変数名)
 		{
 			double result = 変数名.GetValue<double>() + 値;
-			変数名.SetValue(result);
+			SetNumber(変数名, result);
 			return result;
 		}
 		#endregion
@@ -107,10 +107,25 @@ namespace Landero.CoreLibrary
 		public double 減らす([だけ][省略(1d)]double 値, [を]PVariableName 変数名)
 		{
 			double result = 変数名.GetValue<double>() - 値;
-			変数名.SetValue(result);
+			SetNumber(変数名, result);
 			return result;
 		}
 		#endregion
+
+		/// <summary>
+		/// A whole result goes back in the variable's own whole kind (「数は、1 / 数を3だけ増やす」 keeps 数 an 整数); any other as a 倍浮動小数.
+		/// </summary>
+		static void SetNumber(PVariableName 変数名, double result)
+		{
+			var current = 変数名.GetValue<ILanderoValue>() as 数値;
+			object whole;
+			if (current != null && result == Math.Floor(result) && current.ToManagedValue(null, out whole) && (whole is int || whole is long || whole is short))
+			{
+				変数名.SetValue(Convert.ChangeType(result, whole.GetType()));
+				return;
+			}
+			変数名.SetValue(result);
+		}
 
 		/// <summary> 指定した値1と値2の差を返します。 </summary>
 		/// <param name="値1">1つ目の値。</param>
@@ -142,7 +157,7 @@ namespace Landero.CoreLibrary
 		public double 引く([から]PVariableName 変数名, [を]double 値)
 		{
 			double result = 変数名.GetValue<double>() - 値;
-			変数名.SetValue(result);
+			SetNumber(変数名, result);
 			return result;
 		}
 

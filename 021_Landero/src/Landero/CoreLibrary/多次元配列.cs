@@ -1,7 +1,7 @@
 namespace Landero.CoreLibrary
 {
 	/// <summary>
-	/// 2つ以上の順序を持ち、大きさを変更できない配列です。要素はプロデルの値です。
+	/// 2つ以上の順序を持ち、大きさを変更できない配列です。要素はスクリプトの値です。
 	/// </summary>
 	[種類(ClassLoadMode.Type)]
 	public class 多次元配列 : 多次元配列<ILanderoValue>

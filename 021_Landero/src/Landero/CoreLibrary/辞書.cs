@@ -3,7 +3,7 @@ using System.Collections;
 namespace Landero.CoreLibrary
 {
 	/// <summary>
-	/// キーと値の組み合わせを管理する辞書。キーも値もプロデルの値です。
+	/// キーと値の組み合わせを管理する辞書。キーも値もスクリプトの値です。
 	/// </summary>
 	[種類(ClassLoadMode.Type)]
 	[変換器(typeof(辞書変換器))]

@@ -9,6 +9,10 @@ namespace Landero.Debugger
     [Serializable]
     public class BreakPoint : BreakRange
     {
+        public BreakPoint()
+        {
+        }
+
         public BreakPoint(string fullPath, int lineNo)
             : base(fullPath, lineNo, 0, 0)
         {

@@ -9,10 +9,15 @@ namespace Landero.Debugger
     [Serializable]
     public class BreakRange
     {
-        public readonly string FullPath;
-        public readonly int LineNo;
-        public readonly int Row;
-        public readonly int Length;
+        // Settable, with the parameterless constructor, so that the pipe's XmlSerializer carries them (PipeRemoteDebugger.Break).
+        public string FullPath;
+        public int LineNo;
+        public int Row;
+        public int Length;
+
+        public BreakRange()
+        {
+        }
 
         public BreakRange(string fullPath, Landero.Model.CodeRange range)
             : this(fullPath, range.Start.LineNo, range.Start.Row, range.Length)

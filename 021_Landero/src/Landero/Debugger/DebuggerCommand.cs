@@ -1,4 +1,5 @@
 using System;
+using System.Xml.Serialization;
 
 namespace Landero.Debugger
 {
@@ -6,6 +7,7 @@ namespace Landero.Debugger
     /// デバッガに渡されるコマンドを指定します。
     /// </summary>
     [Serializable]
+    [XmlInclude(typeof(BreakPoint))]
     public class DebuggerCommand
     {
         /// <summary>呼び出すメソッドの名前</summary>

@@ -130,7 +130,7 @@ namespace Landero.Model
         /// </summary>
         public bool TryGetPhrase(IPParticle particle, out IPhrase phrase)
         {
-            if (particle == PParticle.の)
+            if (PParticle.の.Equals(particle))
             {
                 phrase = this.ReceiverPhrase;
                 return true;

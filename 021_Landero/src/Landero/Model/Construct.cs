@@ -1180,12 +1180,23 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 	internal override ILanderoValue GetPropertyValue(ILanderoValue space, IPPropertyInfo pro, IScope scope)
 	{
 		var p = pro as PPropertyInfoProcedure;
+		if (p == null)
+		{
+			var inherit = ((PObjectConstruct)space).Inheritance;
+			return inherit.LanderoType.GetPropertyValue(inherit, pro, scope);
+		}
 		return p.GetValue(space as PObjectConstruct, scope as ScriptScope);
 	}
 
 	internal override void SetPropertyValue(ILanderoValue spaceObj, IPPropertyInfo field, ILanderoValue value, IScope callerScope)
 	{
 		var p = field as PPropertyInfoProcedure;
+		if (p == null)
+		{
+			var inherit = ((PObjectConstruct)spaceObj).Inheritance;
+			inherit.LanderoType.SetPropertyValue(inherit, field, value, callerScope);
+			return;
+		}
 		p.SetValue(spaceObj as PObjectConstruct, value, callerScope as ScriptScope);
 	}
 
@@ -1415,7 +1426,9 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 			{
 				if (!over.IsAbstract)
 				{
-					MatchCandidate p1 = over.MatchLenient(prototype, this);
+					// A plug-in procedure of a base type (ウィンドウ's [自分へ] 作る) takes this object for
+					// its own receiver when the call leaves it out, as inside the 種類's procedures.
+					MatchCandidate p1 = proce == null && over.DeclaringType.IsAssignable(this) ? over.MatchAsReceiver(prototype, this, over.DeclaringType) : over.MatchLenient(prototype, this);
 					if (p1.IsMatched())
 					{
 						// An equally good candidate is added alongside the others, so ties can

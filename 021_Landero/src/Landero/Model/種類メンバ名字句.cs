@@ -32,7 +32,7 @@ namespace Landero.Model
         /// </summary>
         public bool IsMemberOf(PType type)
         {
-            return MemberInfo.DeclaringType.IsInherit(type);
+            return type.IsInherit(MemberInfo.DeclaringType);
         }
 
         /// <summary>

@@ -535,6 +535,23 @@ namespace Landero.Parser
                 }
             }
             var v2 = p.CurrentToken() as 名詞手順名字句;
+            // A property comes first: the word is a noun procedure of 「Xの…」 only when X's type is
+            // known and has no property of that name (「9の平方根」), or when a receiver the procedure
+            // takes by a particle is pending (「文から「o」の個数」). 「Aの個数」, 「表の行数」, a .NET
+            // value's (a string[] made a 配列 at run time) and 「1からAの個数まで」 (1 is no receiver
+            // of 個数) stay member reads.
+            var receiver = r.Count > 0 ? r.Peek() as 実補語句 : null;
+            var ownerType = t.GetPType();
+            if (!(receiver != null && v2.Verb.HasParticle(receiver.Particle.Text)
+                    && v2.Verb.Overloads.Any(m => m.Complements.Any(c => c is IReceiverComplement && !(c is IAttributiveComplement))
+                        && (receiver.Expression.GetPType() == null || m.DeclaringType.IsAssignable(receiver.Expression.GetPType()))))
+                && (ownerType == null || PType.IsVariant(ownerType) || (ownerType.ManagedType != null && ownerType.ManagedType.IsArray)
+                    || ownerType.TryGetPropertyInfo(v2.Text, out IPPropertyInfo _)))
+            {
+                p.CopyStateFrom(q);
+                v = null;
+                return false;
+            }
 
             // With a default particle or pending complements on the stack, the call is built from
             // the stack. The leading phrases are moved onto it up to the adnominal word, which
@@ -987,6 +1004,13 @@ namespace Landero.Parser
                     if (ParseVerbPhrase(p, s, out q, out v22))
                     {
                         return true;
+                    }
+                    // A word that is a verb and also a formal complement (「一行だけ」取得) is handed to
+                    // ParseVerbPhrase, which stacks it for the verb that follows.
+                    else if (p.IsPhraseType(PhraseTypes.形式補語字句))
+                    {
+                        q = p.CurrentToken();
+                        p.TryAdvance();
                     }
                     //特別変数
                     else if (IsPhraseTypeBoundary(p, PhraseTypes.特別変数字句))

@@ -365,6 +365,10 @@ namespace Landero.Parser
             {
                 sa.Add(new AttendantVerbRule(verb), verb.FullName);
             }
+            else if (verb.Overloads.IsNounForm)
+            {
+                sa.Add(new NounProcedureTokenFactory(verb), verb.FullName);
+            }
             else
             {
                 sa.Add(new VerbRule(verb), verb.FullName);

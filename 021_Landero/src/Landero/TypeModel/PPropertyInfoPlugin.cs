@@ -37,7 +37,7 @@ namespace Landero.TypeModel
 			}
 		}
 
-		/// <summary>既定値（[DefaultValue] 属性の値）をプロデルの値で取得します。属性がなければ null です。</summary>
+		/// <summary>既定値（[DefaultValue] 属性の値）をスクリプトの値で取得します。属性がなければ null です。</summary>
 		public object GetDefaultValue()
 		{
 			var attr = PTypePlugin.GetCustomAttribute<System.ComponentModel.DefaultValueAttribute>(PropertyInfo);

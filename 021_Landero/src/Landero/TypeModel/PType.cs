@@ -7,7 +7,7 @@ using Converters;
 namespace Landero.TypeModel
 {
 	/// <summary>
-	/// プロデルの種類（型）を表す基本クラスです。
+	/// スクリプトの種類（型）を表す基本クラスです。
 	/// </summary>
 	public abstract class PType : IPType
 	{
@@ -50,17 +50,17 @@ namespace Landero.TypeModel
 
 		public virtual bool IsAssignable(IPType ptype)
 		{
-			return IsInherit(ptype as PType);
+			return (ptype as PType)?.IsInherit(this) == true;
 		}
 
 		/// <summary>
-		/// 指定した種類がこの種類か、この種類から派生しているかを判定します。
+		/// この種類が指定した種類か、指定した種類から派生しているかを判定します。
 		/// </summary>
 		public virtual bool IsInherit(PType ptype)
 		{
-			for (var t = ptype; t != null; t = t.inheritType)
+			for (var t = this; t != null; t = t.inheritType)
 			{
-				if (ReferenceEquals(t, this)) return true;
+				if (ReferenceEquals(t, ptype)) return true;
 			}
 			return false;
 		}
@@ -294,7 +294,7 @@ namespace Landero.TypeModel
 		/// <summary>指定した種類が、この種類の派生した種類かどうかを判定します。</summary>
 		public bool IsSuperClassOf(PType ptype)
 		{
-			return ptype != null && !ReferenceEquals(ptype, this) && IsInherit(ptype);
+			return ptype != null && !ReferenceEquals(ptype, this) && ptype.IsInherit(this);
 		}
 
 		/// <summary>

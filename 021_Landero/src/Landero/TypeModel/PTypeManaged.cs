@@ -94,7 +94,32 @@ namespace Landero.TypeModel
 			throw new MissingMemberException(correspondType.FullName, memberName);
 		}
 
-		/// <summary>.NET のプロパティの値を読み、プロデルの値にします。</summary>
+		/// <summary>
+		/// .NET のオブジェクトの、名前で指定した公開プロパティかフィールド（継承元 .NET 型のものも）を読みます（SetMemberValue の読み取り側）。
+		/// どちらも無ければ false です。
+		/// </summary>
+		internal bool TryGetMemberValue(ILanderoValue receiver, string memberName, IScope scope, out ILanderoValue value)
+		{
+			object target = GetManagedObject(receiver);
+			PropertyInfo property = null;
+			if (correspondType == null) { value = null; return false; }
+			foreach (var candidate in correspondType.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
+			{
+				// The nearest declaration first (a property a derived class hides with new is not ambiguous here).
+				if (candidate.Name == memberName && candidate.CanRead && candidate.GetIndexParameters().Length == 0) { property = candidate; break; }
+			}
+			var field = property == null ? correspondType.GetField(memberName) : null;
+			if (target == null || property == null && field == null)
+			{
+				value = null;
+				return false;
+			}
+			object result = InvokeMember(scope, () => property != null ? property.GetValue(target, null) : field.GetValue(target));
+			value = PConverter.CreateValue(result);
+			return true;
+		}
+
+		/// <summary>.NET のプロパティの値を読み、スクリプトの値にします。</summary>
 		internal override ILanderoValue GetPropertyValue(ILanderoValue space, IPPropertyInfo pro, IScope scope)
 		{
 			var property = pro as PPropertyInfoManaged;

@@ -28,7 +28,7 @@ public class SelfAttributiveIndicatorComplement : 外部実補語定義 , IRecei
 	public override PassedResult PassedAt(IProcedurePrototype prototype, PType receiverType, bool dontSayLazy, ref Int32 rank){
 		// Matching rules are shared with other receiver complements through
 		// PluginReceiverComplement.
-		return PluginReceiverComplement.PassedAt(
+		PassedResult result = PluginReceiverComplement.PassedAt(
 			this._receiverType ,
 			this as IReceiverComplement,
 			receiverType,
@@ -36,6 +36,19 @@ public class SelfAttributiveIndicatorComplement : 外部実補語定義 , IRecei
 			dontSayLazy,
 			ref rank
 		);
+		// The element (「名前」 of 「Rの「名前」へ」) of a known type that is not the parameter's passes only loosely, so a text
+		// picks データ行.設定(String 列名) over 設定(データ列 列).
+		IPhrase phrase;
+		if (result == PassedResult.CountPerfect && dontSayLazy && prototype is Converters.ProcedureInvocation
+			&& ((Converters.ProcedureInvocation)prototype).TryGetPhrase(this.Particle, out phrase) && phrase is ObjectAccessPhrase)
+		{
+			PType elementType = ((ObjectAccessPhrase)phrase).MemberPhrase.GetPType();
+			if (elementType != null && !PType.IsIndefinite(elementType) && !ManagedValueType.IsAssignableFrom(PTypeManaged.GetCorrespondType(elementType)))
+			{
+				return PassedResult.CountMatched;
+			}
+		}
+		return result;
 	}
 	#endregion
 
