@@ -400,9 +400,9 @@ namespace Converters
 						{
 							return null;
 						}
-						// After each complement, a stop or interrupt raised during its evaluation
-						// ends building at once.
-						if( Scope.EngineStatus() != EngineState.Running )
+						// After each complement, a stop or interrupt raised during its evaluation,
+						// or an error 例外監視 caught, ends building at once.
+						if( Scope.EngineStatus() != EngineState.Running || Scope.GetErrorHandler() == MemberKind.Finish )
 						{
 							return null;
 						}

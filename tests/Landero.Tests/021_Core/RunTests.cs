@@ -36,6 +36,15 @@ namespace Landero.Tests.Core
             Assert.Equal(new[] { "一つ目" }, CoreScripts.Lines(output));
         }
 
+        [Fact]
+        public void Try_AnErrorInAnArgumentStopsTheCallBefore発生した場合()
+        {
+            string output = CoreScripts.RunLauncher(out ScriptEngine engine, CoreScripts.PathOf("trycall.rdr"));
+
+            // 表示して改行 does not run with the failed 1÷0 (no empty line), nor does the next statement.
+            Assert.Equal("捕捉" + Environment.NewLine, output);
+        }
+
         [Theory]
         [InlineData("syntax_error.rdr", false)]
         [InlineData("runtime_error.rdr", true)]
