@@ -11,7 +11,9 @@ using Xunit;
 
 namespace Landero.Tests.Designer
 {
-    /// <summary>The code editor (CodeEditBox) in-process, under the tests' X display.</summary>
+    /// <summary>The code editor (CodeEditBox) in-process, under the tests' X display; Mono's WinForms is not
+    /// safe beside other tests' threads, so these run in the serial collection.</summary>
+    [Collection("Core")]
     public class EditorTests
     {
         // Mono's RichTextBox writes non-ASCII text into its RTF as \'XXXX and reads it back wrong,
