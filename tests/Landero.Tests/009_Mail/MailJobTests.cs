@@ -181,13 +181,19 @@ namespace Landero.Tests.Mail
             Assert.Empty(MailServer.Inbox());
         }
 
-        [Fact]
-        public void Imap_FindsRenamesAndDeletesAFolder()
+        /// <summary>Makes a folder on the IMAP server directly, as another mail program would.</summary>
+        static void CreateFolder(string name)
         {
             var client = new ImapClient(new BasicImapLogon(MailServer.User, MailServer.Password), MailServer.Host, MailServer.ImapPort);
             Assert.True(client.Connect());
-            Assert.True(client.CreateMailbox("資料"));
+            Assert.True(client.CreateMailbox(name));
             client.Close();
+        }
+
+        [Fact]
+        public void Imap_FindsRenamesAndDeletesAFolder()
+        {
+            CreateFolder("資料");
 
             string output = MailServer.Run(ImapServer + @"
 箱へ接続する
@@ -207,10 +213,7 @@ namespace Landero.Tests.Mail
         [Fact]
         public void Imap_ListsTheFolders()
         {
-            var client = new ImapClient(new BasicImapLogon(MailServer.User, MailServer.Password), MailServer.Host, MailServer.ImapPort);
-            Assert.True(client.Connect());
-            Assert.True(client.CreateMailbox("資料"));
-            client.Close();
+            CreateFolder("資料");
 
             string output = MailServer.Run(ImapServer + @"
 一覧は、箱から受信トレイをすべて取得したもの

@@ -21,13 +21,8 @@ namespace Landero.Tests.Designer
         [Fact]
         public void CodeEditBox_UndoesAndRedoesAnEdit()
         {
-            using (var form = new Form())
+            OnTheFirstLine(box =>
             {
-                var box = new CodeEditBox { Dock = DockStyle.Fill };
-                form.Controls.Add(box);
-                form.Show();
-                box.Text = "a = 10\nb = 2\n";
-                box.Select(0, 6);
                 box.SelectedText = "a = 20";
                 Assert.True(box.CanUndo);
                 box.Undo();
@@ -35,11 +30,24 @@ namespace Landero.Tests.Designer
                 Assert.True(box.CanRedo);
                 box.Redo();
                 Assert.StartsWith("a = 20", box.Text);
-            }
+            });
         }
 
         [Fact]
         public void CodeEditBox_SetComment_TogglesTheLinesMark()
+        {
+            OnTheFirstLine(box =>
+            {
+                box.SetComment();
+                Assert.StartsWith(box.CommentType + "a = 10", box.Text);
+                box.Select(0, box.Text.IndexOf('\n'));
+                box.SetComment();
+                Assert.StartsWith("a = 10", box.Text);
+            });
+        }
+
+        /// <summary>An editor in a shown window holding two lines, the first selected.</summary>
+        static void OnTheFirstLine(Action<CodeEditBox> use)
         {
             using (var form = new Form())
             {
@@ -48,11 +56,7 @@ namespace Landero.Tests.Designer
                 form.Show();
                 box.Text = "a = 10\nb = 2\n";
                 box.Select(0, 6);
-                box.SetComment();
-                Assert.StartsWith(box.CommentType + "a = 10", box.Text);
-                box.Select(0, box.Text.IndexOf('\n'));
-                box.SetComment();
-                Assert.StartsWith("a = 10", box.Text);
+                use(box);
             }
         }
 
