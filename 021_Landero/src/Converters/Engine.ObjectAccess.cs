@@ -616,6 +616,7 @@ namespace Converters
                 {
                     StoreVariable(variable, value);
                 }
+                BindNamedEvents(variable.Name, value);
                 return variable != null;
             }
 

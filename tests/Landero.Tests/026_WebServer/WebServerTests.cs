@@ -171,6 +171,16 @@ namespace Landero.Tests.WebServer
         }
 
         [Fact]
+        public void Page_AnswersMoreRequestsThanTheServerHasEngines()
+        {
+            File.WriteAllText(Path.Combine(root, "ok.rdr"), "応答は、RdrWebServerResponse\n応答として「ok」を送る\n", new UTF8Encoding(false));
+
+            // The server keeps five engines and runs each again for later requests.
+            for (int i = 0; i < 6; i++)
+                Assert.Equal("ok", Body(Get("ok.rdr")));
+        }
+
+        [Fact]
         public void Page_Redirects()
         {
             File.WriteAllText(Path.Combine(root, "go.rdr"), "応答は、RdrWebServerResponse\n応答として「/index.html」へリダイレクトする\n", new UTF8Encoding(false));

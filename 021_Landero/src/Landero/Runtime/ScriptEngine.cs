@@ -402,7 +402,8 @@ namespace Landero
             }
             qt = new PObjectConstruct(this, file.Global, true);
             RootScope.a[file.Global] = qt;
-            RootScope.aau.Add(qt);
+            // An engine run again (the web server reuses its engines) keeps the main object first.
+            RootScope.aau.Insert(0, qt);
             // The global plug-in classes of the referenced namespaces own the procedures a script
             // calls without a receiver (FindProcedureOwner looks them up here).
             foreach (IPNamespace space in file.References.Namespaces.Values)
@@ -411,7 +412,16 @@ namespace Landero
                 {
                     if (type is PTypePlugin && type.IsGlobalClass && !RootScope.a.ContainsKey(type))
                     {
-                        RootScope.a[type] = type.CreateInstance(this, true);
+                        ILanderoValue global = RootScope.a[type] = type.CreateInstance(this, true);
+                        object managed = PType.GetManagedObject(global);
+                        if (managed is IDisposable)
+                        {
+                            qt.GetScope().RegisterDisposable((IDisposable)managed);
+                        }
+                        if (managed is ISetHost)
+                        {
+                            ((ISetHost)managed).SetHost(this);
+                        }
                     }
                 }
             }
