@@ -182,11 +182,11 @@ namespace Landero.Tests.Mail
         }
 
         /// <summary>Makes a folder on the IMAP server directly, as another mail program would.</summary>
-        static void CreateFolder(string name)
+        static void CreateFolder(params string[] path)
         {
             var client = new ImapClient(new BasicImapLogon(MailServer.User, MailServer.Password), MailServer.Host, MailServer.ImapPort);
             Assert.True(client.Connect());
-            Assert.True(client.CreateMailbox(name));
+            Assert.True(client.CreateMailbox(path));
             client.Close();
         }
 
@@ -207,6 +207,27 @@ namespace Landero.Tests.Mail
 ");
 
             Assert.Equal(new[] { "資料", "古い資料" }, MailServer.Lines(output));
+            Assert.Empty(Directory.GetDirectories(MailServer.Maildir, ".*"));
+        }
+
+        [Fact]
+        public void Imap_DeletesAFolderAfterItsSubfolder()
+        {
+            CreateFolder("親");
+            CreateFolder("親", "子");
+
+            string output = MailServer.Run(ImapServer + @"
+箱へ接続する
+親箱は、箱から「親」を取得したもの
+子箱は、親箱のトレイ一覧の1番目
+子箱を消す
+親箱を消す
+一覧は、箱から受信トレイをすべて取得したもの
+コンソールへ一覧の個数を表示して改行する
+箱から切断する
+");
+
+            Assert.Equal(new[] { "1" }, MailServer.Lines(output));
             Assert.Empty(Directory.GetDirectories(MailServer.Maildir, ".*"));
         }
 
