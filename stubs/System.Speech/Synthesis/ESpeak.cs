@@ -235,6 +235,38 @@ namespace System.Speech.Synthesis
 			return stream.ToArray();
 		}
 
+		/// <summary>The WAV file this process has begun; a file of another run is begun anew.</summary>
+		static string wavFile;
+
+		/// <summary>
+		/// Adds the sound to the end of the WAV file, as a sound device plays utterances one after
+		/// another; the header's sizes are set to cover all of it.
+		/// </summary>
+		internal static void AppendWav(string path, Utterance utterance)
+		{
+			lock (sync)
+			{
+				if (wavFile != path)
+				{
+					File.WriteAllBytes(path, Wav(utterance));
+					wavFile = path;
+					return;
+				}
+				using (var file = new FileStream(path, FileMode.Open, FileAccess.ReadWrite))
+				{
+					var w = new BinaryWriter(file);
+					file.Seek(0, SeekOrigin.End);
+					w.Write(utterance.Samples);
+					int data = (int)file.Length - 44;
+					file.Seek(4, SeekOrigin.Begin);
+					w.Write(36 + data);
+					file.Seek(40, SeekOrigin.Begin);
+					w.Write(data);
+					w.Flush();
+				}
+			}
+		}
+
 		static byte[] Utf8(string s)
 		{
 			return Encoding.UTF8.GetBytes(s + "\0");

@@ -1,9 +1,10 @@
 // Stand-in for System.Speech.Synthesis.SpeechSynthesizer (not in Mono). Written from its
 // callers, 015 話者 and 音声合成. Speech is made by Debian's espeak-ng. Where the sound goes: when
-// the environment variable LANDERO_SPEECH_WAV names a file, each utterance is written to it as a
-// WAV file (there is no sound device on a build machine); otherwise the espeak-ng program speaks
-// it aloud. Events come as the real class's callers expect: SpeakStarted, SpeakProgress per word,
-// SpeakCompleted; for SpeakAsync through the synchronization context the synthesizer was made on.
+// the environment variable LANDERO_SPEECH_WAV names a file, it stands for the sound device (there
+// is none on a build machine): the process's utterances go into it one after another as one WAV
+// file; otherwise the espeak-ng program speaks them aloud. Events come as the real class's
+// callers expect: SpeakStarted, SpeakProgress per word, SpeakCompleted; for SpeakAsync through the
+// synchronization context the synthesizer was made on.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
@@ -281,7 +282,7 @@ namespace System.Speech.Synthesis
 				string wav = Environment.GetEnvironmentVariable(WavSetting);
 				if (!string.IsNullOrEmpty(wav))
 				{
-					File.WriteAllBytes(wav, ESpeak.Wav(utterance));
+					ESpeak.AppendWav(wav, utterance);
 				}
 				else
 				{

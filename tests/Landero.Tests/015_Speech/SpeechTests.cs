@@ -35,19 +35,26 @@ namespace Landero.Tests.Speech
         }
 
         [Fact]
-        public void Speaker_SpeaksASentenceIntoTheWaveFile()
+        public void Speaker_SpeaksEachSentenceIntoTheWaveFileAfterTheOneBefore()
         {
             string wav = Path.Combine(folder, "声.wav");
+            var environment = new Dictionary<string, string> { ["LANDERO_SPEECH_WAV"] = wav };
+            const string sentence = "声が「こんにちは」を話す\n";
 
-            string output = Run("話者を声として作る\n声が「こんにちは、今日はいい天気ですね。」を話す\nコンソールへ「済」を表示して改行する\n",
-                new Dictionary<string, string> { ["LANDERO_SPEECH_WAV"] = wav });
+            Run("話者を声として作る\n" + sentence, environment);
+            byte[] once = File.ReadAllBytes(wav);
+            // A later run begins the file anew; its two sentences follow each other in it.
+            string output = Run("話者を声として作る\n" + sentence + sentence + "コンソールへ「済」を表示して改行する\n", environment);
 
             Assert.Contains("済", output);
-            byte[] sound = File.ReadAllBytes(wav);
-            Assert.Equal("RIFF", System.Text.Encoding.ASCII.GetString(sound, 0, 4));
-            Assert.Equal("WAVE", System.Text.Encoding.ASCII.GetString(sound, 8, 4));
-            // Some seconds of 22 kHz 16-bit sound, not only a header.
-            Assert.True(sound.Length > 44100);
+            byte[] twice = File.ReadAllBytes(wav);
+            Assert.Equal("RIFF", System.Text.Encoding.ASCII.GetString(twice, 0, 4));
+            Assert.Equal("WAVE", System.Text.Encoding.ASCII.GetString(twice, 8, 4));
+            // About a second of 22 kHz 16-bit sound, not only a header; the header covers both sentences.
+            Assert.True(once.Length > 22050);
+            Assert.InRange(twice.Length - 44, 1.9 * (once.Length - 44), 2.1 * (once.Length - 44));
+            Assert.Equal(twice.Length - 8, BitConverter.ToInt32(twice, 4));
+            Assert.Equal(twice.Length - 44, BitConverter.ToInt32(twice, 40));
         }
 
         [Fact]
