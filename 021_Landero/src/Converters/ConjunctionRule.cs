@@ -21,7 +21,7 @@ namespace Converters
         /// コンストラクタ
         /// </summary>
         private ConjunctionRule()
-            : base(キイワード.ScopeWords)
+            : base(Words.接続詞)
         {
         }
 

@@ -150,6 +150,13 @@ namespace Converters
             {
                 return false;
             }
+            // ∧ and ∨: the logic of two truth values, the bits of two whole numbers (BinaryExpression's kinds).
+            if (operatorPhrase is 論理積演算子 || operatorPhrase is 論理和演算子)
+            {
+                OperatorTypes logic = operatorPhrase is 論理積演算子 ? OperatorTypes.And : OperatorTypes.Or;
+                value = left is 数値 && right is 数値 ? ((数値)left).Calc(logic, (数値)right) : (ILanderoValue)真偽値.Create(logic == OperatorTypes.And ? IsTrue(left) && IsTrue(right) : IsTrue(left) || IsTrue(right));
+                return true;
+            }
             if (operatorPhrase is PowerOperatorToken)
             {
                 if (!TryGetNumber(left, out double x, out bool _) || !TryGetNumber(right, out double y, out bool _))

@@ -223,9 +223,14 @@ namespace Landero
 			right = new CoreLibrary.文字列(ToString(right));
 		}
 
-		/// <summary>列挙型の値を名前から作ります。名前がなければ例外です。</summary>
+		/// <summary>列挙型の値を名前から作ります。関連付けた列挙型 (GetEnumType) の名前でも作れます。名前がなければ例外です。</summary>
 		public static object EnumFromString(Type enumType, string name)
 		{
+			Type named = GetEnumType(enumType);
+			if (named != enumType && named.IsEnum && Enum.IsDefined(named, name.Trim()))
+			{
+				return Enum.ToObject(enumType, Enum.Parse(named, name.Trim()));
+			}
 			return Enum.Parse(enumType, name.Trim());
 		}
 

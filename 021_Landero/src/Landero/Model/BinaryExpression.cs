@@ -215,7 +215,7 @@ namespace Landero.Model
                 }
                 else
                 {
-                    _type = Landero.CoreLibrary.倍浮動小数.DeclaredType;
+                    _type = PluginManager.GetLanderoType(typeof(Landero.CoreLibrary.数値));
                 }
             }
             // _primitiveType keeps its default when no type could be inferred.

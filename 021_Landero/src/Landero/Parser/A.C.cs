@@ -219,7 +219,7 @@ namespace Landero.Parser
         }
         private static bool IsComparisonStart(ParseCursor status)
         {
-            if (status.MatchText(CharacterTables.UntilWord) || status.MatchText(CharacterTables.AsLongAsWord))
+            if (status.MatchText(CharacterTables.UntilWord) || status.MatchText(CharacterTables.UntilBecomesWord) || status.MatchText(CharacterTables.AsLongAsWord))
             {
                 return true;
             }

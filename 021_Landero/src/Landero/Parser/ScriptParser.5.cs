@@ -168,7 +168,8 @@ namespace Landero.Parser
                     p.TryAdvance();
                 }
             }
-            else if (p.IsToken<助数詞字句>())
+            // 「2行を」: the counter word is asked for by its kind, as it also starts the longer formal complement 「行を」.
+            else if (p.ConsumeToken<助数詞字句>())
             {
                 Token token = p.CurrentToken();
                 序数詞句 ordinal = new 序数詞句(phrase, token, new IPhrase[] { phrase, token });
@@ -873,11 +874,20 @@ namespace Landero.Parser
                         else
                         {
                             // When the current verb does not accept this complement, the words are
-                            // read again as a type or variable (「テキストを」 -> 種類 テキスト + を).
+                            // read again as a type or variable (「テキストを」 -> 種類 テキスト + を), else as a
+                            // word and a particle the verb takes (「倍精度浮動小数点数として」: an enum member + として).
                             p.MatchTypes(complementRereadTypes);
                             if (p.IsPhraseType(PhraseTypes.形式補語字句))
                             {
-                                phrases.Push(p.CurrentToken());
+                                Token formal = p.CurrentToken();
+                                int split = 1;
+                                while (split < formal.Text.Length && !verb.HasParticle(formal.Text.Substring(split)))
+                                {
+                                    split++;
+                                }
+                                phrases.Push(split < formal.Text.Length
+                                    ? new 実補語句(new 未知語字句(formal.Text.Substring(0, split), formal.Range.Start), new 助詞字句(formal.Text.Substring(split), formal.Range.Start))
+                                    : (IPhrase)formal);
                                 p.TryAdvance();
                             }
                         }

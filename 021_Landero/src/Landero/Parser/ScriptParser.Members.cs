@@ -408,6 +408,11 @@ namespace Landero.Parser
                             }
                         }
                     }
+                    // The counter word of an ordinal ([序数詞("行", "を")]: 「2行を」) is a token as 番目 is (TokenMatcher).
+                    if (complement is OrdinalComplement && !(complement as OrdinalComplement).IsCounterParticle && !sa.Contains((complement as OrdinalComplement).MeasureParticle))
+                    {
+                        sa.Add(CounterRule.Default, (complement as OrdinalComplement).MeasureParticle);
+                    }
                 }
             }
             if (verb.TermName != null)

@@ -1,0 +1,112 @@
+using System.IO;
+using Xunit;
+
+namespace Landero.Tests.Core
+{
+    /// <summary>Sentences of the language (issue 23), each run by the Launcher as users run it.</summary>
+    public class LanguageTests
+    {
+        // stdout comes first; Mono may add a line of its own on stderr after it.
+        static string Run(params string[] lines) => LauncherProcess.Run(string.Join("\n", lines) + "\n", timeoutSeconds: 30);
+
+        [Fact]
+        public void ALocalOfAProcedureTakesAValueComputedFromItsParameter()
+        {
+            // X has no type: Y is typed 数値 by X×2, not 倍浮動小数, so the whole 10 fits it (was #115).
+            Assert.StartsWith("10\n", Run(
+                "結果は、5を倍にしたもの",
+                "コンソールへ結果を表示して改行する",
+                "【X】を倍にする手順",
+                "  Yは、X×2",
+                "  Yを返す",
+                "終わり"));
+        }
+
+        [Fact]
+        public void CounterWordsOfPlugInOrdinalsAreWords()
+        {
+            // 行 of データ表.消す ([序数詞("行", "を")], also 「行を」 of a formal complement) and 番 of データ行.取得.
+            Assert.StartsWith("2\n丙\n", Run(
+                "表は、データ表()",
+                "表へ「番号」という列を加える",
+                "表へ「名前」という列を加える",
+                "表へ{1,「甲」}を加える",
+                "表へ{2,「乙」}を加える",
+                "表へ{3,「丙」}を加える",
+                "表から2行を消す",
+                "コンソールへ表のRowsのCountを表示して改行する",
+                "一覧は、表の行一覧",
+                "R2は、一覧(2)",
+                "値は、R2から2番を取得",
+                "コンソールへ値を表示して改行する"));
+        }
+
+        [Fact]
+        public void EnumMembersAreNamedInJapaneseInPropertiesVariablesAndArguments()
+        {
+            // 表示方法 is a System.Windows.Forms.View; its members are named by 表示方法enum ([列挙体(typeof(View))]).
+            Assert.StartsWith("詳細\n縮小版\n", Run(
+                "LVはリストビュー",
+                "LVの表示方法を「詳細」とする",
+                "コンソールへLVの表示方法を表示して改行する",
+                "方式は、「縮小版」",
+                "LVの表示方法を方式とする",
+                "コンソールへLVの表示方法を表示して改行する"));
+        }
+
+        [Fact]
+        public void ABareEnumMemberIsAnArgumentThoughItsWordsMakeAFormalComplement()
+        {
+            // 「倍精度浮動小数点数として」 is the formal complement of 書き込む; 読み取る takes [として] 書き込み型.
+            string file = Path.Combine(Path.GetTempPath(), "landero-tests", System.Guid.NewGuid().ToString("N") + ".bin");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            Assert.StartsWith("3.5\n", Run(
+                "書はバイナリファイル",
+                "書に「" + file + "」を開く",
+                "3.5を倍精度浮動小数点数として書へ書き込む",
+                "書を閉じる",
+                "読はバイナリファイル",
+                "読に「" + file + "」を開く",
+                "読から倍精度浮動小数点数として読み取る",
+                "コンソールへそれを表示して改行する"));
+        }
+
+        [Fact]
+        public void ConditionsJoinWithWordsAndSymbols()
+        {
+            // かつ / または / あるいは (Words.接続詞) and ∧ ∨ ∥; on whole numbers ∧ and ∨ work on the bits.
+            Assert.StartsWith("A\nB\nC\nD\n2\n7\n", Run(
+                "Xを3とする",
+                "もしXが1以上かつXが6以下なら",
+                "  コンソールへ「A」を表示して改行する",
+                "もし終わり",
+                "もしXが5以上またはXが2以下なら",
+                "  コンソールへ「違う」を表示して改行する",
+                "他なら",
+                "  コンソールへ「B」を表示して改行する",
+                "もし終わり",
+                "もしXが5以上あるいはXが3以下なら",
+                "  コンソールへ「C」を表示して改行する",
+                "もし終わり",
+                "もし(X≧1)∧(X≦6)∧((X≧5)∨(X≦3))なら",
+                "  コンソールへ「D」を表示して改行する",
+                "もし終わり",
+                "もし(X≧5)∥(X≦0)なら",
+                "  コンソールへ「違う」を表示して改行する",
+                "もし終わり",
+                "コンソールへ(6∧3)を表示して改行する",
+                "コンソールへ(6∨3)を表示して改行する"));
+        }
+
+        [Fact]
+        public void AnUntilLoopSpelledWithとなるまでRunsItsBody()
+        {
+            Assert.StartsWith("1\n2\n3\n", Run(
+                "数を0とする",
+                "数が3となるまで繰り返す",
+                "  数を数+1とする",
+                "  コンソールへ数を表示して改行する",
+                "繰り返し終わり"));
+        }
+    }
+}
