@@ -21,7 +21,21 @@ namespace LanderoCompile
             string stem = Path.Combine(Path.GetDirectoryName(script), Path.GetFileNameWithoutExtension(script));
             var kind = args.Length > 1 && args[1] == "window" ? CompileKind.Window : CompileKind.Console;
             RuntimeHelper.InitApp();
-            var files = new List<LanderoFile> { new ScriptParser().ParseFrom(script) };
+            // The script's syntax errors are reported with their place, and a script that does not
+            // parse gets no program.
+            var parser = new ScriptParser();
+            int errors = 0;
+            parser.ScriptError += (code, message, point) =>
+            {
+                Console.Error.WriteLine(Place(script, point.LineNo, point.Row) + message);
+                errors++;
+                return true;
+            };
+            var files = new List<LanderoFile> { parser.ParseFrom(script) };
+            if (errors > 0)
+            {
+                return 1;
+            }
             int failed = 0;
 
             var program = new ExcutableRuntimeMaker();
@@ -32,7 +46,7 @@ namespace LanderoCompile
             compiler.Options.Kind = kind;
             compiler.CompileError += (code, message, range) =>
             {
-                Console.Error.WriteLine(code + ": " + message);
+                Console.Error.WriteLine(Place(script, range.LineNo, range.Row) + code + ": " + message);
                 return true;
             };
             failed += Report(stem + "_full.exe", () => compiler.Compile(files, stem + "_full.exe"), () => null);
@@ -43,7 +57,13 @@ namespace LanderoCompile
             return failed;
         }
 
-        /// <summary>Builds one output and prints its path, or why it was not made.</summary>
+        /// <summary>"script.rdr(line,row): ", the place of an error in the script.</summary>
+        static string Place(string script, int line, int row)
+        {
+            return Path.GetFileName(script) + "(" + line + "," + row + "): ";
+        }
+
+        /// <summary>Builds one output and prints its path, or why it was not made; a failed build leaves no file.</summary>
         static int Report(string output, Func<bool> build, Func<string> error)
         {
             try
@@ -59,6 +79,7 @@ namespace LanderoCompile
             {
                 Console.WriteLine(output + " failed: " + e);
             }
+            File.Delete(output);
             return 1;
         }
     }

@@ -146,6 +146,10 @@ namespace Landero
 				if (outputType.IsInstanceOfType(pvalue)) return pvalue;
 				var managed = pvalue as IPManagedValue;
 				if (managed != null && outputType.IsInstanceOfType(managed.ManagedObject)) return managed.ManagedObject;
+				// A number of another kind (a real number asked for as an 整数) is made again from the .NET value the asked kind stands for ([対応型]).
+				var corresponding = pvalue is CoreLibrary.数値 ? PTypePlugin.GetAttribute<対応型Attribute>(outputType) : null;
+				var made = corresponding == null ? null : CreateValue(ConvertTo(pvalue, corresponding.ManagedType));
+				if (outputType.IsInstanceOfType(made)) return made;
 			}
 			var wrapper = value as IPManagedValue;
 			if (wrapper != null && outputType.IsInstanceOfType(wrapper.ManagedObject))

@@ -1,8 +1,7 @@
 using System;
 using System.IO;
-using System.Reflection;
+using System.Linq;
 using System.Text;
-using Landero.TypeModel;
 using Xunit;
 
 namespace Landero.Tests.Compiler
@@ -13,82 +12,112 @@ namespace Landero.Tests.Compiler
     /// </summary>
     public class CompilerTests
     {
+        /// <summary>A 種類 with two fields and procedures with and without arguments, every loop form, もし and 「XをYとする」.</summary>
         const string Script =
-            "数は、10\n" +
-            "もし数が5より大きいなら\n" +
-            "  コンソールへ「大きい」を表示して改行する\n" +
-            "そうでなければ\n" +
-            "  コンソールへ「小さい」を表示して改行する\n" +
-            "もし終わり\n" +
-            "コンソールへ(数を倍にしたもの)を表示して改行する\n" +
-            "【X】を倍にする手順\n" +
-            "  X×2を返す\n" +
-            "終わり\n";
-
-        /// <summary>What the script prints when the Launcher runs it (the Launcher may add X warnings on stderr after it).</summary>
-        const string Printed = "大きい\n20\n";
-
-        const string Library =
-            "犬とは\n" +
+            "合計を0とする\n" +
+            "iへ1から5まで繰り返す\n" +
+            "  もしiが3なら\n" +
+            "    続ける\n" +
+            "  もし終わり\n" +
+            "  合計を合計+iとする\n" +
+            "繰り返し終わり\n" +
+            "3回繰り返す\n" +
+            "  合計を合計+1とする\n" +
+            "繰り返し終わり\n" +
+            "合計が20未満の間繰り返す\n" +
+            "  合計を合計+4とする\n" +
+            "繰り返し終わり\n" +
+            "数を3とする\n" +
+            "数が24になるまで繰り返す\n" +
+            "  数を数×2とする\n" +
+            "繰り返し終わり\n" +
+            "繰り返す\n" +
+            "  数を数+1とする\n" +
+            "  もし数が26なら\n" +
+            "    抜ける\n" +
+            "  他でもし数が25なら\n" +
+            "    コンソールへ「二十五」を表示して改行する\n" +
+            "  他なら\n" +
+            "    数を数+0とする\n" +
+            "  もし終わり\n" +
+            "繰り返し終わり\n" +
+            "｛1,2｝をそれぞれ繰り返す\n" +
+            "  合計を合計+それとする\n" +
+            "繰り返し終わり\n" +
+            "コンソールへ合計&「,」&数&「,」&(合計と数を合わせたもの)を表示して改行する\n" +
+            "ミケは猫\n" +
+            "ミケの名前を「ミケ」とする\n" +
+            "ミケ:鳴く\n" +
+            "ミケ:2だけ鳴く\n" +
+            "ミケ:「魚」を食べる\n" +
+            "コンソールへミケの満腹を表示して改行する\n" +
+            "【A】と【B】を合わせる手順\n" +
+            "  A+B+1を返す\n" +
+            "終わり\n" +
+            "猫とは\n" +
             "  +名前\n" +
-            "  吠える手順\n" +
-            "    コンソールへ名前&「がほえた」を表示して改行する\n" +
+            "  +満腹\n" +
+            "  鳴く手順\n" +
+            "    コンソールへ名前&「がにゃあ」を表示して改行する\n" +
+            "  終わり\n" +
+            "  【回数】だけ鳴く手順\n" +
+            "    回数回繰り返す\n" +
+            "      鳴く\n" +
+            "    繰り返し終わり\n" +
+            "  終わり\n" +
+            "  【物】を食べる手順\n" +
+            "    コンソールへ名前&「が」&物&「を食べた」を表示して改行する\n" +
+            "    満腹を1とする\n" +
             "  終わり\n" +
             "終わり\n";
 
-        /// <summary>Writes the script into a new folder and compiles it; gives the script's path.</summary>
-        static string Compile(string name, string text)
+        /// <summary>What the script prints when the Launcher runs it (the Launcher may add X warnings on stderr after it).</summary>
+        const string Printed = "二十五\n26,26,53\nミケがにゃあ\nミケがにゃあ\nミケがにゃあ\nミケが魚を食べた\n1\n";
+
+        /// <summary>Writes the script into a new folder and compiles it; gives the script's path and what the compiler printed.</summary>
+        static string Compile(string name, string text, out string printed)
         {
             var folder = Path.Combine(Path.GetTempPath(), "landero-compiler", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             var path = Path.Combine(folder, name + ".rdr");
             File.WriteAllText(path, text, new UTF8Encoding(false));
-            LauncherProcess.RunFile(path, program: "LanderoCompile.exe", timeoutSeconds: 180);
+            printed = LauncherProcess.RunFile(path, program: "LanderoCompile.exe", timeoutSeconds: 180);
             return path;
         }
 
-        static string Made(string script, string suffix) => Path.Combine(Path.GetDirectoryName(script), Path.GetFileNameWithoutExtension(script) + suffix);
-
-        [Fact]
-        public void FullCompiledProgram_PrintsWhatTheInterpreterPrints()
+        [Theory]
+        [InlineData(".exe")]
+        [InlineData("_full.exe")]
+        public void CompiledProgram_PrintsWhatTheLauncherPrints(string made)
         {
-            string script = Compile("full", Script);
+            string script = Compile("calc", Script, out _);
             Assert.StartsWith(Printed, LauncherProcess.RunFile(script));
-            Assert.Equal(Printed, LauncherProcess.RunFile(script, program: Made(script, "_full.exe")));
+            Assert.Equal(Printed, LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made));
         }
 
         [Fact]
-        public void InterpreterProgram_PrintsWhatTheInterpreterPrints()
+        public void Library_IsUsedByAnotherScript()
         {
-            string script = Compile("interp", Script);
-            Assert.StartsWith(Printed, LauncherProcess.RunFile(script));
-            Assert.Equal(Printed, LauncherProcess.RunFile(script, program: Made(script, ".exe")));
+            string script = Compile("calc", Script, out _);
+            var use = Path.Combine(Path.GetDirectoryName(script), "use.rdr");
+            File.WriteAllText(use,
+                "「calc.dll」を利用する\n" +
+                "タマは猫\n" +
+                "タマの名前を「タマ」とする\n" +
+                "タマ:鳴く\n" +
+                "タマ:2だけ鳴く\n" +
+                "タマ:「魚」を食べる\n" +
+                "コンソールへタマの満腹を表示して改行する\n", new UTF8Encoding(false));
+            // The library runs its script's main code when it is loaded.
+            Assert.StartsWith(Printed + "タマがにゃあ\nタマがにゃあ\nタマがにゃあ\nタマが魚を食べた\n1\n", LauncherProcess.RunFile(use));
         }
 
         [Fact]
-        public void Library_IsAPlugInWhoseProceduresRunTheScript()
+        public void ScriptWithSyntaxError_IsReportedAtItsPlaceAndMakesNoProgram()
         {
-            string script = Compile("lib", Library);
-            // A host has its base library loaded before any plug-in (the Launcher's parser does).
-            PluginManager.LoadBaseLibrary();
-            var assembly = Assembly.LoadFrom(Made(script, ".dll"));
-            Assert.True(PluginManager.IsPlugin(assembly));
-            Assert.True(PluginManager.Load(assembly).Types.ContainsKey("犬"));
-            var type = assembly.GetType("lib.犬");
-            var dog = Activator.CreateInstance(type);
-            type.GetProperty("名前").SetValue(dog, "ポチ");
-            var console = Console.Out;
-            var output = new StringWriter();
-            Console.SetOut(output);
-            try
-            {
-                type.GetMethod("吠える").Invoke(dog, null);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            Assert.Equal("ポチがほえた" + Environment.NewLine, output.ToString());
+            string script = Compile("syntax", "Aを1とする\n)を2とする\n", out string printed);
+            Assert.Contains("syntax.rdr(2,1): ", printed);
+            Assert.Equal(new[] { "syntax.rdr" }, Directory.GetFiles(Path.GetDirectoryName(script)).Select(Path.GetFileName));
         }
     }
 }

@@ -22,6 +22,17 @@ namespace Landero.Compiler
 				System.Reflection.MethodAttributes.Public | System.Reflection.MethodAttributes.HideBySig,
 				typeof(object), argsType);
 			mb.InitLocals = true;
+			// A parameter taken with a particle carries it (助詞), as plug-in methods do: the type
+			// model reads a procedure's complements from these attributes.
+			for (int i = 0; i < argsType.Length; i++)
+			{
+				var complement = proc.Parameters[i] as Landero.TypeModel.実補語定義;
+				if (complement == null || complement.Particle == null) continue;
+				var particles = new List<string>();
+				complement.Particle.AddNamesTo(particles);
+				mb.DefineParameter(i + 1, System.Reflection.ParameterAttributes.None, null).SetCustomAttribute(
+					new System.Reflection.Emit.CustomAttributeBuilder(typeof(助詞Attribute).GetConstructor(new[] { typeof(string[]) }), new object[] { particles.ToArray() }));
+			}
 			methods[proc] = mb;
 		}
 	}

@@ -428,8 +428,7 @@ namespace Landero.Compiler
 				pre = StringTable.CachedString18();
 				methodattr |= System.Reflection.MethodAttributes.SpecialName;
 				retType = typeof(void);
-				// Field setters take object, while the getter returns the mapped type; the emitted
-				// getter returns the runtime result without an unbox.
+				// Field setters take object, while the getter returns the mapped type.
 				argsType = new[] { typeof(object) };
 			}
 			var mb = tb.DefineMethod(
@@ -461,6 +460,9 @@ namespace Landero.Compiler
 												_typeOf_ScriptEngine.GetMethod(
 															StringTable.CachedString23(),
 															new[] { typeof(Landero.RuntimeModel.IPObject), typeof(string) }));
+				// The getter returns the field's mapped type (BuildEmptyMethodBuilder): a value
+				// type arrives boxed, as for properties.
+				_Emit_UnboxType(proc, _GetPType(((PVariable)fld).ValueType), true);
 			}
 			else
 			{
@@ -506,7 +508,8 @@ namespace Landero.Compiler
 			il.Emit(System.Reflection.Emit.OpCodes.Ldsfld, _fb_RootObject);
 			il.Emit(System.Reflection.Emit.OpCodes.Ldarg_0);
 			il.Emit(System.Reflection.Emit.OpCodes.Ldfld, fb_rootProp);
-			il.Emit(System.Reflection.Emit.OpCodes.Ldstr, ((Landero.TypeModel.手順定義)proc).UniqueName);
+			// The signature tells apart procedures of one verb (鳴く, 【回数】だけ鳴く).
+			il.Emit(System.Reflection.Emit.OpCodes.Ldstr, ((Landero.TypeModel.手順定義)proc).GetSignature(false));
 
 			// Packs the arguments into an object array of the parameter count; a procedure with no
 			// parameters passes an empty array.

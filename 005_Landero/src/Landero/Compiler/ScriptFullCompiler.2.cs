@@ -362,6 +362,13 @@ public sealed partial class ScriptFullCompiler
             return methodInfo.HasReturnValue;
         }
 
+        // A procedure that returns no value still has a method returning object (GetReturnType):
+        // its result is dropped, as no value is left for the caller.
+        if (methodInfo2.ReturnType != WKTypes.Void)
+        {
+            ig.Emit(OpCodes.Pop);
+        }
+
         if (retvals != null) //ロカール変数の退避
         {
             EmitArguments(ig, c, retvals);

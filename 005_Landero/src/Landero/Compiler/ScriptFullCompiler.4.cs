@@ -203,7 +203,11 @@ namespace Landero.Compiler
                 }
             }
 
-            EmitStatement(il, ((Construct)pf.Global).EntryCode.Statements, context);
+            // A script of 種類 and procedures alone has no main code.
+            if (((Construct)pf.Global).EntryCode != null)
+            {
+                EmitStatement(il, ((Construct)pf.Global).EntryCode.Statements, context);
+            }
             il.Emit(OpCodes.Ret);
             // Queued blocks go after the Ret, so they are reached only by branches to their start
             // labels.
@@ -769,13 +773,15 @@ namespace Landero.Compiler
                 gen.Emit(OpCodes.Ldsfld, hostField);
                 gen.Emit(OpCodes.Callvirt, getGenericInstance.MakeGenericMethod(iof));
             }
-            else if (pt is PTypeManaged)
+            else if (pt is PTypeManaged && !(pt is PTypePlugin))
             {
                 EmitTypeToken(gen, pt.ManagedType);
                 gen.Emit(OpCodes.Call, typeof(PTypeManaged).GetMethod(StringTable.CachedString242(), new Type[] { typeof(Type) }));
                 gen.Emit(OpCodes.Call, managedHelperType.GetMethod(StringTable.CachedString243(), new Type[] { typeof(PTypeManaged) }));
             }
-            else if (pt.IsStatic)
+            // A plug-in's global class (基本, 数学関数) is held in a static field filled through
+            // GetStaticObject, as the compiled programs 001 and 002 hold it.
+            else if (pt.IsStatic || pt is PTypePlugin)
             {
                 FieldBuilder fb;
                 if (!staticFieldsByType.TryGetValue(pt, out fb))

@@ -44,9 +44,9 @@ namespace Landero.Compiler
 				}
 				else if (isObject)
 				{
-					// Object elements need no conversion, so the phrase's own value is stored as a
-					// reference.
-					this.EmitPhrase(il, phrase, scope);
+					// Object elements need no conversion beyond boxing a value (a number) so that it
+					// is stored as a reference.
+					this.EmitConvertedPhrase(il, phrase, elementType, scope);
 					il.Emit(OpCodes.Stelem_Ref);
 				}
 				else

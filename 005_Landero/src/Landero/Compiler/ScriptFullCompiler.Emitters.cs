@@ -75,6 +75,53 @@ namespace Landero.Compiler
 			return TryEmitVariableToken(il, ((IVariableToken)phrase).Variable, scope, false);
 		}
 
+		/// <summary>
+		/// A type written as a value (「ミケは猫」) stands for its shared object: a 種類 of the script,
+		/// a static or a global type through EmitLoadTarget (as 001's binder.GetStaticObject&lt;メイン画面&gt;());
+		/// another plug-in type that can be made without arguments gives a new object (as the
+		/// interpreter's EvaluateTypeToken).
+		/// </summary>
+		private bool EmitTypeValue(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			var type = ((IPTypeToken)phrase).LanderoType;
+			if (type is Construct || type.IsStatic || type.IsGlobalClass)
+			{
+				return EmitLoadTarget(il, type);
+			}
+			var constructor = type is PTypeManaged && !type.ManagedType.IsAbstract ? type.ManagedType.GetConstructor(Type.EmptyTypes) : null;
+			if (constructor == null)
+			{
+				return false;
+			}
+			il.Emit(OpCodes.Newobj, constructor);
+			return true;
+		}
+
+		/// <summary>
+		/// 「ミケの満腹」: the field of a 種類 of the script read from its receiver (a static field
+		/// alone), as 添字アクセスの代入を出力する stores it; a field of another type is read at run time.
+		/// </summary>
+		private bool EmitFieldAccess(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			var access = (フィールドアクセス句)phrase;
+			var field = access.FieldVariable;
+			if (!(field.DeclaringType is Construct))
+			{
+				il.Emit(OpCodes.Ldsfld, hostField);
+				TryEmitExpression(il, access.ReceiverPhrase, scope);
+				il.Emit(OpCodes.Ldstr, access.MemberPhrase.ActualText);
+				il.Emit(OpCodes.Callvirt, getMemberValue);
+				return true;
+			}
+			var builder = ((EmitContext)constructBuilders[(Construct)field.DeclaringType]).GetFieldBuilder(field);
+			if (!builder.IsStatic)
+			{
+				EmitValueLoad(il, access.ReceiverPhrase, field.DeclaringType, scope);
+			}
+			il.Emit(builder.IsStatic ? OpCodes.Ldsfld : OpCodes.Ldfld, builder);
+			return true;
+		}
+
 		private bool EmitInnerPhrase(ILGenerator il, IPhrase phrase, ScopeContext scope)
 		{
 			EmitPhrase(il, ((囲い句)phrase).ActualPhrase, scope);
@@ -230,11 +277,38 @@ namespace Landero.Compiler
 			var operatorType = GetOperatorType(expression.OperatorPhrase);
 			if (operatorType == OperatorTypes.Plus && !numbers)
 			{
-				// ＋ joins anything that is not two numbers as text.
-				EmitConvertedPhrase(il, expression.LeftPhrase, WKTypes.String, scope);
-				EmitConvertedPhrase(il, expression.RightPhrase, WKTypes.String, scope);
+				// ＋ on values not known to be numbers is decided at run time, as the interpreter
+				// does: two numbers are added (数値.Calc), anything else is joined as text.
+				var left = il.DeclareLocal(WKTypes.ILanderoValue);
+				var right = il.DeclareLocal(WKTypes.ILanderoValue);
+				var text = il.DefineLabel();
+				var done = il.DefineLabel();
+				EmitConvertedPhrase(il, expression.LeftPhrase, WKTypes.ILanderoValue, scope);
+				il.Emit(OpCodes.Stloc, left);
+				EmitConvertedPhrase(il, expression.RightPhrase, WKTypes.ILanderoValue, scope);
+				il.Emit(OpCodes.Stloc, right);
+				il.Emit(OpCodes.Ldloc, left);
+				il.Emit(OpCodes.Isinst, typeof(数値));
+				il.Emit(OpCodes.Brfalse, text);
+				il.Emit(OpCodes.Ldloc, right);
+				il.Emit(OpCodes.Isinst, typeof(数値));
+				il.Emit(OpCodes.Brfalse, text);
+				il.Emit(OpCodes.Ldloc, left);
+				il.Emit(OpCodes.Castclass, typeof(数値));
+				ILUtils.EmitFastInt(il, (int)OperatorTypes.Plus);
+				il.Emit(OpCodes.Ldloc, right);
+				il.Emit(OpCodes.Castclass, typeof(数値));
+				il.Emit(OpCodes.Callvirt, typeof(数値).GetMethod("Calc"));
+				il.Emit(OpCodes.Br, done);
+				il.MarkLabel(text);
+				il.Emit(OpCodes.Ldloc, left);
+				il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("ToString", new Type[] { typeof(object) }));
+				il.Emit(OpCodes.Ldloc, right);
+				il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("ToString", new Type[] { typeof(object) }));
 				il.Emit(OpCodes.Call, typeof(string).GetMethod("Concat", new Type[] { typeof(string), typeof(string) }));
-				EmitConversion(il, resultType, WKTypes.String);
+				il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("ToLanderoValue"));
+				il.MarkLabel(done);
+				EmitConversion(il, resultType, WKTypes.ILanderoValue);
 				return true;
 			}
 			// Whole numbers count in long, everything else in double; ÷ always gives a real

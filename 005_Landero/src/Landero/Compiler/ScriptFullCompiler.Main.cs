@@ -158,6 +158,8 @@ namespace Landero.Compiler
 			phraseEmitters.Add(PhraseTypes.末尾付き日本語条件句, EmitJapaneseCondition);
 			phraseEmitters.Add(PhraseTypes.連結文字列句, EmitJoinedText);
 			phraseEmitters.Add(PhraseTypes.配列句, EmitArrayLiteral);
+			phraseEmitters.Add(PhraseTypes.PTypeToken, EmitTypeValue);
+			phraseEmitters.Add(PhraseTypes.フィールドアクセス句, EmitFieldAccess);
 			phraseEmitters.Add(PhraseTypes.ObjectAccess, EmitObjectAccess);
 			phraseEmitters.Add(PhraseTypes.設定項目アクセス句, EmitSettingAccess);
 			phraseEmitters.Add(PhraseTypes.インデクサアクセス句, EmitIndexerAccess);

@@ -37,7 +37,7 @@ namespace Landero
 			throw new ArgumentException( "見つかりません", typename );
 		}
 
-		/// <summary>Calls the procedure of the object's type that has this unique name.</summary>
+		/// <summary>Calls the procedure of the object's type that has this signature (Procedure.GetSignature).</summary>
 		public object Invoke( IPObject obj, string methodName, object[] parameters )
 		{
 			if ( obj is PObjectConstruct )
@@ -45,7 +45,7 @@ namespace Landero
 				var c = obj as PObjectConstruct;
 				foreach ( 手順定義 method in c.LanderoType.Methods )
 				{
-					if ( method.UniqueName == methodName )
+					if ( method.GetSignature( false ) == methodName )
 					{
 						var result = c.LanderoType.CallMethod( c, method, c.GetScope(), ToValues( parameters ) );
 						return ToManaged( result, result == null ? null : result.LanderoType );
