@@ -124,7 +124,10 @@ namespace Launcher
             app.ApplicationArguments = appArgs;
             if (debugMode)
             {
-                app.SetDebugHost(PipeRemoteDebugger.GetRemoteDebugger(args[2]));
+                PipeRemoteDebugger remote = PipeRemoteDebugger.GetRemoteDebugger(args[2]);
+                app.SetDebugHost(remote);
+                // What the script prints goes to the peer through the printer made for it.
+                Console.SetOut(new MessagePrinterWriter(new GeneratedDebuggerHelper(remote)));
             }
             // The engine is created and configured before this check, so a missing file still runs
             // the setup above.

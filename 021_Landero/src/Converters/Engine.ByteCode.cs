@@ -224,6 +224,10 @@ namespace Converters
             {
                 parser = new ScriptParser();
             }
+            if (ExecutionFrame() == null)
+            {
+                SetExecutionFrame(new TokenMatcher());
+            }
             IPhrase phrase = parser.ParsePhraseText(text, this);
             if (phrase is ParseErrorPhrase)
             {

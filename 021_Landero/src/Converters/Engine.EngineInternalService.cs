@@ -4,13 +4,16 @@ namespace Converters
 {
     partial class ScriptScope
     {
+        /// <summary>The tokenizer of run-time parses, kept by the root scope.</summary>
+        private TokenMatcher executionFrame;
+
         /// <summary>
-        /// Forwards up the parent chain; a root scope that does not override this returns null.
+        /// Forwards up the parent chain; the root scope gives the frame it was set, else null.
         /// </summary>
         [System.Runtime.CompilerServices.SpecialName]
         internal virtual TokenMatcher ExecutionFrame()
         {
-            return ParentScope?.ExecutionFrame();
+            return ParentScope != null ? ParentScope.ExecutionFrame() : executionFrame;
         }
 
         [System.Runtime.CompilerServices.SpecialName]
@@ -19,6 +22,10 @@ namespace Converters
             if (ParentScope != null)
             {
                 ParentScope.SetExecutionFrame(frame);
+            }
+            else
+            {
+                executionFrame = frame;
             }
         }
     }

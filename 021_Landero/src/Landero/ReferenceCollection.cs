@@ -41,6 +41,7 @@ namespace Landero
             VerbList.Add(new 予約動詞語(ReservedVerbs.続ける, Words.続ける, null, new string[0]));
             VerbList.Add(new 予約動詞語(ReservedVerbs.使う, "使う", null, new string[] { "を" }));
             VerbList.Add(new 予約動詞語(ReservedVerbs.発生, Words.発生, null, new string[] { "を" }));
+            VerbList.Add(new 予約動詞語(ReservedVerbs.変える, Words.変える, null, new string[] { "を", "に" }));
             // Block ends: 終わり (both spellings) and the ends named after their block.
             foreach (string end in Words.終わり予約語)
             {

@@ -28,13 +28,15 @@ namespace Landero.Tests.Designer
             public BreakResult Error(string message, int errorNumber) { Seen.AppendLine("error " + message); return BreakResult.Continue; }
         }
 
+        // What the script prints goes to the peer (Write commands), not to the console.
         [Fact]
-        public void Launcher_WithTheDebugFlag_RunsTheScriptAndTellsThePipesPeerItFinished()
+        public void Launcher_WithTheDebugFlag_SendsTheScriptsOutputToThePipesPeerAndTellsItFinished()
         {
             var observer = new Observer();
-            string output = RunLauncher("数は、10\n数を20とする\nコンソールへ数を表示する\n", observer);
-            Assert.StartsWith("20", output);
+            string output = RunLauncher("数は、10\n数を20とする\nコンソールへ数を表示する\nコンソールへ「です」を表示して改行する\n", observer);
             Assert.True(observer.Finished.WaitOne(5000), observer.Seen.ToString());
+            Assert.Equal("20です" + Environment.NewLine + "finish" + Environment.NewLine, observer.Seen.ToString());
+            Assert.Equal("", output);
         }
 
         // A run-time error goes to the peer (Error command); its answer (Continue, the ReturnValue command) lets the script go on.
@@ -42,10 +44,10 @@ namespace Landero.Tests.Designer
         public void Launcher_WithTheDebugFlag_ReportsARunTimeErrorToThePeerAndGoesOnAsItAnswers()
         {
             var observer = new Observer();
-            string output = RunLauncher("Aを1とする\nBを1÷0とする\nコンソールへ「続き」を表示して改行する\n", observer);
+            RunLauncher("Aを1とする\nBを1÷0とする\nコンソールへ「続き」を表示して改行する\n", observer);
             Assert.True(observer.Finished.WaitOne(5000), observer.Seen.ToString());
             Assert.Contains("error " + new DivideByZeroException().Message, observer.Seen.ToString());
-            Assert.StartsWith("続き", output);
+            Assert.Contains("続き", observer.Seen.ToString());
         }
 
         /// <summary>Starts the peer's pipe server, then `Launcher.exe x.rdr FLAG pipe`; gives the script's output.</summary>
@@ -138,6 +140,22 @@ namespace Landero.Tests.Designer
                 engine.Resume();
             });
             Assert.Equal(new[] { "3" }, CoreScripts.Lines(output));
+        }
+
+        // At a breakpoint in a procedure the editor reads the parameter and evaluates an expression over it.
+        [Fact]
+        public void Breakpoint_InAProcedureShowsItsParameterAndEvaluatesAnExpression()
+        {
+            var editor = new Editor();
+            string output = Debug("結果は、5を倍にしたもの\nコンソールへ結果を表示する\n\n【X】を倍にする手順\n  X×2を返す\n終わり\n", 5, editor, (engine, host) =>
+            {
+                WaitForPause(engine, editor);
+                Assert.Equal("5", ValueOf(editor.Scope, "X"));
+                Assert.Equal("10", editor.Scope.Eval("X×2"));
+                host.DebugMode = DebugModes.None;
+                engine.Resume();
+            });
+            Assert.Equal(new[] { "10" }, CoreScripts.Lines(output));
         }
 
         /// <summary>

@@ -134,7 +134,9 @@ namespace App.Delegates
         Complete = 8,
         // The quote marks (“ ” ") are the bracket indexes 括弧字句.GetKind calls Marker.
         DoubleQuote = Marker,
-        Colon = 10,
+        // The code brackets 『』: ParseBlockPhrase is entered on an opening Literal (as IsBlockOpen
+        // and ParseExpression test it) and closes on this kind, so the two are one kind.
+        Colon = Literal,
         // The declaration brackets 【】: ParseVariableDeclaration is entered on an opening Block
         // (種類 body) and closes on OpenBracket, so the two are one kind.
         OpenBracket = Block,

@@ -40,7 +40,7 @@ namespace Landero.Debugger
         public IInspectData GetVariableValue(PVariable variable)
         {
             ILanderoValue value;
-            scope.TryReadVariable(variable, out value);
+            scope.ReadVariable(variable, out value);
             return InspectData.A(value);
         }
 

@@ -519,6 +519,16 @@ namespace Landero.Model.Statement
 					return new 抜け出す文(sentence);
 				case ReservedVerbs.続ける:
 					return new 続ける文(sentence);
+				case ReservedVerbs.変える:
+					{
+						// 「XをYに変える」 sets X to Y, as 「XをYとする」 does.
+						IPhrase content;
+						if (!sentence.TryGetPhrase(PParticle.を, out target) || !sentence.TryGetPhrase(PParticle.Create(App.Delegates.CharacterTables.NiParticle), out content))
+						{
+							return null;
+						}
+						return new 変える文(sentence, target, content) { PrepositionPhrase = content };
+					}
 				case ReservedVerbs.使う:
 					{
 						sentence.TryGetPhrase(PParticle.を, out target);
