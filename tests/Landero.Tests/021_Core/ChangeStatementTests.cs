@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace Landero.Tests.Core
@@ -16,7 +17,8 @@ namespace Landero.Tests.Core
                 "ポチの名前を「ポチ」に変える\n" +
                 "コンソールへ数&ポチの名前を表示して改行する\n", timeoutSeconds: 30);
 
-            Assert.Equal(new[] { "20ポチ" }, CoreScripts.Lines(output));
+            // stdout comes first; Mono may add a locale warning on stderr after it.
+            Assert.StartsWith("20ポチ" + Environment.NewLine, output);
         }
 
         [Fact]
@@ -27,7 +29,7 @@ namespace Landero.Tests.Core
                 "処理を実行する\n" +
                 "コンソールへ処理の内容を表示して改行する\n", timeoutSeconds: 30);
 
-            Assert.Equal(new[] { "中", "コンソールへ「中」を表示して改行する" }, CoreScripts.Lines(output));
+            Assert.StartsWith("中" + Environment.NewLine + "コンソールへ「中」を表示して改行する" + Environment.NewLine, output);
         }
     }
 }
