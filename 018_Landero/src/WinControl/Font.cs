@@ -13,6 +13,7 @@ namespace Landero.WinControl
     /// </summary>
     [種類(DocUrl = "/primitive/font.htm" , LoadMode=ClassLoadMode.ConstValue)]
     [対応型( typeof( Font ) )]
+    [変換器( typeof( FontPConverter ) )]
     public sealed class フォント : PObjectPlugin, ILanderoClass, IPStringConvertable
     {
 		String name;

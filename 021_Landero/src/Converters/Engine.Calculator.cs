@@ -37,6 +37,17 @@ namespace Converters
                 return true;
             }
 
+            // A noun procedure the parser left as a member (「点数の合計」: it could not tell the receiver's type, or the type
+            // has members) is called on the receiver, which stands for それ so that it is not evaluated again.
+            if (memberPhrase is 名詞手順名字句)
+            {
+                ILanderoValue current = CurrentValue();
+                SetCurrentValue(receiver);
+                bool called = EvaluatePrototype(new BaseNounPhrase(new それ代名詞字句(), (名詞手順名字句)memberPhrase, new[] { memberPhrase }, DefaultConstruct()), out value, true);
+                SetCurrentValue(current);
+                return called;
+            }
+
             IPhrase[] indexPhrases;
             if (memberPhrase is カンマ列挙句)
             {

@@ -58,9 +58,23 @@ namespace Rules
             result = null;
          else if (value is Landero.CoreLibrary.文字列)
             result = ConvertFromText((value as Landero.CoreLibrary.文字列).内容, outputType);
+         else if (value is 配列形 && ArrayConstructor() != null)
+         {
+            // An array makes the class through its array constructor (色情報(int[]): {10,200,30} -> Color).
+            var constructor = ArrayConstructor();
+            var made = (Landero.ILanderoValue)constructor.Invoke(new[] { PConverter.ConvertTo(value, constructor.GetParameters()[0].ParameterType) });
+            return made.ToManagedValue(outputType, out result);
+         }
          else if (!value.ToManagedValue(outputType, out result))
             return false;
          return true;
+      }
+
+      /// <summary>The constructor of the class that takes an array, when the .NET type is no array itself; else null.</summary>
+      ConstructorInfo ArrayConstructor()
+      {
+         if (m_CorrespondType.IsArray || typeof(配列形).IsAssignableFrom(m_PType.ManagedType)) return null;
+         return System.Linq.Enumerable.FirstOrDefault(m_PType.ManagedType.GetConstructors(), c => c.GetParameters().Length == 1 && c.GetParameters()[0].ParameterType.IsArray);
       }
 
       public object ConvertFromText(string value, Type outputType)
@@ -75,7 +89,7 @@ namespace Rules
 
       public bool CanConvert(Type fromType, Type toType)
       {
-         return m_CorrespondType.IsAssignableFrom(fromType);
+         return m_CorrespondType.IsAssignableFrom(fromType) || typeof(配列形).IsAssignableFrom(fromType) && ArrayConstructor() != null;
 
       }
 

@@ -283,8 +283,7 @@ namespace Landero.Parser
             file.References.AddVerbs(construct);
             foreach (手順定義 method in construct.Methods)
             {
-                動詞語 verb;
-                if (file.References.VerbList.TryGetVerbShort(method, out verb))
+                foreach (動詞語 verb in file.References.VerbList.GetVerbs(method))
                 {
                     this.WriteVerbSymbols(registry, verb);
                 }
@@ -346,8 +345,7 @@ namespace Landero.Parser
                 references.AddVerbs(type);
                 foreach (手順定義 method in type.Methods)
                 {
-                    動詞語 verb;
-                    if (references.VerbList.TryGetVerbShort(method, out verb))
+                    foreach (動詞語 verb in references.VerbList.GetVerbs(method))
                     {
                         this.WriteVerbSymbols(sa, verb);
                     }
@@ -396,15 +394,16 @@ namespace Landero.Parser
                     }
                     else if (complement is 実補語定義 && (complement as 実補語定義).Particle != null)
                     {
-                        // A particle a plug-in declares ([助詞("型の")]) is read as a particle; one-letter
-                        // ones (度, 個) and words already known are left as they are.
+                        // A particle a plug-in declares ([助詞("型の")]) is read as a particle; a one-letter one is a
+                        // counter word after a number (「10日」), which stays part of a word it stands in (誕生日).
+                        // Words already known are left as they are.
                         List<string> names = new List<string>();
                         (complement as 実補語定義).Particle.AddNamesTo(names);
                         foreach (string name in names)
                         {
-                            if (name.Length > 1 && !sa.Contains(name))
+                            if (!sa.Contains(name))
                             {
-                                sa.Add(ParticleRule.Default, name);
+                                sa.Add(name.Length > 1 ? (IPhraseResolver)ParticleRule.Default : UnitNumeralRule.Default, name);
                             }
                         }
                     }

@@ -388,8 +388,7 @@ namespace Landero.Parser
 			op.CurrentFile().References.AddVerbs(ptype);
 			foreach (手順定義 m in ptype.Methods)
 			{
-				動詞語 v;
-				if (vl.TryGetVerbShort(m, out v))
+				foreach (動詞語 v in vl.GetVerbs(m))
 				{
 					this.WriteVerbSymbols(sa, v);
 				}
@@ -454,8 +453,7 @@ namespace Landero.Parser
 			VerbCollection vl = op.CurrentFile().References.VerbList;
 			foreach (手順定義 m in ptype.Methods)
 			{
-				動詞語 v;
-				if (vl.TryGetVerbShort(m, out v))
+				foreach (動詞語 v in vl.GetVerbs(m))
 				{
 					this.ClearVerbSymbols(sa, v, containsAnnotation);
 				}

@@ -133,10 +133,9 @@ namespace Landero.RuntimeModel
 		public 色情報(int[] rgba)
 		{
 			this.baseObject = this;
-			// With five or more elements only the first three are used as RGB and alpha becomes
-			// opaque; four elements are read as alpha, red, green, blue; fewer than four leave the
-			// color at its defaults.
-			if (rgba.Length > 4)
+			// Three elements are red, green, blue (opaque); four or more are read as alpha, red,
+			// green, blue; fewer than three leave the color at its defaults.
+			if (rgba.Length == 3)
 				this.BaseColor(Color.FromArgb(rgba[0], rgba[1], rgba[2]));
 			else if (rgba.Length > 3)
 				this.BaseColor(Color.FromArgb(rgba[0], rgba[1], rgba[2], rgba[3]));

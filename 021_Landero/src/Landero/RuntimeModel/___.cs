@@ -194,7 +194,7 @@ public sealed class 表配列 : PObjectPlugin
 			int rows_count = rows.Count;
 			for(int row = 1 ; row < rows_count ; row++){
 				配列 array = rows[row] as 配列;
-				if(Compare(array[列から-1],パターン,isEqual,sc)){
+				if(Compare(array[列から],パターン,isEqual,sc)){
 					lst.Add(row);
 				}
 				// Reports progress per row, then a final call at rows_count so the host always
@@ -208,7 +208,7 @@ public sealed class 表配列 : PObjectPlugin
 			配列 row = rows[行から-1] as 配列;
 			int arrayCount = row.個数;
 			for(int i=0;i<arrayCount;i++){
-				if(Compare(row[i],パターン,isEqual,sc)){
+				if(Compare(row[i + 1],パターン,isEqual,sc)){
 					lst.Add(i);
 					break;
 				}
@@ -248,7 +248,7 @@ public sealed class 表配列 : PObjectPlugin
 		for(int i=0 ; i < rows_count ; i++){
 			int rowCount = rows[i].個数;
 			for(int row = 0 ; row < rowCount ; row++){
-				if(Compare(rows[i][row],パターン,isEqual,sc)){
+				if(Compare(rows[i][row + 1],パターン,isEqual,sc)){
 					lst.Add(i);
 				}
 			}
@@ -270,7 +270,7 @@ public sealed class 表配列 : PObjectPlugin
 			// search.
 			for(int row = 1 ; row < rows.Count ; row++) {
 				配列 array = rows[row] as 配列;
-				lst.Add(array[列から-1]);
+				lst.Add(array[列から]);
 			}
 			retVal = new 配列(lst);
 		}else if(行から!=-1) {

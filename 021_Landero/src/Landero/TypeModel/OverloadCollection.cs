@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using App.Delegates;
 
@@ -117,6 +118,10 @@ namespace Landero.TypeModel
 					best = candidate;
 				}
 			}
+			// A plug-in's abstract method and its override (配列形's and 配列<T>'s 小さい順に並べ替える) are one procedure: the override is kept.
+			var tied = result.ToArray();
+			result.RemoveAll(i => this[i] is 外部手順定義 && ((外部手順定義)this[i]).MethodInfo.IsAbstract
+				&& Array.Exists(tied, j => this[j] is 外部手順定義 && j != i && ((外部手順定義)this[j]).MethodInfo.GetBaseDefinition() == ((外部手順定義)this[i]).MethodInfo));
 			return result;
 		}
 

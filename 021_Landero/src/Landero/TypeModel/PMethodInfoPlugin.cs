@@ -384,6 +384,8 @@ namespace Landero.TypeModel
 			var il = dynamicMethod.GetILGenerator();
 			var byRefLocals = new LocalBuilder[arrInfo.Length];
 			if (!this.methodInfo.IsStatic) il.Emit(OpCodes.Ldarg_0);
+			// A structure's method (日時形式) takes the address of the boxed value, not the box.
+			if (!this.methodInfo.IsStatic && baseType.IsValueType) il.Emit(OpCodes.Unbox, baseType);
 			for (int i = 0; i < arrInfo.Length; i++) {
 				il.Emit(OpCodes.Ldarg_1);
 				il.Emit(OpCodes.Ldc_I4, i);

@@ -167,11 +167,16 @@ namespace Landero.TypeModel
 					if (ReferenceEquals(inheritType, this)) inheritType = null;
 				}
 			}
+			// A named type ([種類("表配列")] sets ClassLoadMode.IncludeNonPublic) also has the non-public members it marks
+			// as properties or procedures.
+			var typeAttr = GetAttribute<種類Attribute>(correspondType);
+			var nonPublic = typeAttr != null && (typeAttr.LoadMode & ClassLoadMode.IncludeNonPublic) != 0 ? BindingFlags.NonPublic : 0;
 			var props = base.Properties;
-			foreach (var property in correspondType.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly))
+			foreach (var property in correspondType.GetProperties(BindingFlags.Public | nonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly))
 			{
 				if (property.GetIndexParameters().Length > 0 || property.IsDefined(typeof(除外Attribute), false)) continue;
 				var attr = GetCustomAttribute<設定項目Attribute>(property);
+				if (attr == null && property.GetAccessors().Length == 0) continue;
 				var info = new PPropertyInfoPlugin(property, attr, this);
 				if (!props.Contains(info.Name))
 				{
@@ -184,12 +189,13 @@ namespace Landero.TypeModel
 				events.Add(new PEventInfoPlugin(eventInfo, this));
 			}
 			var methods = base.Methods;
-			foreach (var method in correspondType.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly))
+			foreach (var method in correspondType.GetMethods(BindingFlags.Public | nonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly))
 			{
 				// ToString, Equals and GetHashCode (object's own members) are no procedures.
 				if (method.IsSpecialName || method.IsDefined(typeof(除外Attribute), false) || method.GetBaseDefinition().DeclaringType == typeof(object)) continue;
 				var verbAttr = GetCustomAttribute<動詞Attribute>(method);
 				var nameAttr = GetCustomAttribute<手順名Attribute>(method);
+				if (!method.IsPublic && verbAttr == null && nameAttr == null) continue;
 				IPName verbs;
 				string[] complementOrders = null;
 				if (nameAttr != null && nameAttr.Names != null && nameAttr.Names.Length > 0)

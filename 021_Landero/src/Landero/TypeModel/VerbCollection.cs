@@ -53,11 +53,15 @@ namespace Landero.TypeModel
         }
 
         /// <summary>
-        /// Finds the verb the procedure is called by (its first name).
+        /// Finds the verbs of each of the procedure's names (名詞手順("SIN", "サイン") is called by either).
         /// </summary>
-        internal bool TryGetVerbShort(手順定義 method, out 動詞語 verb)
+        internal IEnumerable<動詞語> GetVerbs(手順定義 method)
         {
-            return verbs.TryGetValue(Key(method.Verb), out verb);
+            for (int i = 0; i < method.Verbs.Length; i++)
+            {
+                動詞語 verb;
+                if (verbs.TryGetValue(Key(method.Verbs[i]), out verb)) yield return verb;
+            }
         }
 
         /// <summary>
