@@ -206,8 +206,10 @@ namespace Landero.TypeModel
 			if (attr != null && !PluginManager.Namespaces.TryGetDirectType(attr.ManagedType, out registered))
 			{
 				PluginManager.Namespaces.SetType(attr.ManagedType, ptype);
-				// A driver (IExtraTypeInfo) is not made from the value it drives.
-				if (!typeof(IExtraTypeInfo).IsAssignableFrom(type))
+				// A driver (IExtraTypeInfo) is not made from the value it drives, nor a class over its own .NET base (パネル : Panel)
+				// that has no constructor taking it: another class's value of that base (SplitterPanel, 分割小パネル) is none of it.
+				if (!typeof(IExtraTypeInfo).IsAssignableFrom(type) && !(attr.ManagedType.IsAssignableFrom(type)
+					&& type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { attr.ManagedType }, null) == null))
 					PluginManager.Namespaces.AddConverter(new Rules.ConstructorConverter(attr.ManagedType, ptype));
 			}
 		}

@@ -172,7 +172,7 @@ namespace Landero.TypeModel
 			var typeAttr = GetAttribute<種類Attribute>(correspondType);
 			var nonPublic = typeAttr != null && (typeAttr.LoadMode & ClassLoadMode.IncludeNonPublic) != 0 ? BindingFlags.NonPublic : 0;
 			var props = base.Properties;
-			foreach (var property in correspondType.GetProperties(BindingFlags.Public | nonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly))
+			foreach (var property in Declared(t => t.GetProperties(BindingFlags.Public | nonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly)))
 			{
 				if (property.GetIndexParameters().Length > 0 || property.IsDefined(typeof(除外Attribute), false)) continue;
 				var attr = GetCustomAttribute<設定項目Attribute>(property);
@@ -183,13 +183,13 @@ namespace Landero.TypeModel
 					props.Add(info);
 				}
 			}
-			foreach (var eventInfo in correspondType.GetEvents(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly))
+			foreach (var eventInfo in Declared(t => t.GetEvents(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly)))
 			{
 				if (eventInfo.IsDefined(typeof(除外Attribute), false)) continue;
 				events.Add(new PEventInfoPlugin(eventInfo, this));
 			}
 			var methods = base.Methods;
-			foreach (var method in correspondType.GetMethods(BindingFlags.Public | nonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly))
+			foreach (var method in Declared(t => t.GetMethods(BindingFlags.Public | nonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly)))
 			{
 				// ToString, Equals and GetHashCode (object's own members) are no procedures.
 				if (method.IsSpecialName || method.IsDefined(typeof(除外Attribute), false) || method.GetBaseDefinition().DeclaringType == typeof(object)) continue;
@@ -227,6 +227,17 @@ namespace Landero.TypeModel
 			}
 		}
 
+		/// <summary>
+		/// この種類で宣言されたメンバです。[種類(typeof(パネルベース))] のように ExtraTypeInfo の型があれば、そのメンバも加えます
+		/// （継承元の .NET の型が同じ ExtraTypeInfo を持つなら、継承元の種類が持ちます）。そのメンバは ExtraTypeInfo の型の代理が受けます（Target）。
+		/// </summary>
+		System.Collections.Generic.IEnumerable<T> Declared<T>(Func<Type, T[]> members)
+		{
+			var extra = GetAttribute<種類Attribute>(correspondType)?.ExtraTypeInfo;
+			var inherited = correspondType.BaseType == null ? null : GetAttribute<種類Attribute>(correspondType.BaseType)?.ExtraTypeInfo;
+			return extra == null || extra == inherited ? members(correspondType) : System.Linq.Enumerable.Concat(members(correspondType), members(extra));
+		}
+
 		/// <summary>型に付いた属性を取得します。なければ null です。</summary>
 		public static T GetAttribute<T>(Type type) where T : Attribute
 		{
@@ -252,7 +263,8 @@ namespace Landero.TypeModel
 			object target = null;
 			if (!proc.MethodInfo.IsStatic)
 			{
-				var pobject = spaceObject as Landero.RuntimeModel.PObjectPlugin;
+				// A .NET object held as it is (SplitterPanel, a 分割小パネル) is the target too: a driver's member acts on it (Target).
+				var pobject = spaceObject is Landero.RuntimeModel.PObjectPlugin || spaceObject is Landero.RuntimeModel.PObjectManaged ? (IPManagedValue)spaceObject : null;
 				target = pobject != null ? pobject.ManagedObject : PConverter.ToManagedValue(spaceObject, proc.MethodInfo.DeclaringType);
 			}
 			ILanderoValue result = proc.Call(this, target, args, verb.Scope);
