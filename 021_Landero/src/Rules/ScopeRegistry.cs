@@ -167,18 +167,23 @@ namespace Rules
         {
             _XTreeManager.Remove(key);
         }
+        /// <summary>
+        /// Undoes one registration (Write/Clear and Register/Unregister pairs nest) when the first entry is a T: the newest T
+        /// goes, the older ones stay (the word 作る of every script, after a window 種類 registered ウィンドウ's 作る again).
+        /// </summary>
         internal void RemoveIfType<T>(string key)
         {
             if (_XTreeManager.TryGetElement(key) is T)
-                _XTreeManager.Remove(key);
+                RemoveTyped<T>(key);
         }
         /// <summary>
-        /// Only the entries of type T go; a verb or variable registered under the same word stays
-        /// (the event 閉じる of a window, removed after 「窓の…」, left the verb 閉じる unknown).
+        /// Only the newest entry of type T goes (Add puts a variable first, any other word last); a verb or variable
+        /// registered under the same word stays (the event 閉じる of a window, removed after 「窓の…」, left the verb
+        /// 閉じる unknown), and so does an older registration of the same word (a field of the 種類, after 「自分の…」).
         /// </summary>
         internal void RemoveTyped<T>(string key)
         {
-            _XTreeManager.Remove(key, value => value is T);
+            _XTreeManager.Remove(key, value => value is T, !typeof(VariableTokenFactory).IsAssignableFrom(typeof(T)));
         }
         internal void RemoveAll(string[] keys)
         {

@@ -30,5 +30,24 @@ namespace Landero.Tests.Core
 
             Assert.StartsWith("あいうえお51\n11\n22\n", output);
         }
+
+        /// <summary>
+        /// Words stay what they were after a lookup that registered them again: a 種類 over ウィンドウ leaves 作る and
+        /// ボタン to the script, 「自分の名前」 leaves the 種類's fields, a property named like a type (筆) or like a
+        /// known word is read after の, and an array literal goes to the array overload.
+        /// </summary>
+        [Theory]
+        [InlineData("主窓とは\n  ウィンドウを継承する\n  見る手順\n    コンソールへ「見た」を表示して改行する\n  終わり\n終わり\n" +
+            "ボタン1というボタンを作る\nボタン1の内容を「押す」とする\nコンソールへボタン1の内容を表示して改行する\n", "押す\n")]
+        [InlineData("犬とは\n  +名前\n  +年齢\n  設定する手順\n    自分の名前を「ポチ」とする\n    年齢を3とする\n  終わり\n" +
+            "  吠える手順\n    コンソールへ名前&年齢&「がほえた」を表示して改行する\n  終わり\n終わり\nポチは犬\nポチ:設定する\nポチ:吠える\n", "ポチ3がほえた\n")]
+        [InlineData("キャンバスをキャンバス1として作る\n線1は、キャンバス1へ線を描いたもの\n線1の筆の色を赤とする\n" +
+            "コンソールへ線1の筆の色を表示して改行する\n", "赤\n")]
+        [InlineData("リストビュー1というリストビューを作る\nリストビュー1へ{「甲」,「乙」}を加える\n" +
+            "コンソールへリストビュー1の項目一覧の個数&リストビュー1の項目一覧の1番目の内容を表示して改行する\n", "1甲\n")]
+        public void Words_StayAfterALookupAndMembersAreFound(string script, string expected)
+        {
+            Assert.StartsWith(expected, LauncherProcess.Run(script, timeoutSeconds: 30));
+        }
     }
 }

@@ -95,9 +95,9 @@ namespace App.Delegates
 		}
 
 		/// <summary>
-		///		語の登録のうち、条件に合う値だけを取り除きます。ほかの値は登録された順に残ります。
+		///		語の登録のうち、条件に合う値を一つ (last なら最後の、でなければ先頭の) 取り除きます。ほかの値は登録された順に残ります。
 		/// </summary>
-		internal void Remove(string key, Predicate<T> match)
+		internal void Remove(string key, Predicate<T> match, bool last)
 		{
 			var node = FindNode(key);
 			if (node == null || node.Entry == null)
@@ -105,12 +105,21 @@ namespace App.Delegates
 				return;
 			}
 			var kept = new List<T>();
+			int removed = -1;
 			for (var entry = node.Entry; entry != null; entry = entry.NextElement)
 			{
-				if (entry.HasValue && !match(entry.Value))
+				if (entry.HasValue)
 				{
+					if (match(entry.Value) && (last || removed < 0))
+					{
+						removed = kept.Count;
+					}
 					kept.Add(entry.Value);
 				}
+			}
+			if (removed >= 0)
+			{
+				kept.RemoveAt(removed);
 			}
 			node.Entry.Clear();
 			node.Entry = null;

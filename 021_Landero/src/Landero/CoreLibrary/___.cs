@@ -717,14 +717,14 @@ namespace Landero.CoreLibrary
 		#endregion
 
 		/// <summary>
-		/// Set once when the type is first used. It is null if the registered type is not a
-		/// PTypeArray.
+		/// Set once when the type is first used: the array type of the class 配列 (elements of any type), the type of
+		/// 「{…}」. The class's own registered type is a plug-in type, not this.
 		/// </summary>
 		internal static PTypeArray ArrayType
 		{
 			get;
 			private set;
-		} = (PluginManager.GetLanderoType(WKTypes.配列) as PTypeArray);
+		} = PTypeArray.FromManagedType(WKTypes.配列);
 
 		/// <summary>The type of the flexible array (配列), as the code model names it.</summary>
 		public static PTypeArray DeclaredType

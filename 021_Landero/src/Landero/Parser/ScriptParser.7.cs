@@ -77,6 +77,17 @@ namespace Landero.Parser
                         u = new ObjectAccessPhrase(t, v2, v.ToArray());
                         p.TryAdvance();
                     }
+                    else if (PType.IsVariant(t.GetPType()) && p.CurrentToken().Text.EndsWith(CharacterTables.WoParticle))
+                    {
+                        // A value typed at run time has its members read by name (「対象セルの内容を…とする」): the member
+                        // is the word before the を of a formal complement, and the を is read next.
+                        p.SetUnknownLength(p.CurrentToken().Text.Length - CharacterTables.WoParticle.Length);
+                        UnknownTokenRule.Instance.Accepts(p);
+                        var v2 = p.CurrentToken();
+                        v.Add(v2);
+                        u = new ObjectAccessPhrase(t, v2, v.ToArray());
+                        p.TryAdvance();
+                    }
                     else
                     {
                         u = null;
@@ -814,7 +825,9 @@ namespace Landero.Parser
                 if (v3 is IPPropertyInfo)
                 {
                     var v4 = v3 as IPPropertyInfo;
-                    v.AddToExisting(GetPropertyWrapper(v4), v4.Names);
+                    // Registered even where the word is known (the type 筆 of the property 筆, the 種類's own 内容):
+                    // the member is read by its token kind, and UnregisterMemberNames takes this registration out again.
+                    v.AddPhraseName(GetPropertyWrapper(v4), v4.Names);
                 }
                 else if (v3 is フィールド変数定義)
                 {

@@ -255,11 +255,17 @@ namespace Landero.TypeModel
                 {
                     // A script array goes to a .NET array parameter (object[] ...): the arrays'
                     // ToManagedValue converts it element by element. It ranks as assignable where
-                    // its elements fit the parameter's element type (any do for object[]).
+                    // its elements fit the parameter's element type (any do for object[]). An array
+                    // whose elements are not known before it runs (「{…}」) ranks so too, and as the
+                    // same type for object[]: before a string, and object[] before データ行[].
                     Type elementType = ManagedValueType.GetElementType();
                     PType parameterElement = PluginManager.ConvertType(elementType);
                     PType argumentElement = PTypeArray.GetElementType(prototypeType);
-                    if (elementType == typeof(object) || parameterElement != null && argumentElement != null && parameterElement.IsAssignable(argumentElement))
+                    if (argumentElement == null)
+                    {
+                        rank += elementType == typeof(object) ? 2 : 1;
+                    }
+                    else if (elementType == typeof(object) || parameterElement != null && parameterElement.IsAssignable(argumentElement))
                     {
                         rank++;
                     }
