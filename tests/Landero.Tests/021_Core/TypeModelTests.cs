@@ -34,7 +34,8 @@ namespace Landero.Tests.Core
         /// <summary>
         /// Words stay what they were after a lookup that registered them again: a 種類 over ウィンドウ leaves 作る and
         /// ボタン to the script, 「自分の名前」 leaves the 種類's fields, a property named like a type (筆) or like a
-        /// known word is read after の, and an array literal goes to the array overload.
+        /// known word is read after の, also on a value typed at run time (a page made by タブフレーム's 作る), and an array
+        /// literal goes to the array overload.
         /// </summary>
         [Theory]
         [InlineData("主窓とは\n  ウィンドウを継承する\n  見る手順\n    コンソールへ「見た」を表示して改行する\n  終わり\n終わり\n" +
@@ -45,6 +46,8 @@ namespace Landero.Tests.Core
             "コンソールへ線1の筆の色を表示して改行する\n", "赤\n")]
         [InlineData("リストビュー1というリストビューを作る\nリストビュー1へ{「甲」,「乙」}を加える\n" +
             "コンソールへリストビュー1の項目一覧の個数&リストビュー1の項目一覧の1番目の内容を表示して改行する\n", "1甲\n")]
+        [InlineData("タブフレーム1というタブフレームを作る\nタブフレーム1へページ1というタブページを作る\nページ1の内容を「二」とする\n" +
+            "コンソールへページ1の内容を表示して改行する\n", "二\n")]
         public void Words_StayAfterALookupAndMembersAreFound(string script, string expected)
         {
             Assert.StartsWith(expected, LauncherProcess.Run(script, timeoutSeconds: 30));
