@@ -168,8 +168,9 @@ namespace Landero.Parser
                     p.TryAdvance();
                 }
             }
-            // 「2行を」: the counter word is asked for by its kind, as it also starts the longer formal complement 「行を」.
-            else if (p.ConsumeToken<助数詞字句>())
+            // 「2行を」: the counter word is asked for by its kind where it starts a longer formal complement
+            // (「行を」); a longer particle (「2列目から」) stays the particle.
+            else if (p.IsToken<助数詞字句>() || (p.IsToken<形式補語字句>() && p.ConsumeToken<助数詞字句>()))
             {
                 Token token = p.CurrentToken();
                 序数詞句 ordinal = new 序数詞句(phrase, token, new IPhrase[] { phrase, token });
