@@ -441,6 +441,9 @@ namespace プロデル.ファイル操作機能 {
 		[自分("を")]
 		public void 閉じる() {
 			this.stream.Close();
+			// The reader and writer wrapped the closed file: the next read or write binds to the file opened then.
+			this.reader = null;
+			this.writer = null;
 		}
 
 		/// <summary>

@@ -9,6 +9,8 @@ namespace Landero.WinControl
     /// <summary>
     /// Script procedures that look up cursors in a resource list by name.
     /// </summary>
+    // Cursor has no class of its own: its converter (「手」, a file path) is registered with the cursor procedures.
+    [変換器(typeof(PCursorConverter))]
     public class 素材リスト手順群 : ILanderoGlobalClass
     {
         [手順名("カーソルとして","取得")]

@@ -55,6 +55,12 @@ namespace Landero.WinControl
                 result = Padding.Empty;
             }
             else
+            if( value is 文字列 )
+            {
+                // Text is read as TryFromString reads it ("n" or "left,top,right,bottom"), as the other converters read theirs.
+                return TryFromString( ( ( 文字列 ) value ).内容, outputType, out result );
+            }
+            else
             if( value is 配列形 && value.ToManagedValue(WKTypes.ArrayInt, out result) )
             {
                 int[] values = result as int[];

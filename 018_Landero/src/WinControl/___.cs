@@ -12,6 +12,7 @@ namespace Landero.WinControl
 {
     [種類(LoadMode = ClassLoadMode.ModelClass, DocUrl = "/primitive/padding.htm")]
     [対応型(typeof(Padding))]
+    [変換器(typeof(PaddingConverter))]
     public struct 内余白 : ILanderoValue, IPConvertable, ILanderoClass, IPValueType, IPComparable, IPStringConvertable, IInspectable
     {
         /// <summary>

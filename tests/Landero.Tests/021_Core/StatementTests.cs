@@ -63,7 +63,7 @@ namespace Landero.Tests.Core
         {
             string output = CoreScripts.Run("class.rdr", out ScriptEngine engine);
 
-            Assert.Equal(new[] { "ポチがほえた", "タマがほえた", "ポチがごはんに鳴いた" }, CoreScripts.Lines(output));
+            Assert.Equal(new[] { "ポチがほえた", "タマがほえた", "ポチがごはんに鳴いた", "ミケがほえた" }, CoreScripts.Lines(output));
         }
 
         [Fact]

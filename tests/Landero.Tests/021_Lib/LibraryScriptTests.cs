@@ -95,8 +95,10 @@ namespace Landero.Tests.Lib
                 "Xは、30のサイン",
                 "コンソールへXを表示して改行する",
                 "Xは、100を7で割った余り",
+                "コンソールへXを表示して改行する",
+                "Xは、30度のサイン",
                 "コンソールへXを表示して改行する"),
-                Math.PI.ToString(), "11", "3.5", "1", "10000000001", "0.75", "123", Math.PI.ToString(), "×", "○", "0.5", "2");
+                Math.PI.ToString(), "11", "3.5", "1", "10000000001", "0.75", "123", Math.PI.ToString(), "×", "○", "0.5", "2", "0.5");
         }
 
         [Fact]
@@ -219,6 +221,9 @@ namespace Landero.Tests.Lib
                 "コンソールへEの分を表示して改行する",
                 "Xは、日付時刻関連操作の今年",
                 "コンソールへXを表示して改行する",
+                "コンソールへDの年を表示して改行する",
+                "Xは、今日の年",
+                "コンソールへXを表示して改行する",
                 "Rは、1～5",
                 "コンソールへRの開始値を表示して改行する",
                 "コンソールへRの終了値を表示して改行する",
@@ -232,7 +237,7 @@ namespace Landero.Tests.Lib
                 "コンソールへXの分を表示して改行する",
                 "Xは、DとSの日付差",
                 "コンソールへXを表示して改行する"),
-                DateTime.Now.Year.ToString(), "2024", "Wednesday", "29", "20", DateTime.Now.Year.ToString(), "1", "5", "15", "10", "50", "-89.17:45:10");
+                DateTime.Now.Year.ToString(), "2024", "Wednesday", "29", "20", DateTime.Now.Year.ToString(), "2024", DateTime.Now.Year.ToString(), "1", "5", "15", "10", "50", "-89.17:45:10");
         }
 
         [Fact]
@@ -297,7 +302,7 @@ namespace Landero.Tests.Lib
         }
 
         [Fact]
-        public void AColourOrFontBecomesTheValueOfAPropertyFromTextOrAnArray()
+        public void AColourFontCursorOrPaddingBecomesTheValueOfAPropertyFromTextOrAnArray()
         {
             Lines(Run(
                 "ボタンをボタン1として作る",
@@ -307,8 +312,16 @@ namespace Landero.Tests.Lib
                 "コンソールへボタン1の背景色を表示して改行する",
                 "ボタン1のフォントは「DejaVu Sans,14,太字」",
                 "Fは、ボタン1のフォント",
-                "コンソールへFのサイズを表示して改行する"),
-                "赤", "#0AC81E", "14");
+                "コンソールへFのサイズを表示して改行する",
+                "ボタン1の色を「青」とする",
+                "コンソールへボタン1の文字色を表示して改行する",
+                "ボタン1のマウスカーソルを「手」とする",
+                "コンソールへボタン1のマウスカーソルを表示して改行する",
+                "ボタン1のPaddingを「5」とする",
+                "コンソールへボタン1のPaddingを表示して改行する",
+                "ボタン1のPaddingは{1,2,3,4}",
+                "コンソールへボタン1のPaddingを表示して改行する"),
+                "赤", "#0AC81E", "14", "青", "手", "【5、5、5、5】", "【2、3、4、1】");
         }
 
         [Fact]

@@ -51,13 +51,13 @@ namespace Landero.Tests.FilePlugin
         }
 
         [Fact]
-        public void BinaryFile_BytesAreWrittenAndReadBack()
+        public void BinaryFile_BytesAreWrittenAndReadBackAndTheFileOpensAgainAfterClosing()
         {
             string output = Run("バイナリファイルを帳として作る\n帳に「data.bin」を開く\n帳へ65を書き込む\n帳へ200を書き込む\n帳を閉じる\n" +
                 "バイナリファイルを読として作る\n読に「data.bin」を開く\nコンソールへ読から読み取ったものを表示して改行する\n" +
-                "コンソールへ読から読み取ったものを表示して改行する\n読を閉じる\n");
+                "コンソールへ読から読み取ったものを表示して改行する\n読を閉じる\n帳に「data.bin」を開く\n帳へ7を書き込む\n帳を閉じる\n");
 
-            Assert.Equal(new byte[] { 65, 200 }, File.ReadAllBytes(In("data.bin")));
+            Assert.Equal(new byte[] { 7, 200 }, File.ReadAllBytes(In("data.bin")));
             Assert.StartsWith("65\n200\n", output);
         }
 

@@ -891,6 +891,17 @@ namespace Landero.Parser
                                     : (IPhrase)formal);
                                 p.TryAdvance();
                             }
+                            else if (p.IsToken<設定項目名字句>())
+                            {
+                                // A property of the 種類 (the window's 内容) is taken here with its particle: read again
+                                // from the start, the longer formal complement (内容を) would win.
+                                Token member = p.CurrentToken();
+                                p.TryAdvance();
+                                if (!this.ParseParticlePhrase(p, phrases, member, statements))
+                                {
+                                    phrases.Push(member);
+                                }
+                            }
                         }
                     }
                     else if (complementState == null)
@@ -1077,6 +1088,11 @@ namespace Landero.Parser
                 {
                     phrase = this.WrapIterativePhrase(phrase as ProcedureCallExpression);
                 }
+            }
+            // 「ラベルを作ったもの」 that no procedure of 作る takes makes a new object, as the statement does (ToPhraseStatement).
+            else if (verb.IsMatch(ReservedVerbs.作る) && prototype.動詞字句 is 動詞名詞化字句 && prototype is IPrototypeSentence)
+            {
+                phrase = new CreateObjectExpression(null, prototype as IPrototypeSentence, statements);
             }
             動詞字句 verbToken = prototype.動詞字句;
             // A continuative verb that is not at a terminator or before すべて chains into a compound

@@ -88,7 +88,7 @@ namespace Landero.Parser
         private static readonly Type[] phraseStopTypes = new Type[] { typeof(設定項目名字句), typeof(フィールド名字句), typeof(メンバ名字句), typeof(変数字句), typeof(イベント手順名字句), typeof(形式補語字句) };
         private static readonly Type[] memberStopTypes = new Type[] { typeof(設定項目名字句), typeof(変数字句), typeof(イベント手順名字句) };
         private static readonly Type[] complementSkipTypes = new Type[] { typeof(形式補語字句) };
-        private static readonly Type[] complementRereadTypes = new Type[] { typeof(種類字句), typeof(変数字句) };
+        private static readonly Type[] complementRereadTypes = new Type[] { typeof(種類字句), typeof(変数字句), typeof(設定項目名字句) };
         private static readonly Type[] skipTypes = new Type[] { typeof(単位数詞字句) };
 
         /// <summary>
@@ -408,7 +408,7 @@ namespace Landero.Parser
                         }
                     }
                     // The counter word of an ordinal ([序数詞("行", "を")]: 「2行を」) is a token as 番目 is (TokenMatcher).
-                    if (complement is OrdinalComplement && !(complement as OrdinalComplement).IsCounterParticle && !sa.Contains((complement as OrdinalComplement).MeasureParticle))
+                    if (complement is OrdinalComplement && !sa.Contains((complement as OrdinalComplement).MeasureParticle))
                     {
                         sa.Add(CounterRule.Default, (complement as OrdinalComplement).MeasureParticle);
                     }

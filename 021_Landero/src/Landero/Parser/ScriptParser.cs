@@ -395,7 +395,8 @@ namespace Landero.Parser
 			}
 			foreach (IPPropertyInfo pid in ptype.Properties)
 			{
-				sa.Add(this.GetPropertyWrapper(pid), pid.Name);
+				// Every name of the property is a word ([設定項目("今", "今日")]).
+				sa.AddPhraseName(this.GetPropertyWrapper(pid), pid.Names);
 			}
 			if (ptype.Fields != null)
 			{
@@ -448,7 +449,7 @@ namespace Landero.Parser
 			}
 			foreach (IPPropertyInfo pid in ptype.Properties)
 			{
-				sa.RemoveTyped<PropertyNameTokenFactory>(pid.Name);
+				sa.RemoveTypedPhrase<PropertyNameTokenFactory>(pid.Names);
 			}
 			VerbCollection vl = op.CurrentFile().References.VerbList;
 			foreach (手順定義 m in ptype.Methods)

@@ -30,12 +30,6 @@ namespace Landero.TypeModel
 			get { return this.ordinalParticle; }
 		}
 
-		/// <summary>[助数詞] の引数（「90度で」「赤色で」: 助数詞は助詞の役もします）かどうかを取得します。</summary>
-		internal bool IsCounterParticle
-		{
-			get { return this.parameterInfo.IsDefined(typeof(助数詞Attribute), false); }
-		}
-
 		/// <summary>
 		/// 序数詞句の助数詞がこの補語の助数詞と同じかどうかを判定します。
 		/// </summary>

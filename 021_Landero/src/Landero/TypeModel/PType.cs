@@ -350,6 +350,15 @@ namespace Landero.TypeModel
 				propertyInfo = Properties[name];
 				return true;
 			}
+			// A property is also found by its other names ([設定項目("文字色", "色")]).
+			foreach (var property in Properties.Values)
+			{
+				if (property.Names != null && property.Names.Contains(name))
+				{
+					propertyInfo = property;
+					return true;
+				}
+			}
 			if (inheritType != null)
 			{
 				return inheritType.TryGetPropertyInfo(name, out propertyInfo);
