@@ -515,7 +515,9 @@ namespace Converters
         /// </summary>
         private bool AssignProperty(ILanderoValue receiver, IPPropertyInfo property, IPhrase valuePhrase, out ILanderoValue value)
         {
-            if (!((IPMemberInfo)property).DeclaringType.IsAssignable(receiver.LanderoType))
+            // A property the receiver's type holds through a driver (ウィンドウ部品's 内容 of a window 種類) is its own too.
+            if (!((IPMemberInfo)property).DeclaringType.IsAssignable(receiver.LanderoType)
+                && !(receiver.LanderoType.TryGetPropertyInfo(property.Name, out IPPropertyInfo own) && ReferenceEquals(own, property)))
             {
                 value = null;
                 return false;

@@ -35,13 +35,16 @@ namespace Landero.Tests.Core
         /// Words stay what they were after a lookup that registered them again: a 種類 over ウィンドウ leaves 作る and
         /// ボタン to the script, 「自分の名前」 leaves the 種類's fields, a property named like a type (筆) or like a
         /// known word is read after の, also on a value typed at run time (a page made by タブフレーム's 作る), an inherited
-        /// member before a particle (「内容を」 in a window 種類) is that member, and an array literal goes to the array overload.
+        /// member before a particle (「内容を」 in a window 種類) is that member, also before とする, as is a variable named like a
+        /// known word (値), and an array literal goes to the array overload.
         /// </summary>
         [Theory]
         [InlineData("主窓とは\n  ウィンドウを継承する\n  見る手順\n    コンソールへ「見た」を表示して改行する\n  終わり\n終わり\n" +
             "ボタン1というボタンを作る\nボタン1の内容を「押す」とする\nコンソールへボタン1の内容を表示して改行する\n", "押す\n")]
         [InlineData("主窓とは\n  ウィンドウを継承する\n  見る手順\n    コンソールへ内容を表示して改行する\n  終わり\n終わり\n" +
             "窓は主窓\n窓の内容を「題名」とする\n窓:見る\n窓を閉じる\n", "題名\n")]
+        [InlineData("主窓とは\n  ウィンドウを継承する\n  初期化する手順\n    内容を「題名」とする\n  終わり\n終わり\n" +
+            "窓は主窓\n窓:初期化する\n値は、1\n値を値+1とする\nコンソールへ値&窓の内容を表示して改行する\n窓を閉じる\n", "2題名\n")]
         [InlineData("犬とは\n  +名前\n  +年齢\n  設定する手順\n    自分の名前を「ポチ」とする\n    年齢を3とする\n  終わり\n" +
             "  吠える手順\n    コンソールへ名前&年齢&「がほえた」を表示して改行する\n  終わり\n終わり\nポチは犬\nポチ:設定する\nポチ:吠える\n", "ポチ3がほえた\n")]
         [InlineData("キャンバスをキャンバス1として作る\n線1は、キャンバス1へ線を描いたもの\n線1の筆の色を赤とする\n" +

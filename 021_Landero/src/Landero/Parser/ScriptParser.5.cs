@@ -816,6 +816,7 @@ namespace Landero.Parser
             int position = p.Position();
             ParseCursor complementState = null;
             IPhrase[] savedPhrases = null;
+            bool reread = false;
             while (!IsTerminator(p.CurrentCursor()))
             {
                 this.PushLeadingTrivia(p, phrases);
@@ -865,9 +866,9 @@ namespace Landero.Parser
                 // here.
                 if (!e && p.IsPhraseType(PhraseTypes.形式補語字句))
                 {
-                    if (verb != null)
+                    if (verb != null || reread)
                     {
-                        if (verb.HasFormalComplement(p.CurrentToken().ActualText))
+                        if (verb != null && verb.HasFormalComplement(p.CurrentToken().ActualText))
                         {
                             phrases.Push(p.CurrentToken());
                             p.TryAdvance();
@@ -882,7 +883,7 @@ namespace Landero.Parser
                             {
                                 Token formal = p.CurrentToken();
                                 int split = 1;
-                                while (split < formal.Text.Length && !verb.HasParticle(formal.Text.Substring(split)))
+                                while (split < formal.Text.Length && (verb != null ? !verb.HasParticle(formal.Text.Substring(split)) : formal.Text.Substring(split) != CharacterTables.WoParticle))
                                 {
                                     split++;
                                 }
@@ -949,6 +950,20 @@ namespace Landero.Parser
                             }
                         }
                         ParseCursor next = p.CurrentCursor();
+                        // 「値を値+1とする」: no verb took the formal complement; before とする its word is read again
+                        // as above, as the variable, 種類 or property of that name (else a new variable) with を.
+                        if (complementState != null && (next.IsKeyword(Keywords.とする) || next.IsKeyword(Keywords.にする)))
+                        {
+                            phrases.Clear();
+                            for (int i = savedPhrases.Length - 1; i != -1; i--)
+                            {
+                                phrases.Push(savedPhrases[i]);
+                            }
+                            p.CopyStateFrom(complementState);
+                            complementState = null;
+                            reread = true;
+                            continue;
+                        }
                         if (phrase2 is 実補語句)
                         {
                             phrases.Push(phrase2);

@@ -578,8 +578,9 @@ namespace Landero.Parser
                 return this.BuildIncompleteStatement(complements, context);
             }
             IPhrase target = targetComplement.Expression;
-            // A member of an object (「ポチの名前」) is written through the object, not made a variable.
-            if (!(target is IVariableToken) && !(target is ObjectAccessPhrase))
+            // A member of an object (「ポチの名前」) or a property of the 種類 (the window's 内容) is written through
+            // the object, not made a variable.
+            if (!(target is IVariableToken) && !(target is ObjectAccessPhrase) && !(target is 設定項目名字句))
             {
                 IPhrase release;
                 this.ParseWriteReceiver(target, content, true, out release, context);
