@@ -1005,7 +1005,9 @@ namespace Landero.Parser
                     q = p.CurrentToken();
                     p.TryAdvance();
                 }
-                else if (IsITokenBoundary<変数字句>(p))
+                // A variable named like a word is asked for by its kind where that word starts a formal
+                // complement (「「あ」&値を表示する」: 値を).
+                else if (IsITokenBoundary<変数字句>(p) || (p.IsPhraseType(PhraseTypes.形式補語字句) && p.ConsumeToken<変数字句>()))
                 {
                     q = p.CurrentToken();
                     p.TryAdvance();
