@@ -12,7 +12,10 @@ namespace Landero.Tests.Compiler
     /// </summary>
     public class CompilerTests
     {
-        /// <summary>A 種類 with two fields and procedures with and without arguments, every loop form, もし and 「XをYとする」.</summary>
+        /// <summary>
+        /// A 種類 with two fields and procedures with and without arguments, every loop form, もし and 「XをYとする」;
+        /// 例外監視, procedures of text with measure words, nouns and それ, an ordinal, a field a procedure makes.
+        /// </summary>
         const string Script =
             "合計を0とする\n" +
             "iへ1から5まで繰り返す\n" +
@@ -51,12 +54,29 @@ namespace Landero.Tests.Compiler
             "ミケ:2だけ鳴く\n" +
             "ミケ:「魚」を食べる\n" +
             "コンソールへミケの満腹を表示して改行する\n" +
+            "例外監視\n" +
+            "  コンソールへ1÷0を表示して改行する\n" +
+            "発生した場合\n" +
+            "  コンソールへ「捕捉」を表示して改行する\n" +
+            "監視終わり\n" +
+            "文は、「abcdef」\n" +
+            "コンソールへ文から3文字先頭から取り出したものを表示して改行する\n" +
+            "コンソールへ文から「c」の個数を表示して改行する\n" +
+            "数列は、｛5,6,7｝\n" +
+            "コンソールへ数列の2番目を表示して改行する\n" +
+            "文から「c」を「x」へ置換する\n" +
+            "コンソールへそれを表示して改行する\n" +
+            "ミケ:着飾る\n" +
+            "コンソールへミケの名札を表示して改行する\n" +
             "【A】と【B】を合わせる手順\n" +
             "  A+B+1を返す\n" +
             "終わり\n" +
             "猫とは\n" +
             "  +名前\n" +
             "  +満腹\n" +
+            "  着飾る手順\n" +
+            "    名札は「首輪」\n" +
+            "  終わり\n" +
             "  鳴く手順\n" +
             "    コンソールへ名前&「がにゃあ」を表示して改行する\n" +
             "  終わり\n" +
@@ -72,7 +92,22 @@ namespace Landero.Tests.Compiler
             "終わり\n";
 
         /// <summary>What the script prints when the Launcher runs it (the Launcher may add X warnings on stderr after it).</summary>
-        const string Printed = "二十五\n26,26,53\nミケがにゃあ\nミケがにゃあ\nミケがにゃあ\nミケが魚を食べた\n1\n";
+        const string Printed = "二十五\n26,26,53\nミケがにゃあ\nミケがにゃあ\nミケがにゃあ\nミケが魚を食べた\n1\n捕捉\nabc\n1\n6\nabxdef\n首輪\n";
+
+        /// <summary>A 種類 inheriting ウィンドウ: a field its procedure makes and the window's own 内容, read from the main code.</summary>
+        const string WindowScript =
+            "メイン画面を画面として作る\n" +
+            "画面:初期化する\n" +
+            "画面の内容を「窓」とする\n" +
+            "コンソールへ画面の内容を表示して改行する\n" +
+            "コンソールへ画面の題名を表示して改行する\n" +
+            "画面を閉じる\n" +
+            "メイン画面とは\n" +
+            "  ウィンドウを継承する\n" +
+            "  初期化する手順\n" +
+            "    題名は「題」\n" +
+            "  終わり\n" +
+            "終わり\n";
 
         /// <summary>Writes the script into a new folder and compiles it; gives the script's path and what the compiler printed.</summary>
         static string Compile(string name, string text, out string printed)
@@ -85,14 +120,18 @@ namespace Landero.Tests.Compiler
             return path;
         }
 
+        /// <summary>The programs with a window may add X warnings on stderr after what they print.</summary>
         [Theory]
-        [InlineData(".exe")]
-        [InlineData("_full.exe")]
-        public void CompiledProgram_PrintsWhatTheLauncherPrints(string made)
+        [InlineData("calc", ".exe")]
+        [InlineData("calc", "_full.exe")]
+        [InlineData("window", ".exe")]
+        [InlineData("window", "_full.exe")]
+        public void CompiledProgram_PrintsWhatTheLauncherPrints(string name, string made)
         {
-            string script = Compile("calc", Script, out _);
-            Assert.StartsWith(Printed, LauncherProcess.RunFile(script));
-            Assert.Equal(Printed, LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made));
+            string printed = name == "calc" ? Printed : "窓\n題\n";
+            string script = Compile(name, name == "calc" ? Script : WindowScript, out _);
+            Assert.StartsWith(printed, LauncherProcess.RunFile(script));
+            Assert.StartsWith(printed, LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made));
         }
 
         [Fact]

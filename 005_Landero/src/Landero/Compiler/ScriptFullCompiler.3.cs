@@ -232,8 +232,9 @@ namespace Landero.Compiler
 					CreateTypes(file);
 					EmitMethodBodies(typeContext);
 					// A non-root file gets its own entry method only when it has top-level
-					// statements. The root file's entry method is defined separately below.
-					if (file != rootFile && ((Procedure)file.Global.EntryCode).Statements.Count > 0)
+					// statements (a file of procedures alone has no main code). The root file's
+					// entry method is defined separately below.
+					if (file != rootFile && file.Global.EntryCode != null && ((Procedure)file.Global.EntryCode).Statements.Count > 0)
 					{
 						ProcedureContext fileContext = new ProcedureContext(file.Global,
 							(Procedure)file.Global.EntryCode, typeContext);

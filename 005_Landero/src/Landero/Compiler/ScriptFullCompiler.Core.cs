@@ -517,6 +517,10 @@ namespace Landero.Compiler
 					{
 						this.EmitValueLoad(イルジェネレータ, 受側プレーズ, 設定項目情報.DeclaringType, 構築情報);
 					}
+					else if (typeof(IExtraTypeInfo).IsAssignableFrom(設定メソッド.DeclaringType))
+					{
+						EmitDriver(イルジェネレータ, 設定メソッド.DeclaringType, () => イルジェネレータ.Emit(OpCodes.Ldarg_0));
+					}
 					else
 					{
 						イルジェネレータ.Emit(OpCodes.Ldarg_0);

@@ -233,6 +233,13 @@ namespace Landero.Compiler
 		/// </summary>
 		private bool EmitSentenceCall(ILGenerator il, IPhrase phrase, ScopeContext scope)
 		{
+			// 「…を利用する」 / 「…を参照する」 loaded their plug-in or file when the script was parsed;
+			// they do nothing when run, as in the interpreter.
+			var reserved = (phrase as IPrototypeExpression)?.PVerb as 予約動詞語;
+			if (reserved != null && (reserved.VerbType == ReservedVerbs.利用 || reserved.VerbType == ReservedVerbs.参照))
+			{
+				return false;
+			}
 			return EmitPrototypeCall(il, phrase, phrase as IPrototypeExpression, scope, false);
 		}
 		#endregion
@@ -318,6 +325,17 @@ namespace Landero.Compiler
 			var operandType = whole ? WKTypes.Long : WKTypes.Double;
 			EmitConvertedPhrase(il, expression.LeftPhrase, operandType, scope);
 			EmitConvertedPhrase(il, expression.RightPhrase, whole && (operatorType == OperatorTypes.LeftShift || operatorType == OperatorTypes.RightShift) ? WKTypes.Int : operandType, scope);
+			// A real division by zero is an error too, as whole numbers' and the interpreter's are.
+			if (!whole && (operatorType == OperatorTypes.Divide || operatorType == OperatorTypes.Remainder))
+			{
+				var nonZero = il.DefineLabel();
+				il.Emit(OpCodes.Dup);
+				il.Emit(OpCodes.Ldc_R8, 0.0);
+				il.Emit(OpCodes.Bne_Un, nonZero);
+				il.Emit(OpCodes.Newobj, typeof(DivideByZeroException).GetConstructor(Type.EmptyTypes));
+				il.Emit(OpCodes.Throw);
+				il.MarkLabel(nonZero);
+			}
 			switch (operatorType)
 			{
 				case OperatorTypes.Plus: il.Emit(OpCodes.Add); break;

@@ -103,6 +103,8 @@ namespace Landero.Compiler
 			statementEmitters.Add(PhraseTypes.対象限定文, 対象限定文を出力する);
 			statementEmitters.Add(PhraseTypes.使う文, 参照文を出力する);
 			statementEmitters.Add(PhraseTypes.AssignEventStatement, 代入する文);
+			// A statement the code-keeping parser wrapped to keep its source text is emitted as the statement it wraps.
+			statementEmitters.Add(PhraseTypes.GenerateIncomplete, (il, statement, scope) => EmitStatement(il, ((GenerateIncompleteStatement)statement).Statement, scope));
 			// Blocks ends, comments and layout emit nothing.
 			StatementEmitDelegate nothing = (il, statement, scope) => { };
 			statementEmitters.Add(PhraseTypes.ブロック終了文, nothing);

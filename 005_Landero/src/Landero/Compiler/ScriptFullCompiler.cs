@@ -109,22 +109,23 @@ namespace Landero.Compiler
 				return;
 			}
 
+			if (typeof(IExtraTypeInfo).IsAssignableFrom(from))
+			{
+				EmitDriver(il, from, () => TryEmitExpression(il, phrase, env));
+				return;
+			}
 			bool isNeedUnboxing = false;
 			var ebt = this.GetEmitteringPType(phrase, env);
 			EmitPhrase(il, phrase, env);
 			if (context.IsPrimitive)
 			{
 				// If the emitted type can't be assigned to the managed type, it is wrapped first.
-				// Only a value-type result then needs its address taken.
+				// Only a value-type result needs its address taken.
 				if (!from.IsAssignableFrom(ebt))
 				{
 					EmitConversion(il, from, ebt);
-					if (from.IsValueType) isNeedUnboxing = true;
 				}
-				else
-				{
-					isNeedUnboxing = true;
-				}
+				isNeedUnboxing = from.IsValueType;
 			}
 			else
 			{
@@ -163,9 +164,31 @@ namespace Landero.Compiler
 			}
 		}
 
+		/// <summary>
+		/// The object a member of a driver type (ウィンドウ部品 for every Control) acts on: the driver
+		/// of the value emitTarget pushes, as in the interpreter (PTypeManaged.Target).
+		/// </summary>
+		private static void EmitDriver(ILGenerator il, Type driverType, Action emitTarget)
+		{
+			il.Emit(OpCodes.Ldtoken, driverType);
+			il.Emit(OpCodes.Call, typeof(Type).GetMethod("GetTypeFromHandle"));
+			emitTarget();
+			il.Emit(OpCodes.Call, typeof(PTypeManaged).GetMethod("Target"));
+			il.Emit(OpCodes.Castclass, driverType);
+		}
+
 		private bool EmitObjectAccess(ILGenerator il, IPhrase phrase, ScopeContext env)
 		{
 			var pr = phrase as ObjectAccessPhrase;
+			// A field of the script's 種類 that a procedure made (「題名は…」), met before it was
+			// parsed, is read as 「ミケの満腹」 is: the run-time binder sees no fields of compiled types.
+			if (pr.ReceiverPhrase.GetPType() is Construct construct && construct.TryGetField(pr.MemberPhrase.ActualText, out IPField field) && field is フィールド変数定義)
+			{
+				var fieldType = GetManagedType(((フィールド変数定義)field).ValueType);
+				EmitFieldAccess(il, new フィールドアクセス句((フィールド変数定義)field, pr.ReceiverPhrase, pr.MemberPhrase, pr.Phrases), env);
+				EmitConversion(il, GetEmitteringPType(phrase, env), fieldType);
+				return true;
+			}
 			il.Emit(OpCodes.Ldsfld, this.hostField);
 			TryEmitExpression(il, pr.ReceiverPhrase, env);
 			il.Emit(OpCodes.Ldstr, pr.MemberPhrase.ActualText);
@@ -435,6 +458,9 @@ namespace Landero.Compiler
 			il.Emit(OpCodes.Ldstr, phrase.MeasureWord);
 			var ctor = typeof(POrdinalReceiver).GetConstructor(new Type[] { WKTypes.ILanderoValue, WKTypes.ILanderoValue, WKTypes.String });
 			il.Emit(OpCodes.Newobj, ctor);
+			// The phrase stands for the element at the position, as in the interpreter.
+			il.Emit(OpCodes.Call, typeof(POrdinalReceiver).GetMethod("GetElement"));
+			EmitConversion(il, GetEmitteringPType(phrase, env), WKTypes.Object);
 		}
 
 		private bool EmitOrdinalVerb(ILGenerator il, IPhrase phrase, ScopeContext env)

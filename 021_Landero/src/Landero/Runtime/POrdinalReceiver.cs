@@ -8,14 +8,14 @@ namespace Landero.RuntimeModel
     {
         public readonly ILanderoValue Receiver;
 
-        internal POrdinalReceiver(ILanderoValue receiver, ILanderoValue indexer, string measureWord)
+        public POrdinalReceiver(ILanderoValue receiver, ILanderoValue indexer, string measureWord)
             : base(indexer, measureWord)
         {
             Receiver = receiver;
         }
 
         /// <summary>The element at the position (counted from 1) of the container.</summary>
-        internal object GetElement()
+        public object GetElement()
         {
             int index = PConverter.ConvertTo<int>(Indexer);
             if (Receiver is IOrdinalObject)

@@ -96,6 +96,8 @@ namespace Landero
             RegisterStatement(PhraseTypes.RaiseEventStatement, (s, scope) => scope.ExecuteRaiseEvent((RaiseEventStatement)s));
             RegisterStatement(PhraseTypes.ParseError, (s, scope) => scope.ReportParseError((ParseErrorPhrase)s));
             RegisterStatement(PhraseTypes.IncompleteStatement, (s, scope) => scope.ReportParseError((IncompleteStatement)s));
+            // A statement the code-keeping parser wrapped to keep its source text runs as the statement it wraps.
+            RegisterStatement(PhraseTypes.GenerateIncomplete, (s, scope) => scope.ExecuteStatements(new StatementCollection { ((GenerateIncompleteStatement)s).Statement }));
             // Block ends, remarks and the ends of sentences do nothing when run.
             StatementAction nothing = (s, scope) => { };
             RegisterStatement(PhraseTypes.ブロック終了文, nothing);

@@ -207,7 +207,7 @@ namespace Landero.TypeModel
 		/// The object a member declared on type acts on: the target itself, or, when the member belongs to a driver type
 		/// (IExtraTypeInfo, e.g. ウィンドウ部品 for every Control) the target is not an instance of, that target's one driver.
 		/// </summary>
-		internal static object Target(Type type, object target)
+		public static object Target(Type type, object target)
 		{
 			if (target == null || type.IsInstanceOfType(target) || !typeof(IExtraTypeInfo).IsAssignableFrom(type))
 			{
