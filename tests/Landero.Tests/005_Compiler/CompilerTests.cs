@@ -94,7 +94,7 @@ namespace Landero.Tests.Compiler
         /// <summary>What the script prints when the Launcher runs it (the Launcher may add X warnings on stderr after it).</summary>
         const string Printed = "二十五\n26,26,53\nミケがにゃあ\nミケがにゃあ\nミケがにゃあ\nミケが魚を食べた\n1\n捕捉\nabc\n1\n6\nabxdef\n首輪\n";
 
-        /// <summary>A 種類 inheriting ウィンドウ: a field its procedure makes and the window's own 内容, read from the main code.</summary>
+        /// <summary>A 種類 inheriting ウィンドウ: the window's own 内容 read in its procedure and from the main code, a field its procedure makes.</summary>
         const string WindowScript =
             "メイン画面を画面として作る\n" +
             "画面:初期化する\n" +
@@ -105,6 +105,7 @@ namespace Landero.Tests.Compiler
             "メイン画面とは\n" +
             "  ウィンドウを継承する\n" +
             "  初期化する手順\n" +
+            "    コンソールへ内容を表示して改行する\n" +
             "    題名は「題」\n" +
             "  終わり\n" +
             "終わり\n";
@@ -128,7 +129,7 @@ namespace Landero.Tests.Compiler
         [InlineData("window", "_full.exe")]
         public void CompiledProgram_PrintsWhatTheLauncherPrints(string name, string made)
         {
-            string printed = name == "calc" ? Printed : "窓\n題\n";
+            string printed = name == "calc" ? Printed : "ウィンドウ\n窓\n題\n";
             string script = Compile(name, name == "calc" ? Script : WindowScript, out _);
             Assert.StartsWith(printed, LauncherProcess.RunFile(script));
             Assert.StartsWith(printed, LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made));

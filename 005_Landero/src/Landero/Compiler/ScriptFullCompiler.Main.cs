@@ -164,6 +164,7 @@ namespace Landero.Compiler
 			phraseEmitters.Add(PhraseTypes.フィールドアクセス句, EmitFieldAccess);
 			phraseEmitters.Add(PhraseTypes.ObjectAccess, EmitObjectAccess);
 			phraseEmitters.Add(PhraseTypes.設定項目アクセス句, EmitSettingAccess);
+			phraseEmitters.Add(PhraseTypes.設定項目名字句, EmitPropertyName);
 			phraseEmitters.Add(PhraseTypes.インデクサアクセス句, EmitIndexerAccess);
 			phraseEmitters.Add(PhraseTypes.零インデクサアクセス句, EmitZeroIndexerAccess);
 			phraseEmitters.Add(PhraseTypes.MathIndexerAccessPhrase, EmitMathIndexerAccess);

@@ -67,6 +67,34 @@ namespace Landero.Compiler
 			return true;
 		}
 
+		/// <summary>
+		/// 「内容」 alone in a procedure of a 種類: the property of the object the procedure runs on,
+		/// as 添字アクセスの代入を出力する sets it.
+		/// </summary>
+		private bool EmitPropertyName(ILGenerator il, IPhrase phrase, ScopeContext env)
+		{
+			var pi = ((設定項目名字句)phrase).PropertyInfo;
+			MethodInfo getter = pi is PPropertyInfoPlugin ? ((PPropertyInfoPlugin)pi).PropertyInfo.GetGetMethod()
+				: pi is PPropertyInfoManaged ? ((PPropertyInfoManaged)pi).PropertyInfo.GetGetMethod()
+				: pi is PPropertyInfoProcedure ? GetProcedureBuilder(((PPropertyInfoProcedure)pi).GetterProcedure) : null;
+			if (getter == null)
+			{
+				RaiseCompileBreak(StringTable.CachedString193(), phrase.Text, (EmitContext)env, phrase.Range);
+				return false;
+			}
+			if (!getter.IsStatic && typeof(IExtraTypeInfo).IsAssignableFrom(getter.DeclaringType))
+			{
+				EmitDriver(il, getter.DeclaringType, () => il.Emit(OpCodes.Ldarg_0));
+			}
+			else if (!getter.IsStatic)
+			{
+				il.Emit(OpCodes.Ldarg_0);
+			}
+			ILUtils.EmitCall(il, getter);
+			EmitConversion(il, GetManagedType(pi.ValueType), getter.ReturnType);
+			return true;
+		}
+
 		private void EmitValueLoad(ILGenerator il, IPhrase phrase, PType wrapped_type, ScopeContext env)
 		{
 			var context = wrapped_type as PTypePlugin;
