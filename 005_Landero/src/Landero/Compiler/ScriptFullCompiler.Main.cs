@@ -103,6 +103,8 @@ namespace Landero.Compiler
 			statementEmitters.Add(PhraseTypes.対象限定文, 対象限定文を出力する);
 			statementEmitters.Add(PhraseTypes.使う文, 参照文を出力する);
 			statementEmitters.Add(PhraseTypes.AssignEventStatement, 代入する文);
+			// A statement the code-keeping parser wrapped to keep its source text is emitted as the statement it wraps.
+			statementEmitters.Add(PhraseTypes.GenerateIncomplete, (il, statement, scope) => EmitStatement(il, ((GenerateIncompleteStatement)statement).Statement, scope));
 			// Blocks ends, comments and layout emit nothing.
 			StatementEmitDelegate nothing = (il, statement, scope) => { };
 			statementEmitters.Add(PhraseTypes.ブロック終了文, nothing);
@@ -162,6 +164,7 @@ namespace Landero.Compiler
 			phraseEmitters.Add(PhraseTypes.フィールドアクセス句, EmitFieldAccess);
 			phraseEmitters.Add(PhraseTypes.ObjectAccess, EmitObjectAccess);
 			phraseEmitters.Add(PhraseTypes.設定項目アクセス句, EmitSettingAccess);
+			phraseEmitters.Add(PhraseTypes.設定項目名字句, EmitPropertyName);
 			phraseEmitters.Add(PhraseTypes.インデクサアクセス句, EmitIndexerAccess);
 			phraseEmitters.Add(PhraseTypes.零インデクサアクセス句, EmitZeroIndexerAccess);
 			phraseEmitters.Add(PhraseTypes.MathIndexerAccessPhrase, EmitMathIndexerAccess);

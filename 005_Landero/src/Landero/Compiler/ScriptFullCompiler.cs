@@ -67,6 +67,34 @@ namespace Landero.Compiler
 			return true;
 		}
 
+		/// <summary>
+		/// 「内容」 alone in a procedure of a 種類: the property of the object the procedure runs on,
+		/// as 添字アクセスの代入を出力する sets it.
+		/// </summary>
+		private bool EmitPropertyName(ILGenerator il, IPhrase phrase, ScopeContext env)
+		{
+			var pi = ((設定項目名字句)phrase).PropertyInfo;
+			MethodInfo getter = pi is PPropertyInfoPlugin ? ((PPropertyInfoPlugin)pi).PropertyInfo.GetGetMethod()
+				: pi is PPropertyInfoManaged ? ((PPropertyInfoManaged)pi).PropertyInfo.GetGetMethod()
+				: pi is PPropertyInfoProcedure ? GetProcedureBuilder(((PPropertyInfoProcedure)pi).GetterProcedure) : null;
+			if (getter == null)
+			{
+				RaiseCompileBreak(StringTable.CachedString193(), phrase.Text, (EmitContext)env, phrase.Range);
+				return false;
+			}
+			if (!getter.IsStatic && typeof(IExtraTypeInfo).IsAssignableFrom(getter.DeclaringType))
+			{
+				EmitDriver(il, getter.DeclaringType, () => il.Emit(OpCodes.Ldarg_0));
+			}
+			else if (!getter.IsStatic)
+			{
+				il.Emit(OpCodes.Ldarg_0);
+			}
+			ILUtils.EmitCall(il, getter);
+			EmitConversion(il, GetManagedType(pi.ValueType), getter.ReturnType);
+			return true;
+		}
+
 		private void EmitValueLoad(ILGenerator il, IPhrase phrase, PType wrapped_type, ScopeContext env)
 		{
 			var context = wrapped_type as PTypePlugin;
@@ -109,22 +137,23 @@ namespace Landero.Compiler
 				return;
 			}
 
+			if (typeof(IExtraTypeInfo).IsAssignableFrom(from))
+			{
+				EmitDriver(il, from, () => TryEmitExpression(il, phrase, env));
+				return;
+			}
 			bool isNeedUnboxing = false;
 			var ebt = this.GetEmitteringPType(phrase, env);
 			EmitPhrase(il, phrase, env);
 			if (context.IsPrimitive)
 			{
 				// If the emitted type can't be assigned to the managed type, it is wrapped first.
-				// Only a value-type result then needs its address taken.
+				// Only a value-type result needs its address taken.
 				if (!from.IsAssignableFrom(ebt))
 				{
 					EmitConversion(il, from, ebt);
-					if (from.IsValueType) isNeedUnboxing = true;
 				}
-				else
-				{
-					isNeedUnboxing = true;
-				}
+				isNeedUnboxing = from.IsValueType;
 			}
 			else
 			{
@@ -163,9 +192,31 @@ namespace Landero.Compiler
 			}
 		}
 
+		/// <summary>
+		/// The object a member of a driver type (ウィンドウ部品 for every Control) acts on: the driver
+		/// of the value emitTarget pushes, as in the interpreter (PTypeManaged.Target).
+		/// </summary>
+		private static void EmitDriver(ILGenerator il, Type driverType, Action emitTarget)
+		{
+			il.Emit(OpCodes.Ldtoken, driverType);
+			il.Emit(OpCodes.Call, typeof(Type).GetMethod("GetTypeFromHandle"));
+			emitTarget();
+			il.Emit(OpCodes.Call, typeof(PTypeManaged).GetMethod("Target"));
+			il.Emit(OpCodes.Castclass, driverType);
+		}
+
 		private bool EmitObjectAccess(ILGenerator il, IPhrase phrase, ScopeContext env)
 		{
 			var pr = phrase as ObjectAccessPhrase;
+			// A field of the script's 種類 that a procedure made (「題名は…」), met before it was
+			// parsed, is read as 「ミケの満腹」 is: the run-time binder sees no fields of compiled types.
+			if (pr.ReceiverPhrase.GetPType() is Construct construct && construct.TryGetField(pr.MemberPhrase.ActualText, out IPField field) && field is フィールド変数定義)
+			{
+				var fieldType = GetManagedType(((フィールド変数定義)field).ValueType);
+				EmitFieldAccess(il, new フィールドアクセス句((フィールド変数定義)field, pr.ReceiverPhrase, pr.MemberPhrase, pr.Phrases), env);
+				EmitConversion(il, GetEmitteringPType(phrase, env), fieldType);
+				return true;
+			}
 			il.Emit(OpCodes.Ldsfld, this.hostField);
 			TryEmitExpression(il, pr.ReceiverPhrase, env);
 			il.Emit(OpCodes.Ldstr, pr.MemberPhrase.ActualText);
@@ -435,6 +486,9 @@ namespace Landero.Compiler
 			il.Emit(OpCodes.Ldstr, phrase.MeasureWord);
 			var ctor = typeof(POrdinalReceiver).GetConstructor(new Type[] { WKTypes.ILanderoValue, WKTypes.ILanderoValue, WKTypes.String });
 			il.Emit(OpCodes.Newobj, ctor);
+			// The phrase stands for the element at the position, as in the interpreter.
+			il.Emit(OpCodes.Call, typeof(POrdinalReceiver).GetMethod("GetElement"));
+			EmitConversion(il, GetEmitteringPType(phrase, env), WKTypes.Object);
 		}
 
 		private bool EmitOrdinalVerb(ILGenerator il, IPhrase phrase, ScopeContext env)
