@@ -396,7 +396,8 @@ namespace Landero.Designer
             {
                 // コントロールなので、既存/遅延生成部品群から参照させる
                 object sourceItem = this.GetPropertyObject(sourceObject, pInfo);
-                if (sourceItem is global::System.Windows.Forms.Control)
+                // Only a part of the design is named: the panel the design surface shows the window in is none.
+                if (sourceItem is global::System.Windows.Forms.Control && ((global::System.Windows.Forms.Control)sourceItem).Container == this.form.Container)
                 {
                     IPhrase pronoun;
                     if (sourceObject.ManagedObject is global::System.Windows.Forms.Form)

@@ -987,7 +987,9 @@ namespace Converters
 
         /// <summary>
         /// An assignment: the value goes to the variable, member or element the target names; an
-        /// assignment without a value assigns the current value (それ).
+        /// assignment without a value assigns the current value (それ). As the parser binds それ, the
+        /// assignment makes its target それ only when the target is a phrase それ can refer to
+        /// (「それの位置を…に変える」 leaves それ as it was).
         /// </summary>
         internal void ExecuteAssign(IPhrase target, IPhrase valuePhrase)
         {
@@ -996,7 +998,7 @@ namespace Converters
                 BindPhraseValue(target, CurrentValue());
                 return;
             }
-            TryAssignPhrase(target, valuePhrase, true);
+            TryAssignPhrase(target, valuePhrase, target is IItReferedPhrase);
         }
 
         /// <summary>

@@ -73,6 +73,11 @@ namespace Landero
 			{
 				return result;
 			}
+			// A text asked for as another number type (float, short, decimal ...) is read as a double first.
+			if (value is CoreLibrary.文字列 && (outputType.IsPrimitive || outputType == typeof(decimal)) && convertable.ToManagedValue(typeof(double), out result))
+			{
+				return System.Convert.ChangeType(result, outputType);
+			}
 			IPConverter converter;
 			var pvalue = value as ILanderoValue;
 			if (pvalue != null && TypeModel.PluginManager.TryGetConverter(outputType, out converter))

@@ -129,6 +129,8 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 	{
 		PObjectConstruct newSpace = new PObjectConstruct(engine, this, asStatic);
 		ScriptScope callerScopeReal = callerScope as ScriptScope;
+		// The shared object is the 種類's value before its 「はじめ」 runs, so its own code names it, not another.
+		if (asStatic) engine.RootScope.a[this] = newSpace;
 		newSpace.RawInitialize(callerScopeReal, parameters, null);
 		return newSpace;
 	}
@@ -137,6 +139,7 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 	{
 		ScriptScope callerScope = (ScriptScope)engine.RootObject.GetScope();
 		PObjectConstruct newSpace = new PObjectConstruct(engine, this, asStatic);
+		if (asStatic) engine.RootScope.a[this] = newSpace;
 		newSpace.Initialize(callerScope, null, null);
 		return newSpace;
 	}

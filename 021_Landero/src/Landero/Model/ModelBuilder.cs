@@ -79,11 +79,11 @@ namespace Landero.Model
         }
 
         /// <summary>
-        /// 「これ」の字句を作ります。
+        /// 「これ」の字句を、解析器が作るもの (文脈の種類で決まる「これ」) として作ります。
         /// </summary>
         public これ代名詞字句 NewThis()
         {
-            return new これ代名詞字句();
+            return new ThisPronounContextToken(null);
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace Landero.Model
             Constructor = はじめ,
             終わり,
             既定,
-            EntryCode = 既定,
+            EntryCode = はじめ,
         }
 
         /// <summary>

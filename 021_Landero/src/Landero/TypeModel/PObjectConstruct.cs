@@ -108,10 +108,19 @@ namespace Landero.RuntimeModel
 			}
 		}
 
-		/// <summary>引数なしで初期化します。</summary>
+		/// <summary>
+		/// 継承元のオブジェクトとスコープだけを作り、「はじめ」手順は実行しません（設計画面が使います。
+		/// 設計画面は初期化する手順を自分で実行し、設計画面の書く「はじめ」は初期化する手順を呼ぶためです）。
+		/// </summary>
 		internal void Initialize(ScriptScope callerScope, ILanderoValue[] parameters, IPObject inherit)
 		{
-			RawInitialize(callerScope, parameters, inherit);
+			inheritance = inherit;
+			var baseType = construct.継承型;
+			if (inheritance == null && baseType != null && baseType.CanInstancing)
+			{
+				inheritance = baseType.CreateInstance(engine, isStatic) as IPObject;
+			}
+			GetScope();
 		}
 
 		public bool EqualReference(IPObject pobject)

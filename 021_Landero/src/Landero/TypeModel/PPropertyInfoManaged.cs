@@ -118,7 +118,8 @@ namespace Landero.TypeModel
 		public bool IsVisible(VisibilityTarget target)
 		{
 			var attr = PTypePlugin.GetCustomAttribute<非表示Attribute>(propertyInfo);
-			return attr == null;
+			// A [非生成] property is not written by the designer's code generator (it asks for the editor).
+			return attr == null && !(target == VisibilityTarget.Editor && PTypePlugin.GetCustomAttribute<非生成Attribute>(propertyInfo) != null);
 		}
 
 		public string GetDescription()

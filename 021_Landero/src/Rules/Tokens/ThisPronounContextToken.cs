@@ -7,7 +7,8 @@ namespace Landero.Model
     {
         internal ThisPronounContextToken(Rules.IVariableStore store)
         {
-            Bind(store);
+            // Made without a context (a designer writing code), it takes its type from the sentence alone.
+            if (store != null) Bind(store);
         }
     }
 }
