@@ -185,7 +185,8 @@ namespace Converters
                 return false;
             }
             value = Calculate(operatorType, left, right, operatorPhrase);
-            return value != null || EngineStatus() == EngineState.Running;
+            // An error a 例外監視 handled (Finish) fails the expression, so the statement holding it stops.
+            return value != null || EngineStatus() == EngineState.Running && ErrorHandler != App.Delegates.MemberKind.Finish;
         }
 
         /// <summary>The arithmetic the operator token stands for; None for a token that is no operator.</summary>

@@ -282,7 +282,8 @@ namespace Converters
             {
                 return;
             }
-            ErrorHandler = default(MemberKind);
+            // A block scope passed the handled state to the scopes around it: they go on too.
+            SetErrorHandler(default(MemberKind));
             if (statement.ErrorVariable != null)
             {
                 ILanderoValue value = PConverter.CreateValue(info);

@@ -254,13 +254,13 @@ namespace Converters
             return EvaluateText(word, out value);
         }
 
-        /// <summary>Texts and values joined into one text, in order.</summary>
+        /// <summary>Texts and values joined into one text, in order (a text with [ ] embedded holds its own quotes).</summary>
         internal bool EvaluateJoinedText(連結文字列句 phrase, out ILanderoValue value)
         {
             System.Text.StringBuilder text = new System.Text.StringBuilder();
             foreach (IPhrase part in phrase.phrases)
             {
-                if (part == null || PPhrase.IsWhiteSpace(part) || part is アンパサンド字句)
+                if (part == null || PPhrase.IsWhiteSpace(part) || part is アンパサンド字句 || part is 括弧字句)
                 {
                     continue;
                 }

@@ -14,9 +14,9 @@ namespace KeywordRules
         {
             get
             {
-                // The text comes from the string table and not from the source, so every instance
+                // The text is the word itself and not taken from the source, so every instance
                 // reports the same text.
-                return StringTable.GetNotConditionEndText();
+                return App.Delegates.CharacterTables.NotBeWord;
             }
         }
 

@@ -197,9 +197,6 @@ namespace Resources {
         public static string GetMemberSeparator () {
             return Marker ("GetMemberSeparator");
         }
-        public static string GetNotConditionEndText () {
-            return Marker ("GetNotConditionEndText");
-        }
         public static string GetNullText () {
             return Marker ("GetNullText");
         }
@@ -733,9 +730,6 @@ namespace Resources {
         }
         public static string GetString777 () {
             return CachedStrings [777] ?? Lost (777);
-        }
-        public static string GetString778 () {
-            return CachedStrings [778] ?? Lost (778);
         }
         public static string GetString809 () {
             return CachedStrings [809] ?? Lost (809);

@@ -108,5 +108,55 @@ namespace Landero.Tests.Core
                 "  コンソールへ数を表示して改行する",
                 "繰り返し終わり"));
         }
+
+        [Fact]
+        public void でないNegatesAConditionOfもしAndOfAWhileLoop()
+        {
+            Assert.StartsWith("A\n3\n", Run(
+                "Xは、3",
+                "もしXが5でないなら",
+                "  コンソールへ「A」を表示して改行する",
+                "もし終わり",
+                "もしXが3でないなら",
+                "  コンソールへ「B」を表示して改行する",
+                "もし終わり",
+                "Yは、0",
+                "Yが3でない限り繰り返す",
+                "  YをY+1とする",
+                "繰り返し終わり",
+                "コンソールへYを表示して改行する"));
+        }
+
+        [Fact]
+        public void 例外監視CatchesEachPassOfALoopAndAnErrorInAReturnedExpression()
+        {
+            Assert.StartsWith("捕捉\n捕捉\n終わり\n捕捉2\n", Run(
+                "1から2まで繰り返す",
+                "  例外監視",
+                "    コンソールへ1÷0を表示して改行する",
+                "  発生した場合",
+                "    コンソールへ「捕捉」を表示して改行する",
+                "  監視終わり",
+                "繰り返し終わり",
+                "コンソールへ「終わり」を表示して改行する",
+                "例外監視",
+                "  Zは、0を割ったもの",
+                "  コンソールへ「続き」を表示して改行する",
+                "発生した場合",
+                "  コンソールへ「捕捉2」を表示して改行する",
+                "監視終わり",
+                "【X】を割る手順",
+                "  1÷Xを返す",
+                "終わり"));
+        }
+
+        [Fact]
+        public void ValuesEmbeddedInATextWithSquareBrackets()
+        {
+            Assert.StartsWith("値は5です\n10と5!\n", Run(
+                "Aは、5",
+                "コンソールへ「値は[A]です」を表示して改行する",
+                "コンソールへ「[A×2]と[A]」&「!」を表示して改行する"));
+        }
     }
 }

@@ -56,7 +56,7 @@ namespace App.Delegates
 			lexs.Add(主要語句);
 			主要語句.AddKeywordMatcher(global::Converters.ConjunctionRule.Instance);
 			主要語句.AddKeywordMatcher(global::Converters.ConditionEndRule.Instance);
-			主要語句.AddTypedToken<global::KeywordRules.NotConditionEndToken>(global::Resources.StringTable.GetString778());
+			主要語句.AddTypedToken<global::KeywordRules.NotConditionEndToken>(CharacterTables.NotBeWord);
 			主要語句.AddKeywordMatcher(global::Converters.BooleanRule.Instance);
 			主要語句.AddTypedToken<連体詞の字句>(CharacterTables.NoParticle);
 			主要語句.AddTypedToken<global::KeywordRules.SymbolOperatorToken>(global::Resources.StringTable.GetString143());
