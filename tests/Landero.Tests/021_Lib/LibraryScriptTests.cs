@@ -18,10 +18,7 @@ namespace Landero.Tests.Lib
         static void Lines(string[] output, params string[] expected)
         {
             Assert.True(output.Length >= expected.Length, string.Join("|", output));
-            for (int i = 0; i < expected.Length; i++)
-            {
-                Assert.Equal(expected[i], output[i]);
-            }
+            Assert.Equal(string.Join("\n", expected), string.Join("\n", output, 0, expected.Length));
         }
 
         [Fact]
