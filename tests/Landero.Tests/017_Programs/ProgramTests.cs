@@ -76,7 +76,13 @@ namespace Landero.Tests.Programs
         /// <summary>The stopwatch's count: the label's text, the one window named by a number.</summary>
         static int Count()
         {
-            return int.Parse(Regex.Match(ProgramWindow.WindowList(), "0x[0-9a-f]+ \"(\\d+)\":").Groups[1].Value);
+            // While the label is redrawn the list may miss it for a moment: look again.
+            for (int tries = 1; ; tries++)
+            {
+                Match label = Regex.Match(ProgramWindow.WindowList(), "0x[0-9a-f]+ \"(\\d+)\":");
+                if (label.Success || tries == 20) return int.Parse(label.Groups[1].Value);
+                Thread.Sleep(100);
+            }
         }
 
         [Theory]
