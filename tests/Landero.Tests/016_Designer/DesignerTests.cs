@@ -151,9 +151,7 @@ namespace Landero.Tests.Designer
                 Directory.CreateDirectory(folder);
                 Script = Path.Combine(folder, "win.rdr");
                 File.WriteAllText(Script, text, new UTF8Encoding(false));
-                // -displayfd writes the number of the display the server took.
-                server = Process.Start(new ProcessStartInfo("Xvfb", "-displayfd 1 -screen 0 1280x1024x24 -nolisten tcp") { UseShellExecute = false, RedirectStandardOutput = true });
-                display = ":" + server.StandardOutput.ReadLine();
+                server = WinControl.Desktop.StartServer("1280x1024x24", out display);
                 var info = new ProcessStartInfo("mono", "\"" + Path.Combine(LauncherProcess.Root, "bin", "LanderoDesigner.exe") + "\" \"" + Script + "\"") { UseShellExecute = false };
                 info.EnvironmentVariables["MONO_IOMAP"] = "all";
                 info.EnvironmentVariables["DISPLAY"] = display;

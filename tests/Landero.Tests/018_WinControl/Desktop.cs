@@ -34,13 +34,7 @@ namespace Landero.Tests.WinControl
             string path = Path.Combine(Folder, "script.rdr");
             File.WriteAllText(path, script, new UTF8Encoding(false));
 
-            // -displayfd writes the number of the display the server took.
-            server = Process.Start(new ProcessStartInfo("Xvfb", "-displayfd 1 -screen 0 800x600x24 -nolisten tcp")
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-            });
-            display = ":" + server.StandardOutput.ReadLine();
+            server = StartServer("800x600x24", out display);
 
             var info = new ProcessStartInfo("mono", "\"" + Path.Combine(LauncherProcess.Root, "bin", "Launcher.exe") + "\" \"" + path + "\"")
             {
@@ -61,6 +55,39 @@ namespace Landero.Tests.WinControl
             launcher.Start();
             launcher.BeginOutputReadLine();
             launcher.BeginErrorReadLine();
+        }
+
+        /// <summary>
+        /// Starts an Xvfb of the given screen and gives its display once a client can open it;
+        /// a server that ends before it has a display (a CI run once saw one) is started again.
+        /// </summary>
+        public static Process StartServer(string screen, out string display)
+        {
+            for (int attempt = 1; ; attempt++)
+            {
+                // -displayfd writes the number of the display the server took.
+                var server = Process.Start(new ProcessStartInfo("Xvfb", "-displayfd 1 -screen 0 " + screen + " -nolisten tcp")
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                });
+                display = ":" + server.StandardOutput.ReadLine();
+                for (int i = 0; i < 20 && !server.HasExited; i++)
+                {
+                    var info = new ProcessStartInfo("xdpyinfo") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+                    info.EnvironmentVariables["DISPLAY"] = display;
+                    using (var probe = Process.Start(info))
+                    {
+                        probe.StandardOutput.ReadToEnd();
+                        probe.WaitForExit();
+                        if (probe.ExitCode == 0) return server;
+                    }
+                    Thread.Sleep(250);
+                }
+                if (!server.HasExited) server.Kill();
+                server.Dispose();
+                if (attempt == 3) throw new InvalidOperationException("Xvfb gave no display that opens");
+            }
         }
 
         /// <summary>Waits (40 s at most) until the program shows a window and its windows stay the same for a second.</summary>
