@@ -170,12 +170,6 @@ namespace Resources {
         public static string GetConditionSuffix () {
             return Marker ("GetConditionSuffix");
         }
-        public static string GetContentClose () {
-            return Marker ("GetContentClose");
-        }
-        public static string GetContentOpen () {
-            return Marker ("GetContentOpen");
-        }
         /// <summary>
         /// The plain twin of this entry is the constant of the same name in CharacterTables.
         /// </summary>
@@ -196,9 +190,6 @@ namespace Resources {
         }
         public static string GetMemberSeparator () {
             return Marker ("GetMemberSeparator");
-        }
-        public static string GetNullText () {
-            return Marker ("GetNullText");
         }
         public static string GetParameterClose () {
             return Marker ("GetParameterClose");

@@ -407,7 +407,7 @@ namespace Landero.CoreLibrary
 			get
 			{
 				System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
-				stringBuilder.Append(Resources.StringTable.GetContentOpen());
+				stringBuilder.Append("{");
 				bool flag = true;
 				foreach (ILanderoValue current in this)
 				{
@@ -429,7 +429,7 @@ namespace Landero.CoreLibrary
 					{
 						if (current == null)
 						{
-							stringBuilder.Append(Resources.StringTable.GetNullText());
+							stringBuilder.Append("無");
 						}
 						else
 						{
@@ -455,7 +455,7 @@ namespace Landero.CoreLibrary
 						}
 					}
 				}
-				stringBuilder.Append(Resources.StringTable.GetContentClose());
+				stringBuilder.Append("}");
 				return stringBuilder.ToString();
 			}
 			set
