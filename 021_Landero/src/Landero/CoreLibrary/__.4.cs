@@ -81,10 +81,11 @@ namespace Landero.CoreLibrary
 		[自分を][補語("小さい順に"), 並べ替える動詞]
 		public override void 小さい順に並べ替える()
 		{
-			// Strings and generic script values are compared as numbers. Each element is converted
-			// to double, sorted and written back, so "10" sorts after "9" rather than before it.
-			// The elements come back as the converted numbers.
-			if (typeof(T) == WKTypes.String || typeof(T) == WKTypes.ILanderoValue)
+			// Strings and generic script values that are all numbers are compared as numbers. Each
+			// element is converted to double, sorted and written back, so "10" sorts after "9"
+			// rather than before it. The elements come back as the converted numbers. Other texts
+			// sort as texts.
+			if ((typeof(T) == WKTypes.String || typeof(T) == WKTypes.ILanderoValue) && Array.TrueForAll(this.ToTypedArray<string>(), StringNumber.IsNumeric))
 			{
 				double[] rawArray;
 
@@ -102,7 +103,7 @@ namespace Landero.CoreLibrary
 		public override void 大きい順に並べ替える()
 		{
 			// The numeric ordering of 小さい順に並べ替える, reversed.
-			if (typeof(T) == WKTypes.String || typeof(T) == WKTypes.ILanderoValue)
+			if ((typeof(T) == WKTypes.String || typeof(T) == WKTypes.ILanderoValue) && Array.TrueForAll(this.ToTypedArray<string>(), StringNumber.IsNumeric))
 			{
 				double[] rawArray = this.ToTypedArray<double>();
 				Array.Sort(rawArray, ReverseComparer<double>.Reversed);

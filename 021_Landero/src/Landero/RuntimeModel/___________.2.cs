@@ -16,7 +16,7 @@ namespace Landero.CoreLibrary
 	/// positions are 1-based, with 0 meaning not found.
 	/// </summary>
 	[対応型(typeof(string)), 種類(DocUrl = "/primitive/string.htm")]
-	public sealed class 文字列 : ILanderoValue, IPPrimitiveClass, IPComparable, IPStringConvertable, IPConvertable, IOrdinalObject, ILanderoClass
+	public sealed class 文字列 : ILanderoValue, IPPrimitiveClass, IPComparable, IPStringConvertable, IPConvertable, IOrdinalObject, ILanderoClass, IComparable
 	{
 		[ComImport]
 		[Guid("019F7152-E6DB-11D0-83C3-00C04FDDB82E")]
@@ -698,6 +698,12 @@ namespace Landero.CoreLibrary
 				OperatorTypes.NotEqual => text != text2,
 				_ => throw new LanderoException("文字列で大小比較はできません。"),
 			};
+		}
+
+		/// <summary>配列の並べ替えでは、文字列は文字列として比べます。</summary>
+		int IComparable.CompareTo(object obj)
+		{
+			return string.Compare(値, ((文字列)obj).値);
 		}
 
 		public override string ToString()
