@@ -41,14 +41,14 @@ namespace Landero.CoreLibrary
 		}
 
 		/// <summary>タイマーを動かし始めます。</summary>
-		[手順]
+		[手順, 自分を]
 		public void 開始()
 		{
 			timer.Start();
 		}
 
 		/// <summary>タイマーを止めます。</summary>
-		[手順]
+		[動詞("停止", "止める"), 自分を]
 		public void 停止()
 		{
 			timer.Stop();
