@@ -133,9 +133,10 @@ namespace Landero.RuntimeModel
 		public 色情報(int[] rgba)
 		{
 			this.baseObject = this;
-			// Three elements are red, green, blue (opaque); four or more are read as alpha, red,
-			// green, blue; fewer than three leave the color at its defaults.
-			if (rgba.Length == 3)
+			// Three elements are red, green, blue (opaque), and so are the first three of five or
+			// more; four elements are read as alpha, red, green, blue; fewer than three leave the
+			// color at its defaults.
+			if (rgba.Length == 3 || rgba.Length > 4)
 				this.BaseColor(Color.FromArgb(rgba[0], rgba[1], rgba[2]));
 			else if (rgba.Length > 3)
 				this.BaseColor(Color.FromArgb(rgba[0], rgba[1], rgba[2], rgba[3]));
