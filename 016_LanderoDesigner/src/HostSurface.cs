@@ -17,6 +17,8 @@ namespace Landero.Designer
             // serialization service on the surface.
             this.AddService(typeof(ComponentSerializationService), new CodeDomComponentSerializationService(this));
             this.AddService(typeof(UndoEngine), new UndoEngineExt(this));
+            // A tool's component gets its name here; the undo engine records it by that name.
+            this.AddService(typeof(INameCreationService), new NameCreationService());
         }
 
         /// <summary>

@@ -7,12 +7,13 @@ using Landero;
 using Landero.Designer;
 using Landero.Model;
 using Landero.Parser;
+using Landero.WinControl;
 
 namespace LanderoDesigner
 {
     /// <summary>
     /// Opens a window with the code editor on a script and the window designer on the script's
-    /// first construct (a window): LanderoDesigner.exe script.rdr. Ctrl+S writes the design back
+    /// first construct (a window), with the toolbox of its parts: LanderoDesigner.exe script.rdr. Ctrl+S writes the design back
     /// into the script (its 初期化する procedure, and the はじめ that calls it when the designer made both).
     /// </summary>
     static class Program
@@ -26,14 +27,25 @@ namespace LanderoDesigner
             var file = new ScriptParser().ParseFrom(path);
             // The parsed file's ranges point into this text; each save writes the design into it.
             string source = File.ReadAllText(path);
-            var form = new Form { Text = "Landero - " + Path.GetFileName(path), Width = 1100, Height = 650 };
+            var form = new Form { Text = "Landero - " + Path.GetFileName(path), Width = 1230, Height = 650 };
             var editor = new CodeEditBox { Dock = DockStyle.Left, Width = 420 };
             var code = new RTFCodeBuilder(editor.Font, editor.ForeColor);
             new ScriptCodeWriter().Write(file, source, code);
             editor.Rtf = code.ToString();
             var properties = new PropertyParts { Dock = DockStyle.Right, Width = 240 };
             var designer = new WindowDesigner { Dock = DockStyle.Fill };
+            // The toolbox beside the designer: one tool for each part of Landero.WinControl a window's 初期化する can make
+            // (a control a script may name), the parts most windows use first.
+            var toolbox = new VSToolBox { Dock = DockStyle.Left, Width = 130 };
+            var common = new[] { typeof(ボタン), typeof(ラベル), typeof(テキスト), typeof(チェックボックス), typeof(リストボックス) };
+            foreach (var type in common.Concat(typeof(ボタン).Assembly.GetExportedTypes().Where(type => !type.IsAbstract && typeof(ILanderoClass).IsAssignableFrom(type)
+                && typeof(Control).IsAssignableFrom(type) && !typeof(Form).IsAssignableFrom(type) && !typeof(ToolStripDropDown).IsAssignableFrom(type)
+                && type.GetConstructor(Type.EmptyTypes) != null && !type.IsDefined(typeof(非表示Attribute), false)).Except(common)))
+            {
+                toolbox.AddToolboxItem(new System.Drawing.Design.ToolboxItem(type));
+            }
             form.Controls.Add(designer);
+            form.Controls.Add(toolbox);
             form.Controls.Add(properties);
             form.Controls.Add(editor);
             var construct = file.GetConstructs()[0];
@@ -43,7 +55,7 @@ namespace LanderoDesigner
             CodeRange constructRange = construct.Range, entryRange = construct.EntryCode?.Range, initializeRange = initialize?.Range;
             form.Shown += delegate
             {
-                designer.Initialize(construct, properties, new VSToolBox());
+                designer.Initialize(construct, properties, toolbox);
                 designer.InputCode(construct);
             };
             form.KeyPreview = true;

@@ -45,14 +45,17 @@ namespace Landero.Tests.Designer
         }
 
         // Ctrl+S writes the design back into 初期化する. The code names the window by its 種類 (「ボタン1の親をメイン画面に変える」),
-        // sets the window's last properties on これ and the button's one after another on それ, and writes no [非生成] property
-        // (位置, 縦 …) beside 位置と大きさ. Array values keep their lost brackets, so the new position is in the code only.
+        // sets the button's properties one after another on それ, and writes no [非生成] property (位置, 縦 …) beside
+        // 位置と大きさ, an array value as an array ({x,y,w,h}): the Launcher shows the button where it was dropped, at its
+        // size, in a window of the designed 設計スケール比率.
         [Fact]
         public void Example_SavesTheDesignAfterAControlIsMoved_AndTheScriptRunsInTheLauncher()
         {
+            Match dropped = null;
             string script = SavedByExample(
-                "コンソールへメイン画面のボタン1の内容を表示して改行する\n" +
-                "コンソールへメイン画面の内容を表示して改行する\n" +
+                "コンソールへメイン画面のボタン1の位置を表示して改行する\n" +
+                "コンソールへメイン画面のボタン1の大きさを表示して改行する\n" +
+                "コンソールへメイン画面の設計スケール比率を表示して改行する\n" +
                 "メイン画面を閉じる\n" +
                 "メイン画面とは\n" +
                 "  ウィンドウを継承する\n" +
@@ -70,14 +73,43 @@ namespace Landero.Tests.Designer
                 designer.Xdo("mousedown", "1");
                 for (int step = 1; step <= 10; step++) designer.Xdo("mousemove", (button.X + 20 + step * 5) + " " + (button.Y + 10 + step * 5));
                 designer.Xdo("mouseup", "1");
+                // The button's size and place in the designed window.
+                dropped = Regex.Match(designer.Windows(), "\"押して\": \\(.*\\)\\s+(\\d+)x(\\d+)\\+(\\d+)\\+(\\d+)");
             }, out string saved);
-            var moved = Regex.Match(saved, "\tそれの位置と大きさを「〔GetContentOpen〕(\\d+),(\\d+),75,23〔GetContentClose〕」に変える\n");
-            Assert.True(moved.Success, saved);
-            Assert.NotEqual("0,0", moved.Groups[1].Value + "," + moved.Groups[2].Value);
+            Assert.True(dropped.Success);
+            Assert.NotEqual("0,0", dropped.Groups[3].Value + "," + dropped.Groups[4].Value);
             Assert.DoesNotContain("それの位置を", saved);
-            Assert.Contains("\tこれの設計スケール比率を", saved);
             Assert.Contains("\tボタン1の親をメイン画面に変える\n", saved);
-            Assert.StartsWith("押して\nメイン画面\n", LauncherProcess.RunFile(script).Replace("\r", ""));
+            Assert.StartsWith("{" + dropped.Groups[3] + "," + dropped.Groups[4] + "}\n{" + dropped.Groups[1] + "," + dropped.Groups[2] + "}\n{96,96}\n",
+                LauncherProcess.RunFile(script).Replace("\r", ""));
+        }
+
+        // The toolbox beside the designer places its chosen tool where the design is clicked; the part is saved as
+        // 「ボタン2というボタンを作る」, named after its type beside ボタン1.
+        [Fact]
+        public void Example_SavesAButtonAddedFromTheToolbox()
+        {
+            string script = SavedByExample(
+                "コンソールへメイン画面のボタン2の内容を表示して改行する\n" +
+                "メイン画面を閉じる\n" +
+                "メイン画面とは\n" +
+                "  ウィンドウを継承する\n" +
+                "  はじめ手順\n" +
+                "    初期化する\n" +
+                "  終わり\n" +
+                "  初期化する手順\n" +
+                "    ボタン1というボタンを作る\n" +
+                "  終わり\n" +
+                "終わり\n", (designer, windows) =>
+            {
+                // ボタン is the toolbox's first tool; the toolbox stands right of the editor (420 wide).
+                var main = Position(windows, "Landero - win.rdr");
+                designer.Xdo("mousemove", (main.X + 440) + " " + (main.Y + 10), "click", "1");
+                var window = Position(windows, "メイン画面");
+                designer.Xdo("mousemove", (window.X + 120) + " " + (window.Y + 120), "click", "1");
+            }, out string saved);
+            Assert.Contains("\tボタン2というボタンを作る\n", saved);
+            Assert.StartsWith("ボタン2\n", LauncherProcess.RunFile(script).Replace("\r", ""));
         }
 
         // A window without 初期化する gets one, and a はじめ that calls it: the window's code runs when the Launcher makes it.

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Landero.CoreLibrary;
 using Landero.Model.Statement;
 using Landero.RuntimeModel;
 using Landero.TypeModel;
@@ -128,11 +130,33 @@ namespace Landero.Model
         }
 
         /// <summary>
-        /// 値の内容を「」で囲んだ文字列の句を作ります。
+        /// 値の内容を「」で囲んだ文字列の句を作ります。配列の値は {…} の配列句 (数値は数値のまま) にします。
         /// </summary>
-        public static 文字列定数句 GetPhrase(IPStringConvertable value)
+        public static IPhrase GetPhrase(IPStringConvertable value)
         {
-            return new 文字列定数句(new 開き括弧字句(0), value.内容, new 閉じ括弧字句(0));
+            var array = value as 配列形;
+            if (array == null)
+            {
+                return new 文字列定数句(new 開き括弧字句(0), value.内容, new 閉じ括弧字句(0));
+            }
+            // An array property (位置と大きさ, 設計スケール比率) takes an array only: {144,84,100,30}, not 「{144,84,100,30}」.
+            var phrases = new List<IPhrase>();
+            foreach (ILanderoValue item in array)
+            {
+                if (phrases.Count > 0)
+                {
+                    phrases.Add(new カンマ字句(2));
+                }
+                if (item.LanderoType.IsNumberType)
+                {
+                    phrases.Add(new 数値字句<double>((double)PConverter.ToManagedValue(item, typeof(double)), PConverter.ToString(item)));
+                }
+                else
+                {
+                    phrases.Add(GetPhrase((IPStringConvertable)item));
+                }
+            }
+            return new 配列句(new 開き括弧字句(7), phrases.ToArray(), new 閉じ括弧字句(7));
         }
         /// <summary>
         /// 改行の字句を作ります。
