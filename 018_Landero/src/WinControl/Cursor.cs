@@ -35,17 +35,30 @@ namespace Landero.WinControl
         /// Maps each PCursorTable property name to its stock cursor, for lookup by name and by
         /// reverse lookup.
         /// </summary>
-        static Dictionary< string, Cursor > keyValues = new Dictionary<string, Cursor>();
+        static Dictionary< string, Cursor > keyValues;
 
-        static PCursorConverter()
+        /// <summary>
+        /// The table, read on first use: a stock cursor comes from the display (Mono's X11 WinForms), which a program that
+        /// shows no window need not have, and the converter is registered whenever the plug-in is loaded.
+        /// </summary>
+        static Dictionary< string, Cursor > KeyValues
         {
-            // Every public static property of PCursorTable is added, so a new property becomes a
-            // name automatically.
-            var props = typeof( PCursorTable ).GetProperties( System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static );
-            foreach( var item in props )
+            get
             {
-                var value = item.GetValue( null, null ) as Cursor;
-                keyValues[item.Name] = value;
+                if( keyValues == null )
+                {
+                    var table = new Dictionary<string, Cursor>();
+                    // Every public static property of PCursorTable is added, so a new property becomes a
+                    // name automatically.
+                    var props = typeof( PCursorTable ).GetProperties( System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static );
+                    foreach( var item in props )
+                    {
+                        var value = item.GetValue( null, null ) as Cursor;
+                        table[item.Name] = value;
+                    }
+                    keyValues = table;
+                }
+                return keyValues;
             }
         }
 
@@ -58,9 +71,9 @@ namespace Landero.WinControl
         public bool TryFromString( string value, Type outputType, out object result )
         {
             // A table name takes priority over a file path of the same text.
-            if( keyValues.ContainsKey( value ) )
+            if( KeyValues.ContainsKey( value ) )
             {
-                result = keyValues[value];
+                result = KeyValues[value];
             }
             else if( System.IO.File.Exists( value ) )
             {
@@ -91,7 +104,7 @@ namespace Landero.WinControl
 		    var cursor = (Cursor)item;
 			string name = null;
 			// Compares by reference, so only the stock Cursors instances map back to a name.
-			foreach (var e in keyValues)
+			foreach (var e in KeyValues)
 			{
 				if (e.Value == cursor)
 				{

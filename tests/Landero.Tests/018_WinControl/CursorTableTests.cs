@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using Xunit;
+
+namespace Landero.Tests.WinControl
+{
+    /// <summary>Landero.WinControl's cursor names (「手」 …) are read on first use: loading the plug-in needs no display.</summary>
+    public class CursorTableTests
+    {
+        // LanderoCompile loads the plug-ins (the cursor converter is registered with them); neither it nor the console
+        // program it makes shows a window, so both run with no X display.
+        [Fact]
+        public void LanderoCompile_CompilesAndItsConsoleProgramRuns_WithoutADisplay()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "landero-compiler", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var script = Path.Combine(folder, "hello.rdr");
+            File.WriteAllText(script, "コンソールへ「こんにちは」を表示して改行する\n", new UTF8Encoding(false));
+            var noDisplay = new Dictionary<string, string> { { "DISPLAY", "" } };
+            LauncherProcess.RunFile(script, noDisplay, 180, "LanderoCompile.exe");
+            Assert.StartsWith("こんにちは\n", LauncherProcess.RunFile(script, noDisplay, program: Path.Combine(folder, "hello.exe")).Replace("\r", ""));
+        }
+    }
+}
