@@ -169,8 +169,8 @@ namespace Landero.Parser
                 }
             }
             // 「2行を」: the counter word is asked for by its kind where it starts a longer formal complement
-            // (「行を」); a longer particle (「2列目から」) stays the particle.
-            else if (p.IsToken<助数詞字句>() || (p.IsToken<形式補語字句>() && p.ConsumeToken<助数詞字句>()))
+            // (「行を」) or is read as a one-letter particle (ScriptParser.Members); a longer particle (「2列目から」) stays the particle.
+            else if (p.IsToken<助数詞字句>() || ((p.IsToken<形式補語字句>() || p.IsToken<単位数詞字句>()) && p.ConsumeToken<助数詞字句>()))
             {
                 Token token = p.CurrentToken();
                 序数詞句 ordinal = new 序数詞句(phrase, token, new IPhrase[] { phrase, token });
@@ -982,6 +982,12 @@ namespace Landero.Parser
                         // Any of these tokens ends the verb phrase. The phrase is handed back for
                         // the caller's construct to consume.
                         if (next.IsKeyword(Keywords.とする) || next.IsKeyword(Keywords.にする) || this.IsConditionalPhrase(phrase2) || next.IsPhraseType(PhraseTypes.コロン字句) || next.IsPhraseType(PhraseTypes.連体詞の字句) || next.IsPhraseType(PhraseTypes.等価比較演算子字句) || next.IsToken<閉じ括弧字句>() || this.IsPhraseTypeBoundary(next, PhraseTypes.でない条件末尾字句) || IsConditionClause(next) || IsElseClause(next) || next.IsKeyword(Keywords.とは) || next.MatchText(StringTable.GetConditionSuffix()))
+                        {
+                            phrase = phrase2;
+                            break;
+                        }
+                        // An operand of かつ/または (c) ends before 限り or となるまで, which take the whole chain as の間 does.
+                        if (c && IsComparisonStart(next))
                         {
                             phrase = phrase2;
                             break;

@@ -777,12 +777,12 @@ namespace Landero.Parser
             }
             else
             {
+              // A bracket with no partner is a character of the text.
               cursor.CopyStateFrom(before);
-              // A bad embedded bracket becomes an error phrase up to the closing bracket, and that
-              // bracket is still added as its own part.
-              this.AddErrorPhraseUntilType(cursor, before, parts, store, null, null, PhraseTypes.閉じ括弧字句, false);
-              parts.Add(cursor.CurrentToken());
-              cursor.TryAdvance();
+              if (text == null)
+                text = new StringBuilder();
+              text.Append(cursor.CurrentToken().Text);
+              cursor.TryMatchNextChoice(true);
             }
           }
         }

@@ -407,9 +407,11 @@ namespace Landero.Parser
                             }
                         }
                     }
-                    // The counter word of an ordinal ([序数詞("行", "を")]: 「2行を」) is a token as 番目 is (TokenMatcher).
+                    // The counter word of an ordinal ([序数詞("行", "を")]: 「2行を」) stays part of a word it stands in
+                    // (二行目, 行番号) as a one-letter particle does; right after a number it is read as a counter word.
                     if (complement is OrdinalComplement && !sa.Contains((complement as OrdinalComplement).MeasureParticle))
                     {
+                        sa.Add(UnitNumeralRule.Default, (complement as OrdinalComplement).MeasureParticle);
                         sa.Add(CounterRule.Default, (complement as OrdinalComplement).MeasureParticle);
                     }
                 }

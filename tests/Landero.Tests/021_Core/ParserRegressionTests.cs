@@ -1,0 +1,61 @@
+using Xunit;
+
+namespace Landero.Tests.Core
+{
+    /// <summary>Sentences the parser misread (issue 31), each run by the Launcher as users run it.</summary>
+    public class ParserRegressionTests
+    {
+        // stdout comes first; a run-time error would leave the error box open and the run times out.
+        static string Run(params string[] lines) => LauncherProcess.Run(string.Join("\n", lines) + "\n", timeoutSeconds: 30);
+
+        [Fact]
+        public void ACounterWordOfAnOrdinalCountsOnlyRightAfterANumber()
+        {
+            // 行 and 列 of データ表's ordinals ([序数詞("行", "を")]) stay inside the names 二行目, 行番号 and 列番号.
+            Assert.StartsWith("5\n2\n102\n2\n", Run(
+                "二行目は、5",
+                "コンソールへ二行目を表示して改行する",
+                "格子は、表部品()",
+                "格子の一覧を{{「a」,「b」},{「c」,「d」}}とする",
+                "セル達は、格子のRows(1)のセル一覧",
+                "Cは、セル達(2)",
+                "RNは、Cの行番号",
+                "コンソールへRNを表示して改行する",
+                "コンソールへCの列番号+100を表示して改行する",
+                "表は、データ表()",
+                "表へ「番号」という列を加える",
+                "表へ{1}を加える",
+                "表へ{2}を加える",
+                "表へ{3}を加える",
+                "表から2行を消す",
+                "コンソールへ表のRowsのCountを表示して改行する"));
+        }
+
+        [Theory]
+        [InlineData("Nが3未満かつMが1以上限り繰り返す")]
+        [InlineData("Nが3以上またはMが0となるまで繰り返す")]
+        public void AConditionJoinedByAWordIsTheWholeConditionOfALoop(string header)
+        {
+            // 限り and となるまで take the whole かつ/または chain, as の間 does.
+            Assert.StartsWith("0\n1\n2\n終\n", Run(
+                "Nは、0",
+                "Mは、1",
+                header,
+                "  コンソールへNを表示して改行する",
+                "  Nを増やす",
+                "繰り返し終わり",
+                "コンソールへ「終」を表示して改行する"));
+        }
+
+        [Fact]
+        public void ASquareBracketWithNoPartnerIsACharacterOfTheText()
+        {
+            Assert.StartsWith("a [ b\nc ] d\nx=5]\n次\n", Run(
+                "Xは、5",
+                "コンソールへ「a [ b」を表示して改行する",
+                "コンソールへ「c ] d」を表示して改行する",
+                "コンソールへ「x=[X]]」を表示して改行する",
+                "コンソールへ「次」を表示して改行する"));
+        }
+    }
+}
