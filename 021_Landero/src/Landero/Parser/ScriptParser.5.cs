@@ -986,7 +986,7 @@ namespace Landero.Parser
                             phrase = phrase2;
                             break;
                         }
-                        // An operand of かつ/または (c) ends before 限り or となるまで, which take the whole chain as の間 does.
+                        // An operand of かつ/または (c) ends before 限り, になるまで or となるまで, which take the whole chain as の間 does.
                         if (c && IsComparisonStart(next))
                         {
                             phrase = phrase2;

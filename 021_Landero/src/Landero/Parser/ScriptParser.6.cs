@@ -24,6 +24,7 @@ namespace Landero.Parser
         private void ReplaceVariableNameArguments(DynamicCallExpression callExpression, IVariableStore context)
         {
             var variables = new Dictionary<IPParticle, bool>();
+            IPhrase typePhrase = null;
             foreach (var overload in callExpression.Overloads)
             {
                 foreach (var c in overload.Complements)
@@ -35,6 +36,11 @@ namespace Landero.Parser
                             && !variables.ContainsKey(ic.Particle))
                         {
                             variables[ic.Particle] = true;
+                        }
+                        // The part a container makes (「帳へ表紙というタブページを作る」) types the variable it is named by.
+                        else if (typeof(PTypeName).IsAssignableFrom(ic.ManagedValueType) && typePhrase == null)
+                        {
+                            callExpression.Expression.TryGetPhrase(ic.Particle, out typePhrase);
                         }
                     }
                 }
@@ -49,7 +55,7 @@ namespace Landero.Parser
                     && phrase is ILiteralPhrase && !(phrase is IVariableToken))
                 {
                     IPhrase newPhrase;
-                    var variable = this.ParseWriteReceiver(phrase, null, false, out newPhrase, context);
+                    var variable = this.ParseWriteReceiver(phrase, typePhrase, false, out newPhrase, context);
                     if (variable != null)
                     {
                         var sentence = callExpression.Expression.BaseSentence;

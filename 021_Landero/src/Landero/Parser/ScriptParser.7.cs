@@ -1005,9 +1005,9 @@ namespace Landero.Parser
                     q = p.CurrentToken();
                     p.TryAdvance();
                 }
-                // A variable named like a word is asked for by its kind where that word starts a formal
-                // complement (「「あ」&値を表示する」: 値を).
-                else if (IsITokenBoundary<変数字句>(p) || (p.IsPhraseType(PhraseTypes.形式補語字句) && p.ConsumeToken<変数字句>()))
+                // A variable named like a word, or a property of the 種類 (the window's 内容), is asked for by its kind
+                // where that word starts a formal complement (「「あ」&値を表示する」: 値を).
+                else if (IsITokenBoundary<変数字句>(p) || (p.IsPhraseType(PhraseTypes.形式補語字句) && (p.ConsumeToken<変数字句>() || p.ConsumeToken<設定項目名字句>())))
                 {
                     q = p.CurrentToken();
                     p.TryAdvance();
