@@ -36,6 +36,12 @@ namespace LanderoCompile
             {
                 return 1;
             }
+            // ParseFrom gives null for a file that is not there.
+            if (files[0] == null)
+            {
+                Console.Error.WriteLine(Path.GetFileName(script) + ": the file does not exist");
+                return 1;
+            }
             int failed = 0;
 
             var program = new ExcutableRuntimeMaker();

@@ -67,6 +67,15 @@ namespace Landero
         }
 
         /// <summary>
+        /// The same call from code that holds a current value (それ): the binder picks the procedure
+        /// from the particles and values alone.
+        /// </summary>
+        public object Invoke(object target, string verb, string[] names, string[] particles, object[] values, bool flag, bool withCurrent, object current)
+        {
+            return Invoke(target, verb, names, particles, values, flag);
+        }
+
+        /// <summary>
         /// An object was made into one of this object's variables: binds the event procedures named
         /// after that variable to its events (once this object is made, see madeWhileConstructing).
         /// </summary>

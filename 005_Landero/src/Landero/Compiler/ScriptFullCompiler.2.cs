@@ -306,9 +306,10 @@ public sealed partial class ScriptFullCompiler
         #endregion
         #region 特殊手順の呼び出し法
         //名詞化メソッドは少し特殊な引数を付加する
-        if (methodInfo is Procedure && ((Procedure)methodInfo).Kind == Procedure.ProcedureKinds.Nominal)
+        if (methodInfo is Procedure && (((Procedure)methodInfo).Kind == Procedure.ProcedureKinds.Nominal || ((Procedure)methodInfo).Kind == Procedure.ProcedureKinds.EventHandle))
         {
-            // Nominal procedures take two extra trailing arguments, and null is passed for both.
+            // Nominal and event procedures take two extra trailing arguments, and null is passed
+            // for both (030's call passes them for an event procedure).
             ig.Emit(OpCodes.Ldnull);
             ig.Emit(OpCodes.Ldnull);
         }

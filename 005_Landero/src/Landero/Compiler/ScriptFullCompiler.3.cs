@@ -274,6 +274,14 @@ namespace Landero.Compiler
 				runIl.Emit(OpCodes.Stloc, globalLocal);
 				runIl.Emit(OpCodes.Ldloc, globalLocal);
 				runIl.Emit(OpCodes.Call, entryMethod);
+				// A window program then runs while its windows are shown, as the Launcher does
+				// (基本.待機, as the compiled programs 001 and 002 end their main code).
+				if (@selected == CompileKind.Windows)
+				{
+					runIl.Emit(OpCodes.Ldsfld, hostField);
+					runIl.Emit(OpCodes.Callvirt, getGenericInstance.MakeGenericMethod(typeof(CoreLibrary.基本)));
+					runIl.Emit(OpCodes.Callvirt, typeof(CoreLibrary.基本).GetMethod("待機"));
+				}
 				MethodInfo finishMethod = runtimeType.GetMethod(StringTable.CachedString218(),
 					BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
 					null, Type.EmptyTypes, null);
@@ -566,9 +574,10 @@ namespace Landero.Compiler
 				il.Emit(OpCodes.Ldnull);
 			}
 			// The pushes must follow the parameter order looked up in GetCallMethodInfo: target,
-			// short name, the local names array, the field names array, the values array, and the
-			// flag. The local names come before the field names.
-			il.Emit(OpCodes.Ldstr, verb.Verb.ShortName);
+			// verb name, the local names array, the field names array, the values array, and the
+			// flag. The local names come before the field names. The verb goes by its full name,
+			// the key the binder's verbs are found by (鳴く, whose short name 鳴 is no key).
+			il.Emit(OpCodes.Ldstr, verb.Verb.FullName);
 			if (names != null)
 			{
 				il.Emit(OpCodes.Ldloc, names);
@@ -750,7 +759,8 @@ namespace Landero.Compiler
 					}
 					else if (phrase != null)
 					{
-						this.EmitPhrase(il, phrase, scope);
+						// The array holds objects: a number is boxed.
+						this.EmitConvertedPhrase(il, phrase, WKTypes.Object, scope);
 					}
 					else
 					{

@@ -135,7 +135,7 @@ namespace Landero.Compiler
 		{
 			var creation = (CreateObjectExpression)phrase;
 			var type = creation.GetPType();
-			if (type == null)
+			if (type == null || creation.CallExpr != null)
 			{
 				if (creation.CallExpr != null)
 				{

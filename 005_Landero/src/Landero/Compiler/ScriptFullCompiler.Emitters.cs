@@ -46,12 +46,13 @@ namespace Landero.Compiler
 		}
 
 		/// <summary>
-		/// A text phrase gives its text (a quoted text the text between the quotes: its ActualText,
-		/// the public form of the inner text the interpreter reads).
+		/// A text phrase gives its text, as the interpreter reads it (Engine.VariableImmediate's
+		/// EvaluateText): a quoted text the text between the quotes, 「」 the empty text; any other
+		/// its ActualText.
 		/// </summary>
 		private bool EmitText(ILGenerator il, IPhrase phrase, ScopeContext scope)
 		{
-			il.Emit(OpCodes.Ldstr, phrase.ActualText ?? string.Empty);
+			il.Emit(OpCodes.Ldstr, (phrase is 文字列定数句 ? ((文字列定数句)phrase).inner : phrase.ActualText) ?? string.Empty);
 			return true;
 		}
 

@@ -315,6 +315,15 @@ namespace Landero.Compiler
 			{
 				return;
 			}
+			// A type a procedure makes an object of (ウィンドウ.作る's 部品名) is handed as the object's
+			// scope names it, as the compiled programs 001 and 002 do (_scope.CreatePTypeName<T>()).
+			if (type == typeof(PTypeName) && actual is IPTypeToken)
+			{
+				Load(il, (DelegatingContext)scope);
+				il.Emit(OpCodes.Ldnull);
+				il.Emit(OpCodes.Callvirt, constructScopeType.GetMethod("CreatePTypeName").MakeGenericMethod(GetManagedType(((IPTypeToken)actual).LanderoType)));
+				return;
+			}
 			var from = GetEmitteringPType(phrase, scope);
 			EmitPhrase(il, phrase, scope);
 			EmitConversion(il, type, from);

@@ -175,6 +175,7 @@ namespace Landero.Compiler
 				var procedureContext = new ProcedureContext(procedure, context);
 				var parameterTypes = new List<Type>();
 				short index = (short)(definition.IsStatic ? 0 : 1);
+				var particles = new Dictionary<int, List<string>>();
 				foreach (IUserParameter parameter in procedure.Parameters)
 				{
 					var single = parameter as IVariableParameter;
@@ -185,11 +186,26 @@ namespace Landero.Compiler
 					var type = GetManagedType(((PVariable)single.Variable).ValueType);
 					parameterTypes.Add(single.Variable.IsByRef ? type.MakeByRefType() : type);
 					procedureContext.ArgIndices.Add(single.Variable, index++);
+					if (parameter is 実補語定義 && ((実補語定義)parameter).Particle != null)
+					{
+						particles[parameterTypes.Count] = new List<string>();
+						((実補語定義)parameter).Particle.AddNamesTo(particles[parameterTypes.Count]);
+					}
 				}
 				if (procedure.Kind == Procedure.ProcedureKinds.Nominal)
 				{
 					parameterTypes.Add(WKTypes.Object);
 					parameterTypes.Add(WKTypes.Object);
+				}
+				// An event procedure is the handler the compiled programs 001 and 002 show,
+				// 「ボタン1がクリックされた時(object 発生元, EventArgs この時)」: the object's scope binds it to
+				// the event by that name (ConstructScopeIL).
+				string methodName = procedure.UniqueName;
+				if (procedure.Kind == Procedure.ProcedureKinds.EventHandle)
+				{
+					parameterTypes.Add(WKTypes.Object);
+					parameterTypes.Add(typeof(EventArgs));
+					methodName += "時";
 				}
 				var attributes = GetMethodAttributes(procedure.Modifier) | MethodAttributes.HideBySig;
 				if (definition.IsStatic)
@@ -200,13 +216,20 @@ namespace Landero.Compiler
 				{
 					attributes |= MethodAttributes.Abstract | MethodAttributes.Virtual | MethodAttributes.NewSlot;
 				}
-				var builder = context.typeBuilder.DefineMethod(procedure.UniqueName, attributes, GetReturnType(procedure), parameterTypes.ToArray());
+				var builder = context.typeBuilder.DefineMethod(methodName, attributes, GetReturnType(procedure), parameterTypes.ToArray());
 				if (builder == null)
 				{
 					succeeded = false;
 					continue;
 				}
 				procedureBuilders.Add(procedure, builder);
+				// A parameter taken with a particle carries it (助詞), as a plug-in method's does: a call
+				// the binder resolves at run time (RdrCallSite.Invoke) is matched by these.
+				foreach (KeyValuePair<int, List<string>> particle in particles)
+				{
+					builder.DefineParameter(particle.Key, ParameterAttributes.None, null).SetCustomAttribute(
+						new CustomAttributeBuilder(typeof(助詞Attribute).GetConstructor(StringArrayParams), new object[] { particle.Value.ToArray() }));
+				}
 				if (!context.Construct.IsInterface)
 				{
 					builder.InitLocals = true;

@@ -38,7 +38,21 @@ namespace Landero
         {
             foreach (IPNamespace ns in PluginManager.GetStandards())
             {
-                references.Add(ns);
+                AddReference(ns);
+            }
+        }
+
+        /// <summary>
+        /// Refers to the namespace: its types, and the verbs of their procedures, which Invoke finds
+        /// a verb among (as the parser registers them for a script).
+        /// </summary>
+        void AddReference(IPNamespace ns)
+        {
+            references.Add(ns);
+            // Reading a type's members may load more types into the namespace: a copy is walked.
+            foreach (PType type in new List<PType>(ns.Types.Values))
+            {
+                references.AddVerbs(type);
             }
         }
 
@@ -48,7 +62,7 @@ namespace Landero
         /// <param name="fullpath"></param>
         public void Import(string fullpath)
         {
-            references.Add((IPNamespace)manager.Load(fullpath, true));
+            AddReference((IPNamespace)manager.Load(fullpath, true));
         }
 
         /// <summary>
@@ -57,7 +71,7 @@ namespace Landero
         public void ImportSelf()
         {
             Assembly assembly = Assembly.GetEntryAssembly();
-            references.Add(PluginManager.Load(assembly));
+            AddReference(PluginManager.Load(assembly));
         }
 
         /// <summary>
@@ -91,8 +105,8 @@ namespace Landero
             }
             //動詞を取得
             動詞語 verb = null;
-            // Only the short verb name is looked up; an unknown name throws before any argument is
-            // examined.
+            // The verb is looked up by its name (the compiled code gives its full name); an unknown
+            // name throws before any argument is examined.
             if (!references.VerbList.TryGetVerb(verbName, out verb))
             {
                 throw new Exception("動詞「" + verbName + "」が見つかりません。");
@@ -101,9 +115,8 @@ namespace Landero
             //コール用の型
             Type[] types = new Type[arguments != null? arguments.Length : 0 ];
 
-            // The types array is sized for a null arguments array, but this loop still reads
-            // arguments.Length, so arguments must not be null here.
-            for (int i = 0; i < arguments.Length; i++)
+            // A call without values (arguments null) has no types.
+            for (int i = 0; i < types.Length; i++)
             {
                 if (arguments[i] is IPObject)
                 {
@@ -285,6 +298,9 @@ namespace Landero
                 throw new Exception("手順 " + method + "のレシーバが無です。");
             }
 
+            // An object wrapped above (PObjectPlugin) is called as the object it holds.
+            if (targetObject is IPObject)
+                targetObject = (targetObject as IPObject).ManagedObject;
             return method.Call(targetObject, complements);
         }
 
@@ -334,7 +350,9 @@ namespace Landero
                 }
                 else
                 {
-                    return null;
+                    // A 種類 of a compiled program is a .NET class: its fields are the class's fields.
+                    FieldInfo managedField = target.GetType().GetField(memberName);
+                    return managedField == null ? null : managedField.GetValue(target);
                 }
             }
         }

@@ -21,7 +21,7 @@ namespace Landero.Model
         IConstantPhrase
     {
         internal readonly IPhrase FirstEnclosure;
-        internal readonly string inner;
+        public readonly string inner;
         internal readonly IPhrase SecondEnclosure;
         private readonly CodeRange range;
         /// <summary>
