@@ -110,8 +110,33 @@ namespace Landero.Tests.Compiler
             "  終わり\n" +
             "終わり\n";
 
+        /// <summary>
+        /// A 種類 object handed to a procedure: its two fields read, its procedures called without and with a value; the text 「」.
+        /// </summary>
+        const string HandedScript =
+            "棚は本棚\n" +
+            "棚の題を「本」とする\n" +
+            "棚の冊数を3とする\n" +
+            "棚を見せる\n" +
+            "コンソールへ「<」&「」&「>」を表示して改行する\n" +
+            "【物】を見せる手順\n" +
+            "  コンソールへ物の題&「,」&物の冊数を表示して改行する\n" +
+            "  物:報告する\n" +
+            "  物:2だけ足す\n" +
+            "終わり\n" +
+            "本棚とは\n" +
+            "  +題\n" +
+            "  +冊数\n" +
+            "  報告する手順\n" +
+            "    コンソールへ題&「が」&冊数&「冊」を表示して改行する\n" +
+            "  終わり\n" +
+            "  【数】だけ足す手順\n" +
+            "    コンソールへ冊数+数を表示して改行する\n" +
+            "  終わり\n" +
+            "終わり\n";
+
         /// <summary>Writes the script into a new folder and compiles it; gives the script's path and what the compiler printed.</summary>
-        static string Compile(string name, string text, out string printed)
+        internal static string Compile(string name, string text, out string printed)
         {
             var folder = Path.Combine(Path.GetTempPath(), "landero-compiler", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
@@ -127,10 +152,11 @@ namespace Landero.Tests.Compiler
         [InlineData("calc", "_full.exe")]
         [InlineData("window", ".exe")]
         [InlineData("window", "_full.exe")]
+        [InlineData("handed", "_full.exe")]
         public void CompiledProgram_PrintsWhatTheLauncherPrints(string name, string made)
         {
-            string printed = name == "calc" ? Printed : "ウィンドウ\n窓\n題\n";
-            string script = Compile(name, name == "calc" ? Script : WindowScript, out _);
+            string printed = name == "calc" ? Printed : name == "window" ? "ウィンドウ\n窓\n題\n" : "本,3\n本が3冊\n5\n<>\n";
+            string script = Compile(name, name == "calc" ? Script : name == "window" ? WindowScript : HandedScript, out _);
             Assert.StartsWith(printed, LauncherProcess.RunFile(script));
             Assert.StartsWith(printed, LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made));
         }
@@ -158,6 +184,56 @@ namespace Landero.Tests.Compiler
             string script = Compile("syntax", "Aを1とする\n)を2とする\n", out string printed);
             Assert.Contains("syntax.rdr(2,1): ", printed);
             Assert.Equal(new[] { "syntax.rdr" }, Directory.GetFiles(Path.GetDirectoryName(script)).Select(Path.GetFileName));
+        }
+
+        [Fact]
+        public void MissingScript_IsReportedAndMakesNoFile()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "landero-compiler", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string printed = LauncherProcess.RunFile(Path.Combine(folder, "none.rdr"), program: "LanderoCompile.exe", timeoutSeconds: 180);
+            Assert.StartsWith("none.rdr: the file does not exist", printed);
+            Assert.Empty(Directory.GetFiles(folder));
+        }
+    }
+
+    /// <summary>A window program compiled in full, run on an X server of its own and clicked (as the window tests of 018 do).</summary>
+    [Collection("Desktop")]
+    public class CompiledWindowTests
+    {
+        [Fact]
+        public void FullCompiledWindow_ShowsItsControlsAnswersAClickAndEndsWithTheWindow()
+        {
+            string script = CompilerTests.Compile("clicked",
+                "メイン画面を画面として作る\n" +
+                "画面:初期化する\n" +
+                "画面を表示する\n" +
+                "メイン画面とは\n" +
+                "  ウィンドウを継承する\n" +
+                "  初期化する手順\n" +
+                "    内容は「窓」\n" +
+                "    ボタン1というボタンを作る\n" +
+                "    ボタン1の内容を「押して」とする\n" +
+                "    ボタン1の位置と大きさを{10,10,120,30}とする\n" +
+                "    ラベル1というラベルを作る\n" +
+                "    ラベル1の内容を「前」とする\n" +
+                "    ラベル1の位置と大きさを{10,50,120,30}とする\n" +
+                "  終わり\n" +
+                "  ボタン1がクリックされた時の手順\n" +
+                "    ラベル1の内容を「後」とする\n" +
+                "    コンソールへラベル1の内容を表示して改行する\n" +
+                "    自分を閉じる\n" +
+                "  終わり\n" +
+                "終わり\n", out _);
+            using (var desktop = new WinControl.Desktop("", Path.ChangeExtension(script, null) + "_full.exe"))
+            {
+                desktop.WaitForWindow();
+                Assert.Contains("押して 120x30", desktop.Windows());
+                Assert.Contains(desktop.Windows(), w => w.StartsWith("前 "));
+                desktop.Click("押して");
+
+                Assert.Equal("後", desktop.Finish().Trim());
+            }
         }
     }
 }

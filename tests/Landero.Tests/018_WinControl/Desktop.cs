@@ -28,7 +28,8 @@ namespace Landero.Tests.WinControl
 
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "landero-tests", Guid.NewGuid().ToString("N"));
 
-        public Desktop(string script)
+        /// <summary>Runs the script with the program (bin/Launcher.exe, or the path of another program, e.g. a compiled script).</summary>
+        public Desktop(string script, string program = "Launcher.exe")
         {
             Directory.CreateDirectory(Folder);
             string path = Path.Combine(Folder, "script.rdr");
@@ -36,7 +37,7 @@ namespace Landero.Tests.WinControl
 
             server = StartServer("800x600x24", out display);
 
-            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(LauncherProcess.Root, "bin", "Launcher.exe") + "\" \"" + path + "\"")
+            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(LauncherProcess.Root, "bin", program) + "\" \"" + path + "\"")
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,

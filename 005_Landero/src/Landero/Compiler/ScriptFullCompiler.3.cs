@@ -274,14 +274,12 @@ namespace Landero.Compiler
 				runIl.Emit(OpCodes.Stloc, globalLocal);
 				runIl.Emit(OpCodes.Ldloc, globalLocal);
 				runIl.Emit(OpCodes.Call, entryMethod);
-				// A window program then runs while its windows are shown, as the Launcher does
-				// (基本.待機, as the compiled programs 001 and 002 end their main code).
-				if (@selected == CompileKind.Windows)
-				{
-					runIl.Emit(OpCodes.Ldsfld, hostField);
-					runIl.Emit(OpCodes.Callvirt, getGenericInstance.MakeGenericMethod(typeof(CoreLibrary.基本)));
-					runIl.Emit(OpCodes.Callvirt, typeof(CoreLibrary.基本).GetMethod("待機"));
-				}
+				// The program then runs while its windows are shown, as the Launcher and script.exe
+				// do (基本.待機, as the compiled programs 001 and 002 end their main code; it
+				// returns at once when no window is shown).
+				runIl.Emit(OpCodes.Ldsfld, hostField);
+				runIl.Emit(OpCodes.Callvirt, getGenericInstance.MakeGenericMethod(typeof(CoreLibrary.基本)));
+				runIl.Emit(OpCodes.Callvirt, typeof(CoreLibrary.基本).GetMethod("待機"));
 				MethodInfo finishMethod = runtimeType.GetMethod(StringTable.CachedString218(),
 					BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
 					null, Type.EmptyTypes, null);

@@ -173,6 +173,22 @@ namespace Landero.Compiler
 			creating.Context = context;
 			代入する句を出力する(il, name.Variable, new Action<Type>(creating.EmitCreateObject), scope);
 			EmitConvertedPhrase(il, (IPhrase)name, GetManagedType(type), scope);
+			// A plug-in object made into a variable answers its events with the procedures named
+			// after the variable (「ボタン1がクリックされた時」), as one made by a procedure (ウィンドウ.作る)
+			// does: the scope binds them (ConstructScopeIL.AfterCreateObject).
+			if (!(type is Construct) && WKTypes.ILanderoClass.IsAssignableFrom(GetManagedType(type)))
+			{
+				var created = il.DeclareLocal(GetManagedType(type));
+				il.Emit(OpCodes.Dup);
+				il.Emit(OpCodes.Stloc, created);
+				Load(il, (DelegatingContext)scope);
+				Load(il, (DelegatingContext)scope);
+				il.Emit(OpCodes.Ldstr, name.Variable.Name);
+				il.Emit(OpCodes.Ldnull);
+				il.Emit(OpCodes.Newobj, typeof(PVariableNameIL<object>).GetConstructor(new Type[] { constructScopeType, WKTypes.String, WKTypes.Object }));
+				il.Emit(OpCodes.Ldloc, created);
+				il.Emit(OpCodes.Callvirt, constructScopeType.GetMethod("AfterCreateObject"));
+			}
 			return true;
 		}
 
