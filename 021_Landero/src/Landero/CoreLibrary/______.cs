@@ -113,15 +113,15 @@ namespace Landero.CoreLibrary
 		#endregion
 
 		/// <summary>
-		/// A whole result goes back in the variable's own whole kind (「数は、1 / 数を3だけ増やす」 keeps 数 an 整数); any other as a 倍浮動小数.
+		/// The result goes back in the variable's own number kind (「数は、1 / 数を3だけ増やす」 keeps 数 an 整数, 「Aは、1.5」 keeps A a 浮動小数); a variable holding no number gets a 倍浮動小数.
 		/// </summary>
 		static void SetNumber(PVariableName 変数名, double result)
 		{
 			var current = 変数名.GetValue<ILanderoValue>() as 数値;
-			object whole;
-			if (current != null && result == Math.Floor(result) && current.ToManagedValue(null, out whole) && (whole is int || whole is long || whole is short))
+			object own;
+			if (current != null && current.ToManagedValue(null, out own))
 			{
-				変数名.SetValue(Convert.ChangeType(result, whole.GetType()));
+				変数名.SetValue(Convert.ChangeType(result, own.GetType()));
 				return;
 			}
 			変数名.SetValue(result);

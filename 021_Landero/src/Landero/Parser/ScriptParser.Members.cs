@@ -579,12 +579,11 @@ namespace Landero.Parser
             }
             IPhrase target = targetComplement.Expression;
             // A member of an object (「ポチの名前」) or a property of the 種類 (the window's 内容) is written through
-            // the object, not made a variable.
+            // the object, not made a variable; so is an element (「A(2)」), which makes no variable.
             if (!(target is IVariableToken) && !(target is ObjectAccessPhrase) && !(target is 設定項目名字句))
             {
                 IPhrase release;
-                this.ParseWriteReceiver(target, content, true, out release, context);
-                if (release != null)
+                if (this.ParseWriteReceiver(target, content, true, out release, context) != null)
                 {
                     targetComplement.Replace(target, release);
                     target = release;
