@@ -60,14 +60,18 @@ namespace Converters
         }
 
         /// <summary>
-        /// The base implementation only forwards up the parent chain. A root scope that does not
-        /// override this drops the registration.
+        /// The base implementation forwards up the parent chain; the root scope of the chain hands
+        /// the registration to the engine's root, which disposes it when the run ends.
         /// </summary>
         internal virtual void RegisterDisposable(IDisposable disposable)
         {
             if (ParentScope != null)
             {
                 ParentScope.RegisterDisposable(disposable);
+            }
+            else
+            {
+                Engine.RootScope.RegisterDisposable(disposable);
             }
         }
 

@@ -60,15 +60,42 @@ namespace Landero.Tests.WinControl
             }
         }
 
-        [Fact]
-        public void ErrorBox_ShowsARunTimeErrorAndOkEndsTheProgram()
+        [Theory]
+        [InlineData("Return", "前後")]
+        [InlineData("Escape", "前")]
+        public void ErrorBox_OkGoesOnPastTheFailedStatementAndCancelEndsTheProgram(string key, string expected)
         {
             using (var desktop = new Desktop("コンソールへ「前」を表示する\n数は、1÷0\nコンソールへ「後」を表示する\n"))
             {
                 desktop.WaitForWindow();
-                desktop.Xdo("key", "Return");
+                desktop.Xdo("key", key);
 
-                Assert.Equal("前", desktop.Finish().Trim());
+                Assert.Equal(expected, desktop.Finish().Trim());
+            }
+        }
+
+        [Fact]
+        public void ErrorBox_CancelOnAnErrorInAClickProcedureEndsTheProgramWithItsWindowOpen()
+        {
+            using (var desktop = new Desktop(
+                "ウィンドウを窓として作る\n" +
+                "ボタンをボタン1として作る\n" +
+                "ボタン1の内容を「押して」とする\n" +
+                "窓へボタン1を貼る\n" +
+                "窓を表示する\n" +
+                "\n" +
+                "ボタン1がクリックされた時の手順\n" +
+                "  コンソールへ「押した」を表示して改行する\n" +
+                "  数は、1÷0\n" +
+                "終わり\n"))
+            {
+                desktop.WaitForWindow();
+                desktop.Click("押して");
+                // (xdotool's --name finds no Japanese title: the box is looked for among the shown windows.)
+                for (int i = 0; i < 40 && !desktop.Windows().Any(w => w.StartsWith("ラプロ ")); i++) System.Threading.Thread.Sleep(500);
+                desktop.Xdo("key", "Escape");
+
+                Assert.Equal("押した", desktop.Finish().Trim());
             }
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Landero.Tests.Multimedia
@@ -55,6 +56,19 @@ namespace Landero.Tests.Multimedia
 
             Assert.Contains("失敗", output);
             Assert.DoesNotContain("通った", output);
+        }
+
+        // What a run leaves open is disposed when it ends: the global メロディ played without 停止 and a made MIDI入力ポート.
+        [Theory]
+        [InlineData("メロディという「」を演奏する\n", "midiOutClose")]
+        [InlineData("MIDI入力ポートをMとして作る\nMを0で開く\n", "midiInClose")]
+        public void Midi_LeftOpenIsClosedWhenTheRunEnds(string script, string close)
+        {
+            string log = Path.Combine(folder, "winmm.log");
+
+            Run(script, new Dictionary<string, string> { ["LANDERO_WINMM_LOG"] = log, ["LANDERO_WINMM_MIDIIN"] = Path.Combine(folder, "midiin.txt") });
+
+            Assert.EndsWith(close, File.ReadAllLines(log).Last());
         }
 
         [Fact(Skip = "the MML note names and command letters are lost strings of Resources.Text.StringTable: no score can be written")]

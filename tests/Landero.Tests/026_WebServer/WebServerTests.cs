@@ -171,13 +171,15 @@ namespace Landero.Tests.WebServer
         }
 
         [Fact]
-        public void Page_AnswersMoreRequestsThanTheServerHasEngines()
+        public void Page_AnswersMoreRequestsThanTheServerHasEnginesEachFromAFreshStart()
         {
-            File.WriteAllText(Path.Combine(root, "ok.rdr"), "応答は、RdrWebServerResponse\n応答として「ok」を送る\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "lib.rdr"), "記録は、「」\n\n【印】を記す手順\n  記録を記録&印とする\n  記録を返す\n終わり\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "ok.rdr"), "「lib.rdr」を参照する\n応答は、RdrWebServerResponse\n応答として「■」を記したものを送る\n", new UTF8Encoding(false));
 
-            // The server keeps five engines and runs each again for later requests.
-            for (int i = 0; i < 6; i++)
-                Assert.Equal("ok", Body(Get("ok.rdr")));
+            // The server keeps five engines and runs each again for later requests: the referred file's variable
+            // of one run does not reach the next (was ■ five times, then ■■).
+            for (int i = 0; i < 7; i++)
+                Assert.Equal("■", Body(Get("ok.rdr")));
         }
 
         [Fact]

@@ -168,6 +168,12 @@ namespace App.Delegates
             // set, null is assigned.
             SetVariable(runtime, Resources.StringTable.GetString14(), (ILanderoValue)target);
             Execute(runtime);
+            // A run stopped in an event procedure (an error answered with Cancel) ends the program,
+            // though its windows are still open.
+            if (engine.IsStoped)
+            {
+                engine.Stop();
+            }
         }
 		
         #region ライフサイクルイベントハンドラ
@@ -185,6 +191,10 @@ namespace App.Delegates
             
             SetVariable(Frame, Resources.StringTable.GetString14(), oc1);
             Execute(Frame);
+            if (engine.IsStoped)
+            {
+                engine.Stop();
+            }
         }
 
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Landero.RuntimeModel;
 using Landero.TypeModel;
@@ -16,6 +17,36 @@ namespace Landero
 
         /// <summary>Construct objects made at the root (the main object first).</summary>
         internal readonly List<PObjectConstruct> aau = new List<PObjectConstruct>();
+
+        /// <summary>What the run registered for disposal (RegisterDisposable at the root of a scope chain).</summary>
+        private readonly List<IDisposable> disposables = new List<IDisposable>();
+
+        internal void RegisterDisposable(IDisposable disposable)
+        {
+            if (!disposables.Contains(disposable))
+            {
+                disposables.Add(disposable);
+            }
+        }
+
+        /// <summary>Disposes what the run registered, in the order it was registered, and forgets it.</summary>
+        internal void DisposeRegistered()
+        {
+            IDisposable[] registered = disposables.ToArray();
+            disposables.Clear();
+            foreach (IDisposable disposable in registered)
+            {
+                disposable.Dispose();
+            }
+        }
+
+        /// <summary>Empties the tables for a new run (an engine run again starts from a fresh root).</summary>
+        internal void Clear()
+        {
+            DisposeRegistered();
+            a.Clear();
+            aau.Clear();
+        }
 
         internal Dictionary<PType, ILanderoValue> A()
         {

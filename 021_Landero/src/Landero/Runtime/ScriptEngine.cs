@@ -402,10 +402,12 @@ namespace Landero
             {
                 PluginManager = new PluginManager();
             }
+            // An engine run again (the web server reuses its engines) starts from a fresh root: nothing of
+            // the last run (its main object, referred files, global objects) reaches this one.
+            RootScope.Clear();
             qt = new PObjectConstruct(this, file.Global, true);
             RootScope.a[file.Global] = qt;
-            // An engine run again (the web server reuses its engines) keeps the main object first.
-            RootScope.aau.Insert(0, qt);
+            RootScope.aau.Add(qt);
             // The global plug-in classes of the referenced namespaces own the procedures a script
             // calls without a receiver (FindProcedureOwner looks them up here).
             foreach (IPNamespace space in file.References.Namespaces.Values)
@@ -479,7 +481,7 @@ namespace Landero
             }
         }
 
-        /// <summary>Stops the script, closes the watcher services and ends the debugger session.</summary>
+        /// <summary>Stops the script, disposes what the run registered, closes the watcher services and ends the debugger session.</summary>
         public void Stop()
         {
             bool wasStopped = state == EngineState.Stop && finished;
@@ -489,6 +491,7 @@ namespace Landero
                 return;
             }
             finished = true;
+            RootScope.DisposeRegistered();
             foreach (IIreHostService service in new List<IIreHostService>(services.Values))
             {
                 if (service is IRdrHostWatcherService)
@@ -574,7 +577,8 @@ namespace Landero
 
         /// <summary>
         /// Raises a runtime error: the debugger and the RuntimeError handlers may take it; else the
-        /// message notifier shows it. The engine stops unless the error is skipped.
+        /// message notifier shows it, and its answer is used as a handler's is (OK goes on past the
+        /// failed statement). The engine stops unless the error is skipped.
         /// </summary>
         internal void A(ErrorDebuggerInfo info, IStatement statement, ScriptScope scope)
         {
@@ -597,7 +601,7 @@ namespace Landero
                 IMessageNotifier notifier = GetSerivce<IMessageNotifier>();
                 if (notifier != null)
                 {
-                    notifier.ShowError(info.Message);
+                    result = notifier.ShowError(info.Message) ? BreakResult.Continue : BreakResult.Stop;
                 }
             }
             state = result == BreakResult.Continue ? EngineState.ErrorOneSkip : EngineState.Stop;

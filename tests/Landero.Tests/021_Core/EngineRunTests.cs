@@ -1,0 +1,19 @@
+using Xunit;
+
+namespace Landero.Tests.Core
+{
+    /// <summary>What the engine does to a variable a statement changes in place (issue 31), run by the Launcher.</summary>
+    public class EngineRunTests
+    {
+        // A run-time error would wait in the Launcher's error box: the run times out.
+        [Theory]
+        // 数学関数.増やす and 基本数学計算.減らす: 浮動小数 stays 浮動小数 (was #115 「浮動小数, A, 倍浮動小数」).
+        [InlineData("Aは、1.5\nAを増やす\nコンソールへAを表示して改行する\nAを0.25だけ減らす\nコンソールへAを表示して改行する\n", "2.5\n2.25\n")]
+        // An element written as 「A(2)」 is set (was no change, no error).
+        [InlineData("Aは、{「一」,「二」,「三」}\nA(2)を「田中」とする\nコンソールへAを表示して改行する\n", "{一,田中,三}\n")]
+        public void Run_ChangesTheVariableInPlace(string script, string expected)
+        {
+            Assert.StartsWith(expected, LauncherProcess.Run(script, timeoutSeconds: 30));
+        }
+    }
+}
