@@ -356,7 +356,11 @@ namespace Landero
             }
         }
 
-        /// <summary>Runs the file and, while the script has not stopped, the host's message loop.</summary>
+        /// <summary>
+        /// Runs the file and, while the script has not stopped, the host's message loop; then the
+        /// run ends: what it registered for disposal is disposed (a host that runs code piece by
+        /// piece stops the engine with its objects still in use).
+        /// </summary>
         public void Run(LanderoFile file, PluginManager plugins)
         {
             if (plugins != null)
@@ -369,6 +373,7 @@ namespace Landero
                 EngineEnvironment.Run(this);
             }
             Stop();
+            RootScope.DisposeRegistered();
         }
 
         /// <summary>
@@ -481,7 +486,7 @@ namespace Landero
             }
         }
 
-        /// <summary>Stops the script, disposes what the run registered, closes the watcher services and ends the debugger session.</summary>
+        /// <summary>Stops the script, closes the watcher services and ends the debugger session.</summary>
         public void Stop()
         {
             bool wasStopped = state == EngineState.Stop && finished;
@@ -491,7 +496,6 @@ namespace Landero
                 return;
             }
             finished = true;
-            RootScope.DisposeRegistered();
             foreach (IIreHostService service in new List<IIreHostService>(services.Values))
             {
                 if (service is IRdrHostWatcherService)
