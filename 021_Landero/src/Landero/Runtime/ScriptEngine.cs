@@ -356,7 +356,11 @@ namespace Landero
             }
         }
 
-        /// <summary>Runs the file and, while the script has not stopped, the host's message loop.</summary>
+        /// <summary>
+        /// Runs the file and, while the script has not stopped, the host's message loop; then the
+        /// run ends: what it registered for disposal is disposed (a host that runs code piece by
+        /// piece stops the engine with its objects still in use).
+        /// </summary>
         public void Run(LanderoFile file, PluginManager plugins)
         {
             if (plugins != null)
@@ -369,6 +373,7 @@ namespace Landero
                 EngineEnvironment.Run(this);
             }
             Stop();
+            RootScope.DisposeRegistered();
         }
 
         /// <summary>
@@ -402,10 +407,12 @@ namespace Landero
             {
                 PluginManager = new PluginManager();
             }
+            // An engine run again (the web server reuses its engines) starts from a fresh root: nothing of
+            // the last run (its main object, referred files, global objects) reaches this one.
+            RootScope.Clear();
             qt = new PObjectConstruct(this, file.Global, true);
             RootScope.a[file.Global] = qt;
-            // An engine run again (the web server reuses its engines) keeps the main object first.
-            RootScope.aau.Insert(0, qt);
+            RootScope.aau.Add(qt);
             // The global plug-in classes of the referenced namespaces own the procedures a script
             // calls without a receiver (FindProcedureOwner looks them up here).
             foreach (IPNamespace space in file.References.Namespaces.Values)
@@ -574,7 +581,8 @@ namespace Landero
 
         /// <summary>
         /// Raises a runtime error: the debugger and the RuntimeError handlers may take it; else the
-        /// message notifier shows it. The engine stops unless the error is skipped.
+        /// message notifier shows it, and its answer is used as a handler's is (OK goes on past the
+        /// failed statement). The engine stops unless the error is skipped.
         /// </summary>
         internal void A(ErrorDebuggerInfo info, IStatement statement, ScriptScope scope)
         {
@@ -597,7 +605,7 @@ namespace Landero
                 IMessageNotifier notifier = GetSerivce<IMessageNotifier>();
                 if (notifier != null)
                 {
-                    notifier.ShowError(info.Message);
+                    result = notifier.ShowError(info.Message) ? BreakResult.Continue : BreakResult.Stop;
                 }
             }
             state = result == BreakResult.Continue ? EngineState.ErrorOneSkip : EngineState.Stop;
