@@ -6,34 +6,33 @@ namespace Landero
   public class PName : IPName
   {
     private readonly string name;
+    private readonly string[] names;
 
+    /// <summary>「消す/削除」 holds two names: each name between slashes is one.</summary>
     public PName(string name)
     {
       this.name = name;
+      this.names = name.Split('/');
     }
 
     public bool Contains(string value)
     {
-      return name == value;
+      return System.Array.IndexOf(names, value) >= 0;
     }
 
     public int Length
     {
-      get { return 1; }
+      get { return names.Length; }
     }
 
     public string Text
     {
-      get { return name; }
+      get { return names[0]; }
     }
 
     public string this[int index]
     {
-      get
-      {
-        if (index != 0) throw new System.IndexOutOfRangeException();
-        return name;
-      }
+      get { return names[index]; }
     }
 
     public override string ToString()

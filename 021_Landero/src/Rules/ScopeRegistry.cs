@@ -163,6 +163,19 @@ namespace Rules
             }
             return ret;
         }
+        /// <summary>
+        /// The first entry of type T registered under the word, or null.
+        /// </summary>
+        internal T Find<T>(string key) where T : class
+        {
+            ParseContext<IPhraseResolver> v;
+            _XTreeManager.TryGetXTreeGroup(key, out v);
+            for (; v != null; v = v.NextElement)
+            {
+                if (v.HasValue && v.Value is T) return (T)v.Value;
+            }
+            return null;
+        }
         internal void Remove(string key)
         {
             _XTreeManager.Remove(key);

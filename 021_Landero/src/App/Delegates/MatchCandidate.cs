@@ -20,6 +20,9 @@ namespace App.Delegates
 
 		internal bool IsPartial;
 
+		/// <summary>An ordinal phrase of the call has the measure word of the candidate's ordinal complement.</summary>
+		internal bool HasOrdinal;
+
 		internal bool IsMatched()
 		{
 			return IsSuccessful(State);
@@ -31,7 +34,7 @@ namespace App.Delegates
 		}
 
 		/// <summary>
-		/// Criteria run in a fixed order: other mismatched, exclusion, priority (equal states
+		/// Criteria run in a fixed order: other mismatched, ordinal, exclusion, priority (equal states
 		/// only), state, partial-ness, weight, order; reordering changes which tie-breaker decides.
 		/// </summary>
 		internal int CompareWith(MatchCandidate other)
@@ -41,6 +44,10 @@ namespace App.Delegates
 			if (otherState == MatchState.Mismatch)
 			{
 				return 1;
+			}
+			if (HasOrdinal != other.HasOrdinal)
+			{
+				return HasOrdinal ? 1 : -1;
 			}
 			if (other.IsExcluded != IsExcluded)
 			{

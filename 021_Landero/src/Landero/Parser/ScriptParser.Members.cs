@@ -424,6 +424,8 @@ namespace Landero.Parser
             }
             if (verb.ThingName != null)
             {
+                // The first verb written with this 「…たもの」 is read, with the procedures of all (FindToken).
+                sa.Find<NominalizedVerbRule>(verb.ThingName)?.Join(verb);
                 sa.Add(new NominalizedVerbRule(verb), verb.ThingName);
             }
         }

@@ -94,10 +94,9 @@ public sealed class 表配列 : PObjectPlugin
 	/// <summary>
 	/// 行を交換する
 	/// </summary>
-	[自分("の")]
 	[動詞("交換")]
 	internal void NewExchange(
-		  [序数詞("行","と")]int a
+		  [自分序数詞("行","と")]int a
 		, [序数詞("行","を")]int b
 	){
 		// Row numbers are 1-based. If either row is past the end, nothing happens and no error is

@@ -369,6 +369,9 @@ namespace Landero.TypeModel
             get
             {
                 if (fullName.EndsWith("である")) return null;
+                // A name in the past form (割った) or in this form already (引いたもの) needs no ending of its own.
+                if (fullName.EndsWith("もの")) return fullName;
+                if (fullName.EndsWith("た")) return fullName + "もの";
                 int offset = fullName.Length - shortName.Length;
                 if (fullName.EndsWith("する"))
                 {

@@ -235,6 +235,8 @@ namespace Landero.TypeModel
 						subresult = (c as IComplementMatch).Match(prototype, receiver, recAvailable);
 					else
 						subresult = MatchLevels.Passed;
+					if (c is IOrdinalComplement && prototype.TryGetPhrase(c, out IPhrase ordinal) && ordinal is 序数詞句 && (c as IOrdinalComplement).Match(ordinal as 序数詞句))
+						info.HasOrdinal = true;
 
 					if (subresult == MatchLevels.Matched)
 					{

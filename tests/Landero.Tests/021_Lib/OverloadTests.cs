@@ -1,0 +1,70 @@
+using Xunit;
+
+namespace Landero.Tests.Lib
+{
+    /// <summary>
+    /// How a call picks its procedure among those of its verb, and how verb names are read: each script runs through
+    /// bin/Launcher.exe and what it wrote to the console is checked.
+    /// </summary>
+    public class OverloadTests
+    {
+        static string Run(params string[] lines)
+        {
+            return LauncherProcess.Run(string.Join("\n", lines) + "\n").Replace("\r", "");
+        }
+
+        [Fact]
+        public void AnOrdinalWithTheMeasureWordOfTheProcedureComesFirst()
+        {
+            Assert.StartsWith("b\nd\n", Run(
+                "表は、{{「a」,「b」,「x」},{「c」,「d」,「2」}}",
+                "Xは、表から2列を取り出したもの",
+                "コンソールへX(1)を表示して改行する",
+                "コンソールへX(2)を表示して改行する"));
+        }
+
+        /// <summary>
+        /// A 「…たもの」 several verbs share takes the procedures of all, but a type that names one so itself answers with
+        /// that one (基本数学計算's 引いたもの, which leaves N as it is, not its 引く); a verb named in the past form (割った)
+        /// is read before もの.
+        /// </summary>
+        [Theory]
+        [InlineData("Xは、10から3を引いたもの", "7")]
+        [InlineData("Xは、Nから3を引いたもの", "7")]
+        [InlineData("Xは、10を4で割ったもの", "2.5")]
+        [InlineData("Xは、10と3を足したもの", "13")]
+        public void APastFormReachesTheProcedureOfItsWord(string line, string expected)
+        {
+            Assert.StartsWith(expected + "\n10\n", Run(
+                "Nは、10",
+                line,
+                "コンソールへXを表示して改行する",
+                "コンソールへNを表示して改行する"));
+        }
+
+        [Fact]
+        public void EachNameBetweenSlashesIsAVerb()
+        {
+            Assert.StartsWith("1\n0\n", Run(
+                "Dは辞書",
+                "Dへ「犬」として「dog」を設定する",
+                "Dへ「猫」として「cat」を設定する",
+                "Dから「犬」を消す",
+                "コンソールへDの個数を表示して改行する",
+                "Dから「猫」を削除する",
+                "コンソールへDの個数を表示して改行する"));
+        }
+
+        [Fact]
+        public void ATableSwapsTwoRows()
+        {
+            Assert.StartsWith("{e,f}\n{c,d}\n{a,b}\n", Run(
+                "Tは表配列",
+                "Tの内容を「a,b",
+                "c,d",
+                "e,f」とする",
+                "Tの1行と3行を交換する",
+                "コンソールへTの内容を表示して改行する"));
+        }
+    }
+}
