@@ -52,6 +52,19 @@ namespace Landero.Tests.Lib
         }
 
         [Fact]
+        public void FormatsInsideASentence()
+        {
+            // 整える leaves コンソールへ to 表示する; in 「XのN桁パーセント形式」 X and N are the noun procedure's.
+            Lines(Run(
+                "コンソールへ「42」を5桁に整えたものを表示して改行する",
+                "コンソールへ0.256の1桁パーセント形式を表示して改行する",
+                "Xは、0.256",
+                "Nは、2",
+                "コンソールへXのN桁パーセント形式を表示して改行する"),
+                "00042", "25.6 %", "25.60 %");
+        }
+
+        [Fact]
         public void AFiveElementArrayIsAnRgbColour()
         {
             Lines(Run(

@@ -169,6 +169,13 @@ namespace Landero.Parser
                     {
                         break;
                     }
+                    // So does one that no single overload takes with the others
+                    // (「コンソールへSを5桁に整えたものを表示する」: 整える takes を with 桁に or with へ).
+                    if (verb.Overloads.Exists(o => o.ContainsParticle(t.Particle.Text)) && !verb.Overloads.Exists(o => System.Linq.Enumerable.All(takenParticles,
+                        s => o.ContainsParticle(s) || !verb.Overloads.Exists(other => other.ContainsParticle(s)))))
+                    {
+                        break;
+                    }
                     used++;
                 }
                 else if (p is 形式補語字句)

@@ -60,6 +60,12 @@ namespace Landero.Parser
                     ))
                 {
                     var v2 = p.CurrentToken();
+                    var after = p.Clone();
+                    if (v2 is 変数字句 && after.TryAdvance() && ParseOwnedNounComplement(after, q, r, v, t, v2, out u))
+                    {
+                        p.CopyStateFrom(after);
+                        return true;
+                    }
                     v.Add(v2);
                     var op1 = new ObjectAccessPhrase(t, v2, v.ToArray());
                     u = op1;
@@ -101,6 +107,10 @@ namespace Landero.Parser
                     // only a single operand is read here.
                     if (ParseOperand(p, out v2, NewPhraseStack(), r, true, false, false))
                     {
+                        if (ParseOwnedNounComplement(p, q, r, v, t, v2, out u))
+                        {
+                            return true;
+                        }
                         v.Add(v2);
                         // A counter word after the operand makes it an ordinal; v is reduced to
                         // the ordinal phrase so that an optional following verb wraps the whole
@@ -150,6 +160,31 @@ namespace Landero.Parser
                 // must not assume u is non-null when true is returned.
                 return true;
             }
+        }
+
+        /// <summary>
+        /// 「0.256の1桁パーセント形式」: an operand after の whose particle the noun procedure after it
+        /// takes, one with a default complement, is that procedure's complement and the owner t its
+        /// default argument, as in 「1桁で0.256のパーセント形式」. p moves only when it is.
+        /// </summary>
+        bool ParseOwnedNounComplement(ParseCursor p, PhraseStack q, IVariableStore r, PhraseCollection s, IPhrase t, IPhrase operand, out IPhrase u)
+        {
+            var ahead = p.Clone();
+            var taken = NewPhraseStack();
+            u = null;
+            if (!ParseParticlePhrase(ahead, taken, operand, r) || !(taken.Peek() is 実補語句 complement) || !TryConsumeIToken<名詞手順名字句>(ahead)
+                || !(ahead.CurrentToken() as 名詞手順名字句).Verb.Overloads.HasDefaultParticle || !(ahead.CurrentToken() as 名詞手順名字句).Verb.HasParticle(complement.Particle.Text))
+            {
+                return false;
+            }
+            q.Push(complement);
+            if (!ParseNounProcedure(ahead, ahead.Clone(), q, s, t, r, out u))
+            {
+                q.Pop();
+                return false;
+            }
+            p.CopyStateFrom(ahead);
+            return true;
         }
 
         ネット型名句 BuildNetTypePhrase(IVariableStore p, IPhrase q, PhraseCollection r)
