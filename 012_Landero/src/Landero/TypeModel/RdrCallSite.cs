@@ -325,10 +325,11 @@ namespace Landero
             if (ptype.TryGetPropertyInfo(memberName, out propertyInfo))
             {
                 PPropertyInfoPlugin pp = propertyInfo as PPropertyInfoPlugin;
+                // The value is made a script value, as the interpreter reads it ({75,23} for a Size).
                 if(target is IPObject)
-                    return pp.GetPropertyValue((target as IPObject).ManagedObject as ILanderoClass);
+                    return PConverter.CreateValue(pp.GetPropertyValue((target as IPObject).ManagedObject as ILanderoClass));
                 else
-                    return pp.GetPropertyValue(target as ILanderoClass);
+                    return PConverter.CreateValue(pp.GetPropertyValue(target as ILanderoClass));
             }
             else if(target is 辞書)
             {
