@@ -96,7 +96,7 @@ namespace Landero.Tests.Compiler
 
         /// <summary>
         /// A 種類 inheriting ウィンドウ: the window's own 内容 read in its procedure and from the main code, a field its procedure makes;
-        /// properties of ウィンドウ部品 read on the button its procedure makes (a Size and a Point print as the Launcher prints them).
+        /// properties of ウィンドウ部品 read on the button its procedure makes (a Size and a Point print as the Launcher prints them), and the window's own 大きさ.
         /// </summary>
         const string WindowScript =
             "メイン画面を画面として作る\n" +
@@ -105,6 +105,7 @@ namespace Landero.Tests.Compiler
             "コンソールへ画面の内容を表示して改行する\n" +
             "コンソールへ画面の題名を表示して改行する\n" +
             "コンソールへ画面のボタン1の大きさ&画面のボタン1の位置&画面のボタン1の親の内容を表示して改行する\n" +
+            "コンソールへ画面の大きさを表示して改行する\n" +
             "画面を閉じる\n" +
             "メイン画面とは\n" +
             "  ウィンドウを継承する\n" +
@@ -160,7 +161,7 @@ namespace Landero.Tests.Compiler
         [InlineData("handed", "_full.exe")]
         public void CompiledProgram_PrintsWhatTheLauncherPrints(string name, string made)
         {
-            string printed = name == "calc" ? Printed : name == "window" ? "ウィンドウ\n窓\n題\n{75,23}{0,0}窓\n" : "本,3\n本が3冊\n5\n<>\n";
+            string printed = name == "calc" ? Printed : name == "window" ? "ウィンドウ\n窓\n題\n{75,23}{0,0}窓\n{300,300}\n" : "本,3\n本が3冊\n5\n<>\n";
             string script = Compile(name, name == "calc" ? Script : name == "window" ? WindowScript : HandedScript, out _);
             Assert.StartsWith(printed, LauncherProcess.RunFile(script));
             Assert.StartsWith(printed, LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made));

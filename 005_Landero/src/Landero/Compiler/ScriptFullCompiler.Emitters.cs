@@ -450,6 +450,9 @@ namespace Landero.Compiler
 				{
 					il.Emit(OpCodes.Box, from);
 				}
+				// A .NET value held as an object or a text (a plug-in property's Size) is a script value, as the interpreter makes it ({300,300}).
+				if (to == WKTypes.Object && from.IsValueType && !from.IsPrimitive)
+					il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
 				return;
 			}
 			if (to.IsPrimitive && from.IsPrimitive)
@@ -465,6 +468,8 @@ namespace Landero.Compiler
 			{
 				il.Emit(OpCodes.Box, from);
 			}
+			if (to == WKTypes.String && from.IsValueType && !from.IsPrimitive)
+				il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
 			if (to == WKTypes.ILanderoValue)
 			{
 				il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("ToLanderoValue"));
