@@ -69,8 +69,9 @@ namespace Converters
 
       public bool Cast(ILanderoValue value, Landero.TypeModel.PType ptype, out ILanderoValue result)
       {
-         result = null;
-         return false;
+         // These values reach scripts as a 配列 (CreatePValue), so a variable of their type holds that 配列.
+         result = value is 配列形 ? value : null;
+         return result != null;
       }
    }
 }

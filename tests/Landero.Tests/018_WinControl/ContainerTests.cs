@@ -45,5 +45,28 @@ namespace Landero.Tests.WinControl
                 Assert.Equal("内容:題\n", desktop.Finish().Replace("\r", ""));
             }
         }
+
+        [Fact]
+        public void APartsPositionAndSizeGoesIntoAVariableAndIsReadAfterTwoNo()
+        {
+            // The Rectangle comes as a 配列 into P; after 「画面のボタン1の」 (typed at run time) 位置と大きさ is one member.
+            using (var desktop = new Desktop(
+                "札というボタンを作る\n" +
+                "Pは、札の位置と大きさ\n" +
+                "コンソールへPを表示して改行する\n" +
+                "画面は、メイン画面()\n" +
+                "Qは、画面のボタン1の位置と大きさ\n" +
+                "コンソールへQを表示して改行する\n" +
+                "画面を閉じる\n" +
+                "メイン画面とは\n" +
+                "  ウィンドウを継承する\n" +
+                "  はじめ手順\n" +
+                "    ボタン1というボタンを作る\n" +
+                "  終わり\n" +
+                "終わり\n"))
+            {
+                Assert.Equal("{0,0,75,23}\n{0,0,75,23}\n", desktop.Finish().Replace("\r", ""));
+            }
+        }
     }
 }

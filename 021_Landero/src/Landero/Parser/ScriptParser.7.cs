@@ -32,6 +32,17 @@ namespace Landero.Parser
                 var v = CreatePhraseCollection(s.ToArray());
                 CollectLeadingTrivia(p, v);
                 p.MatchTypes(phraseStopTypes);
+                // A value typed at run time has its members read by name, and a property name may hold と
+                // (「メイン画面のボタン1の位置と大きさ」): a word, と and a word that a referenced type names as one property are one member.
+                var joined = p.Clone();
+                if (PType.IsVariant(t.GetPType()) && p.IsToken<未知語字句>() && joined.TryAdvance() && joined.CurrentToken().Text == CharacterTables.ToParticle && joined.TryAdvance()
+                    && joined.IsToken<未知語字句>() && r.CurrentFile().References.Any(n => n.Types.Values.Any(type => type.TryGetPropertyInfo(p.CurrentToken().Text + CharacterTables.ToParticle + joined.CurrentToken().Text, out IPPropertyInfo _))))
+                {
+                    var range = new CodeRange(p.CurrentToken().Range.Start, p.CurrentToken().Text.Length + CharacterTables.ToParticle.Length + joined.CurrentToken().Text.Length);
+                    p.SetUnknownLength(range.Length);
+                    UnknownTokenRule.Instance.Accepts(p);
+                    p.CurrentToken().Range = range;
+                }
 
 
                 // Snapshot taken before trying a noun procedure; ParseNounProcedure restores the
