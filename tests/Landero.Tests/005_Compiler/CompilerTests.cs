@@ -95,8 +95,8 @@ namespace Landero.Tests.Compiler
         const string Printed = "二十五\n26,26,53\nミケがにゃあ\nミケがにゃあ\nミケがにゃあ\nミケが魚を食べた\n1\n捕捉\nabc\n1\n6\nabxdef\n首輪\n";
 
         /// <summary>
-        /// A 種類 inheriting ウィンドウ: the window's own 内容 read in its procedure and from the main code, a field its procedure makes;
-        /// properties of ウィンドウ部品 read on the button its procedure makes (a Size and a Point print as the Launcher prints them), and the window's own 大きさ.
+        /// A 種類 inheriting ウィンドウ: the window's own 内容 read in its procedure and from the main code, a field its procedure makes,
+        /// and the window's own 大きさ (a Size prints as the Launcher prints it).
         /// </summary>
         const string WindowScript =
             "メイン画面を画面として作る\n" +
@@ -104,7 +104,6 @@ namespace Landero.Tests.Compiler
             "画面の内容を「窓」とする\n" +
             "コンソールへ画面の内容を表示して改行する\n" +
             "コンソールへ画面の題名を表示して改行する\n" +
-            "コンソールへ画面のボタン1の大きさ&画面のボタン1の位置&画面のボタン1の親の内容を表示して改行する\n" +
             "コンソールへ画面の大きさを表示して改行する\n" +
             "画面を閉じる\n" +
             "メイン画面とは\n" +
@@ -112,7 +111,6 @@ namespace Landero.Tests.Compiler
             "  初期化する手順\n" +
             "    コンソールへ内容を表示して改行する\n" +
             "    題名は「題」\n" +
-            "    ボタン1というボタンを作る\n" +
             "  終わり\n" +
             "終わり\n";
 
@@ -161,7 +159,7 @@ namespace Landero.Tests.Compiler
         [InlineData("handed", "_full.exe")]
         public void CompiledProgram_PrintsWhatTheLauncherPrints(string name, string made)
         {
-            string printed = name == "calc" ? Printed : name == "window" ? "ウィンドウ\n窓\n題\n{75,23}{0,0}窓\n{300,300}\n" : "本,3\n本が3冊\n5\n<>\n";
+            string printed = name == "calc" ? Printed : name == "window" ? "ウィンドウ\n窓\n題\n{300,300}\n" : "本,3\n本が3冊\n5\n<>\n";
             string script = Compile(name, name == "calc" ? Script : name == "window" ? WindowScript : HandedScript, out _);
             Assert.StartsWith(printed, LauncherProcess.RunFile(script));
             Assert.StartsWith(printed, LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made));

@@ -325,11 +325,10 @@ namespace Landero
             if (ptype.TryGetPropertyInfo(memberName, out propertyInfo))
             {
                 PPropertyInfoPlugin pp = propertyInfo as PPropertyInfoPlugin;
-                // The value is made a script value, as the interpreter reads it ({75,23} for a Size).
                 if(target is IPObject)
-                    return PConverter.CreateValue(pp.GetPropertyValue((target as IPObject).ManagedObject as ILanderoClass));
+                    return pp.GetPropertyValue((target as IPObject).ManagedObject as ILanderoClass);
                 else
-                    return PConverter.CreateValue(pp.GetPropertyValue(target as ILanderoClass));
+                    return pp.GetPropertyValue(target as ILanderoClass);
             }
             else if(target is 辞書)
             {
