@@ -61,13 +61,14 @@ namespace Landero.Tests.WinControl
         /// <summary>
         /// Starts an Xvfb of the given screen and gives its display once a client can open it;
         /// a server that ends before it has a display (a CI run once saw one) is started again.
+        /// -noreset: the probe is the first client, and a server that resets when it leaves refuses the next one for a moment.
         /// </summary>
         public static Process StartServer(string screen, out string display)
         {
             for (int attempt = 1; ; attempt++)
             {
                 // -displayfd writes the number of the display the server took.
-                var server = Process.Start(new ProcessStartInfo("Xvfb", "-displayfd 1 -screen 0 " + screen + " -nolisten tcp")
+                var server = Process.Start(new ProcessStartInfo("Xvfb", "-displayfd 1 -screen 0 " + screen + " -nolisten tcp -noreset")
                 {
                     UseShellExecute = false,
                     RedirectStandardOutput = true,
