@@ -473,15 +473,14 @@ namespace プロデル.ファイル操作機能 {
 		public Encoding エンコード {
 			get { return this.enc; }
 			// The reader and the writer are rebuilt so that the new encoding applies to later char
-			// and string calls.
+			// and string calls; the file they wrap stays open.
 			set {
 				enc = value;
 				if (this.reader != null) {
-					this.reader.Close();
 					initReader();
 				}
 				if (this.writer != null) {
-					this.writer.Close();
+					this.writer.Flush();
 					initWriter();
 				}
 			}

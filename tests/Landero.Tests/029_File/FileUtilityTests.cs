@@ -73,6 +73,17 @@ namespace Landero.Tests.FilePlugin
         }
 
         [Fact]
+        public void BinaryFile_EncodingChangedWhileOpenAppliesToLaterTextAndKeepsTheFileOpen()
+        {
+            string output = Run("バイナリファイルを帳として作る\n帳に「data.bin」を開く\n帳へ「AB」を文字列として書き込む\n" +
+                "帳のエンコードは、「shift_jis」\n帳へ「日本」を文字列として書き込む\n帳を0へ移動する\n" +
+                "コンソールへ帳から4だけ文字列として読み取ったものを表示して改行する\n帳を閉じる\n");
+
+            Assert.StartsWith("AB日本\n", output);
+            Assert.Equal(new byte[] { 0x41, 0x42, 0x93, 0xFA, 0x96, 0x7B }, File.ReadAllBytes(In("data.bin")));
+        }
+
+        [Fact]
         public void VersionInformation_OfAnAssemblyIsRead()
         {
             string launcher = Path.Combine(LauncherProcess.Root, "bin", "Launcher.exe");
