@@ -845,7 +845,7 @@ namespace Converters
             {
                 // A statically typed variable whose type has no indexer cannot be indexed or
                 // turned into a container.
-                if (variable.GetTypingMode() == TypingMode.Static && !variable.ValueType.HasIndexer)
+                if (variable.GetTypingMode() == TypingMode.Static && variable.ValueType != null && !variable.ValueType.HasIndexer)
                 {
                     ReportMessage(Resources.StringTable.Kc(), Resources.StringTable.KD());
                     return false;

@@ -1226,8 +1226,8 @@ namespace Converters
 			}
 			else {
 				// Managed receiver types are bound later by the managed invoker, so a failed match
-				// here is not an error.
-				if(ReceiverType is PTypeManaged)
+				// here is not an error; a plug-in type runs only the procedure bound here (PTypePlugin.CallProcedure).
+				if(ReceiverType is PTypeManaged && !(ReceiverType is PTypePlugin))
 				{
 					return true;
 				}

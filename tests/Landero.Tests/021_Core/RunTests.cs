@@ -64,5 +64,19 @@ namespace Landero.Tests.Core
             Assert.Equal("1", CoreScripts.Variable(engine, "A"));
             Assert.DoesNotContain("続き", output);
         }
+
+        [Theory]
+        [InlineData("notarray_index.rdr")]
+        [InlineData("notarray_swap.rdr")]
+        public void Run_AnElementOrSwapOnANumberIsAnErrorNotACrash(string script)
+        {
+            var errors = new List<KeyValuePair<string, BreakPoint>>();
+            CoreScripts.Run(script, out ScriptEngine engine, errors);
+
+            // B(1)を4とする and B：1と2を交換する on B = 5 (was #901 NullReferenceException).
+            var error = Assert.Single(errors);
+            Assert.DoesNotContain("#901", error.Key);
+            Assert.Equal(2, error.Value.LineNo);
+        }
     }
 }
