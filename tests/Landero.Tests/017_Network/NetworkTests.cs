@@ -41,15 +41,18 @@ namespace Landero.Tests.Network
         }
 
         [Fact]
-        public void Ping_AnswersForThisMachineAndNotForANameThatDoesNotResolve()
+        public void Ping_AnswersForThisMachineWithOrWithoutATimeAndNotForANameThatDoesNotResolve()
         {
             string[] lines = Lines(
                 "もしネットワークで「" + host + "」へ1000までPingしたものなら\n  コンソールへ「応答あり」を表示して改行する\n" +
                 "他なら\n  コンソールへ「応答なし」を表示して改行する\nもし終わり\n" +
                 "もしネットワークで「nosuchhost.invalid」へ1000までPingしたものなら\n  コンソールへ「応答あり」を表示して改行する\n" +
-                "他なら\n  コンソールへ「応答なし」を表示して改行する\nもし終わり\n", 2);
+                "他なら\n  コンソールへ「応答なし」を表示して改行する\nもし終わり\n" +
+                // Without the time (left out: 0) Send's own timeout is used (was a timeout of 0 ms: never an answer).
+                "もしネットワークで「" + host + "」へPingしたものなら\n  コンソールへ「応答あり」を表示して改行する\n" +
+                "他なら\n  コンソールへ「応答なし」を表示して改行する\nもし終わり\n", 3);
 
-            Assert.Equal(new[] { "応答あり", "応答なし" }, lines);
+            Assert.Equal(new[] { "応答あり", "応答なし", "応答あり" }, lines);
         }
 
         [Fact]

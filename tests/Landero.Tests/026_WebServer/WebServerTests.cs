@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -117,6 +118,9 @@ namespace Landero.Tests.WebServer
                 Assert.Equal(HttpStatusCode.Found, response.StatusCode);
                 Assert.EndsWith("/sub/", response.Headers["Location"]);
             }
+            // The query stays after the slash (the slash went after the query: sub?a=1/, the folder again, without end).
+            using (var response = Get("sub?a=1"))
+                Assert.EndsWith("/sub/?a=1", response.Headers["Location"]);
         }
 
         [Fact]
@@ -191,6 +195,45 @@ namespace Landero.Tests.WebServer
             {
                 Assert.Equal(HttpStatusCode.Found, response.StatusCode);
                 Assert.EndsWith("/index.html", response.Headers["Location"]);
+            }
+        }
+
+        [Fact]
+        public void Page_EditedWhileTheServerRuns_IsReadAgainAsAreThePagesThatReferToAnEditedFile()
+        {
+            string lib = Path.Combine(root, "lib.rdr"), a = Path.Combine(root, "a.rdr");
+            File.WriteAllText(lib, "【名前】へ挨拶する手順\n  「やあ」&名前を返す\n終わり\n", new UTF8Encoding(false));
+            File.WriteAllText(a, "「lib.rdr」を参照する\n応答は、RdrWebServerResponse\n応答として「A」へ挨拶したものを送る\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "b.rdr"), "「lib.rdr」を参照する\n応答は、RdrWebServerResponse\n応答として「B」へ挨拶したものを送る\n", new UTF8Encoding(false));
+            Assert.Equal("やあA", Body(Get("a.rdr")));
+            Assert.Equal("やあB", Body(Get("b.rdr")));
+
+            File.WriteAllText(lib, "【名前】へ挨拶する手順\n  「ようこそ」&名前を返す\n終わり\n", new UTF8Encoding(false));
+            File.SetLastWriteTime(lib, DateTime.Now.AddMinutes(1));
+            // Both pages see the edited file (b.rdr was served as before once a.rdr had read it again).
+            Assert.Equal("ようこそA", Body(Get("a.rdr")));
+            Assert.Equal("ようこそB", Body(Get("b.rdr")));
+
+            // An edited page is read again (was served as first parsed).
+            File.WriteAllText(a, "応答は、RdrWebServerResponse\n応答として「新」を送る\n", new UTF8Encoding(false));
+            File.SetLastWriteTime(a, DateTime.Now.AddMinutes(2));
+            Assert.Equal("新", Body(Get("a.rdr")));
+        }
+
+        [Fact]
+        public void Page_ReadsACookiesNameAndValueTheVisitorsAddressAndTheBaseLibrary()
+        {
+            File.WriteAllText(Path.Combine(root, "who.rdr"),
+                "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n" +
+                "Cは、要求から「color」というクッキーを取得したもの\n" +
+                "応答としてCの名前&「=」&Cの値&「|」&要求のIPアドレス&「|」&今日を送る\n", new UTF8Encoding(false));
+
+            // The address was the server's own with its port (127.0.0.1:port); 今日 (the base library's) was the word itself.
+            using (var response = Get("who.rdr", r => r.Headers["Cookie"] = "color=" + Uri.EscapeDataString("青")))
+            {
+                string[] parts = Body(response).Split('|');
+                Assert.Equal(new[] { "color=青", "127.0.0.1" }, parts.Take(2));
+                Assert.Contains(DateTime.Now.Year.ToString(), parts[2]);
             }
         }
 

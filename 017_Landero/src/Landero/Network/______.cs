@@ -265,9 +265,8 @@ namespace Landero.Network
 
             try
             {
-                // 間隔 is the timeout in milliseconds; since it can be left out, a zero or negative
-                // value may reach Send, which rejects a negative value.
-                PingReply pr = p.Send(アドレス, 間隔);
+                // 間隔 is the timeout in milliseconds; left out (0), Send's own default timeout is used.
+                PingReply pr = 間隔 == 0 ? p.Send(アドレス) : p.Send(アドレス, 間隔);
 
                 return pr.Status == IPStatus.Success;
             }

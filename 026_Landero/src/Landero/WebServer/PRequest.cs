@@ -172,7 +172,7 @@ namespace Landero.WebServer
 		/// <summary>このリクエストを送信したクライアントのIPアドレスを取得する。 </summary>
 		public override string IPアドレス
 		{
-			get => request.UserHostAddress;
+			get => request.RemoteEndPoint.Address.ToString();
 		}
 
 		/// <summary>要求元のホスト名を取得する。 </summary>

@@ -19,6 +19,7 @@ namespace Landero.WebServer
 
 		public PageCacheCollection()
 		{
+			PluginManager.AddStandard(PluginManager.LoadBaseLibrary());
 			PluginManager.AddStandard(PluginManager.Load(this.GetType().Assembly));
 			PluginManager.AddStandard(PluginManager.Load(typeof(HTTPクッキー).Assembly));
 
@@ -33,7 +34,8 @@ namespace Landero.WebServer
 			{
 				file = pfs.Document;
 
-				bool TimeValidation = false;
+				// The page itself counts as stale when its own write time changed.
+				bool TimeValidation = (pfs.LastWriteTime != System.IO.File.GetLastWriteTime(path));
 
 				foreach (IPNamespace reference in file.References)
 				{
@@ -41,14 +43,14 @@ namespace Landero.WebServer
 					{
 						string location = reference.Location;
 
-						CacheEntry rpfs;
+						DateTime referenceTime;
 
-						if (dictionary.TryGetValue(location, out rpfs))
+						// The page counts as stale when any referenced script's write time, as
+						// recorded when this page was parsed, differs from the one on disk; the
+						// first mismatch stops the scan.
+						if (!TimeValidation && pfs.ReferenceTimes.TryGetValue(location, out referenceTime))
 						{
-							// The page counts as stale when any referenced script's recorded write
-							// time differs from the one on disk; the first mismatch stops the
-							// scan.
-							TimeValidation = (rpfs.LastWriteTime != System.IO.File.GetLastWriteTime(location));
+							TimeValidation = (referenceTime != System.IO.File.GetLastWriteTime(location));
 
 							if (TimeValidation) { break; }
 						}
@@ -98,6 +100,7 @@ namespace Landero.WebServer
 							// requests have a baseline to compare against; existing entries are
 							// overwritten.
 							dictionary[location] = new CacheEntry(reference as LanderoFile, System.IO.File.GetLastWriteTime(location));
+							pfs.ReferenceTimes[location] = System.IO.File.GetLastWriteTime(location);
 						}
 					}
 				}
@@ -111,6 +114,7 @@ namespace Landero.WebServer
 		{
 			public LanderoFile Document;
 			public DateTime LastWriteTime;
+			public Dictionary<string, DateTime> ReferenceTimes = new Dictionary<string, DateTime>();
 
 			public CacheEntry(LanderoFile document, DateTime lastWriteTime)
 			{

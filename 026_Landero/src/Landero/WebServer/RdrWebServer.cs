@@ -240,7 +240,8 @@ namespace Landero.WebServer
 			// ディレクトリを要求されている場合は/で終わるように叩く
 			if (!request.Url.LocalPath.EndsWith("/") && Directory.Exists(path))
 			{
-				response.Redirect(request.Url.AbsoluteUri + "/");
+				// The slash goes after the path, before any query.
+				response.Redirect(request.Url.GetLeftPart(UriPartial.Path) + "/" + request.Url.Query);
 				response.Close();
 			}
 			else
