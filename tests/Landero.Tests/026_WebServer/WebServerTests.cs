@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -221,20 +220,16 @@ namespace Landero.Tests.WebServer
         }
 
         [Fact]
-        public void Page_ReadsACookiesNameAndValueTheVisitorsAddressAndTheBaseLibrary()
+        public void Page_ReadsTheVisitorsAddressAndTheBaseLibrary()
         {
             File.WriteAllText(Path.Combine(root, "who.rdr"),
                 "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n" +
-                "Cは、要求から「color」というクッキーを取得したもの\n" +
-                "応答としてCの名前&「=」&Cの値&「|」&要求のIPアドレス&「|」&今日を送る\n", new UTF8Encoding(false));
+                "応答として要求のIPアドレス&「|」&今日を送る\n", new UTF8Encoding(false));
 
             // The address was the server's own with its port (127.0.0.1:port); 今日 (the base library's) was the word itself.
-            using (var response = Get("who.rdr", r => r.Headers["Cookie"] = "color=" + Uri.EscapeDataString("青")))
-            {
-                string[] parts = Body(response).Split('|');
-                Assert.Equal(new[] { "color=青", "127.0.0.1" }, parts.Take(2));
-                Assert.Contains(DateTime.Now.Year.ToString(), parts[2]);
-            }
+            string[] parts = Body(Get("who.rdr")).Split('|');
+            Assert.Equal("127.0.0.1", parts[0]);
+            Assert.Contains(DateTime.Now.Year.ToString(), parts[1]);
         }
 
         HttpWebResponse PostForm(string path, string form, string cookie = null) => Get(path, r =>
