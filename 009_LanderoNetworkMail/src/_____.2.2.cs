@@ -268,6 +268,7 @@ namespace Landero.Network.Mail {
 			// Server, port, account and APOP choice are read at creation time, so changes take
 			// effect on the next connect.
 			client = new PopClient(logon, this.server, this.serverPort);
+			client.CertificateValidation += Client_CertificateValidation;
 			switch(this.authenticationMode) {
 			case AuthenticationMode.なし:
 				client.AuthenticationProtocol = AuthenticationProtocols.None;

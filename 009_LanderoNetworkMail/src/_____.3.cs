@@ -99,14 +99,14 @@ namespace Landero.Network.Mail {
 			dateTime = new DRADETEC.Reader.Header.DateTime(mailReader).Value;
 
 			if (header["To"] != null) {
-				// Addresses are split on ';' only, so comma-separated lists stay as one entry.
-				toAddress = header["To"].Split(';');
+				// Addresses are split on ',' (and ';', which older mails of this library used).
+				toAddress = Array.ConvertAll(header["To"].Split(',', ';'), address => address.Trim());
 			}
 			if (header["Cc"] != null) {
-				toAddressCC = header["Cc"].Split(';');
+				toAddressCC = Array.ConvertAll(header["Cc"].Split(',', ';'), address => address.Trim());
 			}
 			if (header["Bcc"] != null) {
-				toAddressBCC = header["Bcc"].Split(';');
+				toAddressBCC = Array.ConvertAll(header["Bcc"].Split(',', ';'), address => address.Trim());
 			}
 		}
 

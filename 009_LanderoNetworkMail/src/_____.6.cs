@@ -153,7 +153,7 @@ namespace Landero.Network.Mail {
 
 			if (mailMessage.HTML本文 != null) {
 				TextPart part = new TextPart(mailMessage.HTML本文);
-				part.Headers.Add("Content-Type", "text/html");
+				part.Headers.Add("Content-Type", "text/html; charset=iso-2022-jp");
 				parts.Add(part);
 			}
 
@@ -177,10 +177,10 @@ namespace Landero.Network.Mail {
 
 			if (toMailAddresses != null && toMailAddresses.Length != 0) {
 				// Headers keep the full display form, while the envelope holds bare addresses.
-				headerCollection.Add("To", string.Join("; ", toMailAddresses));
+				headerCollection.Add("To", string.Join(", ", toMailAddresses));
 			}
 			if (toMailAddressesCC != null && toMailAddressesCC.Length != 0) {
-				headerCollection.Add("Cc", string.Join("; ", toMailAddressesCC));
+				headerCollection.Add("Cc", string.Join(", ", toMailAddressesCC));
 			}
 
 			headerCollection.Add("Subject", mailMessage.件名);

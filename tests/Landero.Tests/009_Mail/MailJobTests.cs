@@ -64,6 +64,50 @@ namespace Landero.Tests.Mail
             Assert.Equal(attachment, file.GetData(0, file.FileSize));
         }
 
+        [Fact]
+        public void Send_HtmlBodyNamesTheCharsetItIsWrittenIn()
+        {
+            MailServer.Run(@"
+鯖は送信サーバ
+鯖のサーバ名を「{host}」とする
+鯖のポート番号を{smtp}とする
+鯖の送信者名を「{address}」とする
+手紙は送信メール
+手紙の宛先を{「{address}」}とする
+手紙の件名を「HTML」とする
+手紙のHTML本文を「<p>こんにちは</p>」とする
+鯖へ手紙を送信する
+");
+
+            var raw = Assert.Single(MailServer.Inbox());
+            Assert.Contains("Content-Type: text/html; charset=iso-2022-jp", Encoding.ASCII.GetString(raw));
+            Assert.Equal("<p>こんにちは</p>", new MailReader(new MemoryStream(raw), false).MainText.TrimEnd());
+        }
+
+        [Fact]
+        public void Send_SeveralRecipientsGoCommaSeparatedAndComeBackOneByOne()
+        {
+            string output = MailServer.Run(Pop3Server + @"
+鯖は送信サーバ
+鯖のサーバ名を「{host}」とする
+鯖のポート番号を{smtp}とする
+鯖の送信者名を「{address}」とする
+手紙は送信メール
+手紙の宛先を{「花子 <hanako@example.com>」, 「{address}」}とする
+手紙のCC宛先を{「次郎 <jiro@example.com>」}とする
+手紙の件名を「連絡」とする
+鯖へ手紙を送信する
+届いた手紙は、箱から受信したものの1番目
+コンソールへ届いた手紙の宛先の個数を表示して改行する
+コンソールへ届いた手紙の宛先の1番目を表示して改行する
+コンソールへ届いた手紙の宛先の2番目を表示して改行する
+コンソールへ届いた手紙のCC宛先の1番目を表示して改行する
+");
+
+            Assert.Equal(new[] { "2", "花子 <hanako@example.com>", MailServer.Address, "次郎 <jiro@example.com>" }, MailServer.Lines(output));
+            Assert.Contains("<hanako@example.com>, " + MailServer.Address, Encoding.ASCII.GetString(Assert.Single(MailServer.Inbox())));
+        }
+
         const string SmtpWithAccount = @"
 鯖は送信サーバ
 鯖のサーバ名を「{host}」とする
@@ -143,6 +187,24 @@ namespace Landero.Tests.Mail
 
             Assert.Contains("削除しました", output);
             Assert.Empty(MailServer.Inbox());
+        }
+
+        [Fact]
+        public void Pop3_StartTlsWithTheCertificateCheckOffTakesTheServersOwnCertificate()
+        {
+            MailServer.Deliver(Sample);
+
+            string output = MailServer.Run(Pop3Server + @"
+箱の暗号化方式をTLSとする
+箱の証明書検証を偽とする
+箱へ接続する
+コンソールへ箱の暗号化通信を表示して改行する
+トレイは、箱から受信したもの
+コンソールへトレイの1番目の件名を表示して改行する
+箱から切断する
+");
+
+            Assert.Equal(new[] { "○", "見積書の送付" }, MailServer.Lines(output));
         }
 
         [Fact]

@@ -42,6 +42,23 @@ namespace DRADETEC.Net
 			}
 		}
 
+		/// <summary>サーバー証明書に誤りがあった時に発生します。Cancel を偽にすると受け入れます</summary>
+		public event CertificateValidationHandler CertificateValidation;
+
+		private bool ServerCertificateValidation(object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
+		{
+			if (sslPolicyErrors == System.Net.Security.SslPolicyErrors.None)
+			{
+				return true;
+			}
+			CertificateValidationArgs arg = new CertificateValidationArgs(certificate, chain, sslPolicyErrors);
+			if (CertificateValidation != null)
+			{
+				CertificateValidation(this, arg);
+			}
+			return !arg.Cancel;
+		}
+
 		/// <summary>
 		/// コンストラクタです。
 		/// </summary>
@@ -138,7 +155,7 @@ namespace DRADETEC.Net
 			{
 				if (authenticationProtocol == AuthenticationProtocols.SSL)
 				{
-					response = m_popqueue.ConnectSecure(null);
+					response = m_popqueue.ConnectSecure(ServerCertificateValidation);
 				}
 				else
 				{
@@ -170,7 +187,7 @@ namespace DRADETEC.Net
 				{
 					try
 					{
-						m_popqueue.StartTls(null);
+						m_popqueue.StartTls(ServerCertificateValidation);
 					}
 					catch (AuthenticationException)
 					{
