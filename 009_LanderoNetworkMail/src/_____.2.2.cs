@@ -267,7 +267,8 @@ namespace Landero.Network.Mail {
 			}
 			// Server, port, account and APOP choice are read at creation time, so changes take
 			// effect on the next connect.
-			client = new PopClient(logon, this.server, this.serverPort);
+			// A client of its own: POP before SMTP signs in and closes it, so it must not become this server's connection.
+			PopClient client = new PopClient(logon, this.server, this.serverPort);
 			client.CertificateValidation += Client_CertificateValidation;
 			switch(this.authenticationMode) {
 			case AuthenticationMode.なし:

@@ -333,6 +333,29 @@ namespace Landero.Tests.Mail
         }
 
         [Fact]
+        public void Account_SendsPopBeforeSmtpAndThenReceives()
+        {
+            string output = MailServer.Run(Pop3Server + @"
+鯖は送信サーバ
+鯖のサーバ名を「{host}」とする
+鯖のポート番号を{smtp}とする
+鯖の送信者名を「{address}」とする
+鯖のPopBeforeSMTPを真とする
+口座はアカウント
+口座の送信サーバを鯖とする
+口座の受信サーバを箱とする
+手紙は送信メール
+手紙の宛先を{「{address}」}とする
+手紙の件名を「先にPOP」とする
+口座から手紙を送る
+トレイは、口座から受信したもの
+コンソールへトレイの1番目の件名を表示して改行する
+");
+
+            Assert.Equal(new[] { "先にPOP" }, MailServer.Lines(output));
+        }
+
+        [Fact]
         public void Eml_ReadsAMailFile()
         {
             string output = MailServer.Run(@"
