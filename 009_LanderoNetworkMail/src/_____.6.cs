@@ -183,7 +183,7 @@ namespace Landero.Network.Mail {
 				headerCollection.Add("Cc", string.Join(", ", toMailAddressesCC));
 			}
 
-			headerCollection.Add("Subject", mailMessage.件名);
+			headerCollection.Add("Subject", mailMessage.件名 ?? string.Empty);
 			headerCollection.Add("X-Mailer", agent);
 
 			// ヘッダ情報を追加する

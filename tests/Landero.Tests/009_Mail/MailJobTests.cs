@@ -108,6 +108,25 @@ namespace Landero.Tests.Mail
             Assert.Contains("<hanako@example.com>, " + MailServer.Address, Encoding.ASCII.GetString(Assert.Single(MailServer.Inbox())));
         }
 
+        [Fact]
+        public void Send_AMailWithoutASubject()
+        {
+            string output = MailServer.Run(@"
+鯖は送信サーバ
+鯖のサーバ名を「{host}」とする
+鯖のポート番号を{smtp}とする
+鯖の送信者名を「{address}」とする
+手紙は送信メール
+手紙の宛先を{「{address}」}とする
+手紙の本文を「件名なし」とする
+鯖へ手紙を送信する
+コンソールへ「送信しました」を表示して改行する
+");
+
+            Assert.Equal(new[] { "送信しました" }, MailServer.Lines(output));
+            Assert.Equal("件名なし", new MailReader(new MemoryStream(Assert.Single(MailServer.Inbox())), false).MainText.TrimEnd());
+        }
+
         const string SmtpWithAccount = @"
 鯖は送信サーバ
 鯖のサーバ名を「{host}」とする
