@@ -106,7 +106,8 @@ namespace Landero.Network.Mail {
 				imapMailBox = new IMAPメールボックス(this, mailBox);
 			}
 
-			if (!client.KeepAlive) { Disconnect(); }
+			// As in 受信, the mails are read before a connection of this call's own is closed.
+			if (!client.KeepAlive) { if (imapMailBox != null) { _ = imapMailBox.一覧; } Disconnect(); }
 			return imapMailBox;
 		}
 
@@ -132,7 +133,8 @@ namespace Landero.Network.Mail {
 				imapMailBox = new IMAPメールボックス(this, mailBox);
 			}
 
-			if (!client.KeepAlive) { Disconnect(); }
+			// As in 受信, the mails are read before a connection of this call's own is closed.
+			if (!client.KeepAlive) { if (imapMailBox != null) { _ = imapMailBox.一覧; } Disconnect(); }
 			return imapMailBox;
 		}
 
@@ -155,6 +157,7 @@ namespace Landero.Network.Mail {
 				List<IMAPメールボックス> list = new List<IMAPメールボックス>();
 				foreach (DRADETEC.Net.Mailbox mailbox in mailBox) {
 					list.Add(new IMAPメールボックス(this, mailbox));
+					if (!client.KeepAlive) { _ = list[list.Count - 1].一覧; }
 				}
 				imapMailBox = list.ToArray();
 			} else {

@@ -244,6 +244,24 @@ namespace Landero.Tests.Mail
         }
 
         [Fact]
+        public void Imap_ReadsAMailOfAFolderTakenWithoutConnectingFirst()
+        {
+            MailServer.Deliver(Sample);
+
+            string output = MailServer.Run(ImapServer + @"
+受信箱は、箱から「INBOX」を取得したもの
+手紙は、受信箱の1番目
+コンソールへ手紙の件名を表示して改行する
+一覧は、箱から受信トレイをすべて取得したもの
+先頭箱は、一覧の1番目
+手紙2は、先頭箱の1番目
+コンソールへ手紙2の件名を表示して改行する
+");
+
+            Assert.Equal(new[] { "見積書の送付", "見積書の送付" }, MailServer.Lines(output));
+        }
+
+        [Fact]
         public void Imap_DeletesAMailAfterAuthenticatePlain()
         {
             MailServer.Deliver(Sample);
