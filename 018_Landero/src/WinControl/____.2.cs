@@ -17,7 +17,7 @@ namespace Landero.WinControl
 		/// <summary>
 		/// スライダを表す、スライダクラスのインスタンスを初期化します。
 		/// </summary>
-		public スライダ() { }
+		public スライダ() { ValueChanged += RaiseValueChanged; }
 
 		/// <summary>
 		/// スライダの最小値および最大値を一度に設定します。
@@ -248,10 +248,9 @@ namespace Landero.WinControl
 		[説明("スライダが移動したとき")]
 		public event EventHandler 変化した;
 
-		protected override void OnValueChanged(EventArgs e)
+		// Mono's TrackBar raises ValueChanged without calling OnValueChanged, so 変化した follows the event.
+		void RaiseValueChanged(object sender, EventArgs e)
 		{
-			// The base call comes first, so ValueChanged subscribers run before 変化した.
-			base.OnValueChanged(e);
 			if (変化した != null) 変化した(this, e);
 		}
 	}

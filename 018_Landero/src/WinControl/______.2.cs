@@ -655,7 +655,7 @@ namespace Landero.WinControl
 						Columns.Add(見出し);
 					}
 				}
-				for (int i=value.Length; i<Columns.Count; i++)
+				while (value.Length < Columns.Count)
 					Columns.RemoveAt(value.Length);
 			}
 		}

@@ -75,10 +75,13 @@ namespace Landero.WinControl
             var serveice = host.GetSerivce<ICreatorService>();
             switch (部品種類)
             {
+                case メニュー項目部品名.メニュー項目:
                 case メニュー項目部品名.項目:
                     item = serveice.CreateObject<メニュー項目>(名前);
                     break;
                 case メニュー項目部品名.区切り線:
+                case メニュー項目部品名.境界線:
+                case メニュー項目部品名.区切り線部品:
                 case メニュー項目部品名.ラベル:
                 case メニュー項目部品名.ボタン:
                     item = serveice.CreateObject<区切り線部品>(名前);

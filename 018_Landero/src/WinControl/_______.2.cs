@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace Landero.WinControl
 {
 	[種類, メインスレッド]
-	public class 基本ダイアログ : ILanderoGlobalClass
+	public class 基本ダイアログ : ILanderoGlobalClass, ISetHost
 	{
 		public 基本ダイアログ() { }
 

@@ -695,7 +695,8 @@ namespace Landero.WinControl
         {
             get
             {
-                return this.baseObject.GetLineFromCharIndex(this.baseObject.SelectionStart) + 1;
+                // Counted from the line of the first character: Mono numbers its lines from 1, .NET from 0.
+                return this.baseObject.GetLineFromCharIndex(this.baseObject.SelectionStart) - this.baseObject.GetLineFromCharIndex(0) + 1;
             }
             set
             {
@@ -722,18 +723,16 @@ namespace Landero.WinControl
         {
             get
             {
-                // EM_LINEINDEX with wParam -1 asks for the index of the first character on the
-                // caret's line. Subtracting it from the caret gives a one-based column; for
-                // example, a caret at 12 on a line starting at 10 gives column 3.
-                int lineCharIndex = SendMessage(this.baseObject.Handle, EM_LINEINDEX, -1, 0);
+                // Subtracting the index of the first character on the caret's line from the caret
+                // gives a one-based column; for example, a caret at 12 on a line starting at 10
+                // gives column 3.
+                int lineCharIndex = this.baseObject.GetFirstCharIndexOfCurrentLine();
                 return this.baseObject.SelectionStart - lineCharIndex + 1;
             }
             set
             {
-                int lineCharIndex = SendMessage(this.baseObject.Handle, EM_LINEINDEX, -1, 0);
-                // This setter adds the value to the line start without the -1 that the getter
-                // subtracts, so the two are not symmetric.
-                this.baseObject.SelectionStart = lineCharIndex + value;
+                int lineCharIndex = this.baseObject.GetFirstCharIndexOfCurrentLine();
+                this.baseObject.SelectionStart = lineCharIndex + value - 1;
             }
         }
 

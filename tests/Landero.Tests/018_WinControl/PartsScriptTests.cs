@@ -1,0 +1,68 @@
+using Xunit;
+
+namespace Landero.Tests.WinControl
+{
+    /// <summary>The values and events of window parts a script makes, run by the Launcher (the test run's X server shows the window).</summary>
+    public class PartsScriptTests
+    {
+        static string Run(params string[] lines) => LauncherProcess.Run(string.Join("\n", lines) + "\n", timeoutSeconds: 30).Replace("\r", "");
+
+        [Fact]
+        public void Slider_SettingItsValueRunsItsChangedProcedure()
+        {
+            Assert.StartsWith("変化:3\n", Run(
+                "ウィンドウを窓として作る",
+                "スライダをスライダ1として作る",
+                "窓へスライダ1を貼る",
+                "スライダ1の値を3とする",
+                "窓を閉じる",
+                "スライダ1が変化した時の手順",
+                "  コンソールへ「変化:」&スライダ1の値を表示して改行する",
+                "終わり"));
+        }
+
+        [Fact]
+        public void Menu_TakesItemsMadeAsメニュー項目And境界線()
+        {
+            Assert.StartsWith("1,1\n", Run(
+                "ウィンドウを窓として作る",
+                "メニューをメニュー1として作る",
+                "窓へメニュー1を貼る",
+                "メニュー1へファイルというメニュー項目を追加する",
+                "ファイルへ線1という境界線を追加する",
+                "コンソールへメニュー1の子部品一覧の個数&「,」&ファイルの子部品一覧の個数を表示して改行する",
+                "窓を閉じる"));
+        }
+
+        [Fact]
+        public void TextArea_LineAndColumnAreCountedFromOne()
+        {
+            // 「一行目」 and its line break are 4 characters: the third column of line 2 is at 6.
+            Assert.StartsWith("2,二行目\n3,6\n", Run(
+                "ウィンドウを窓として作る",
+                "テキスト領域をテキスト1として作る",
+                "窓へテキスト1を貼る",
+                "テキスト1へ「一行目」を改行して挿入する",
+                "テキスト1へ「二行目」を改行して挿入する",
+                "テキスト1へ「三行目」を加える",
+                "テキスト1の行番号を2とする",
+                "コンソールへテキスト1の行番号&「,」&テキスト1の行内容を表示して改行する",
+                "テキスト1の桁を3とする",
+                "コンソールへテキスト1の桁&「,」&テキスト1の選択開始位置を表示して改行する",
+                "窓を閉じる"));
+        }
+
+        [Fact]
+        public void ListView_FewerHeadingsRemoveTheOthers()
+        {
+            Assert.StartsWith("{名前}\n", Run(
+                "ウィンドウを窓として作る",
+                "リストビューをビュー1として作る",
+                "窓へビュー1を貼る",
+                "ビュー1の見出し一覧を{「一」,「二」,「三」,「四」}とする",
+                "ビュー1の見出し一覧を{「名前」}とする",
+                "コンソールへビュー1の見出し一覧を表示して改行する",
+                "窓を閉じる"));
+        }
+    }
+}
