@@ -754,7 +754,7 @@ namespace Landero.WinControl
 			if(Host != null){
 				var winService = Host.GetSerivce<FormManageService>();
 				winService.fWindows.Remove(this);
-				if(winService.fWindows.Count == 0){
+				if(winService.fWindows.Count == 0 && !Modal){
 					EngineService gs = Host.GetSerivce<EngineService>();
 					if(gs != null){
 						gs.Stop();

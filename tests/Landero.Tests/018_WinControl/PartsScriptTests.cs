@@ -53,6 +53,22 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void Window_ClosingAWindowShownAsADialogGoesOnWithTheScript()
+        {
+            Assert.StartsWith("戻った\n", Run(
+                "ウィンドウを窓として作る",
+                "タイマーをT1として作る",
+                "T1の間隔を100とする",
+                "T1を開始する",
+                "窓をダイアログで表示する",
+                "コンソールへ「戻った」を表示して改行する",
+                "T1が時間になった時の手順",
+                "  T1を止める",
+                "  窓を閉じる",
+                "終わり"));
+        }
+
+        [Fact]
         public void ListView_FewerHeadingsRemoveTheOthers()
         {
             Assert.StartsWith("{名前}\n", Run(
