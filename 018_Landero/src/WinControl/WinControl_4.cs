@@ -17,6 +17,11 @@ namespace Landero.WinControl
 	[説明("一覧から一つの項目を選択することができる部品です。上下のボタンをクリックして項目を変えることができます。")]
 	public class アップダウンリスト : DomainUpDown,ILanderoClass
 	{
+		public アップダウンリスト()
+		{
+			SelectedItemChanged += RaiseChanged;
+		}
+
 		/// <summary>
 		/// 項目を加えます
 		/// </summary>
@@ -96,8 +101,9 @@ namespace Landero.WinControl
 		[自分を]
 		public void 戻る()
 		{
-			// Steps back one item. With 巻き戻し off, nothing moves once the first item is reached.
-			DownButton();
+			// Steps back one item (UpButton shows the previous one). With 巻き戻し off, nothing moves
+			// once the first item is reached.
+			UpButton();
 		}
 		
 		/// <summary>
@@ -107,7 +113,7 @@ namespace Landero.WinControl
 		[自分を]
 		public void 進む()
 		{
-			UpButton();
+			DownButton();
 		}
 		
 		/// <summary>
@@ -269,13 +275,13 @@ namespace Landero.WinControl
 		/// Script handlers run before the base class handling, and they always receive this control
 		/// as the sender rather than source.
 		/// </summary>
-		protected override void OnChanged(object source, EventArgs e)
+		// Mono's DomainUpDown raises SelectedItemChanged without calling OnChanged, so 変更された follows the event.
+		void RaiseChanged(object source, EventArgs e)
 		{
 			if(m_変更された != null) 
 			{
 				m_変更された(this,e);
 			}
-			base.OnChanged (source, e);
 		}
 
 	}

@@ -22,6 +22,26 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void UpDownList_GoesForwardToTheNextItemAndBackAndRunsItsChangedProcedure()
+        {
+            Assert.StartsWith("変更\n二\n変更\n三\n変更\n二\n", Run(
+                "ウィンドウを窓として作る",
+                "アップダウンリストをアップ1として作る",
+                "窓へアップ1を貼る",
+                "アップ1の一覧を{「一」,「二」,「三」}とする",
+                "アップ1の番号を1とする",
+                "コンソールへアップ1の内容を表示して改行する",
+                "アップ1を進む",
+                "コンソールへアップ1の内容を表示して改行する",
+                "アップ1を戻る",
+                "コンソールへアップ1の内容を表示して改行する",
+                "窓を閉じる",
+                "アップ1が変更された時の手順",
+                "  コンソールへ「変更」を表示して改行する",
+                "終わり"));
+        }
+
+        [Fact]
         public void Menu_TakesItemsMadeAsメニュー項目And境界線()
         {
             Assert.StartsWith("1,1\n", Run(
