@@ -108,14 +108,13 @@ namespace Landero.WinControl
 		{
 			get
 			{
-				// SubItems[0] is the item's own text, so the first slot of the array is taken from
-				// Text.
+				// SubItems[0] is the item's own text (内容), so the details start at SubItems[1], as in
+				// the setter.
 				ListViewSubItemCollection subItems = SubItems;
-				string[] texts = new string[subItems.Count];
-				texts[0] = Text;
-				for (int i1 = 1; i1 < texts.Length; i1++)
+				string[] texts = new string[subItems.Count - 1];
+				for (int i1 = 1; i1 < subItems.Count; i1++)
 				{
-					texts[i1] = subItems[i1].Text;
+					texts[i1 - 1] = subItems[i1].Text;
 				}
 				return texts;
 			}

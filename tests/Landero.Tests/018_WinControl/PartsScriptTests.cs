@@ -100,5 +100,21 @@ namespace Landero.Tests.WinControl
                 "コンソールへビュー1の見出し一覧を表示して改行する",
                 "窓を閉じる"));
         }
+
+        [Fact]
+        public void ListViewItem_詳細IsTheColumnsAfterItsText()
+        {
+            // 詳細内容 is every column; 詳細 reads back what is set to it.
+            Assert.StartsWith("{20,東京}\n{30,大阪}\n{山田,30,大阪}\n", Run(
+                "ウィンドウを窓として作る",
+                "リストビューをビュー1として作る",
+                "窓へビュー1を貼る",
+                "項目は、ビュー1へ{「山田」,「20」,「東京」}を加えたもの",
+                "コンソールへ項目の詳細を表示して改行する",
+                "項目の詳細を{「30」,「大阪」}とする",
+                "コンソールへ項目の詳細を表示して改行する",
+                "コンソールへ項目の詳細内容を表示して改行する",
+                "窓を閉じる"));
+        }
     }
 }
