@@ -57,8 +57,8 @@ namespace Landero.WinControl
 		[Category("Appearance")]
 		public Color リンク色
 		{
-			get{return ActiveLinkColor;}
-			set{ActiveLinkColor = value;}
+			get{return LinkColor;}
+			set{LinkColor = value;}
 		}
 
 		/// <summary>

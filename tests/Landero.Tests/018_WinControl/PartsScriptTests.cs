@@ -102,6 +102,43 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void LinkLabel_リンク色IsTheColourItsLinkIsDrawnIn()
+        {
+            // An X server of its own: the window at 0,0 is the only one on its screen.
+            using (var desktop = new Desktop(string.Join("\n",
+                "ウィンドウを窓として作る",
+                "窓の位置を{0,0}とする",
+                "リンクラベルをリンク1として作る",
+                "リンク1の内容を「ABCDEF」とする",
+                "リンク1のフォントサイズを20とする",
+                "リンク1のリンク色を「赤」とする",
+                "窓へリンク1を貼る",
+                "リンク1の大きさを{190,60}とする",
+                "窓を表示する",
+                "タイマーをT1として作る",
+                "T1の間隔を500とする",
+                "T1を開始する",
+                "T1が時間になった時の手順",
+                "  T1を止める",
+                "  絵は、スクリーンショットとして{0,0,200,100}を取り込んだもの",
+                "  絵を「リンク.png」へ保存する",
+                "  窓を閉じる",
+                "終わり") + "\n"))
+            {
+                desktop.Finish();
+                bool red = false;
+                using (var picture = new System.Drawing.Bitmap(System.IO.Path.Combine(desktop.Folder, "リンク.png")))
+                    for (int x = 0; x < picture.Width; x++)
+                        for (int y = 0; y < picture.Height; y++)
+                        {
+                            var c = picture.GetPixel(x, y);
+                            red |= c.R > 200 && c.G < 60 && c.B < 60;
+                        }
+                Assert.True(red);
+            }
+        }
+
+        [Fact]
         public void ListViewItem_詳細IsTheColumnsAfterItsText()
         {
             // 詳細内容 is every column; 詳細 reads back what is set to it.
