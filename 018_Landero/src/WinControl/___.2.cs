@@ -363,11 +363,11 @@ public class ツリー : TreeView, ILanderoClass, IObjectContainer,IObjectCollec
         {
             get
             {
-                return HideSelection;
+                return !HideSelection;
             }
             set
             {
-                HideSelection = value;
+                HideSelection = !value;
             }
         }
         [Landero.説明("項目にマウスカーソルが置かれたときに強調するかどうか")]

@@ -139,6 +139,19 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void Tree_選択表示IsOffAsForAListViewWhileTheSelectionHidesWithoutTheFocus()
+        {
+            Assert.StartsWith("×,×\n", Run(
+                "ウィンドウを窓として作る",
+                "ツリーをツリー1として作る",
+                "窓へツリー1を貼る",
+                "リストビューをビュー1として作る",
+                "窓へビュー1を貼る",
+                "コンソールへツリー1の選択表示&「,」&ビュー1の選択表示を表示して改行する",
+                "窓を閉じる"));
+        }
+
+        [Fact]
         public void ListViewItem_詳細IsTheColumnsAfterItsText()
         {
             // 詳細内容 is every column; 詳細 reads back what is set to it.
