@@ -187,6 +187,18 @@ namespace Landero.Tests.PGraphics
         }
 
         [Fact]
+        public void Turtle_横IsItsHorizontalPositionAnd縦ItsVerticalOne()
+        {
+            string output = Run(
+                "ウィンドウを窓として作る\nキャンバスをキャンバス1として作る\n窓へキャンバス1を貼る\n" +
+                "カメをカメ1として作る\nカメ1をキャンバス1へ表示する\nカメ1の位置を{20,80}とする\n" +
+                "コンソールへカメ1の横&「,」&カメ1の縦を表示して改行する\n" +
+                "カメ1の横を30とする\nカメ1の縦を40とする\nコンソールへカメ1の位置を表示して改行する\n窓を閉じる\n");
+
+            Assert.StartsWith("20,80" + Environment.NewLine + "{30,40}" + Environment.NewLine, output);
+        }
+
+        [Fact]
         public void Turtle_FloodFillFillsTheSquareAndStopsAtItsSides()
         {
             string output = Run(Square + "カメ1の位置を{50,50}とする\nカメ1の色を「赤」とする\nカメ1へ塗る\n" +

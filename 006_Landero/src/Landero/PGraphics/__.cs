@@ -466,12 +466,12 @@ namespace Landero.PGraphics
 		{
 			get
 			{
-				// 縦 reads X and 横 reads Y, and each setter keeps the other axis.
-				return this.GetPosition().X;
+				// 縦 is the vertical position (Y) and 横 the horizontal one (X); each setter keeps the other axis.
+				return this.GetPosition().Y;
 			}
 			set
 			{
-				UpdatePosition(new Point(value,this.GetPosition().Y));
+				UpdatePosition(new Point(this.GetPosition().X,value));
 			}
 		}
 
@@ -480,11 +480,11 @@ namespace Landero.PGraphics
 		{
 			get
 			{
-				return this.GetPosition().Y;
+				return this.GetPosition().X;
 			}
 			set
 			{
-				UpdatePosition(new Point(this.GetPosition().X,value));
+				UpdatePosition(new Point(value,this.GetPosition().Y));
 			}
 		}
 
