@@ -186,9 +186,9 @@ namespace Landero.WinControl
 		{
 			get
 			{
-				// Index is zero-based, unlike the 1-based numbers in the event info classes. It is
-				// -1 while the item is in no list.
-				return Index;
+				// Index is zero-based; the number is 1-based like リストビュー's 選択番号 and 挟む. It is
+				// 0 while the item is in no list.
+				return Index + 1;
 			}
 		}
 

@@ -152,10 +152,10 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
-        public void ListViewItem_詳細IsTheColumnsAfterItsText()
+        public void ListViewItem_詳細IsTheColumnsAfterItsTextAnd番号CountsFromOne()
         {
-            // 詳細内容 is every column; 詳細 reads back what is set to it.
-            Assert.StartsWith("{20,東京}\n{30,大阪}\n{山田,30,大阪}\n", Run(
+            // 詳細内容 is every column; 詳細 reads back what is set to it. 番号 is 1-based, as 選択番号.
+            Assert.StartsWith("{20,東京}\n{30,大阪}\n{山田,30,大阪}\n1\n", Run(
                 "ウィンドウを窓として作る",
                 "リストビューをビュー1として作る",
                 "窓へビュー1を貼る",
@@ -164,6 +164,7 @@ namespace Landero.Tests.WinControl
                 "項目の詳細を{「30」,「大阪」}とする",
                 "コンソールへ項目の詳細を表示して改行する",
                 "コンソールへ項目の詳細内容を表示して改行する",
+                "コンソールへ項目の番号を表示して改行する",
                 "窓を閉じる"));
         }
     }
