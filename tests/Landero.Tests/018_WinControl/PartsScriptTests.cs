@@ -1,0 +1,171 @@
+using Xunit;
+
+namespace Landero.Tests.WinControl
+{
+    /// <summary>The values and events of window parts a script makes, run by the Launcher (the test run's X server shows the window).</summary>
+    public class PartsScriptTests
+    {
+        static string Run(params string[] lines) => LauncherProcess.Run(string.Join("\n", lines) + "\n", timeoutSeconds: 30).Replace("\r", "");
+
+        [Fact]
+        public void Slider_SettingItsValueRunsItsChangedProcedure()
+        {
+            Assert.StartsWith("変化:3\n", Run(
+                "ウィンドウを窓として作る",
+                "スライダをスライダ1として作る",
+                "窓へスライダ1を貼る",
+                "スライダ1の値を3とする",
+                "窓を閉じる",
+                "スライダ1が変化した時の手順",
+                "  コンソールへ「変化:」&スライダ1の値を表示して改行する",
+                "終わり"));
+        }
+
+        [Fact]
+        public void UpDownList_GoesForwardToTheNextItemAndBackAndRunsItsChangedProcedure()
+        {
+            Assert.StartsWith("変更\n二\n変更\n三\n変更\n二\n", Run(
+                "ウィンドウを窓として作る",
+                "アップダウンリストをアップ1として作る",
+                "窓へアップ1を貼る",
+                "アップ1の一覧を{「一」,「二」,「三」}とする",
+                "アップ1の番号を1とする",
+                "コンソールへアップ1の内容を表示して改行する",
+                "アップ1を進む",
+                "コンソールへアップ1の内容を表示して改行する",
+                "アップ1を戻る",
+                "コンソールへアップ1の内容を表示して改行する",
+                "窓を閉じる",
+                "アップ1が変更された時の手順",
+                "  コンソールへ「変更」を表示して改行する",
+                "終わり"));
+        }
+
+        [Fact]
+        public void Menu_TakesItemsMadeAsメニュー項目And境界線()
+        {
+            Assert.StartsWith("1,1\n", Run(
+                "ウィンドウを窓として作る",
+                "メニューをメニュー1として作る",
+                "窓へメニュー1を貼る",
+                "メニュー1へファイルというメニュー項目を追加する",
+                "ファイルへ線1という境界線を追加する",
+                "コンソールへメニュー1の子部品一覧の個数&「,」&ファイルの子部品一覧の個数を表示して改行する",
+                "窓を閉じる"));
+        }
+
+        [Fact]
+        public void TextArea_LineAndColumnAreCountedFromOne()
+        {
+            // 「一行目」 and its line break are 4 characters: the third column of line 2 is at 6.
+            Assert.StartsWith("2,二行目\n3,6\n", Run(
+                "ウィンドウを窓として作る",
+                "テキスト領域をテキスト1として作る",
+                "窓へテキスト1を貼る",
+                "テキスト1へ「一行目」を改行して挿入する",
+                "テキスト1へ「二行目」を改行して挿入する",
+                "テキスト1へ「三行目」を加える",
+                "テキスト1の行番号を2とする",
+                "コンソールへテキスト1の行番号&「,」&テキスト1の行内容を表示して改行する",
+                "テキスト1の桁を3とする",
+                "コンソールへテキスト1の桁&「,」&テキスト1の選択開始位置を表示して改行する",
+                "窓を閉じる"));
+        }
+
+        [Fact]
+        public void Window_ClosingAWindowShownAsADialogGoesOnWithTheScript()
+        {
+            Assert.StartsWith("戻った\n", Run(
+                "ウィンドウを窓として作る",
+                "タイマーをT1として作る",
+                "T1の間隔を100とする",
+                "T1を開始する",
+                "窓をダイアログで表示する",
+                "コンソールへ「戻った」を表示して改行する",
+                "T1が時間になった時の手順",
+                "  T1を止める",
+                "  窓を閉じる",
+                "終わり"));
+        }
+
+        [Fact]
+        public void ListView_FewerHeadingsRemoveTheOthers()
+        {
+            Assert.StartsWith("{名前}\n", Run(
+                "ウィンドウを窓として作る",
+                "リストビューをビュー1として作る",
+                "窓へビュー1を貼る",
+                "ビュー1の見出し一覧を{「一」,「二」,「三」,「四」}とする",
+                "ビュー1の見出し一覧を{「名前」}とする",
+                "コンソールへビュー1の見出し一覧を表示して改行する",
+                "窓を閉じる"));
+        }
+
+        [Fact]
+        public void LinkLabel_リンク色IsTheColourItsLinkIsDrawnIn()
+        {
+            // An X server of its own: the window at 0,0 is the only one on its screen.
+            using (var desktop = new Desktop(string.Join("\n",
+                "ウィンドウを窓として作る",
+                "窓の位置を{0,0}とする",
+                "リンクラベルをリンク1として作る",
+                "リンク1の内容を「ABCDEF」とする",
+                "リンク1のフォントサイズを20とする",
+                "リンク1のリンク色を「赤」とする",
+                "窓へリンク1を貼る",
+                "リンク1の大きさを{190,60}とする",
+                "窓を表示する",
+                "タイマーをT1として作る",
+                "T1の間隔を500とする",
+                "T1を開始する",
+                "T1が時間になった時の手順",
+                "  T1を止める",
+                "  絵は、スクリーンショットとして{0,0,200,100}を取り込んだもの",
+                "  絵を「リンク.png」へ保存する",
+                "  窓を閉じる",
+                "終わり") + "\n"))
+            {
+                desktop.Finish();
+                bool red = false;
+                using (var picture = new System.Drawing.Bitmap(System.IO.Path.Combine(desktop.Folder, "リンク.png")))
+                    for (int x = 0; x < picture.Width; x++)
+                        for (int y = 0; y < picture.Height; y++)
+                        {
+                            var c = picture.GetPixel(x, y);
+                            red |= c.R > 200 && c.G < 60 && c.B < 60;
+                        }
+                Assert.True(red);
+            }
+        }
+
+        [Fact]
+        public void Tree_選択表示IsOffAsForAListViewWhileTheSelectionHidesWithoutTheFocus()
+        {
+            Assert.StartsWith("×,×\n", Run(
+                "ウィンドウを窓として作る",
+                "ツリーをツリー1として作る",
+                "窓へツリー1を貼る",
+                "リストビューをビュー1として作る",
+                "窓へビュー1を貼る",
+                "コンソールへツリー1の選択表示&「,」&ビュー1の選択表示を表示して改行する",
+                "窓を閉じる"));
+        }
+
+        [Fact]
+        public void ListViewItem_詳細IsTheColumnsAfterItsTextAnd番号CountsFromOne()
+        {
+            // 詳細内容 is every column; 詳細 reads back what is set to it. 番号 is 1-based, as 選択番号.
+            Assert.StartsWith("{20,東京}\n{30,大阪}\n{山田,30,大阪}\n1\n", Run(
+                "ウィンドウを窓として作る",
+                "リストビューをビュー1として作る",
+                "窓へビュー1を貼る",
+                "項目は、ビュー1へ{「山田」,「20」,「東京」}を加えたもの",
+                "コンソールへ項目の詳細を表示して改行する",
+                "項目の詳細を{「30」,「大阪」}とする",
+                "コンソールへ項目の詳細を表示して改行する",
+                "コンソールへ項目の詳細内容を表示して改行する",
+                "コンソールへ項目の番号を表示して改行する",
+                "窓を閉じる"));
+        }
+    }
+}
