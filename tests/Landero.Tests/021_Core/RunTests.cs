@@ -65,6 +65,21 @@ namespace Landero.Tests.Core
             Assert.DoesNotContain("続き", output);
         }
 
+        [Fact]
+        public void Run_ArrayElementsAreSetSwappedAndWrittenInALiteral()
+        {
+            // T(1)を4とする parses without error 496; T：1と2を交換する swaps in place (was #117) and
+            // 交換したもの gives a swapped copy; a word before a comma in {…} ends there (was one element "A,B").
+            var parseErrors = new List<BreakPoint>();
+            CoreScripts.Parse("array_elements.rdr", parseErrors);
+            var errors = new List<KeyValuePair<string, BreakPoint>>();
+            string output = CoreScripts.Run("array_elements.rdr", out ScriptEngine engine, errors);
+
+            Assert.Empty(parseErrors);
+            Assert.Empty(errors);
+            Assert.Equal(new[] { "{2,4,3}", "{3,4,2}", "{2,4,3}", "乙", "12.5", "3" }, CoreScripts.Lines(output));
+        }
+
         [Theory]
         [InlineData("notarray_index.rdr")]
         [InlineData("notarray_swap.rdr")]

@@ -215,7 +215,7 @@ namespace Landero.Model
         }
         public bool UseReturnValue
         {
-            get { return true; }
+            get { return Prototype.UseReturnValue; }
         }
         public override string ToString()
         {

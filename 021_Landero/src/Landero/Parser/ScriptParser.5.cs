@@ -776,7 +776,7 @@ namespace Landero.Parser
             if (flag && p.IsPhraseType(PhraseTypes.コロン字句))
             {
                 phrases.Push(phrase);
-                return this.ParseReceiverPhrase(p, phrases, out phrase, c, statements);
+                return this.ParseReceiverPhrase(p, phrases, out phrase, c, statements, d);
             }
             // Before とする or にする, stacked phrases are left for the assignment-style parse, so none
             // is popped into phrase.

@@ -241,8 +241,9 @@ namespace Landero.Parser
         /// <param name="phrase">解析結果の式句が格納されます。</param>
         /// <param name="useFollower">後続補語処理を行うか。</param>
         /// <param name="parentContext">親の解析コンテキスト。</param>
+        /// <param name="asStatement">呼び出しが文として書かれ、文の終わりで終わるなら、その値は使われない。</param>
         /// <returns>読み取り成功なら真、違うなら偽。</returns>
-        private bool ParseReceiverPhrase(ParseCursor scanner, PhraseStack phrases, out IPhrase phrase, bool useFollower, IVariableStore parentContext)
+        private bool ParseReceiverPhrase(ParseCursor scanner, PhraseStack phrases, out IPhrase phrase, bool useFollower, IVariableStore parentContext, bool asStatement)
         {
             var fragments = this.NewPhraseCollection();
             var first = this.TakeNonWhitespacePhrase(phrases, fragments);
@@ -270,7 +271,7 @@ namespace Landero.Parser
             IPhrase pr;
             // Any phrase left on the local stack means the verb phrase did not consume everything
             // after the colon, so the whole receiver call is reported as one parse error.
-            if (!this.ParseVerbPhrase(scanner, ph, out pr, parentContext, useFollower, false, false)
+            if (!this.ParseVerbPhrase(scanner, ph, out pr, parentContext, useFollower, asStatement, false)
                 || ph.Count != 0)
             {
                 fragments.AddRange(ph.ToPhraseArray());

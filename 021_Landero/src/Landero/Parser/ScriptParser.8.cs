@@ -673,7 +673,7 @@ namespace Landero.Parser
 
     private static bool IsWordBoundary(ParseCursor cursor, ParamKind kind)
     {
-      if (cursor.IsToken<一文字記号字句>() || cursor.IsToken<IOperator>() || cursor.IsWhiteSpace())
+      if (cursor.IsToken<一文字記号字句>() || cursor.IsToken<IOperator>() || cursor.IsPhraseType(PhraseTypes.カンマ字句) || cursor.IsWhiteSpace())
         return true;
       if (kind != ParamKind.Body && cursor.IsToken<条件末尾字句>())
         return true;

@@ -821,7 +821,7 @@ namespace Landero.Parser
 					{
 						elementStack.Push(cp);
 					}
-					this.ParseReceiverPhrase(sorc, elementStack, out IPhrase ic, false, bps);
+					this.ParseReceiverPhrase(sorc, elementStack, out IPhrase ic, false, bps, true);
 					st = ic;
 				}
 				else if (!this.ParseEventAssignment(sorc, cp, bps, out st))

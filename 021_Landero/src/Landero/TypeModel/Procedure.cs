@@ -238,15 +238,18 @@ namespace Landero.TypeModel
 					if (c is IOrdinalComplement && prototype.TryGetPhrase(c, out IPhrase ordinal) && ordinal is 序数詞句 && (c as IOrdinalComplement).Match(ordinal as 序数詞句))
 						info.HasOrdinal = true;
 
+					// A receiver given before the call (「T：…」) fills the self complement but is no
+					// complement the call wrote, so it is not counted against the call's complements.
+					bool written = !(c is ISelfComplement) || sentence == null || sentence.Contains(c);
 					if (subresult == MatchLevels.Matched)
 					{
-						matchCount++;
+						if (written) matchCount++;
 						if (c is ISelfComplement)
 							info.IsExcluded = true;
 					}
 					else if (subresult == MatchLevels.Perfect)
 					{
-						matchCount++;
+						if (written) matchCount++;
 						if (c is ISelfComplement)
 							info.IsExcluded = true;
 						info.Weight++;
