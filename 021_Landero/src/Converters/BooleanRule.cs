@@ -21,7 +21,7 @@ namespace Converters
         /// コンストラクタ
         /// </summary>
         private BooleanRule()
-            : base(キイワード.PronounWords)
+            : base(Landero.Words.真偽値)
         {
         }
 

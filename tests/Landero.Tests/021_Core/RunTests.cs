@@ -80,6 +80,18 @@ namespace Landero.Tests.Core
             Assert.Equal(new[] { "{2,4,3}", "{3,4,2}", "{2,4,3}", "乙", "12.5", "3" }, CoreScripts.Lines(output));
         }
 
+        [Fact]
+        public void Run_TruthWordsAreTruthValues()
+        {
+            // 真/偽/オン/〇 are read by the truth-value token (they were unknown words, texts: もしCが偽なら gave #901);
+            // a name holding one (写真) stays a name.
+            var errors = new List<KeyValuePair<string, BreakPoint>>();
+            string output = CoreScripts.Run("truth_values.rdr", out ScriptEngine engine, errors);
+
+            Assert.Empty(errors);
+            Assert.Equal(new[] { "一致しない", "オン", "{○,×,○}", "2" }, CoreScripts.Lines(output));
+        }
+
         [Theory]
         [InlineData("notarray_index.rdr")]
         [InlineData("notarray_swap.rdr")]
