@@ -29,6 +29,9 @@ namespace CodeGen
 		{
 			this.m_currentFile = li;
 			li.Treat(this, null);
+			// The file's main code is not among its constructs' procedures (「ウィンドウを窓として作る」 needs WinControl).
+			if (li.Global.EntryCode != null)
+				((Procedure)li.Global.EntryCode).Treat(this, null);
 		}
 
 		public override bool Walk(IRefactorableElement refactorableElement, IPhrase element)

@@ -44,6 +44,9 @@ namespace Landero.Tests.Compiler
             "    数を数+0とする\n" +
             "  もし終わり\n" +
             "繰り返し終わり\n" +
+            "もし数>25なら\n" +
+            "  コンソールへ「大」を表示して改行する\n" +
+            "もし終わり\n" +
             "｛1,2｝をそれぞれ繰り返す\n" +
             "  合計を合計+それとする\n" +
             "繰り返し終わり\n" +
@@ -92,7 +95,7 @@ namespace Landero.Tests.Compiler
             "終わり\n";
 
         /// <summary>What the script prints when the Launcher runs it (the Launcher may add X warnings on stderr after it).</summary>
-        const string Printed = "二十五\n26,26,53\nミケがにゃあ\nミケがにゃあ\nミケがにゃあ\nミケが魚を食べた\n1\n捕捉\nabc\n1\n6\nabxdef\n首輪\n";
+        const string Printed = "二十五\n大\n26,26,53\nミケがにゃあ\nミケがにゃあ\nミケがにゃあ\nミケが魚を食べた\n1\n捕捉\nabc\n1\n6\nabxdef\n首輪\n";
 
         /// <summary>
         /// A 種類 inheriting ウィンドウ: the window's own 内容 read in its procedure and from the main code, a field its procedure makes,
@@ -115,7 +118,7 @@ namespace Landero.Tests.Compiler
             "終わり\n";
 
         /// <summary>
-        /// A 種類 object handed to a procedure: its two fields read, its procedures called without and with a value; the text 「」.
+        /// A 種類 object handed to a procedure: its two fields read, its procedures called without and with a value; the text 「」; ＋ on values of no known type joins texts.
         /// </summary>
         const string HandedScript =
             "棚は本棚\n" +
@@ -123,6 +126,10 @@ namespace Landero.Tests.Compiler
             "棚の冊数を3とする\n" +
             "棚を見せる\n" +
             "コンソールへ「<」&「」&「>」を表示して改行する\n" +
+            "コンソールへ(「あ」と「い」を連ねたもの)を表示して改行する\n" +
+            "【A】と【B】を連ねる手順\n" +
+            "  A+Bを返す\n" +
+            "終わり\n" +
             "【物】を見せる手順\n" +
             "  コンソールへ物の題&「,」&物の冊数を表示して改行する\n" +
             "  物:報告する\n" +
@@ -138,6 +145,27 @@ namespace Landero.Tests.Compiler
             "    コンソールへ冊数+数を表示して改行する\n" +
             "  終わり\n" +
             "終わり\n";
+
+        /// <summary>
+        /// Window controls made in the main code (the programs carry WinControl without 「window」): properties read by name,
+        /// held in a variable and joined, print as the Launcher prints them; the window a button is on (親) is read through.
+        /// </summary>
+        [Theory]
+        [InlineData(".exe")]
+        [InlineData("_full.exe")]
+        public void CompiledControls_PrintWhatTheLauncherPrints(string made)
+        {
+            string script = Compile("controls",
+                "ウィンドウを窓として作る\n" +
+                "ボタンをボタン1として作る\n" +
+                "窓へボタン1を貼る\n" +
+                "大きさは、ボタン1の大きさ\n" +
+                "コンソールへ大きさ&「,」&窓の大きさを表示して改行する\n" +
+                "コンソールへボタン1の親の内容を表示して改行する\n" +
+                "窓を閉じる\n", out _);
+            Assert.StartsWith("{75,23},{300,300}\nウィンドウ\n", LauncherProcess.RunFile(script));
+            Assert.StartsWith("{75,23},{300,300}\nウィンドウ\n", LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made));
+        }
 
         /// <summary>Writes the script into a new folder and compiles it; gives the script's path and what the compiler printed.</summary>
         internal static string Compile(string name, string text, out string printed)
@@ -159,7 +187,7 @@ namespace Landero.Tests.Compiler
         [InlineData("handed", "_full.exe")]
         public void CompiledProgram_PrintsWhatTheLauncherPrints(string name, string made)
         {
-            string printed = name == "calc" ? Printed : name == "window" ? "ウィンドウ\n窓\n題\n{300,300}\n" : "本,3\n本が3冊\n5\n<>\n";
+            string printed = name == "calc" ? Printed : name == "window" ? "ウィンドウ\n窓\n題\n{300,300}\n" : "本,3\n本が3冊\n5\n<>\nあい\n";
             string script = Compile(name, name == "calc" ? Script : name == "window" ? WindowScript : HandedScript, out _);
             Assert.StartsWith(printed, LauncherProcess.RunFile(script));
             Assert.StartsWith(printed, LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made));

@@ -455,6 +455,9 @@ namespace Landero.Compiler
 					il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
 				return;
 			}
+			// A driver type (ウィンドウ部品 for every Control) stands for the object it drives (ボタン1の親, a Form); EmitDriver finds the driver where a member is used.
+			if (typeof(IExtraTypeInfo).IsAssignableFrom(to) && from != WKTypes.Object)
+				return;
 			if (to.IsPrimitive && from.IsPrimitive)
 			{
 				if (to == WKTypes.Int || to == WKTypes.Boolean) il.Emit(OpCodes.Conv_I4);
@@ -478,7 +481,7 @@ namespace Landero.Compiler
 			{
 				il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("ToString", new Type[] { typeof(object) }));
 			}
-			else if (WKTypes.ILanderoClass.IsAssignableFrom(to) && !to.IsValueType)
+			else if (WKTypes.ILanderoClass.IsAssignableFrom(to))
 			{
 				il.Emit(OpCodes.Call, GetGenericConverter("CastTo").MakeGenericMethod(to));
 			}

@@ -269,6 +269,12 @@ namespace Landero.Compiler
 			{
 				return ((数値字句)phrase).GetType().GetGenericArguments()[0];
 			}
+			// ＋ on values not known to be numbers is decided at run time (EmitBinaryExpression): a number or a text.
+			var binary = phrase as 二項演算式;
+			if (binary != null && binary.OperatorPhrase is 加算演算子字句 && !(binary.LeftPhrase.GetPType() is PType left && left.IsNumberType && binary.RightPhrase.GetPType() is PType right && right.IsNumberType))
+			{
+				return WKTypes.ILanderoValue;
+			}
 			if (phrase is 真偽値字句 || phrase is 否定条件句 || phrase is Landero.Model.日本語条件句 || phrase is 複文条件句)
 			{
 				return WKTypes.Boolean;

@@ -221,6 +221,8 @@ namespace Landero.Compiler
 			TryEmitExpression(il, pr.ReceiverPhrase, env);
 			il.Emit(OpCodes.Ldstr, pr.MemberPhrase.ActualText);
 			ILUtils.EmitCall(il, getMemberValue);
+			// The binder gives the raw .NET value (a Size); the interpreter reads it as a script value ({75,23}).
+			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
 			return true;
 		}
 		#endregion
