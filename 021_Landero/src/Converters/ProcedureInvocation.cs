@@ -979,8 +979,7 @@ namespace Converters
 				{
 					POrdinalReceiver ord = value as POrdinalReceiver;
 					if( complement is SelfOrdinalComplement ) value = ord.Receiver;
-					else if(ord.Receiver is IOrdinalObject) value = PConverter.ToPValue(ord.GetElement());
-					else value = null;
+					else value = PConverter.ToPValue(ord.GetElement());
 				}
 				if( value == null ) return null;
 				return value.LanderoType;

@@ -43,6 +43,23 @@ namespace Landero.Parser
                     UnknownTokenRule.Instance.Accepts(p);
                     p.CurrentToken().Range = range;
                 }
+                // A property name may start with a verb (「手紙の送信日」, 「項目の作成日」): the longest name a referenced type
+                // gives a property, read from the verb on, is the member.
+                else if (PType.IsVariant(t.GetPType()) && p.IsToken<動詞字句>())
+                {
+                    var name = r.CurrentFile().References.SelectMany(n => n.Types.Values).SelectMany(type => type.Properties.Values).Select(property => property.Name)
+                        .Where(n => n.Length > p.CurrentToken().Text.Length && string.CompareOrdinal(p.Source, p.Position(), n, 0, n.Length) == 0).OrderByDescending(n => n.Length).FirstOrDefault();
+                    if (name != null)
+                    {
+                        p.SetUnknownLength(name.Length);
+                        UnknownTokenRule.Instance.Accepts(p);
+                        var member = p.CurrentToken();
+                        v.Add(member);
+                        u = new ObjectAccessPhrase(t, member, v.ToArray());
+                        p.TryAdvance();
+                        return true;
+                    }
+                }
 
 
                 // Snapshot taken before trying a noun procedure; ParseNounProcedure restores the
@@ -595,15 +612,16 @@ namespace Landero.Parser
             // A property comes first: the word is a noun procedure of 「Xの…」 only when X's type is
             // known and has no property of that name (「9の平方根」), or when a receiver the procedure
             // takes by a particle is pending (「文から「o」の個数」). 「Aの個数」, 「表の行数」, a .NET
-            // value's (a string[] made a 配列 at run time) and 「1からAの個数まで」 (1 is no receiver
-            // of 個数) stay member reads.
+            // value's (a string[] made a 配列 at run time), a property of a type derived from X's (「トレイの一覧」
+            // of a 受信メールボックス型) and 「1からAの個数まで」 (1 is no receiver of 個数) stay member reads.
             var receiver = r.Count > 0 ? r.Peek() as 実補語句 : null;
             var ownerType = t.GetPType();
             if (!(receiver != null && v2.Verb.HasParticle(receiver.Particle.Text)
                     && v2.Verb.Overloads.Any(m => m.Complements.Any(c => c is IReceiverComplement && !(c is IAttributiveComplement))
                         && (receiver.Expression.GetPType() == null || m.DeclaringType.IsAssignable(receiver.Expression.GetPType()))))
                 && (ownerType == null || PType.IsVariant(ownerType) || (ownerType.ManagedType != null && ownerType.ManagedType.IsArray)
-                    || ownerType.TryGetPropertyInfo(v2.Text, out IPPropertyInfo _)))
+                    || ownerType.TryGetPropertyInfo(v2.Text, out IPPropertyInfo _)
+                    || u.CurrentFile().References.Any(n => n.Types.Values.Any(type => ownerType.IsAssignable(type) && type.TryGetPropertyInfo(v2.Text, out IPPropertyInfo _)))))
             {
                 p.CopyStateFrom(q);
                 v = null;

@@ -26,6 +26,12 @@ namespace Landero.RuntimeModel
             {
                 return ((CoreLibrary.配列形)Receiver).GetPItem(index);
             }
+            // An object with a 番目 indexer (受信トレイ's 「トレイの2番目」) is read by it, as 「Xの2番目」 is.
+            ILanderoValue[] indexes = { PConverter.CreateValue(new 番目(index)) };
+            if (MeasureWord.StartsWith("番") && Receiver.LanderoType.TryGetIndexerInfo(TypeModel.PType.GetValueTypes(indexes), out TypeModel.IPIndexerInfo indexer))
+            {
+                return TypeModel.PType.GetIndexerValue(Receiver, indexer, indexes);
+            }
             return null;
         }
     }
