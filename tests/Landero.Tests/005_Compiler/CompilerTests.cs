@@ -257,14 +257,18 @@ namespace Landero.Tests.Compiler
                 "    自分を閉じる\n" +
                 "  終わり\n" +
                 "終わり\n", out _);
-            using (var desktop = new WinControl.Desktop("", Path.ChangeExtension(script, null) + "_full.exe"))
+            // script.exe, made without the window option, waits while its window is shown too.
+            foreach (string made in new[] { "_full.exe", ".exe" })
             {
-                desktop.WaitForWindow();
-                Assert.Contains("押して 120x30", desktop.Windows());
-                Assert.Contains(desktop.Windows(), w => w.StartsWith("前 "));
-                desktop.Click("押して");
+                using (var desktop = new WinControl.Desktop("", Path.ChangeExtension(script, null) + made))
+                {
+                    desktop.WaitForWindow();
+                    Assert.Contains("押して 120x30", desktop.Windows());
+                    Assert.Contains(desktop.Windows(), w => w.StartsWith("前 "));
+                    desktop.Click("押して");
 
-                Assert.Equal("後", desktop.Finish().Trim());
+                    Assert.Equal("後", desktop.Finish().Trim());
+                }
             }
         }
     }

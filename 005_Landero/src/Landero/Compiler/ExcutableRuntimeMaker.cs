@@ -56,7 +56,10 @@ namespace Landero.Compiler
 				// is found.
 				if (kind == CompileKind.Window || compiler.ContainsWinControl())
 				{
-					this.Parameter.MessageNotifierName = StringTable.CachedString10();
+					if (kind == CompileKind.Window)
+					{
+						this.Parameter.MessageNotifierName = StringTable.CachedString10();
+					}
 					this.Parameter.AppEnvironmentName = StringTable.CachedString11();
 				}
 				// The notifier's assembly goes with the program: WinControl's for windows, ConsoleDebugging's for the console.

@@ -417,7 +417,7 @@ namespace Landero.Compiler
 		{
 			foreach (PluginFile pf in pluginFiles)
 			{
-				if (pf.Key.StartsWith("System.Windows.Forms"))
+				if (pf.Key.StartsWith("Landero.WinControl,"))
 				{
 					return true;
 				}
