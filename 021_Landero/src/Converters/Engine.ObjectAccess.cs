@@ -115,11 +115,12 @@ namespace Converters
         }
 
         /// <summary>
-        /// Names the component's site, if it has one, before binding the variable and registering
-        /// the name on the current object.
+        /// Names the component's site, if it has one, and a control (its 名前), before binding the
+        /// variable and registering the name on the current object.
         /// </summary>
         internal void BindName(PVariableName name, IPObject target)
         {
+            Engine.GetSerivce<IAppEnvironment>().SetName(target.ManagedObject, name);
             if (target.ManagedObject is IComponent)
             {
                 IComponent component = (IComponent)target.ManagedObject;

@@ -20,7 +20,7 @@ namespace Landero
     /// 内容は変化する可能性があります。
     /// あと、そんなに効率よくないと思います・・・。
     /// </remarks>
-    public partial class RdrCallSite : IreHost, ICreator, IScope
+    public partial class RdrCallSite : IreHost, ICreator, IScope, IStaticPObjectService
     {
         ReferenceCollection references = new ReferenceCollection();
 
@@ -40,6 +40,8 @@ namespace Landero
             {
                 AddReference(ns);
             }
+            // The shared dialogs (基本ダイアログ's 色を選択 ...) are the program's shared objects.
+            AddService(typeof(IStaticPObjectService), this);
         }
 
         /// <summary>

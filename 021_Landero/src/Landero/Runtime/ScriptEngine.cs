@@ -17,7 +17,7 @@ namespace Landero
     /// Statements and phrases are run through the handler tables (RegisterStatement /
     /// RegisterPhrase), keyed by PhraseTypes.
     /// </summary>
-    public class ScriptEngine : IreHost, ICreator
+    public class ScriptEngine : IreHost, ICreator, IStaticPObjectService
     {
         public delegate bool RuntimeErrorHandler(string message, BreakPoint breakPoint, InspectorScope scope);
 
@@ -69,6 +69,19 @@ namespace Landero
             AddService(typeof(IPSecurityService), new EngineSecurityService(this));
             AddService(typeof(ICreatorService), new EngineCreatorService(this));
             AddService(typeof(IRdrResourceService), new Rules.ResourceServiceHost());
+            AddService(typeof(IStaticPObjectService), this);
+        }
+
+        /// <summary>The shared object of the type (the dialogs of 基本ダイアログ): the one the root holds, else one made now and kept.</summary>
+        public T GetStaticObject<T>() where T : ILanderoClass
+        {
+            PType type = PluginManager.ConvertType(typeof(T));
+            ILanderoValue value;
+            if (!RootScope.a.TryGetValue(type, out value) || value == null)
+            {
+                value = RootScope.a[type] = type.CreateInstance(this, true);
+            }
+            return (T)PType.GetManagedObject(value);
         }
 
         /// <summary>

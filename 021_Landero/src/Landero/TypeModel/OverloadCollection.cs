@@ -122,7 +122,16 @@ namespace Landero.TypeModel
 			var tied = result.ToArray();
 			result.RemoveAll(i => this[i] is 外部手順定義 && ((外部手順定義)this[i]).MethodInfo.IsAbstract
 				&& Array.Exists(tied, j => this[j] is 外部手順定義 && j != i && ((外部手順定義)this[j]).MethodInfo.GetBaseDefinition() == ((外部手順定義)this[i]).MethodInfo));
+			// A type's procedure gives way to a tied one of a type derived from it (ウィンドウ's 表示 and ウィンドウ部品's), and one a
+			// plug-in type takes from its [種類(typeof(テキストベース))] class to the type's own (書式付きテキスト's 保存 and テキストベース's).
+			result.RemoveAll(i => Array.Exists(tied, j => this[i].DeclaringType.IsSuperClassOf(this[j].DeclaringType)
+				|| ReferenceEquals(this[i].DeclaringType, this[j].DeclaringType) && IsTakenFromExtraType(this[i]) && !IsTakenFromExtraType(this[j])));
 			return result;
+		}
+
+		private static bool IsTakenFromExtraType(手順定義 procedure)
+		{
+			return procedure is 外部手順定義 && ((外部手順定義)procedure).MethodInfo.DeclaringType != procedure.DeclaringType.ManagedType;
 		}
 
 		/// <summary>

@@ -294,7 +294,8 @@ namespace Landero.TypeModel
 			// A script 種類 (its .NET type is ILanderoValue) is taken where the type it inherits is: its object hands over the base's.
 			if (ptype is Landero.Model.Construct) return IsAssignable(((PType)ptype).InheritType);
 			var managed = ptype.ManagedType;
-			return managed != null && correspondType.IsAssignableFrom(managed) && !(ptype is Landero.Model.Construct);
+			// A plug-in class over a .NET class (ボタン : Button) inherits the type of its .NET base (ウィンドウ部品) though its class does not.
+			return managed != null && correspondType.IsAssignableFrom(managed) && !(ptype is Landero.Model.Construct) || base.IsAssignable(ptype);
 		}
 
 		public override ILanderoValue CreateInstance(ICreator creator, bool asStatic, params ILanderoValue[] parameters)
