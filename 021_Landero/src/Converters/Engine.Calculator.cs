@@ -48,6 +48,14 @@ namespace Converters
                 return called;
             }
 
+            // A part of a plug-in container (a window's ボタン1) is found by its name, as the container looks it up.
+            if (PType.GetManagedObject(receiver) is IObjectCollection container && !(memberPhrase is カンマ列挙句)
+                && container.TryGeyValue(memberPhrase.ActualText, out ILanderoClass part))
+            {
+                value = PConverter.CreateValue(part);
+                return true;
+            }
+
             IPhrase[] indexPhrases;
             if (memberPhrase is カンマ列挙句)
             {

@@ -32,13 +32,16 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
-        public void APartMadeWithANameHasThatName()
+        public void APartMadeWithANameHasThatNameAndIsFoundByItInItsWindow()
         {
-            Assert.StartsWith("ボタン1\n", Run(
+            // 窓のボタン1 was #130: the window's own lookup by name (IObjectCollection.TryGeyValue) was never asked.
+            Assert.StartsWith("ボタン1\n押す\n", Run(
                 "ウィンドウを窓として作る",
                 "ボタンをボタン1として作る",
+                "ボタン1の内容を「押す」とする",
                 "窓へボタン1を貼る",
                 "コンソールへボタン1の名前を表示して改行する",
+                "コンソールへ窓のボタン1の内容を表示して改行する",
                 "窓を閉じる"));
         }
     }

@@ -81,6 +81,17 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void Run_AProcedureRedefinedByAnInheritingTypeIsTheOneCalledOnItsObjects()
+        {
+            // 犬's 説明する and the 動物 one it redefines tied (#117).
+            var errors = new List<KeyValuePair<string, BreakPoint>>();
+            string output = CoreScripts.Run("override.rdr", out ScriptEngine engine, errors);
+
+            Assert.Empty(errors);
+            Assert.Equal(new[] { "犬", "動物" }, CoreScripts.Lines(output));
+        }
+
+        [Fact]
         public void Run_TruthWordsAreTruthValues()
         {
             // 真/偽/オン/〇 are read by the truth-value token (they were unknown words, texts: もしCが偽なら gave #901);
