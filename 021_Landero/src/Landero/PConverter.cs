@@ -244,7 +244,7 @@ namespace Landero
 		}
 
 		/// <summary>
-		/// スクリプトで列挙値として扱う列挙型を取得します。PluginManager.EnumTable の関連付け、[列挙体] 属性の型、なければその型自身です。
+		/// スクリプトで列挙値として扱う列挙型を取得します。PluginManager.EnumTable の関連付け、なければその型自身です（[列挙体] の付いた型はそれ自身がスクリプトの列挙型です）。
 		/// </summary>
 		internal static Type GetEnumType(Type type)
 		{
@@ -252,11 +252,6 @@ namespace Landero
 			if (PluginManager.EnumTable.TryGetValue(type, out enumType))
 			{
 				return enumType;
-			}
-			列挙体Attribute attribute = PTypePlugin.GetAttribute<列挙体Attribute>(type);
-			if (attribute != null && attribute.EnumType != null)
-			{
-				return attribute.EnumType;
 			}
 			return type;
 		}

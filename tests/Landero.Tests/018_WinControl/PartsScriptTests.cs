@@ -55,6 +55,19 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void DrawnParts_AnEnumPropertyReadsBackAsTheWordThatSetIt()
+        {
+            Assert.StartsWith("矢印\n中央\n", Run(
+                "キャンバスをキャンバス1として作る",
+                "線1は、キャンバス1へ線を描いたもの",
+                "線1の始点形状を「矢印」とする",
+                "コンソールへ線1の始点形状を表示して改行する",
+                "文字1は、キャンバス1へ「あ」という文字を書いたもの",
+                "文字1の横配置を「中央」とする",
+                "コンソールへ文字1の横配置を表示して改行する"));
+        }
+
+        [Fact]
         public void TextArea_LineAndColumnAreCountedFromOne()
         {
             // 「一行目」 and its line break are 4 characters: the third column of line 2 is at 6.
