@@ -29,6 +29,13 @@ namespace Landero.Tests.Mail
 箱のパスワードを「{password}」とする
 ";
 
+        const string SmtpServer = @"
+鯖は送信サーバ
+鯖のサーバ名を「{host}」とする
+鯖のポート番号を{smtp}とする
+鯖の送信者名を「{address}」とする
+";
+
         static readonly byte[] Sample = MailServer.Sample("sample.eml");
 
         [Fact]
@@ -36,11 +43,7 @@ namespace Landero.Tests.Mail
         {
             var attachment = Encoding.UTF8.GetBytes("議事録の中身\r\n");
 
-            string output = MailServer.Run(@"
-鯖は送信サーバ
-鯖のサーバ名を「{host}」とする
-鯖のポート番号を{smtp}とする
-鯖の送信者名を「{address}」とする
+            string output = MailServer.Run(SmtpServer + @"
 鯖の認証を真とする
 鯖のユーザ名を「{user}」とする
 鯖のパスワードを「{password}」とする
@@ -67,11 +70,7 @@ namespace Landero.Tests.Mail
         [Fact]
         public void Send_HtmlBodyNamesTheCharsetItIsWrittenIn()
         {
-            MailServer.Run(@"
-鯖は送信サーバ
-鯖のサーバ名を「{host}」とする
-鯖のポート番号を{smtp}とする
-鯖の送信者名を「{address}」とする
+            MailServer.Run(SmtpServer + @"
 手紙は送信メール
 手紙の宛先を{「{address}」}とする
 手紙の件名を「HTML」とする
@@ -87,11 +86,7 @@ namespace Landero.Tests.Mail
         [Fact]
         public void Send_SeveralRecipientsGoCommaSeparatedAndComeBackOneByOne()
         {
-            string output = MailServer.Run(Pop3Server + @"
-鯖は送信サーバ
-鯖のサーバ名を「{host}」とする
-鯖のポート番号を{smtp}とする
-鯖の送信者名を「{address}」とする
+            string output = MailServer.Run(Pop3Server + SmtpServer + @"
 手紙は送信メール
 手紙の宛先を{「花子 <hanako@example.com>」, 「{address}」}とする
 手紙のCC宛先を{「次郎 <jiro@example.com>」}とする
@@ -111,11 +106,7 @@ namespace Landero.Tests.Mail
         [Fact]
         public void Send_AMailWithoutASubject()
         {
-            string output = MailServer.Run(@"
-鯖は送信サーバ
-鯖のサーバ名を「{host}」とする
-鯖のポート番号を{smtp}とする
-鯖の送信者名を「{address}」とする
+            string output = MailServer.Run(SmtpServer + @"
 手紙は送信メール
 手紙の宛先を{「{address}」}とする
 手紙の本文を「件名なし」とする
@@ -127,11 +118,7 @@ namespace Landero.Tests.Mail
             Assert.Equal("件名なし", new MailReader(new MemoryStream(Assert.Single(MailServer.Inbox())), false).MainText.TrimEnd());
         }
 
-        const string SmtpWithAccount = @"
-鯖は送信サーバ
-鯖のサーバ名を「{host}」とする
-鯖のポート番号を{smtp}とする
-鯖の送信者名を「{address}」とする
+        const string SmtpWithAccount = SmtpServer + @"
 鯖のユーザ名を「{user}」とする
 鯖のパスワードを「{password}」とする
 手紙は送信メール
@@ -347,11 +334,7 @@ namespace Landero.Tests.Mail
         [Fact]
         public void Account_SendsAndReceivesAMail()
         {
-            string output = MailServer.Run(Pop3Server + @"
-鯖は送信サーバ
-鯖のサーバ名を「{host}」とする
-鯖のポート番号を{smtp}とする
-鯖の送信者名を「{address}」とする
+            string output = MailServer.Run(Pop3Server + SmtpServer + @"
 口座はアカウント
 口座の送信サーバを鯖とする
 口座の受信サーバを箱とする
@@ -372,11 +355,7 @@ namespace Landero.Tests.Mail
         [Fact]
         public void Account_SendsPopBeforeSmtpAndThenReceives()
         {
-            string output = MailServer.Run(Pop3Server + @"
-鯖は送信サーバ
-鯖のサーバ名を「{host}」とする
-鯖のポート番号を{smtp}とする
-鯖の送信者名を「{address}」とする
+            string output = MailServer.Run(Pop3Server + SmtpServer + @"
 鯖のPopBeforeSMTPを真とする
 口座はアカウント
 口座の送信サーバを鯖とする
