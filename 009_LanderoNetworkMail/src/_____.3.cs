@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using DRADETEC.Reader;
 using DRADETEC.Reader.Header;
 using 種類Attribute = Landero.種類Attribute;
@@ -99,15 +101,24 @@ namespace Landero.Network.Mail {
 			dateTime = new DRADETEC.Reader.Header.DateTime(mailReader).Value;
 
 			if (header["To"] != null) {
-				// Addresses are split on ',' (and ';', which older mails of this library used).
-				toAddress = Array.ConvertAll(header["To"].Split(',', ';'), address => address.Trim());
+				toAddress = SplitAddresses(header["To"]);
 			}
 			if (header["Cc"] != null) {
-				toAddressCC = Array.ConvertAll(header["Cc"].Split(',', ';'), address => address.Trim());
+				toAddressCC = SplitAddresses(header["Cc"]);
 			}
 			if (header["Bcc"] != null) {
-				toAddressBCC = Array.ConvertAll(header["Bcc"].Split(',', ';'), address => address.Trim());
+				toAddressBCC = SplitAddresses(header["Bcc"]);
 			}
+		}
+
+		/// <summary>One address of a list: up to a ',' (or a ';', which older mails of this library used) outside quotes and angle brackets.</summary>
+		private static readonly Regex addressItem = new Regex(@"(?:""(?:\\.|[^""\\])*""|<[^>]*>|[^,;])+");
+
+		/// <summary>
+		/// アドレス一覧を一件ずつに分ける
+		/// </summary>
+		private static string[] SplitAddresses(string list) {
+			return addressItem.Matches(list).Cast<Match>().Select(address => address.Value.Trim()).ToArray();
 		}
 
 		/// <summary>

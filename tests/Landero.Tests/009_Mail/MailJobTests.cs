@@ -88,7 +88,7 @@ namespace Landero.Tests.Mail
         {
             string output = MailServer.Run(Pop3Server + SmtpServer + @"
 手紙は送信メール
-手紙の宛先を{「花子 <hanako@example.com>」, 「{address}」}とする
+手紙の宛先を{「""Sato, Ken"" <ken@example.org>」, 「花子 <hanako@example.com>」, 「{address}」}とする
 手紙のCC宛先を{「次郎 <jiro@example.com>」}とする
 手紙の件名を「連絡」とする
 鯖へ手紙を送信する
@@ -96,10 +96,11 @@ namespace Landero.Tests.Mail
 コンソールへ届いた手紙の宛先の個数を表示して改行する
 コンソールへ届いた手紙の宛先の1番目を表示して改行する
 コンソールへ届いた手紙の宛先の2番目を表示して改行する
+コンソールへ届いた手紙の宛先の3番目を表示して改行する
 コンソールへ届いた手紙のCC宛先の1番目を表示して改行する
 ");
 
-            Assert.Equal(new[] { "2", "花子 <hanako@example.com>", MailServer.Address, "次郎 <jiro@example.com>" }, MailServer.Lines(output));
+            Assert.Equal(new[] { "3", "\"Sato, Ken\" <ken@example.org>", "花子 <hanako@example.com>", MailServer.Address, "次郎 <jiro@example.com>" }, MailServer.Lines(output));
             Assert.Contains("<hanako@example.com>, " + MailServer.Address, Encoding.ASCII.GetString(Assert.Single(MailServer.Inbox())));
         }
 
