@@ -480,7 +480,6 @@ namespace プロデル.ファイル操作機能 {
 					initReader();
 				}
 				if (this.writer != null) {
-					this.writer.Flush();
 					initWriter();
 				}
 			}

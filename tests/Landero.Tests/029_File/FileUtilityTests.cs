@@ -76,10 +76,12 @@ namespace Landero.Tests.FilePlugin
         public void BinaryFile_EncodingChangedWhileOpenAppliesToLaterTextAndKeepsTheFileOpen()
         {
             string output = Run("バイナリファイルを帳として作る\n帳に「data.bin」を開く\n帳へ「AB」を文字列として書き込む\n" +
-                "帳のエンコードは、「shift_jis」\n帳へ「日本」を文字列として書き込む\n帳を0へ移動する\n" +
-                "コンソールへ帳から4だけ文字列として読み取ったものを表示して改行する\n帳を閉じる\n");
+                "帳のエンコードは、「shift_jis」\n帳へ「日本」を文字列として書き込む\n帳を0へ移動する\n帳のエンコードは、「utf-8」\n" +
+                "コンソールへ帳から2だけ文字列として読み取ったものを表示して改行する\n帳のエンコードは、「shift_jis」\n" +
+                "コンソールへ帳から2だけ文字列として読み取ったものを表示して改行する\n帳を閉じる\n");
 
-            Assert.StartsWith("AB日本\n", output);
+            // The second switch comes after a read: the bytes the file had read ahead are still read.
+            Assert.StartsWith("AB\n日本\n", output);
             Assert.Equal(new byte[] { 0x41, 0x42, 0x93, 0xFA, 0x96, 0x7B }, File.ReadAllBytes(In("data.bin")));
         }
 
