@@ -43,13 +43,14 @@ namespace Landero.Designer
         }
 
         /// <summary>
-        /// The value kept for the property, or else the object's own value.
+        /// The value kept for a localizable property (表示, 有効 ...: the script's value, which the designed object,
+        /// shown visible and enabled, is not given), or else the object's own value (where the design surface moved it).
         /// </summary>
         public object GetPropertyValue(IPObject pobject, PPropertyInfoPlugin propertyInfo)
         {
             Dictionary<string, object> values;
             object value;
-            if (this.m_values.TryGetValue(pobject.ManagedObject, out values) && values.TryGetValue(propertyInfo.Name, out value))
+            if (propertyInfo.IsLocalizable && this.m_values.TryGetValue(pobject.ManagedObject, out values) && values.TryGetValue(propertyInfo.Name, out value))
             {
                 return value;
             }

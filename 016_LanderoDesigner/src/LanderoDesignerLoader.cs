@@ -149,7 +149,17 @@ namespace Landero.Designer
                 host.Container.Add(form, typeName);
 
                 form.SuspendLayout();
+                // Mono's ControlDesigner gives a control its site's name as its Text when it is sited; a part the script
+                // makes keeps the Text the script gave it (a text box whose script sets no 内容 stays empty).
+                var changeService = (IComponentChangeService)host.GetService(typeof(IComponentChangeService));
+                string text = null;
+                ComponentEventHandler adding = (sender, e) => text = (e.Component as Control)?.Text;
+                ComponentEventHandler added = (sender, e) => { if (e.Component is Control) ((Control)e.Component).Text = text; };
+                changeService.ComponentAdding += adding;
+                changeService.ComponentAdded += added;
                 flag = EntryPoint();
+                changeService.ComponentAdding -= adding;
+                changeService.ComponentAdded -= added;
                 form.ResumeLayout();
                 if (!flag)
                 {

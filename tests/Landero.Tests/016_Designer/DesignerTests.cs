@@ -46,8 +46,9 @@ namespace Landero.Tests.Designer
 
         // Ctrl+S writes the design back into 初期化する. The code names the window by its 種類 (「ボタン1の親をメイン画面に変える」),
         // sets the button's properties one after another on それ, and writes no [非生成] property (位置, 縦 …) beside
-        // 位置と大きさ, an array value as an array ({x,y,w,h}): the Launcher shows the button where it was dropped, at its
-        // size, in a window of the designed 設計スケール比率.
+        // 位置と大きさ, an array value as an array ({x,y,w,h}): the Launcher shows the button where it was dropped (not where
+        // its 位置と大きさ line had set it), at its size, in a window of the designed 設計スケール比率; a text box whose script
+        // set no 内容 stays empty (not named by the design surface).
         [Fact]
         public void Example_SavesTheDesignAfterAControlIsMoved_AndTheScriptRunsInTheLauncher()
         {
@@ -56,6 +57,7 @@ namespace Landero.Tests.Designer
                 "コンソールへメイン画面のボタン1の位置を表示して改行する\n" +
                 "コンソールへメイン画面のボタン1の大きさを表示して改行する\n" +
                 "コンソールへメイン画面の設計スケール比率を表示して改行する\n" +
+                "コンソールへ「[」＆メイン画面の氏名欄の内容＆「]」を表示して改行する\n" +
                 "メイン画面を閉じる\n" +
                 "メイン画面とは\n" +
                 "  ウィンドウを継承する\n" +
@@ -65,6 +67,8 @@ namespace Landero.Tests.Designer
                 "  初期化する手順\n" +
                 "    ボタン1というボタンを作る\n" +
                 "    ボタン1の内容を「押して」とする\n" +
+                "    ボタン1の位置と大きさを{80,50,90,28}とする\n" +
+                "    氏名欄というテキストを作る\n" +
                 "  終わり\n" +
                 "終わり\n", (designer, windows) =>
             {
@@ -80,7 +84,7 @@ namespace Landero.Tests.Designer
             Assert.NotEqual("0,0", dropped.Groups[3].Value + "," + dropped.Groups[4].Value);
             Assert.DoesNotContain("それの位置を", saved);
             Assert.Contains("\tボタン1の親をメイン画面に変える\n", saved);
-            Assert.StartsWith("{" + dropped.Groups[3] + "," + dropped.Groups[4] + "}\n{" + dropped.Groups[1] + "," + dropped.Groups[2] + "}\n{96,96}\n",
+            Assert.StartsWith("{" + dropped.Groups[3] + "," + dropped.Groups[4] + "}\n{" + dropped.Groups[1] + "," + dropped.Groups[2] + "}\n{96,96}\n[]\n",
                 LauncherProcess.RunFile(script).Replace("\r", ""));
         }
 
