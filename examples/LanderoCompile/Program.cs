@@ -86,6 +86,8 @@ namespace LanderoCompile
                 Console.WriteLine(output + " failed: " + e);
             }
             File.Delete(output);
+            // Mono writes the symbols beside the program (script_full.exe.mdb).
+            File.Delete(output + ".mdb");
             return 1;
         }
     }

@@ -118,15 +118,22 @@ namespace Landero.Tests.Compiler
             "終わり\n";
 
         /// <summary>
-        /// A 種類 object handed to a procedure: its two fields read, its procedures called without and with a value; the text 「」; ＋ on values of no known type joins texts.
+        /// A 種類 object handed to a procedure: its two fields read and one set, its procedures called without and with a value and one named
+        /// noun and verb (明細を出す, on a loop element too); the text 「」; ＋ on values of no known type joins texts; texts holding brackets.
         /// </summary>
         const string HandedScript =
             "棚は本棚\n" +
             "棚の題を「本」とする\n" +
             "棚の冊数を3とする\n" +
             "棚を見せる\n" +
+            "｛棚｝をそれぞれ繰り返す\n" +
+            "  それ:明細を出す\n" +
+            "繰り返し終わり\n" +
             "コンソールへ「<」&「」&「>」を表示して改行する\n" +
             "コンソールへ(「あ」と「い」を連ねたもの)を表示して改行する\n" +
+            "名は「太郎」\n" +
+            "コンソールへ「こんにちは[名]さん」を表示して改行する\n" +
+            "コンソールへ「値段 [税込」を表示して改行する\n" +
             "【A】と【B】を連ねる手順\n" +
             "  A+Bを返す\n" +
             "終わり\n" +
@@ -134,6 +141,8 @@ namespace Landero.Tests.Compiler
             "  コンソールへ物の題&「,」&物の冊数を表示して改行する\n" +
             "  物:報告する\n" +
             "  物:2だけ足す\n" +
+            "  物の冊数を0とする\n" +
+            "  物:明細を出す\n" +
             "終わり\n" +
             "本棚とは\n" +
             "  +題\n" +
@@ -143,6 +152,9 @@ namespace Landero.Tests.Compiler
             "  終わり\n" +
             "  【数】だけ足す手順\n" +
             "    コンソールへ冊数+数を表示して改行する\n" +
+            "  終わり\n" +
+            "  明細を出す手順\n" +
+            "    コンソールへ「明細」&冊数を表示して改行する\n" +
             "  終わり\n" +
             "終わり\n";
 
@@ -187,7 +199,7 @@ namespace Landero.Tests.Compiler
         [InlineData("handed", "_full.exe")]
         public void CompiledProgram_PrintsWhatTheLauncherPrints(string name, string made)
         {
-            string printed = name == "calc" ? Printed : name == "window" ? "ウィンドウ\n窓\n題\n{300,300}\n" : "本,3\n本が3冊\n5\n<>\nあい\n";
+            string printed = name == "calc" ? Printed : name == "window" ? "ウィンドウ\n窓\n題\n{300,300}\n" : "本,3\n本が3冊\n5\n明細0\n明細0\n<>\nあい\nこんにちは太郎さん\n値段 [税込\n";
             string script = Compile(name, name == "calc" ? Script : name == "window" ? WindowScript : HandedScript, out _);
             Assert.StartsWith(printed, LauncherProcess.RunFile(script));
             Assert.StartsWith(printed, LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made));
@@ -210,12 +222,15 @@ namespace Landero.Tests.Compiler
             Assert.StartsWith(Printed + "タマがにゃあ\nタマがにゃあ\nタマがにゃあ\nタマが魚を食べた\n1\n", LauncherProcess.RunFile(use));
         }
 
-        [Fact]
-        public void ScriptWithSyntaxError_IsReportedAtItsPlaceAndMakesNoProgram()
+        /// <summary>A script with a syntax error makes no program; in one with a range (1～3), a phrase the full compile does not know, only script_full.exe fails, and leaves no file.</summary>
+        [Theory]
+        [InlineData("syntax", "Aを1とする\n)を2とする\n", "syntax.rdr(2,1): ", "syntax.rdr")]
+        [InlineData("range", "範囲は1～3\n", "range.rdr(1,4): ", "range.dll range.dll.mdb range.exe range.exe.mdb range.rdr")]
+        public void ScriptWithError_IsReportedAtItsPlaceAndMakesNoProgram(string name, string text, string place, string made)
         {
-            string script = Compile("syntax", "Aを1とする\n)を2とする\n", out string printed);
-            Assert.Contains("syntax.rdr(2,1): ", printed);
-            Assert.Equal(new[] { "syntax.rdr" }, Directory.GetFiles(Path.GetDirectoryName(script)).Select(Path.GetFileName));
+            string script = Compile(name, text, out string printed);
+            Assert.Contains(place, printed);
+            Assert.Equal(made.Split(' '), Directory.GetFiles(Path.GetDirectoryName(script)).Select(Path.GetFileName).OrderBy(file => file, StringComparer.Ordinal));
         }
 
         [Fact]

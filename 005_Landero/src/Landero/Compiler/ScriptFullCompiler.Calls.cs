@@ -48,7 +48,8 @@ namespace Landero.Compiler
 				}
 			}
 			List<string> names = null;
-			var container = prototype as PhraseContainer;
+			// A receiver call (物:明細を出す) holds the names in its sentence.
+			var container = (prototype is レシーバ呼出句 ? ((レシーバ呼出句)prototype).Prototype : prototype) as PhraseContainer;
 			if (container != null && container.Phrases != null)
 			{
 				foreach (IPhrase part in container.Phrases)

@@ -219,7 +219,8 @@ namespace Landero.Compiler
 			il.Emit(OpCodes.Ldstr, string.Empty);
 			foreach (IPhrase part in ((連結文字列句)phrase).Phrases)
 			{
-				if (part == null || PPhrase.IsWhiteSpace(part) || part is アンパサンド字句)
+				// A text with [ ] embedded holds its own quotes.
+				if (part == null || PPhrase.IsWhiteSpace(part) || part is アンパサンド字句 || part is 括弧字句)
 				{
 					continue;
 				}

@@ -150,6 +150,7 @@ namespace Landero.Compiler
 			phraseEmitters.Add(PhraseTypes.変数宣言句, EmitVariable);
 			phraseEmitters.Add(PhraseTypes.丸囲い句, EmitInnerPhrase);
 			phraseEmitters.Add(PhraseTypes.DoubleQuotedPhrase, EmitInnerPhrase);
+			phraseEmitters.Add(PhraseTypes.四角囲い句, EmitInnerPhrase);
 			phraseEmitters.Add(PhraseTypes.実補語句, (il, phrase, scope) => { EmitPhrase(il, ((実補語句)phrase).Expression, scope); return true; });
 			phraseEmitters.Add(PhraseTypes.複文句, EmitCompoundStatement);
 			phraseEmitters.Add(PhraseTypes.複文条件句, EmitCompoundCondition);

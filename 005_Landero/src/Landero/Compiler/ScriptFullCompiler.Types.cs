@@ -176,8 +176,13 @@ namespace Landero.Compiler
 				var parameterTypes = new List<Type>();
 				short index = (short)(definition.IsStatic ? 0 : 1);
 				var particles = new Dictionary<int, List<string>>();
+				var formalNames = new List<string>();
 				foreach (IUserParameter parameter in procedure.Parameters)
 				{
+					if (parameter is 形式補語定義)
+					{
+						formalNames.Add(((形式補語定義)parameter).NamePart);
+					}
 					var single = parameter as IVariableParameter;
 					if (single == null)
 					{
@@ -229,6 +234,12 @@ namespace Landero.Compiler
 				{
 					builder.DefineParameter(particle.Key, ParameterAttributes.None, null).SetCustomAttribute(
 						new CustomAttributeBuilder(typeof(助詞Attribute).GetConstructor(StringArrayParams), new object[] { particle.Value.ToArray() }));
+				}
+				// A procedure named noun and verb (明細を出す) goes by its verb after its nouns (手順名), as such a call gives them.
+				if (formalNames.Count > 0)
+				{
+					formalNames.Add(procedure.Verbs.Text);
+					builder.SetCustomAttribute(new CustomAttributeBuilder(procedureNameAttributeConstructor, new object[] { formalNames.ToArray() }));
 				}
 				if (!context.Construct.IsInterface)
 				{

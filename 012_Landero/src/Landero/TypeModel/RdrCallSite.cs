@@ -408,6 +408,13 @@ namespace Landero
                             ptype.SetFieldValue(target as IPObject, field, PConverter.CreateValue(value));
                     }
                 }
+                else
+                {
+                    // A 種類 of a compiled program is a .NET class: its fields are the class's fields.
+                    FieldInfo managedField = target.GetType().GetField(memberName);
+                    if (managedField != null)
+                        managedField.SetValue(target, value);
+                }
             }
         }
 
