@@ -35,6 +35,19 @@ namespace Landero.Tests.Lib
         }
 
         [Fact]
+        public void NumbersAndTextsInOneArraySortByNumber()
+        {
+            Lines(Run(
+                "Aは、{5,「3」,1}",
+                "Aを並べ替える",
+                "コンソールへAを表示して改行する",
+                "Bは、{2.5,「1.5」,1}",
+                "Bを並べ替える",
+                "コンソールへBを表示して改行する"),
+                "{1,3,5}", "{1,1.5,2.5}");
+        }
+
+        [Fact]
         public void EmptyTextSeparatorsAndFormats()
         {
             Lines(Run(

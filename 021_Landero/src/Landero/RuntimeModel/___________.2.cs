@@ -700,10 +700,11 @@ namespace Landero.CoreLibrary
 			};
 		}
 
-		/// <summary>配列の並べ替えでは、文字列は文字列として比べます。</summary>
+		/// <summary>配列の並べ替えでは、文字列は文字列として比べます。文字列でない要素とは、その要素の比べ方で比べます（数値なら数として）。</summary>
 		int IComparable.CompareTo(object obj)
 		{
-			return string.Compare(値, ((文字列)obj).値);
+			文字列 other = obj as 文字列;
+			return other != null ? string.Compare(値, other.値) : -((IComparable)obj).CompareTo(this);
 		}
 
 		public override string ToString()
