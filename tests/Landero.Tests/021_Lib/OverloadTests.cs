@@ -66,5 +66,20 @@ namespace Landero.Tests.Lib
                 "Tの1行と3行を交換する",
                 "コンソールへTの内容を表示して改行する"));
         }
+
+        /// <summary>表配列's 交換 and 列を交換 take the table with の ([自分("の")]); 列を削除 makes rows of its clones.</summary>
+        [Fact]
+        public void ATableTakesItsColumnsInTheFormsItsProceduresDeclare()
+        {
+            Assert.StartsWith("{c,a,b}\n{f,d,e}\n{c,b}\n{f,e}\n", Run(
+                "Tは表配列",
+                "Tの内容を「a,b,c",
+                "d,e,f」とする",
+                "Tの2と3を交換する",
+                "Tの1列目と2列目を交換する",
+                "コンソールへTの内容を表示して改行する",
+                "Xは、Tから2列目を消したもの",
+                "コンソールへXの内容を表示して改行する"));
+        }
     }
 }

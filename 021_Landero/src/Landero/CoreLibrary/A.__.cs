@@ -60,6 +60,15 @@ namespace Landero.CoreLibrary
 			return CastPValue(ref value);
 		}
 
+		/// <summary>
+		/// A 配列's clone is a 配列 (表配列 reads its rows' clones as 配列).
+		/// </summary>
+		[設定項目]
+		public override 配列形<ILanderoValue> クローン
+		{
+			get { return new 配列(new List<ILanderoValue>(base.クローン)); }
+		}
+
 		[除外]
 		public override System.Collections.Generic.IEnumerator<ILanderoValue> GetEnumerator()
 		{

@@ -107,6 +107,7 @@ namespace Landero.Model
                     found++;
                 }
             }
+            SplitReceiver(taken, verb);
             動詞字句 verbToken = verbPhrase as 動詞字句;
             if (verbToken == null)
             {
@@ -114,6 +115,35 @@ namespace Landero.Model
             }
             taken.Add(verbToken);
             return new Sentence(taken.ToArray(), verbToken, context.DefaultConstruct());
+        }
+
+        /// <summary>
+        /// 「名簿の2と3を交換する」: where a procedure of the verb takes its receiver with の ([自分("の")]) and the particle of
+        /// the first complement, that complement 「名簿の2」 is read as the receiver 「名簿の」 and 「2と」.
+        /// </summary>
+        private static void SplitReceiver(List<IPhrase> taken, 動詞語 verb)
+        {
+            int index = taken.FindIndex(phrase => phrase is 実補語句);
+            実補語句 complement = index == -1 ? null : taken[index] as 実補語句;
+            ObjectAccessPhrase access = complement == null ? null : complement.Expression as ObjectAccessPhrase;
+            if (access == null || !(access is インデクサアクセス句 || access.GetType() == typeof(ObjectAccessPhrase)))
+            {
+                return;
+            }
+            PType receiverType = access.ReceiverPhrase.GetPType();
+            int of = new List<IPhrase>(access.Phrases).FindIndex(phrase => phrase is 連体詞の字句);
+            if (of == -1 || !verb.Overloads.Exists(o => o.FindReceiverComplement() is IAttributiveComplement && o.ContainsParticle(complement.Particle.Text)
+                && (receiverType == null || PType.IsIndefinite(receiverType) || o.DeclaringType.IsAssignable(receiverType))))
+            {
+                return;
+            }
+            List<IPhrase> receiver = new List<IPhrase>(access.Phrases).GetRange(0, of);
+            List<IPhrase> member = new List<IPhrase>(access.Phrases).GetRange(of + 1, access.Phrases.Length - of - 1);
+            助詞字句 particle = new 助詞字句(access.Phrases[of].Text, access.Phrases[of].Range);
+            receiver.Add(particle);
+            member.Add(complement.Particle);
+            taken[index] = new 実補語句(member.ToArray(), access.MemberPhrase, complement.Particle);
+            taken.Insert(index, new 実補語句(receiver.ToArray(), access.ReceiverPhrase, particle));
         }
 
         /// <summary>

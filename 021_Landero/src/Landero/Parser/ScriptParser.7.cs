@@ -142,8 +142,8 @@ namespace Landero.Parser
                         v.Add(v2);
                         // A counter word after the operand makes it an ordinal; v is reduced to
                         // the ordinal phrase so that an optional following verb wraps the whole
-                        // ordinal.
-                        if (p.ConsumeToken<助数詞字句>())
+                        // ordinal. As in ParseSuffixedPhrase, a longer particle (「名簿の2列目と」) stays the particle.
+                        if (p.IsToken<助数詞字句>() || ((p.IsToken<形式補語字句>() || p.IsToken<単位数詞字句>()) && p.ConsumeToken<助数詞字句>()))
                         {
                             var v3 = p.CurrentToken();
                             v.Add(v3);
