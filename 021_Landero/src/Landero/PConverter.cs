@@ -266,7 +266,8 @@ namespace Landero
 		public static string ToString(object value)
 		{
 			if (value == null) return string.Empty;
-			var str = value as IPStringConvertable;
+			// A plug-in class that is text by its 内容 (ファイル情報, フォルダ情報) is so inside its script value too.
+			var str = value as IPStringConvertable ?? (value as PObjectPlugin)?.ManagedObject as IPStringConvertable;
 			if (str != null) return str.内容;
 			return value.ToString();
 		}

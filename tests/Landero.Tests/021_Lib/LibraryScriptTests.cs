@@ -264,13 +264,14 @@ namespace Landero.Tests.Lib
         }
 
         [Fact]
-        public void AFileIsMadeFromItsPathGivenToTheConstructor()
+        public void AFileMadeFromItsPathIsThatPathAsText()
         {
             string path = System.IO.Path.Combine(LauncherProcess.Root, "README.md");
             Lines(Run(
                 "Fは、ファイル情報(「" + path + "」)",
-                "コンソールへFの内容を表示して改行する"),
-                path);
+                "コンソールへFの内容を表示して改行する",
+                "コンソールへ「選んだ:」&Fを表示して改行する"),
+                path, "選んだ:" + path);
         }
 
         [Fact]
