@@ -103,6 +103,14 @@ namespace Landero.Tests.Core
             Assert.Equal(new[] { "一致しない", "オン", "{○,×,○}", "2" }, CoreScripts.Lines(output));
         }
 
+        [Fact]
+        public void Run_TheReceiverBeforeAColonFillsTheOnlyComplement()
+        {
+            // タイマー's 開始 and 停止 take only [自分を] (「T:開始する」 was #118 「タイマーを開始」).
+            Assert.StartsWith("○\n×\n", LauncherProcess.Run(
+                "タイマーをTとして作る\nT:開始する\nコンソールへ(T:動作中)を表示して改行する\nT：停止する\nコンソールへ(T:動作中)を表示して改行する\n", timeoutSeconds: 30));
+        }
+
         [Theory]
         [InlineData("notarray_index.rdr")]
         [InlineData("notarray_swap.rdr")]

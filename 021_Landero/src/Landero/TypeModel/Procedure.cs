@@ -239,8 +239,9 @@ namespace Landero.TypeModel
 						info.HasOrdinal = true;
 
 					// A receiver given before the call (「T：…」) fills the self complement but is no
-					// complement the call wrote, so it is not counted against the call's complements.
-					bool written = !(c is ISelfComplement) || sentence == null || sentence.Contains(c);
+					// complement the call wrote, so it is not counted against the call's complements;
+					// a call with no other complement (「T：開始する」) has no sentence and wrote none.
+					bool written = !(c is ISelfComplement) || (sentence == null ? prototype.ComplementCount > 0 : sentence.Contains(c));
 					if (subresult == MatchLevels.Matched)
 					{
 						if (written) matchCount++;
