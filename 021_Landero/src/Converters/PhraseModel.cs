@@ -29,7 +29,18 @@ namespace Converters
             _Owner.EvaluateAs(_Phrase, out T value);
             return value;
         }
-        public override void SetValue<T>(T value) => _Owner.BindPhraseValue(_Phrase, PConverter.ToPValue(value));
+        public override void SetValue<T>(T value)
+        {
+            ILanderoValue written = PConverter.ToPValue(value);
+            // A number kind only guessed from the values the script gave (「Nは、8」: 整数) widens to take the
+            // fraction a procedure writes (「Nを0.5だけ増やす」), as 「NをN+0.5とする」 widens it when parsed.
+            PVariable variable = (PPhrase.GetActual(_Phrase) as 変数字句)?.Variable;
+            if (variable != null && variable.IsTypeInferred() && written is Landero.CoreLibrary.数値 && variable.ValueType != null && variable.ValueType.IsNumberType && !variable.ValueType.IsAssignable(written.LanderoType))
+            {
+                variable.SetValueType(PType.MergeType(written.LanderoType, variable.ValueType));
+            }
+            _Owner.BindPhraseValue(_Phrase, written);
+        }
         public override T CreateObject<T>() => _Owner.BindPlugin<T>(this);
         public PType LanderoType => null;
         internal ScriptScope GetOwner() => _Owner;

@@ -9,6 +9,8 @@ namespace Landero.Tests.Core
         [Theory]
         // 数学関数.増やす and 基本数学計算.減らす: 浮動小数 stays 浮動小数 (was #115 「浮動小数, A, 倍浮動小数」).
         [InlineData("Aは、1.5\nAを増やす\nコンソールへAを表示して改行する\nAを0.25だけ減らす\nコンソールへAを表示して改行する\n", "2.5\n2.25\n")]
+        // 基本数学計算.増やす/減らす keep a fraction written to an 整数 (were 8 and 5: rounded back to 整数).
+        [InlineData("Nは、8\nNを0.5だけ増やす\nコンソールへNを表示して改行する\nNを3だけ減らす\nコンソールへNを表示して改行する\n", "8.5\n5.5\n")]
         // An element written as 「A(2)」 is set (was no change, no error).
         [InlineData("Aは、{「一」,「二」,「三」}\nA(2)を「田中」とする\nコンソールへAを表示して改行する\n", "{一,田中,三}\n")]
         public void Run_ChangesTheVariableInPlace(string script, string expected)

@@ -113,13 +113,13 @@ namespace Landero.CoreLibrary
 		#endregion
 
 		/// <summary>
-		/// The result goes back in the variable's own number kind (「数は、1 / 数を3だけ増やす」 keeps 数 an 整数, 「Aは、1.5」 keeps A a 浮動小数); a variable holding no number gets a 倍浮動小数.
+		/// The result goes back in the variable's own number kind (「数は、1 / 数を3だけ増やす」 keeps 数 an 整数, 「Aは、1.5」 keeps A a 浮動小数); a fraction in a whole kind (「数を0.5だけ増やす」), or a variable holding no number, gets a 倍浮動小数.
 		/// </summary>
 		static void SetNumber(PVariableName 変数名, double result)
 		{
 			var current = 変数名.GetValue<ILanderoValue>() as 数値;
 			object own;
-			if (current != null && current.ToManagedValue(null, out own))
+			if (current != null && current.ToManagedValue(null, out own) && (result == Math.Floor(result) || !(own is int || own is long || own is short)))
 			{
 				変数名.SetValue(Convert.ChangeType(result, own.GetType()));
 				return;
