@@ -43,16 +43,17 @@ namespace Landero.Designer
         }
 
         /// <summary>
-        /// The value kept for a localizable property (表示, 有効 ...: the script's value, which the designed object,
-        /// shown visible and enabled, is not given), or else the object's own value (where the design surface moved it).
+        /// The value kept for a localizable property (表示, 有効, ドラッグドロップ: the script's value, which the designed object,
+        /// shown visible, enabled and drop-enabled by the designer, is not given), none if neither the script nor the grid set
+        /// it, or else the object's own value (where the design surface moved it).
         /// </summary>
         public object GetPropertyValue(IPObject pobject, PPropertyInfoPlugin propertyInfo)
         {
             Dictionary<string, object> values;
             object value;
-            if (propertyInfo.IsLocalizable && this.m_values.TryGetValue(pobject.ManagedObject, out values) && values.TryGetValue(propertyInfo.Name, out value))
+            if (propertyInfo.IsLocalizable)
             {
-                return value;
+                return this.m_values.TryGetValue(pobject.ManagedObject, out values) && values.TryGetValue(propertyInfo.Name, out value) ? value : null;
             }
             return propertyInfo.PropertyInfo.GetValue(pobject.ManagedObject, null);
         }

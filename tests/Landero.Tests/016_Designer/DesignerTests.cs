@@ -48,7 +48,8 @@ namespace Landero.Tests.Designer
         // sets the button's properties one after another on それ, and writes no [非生成] property (位置, 縦 …) beside
         // 位置と大きさ, an array value as an array ({x,y,w,h}): the Launcher shows the button where it was dropped (not where
         // its 位置と大きさ line had set it), at its size, in a window of the designed 設計スケール比率; a text box whose script
-        // set no 内容 stays empty (not named by the design surface).
+        // set no 内容 stays empty (not named by the design surface); a button the script hid is saved hidden, and no
+        // ドラッグドロップ the script did not set is written (the designer makes the window drop-enabled).
         [Fact]
         public void Example_SavesTheDesignAfterAControlIsMoved_AndTheScriptRunsInTheLauncher()
         {
@@ -69,6 +70,8 @@ namespace Landero.Tests.Designer
                 "    ボタン1の内容を「押して」とする\n" +
                 "    ボタン1の位置と大きさを{80,50,90,28}とする\n" +
                 "    氏名欄というテキストを作る\n" +
+                "    ボタン2というボタンを作る\n" +
+                "    ボタン2の表示を偽とする\n" +
                 "  終わり\n" +
                 "終わり\n", (designer, windows) =>
             {
@@ -84,6 +87,8 @@ namespace Landero.Tests.Designer
             Assert.NotEqual("0,0", dropped.Groups[3].Value + "," + dropped.Groups[4].Value);
             Assert.DoesNotContain("それの位置を", saved);
             Assert.Contains("\tボタン1の親をメイン画面に変える\n", saved);
+            Assert.Contains("\t\tそれの表示を「×」に変える\n", saved);
+            Assert.DoesNotContain("ドラッグドロップ", saved);
             Assert.StartsWith("{" + dropped.Groups[3] + "," + dropped.Groups[4] + "}\n{" + dropped.Groups[1] + "," + dropped.Groups[2] + "}\n{96,96}\n[]\n",
                 LauncherProcess.RunFile(script).Replace("\r", ""));
         }

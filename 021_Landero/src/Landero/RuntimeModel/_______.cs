@@ -160,6 +160,7 @@ namespace Landero.RuntimeModel
 			get { return more.Handle; }
 		}
 		[設定項目()]
+		[System.ComponentModel.Localizable(true)]
 		public bool ドラッグドロップ
 		{
 			get { return more.AllowDrop; }
@@ -274,7 +275,7 @@ namespace Landero.RuntimeModel
 			set { more.Height = value; }
 		}
 		[設定項目()]
-		[非生成]
+		[System.ComponentModel.Localizable(true)]
 		public bool 表示
 		{
 			get { return more.Visible; }
