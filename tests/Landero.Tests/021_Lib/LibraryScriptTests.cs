@@ -136,6 +136,19 @@ namespace Landero.Tests.Lib
                 "3", "1", "3", "", "0番目", "225", "95", "58");
         }
 
+        /// <summary>An array's procedures in the forms their attributes declare; the variable named second is printed.</summary>
+        [Theory]
+        [InlineData("Xは、Aの3番から3をひとつ探したもの", "X", "3")]
+        [InlineData("Xは、Aの1番から3をひとつ探したもの", "X", "1")]
+        public void AnArrayProcedureInItsDeclaredForm(string line, string printed, string expected)
+        {
+            Lines(Run(
+                "Aは、{3,1,3,2,5}",
+                line,
+                "コンソールへ" + printed + "を表示して改行する"),
+                expected);
+        }
+
         [Fact]
         public void IterationOverAnArrayByItsCount()
         {

@@ -181,7 +181,7 @@ namespace Landero.CoreLibrary
         [動詞("ひとつ探す")]
         public int ひとつ探す([を] T 対象)
         {
-            return ひとつ探す(0, 対象);
+            return ひとつ探す(1, 対象);
         }
         /// <summary>
         /// 指定した値の場所を一つ後方から探す。
@@ -201,9 +201,8 @@ namespace Landero.CoreLibrary
         {
             IList<T> arr = GetItems();
             int cnt = this.個数;
-            // The result is a 1-based position, and 0 means not found. The overload without a
-            // position passes 0 and so searches from the first item.
-            for (int i = 開始位置; i < cnt; i++)
+            // The result is a 1-based position, and 0 means not found; 開始位置 is 1-based too.
+            for (int i = Math.Max(開始位置, 1) - 1; i < cnt; i++)
             {
                 if (CompareValue(arr[i], 対象))
                 {
