@@ -140,6 +140,8 @@ namespace Landero.Tests.Lib
         [Theory]
         [InlineData("Xは、Aの3番から3をひとつ探したもの", "X", "3")]
         [InlineData("Xは、Aの1番から3をひとつ探したもの", "X", "1")]
+        [InlineData("Aの2番へ{8,9}を一括挿入する", "A", "{3,8,9,1,3,2,5}")]
+        [InlineData("Xは、Aの2番へ{8,9}を一括挿入したもの", "X&A", "{3,8,9,1,3,2,5}{3,1,3,2,5}")]
         public void AnArrayProcedureInItsDeclaredForm(string line, string printed, string expected)
         {
             Lines(Run(

@@ -261,12 +261,10 @@ namespace Landero.CoreLibrary
 		#region 機能-一括挿入
 
 		[動詞("一括挿入")]
-		public List<T> 番目へ一括挿入([自分序数詞("番","へ")]int 番号, [を]
+		public void 番目へ一括挿入([自分序数詞("番","へ")]int 番号, [を]
 		T[] 一覧)
 		{
-			var ret = new List<T>(this.rawList);
-			InsertAll(ret, 一覧, 番号);
-			return ret;
+			InsertAll(this.rawList, 一覧, 番号);
 		}
 
 		[動詞("一括挿入")]
