@@ -845,8 +845,9 @@ namespace Converters
             if (variable != null)
             {
                 // A statically typed variable whose type has no indexer cannot be indexed or
-                // turned into a container.
-                if (variable.GetTypingMode() == TypingMode.Static && variable.ValueType != null && !variable.ValueType.HasIndexer)
+                // turned into a container; a 辞書 takes its keys below.
+                if (variable.GetTypingMode() == TypingMode.Static && variable.ValueType != null && !variable.ValueType.HasIndexer
+                    && !typeof(辞書).IsAssignableFrom(variable.ValueType.ManagedType))
                 {
                     ReportMessage(Resources.StringTable.Kc(), Resources.StringTable.KD());
                     return false;
