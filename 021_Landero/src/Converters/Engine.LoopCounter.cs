@@ -119,7 +119,8 @@ namespace Converters
                 }
                 if (loop.CountVariable != null)
                 {
-                    ILanderoValue value = whole ? PConverter.CreateValue((long)counter) : PConverter.CreateValue(counter);
+                    // A counter the parser typed 倍浮動小数 (a fraction to start from or step by) takes fractions throughout.
+                    ILanderoValue value = whole && loop.CounterPType != Landero.CoreLibrary.倍浮動小数.DeclaredType ? PConverter.CreateValue((long)counter) : PConverter.CreateValue(counter);
                     // A counter the parser typed 整数 takes an 整数 (a 長整数 would not fit it).
                     if (whole && loop.CounterPType == Landero.CoreLibrary.整数.DeclaredType)
                     {

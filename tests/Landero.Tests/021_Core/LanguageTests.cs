@@ -109,6 +109,23 @@ namespace Landero.Tests.Core
                 "繰り返し終わり"));
         }
 
+        /// <summary>A fraction to start from or step by makes the counter a fraction (was #115, 整数 i); a whole loop on it after goes on.</summary>
+        [Theory]
+        [InlineData("iへ0から1まで0.25ずつ繰り返す", "0,0.25,0.5,0.75,1,")]
+        [InlineData("iへ0.5から2まで繰り返す", "0.5,1.5,")]
+        public void ACountingLoopFromOrByAFractionCountsInFractions(string header, string expected)
+        {
+            Assert.StartsWith(expected + "\n1,2,\n", Run(
+                header,
+                "  コンソールへi&「,」を表示する",
+                "繰り返し終わり",
+                "コンソールへ「」を表示して改行する",
+                "iへ1から2まで繰り返す",
+                "  コンソールへi&「,」を表示する",
+                "繰り返し終わり",
+                "コンソールへ「」を表示して改行する"));
+        }
+
         [Fact]
         public void でないNegatesAConditionOfもしAndOfAWhileLoop()
         {

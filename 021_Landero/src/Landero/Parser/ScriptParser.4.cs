@@ -772,6 +772,13 @@ namespace Landero.Parser
 				{
 					y = u.EndValue.GetPType();
 				}
+				// A fraction to start from or to step by counts in fractions (「iへ0から1まで0.25ずつ」).
+				PType[] fractions = { 浮動小数.DeclaredType, 倍浮動小数.DeclaredType, 固定小数.DeclaredType };
+				if ((u.TryGetComplement(PParticle.から, out IPhrase from) && Array.IndexOf(fractions, PPhrase.GetActual(from)?.GetPType()) != -1)
+					|| (u.TryGetComplement(PParticle.Create(CharacterTables.EachWord), out IPhrase step) && Array.IndexOf(fractions, PPhrase.GetActual(step)?.GetPType()) != -1))
+				{
+					y = 倍浮動小数.DeclaredType;
+				}
 				if (y == null || !global::Landero.TypeModel.PType.IsNumber(y))
 				{
 					y = 整数.DeclaredType;
