@@ -53,6 +53,16 @@ namespace Landero.Tests.Lib
                 "11", "HELLO WORLD", "Hello Landero", "5", "0", "かたかな", "始まる", "3", "0");
         }
 
+        /// <summary>文字列's procedures that take a position after the text (「Sの2文字から」, [自分序数詞("文字", …)]).</summary>
+        [Theory]
+        [InlineData("Xは、Sの2文字から3文字取り出したもの", "bca")]
+        [InlineData("Xは、Sの2文字から2文字消したもの", "aabc")]
+        [InlineData("Xは、Sの3文字へ「Z」を挿入したもの", "abZcabc")]
+        public void ATextProcedureFromAPosition(string line, string expected)
+        {
+            Lines(Run("Sは、「abcabc」", line, "コンソールへXを表示して改行する"), expected);
+        }
+
         [Fact]
         public void ReplacingAnEmptyTextIsAnError()
         {

@@ -408,10 +408,12 @@ namespace Landero.Parser
                         }
                     }
                     // The counter word of an ordinal ([序数詞("行", "を")]: 「2行を」) stays part of a word it stands in
-                    // (二行目, 行番号) as a one-letter particle does; right after a number it is read as a counter word.
-                    if (complement is OrdinalComplement && !sa.Contains((complement as OrdinalComplement).MeasureParticle))
+                    // (二行目, 行番号) as a one-letter particle does; right after a number it is read as a counter word, also
+                    // where it is a particle already (文字 of [文字] and of 文字列's [自分序数詞("文字", "から")]).
+                    if (complement is OrdinalComplement && !sa.Contains<助数詞字句>((complement as OrdinalComplement).MeasureParticle))
                     {
-                        sa.Add(UnitNumeralRule.Default, (complement as OrdinalComplement).MeasureParticle);
+                        if (!sa.Contains((complement as OrdinalComplement).MeasureParticle))
+                            sa.Add(UnitNumeralRule.Default, (complement as OrdinalComplement).MeasureParticle);
                         sa.Add(CounterRule.Default, (complement as OrdinalComplement).MeasureParticle);
                     }
                 }
