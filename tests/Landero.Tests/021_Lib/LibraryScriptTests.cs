@@ -58,6 +58,8 @@ namespace Landero.Tests.Lib
         [InlineData("Xは、Sの2文字から3文字取り出したもの", "bca")]
         [InlineData("Xは、Sの2文字から2文字消したもの", "aabc")]
         [InlineData("Xは、Sの3文字へ「Z」を挿入したもの", "abZcabc")]
+        [InlineData("Xは、Sの4文字から「a」を探したもの", "4")]
+        [InlineData("Xは、Sの3文字から「a」を前方向へ探したもの", "1")]
         public void ATextProcedureFromAPosition(string line, string expected)
         {
             Lines(Run("Sは、「abcabc」", line, "コンソールへXを表示して改行する"), expected);

@@ -280,9 +280,8 @@ namespace Landero.CoreLibrary
 			{
 				開始位置 = 値.Length;
 			}
-			// The result is 1-based, but the start position goes to LastIndexOf unchanged as a
-			// 0-based index, so it is one character further right than a 1-based reading suggests.
-			return 値.LastIndexOf(キーワード, 開始位置) + 1;
+			// The result and the start position are 1-based.
+			return 値.LastIndexOf(キーワード, 開始位置 - 1) + 1;
 		}
 
 		[補語("前方向へ")]
@@ -297,7 +296,7 @@ namespace Landero.CoreLibrary
 		[動詞(new string[] { "探す", "検索" })]
 		public int 前方向へ探す([自分序数詞("文字", "から")] int 開始位置, [を] string キーワード)
 		{
-			return 値.LastIndexOf(キーワード, 開始位置) + 1;
+			return 値.LastIndexOf(キーワード, 開始位置 - 1) + 1;
 		}
 
 		[動詞(new string[] { "探す", "検索" })]
@@ -310,9 +309,8 @@ namespace Landero.CoreLibrary
 		[動詞(new string[] { "探す", "検索" })]
 		public int 探す([自分序数詞("文字", "から")] int 開始位置, [を] string キーワード)
 		{
-			// Here too the 1-based start goes to IndexOf unconverted, so searching begins one
-			// character after it.
-			return 値.IndexOf(キーワード, 開始位置) + 1;
+			// Here too the start position is 1-based.
+			return 値.IndexOf(キーワード, 開始位置 - 1) + 1;
 		}
 
 		[動詞("一括検索")]
