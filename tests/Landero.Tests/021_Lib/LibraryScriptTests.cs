@@ -53,6 +53,18 @@ namespace Landero.Tests.Lib
                 "11", "HELLO WORLD", "Hello Landero", "5", "0", "かたかな", "始まる", "3", "0");
         }
 
+        /// <summary>文字列's procedures that take a position after the text (「Sの2文字から」, [自分序数詞("文字", …)]).</summary>
+        [Theory]
+        [InlineData("Xは、Sの2文字から3文字取り出したもの", "bca")]
+        [InlineData("Xは、Sの2文字から2文字消したもの", "aabc")]
+        [InlineData("Xは、Sの3文字へ「Z」を挿入したもの", "abZcabc")]
+        [InlineData("Xは、Sの4文字から「a」を探したもの", "4")]
+        [InlineData("Xは、Sの3文字から「a」を前方向へ探したもの", "1")]
+        public void ATextProcedureFromAPosition(string line, string expected)
+        {
+            Lines(Run("Sは、「abcabc」", line, "コンソールへXを表示して改行する"), expected);
+        }
+
         [Fact]
         public void ReplacingAnEmptyTextIsAnError()
         {
@@ -136,6 +148,21 @@ namespace Landero.Tests.Lib
                 "3", "1", "3", "", "0番目", "225", "95", "58");
         }
 
+        /// <summary>An array's procedures in the forms their attributes declare; the variable named second is printed.</summary>
+        [Theory]
+        [InlineData("Xは、Aの3番から3をひとつ探したもの", "X", "3")]
+        [InlineData("Xは、Aの1番から3をひとつ探したもの", "X", "1")]
+        [InlineData("Aの2番へ{8,9}を一括挿入する", "A", "{3,8,9,1,3,2,5}")]
+        [InlineData("Xは、Aの2番へ{8,9}を一括挿入したもの", "X&A", "{3,8,9,1,3,2,5}{3,1,3,2,5}")]
+        public void AnArrayProcedureInItsDeclaredForm(string line, string printed, string expected)
+        {
+            Lines(Run(
+                "Aは、{3,1,3,2,5}",
+                line,
+                "コンソールへ" + printed + "を表示して改行する"),
+                expected);
+        }
+
         [Fact]
         public void IterationOverAnArrayByItsCount()
         {
@@ -162,8 +189,10 @@ namespace Landero.Tests.Lib
                 "  Xは、Dから「z」を取得したもの",
                 "発生した場合",
                 "  コンソールへ「見出しなし」を表示して改行する",
-                "監視終わり"),
-                "2", "2", "見出しなし");
+                "監視終わり",
+                "D(「c」)を3とする",
+                "コンソールへD(「c」)&Dの個数を表示して改行する"),
+                "2", "2", "見出しなし", "33");
         }
 
         [Fact]
