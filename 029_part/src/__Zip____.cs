@@ -9,10 +9,12 @@ namespace プロデル.ファイル操作機能
 	public class 標準Zip書庫項目 : 書庫項目型, ILanderoClass
 	{
 		private System.IO.Compression.ZipArchiveEntry _entry;
+		private String _archivePath;
 		
-		public 標準Zip書庫項目(System.IO.Compression.ZipArchiveEntry entry)
+		public 標準Zip書庫項目(System.IO.Compression.ZipArchiveEntry entry, String archivePath)
 		{
 			_entry = entry;
+			_archivePath = archivePath;
 		}
 		
 		public String 名前 {
@@ -65,7 +67,10 @@ namespace プロデル.ファイル操作機能
 		[自分をAttribute]
 		public void 削除()
 		{
-			_entry.Delete();
+			// The entry was listed from an archive opened for reading and closed since, so the archive is opened again to delete it.
+			using (var za = System.IO.Compression.ZipFile.Open(_archivePath, System.IO.Compression.ZipArchiveMode.Update)) {
+				za.GetEntry(_entry.FullName)?.Delete();
+			}
 		}
 		
 	}

@@ -85,7 +85,7 @@ namespace プロデル.ファイル操作機能
 			{
 				foreach (ZipArchiveEntry entry in za.Entries) {
 					if (brirevo.FileUtils.MatchWildcard(entry.FullName, パターン))
-						entryList.Add(new 標準Zip書庫項目(entry));
+						entryList.Add(new 標準Zip書庫項目(entry, 書庫パス));
 				}
 			}
 

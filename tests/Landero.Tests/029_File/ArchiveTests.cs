@@ -40,14 +40,17 @@ namespace Landero.Tests.FilePlugin
             Assert.Equal(data, File.ReadAllBytes(In("展開", "サブ", "データ.bin")));
         }
 
-        [Fact]
-        public void Zip_ListsItsEntriesAndDeletesOne()
+        /// <summary>An entry is deleted by its name through the archive, or as an item of the archive's list.</summary>
+        [Theory]
+        [InlineData("書庫から「一.txt」を削除する\n")]
+        [InlineData("項目は、書庫から「一.txt」でファイル一覧を取得したもの(1)\n項目を削除する\n")]
+        public void Zip_ListsItsEntriesAndDeletesOne(string deletion)
         {
             Directory.CreateDirectory(In("元"));
             File.WriteAllText(In("元", "一.txt"), "1");
             File.WriteAllText(In("元", "二.txt"), "2");
 
-            string output = Run("「元」を「書庫.zip」へ圧縮する\n書庫は、「書庫.zip」を書庫ファイルとして開く\n書庫から「一.txt」を削除する\n" +
+            string output = Run("「元」を「書庫.zip」へ圧縮する\n書庫は、「書庫.zip」を書庫ファイルとして開く\n" + deletion +
                 "目録は、書庫から「*」でファイル一覧を取得\nコンソールへ目録を表示して改行する\n「書庫.zip」を「展開」へ解凍する\n");
 
             // One entry is left, and it is the one not deleted. (The default wildcard is a lost string: it matches nothing.)
