@@ -52,8 +52,8 @@ namespace Landero.Data
 
 		/// <summary>
 		/// A null key or either of two fixed names returns the root element. Any other key is tried
-		/// as XPath first, then as a document attribute name. The method returns false when neither
-		/// finds anything.
+		/// as XPath first, then as an attribute name of the root element (a document holds none of its own).
+		/// The method returns false when neither finds anything.
 		/// </summary>
 		[除外]
 		public bool TryGeyValue(string key, out ILanderoClass value)
@@ -71,7 +71,7 @@ namespace Landero.Data
 				}
 				else
 				{
-					XmlAttribute attribute = Document.Attributes[key];
+					XmlAttribute attribute = Document.DocumentElement?.Attributes[key];
 					if (attribute != null)
 					{
 						value = itemFactory.WrapAttribute(attribute);
@@ -198,7 +198,7 @@ namespace Landero.Data
 		[補語("属性を"), 手順("得る", "取得")]
 		public XML属性  属性を取得([という]string 名前)
 		{
-			XmlAttribute xmlAttribute = this.Document.Attributes[名前];
+			XmlAttribute xmlAttribute = this.Document.DocumentElement?.Attributes[名前];
 			XML属性 xMl属性;
 			if (xmlAttribute != null)
 			{

@@ -95,6 +95,19 @@ namespace Landero.Tests.Data
             Assert.DoesNotMatch("本:.*XML要素.*XML要素.*XML要素", output);
         }
 
+        /// <summary>A document's attributes are its root element's: one is found by 属性を取得 and by its name after の.</summary>
+        [Fact]
+        public void Xml_FindsAnAttributeOfTheRootByName()
+        {
+            File.WriteAllText(In("元.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<本棚 種=\"和書\"><本>こころ</本></本棚>\n");
+
+            string output = Run("文書は、XML文章(「元.xml」, 偽)\n" +
+                "コンソールへ「属性:」&(文書から「種」という属性を取得したもの)を表示して改行する\n" +
+                "コンソールへ「名前:」&文書の「種」を表示して改行する\n");
+
+            Assert.Contains("属性:Landero.Data.XML属性\n名前:Landero.Data.XML属性\n", output);
+        }
+
         [Fact]
         public void Xml_CreatesNodesAndSavesThem()
         {
