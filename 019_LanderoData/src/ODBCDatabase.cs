@@ -31,7 +31,9 @@ namespace Landero.Data
             {
                 this.connection.ConnectionString = this.connectionString;
             }
-            else
+            // With no property set, the connection keeps the string an earlier 接続 was given (a call after 切断
+            // opens it again).
+            else if (this.connectionStringBuilder.Count > 0)
             {
                 this.connection.ConnectionString = this.connectionStringBuilder.ConnectionString;
             }

@@ -43,9 +43,12 @@ namespace Landero.Tests.Data
                 "DBで「DELETE FROM 表名 WHERE id = 1」を実行する\n" +
                 "全部は、DBから「SELECT id, name FROM 表名」を取得\n" +
                 "コンソールへ「行:」&全部を表示して改行する\n" +
-                "DBから切断する\n");
+                "DBから切断する\n" +
+                "コンソールへ「切断後:」&(DBから「SELECT COUNT(*) FROM 表名」を値だけ取得したもの)を表示して改行する\n");
 
             Assert.Contains("更新:1", output);
+            // A query after 切断 opens the connection again with the string 接続 was given.
+            Assert.Contains("切断後:1", output);
             string rows = Regex.Match(output, "行:.*").Value;
             Assert.Contains("丙", rows);
             Assert.DoesNotContain("甲", rows);
