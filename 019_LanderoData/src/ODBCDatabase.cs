@@ -117,9 +117,8 @@ namespace Landero.Data
     {
         get
         {
-            // Reading a key that was never set throws, because the builder's indexer does not
-            // return null for absent keys.
-            return this.connectionStringBuilder[StringTable.LoadString23()].ToString();
+            // A key never set reads as "", as ドライバ does (the builder's indexer throws for it).
+            return this.connectionStringBuilder.TryGetValue(StringTable.LoadString23(), out object value) ? value.ToString() : "";
         }
         set
         {
@@ -158,7 +157,7 @@ namespace Landero.Data
     {
         get
         {
-            return this.connectionStringBuilder[StringTable.LoadString24()].ToString();
+            return this.connectionStringBuilder.TryGetValue(StringTable.LoadString24(), out object value) ? value.ToString() : "";
         }
         set
         {
@@ -171,7 +170,7 @@ namespace Landero.Data
     {
         get
         {
-            return this.connectionStringBuilder[StringTable.LoadString25()].ToString();
+            return this.connectionStringBuilder.TryGetValue(StringTable.LoadString25(), out object value) ? value.ToString() : "";
         }
         set
         {
@@ -184,7 +183,7 @@ namespace Landero.Data
     {
         get
         {
-            return this.connectionStringBuilder[StringTable.LoadString26()].ToString();
+            return this.connectionStringBuilder.TryGetValue(StringTable.LoadString26(), out object value) ? value.ToString() : "";
         }
         set
         {
@@ -197,7 +196,7 @@ namespace Landero.Data
     {
         get
         {
-            return this.connectionStringBuilder[StringTable.LoadString27()].ToString();
+            return this.connectionStringBuilder.TryGetValue(StringTable.LoadString27(), out object value) ? value.ToString() : "";
         }
         set
         {
@@ -210,7 +209,7 @@ namespace Landero.Data
     {
         get
         {
-            return this.connectionStringBuilder[StringTable.LoadString28()].ToString();
+            return this.connectionStringBuilder.TryGetValue(StringTable.LoadString28(), out object value) ? value.ToString() : "";
         }
         set
         {

@@ -173,6 +173,19 @@ namespace Landero.Tests.Data
             Assert.DoesNotContain("乙", names);
         }
 
+        /// <summary>The settings that make the connection string read "" until they are set.</summary>
+        [Fact]
+        public void Odbc_SettingsNotYetSetReadEmpty()
+        {
+            string output = LauncherProcess.Run(
+                "DBは、ODBCデータベース()\n" +
+                "コンソールへ「未設定:」&DBのサーバ&DBのデータソースファイル&DBのユーザ名&DBのパスワード&DBのポート&DBのデータベースを表示して改行する\n" +
+                "DBのポートは、「5432」\n" +
+                "コンソールへ「ポート:」&DBのポートを表示して改行する\n", timeoutSeconds: 30);
+
+            Assert.StartsWith("未設定:\nポート:5432\n", output);
+        }
+
         [Theory]
         [MemberData(nameof(Servers))]
         public void Odbc_WrongPasswordIsAnErrorTheScriptCatches(string server)
