@@ -407,8 +407,7 @@ namespace プロデル.ファイル操作機能 {
 		/// <param name="ファイル名">ファイルのフルパスを表す文字列型の値です。フルパスにしないと必ず失敗します。</param>
 		[自分("に"), 補語("書き込み専用で"), 手順("開く")]
 		public void 書き込み専用で開く([を] string ファイル名) {
-			// OpenWrite does not truncate the file. Bytes past the last write stay in the file.
-			this.stream = System.IO.File.OpenWrite(ファイル名);
+			this.stream = System.IO.File.Open(ファイル名, System.IO.FileMode.Create, System.IO.FileAccess.Write);
 		}
 
 		/// <summary>

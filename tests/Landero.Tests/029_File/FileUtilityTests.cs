@@ -50,14 +50,17 @@ namespace Landero.Tests.FilePlugin
             Assert.Equal(new byte[] { 0x4C, 0, 0, 0 }, Head(In("近道.lnk"), 4));
         }
 
-        [Fact]
-        public void BinaryFile_BytesAreWrittenAndReadBackAndTheFileOpensAgainAfterClosing()
+        /// <summary>Opened again, the file keeps its bytes past the new ones, unless it is opened write-only, which clears it.</summary>
+        [Theory]
+        [InlineData("開く", new byte[] { 7, 200 })]
+        [InlineData("書き込み専用で開く", new byte[] { 7 })]
+        public void BinaryFile_BytesAreWrittenAndReadBackAndTheFileOpensAgainAfterClosing(string reopen, byte[] expected)
         {
             string output = Run("バイナリファイルを帳として作る\n帳に「data.bin」を開く\n帳へ65を書き込む\n帳へ200を書き込む\n帳を閉じる\n" +
                 "バイナリファイルを読として作る\n読に「data.bin」を開く\nコンソールへ読から読み取ったものを表示して改行する\n" +
-                "コンソールへ読から読み取ったものを表示して改行する\n読を閉じる\n帳に「data.bin」を開く\n帳へ7を書き込む\n帳を閉じる\n");
+                "コンソールへ読から読み取ったものを表示して改行する\n読を閉じる\n帳に「data.bin」を" + reopen + "\n帳へ7を書き込む\n帳を閉じる\n");
 
-            Assert.Equal(new byte[] { 7, 200 }, File.ReadAllBytes(In("data.bin")));
+            Assert.Equal(expected, File.ReadAllBytes(In("data.bin")));
             Assert.StartsWith("65\n200\n", output);
         }
 
