@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Localization;
 
@@ -517,9 +518,9 @@ public object[][] 一覧
 {
     get
     {
-        // Select() with no filter returns the rows in current order, skipping rows marked deleted.
-        // 元一覧 reads Rows directly instead.
-        var rows = Select();
+        // The rows in the table's order (Select() gives them in the order of the primary key), skipping rows
+        // marked deleted. 元一覧 reads Rows directly instead.
+        var rows = Rows.Cast<DataRow>().Where(row => row.RowState != DataRowState.Deleted).ToArray();
         var col = Columns;
         var obj = new object[rows.Length][];
         for (int i = 0; i < rows.Length; i++)

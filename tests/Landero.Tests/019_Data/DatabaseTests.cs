@@ -63,8 +63,9 @@ namespace Landero.Tests.Data
                 "コンソールへ「数:」&数を表示して改行する\n" +
                 "先頭は、DBから「SELECT id, name FROM 表名 ORDER BY id DESC」を一行だけ取得\n" +
                 "コンソールへ「先頭:」&先頭を表示して改行する\n" +
-                "結果は、DBから「SELECT id, name FROM 表名」をデータ表として取得\n" +
+                "結果は、DBから「SELECT id, name FROM 表名 ORDER BY id DESC」をデータ表として取得\n" +
                 "コンソールへ「行数:」&結果の行数を表示して改行する\n" +
+                "コンソールへ「一覧:」&結果の一覧を表示して改行する\n" +
                 "別表は、データ表()\n" +
                 "DBから「SELECT name FROM 表名」を別表へ取得\n" +
                 "コンソールへ「列数:」&別表の列数を表示して改行する\n");
@@ -74,6 +75,8 @@ namespace Landero.Tests.Data
             Assert.Matches("2.*乙", first);
             Assert.DoesNotContain("甲", first);
             Assert.Contains("行数:2", output);
+            // In the order of the query, not in that of the primary key.
+            Assert.Matches("一覧:.*乙.*甲", output);
             Assert.Contains("列数:1", output);
         }
 
