@@ -378,9 +378,10 @@ public object[] 一覧で取得([を] String 列名)
     }
 
     var column = this.Columns[列名];
-    var rows = this.Rows;
-    var arr = new object[rows.Count];
-    for (int i = 0; i < rows.Count; i++)
+    // The rows of 一覧: a row marked deleted has no values to read.
+    var rows = this.Rows.Cast<DataRow>().Where(row => row.RowState != DataRowState.Deleted).ToArray();
+    var arr = new object[rows.Length];
+    for (int i = 0; i < rows.Length; i++)
     {
         arr[i] = rows[i][column];
     }
@@ -392,9 +393,9 @@ public object[] 一覧で取得([を] String 列名)
 [手順名("一覧で", "取得")]
 public object[] 一覧で取得([自分序数詞("列", "を")] int 列番号)
 {
-    var rows = this.Rows;
-    var arr = new object[rows.Count];
-    for (int i = 0; i < rows.Count; i++)
+    var rows = this.Rows.Cast<DataRow>().Where(row => row.RowState != DataRowState.Deleted).ToArray();
+    var arr = new object[rows.Length];
+    for (int i = 0; i < rows.Length; i++)
     {
         arr[i] = rows[i][列番号 - 1];
     }

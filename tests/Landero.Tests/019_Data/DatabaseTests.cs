@@ -156,8 +156,8 @@ namespace Landero.Tests.Data
             Assert.Matches("名前:.*甲.*乙.*丙", output);
         }
 
-        /// <summary>A value of a データ行 changed by 設定 and a row added from a script array are both written back by 更新
-        /// (the command builder: an UPDATE and an INSERT).</summary>
+        /// <summary>A value of a データ行 changed by 設定, a row added from a script array and a row deleted are written back by 更新
+        /// (the command builder: an UPDATE, an INSERT and a DELETE); a column's values leave out the deleted row.</summary>
         [Theory]
         [MemberData(nameof(Servers))]
         public void Odbc_WritesADataTableBackThroughTheCommandBuilder(string server)
@@ -168,12 +168,17 @@ namespace Landero.Tests.Data
                 "対象は、行たちの2\n" +
                 "対象の「name」へ「丙」を設定する\n" +
                 "結果へ{3,「戊」}を加える\n" +
+                "先頭は、行たちの1\n" +
+                "先頭を消す\n" +
+                "コンソールへ「列:」&(結果から「name」を一覧で取得したもの)を表示して改行する\n" +
                 "DBで結果を更新する\n" +
                 "コンソールへ「名:」&(DBから「SELECT name FROM 表名 ORDER BY id」を取得したもの)を表示して改行する\n");
 
+            Assert.Contains("列:{丙,戊}", output);
             string names = Regex.Match(output, "名:.*").Value;
-            Assert.Matches("甲.*丙.*戊", names);
+            Assert.Matches("丙.*戊", names);
             Assert.DoesNotContain("乙", names);
+            Assert.DoesNotContain("甲", names);
         }
 
         /// <summary>The settings that make the connection string read "" until they are set.</summary>
