@@ -31,7 +31,9 @@ namespace Landero.Data
             {
                 this.connection.ConnectionString = this.connectionString;
             }
-            else
+            // With no property set, the connection keeps the string an earlier 接続 was given (a call after 切断
+            // opens it again).
+            else if (this.connectionStringBuilder.Count > 0)
             {
                 this.connection.ConnectionString = this.connectionStringBuilder.ConnectionString;
             }
@@ -115,9 +117,8 @@ namespace Landero.Data
     {
         get
         {
-            // Reading a key that was never set throws, because the builder's indexer does not
-            // return null for absent keys.
-            return this.connectionStringBuilder[StringTable.LoadString23()].ToString();
+            // A key never set reads as "", as ドライバ does (the builder's indexer throws for it).
+            return this.connectionStringBuilder.TryGetValue(StringTable.LoadString23(), out object value) ? value.ToString() : "";
         }
         set
         {
@@ -156,7 +157,7 @@ namespace Landero.Data
     {
         get
         {
-            return this.connectionStringBuilder[StringTable.LoadString24()].ToString();
+            return this.connectionStringBuilder.TryGetValue(StringTable.LoadString24(), out object value) ? value.ToString() : "";
         }
         set
         {
@@ -169,7 +170,7 @@ namespace Landero.Data
     {
         get
         {
-            return this.connectionStringBuilder[StringTable.LoadString25()].ToString();
+            return this.connectionStringBuilder.TryGetValue(StringTable.LoadString25(), out object value) ? value.ToString() : "";
         }
         set
         {
@@ -182,7 +183,7 @@ namespace Landero.Data
     {
         get
         {
-            return this.connectionStringBuilder[StringTable.LoadString26()].ToString();
+            return this.connectionStringBuilder.TryGetValue(StringTable.LoadString26(), out object value) ? value.ToString() : "";
         }
         set
         {
@@ -195,7 +196,7 @@ namespace Landero.Data
     {
         get
         {
-            return this.connectionStringBuilder[StringTable.LoadString27()].ToString();
+            return this.connectionStringBuilder.TryGetValue(StringTable.LoadString27(), out object value) ? value.ToString() : "";
         }
         set
         {
@@ -208,7 +209,7 @@ namespace Landero.Data
     {
         get
         {
-            return this.connectionStringBuilder[StringTable.LoadString28()].ToString();
+            return this.connectionStringBuilder.TryGetValue(StringTable.LoadString28(), out object value) ? value.ToString() : "";
         }
         set
         {

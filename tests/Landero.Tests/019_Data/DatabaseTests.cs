@@ -43,9 +43,12 @@ namespace Landero.Tests.Data
                 "DBで「DELETE FROM 表名 WHERE id = 1」を実行する\n" +
                 "全部は、DBから「SELECT id, name FROM 表名」を取得\n" +
                 "コンソールへ「行:」&全部を表示して改行する\n" +
-                "DBから切断する\n");
+                "DBから切断する\n" +
+                "コンソールへ「切断後:」&(DBから「SELECT COUNT(*) FROM 表名」を値だけ取得したもの)を表示して改行する\n");
 
             Assert.Contains("更新:1", output);
+            // A query after 切断 opens the connection again with the string 接続 was given.
+            Assert.Contains("切断後:1", output);
             string rows = Regex.Match(output, "行:.*").Value;
             Assert.Contains("丙", rows);
             Assert.DoesNotContain("甲", rows);
@@ -60,8 +63,9 @@ namespace Landero.Tests.Data
                 "コンソールへ「数:」&数を表示して改行する\n" +
                 "先頭は、DBから「SELECT id, name FROM 表名 ORDER BY id DESC」を一行だけ取得\n" +
                 "コンソールへ「先頭:」&先頭を表示して改行する\n" +
-                "結果は、DBから「SELECT id, name FROM 表名」をデータ表として取得\n" +
+                "結果は、DBから「SELECT id, name FROM 表名 ORDER BY id DESC」をデータ表として取得\n" +
                 "コンソールへ「行数:」&結果の行数を表示して改行する\n" +
+                "コンソールへ「一覧:」&結果の一覧を表示して改行する\n" +
                 "別表は、データ表()\n" +
                 "DBから「SELECT name FROM 表名」を別表へ取得\n" +
                 "コンソールへ「列数:」&別表の列数を表示して改行する\n");
@@ -71,6 +75,8 @@ namespace Landero.Tests.Data
             Assert.Matches("2.*乙", first);
             Assert.DoesNotContain("甲", first);
             Assert.Contains("行数:2", output);
+            // In the order of the query, not in that of the primary key.
+            Assert.Matches("一覧:.*乙.*甲", output);
             Assert.Contains("列数:1", output);
         }
 
@@ -150,8 +156,8 @@ namespace Landero.Tests.Data
             Assert.Matches("名前:.*甲.*乙.*丙", output);
         }
 
-        /// <summary>A value of a データ行 changed by 設定 and a row added from a script array are both written back by 更新
-        /// (the command builder: an UPDATE and an INSERT).</summary>
+        /// <summary>A value of a データ行 changed by 設定, a row added from a script array and a row deleted are written back by 更新
+        /// (the command builder: an UPDATE, an INSERT and a DELETE); a column's values leave out the deleted row.</summary>
         [Theory]
         [MemberData(nameof(Servers))]
         public void Odbc_WritesADataTableBackThroughTheCommandBuilder(string server)
@@ -162,12 +168,30 @@ namespace Landero.Tests.Data
                 "対象は、行たちの2\n" +
                 "対象の「name」へ「丙」を設定する\n" +
                 "結果へ{3,「戊」}を加える\n" +
+                "先頭は、行たちの1\n" +
+                "先頭を消す\n" +
+                "コンソールへ「列:」&(結果から「name」を一覧で取得したもの)を表示して改行する\n" +
                 "DBで結果を更新する\n" +
                 "コンソールへ「名:」&(DBから「SELECT name FROM 表名 ORDER BY id」を取得したもの)を表示して改行する\n");
 
+            Assert.Contains("列:{丙,戊}", output);
             string names = Regex.Match(output, "名:.*").Value;
-            Assert.Matches("甲.*丙.*戊", names);
+            Assert.Matches("丙.*戊", names);
             Assert.DoesNotContain("乙", names);
+            Assert.DoesNotContain("甲", names);
+        }
+
+        /// <summary>The settings that make the connection string read "" until they are set.</summary>
+        [Fact]
+        public void Odbc_SettingsNotYetSetReadEmpty()
+        {
+            string output = LauncherProcess.Run(
+                "DBは、ODBCデータベース()\n" +
+                "コンソールへ「未設定:」&DBのサーバ&DBのデータソースファイル&DBのユーザ名&DBのパスワード&DBのポート&DBのデータベースを表示して改行する\n" +
+                "DBのポートは、「5432」\n" +
+                "コンソールへ「ポート:」&DBのポートを表示して改行する\n", timeoutSeconds: 30);
+
+            Assert.StartsWith("未設定:\nポート:5432\n", output);
         }
 
         [Theory]
