@@ -107,7 +107,7 @@ namespace Landero.WinControl
         )
         {
             var item = Create(メニュー名, 部品種類, 画像, host);
-            DropDownItems.Insert(挿入位置, item);
+            DropDownItems.Insert(挿入位置 - 1, item);
             return item as ILanderoClass;
         }
         [説明("ツールバーへ部品を追加します")]

@@ -55,6 +55,22 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void MenuItem_InsertsAtTheNumberCountedFromOneAsItDeletes()
+        {
+            Assert.StartsWith("丙甲乙\n", Run(
+                "ウィンドウを窓として作る",
+                "メニューをメニュー1として作る",
+                "窓へメニュー1を貼る",
+                "メニュー1へファイルというメニュー項目を追加する",
+                "ファイルへ甲という項目を追加する",
+                "ファイルへ乙という項目を追加する",
+                "ファイル：1へ丙という項目を挿入する",
+                "一覧は、ファイルの子部品一覧",
+                "コンソールへ一覧の1番目の名前&一覧の2番目の名前&一覧の3番目の名前を表示して改行する",
+                "窓を閉じる"));
+        }
+
+        [Fact]
         public void DrawnParts_AnEnumPropertyReadsBackAsTheWordThatSetIt()
         {
             Assert.StartsWith("矢印\n中央\n", Run(
