@@ -28,7 +28,7 @@ namespace Landero.WinControl {
 		set {
 			this.Rows.Clear();
 			var m = value.Length;
-			var r = 0;
+			var r = this.ColumnCount;
 			for(var i=0; i<m; i = i + 1) {
 				// Grow the column set so it reaches the longest row; r holds the count already
 				// present.

@@ -71,6 +71,20 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void Table_SettingItsListAgainAddsNoColumns()
+        {
+            // The last row is the one the user types a new row into.
+            Assert.StartsWith("{{e,f},{,}}\n", Run(
+                "ウィンドウを窓として作る",
+                "表部品を表1として作る",
+                "窓へ表1を貼る",
+                "表1の一覧を{{「a」,「b」},{「c」,「d」}}とする",
+                "表1の一覧を{{「e」,「f」}}とする",
+                "コンソールへ表1の一覧を表示して改行する",
+                "窓を閉じる"));
+        }
+
+        [Fact]
         public void DrawnParts_AnEnumPropertyReadsBackAsTheWordThatSetIt()
         {
             Assert.StartsWith("矢印\n中央\n", Run(
