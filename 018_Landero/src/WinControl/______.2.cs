@@ -1084,7 +1084,7 @@ namespace Landero.WinControl
 			foreach (ListViewItem item in Items)
 			{
 				if (item.Text.IndexOf(内容) != -1)
-					intsR.Add(item.Index);
+					intsR.Add(item.Index + 1);
 			}
 			return intsR.ToArray();
 		}

@@ -182,6 +182,20 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void ListView_探すGivesTheNumbersOfTheItemsCountedFromOne()
+        {
+            Assert.StartsWith("{1,3}\n", Run(
+                "ウィンドウを窓として作る",
+                "リストビューをビュー1として作る",
+                "窓へビュー1を貼る",
+                "ビュー1へ「りんご」を加える",
+                "ビュー1へ「みかん」を加える",
+                "ビュー1へ「青りんご」を加える",
+                "コンソールへビュー1から「りんご」を探したものを表示して改行する",
+                "窓を閉じる"));
+        }
+
+        [Fact]
         public void Tree_選択表示IsOffAsForAListViewWhileTheSelectionHidesWithoutTheFocus()
         {
             Assert.StartsWith("×,×\n", Run(
