@@ -85,6 +85,20 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void ToolBarSelectList_選択番号CountsFromOneAsTheSelectListsDoes()
+        {
+            Assert.StartsWith("一1\n", Run(
+                "ウィンドウを窓として作る",
+                "ツールバーをバー1として作る",
+                "窓へバー1を貼る",
+                "バー1へ選択1という選択リストを作る",
+                "選択1の一覧を{「一」,「二」,「三」}とする",
+                "選択1の選択番号を1とする",
+                "コンソールへ選択1の内容&選択1の選択番号を表示して改行する",
+                "窓を閉じる"));
+        }
+
+        [Fact]
         public void DrawnParts_AnEnumPropertyReadsBackAsTheWordThatSetIt()
         {
             Assert.StartsWith("矢印\n中央\n", Run(

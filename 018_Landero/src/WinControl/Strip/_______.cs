@@ -472,7 +472,7 @@ namespace Landero.WinControl.Strip
 
 		/// <summary>選択番号</summary>
 		[説明("選択番号")]
-		public int 選択番号{ get{ return this.SelectedIndex ; } set{ this.SelectedIndex = value ; } }
+		public int 選択番号{ get{ return this.SelectedIndex + 1 ; } set{ this.SelectedIndex = value - 1 ; } }
 
 		/// <summary>選択内容</summary>
 		[説明("選択内容")]
