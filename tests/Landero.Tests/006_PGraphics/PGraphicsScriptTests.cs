@@ -212,6 +212,21 @@ namespace Landero.Tests.PGraphics
         }
 
         [Fact]
+        public void Turtle_WritesTextInTheFontOfItsPlaceWhenNoneIsGiven()
+        {
+            string output = Run(Square + "カメ1の位置を{30,30}とする\nカメ1が「■」を書く\n" +
+                "キャンバス1を「字.png」へ保存する\n窓を閉じる\nコンソールへ「済」を表示する\n");
+
+            Assert.StartsWith("済", output);
+            bool written = false;
+            using (var picture = new Bitmap(Path.Combine(folder, "字.png")))
+                for (int x = 30; x < 70; x++)
+                    for (int y = 30; y < 70; y++)
+                        written |= picture.GetPixel(x, y).ToArgb() == Color.Blue.ToArgb();
+            Assert.True(written);
+        }
+
+        [Fact]
         public void ScreenShot_TakesThePixelsOfTheScreenInTheRectangle()
         {
             // An X server of its own: no other test's window is on that screen.

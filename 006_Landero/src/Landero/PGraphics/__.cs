@@ -321,7 +321,7 @@ namespace Landero.PGraphics
 			{
 				return;
 			}
-			this.DrawText(文字,フォント);
+			this.DrawText(文字,フォント ?? (dp as Control)?.Font ?? Control.DefaultFont);
 		}
 
 		[自分を]
