@@ -227,6 +227,22 @@ namespace Landero.Tests.PGraphics
         }
 
         [Fact]
+        public void Graphics_DrawsACircleFromItsStartPointToItsEndPoint()
+        {
+            string output = Run(
+                "ウィンドウを窓として作る\n" +
+                "キャンバスをキャンバス1として作る\n" +
+                "キャンバス1の位置と大きさを{0,0,100,100}とする\n" +
+                "窓へキャンバス1を貼る\n" +
+                "図形描画によってキャンバス1へ{20,20}から{60,60}まで「赤」で円で塗りつぶす\n" +
+                "キャンバス1を「円.png」へ保存する\n窓を閉じる\nコンソールへ「済」を表示する\n");
+
+            Assert.StartsWith("済", output);
+            Assert.Equal(Color.Red.ToArgb(), PixelOf("円.png", 40, 40).ToArgb());
+            Assert.Equal(Color.White.ToArgb(), PixelOf("円.png", 70, 70).ToArgb());
+        }
+
+        [Fact]
         public void ScreenShot_TakesThePixelsOfTheScreenInTheRectangle()
         {
             // An X server of its own: no other test's window is on that screen.

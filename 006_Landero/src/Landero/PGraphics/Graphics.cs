@@ -186,9 +186,9 @@ namespace Landero.PGraphics
             }
             DrawerInvokeHandler drawFunc = (g) =>
             {
-                // The end point's X and Y are used as width and height, not as a corner; e.g. from
-                // (10,10) to (50,30) gives a 50 by 30 ellipse.
-                Rectangle rect = new Rectangle(始点.X, 始点.Y, 終点.X, 終点.Y);
+                // The ellipse fills the rectangle from the start point to the end point; e.g. from
+                // (10,10) to (50,30) gives a 40 by 20 ellipse.
+                Rectangle rect = Rectangle.FromLTRB(始点.X, 始点.Y, 終点.X, 終点.Y);
                 // Filling uses the pen's brush, so an assigned 刷毛 also applies to fills.
                 if (塗りつぶし)
                     g.FillEllipse(ペン.Pen.Brush, rect);
@@ -320,9 +320,9 @@ namespace Landero.PGraphics
             {
                 throw new LanderoException(PErrors.ArgumentEmpty);
             }
-            // As with the ellipse, the end point is used as width and height; the angles are in
-            // degrees, clockwise from the positive x axis.
-            Rectangle rect = new Rectangle(始点.X, 始点.Y, 終点.X, 終点.Y);
+            // As with the ellipse, the rectangle runs from the start point to the end point; the
+            // angles are in degrees, clockwise from the positive x axis.
+            Rectangle rect = Rectangle.FromLTRB(始点.X, 始点.Y, 終点.X, 終点.Y);
             DrawerInvokeHandler drawFunc = (g) =>
             {
                 if (色 != Color.Empty)
@@ -362,8 +362,8 @@ namespace Landero.PGraphics
             {
                 throw new LanderoException(PErrors.ArgumentEmpty);
             }
-            // The end point is used as width and height here as well.
-            RectangleF rect = new RectangleF(始点.X, 始点.Y, 終点.X, 終点.Y);
+            // The rectangle runs from the start point to the end point here as well.
+            RectangleF rect = RectangleF.FromLTRB(始点.X, 始点.Y, 終点.X, 終点.Y);
             DrawerInvokeHandler drawFunc = (g) =>
             {
                 if (色 != Color.Empty)
