@@ -55,6 +55,50 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void MenuItem_InsertsAtTheNumberCountedFromOneAsItDeletes()
+        {
+            Assert.StartsWith("丙甲乙\n", Run(
+                "ウィンドウを窓として作る",
+                "メニューをメニュー1として作る",
+                "窓へメニュー1を貼る",
+                "メニュー1へファイルというメニュー項目を追加する",
+                "ファイルへ甲という項目を追加する",
+                "ファイルへ乙という項目を追加する",
+                "ファイル：1へ丙という項目を挿入する",
+                "一覧は、ファイルの子部品一覧",
+                "コンソールへ一覧の1番目の名前&一覧の2番目の名前&一覧の3番目の名前を表示して改行する",
+                "窓を閉じる"));
+        }
+
+        [Fact]
+        public void Table_SettingItsListAgainAddsNoColumns()
+        {
+            // The last row is the one the user types a new row into.
+            Assert.StartsWith("{{e,f},{,}}\n", Run(
+                "ウィンドウを窓として作る",
+                "表部品を表1として作る",
+                "窓へ表1を貼る",
+                "表1の一覧を{{「a」,「b」},{「c」,「d」}}とする",
+                "表1の一覧を{{「e」,「f」}}とする",
+                "コンソールへ表1の一覧を表示して改行する",
+                "窓を閉じる"));
+        }
+
+        [Fact]
+        public void ToolBarSelectList_選択番号CountsFromOneAsTheSelectListsDoes()
+        {
+            Assert.StartsWith("一1\n", Run(
+                "ウィンドウを窓として作る",
+                "ツールバーをバー1として作る",
+                "窓へバー1を貼る",
+                "バー1へ選択1という選択リストを作る",
+                "選択1の一覧を{「一」,「二」,「三」}とする",
+                "選択1の選択番号を1とする",
+                "コンソールへ選択1の内容&選択1の選択番号を表示して改行する",
+                "窓を閉じる"));
+        }
+
+        [Fact]
         public void DrawnParts_AnEnumPropertyReadsBackAsTheWordThatSetIt()
         {
             Assert.StartsWith("矢印\n中央\n", Run(
@@ -149,6 +193,20 @@ namespace Landero.Tests.WinControl
                         }
                 Assert.True(red);
             }
+        }
+
+        [Fact]
+        public void ListView_探すGivesTheNumbersOfTheItemsCountedFromOne()
+        {
+            Assert.StartsWith("{1,3}\n", Run(
+                "ウィンドウを窓として作る",
+                "リストビューをビュー1として作る",
+                "窓へビュー1を貼る",
+                "ビュー1へ「りんご」を加える",
+                "ビュー1へ「みかん」を加える",
+                "ビュー1へ「青りんご」を加える",
+                "コンソールへビュー1から「りんご」を探したものを表示して改行する",
+                "窓を閉じる"));
         }
 
         [Fact]
