@@ -18,7 +18,7 @@ namespace Converters
         /// The keyword table given to the base is matched here, and the index of the hit goes on as
         /// a tag.
         /// </summary>
-        SpecialVariableRule() : base(CharacterTables.ArithmeticSymbols) { }
+        SpecialVariableRule() : base(Landero.Words.特別変数) { }
         #endregion
 
 

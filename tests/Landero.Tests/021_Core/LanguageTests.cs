@@ -167,6 +167,17 @@ namespace Landero.Tests.Core
                 "終わり"));
         }
 
+        [Theory]
+        [InlineData("回数は、0\n窓は、ウィンドウ\n窓の内容を「画面」とする\n窓を表示する\n窓を閉じる\nコンソールへ「開いている」を表示して改行する\n窓を閉じる\n" +
+            "窓が閉じる時の手順\n  回数を回数+1とする\n  コンソールへ発生元の内容を表示して改行する\n  もし回数が1ならば\n    この時のキャンセルを真にする\n  もし終わり\n終わり",
+            "画面\n開いている\n画面\n")]
+        [InlineData("例外監視\n  数は、1÷0\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり", "127\n")]
+        public void SpecialVariables_この時And発生元InAnEventProcedureAndエラー情報InA例外監視Handler(string script, string expected)
+        {
+            // The names were the lost string-table entries behind the special-variable token (「この時のキャンセル」 was #130).
+            Assert.StartsWith(expected, Run(script));
+        }
+
         [Fact]
         public void ValuesEmbeddedInATextWithSquareBrackets()
         {

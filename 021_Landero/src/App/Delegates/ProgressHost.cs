@@ -144,7 +144,7 @@ namespace App.Delegates
                     // The same converted value is assigned under two names, so either name works
                     // in the script.
                     var values = PConverter.ToPValue(args.Values);
-                    SetVariable(runtime, Resources.StringTable.GetString13(), values);
+                    SetVariable(runtime, Words.イベント, values);
                     SetVariable(runtime, Resources.StringTable.GetString157(), values);
                 }
             }
@@ -155,18 +155,18 @@ namespace App.Delegates
                 // other EventArgs as managed objects, so the script sees a script value.
                 var type = Landero.TypeModel.PluginManager.GetLanderoType(e.GetType()) as Landero.TypeModel.PTypePlugin;
                 var mres = new Landero.RuntimeModel.PObjectPlugin(type, proudireClass);
-                SetVariable(runtime, Resources.StringTable.GetString13(), mres);
-                SetVariable(runtime, Resources.StringTable.GetString15(), mres);
+                SetVariable(runtime, Words.イベント, mres);
+                SetVariable(runtime, Words.この時, mres);
             }
             else if (e != null)
             {
                 var wrapper = new Landero.RuntimeModel.PObjectManaged(e);
-                SetVariable(runtime, Resources.StringTable.GetString13(), wrapper);
-                SetVariable(runtime, Resources.StringTable.GetString15(), wrapper);
+                SetVariable(runtime, Words.イベント, wrapper);
+                SetVariable(runtime, Words.この時, wrapper);
             }
             // The sender variable comes from Host, not the sender parameter; if Host was never
             // set, null is assigned.
-            SetVariable(runtime, Resources.StringTable.GetString14(), (ILanderoValue)target);
+            SetVariable(runtime, Words.発生元, (ILanderoValue)target);
             Execute(runtime);
             // A run stopped in an event procedure (an error answered with Cancel) ends the program,
             // though its windows are still open.
@@ -186,10 +186,10 @@ namespace App.Delegates
             var Frame = CreateContext();
             if (!Frame.CheckCallDepth()) return;
 
-            SetVariable(Frame, Resources.StringTable.GetString13(), oc2);
-            SetVariable(Frame, Resources.StringTable.GetString15(), oc2);
+            SetVariable(Frame, Words.イベント, oc2);
+            SetVariable(Frame, Words.この時, oc2);
             
-            SetVariable(Frame, Resources.StringTable.GetString14(), oc1);
+            SetVariable(Frame, Words.発生元, oc1);
             Execute(Frame);
             if (engine.IsStoped)
             {

@@ -624,9 +624,9 @@ namespace Landero.Parser
                         procedure.Kind = Model.Procedure.ProcedureKinds.EventHandle;
                         // Event handlers get three special variables declared up front, so the
                         // handler body can refer to them.
-                        procedure.GetSpecialVariable(StringTable.GetString14(), true);
-                        procedure.GetSpecialVariable(StringTable.GetString13(), true);
-                        procedure.GetSpecialVariable(StringTable.GetString15(), true);
+                        procedure.GetSpecialVariable(Words.発生元, true);
+                        procedure.GetSpecialVariable(Words.イベント, true);
+                        procedure.GetSpecialVariable(Words.この時, true);
                     }
                     else if (text == StringTable.eA())
                     {

@@ -71,13 +71,13 @@ namespace Landero.Parser
             // The error variable is typed as エラー情報 from the references of the current file. The
             // handler can only see it because it is declared before the handler body is parsed.
             PType errorType = q.CurrentFile().References.GetLanderoType(typeof(エラー情報));
-            PVariable variable2 = ((IVariableStore)q).CreateVariable(StringTable.GetString16(), errorType, true);
+            PVariable variable2 = ((IVariableStore)q).CreateVariable(Words.エラー情報, errorType, true);
             // CreateVariable returns null when the name is already taken in this scope, so the
             // existing variable is looked up and reused. Nested or repeated try blocks therefore
             // share one error variable.
             if (variable2 == null)
             {
-                ((IVariableStore)q).TryGetVariable3(StringTable.GetString16(), out variable2);
+                ((IVariableStore)q).TryGetVariable3(Words.エラー情報, out variable2);
             }
             statement.ErrorVariable = variable2;
             ブロック終了文 item = null;
