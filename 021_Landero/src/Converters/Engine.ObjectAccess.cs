@@ -727,7 +727,8 @@ namespace Converters
                         return false;
                     }
 
-                    if (functionValue != null && functionValue.LanderoType.HasIndexer)
+                    // A 表配列 (an IPIndexer) takes a row and a column through its two-index indexer.
+                    if (functionValue != null && (functionValue.LanderoType.HasIndexer || functionValue is IPIndexer && function.ParameterPhrase is カンマ列挙句))
                     {
                         AssignIndexer(functionValue, function, functionName, function.ParameterPhrase, value, false);
                     }

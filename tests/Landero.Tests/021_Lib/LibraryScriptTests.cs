@@ -376,6 +376,19 @@ namespace Landero.Tests.Lib
         }
 
         [Fact]
+        public void ATableCellIsReadAndSetByItsRowAndColumn()
+        {
+            Lines(Run(
+                "Tは表配列",
+                "Tの内容を「a,b",
+                "c,d」とする",
+                "コンソールへT(2,1)を表示して改行する",
+                "T(2,1)を「z」とする",
+                "コンソールへT(2)を表示して改行する"),
+                "c", "{z,d}");
+        }
+
+        [Fact]
         public void ErrorsAreWatchedOrIgnored()
         {
             Lines(Run(

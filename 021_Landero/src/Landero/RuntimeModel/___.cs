@@ -498,37 +498,16 @@ public sealed class 表配列 : PObjectPlugin
 			}
 		}
 	}
-	public ILanderoValue this[IPhrase[] indexPhrases,IScope workScope]{
+	public ILanderoValue this[int row,int column]{
 		get{
-			Converters.ScriptScope program = workScope as Converters.ScriptScope;
-			// The first index is converted to 0-based. The second index is passed unchanged
-			// because 配列 indexers are 1-based.
-			int index = Count(program, indexPhrases[0])-1;
-			if(index==-1) throw new LanderoException(PErrors.NotFound,"配列の要素番号");
-
-			if(indexPhrases.Length>1
-
-				){
-				int index2 = Count(program, indexPhrases[1]);
-				return (ILanderoValue)rows[index][index2];
-			}else{
-				return (ILanderoValue)rows[index];
-			}
+			// The row is converted to 0-based. The column is passed unchanged because 配列
+			// indexers are 1-based.
+			if(row==0) throw new LanderoException(PErrors.NotFound,"配列の要素番号");
+			return rows[row-1][column];
 		}
 		set{
-			Converters.ScriptScope program = workScope as Converters.ScriptScope;
-			int index = Count(program, indexPhrases[0])-1;
-			if(index==-1) throw new LanderoException(PErrors.NotFound,"配列の要素番号");
-			if(indexPhrases.Length>1
-			){
-				int index2 = Count(program, indexPhrases[1]);
-				rows[index][index2] = value;
-			}else{
-				配列 newData = value as 配列;
-				// A single-index assignment only accepts a 配列 as a whole row.
-				if(newData==null) throw new LanderoException("配列以外の要素は、代入できません。");
-				rows[index] = newData;
-			}
+			if(row==0) throw new LanderoException(PErrors.NotFound,"配列の要素番号");
+			rows[row-1][column] = value;
 		}
 	}
 	public ILanderoValue this[IPhrase indexPhrase,IScope scope] {
