@@ -935,7 +935,13 @@ namespace Converters
 		}
 		public PType GetComplementType(実補語定義型 coment)
 		{
-			if(this.AssignDefault(coment.Particle, out ILanderoValue value))
+			// Asked while the overloads are tried: a phrase one of them cannot evaluate (「表の「名前」」 as an element of
+			// 表, for a procedure whose へ takes a value) is reported by the call that is chosen, not by the trial.
+			bool wasActive = this.Scope.IsActive();
+			this.Scope.SetActive(true);
+			bool evaluated = this.AssignDefault(coment.Particle, out ILanderoValue value);
+			this.Scope.SetActive(wasActive);
+			if(evaluated)
 			{
 				// Ordinal values type by their index only for ordinal complements; for any other
 				// complement the type is unknown.
@@ -973,7 +979,12 @@ namespace Converters
 				return staticType;
 			}
 			ILanderoValue value;
-			if(this.GetComplement(complement, out value))
+			// As for GetComplementType: the number overload's receiver (「表の「名前」」 read whole) is no error of the call.
+			bool wasActive = this.Scope.IsActive();
+			this.Scope.SetActive(true);
+			bool evaluated = this.GetComplement(complement, out value);
+			this.Scope.SetActive(wasActive);
+			if(evaluated)
 			{
 				if(value is POrdinalReceiver)
 				{

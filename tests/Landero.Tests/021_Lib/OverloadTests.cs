@@ -81,5 +81,17 @@ namespace Landero.Tests.Lib
                 "Xは、Tから2列目を消したもの",
                 "コンソールへXの内容を表示して改行する"));
         }
+
+        /// <summary>An overload tried in vain reports nothing: データ表's 一覧で設定 by column number reads 「表の「名前」」 whole.</summary>
+        [Fact]
+        public void AnOverloadTriedInVainReportsNoError()
+        {
+            Assert.StartsWith("{x}\n", Run(
+                "表は、データ表()",
+                "表へ「名前」という列を加える",
+                "表へ{「a」}を加える",
+                "表の「名前」へ{「x」}を一覧で設定する",
+                "コンソールへ(表から「名前」を一覧で取得したもの)を表示して改行する"));
+        }
     }
 }
