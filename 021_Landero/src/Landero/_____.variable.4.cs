@@ -44,9 +44,9 @@ namespace Landero
       /// <returns>変換が行える場合はtrueを返します。</returns>
       public bool CanConvert(Type fromType, Type toType)
       {
-         // Only generic dictionary targets are declared convertible; Hashtable and other
+         // Generic dictionary targets and Hashtable, the ones ToManagedValue makes; other
          // non-generic IDictionary targets report false.
-         if (typeof(IDictionary).IsAssignableFrom(toType) && toType.IsGenericType)
+         if (typeof(IDictionary).IsAssignableFrom(toType) && toType.IsGenericType || toType == typeof(Hashtable))
             return true;
          return false;
       }

@@ -80,7 +80,7 @@ namespace Landero.Tests.Data
             Assert.Contains("列数:1", output);
         }
 
-        /// <summary>A script array goes to the object[] バインド変数一覧 of 実行 and 取得.</summary>
+        /// <summary>A script array goes to the object[] バインド変数一覧 of 実行 and 取得, a 辞書 to the Hashtable バインド変数辞書.</summary>
         [Theory]
         [MemberData(nameof(Servers))]
         public void Odbc_InsertsAndQueriesWithParameters(string server)
@@ -91,12 +91,15 @@ namespace Landero.Tests.Data
                 "コンソールへ「件数:」&件数を表示して改行する\n" +
                 "下限は、{2}\n" +
                 "行たちは、DBから「SELECT id, name FROM 表名 WHERE id > ? ORDER BY id」を下限として取得\n" +
-                "コンソールへ「行:」&行たちを表示して改行する\n");
+                "コンソールへ「行:」&行たちを表示して改行する\n" +
+                "Dは辞書\nDへ「id」として3を設定する\n" +
+                "コンソールへ「辞書:」&(DBから「SELECT name FROM 表名 WHERE id = ?」をDとして取得したもの)を表示して改行する\n");
 
             Assert.Contains("件数:1", output);
             string rows = Regex.Match(output, "行:.*").Value;
             Assert.Matches("3.*丁", rows);
             Assert.DoesNotContain("乙", rows);
+            Assert.Contains("辞書:{{丁}}", output);
         }
 
         [Theory]

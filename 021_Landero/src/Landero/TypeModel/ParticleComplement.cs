@@ -274,6 +274,12 @@ namespace Landero.TypeModel
                         exactlyPerfect = false;
                     }
                 }
+                else if (myValueType == null && prototypeType != null && PConverter.CanConvert(prototypeType.ManagedType, ManagedValueType))
+                {
+                    // A .NET parameter the argument's converter makes (a 辞書 a Hashtable) ranks as assignable, before
+                    // one the argument does not fit (object[]).
+                    rank++;
+                }
                 else if (prototypeType == null || myValueType == null)
                 {
                     exactlyPerfect = false;
