@@ -93,5 +93,18 @@ namespace Landero.Tests.Lib
                 "表の「名前」へ{「x」}を一覧で設定する",
                 "コンソールへ(表から「名前」を一覧で取得したもの)を表示して改行する"));
         }
+
+        /// <summary>An array read from a .NET array (データ表's 行一覧, a データ行[]) goes to the overload of its element type, not to object[].</summary>
+        [Fact]
+        public void AnArrayOfRowsGoesToTheOverloadOfRows()
+        {
+            Assert.StartsWith("{{a}}\n", Run(
+                "表は、データ表()",
+                "表へ「名前」という列を加える",
+                "表へ{「a」}を加える",
+                "表2は、データ表()",
+                "表2へ表の行一覧を加える",
+                "コンソールへ表2の一覧を表示して改行する"));
+        }
     }
 }

@@ -261,13 +261,21 @@ namespace Landero.TypeModel
                     Type elementType = ManagedValueType.GetElementType();
                     PType parameterElement = PluginManager.ConvertType(elementType);
                     PType argumentElement = PTypeArray.GetElementType(prototypeType);
+                    // An array a .NET array was made into (「表の行一覧」, a データ行[]) holds the elements of the type written,
+                    // and ranks as the same type for an array of them.
+                    IPhrase written;
+                    if (argumentElement == null && prototype.TryGetPhrase(this, out written) && written.GetPType() is PTypeManaged
+                        && written.GetPType().ManagedType.IsArray)
+                    {
+                        argumentElement = PluginManager.ConvertType(written.GetPType().ManagedType.GetElementType());
+                    }
                     if (argumentElement == null)
                     {
                         rank += elementType == typeof(object) ? 2 : 1;
                     }
                     else if (elementType == typeof(object) || parameterElement != null && parameterElement.IsAssignable(argumentElement))
                     {
-                        rank++;
+                        rank += ReferenceEquals(parameterElement, argumentElement) ? 2 : 1;
                     }
                     else
                     {
