@@ -106,5 +106,18 @@ namespace Landero.Tests.Lib
                 "表2へ表の行一覧を加える",
                 "コンソールへ表2の一覧を表示して改行する"));
         }
+
+        /// <summary>
+        /// In the colon form the receiver before ： fills the self complement, so a として the call writes is not it:
+        /// ショートカットファイル's 作成 with [自分("として")] gives way to the one taking 説明 with として.
+        /// </summary>
+        [Fact]
+        public void TheColonFormLeavesAWrittenComplementOfTheSelfParticle()
+        {
+            Assert.StartsWith("説明:メモ\nアイコン:i.ico\n", Run(
+                "Sは、ショートカットファイル：「a.txt」を「b.lnk」へ「メモ」として「i.ico」で作成",
+                "コンソールへ「説明:」&Sの説明を表示して改行する",
+                "コンソールへ「アイコン:」&Sのアイコンを表示して改行する"));
+        }
     }
 }

@@ -240,8 +240,10 @@ namespace Landero.TypeModel
 
 					// A receiver given before the call (「T：…」) fills the self complement but is no
 					// complement the call wrote, so it is not counted against the call's complements;
-					// a call with no other complement (「T：開始する」) has no sentence and wrote none.
-					bool written = !(c is ISelfComplement) || (sentence == null ? prototype.ComplementCount > 0 : sentence.Contains(c));
+					// a call with no other complement (「T：開始する」) has no sentence and wrote none. A complement the call wrote
+					// with the self complement's particle is another one (「ショートカットファイル：…を「説明」として作成」).
+					bool written = !(c is ISelfComplement) || !(prototype is Landero.Model.レシーバ呼出句)
+						&& (sentence == null ? prototype.ComplementCount > 0 : sentence.Contains(c));
 					if (subresult == MatchLevels.Matched)
 					{
 						if (written) matchCount++;
