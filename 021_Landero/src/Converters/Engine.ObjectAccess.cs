@@ -524,7 +524,10 @@ namespace Converters
                 return false;
             }
 
-            if (CheckAccess((IPMemberInfo)property) && EvaluateValue(valuePhrase, out value))
+            // A type name where a Type is expected is the type (「列のデータ型を真偽値とする」), as ConvertPhrase makes it for
+            // the other forms of setting a property, not a value of its name (バイナリファイル's 書き込み型.真偽値).
+            if (CheckAccess((IPMemberInfo)property) && (valuePhrase is IPTypeToken && property.ManagedType == WKTypes.Type
+                ? ConvertPhrase(valuePhrase, WKTypes.Type, out value) : EvaluateValue(valuePhrase, out value)))
             {
                 SetPropertyValue(receiver, property, value);
                 return true;

@@ -37,6 +37,18 @@ namespace Landero.Tests.Data
             Assert.Contains("甲,乙\t", File.ReadAllText(In("先.tsv"), Encoding.GetEncoding(932)));
         }
 
+        /// <summary>A type name set to a column's データ型 is the type, not a value of its name (バイナリファイル's 真偽値).</summary>
+        [Theory]
+        [InlineData("文字列", "System.String")]
+        [InlineData("真偽値", "System.Boolean")]
+        public void DataTable_ColumnTakesATypeByName(string type, string expected)
+        {
+            string output = Run("表は、データ表()\n列は、表へ「名前」という列を加えたもの\n列のデータ型を" + type + "とする\n" +
+                "コンソールへ列のデータ型を表示して改行する\n");
+
+            Assert.StartsWith(expected + "\n", output);
+        }
+
         const string Books = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
             "<本棚><本><番号>1</番号><題>坊っちゃん</題></本><本><番号>2</番号><題>こころ</題></本></本棚>\n";
 
