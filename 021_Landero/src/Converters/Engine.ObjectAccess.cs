@@ -524,7 +524,10 @@ namespace Converters
                 return false;
             }
 
-            if (CheckAccess((IPMemberInfo)property) && EvaluateValue(valuePhrase, out value))
+            // A type name where a Type is expected is the type (「列のデータ型を真偽値とする」), as ConvertPhrase makes it for
+            // the other forms of setting a property, not a value of its name (バイナリファイル's 書き込み型.真偽値).
+            if (CheckAccess((IPMemberInfo)property) && (valuePhrase is IPTypeToken && property.ManagedType == WKTypes.Type
+                ? ConvertPhrase(valuePhrase, WKTypes.Type, out value) : EvaluateValue(valuePhrase, out value)))
             {
                 SetPropertyValue(receiver, property, value);
                 return true;
@@ -727,7 +730,8 @@ namespace Converters
                         return false;
                     }
 
-                    if (functionValue != null && functionValue.LanderoType.HasIndexer)
+                    // A 表配列 (an IPIndexer) takes a row and a column through its two-index indexer.
+                    if (functionValue != null && (functionValue.LanderoType.HasIndexer || functionValue is IPIndexer && function.ParameterPhrase is カンマ列挙句))
                     {
                         AssignIndexer(functionValue, function, functionName, function.ParameterPhrase, value, false);
                     }

@@ -81,5 +81,43 @@ namespace Landero.Tests.Lib
                 "Xは、Tから2列目を消したもの",
                 "コンソールへXの内容を表示して改行する"));
         }
+
+        /// <summary>An overload tried in vain reports nothing: データ表's 一覧で設定 by column number reads 「表の「名前」」 whole.</summary>
+        [Fact]
+        public void AnOverloadTriedInVainReportsNoError()
+        {
+            Assert.StartsWith("{x}\n", Run(
+                "表は、データ表()",
+                "表へ「名前」という列を加える",
+                "表へ{「a」}を加える",
+                "表の「名前」へ{「x」}を一覧で設定する",
+                "コンソールへ(表から「名前」を一覧で取得したもの)を表示して改行する"));
+        }
+
+        /// <summary>An array read from a .NET array (データ表's 行一覧, a データ行[]) goes to the overload of its element type, not to object[].</summary>
+        [Fact]
+        public void AnArrayOfRowsGoesToTheOverloadOfRows()
+        {
+            Assert.StartsWith("{{a}}\n", Run(
+                "表は、データ表()",
+                "表へ「名前」という列を加える",
+                "表へ{「a」}を加える",
+                "表2は、データ表()",
+                "表2へ表の行一覧を加える",
+                "コンソールへ表2の一覧を表示して改行する"));
+        }
+
+        /// <summary>
+        /// In the colon form the receiver before ： fills the self complement, so a として the call writes is not it:
+        /// ショートカットファイル's 作成 with [自分("として")] gives way to the one taking 説明 with として.
+        /// </summary>
+        [Fact]
+        public void TheColonFormLeavesAWrittenComplementOfTheSelfParticle()
+        {
+            Assert.StartsWith("説明:メモ\nアイコン:i.ico\n", Run(
+                "Sは、ショートカットファイル：「a.txt」を「b.lnk」へ「メモ」として「i.ico」で作成",
+                "コンソールへ「説明:」&Sの説明を表示して改行する",
+                "コンソールへ「アイコン:」&Sのアイコンを表示して改行する"));
+        }
     }
 }
