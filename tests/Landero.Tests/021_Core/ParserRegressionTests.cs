@@ -31,6 +31,18 @@ namespace Landero.Tests.Core
                 "コンソールへ表のRowsのCountを表示して改行する"));
         }
 
+        const string Table = "表はデータ表\n表へ「a」という列を加える\n表へ「b」という列を加える\n表へ{1,2}を加える\n表へ{3,4}を加える\n";
+
+        /// <summary>Right after a number the counter word is the counter, also where the script names a variable with it.</summary>
+        [Theory]
+        [InlineData("列は、1\n表の1列へ{7,8}を一覧で設定する\nA=表の1列を一覧で取得\nコンソールへA(1)を表示して改行する", "7\n")]
+        [InlineData("行は、1\nR=表の2行からデータ行を取得\nコンソールへR(1)を表示して改行する", "4\n")]
+        [InlineData("番は、1\nAは、{1,2,3,4}\nAから1番と3番を交換する\nコンソールへAを表示して改行する", "{3,2,1,4}\n")]
+        public void ACounterWordAfterANumberIsTheCounterWhateverElseItNames(string lines, string expected)
+        {
+            Assert.StartsWith(expected, Run(Table + lines));
+        }
+
         [Theory]
         [InlineData("Nが3未満かつMが1以上限り繰り返す")]
         [InlineData("Nが3以上またはMが0となるまで繰り返す")]

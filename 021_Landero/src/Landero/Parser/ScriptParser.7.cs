@@ -143,8 +143,8 @@ namespace Landero.Parser
                         // A counter word after the operand makes it an ordinal; v is reduced to
                         // the ordinal phrase so that an optional following verb wraps the whole
                         // ordinal. As in ParseSuffixedPhrase, a longer particle (「名簿の2列目と」) stays the particle;
-                        // a counter word that is also a particle (文字 of 「文の2文字から」) is the counter.
-                        if (p.IsToken<助数詞字句>() || ((p.IsToken<形式補語字句>() || p.IsToken<単位数詞字句>() || IsCounterParticle(p)) && p.ConsumeToken<助数詞字句>()))
+                        // a counter word that is also another word (文字 a particle of 「文の2文字から」, 列 a variable) is the counter.
+                        if (p.IsToken<助数詞字句>() || ((p.IsToken<形式補語字句>() || IsCounterWord(p)) && p.ConsumeToken<助数詞字句>()))
                         {
                             var v3 = p.CurrentToken();
                             v.Add(v3);
@@ -191,10 +191,12 @@ namespace Landero.Parser
             }
         }
 
-        /// <summary>A particle that is a counter word as a whole (文字 of 「文の2文字から」), not one that begins with one (列目と).</summary>
-        static bool IsCounterParticle(ParseCursor p)
+        /// <summary>
+        /// A word that is a counter word as a whole, whatever else it is read as (a one-letter particle, 文字 a particle of
+        /// 「文の2文字から」, 列 a variable of the script), not one that begins with one (列目と).
+        /// </summary>
+        static bool IsCounterWord(ParseCursor p)
         {
-            if (!p.IsToken<助詞字句>()) return false;
             var ahead = p.Clone();
             return ahead.ConsumeToken<助数詞字句>() && ahead.CurrentToken().Text == p.CurrentToken().Text;
         }
