@@ -398,7 +398,8 @@ namespace Landero.Parser
             {
                 return true;
             }
-            return IsDelimiter(reset) || ScriptParser.IsStatementEnd(reset) || IsConditionClause(reset);
+            // A counter word after the token ends it only where the word ends after it too (not 番 of 「Cの行番号」 after a variable 行).
+            return IsDelimiter(reset) && !(IsCounterWord(reset) && !EndsWordAfter(reset)) || ScriptParser.IsStatementEnd(reset) || IsConditionClause(reset);
         }
         /// <summary>
         /// 次トークンが指定のテキストかどうかをチェックする

@@ -372,8 +372,14 @@ namespace Landero.Parser
           // ConsumeKeyword may also move the cursor past すべて.
           if (cursor.IsKeyword(Keywords.とする) || cursor.IsKeyword(Keywords.にする) || cursor.IsKeyword(Keywords.である) || cursor.ConsumeKeyword(Keywords.すべて) || IsProcedureDeclaration(cursor) || cursor.IsToken<助数詞字句>())
             break;
-          bool accepted = cursor.MatchTypes(skipTypes);
-          if (!cursor.IsToken<単位数詞字句>())
+          // The counter word of an ordinal stays part of a word it stands in (行番号, 最大文字数), whatever else it is read as
+          // (the particle 文字); right after a variable it counts it where the word ends with it (「N行を」, 「N文字取り出す」).
+          bool counter = IsCounterWord(cursor);
+          ParseCursor count = cursor.Clone();
+          if (words == null && first is 変数字句 && (counter || cursor.IsToken<形式補語字句>()) && count.ConsumeToken<助数詞字句>() && EndsWordAfter(count))
+            break;
+          bool accepted = counter || cursor.MatchTypes(skipTypes);
+          if (!counter && !cursor.IsToken<単位数詞字句>())
           {
             // The word-joining text always continues the word, even next to a terminator.
             if (cursor.MatchText(StringTable.WordJoiner()))
@@ -683,6 +689,13 @@ namespace Landero.Parser
     private static bool IsDelimiter(ParseCursor cursor)
     {
       return IsWordBoundary(cursor, ParamKind.HeadAlt) || cursor.IsToken<NotConditionEndToken>() || cursor.IsToken<助詞字句>() || cursor.IsToken<連体詞の字句>() || cursor.IsKeyword(Keywords.とは) || cursor.IsKeyword(Keywords.とする);
+    }
+
+    /// <summary>The word ends after the token at the cursor: a delimiter, a terminator, a verb or the end follows it.</summary>
+    private bool EndsWordAfter(ParseCursor cursor)
+    {
+      ParseCursor next = cursor.Clone();
+      return !next.TryAdvance() || IsDelimiter(next) || this.IsTerminator(next.CurrentCursor()) || next.IsToken<動詞字句>();
     }
 
     private bool IsProcedureStart(ParseCursor cursor)
