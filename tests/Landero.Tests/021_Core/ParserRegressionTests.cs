@@ -55,6 +55,15 @@ namespace Landero.Tests.Core
             Assert.StartsWith(expected, Run(lines));
         }
 
+        /// <summary>A variable right before the counter word is the number of the receiver's ordinal (「AのN番から」), not its member.</summary>
+        [Theory]
+        [InlineData("Aは、{3,1,3,2,5}\nN=3\nXは、AのN番から3をひとつ探したもの", "3\n")]
+        [InlineData("Sは、「abcabc」\nI=2\nXは、SのI文字から3文字取り出したもの", "bca\n")]
+        public void AVariableBeforeTheCounterWordIsTheNumberOfTheOrdinal(string lines, string expected)
+        {
+            Assert.StartsWith(expected, Run(lines, "コンソールへXを表示して改行する"));
+        }
+
         [Theory]
         [InlineData("Nが3未満かつMが1以上限り繰り返す")]
         [InlineData("Nが3以上またはMが0となるまで繰り返す")]

@@ -83,7 +83,8 @@ namespace Landero.Parser
                 else if ((IsITokenBoundary<設定項目名字句>(p)
                     || IsITokenBoundary<フィールド名字句>(p)
                     || IsITokenBoundary<メンバ名字句>(p)
-                    || IsITokenBoundary<変数字句>(p)
+                    // A variable before a counter word is the number of an ordinal (「AのN番から」), not a member.
+                    || IsITokenBoundary<変数字句>(p) && !(p.Clone() is ParseCursor ahead && ahead.TryAdvance() && IsCounterWord(ahead))
                     || IsITokenBoundary<イベント手順名字句>(p)
                     ))
                 {
