@@ -31,6 +31,39 @@ namespace Landero.Tests.Core
                 "コンソールへ表のRowsのCountを表示して改行する"));
         }
 
+        const string Table = "表はデータ表\n表へ「a」という列を加える\n表へ「b」という列を加える\n表へ{1,2}を加える\n表へ{3,4}を加える\n";
+
+        /// <summary>Right after a number the counter word is the counter, also where the script names a variable with it.</summary>
+        [Theory]
+        [InlineData("列は、1\n表の1列へ{7,8}を一覧で設定する\nA=表の1列を一覧で取得\nコンソールへA(1)を表示して改行する", "7\n")]
+        [InlineData("行は、1\nR=表の2行からデータ行を取得\nコンソールへR(1)を表示して改行する", "4\n")]
+        [InlineData("番は、1\nAは、{1,2,3,4}\nAから1番と3番を交換する\nコンソールへAを表示して改行する", "{3,2,1,4}\n")]
+        public void ACounterWordAfterANumberIsTheCounterWhateverElseItNames(string lines, string expected)
+        {
+            Assert.StartsWith(expected, Run(Table + lines));
+        }
+
+        const string Grid = "格子は、表部品()\n格子の一覧を{{「a」,「b」},{「c」,「d」}}とする\nセル達は、格子のRows(1)のセル一覧\nCは、セル達(2)\n";
+
+        /// <summary>A counter word stays inside a member name (行番号 after a variable 行, 最大文字数 of a value typed at run time); right after a variable it counts.</summary>
+        [Theory]
+        [InlineData(Grid + "行は、1\n列は、2\nコンソールへ「c」&Cの行番号&Cの列番号を表示して改行する", "c22\n")]
+        [InlineData("Tは、文章テキスト()\nTを見る\n【X】を見る手順\n  コンソールへ「x」&Xの最大文字数を表示して改行する\n終わり", "x32767\n")]
+        [InlineData(Table + "M=1\n表からM行を消す\nコンソールへ表のRowsのCountを表示して改行する", "1\n")]
+        public void ACounterWordStaysInsideAMemberName(string lines, string expected)
+        {
+            Assert.StartsWith(expected, Run(lines));
+        }
+
+        /// <summary>A variable right before the counter word is the number of the receiver's ordinal (「AのN番から」), not its member.</summary>
+        [Theory]
+        [InlineData("Aは、{3,1,3,2,5}\nN=3\nXは、AのN番から3をひとつ探したもの", "3\n")]
+        [InlineData("Sは、「abcabc」\nI=2\nXは、SのI文字から3文字取り出したもの", "bca\n")]
+        public void AVariableBeforeTheCounterWordIsTheNumberOfTheOrdinal(string lines, string expected)
+        {
+            Assert.StartsWith(expected, Run(lines, "コンソールへXを表示して改行する"));
+        }
+
         [Theory]
         [InlineData("Nが3未満かつMが1以上限り繰り返す")]
         [InlineData("Nが3以上またはMが0となるまで繰り返す")]
