@@ -14,7 +14,8 @@ namespace Landero.Tests.Compiler
     {
         /// <summary>
         /// A 種類 with two fields and procedures with and without arguments, every loop form, もし and 「XをYとする」;
-        /// 例外監視, procedures of text with measure words, nouns and それ, an ordinal, a field a procedure makes.
+        /// 例外監視, procedures of text with measure words, nouns and それ, an ordinal, a field a procedure makes;
+        /// 例外監視 in もし whose handler reads the error's number (エラー情報).
         /// </summary>
         const string Script =
             "合計を0とする\n" +
@@ -67,6 +68,13 @@ namespace Landero.Tests.Compiler
             "コンソールへ文から「c」の個数を表示して改行する\n" +
             "数列は、｛5,6,7｝\n" +
             "コンソールへ数列の2番目を表示して改行する\n" +
+            "もし数列の2番目が6なら\n" +
+            "  例外監視\n" +
+            "    数列から9を消したもの\n" +
+            "  発生した場合\n" +
+            "    コンソールへエラー情報の番号を表示して改行する\n" +
+            "  監視終わり\n" +
+            "もし終わり\n" +
             "文から「c」を「x」へ置換する\n" +
             "コンソールへそれを表示して改行する\n" +
             "ミケ:着飾る\n" +
@@ -95,7 +103,7 @@ namespace Landero.Tests.Compiler
             "終わり\n";
 
         /// <summary>What the script prints when the Launcher runs it (the Launcher may add X warnings on stderr after it).</summary>
-        const string Printed = "二十五\n大\n26,26,53\nミケがにゃあ\nミケがにゃあ\nミケがにゃあ\nミケが魚を食べた\n1\n捕捉\nabc\n1\n6\nabxdef\n首輪\n";
+        const string Printed = "二十五\n大\n26,26,53\nミケがにゃあ\nミケがにゃあ\nミケがにゃあ\nミケが魚を食べた\n1\n捕捉\nabc\n1\n6\n103\nabxdef\n首輪\n";
 
         /// <summary>
         /// A 種類 inheriting ウィンドウ: the window's own 内容 read in its procedure and from the main code, a field its procedure makes,
@@ -160,7 +168,8 @@ namespace Landero.Tests.Compiler
 
         /// <summary>
         /// Window controls made in the main code (the programs carry WinControl without 「window」): properties read by name,
-        /// held in a variable and joined, print as the Launcher prints them; the window a button is on (親) is read through.
+        /// held in a variable and joined, print as the Launcher prints them; the window a button is on (親) is read through;
+        /// a button made by 「ボタン2は、ボタン」 answers a click with its procedure, which reads the button as 発生元.
         /// </summary>
         [Theory]
         [InlineData(".exe")]
@@ -174,9 +183,15 @@ namespace Landero.Tests.Compiler
                 "大きさは、ボタン1の大きさ\n" +
                 "コンソールへ大きさ&「,」&窓の大きさを表示して改行する\n" +
                 "コンソールへボタン1の親の内容を表示して改行する\n" +
-                "窓を閉じる\n", out _);
-            Assert.StartsWith("{75,23},{300,300}\nウィンドウ\n", LauncherProcess.RunFile(script));
-            Assert.StartsWith("{75,23},{300,300}\nウィンドウ\n", LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made));
+                "ボタン2は、ボタン\n" +
+                "ボタン2の内容を「二」とする\n" +
+                "ボタン2:クリックする\n" +
+                "窓を閉じる\n" +
+                "ボタン2がクリックされた時の手順\n" +
+                "  コンソールへ発生元の内容を表示して改行する\n" +
+                "終わり\n", out _);
+            Assert.StartsWith("{75,23},{300,300}\nウィンドウ\n二\n", LauncherProcess.RunFile(script));
+            Assert.StartsWith("{75,23},{300,300}\nウィンドウ\n二\n", LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made));
         }
 
         /// <summary>Writes the script into a new folder and compiles it; gives the script's path and what the compiler printed.</summary>

@@ -173,10 +173,19 @@ namespace Landero.Compiler
 			creating.Variable = name.Variable;
 			creating.Context = context;
 			代入する句を出力する(il, name.Variable, new Action<Type>(creating.EmitCreateObject), scope);
-			EmitConvertedPhrase(il, (IPhrase)name, GetManagedType(type), scope);
-			// A plug-in object made into a variable answers its events with the procedures named
-			// after the variable (「ボタン1がクリックされた時」), as one made by a procedure (ウィンドウ.作る)
-			// does: the scope binds them (ConstructScopeIL.AfterCreateObject).
+			EmitBindNamedEvents(il, (IPhrase)name, type, scope);
+			return true;
+		}
+
+		/// <summary>
+		/// Leaves the variable's value, an object of the type just made into it. A plug-in object made
+		/// into a variable answers its events with the procedures named after the variable
+		/// (「ボタン1がクリックされた時」), as one made by a procedure (ウィンドウ.作る) does: the scope binds
+		/// them (ConstructScopeIL.AfterCreateObject).
+		/// </summary>
+		private void EmitBindNamedEvents(ILGenerator il, IPhrase name, PType type, ScopeContext scope)
+		{
+			EmitConvertedPhrase(il, name, GetManagedType(type), scope);
 			if (!(type is Construct) && WKTypes.ILanderoClass.IsAssignableFrom(GetManagedType(type)))
 			{
 				var created = il.DeclareLocal(GetManagedType(type));
@@ -184,13 +193,12 @@ namespace Landero.Compiler
 				il.Emit(OpCodes.Stloc, created);
 				Load(il, (DelegatingContext)scope);
 				Load(il, (DelegatingContext)scope);
-				il.Emit(OpCodes.Ldstr, name.Variable.Name);
+				il.Emit(OpCodes.Ldstr, ((IVariableToken)name).Variable.Name);
 				il.Emit(OpCodes.Ldnull);
 				il.Emit(OpCodes.Newobj, typeof(PVariableNameIL<object>).GetConstructor(new Type[] { constructScopeType, WKTypes.String, WKTypes.Object }));
 				il.Emit(OpCodes.Ldloc, created);
 				il.Emit(OpCodes.Callvirt, constructScopeType.GetMethod("AfterCreateObject"));
 			}
-			return true;
 		}
 
 		/// <summary>

@@ -732,6 +732,16 @@ namespace Landero.Compiler
 
 				イルジェネレータ.Emit(OpCodes.Stloc, 局所変数設定内容);
 			}
+			else if (変数 is PInnerVariable)
+			{
+				var 型 = this.GetManagedType(変数.ValueType);
+				値発行(型);
+				if (!innerLocals.ContainsKey((PInnerVariable)変数))
+				{
+					innerLocals.Add((PInnerVariable)変数, イルジェネレータ.DeclareLocal(型));
+				}
+				イルジェネレータ.Emit(OpCodes.Stloc, innerLocals[(PInnerVariable)変数]);
+			}
 			else if (変数 is PArgVariable)
 			{
 				var 引数変数 = 変数 as PArgVariable;
@@ -906,7 +916,7 @@ namespace Landero.Compiler
 		{
 			var 変える文 = 文 as 変える文;
 
-			this.句へ代入する(イルジェネレータ, 変える文.対象, 変える文.内容, 構築情報);
+			this.EmitAssignment(イルジェネレータ, 変える文.対象, 変える文.内容, 構築情報);
 		}
 	}
 }

@@ -161,6 +161,10 @@ namespace Landero.Compiler
 				}
 				il.Emit(asAddress ? OpCodes.Ldloca : OpCodes.Ldloc, local);
 			}
+			else if (variable is PInnerVariable && innerLocals.ContainsKey((PInnerVariable)variable))
+			{
+				il.Emit(asAddress ? OpCodes.Ldloca : OpCodes.Ldloc, innerLocals[(PInnerVariable)variable]);
+			}
 			else if (variable is PArgVariable)
 			{
 				var argument = (PArgVariable)variable;
@@ -722,15 +726,31 @@ namespace Landero.Compiler
 		{
 			if (statement is 代入文)
 			{
-				句へ代入する(il, ((代入文)statement).Left, ((代入文)statement).Right, scope);
+				EmitAssignment(il, ((代入文)statement).Left, ((代入文)statement).Right, scope);
 			}
 			else if (statement is AssignVerbStatement)
 			{
-				句へ代入する(il, ((AssignVerbStatement)statement).左辺, ((AssignVerbStatement)statement).右辺, scope);
+				EmitAssignment(il, ((AssignVerbStatement)statement).左辺, ((AssignVerbStatement)statement).右辺, scope);
 			}
 			else if (statement is SetPropertyValueStatement)
 			{
-				句へ代入する(il, ((SetPropertyValueStatement)statement).対象, ((SetPropertyValueStatement)statement).内容, scope);
+				EmitAssignment(il, ((SetPropertyValueStatement)statement).対象, ((SetPropertyValueStatement)statement).内容, scope);
+			}
+		}
+
+		/// <summary>
+		/// Stores the right side into the left side. A new object of a type made into a variable
+		/// (「ボタン1は、ボタン」, 「ボタン1をボタンとする」: a plug-in type EmitTypeValue makes without
+		/// arguments) answers its events as one made by 作る does.
+		/// </summary>
+		private void EmitAssignment(ILGenerator il, IPhrase left, IPhrase right, ScopeContext scope)
+		{
+			句へ代入する(il, left, right, scope);
+			var type = (PPhrase.GetActual(right) as IPTypeToken)?.LanderoType;
+			if (left is IVariableToken && type is PTypeManaged && !type.IsStatic && !type.IsGlobalClass && !type.ManagedType.IsAbstract && type.ManagedType.GetConstructor(Type.EmptyTypes) != null)
+			{
+				EmitBindNamedEvents(il, left, type, scope);
+				il.Emit(OpCodes.Pop);
 			}
 		}
 
@@ -804,7 +824,9 @@ namespace Landero.Compiler
 		}
 
 		/// <summary>
-		/// 例外監視: the watched statements in a try block; the 発生した場合 statements in its catch.
+		/// 例外監視: the watched statements in a try block; the 発生した場合 statements in its catch, with
+		/// its error variable (エラー情報) holding what was caught: the message, and the number of a
+		/// script error (LanderoException).
 		/// </summary>
 		private void EmitTryStatement(ILGenerator il, IStatement statement, ScopeContext scope)
 		{
@@ -813,7 +835,26 @@ namespace Landero.Compiler
 			var watched = new LocalScopeContext(scope);
 			EmitStatement(il, tryStatement.TryStatements, watched);
 			il.BeginCatchBlock(typeof(Exception));
-			il.Emit(OpCodes.Pop);
+			var caught = il.DeclareLocal(typeof(Exception));
+			var error = il.DeclareLocal(typeof(エラー情報));
+			var numbered = il.DefineLabel();
+			il.Emit(OpCodes.Stloc, caught);
+			il.Emit(OpCodes.Newobj, typeof(エラー情報).GetConstructor(Type.EmptyTypes));
+			il.Emit(OpCodes.Stloc, error);
+			il.Emit(OpCodes.Ldloc, error);
+			il.Emit(OpCodes.Ldloc, caught);
+			il.Emit(OpCodes.Call, typeof(RuntimeHelper).GetMethod("GetExceptionMessage"));
+			il.Emit(OpCodes.Callvirt, typeof(エラー情報).GetProperty("メッセージ").GetSetMethod());
+			il.Emit(OpCodes.Ldloc, caught);
+			il.Emit(OpCodes.Isinst, typeof(LanderoException));
+			il.Emit(OpCodes.Brfalse, numbered);
+			il.Emit(OpCodes.Ldloc, error);
+			il.Emit(OpCodes.Ldloc, caught);
+			il.Emit(OpCodes.Castclass, typeof(LanderoException));
+			il.Emit(OpCodes.Callvirt, typeof(LanderoException).GetProperty("ErrorNumber").GetGetMethod());
+			il.Emit(OpCodes.Callvirt, typeof(エラー情報).GetProperty("番号").GetSetMethod());
+			il.MarkLabel(numbered);
+			代入する句を出力する(il, tryStatement.ErrorVariable, error, scope);
 			if (tryStatement.CatchStatements != null)
 			{
 				EmitStatement(il, tryStatement.CatchStatements, new LocalScopeContext(scope));

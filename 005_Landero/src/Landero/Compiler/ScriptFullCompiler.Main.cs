@@ -50,6 +50,10 @@ namespace Landero.Compiler
 		private LanderoFile rootFile;
 
 		private readonly Dictionary<PType, FieldBuilder> staticFieldsByType = new Dictionary<PType, FieldBuilder>();
+		/// <summary>
+		/// The local of each variable of a block (例外監視's エラー情報 in a loop), in the one method its block is emitted in.
+		/// </summary>
+		private readonly Dictionary<PInnerVariable, LocalBuilder> innerLocals = new Dictionary<PInnerVariable, LocalBuilder>();
 		private readonly Dictionary<Procedure, MethodBuilder> procedureBuilders = new Dictionary<Procedure, MethodBuilder>();
 		private readonly Dictionary<Construct, TypeContext> constructBuilders = new Dictionary<Construct, TypeContext>();
 		/// <summary>

@@ -204,12 +204,16 @@ namespace Landero.Compiler
 				}
 				// An event procedure is the handler the compiled programs 001 and 002 show,
 				// 「ボタン1がクリックされた時(object 発生元, EventArgs この時)」: the object's scope binds it to
-				// the event by that name (ConstructScopeIL).
+				// the event by that name (ConstructScopeIL). Its special variables are these arguments:
+				// 発生元 the first, イベント and この時 the second.
 				string methodName = procedure.UniqueName;
 				if (procedure.Kind == Procedure.ProcedureKinds.EventHandle)
 				{
 					parameterTypes.Add(WKTypes.Object);
 					parameterTypes.Add(typeof(EventArgs));
+					procedureContext.ArgIndices.Add(procedure.GetSpecialVariable("発生元", true), index++);
+					procedureContext.ArgIndices.Add(procedure.GetSpecialVariable("イベント", true), index);
+					procedureContext.ArgIndices.Add(procedure.GetSpecialVariable("この時", true), index);
 					methodName += "時";
 				}
 				var attributes = GetMethodAttributes(procedure.Modifier) | MethodAttributes.HideBySig;
