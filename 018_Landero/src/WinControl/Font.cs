@@ -282,7 +282,7 @@ namespace Landero.WinControl
 
         public bool CanConvert( Type fromType, Type toType )
         {
-            return fromType == WKTypes.String;
+            return fromType == WKTypes.String || fromType == typeof( 文字列 );
         }
 
 		public bool Cast( ILanderoValue value, PType ptype, out ILanderoValue result)

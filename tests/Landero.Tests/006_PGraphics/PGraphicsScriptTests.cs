@@ -211,10 +211,13 @@ namespace Landero.Tests.PGraphics
             Assert.Equal(Color.Blue.ToArgb(), PixelOf("塗.png", 20, 50).ToArgb());
         }
 
-        [Fact]
-        public void Turtle_WritesTextInTheFontOfItsPlaceWhenNoneIsGiven()
+        /// <summary>The font, if given, is a text as for a フォント property.</summary>
+        [Theory]
+        [InlineData("")]
+        [InlineData("「MS UI Gothic,12」で")]
+        public void Turtle_WritesTextInTheFontGivenOrThatOfItsPlace(string font)
         {
-            string output = Run(Square + "カメ1の位置を{30,30}とする\nカメ1が「■」を書く\n" +
+            string output = Run(Square + "カメ1の位置を{30,30}とする\nカメ1が「■」を" + font + "書く\n" +
                 "キャンバス1を「字.png」へ保存する\n窓を閉じる\nコンソールへ「済」を表示する\n");
 
             Assert.StartsWith("済", output);
