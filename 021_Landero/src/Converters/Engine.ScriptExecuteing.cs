@@ -265,7 +265,12 @@ namespace Converters
             if (call is StaticCallExpression || call is DynamicCallExpression && call.MethodInfo != null)
             {
                 bound = invocation.ResolveReceiver(call.MethodInfo);
-                if (bound)
+                // The procedure chosen for a receiver typed only at run time (選択1 of 「バー1へ選択1という選択リストを作る」) gives
+                // way to one the receiver's own type has.
+                ILanderoValue receiver = invocation.GetReceiverValue();
+                bool rebound = bound && call.MethodInfo.FindReceiverComplement() != null && receiver != null
+                    && !call.MethodInfo.DeclaringType.IsAssignable(receiver.LanderoType) && invocation.TryBindOverloads(false);
+                if (bound && !rebound)
                 {
                     invocation.SetProcedure(call.MethodInfo);
                 }

@@ -98,6 +98,20 @@ namespace Landero.Tests.WinControl
                 "窓を閉じる"));
         }
 
+        /// <summary>選択1, typed only when it runs, adds through its own 加える, not データ表's that the parser matched for an unknown receiver.</summary>
+        [Fact]
+        public void ToolBarSelectList_AddsAnArrayThroughItsOwnProcedure()
+        {
+            Assert.StartsWith("{二,三}\n", Run(
+                "ウィンドウを窓として作る",
+                "ツールバーをバー1として作る",
+                "窓へバー1を貼る",
+                "バー1へ選択1という選択リストを作る",
+                "選択1へ{「二」,「三」}を加える",
+                "コンソールへ選択1の一覧を表示して改行する",
+                "窓を閉じる"));
+        }
+
         [Fact]
         public void DrawnParts_AnEnumPropertyReadsBackAsTheWordThatSetIt()
         {
