@@ -269,6 +269,12 @@ namespace Landero.Tests.PGraphics
         }
 
         [Fact]
+        public void Pen_IsMadeFromAColourNameAsText()
+        {
+            Assert.StartsWith("緑", Run("Pは、筆(「緑」)\nコンソールへPの色を表示する\n"));
+        }
+
+        [Fact]
         public void Turtle_FloodFillTakesAPointAndAColorWrittenInTheCall()
         {
             // {50,50} goes to the Point parameter and 「赤」 to the Color one (a text and an array given where .NET values are asked).

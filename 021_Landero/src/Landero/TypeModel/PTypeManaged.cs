@@ -302,7 +302,7 @@ namespace Landero.TypeModel
 		{
 			var args = new object[parameters == null ? 0 : parameters.Length];
 			// A constructor of that many parameters that takes every script value as it is, or as its .NET value: first one whose
-			// parameter types are the values' own .NET types (a text for string), then one that takes them converted (a text for int).
+			// parameter types are the values' own .NET types (a text for string), then one that takes them converted (a text for int, a colour name for Color).
 			for (int pass = 0; pass < 2; pass++)
 			{
 				foreach (var constructor in correspondType.GetConstructors())
@@ -314,7 +314,7 @@ namespace Landero.TypeModel
 					{
 						if (info[i].ParameterType.IsInstanceOfType(parameters[i])) args[i] = parameters[i];
 						else if (parameters[i] == null || pass == 0 && !info[i].ParameterType.IsAssignableFrom(GetCorrespondType(parameters[i].LanderoType))
-							|| !parameters[i].ToManagedValue(info[i].ParameterType, out args[i]) || args[i] != null && !info[i].ParameterType.IsInstanceOfType(args[i])) break;
+							|| (args[i] = PConverter.ConvertTo(parameters[i], info[i].ParameterType)) == null || !info[i].ParameterType.IsInstanceOfType(args[i])) break;
 					}
 					if (i == args.Length) return PConverter.CreateValue(constructor.Invoke(args));
 				}
