@@ -126,6 +126,11 @@ namespace Converters
                     {
                         value = PConverter.CreateValue((int)counter);
                     }
+                    // A counter typed 浮動小数 (「Xは、0.5」) takes a 浮動小数, from whole bounds as from fractions.
+                    if (loop.CounterPType == Landero.CoreLibrary.浮動小数.DeclaredType)
+                    {
+                        value = PConverter.CreateValue((float)counter);
+                    }
                     if (!body.BindPhraseValue(loop.CountVariable, value))
                     {
                         break;

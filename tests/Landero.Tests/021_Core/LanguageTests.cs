@@ -109,10 +109,14 @@ namespace Landero.Tests.Core
                 "繰り返し終わり"));
         }
 
-        /// <summary>A fraction to start from or step by makes the counter a fraction (was #115, 整数 i); a whole loop on it after goes on.</summary>
+        /// <summary>
+        /// A fraction to start from or step by makes the counter a fraction (was #115, 整数 i), as a counter a literal typed
+        /// 浮動小数 counts in 浮動小数 (was #115, a 長整数 given); a whole loop on it after goes on.
+        /// </summary>
         [Theory]
         [InlineData("iへ0から1まで0.25ずつ繰り返す", "0,0.25,0.5,0.75,1,")]
         [InlineData("iへ0.5から2まで繰り返す", "0.5,1.5,")]
+        [InlineData("iは、0.5\niへ1から3まで繰り返す", "1,2,3,")]
         public void ACountingLoopFromOrByAFractionCountsInFractions(string header, string expected)
         {
             Assert.StartsWith(expected + "\n1,2,\n", Run(
