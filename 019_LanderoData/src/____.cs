@@ -501,7 +501,8 @@ public int 行数
 {
     get
     {
-        return Rows.Count;
+        // Rows marked deleted are left out, as 一覧 leaves them out.
+        return Rows.Cast<DataRow>().Count(row => row.RowState != DataRowState.Deleted);
     }
 }
 
@@ -593,9 +594,10 @@ public データ行[] 行一覧
 {
     get
     {
-        var rows = this.Rows;
-        var newRows = new データ行[rows.Count];
-        for (int i = 0; i < rows.Count; i++)
+        // Rows marked deleted are left out, as in 一覧; 更新 still finds them in Rows.
+        var rows = this.Rows.Cast<DataRow>().Where(row => row.RowState != DataRowState.Deleted).ToArray();
+        var newRows = new データ行[rows.Length];
+        for (int i = 0; i < rows.Length; i++)
         {
             newRows[i] = rows[i] as データ行;
         }

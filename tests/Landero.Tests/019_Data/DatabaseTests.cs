@@ -160,7 +160,7 @@ namespace Landero.Tests.Data
         }
 
         /// <summary>A value of a データ行 changed by 設定, a row added from a script array and a row deleted are written back by 更新
-        /// (the command builder: an UPDATE, an INSERT and a DELETE); a column's values leave out the deleted row.</summary>
+        /// (the command builder: an UPDATE, an INSERT and a DELETE); a column's values, 行数 and 行一覧 leave out the deleted row.</summary>
         [Theory]
         [MemberData(nameof(Servers))]
         public void Odbc_WritesADataTableBackThroughTheCommandBuilder(string server)
@@ -174,10 +174,14 @@ namespace Landero.Tests.Data
                 "先頭は、行たちの1\n" +
                 "先頭を消す\n" +
                 "コンソールへ「列:」&(結果から「name」を一覧で取得したもの)を表示して改行する\n" +
+                "コンソールへ「行数:」&結果の行数を表示して改行する\n" +
+                "複製は、データ表()\n複製へ結果の行一覧を加える\n" +
+                "コンソールへ「複製:」&複製の一覧を表示して改行する\n" +
                 "DBで結果を更新する\n" +
                 "コンソールへ「名:」&(DBから「SELECT name FROM 表名 ORDER BY id」を取得したもの)を表示して改行する\n");
 
             Assert.Contains("列:{丙,戊}", output);
+            Assert.Contains("行数:2\n複製:{{2,丙},{3,戊}}", output);
             string names = Regex.Match(output, "名:.*").Value;
             Assert.Matches("丙.*戊", names);
             Assert.DoesNotContain("乙", names);
