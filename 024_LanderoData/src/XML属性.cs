@@ -18,5 +18,26 @@ namespace Landero.Data
 		{
 			get { return this.node; }
 		}
+
+		/// <summary>
+		/// 属性の名前です。
+		/// </summary>
+		public string 名前
+		{
+			get { return this.node.Name; }
+		}
+
+		/// <summary>
+		/// 属性の値です。
+		/// </summary>
+		public string 値
+		{
+			get { return this.node.Value; }
+		}
+
+		public override string ToString()
+		{
+			return this.値;
+		}
 	}
 }

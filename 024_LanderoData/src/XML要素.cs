@@ -23,5 +23,26 @@ namespace Landero.Data
 		{
 			get { return this.node; }
 		}
+
+		/// <summary>
+		/// 要素の名前です。
+		/// </summary>
+		public string 名前
+		{
+			get { return this.node.Name; }
+		}
+
+		/// <summary>
+		/// 要素のテキストです。
+		/// </summary>
+		public string 値
+		{
+			get { return this.node.InnerText; }
+		}
+
+		public override string ToString()
+		{
+			return this.値;
+		}
 	}
 }

@@ -101,23 +101,25 @@ namespace Landero.Tests.Data
 
             string output = Run("文書は、XML文章(「元.xml」, 偽)\n" +
                 "本たちは、文書から「/本棚/本」という要素をすべて取得\n" +
-                "コンソールへ「本:」&本たちを表示して改行する\n");
+                "コンソールへ「本:」&本たちを表示して改行する\n" +
+                "根は、文書のルート要素\nコンソールへ「根:」&根の名前&「/」&根の値を表示して改行する\n");
 
-            Assert.Matches("本:.*XML要素.*XML要素", output);
-            Assert.DoesNotMatch("本:.*XML要素.*XML要素.*XML要素", output);
+            // An element is its text.
+            Assert.Contains("本:{坊っちゃん,こころ}\n根:本棚/坊っちゃんこころ\n", output);
         }
 
-        /// <summary>A document's attributes are its root element's: one is found by 属性を取得 and by its name after の.</summary>
+        /// <summary>A document's attributes are its root element's: one is found by 属性を取得 and by its name after の; it gives its 名前 and 値 and is its 値 as text.</summary>
         [Fact]
         public void Xml_FindsAnAttributeOfTheRootByName()
         {
             File.WriteAllText(In("元.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<本棚 種=\"和書\"><本>こころ</本></本棚>\n");
 
             string output = Run("文書は、XML文章(「元.xml」, 偽)\n" +
-                "コンソールへ「属性:」&(文書から「種」という属性を取得したもの)を表示して改行する\n" +
+                "種は、文書から「種」という属性を取得したもの\n" +
+                "コンソールへ「属性:」&種の名前&「/」&種の値を表示して改行する\n" +
                 "コンソールへ「名前:」&文書の「種」を表示して改行する\n");
 
-            Assert.Contains("属性:Landero.Data.XML属性\n名前:Landero.Data.XML属性\n", output);
+            Assert.Contains("属性:種/和書\n名前:和書\n", output);
         }
 
         [Fact]
