@@ -462,7 +462,12 @@ namespace プロデル.ファイル操作機能 {
 		/// </summary>
 		public long 長さ {
 			get {
-				return this.stream.Length;
+				// Mono's FileStream.Length writes out the bytes written and leaves the file where its
+				// buffer ended, so the position is set again: the next read goes on where it was.
+				long position = this.stream.Position;
+				long length = this.stream.Length;
+				this.stream.Position = position;
+				return length;
 			}
 		}
 

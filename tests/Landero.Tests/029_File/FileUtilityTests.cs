@@ -88,6 +88,20 @@ namespace Landero.Tests.FilePlugin
             Assert.Equal(new byte[] { 0x41, 0x42, 0x93, 0xFA, 0x96, 0x7B }, File.ReadAllBytes(In("data.bin")));
         }
 
+        /// <summary>Reading 長さ after a write in place leaves the position where it was (Mono's FileStream.Length moved it).</summary>
+        [Fact]
+        public void BinaryFile_LengthReadAfterAWriteInPlaceKeepsThePosition()
+        {
+            File.WriteAllText(In("data.bin"), "abcdef");
+
+            string output = Run("バイナリファイルを帳として作る\n帳に「data.bin」を開く\n帳から文字として読み取る\n帳から文字として読み取る\n" +
+                "帳へ「X」を文字列として書き込む\nコンソールへ帳の長さを表示して改行する\n" +
+                "コンソールへ帳から文字として読み取ったものを表示して改行する\n帳を閉じる\n");
+
+            Assert.StartsWith("6\nd\n", output);
+            Assert.Equal("abXdef", File.ReadAllText(In("data.bin")));
+        }
+
         [Fact]
         public void VersionInformation_OfAnAssemblyIsRead()
         {
