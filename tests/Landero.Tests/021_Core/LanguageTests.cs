@@ -115,6 +115,7 @@ namespace Landero.Tests.Core
         /// </summary>
         [Theory]
         [InlineData("iへ0から1まで0.25ずつ繰り返す", "0,0.25,0.5,0.75,1,")]
+        [InlineData("iへ0から1まで0.1ずつ繰り返す", "0,0.1,0.2,0.3,0.4,0.5,0.6,0.7,0.8,0.9,1,")]
         [InlineData("iへ0.5から2まで繰り返す", "0.5,1.5,")]
         [InlineData("iは、0.5\niへ1から3まで繰り返す", "1,2,3,")]
         public void ACountingLoopFromOrByAFractionCountsInFractions(string header, string expected)

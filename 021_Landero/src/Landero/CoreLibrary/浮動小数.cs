@@ -92,13 +92,14 @@ namespace Landero.CoreLibrary
 
 		public float ToFloat() { return 値; }
 
-		public double ToDouble() { return 値; }
+		/// <summary>The decimal value the number shows (0.1, not the single's binary 0.100000001490116).</summary>
+		public double ToDouble() { return double.Parse(値.ToString("R", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture); }
 
 		public decimal ToDecimal() { return (decimal)値; }
 
 		public bool ToManagedValue(Type managedType, out object result)
 		{
-			return NumberArithmetic.ToManagedValue(this, 値, managedType, out result);
+			return NumberArithmetic.ToManagedValue(this, managedType == typeof(double) ? (object)ToDouble() : 値, managedType, out result);
 		}
 
 		public override string ToString()

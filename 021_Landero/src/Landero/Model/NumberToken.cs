@@ -47,7 +47,8 @@ namespace Landero.Model
         /// </summary>
         public override double ToDouble()
         {
-            return Convert.ToDouble(value);
+            // A 浮動小数 literal (0.1) gives the decimal value written, as 浮動小数.ToDouble does.
+            return value is float ? new CoreLibrary.浮動小数((float)(object)value).ToDouble() : Convert.ToDouble(value);
         }
 
         #endregion メソッド
