@@ -152,6 +152,8 @@ namespace Landero.Tests.Lib
         [Theory]
         [InlineData("Xは、Aの3番から3をひとつ探したもの", "X", "3")]
         [InlineData("Xは、Aの1番から3をひとつ探したもの", "X", "1")]
+        // A number among texts: a text is not equal to it (was #901 Specified cast is not valid).
+        [InlineData("Xは、{「a」,「b」,7,「c」}から7をひとつ探したもの", "X", "3")]
         [InlineData("Aの2番へ{8,9}を一括挿入する", "A", "{3,8,9,1,3,2,5}")]
         [InlineData("Xは、Aの2番へ{8,9}を一括挿入したもの", "X&A", "{3,8,9,1,3,2,5}{3,1,3,2,5}")]
         public void AnArrayProcedureInItsDeclaredForm(string line, string printed, string expected)

@@ -118,13 +118,37 @@ namespace Landero.CoreLibrary
 		[自分を][補語("昇順に"), 並べ替える動詞]
 		public override void 昇順に並べ替える()
 		{
-			this.rawList.Sort();
+			if (!SortedMixedByNumber(Comparer<double>.Default))
+			{
+				this.rawList.Sort();
+			}
 		}
 
 		[自分を][補語("降順に"), 並べ替える動詞]
 		public override void 降順に並べ替える()
 		{
-			this.rawList.Sort(ReverseComparer<T>.Reversed);
+			if (!SortedMixedByNumber(ReverseComparer<double>.Reversed))
+			{
+				this.rawList.Sort(ReverseComparer<T>.Reversed);
+			}
+		}
+
+		/// <summary>
+		/// An array that mixes numbers with texts that are all numbers ({「10」,9,「8.5」}) sorts by number, as 小さい順に does,
+		/// its elements kept (文字列's CompareTo orders two texts as texts). False for any other array, left as it was.
+		/// </summary>
+		private bool SortedMixedByNumber(IComparer<double> order)
+		{
+			if (typeof(T) != WKTypes.ILanderoValue || !rawList.Exists(e => e is 文字列) || !rawList.Exists(e => e is 数値)
+				|| !Array.TrueForAll(this.ToTypedArray<string>(), StringNumber.IsNumeric))
+			{
+				return false;
+			}
+			T[] items = rawList.ToArray();
+			Array.Sort(this.ToTypedArray<double>(), items, order);
+			rawList.Clear();
+			rawList.AddRange(items);
+			return true;
 		}
 
 		[自分を][補語("逆に"), 並べ替える動詞]

@@ -688,7 +688,8 @@ namespace Landero.CoreLibrary
 				return false;
 			}
 			string text = 値;
-			string text2 = ((文字列)value).値;
+			// A value of another kind (a number among texts searched) is not equal.
+			string text2 = (value as 文字列)?.値;
 			// Only equality can be tested; ordering comparisons on text throw.
 			return compareType switch
 			{
