@@ -173,7 +173,8 @@ public DataColumn 列取得([自分序数詞("列", "を")] int 列番号)
 [動詞("取得")]
 public DataRow 行取得([自分序数詞("行", "を")] int 行番号)
 {
-    var 行 = this.Rows[行番号 - 1];
+    // Row numbers count the rows of 行一覧: a row marked deleted has none.
+    var 行 = this.行一覧[行番号 - 1];
     return 行;
 }
 
@@ -188,7 +189,7 @@ public void 加える([を] データ行 行)
 [手順名("データ行を", "取得")]
 public DataRow データ行を取得([自分序数詞("行", "から")] int 列番号)
 {
-    var 行 = this.Rows[列番号 - 1];
+    var 行 = this.行一覧[列番号 - 1];
     return 行;
 }
 
@@ -222,7 +223,8 @@ public void 加える([を] データ行[] 行一覧)
 [動詞("消す", "削除")]
 public void 消す([序数詞("行", "を")] int 番号)
 {
-    this.Rows.RemoveAt(番号 - 1);
+    // Marked deleted as データ行's 消す does, so that 更新 deletes it from the database too.
+    this.行一覧[番号 - 1].Delete();
 }
 
 ///<summary>データを保存する</summary>
@@ -407,10 +409,10 @@ public object[] 一覧で取得([自分序数詞("列", "を")] int 列番号)
 [手順名("一覧で", "設定")]
 public void 一覧で設定([自分序数詞("列", "へ")] int 列番号, [を] object[] array)
 {
-    var rows = this.Rows;
+    var rows = this.行一覧;
     // Stops at whichever is shorter, the rows or the array. Extra values are dropped, and rows
     // past the array keep their values.
-    for (int i = 0; i < rows.Count && i < array.Length; i++)
+    for (int i = 0; i < rows.Length && i < array.Length; i++)
     {
         rows[i][列番号 - 1] = array[i];
     }
@@ -426,8 +428,8 @@ public void 一覧で設定([自分連体詞("へ")] string 列名, [を] object
     }
 
     var column = this.Columns[列名];
-    var rows = this.Rows;
-    for (int i = 0; i < rows.Count && i < array.Length; i++)
+    var rows = this.行一覧;
+    for (int i = 0; i < rows.Length && i < array.Length; i++)
     {
         rows[i][column] = array[i];
     }

@@ -188,6 +188,25 @@ namespace Landero.Tests.Data
             Assert.DoesNotContain("甲", names);
         }
 
+        /// <summary>After a row is deleted, row numbers and 一覧で設定 go by the rows left, and a row deleted by its number
+        /// through the table is deleted from the database by 更新 as well.</summary>
+        [Theory]
+        [MemberData(nameof(Servers))]
+        public void DataTable_RowNumbersSkipDeletedRowsAndDeletingByNumberReachesTheDatabase(string server)
+        {
+            string output = Run(server, "landero_delnum",
+                "DBで「INSERT INTO 表名 (id, name) VALUES (3, '丙')」を実行する\n" +
+                "結果は、DBから「SELECT id, name FROM 表名 ORDER BY id」をデータ表として取得\n" +
+                "先頭は、結果の1行を取得\n先頭を消す\n" +
+                "次は、結果の1行を取得\nコンソールへ「1行:」&次の一覧を表示して改行する\n" +
+                "結果の「name」へ{「乙2」,「丙2」}を一覧で設定する\n" +
+                "結果から2行を消す\n" +
+                "DBで結果を更新する\n" +
+                "コンソールへ「名:」&(DBから「SELECT id, name FROM 表名 ORDER BY id」を取得したもの)を表示して改行する\n");
+
+            Assert.Contains("1行:{2,乙}\n名:{{2,乙2}}\n", output);
+        }
+
         /// <summary>The settings that make the connection string read "" until they are set.</summary>
         [Fact]
         public void Odbc_SettingsNotYetSetReadEmpty()
