@@ -64,10 +64,10 @@ namespace Landero.Tests.Core
         [Fact]
         public void AOneStepVerbTakesItsWholeOkuriganaInThePastForm()
         {
-            // 数える -> 数えたもの (not 数えったもの).
+            // 数える -> 数えたもの (not 数えったもの); 選ぶ -> 選んだもの (not 選ったもの).
             string output = CoreScripts.Run("ichidan.rdr", out ScriptEngine engine);
 
-            Assert.Equal(new[] { "4" }, CoreScripts.Lines(output));
+            Assert.Equal(new[] { "4", "2" }, CoreScripts.Lines(output));
         }
 
         [Fact]

@@ -395,7 +395,11 @@ namespace Landero.TypeModel
                     {
                         return shortName + "いたもの";
                     }
-                    if (fullName.EndsWith("む"))
+                    if (fullName.EndsWith("ぐ"))
+                    {
+                        return shortName + "いだもの";
+                    }
+                    if (fullName.EndsWith("む") || fullName.EndsWith("ぶ") || fullName.EndsWith("ぬ"))
                     {
                         return shortName + "んだもの";
                     }
