@@ -569,6 +569,12 @@ namespace Converters
 		{
 			IPParticle particle = complement.Particle;
 			IPhrase phrase;
+			// A receiver written without its position (「文から」 for 「文の3文字から」) leaves the position to its default.
+			if( complement is SelfOrdinalComplement && TryGetPhrase(particle, out phrase) && !(phrase is 序数詞句) )
+			{
+				value = complement.GetDefaultValue();
+				return true;
+			}
 			// An omitted essential complement throws, and the exception is reported by
 			// BuildExternalArguments; an optional one gets its declared default.
 			if( !TryGetPhrase(particle, out phrase) )

@@ -53,11 +53,16 @@ namespace Landero.Tests.Lib
                 "11", "HELLO WORLD", "Hello Landero", "5", "0", "かたかな", "始まる", "3", "0");
         }
 
-        /// <summary>文字列's procedures that take a position after the text (「Sの2文字から」, [自分序数詞("文字", …)]).</summary>
+        /// <summary>
+        /// 文字列's procedures that take a position after the text (「Sの2文字から」, [自分序数詞("文字", …)]); where the
+        /// position may be left out ([省略(-1)]) the text takes its particle (「Sから」: from the end, 「Sへ」: at the end).
+        /// </summary>
         [Theory]
         [InlineData("Xは、Sの2文字から3文字取り出したもの", "bca")]
         [InlineData("Xは、Sの2文字から2文字消したもの", "aabc")]
         [InlineData("Xは、Sの3文字へ「Z」を挿入したもの", "abZcabc")]
+        [InlineData("Xは、Sから「bc」を後ろから探したもの", "5")]
+        [InlineData("Xは、Sへ「Z」を挿入したもの", "abcabcZ")]
         [InlineData("Xは、Sの4文字から「a」を探したもの", "4")]
         [InlineData("Xは、Sの3文字から「a」を前方向へ探したもの", "1")]
         public void ATextProcedureFromAPosition(string line, string expected)

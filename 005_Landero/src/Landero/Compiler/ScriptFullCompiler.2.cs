@@ -243,6 +243,12 @@ public sealed partial class ScriptFullCompiler
                         EmitConvertedPhrase(ig, oa.MemberPhrase, sco.ManagedValueType, c);
                         continue;
                     }
+                    if (c1 is SelfOrdinalComplement && !(p2 is 序数詞句))
+                    {
+                        // A receiver written without its position (「文から」) passes the position's default.
+                        EmitConstant(ig, ((実補語定義)c1).GetDefaultValue());
+                        continue;
+                    }
                 }
             }
             else if (c1 is 実補語定義 c2 && !(c1 is ISelfComplement))

@@ -137,7 +137,11 @@ namespace Landero.Model
                     // same particle gives false.
                     result = item.CompareOrdinal(phrase);
                 }
-                
+                // With its position left out (-1), the receiver takes the ordinal's particle: 「文から「いぬ」を後ろから探す」.
+                else if (iphrase != null && !(iphrase is 序数詞句) && !item.IsEssential)
+                {
+                    result = true;
+                }
             }
             else if (complement is SelfAttributiveIndicatorComplement)
             {
