@@ -32,13 +32,14 @@ namespace Converters
                     return true;
                 }
             }
-            else if (phrase is IPTypeToken && type == WKTypes.Type)
+            // A type's name read as a noun procedure (整数, also 基本数学計算's 整数) is the type here too.
+            else if ((phrase is IPTypeToken || phrase is 名詞手順名字句 && PluginManager.GetPType(phrase.ActualText) != null) && type == WKTypes.Type)
             {
-                IPTypeToken token = (IPTypeToken)phrase;
-                Type managedType = PTypeManaged.GetCorrespondType(token.LanderoType);
+                PType landeroType = phrase is IPTypeToken ? ((IPTypeToken)phrase).LanderoType : PluginManager.GetPType(phrase.ActualText);
+                Type managedType = PTypeManaged.GetCorrespondType(landeroType);
                 if (managedType == null)
                 {
-                    managedType = token.LanderoType.ManagedType;
+                    managedType = landeroType.ManagedType;
                 }
 
                 value = new PObjectManaged(managedType);

@@ -526,7 +526,7 @@ namespace Converters
 
             // A type name where a Type is expected is the type (「列のデータ型を真偽値とする」), as ConvertPhrase makes it for
             // the other forms of setting a property, not a value of its name (バイナリファイル's 書き込み型.真偽値).
-            if (CheckAccess((IPMemberInfo)property) && (valuePhrase is IPTypeToken && property.ManagedType == WKTypes.Type
+            if (CheckAccess((IPMemberInfo)property) && ((valuePhrase is IPTypeToken || valuePhrase is 名詞手順名字句) && property.ManagedType == WKTypes.Type
                 ? ConvertPhrase(valuePhrase, WKTypes.Type, out value) : EvaluateValue(valuePhrase, out value)))
             {
                 SetPropertyValue(receiver, property, value);

@@ -37,10 +37,11 @@ namespace Landero.Tests.Data
             Assert.Contains("甲,乙\t", File.ReadAllText(In("先.tsv"), Encoding.GetEncoding(932)));
         }
 
-        /// <summary>A type name set to a column's データ型 is the type, not a value of its name (バイナリファイル's 真偽値).</summary>
+        /// <summary>A type name set to a column's データ型 is the type, not a value of its name (バイナリファイル's 真偽値, 基本数学計算's 整数).</summary>
         [Theory]
         [InlineData("文字列", "System.String")]
         [InlineData("真偽値", "System.Boolean")]
+        [InlineData("整数", "System.Int32")]
         public void DataTable_ColumnTakesATypeByName(string type, string expected)
         {
             string output = Run("表は、データ表()\n列は、表へ「名前」という列を加えたもの\n列のデータ型を" + type + "とする\n" +
