@@ -94,6 +94,21 @@ namespace Landero.Tests.Lib
                 "コンソールへ(表から「名前」を一覧で取得したもの)を表示して改行する"));
         }
 
+        /// <summary>In the colon form the receiver before ： takes the place of データ表's [自分連体詞("へ")] and [自分序数詞("列", "へ")] receiver.</summary>
+        [Fact]
+        public void ATableTakesItsColumnAfterTheColon()
+        {
+            Assert.StartsWith("{x}\n{9}\n", Run(
+                "表は、データ表()",
+                "表へ「名前」という列を加える",
+                "表へ「値」という列を加える",
+                "表へ{「a」,1}を加える",
+                "表：「名前」へ{「x」}を一覧で設定する",
+                "表：2列へ{9}を一覧で設定する",
+                "コンソールへ(表から「名前」を一覧で取得したもの)を表示して改行する",
+                "コンソールへ(表から「値」を一覧で取得したもの)を表示して改行する"));
+        }
+
         /// <summary>An array read from a .NET array (データ表's 行一覧, a データ行[]) goes to the overload of its element type, not to object[].</summary>
         [Fact]
         public void AnArrayOfRowsGoesToTheOverloadOfRows()

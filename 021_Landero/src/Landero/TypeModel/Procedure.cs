@@ -235,15 +235,18 @@ namespace Landero.TypeModel
 						subresult = (c as IComplementMatch).Match(prototype, receiver, recAvailable);
 					else
 						subresult = MatchLevels.Passed;
-					if (c is IOrdinalComplement && prototype.TryGetPhrase(c, out IPhrase ordinal) && ordinal is 序数詞句 && (c as IOrdinalComplement).Match(ordinal as 序数詞句))
+					bool ordinalWritten = c is IOrdinalComplement && prototype.TryGetPhrase(c, out IPhrase ordinal) && ordinal is 序数詞句 && (c as IOrdinalComplement).Match(ordinal as 序数詞句);
+					if (ordinalWritten)
 						info.HasOrdinal = true;
 
 					// A receiver given before the call (「T：…」) fills the self complement but is no
 					// complement the call wrote, so it is not counted against the call's complements;
 					// a call with no other complement (「T：開始する」) has no sentence and wrote none. A complement the call wrote
-					// with the self complement's particle is another one (「ショートカットファイル：…を「説明」として作成」).
+					// with the self complement's particle is another one (「ショートカットファイル：…を「説明」として作成」),
+					// except the column of a receiver's ordinal or element, written after ： (「果物：2列へ」, 「果物：「品」へ」).
 					bool written = !(c is ISelfComplement) || !(prototype is Landero.Model.レシーバ呼出句)
-						&& (sentence == null ? prototype.ComplementCount > 0 : sentence.Contains(c));
+						&& (sentence == null ? prototype.ComplementCount > 0 : sentence.Contains(c))
+						|| prototype is Landero.Model.レシーバ呼出句 && (ordinalWritten || c is SelfAttributiveIndicatorComplement && prototype.TryGetPhrase(c, out IPhrase _));
 					if (subresult == MatchLevels.Matched)
 					{
 						if (written) matchCount++;
