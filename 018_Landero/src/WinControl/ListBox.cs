@@ -425,9 +425,8 @@ namespace Landero.WinControl
 		[説明("選択されている項目の番号の一覧")]
 		public int[] 選択番号一覧
 		{
-			// These are the control's own 0-based indices, not the 1-based numbers used elsewhere
-			// in this class.
-			get { return (int[])(new ArrayList(SelectedIndices)).ToArray(typeof(int)); }
+			// 1-based, as 番号 and 選択 take them.
+			get { return Array.ConvertAll((int[])(new ArrayList(SelectedIndices)).ToArray(typeof(int)), i => i + 1); }
 		}
 
 		/// <summary>

@@ -160,6 +160,22 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void ListBox_選択番号一覧CountsFromOneAs選択Does()
+        {
+            Assert.StartsWith("{1,3}\n○\n", Run(
+                "ウィンドウを窓として作る",
+                "リストボックスをリスト1として作る",
+                "窓へリスト1を貼る",
+                "リスト1へ{「一」,「二」,「三」}を加える",
+                "リスト1の選択方法を「複数」とする",
+                "リスト1から1を選択する",
+                "リスト1から3を選択する",
+                "コンソールへリスト1の選択番号一覧を表示して改行する",
+                "コンソールへリスト1が3を選択されているかどうかを表示して改行する",
+                "窓を閉じる"));
+        }
+
+        [Fact]
         public void ListView_FewerHeadingsRemoveTheOthers()
         {
             Assert.StartsWith("{名前}\n", Run(
