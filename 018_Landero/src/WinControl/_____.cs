@@ -747,8 +747,7 @@ namespace Landero.WinControl
 				MdiParent = null;
 			}
 			if(閉じた!=null){
-				new 窓閉じた時イベント情報 (e);
-				閉じた(this,e);
+				閉じた(this,new 窓閉じた時イベント情報 (e));
 			}
 			//ウィンドウが１つも残っていない場合はプロデルの終了するメッセージを送る
 			if(Host != null){

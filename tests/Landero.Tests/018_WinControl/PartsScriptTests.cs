@@ -176,6 +176,19 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void Window_閉じたGivesTheClosedEventsInformation()
+        {
+            // この時 of 閉じた is a 窓閉じた時イベント情報 (it was the bare FormClosedEventArgs: この時の理由 was an error).
+            Assert.StartsWith("閉じた:ユーザ操作\n", Run(
+                "ウィンドウを窓として作る",
+                "窓を表示する",
+                "窓を閉じる",
+                "窓が閉じた時の手順",
+                "  コンソールへ「閉じた:」&この時の理由を表示して改行する",
+                "終わり"));
+        }
+
+        [Fact]
         public void ListView_FewerHeadingsRemoveTheOthers()
         {
             Assert.StartsWith("{名前}\n", Run(
