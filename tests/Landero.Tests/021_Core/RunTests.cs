@@ -95,12 +95,12 @@ namespace Landero.Tests.Core
         public void Run_TruthWordsAreTruthValues()
         {
             // 真/偽/オン/〇 are read by the truth-value token (they were unknown words, texts: もしCが偽なら gave #901);
-            // a name holding one (写真) stays a name.
+            // a name holding one (写真) stays a name; × alone is false (was #127), between numbers it multiplies.
             var errors = new List<KeyValuePair<string, BreakPoint>>();
             string output = CoreScripts.Run("truth_values.rdr", out ScriptEngine engine, errors);
 
             Assert.Empty(errors);
-            Assert.Equal(new[] { "一致しない", "オン", "{○,×,○}", "2" }, CoreScripts.Lines(output));
+            Assert.Equal(new[] { "一致しない", "オン", "{○,×,○}", "2", "{×,×,6}" }, CoreScripts.Lines(output));
         }
 
         [Fact]

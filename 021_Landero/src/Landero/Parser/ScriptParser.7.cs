@@ -1052,7 +1052,8 @@ namespace Landero.Parser
             }
             else if (IsITokenBoundary<真偽値字句>(p) || p.IsToken<バツ字句>())
             {
-                q = p.CurrentToken();
+                // × where an operand stands is the false of Words.真偽値 (index 1), not the multiply sign.
+                q = p.IsToken<バツ字句>() ? new BooleanFalseToken(1) { Range = p.CurrentToken().Range } : p.CurrentToken();
                 p.TryAdvance();
             }
             else if (IsPhraseTypeBoundary(p, PhraseTypes.無字句))
