@@ -210,8 +210,8 @@ namespace Landero
 		public static bool TryCast(PType ptype, ref ILanderoValue value)
 		{
 			if (ptype == null || value == null || ptype.IsAssignable(value.LanderoType)) return true;
-			// A plug-in's T[] reaches scripts as a 配列 (CreateValue), so a variable typed T[] holds that 配列.
-			if (ptype.ManagedType != null && ptype.ManagedType.IsArray && value is CoreLibrary.配列形) return true;
+			// A plug-in's T[] or List<T> reaches scripts as a 配列 (CreateValue), so a variable typed T[] holds that 配列.
+			if (ptype.ManagedType != null && (ptype.ManagedType.IsArray || typeof(System.Collections.Generic.IReadOnlyList<object>).IsAssignableFrom(ptype.ManagedType)) && value is CoreLibrary.配列形) return true;
 			IPConverter converter;
 			ILanderoValue result;
 			if (ptype.ManagedType != null && TypeModel.PluginManager.TryGetConverter(ptype.ManagedType, out converter))

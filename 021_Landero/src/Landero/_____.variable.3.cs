@@ -25,6 +25,7 @@ namespace Landero
 						typeof(ArrayList),
 						typeof(IList<ILanderoValue>),
 						typeof(List<object>),
+						typeof(IReadOnlyList<object>),	// a List<T> of any class T (IList<T> takes no other T)
 						};
          }
       }
@@ -119,7 +120,7 @@ namespace Landero
                rst = work;
             }
          }
-         else if (typeof(ArrayList).IsAssignableFrom(signdType) || typeof(IList<object>).IsAssignableFrom(signdType))
+         else if (typeof(ArrayList).IsAssignableFrom(signdType) || typeof(IList<object>).IsAssignableFrom(signdType) || typeof(IReadOnlyList<object>).IsAssignableFrom(signdType))
          {
             Landero.CoreLibrary.配列 list = new Landero.CoreLibrary.配列();
             list.SetList(value as IList);

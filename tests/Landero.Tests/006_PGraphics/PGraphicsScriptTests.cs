@@ -154,9 +154,12 @@ namespace Landero.Tests.PGraphics
                 "コンソールへ図を表示して改行する\n" +
                 "無しは、キャンバス1から{50,50}を選択したもの\n" +
                 "コンソールへ「<」&無し&「>」を表示して改行する\n" +
+                // 図形一覧 is a List<キャンバス図形>: a script list (was #127 for 個数, #115 when held).
+                "一覧は、キャンバス1の図形一覧\n" +
+                "コンソールへ一覧の個数を表示して改行する\n" +
                 "窓を閉じる\n");
 
-            Assert.StartsWith("Landero.PGraphics.四角形図形" + Environment.NewLine + "<>" + Environment.NewLine, output);
+            Assert.StartsWith("Landero.PGraphics.四角形図形" + Environment.NewLine + "<>" + Environment.NewLine + "1" + Environment.NewLine, output);
         }
 
         /// <summary>A turtle on a 100x100 canvas draws a 60x60 square from 20,80 (it starts heading up).</summary>

@@ -624,14 +624,14 @@ namespace Landero.Parser
             // A property comes first: the word is a noun procedure of 「Xの…」 only when X's type is
             // known and has no property of that name (「9の平方根」), or when a receiver the procedure
             // takes by a particle is pending (「文から「o」の個数」). 「Aの個数」, 「表の行数」, a .NET
-            // value's (a string[] made a 配列 at run time), a property of a type derived from X's (「トレイの一覧」
+            // value's (a string[] or List<T> made a 配列 at run time), a property of a type derived from X's (「トレイの一覧」
             // of a 受信メールボックス型) and 「1からAの個数まで」 (1 is no receiver of 個数) stay member reads.
             var receiver = r.Count > 0 ? r.Peek() as 実補語句 : null;
             var ownerType = t.GetPType();
             if (!(receiver != null && v2.Verb.HasParticle(receiver.Particle.Text)
                     && v2.Verb.Overloads.Any(m => m.Complements.Any(c => c is IReceiverComplement && !(c is IAttributiveComplement))
                         && (receiver.Expression.GetPType() == null || m.DeclaringType.IsAssignable(receiver.Expression.GetPType()))))
-                && (ownerType == null || PType.IsVariant(ownerType) || (ownerType.ManagedType != null && ownerType.ManagedType.IsArray)
+                && (ownerType == null || PType.IsVariant(ownerType) || (ownerType.ManagedType != null && (ownerType.ManagedType.IsArray || typeof(IReadOnlyList<object>).IsAssignableFrom(ownerType.ManagedType)))
                     || ownerType.TryGetPropertyInfo(v2.Text, out IPPropertyInfo _)
                     || u.CurrentFile().References.Any(n => n.Types.Values.Any(type => ownerType.IsAssignable(type) && type.TryGetPropertyInfo(v2.Text, out IPPropertyInfo _)))))
             {
