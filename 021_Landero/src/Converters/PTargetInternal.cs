@@ -6,7 +6,7 @@ namespace Converters
 {
     /// <summary>
     /// The target a plug-in method asks for as PTarget: the object written before の (or the
-    /// value itself when nothing is) and the element named after it (a member or a position).
+    /// value itself when nothing is) and the element named after it (a member or a value).
     /// Both are evaluated when asked for.
     /// </summary>
     internal sealed class PTargetInternal : PTarget
@@ -46,7 +46,9 @@ namespace Converters
                     ? receiver.LanderoType.GetPropertyValue(receiver, (IPPropertyInfo)member, scope)
                     : receiver.LanderoType.GetFieldValue(receiver, member as IPField);
             }
-            else if (!scope.EvaluateValue(elementPhrase, out ILanderoValue index) || !scope.EvaluateIndexer(receiver, elementPhrase, new[] { index }, false, out value))
+            // Else the element is the value written, as a compiled program gives it (PTargetRuntime): the column of
+            // 「表の2列」, the point of 「キャンバス1の{150,150}」 (an index of the receiver was #130).
+            else if (!scope.EvaluateValue(elementPhrase, out value))
             {
                 return default(T);
             }

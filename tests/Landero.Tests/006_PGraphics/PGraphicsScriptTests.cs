@@ -249,6 +249,19 @@ namespace Landero.Tests.PGraphics
         }
 
         [Fact]
+        public void Graphics_DrawsAPointWrittenAsAnElementOfTheCanvas()
+        {
+            // 点を描く's PTarget: the canvas and the point of 「キャンバス1の{50,40}」 (the point was read as an index of the canvas: #130).
+            string output = Run(
+                "ウィンドウを窓として作る\nキャンバスをキャンバス1として作る\nキャンバス1の位置と大きさを{0,0,100,100}とする\n窓へキャンバス1を貼る\n" +
+                "図形描画によってキャンバス1の{50,40}へ「赤」色で点を描く\n" +
+                "キャンバス1を「点.png」へ保存する\n窓を閉じる\nコンソールへ「済」を表示する\n");
+
+            Assert.StartsWith("済", output);
+            Assert.Equal(Color.Red.ToArgb(), PixelOf("点.png", 50, 40).ToArgb());
+        }
+
+        [Fact]
         public void ScreenShot_TakesThePixelsOfTheScreenInTheRectangle()
         {
             // An X server of its own: no other test's window is on that screen.
