@@ -253,6 +253,19 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void ListView_加えるTakesANamedArrayAsTheColumns()
+        {
+            // With 「名という」 the string[] overload (the array is of its type) beats the string one (it converts it); was #117.
+            Assert.StartsWith("{りんご,30}\n", Run(
+                "ウィンドウを窓として作る",
+                "リストビューをビュー1として作る",
+                "窓へビュー1を貼る",
+                "項目は、ビュー1へ名という{「りんご」,「30」}を加えたもの",
+                "コンソールへ項目の詳細内容を表示して改行する",
+                "窓を閉じる"));
+        }
+
+        [Fact]
         public void Tree_選択表示IsOffAsForAListViewWhileTheSelectionHidesWithoutTheFocus()
         {
             Assert.StartsWith("×,×\n", Run(

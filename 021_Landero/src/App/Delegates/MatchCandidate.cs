@@ -23,6 +23,9 @@ namespace App.Delegates
 		/// <summary>An ordinal phrase of the call has the measure word of the candidate's ordinal complement.</summary>
 		internal bool HasOrdinal;
 
+		/// <summary>Complements the call wrote a value of their type for (Matched), not one they convert (Positive).</summary>
+		internal int Assignable;
+
 		internal bool IsMatched()
 		{
 			return IsSuccessful(State);
@@ -35,7 +38,7 @@ namespace App.Delegates
 
 		/// <summary>
 		/// Criteria run in a fixed order: other mismatched, ordinal, exclusion, priority (equal states
-		/// only), state, partial-ness, weight, order; reordering changes which tie-breaker decides.
+		/// only), state, partial-ness, weight, order, assignable; reordering changes which tie-breaker decides.
 		/// </summary>
 		internal int CompareWith(MatchCandidate other)
 		{
@@ -134,6 +137,12 @@ namespace App.Delegates
 					return 1;
 				}
 				return -1;
+			}
+			// Last, values of the parameters' types beat values converted (「キャンバス1へ「赤」で{80,40}を塗りつぶす」:
+			// the Control へ and Point を, not the Point へ and Control を; was #117).
+			if (Assignable != other.Assignable)
+			{
+				return Assignable > other.Assignable ? 1 : -1;
 			}
 			return 0;
 		}

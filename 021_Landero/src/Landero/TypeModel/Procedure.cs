@@ -250,6 +250,7 @@ namespace Landero.TypeModel
 					if (subresult == MatchLevels.Matched)
 					{
 						if (written) matchCount++;
+						if (written) info.Assignable++;
 						if (c is ISelfComplement)
 							info.IsExcluded = true;
 					}
