@@ -59,7 +59,8 @@ namespace Converters
 		internal static KeywordRule ForKeyword(Keywords keywords)
 		{
 			KeywordRule result;
-			// One instance is cached per keyword; the static dictionary has no lock.
+			// One instance is cached per keyword, in a dictionary shared by parsers running at once.
+			lock (lexices)
 			if (lexices.TryGetValue(keywords, out result) == false)
 			{
 				result = new KeywordRule(keywords);

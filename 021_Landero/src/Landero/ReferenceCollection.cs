@@ -102,7 +102,8 @@ namespace Landero
             PType ret = null;
             // Only successful lookups are cached, so a miss scans every namespace again on each
             // call.
-            if (managedPTypeCache.TryGetValue(managedType, out ret)) return ret;
+            // The cache is shared by engines running at once (the web server's).
+            lock (managedPTypeCache) if (managedPTypeCache.TryGetValue(managedType, out ret)) return ret;
             foreach (IPNamespace module in modules.Values)
             {
                 foreach (PType type in module.Types.Values)
@@ -112,7 +113,7 @@ namespace Landero
                     // to the first one found.
                     if (ptypePlugin != null && ptypePlugin.ManagedTypeName == managedType.FullName)
                     {
-                        managedPTypeCache[managedType] = type;
+                        lock (managedPTypeCache) managedPTypeCache[managedType] = type;
                         Registry.AddOrReplace(type);
                         ret = type;
                         break;

@@ -1,11 +1,13 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Landero.Tests.WebServer
@@ -183,6 +185,30 @@ namespace Landero.Tests.WebServer
             // of one run does not reach the next (was ■ five times, then ■■).
             for (int i = 0; i < 7; i++)
                 Assert.Equal("■", Body(Get("ok.rdr")));
+        }
+
+        [Fact]
+        public void Page_AnswersRequestsThatComeTogetherAsItAnswersThemOneAfterAnother()
+        {
+            File.WriteAllText(Path.Combine(root, "sum.rdr"),
+                "応答は、RdrWebServerResponse\n合計は、0\nIへ1から3000まで繰り返す\n  もし、Iが50より大きいならば\n    合計を合計+Iとする\n" +
+                "  他でもし、Iが10より大きいならば\n    合計を合計+1とする\n  もし終わり\n繰り返し終わり\n倍は、3を倍にしたもの\n" +
+                "応答として「合計」というセッション項目へ合計を設定\n応答として合計&「/」&倍を送る\n【値】を倍にする手順\n  値×2を返す\n終わり\n", new UTF8Encoding(false));
+
+            // Twelve requests at once on the fresh server: most were 500 (each parsed the page while the parser's keyword
+            // cache, the page cache and the session list were shared without a lock: "An item with the same key has
+            // already been added. Key: 他でもし"), and a plug-in procedure one request was making was called by another
+            // before it was ready (送る sent nothing).
+            var start = new ManualResetEvent(false);
+            var answers = Enumerable.Range(0, 12).Select(i => Task.Factory.StartNew(() =>
+            {
+                start.WaitOne();
+                using (var response = Get("sum.rdr", r => r.ServicePoint.ConnectionLimit = 12))
+                    return (int)response.StatusCode + " " + Body(response);
+            }, TaskCreationOptions.LongRunning)).ToArray();
+            start.Set();
+            Assert.All(answers, answer => Assert.Equal("200 4500265/6", answer.Result));
+            Assert.Equal("4500265/6", Body(Get("sum.rdr")));
         }
 
         [Fact]

@@ -350,6 +350,9 @@ namespace Landero.TypeModel
 				// An omitted value-type argument is its type's default value (the method is unboxing it).
 				if (args[i] == null && parameters[i].ParameterType.IsValueType) args[i] = Activator.CreateInstance(parameters[i].ParameterType);
 			}
+			// Engines running at once (the web server's) make the method once: another saw dynamicMethod before its
+			// delegate was set and called nothing (a page's 送る sent nothing, a procedure gave no value).
+			lock (this)
 			if (this.dynamicMethod == null) {
 				var prm = parameters;
 				dynamicMethod = CreateDynamicMethod(this.methodInfo.DeclaringType, prm, args);

@@ -8,11 +8,15 @@ namespace Landero.TypeModel
 		/// </summary>
 		internal void AddOrReplace(PType type)
 		{
-			if (this.ContainsKey(type.Name))
+			// A file's types are registered again as engines running at once (the web server's) look them up.
+			lock (this)
 			{
-				this.Remove(type.Name);
+				if (this.ContainsKey(type.Name))
+				{
+					this.Remove(type.Name);
+				}
+				this[type.Name] = type;
 			}
-			this[type.Name] = type;
 		}
 		public void Remove(PType value)
 		{

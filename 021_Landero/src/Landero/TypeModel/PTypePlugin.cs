@@ -14,6 +14,7 @@ namespace Landero.TypeModel
 		readonly PNamespacePlugin plugin;
 		readonly System.Collections.Generic.List<IPEvent> events = new System.Collections.Generic.List<IPEvent>();
 		bool membersLoaded;
+		volatile bool membersReady;
 
 		public PTypePlugin(Type managedType, PNamespacePlugin plugin, bool isGeneric)
 			: base(managedType)
@@ -149,7 +150,19 @@ namespace Landero.TypeModel
 		/// </summary>
 		public void SetMembers()
 		{
-			if (membersLoaded) return;
+			// Engines running at once (the web server's) wait until the first has loaded all the members (they saw none
+			// or some of them); the loading thread itself, asking again on its way, goes on as before.
+			if (membersReady) return;
+			lock (PluginManager.Namespaces)
+			{
+				if (membersLoaded) return;
+				LoadMembers();
+				membersReady = true;
+			}
+		}
+
+		void LoadMembers()
+		{
 			membersLoaded = true;
 			var baseType = correspondType.BaseType;
 			if (baseType != null && typeof(ILanderoClass).IsAssignableFrom(baseType))

@@ -47,6 +47,7 @@ namespace Landero.WebServer
 		public static void SaveAllSession()
 		{
 			using (FileStream strm = new FileStream(Path, FileMode.OpenOrCreate))
+			lock (fmt)
 			{
 				fmt.Serialize(strm, list);
 				strm.Close();
@@ -56,6 +57,12 @@ namespace Landero.WebServer
 		/// <summary>新規セッションを設定する</summary>
 		/// <returns>設定したセッションデータ</returns>
 		public static SessionData SetSession(ページ要求 pRequest, ページ応答 pResponse)
+		{
+			// Requests run on several threads at once; the shared list is changed by one at a time.
+			lock (fmt) return SetSessionLocked(pRequest, pResponse);
+		}
+
+		static SessionData SetSessionLocked(ページ要求 pRequest, ページ応答 pResponse)
 		{
 			SessionData data = null;
 

@@ -27,6 +27,13 @@ namespace Landero.WebServer
 
 		public LanderoFile GetFile(string path)
 		{
+			// Requests run on several threads at once: a page is parsed once, by one of them, and the parser's tables are
+			// filled by one parse at a time.
+			lock (dictionary) return GetFileLocked(path);
+		}
+
+		LanderoFile GetFileLocked(string path)
+		{
 			LanderoFile file;
 			CacheEntry pfs;
 

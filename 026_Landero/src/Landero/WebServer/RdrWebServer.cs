@@ -494,7 +494,8 @@ namespace Landero.WebServer
 		{
 			string contentType;
 			string fileExt = System.IO.Path.GetExtension(path).ToLower();
-			if (mimeCache.TryGetValue(fileExt, out contentType))
+			// Requests run on several threads at once; the cache is shared.
+			lock (mimeCache) if (mimeCache.TryGetValue(fileExt, out contentType))
 				return contentType;
 
 			contentType = "application/octet-stream";
@@ -505,7 +506,7 @@ namespace Landero.WebServer
 			if (regValue != null)
 				contentType = regValue.ToString();
 
-			mimeCache[fileExt] = contentType;
+			lock (mimeCache) mimeCache[fileExt] = contentType;
 			return contentType;
 		}
 
