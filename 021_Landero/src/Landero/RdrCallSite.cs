@@ -74,6 +74,44 @@ namespace Landero
         }
 
         /// <summary>
+        /// The line of the statement the program's code runs on this thread (the code sets it before each statement).
+        /// </summary>
+        [ThreadStatic]
+        static int currentLine;
+
+        /// <summary>The line of the statement the program's code runs: where an error it catches happened.</summary>
+        public static int CurrentLine
+        {
+            get { return currentLine; }
+            set { currentLine = value; }
+        }
+
+        /// <summary>
+        /// The エラー情報 a 例外監視 of the program's code gets for an error it caught, numbered as the interpreter reports
+        /// it: a script error its own number (2 for one made from a .NET exception); a division by zero 127, the failed
+        /// phrase it is in (the interpreter's second report, which overwrites its first); a missing file 201; any other 901.
+        /// </summary>
+        public static CoreLibrary.エラー情報 CreateErrorInfo(Exception exception)
+        {
+            while (exception is TargetInvocationException && exception.InnerException != null)
+            {
+                exception = exception.InnerException;
+            }
+            var info = new CoreLibrary.エラー情報();
+            info.メッセージ = RuntimeHelper.GetExceptionMessage(exception);
+            info.行番号 = currentLine;
+            if (exception is LanderoException)
+            {
+                info.番号 = exception.InnerException != null ? 2 : ((LanderoException)exception).ErrorNumber;
+            }
+            else
+            {
+                info.番号 = exception is DivideByZeroException ? 127 : exception is System.IO.FileNotFoundException ? 201 : 901;
+            }
+            return info;
+        }
+
+        /// <summary>
         /// Attaches the remote debugger when the program was started for remote debugging.
         /// </summary>
         /// <remarks>

@@ -220,6 +220,29 @@ namespace Landero.Tests.Compiler
             Assert.StartsWith(printed, LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made));
         }
 
+        /// <summary>script_full.exe gives what the Launcher gives.</summary>
+        [Theory]
+        // Fields the 種類's own procedures type (文字列, 数値) set in a procedure the object is handed to (was ArgumentException in RdrCallSite.SetValue).
+        [InlineData("箱は容器\n箱の重さを0とする\n箱の名を「A」とする\n箱:3を足す\n箱を量る\nコンソールへ「量った後:」&箱の重さ&「/」&箱の名を表示して改行する\n【器】を量る手順\n  器の名を「B箱」とする\n  器の重さを7とする\n終わり\n" +
+            "容器とは\n  +重さ\n  +名\n  【数】を足す手順\n    重さを重さ+数とする\n    名を名&「+」とする\n  終わり\n終わり\n", "量った後:7/B箱\n")]
+        // Fields set on a loop element in the main code (were lost: 9/100/).
+        [InlineData("梨は商品\n梨の在庫を9とする\n梨の単価を100とする\n並びは{梨}\n並びのすべての品について繰り返す\n  品の在庫を品の在庫+2とする\n  品の単価を99.5とする\n  品の品名を「洋梨」とする\n繰り返し終わり\n" +
+            "コンソールへ梨の在庫&「/」&梨の単価&「/」&梨の品名を表示して改行する\n商品とは\n  +在庫\n  +単価\n  +品名\n終わり\n", "11/99.5/洋梨\n")]
+        // A 種類's procedure called on a number handed to a procedure is error 118 (was SIGSEGV).
+        [InlineData("例外監視\n  7を棚卸しする\n発生した場合\n  コンソールへエラー情報の番号&「/」&エラー情報の行番号を表示して改行する\n監視終わり\n" +
+            "【物】を棚卸しする手順\n  物:在庫を数える\n終わり\n商品とは\n  +在庫\n  在庫を数える手順\n    コンソールへ在庫を表示して改行する\n  終わり\n終わり\n", "118/7\n")]
+        // エラー情報 of 7÷0 and of a field set on a text: their numbers and lines (were 0/0, and no error).
+        [InlineData("文は「abc」\n例外監視\n  コンソールへ7÷0を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号&「/」&エラー情報の行番号を表示して改行する\n監視終わり\n" +
+            "例外監視\n  文の重さを3とする\n発生した場合\n  コンソールへエラー情報の番号&「/」&エラー情報の行番号を表示して改行する\n監視終わり\n", "127/3\n901/8\n")]
+        // A fraction added to a whole number is kept, in the variable and in a sum with it (were 12, 7, 8).
+        [InlineData("Nは、12\nNを0.25だけ増やす\nコンソールへNを表示して改行する\nNを5だけ減らす\nコンソールへNを表示して改行する\nコンソールへN+1を表示して改行する\n", "12.25\n7.25\n8.25\n")]
+        public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
+        {
+            string script = Compile("full", text, out _);
+            Assert.StartsWith(printed, LauncherProcess.RunFile(script));
+            Assert.StartsWith(printed, LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + "_full.exe"));
+        }
+
         [Fact]
         public void Library_IsUsedByAnotherScript()
         {

@@ -8,6 +8,7 @@ using System.Resources;
 using System.Threading;
 using Landero.Model;
 using Landero.Model.Phrase;
+using Landero.Model.Statement;
 using Landero.RuntimeModel;
 using Landero.TypeModel;
 using App.Text;
@@ -171,6 +172,10 @@ namespace Landero.Compiler
 				}
 			}
 
+			foreach (LanderoFile file in rdrList)
+			{
+				WidenFractionTargets(file);
+			}
 			ISymbolWriter symbolWriter = null;
 			foreach (LanderoFile file in rdrList)
 			{
@@ -432,6 +437,103 @@ namespace Landero.Compiler
 			}
 			gen.MarkLabel(label);
 			gen.Emit(OpCodes.Ret);
+		}
+
+		/// <summary>
+		/// A whole-number variable whose kind the parser only guessed, handed by name to a procedure with a fraction
+		/// (「Nは、12」「Nを0.25だけ増やす」), takes the fraction, as the interpreter's variable does once the fraction is
+		/// written (PhraseModel.SetValue): its kind widens before the program's slots are made for it; a whole result still
+		/// keeps the kind of the value it holds.
+		/// </summary>
+		void WidenFractionTargets(LanderoFile file)
+		{
+			var constructs = new List<Construct>(file.GetConstructs());
+			constructs.Add(file.Global);
+			foreach (Construct construct in constructs)
+			{
+				foreach (Procedure procedure in construct.GetProcedures())
+				{
+					WidenFractionTargets(procedure.Statements);
+				}
+			}
+			if (file.Global.EntryCode != null)
+			{
+				WidenFractionTargets(((Procedure)file.Global.EntryCode).Statements);
+			}
+		}
+
+		void WidenFractionTargets(StatementCollection statements)
+		{
+			foreach (IStatement element in statements)
+			{
+				IStatement statement = element is GenerateIncompleteStatement ? ((GenerateIncompleteStatement)element).Statement : element;
+				if (statement is もし文)
+				{
+					foreach (CaseIf caseIf in ((もし文)statement).CaseList)
+					{
+						WidenFractionTargets(caseIf.Statements);
+					}
+					if (((もし文)statement).ElseCase != null)
+					{
+						WidenFractionTargets(((もし文)statement).ElseCase.Statements);
+					}
+				}
+				else if (statement is 繰り返し文)
+				{
+					WidenFractionTargets(((繰り返し文)statement).Statements);
+				}
+				else if (statement is 分岐文)
+				{
+					foreach (IStatement switchCase in ((分岐文)statement).Statements)
+					{
+						if (switchCase is SwitchCaseBase)
+						{
+							WidenFractionTargets(((SwitchCaseBase)switchCase).Statements);
+						}
+					}
+				}
+				else if (statement is TryCatchStatement)
+				{
+					WidenFractionTargets(((TryCatchStatement)statement).TryStatements);
+					if (((TryCatchStatement)statement).CatchStatements != null)
+					{
+						WidenFractionTargets(((TryCatchStatement)statement).CatchStatements);
+					}
+				}
+				else if (statement is ProcedureCallExpression && ((ProcedureCallExpression)statement).MethodInfo != null)
+				{
+					var call = (ProcedureCallExpression)statement;
+					var named = new List<PVariable>();
+					PType fraction = null;
+					foreach (IComplement complement in call.MethodInfo.Complements)
+					{
+						IPhrase phrase;
+						if (!(complement is 実補語定義) || !call.Expression.TryGetPhrase(((実補語定義)complement).Particle, out phrase))
+						{
+							continue;
+						}
+						phrase = PPhrase.GetActual(phrase);
+						if (typeof(PVariableName).IsAssignableFrom(((実補語定義)complement).ManagedValueType))
+						{
+							if (phrase is IVariableToken)
+							{
+								named.Add(((IVariableToken)phrase).Variable);
+							}
+						}
+						else if (phrase != null && phrase.GetPType() is PType type && (type.PrimitiveType == PPrimitiveType.浮動小数 || type.PrimitiveType == PPrimitiveType.倍浮動小数 || type.PrimitiveType == PPrimitiveType.固定小数))
+						{
+							fraction = phrase.GetPType();
+						}
+					}
+					foreach (PVariable variable in named)
+					{
+						if (fraction != null && variable.IsTypeInferred() && variable.ValueType != null && (variable.ValueType.PrimitiveType == PPrimitiveType.整数 || variable.ValueType.PrimitiveType == PPrimitiveType.長整数 || variable.ValueType.PrimitiveType == PPrimitiveType.短整数))
+						{
+							variable.SetValueType(PType.MergeType(fraction, variable.ValueType));
+						}
+					}
+				}
+			}
 		}
 
 		void ClearCompilationState()

@@ -825,8 +825,8 @@ namespace Landero.Compiler
 
 		/// <summary>
 		/// 例外監視: the watched statements in a try block; the 発生した場合 statements in its catch, with
-		/// its error variable (エラー情報) holding what was caught: the message, and the number of a
-		/// script error (LanderoException).
+		/// its error variable (エラー情報) holding what was caught: its number, message and line, as the
+		/// interpreter gives them (RdrCallSite.CreateErrorInfo).
 		/// </summary>
 		private void EmitTryStatement(ILGenerator il, IStatement statement, ScopeContext scope)
 		{
@@ -835,25 +835,9 @@ namespace Landero.Compiler
 			var watched = new LocalScopeContext(scope);
 			EmitStatement(il, tryStatement.TryStatements, watched);
 			il.BeginCatchBlock(typeof(Exception));
-			var caught = il.DeclareLocal(typeof(Exception));
 			var error = il.DeclareLocal(typeof(エラー情報));
-			var numbered = il.DefineLabel();
-			il.Emit(OpCodes.Stloc, caught);
-			il.Emit(OpCodes.Newobj, typeof(エラー情報).GetConstructor(Type.EmptyTypes));
+			il.Emit(OpCodes.Call, runtimeType.GetMethod("CreateErrorInfo"));
 			il.Emit(OpCodes.Stloc, error);
-			il.Emit(OpCodes.Ldloc, error);
-			il.Emit(OpCodes.Ldloc, caught);
-			il.Emit(OpCodes.Call, typeof(RuntimeHelper).GetMethod("GetExceptionMessage"));
-			il.Emit(OpCodes.Callvirt, typeof(エラー情報).GetProperty("メッセージ").GetSetMethod());
-			il.Emit(OpCodes.Ldloc, caught);
-			il.Emit(OpCodes.Isinst, typeof(LanderoException));
-			il.Emit(OpCodes.Brfalse, numbered);
-			il.Emit(OpCodes.Ldloc, error);
-			il.Emit(OpCodes.Ldloc, caught);
-			il.Emit(OpCodes.Castclass, typeof(LanderoException));
-			il.Emit(OpCodes.Callvirt, typeof(LanderoException).GetProperty("ErrorNumber").GetGetMethod());
-			il.Emit(OpCodes.Callvirt, typeof(エラー情報).GetProperty("番号").GetSetMethod());
-			il.MarkLabel(numbered);
 			代入する句を出力する(il, tryStatement.ErrorVariable, error, scope);
 			if (tryStatement.CatchStatements != null)
 			{

@@ -87,6 +87,9 @@ namespace Landero.Compiler
 			RegisterPhraseEmitters();
 		}
 
+		/// <summary>What blocks ends, comments and layout emit.</summary>
+		private static readonly StatementEmitDelegate emitNothing = (il, statement, scope) => { };
+
 		/// <summary>
 		/// The statement kinds the parser produces (the interpreter's table in ScriptEngine keys the
 		/// same kinds).
@@ -110,7 +113,7 @@ namespace Landero.Compiler
 			// A statement the code-keeping parser wrapped to keep its source text is emitted as the statement it wraps.
 			statementEmitters.Add(PhraseTypes.GenerateIncomplete, (il, statement, scope) => EmitStatement(il, ((GenerateIncompleteStatement)statement).Statement, scope));
 			// Blocks ends, comments and layout emit nothing.
-			StatementEmitDelegate nothing = (il, statement, scope) => { };
+			StatementEmitDelegate nothing = emitNothing;
 			statementEmitters.Add(PhraseTypes.ブロック終了文, nothing);
 			statementEmitters.Add(PhraseTypes.アノテーション文, nothing);
 			statementEmitters.Add(PhraseTypes.コメント字句, nothing);
@@ -201,7 +204,14 @@ namespace Landero.Compiler
 		private void EmitStatement(ILGenerator il, IStatement statement, ScopeContext scope)
 		{
 			StatementEmitDelegate emitter;
-			if (statementEmitters.TryGetValue(statement.PhraseType, out emitter))
+			statementEmitters.TryGetValue(statement.PhraseType, out emitter);
+			// The line an error in the statement reports (RdrCallSite.CreateErrorInfo).
+			if (emitter != emitNothing && statement.Range != null)
+			{
+				ILUtils.EmitFastInt(il, statement.Range.Start.LineNo);
+				il.Emit(OpCodes.Call, runtimeType.GetProperty("CurrentLine").GetSetMethod());
+			}
+			if (emitter != null)
 			{
 				emitter(il, statement, scope);
 				return;
@@ -279,6 +289,13 @@ namespace Landero.Compiler
 			if (binary != null && binary.OperatorPhrase is 加算演算子字句 && !(binary.LeftPhrase.GetPType() is PType left && left.IsNumberType && binary.RightPhrase.GetPType() is PType right && right.IsNumberType))
 			{
 				return WKTypes.ILanderoValue;
+			}
+			// A whole-number variable widened after the sum was typed (WidenFractionTargets) widens the sum it is in.
+			var operatorType = binary == null ? OperatorTypes.None : GetOperatorType(binary.OperatorPhrase);
+			if ((operatorType == OperatorTypes.Plus || operatorType == OperatorTypes.Minus || operatorType == OperatorTypes.Multiply || operatorType == OperatorTypes.Remainder)
+				&& (binary.LeftPhrase.GetPType()?.PrimitiveType == PPrimitiveType.数値 || binary.RightPhrase.GetPType()?.PrimitiveType == PPrimitiveType.数値))
+			{
+				return GetManagedType(PType.MergeType(binary.LeftPhrase.GetPType(), binary.RightPhrase.GetPType()));
 			}
 			if (phrase is 真偽値字句 || phrase is 否定条件句 || phrase is Landero.Model.日本語条件句 || phrase is 複文条件句)
 			{

@@ -303,6 +303,10 @@ namespace Landero
             // An object wrapped above (PObjectPlugin) is called as the object it holds.
             if (targetObject is IPObject)
                 targetObject = (targetObject as IPObject).ManagedObject;
+            // A procedure is not run on an object of another type (7 handed to 「物:在庫を数える」): error 118, as the
+            // interpreter reports a procedure that does not fit.
+            if (!method.MethodInfo.IsStatic && !method.MethodInfo.DeclaringType.IsInstanceOfType(targetObject))
+                throw new LanderoException(118, verbName, method.GetDisplayString());
             return method.Call(targetObject, complements);
         }
 
@@ -352,9 +356,11 @@ namespace Landero
                 }
                 else
                 {
-                    // A 種類 of a compiled program is a .NET class: its fields are the class's fields.
-                    FieldInfo managedField = target.GetType().GetField(memberName);
-                    return managedField == null ? null : managedField.GetValue(target);
+                    // A 種類 of a compiled program is a .NET class: its fields are the class's fields (of the
+                    // object a script value holds, as a loop element is).
+                    object owner = target is IPObject ? (target as IPObject).ManagedObject : target;
+                    FieldInfo managedField = owner.GetType().GetField(memberName);
+                    return managedField == null ? null : managedField.GetValue(owner);
                 }
             }
         }
@@ -410,10 +416,16 @@ namespace Landero
                 }
                 else
                 {
-                    // A 種類 of a compiled program is a .NET class: its fields are the class's fields.
-                    FieldInfo managedField = target.GetType().GetField(memberName);
+                    // A 種類 of a compiled program is a .NET class: its fields are the class's fields (of the
+                    // object a script value holds), typed as its procedures assign them (a text a 文字列).
+                    object owner = target is IPObject ? (target as IPObject).ManagedObject : target;
+                    FieldInfo managedField = owner.GetType().GetField(memberName);
                     if (managedField != null)
-                        managedField.SetValue(target, value);
+                        managedField.SetValue(owner, value == null || managedField.FieldType.IsInstanceOfType(value) ? value : PConverter.CastTo(value, managedField.FieldType));
+                    // A text or a number has no member to set (文の重さ): an error, as in the interpreter. (A part's
+                    // member this runtime lacks is passed over: the first commit's programs set some, 移動順 and 間隔.)
+                    else if (PConverter.CreateValue(owner) is IPPrimitiveClass)
+                        throw new MissingMemberException(ptype.ManagedType.FullName, memberName);
                 }
             }
         }
