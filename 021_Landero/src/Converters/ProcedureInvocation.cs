@@ -569,8 +569,8 @@ namespace Converters
 		{
 			IPParticle particle = complement.Particle;
 			IPhrase phrase;
-			// A receiver written without its position (「文から」 for 「文の3文字から」) leaves the position to its default.
-			if( complement is SelfOrdinalComplement && TryGetPhrase(particle, out phrase) && !(phrase is 序数詞句) )
+			// A receiver written without its position (「文から」 for 「文の3文字から」, or before ： as 「文：」) leaves the position to its default.
+			if( complement is SelfOrdinalComplement && (TryGetPhrase(particle, out phrase) ? !(phrase is 序数詞句) : !complement.IsEssential) )
 			{
 				value = complement.GetDefaultValue();
 				return true;

@@ -91,7 +91,8 @@ namespace Landero.Model
                     {
                         contains = ordC.Match(value as 序数詞句);
                     }
-                    return contains;
+                    // With its position left out (-1), the receiver before ： fills it: 「文：「いぬ」を後ろから探す」.
+                    return contains || value == null && !((実補語定義)selfComplement).IsEssential;
 
                 }
                 return true;

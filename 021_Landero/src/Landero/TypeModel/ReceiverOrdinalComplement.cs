@@ -64,8 +64,8 @@ namespace Landero.TypeModel
 			}else{
 				return PassedResult.Mismatch;
 			}
-		}else if(dontSayLazy && !IsEnum && (IsEssential || !prototype.TryGetPhrase(this, out IPhrase written) || written is 序数詞句)){
-			// (A receiver written without its position, 「文から」, leaves the position to its default: there is none to check.)
+		}else if(dontSayLazy && !IsEnum && (IsEssential || prototype.TryGetPhrase(this, out IPhrase written) && written is 序数詞句)){
+			// (A receiver written without its position, 「文から」 or 「文：」, leaves the position to its default: there is none to check.)
 			PType val_type = this.ValueType;
 			recType = prototype.GetParameterType(this);
 
