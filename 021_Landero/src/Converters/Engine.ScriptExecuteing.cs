@@ -266,11 +266,15 @@ namespace Converters
             {
                 bound = invocation.ResolveReceiver(call.MethodInfo);
                 // The procedure chosen for a receiver typed only at run time (選択1 of 「バー1へ選択1という選択リストを作る」) gives
-                // way to one the receiver's own type has.
+                // way to one the receiver's own type has; with none, the call is reported as one no procedure takes (a データ行
+                // given to 辞書's 設定 by 「行へ「名前」として「丁」を設定する」 would run it on the row and crash Mono).
                 ILanderoValue receiver = invocation.GetReceiverValue();
-                bool rebound = bound && call.MethodInfo.FindReceiverComplement() != null && receiver != null
-                    && !call.MethodInfo.DeclaringType.IsAssignable(receiver.LanderoType) && invocation.TryBindOverloads(false);
-                if (bound && !rebound)
+                if (bound && call.MethodInfo.FindReceiverComplement() != null && receiver != null
+                    && !call.MethodInfo.DeclaringType.IsAssignable(receiver.LanderoType))
+                {
+                    bound = invocation.TryBindOverloads(true);
+                }
+                else if (bound)
                 {
                     invocation.SetProcedure(call.MethodInfo);
                 }

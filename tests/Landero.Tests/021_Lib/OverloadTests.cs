@@ -109,6 +109,31 @@ namespace Landero.Tests.Lib
                 "コンソールへ(表から「値」を一覧で取得したもの)を表示して改行する"));
         }
 
+        /// <summary>
+        /// A データ行 typed only at run time takes its column after the colon as after の; a procedure of another type in a form
+        /// the row lacks (辞書's 「…へ…として…を設定する」) is an error, not run on the row (Mono crashed).
+        /// </summary>
+        [Fact]
+        public void ARowTypedAtRunTimeTakesOnlyItsOwnProcedures()
+        {
+            Assert.StartsWith("117\n{z}\n{9}\n", Run(
+                "表は、データ表()",
+                "表へ「名前」という列を加える",
+                "表へ「値」という列を加える",
+                "表へ{「a」,1}を加える",
+                "表の行一覧のすべてのRについて繰り返す",
+                "  R：「名前」へ「z」を設定する",
+                "  R：2列に9を設定する",
+                "  例外監視",
+                "    Rへ「名前」として「丁」を設定する",
+                "  発生した場合",
+                "    コンソールへエラー情報の番号を表示して改行する",
+                "  監視終わり",
+                "繰り返し終わり",
+                "コンソールへ(表から「名前」を一覧で取得したもの)を表示して改行する",
+                "コンソールへ(表から「値」を一覧で取得したもの)を表示して改行する"));
+        }
+
         /// <summary>An array read from a .NET array (データ表's 行一覧, a データ行[]) goes to the overload of its element type, not to object[].</summary>
         [Fact]
         public void AnArrayOfRowsGoesToTheOverloadOfRows()

@@ -243,10 +243,12 @@ namespace Landero.TypeModel
 					// complement the call wrote, so it is not counted against the call's complements;
 					// a call with no other complement (「T：開始する」) has no sentence and wrote none. A complement the call wrote
 					// with the self complement's particle is another one (「ショートカットファイル：…を「説明」として作成」),
-					// except the column of a receiver's ordinal or element, written after ： (「果物：2列へ」, 「果物：「品」へ」).
+					// except the column of a receiver's ordinal or element, written after ： (「果物：2列へ」, 「果物：「品」へ」), also when
+					// the receiver's type is known only at run time (「R：「名前」へ」 on a データ行).
+					bool receiverCall = prototype is Landero.Model.レシーバ呼出句 || prototype is Converters.ProcedureInvocation && ((Converters.ProcedureInvocation)prototype).GetExpression() is Landero.Model.レシーバ呼出句;
 					bool written = !(c is ISelfComplement) || !(prototype is Landero.Model.レシーバ呼出句)
 						&& (sentence == null ? prototype.ComplementCount > 0 : sentence.Contains(c))
-						|| prototype is Landero.Model.レシーバ呼出句 && (ordinalWritten || c is SelfAttributiveIndicatorComplement && prototype.TryGetPhrase(c, out IPhrase _));
+						|| receiverCall && (ordinalWritten || c is SelfAttributiveIndicatorComplement && prototype.TryGetPhrase(c, out IPhrase _));
 					if (subresult == MatchLevels.Matched)
 					{
 						if (written) matchCount++;

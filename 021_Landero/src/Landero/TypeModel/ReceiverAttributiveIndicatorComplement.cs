@@ -36,13 +36,13 @@ public class SelfAttributiveIndicatorComplement : 外部実補語定義 , IRecei
 			dontSayLazy,
 			ref rank
 		);
-		// The element (「名前」 of 「Rの「名前」へ」) of a known type that is not the parameter's passes only loosely, so a text
-		// picks データ行.設定(String 列名) over 設定(データ列 列).
+		// The element (「名前」 of 「Rの「名前」へ」, or written after ： as 「R：「名前」へ」) of a known type that is not the
+		// parameter's passes only loosely, so a text picks データ行.設定(String 列名) over 設定(データ列 列).
 		IPhrase phrase;
 		if (result == PassedResult.CountPerfect && dontSayLazy && prototype is Converters.ProcedureInvocation
-			&& ((Converters.ProcedureInvocation)prototype).TryGetPhrase(this.Particle, out phrase) && phrase is ObjectAccessPhrase)
+			&& ((Converters.ProcedureInvocation)prototype).TryGetPhrase(this.Particle, out phrase))
 		{
-			PType elementType = ((ObjectAccessPhrase)phrase).MemberPhrase.GetPType();
+			PType elementType = (phrase is ObjectAccessPhrase ? ((ObjectAccessPhrase)phrase).MemberPhrase : phrase).GetPType();
 			if (elementType != null && !PType.IsIndefinite(elementType) && !ManagedValueType.IsAssignableFrom(PTypeManaged.GetCorrespondType(elementType)))
 			{
 				return PassedResult.CountMatched;
