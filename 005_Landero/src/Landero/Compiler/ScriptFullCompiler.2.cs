@@ -250,6 +250,8 @@ public sealed partial class ScriptFullCompiler
                         continue;
                     }
                 }
+                // So does the receiver before ： (「文：「いぬ」を後ろから探す」).
+                else if (c1 is SelfOrdinalComplement && !((実補語定義)c1).IsEssential) EmitConstant(ig, ((実補語定義)c1).GetDefaultValue());
             }
             else if (c1 is 実補語定義 c2 && !(c1 is ISelfComplement))
             {
