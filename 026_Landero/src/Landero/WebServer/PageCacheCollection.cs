@@ -44,7 +44,7 @@ namespace Landero.WebServer
 				// The page itself counts as stale when its own write time changed.
 				bool TimeValidation = (pfs.LastWriteTime != System.IO.File.GetLastWriteTime(path));
 
-				foreach (IPNamespace reference in file.References)
+				foreach (IPNamespace reference in AllReferences(file))
 				{
 					if (reference is LanderoFile)
 					{
@@ -97,7 +97,7 @@ namespace Landero.WebServer
 					pfs = new CacheEntry(file, System.IO.File.GetLastWriteTime(path));
 					dictionary[path] = pfs;
 
-					foreach (IPNamespace reference in file.References)
+					foreach (IPNamespace reference in AllReferences(file))
 					{
 						if (reference is LanderoFile)
 						{
@@ -116,6 +116,20 @@ namespace Landero.WebServer
 			return file;
 		}
 
+
+		/// <summary>The scripts a file refers to and those they refer to in turn (page, lib1, lib2), each once.</summary>
+		static IEnumerable<IPNamespace> AllReferences(LanderoFile file)
+		{
+			var seen = new HashSet<string> { file.Location };
+			var files = new List<LanderoFile> { file };
+			for (int i = 0; i < files.Count; i++)
+				foreach (IPNamespace reference in files[i].References)
+					if (reference is LanderoFile && seen.Add(reference.Location))
+					{
+						files.Add((LanderoFile)reference);
+						yield return reference;
+					}
+		}
 
 		private class CacheEntry
 		{
