@@ -134,7 +134,7 @@ namespace Landero.Tests.WebServer
                 Assert.Equal(HttpStatusCode.OK, response.StatusCode);
                 string cookie = response.Headers["Set-Cookie"];
                 Assert.StartsWith("psid=", cookie);
-                var expires = DateTime.Parse(cookie.Substring(cookie.IndexOf("expires=") + 8)).ToUniversalTime();
+                var expires = DateTime.Parse(cookie.Substring(cookie.IndexOf("expires=") + 8).Split(';')[0]).ToUniversalTime();
                 Assert.InRange(expires, DateTime.UtcNow.AddMinutes(29), DateTime.UtcNow.AddMinutes(31));
                 Assert.Equal("", Body(response));
             }
@@ -229,13 +229,16 @@ namespace Landero.Tests.WebServer
             string lib = Path.Combine(root, "lib.rdr"), a = Path.Combine(root, "a.rdr");
             File.WriteAllText(lib, "【名前】へ挨拶する手順\n  「やあ」&名前を返す\n終わり\n", new UTF8Encoding(false));
             File.WriteAllText(a, "「lib.rdr」を参照する\n応答は、RdrWebServerResponse\n応答として「A」へ挨拶したものを送る\n", new UTF8Encoding(false));
-            File.WriteAllText(Path.Combine(root, "b.rdr"), "「lib.rdr」を参照する\n応答は、RdrWebServerResponse\n応答として「B」へ挨拶したものを送る\n", new UTF8Encoding(false));
+            // b.rdr reaches lib.rdr through mid.rdr.
+            File.WriteAllText(Path.Combine(root, "mid.rdr"), "「lib.rdr」を参照する\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "b.rdr"), "「mid.rdr」を参照する\n応答は、RdrWebServerResponse\n応答として「B」へ挨拶したものを送る\n", new UTF8Encoding(false));
             Assert.Equal("やあA", Body(Get("a.rdr")));
             Assert.Equal("やあB", Body(Get("b.rdr")));
 
             File.WriteAllText(lib, "【名前】へ挨拶する手順\n  「ようこそ」&名前を返す\n終わり\n", new UTF8Encoding(false));
             File.SetLastWriteTime(lib, DateTime.Now.AddMinutes(1));
-            // Both pages see the edited file (b.rdr was served as before once a.rdr had read it again).
+            // Both pages see the edited file (b.rdr was served as before once a.rdr had read it again; then, through
+            // mid.rdr, as before at all: only the files a page names itself were checked).
             Assert.Equal("ようこそA", Body(Get("a.rdr")));
             Assert.Equal("ようこそB", Body(Get("b.rdr")));
 
@@ -290,7 +293,8 @@ namespace Landero.Tests.WebServer
         [Fact]
         public void Page_KeepsASessionValueAcrossTwoRequests()
         {
-            File.WriteAllText(Path.Combine(root, "set.rdr"),
+            Directory.CreateDirectory(Path.Combine(root, "sub"));
+            File.WriteAllText(Path.Combine(root, "sub", "set.rdr"),
                 "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n" +
                 "名前は、要求から「name」という引数を取得したもの\n" +
                 "応答として「名前」というセッション項目へ名前を設定\n", new UTF8Encoding(false));
@@ -298,14 +302,12 @@ namespace Landero.Tests.WebServer
                 "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n" +
                 "値は、要求から「名前」というセッション項目を取得したもの\n応答として値を送る\n", new UTF8Encoding(false));
 
-            string psid;
-            using (var response = Get("set.rdr?name=" + Uri.EscapeDataString("太郎")))
-            {
+            // The cookies are kept as a browser keeps them: the session cookie of a page in a folder reaches the pages
+            // of the whole site (it had no path, so it was the folder's alone).
+            var browser = new CookieContainer();
+            using (var response = Get("sub/set.rdr?name=" + Uri.EscapeDataString("太郎"), r => r.CookieContainer = browser))
                 Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-                string cookie = response.Headers["Set-Cookie"];
-                psid = cookie.Substring(cookie.IndexOf("psid=") + 5, 36);
-            }
-            using (var response = Get("get.rdr", r => r.Headers["Cookie"] = "psid=" + psid))
+            using (var response = Get("get.rdr", r => r.CookieContainer = browser))
                 Assert.Equal("太郎", Body(response));
             using (var response = Get("get.rdr"))
                 Assert.DoesNotContain("太郎", Body(response));

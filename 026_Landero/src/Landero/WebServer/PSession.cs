@@ -101,6 +101,8 @@ namespace Landero.WebServer
 				cookie.Value = newId;
 			}
 			cookie.Expires = data.Expires;
+			// The session is the whole site's: without a path the browser keeps the cookie for the page's folder only.
+			cookie.Path = "/";
 
 			pResponse.SetCookie(cookie);
 			pRequest.Session = data;
