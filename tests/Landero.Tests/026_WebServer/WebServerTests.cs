@@ -234,6 +234,9 @@ namespace Landero.Tests.WebServer
             File.WriteAllText(Path.Combine(root, "b.rdr"), "「mid.rdr」を参照する\n応答は、RdrWebServerResponse\n応答として「B」へ挨拶したものを送る\n", new UTF8Encoding(false));
             Assert.Equal("やあA", Body(Get("a.rdr")));
             Assert.Equal("やあB", Body(Get("b.rdr")));
+            // A page that refers to a.rdr does not leave its reading of a.rdr as the page a.rdr (without a.rdr's references).
+            File.WriteAllText(Path.Combine(root, "c.rdr"), "「a.rdr」を参照する\n", new UTF8Encoding(false));
+            Body(Get("c.rdr"));
 
             File.WriteAllText(lib, "【名前】へ挨拶する手順\n  「ようこそ」&名前を返す\n終わり\n", new UTF8Encoding(false));
             File.SetLastWriteTime(lib, DateTime.Now.AddMinutes(1));

@@ -103,10 +103,10 @@ namespace Landero.WebServer
 						{
 							string location = reference.Location;
 
-							// References are cached with their current write times so later
-							// requests have a baseline to compare against; existing entries are
-							// overwritten.
-							dictionary[location] = new CacheEntry(reference as LanderoFile, System.IO.File.GetLastWriteTime(location));
+							// The page records the write times of the files it refers to, so later
+							// requests have a baseline to compare against. A referred file is not
+							// cached as a page: asked for itself, it is parsed as a page, with its
+							// own references recorded (it was served as first parsed).
 							pfs.ReferenceTimes[location] = System.IO.File.GetLastWriteTime(location);
 						}
 					}
