@@ -44,7 +44,7 @@ namespace Landero.WebServer
 				// The page itself counts as stale when its own write time changed.
 				bool TimeValidation = (pfs.LastWriteTime != System.IO.File.GetLastWriteTime(path));
 
-				foreach (IPNamespace reference in file.References)
+				foreach (IPNamespace reference in AllReferences(file))
 				{
 					if (reference is LanderoFile)
 					{
@@ -97,16 +97,16 @@ namespace Landero.WebServer
 					pfs = new CacheEntry(file, System.IO.File.GetLastWriteTime(path));
 					dictionary[path] = pfs;
 
-					foreach (IPNamespace reference in file.References)
+					foreach (IPNamespace reference in AllReferences(file))
 					{
 						if (reference is LanderoFile)
 						{
 							string location = reference.Location;
 
-							// References are cached with their current write times so later
-							// requests have a baseline to compare against; existing entries are
-							// overwritten.
-							dictionary[location] = new CacheEntry(reference as LanderoFile, System.IO.File.GetLastWriteTime(location));
+							// The page records the write times of the files it refers to, so later
+							// requests have a baseline to compare against. A referred file is not
+							// cached as a page: asked for itself, it is parsed as a page, with its
+							// own references recorded (it was served as first parsed).
 							pfs.ReferenceTimes[location] = System.IO.File.GetLastWriteTime(location);
 						}
 					}
@@ -116,6 +116,20 @@ namespace Landero.WebServer
 			return file;
 		}
 
+
+		/// <summary>The scripts a file refers to and those they refer to in turn (page, lib1, lib2), each once.</summary>
+		static IEnumerable<IPNamespace> AllReferences(LanderoFile file)
+		{
+			var seen = new HashSet<string> { file.Location };
+			var files = new List<LanderoFile> { file };
+			for (int i = 0; i < files.Count; i++)
+				foreach (IPNamespace reference in files[i].References)
+					if (reference is LanderoFile && seen.Add(reference.Location))
+					{
+						files.Add((LanderoFile)reference);
+						yield return reference;
+					}
+		}
 
 		private class CacheEntry
 		{
