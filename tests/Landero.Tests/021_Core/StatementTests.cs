@@ -1,3 +1,7 @@
+using System;
+using System.IO;
+using Landero.Model;
+using Landero.Parser;
 using Xunit;
 
 namespace Landero.Tests.Core
@@ -48,6 +52,25 @@ namespace Landero.Tests.Core
             string output = CoreScripts.Run("refer.rdr", out ScriptEngine engine);
 
             Assert.Equal(new[] { "こんにちは、太郎" }, CoreScripts.Lines(output));
+        }
+
+        [Fact]
+        public void Reference_IsFoundBesideAScriptGivenByAPathRelativeToTheCurrentFolder()
+        {
+            // The Launcher's 「021_Core/Scripts/refer.rdr」: referred.rdr was looked for in 021_Core/Scripts/021_Core/Scripts.
+            // referred.rdr refers back to refer.rdr, which the parse of refer.rdr is reading (that looped).
+            string folder = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            try
+            {
+                RuntimeHelper.InitApp();
+                LanderoFile file = new ScriptParser(true).ParseFrom(Path.Combine("021_Core", "Scripts", "refer.rdr"));
+                Assert.Contains(file.References, n => n is LanderoFile && n.Location.EndsWith("referred.rdr"));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = folder;
+            }
         }
 
         [Fact]

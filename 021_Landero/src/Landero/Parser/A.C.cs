@@ -644,6 +644,9 @@ namespace Landero.Parser
         /// <param name="fullPath">Landeroファイルのフルパス</param>
         public LanderoFile ParseFrom(string fullPath)
         {
+            // A path given relative to the current folder (the Launcher's 「dir/x.rdr」) is made full here, so that the
+            // plug-in path below and the files it refers to are not taken relative to its folder a second time.
+            fullPath = System.IO.Path.GetFullPath(fullPath);
             PluginManager pluginManager = new PluginManager();
             // The script's own directory is added as a plugin search path before the file is
             // loaded.

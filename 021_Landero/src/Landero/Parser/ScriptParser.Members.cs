@@ -72,6 +72,11 @@ namespace Landero.Parser
         /// </summary>
         private readonly Stack<LibraryLoader> loadedLibraries = new Stack<LibraryLoader>();
 
+        /// <summary>
+        /// The files whose parse has begun and not ended: the file and the libraries it is reached through.
+        /// </summary>
+        private readonly List<LanderoFile> filesInParse = new List<LanderoFile>();
+
         private readonly Dictionary<PType, TypeKindTokenFactory> typeWrappers = new Dictionary<PType, TypeKindTokenFactory>();
         private readonly Dictionary<IPPropertyInfo, PropertyNameTokenFactory> propertyWrappers = new Dictionary<IPPropertyInfo, PropertyNameTokenFactory>();
         private readonly Dictionary<PVariable, VariableTokenFactory> variableAdapterCache = new Dictionary<PVariable, VariableTokenFactory>();
@@ -124,6 +129,7 @@ namespace Landero.Parser
         internal bool ParseFile(LibraryLoader loader, PluginManager plugins)
         {
             LanderoFile file = loader.File;
+            this.filesInParse.Add(file);
             FileContext document = new FileContext(this, loader, plugins);
             ScopeRegistry registry = loader.Matcher().KeywordRules();
             // A referred library is parsed inside the parse of the file that refers to it, so the
@@ -186,6 +192,7 @@ namespace Landero.Parser
             this.ResolveUnknownTokens();
             this.pendingTypeFixes = outerTypeFixes;
             this.unknownTokens = outerUnknownTokens;
+            this.filesInParse.Remove(file);
             return true;
         }
 

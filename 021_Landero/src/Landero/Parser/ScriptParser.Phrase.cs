@@ -879,7 +879,8 @@ namespace Landero.Parser
                                 }
                             }
                         }
-                        if (continue_loaded)
+                        // Nor is a file whose parse this one is reached from (two files that refer to each other looped).
+                        if (continue_loaded || filesInParse.Exists(f => f.IndexName.Equals(calling_indexName, StringComparison.CurrentCultureIgnoreCase)))
                             break;
 
                         // A path that does not exist is retried relative to the plugins folder
