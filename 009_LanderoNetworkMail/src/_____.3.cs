@@ -85,6 +85,8 @@ namespace Landero.Network.Mail {
 			SetHeader();
 			attachments = mailReader.FileCollection;
 
+			// The parser has read the stream to its end; the bytes are read again from the start.
+			stream.Position = 0;
 			using (BinaryReader br = new BinaryReader(stream)) {
 				dataByte = br.ReadBytes((int)stream.Length);
 			}

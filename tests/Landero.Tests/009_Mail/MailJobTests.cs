@@ -386,6 +386,20 @@ namespace Landero.Tests.Mail
         }
 
         [Fact]
+        public void Eml_ParsesAMailFromTextAndSavesItsData()
+        {
+            // 保存 wrote an empty file: the bytes were read from the end of the stream the parser had read.
+            string output = MailServer.Run(@"
+手紙は、メール管理で「Subject: =?UTF-8?B?6KaL56mN?=」を解析したもの
+コンソールへ手紙の件名を表示して改行する
+手紙を「解析.eml」へ保存する
+");
+
+            Assert.Equal(new[] { "見積" }, MailServer.Lines(output));
+            Assert.Equal("Subject: =?UTF-8?B?6KaL56mN?=", System.IO.File.ReadAllText(Path.Combine(MailServer.Folder, "解析.eml")));
+        }
+
+        [Fact]
         public void WrongPassword_IsAnErrorTheScriptCatches()
         {
             string output = MailServer.Run(Pop3Server + @"
