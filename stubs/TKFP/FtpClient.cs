@@ -516,15 +516,13 @@ namespace TKFP.Net
 			}
 		}
 
-		/// <summary>Forgets what was read about a path and its directory after it changed.</summary>
+		/// <summary>Forgets what was read after a path changed: one path has many spellings ("a", "./a", a full path...).</summary>
 		internal void Changed(string path)
 		{
 			lock (sync)
 			{
-				listCache.Remove(ParentOf(path));
-				listCache.Remove(path);
-				fileCache.Remove("SIZE " + path);
-				fileCache.Remove("MDTM " + path);
+				listCache.Clear();
+				fileCache.Clear();
 			}
 		}
 

@@ -144,6 +144,21 @@ namespace Landero.Tests.FTP
         }
 
         [Fact]
+        public void Client_ListsAFolderAgainAfterMakingAndDeletingAFolderInIt()
+        {
+            // The list of "." was kept from before (the change forgot only the list of "", its parent as spelled).
+            string remote = "d" + id, list = "Lは、Cで「.」からディレクトリ一覧を取得したもの\nコンソールへLを表示して改行する\n";
+
+            string[] lines = Lines(Client(password) + list +
+                "Cで「" + remote + "」というディレクトリを作成する\n" + list +
+                "Cで「" + remote + "」というディレクトリを削除する\n" + list, 4);
+
+            Assert.DoesNotContain(remote, lines[1]);
+            Assert.Contains(remote, lines[2]);
+            Assert.DoesNotContain(remote, lines[3]);
+        }
+
+        [Fact]
         public void Client_WrongPasswordGivesFalse()
         {
             Assert.Equal(new[] { "接続できない" }, Lines(Client(password + "x"), 1));
