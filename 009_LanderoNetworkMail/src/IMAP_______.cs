@@ -123,7 +123,9 @@ namespace Landero.Network.Mail {
 				if (box != null) {
 					List<IMAPメールボックス> list = new List<IMAPメールボックス>();
 					foreach (DRADETEC.Net.Mailbox mb in box) {
-						list.Add(new IMAPメールボックス(client, mb));
+						// A box taken without the script's connection reads its sub-boxes through a connection of their own
+						// (the closed one gives no mail data).
+						list.Add(client.接続中 ? new IMAPメールボックス(client, mb) : (IMAPメールボックス)client.取得(new string[] { mb.FullName }));
 					}
 					mailboxbox = list.ToArray();
 				} else {

@@ -319,6 +319,28 @@ namespace Landero.Tests.Mail
         }
 
         [Fact]
+        public void Imap_ReadsTheMailsOfASubfolderOfAFolderTakenWithoutConnectingFirst()
+        {
+            CreateFolder("親");
+            CreateFolder("親", "子");
+            var client = new ImapClient(new BasicImapLogon(MailServer.User, MailServer.Password), MailServer.Host, MailServer.ImapPort);
+            Assert.True(client.Connect());
+            Assert.True(client.FindMailbox("親", "子").Append(Sample));
+            client.Close();
+
+            // The subfolder held no mails (its mail data was asked for through the connection already closed).
+            string output = MailServer.Run(ImapServer + @"
+親箱は、箱から「親」を取得したもの
+子箱は、親箱のトレイ一覧の1番目
+コンソールへ子箱の件数を表示して改行する
+手紙は、子箱の1番目
+コンソールへ手紙の件名を表示して改行する
+");
+
+            Assert.Equal(new[] { "1", "見積書の送付" }, MailServer.Lines(output));
+        }
+
+        [Fact]
         public void Imap_ListsTheFolders()
         {
             CreateFolder("資料");
