@@ -49,5 +49,19 @@ namespace Landero.Tests.Core
             Assert.Equal(PhraseTypes.変える文, main[0].PhraseType);
             Assert.DoesNotContain(main[2].PhraseType, new[] { PhraseTypes.ParseError, PhraseTypes.IncompleteStatement });
         }
+
+        [Fact]
+        public void ParseFrom_ReportsAnOperatorWhereAMemberOfのShouldStand()
+        {
+            // の of 「…したもの」 reads as the adnominal, and + stands where its member should: the access gave no phrase,
+            // and a NullReferenceException stopped the parse (the Launcher crashed).
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "landero-operator-after-no.rdr");
+            System.IO.File.WriteAllText(path, "Aは、「12」を整数にしたもの+1\nコンソールへ「続き」を表示して改行する\n");
+            var errors = new List<BreakPoint>();
+            LanderoFile file = CoreScripts.Parse(path, errors);
+
+            Assert.Equal(1, errors.First().LineNo);
+            Assert.Equal(2, file.Global.EntryCode.Statements.ToArray().Last().Range.Start.LineNo);
+        }
     }
 }

@@ -1159,7 +1159,7 @@ namespace Landero.Parser
                     if (PType.IsVariant(parentPType) || !this.TryParseMemberAccess(scanner, parentPType, firstPhrase, phrases2, tknPos连, parentContext))
                     {
                         IPhrase exps;
-                        if (this.ParseObjectAccess(scanner, phrases, parentContext, phrases2, firstPhrase, out exps))
+                        if (this.ParseObjectAccess(scanner, phrases, parentContext, phrases2, firstPhrase, out exps) && exps != null)
                         {
                             phrases2.ReplaceWith(exps);
                         }
