@@ -256,6 +256,13 @@ namespace Converters
         internal bool EvaluateCall(ProcedureCallExpression call, out ILanderoValue value, bool useValue)
         {
             value = null;
+            // 「3を倍にして、それを表示する」: the clause before runs first, and its value is the current value (それ, or the
+            // complement a partial call leaves out).
+            複文句 former = call.Expression.BaseSentence?.Former;
+            if (former != null && Engine.A(former.Expression)(former.Expression, out ILanderoValue formerValue, false, this))
+            {
+                SetCurrentValue(formerValue);
+            }
             ProcedureInvocation invocation = ProcedureInvocation.Create(call.Expression, this);
             if (invocation == null)
             {

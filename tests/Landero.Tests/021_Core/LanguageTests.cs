@@ -191,5 +191,18 @@ namespace Landero.Tests.Core
                 "コンソールへ「値は[A]です」を表示して改行する",
                 "コンソールへ「[A×2]と[A]」&「!」を表示して改行する"));
         }
+
+        [Fact]
+        public void AClauseEndingInてRunsFirstAndその値IsそれOfTheNext()
+        {
+            // The clause before 「、」 never ran: 「3を倍にして、…」 printed an empty line, and the chain of three printed nothing.
+            Assert.StartsWith("倍:3\n6\n倍:5\n倍:10\n20\n", Run(
+                "3を倍にして、コンソールへそれを表示して改行する",
+                "5を倍にして、それを倍にして、コンソールへそれを表示して改行する",
+                "【X】を倍にする手順",
+                "  コンソールへ「倍:」&Xを表示して改行する",
+                "  X×2を返す",
+                "終わり"));
+        }
     }
 }
