@@ -397,6 +397,18 @@ namespace Landero.Tests.Lib
         }
 
         [Fact]
+        public void ADictionaryEntryIsGotWith得たもの()
+        {
+            // 得る (read える) is a 一段 verb: its past is 得た, not 得った (was #127).
+            Lines(Run(
+                "辞は、「a=1",
+                "b=2」を辞書化したもの",
+                "Xは、辞から「b」を得たもの",
+                "コンソールへXを表示して改行する"),
+                "2");
+        }
+
+        [Fact]
         public void ErrorsAreWatchedOrIgnored()
         {
             Lines(Run(

@@ -216,6 +216,15 @@ namespace Landero.TypeModel
         }
 
         /// <summary>
+        /// The characters fullName adds to shortName; a 一段 verb of one kanji (得る, read える) shows no okurigana
+        /// before る, so its reading tells it from 取る: its te-form and past are 得て, 得た.
+        /// </summary>
+        int Offset
+        {
+            get { return yomigana != null && yomigana.Length > 1 && yomigana.EndsWith("る") && fullName.Length - shortName.Length == 1 && "いきしちにひみりぎじびぴえけせてねへめれげぜでべぺ".IndexOf(yomigana[yomigana.Length - 2]) >= 0 ? 2 : fullName.Length - shortName.Length; }
+        }
+
+        /// <summary>
         /// Builds the te-form from fullName. The offset is the number of characters fullName adds
         /// to shortName, so an offset of 1 means a single kana ending on the stem. For example,
         /// with fullName "取る" and shortName "取", the offset is 1, giving "取って"; with "食べる" and
@@ -228,7 +237,7 @@ namespace Landero.TypeModel
                 // Copula forms ending in "である" have no te-form here, so null is returned and
                 // callers must handle it.
                 if (fullName.EndsWith("である")) return null;
-                int offset = fullName.Length - shortName.Length;
+                int offset = Offset;
                 // "する" is checked before the plain "る" rule, so "実行する" becomes "実行して" rather than
                 // falling into the "る" branches.
                 if (fullName.EndsWith("する"))
@@ -372,7 +381,7 @@ namespace Landero.TypeModel
                 // A name in the past form (割った) or in this form already (引いたもの) needs no ending of its own.
                 if (fullName.EndsWith("もの")) return fullName;
                 if (fullName.EndsWith("た")) return fullName + "もの";
-                int offset = fullName.Length - shortName.Length;
+                int offset = Offset;
                 if (fullName.EndsWith("する"))
                 {
                     return fullName.Substring(0, fullName.Length - 2) + "したもの";
