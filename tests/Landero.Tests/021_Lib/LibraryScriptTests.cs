@@ -409,6 +409,17 @@ namespace Landero.Tests.Lib
         }
 
         [Fact]
+        public void InsertingInto挿入したものLeavesTheArray()
+        {
+            // The copy shared the array's list, so A became {5,7,3,8} too.
+            Lines(Run(
+                "A={5,3,8}",
+                "B=Aの2番へ7を挿入したもの",
+                "コンソールへB&Aを表示して改行する"),
+                "{5,7,3,8}{5,3,8}");
+        }
+
+        [Fact]
         public void ErrorsAreWatchedOrIgnored()
         {
             Lines(Run(

@@ -241,7 +241,7 @@ namespace Landero.CoreLibrary
 		[動詞("挿入")]
 		public 配列<T> へ挿入したもの([へ]int 番号, [を]T 値)
 		{
-			var ret = new 配列<T>(this.rawList);
+			var ret = new 配列<T>(new List<T>(this.rawList));
 			this.Insert(ret, 値, 番号);
 			return ret;
 		}
@@ -249,7 +249,7 @@ namespace Landero.CoreLibrary
 		[動詞("挿入")]
 		public 配列<T> 番目へ挿入したもの([自分序数詞("番","へ")]int 番号, [を]T 値)
 		{
-			var ret = new 配列<T>(this.rawList);
+			var ret = new 配列<T>(new List<T>(this.rawList));
 			this.Insert(ret, 値, 番号);
 			return ret;
 		}
