@@ -397,6 +397,29 @@ namespace Landero.Tests.Lib
         }
 
         [Fact]
+        public void ADictionaryEntryIsGotWith得たもの()
+        {
+            // 得る (read える) is a 一段 verb: its past is 得た, not 得った (was #127).
+            Lines(Run(
+                "辞は、「a=1",
+                "b=2」を辞書化したもの",
+                "Xは、辞から「b」を得たもの",
+                "コンソールへXを表示して改行する"),
+                "2");
+        }
+
+        [Fact]
+        public void InsertingInto挿入したものLeavesTheArray()
+        {
+            // The copy shared the array's list, so A became {5,7,3,8} too.
+            Lines(Run(
+                "A={5,3,8}",
+                "B=Aの2番へ7を挿入したもの",
+                "コンソールへB&Aを表示して改行する"),
+                "{5,7,3,8}{5,3,8}");
+        }
+
+        [Fact]
         public void ErrorsAreWatchedOrIgnored()
         {
             Lines(Run(
