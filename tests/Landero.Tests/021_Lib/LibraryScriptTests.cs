@@ -65,6 +65,7 @@ namespace Landero.Tests.Lib
         [InlineData("Xは、Sへ「Z」を挿入したもの", "abcabcZ")]
         [InlineData("Xは、S：「bc」を後ろから探したもの", "5")]
         [InlineData("Xは、Sの4文字から「a」を探したもの", "4")]
+        [InlineData("Xは、S：2文字から「a」を探したもの", "4")]
         [InlineData("Xは、Sの3文字から「a」を前方向へ探したもの", "1")]
         public void ATextProcedureFromAPosition(string line, string expected)
         {

@@ -170,8 +170,9 @@ namespace Landero.Parser
             }
             // 「2行を」: the counter word is asked for by its kind where it starts a longer formal complement
             // (「行を」) or is read as a one-letter particle (ScriptParser.Members) or another word (a variable 行); a particle
-            // (「2列目から」, 文字 of 「3文字取り出す」) stays the particle.
-            else if (p.IsToken<助数詞字句>() || ((p.IsToken<形式補語字句>() || p.IsToken<単位数詞字句>() || (!p.IsToken<助詞字句>() && IsCounterWord(p))) && p.ConsumeToken<助数詞字句>()))
+            // (「2列目から」, 文字 of 「3文字取り出す」) stays the particle, unless a particle follows it: 「文：3文字から」 is the
+            // ordinal, as 「文の3文字から」.
+            else if (p.IsToken<助数詞字句>() || ((p.IsToken<形式補語字句>() || p.IsToken<単位数詞字句>() || ((!p.IsToken<助詞字句>() || IsCounterBeforeParticle(p)) && IsCounterWord(p))) && p.ConsumeToken<助数詞字句>()))
             {
                 Token token = p.CurrentToken();
                 序数詞句 ordinal = new 序数詞句(phrase, token, new IPhrase[] { phrase, token });

@@ -202,6 +202,13 @@ namespace Landero.Parser
             return ahead.ConsumeToken<助数詞字句>() && ahead.CurrentToken().Text == p.CurrentToken().Text;
         }
 
+        /// <summary>A counter word with a particle right after it (「3文字から」), so no particle itself.</summary>
+        static bool IsCounterBeforeParticle(ParseCursor p)
+        {
+            var ahead = p.Clone();
+            return ahead.ConsumeToken<助数詞字句>() && ahead.TryAdvance() && ahead.IsToken<助詞字句>();
+        }
+
         /// <summary>
         /// 「0.256の1桁パーセント形式」: an operand after の whose particle the noun procedure after it
         /// takes, one with a default complement, is that procedure's complement and the owner t its
