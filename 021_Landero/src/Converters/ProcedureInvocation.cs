@@ -553,6 +553,15 @@ namespace Converters
 		
 		internal void SetProcedure(手順定義 over){
 			this.overload = over;
+			// An essential complement left out after a clause in て (「3を倍にして、倍にする」) takes that clause's value, the current value.
+			foreach( IComplement c in this.BaseSentence?.Former != null && this.nullParticle == null ? over.Complements : new IComplement[0] )
+			{
+				if( c is 実補語定義 && !this.prototypeExpression.Contains(c) && ((実補語定義)c).IsEssential )
+				{
+					this.SetPronoun(((実補語定義)c).Particle, this.Scope.CurrentValue());
+					break;
+				}
+			}
 			if(this.prototypeExpression is Sentence)
 			{
 				(this.prototypeExpression as Sentence).SetSelectedOverload(over);

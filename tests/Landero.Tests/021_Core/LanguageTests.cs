@@ -204,5 +204,18 @@ namespace Landero.Tests.Core
                 "  X×2を返す",
                 "終わり"));
         }
+
+        [Fact]
+        public void AComplementLeftOutAfterAClauseInてTakesItsValue()
+        {
+            // The missing を was not filled: 「…、コンソールへ表示して改行する」 threw for it, 「…、倍にする」 ran with nothing (#130).
+            Assert.StartsWith("6\n5\n20\n", Run(
+                "3を倍にして、コンソールへ表示して改行する",
+                "2.5を倍にして、コンソールへ表示して改行する",
+                "5を倍にして、倍にして、コンソールへ表示して改行する",
+                "【X】を倍にする手順",
+                "  X×2を返す",
+                "終わり"));
+        }
     }
 }
