@@ -407,6 +407,11 @@ namespace Converters
         internal bool EvaluateJapaneseCondition(日本語条件句 condition, out ILanderoValue value)
         {
             value = null;
+            // 「3を倍にして、それが6なら」: the clause before runs first, and its value is それ.
+            if (condition.Phrases.Length > 0 && condition.Phrases[0] is 複文句 former && Engine.A(former.Expression)(former.Expression, out ILanderoValue formerValue, false, this))
+            {
+                SetCurrentValue(formerValue);
+            }
             if (!EvaluateValue(condition.左辺, out ILanderoValue left) || !EvaluateValue(condition.右辺, out ILanderoValue right))
             {
                 return false;

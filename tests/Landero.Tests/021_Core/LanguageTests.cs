@@ -206,6 +206,24 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void AConditionAfterAClauseInてRunsTheClauseFirst()
+        {
+            // 「…して、それが6なら」 never ran the clause, so それ was empty and the condition failed.
+            Assert.StartsWith("はい\nいいえ\n", Run(
+                "もし1.5を倍にして、それが3なら",
+                "  コンソールへ「はい」を表示して改行する",
+                "もし終わり",
+                "もし3を倍にして、それが7なら",
+                "  コンソールへ「違う」を表示して改行する",
+                "他なら",
+                "  コンソールへ「いいえ」を表示して改行する",
+                "もし終わり",
+                "【X】を倍にする手順",
+                "  X×2を返す",
+                "終わり"));
+        }
+
+        [Fact]
         public void AComplementLeftOutAfterAClauseInてTakesItsValue()
         {
             // The missing を was not filled: 「…、コンソールへ表示して改行する」 threw for it, 「…、倍にする」 ran with nothing (#130).
