@@ -71,6 +71,20 @@ namespace Landero.Tests.Multimedia
             Assert.EndsWith(close, File.ReadAllLines(log).Last());
         }
 
+        [Fact]
+        public void Player_PlaysTheFileItIsGivenWithNoneOpen()
+        {
+            string log = Path.Combine(folder, "winmm.log");
+            string sound = Path.Combine(folder, "音.wav");
+            File.WriteAllBytes(sound, new byte[44]);
+
+            string output = Run("プレーヤを再生機として作る\n再生機：「" + sound + "」を再生する\nコンソールへ再生機のファイル名を表示して改行する\n",
+                new Dictionary<string, string> { ["LANDERO_WINMM_LOG"] = log });
+
+            Assert.StartsWith(sound, output);
+            Assert.Contains(File.ReadAllLines(log), line => line.Contains("mciSendString play landero"));
+        }
+
         [Fact(Skip = "the MML note names and command letters are lost strings of Resources.Text.StringTable: no score can be written")]
         public void Melody_PlaysItsNotesInOrder()
         {

@@ -73,7 +73,7 @@ namespace Landero.Multimedia{
 		}
 		[手順("再生")]
 		public void Play([を]string ファイル名){
-			if(!opening && null!=ファイル名)Mci.open(ファイル名,this.alias);
+			if(!opening && null!=ファイル名)Open(ファイル名);
 			if(this.opening && this.state!=laPS.Play){
 				Mci.play(this.alias);
 				this.state=laPS.Play;
