@@ -52,7 +52,9 @@ namespace Converters
                     {
                         IPhrase phrase = (IPhrase)statement;
                         PhraseMatchHandler handler = Engine.A(phrase);
-                        if (handler(phrase, out ILanderoValue value, false, this))
+                        // A procedure with no return value leaves それ as it was (ProcedureInvocation sets it only from a
+                        // returned value): 「ピクチャー1を初期化開始する」, then 「それの位置と大きさを…」 as the designer saves it.
+                        if (handler(phrase, out ILanderoValue value, false, this) && value != null)
                         {
                             SetCurrentValue(value);
                         }

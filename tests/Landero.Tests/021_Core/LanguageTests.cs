@@ -235,5 +235,20 @@ namespace Landero.Tests.Core
                 "  X×2を返す",
                 "終わり"));
         }
+
+        [Fact]
+        public void AProcedureWithNoReturnValueLeavesそれ()
+        {
+            // それ was emptied by 休む (the designer's 「ピクチャー1を初期化開始する」 then 「それの位置と大きさを…」 stopped).
+            Assert.StartsWith("[6]\n", Run(
+                "3を倍にする",
+                "休む",
+                "コンソールへ「[」&それ&「]」を表示して改行する",
+                "【X】を倍にする手順",
+                "  X×2を返す",
+                "終わり",
+                "休む手順",
+                "終わり"));
+        }
     }
 }
