@@ -159,9 +159,9 @@ namespace Landero.Compiler
 			}
 
 			var modelOrValue = type.ManagedType;
-			// IPValueType is folded into ILanderoValue, so emitted code sees a single value
-			// interface for both.
-			if (WKTypes.ILanderoValue == modelOrValue || typeof(IPValueType) == modelOrValue)
+			// IPValueType and the driver of any script value (基本オブジェクト, the type of a 辞書's values) are folded
+			// into ILanderoValue, so emitted code sees a single value interface for them.
+			if (WKTypes.ILanderoValue == modelOrValue || typeof(IPValueType) == modelOrValue || typeof(IPDriverType).IsAssignableFrom(modelOrValue))
 			{
 				return WKTypes.ILanderoValue;
 			}
