@@ -238,6 +238,8 @@ namespace Landero.Tests.Compiler
         [InlineData("Nは、12\nNを0.25だけ増やす\nコンソールへNを表示して改行する\nNを5だけ減らす\nコンソールへNを表示して改行する\nコンソールへN+1を表示して改行する\n", "12.25\n7.25\n8.25\n")]
         // A 辞書's value read by its key, set by 設定 and by 「の」 (were empty: the value was cast to 基本オブジェクト).
         [InlineData("D=辞書\nDへ「りんご」として120を設定する\nDの「x」を5とする\nコンソールへDの「りんご」+1&「/」&D(「x」)を表示して改行する\n", "121/5\n")]
+        // The int[] 探す gives on an array is a script array, printed and read by its 番 (was System.Int32[], then an error).
+        [InlineData("A={10,20,30}\nB=Aから20を探したもの\nコンソールへB&「/」&Bの1番を表示して改行する\nコンソールへAから30を探したものを表示して改行する\n", "{2}/2\n{3}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

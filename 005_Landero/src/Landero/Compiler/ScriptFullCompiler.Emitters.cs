@@ -455,8 +455,9 @@ namespace Landero.Compiler
 				{
 					il.Emit(OpCodes.Box, from);
 				}
-				// A .NET value held as an object or a text (a plug-in property's Size) is a script value, as the interpreter makes it ({300,300}).
-				if (to == WKTypes.Object && from.IsValueType && !from.IsPrimitive)
+				// A .NET value or array held as an object or a text (a plug-in property's Size, the int[] 探す gives) is a script value,
+				// as the interpreter makes it ({300,300}, {2}).
+				if (to == WKTypes.Object && (from.IsValueType && !from.IsPrimitive || from.IsArray))
 					il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
 				return;
 			}
