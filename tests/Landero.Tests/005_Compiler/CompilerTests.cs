@@ -240,6 +240,10 @@ namespace Landero.Tests.Compiler
         [InlineData("D=辞書\nDへ「りんご」として120を設定する\nDの「x」を5とする\nコンソールへDの「りんご」+1&「/」&D(「x」)を表示して改行する\n", "121/5\n")]
         // The int[] 探す gives on an array is a script array, printed and read by its 番 (was System.Int32[], then an error).
         [InlineData("A={10,20,30}\nB=Aから20を探したもの\nコンソールへB&「/」&Bの1番を表示して改行する\nコンソールへAから30を探したものを表示して改行する\n", "{2}/2\n{3}\n")]
+        // A procedure an inheriting 種類 declares again runs for its objects, called by the base's own procedure and on a loop element (were the base's: 広さ0, 0).
+        [InlineData("丸は円\n丸:説明する\nL={丸}\nLのすべての図について繰り返す\n  図:広さを出す\n  コンソールへそれを表示して改行する\n繰り返し終わり\n" +
+            "図形とは\n  説明する手順\n    広さを出す\n    コンソールへ「広さ」&それを表示して改行する\n  終わり\n  広さを出す手順\n    0を返す\n  終わり\n終わり\n" +
+            "円とは\n  図形を継承する\n  広さを出す手順\n    12を返す\n  終わり\n終わり\n", "広さ12\n12\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

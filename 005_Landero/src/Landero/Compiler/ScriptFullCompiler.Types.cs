@@ -221,6 +221,11 @@ namespace Landero.Compiler
 				{
 					attributes |= MethodAttributes.Static;
 				}
+				// A procedure an inheriting 種類 declares again is run for its objects, as the Launcher picks it by the object's type.
+				else if ((attributes & MethodAttributes.MemberAccessMask) != MethodAttributes.Private)
+				{
+					attributes |= MethodAttributes.Virtual;
+				}
 				if (context.Construct.IsInterface)
 				{
 					attributes |= MethodAttributes.Abstract | MethodAttributes.Virtual | MethodAttributes.NewSlot;
