@@ -236,6 +236,9 @@ namespace Landero.TypeModel
 					else
 						subresult = MatchLevels.Passed;
 					bool ordinalWritten = c is IOrdinalComplement && prototype.TryGetPhrase(c, out IPhrase ordinal) && ordinal is 序数詞句 && (c as IOrdinalComplement).Match(ordinal as 序数詞句);
+					// An element of a receiver written for [自分]の【…】へ (「カードの1へ」) ranks as a written ordinal does, over a
+					// procedure taking 「カードの1」 whole as its receiver (an index of カード, #130).
+					ordinalWritten |= c is SelfAttributiveIndicatorComplement && subresult != MatchLevels.Mismatched && prototype.TryGetPhrase(c, out IPhrase element) && element is ObjectAccessPhrase;
 					if (ordinalWritten)
 						info.HasOrdinal = true;
 
