@@ -15,6 +15,8 @@ namespace Landero.Tests.Core
         [InlineData("段は、0\n段を0.1だけ増やす\n段を段+0.2とする\nコンソールへ段&「,」&(10-0.3)を表示して改行する\n", "0.3,9.7\n")]
         // An element written as 「A(2)」 is set (was no change, no error).
         [InlineData("Aは、{「一」,「二」,「三」}\nA(2)を「田中」とする\nコンソールへAを表示して改行する\n", "{一,田中,三}\n")]
+        // So is one written 「Aの3番目」 or 「Aの2番」 (each made a new variable of that name).
+        [InlineData("Aは、{1,2,3}\nAの3番目を9とする\nAの2番を8とする\nコンソールへAを表示して改行する\n", "{1,8,9}\n")]
         public void Run_ChangesTheVariableInPlace(string script, string expected)
         {
             Assert.StartsWith(expected, LauncherProcess.Run(script, timeoutSeconds: 30));

@@ -1211,9 +1211,9 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 		if (field is フィールド変数定義)
 		{
 			ILanderoValue result;
-			// Reads from this instance's scope first. When the variable is absent there, the base
-			// type is asked, and ArgumentException is thrown when there is no base.
-			if (((ScriptScope)obj.GetScope()).ReadVariable(field as フィールド変数定義, out result))
+			// Reads from this instance's scope first; a field of this type never set reads as 無.
+			// Other fields absent there go to the base type, and ArgumentException is thrown when there is no base.
+			if (((ScriptScope)obj.GetScope()).ReadVariable(field as フィールド変数定義, out result) || field.DeclaringType == this)
 			{
 				return result;
 			}

@@ -179,10 +179,10 @@ namespace Landero.Parser
                             {
                                 SkipTrivia(cursor);
                                 // A name counts as a field only when it is followed by ! (static),
-                                // : (type), or the end of the declaration or statement. Any other
+                                // : (type), = or は (a starting value), or the end of the statement. Any other
                                 // follower leaves the phrase for the general paths below.
                                 if (cursor.IsPhraseType(PhraseTypes.感嘆符字句) || cursor.IsPhraseType(PhraseTypes.コロン字句)
-                                    || IsDeclarationEnd(cursor) || IsStatementEnd(cursor))
+                                    || IsDeclarationEnd(cursor) || cursor.IsKeyword(Keywords.は助詞) || IsStatementEnd(cursor))
                                 {
                                     フィールド変数定義? element = new フィールド変数定義(fieldNameTokens.Name, null, modifierAction, accessType, construct);
                                     if (cursor.IsPhraseType(PhraseTypes.感嘆符字句))
@@ -217,12 +217,14 @@ namespace Landero.Parser
                                     SkipTrivia(cursor);
 
                                     // 変数の初期値指定
-                                    if (TryReadAssignToken(cursor, out Token equalToken))
+                                    bool subjectParticle = cursor.IsKeyword(Keywords.は助詞);
+                                    if (subjectParticle) { cursor.TryAdvance(); }
+                                    if (subjectParticle || TryReadAssignToken(cursor, out Token equalToken))
                                     {
                                         SkipTrivia(cursor);
                                         // The initial value is parsed whatever the modifier is,
-                                        // but it is applied only for private fields. For other
-                                        // modifiers the value is read and then discarded.
+                                        // but its type is merged here only for private fields; the
+                                        // value itself is kept by the body's DeclareFieldStatement.
                                         if (!IsStatementEnd(cursor) && ParseNounPhrase(cursor, out IPhrase result_fieldPhrase, constructDeclarationy2, false))
                                         {
                                             if (modifierAction == AccessModifiers.Private)

@@ -63,6 +63,16 @@ namespace Landero.RuntimeModel
 			if (scope == null)
 			{
 				scope = new Converters.ConstructScope(engine, this, isStatic);
+				// Fields declared with a starting value (「+値は5」) hold it from the start; a shared (!) field only in the shared object.
+				foreach (ICodeElement element in construct.CodeList)
+				{
+					var declaration = element as Landero.Model.Statement.DeclareFieldStatement;
+					if (declaration != null && declaration.ValuePhrase != null && (isStatic || !(declaration.Variable is フィールド変数定義 field && field.IsStatic))
+						&& scope.EvaluateValue(declaration.ValuePhrase, out ILanderoValue value))
+					{
+						scope.AssignVariable(declaration.Variable, value);
+					}
+				}
 			}
 			return scope;
 		}
