@@ -239,8 +239,8 @@ namespace Landero.Tests.Core
         [Theory]
         // A field never set reads as nothing from outside its object (was #901, the field not found).
         [InlineData("犬とは\n  +年\n  +名前\n終わり\nポチは、犬\nコンソールへ「[」&ポチの年&「]」を表示して改行する\n", "[]\n")]
-        // 「+値は5」 and 「+率=2.5」 start each object's fields (値 read the text 「値」, or nothing; 「Xの値」 was #130).
-        [InlineData("箱とは\n  +値は5\n  +率=2.5\n  見る手順\n    コンソールへ値&「/」&率を表示して改行する\n  終わり\n終わり\n" +
+        // 「+値=5」 and 「+率=2.5」 start each object's fields (the value written was never given to the object).
+        [InlineData("箱とは\n  +値=5\n  +率=2.5\n  見る手順\n    コンソールへ値&「/」&率を表示して改行する\n  終わり\n終わり\n" +
             "Xは、箱\nX:見る\nコンソールへXの値を表示して改行する\n", "5/2.5\n5\n")]
         public void AFieldReadsItsStartingValueOrNothing(string script, string expected)
         {

@@ -179,10 +179,10 @@ namespace Landero.Parser
                             {
                                 SkipTrivia(cursor);
                                 // A name counts as a field only when it is followed by ! (static),
-                                // : (type), = or は (a starting value), or the end of the statement. Any other
+                                // : (type), or the end of the declaration or statement. Any other
                                 // follower leaves the phrase for the general paths below.
                                 if (cursor.IsPhraseType(PhraseTypes.感嘆符字句) || cursor.IsPhraseType(PhraseTypes.コロン字句)
-                                    || IsDeclarationEnd(cursor) || cursor.IsKeyword(Keywords.は助詞) || IsStatementEnd(cursor))
+                                    || IsDeclarationEnd(cursor) || IsStatementEnd(cursor))
                                 {
                                     フィールド変数定義? element = new フィールド変数定義(fieldNameTokens.Name, null, modifierAction, accessType, construct);
                                     if (cursor.IsPhraseType(PhraseTypes.感嘆符字句))
@@ -217,9 +217,7 @@ namespace Landero.Parser
                                     SkipTrivia(cursor);
 
                                     // 変数の初期値指定
-                                    bool subjectParticle = cursor.IsKeyword(Keywords.は助詞);
-                                    if (subjectParticle) { cursor.TryAdvance(); }
-                                    if (subjectParticle || TryReadAssignToken(cursor, out Token equalToken))
+                                    if (TryReadAssignToken(cursor, out Token equalToken))
                                     {
                                         SkipTrivia(cursor);
                                         // The initial value is parsed whatever the modifier is,

@@ -276,12 +276,9 @@ namespace Landero.Parser
 
                     Token value;
                     IPhrase exp;
-                    // An initial value (after = or は) is optional. When the statement ends right after the value
+                    // An initial value is optional. When the statement ends right after the value
                     // token, exp stays null and no initial value is applied.
-                    bool subjectParticle = cursor.IsKeyword(Keywords.は助詞);
-                    value = subjectParticle ? cursor.CurrentToken() : null;
-                    if (subjectParticle) { cursor.TryAdvance(); }
-                    if (subjectParticle || TryReadAssignToken(cursor, out value))
+                    if (TryReadAssignToken(cursor, out value))
                     {
                         left.Push(value);
 
