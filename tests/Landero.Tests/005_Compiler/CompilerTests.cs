@@ -244,6 +244,8 @@ namespace Landero.Tests.Compiler
         [InlineData("丸は円\n丸:説明する\nL={丸}\nLのすべての図について繰り返す\n  図:広さを出す\n  コンソールへそれを表示して改行する\n繰り返し終わり\n" +
             "図形とは\n  説明する手順\n    広さを出す\n    コンソールへ「広さ」&それを表示して改行する\n  終わり\n  広さを出す手順\n    0を返す\n  終わり\n終わり\n" +
             "円とは\n  図形を継承する\n  広さを出す手順\n    12を返す\n  終わり\n終わり\n", "広さ12\n12\n")]
+        // An element set by its number after の, whole and fractional (was passed over as a member named 3: {1,2,3}).
+        [InlineData("Bは、{1,2,3}\nBの3を9とする\nBの2を2.5とする\nコンソールへBを表示して改行する\n", "{1,2.5,9}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
