@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using Landero.Debugger;
 using Landero.Model;
 using Landero.Parser;
 using Xunit;
@@ -71,6 +73,19 @@ namespace Landero.Tests.Core
             {
                 Environment.CurrentDirectory = folder;
             }
+        }
+
+        [Theory]
+        [InlineData("east.rdr", new[] { "東す東", "西す西", "西東か東西" })]
+        [InlineData("west.rdr", new[] { "西す西", "西東か東西", "東す東" })]
+        public void Reference_TwoFilesThatReferToEachOtherCallEachOthersProcedures(string name, string[] expected)
+        {
+            // The file that starts was skipped as the other referred back to it, so its procedures were #127 there.
+            var errors = new List<KeyValuePair<string, BreakPoint>>();
+            string output = CoreScripts.Run(name, out ScriptEngine engine, errors);
+
+            Assert.Empty(errors);
+            Assert.Equal(expected, CoreScripts.Lines(output));
         }
 
         [Fact]

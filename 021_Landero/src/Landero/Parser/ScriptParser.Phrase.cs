@@ -879,9 +879,17 @@ namespace Landero.Parser
                                 }
                             }
                         }
-                        // Nor is a file whose parse this one is reached from (two files that refer to each other looped).
-                        if (continue_loaded || filesInParse.Exists(f => f.IndexName.Equals(calling_indexName, StringComparison.CurrentCultureIgnoreCase)))
+                        if (continue_loaded)
                             break;
+                        // Nor is a file whose parse this one is reached from (two files that refer to each other looped):
+                        // its declarations are read already, so its procedures are known here as well.
+                        LanderoFile inParse = filesInParse.Find(f => f.IndexName.Equals(calling_indexName, StringComparison.CurrentCultureIgnoreCase));
+                        if (inParse != null)
+                        {
+                            option.CurrentFile().References.Add(inParse);
+                            this.WriteTypeSymbols(inParse.Global, option.GetVariableTable().KeywordRules(), option);
+                            break;
+                        }
 
                         // A path that does not exist is retried relative to the plugins folder
                         // when one is set.
