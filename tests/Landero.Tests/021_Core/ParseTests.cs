@@ -63,5 +63,18 @@ namespace Landero.Tests.Core
             Assert.Equal(1, errors.First().LineNo);
             Assert.Equal(2, file.Global.EntryCode.Statements.ToArray().Last().Range.Start.LineNo);
         }
+
+        [Fact]
+        public void ParseFrom_ReportsAColonAfterAnUnknownWord()
+        {
+            // 「Aに:」 made no phrase, and null was pushed as the receiver: a NullReferenceException ended the Launcher.
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "landero-colon-after-unknown.rdr");
+            System.IO.File.WriteAllText(path, "コンソールへ「前」を表示して改行する\nAに: 通った\nコンソールへ「後」を表示して改行する\n");
+            var errors = new List<BreakPoint>();
+            LanderoFile file = CoreScripts.Parse(path, errors);
+
+            Assert.Equal(2, errors.First().LineNo);
+            Assert.Equal(3, file.Global.EntryCode.Statements.ToArray().Last().Range.Start.LineNo);
+        }
     }
 }

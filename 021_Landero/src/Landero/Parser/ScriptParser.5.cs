@@ -777,7 +777,9 @@ namespace Landero.Parser
             // follows.
             if (flag && p.IsPhraseType(PhraseTypes.コロン字句))
             {
-                phrases.Push(phrase);
+                // A word taken as a complement (「Aに:」) made no phrase; it is on the stack already.
+                if (phrase != null)
+                    phrases.Push(phrase);
                 return this.ParseReceiverPhrase(p, phrases, out phrase, c, statements, d);
             }
             // Before とする or にする, stacked phrases are left for the assignment-style parse, so none
