@@ -52,8 +52,8 @@ namespace Landero.Data
 
 		/// <summary>
 		/// A null key or either of two fixed names returns the root element. Any other key is tried
-		/// as XPath first, then as an attribute name of the root element (a document holds none of its own).
-		/// The method returns false when neither finds anything.
+		/// as XPath first (an element or an attribute it selects), then as an attribute name of the
+		/// root element (a document holds none of its own). The method returns false when neither finds anything.
 		/// </summary>
 		[除外]
 		public bool TryGeyValue(string key, out ILanderoClass value)
@@ -68,6 +68,10 @@ namespace Landero.Data
 				if (xmlNode is XmlElement)
 				{
 					value = itemFactory.WrapElement((System.Xml.XmlElement)xmlNode);
+				}
+				else if (xmlNode is XmlAttribute)
+				{
+					value = itemFactory.WrapAttribute((XmlAttribute)xmlNode);
 				}
 				else
 				{
@@ -172,7 +176,7 @@ namespace Landero.Data
 			List<IXML項目> nodeArray = new List<IXML項目>();
 			foreach (object o in nodeList) 
 			{
-				nodeArray.Add((IXML項目)itemFactory.WrapElement(o as System.Xml.XmlElement));
+				nodeArray.Add(o is XmlAttribute ? (IXML項目)itemFactory.WrapAttribute((XmlAttribute)o) : itemFactory.WrapElement(o as System.Xml.XmlElement));
 			}
 			return nodeArray.ToArray();
 		}

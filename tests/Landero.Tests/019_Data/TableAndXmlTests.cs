@@ -123,6 +123,21 @@ namespace Landero.Tests.Data
             Assert.Contains("属性:種/和書\n名前:和書\n", output);
         }
 
+        /// <summary>An attribute of a child element selected by XPath is an XML属性, from 要素をすべて取得 and after の.</summary>
+        [Fact]
+        public void Xml_SelectsAttributesByXPath()
+        {
+            File.WriteAllText(In("元.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
+                "<店 名=\"八百屋\"><品 種=\"果物\" 値段=\"80.5\">りんご</品><品 種=\"野菜\" 値段=\"120\">なす</品></店>\n");
+
+            string output = Run("文書は、XML文章(「元.xml」, 偽)\n" +
+                "値段たちは、文書から「//品/@値段」という要素をすべて取得\n値段は、値段たちの1\n" +
+                "コンソールへ「全:」&値段たち&「/」&値段の名前&「/」&値段の値を表示して改行する\n" +
+                "種は、文書の「/店/品/@種」\nコンソールへ「道:」&種の名前&「/」&種の値を表示して改行する\n");
+
+            Assert.Contains("全:{80.5,120}/値段/80.5\n道:種/果物\n", output);
+        }
+
         [Fact]
         public void Xml_CreatesNodesAndSavesThem()
         {
