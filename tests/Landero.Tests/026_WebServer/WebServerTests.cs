@@ -252,6 +252,24 @@ namespace Landero.Tests.WebServer
         }
 
         [Fact]
+        public void Page_WhoseReferredFileIsMissingForAWhile_IsReadAgainOnceTheFileIsThere()
+        {
+            string lib = Path.Combine(root, "枠.rdr"), libText = "【名前】へ挨拶する手順\n  「やあ」&名前を返す\n終わり\n";
+            File.WriteAllText(Path.Combine(root, "a.rdr"), "「枠.rdr」を参照する\n応答は、RdrWebServerResponse\n応答として「A」へ挨拶したものを送る\n", new UTF8Encoding(false));
+            using (var response = Get("a.rdr"))
+                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+
+            // Made after the page (was 500 until the server restarted), then deleted and restored.
+            File.WriteAllText(lib, libText, new UTF8Encoding(false));
+            Assert.Equal("やあA", Body(Get("a.rdr")));
+            File.Delete(lib);
+            using (var response = Get("a.rdr"))
+                Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+            File.WriteAllText(lib, libText, new UTF8Encoding(false));
+            Assert.Equal("やあA", Body(Get("a.rdr")));
+        }
+
+        [Fact]
         public void Page_ReadsTheVisitorsAddressAndTheBaseLibrary()
         {
             File.WriteAllText(Path.Combine(root, "who.rdr"),

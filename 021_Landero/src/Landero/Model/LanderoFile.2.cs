@@ -103,6 +103,11 @@ namespace Landero
         }
 
         /// <summary>
+        /// 参照したが見つからなかったスクリプトファイルのフルパスの一覧を取得します。
+        /// </summary>
+        public List<string> MissingReferences { get; } = new List<string>();
+
+        /// <summary>
         /// ファイルが参照するプラグインの一覧を取得します。
         /// </summary>
         public ReferedPluginCollection Plugins

@@ -905,6 +905,8 @@ namespace Landero.Parser
                                 sys.File.IndexName = calling_indexName;
                                 loadedLibraries.Push(sys);
                             }
+                            else
+                                option.CurrentFile().MissingReferences.Add(option.CurrentFile().GetAbstrutePath(library_fn));
                         }
                         catch (Exception ex)
                         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using System.Runtime.CompilerServices;
 
@@ -44,23 +45,16 @@ namespace Landero.WebServer
 				// The page itself counts as stale when its own write time changed.
 				bool TimeValidation = (pfs.LastWriteTime != System.IO.File.GetLastWriteTime(path));
 
-				foreach (IPNamespace reference in AllReferences(file))
+				foreach (KeyValuePair<string, DateTime> reference in pfs.ReferenceTimes)
 				{
-					if (reference is LanderoFile)
+					// The page counts as stale when any referenced script's write time, as
+					// recorded when this page was parsed, differs from the one on disk (a file
+					// that was missing then has appeared); the first mismatch stops the scan.
+					if (!TimeValidation)
 					{
-						string location = reference.Location;
+						TimeValidation = (reference.Value != System.IO.File.GetLastWriteTime(reference.Key));
 
-						DateTime referenceTime;
-
-						// The page counts as stale when any referenced script's write time, as
-						// recorded when this page was parsed, differs from the one on disk; the
-						// first mismatch stops the scan.
-						if (!TimeValidation && pfs.ReferenceTimes.TryGetValue(location, out referenceTime))
-						{
-							TimeValidation = (referenceTime != System.IO.File.GetLastWriteTime(location));
-
-							if (TimeValidation) { break; }
-						}
+						if (TimeValidation) { break; }
 					}
 				}
 
@@ -107,6 +101,15 @@ namespace Landero.WebServer
 							// requests have a baseline to compare against. A referred file is not
 							// cached as a page: asked for itself, it is parsed as a page, with its
 							// own references recorded (it was served as first parsed).
+							pfs.ReferenceTimes[location] = System.IO.File.GetLastWriteTime(location);
+						}
+					}
+					// A referred file that was not found is recorded too (with the time a missing file
+					// gives), so the page is read again once the file appears.
+					foreach (LanderoFile referring in AllReferences(file).OfType<LanderoFile>().Concat(new[] { file }))
+					{
+						foreach (string location in referring.MissingReferences)
+						{
 							pfs.ReferenceTimes[location] = System.IO.File.GetLastWriteTime(location);
 						}
 					}
