@@ -8,10 +8,11 @@ using Landero.Parser;
 namespace LanderoCompile
 {
     /// <summary>
-    /// Compiles a script the three ways Landero.Compiler offers: LanderoCompile.exe script.rdr [window]
+    /// Compiles a script the three ways Landero.Compiler offers: LanderoCompile.exe script.rdr [window|console] [phrase]
     /// writes beside the script <name>.exe (a program carrying the script and the interpreter),
     /// <name>_full.exe (the script compiled to IL) and <name>.dll (a plug-in library).
-    /// Console programs are made unless "window" is given.
+    /// Console programs are made unless "window" is given. The developer's phrase, when given, goes into
+    /// each of them; a program made without one is refused writes (#901).
     /// </summary>
     static class Program
     {
@@ -20,6 +21,7 @@ namespace LanderoCompile
             string script = Path.GetFullPath(args[0]);
             string stem = Path.Combine(Path.GetDirectoryName(script), Path.GetFileNameWithoutExtension(script));
             var kind = args.Length > 1 && args[1] == "window" ? CompileKind.Window : CompileKind.Console;
+            string phrase = args.Length > 2 ? args[2] : null;
             RuntimeHelper.InitApp();
             // The script's syntax errors are reported with their place, and a script that does not
             // parse gets no program.
@@ -46,10 +48,12 @@ namespace LanderoCompile
 
             var program = new ExcutableRuntimeMaker();
             program.Parameter.Kind = kind;
+            program.Parameter.DreamerPhrase = phrase;
             failed += Report(stem + ".exe", () => program.Build(files, stem + ".exe"), () => program.ErrorMessage);
 
             var compiler = new ScriptFullCompiler();
             compiler.Options.Kind = kind;
+            compiler.Options.DreamerPhrase = phrase;
             compiler.CompileError += (code, message, range) =>
             {
                 Console.Error.WriteLine(Place(script, range.LineNo, range.Row) + code + ": " + message);
@@ -59,6 +63,7 @@ namespace LanderoCompile
 
             var library = new LibraryRuntimeMaker();
             library.Parameter.Kind = CompileKind.Library;
+            library.Parameter.DreamerPhrase = phrase;
             failed += Report(stem + ".dll", () => library.Build(files, stem + ".dll"), () => library.ErrorMessage);
             return failed;
         }

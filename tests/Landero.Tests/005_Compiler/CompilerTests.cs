@@ -195,14 +195,50 @@ namespace Landero.Tests.Compiler
         }
 
         /// <summary>Writes the script into a new folder and compiles it; gives the script's path and what the compiler printed.</summary>
-        internal static string Compile(string name, string text, out string printed)
+        internal static string Compile(string name, string text, out string printed, string arguments = "")
         {
             var folder = Path.Combine(Path.GetTempPath(), "landero-compiler", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             var path = Path.Combine(folder, name + ".rdr");
             File.WriteAllText(path, text, new UTF8Encoding(false));
-            printed = LauncherProcess.RunFile(path, program: "LanderoCompile.exe", timeoutSeconds: 180);
+            printed = LauncherProcess.RunFile(path, program: "LanderoCompile.exe", timeoutSeconds: 180, arguments: arguments);
             return path;
+        }
+
+        /// <summary>
+        /// A write (a mail's 保存) is refused, #901, in both programs compiled without the developer's phrase
+        /// (script_full.exe was a NullReferenceException), and done in both compiled with the phrase LanderoCompile is given.
+        /// </summary>
+        [Theory]
+        [InlineData("")]
+        [InlineData("console 開発者")]
+        public void Write_IsDoneOnlyWithTheDevelopersPhrase(string arguments)
+        {
+            string script = Compile("write",
+                "手紙は、メール管理で「Subject: x」を解析したもの\n" +
+                "例外監視\n" +
+                "  手紙を「解析.eml」へ保存する\n" +
+                "発生した場合\n" +
+                "  コンソールへエラー情報の番号&「/」&エラー情報のメッセージを表示して改行する\n" +
+                "監視終わり\n" +
+                "コンソールへ「済」を表示して改行する\n", out _, arguments);
+            string written = Path.Combine(Path.GetDirectoryName(script), "解析.eml");
+            foreach (string made in new[] { ".exe", "_full.exe" })
+            {
+                File.Delete(written);
+                string printed = LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made);
+                if (arguments == "")
+                {
+                    Assert.StartsWith("901/", printed);
+                    Assert.Contains("Write: 解析.eml", printed);
+                    Assert.False(File.Exists(written));
+                }
+                else
+                {
+                    Assert.StartsWith("済\n", printed);
+                    Assert.True(File.Exists(written));
+                }
+            }
         }
 
         /// <summary>The programs with a window may add X warnings on stderr after what they print.</summary>

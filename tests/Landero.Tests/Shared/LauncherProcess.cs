@@ -31,9 +31,9 @@ namespace Landero.Tests
             return RunFile(path, environment, timeoutSeconds);
         }
 
-        public static string RunFile(string path, IDictionary<string, string> environment = null, int timeoutSeconds = 60, string program = "Launcher.exe")
+        public static string RunFile(string path, IDictionary<string, string> environment = null, int timeoutSeconds = 60, string program = "Launcher.exe", string arguments = "")
         {
-            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(Root, "bin", program) + "\" \"" + path + "\"")
+            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(Root, "bin", program) + "\" \"" + path + "\" " + arguments)
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,

@@ -239,6 +239,13 @@ namespace Landero.Compiler
             il.Emit(OpCodes.Ldsfld, hostField);
             il.Emit(OpCodes.Callvirt, method);
 
+            // A program compiled with the developer's phrase is granted every action, as script.exe is (SetDreamer).
+            if (!string.IsNullOrEmpty(Options.DreamerPhrase))
+            {
+                il.Emit(OpCodes.Ldsfld, hostField);
+                il.Emit(OpCodes.Callvirt, runtimeType.GetMethod(StringTable.CachedString292(), Type.EmptyTypes));
+            }
+
             if (this.Options.HasRemoteDebugger)
             {
                 // インスタンス生成直後にデバッガ登録

@@ -20,7 +20,7 @@ namespace Landero
     /// 内容は変化する可能性があります。
     /// あと、そんなに効率よくないと思います・・・。
     /// </remarks>
-    public partial class RdrCallSite : IreHost, ICreator, IScope, IStaticPObjectService
+    public partial class RdrCallSite : IreHost, ICreator, IScope, IStaticPObjectService, IPSecurityService
     {
         ReferenceCollection references = new ReferenceCollection();
 
@@ -42,6 +42,8 @@ namespace Landero
             }
             // The shared dialogs (基本ダイアログ's 色を選択 ...) are the program's shared objects.
             AddService(typeof(IStaticPObjectService), this);
+            // The plug-ins ask it whether a write is allowed, as they ask the interpreter.
+            AddService(typeof(IPSecurityService), this);
         }
 
         /// <summary>
@@ -483,8 +485,22 @@ namespace Landero
         }
 
 
+        /// <summary>Actions granted to the program: all when it was compiled with a developer phrase (SetDreamer).</summary>
+        Landero.RequireActions grantedActions;
+
+        /// <summary>Grants the program every action.</summary>
+        public void SetDreamer()
+        {
+            grantedActions = Landero.RequireActions.All;
+        }
+
+        /// <summary>An action not granted is refused, as the interpreter refuses it.</summary>
         public void Demand(Landero.RequireActions action)
         {
+            if ((grantedActions & action) != action)
+            {
+                throw new System.Security.SecurityException(action.ToString());
+            }
         }
 
         /// <summary>
@@ -505,6 +521,10 @@ namespace Landero
 
         public void Demand(string path, FileAccess access)
         {
+            if ((grantedActions & Landero.RequireActions.SystemFileAccess) != Landero.RequireActions.SystemFileAccess)
+            {
+                throw new System.Security.SecurityException(access + ": " + path);
+            }
         }
 
         public IreHost Host
