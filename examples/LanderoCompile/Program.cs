@@ -12,7 +12,8 @@ namespace LanderoCompile
     /// writes beside the script <name>.exe (a program carrying the script and the interpreter),
     /// <name>_full.exe (the script compiled to IL) and <name>.dll (a plug-in library).
     /// Console programs are made unless "window" is given. The developer's phrase, when given, goes into
-    /// each of them; a program made without one is refused writes (#901).
+    /// each of them; a program made without one is refused writes (#901). The native stand-ins (bin/lib*.so) are copied
+    /// beside them.
     /// </summary>
     static class Program
     {
@@ -43,6 +44,12 @@ namespace LanderoCompile
             {
                 Console.Error.WriteLine(Path.GetFileName(script) + ": the file does not exist");
                 return 1;
+            }
+            // The programs load their plug-ins from bytes they carry, where the plug-ins' dllmap configs do not apply: the
+            // native stand-ins go beside them, where Mono finds them (./libwinmm.so) when a program is started from its folder.
+            foreach (string native in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "lib*.so"))
+            {
+                File.Copy(native, Path.Combine(Path.GetDirectoryName(script), Path.GetFileName(native)), true);
             }
             int failed = 0;
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -289,6 +290,21 @@ namespace Landero.Tests.Compiler
             Assert.StartsWith(printed, LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + "_full.exe"));
         }
 
+        /// <summary>A program playing a sound reaches the winmm stand-in put beside it (was #901 winmm.dll, and a DllNotFoundException in script_full.exe).</summary>
+        [Fact]
+        public void CompiledProgram_PlaysThroughTheNativeStandIn()
+        {
+            string script = Compile("sound", "プレーヤを再生機として作る\n再生機：「チャイム.wav」を再生する\nコンソールへ再生機のファイル名を表示して改行する\n", out _);
+            File.WriteAllBytes(Path.Combine(Path.GetDirectoryName(script), "チャイム.wav"), new byte[44]);
+            string log = Path.Combine(Path.GetDirectoryName(script), "winmm.log");
+            foreach (string made in new[] { ".exe", "_full.exe" })
+            {
+                File.Delete(log);
+                Assert.StartsWith("チャイム.wav\n", LauncherProcess.RunFile(script, new Dictionary<string, string> { ["LANDERO_WINMM_LOG"] = log }, program: Path.ChangeExtension(script, null) + made));
+                Assert.Contains(File.ReadAllLines(log), line => line.Contains("mciSendString play landero"));
+            }
+        }
+
         [Fact]
         public void Library_IsUsedByAnotherScript()
         {
@@ -309,7 +325,7 @@ namespace Landero.Tests.Compiler
         /// <summary>A script with a syntax error makes no program; in one with a range (1～3), a phrase the full compile does not know, only script_full.exe fails, and leaves no file.</summary>
         [Theory]
         [InlineData("syntax", "Aを1とする\n)を2とする\n", "syntax.rdr(2,1): ", "syntax.rdr")]
-        [InlineData("range", "範囲は1～3\n", "range.rdr(1,4): ", "range.dll range.dll.mdb range.exe range.exe.mdb range.rdr")]
+        [InlineData("range", "範囲は1～3\n", "range.rdr(1,4): ", "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so range.dll range.dll.mdb range.exe range.exe.mdb range.rdr")]
         public void ScriptWithError_IsReportedAtItsPlaceAndMakesNoProgram(string name, string text, string place, string made)
         {
             string script = Compile(name, text, out string printed);
