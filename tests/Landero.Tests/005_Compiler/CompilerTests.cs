@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -195,14 +196,50 @@ namespace Landero.Tests.Compiler
         }
 
         /// <summary>Writes the script into a new folder and compiles it; gives the script's path and what the compiler printed.</summary>
-        internal static string Compile(string name, string text, out string printed)
+        internal static string Compile(string name, string text, out string printed, string arguments = "")
         {
             var folder = Path.Combine(Path.GetTempPath(), "landero-compiler", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             var path = Path.Combine(folder, name + ".rdr");
             File.WriteAllText(path, text, new UTF8Encoding(false));
-            printed = LauncherProcess.RunFile(path, program: "LanderoCompile.exe", timeoutSeconds: 180);
+            printed = LauncherProcess.RunFile(path, program: "LanderoCompile.exe", timeoutSeconds: 180, arguments: arguments);
             return path;
+        }
+
+        /// <summary>
+        /// A write (a mail's 保存) is refused, #901, in both programs compiled without the developer's phrase
+        /// (script_full.exe was a NullReferenceException), and done in both compiled with the phrase LanderoCompile is given.
+        /// </summary>
+        [Theory]
+        [InlineData("")]
+        [InlineData("console 開発者")]
+        public void Write_IsDoneOnlyWithTheDevelopersPhrase(string arguments)
+        {
+            string script = Compile("write",
+                "手紙は、メール管理で「Subject: x」を解析したもの\n" +
+                "例外監視\n" +
+                "  手紙を「解析.eml」へ保存する\n" +
+                "発生した場合\n" +
+                "  コンソールへエラー情報の番号&「/」&エラー情報のメッセージを表示して改行する\n" +
+                "監視終わり\n" +
+                "コンソールへ「済」を表示して改行する\n", out _, arguments);
+            string written = Path.Combine(Path.GetDirectoryName(script), "解析.eml");
+            foreach (string made in new[] { ".exe", "_full.exe" })
+            {
+                File.Delete(written);
+                string printed = LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made);
+                if (arguments == "")
+                {
+                    Assert.StartsWith("901/", printed);
+                    Assert.Contains("Write: 解析.eml", printed);
+                    Assert.False(File.Exists(written));
+                }
+                else
+                {
+                    Assert.StartsWith("済\n", printed);
+                    Assert.True(File.Exists(written));
+                }
+            }
         }
 
         /// <summary>The programs with a window may add X warnings on stderr after what they print.</summary>
@@ -253,6 +290,21 @@ namespace Landero.Tests.Compiler
             Assert.StartsWith(printed, LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + "_full.exe"));
         }
 
+        /// <summary>A program playing a sound reaches the winmm stand-in put beside it (was #901 winmm.dll, and a DllNotFoundException in script_full.exe).</summary>
+        [Fact]
+        public void CompiledProgram_PlaysThroughTheNativeStandIn()
+        {
+            string script = Compile("sound", "プレーヤを再生機として作る\n再生機：「チャイム.wav」を再生する\nコンソールへ再生機のファイル名を表示して改行する\n", out _);
+            File.WriteAllBytes(Path.Combine(Path.GetDirectoryName(script), "チャイム.wav"), new byte[44]);
+            string log = Path.Combine(Path.GetDirectoryName(script), "winmm.log");
+            foreach (string made in new[] { ".exe", "_full.exe" })
+            {
+                File.Delete(log);
+                Assert.StartsWith("チャイム.wav\n", LauncherProcess.RunFile(script, new Dictionary<string, string> { ["LANDERO_WINMM_LOG"] = log }, program: Path.ChangeExtension(script, null) + made));
+                Assert.Contains(File.ReadAllLines(log), line => line.Contains("mciSendString play landero"));
+            }
+        }
+
         [Fact]
         public void Library_IsUsedByAnotherScript()
         {
@@ -273,7 +325,7 @@ namespace Landero.Tests.Compiler
         /// <summary>A script with a syntax error makes no program; in one with a range (1～3), a phrase the full compile does not know, only script_full.exe fails, and leaves no file.</summary>
         [Theory]
         [InlineData("syntax", "Aを1とする\n)を2とする\n", "syntax.rdr(2,1): ", "syntax.rdr")]
-        [InlineData("range", "範囲は1～3\n", "range.rdr(1,4): ", "range.dll range.dll.mdb range.exe range.exe.mdb range.rdr")]
+        [InlineData("range", "範囲は1～3\n", "range.rdr(1,4): ", "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so range.dll range.dll.mdb range.exe range.exe.mdb range.rdr")]
         public void ScriptWithError_IsReportedAtItsPlaceAndMakesNoProgram(string name, string text, string place, string made)
         {
             string script = Compile(name, text, out string printed);
