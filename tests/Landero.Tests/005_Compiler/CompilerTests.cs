@@ -283,6 +283,8 @@ namespace Landero.Tests.Compiler
             "円とは\n  図形を継承する\n  広さを出す手順\n    12を返す\n  終わり\n終わり\n", "広さ12\n12\n")]
         // An element set by its number after の, whole and fractional (was passed over as a member named 3: {1,2,3}).
         [InlineData("Bは、{1,2,3}\nBの3を9とする\nBの2を2.5とする\nコンソールへBを表示して改行する\n", "{1,2.5,9}\n")]
+        // A colon call with its position written (was InvalidProgramException: the position was not passed).
+        [InlineData("歌は「ああああめあめ」\nAは、歌：3文字から「あめ」を探したもの\n挨拶は「こんにちは」\nBは、挨拶：3文字へ「ー」を挿入したもの\nコンソールへA&「/」&Bを表示して改行する\n", "4/こんーにちは\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

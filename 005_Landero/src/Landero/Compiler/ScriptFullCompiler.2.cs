@@ -227,12 +227,12 @@ public sealed partial class ScriptFullCompiler
                 var sc = c1 as ISelfComplement;
                 if (proto.TryGetPhrase(((実補語定義型)sc).Particle, out var p2))
                 {
-                    if (c1 is SelfOrdinalComplement && p2 is 主序数詞句)
+                    if (c1 is SelfOrdinalComplement && p2 is 序数詞句)
                     {
                         var sco = c1 as SelfOrdinalComplement;
-                        var soh = p2 as 主序数詞句;
-                        // For an ordinal, the receiver was pushed earlier, and only the index is
-                        // passed as the argument.
+                        var soh = p2 as 序数詞句;
+                        // For an ordinal, the receiver was pushed earlier (also before ：, 「歌：3文字から」),
+                        // and only the index is passed as the argument.
                         EmitConvertedPhrase(ig, soh.Index, sco.ManagedValueType, c);
                         continue;
                     }
