@@ -285,6 +285,9 @@ namespace Landero.Tests.Compiler
         [InlineData("Bは、{1,2,3}\nBの3を9とする\nBの2を2.5とする\nコンソールへBを表示して改行する\n", "{1,2.5,9}\n")]
         // A colon call with its position written (was InvalidProgramException: the position was not passed).
         [InlineData("歌は「ああああめあめ」\nAは、歌：3文字から「あめ」を探したもの\n挨拶は「こんにちは」\nBは、挨拶：3文字へ「ー」を挿入したもの\nコンソールへA&「/」&Bを表示して改行する\n", "4/こんーにちは\n")]
+        // A colon call on a handed 種類 object whose verb a plug-in also has (スタック's 入れる) runs the object's own procedure (was #118).
+        [InlineData("財布はがま口\n財布を足す\nコンソールへ「中身」&財布の中身を表示して改行する\n【袋】を足す手順\n  袋：1を入れる\n終わり\n" +
+            "がま口とは\n  +中身\n  【額】を入れる手順\n    中身を額とする\n  終わり\n終わり\n", "中身1\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

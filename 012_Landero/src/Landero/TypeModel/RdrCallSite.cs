@@ -158,7 +158,10 @@ namespace Landero
             外部手順定義 method = null;
 
             //マッチングする、オーバーロードを検索
-            IList<手順定義> overloads = verb.Overloads;
+            // The receiver's own 種類 procedures come first, and the first of them that matches is taken, as the
+            // interpreter takes it (「袋：1を入れる」 on a がま口 that declares 入れる, not スタック's).
+            object receiver = targetObject is IPObject ? (targetObject as IPObject).ManagedObject : targetObject;
+            IList<手順定義> overloads = verb.Overloads.OrderBy(o => receiver == null || !o.DeclaringType.ManagedType.IsInstanceOfType(receiver)).ToList();
             // An exact match is kept, but the scan continues so that a later perfect match can
             // replace it. With two exact matches and no perfect one, the last exact match wins.
             for (int i = 0; i < overloads.Count; i++)
@@ -170,7 +173,7 @@ namespace Landero
                 {
                     method = verbInfo as 外部手順定義;
 
-                    if (matchLevel == MatchLevel.PerfectMatch)
+                    if (matchLevel == MatchLevel.PerfectMatch || receiver != null && verbInfo.DeclaringType.ManagedType.IsInstanceOfType(receiver))
                         break;
                 }
             }
