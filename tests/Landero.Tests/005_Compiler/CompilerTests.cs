@@ -288,6 +288,9 @@ namespace Landero.Tests.Compiler
         // A colon call on a handed 種類 object whose verb a plug-in also has (スタック's 入れる) runs the object's own procedure (was #118).
         [InlineData("財布はがま口\n財布を足す\nコンソールへ「中身」&財布の中身を表示して改行する\n【袋】を足す手順\n  袋：1を入れる\n終わり\n" +
             "がま口とは\n  +中身\n  【額】を入れる手順\n    中身を額とする\n  終わり\n終わり\n", "中身1\n")]
+        // A type word for an enum parameter is the member of that name: 整数 and 長整数 read 4 and 8 bytes (read 2, as 短整数).
+        [InlineData("書はバイナリファイル\n書に「d.bin」を開く\n70000を整数として書へ書き込む\n5000000000を長整数として書へ書き込む\n書を閉じる\n" +
+            "読はバイナリファイル\n読に「d.bin」を開く\n読から整数として読み取る\nAは、それ\n読から長整数として読み取る\nコンソールへA&「/」&それを表示して改行する\n読を閉じる\n", "70000/5000000000\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -352,6 +352,14 @@ namespace Landero.Compiler
 				il.Emit(OpCodes.Callvirt, constructScopeType.GetMethod("CreatePTypeName").MakeGenericMethod(GetManagedType(((IPTypeToken)actual).LanderoType)));
 				return;
 			}
+			// A type word given for an enum parameter (「整数として読み取る」) is the member of that name, as a plain word
+			// (「倍精度浮動小数点数として」) is.
+			if (type.IsEnum && actual is IPTypeToken)
+			{
+				il.Emit(OpCodes.Ldstr, actual.ActualText);
+				EmitConversion(il, type, WKTypes.String);
+				return;
+			}
 			var from = GetEmitteringPType(phrase, scope);
 			EmitPhrase(il, phrase, scope);
 			EmitConversion(il, type, from);
