@@ -29,7 +29,7 @@ namespace FloodFill
         /// <summary>
         /// 色の範囲
         /// </summary>
-        protected byte[] tolerance = new byte[] { 2, 2, 2 };
+        protected byte[] tolerance = new byte[] { 2, 2, 2, 2 };
 
         /// <summary>
         /// 色の範囲を取得する
@@ -164,9 +164,9 @@ namespace FloodFill
         private unsafe bool IsTargetColor(byte* pointer, byte* colour)
         {
             bool isOK = true;
-            // Only B, G and R are compared; alpha is ignored. With tolerance 2, a seed byte of 100
-            // matches 98 to 102.
-            for (byte i = 0; i < 3; i++) //色が許容誤差外なら false 3色とも
+            // B, G, R and alpha are compared, so black lines on a transparent canvas hold. With
+            // tolerance 2, a seed byte of 100 matches 98 to 102.
+            for (byte i = 0; i < 4; i++) //色が許容誤差外なら false 3色と透明度とも
                 isOK &= pointer[i] >= (int)colour[i] - tolerance[i] && !(pointer[i] > (int)colour[i] + tolerance[i]);
 
             return isOK;

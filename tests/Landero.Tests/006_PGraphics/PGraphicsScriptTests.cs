@@ -214,6 +214,22 @@ namespace Landero.Tests.PGraphics
             Assert.Equal(Color.Blue.ToArgb(), PixelOf("塗.png", 20, 50).ToArgb());
         }
 
+        /// <summary>A black outline holds the fill, drawn by 図形描画 or by the turtle (the canvas starts transparent black, 0,0,0,0).</summary>
+        [Theory]
+        [InlineData("図形描画によってキャンバス1へ{20,20}から{80,80}まで「黒」で四角形を描く\n図形描画によってキャンバス1へ「赤」で{50,50}を塗りつぶす\n")]
+        [InlineData("カメをカメ1として作る\nカメ1をキャンバス1へ表示する\nカメ1の色を「黒」とする\nカメ1の位置を{20,80}とする\n" +
+            "4回繰り返す\n  カメ1を60だけ進める\n  カメ1が90だけ右へ回る\n繰り返し終わり\nカメ1へ{50,50}を「赤」で塗る\n")]
+        public void FloodFill_StopsAtABlackOutline(string drawing)
+        {
+            string output = Run(
+                "ウィンドウを窓として作る\nキャンバスをキャンバス1として作る\nキャンバス1の位置と大きさを{0,0,100,100}とする\n窓へキャンバス1を貼る\n" +
+                drawing + "キャンバス1を「黒枠.png」へ保存する\n窓を閉じる\nコンソールへ「済」を表示する\n");
+
+            Assert.StartsWith("済", output);
+            Assert.Equal(Color.Red.ToArgb(), PixelOf("黒枠.png", 50, 50).ToArgb());
+            Assert.Equal(Color.White.ToArgb(), PixelOf("黒枠.png", 10, 10).ToArgb());
+        }
+
         /// <summary>The font, if given, is a text as for a フォント property.</summary>
         [Theory]
         [InlineData("")]
