@@ -984,9 +984,9 @@ namespace Converters
 			{
 				IPhrase receiverPhrase = (phrase as ObjectAccessPhrase).ReceiverPhrase;
 				PType staticType = receiverPhrase.GetPType();
-				// A variable typed only at run time (given a データ行) is told by its value, as the other complements are.
+				// A variable is told by its value (a データ行 given at run time, a FeliCa card held as スマートカード), as the other complements are.
 				ILanderoValue receiverValue;
-				if((staticType == null || PType.IsIndefinite(staticType)) && receiverPhrase is 変数字句
+				if(receiverPhrase is 変数字句
 				   && this.Scope.ReadVariable((receiverPhrase as 変数字句).Variable, out receiverValue) && receiverValue != null)
 				{
 					return receiverValue.LanderoType;

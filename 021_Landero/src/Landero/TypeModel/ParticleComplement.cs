@@ -251,9 +251,9 @@ namespace Landero.TypeModel
                 PType myValueType = this.ValueType;
                 PType prototypeType = prototype.GetParameterType(this);
 
-                if (myValueType == null && prototypeType is PTypeArray && ManagedValueType != null && ManagedValueType.IsArray)
+                if ((myValueType == null || ManagedValueType == typeof(byte[])) && prototypeType is PTypeArray && ManagedValueType != null && ManagedValueType.IsArray)
                 {
-                    // A script array goes to a .NET array parameter (object[] ...): the arrays'
+                    // A script array goes to a .NET array parameter (object[] ..., and byte[] though its type is バイナリデータ): the arrays'
                     // ToManagedValue converts it element by element. It ranks as assignable where
                     // its elements fit the parameter's element type (any do for object[]). An array
                     // whose elements are not known before it runs (「{…}」) ranks so too, and as the
