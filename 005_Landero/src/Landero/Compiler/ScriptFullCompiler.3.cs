@@ -500,6 +500,11 @@ namespace Landero.Compiler
 						WidenFractionTargets(((TryCatchStatement)statement).CatchStatements);
 					}
 				}
+				// An untyped variable a plug-in procedure gives an array is read and set by its elements as a script array.
+				else if (statement is 代入文 && ((代入文)statement).Left is IVariableToken && ((IVariableToken)((代入文)statement).Left).Variable.ValueType == null && GivesNetArray(PPhrase.GetActual(((代入文)statement).Right)))
+				{
+					this.netArrayVariables.Add(((IVariableToken)((代入文)statement).Left).Variable);
+				}
 				else if (statement is ProcedureCallExpression && ((ProcedureCallExpression)statement).MethodInfo != null)
 				{
 					var call = (ProcedureCallExpression)statement;
@@ -536,6 +541,21 @@ namespace Landero.Compiler
 			}
 		}
 
+		/// <summary>
+		/// A plug-in procedure that gives a .NET array (「…を「,」で区切ったもの」, 「Aの偏差値」): the value is a script array, as the interpreter makes it.
+		/// </summary>
+		static bool GivesNetArray(IPhrase phrase)
+		{
+			if (phrase is ProcedureCallExpression)
+				return ((ProcedureCallExpression)phrase).MethodInfo is 外部手順定義 && ((外部手順定義)((ProcedureCallExpression)phrase).MethodInfo).MethodInfo.ReturnType.IsArray;
+			var access = phrase as ObjectAccessPhrase;
+			if (access == null || !(access.MemberPhrase is 名詞手順名字句) || access.ReceiverPhrase.GetPType() == null || access.ReceiverPhrase.GetPType().TryGetAttributeMember(access.MemberPhrase.ActualText, out _))
+				return false;
+			foreach (手順定義 procedure in ((名詞手順名字句)access.MemberPhrase).Verb.Overloads)
+				if (!(procedure is 外部手順定義) || !((外部手順定義)procedure).MethodInfo.ReturnType.IsArray) return false;
+			return true;
+		}
+
 		void ClearCompilationState()
 		{
 			this.staticFieldsByType.Clear();
@@ -544,6 +564,7 @@ namespace Landero.Compiler
 			this.fixedProcedureConstructors.Clear();
 			this.constructConstructors.Clear();
 			this.eventFields.Clear();
+			this.netArrayVariables.Clear();
 		}
 
 		void FinishStringTable()

@@ -248,7 +248,7 @@ namespace Landero.Compiler
 
 		private void 要素へ代入する(ILGenerator イルジェネレータ, IPhrase 受側句, IPhrase 添字句, bool 零起点, Action<Type> 値発行, ScopeContext 構築情報)
 		{
-			var 受側型 = 受側句.GetPType();
+			var 受側型 = this.GetIndexedPType(受側句);
 			var 添字型 = 添字句.GetPType();
 
 			if (受側型 != null && 受側型.IsArray)

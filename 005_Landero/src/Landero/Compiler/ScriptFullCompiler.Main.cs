@@ -51,6 +51,11 @@ namespace Landero.Compiler
 
 		private readonly Dictionary<PType, FieldBuilder> staticFieldsByType = new Dictionary<PType, FieldBuilder>();
 		/// <summary>
+		/// The untyped variables given an array by a plug-in procedure (「S=「a,b,c」を「,」で区切ったもの」): their elements
+		/// (「Sの2」, 「S(3)」) are read and set as a script array's, which the value is at run time.
+		/// </summary>
+		private readonly HashSet<PVariable> netArrayVariables = new HashSet<PVariable>();
+		/// <summary>
 		/// The local of each variable of a block (例外監視's エラー情報 in a loop), in the one method its block is emitted in.
 		/// </summary>
 		private readonly Dictionary<PInnerVariable, LocalBuilder> innerLocals = new Dictionary<PInnerVariable, LocalBuilder>();

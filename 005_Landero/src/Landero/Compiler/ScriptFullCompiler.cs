@@ -217,6 +217,9 @@ namespace Landero.Compiler
 				EmitConversion(il, GetEmitteringPType(phrase, env), fieldType);
 				return true;
 			}
+			// A noun procedure the parser left as a member (「D=Aの偏差値」) is called on the receiver, as the interpreter calls it.
+			if (pr.MemberPhrase is 名詞手順名字句 && pr.ReceiverPhrase.GetPType() != null && !pr.ReceiverPhrase.GetPType().TryGetAttributeMember(pr.MemberPhrase.ActualText, out _))
+				return EmitVerbPhrase(il, new BaseNounPhrase(pr.ReceiverPhrase, (名詞手順名字句)pr.MemberPhrase, pr.Phrases, null), env);
 			il.Emit(OpCodes.Ldsfld, this.hostField);
 			TryEmitExpression(il, pr.ReceiverPhrase, env);
 			il.Emit(OpCodes.Ldstr, pr.MemberPhrase.ActualText);
@@ -252,7 +255,7 @@ namespace Landero.Compiler
 		}
 		private bool EmitIndexedElement(ILGenerator il, IPhrase sender, IPhrase indexer, PType returnType, bool isZeroIndexer, ScopeContext env)
 		{
-			var sender_type_info = sender.GetPType();
+			var sender_type_info = GetIndexedPType(sender);
 			if (sender_type_info != null)
 			{
 				if (sender_type_info is PTypeArray)
@@ -429,6 +432,14 @@ namespace Landero.Compiler
 				il.EmitCall(OpCodes.Call, invokeMethod, null);
 			}
 			return true;
+		}
+
+		/// <summary>The kind of a value read or set by its element: a script array for a variable a plug-in procedure gave an array (netArrayVariables).</summary>
+		private PType GetIndexedPType(IPhrase sender)
+		{
+			if (sender.GetPType() == null && sender is IVariableToken && netArrayVariables.Contains(((IVariableToken)sender).Variable))
+				return PTypeArray.GetInstance(null, PTypeArray.ArrayKind.Flex);
+			return sender.GetPType();
 		}
 
 		private bool HasTypeModel(Type type)
