@@ -93,6 +93,17 @@ namespace Landero.Tests.Office
             Assert.Equal(new[] { "みかん", "15", "30" }, output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Take(3));
         }
 
+        [Fact]
+        public void Excel_ACommentShowsItsTextAndAuthor()
+        {
+            string output = Run("エクセルを起動する\n本は、エクセルで「" + Path.Combine(folder, "注.xlsx") + "」を開く\n表は、エクセルの選択シート\n" +
+                "表の選択範囲は、「B2」\n升は、エクセルの選択セル\n注は、升へ「メモ」というコメントを追加したもの\n" +
+                "コンソールへ注の内容を表示して改行する\nコンソールへ注の作成者を表示して改行する\n");
+
+            // Excel writes the user's name as the author of a new comment.
+            Assert.Equal(new[] { "メモ", Environment.UserName }, output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Take(2));
+        }
+
         /// <summary>023 has no text member for a PowerPoint shape: the text set and read back is the shape's 名前.
         /// (Checked in a scratch build where リンク passes "" instead of null: prints 1, 1, 見出し.)</summary>
         [Fact(Skip = "Mono limit: パワーポイント.リンク, the only way to a presentation, attaches to a running PowerPoint with " +

@@ -71,12 +71,11 @@ namespace Landero.Office.エクセル
             }
         }
 
-        public int 作成者
+        public string 作成者
         {
             get
             {
-                // Author is text, so this conversion throws unless the author name is numeric.
-                return Conversions.ToInteger(Comment.Author);
+                return Comment.Author;
             }
         }
 
