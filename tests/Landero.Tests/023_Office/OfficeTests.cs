@@ -104,6 +104,15 @@ namespace Landero.Tests.Office
             Assert.Equal(new[] { "メモ", Environment.UserName }, output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Take(2));
         }
 
+        // Procedures named by a complement and a verb: 「…を保存せずに閉じる」.
+        [Theory]
+        [InlineData("エクセルを起動する\n本は、エクセルへブックを追加したもの\n本を保存せずに閉じる\n")]
+        [InlineData("ワードを起動する\n書類は、ワードへ文章を追加したもの\n書類を保存せずに閉じる\n")]
+        public void ComplementAndVerb_AreOneProcedure(string script)
+        {
+            Assert.StartsWith("済", Run(script + "コンソールへ「済」を表示して改行する\n"));
+        }
+
         /// <summary>023 has no text member for a PowerPoint shape: the text set and read back is the shape's 名前.
         /// (Checked in a scratch build where リンク passes "" instead of null: prints 1, 1, 見出し.)</summary>
         [Fact(Skip = "Mono limit: パワーポイント.リンク, the only way to a presentation, attaches to a running PowerPoint with " +

@@ -101,6 +101,7 @@ namespace Landero.Office.ワード
         /// この文章を、保存せずに閉じます。
         /// </summary>
         [自分を()]
+        [動詞("閉じる")]
         [補語("保存せずに")]
         public void 保存せずに閉じる()
         {

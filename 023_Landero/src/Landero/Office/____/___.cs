@@ -96,7 +96,7 @@ namespace Landero.Office.エクセル
         {
             MyBook.Close();
         }
-        [補語("保存せずに"), 自分を]
+        [動詞("閉じる"), 補語("保存せずに"), 自分を]
         public void 保存せずに閉じる()
         {
             MyBook.Close(SaveChanges: false);
