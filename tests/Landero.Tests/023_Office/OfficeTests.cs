@@ -104,10 +104,11 @@ namespace Landero.Tests.Office
             Assert.Equal(new[] { "メモ", Environment.UserName }, output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Take(2));
         }
 
-        // Procedures named by a complement and a verb: 「…を保存せずに閉じる」.
+        // Procedures named by a complement and a verb: 「…を保存せずに閉じる」, 「…で書式をクリアする」.
         [Theory]
         [InlineData("エクセルを起動する\n本は、エクセルへブックを追加したもの\n本を保存せずに閉じる\n")]
         [InlineData("ワードを起動する\n書類は、ワードへ文章を追加したもの\n書類を保存せずに閉じる\n")]
+        [InlineData("ワードを起動する\n書類は、ワードへ文章を追加したもの\n範囲は、ワードの選択範囲\n範囲で書式をクリアする\n")]
         public void ComplementAndVerb_AreOneProcedure(string script)
         {
             Assert.StartsWith("済", Run(script + "コンソールへ「済」を表示して改行する\n"));

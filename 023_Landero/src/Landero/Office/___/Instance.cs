@@ -42,7 +42,6 @@ namespace Landero.Office.ワード
             object missing = System.Reflection.Missing.Value;
             selectionObj.Delete(ref missing, ref missing);
         }
-        [補語("書式を")]
         [自分で()]
         public void 書式をクリアする()
         {
