@@ -110,17 +110,18 @@ namespace Converters
                 step = -step;
             }
 
-            double counter = start;
+            // The counter counts in the decimals written (1, 1.1 … 2 by 0.1), not in binary fractions that drift.
+            decimal counter = (decimal)start;
             for (long pass = 0; passes < 0 || pass < passes; pass++)
             {
-                if (passes < 0 && (direction > 0 ? counter > end : counter < end))
+                if (passes < 0 && (direction > 0 ? (double)counter > end : (double)counter < end))
                 {
                     break;
                 }
                 if (loop.CountVariable != null)
                 {
                     // A counter the parser typed 倍浮動小数 (a fraction to start from or step by) takes fractions throughout.
-                    ILanderoValue value = whole && loop.CounterPType != Landero.CoreLibrary.倍浮動小数.DeclaredType ? PConverter.CreateValue((long)counter) : PConverter.CreateValue(counter);
+                    ILanderoValue value = whole && loop.CounterPType != Landero.CoreLibrary.倍浮動小数.DeclaredType ? PConverter.CreateValue((long)counter) : PConverter.CreateValue((double)counter);
                     // A counter the parser typed 整数 takes an 整数 (a 長整数 would not fit it).
                     if (whole && loop.CounterPType == Landero.CoreLibrary.整数.DeclaredType)
                     {
@@ -143,9 +144,9 @@ namespace Converters
                 // A body that changed the counter variable moves the loop on from that value.
                 if (loop.CountVariable != null && body.EvaluateValue(loop.CountVariable, out ILanderoValue current) && TryGetNumber(current, out double changed, out bool _))
                 {
-                    counter = changed;
+                    counter = (decimal)changed;
                 }
-                counter += direction * step;
+                counter += direction * (decimal)step;
             }
         }
 

@@ -50,6 +50,16 @@ namespace Landero.Tests.Data
             Assert.StartsWith(expected + "\n", output);
         }
 
+        /// <summary>A 浮動小数 in a row keeps its decimals in a 倍浮動小数 column (was 0.100000001490116).</summary>
+        [Fact]
+        public void DataTable_DoubleColumnKeepsAFractionOfARow()
+        {
+            string output = Run("表は、データ表()\n列は、表へ「値」という列を加えたもの\n列のデータ型を倍浮動小数とする\n" +
+                "表へ{0.1}を加える\nコンソールへ(表から「値」を一覧で取得したもの)を表示して改行する\n");
+
+            Assert.StartsWith("{0.1}\n", output);
+        }
+
         const string Books = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n" +
             "<本棚><本><番号>1</番号><題>坊っちゃん</題></本><本><番号>2</番号><題>こころ</題></本></本棚>\n";
 

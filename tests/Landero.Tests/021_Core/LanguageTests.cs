@@ -117,6 +117,8 @@ namespace Landero.Tests.Core
         [InlineData("iへ0から1まで0.25ずつ繰り返す", "0,0.25,0.5,0.75,1,")]
         [InlineData("iへ0から1まで0.1ずつ繰り返す", "0,0.1,0.2,0.3,0.4,0.5,0.6,0.7,0.8,0.9,1,")]
         [InlineData("iへ0.5から2まで繰り返す", "0.5,1.5,")]
+        // Counts in the decimals written: 0 (was -2.77555756156289E-17) and the end value 1 (was left out).
+        [InlineData("iへ-0.5から1まで0.1ずつ繰り返す", "-0.5,-0.4,-0.3,-0.2,-0.1,0,0.1,0.2,0.3,0.4,0.5,0.6,0.7,0.8,0.9,1,")]
         [InlineData("iは、0.5\niへ1から3まで繰り返す", "1,2,3,")]
         public void ACountingLoopFromOrByAFractionCountsInFractions(string header, string expected)
         {

@@ -659,6 +659,9 @@ namespace Landero.Compiler
 						il.Emit(OpCodes.Ldloc, step);
 						il.Emit(OpCodes.Mul);
 						il.Emit(OpCodes.Add);
+						// Through decimal, so the counter keeps the decimals written (1, 1.1 … 2 by 0.1) rather than drifting.
+						il.Emit(OpCodes.Call, typeof(Convert).GetMethod("ToDecimal", new Type[] { typeof(double) }));
+						il.Emit(OpCodes.Call, typeof(decimal).GetMethod("ToDouble", new Type[] { typeof(decimal) }));
 						il.Emit(OpCodes.Stloc, counter);
 						il.Emit(OpCodes.Ldloc, pass);
 						il.Emit(OpCodes.Ldc_I8, 1L);

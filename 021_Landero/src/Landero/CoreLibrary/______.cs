@@ -119,7 +119,7 @@ namespace Landero.CoreLibrary
 		{
 			var current = 変数名.GetValue<ILanderoValue>() as 数値;
 			object own;
-			if (current != null && current.ToManagedValue(null, out own) && (result == Math.Floor(result) || !(own is int || own is long || own is short)))
+			if (current != null && (own = current.ManagedObject) != null && (result == Math.Floor(result) || !(own is int || own is long || own is short)))
 			{
 				変数名.SetValue(Convert.ChangeType(result, own.GetType()));
 				return;

@@ -99,7 +99,7 @@ namespace Landero.CoreLibrary
 
 		public bool ToManagedValue(Type managedType, out object result)
 		{
-			return NumberArithmetic.ToManagedValue(this, managedType == typeof(double) ? (object)ToDouble() : 値, managedType, out result);
+			return NumberArithmetic.ToManagedValue(this, managedType == typeof(double) || managedType == null ? (object)ToDouble() : 値, managedType, out result);
 		}
 
 		public override string ToString()
