@@ -136,6 +136,12 @@ namespace Converters
         {
             value = null;
             IPhrase operatorPhrase = expression.OperatorPhrase;
+            // 「4を二乗して、それ>10なら」: the clause before runs first, and its value is それ.
+            IPhrase[] parts = ((IPhraseContainer)expression).Phrases;
+            if (parts.Length > 0 && parts[0] is 複文句 former && former != expression.LeftPhrase && Engine.A(former.Expression)(former.Expression, out ILanderoValue formerValue, false, this))
+            {
+                SetCurrentValue(formerValue);
+            }
             if (!EvaluateValue(expression.LeftPhrase, out ILanderoValue left))
             {
                 return false;
@@ -429,6 +435,16 @@ namespace Converters
         internal bool EvaluateClauseCondition(複文条件句 condition, out ILanderoValue value)
         {
             value = null;
+            // 「7を二乗して、それが10より大きいなら」: the right side is a condition itself; the clause runs first and its value is それ.
+            if (condition.RightPhrase is 日本語条件句 || condition.RightPhrase is 否定条件句)
+            {
+                if (!EvaluateValue(condition.LeftPhrase, out ILanderoValue former))
+                {
+                    return false;
+                }
+                SetCurrentValue(former);
+                return EvaluateValue(condition.RightPhrase, out value);
+            }
             if (!EvaluateValue(condition.LeftPhrase, out ILanderoValue left) || !EvaluateValue(condition.RightPhrase, out ILanderoValue right))
             {
                 return false;

@@ -225,6 +225,22 @@ namespace Landero.Tests.Core
                 "終わり"));
         }
 
+        // A comparison on それ after a clause in て (a 複文条件句 or an operator) never ran the clause: それ stayed empty and the condition failed.
+        [Theory]
+        [InlineData("7を倍にして、それが10より大きい")]
+        [InlineData("7を倍にして、それが15以上でない")]
+        [InlineData("7を倍にして、それ>10")]
+        public void AComparisonAfterAClauseInてRunsTheClauseFirst(string condition)
+        {
+            Assert.StartsWith("はい\n", Run(
+                "もし" + condition + "なら",
+                "  コンソールへ「はい」を表示して改行する",
+                "もし終わり",
+                "【X】を倍にする手順",
+                "  X×2を返す",
+                "終わり"));
+        }
+
         [Fact]
         public void AComplementLeftOutAfterAClauseInてTakesItsValue()
         {

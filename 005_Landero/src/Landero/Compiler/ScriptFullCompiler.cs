@@ -527,6 +527,13 @@ namespace Landero.Compiler
 		private bool EmitCompoundCondition(ILGenerator il, IPhrase phrase, ScopeContext env)
 		{
 			var pr = phrase as 複文条件句;
+			// 「7を二乗して、それが10より大きいなら」: the right side is a condition itself; the clause runs first and its value is それ.
+			if (pr.RightPhrase is Landero.Model.日本語条件句 || pr.RightPhrase is 否定条件句)
+			{
+				EmitCompoundSetup(il, pr.LeftPhrase, env);
+				EmitConvertedPhrase(il, pr.RightPhrase, WKTypes.Boolean, env);
+				return true;
+			}
 			EmitComparison(il, env, pr.LeftPhrase, pr.RightPhrase, pr.CompareType);
 			return true;
 		}
