@@ -43,6 +43,13 @@ namespace Landero.Tests.Core
             Assert.StartsWith(expected, Run(Table + lines));
         }
 
+        [Fact]
+        public void AValuedFormTakesNoParticleOnlyAProcedureGivingNothingHas()
+        {
+            // データベースエンジン's 取得 takes を with へ but gives nothing: 「…取得したもの」 left コンソールへ to 表示して改行する.
+            Assert.StartsWith("{1,3}\n", Run(Table + "コンソールへ表の1列を一覧で取得したものを表示して改行する"));
+        }
+
         const string Grid = "格子は、表部品()\n格子の一覧を{{「a」,「b」},{「c」,「d」}}とする\nセル達は、格子のRows(1)のセル一覧\nCは、セル達(2)\n";
 
         /// <summary>A counter word stays inside a member name (行番号 after a variable 行, 最大文字数 of a value typed at run time); right after a variable it counts.</summary>

@@ -1042,7 +1042,7 @@ namespace Landero.Parser
             int count;
             // False means the stacked complements do not fit this verb. The caller may then
             // backtrack.
-            if (!this.MatchVerbPhrases(phrases, verb, statements, out count))
+            if (!this.MatchVerbPhrases(phrases, verb, statements, out count, phrase is 動詞名詞化字句))
             {
                 return false;
             }

@@ -149,7 +149,7 @@ namespace Landero.Parser
         /// <param name="context">解析コンテキスト。</param>
         /// <param name="used">判定に利用した補語数。</param>
         /// <returns>補語を満たす場合は真、そうでない場合は偽。</returns>
-        private bool MatchVerbPhrases(PhraseStack phrases, 動詞語 verb, IVariableStore context, out int used)
+        private bool MatchVerbPhrases(PhraseStack phrases, 動詞語 verb, IVariableStore context, out int used, bool valued)
         {
             var ph = phrases.ToArray();
             var succeeded = true;
@@ -176,8 +176,10 @@ namespace Landero.Parser
                         break;
                     }
                     // So does one that no single overload takes with the others
-                    // (「コンソールへSを5桁に整えたものを表示する」: 整える takes を with 桁に or with へ).
-                    if (verb.Overloads.Exists(o => o.ContainsParticle(t.Particle.Text)) && !verb.Overloads.Exists(o => System.Linq.Enumerable.All(takenParticles,
+                    // (「コンソールへSを5桁に整えたものを表示する」: 整える takes を with 桁に or with へ),
+                    // where 「…したもの」 counts no plug-in's overload that gives nothing (「コンソールへ表の1行を取得したものを…」;
+                    // a script's procedure is known to give a value only once its body is read).
+                    if (verb.Overloads.Exists(o => o.ContainsParticle(t.Particle.Text)) && !verb.Overloads.Exists(o => (!valued || o.HasReturnValue || o is Procedure) && System.Linq.Enumerable.All(takenParticles,
                         s => o.ContainsParticle(s) || !verb.Overloads.Exists(other => other.ContainsParticle(s)))))
                     {
                         break;
