@@ -52,11 +52,12 @@ namespace Landero.Tests.Core
 
         const string Grid = "格子は、表部品()\n格子の一覧を{{「a」,「b」},{「c」,「d」}}とする\nセル達は、格子のRows(1)のセル一覧\nCは、セル達(2)\n";
 
-        /// <summary>A counter word stays inside a member name (行番号 after a variable 行, 最大文字数 of a value typed at run time); right after a variable it counts.</summary>
+        /// <summary>A counter word stays inside a member name (行番号 after a variable 行, 最大文字数 of a value typed at run time, 表示番号 beside a variable 表); right after a variable it counts.</summary>
         [Theory]
         [InlineData(Grid + "行は、1\n列は、2\nコンソールへ「c」&Cの行番号&Cの列番号を表示して改行する", "c22\n")]
         [InlineData("Tは、文章テキスト()\nTを見る\n【X】を見る手順\n  コンソールへ「x」&Xの最大文字数を表示して改行する\n終わり", "x32767\n")]
         [InlineData(Table + "M=1\n表からM行を消す\nコンソールへ表のRowsのCountを表示して改行する", "1\n")]
+        [InlineData(Grid + "表は、1\n格子のColumnsのすべての項目について繰り返す\n  Dは、項目\n  コンソールへDの表示番号&「,」を表示して改行する\n繰り返し終わり", "1,\n2,\n")]
         public void ACounterWordStaysInsideAMemberName(string lines, string expected)
         {
             Assert.StartsWith(expected, Run(lines));

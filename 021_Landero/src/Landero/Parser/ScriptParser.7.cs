@@ -43,9 +43,9 @@ namespace Landero.Parser
                     UnknownTokenRule.Instance.Accepts(p);
                     p.CurrentToken().Range = range;
                 }
-                // A property name may start with a verb (「手紙の送信日」, 「項目の作成日」): the longest name a referenced type
-                // gives a property, read from the verb on, is the member.
-                else if (PType.IsVariant(t.GetPType()) && p.IsToken<動詞字句>())
+                // A property name may start with a verb (「手紙の送信日」, 「項目の作成日」) or a variable's name (表示番号 beside
+                // a variable 表): the longest name a referenced type gives a property, read from that word on, is the member.
+                else if (PType.IsVariant(t.GetPType()) && (p.IsToken<動詞字句>() || p.IsToken<変数字句>()))
                 {
                     var name = r.CurrentFile().References.SelectMany(n => n.Types.Values).SelectMany(type => type.Properties.Values).Select(property => property.Name)
                         .Where(n => n.Length > p.CurrentToken().Text.Length && string.CompareOrdinal(p.Source, p.Position(), n, 0, n.Length) == 0).OrderByDescending(n => n.Length).FirstOrDefault();
