@@ -312,6 +312,17 @@ namespace Landero.Tests.WebServer
         }
 
         [Fact]
+        public void Page_DeletesACookieTheBrowserSent()
+        {
+            File.WriteAllText(Path.Combine(root, "del.rdr"),
+                "応答は、RdrWebServerResponse\n応答として「color」というクッキーを削除\n", new UTF8Encoding(false));
+
+            // A cookie set by an earlier response was left as it was (only one set in the same response was deleted).
+            using (var response = Get("del.rdr", r => r.Headers["Cookie"] = "color=blue"))
+                Assert.Contains("color=; expires=Thu, 01 Jan 1970", response.Headers["Set-Cookie"]);
+        }
+
+        [Fact]
         public void Page_KeepsASessionValueAcrossTwoRequests()
         {
             Directory.CreateDirectory(Path.Combine(root, "sub"));

@@ -235,11 +235,10 @@ namespace Landero.WebServer
 		[自分("として"), 手順名("クッキーを", "削除")]
 		public override void クッキーを削除([という]string クッキー名)
 		{
-			if (cookies.TryGetValue(クッキー名, out Cookie cookie) && cookie != null)
-			{
-				// Only cookies registered through SetCookie are marked; unknown names are ignored.
-				cookie.Discard = true;
-			}
+			// A cookie not set in this response (one the browser sent) is sent again, marked, so the browser drops it.
+			if (!cookies.TryGetValue(クッキー名, out Cookie cookie) || cookie == null)
+				SetCookie(cookie = new Cookie(クッキー名, ""));
+			cookie.Discard = true;
 		}
 
 		/// <summary> 出力するレスポンスにヘッダーを追加する。 </summary>
