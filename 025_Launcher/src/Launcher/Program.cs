@@ -87,6 +87,8 @@ namespace Launcher
                 // with a separator if the URL ends with one.
                 if (!string.IsNullOrEmpty(launchPage)) Process.Start(serverUrl + launchPage);
                 while (running) Thread.Sleep(1000);
+                // Stop writes the sessions, which the next start reads back.
+                server.Stop();
                 // Exit code 0 after Ctrl+C; -1 below when the server did not launch.
                 Environment.Exit(0);
             }
@@ -116,12 +118,12 @@ namespace Launcher
         /// </summary>
         private static bool IsOption(string argument, string name) => argument == Strings.StringTable.DashPrefix() + name || argument == Strings.StringTable.SlashPrefix() + name;
         /// <summary>
-        /// The event is not cancelled, so the process may also terminate by the default Ctrl+C
-        /// handling before the loop sees running.
+        /// The event is cancelled, so the process ends through the main loop, which stops the server.
         /// </summary>
         private static void OnCancelKeyPress(object sender, ConsoleCancelEventArgs e)
         {
             Console.WriteLine(Strings.StringTable.CancelMessage());
+            e.Cancel = true;
             running = false;
         }
 

@@ -282,6 +282,46 @@ namespace Landero.Tests.WebServer
             Assert.Contains(DateTime.Now.Year.ToString(), parts[1]);
         }
 
+        [Fact]
+        public void Sessions_OutlastAServerStoppedWithCtrlC()
+        {
+            File.WriteAllText(Path.Combine(root, "set.rdr"), "応答は、RdrWebServerResponse\n応答として「名前」というセッション項目へ「花子」を設定\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "get.rdr"), "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n応答として要求から「名前」というセッション項目を取得したものを送る\n", new UTF8Encoding(false));
+
+            // Ctrl+C on the server's terminal (script gives it one) ended the process without writing the sessions.
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int other = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var info = new ProcessStartInfo("script", "-qc \"mono '" + Path.Combine(LauncherProcess.Root, "bin", "RdrWebServer.exe") + "' /droot '" + root + "' /port " + other + "\" /dev/null")
+            { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true };
+            var browser = new CookieContainer();
+            Func<string, string> ask = page =>
+            {
+                for (int i = 0; i < 50; i++)
+                {
+                    var request = (HttpWebRequest)WebRequest.Create("http://localhost:" + other + "/" + page);
+                    request.CookieContainer = browser;
+                    try { return Body((HttpWebResponse)request.GetResponse()); } catch (WebException) { Thread.Sleep(200); }
+                }
+                return null;
+            };
+            using (var first = Process.Start(info))
+            {
+                ask("set.rdr");
+                first.StandardInput.Write("\u0003");
+                first.StandardInput.Flush();
+                Assert.True(first.WaitForExit(10000));
+            }
+            using (var second = Process.Start(info))
+            {
+                string answer = ask("get.rdr");
+                second.Kill();
+                File.Delete(Path.Combine(LauncherProcess.Root, "bin", "sessions.dat"));
+                Assert.Equal("花子", answer);
+            }
+        }
+
         HttpWebResponse PostForm(string path, string form, string cookie = null) => Get(path, r =>
         {
             r.Method = "POST";
