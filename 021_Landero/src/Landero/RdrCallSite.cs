@@ -74,6 +74,16 @@ namespace Landero
         }
 
         /// <summary>
+        /// An error of a main-code statement outside 例外監視, reported through the program's message notifier as the
+        /// interpreter reports it; true when the program goes on with the next statement.
+        /// </summary>
+        public bool ReportError(Exception exception)
+        {
+            IMessageNotifier notifier = GetSerivce<IMessageNotifier>();
+            return notifier != null && notifier.ShowError(RuntimeHelper.GetExceptionMessage(exception));
+        }
+
+        /// <summary>
         /// The line of the statement the program's code runs on this thread (the code sets it before each statement).
         /// </summary>
         [ThreadStatic]

@@ -92,8 +92,9 @@ namespace Landero.Compiler
 				{
 					Options.AppEnvironmentName = StringTable.CachedString11();
 				}
-				rdr.AddAssembly(Options.ResolveMessageNotifierType().Assembly);
 			}
+			// The notifier's assembly goes with the program: WinControl's for windows, ConsoleDebugging's for the console.
+			rdr.AddAssembly(Options.ResolveMessageNotifierType().Assembly);
 			IResourceWriter resources = rdr.CreateAppResources();
 			string iconFile = Options.IconFile;
 			if (!string.IsNullOrEmpty(iconFile) && File.Exists(iconFile))

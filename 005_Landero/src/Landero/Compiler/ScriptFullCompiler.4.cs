@@ -184,6 +184,10 @@ namespace Landero.Compiler
             return cb;
         }
 
+        /// <summary>The main code being emitted and its end, which a 返す there leaves to (a Ret inside its statements' try blocks is invalid).</summary>
+        ProcedureContext mainContext;
+        Label mainEnd;
+
         MethodBuilder DefineEntryMethod(string name, LanderoFile pf, ProcedureContext context, RdrResourceBuilder rb)
         {
             var owm = this.globalTypeBuilder.DefineMethod(name, MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.HideBySig, typeof(void), Type.EmptyTypes);
@@ -203,11 +207,32 @@ namespace Landero.Compiler
                 }
             }
 
+            mainContext = context;
+            mainEnd = il.DefineLabel();
             // A script of 種類 and procedures alone has no main code.
             if (((Construct)pf.Global).EntryCode != null)
             {
-                EmitStatement(il, ((Construct)pf.Global).EntryCode.Statements, context);
+                // An error of a statement outside 例外監視 is reported and the code goes on with the next statement, as the
+                // interpreter does (RdrCallSite.ReportError; false when the user stops the program).
+                foreach (IStatement statement in ((Construct)pf.Global).EntryCode.Statements)
+                {
+                    if (context.IsClosed) break;
+                    il.BeginExceptionBlock();
+                    EmitStatement(il, statement, context);
+                    il.BeginCatchBlock(typeof(Exception));
+                    var caught = il.DeclareLocal(typeof(Exception));
+                    il.Emit(OpCodes.Stloc, caught);
+                    il.Emit(OpCodes.Ldsfld, hostField);
+                    il.Emit(OpCodes.Ldloc, caught);
+                    il.Emit(OpCodes.Callvirt, runtimeType.GetMethod("ReportError"));
+                    var next = il.DefineLabel();
+                    il.Emit(OpCodes.Brtrue, next);
+                    il.Emit(OpCodes.Leave, mainEnd);
+                    il.MarkLabel(next);
+                    il.EndExceptionBlock();
+                }
             }
+            il.MarkLabel(mainEnd);
             il.Emit(OpCodes.Ret);
             // Queued blocks go after the Ret, so they are reached only by branches to their start
             // labels.

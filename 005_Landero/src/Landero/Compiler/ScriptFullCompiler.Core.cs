@@ -875,8 +875,15 @@ namespace Landero.Compiler
 				イルジェネレータ.Emit(OpCodes.Ldnull);
 			}
 
-			// After ret, the scope is marked closed.
-			イルジェネレータ.Emit(OpCodes.Ret);
+			// After ret, the scope is marked closed; the main code leaves its statement's try block to its end.
+			if (((DelegatingContext)構築情報).FindAncestor<ProcedureContext>() == mainContext)
+			{
+				イルジェネレータ.Emit(OpCodes.Leave, mainEnd);
+			}
+			else
+			{
+				イルジェネレータ.Emit(OpCodes.Ret);
+			}
 			構築情報.IsClosed = true;
 		}
 
