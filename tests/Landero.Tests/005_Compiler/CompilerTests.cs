@@ -298,6 +298,12 @@ namespace Landero.Tests.Compiler
         // Elements of arrays plug-in procedures give, read and set by の and () (stopped the full compile), and the double[] of 偏差値 read by its 番 (was null).
         [InlineData("S=「a,b,c」を「,」で区切ったもの\nコンソールへSの2&S(3)を表示して改行する\nSの1を「z」とする\nS(2)を「y」とする\nコンソールへSを表示して改行する\n" +
             "A={10,20,30}\nD=Aの偏差値\nコンソールへDの2番&「/」&Dの3を表示して改行する\n", "bc\n{z,y,c}\n50/62.2\n")]
+        // Objects made by 「データ表()」, 「ODBCデータベース()」, 「ウィンドウ()」 (were 〔193〕); a table's 一覧 joined as text (was System.Object[][]),
+        // 一覧で設定 after ： (was InvalidProgramException), a row deleted as 「行一覧の1番目」 (was 「手順 消す@辞書`2のレシーバが無です」).
+        [InlineData("表は、データ表()\n表:「名」という列を加える\n表へ{「甲」}を加える\n表へ{「乙」}を加える\nコンソールへ「一覧:」&表の一覧を表示して改行する\n" +
+            "表：「名」へ{「丙」,「丁」}を一覧で設定する\n表の行一覧の1番目を消す\nコンソールへ表の一覧を表示して改行する\n" +
+            "DBは、ODBCデータベース()\nコンソールへ「未設定:」&DBのサーバを表示して改行する\n窓は、ウィンドウ()\nコンソールへ窓の大きさを表示して改行する\n窓を閉じる\n",
+            "一覧:{{甲},{乙}}\n{{丁}}\n未設定:\n{300,300}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

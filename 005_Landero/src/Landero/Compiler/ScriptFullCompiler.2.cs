@@ -243,6 +243,12 @@ public sealed partial class ScriptFullCompiler
                         EmitConvertedPhrase(ig, oa.MemberPhrase, sco.ManagedValueType, c);
                         continue;
                     }
+                    if (c1 is SelfAttributiveIndicatorComplement && proto is IReceiverExpression && (proto as IReceiverExpression).Receiver != null)
+                    {
+                        // After ： the phrase is the member alone (「表：「名」へ…を一覧で設定する」).
+                        EmitConvertedPhrase(ig, p2, (c1 as SelfAttributiveIndicatorComplement).ManagedValueType, c);
+                        continue;
+                    }
                     if (c1 is SelfOrdinalComplement && !(p2 is 序数詞句))
                     {
                         // A receiver written without its position (「文から」) passes the position's default.

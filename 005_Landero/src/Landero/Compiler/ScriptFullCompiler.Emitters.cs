@@ -477,7 +477,7 @@ namespace Landero.Compiler
 			{
 				il.Emit(OpCodes.Box, from);
 			}
-			if (to == WKTypes.String && from.IsValueType && !from.IsPrimitive)
+			if (to == WKTypes.String && (from.IsValueType && !from.IsPrimitive || from.IsArray))
 				il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
 			if (to == WKTypes.ILanderoValue)
 			{

@@ -174,6 +174,13 @@ namespace Landero.Compiler
 			phraseEmitters.Add(PhraseTypes.連結文字列句, EmitJoinedText);
 			phraseEmitters.Add(PhraseTypes.配列句, EmitArrayLiteral);
 			phraseEmitters.Add(PhraseTypes.PTypeToken, EmitTypeValue);
+			// 「表は、データ表()」: a type with empty () is made as the type written alone (arguments are not emitted yet).
+			phraseEmitters.Add(PhraseTypes.ParameteredType, (il, phrase, scope) =>
+			{
+				if (((ParameteredTypePhrase)phrase).ParameterPhrase == null) return EmitTypeValue(il, phrase, scope);
+				RaiseCompileBreak(StringTable.CachedString193(), phrase.Text, (EmitContext)scope, phrase.Range);
+				return false;
+			});
 			phraseEmitters.Add(PhraseTypes.フィールドアクセス句, EmitFieldAccess);
 			phraseEmitters.Add(PhraseTypes.ObjectAccess, EmitObjectAccess);
 			phraseEmitters.Add(PhraseTypes.設定項目アクセス句, EmitSettingAccess);

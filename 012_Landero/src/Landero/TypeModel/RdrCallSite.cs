@@ -122,6 +122,9 @@ namespace Landero
             // A call without values (arguments null) has no types.
             for (int i = 0; i < types.Length; i++)
             {
+                // An ordinal (「行一覧の1番目を」) stands for its element, as the interpreter hands it to a complement.
+                if (arguments[i] is POrdinalReceiver)
+                    arguments[i] = PConverter.ToPValue((arguments[i] as POrdinalReceiver).GetElement());
                 if (arguments[i] is IPObject)
                 {
                     PType type = (arguments[i] as IPObject).LanderoType;
@@ -167,6 +170,9 @@ namespace Landero
             for (int i = 0; i < overloads.Count; i++)
             {
                 手順定義 verbInfo = overloads[i];
+                // A procedure of an object the call gives none of (辞書's 「…から…を消す」 for 「行一覧の1番目を消す」) is passed over.
+                if (targetObject == null && verbInfo is 外部手順定義 && !GivesReceiver(verbInfo, particles, calle))
+                    continue;
                 MatchLevel matchLevel = verbInfo.IsMatch(names, particles, types, calle);
 
                 if (matchLevel == MatchLevel.Match || matchLevel == MatchLevel.PerfectMatch)
@@ -313,6 +319,22 @@ namespace Landero
             if (!method.MethodInfo.IsStatic && !method.MethodInfo.DeclaringType.IsInstanceOfType(targetObject))
                 throw new LanderoException(118, verbName, method.GetDisplayString());
             return method.Call(targetObject, complements);
+        }
+
+        /// <summary>
+        /// True when the call has an object for the procedure: none is needed (a static type), the caller is one, or a
+        /// particle names its receiver (自分を), as Invoke takes the object below.
+        /// </summary>
+        static bool GivesReceiver(手順定義 method, string[] particles, Type caller)
+        {
+            if (method.DeclaringType.IsStatic || caller != null && method.DeclaringType.ManagedType.IsAssignableFrom(caller))
+                return true;
+            foreach (IComplement c in method.Complements)
+            {
+                if (c is IReceiverComplement && !(c is SelfOrdinalComplement) && particles != null && particles.Any(p => (c as IReceiverComplement).Particle.Contains(p)))
+                    return true;
+            }
+            return false;
         }
 
         /// <summary>
