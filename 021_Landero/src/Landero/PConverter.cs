@@ -69,7 +69,9 @@ namespace Landero
 			{
 				return result;
 			}
-			if (value is CoreLibrary.文字列 && TryConvertText(((CoreLibrary.文字列)value).内容, outputType, out result))
+			// A .NET text too (the compiled code's 「赤」 for a Color).
+			string text = value is CoreLibrary.文字列 ? ((CoreLibrary.文字列)value).内容 : value as string;
+			if (text != null && TryConvertText(text, outputType, out result))
 			{
 				return result;
 			}

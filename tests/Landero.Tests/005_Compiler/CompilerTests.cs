@@ -304,6 +304,14 @@ namespace Landero.Tests.Compiler
             "表：「名」へ{「丙」,「丁」}を一覧で設定する\n表の行一覧の1番目を消す\nコンソールへ表の一覧を表示して改行する\n" +
             "DBは、ODBCデータベース()\nコンソールへ「未設定:」&DBのサーバを表示して改行する\n窓は、ウィンドウ()\nコンソールへ窓の大きさを表示して改行する\n窓を閉じる\n",
             "一覧:{{甲},{乙}}\n{{丁}}\n未設定:\n{300,300}\n")]
+        // 図形描画 with points: a point of the canvas (「キャンバス1の{50,40}へ」), a colour as text, one left out (were NullReferenceException in
+        // PConverter.ConvertTo, InvalidProgramException); 画布の図形一覧 a script list (was a .NET List: NullReferenceException for its 個数).
+        [InlineData("ウィンドウを窓として作る\nキャンバスをキャンバス1として作る\nキャンバス1の位置と大きさを{0,0,100,100}とする\n窓へキャンバス1を貼る\n" +
+            "カメをカメ1として作る\nカメ1をキャンバス1へ表示する\n図形描画によってキャンバス1の{50,40}へ「赤」色で点を描く\n" +
+            "図形描画によってキャンバス1へ{10,60}から{30,80}まで「青」で四角形を描く\n図形描画によってキャンバス1へ{60,60}から{90,90}まで四角形を描く\n" +
+            "カメ1の位置を{50,40}とする\nコンソールへカメ1の下部色を表示して改行する\nカメ1の位置を{10,70}とする\nコンソールへカメ1の下部色を表示して改行する\n" +
+            "カメ1の位置を{60,70}とする\nコンソールへカメ1の下部色を表示して改行する\n一覧は、キャンバス1の図形一覧\nコンソールへ一覧の個数&「/」&一覧を表示して改行する\n窓を閉じる\n",
+            "赤\n青\n青\n0/{}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

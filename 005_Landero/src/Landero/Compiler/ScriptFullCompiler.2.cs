@@ -280,10 +280,20 @@ public sealed partial class ScriptFullCompiler
                         else
                         {
                             // Falls back to int 0 when no typed zero can be emitted for this value
-                            // type.
+                            // type; a structure (an omitted Color) is its empty value.
                             if (!EmitNumberConstant(ig, type, 0d))
                             {
-                                ig.Emit(OpCodes.Ldc_I4_0);
+                                if (type.IsPrimitive || type.IsEnum)
+                                {
+                                    ig.Emit(OpCodes.Ldc_I4_0);
+                                }
+                                else
+                                {
+                                    var empty = ig.DeclareLocal(type);
+                                    ig.Emit(OpCodes.Ldloca, empty);
+                                    ig.Emit(OpCodes.Initobj, type);
+                                    ig.Emit(OpCodes.Ldloc, empty);
+                                }
                             }
                         }
                     }

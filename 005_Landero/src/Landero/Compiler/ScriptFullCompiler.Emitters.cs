@@ -455,9 +455,9 @@ namespace Landero.Compiler
 				{
 					il.Emit(OpCodes.Box, from);
 				}
-				// A .NET value or array held as an object or a text (a plug-in property's Size, the int[] 探す gives) is a script value,
-				// as the interpreter makes it ({300,300}, {2}).
-				if (to == WKTypes.Object && (from.IsValueType && !from.IsPrimitive || from.IsArray))
+				// A .NET value, array or list held as an object or a text (a plug-in property's Size, the int[] 探す gives, 画布の図形一覧)
+				// is a script value, as the interpreter makes it ({300,300}, {2}, {}).
+				if (to == WKTypes.Object && (from.IsValueType && !from.IsPrimitive || from.IsArray || IsList(from)))
 					il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
 				return;
 			}
@@ -477,7 +477,7 @@ namespace Landero.Compiler
 			{
 				il.Emit(OpCodes.Box, from);
 			}
-			if (to == WKTypes.String && (from.IsValueType && !from.IsPrimitive || from.IsArray))
+			if (to == WKTypes.String && (from.IsValueType && !from.IsPrimitive || from.IsArray || IsList(from)))
 				il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
 			if (to == WKTypes.ILanderoValue)
 			{
@@ -495,6 +495,12 @@ namespace Landero.Compiler
 			{
 				il.Emit(OpCodes.Call, GetGenericConverter("ConvertTo").MakeGenericMethod(to));
 			}
+		}
+
+		/// <summary>A .NET List&lt;T&gt; (a plug-in's list of objects).</summary>
+		private static bool IsList(Type type)
+		{
+			return type != null && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>);
 		}
 
 		private static MethodInfo GetGenericConverter(string name)

@@ -372,6 +372,15 @@ namespace Landero.Compiler
 				EmitConversion(il, type, WKTypes.String);
 				return;
 			}
+			// A target (図形描画's 「画布の{30,60}へ」) is handed as its receiver and element, as the interpreter's PTargetInternal.
+			if (type == typeof(PTarget))
+			{
+				var access = actual as ObjectAccessPhrase;
+				if (access != null) TryEmitExpression(il, access.ReceiverPhrase, scope); else il.Emit(OpCodes.Ldnull);
+				TryEmitExpression(il, access != null ? access.MemberPhrase : phrase, scope);
+				il.Emit(OpCodes.Newobj, typeof(PTargetRuntime).GetConstructor(new Type[] { WKTypes.Object, WKTypes.Object }));
+				return;
+			}
 			var from = GetEmitteringPType(phrase, scope);
 			EmitPhrase(il, phrase, scope);
 			EmitConversion(il, type, from);
