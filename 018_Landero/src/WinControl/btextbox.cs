@@ -129,7 +129,7 @@ namespace Landero.WinControl
         [動詞("選択")]
         public void 選択する([自分序数詞("文字", "から")]int 開始位置, [文字]int 文字数)
         {
-            this.baseObject.Select(開始位置, 文字数);
+            this.baseObject.Select(開始位置 - 1, 文字数);
         }
         /// <summary>
         /// 入力命令

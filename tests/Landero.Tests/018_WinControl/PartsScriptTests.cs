@@ -144,6 +144,19 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void TextBox_SelectingFromTheSecondCharacterCountsFromOneAsInsertingDoes()
+        {
+            Assert.StartsWith("いう\n", Run(
+                "ウィンドウを窓として作る",
+                "テキストをテキスト1として作る",
+                "窓へテキスト1を貼る",
+                "テキスト1の内容を「あいうえお」とする",
+                "テキスト1の2文字から2文字選択する",
+                "コンソールへテキスト1の選択内容を表示して改行する",
+                "窓を閉じる"));
+        }
+
+        [Fact]
         public void Window_ClosingAWindowShownAsADialogGoesOnWithTheScript()
         {
             Assert.StartsWith("戻った\n", Run(
