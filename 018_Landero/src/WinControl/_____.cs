@@ -564,7 +564,7 @@ namespace Landero.WinControl
 		[Landero.説明("ウィンドウの透明度","◎")]
 		[Category("Appearance")]
 		public int 透明度{
-			get{return (int)(Opacity *100);}
+			get{return (int)Math.Round(Opacity *100);}
 			set{Opacity = value/100.0;}
 		}
 		[Landero.説明("ウィンドウの透明にする色","◎")]

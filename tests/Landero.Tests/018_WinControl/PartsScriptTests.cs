@@ -157,6 +157,16 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void Window_透明度ReadsBackTheNumberSet()
+        {
+            Assert.StartsWith("29\n", Run(
+                "ウィンドウを窓として作る",
+                "窓の透明度を29とする",
+                "コンソールへ窓の透明度を表示して改行する",
+                "窓を閉じる"));
+        }
+
+        [Fact]
         public void Window_ClosingAWindowShownAsADialogGoesOnWithTheScript()
         {
             Assert.StartsWith("戻った\n", Run(
