@@ -530,7 +530,7 @@ namespace Landero.WinControl
 		[非生成]
 		public int 選択番号 {
 			get { return SelectedIndices.Count == 0 ? -1 : SelectedItems[0].Index + 1; }
-			set { Items[value - 1].Selected = true; }
+			set { SelectedItems.Clear(); Items[value - 1].Selected = true; }
 		}
 
 		[説明("複数選択している場合、選択している項目の個数")]
@@ -567,6 +567,7 @@ namespace Landero.WinControl
 			}
 			set
 			{
+				SelectedItems.Clear();
 				var coll = Items;
 				foreach (int item in value) {
 					coll[item - 1].Selected = true;

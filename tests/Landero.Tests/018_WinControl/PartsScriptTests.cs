@@ -262,6 +262,25 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void ListView_SettingTheSelectionReplacesTheOldOne()
+        {
+            Assert.StartsWith("3{3}\n{1}\n", Run(
+                "ウィンドウを窓として作る",
+                "リストビューをビュー1として作る",
+                "窓へビュー1を貼る",
+                "窓を表示する",
+                "ビュー1へ「一」を加える",
+                "ビュー1へ「二」を加える",
+                "ビュー1へ「三」を加える",
+                "ビュー1の選択番号を2とする",
+                "ビュー1の選択番号を3とする",
+                "コンソールへビュー1の選択番号&ビュー1の選択番号一覧を表示して改行する",
+                "ビュー1の選択番号一覧を{1}とする",
+                "コンソールへビュー1の選択番号一覧を表示して改行する",
+                "窓を閉じる"));
+        }
+
+        [Fact]
         public void ListView_探すGivesTheNumbersOfTheItemsCountedFromOne()
         {
             Assert.StartsWith("{1,3}\n", Run(
