@@ -332,6 +332,9 @@ namespace Landero.Compiler
 				case PhraseTypes.BaseNoun:
 					// Called at run time (TryEmitExpressionWithPVerbAsContext): an object.
 					return WKTypes.Object;
+				case PhraseTypes.序数詞句:
+					// EmitOrdinalIndex leaves the index alone (「表から1行を消す」).
+					return GetEmitteringPType(((序数詞句)phrase).Index, scope);
 			}
 			if (phrase is IVariableToken)
 			{
