@@ -314,6 +314,9 @@ namespace Landero.Tests.Compiler
             "カメ1の位置を{50,40}とする\nコンソールへカメ1の下部色を表示して改行する\nカメ1の位置を{10,70}とする\nコンソールへカメ1の下部色を表示して改行する\n" +
             "カメ1の位置を{60,70}とする\nコンソールへカメ1の下部色を表示して改行する\n一覧は、キャンバス1の図形一覧\nコンソールへ一覧の個数&「/」&一覧を表示して改行する\n窓を閉じる\n",
             "赤\n青\n青\n0/{}\n")]
+        // Members テキスト takes from its driver テキストベース (内容 set and read, 選択する, すべて選択) on a text box made either way (were NullReferenceException).
+        [InlineData("ウィンドウを窓として作る\nテキストを欄として作る\n窓へ欄を貼る\n欄の内容を「たちつてと」とする\n欄の2文字から2文字選択する\n欄2は、テキスト\n欄2の内容を「かきくけこ」とする\n" +
+            "欄2:すべて選択\nコンソールへ欄の内容&「/」&欄の選択内容&「/」&欄2の選択長さを表示して改行する\n窓を閉じる\n", "たちつてと/ちつ/5\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

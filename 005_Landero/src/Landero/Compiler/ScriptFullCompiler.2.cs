@@ -148,7 +148,7 @@ public sealed partial class ScriptFullCompiler
                 else if (declaringType.IsGlobalClass) EmitLoadTarget(ig, declaringType);
                 else if (phrase != null)
                 {
-                    if (declaringType is PTypePlugin) EmitPluginValue(ig, phrase, declaringType as PTypePlugin, c);
+                    if (declaringType is PTypePlugin) EmitMemberReceiver(ig, phrase, declaringType as PTypePlugin, methodInfo2.DeclaringType, c);
                     else EmitValueLoad(ig, phrase, declaringType, c);
                 }
                 else if (useEmptyReceiver)

@@ -519,6 +519,10 @@ namespace Landero.Compiler
 					{
 						イルジェネレータ.Emit(OpCodes.Ldloc, 受側);
 					}
+					else if (受側プレーズ != null && 設定項目情報.DeclaringType is PTypePlugin)
+					{
+						this.EmitMemberReceiver(イルジェネレータ, 受側プレーズ, (PTypePlugin)設定項目情報.DeclaringType, 設定メソッド.DeclaringType, 構築情報);
+					}
 					else if (受側プレーズ != null)
 					{
 						this.EmitValueLoad(イルジェネレータ, 受側プレーズ, 設定項目情報.DeclaringType, 構築情報);

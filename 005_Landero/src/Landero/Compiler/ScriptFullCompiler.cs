@@ -37,7 +37,7 @@ namespace Landero.Compiler
 				var plugin_pi = pi as PPropertyInfoPlugin;
 				var getter = plugin_pi.PropertyInfo.GetGetMethod();
 				if (!getter.IsStatic)
-					EmitPluginValue(il, pr.ReceiverPhrase, pi.DeclaringType as PTypePlugin, env);
+					EmitMemberReceiver(il, pr.ReceiverPhrase, pi.DeclaringType as PTypePlugin, getter.DeclaringType, env);
 				ILUtils.EmitCall(il, getter);
 				var pimp = GetManagedType(pi.ValueType);
 				EmitConversion(il, pimp, plugin_pi.PropertyInfo.PropertyType);
@@ -190,6 +190,18 @@ namespace Landero.Compiler
 				il.Emit(OpCodes.Stloc, local);
 				il.Emit(OpCodes.Ldloca, local);
 			}
+		}
+
+		/// <summary>
+		/// The receiver of a plug-in member declared on declaring: a member the type takes from its driver type
+		/// (テキストベース's 内容 on a テキスト) acts on the receiver's driver, as in the interpreter (PTypeManaged.Target).
+		/// </summary>
+		private void EmitMemberReceiver(ILGenerator il, IPhrase phrase, PTypePlugin context, Type declaring, ScopeContext env)
+		{
+			if (typeof(IExtraTypeInfo).IsAssignableFrom(declaring) && !declaring.IsAssignableFrom(context.ManagedType))
+				EmitDriver(il, declaring, () => EmitPluginValue(il, phrase, context, env));
+			else
+				EmitPluginValue(il, phrase, context, env);
 		}
 
 		/// <summary>
