@@ -317,6 +317,12 @@ namespace Landero.Tests.Compiler
         // Members テキスト takes from its driver テキストベース (内容 set and read, 選択する, すべて選択) on a text box made either way (were NullReferenceException).
         [InlineData("ウィンドウを窓として作る\nテキストを欄として作る\n窓へ欄を貼る\n欄の内容を「たちつてと」とする\n欄の2文字から2文字選択する\n欄2は、テキスト\n欄2の内容を「かきくけこ」とする\n" +
             "欄2:すべて選択\nコンソールへ欄の内容&「/」&欄の選択内容&「/」&欄2の選択長さを表示して改行する\n窓を閉じる\n", "たちつてと/ちつ/5\n")]
+        // A plug-in's double[] (偏差値) and List (図形一覧) held in a variable are the script arrays the Launcher makes of them: counted, printed,
+        // set and read from 1 (were System.Double[], a NullReferenceException for 個数, the list read from 0 and ArgumentOutOfRangeException past it).
+        [InlineData("A={10,20,30}\nD=Aの偏差値\nDの1を5とする\nコンソールへDの個数&D&「/」&Dの2番を表示して改行する\n" +
+            "ウィンドウを窓として作る\nキャンバスをキャンバス1として作る\n窓へキャンバス1を貼る\n四角は、キャンバス1へ四角形を描いたもの\n丸は、キャンバス1へ円を描いたもの\n" +
+            "一覧は、キャンバス1の図形一覧\nコンソールへ一覧の1&「/」&一覧(2)&「/」&一覧の3&「/」&一覧を表示して改行する\n窓を閉じる\n",
+            "3{5,50,62.2}/50\nLandero.PGraphics.四角形図形/Landero.PGraphics.円図形//{Landero.PGraphics.四角形図形,Landero.PGraphics.円図形}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -501,10 +501,12 @@ namespace Landero.Compiler
 						WidenFractionTargets(((TryCatchStatement)statement).CatchStatements);
 					}
 				}
-				// An untyped variable a plug-in procedure gives an array is read and set by its elements as a script array.
-				else if (statement is 代入文 && ((代入文)statement).Left is IVariableToken && ((IVariableToken)((代入文)statement).Left).Variable.ValueType == null && GivesNetArray(PPhrase.GetActual(((代入文)statement).Right)))
+				// A variable a plug-in gives a .NET array or list (「D=Aの偏差値」, 「一覧は、キャンバス1の図形一覧」) holds the script array
+				// the interpreter makes of it: read whole, counted and read and set by its elements as that array.
+				else if (statement is 代入文 && ((代入文)statement).Left is IVariableToken && HoldsNetArray(((IVariableToken)((代入文)statement).Left).Variable, PPhrase.GetActual(((代入文)statement).Right)))
 				{
 					this.netArrayVariables.Add(((IVariableToken)((代入文)statement).Left).Variable);
+					((IVariableToken)((代入文)statement).Left).Variable.SetValueType(PTypeArray.GetInstance(null, PTypeArray.ArrayKind.Flex));
 				}
 				else if (statement is ProcedureCallExpression && ((ProcedureCallExpression)statement).MethodInfo != null)
 				{
@@ -540,6 +542,15 @@ namespace Landero.Compiler
 					}
 				}
 			}
+		}
+
+		/// <summary>An untyped variable given a .NET array by a plug-in procedure, or one the parser typed as a plug-in's .NET array or list.</summary>
+		static bool HoldsNetArray(PVariable variable, IPhrase value)
+		{
+			if (variable.ValueType == null)
+				return GivesNetArray(value);
+			return variable.IsTypeInferred() && !(variable.ValueType is PTypeArray) && variable.ValueType.ManagedType != null
+				&& (variable.ValueType.ManagedType.IsArray || IsList(variable.ValueType.ManagedType));
 		}
 
 		/// <summary>

@@ -51,8 +51,8 @@ namespace Landero.Compiler
 
 		private readonly Dictionary<PType, FieldBuilder> staticFieldsByType = new Dictionary<PType, FieldBuilder>();
 		/// <summary>
-		/// The untyped variables given an array by a plug-in procedure (「S=「a,b,c」を「,」で区切ったもの」): their elements
-		/// (「Sの2」, 「S(3)」) are read and set as a script array's, which the value is at run time.
+		/// The variables given a .NET array or list by a plug-in (「S=「a,b,c」を「,」で区切ったもの」, 「一覧は、キャンバス1の図形一覧」),
+		/// typed script arrays (HoldsNetArray): their elements (「Sの2」, 「S(3)」) are read and set as a script array's, which the value is at run time.
 		/// </summary>
 		private readonly HashSet<PVariable> netArrayVariables = new HashSet<PVariable>();
 		/// <summary>
