@@ -273,6 +273,8 @@ namespace Landero.Tests.Compiler
             "例外監視\n  文の重さを3とする\n発生した場合\n  コンソールへエラー情報の番号&「/」&エラー情報の行番号を表示して改行する\n監視終わり\n", "127/3\n901/8\n")]
         // A fraction added to a whole number is kept, in the variable and in a sum with it (were 12, 7, 8).
         [InlineData("Nは、12\nNを0.25だけ増やす\nコンソールへNを表示して改行する\nNを5だけ減らす\nコンソールへNを表示して改行する\nコンソールへN+1を表示して改行する\n", "12.25\n7.25\n8.25\n")]
+        // 増やす and 減らす with no amount (増やす takes its number by reference: was InvalidProgramException before the first line).
+        [InlineData("体温は、36.5\n体温を増やす\nコンソールへ体温を表示して改行する\n体温を減らす\n体温を減らす\nコンソールへ体温を表示して改行する\n", "37.5\n35.5\n")]
         // A counter by a fraction counts in the decimals written (were -2.77555756156289E-17 for 0, and the end value 1 left out).
         [InlineData("iへ-0.5から1まで0.1ずつ繰り返す\n  コンソールへi&「,」を表示する\n繰り返し終わり\nコンソールへ「」を表示して改行する\n", "-0.5,-0.4,-0.3,-0.2,-0.1,0,0.1,0.2,0.3,0.4,0.5,0.6,0.7,0.8,0.9,1,\n")]
         // A comparison on それ after a clause in て runs the clause first (the clause's value was compared with the condition's: nothing printed).

@@ -640,6 +640,11 @@ namespace Landero.Compiler
 			}
 			else if (needsLocal)
 			{
+				// A by-ref parameter (数学関数.増やす's ref 数値) takes its value from a local of the type it refers to.
+				if (parameterType.IsByRef)
+				{
+					parameterType = parameterType.GetElementType();
+				}
 				return new TypedLocalPhrase(phrase, il.DeclareLocal(parameterType), parameterType);
 			}
 			return null;
