@@ -279,6 +279,8 @@ namespace Landero.Tests.Compiler
         [InlineData("iへ-0.5から1まで0.1ずつ繰り返す\n  コンソールへi&「,」を表示する\n繰り返し終わり\nコンソールへ「」を表示して改行する\n", "-0.5,-0.4,-0.3,-0.2,-0.1,0,0.1,0.2,0.3,0.4,0.5,0.6,0.7,0.8,0.9,1,\n")]
         // A comparison on それ after a clause in て runs the clause first (the clause's value was compared with the condition's: nothing printed).
         [InlineData("もし7を倍にして、それが10より大きいなら\n  コンソールへ「大」を表示して改行する\nもし終わり\n【X】を倍にする手順\n  X×2を返す\n終わり\n", "大\n")]
+        // An equality on それ after a clause in て runs the clause first (the clause never ran: nothing printed).
+        [InlineData("もし2を拡大にして、それが6なら\n  コンソールへ「6」を表示して改行する\nもし終わり\nもし1.5を拡大にして、それが4.5なら\n  コンソールへ「4.5」を表示して改行する\nもし終わり\n【X】を拡大にする手順\n  X×3を返す\n終わり\n", "6\n4.5\n")]
         // A 辞書's value read by its key, set by 設定 and by 「の」 (were empty: the value was cast to 基本オブジェクト).
         [InlineData("D=辞書\nDへ「りんご」として120を設定する\nDの「x」を5とする\nコンソールへDの「りんご」+1&「/」&D(「x」)を表示して改行する\n", "121/5\n")]
         // The int[] 探す gives on an array is a script array, printed and read by its 番 (was System.Int32[], then an error).

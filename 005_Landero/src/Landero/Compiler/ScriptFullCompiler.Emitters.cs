@@ -414,6 +414,11 @@ namespace Landero.Compiler
 		private bool EmitJapaneseCondition(ILGenerator il, IPhrase phrase, ScopeContext scope)
 		{
 			var condition = (Landero.Model.日本語条件句)phrase;
+			// 「3を倍にして、それが6なら」: the clause before runs first, and its value is それ.
+			if (condition.Phrases.Length > 0 && condition.Phrases[0] is 複文句)
+			{
+				EmitCompoundSetup(il, condition.Phrases[0], scope);
+			}
 			var compareType = OperatorTypes.Equal;
 			var suffixed = condition as Landero.Model.末尾付き日本語条件句;
 			if (suffixed != null && suffixed.末尾 != null)
