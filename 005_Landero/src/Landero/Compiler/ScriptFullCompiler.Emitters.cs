@@ -476,6 +476,10 @@ namespace Landero.Compiler
 				else if (to == WKTypes.Short) il.Emit(OpCodes.Conv_I2);
 				else if (to == WKTypes.Float) il.Emit(OpCodes.Conv_R4);
 				else if (to == WKTypes.Double) il.Emit(OpCodes.Conv_R8);
+				else if (to == typeof(uint)) il.Emit(OpCodes.Conv_U4);
+				else if (to == typeof(ushort)) il.Emit(OpCodes.Conv_U2);
+				else if (to == WKTypes.Byte) il.Emit(OpCodes.Conv_U1);
+				else if (to == typeof(ulong)) il.Emit(OpCodes.Conv_U8);
 				return;
 			}
 			if (from.IsValueType)
