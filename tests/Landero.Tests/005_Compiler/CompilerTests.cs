@@ -273,10 +273,14 @@ namespace Landero.Tests.Compiler
             "例外監視\n  文の重さを3とする\n発生した場合\n  コンソールへエラー情報の番号&「/」&エラー情報の行番号を表示して改行する\n監視終わり\n", "127/3\n901/8\n")]
         // A fraction added to a whole number is kept, in the variable and in a sum with it (were 12, 7, 8).
         [InlineData("Nは、12\nNを0.25だけ増やす\nコンソールへNを表示して改行する\nNを5だけ減らす\nコンソールへNを表示して改行する\nコンソールへN+1を表示して改行する\n", "12.25\n7.25\n8.25\n")]
+        // 増やす and 減らす with no amount (増やす takes its number by reference: was InvalidProgramException before the first line).
+        [InlineData("体温は、36.5\n体温を増やす\nコンソールへ体温を表示して改行する\n体温を減らす\n体温を減らす\nコンソールへ体温を表示して改行する\n", "37.5\n35.5\n")]
         // A counter by a fraction counts in the decimals written (were -2.77555756156289E-17 for 0, and the end value 1 left out).
         [InlineData("iへ-0.5から1まで0.1ずつ繰り返す\n  コンソールへi&「,」を表示する\n繰り返し終わり\nコンソールへ「」を表示して改行する\n", "-0.5,-0.4,-0.3,-0.2,-0.1,0,0.1,0.2,0.3,0.4,0.5,0.6,0.7,0.8,0.9,1,\n")]
         // A comparison on それ after a clause in て runs the clause first (the clause's value was compared with the condition's: nothing printed).
         [InlineData("もし7を倍にして、それが10より大きいなら\n  コンソールへ「大」を表示して改行する\nもし終わり\n【X】を倍にする手順\n  X×2を返す\n終わり\n", "大\n")]
+        // An equality on それ after a clause in て runs the clause first (the clause never ran: nothing printed).
+        [InlineData("もし2を拡大にして、それが6なら\n  コンソールへ「6」を表示して改行する\nもし終わり\nもし1.5を拡大にして、それが4.5なら\n  コンソールへ「4.5」を表示して改行する\nもし終わり\n【X】を拡大にする手順\n  X×3を返す\n終わり\n", "6\n4.5\n")]
         // A 辞書's value read by its key, set by 設定 and by 「の」 (were empty: the value was cast to 基本オブジェクト).
         [InlineData("D=辞書\nDへ「りんご」として120を設定する\nDの「x」を5とする\nコンソールへDの「りんご」+1&「/」&D(「x」)を表示して改行する\n", "121/5\n")]
         // The int[] 探す gives on an array is a script array, printed and read by its 番 (was System.Int32[], then an error).
@@ -295,6 +299,9 @@ namespace Landero.Tests.Compiler
         // A type word for an enum parameter is the member of that name: 整数 and 長整数 read 4 and 8 bytes (read 2, as 短整数).
         [InlineData("書はバイナリファイル\n書に「d.bin」を開く\n70000を整数として書へ書き込む\n5000000000を長整数として書へ書き込む\n書を閉じる\n" +
             "読はバイナリファイル\n読に「d.bin」を開く\n読から整数として読み取る\nAは、それ\n読から長整数として読み取る\nコンソールへA&「/」&それを表示して改行する\n読を閉じる\n", "70000/5000000000\n")]
+        // A number past int32 for an unsigned parameter is converted to it (was InvalidProgramException before the first line).
+        [InlineData("書はバイナリファイル\n書に「u.bin」を開く\n書へ4000000000を符号なし整数として書き込む\n書を閉じる\n" +
+            "読はバイナリファイル\n読に「u.bin」を開く\n読から符号なし整数として読み取る\nコンソールへそれを表示して改行する\n読を閉じる\n", "4000000000\n")]
         // Elements of arrays plug-in procedures give, read and set by の and () (stopped the full compile), and the double[] of 偏差値 read by its 番 (was null).
         [InlineData("S=「a,b,c」を「,」で区切ったもの\nコンソールへSの2&S(3)を表示して改行する\nSの1を「z」とする\nS(2)を「y」とする\nコンソールへSを表示して改行する\n" +
             "A={10,20,30}\nD=Aの偏差値\nコンソールへDの2番&「/」&Dの3を表示して改行する\n", "bc\n{z,y,c}\n50/62.2\n")]

@@ -414,6 +414,11 @@ namespace Landero.Compiler
 		private bool EmitJapaneseCondition(ILGenerator il, IPhrase phrase, ScopeContext scope)
 		{
 			var condition = (Landero.Model.日本語条件句)phrase;
+			// 「3を倍にして、それが6なら」: the clause before runs first, and its value is それ.
+			if (condition.Phrases.Length > 0 && condition.Phrases[0] is 複文句)
+			{
+				EmitCompoundSetup(il, condition.Phrases[0], scope);
+			}
 			var compareType = OperatorTypes.Equal;
 			var suffixed = condition as Landero.Model.末尾付き日本語条件句;
 			if (suffixed != null && suffixed.末尾 != null)
@@ -471,6 +476,10 @@ namespace Landero.Compiler
 				else if (to == WKTypes.Short) il.Emit(OpCodes.Conv_I2);
 				else if (to == WKTypes.Float) il.Emit(OpCodes.Conv_R4);
 				else if (to == WKTypes.Double) il.Emit(OpCodes.Conv_R8);
+				else if (to == typeof(uint)) il.Emit(OpCodes.Conv_U4);
+				else if (to == typeof(ushort)) il.Emit(OpCodes.Conv_U2);
+				else if (to == WKTypes.Byte) il.Emit(OpCodes.Conv_U1);
+				else if (to == typeof(ulong)) il.Emit(OpCodes.Conv_U8);
 				return;
 			}
 			if (from.IsValueType)
