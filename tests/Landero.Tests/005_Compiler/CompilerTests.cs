@@ -336,6 +336,19 @@ namespace Landero.Tests.Compiler
             }
         }
 
+        /// <summary>A plug-in type named only inside 例外監視 is carried by both programs (script.exe went to 発生した場合 with error 0, script_full.exe was a TypeLoadException for Landero.File).</summary>
+        [Fact]
+        public void PluginNamedOnlyInsideTry_IsCarried()
+        {
+            string script = Compile("try", "例外監視\n  帯は、バイナリファイル\n  帯に「a.bin」を書き込み専用で開く\n  帯を閉じる\n  コンソールへ「済」を表示して改行する\n" +
+                "発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", out _);
+            Assert.StartsWith("済\n", LauncherProcess.RunFile(script));
+            foreach (string made in new[] { ".exe", "_full.exe" })
+            {
+                Assert.StartsWith("済\n", LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made));
+            }
+        }
+
         [Fact]
         public void Library_IsUsedByAnotherScript()
         {

@@ -148,8 +148,10 @@ namespace Landero.Model
         {
             // Every statement is visited even after a match, as Construct.Treat does.
             bool treated = false;
-            foreach (IStatement statement in this)
+            foreach (IStatement item in this)
             {
+                // A statement whose source differs from the text it rebuilds (例外監視) is kept wrapped; its statement is walked.
+                IStatement statement = item is GenerateIncompleteStatement ? ((GenerateIncompleteStatement)item).Statement : item;
                 if (statement is IRefactorableElement)
                 {
                     if (walker.Walk(statement as IRefactorableElement, element))
