@@ -354,6 +354,11 @@ namespace Converters
             }
             try
             {
+                // A text converts to 0 when it holds no number (「半分」 as a step looped for ever).
+                if (value is 文字列 && !StringNumber.IsNumeric(PConverter.ToString(value)))
+                {
+                    throw new FormatException();
+                }
                 number = PConverter.ConvertTo<double>(value);
             }
             catch (Exception)

@@ -134,6 +134,30 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void ATextThatIsNoNumberAsACountingLoopsStepOrEndIsReported()
+        {
+            // 「半分」 converted to 0: a step of 0 looped for ever, an end of 0 counted 10 down to 0. A text holding a number still counts.
+            Assert.StartsWith("130\n130\n1\n2\n3\n", Run(
+                "例外監視",
+                "  iへ1から2まで「半分」ずつ繰り返す",
+                "    コンソールへiを表示して改行する",
+                "  繰り返し終わり",
+                "発生した場合",
+                "  コンソールへエラー情報の番号を表示して改行する",
+                "監視終わり",
+                "例外監視",
+                "  iへ10から「十」まで繰り返す",
+                "    コンソールへiを表示して改行する",
+                "  繰り返し終わり",
+                "発生した場合",
+                "  コンソールへエラー情報の番号を表示して改行する",
+                "監視終わり",
+                "iへ1から「３」まで「1」ずつ繰り返す",
+                "  コンソールへiを表示して改行する",
+                "繰り返し終わり"));
+        }
+
+        [Fact]
         public void でないNegatesAConditionOfもしAndOfAWhileLoop()
         {
             Assert.StartsWith("A\n3\n", Run(
