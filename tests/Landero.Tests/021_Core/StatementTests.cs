@@ -88,6 +88,19 @@ namespace Landero.Tests.Core
             Assert.Equal(expected, CoreScripts.Lines(output));
         }
 
+        [Theory]
+        [InlineData("ring1.rdr", new[] { "一z一", "二z二", "三y三", "一y一", "二x二", "三x三" })]
+        [InlineData("ring3.rdr", new[] { "三y三", "一y一", "二x二", "三x三", "一z一", "二z二" })]
+        public void Reference_ThreeFilesThatReferToEachOtherInARingCallEachOthersProcedures(string name, string[] expected)
+        {
+            // The file that referred back reached only the file it named, not the middle of the ring (二's procedures were #127 in ring3.rdr).
+            var errors = new List<KeyValuePair<string, BreakPoint>>();
+            string output = CoreScripts.Run(name, out ScriptEngine engine, errors);
+
+            Assert.Empty(errors);
+            Assert.Equal(expected, CoreScripts.Lines(output));
+        }
+
         [Fact]
         public void Branch_RunsTheCaseHoldingTheValueElseTheOtherCase()
         {

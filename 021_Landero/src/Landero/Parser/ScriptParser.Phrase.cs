@@ -882,12 +882,16 @@ namespace Landero.Parser
                         if (continue_loaded)
                             break;
                         // Nor is a file whose parse this one is reached from (two files that refer to each other looped):
-                        // its declarations are read already, so its procedures are known here as well.
-                        LanderoFile inParse = filesInParse.Find(f => f.IndexName.Equals(calling_indexName, StringComparison.CurrentCultureIgnoreCase));
-                        if (inParse != null)
+                        // its declarations are read already, so its procedures are known here as well, and so are those
+                        // of every file of the ring it reached this one through (一 → 二 → 三 → 一: 二's from 三).
+                        int inParse = filesInParse.FindIndex(f => f.IndexName.Equals(calling_indexName, StringComparison.CurrentCultureIgnoreCase));
+                        if (inParse >= 0)
                         {
-                            option.CurrentFile().References.Add(inParse);
-                            this.WriteTypeSymbols(inParse.Global, option.GetVariableTable().KeywordRules(), option);
+                            foreach (LanderoFile ring in filesInParse.GetRange(inParse, filesInParse.Count - inParse).FindAll(f => f != option.CurrentFile()))
+                            {
+                                option.CurrentFile().References.Add(ring);
+                                this.WriteTypeSymbols(ring.Global, option.GetVariableTable().KeywordRules(), option);
+                            }
                             break;
                         }
 
