@@ -660,6 +660,12 @@ namespace Landero.Compiler
 						}
 						EmitBlock(il, loop.Statements, scope, exit, next);
 						il.MarkLabel(next);
+						// A body that changed the counter variable moves the loop on from that value.
+						if (loop.CountVariable != null)
+						{
+							EmitConvertedPhrase(il, loop.CountVariable, WKTypes.Double, scope);
+							il.Emit(OpCodes.Stloc, counter);
+						}
 						il.Emit(OpCodes.Ldloc, counter);
 						il.Emit(OpCodes.Ldloc, direction);
 						il.Emit(OpCodes.Ldloc, step);
