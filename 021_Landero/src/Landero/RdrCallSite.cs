@@ -74,13 +74,32 @@ namespace Landero
         }
 
         /// <summary>
-        /// An error of a main-code statement outside 例外監視, reported through the program's message notifier as the
-        /// interpreter reports it; true when the program goes on with the next statement.
+        /// An error of a statement of the program's code, reported through the program's message notifier as the
+        /// interpreter reports it; true when the program goes on with the next statement. Inside 例外監視 it is not
+        /// reported (it goes to 発生した場合), nor once the user stopped the program; false then.
         /// </summary>
         public bool ReportError(Exception exception)
         {
+            if (watching > 0 || stopped)
+            {
+                return false;
+            }
             IMessageNotifier notifier = GetSerivce<IMessageNotifier>();
-            return notifier != null && notifier.ShowError(RuntimeHelper.GetExceptionMessage(exception));
+            stopped = notifier == null || !notifier.ShowError(RuntimeHelper.GetExceptionMessage(exception));
+            return !stopped;
+        }
+
+        /// <summary>Set when the user stopped the program at an error it reported.</summary>
+        bool stopped;
+
+        /// <summary>How many 例外監視 the program's code runs in on this thread.</summary>
+        [ThreadStatic]
+        static int watching;
+
+        /// <summary>Counts a 例外監視 the program's code enters (1) or leaves (-1).</summary>
+        public static void Watch(int change)
+        {
+            watching += change;
         }
 
         /// <summary>

@@ -422,25 +422,26 @@ namespace Landero.Tests.Compiler
         }
 
         /// <summary>
-        /// An error outside 例外監視 (a 種類's procedure called on a number) is reported and the program goes on with the next statement:
-        /// the Launcher in its box (OK pressed), the compiled programs on the console (script_full.exe ended in the unhandled-exception box).
+        /// An error outside 例外監視 (a 種類's procedure called on a number, in a procedure) is reported and the program goes on with the
+        /// next statement, of the procedure: the Launcher in its box (OK pressed), the compiled programs on the console (script_full.exe ended
+        /// in the unhandled-exception box, then left the procedure: 前, 後).
         /// </summary>
         [Fact]
         public void ErrorOutsideTry_IsReportedAndTheProgramGoesOn()
         {
             const string text = "コンソールへ「前」を表示して改行する\n7を棚卸しする\nコンソールへ「後」を表示して改行する\n" +
-                "【物】を棚卸しする手順\n  物:在庫を数える\n終わり\n商品とは\n  +在庫\n  在庫を数える手順\n    コンソールへ在庫を表示して改行する\n  終わり\n終わり\n";
+                "【物】を棚卸しする手順\n  物:在庫を数える\n  コンソールへ「済」を表示して改行する\n終わり\n商品とは\n  +在庫\n  在庫を数える手順\n    コンソールへ在庫を表示して改行する\n  終わり\n終わり\n";
             using (var desktop = new WinControl.Desktop(text))
             {
                 desktop.WaitForWindow();
                 desktop.Xdo("key", "Return");
-                Assert.Equal("前\n後", desktop.Finish().Trim());
+                Assert.Equal("前\n済\n後", desktop.Finish().Trim());
             }
             string script = CompilerTests.Compile("error", text, out _);
             foreach (string made in new[] { ".exe", "_full.exe" })
             {
                 string printed = LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made);
-                Assert.StartsWith("前\n後\n", printed);
+                Assert.StartsWith("前\n済\n後\n", printed);
                 Assert.Contains("エラー:#118 ", printed);
             }
         }

@@ -184,9 +184,15 @@ namespace Landero.Compiler
             return cb;
         }
 
-        /// <summary>The main code being emitted and its end, which a 返す there leaves to (a Ret inside its statements' try blocks is invalid).</summary>
+        /// <summary>The main code being emitted and its end, which an error the user stopped the program at leaves to.</summary>
         ProcedureContext mainContext;
         Label mainEnd;
+
+        /// <summary>
+        /// The end of each procedure and of the main code, which a 返す leaves to, and the local it leaves the value in
+        /// (a Ret inside their statements' try blocks is invalid).
+        /// </summary>
+        readonly Dictionary<ProcedureContext, KeyValuePair<Label, LocalBuilder>> procedureEnds = new Dictionary<ProcedureContext, KeyValuePair<Label, LocalBuilder>>();
 
         MethodBuilder DefineEntryMethod(string name, LanderoFile pf, ProcedureContext context, RdrResourceBuilder rb)
         {
@@ -209,28 +215,11 @@ namespace Landero.Compiler
 
             mainContext = context;
             mainEnd = il.DefineLabel();
+            procedureEnds[context] = new KeyValuePair<Label, LocalBuilder>(mainEnd, null);
             // A script of 種類 and procedures alone has no main code.
             if (((Construct)pf.Global).EntryCode != null)
             {
-                // An error of a statement outside 例外監視 is reported and the code goes on with the next statement, as the
-                // interpreter does (RdrCallSite.ReportError; false when the user stops the program).
-                foreach (IStatement statement in ((Construct)pf.Global).EntryCode.Statements)
-                {
-                    if (context.IsClosed) break;
-                    il.BeginExceptionBlock();
-                    EmitStatement(il, statement, context);
-                    il.BeginCatchBlock(typeof(Exception));
-                    var caught = il.DeclareLocal(typeof(Exception));
-                    il.Emit(OpCodes.Stloc, caught);
-                    il.Emit(OpCodes.Ldsfld, hostField);
-                    il.Emit(OpCodes.Ldloc, caught);
-                    il.Emit(OpCodes.Callvirt, runtimeType.GetMethod("ReportError"));
-                    var next = il.DefineLabel();
-                    il.Emit(OpCodes.Brtrue, next);
-                    il.Emit(OpCodes.Leave, mainEnd);
-                    il.MarkLabel(next);
-                    il.EndExceptionBlock();
-                }
+                EmitStatement(il, ((Construct)pf.Global).EntryCode.Statements, context);
             }
             il.MarkLabel(mainEnd);
             il.Emit(OpCodes.Ret);
@@ -384,7 +373,9 @@ namespace Landero.Compiler
                         // Field initialisers run after the base call and before the constructor's
                         // own statements.
                         this.EmitFieldInitializers(context, il10, pte);
+                        procedureEnds[pte] = new KeyValuePair<Label, LocalBuilder>(il10.DefineLabel(), null);
                         EmitStatement(il10, _fp.Statements, pte);
+                        il10.MarkLabel(procedureEnds[pte].Key);
                         il10.Emit(OpCodes.Ret);
 
                         if (pte.GetPending() != null) EmitQueuedBlocks(pte.GetPending(), il10);
@@ -442,11 +433,13 @@ namespace Landero.Compiler
 
                 }
                 this.EmitFieldInitializers(context, il2, pte);
+                procedureEnds[pte] = new KeyValuePair<Label, LocalBuilder>(il2.DefineLabel(), null);
                 if (_fp != null)
                 {
                     EmitStatement(il2, _fp.Statements, pte);
                 }
 
+                il2.MarkLabel(procedureEnds[pte].Key);
                 il2.Emit(OpCodes.Ret);
             }
             EmitMethodBodies(context);
@@ -736,6 +729,8 @@ namespace Landero.Compiler
                 }
 
 
+                var end = new KeyValuePair<Label, LocalBuilder>(g.DefineLabel(), builder.ReturnType == typeof(void) ? null : g.DeclareLocal(builder.ReturnType));
+                procedureEnds[rc] = end;
                 EmitStatement(g, p.Statements, rc);
                 // When the statements did not close the method, a default value and Ret are
                 // emitted.
@@ -770,6 +765,12 @@ namespace Landero.Compiler
                     // IsClosed is reset so the pending blocks below start open.
                     rc.IsClosed = false;
                 }
+                g.MarkLabel(end.Key);
+                if (end.Value != null)
+                {
+                    g.Emit(OpCodes.Ldloc, end.Value);
+                }
+                g.Emit(OpCodes.Ret);
                 if (rc.GetPending() != null)
                 {
                     this.EmitQueuedBlocks(rc.GetPending(), g);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Reflection.Emit;
 
@@ -875,10 +876,16 @@ namespace Landero.Compiler
 				イルジェネレータ.Emit(OpCodes.Ldnull);
 			}
 
-			// After ret, the scope is marked closed; the main code leaves its statement's try block to its end.
-			if (((DelegatingContext)構築情報).FindAncestor<ProcedureContext>() == mainContext)
+			// After ret, the scope is marked closed; a procedure and the main code leave their statement's try block to their end.
+			var 手順 = ((DelegatingContext)構築情報).FindAncestor<ProcedureContext>();
+			KeyValuePair<Label, LocalBuilder> 終わり;
+			if (手順 != null && procedureEnds.TryGetValue(手順, out 終わり))
 			{
-				イルジェネレータ.Emit(OpCodes.Leave, mainEnd);
+				if (終わり.Value != null)
+				{
+					イルジェネレータ.Emit(OpCodes.Stloc, 終わり.Value);
+				}
+				イルジェネレータ.Emit(OpCodes.Leave, 終わり.Key);
 			}
 			else
 			{
@@ -890,16 +897,16 @@ namespace Landero.Compiler
 		private void 抜ける文を出力する(ILGenerator イルジェネレータ, IStatement 文, ScopeContext 構築情報)
 		{
 			var このラベル = 構築情報.ExitLabel;
-			// Exit branches to the scope's exit label and closes the scope.
-			イルジェネレータ.Emit(OpCodes.Br, このラベル);
+			// Exit leaves (its statement's try block) to the scope's exit label and closes the scope.
+			イルジェネレータ.Emit(OpCodes.Leave, このラベル);
 			構築情報.IsClosed = true;
 		}
 
 		private void 続ける文を出力する(ILGenerator イルジェネレータ, IStatement 文, ScopeContext 構築情報)
 		{
 			var このラベル = 構築情報.EntryLabel;
-			// Continue branches to the scope's entry label and closes the scope.
-			イルジェネレータ.Emit(OpCodes.Br, このラベル);
+			// Continue leaves (its statement's try block) to the scope's entry label and closes the scope.
+			イルジェネレータ.Emit(OpCodes.Leave, このラベル);
 			構築情報.IsClosed = true;
 		}
 

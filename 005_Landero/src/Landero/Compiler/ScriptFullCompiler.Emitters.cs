@@ -849,7 +849,16 @@ namespace Landero.Compiler
 			var tryStatement = (TryCatchStatement)statement;
 			var end = il.BeginExceptionBlock();
 			var watched = new LocalScopeContext(scope);
+			// Counted while the watched statements run, so an error in them, and in the procedures they call, comes here
+			// rather than being reported where it happened (RdrCallSite.ReportError).
+			ILUtils.EmitFastInt(il, 1);
+			il.Emit(OpCodes.Call, runtimeType.GetMethod("Watch"));
+			il.BeginExceptionBlock();
 			EmitStatement(il, tryStatement.TryStatements, watched);
+			il.BeginFinallyBlock();
+			ILUtils.EmitFastInt(il, -1);
+			il.Emit(OpCodes.Call, runtimeType.GetMethod("Watch"));
+			il.EndExceptionBlock();
 			il.BeginCatchBlock(typeof(Exception));
 			var error = il.DeclareLocal(typeof(エラー情報));
 			il.Emit(OpCodes.Call, runtimeType.GetMethod("CreateErrorInfo"));

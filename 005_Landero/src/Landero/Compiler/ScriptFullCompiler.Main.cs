@@ -199,7 +199,9 @@ namespace Landero.Compiler
 		#region 文と句の振り分け
 		/// <summary>
 		/// Emits each statement in order and stops once the scope is closed (after a return or a
-		/// jump), so nothing after it is emitted.
+		/// jump), so nothing after it is emitted. An error of a statement is reported and the code goes on with the next
+		/// statement, as the interpreter does (RdrCallSite.ReportError); inside 例外監視, or once the user stopped the
+		/// program, it goes on to the enclosing statement, and from the main code's own statements to its end.
 		/// </summary>
 		internal void EmitStatement(ILGenerator il, StatementCollection statements, ScopeContext scope)
 		{
@@ -209,7 +211,26 @@ namespace Landero.Compiler
 				{
 					break;
 				}
+				il.BeginExceptionBlock();
 				EmitStatement(il, statements[i], scope);
+				il.BeginCatchBlock(typeof(Exception));
+				var caught = il.DeclareLocal(typeof(Exception));
+				il.Emit(OpCodes.Stloc, caught);
+				il.Emit(OpCodes.Ldsfld, hostField);
+				il.Emit(OpCodes.Ldloc, caught);
+				il.Emit(OpCodes.Callvirt, runtimeType.GetMethod("ReportError"));
+				var next = il.DefineLabel();
+				il.Emit(OpCodes.Brtrue, next);
+				if (scope == mainContext)
+				{
+					il.Emit(OpCodes.Leave, mainEnd);
+				}
+				else
+				{
+					il.Emit(OpCodes.Rethrow);
+				}
+				il.MarkLabel(next);
+				il.EndExceptionBlock();
 			}
 		}
 
