@@ -277,6 +277,9 @@ namespace Landero.Tests.Compiler
         [InlineData("体温は、36.5\n体温を増やす\nコンソールへ体温を表示して改行する\n体温を減らす\n体温を減らす\nコンソールへ体温を表示して改行する\n", "37.5\n35.5\n")]
         // A counter by a fraction counts in the decimals written (were -2.77555756156289E-17 for 0, and the end value 1 left out).
         [InlineData("iへ-0.5から1まで0.1ずつ繰り返す\n  コンソールへi&「,」を表示する\n繰り返し終わり\nコンソールへ「」を表示して改行する\n", "-0.5,-0.4,-0.3,-0.2,-0.1,0,0.1,0.2,0.3,0.4,0.5,0.6,0.7,0.8,0.9,1,\n")]
+        // A counter the body sets, whole and fractional, moves the loop on from that value (was ignored: 1,2,3,4,5, and 1,1.5,2,2.5,3).
+        [InlineData("nへ1から5まで繰り返す\n  コンソールへn&「,」を表示する\n  もしnが2なら\n    nは、4\n  もし終わり\n繰り返し終わり\n" +
+            "iへ1から3まで0.5ずつ繰り返す\n  コンソールへi&「,」を表示する\n  もしiが1.5なら\n    iは、2.5\n  もし終わり\n繰り返し終わり\nコンソールへ「」を表示して改行する\n", "1,2,5,1,1.5,3,\n")]
         // A comparison on それ after a clause in て runs the clause first (the clause's value was compared with the condition's: nothing printed).
         [InlineData("もし7を倍にして、それが10より大きいなら\n  コンソールへ「大」を表示して改行する\nもし終わり\n【X】を倍にする手順\n  X×2を返す\n終わり\n", "大\n")]
         // An equality on それ after a clause in て runs the clause first (the clause never ran: nothing printed).
@@ -448,25 +451,26 @@ namespace Landero.Tests.Compiler
         }
 
         /// <summary>
-        /// An error outside 例外監視 (a 種類's procedure called on a number) is reported and the program goes on with the next statement:
-        /// the Launcher in its box (OK pressed), the compiled programs on the console (script_full.exe ended in the unhandled-exception box).
+        /// An error outside 例外監視 (a 種類's procedure called on a number, in a procedure) is reported and the program goes on with the
+        /// next statement, of the procedure: the Launcher in its box (OK pressed), the compiled programs on the console (script_full.exe ended
+        /// in the unhandled-exception box, then left the procedure: 前, 後).
         /// </summary>
         [Fact]
         public void ErrorOutsideTry_IsReportedAndTheProgramGoesOn()
         {
             const string text = "コンソールへ「前」を表示して改行する\n7を棚卸しする\nコンソールへ「後」を表示して改行する\n" +
-                "【物】を棚卸しする手順\n  物:在庫を数える\n終わり\n商品とは\n  +在庫\n  在庫を数える手順\n    コンソールへ在庫を表示して改行する\n  終わり\n終わり\n";
+                "【物】を棚卸しする手順\n  物:在庫を数える\n  コンソールへ「済」を表示して改行する\n終わり\n商品とは\n  +在庫\n  在庫を数える手順\n    コンソールへ在庫を表示して改行する\n  終わり\n終わり\n";
             using (var desktop = new WinControl.Desktop(text))
             {
                 desktop.WaitForWindow();
                 desktop.Xdo("key", "Return");
-                Assert.Equal("前\n後", desktop.Finish().Trim());
+                Assert.Equal("前\n済\n後", desktop.Finish().Trim());
             }
             string script = CompilerTests.Compile("error", text, out _);
             foreach (string made in new[] { ".exe", "_full.exe" })
             {
                 string printed = LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made);
-                Assert.StartsWith("前\n後\n", printed);
+                Assert.StartsWith("前\n済\n後\n", printed);
                 Assert.Contains("エラー:#118 ", printed);
             }
         }

@@ -669,6 +669,12 @@ namespace Landero.Compiler
 						}
 						EmitBlock(il, loop.Statements, scope, exit, next);
 						il.MarkLabel(next);
+						// A body that changed the counter variable moves the loop on from that value.
+						if (loop.CountVariable != null)
+						{
+							EmitConvertedPhrase(il, loop.CountVariable, WKTypes.Double, scope);
+							il.Emit(OpCodes.Stloc, counter);
+						}
 						il.Emit(OpCodes.Ldloc, counter);
 						il.Emit(OpCodes.Ldloc, direction);
 						il.Emit(OpCodes.Ldloc, step);
@@ -852,7 +858,16 @@ namespace Landero.Compiler
 			var tryStatement = (TryCatchStatement)statement;
 			var end = il.BeginExceptionBlock();
 			var watched = new LocalScopeContext(scope);
+			// Counted while the watched statements run, so an error in them, and in the procedures they call, comes here
+			// rather than being reported where it happened (RdrCallSite.ReportError).
+			ILUtils.EmitFastInt(il, 1);
+			il.Emit(OpCodes.Call, runtimeType.GetMethod("Watch"));
+			il.BeginExceptionBlock();
 			EmitStatement(il, tryStatement.TryStatements, watched);
+			il.BeginFinallyBlock();
+			ILUtils.EmitFastInt(il, -1);
+			il.Emit(OpCodes.Call, runtimeType.GetMethod("Watch"));
+			il.EndExceptionBlock();
 			il.BeginCatchBlock(typeof(Exception));
 			var error = il.DeclareLocal(typeof(エラー情報));
 			il.Emit(OpCodes.Call, runtimeType.GetMethod("CreateErrorInfo"));
