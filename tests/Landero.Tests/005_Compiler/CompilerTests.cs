@@ -279,6 +279,8 @@ namespace Landero.Tests.Compiler
         [InlineData("もし7を倍にして、それが10より大きいなら\n  コンソールへ「大」を表示して改行する\nもし終わり\n【X】を倍にする手順\n  X×2を返す\n終わり\n", "大\n")]
         // A 辞書's value read by its key, set by 設定 and by 「の」 (were empty: the value was cast to 基本オブジェクト).
         [InlineData("D=辞書\nDへ「りんご」として120を設定する\nDの「x」を5とする\nコンソールへDの「りんご」+1&「/」&D(「x」)を表示して改行する\n", "121/5\n")]
+        // A dictionary written in the script (stopped the full compile).
+        [InlineData("在庫は、{りんご=12,なし=7}\nコンソールへ在庫の「なし」&「/」&在庫の「りんご」+1を表示して改行する\n", "7/13\n")]
         // The int[] 探す gives on an array is a script array, printed and read by its 番 (was System.Int32[], then an error).
         [InlineData("A={10,20,30}\nB=Aから20を探したもの\nコンソールへB&「/」&Bの1番を表示して改行する\nコンソールへAから30を探したものを表示して改行する\n", "{2}/2\n{3}\n")]
         // A procedure an inheriting 種類 declares again runs for its objects, called by the base's own procedure and on a loop element (were the base's: 広さ0, 0).

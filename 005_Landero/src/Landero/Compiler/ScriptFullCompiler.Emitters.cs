@@ -218,6 +218,32 @@ namespace Landero.Compiler
 			return true;
 		}
 
+		/// <summary>
+		/// 「{りんご=12,なし=7}」: a 辞書 given each entry, a key written as a word or text being that text (as 辞書.FromConstant).
+		/// </summary>
+		private bool EmitDictionaryLiteral(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			var dictionary = (辞書定数句)phrase;
+			il.Emit(OpCodes.Newobj, WKTypes.辞書.GetConstructor(Type.EmptyTypes));
+			for (int i = 0; i < dictionary.Values.Length; i++)
+			{
+				il.Emit(OpCodes.Dup);
+				string key = dictionary.GetKeyString(i);
+				if (key != null)
+				{
+					il.Emit(OpCodes.Ldstr, key);
+					EmitConversion(il, WKTypes.ILanderoValue, WKTypes.String);
+				}
+				else
+				{
+					EmitConvertedPhrase(il, dictionary.Keys[i], WKTypes.ILanderoValue, scope);
+				}
+				EmitConvertedPhrase(il, dictionary.Values[i], WKTypes.ILanderoValue, scope);
+				il.Emit(OpCodes.Callvirt, WKTypes.辞書.GetMethod("設定"));
+			}
+			return true;
+		}
+
 		private bool EmitJoinedText(ILGenerator il, IPhrase phrase, ScopeContext scope)
 		{
 			il.Emit(OpCodes.Ldstr, string.Empty);

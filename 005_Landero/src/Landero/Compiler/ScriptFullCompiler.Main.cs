@@ -173,6 +173,7 @@ namespace Landero.Compiler
 			phraseEmitters.Add(PhraseTypes.末尾付き日本語条件句, EmitJapaneseCondition);
 			phraseEmitters.Add(PhraseTypes.連結文字列句, EmitJoinedText);
 			phraseEmitters.Add(PhraseTypes.配列句, EmitArrayLiteral);
+			phraseEmitters.Add(PhraseTypes.辞書定数句, EmitDictionaryLiteral);
 			phraseEmitters.Add(PhraseTypes.PTypeToken, EmitTypeValue);
 			// 「表は、データ表()」: a type with empty () is made as the type written alone (arguments are not emitted yet).
 			phraseEmitters.Add(PhraseTypes.ParameteredType, (il, phrase, scope) =>
