@@ -306,6 +306,8 @@ namespace Landero.Tests.Compiler
             "表：「名」へ{「丙」,「丁」}を一覧で設定する\n表の行一覧の1番目を消す\nコンソールへ表の一覧を表示して改行する\n" +
             "DBは、ODBCデータベース()\nコンソールへ「未設定:」&DBのサーバを表示して改行する\n窓は、ウィンドウ()\nコンソールへ窓の大きさを表示して改行する\n窓を閉じる\n",
             "一覧:{{甲},{乙}}\n{{丁}}\n未設定:\n{300,300}\n")]
+        // Objects made with arguments, taken as they are and converted (stopped the full compile).
+        [InlineData("名は「棚」\n表は、データ表(名)\n表2は、データ表(12)\nコンソールへ表の名前&「/」&表2の名前を表示して改行する\n", "棚/12\n")]
         // A position for a plain 序数詞 parameter (データ表's 「1行を」) was pushed as int and unboxed as an object (InvalidProgramException).
         [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ{「甲」}を加える\n表へ{「乙」}を加える\n表から1行を消す\nコンソールへ表の行数&表の一覧を表示して改行する\n", "1{{乙}}\n")]
         // 図形描画 with points: a point of the canvas (「キャンバス1の{50,40}へ」), a colour as text, one left out (were NullReferenceException in

@@ -205,7 +205,7 @@ namespace Landero.Compiler
 		/// Pushes the arguments converted to the constructor's parameters and makes the object; a
 		/// type with no fitting constructor is a compile break (null pushed in its place).
 		/// </summary>
-		private void EmitConstructorCall(ILGenerator il, CreateObjectExpression creation, PType type, IPhrase[] arguments, ConstructorInfo constructor, PType[] argumentTypes, ScopeContext scope)
+		private void EmitConstructorCall(ILGenerator il, IPhrase creation, PType type, IPhrase[] arguments, ConstructorInfo constructor, PType[] argumentTypes, ScopeContext scope)
 		{
 			if (constructor == null)
 			{
@@ -220,6 +220,41 @@ namespace Landero.Compiler
 				EmitConvertedPhrase(il, arguments[i], parameterType, scope);
 			}
 			il.Emit(OpCodes.Newobj, constructor);
+		}
+
+		/// <summary>
+		/// 「XML文章(「図書館.xml」, 偽)」: an object of the type made with the arguments, as the interpreter's
+		/// PTypeManaged.CreateInstance: by the constructor of that many parameters taking the arguments' own types,
+		/// else by the first of that many parameters, the arguments converted.
+		/// </summary>
+		private void EmitTypeWithArguments(ILGenerator il, ParameteredTypePhrase phrase, ScopeContext scope)
+		{
+			var type = phrase.LanderoType;
+			var arguments = phrase.GetElements();
+			var argumentTypes = new PType[arguments.Length];
+			var managedArgumentTypes = new Type[arguments.Length];
+			for (int i = 0; i < arguments.Length; i++)
+			{
+				argumentTypes[i] = arguments[i].GetPType();
+				managedArgumentTypes[i] = GetEmitteringPType(arguments[i], scope);
+			}
+			var constructor = type is Construct ? FindConstructorMethod(type, managedArgumentTypes) : null;
+			for (int pass = 0; pass < 2 && constructor == null && !(type is Construct); pass++)
+			{
+				foreach (var candidate in GetManagedType(type).GetConstructors())
+				{
+					var parameters = candidate.GetParameters();
+					if (parameters.Length != arguments.Length) continue;
+					int i = 0;
+					while (i < arguments.Length && (pass == 1 || parameters[i].ParameterType.IsAssignableFrom(managedArgumentTypes[i]))) i++;
+					if (i == arguments.Length)
+					{
+						constructor = candidate;
+						break;
+					}
+				}
+			}
+			EmitConstructorCall(il, phrase, type, arguments, constructor, argumentTypes, scope);
 		}
 
 		/// <summary>

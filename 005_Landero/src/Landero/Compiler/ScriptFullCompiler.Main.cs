@@ -175,12 +175,12 @@ namespace Landero.Compiler
 			phraseEmitters.Add(PhraseTypes.配列句, EmitArrayLiteral);
 			phraseEmitters.Add(PhraseTypes.辞書定数句, EmitDictionaryLiteral);
 			phraseEmitters.Add(PhraseTypes.PTypeToken, EmitTypeValue);
-			// 「表は、データ表()」: a type with empty () is made as the type written alone (arguments are not emitted yet).
+			// 「表は、データ表()」: a type with empty () is made as the type written alone; with arguments by its constructor taking them.
 			phraseEmitters.Add(PhraseTypes.ParameteredType, (il, phrase, scope) =>
 			{
 				if (((ParameteredTypePhrase)phrase).ParameterPhrase == null) return EmitTypeValue(il, phrase, scope);
-				RaiseCompileBreak(StringTable.CachedString193(), phrase.Text, (EmitContext)scope, phrase.Range);
-				return false;
+				EmitTypeWithArguments(il, (ParameteredTypePhrase)phrase, scope);
+				return true;
 			});
 			phraseEmitters.Add(PhraseTypes.フィールドアクセス句, EmitFieldAccess);
 			phraseEmitters.Add(PhraseTypes.ObjectAccess, EmitObjectAccess);
