@@ -297,6 +297,9 @@ namespace Landero.Tests.Compiler
         // A type word for an enum parameter is the member of that name: 整数 and 長整数 read 4 and 8 bytes (read 2, as 短整数).
         [InlineData("書はバイナリファイル\n書に「d.bin」を開く\n70000を整数として書へ書き込む\n5000000000を長整数として書へ書き込む\n書を閉じる\n" +
             "読はバイナリファイル\n読に「d.bin」を開く\n読から整数として読み取る\nAは、それ\n読から長整数として読み取る\nコンソールへA&「/」&それを表示して改行する\n読を閉じる\n", "70000/5000000000\n")]
+        // A type word for a System.Type, a type token and one read as a noun procedure (were ArgumentException, and 〔193〕).
+        [InlineData("表は、データ表()\n列は、表へ「重さ」という列を加えたもの\n列のデータ型を倍浮動小数とする\n列2は、表へ「個数」という列を加えたもの\n列2のデータ型を整数とする\n" +
+            "コンソールへ列のデータ型&「/」&列2のデータ型を表示して改行する\n", "System.Double/System.Int32\n")]
         // Elements of arrays plug-in procedures give, read and set by の and () (stopped the full compile), and the double[] of 偏差値 read by its 番 (was null).
         [InlineData("S=「a,b,c」を「,」で区切ったもの\nコンソールへSの2&S(3)を表示して改行する\nSの1を「z」とする\nS(2)を「y」とする\nコンソールへSを表示して改行する\n" +
             "A={10,20,30}\nD=Aの偏差値\nコンソールへDの2番&「/」&Dの3を表示して改行する\n", "bc\n{z,y,c}\n50/62.2\n")]

@@ -376,6 +376,15 @@ namespace Landero.Compiler
 				EmitConversion(il, type, WKTypes.String);
 				return;
 			}
+			// A type word given where a type is wanted (「列のデータ型を倍浮動小数とする」), also one read as a noun procedure (整数),
+			// is that type, as in the interpreter's ConvertPhrase.
+			var typeWord = type != WKTypes.Type ? null : actual is IPTypeToken ? ((IPTypeToken)actual).LanderoType : actual is 名詞手順名字句 ? PluginManager.GetPType(actual.ActualText) : null;
+			if (typeWord != null)
+			{
+				il.Emit(OpCodes.Ldtoken, PTypeManaged.GetCorrespondType(typeWord));
+				il.Emit(OpCodes.Call, WKTypes.Type.GetMethod("GetTypeFromHandle"));
+				return;
+			}
 			// A target (図形描画's 「画布の{30,60}へ」) is handed as its receiver and element, as the interpreter's PTargetInternal.
 			if (type == typeof(PTarget))
 			{
