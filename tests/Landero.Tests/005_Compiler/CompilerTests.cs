@@ -286,6 +286,8 @@ namespace Landero.Tests.Compiler
         [InlineData("もし2を拡大にして、それが6なら\n  コンソールへ「6」を表示して改行する\nもし終わり\nもし1.5を拡大にして、それが4.5なら\n  コンソールへ「4.5」を表示して改行する\nもし終わり\n【X】を拡大にする手順\n  X×3を返す\n終わり\n", "6\n4.5\n")]
         // A 辞書's value read by its key, set by 設定 and by 「の」 (were empty: the value was cast to 基本オブジェクト).
         [InlineData("D=辞書\nDへ「りんご」として120を設定する\nDの「x」を5とする\nコンソールへDの「りんご」+1&「/」&D(「x」)を表示して改行する\n", "121/5\n")]
+        // A dictionary written in the script (stopped the full compile).
+        [InlineData("在庫は、{りんご=12,なし=7}\nコンソールへ在庫の「なし」&「/」&在庫の「りんご」+1を表示して改行する\n", "7/13\n")]
         // The int[] 探す gives on an array is a script array, printed and read by its 番 (was System.Int32[], then an error).
         [InlineData("A={10,20,30}\nB=Aから20を探したもの\nコンソールへB&「/」&Bの1番を表示して改行する\nコンソールへAから30を探したものを表示して改行する\n", "{2}/2\n{3}\n")]
         // A procedure an inheriting 種類 declares again runs for its objects, called by the base's own procedure and on a loop element (were the base's: 広さ0, 0).
@@ -305,6 +307,9 @@ namespace Landero.Tests.Compiler
         // A number past int32 for an unsigned parameter is converted to it (was InvalidProgramException before the first line).
         [InlineData("書はバイナリファイル\n書に「u.bin」を開く\n書へ4000000000を符号なし整数として書き込む\n書を閉じる\n" +
             "読はバイナリファイル\n読に「u.bin」を開く\n読から符号なし整数として読み取る\nコンソールへそれを表示して改行する\n読を閉じる\n", "4000000000\n")]
+        // A type word for a System.Type, a type token and one read as a noun procedure (were ArgumentException, and 〔193〕).
+        [InlineData("表は、データ表()\n列は、表へ「重さ」という列を加えたもの\n列のデータ型を倍浮動小数とする\n列2は、表へ「個数」という列を加えたもの\n列2のデータ型を整数とする\n" +
+            "コンソールへ列のデータ型&「/」&列2のデータ型を表示して改行する\n", "System.Double/System.Int32\n")]
         // Elements of arrays plug-in procedures give, read and set by の and () (stopped the full compile), and the double[] of 偏差値 read by its 番 (was null).
         [InlineData("S=「a,b,c」を「,」で区切ったもの\nコンソールへSの2&S(3)を表示して改行する\nSの1を「z」とする\nS(2)を「y」とする\nコンソールへSを表示して改行する\n" +
             "A={10,20,30}\nD=Aの偏差値\nコンソールへDの2番&「/」&Dの3を表示して改行する\n", "bc\n{z,y,c}\n50/62.2\n")]
@@ -314,6 +319,8 @@ namespace Landero.Tests.Compiler
             "表：「名」へ{「丙」,「丁」}を一覧で設定する\n表の行一覧の1番目を消す\nコンソールへ表の一覧を表示して改行する\n" +
             "DBは、ODBCデータベース()\nコンソールへ「未設定:」&DBのサーバを表示して改行する\n窓は、ウィンドウ()\nコンソールへ窓の大きさを表示して改行する\n窓を閉じる\n",
             "一覧:{{甲},{乙}}\n{{丁}}\n未設定:\n{300,300}\n")]
+        // Objects made with arguments, taken as they are and converted (stopped the full compile).
+        [InlineData("名は「棚」\n表は、データ表(名)\n表2は、データ表(12)\nコンソールへ表の名前&「/」&表2の名前を表示して改行する\n", "棚/12\n")]
         // A position for a plain 序数詞 parameter (データ表's 「1行を」) was pushed as int and unboxed as an object (InvalidProgramException).
         [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ{「甲」}を加える\n表へ{「乙」}を加える\n表から1行を消す\nコンソールへ表の行数&表の一覧を表示して改行する\n", "1{{乙}}\n")]
         // 図形描画 with points: a point of the canvas (「キャンバス1の{50,40}へ」), a colour as text, one left out (were NullReferenceException in

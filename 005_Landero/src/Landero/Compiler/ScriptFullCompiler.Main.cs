@@ -173,13 +173,14 @@ namespace Landero.Compiler
 			phraseEmitters.Add(PhraseTypes.末尾付き日本語条件句, EmitJapaneseCondition);
 			phraseEmitters.Add(PhraseTypes.連結文字列句, EmitJoinedText);
 			phraseEmitters.Add(PhraseTypes.配列句, EmitArrayLiteral);
+			phraseEmitters.Add(PhraseTypes.辞書定数句, EmitDictionaryLiteral);
 			phraseEmitters.Add(PhraseTypes.PTypeToken, EmitTypeValue);
-			// 「表は、データ表()」: a type with empty () is made as the type written alone (arguments are not emitted yet).
+			// 「表は、データ表()」: a type with empty () is made as the type written alone; with arguments by its constructor taking them.
 			phraseEmitters.Add(PhraseTypes.ParameteredType, (il, phrase, scope) =>
 			{
 				if (((ParameteredTypePhrase)phrase).ParameterPhrase == null) return EmitTypeValue(il, phrase, scope);
-				RaiseCompileBreak(StringTable.CachedString193(), phrase.Text, (EmitContext)scope, phrase.Range);
-				return false;
+				EmitTypeWithArguments(il, (ParameteredTypePhrase)phrase, scope);
+				return true;
 			});
 			phraseEmitters.Add(PhraseTypes.フィールドアクセス句, EmitFieldAccess);
 			phraseEmitters.Add(PhraseTypes.ObjectAccess, EmitObjectAccess);
@@ -394,6 +395,15 @@ namespace Landero.Compiler
 			{
 				il.Emit(OpCodes.Ldstr, actual.ActualText);
 				EmitConversion(il, type, WKTypes.String);
+				return;
+			}
+			// A type word given where a type is wanted (「列のデータ型を倍浮動小数とする」), also one read as a noun procedure (整数),
+			// is that type, as in the interpreter's ConvertPhrase.
+			var typeWord = type != WKTypes.Type ? null : actual is IPTypeToken ? ((IPTypeToken)actual).LanderoType : actual is 名詞手順名字句 ? PluginManager.GetPType(actual.ActualText) : null;
+			if (typeWord != null)
+			{
+				il.Emit(OpCodes.Ldtoken, PTypeManaged.GetCorrespondType(typeWord));
+				il.Emit(OpCodes.Call, WKTypes.Type.GetMethod("GetTypeFromHandle"));
 				return;
 			}
 			// A target (図形描画's 「画布の{30,60}へ」) is handed as its receiver and element, as the interpreter's PTargetInternal.
