@@ -242,6 +242,25 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void AColonCallInAClauseInてEndsAtThatClause()
+        {
+            // The call after ： took the rest of the line: the condition was #127 and neither branch ran, the statement #118.
+            Assert.StartsWith("はい\n36\n", Run(
+                "計算機とは",
+                "  【X】を二乗する手順",
+                "    X×Xを返す",
+                "  終わり",
+                "終わり",
+                "機械は、計算機",
+                "もし機械：6を二乗して、それが30より大きいなら",
+                "  コンソールへ「はい」を表示して改行する",
+                "他なら",
+                "  コンソールへ「いいえ」を表示して改行する",
+                "もし終わり",
+                "機械：6を二乗して、コンソールへそれを表示して改行する"));
+        }
+
+        [Fact]
         public void AComplementLeftOutAfterAClauseInてTakesItsValue()
         {
             // The missing を was not filled: 「…、コンソールへ表示して改行する」 threw for it, 「…、倍にする」 ran with nothing (#130).

@@ -973,6 +973,11 @@ namespace Landero.Parser
                             phrases.Push(phrase2);
                             continue;
                         }
+                        if (phrase2 is 複文句 && phrases == this.receiverPhrases)
+                        {
+                            phrase = phrase2;
+                            break;
+                        }
                         if (phrase2 is 複文句)
                         {
                             phrases.Push(phrase2);

@@ -271,10 +271,19 @@ namespace Landero.Parser
             var ph = this.NewPhraseStack();
 
             IPhrase pr;
+            PhraseStack outerReceiverPhrases = this.receiverPhrases;
+            this.receiverPhrases = ph;
+            bool parsed = this.ParseVerbPhrase(scanner, ph, out pr, parentContext, useFollower, asStatement, false);
+            this.receiverPhrases = outerReceiverPhrases;
+            // 「機械：6を二乗して、それが30より大きい」: the call after the colon ends at its clause in て.
+            複文句 clause = pr as 複文句;
+            if (clause != null)
+            {
+                pr = clause.Expression;
+            }
             // Any phrase left on the local stack means the verb phrase did not consume everything
             // after the colon, so the whole receiver call is reported as one parse error.
-            if (!this.ParseVerbPhrase(scanner, ph, out pr, parentContext, useFollower, asStatement, false)
-                || ph.Count != 0)
+            if (!parsed || ph.Count != 0)
             {
                 fragments.AddRange(ph.ToPhraseArray());
                 if (pr != null)
@@ -382,6 +391,12 @@ namespace Landero.Parser
             else
             {
                 phrase = methodCall;
+            }
+            // The receiver's clause then stands first in the phrase that follows, and its value is それ there.
+            if (clause != null)
+            {
+                phrases.Push(new 複文句(phrase, clause.動詞字句, new IPhrase[] { phrase }));
+                return this.ParseColonPhrase(scanner, phrases, out phrase, parentContext, useFollower, asStatement, true);
             }
 
             return true;

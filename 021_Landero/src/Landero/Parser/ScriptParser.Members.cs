@@ -60,6 +60,11 @@ namespace Landero.Parser
         private bool containsAnnotation;
 
         /// <summary>
+        /// The stack of the call after a colon: a clause in て there ends that call (「機械：6を二乗して、…」).
+        /// </summary>
+        private PhraseStack receiverPhrases;
+
+        /// <summary>
         /// Types and unknown words met while a file is parsed are queued here and resolved once
         /// the whole file is read; both are null outside a file parse (a runtime parse queues nothing).
         /// </summary>
