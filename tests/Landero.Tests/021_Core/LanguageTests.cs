@@ -261,6 +261,18 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void AClauseInてRunsWhatTheSameWordsRunAsAStatement()
+        {
+            // 「一覧へ5を加えて、…」 ran 追加したもの, which leaves 一覧 as it was, where the statement runs 追加.
+            Assert.StartsWith("はい\n{3,4,5}\n", Run(
+                "一覧は、{3,4}",
+                "もし一覧へ5を加えて、一覧の個数が3なら",
+                "  コンソールへ「はい」を表示して改行する",
+                "もし終わり",
+                "コンソールへ一覧を表示して改行する"));
+        }
+
+        [Fact]
         public void AComplementLeftOutAfterAClauseInてTakesItsValue()
         {
             // The missing を was not filled: 「…、コンソールへ表示して改行する」 threw for it, 「…、倍にする」 ran with nothing (#130).

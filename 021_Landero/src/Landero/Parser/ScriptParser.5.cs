@@ -1075,6 +1075,11 @@ namespace Landero.Parser
             {
                 this.ApplySentenceFlag((IPhrase)prototype, false);
             }
+            // A clause in て (「一覧へ5を加えて、…」) runs what the same words run as a statement (追加, not 追加したもの).
+            if (prototype is Sentence && prototype.動詞字句 is 連用形基底動詞字句 && !IsTerminator(p.CurrentCursor()) && !p.CurrentCursor().IsKeyword(Keywords.すべて))
+            {
+                this.ApplySentenceFlag((IPhrase)prototype, false);
+            }
             ProcedureCallExpression call = ProcedureCallExpression.Create(prototype, (IProcedureLookup)statements);
             if (call != null)
             {
