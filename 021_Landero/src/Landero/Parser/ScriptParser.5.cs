@@ -973,6 +973,11 @@ namespace Landero.Parser
                             phrases.Push(phrase2);
                             continue;
                         }
+                        if (phrase2 is 複文句 && phrases == this.receiverPhrases)
+                        {
+                            phrase = phrase2;
+                            break;
+                        }
                         if (phrase2 is 複文句)
                         {
                             phrases.Push(phrase2);
@@ -1067,6 +1072,11 @@ namespace Landero.Parser
             // At a statement end with d set, a full sentence is marked as not a continuing clause,
             // unless its verb is the continuative form.
             if (d && prototype is Sentence && IsStatementEnd(p.CurrentCursor()) && !(prototype.動詞字句 is 連用形基底動詞字句))
+            {
+                this.ApplySentenceFlag((IPhrase)prototype, false);
+            }
+            // A clause in て (「一覧へ5を加えて、…」) runs what the same words run as a statement (追加, not 追加したもの).
+            if (prototype is Sentence && prototype.動詞字句 is 連用形基底動詞字句 && !IsTerminator(p.CurrentCursor()) && !p.CurrentCursor().IsKeyword(Keywords.すべて))
             {
                 this.ApplySentenceFlag((IPhrase)prototype, false);
             }
