@@ -133,6 +133,19 @@ namespace Landero.Tests.Lib
         }
 
         [Fact]
+        public void AProcedureInItsNegativeFormGivesTheOppositeTruth()
+        {
+            // The negative form (数字である → 数字でない, 若い → 若くない) ran the procedure and kept its truth.
+            Lines(Run(
+                "Xは、「ab」が数字でない",
+                "コンソールへXを表示して改行する",
+                "もし「12」が数字でないなら、コンソールへ「数字でない」を表示して改行する",
+                "Xは、「b」が「a」より若くない",
+                "コンソールへXを表示して改行する"),
+                "○", "○");
+        }
+
+        [Fact]
         public void ArraysCountSortAndIndexFromOne()
         {
             Lines(Run(

@@ -282,6 +282,11 @@ namespace Landero.TypeModel
 			}
 			ILanderoValue result = proc.Call(this, target, args, verb.Scope);
 			verb.WriteBackByRefArguments(ref args);
+			// A verb in negative form (「数字でない」, 「若くない」) negates the procedure's result, as for a script's own procedure.
+			if (verb.動詞字句.IsNegative)
+			{
+				result = PConverter.Negate(result);
+			}
 			return result;
 		}
 

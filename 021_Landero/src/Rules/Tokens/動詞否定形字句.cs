@@ -10,5 +10,11 @@ namespace Landero.Model
         internal 動詞否定形字句(string value, 動詞語 verb) : base(value, verb)
         {
         }
+
+        /// <summary>否定の形です。</summary>
+        public override bool IsNegative
+        {
+            get { return true; }
+        }
     }
 }
