@@ -241,21 +241,15 @@ namespace Landero.CoreLibrary
 		/// 「７」で「２」を割った剰りを求める手順
 		/// </example>
 		[名詞手順("割った剰り", "割った余り", "割ったあまり")]
-		public long 割った剰り([を]long 値1, [で]long 値2)
+		public double 割った剰り([を]double 値1, [で]double 値2)
 		{
-			long result;
-			try
-			{
-				// Math.DivRem keeps the sign of the dividend: -7 and 2 give -1.
-				Math.DivRem(値1, 値2, out result);
-			}
-			catch (DivideByZeroException e)
+			// A fraction keeps its part (7.5 and 2 give 1.5); the sign is the dividend's: -7 and 2 give -1.
+			if (値2 == 0)
 			{
 				// Dividing by zero is reported to the script as a LanderoException.
-				throw new LanderoException(e.Message);
+				throw new LanderoException(new DivideByZeroException().Message);
 			}
-
-			return result;
+			return 値1 % 値2;
 		}
 		#endregion
 
