@@ -113,8 +113,11 @@ namespace Landero.Tests.Lib
                 "Xは、100を7で割った余り",
                 "コンソールへXを表示して改行する",
                 "Xは、30度のサイン",
+                "コンソールへXを表示して改行する",
+                // The remainder took whole numbers only: 7.5 became 8, and the remainder was 0.
+                "Xは、7.5を2で割った余り",
                 "コンソールへXを表示して改行する"),
-                Math.PI.ToString(), "11", "3.5", "1", "10000000001", "0.75", "123", Math.PI.ToString(), "×", "○", "0.5", "2", "0.5");
+                Math.PI.ToString(), "11", "3.5", "1", "10000000001", "0.75", "123", Math.PI.ToString(), "×", "○", "0.5", "2", "0.5", "1.5");
         }
 
         [Fact]
@@ -130,6 +133,19 @@ namespace Landero.Tests.Lib
                 "数を増やす",
                 "コンソールへ数を表示して改行する"),
                 "4", "3", "2.5");
+        }
+
+        [Fact]
+        public void AProcedureInItsNegativeFormGivesTheOppositeTruth()
+        {
+            // The negative form (数字である → 数字でない, 若い → 若くない) ran the procedure and kept its truth.
+            Lines(Run(
+                "Xは、「ab」が数字でない",
+                "コンソールへXを表示して改行する",
+                "もし「12」が数字でないなら、コンソールへ「数字でない」を表示して改行する",
+                "Xは、「b」が「a」より若くない",
+                "コンソールへXを表示して改行する"),
+                "○", "○");
         }
 
         [Fact]
