@@ -12,6 +12,7 @@ namespace CodeGen
 	{
 		private LanderoFile m_currentFile;
 		List<Assembly> m_result = new List<Assembly>();
+		List<LanderoFile> m_walked = new List<LanderoFile>();
 		public AssemblyDependencyCollector()
 		{
 		}
@@ -27,11 +28,19 @@ namespace CodeGen
 
 		internal void CollectAssembly(LanderoFile li)
 		{
+			if (m_walked.Contains(li)) return;
+			m_walked.Add(li);
 			this.m_currentFile = li;
 			li.Treat(this, null);
 			// The file's main code is not among its constructs' procedures (「ウィンドウを窓として作る」 needs WinControl).
 			if (li.Global.EntryCode != null)
 				((Procedure)li.Global.EntryCode).Treat(this, null);
+			// A file brought in by 「…を参照する」 runs in the program too, with the plug-ins it names.
+			foreach (IPNamespace reference in li.References)
+			{
+				if (reference is LanderoFile)
+					this.CollectAssembly((LanderoFile)reference);
+			}
 		}
 
 		public override bool Walk(IRefactorableElement refactorableElement, IPhrase element)

@@ -375,6 +375,22 @@ namespace Landero.Tests.Compiler
             }
         }
 
+        /// <summary>A plug-in type named only in a file the script brings in by 「…を参照する」 is carried by both programs (script.exe was #118 on each バイナリファイル call, script_full.exe a TypeLoadException for Landero.File).</summary>
+        [Fact]
+        public void PluginNamedOnlyInAReferredFile_IsCarried()
+        {
+            string referred = Path.Combine(Path.GetTempPath(), "landero-compiler", Guid.NewGuid().ToString("N") + ".rdr");
+            Directory.CreateDirectory(Path.GetDirectoryName(referred));
+            File.WriteAllText(referred, "【名】へ記録する手順\n  帯は、バイナリファイル\n  帯に名を書き込み専用で開く\n  帯へ65を書き込む\n" +
+                "  コンソールへ帯の長さを表示して改行する\n  帯を閉じる\n終わり\n", new UTF8Encoding(false));
+            string script = Compile("referring", "「" + referred + "」を参照する\n「a.bin」へ記録する\n", out _);
+            Assert.StartsWith("1\n", LauncherProcess.RunFile(script));
+            foreach (string made in new[] { ".exe", "_full.exe" })
+            {
+                Assert.StartsWith("1\n", LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made));
+            }
+        }
+
         [Fact]
         public void Library_IsUsedByAnotherScript()
         {
