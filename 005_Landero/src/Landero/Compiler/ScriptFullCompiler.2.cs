@@ -316,7 +316,17 @@ public sealed partial class ScriptFullCompiler
                     continue;
                 }
 
-                if (c2 is 外部実補語定義)
+                // A fraction for a plug-in's whole-number parameter (「7.9を整数として書き込む」) is rounded to the nearest,
+                // halves to even, as the interpreter's Convert.ChangeType gives it (8), not cut (7).
+                var fraction = GetEmitteringPType(p, c);
+                var whole = c2.ManagedValueType;
+                if (c2 is 外部実補語定義 && (fraction == WKTypes.Double || fraction == WKTypes.Float || fraction == WKTypes.Decimal)
+                    && whole != null && whole.IsPrimitive && whole != WKTypes.Double && whole != WKTypes.Float && whole != WKTypes.Boolean && whole != typeof(char))
+                {
+                    EmitConvertedPhrase(ig, p, WKTypes.Double, c);
+                    ig.Emit(OpCodes.Call, typeof(Convert).GetMethod("To" + whole.Name, new Type[] { WKTypes.Double }));
+                }
+                else if (c2 is 外部実補語定義)
                 {
                     EmitConvertedPhrase(ig, p, c2.ManagedValueType, c);
                 }
