@@ -280,6 +280,8 @@ namespace Landero.Tests.Compiler
         // A counter the body sets, whole and fractional, moves the loop on from that value (was ignored: 1,2,3,4,5, and 1,1.5,2,2.5,3).
         [InlineData("nへ1から5まで繰り返す\n  コンソールへn&「,」を表示する\n  もしnが2なら\n    nは、4\n  もし終わり\n繰り返し終わり\n" +
             "iへ1から3まで0.5ずつ繰り返す\n  コンソールへi&「,」を表示する\n  もしiが1.5なら\n    iは、2.5\n  もし終わり\n繰り返し終わり\nコンソールへ「」を表示して改行する\n", "1,2,5,1,1.5,3,\n")]
+        // An each loop whose body adds to its array goes over the elements it had (was InvalidOperationException "Collection was modified").
+        [InlineData("A={1,2,3}\nAのすべての値について繰り返す\n  コンソールへ値&「,」を表示する\n  もし値が2なら\n    Aへ9を加える\n  もし終わり\n繰り返し終わり\nコンソールへAを表示して改行する\n", "1,2,3,{1,2,3,9}\n")]
         // A comparison on それ after a clause in て runs the clause first (the clause's value was compared with the condition's: nothing printed).
         [InlineData("もし7を倍にして、それが10より大きいなら\n  コンソールへ「大」を表示して改行する\nもし終わり\n【X】を倍にする手順\n  X×2を返す\n終わり\n", "大\n")]
         // An equality on それ after a clause in て runs the clause first (the clause never ran: nothing printed).

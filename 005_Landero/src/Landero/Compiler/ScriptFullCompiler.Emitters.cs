@@ -735,6 +735,9 @@ namespace Landero.Compiler
 						element.Local = il.DeclareLocal(WKTypes.Object);
 						EmitConvertedPhrase(il, loop.IterateArray, WKTypes.Object, scope);
 						il.Emit(OpCodes.Castclass, typeof(IEnumerable));
+						// The elements are taken first, as in the interpreter, so a body that changes the array does not disturb the passes.
+						il.Emit(OpCodes.Call, typeof(System.Linq.Enumerable).GetMethod("Cast").MakeGenericMethod(WKTypes.Object));
+						il.Emit(OpCodes.Call, typeof(System.Linq.Enumerable).GetMethod("ToArray").MakeGenericMethod(WKTypes.Object));
 						il.Emit(OpCodes.Callvirt, typeof(IEnumerable).GetMethod("GetEnumerator"));
 						il.Emit(OpCodes.Stloc, enumerator);
 						il.MarkLabel(check);
