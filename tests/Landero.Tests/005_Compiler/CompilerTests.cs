@@ -318,6 +318,8 @@ namespace Landero.Tests.Compiler
         // Elements of arrays plug-in procedures give, read and set by の and () (stopped the full compile), and the double[] of 偏差値 read by its 番 (was null).
         [InlineData("S=「a,b,c」を「,」で区切ったもの\nコンソールへSの2&S(3)を表示して改行する\nSの1を「z」とする\nS(2)を「y」とする\nコンソールへSを表示して改行する\n" +
             "A={10,20,30}\nD=Aの偏差値\nコンソールへDの2番&「/」&Dの3を表示して改行する\n", "bc\n{z,y,c}\n50/62.2\n")]
+        // A member of the script array read on a plug-in's .NET array straight (was IndexOutOfRangeException: 個数 called as a noun procedure).
+        [InlineData("文書は、XML文章()\nコンソールへ文書の要素一覧の個数&「/」&文書の要素一覧を表示して改行する\n", "0/{}\n")]
         // Objects made by 「データ表()」, 「ODBCデータベース()」, 「ウィンドウ()」 (were 〔193〕); a table's 一覧 joined as text (was System.Object[][]),
         // 一覧で設定 after ： (was InvalidProgramException), a row deleted as 「行一覧の1番目」 (was 「手順 消す@辞書`2のレシーバが無です」).
         [InlineData("表は、データ表()\n表:「名」という列を加える\n表へ{「甲」}を加える\n表へ{「乙」}を加える\nコンソールへ「一覧:」&表の一覧を表示して改行する\n" +

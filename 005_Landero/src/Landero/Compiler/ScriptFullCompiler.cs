@@ -230,9 +230,11 @@ namespace Landero.Compiler
 				return true;
 			}
 			// A noun procedure the parser left as a member (「D=Aの偏差値」) is called on the receiver, as the interpreter calls it;
-			// a .NET list (画布の図形一覧) is a script list whose members are read below (「一覧の個数」).
+			// a .NET list (画布の図形一覧) is a script list whose members are read below (「一覧の個数」), and so is a .NET array
+			// for a member of the script array (「文書2の要素一覧の個数」).
 			if (pr.MemberPhrase is 名詞手順名字句 && pr.ReceiverPhrase.GetPType() != null && !pr.ReceiverPhrase.GetPType().TryGetAttributeMember(pr.MemberPhrase.ActualText, out _)
-				&& !IsList(pr.ReceiverPhrase.GetPType().ManagedType))
+				&& !IsList(pr.ReceiverPhrase.GetPType().ManagedType)
+				&& !(pr.ReceiverPhrase.GetPType().ManagedType is Type array && array.IsArray && PTypeArray.GetInstance(null, PTypeArray.ArrayKind.Flex).TryGetAttributeMember(pr.MemberPhrase.ActualText, out _)))
 				return EmitVerbPhrase(il, new BaseNounPhrase(pr.ReceiverPhrase, (名詞手順名字句)pr.MemberPhrase, pr.Phrases, null), env);
 			il.Emit(OpCodes.Ldsfld, this.hostField);
 			TryEmitExpression(il, pr.ReceiverPhrase, env);
