@@ -280,6 +280,8 @@ namespace Landero.Tests.Compiler
         // A counter the body sets, whole and fractional, moves the loop on from that value (was ignored: 1,2,3,4,5, and 1,1.5,2,2.5,3).
         [InlineData("nへ1から5まで繰り返す\n  コンソールへn&「,」を表示する\n  もしnが2なら\n    nは、4\n  もし終わり\n繰り返し終わり\n" +
             "iへ1から3まで0.5ずつ繰り返す\n  コンソールへi&「,」を表示する\n  もしiが1.5なら\n    iは、2.5\n  もし終わり\n繰り返し終わり\nコンソールへ「」を表示して改行する\n", "1,2,5,1,1.5,3,\n")]
+        // An each loop whose body adds to its array goes over the elements it had (was InvalidOperationException "Collection was modified").
+        [InlineData("A={1,2,3}\nAのすべての値について繰り返す\n  コンソールへ値&「,」を表示する\n  もし値が2なら\n    Aへ9を加える\n  もし終わり\n繰り返し終わり\nコンソールへAを表示して改行する\n", "1,2,3,{1,2,3,9}\n")]
         // A comparison on それ after a clause in て runs the clause first (the clause's value was compared with the condition's: nothing printed).
         [InlineData("もし7を倍にして、それが10より大きいなら\n  コンソールへ「大」を表示して改行する\nもし終わり\n【X】を倍にする手順\n  X×2を返す\n終わり\n", "大\n")]
         // An equality on それ after a clause in て runs the clause first (the clause never ran: nothing printed).
@@ -307,12 +309,17 @@ namespace Landero.Tests.Compiler
         // A number past int32 for an unsigned parameter is converted to it (was InvalidProgramException before the first line).
         [InlineData("書はバイナリファイル\n書に「u.bin」を開く\n書へ4000000000を符号なし整数として書き込む\n書を閉じる\n" +
             "読はバイナリファイル\n読に「u.bin」を開く\n読から符号なし整数として読み取る\nコンソールへそれを表示して改行する\n読を閉じる\n", "4000000000\n")]
+        // A fraction written for a plug-in's whole-number parameter is rounded, halves to even, as in the Launcher (was cut: 7,-7,3).
+        [InlineData("書はバイナリファイル\n書に「r.bin」を開く\n7.9を整数として書へ書き込む\n-7.9を整数として書へ書き込む\n書へ3.5を短整数として書き込む\n書を閉じる\n" +
+            "読はバイナリファイル\n読に「r.bin」を開く\n読から整数として読み取る\nAは、それ\n読から整数として読み取る\nBは、それ\n読から短整数として読み取る\nコンソールへA&「,」&B&「,」&それを表示して改行する\n読を閉じる\n", "8,-8,4\n")]
         // A type word for a System.Type, a type token and one read as a noun procedure (were ArgumentException, and 〔193〕).
         [InlineData("表は、データ表()\n列は、表へ「重さ」という列を加えたもの\n列のデータ型を倍浮動小数とする\n列2は、表へ「個数」という列を加えたもの\n列2のデータ型を整数とする\n" +
             "コンソールへ列のデータ型&「/」&列2のデータ型を表示して改行する\n", "System.Double/System.Int32\n")]
         // Elements of arrays plug-in procedures give, read and set by の and () (stopped the full compile), and the double[] of 偏差値 read by its 番 (was null).
         [InlineData("S=「a,b,c」を「,」で区切ったもの\nコンソールへSの2&S(3)を表示して改行する\nSの1を「z」とする\nS(2)を「y」とする\nコンソールへSを表示して改行する\n" +
             "A={10,20,30}\nD=Aの偏差値\nコンソールへDの2番&「/」&Dの3を表示して改行する\n", "bc\n{z,y,c}\n50/62.2\n")]
+        // A member of the script array read on a plug-in's .NET array straight (was IndexOutOfRangeException: 個数 called as a noun procedure).
+        [InlineData("文書は、XML文章()\nコンソールへ文書の要素一覧の個数&「/」&文書の要素一覧を表示して改行する\n", "0/{}\n")]
         // Objects made by 「データ表()」, 「ODBCデータベース()」, 「ウィンドウ()」 (were 〔193〕); a table's 一覧 joined as text (was System.Object[][]),
         // 一覧で設定 after ： (was InvalidProgramException), a row deleted as 「行一覧の1番目」 (was 「手順 消す@辞書`2のレシーバが無です」).
         [InlineData("表は、データ表()\n表:「名」という列を加える\n表へ{「甲」}を加える\n表へ{「乙」}を加える\nコンソールへ「一覧:」&表の一覧を表示して改行する\n" +
