@@ -258,6 +258,12 @@ namespace Landero.Tests.Compiler
         }
 
         /// <summary>script_full.exe gives what the Launcher gives.</summary>
+        // A procedure in negative form, of the library and the script's own, as a value and in もし, gives the opposite truth (the result was negated only
+        // where a 真偽値 was expected of a procedure giving one: ×, 数字でない, ×, ○, True, 偶).
+        [InlineData("Xは、「ab」が数字でない\nコンソールへXを表示して改行する\nもし「12」が数字でないなら\n  コンソールへ「数字でない」を表示して改行する\n他なら\n  コンソールへ「数字」を表示して改行する\nもし終わり\n" +
+            "Xは、「b」が「a」より若くない\nコンソールへXを表示して改行する\nA={5,6}\nXは、Aへ5が存在しない\nコンソールへXを表示して改行する\nXは、4を検査しない\nコンソールへXを表示して改行する\n" +
+            "もし3を検査しないなら\n  コンソールへ「奇」を表示して改行する\n他なら\n  コンソールへ「偶」を表示して改行する\nもし終わり\n【N】を検査する手順\n  もしNが4なら\n    真を返す\n  もし終わり\n  偽を返す\n終わり\n",
+            "○\n数字\n○\n×\n×\n奇\n")]
         [Theory]
         // Fields the 種類's own procedures type (文字列, 数値) set in a procedure the object is handed to (was ArgumentException in RdrCallSite.SetValue).
         [InlineData("箱は容器\n箱の重さを0とする\n箱の名を「A」とする\n箱:3を足す\n箱を量る\nコンソールへ「量った後:」&箱の重さ&「/」&箱の名を表示して改行する\n【器】を量る手順\n  器の名を「B箱」とする\n  器の重さを7とする\n終わり\n" +

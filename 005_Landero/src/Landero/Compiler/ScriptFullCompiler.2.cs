@@ -357,21 +357,27 @@ public sealed partial class ScriptFullCompiler
 
         if (methodInfo.HasReturnValue)
         {
-            // Brings the CLR return type into line with the type the script expects.
-            if (returnType != methodInfo2.ReturnType)
+            // For a negative verb (「数字でない」, 「検査しない」) the result is negated before it is brought
+            // to the type the script expects, as the engine does (Construct, PTypePlugin.CallProcedure):
+            // a boolean by comparing it with 0, any other value by PConverter.Negate.
+            if (((IVerbTokenOwner)proto).動詞字句.IsNegative)
             {
-                EmitConversion(ig, returnType, methodInfo2.ReturnType);
-            }
-
-            if (returnType == WKTypes.Boolean)
-            {
-                // For a negative verb the boolean result is inverted by comparing it with 0, so 1
-                // becomes 0 and 0 becomes 1.
-                if (((IVerbTokenOwner)proto).動詞字句.IsNegative)
+                if (methodInfo2.ReturnType == WKTypes.Boolean)
                 {
                     ig.Emit(OpCodes.Ldc_I4_0);
                     ig.Emit(OpCodes.Ceq);
                 }
+                else
+                {
+                    EmitConversion(ig, WKTypes.ILanderoValue, methodInfo2.ReturnType);
+                    ig.Emit(OpCodes.Call, typeof(PConverter).GetMethod("Negate"));
+                    EmitConversion(ig, methodInfo2.ReturnType, WKTypes.ILanderoValue);
+                }
+            }
+            // Brings the CLR return type into line with the type the script expects.
+            if (returnType != methodInfo2.ReturnType)
+            {
+                EmitConversion(ig, returnType, methodInfo2.ReturnType);
             }
             // EmitArguments emits code after the call, so the result is parked in a fresh local
             // first. It is reloaded afterwards so it ends up alone on top of the stack.
