@@ -149,6 +149,19 @@ namespace Landero.Tests.Lib
         }
 
         [Fact]
+        public void AKeyOfADictionaryInNegativeForm()
+        {
+            // 辞書's 存在するか says 存在しない as 配列形's 存在する does; the word was the other verb's alone (#117).
+            Lines(Run(
+                "Dは辞書",
+                "Dへ「a」として「v」を設定する",
+                "Xは、Dへ「a」が存在しない",
+                "コンソールへXを表示して改行する",
+                "もしDへ「b」が存在しないなら、コンソールへ「無」を表示して改行する"),
+                "×", "無");
+        }
+
+        [Fact]
         public void ArraysCountSortAndIndexFromOne()
         {
             Lines(Run(

@@ -436,6 +436,7 @@ namespace Landero.Parser
             }
             if (verb.NotTerm != null)
             {
+                sa.Find<VerbNegativeRule>(verb.NotTerm)?.Join(verb);
                 sa.Add(new VerbNegativeRule(verb), verb.NotTerm);
             }
             if (verb.ThingName != null)
