@@ -212,6 +212,22 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void WindowType_ItsOwn閉じた時の手順Runs()
+        {
+            // A 種類 inheriting ウィンドウ handles the window's events by procedures named after them (the Launcher and x.exe bound none).
+            Assert.StartsWith("閉じた:ユーザ操作\n", Run(
+                "メイン画面を画面として作る",
+                "画面を表示する",
+                "画面を閉じる",
+                "メイン画面とは",
+                "  ウィンドウを継承する",
+                "  閉じた時の手順",
+                "    コンソールへ「閉じた:」&この時の理由を表示して改行する",
+                "  終わり",
+                "終わり"));
+        }
+
+        [Fact]
         public void ListView_FewerHeadingsRemoveTheOthers()
         {
             Assert.StartsWith("{名前}\n", Run(

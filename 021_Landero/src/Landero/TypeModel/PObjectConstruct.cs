@@ -101,6 +101,14 @@ namespace Landero.RuntimeModel
 				inheritance = baseType.CreateInstance(engine, isStatic) as IPObject;
 			}
 			GetScope();
+			// A procedure named after an event of the inherited object (「閉じた時の手順」 in a 種類 inheriting ウィンドウ) handles it.
+			foreach (Procedure procedure in inheritance == null ? new Procedure[0] : construct.GetProcedures(Procedure.ProcedureKinds.EventHandle))
+			{
+				if (inheritance.LanderoType.TryGetEvent(procedure.Name, out IPEvent inherited))
+				{
+					scope.BindEvent(inheritance, inherited, procedure);
+				}
+			}
 			if (parameters == null)
 			{
 				parameters = new ILanderoValue[0];
