@@ -46,6 +46,12 @@ namespace Converters
                     StatementAction action;
                     if (Engine.A(statement, out action))
                     {
+                        // 「Xを倍にして、それを返す」: the clause before a reserved verb's statement runs first, as before a call.
+                        複文句 former = ((statement as SpecialStatement)?.Prototype as Sentence)?.Former;
+                        if (former != null && Engine.A(former.Expression)(former.Expression, out ILanderoValue formerValue, false, this))
+                        {
+                            SetCurrentValue(formerValue);
+                        }
                         action(statement, this);
                     }
                     else if (statement is IPhrase)

@@ -297,6 +297,24 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void AClauseInてRunsBeforeAReservedVerb()
+        {
+            // The clause before 返す or 抜ける was dropped: the procedure returned nothing and the loop printed nothing.
+            Assert.StartsWith("6\n1後\n", Run(
+                "【X】を倍にする手順",
+                "  X×2を返す",
+                "終わり",
+                "【X】を試す手順",
+                "  Xを倍にして、それを返す",
+                "終わり",
+                "コンソールへ3を試したものを表示して改行する",
+                "iへ1から3まで繰り返す",
+                "  コンソールへiを表示して、抜ける",
+                "繰り返し終わり",
+                "コンソールへ「後」を表示して改行する"));
+        }
+
+        [Fact]
         public void AComplementLeftOutAfterAClauseInてTakesItsValue()
         {
             // The missing を was not filled: 「…、コンソールへ表示して改行する」 threw for it, 「…、倍にする」 ran with nothing (#130).
