@@ -285,6 +285,25 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void AColonCallAfterAClauseInてTakesTheWordBeforeTheColonAsItsReceiver()
+        {
+            // The receiver was taken as 「3を倍にして、機械」: #119, and nothing was printed.
+            Assert.StartsWith("36\n16\n", Run(
+                "計算機とは",
+                "  【X】を二乗する手順",
+                "    X×Xを返す",
+                "  終わり",
+                "終わり",
+                "機械は、計算機",
+                "【X】を倍にする手順",
+                "  X×2を返す",
+                "終わり",
+                "3を倍にして、機械：それを二乗する",
+                "コンソールへそれを表示して改行する",
+                "機械：2を二乗して、機械：それを二乗して、コンソールへそれを表示して改行する"));
+        }
+
+        [Fact]
         public void AClauseInてRunsWhatTheSameWordsRunAsAStatement()
         {
             // 「一覧へ5を加えて、…」 ran 追加したもの, which leaves 一覧 as it was, where the statement runs 追加.

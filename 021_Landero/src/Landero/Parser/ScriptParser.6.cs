@@ -248,6 +248,18 @@ namespace Landero.Parser
         private bool ParseReceiverPhrase(ParseCursor scanner, PhraseStack phrases, out IPhrase phrase, bool useFollower, IVariableStore parentContext, bool asStatement)
         {
             var fragments = this.NewPhraseCollection();
+            // 「3を倍にして、機械：それを二乗する」: the receiver is the word before the colon, and the clause before it
+            // stands first in the call after the colon, so it runs first and its value is それ there.
+            var ph = this.NewPhraseStack();
+            IPhrase[] stacked = phrases.ToArray();
+            if (stacked.Length >= 3 && stacked[1].PhraseType == PhraseTypes.カンマ字句 && stacked[2] is 複文句)
+            {
+                IPhrase receiver = phrases.Pop();
+                IPhrase comma = phrases.Pop();
+                ph.Push(phrases.Pop());
+                ph.Push(comma);
+                phrases.Push(receiver);
+            }
             var first = this.TakeNonWhitespacePhrase(phrases, fragments);
             // With no preceding non-whitespace phrase there is no receiver, so nothing is consumed
             // and the caller keeps control.
@@ -268,8 +280,6 @@ namespace Landero.Parser
                 phrase = fragments.GetCombinedPhrase();
                 return true;
             }
-            var ph = this.NewPhraseStack();
-
             IPhrase pr;
             PhraseStack outerReceiverPhrases = this.receiverPhrases;
             this.receiverPhrases = ph;
