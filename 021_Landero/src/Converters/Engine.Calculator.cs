@@ -443,7 +443,9 @@ namespace Converters
             // 「7を二乗して、それが10より大きいなら」: the right side is a condition itself; the clause runs first and its value is それ.
             if (condition.RightPhrase is 日本語条件句 || condition.RightPhrase is 否定条件句)
             {
-                if (!EvaluateValue(condition.LeftPhrase, out ILanderoValue former))
+                // The clause runs as a statement does (「一覧へ5を加えて、…」 runs 追加, which gives no value).
+                IPhrase clause = ((複文句)condition.LeftPhrase).Expression;
+                if (!Engine.A(clause)(clause, out ILanderoValue former, false, this))
                 {
                     return false;
                 }

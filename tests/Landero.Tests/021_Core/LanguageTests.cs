@@ -304,6 +304,18 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void AClauseInてGivingNoValueRunsBeforeAConditionOnIt()
+        {
+            // Before 「…が3以上なら」 the clause ran as a value: #109 (追加 gives none), no branch ran and 一覧 stayed {3,4}.
+            Assert.StartsWith("はい\n{3,4,5}\n", Run(
+                "一覧は、{3,4}",
+                "もし一覧へ5を加えて、一覧の個数が3以上なら",
+                "  コンソールへ「はい」を表示して改行する",
+                "もし終わり",
+                "コンソールへ一覧を表示して改行する"));
+        }
+
+        [Fact]
         public void AClauseInてRunsWhatTheSameWordsRunAsAStatement()
         {
             // 「一覧へ5を加えて、…」 ran 追加したもの, which leaves 一覧 as it was, where the statement runs 追加.
