@@ -286,6 +286,10 @@ namespace Landero.Tests.Compiler
         [InlineData("もし7を倍にして、それが10より大きいなら\n  コンソールへ「大」を表示して改行する\nもし終わり\n【X】を倍にする手順\n  X×2を返す\n終わり\n", "大\n")]
         // An equality on それ after a clause in て runs the clause first (the clause never ran: nothing printed).
         [InlineData("もし2を拡大にして、それが6なら\n  コンソールへ「6」を表示して改行する\nもし終わり\nもし1.5を拡大にして、それが4.5なら\n  コンソールへ「4.5」を表示して改行する\nもし終わり\n【X】を拡大にする手順\n  X×3を返す\n終わり\n", "6\n4.5\n")]
+        // A clause in て before 返す, 抜ける or 続ける runs first and its value is それ (was dropped: nothing returned, nothing printed, 一覧 {1}).
+        [InlineData("【X】を倍にする手順\n  X×2を返す\n終わり\n【X】を試す手順\n  Xを倍にして、それを返す\n終わり\nコンソールへ3を試したものを表示して改行する\n" +
+            "iへ1から3まで繰り返す\n  コンソールへiを表示して、抜ける\n繰り返し終わり\n一覧は、{1}\niへ2から3まで繰り返す\n  一覧へiを加えて、続ける\n  コンソールへ「x」を表示する\n繰り返し終わり\nコンソールへ一覧を表示して改行する\n",
+            "6\n1{1,2,3}\n")]
         // A 辞書's value read by its key, set by 設定 and by 「の」 (were empty: the value was cast to 基本オブジェクト).
         [InlineData("D=辞書\nDへ「りんご」として120を設定する\nDの「x」を5とする\nコンソールへDの「りんご」+1&「/」&D(「x」)を表示して改行する\n", "121/5\n")]
         // A dictionary written in the script (stopped the full compile).

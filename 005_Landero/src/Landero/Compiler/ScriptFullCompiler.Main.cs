@@ -245,6 +245,16 @@ namespace Landero.Compiler
 				ILUtils.EmitFastInt(il, statement.Range.Start.LineNo);
 				il.Emit(OpCodes.Call, runtimeType.GetProperty("CurrentLine").GetSetMethod());
 			}
+			// 「Xを倍にして、それを返す」: the clause before a reserved verb's statement runs first and its value is それ, as before a call.
+			var former = ((statement as SpecialStatement)?.Prototype as Sentence)?.Former;
+			if (emitter != null && former != null && GetEmitteringPType(former.Expression, scope) == WKTypes.Void)
+			{
+				EmitPhrase(il, former.Expression, scope);
+			}
+			else if (emitter != null && former != null)
+			{
+				EmitCompoundSetup(il, former, scope);
+			}
 			if (emitter != null)
 			{
 				emitter(il, statement, scope);
