@@ -290,6 +290,8 @@ namespace Landero.Tests.Compiler
         [InlineData("【X】を倍にする手順\n  X×2を返す\n終わり\n【X】を試す手順\n  Xを倍にして、それを返す\n終わり\nコンソールへ3を試したものを表示して改行する\n" +
             "iへ1から3まで繰り返す\n  コンソールへiを表示して、抜ける\n繰り返し終わり\n一覧は、{1}\niへ2から3まで繰り返す\n  一覧へiを加えて、続ける\n  コンソールへ「x」を表示する\n繰り返し終わり\nコンソールへ一覧を表示して改行する\n",
             "6\n1{1,2,3}\n")]
+        // A bare 返す in a procedure giving no value leaves it (was InvalidProgramException: nothing to store as its value).
+        [InlineData("【L】を試す手順\n  Lへ9を加える\n  もしLの個数が2なら\n    返す\n  もし終わり\n  Lへ0を加える\n終わり\n一覧は、{1}\n一覧を試す\n一覧を試す\nコンソールへ一覧を表示して改行する\n", "{1,9,9,0}\n")]
         // A 辞書's value read by its key, set by 設定 and by 「の」 (were empty: the value was cast to 基本オブジェクト).
         [InlineData("D=辞書\nDへ「りんご」として120を設定する\nDの「x」を5とする\nコンソールへDの「りんご」+1&「/」&D(「x」)を表示して改行する\n", "121/5\n")]
         // A dictionary written in the script (stopped the full compile).

@@ -847,6 +847,7 @@ namespace Landero.Compiler
 		private void 返す文を出力する(ILGenerator イルジェネレータ, IStatement 文, ScopeContext 構築情報)
 		{
 			var 返す文 = 文 as 返す文;
+			var 値なし = false;
 			if (返す文.ReturnPhrase != null)
 			{
 				var 手順戻り値処理系 = ((DelegatingContext)構築情報).FindAncestor<GenericScopeContext>();
@@ -879,6 +880,10 @@ namespace Landero.Compiler
 				// NOTE: 値を返していない箇所の保証
 				イルジェネレータ.Emit(OpCodes.Ldnull);
 			}
+			else
+			{
+				値なし = true;
+			}
 
 			// After ret, the scope is marked closed; a procedure and the main code leave their statement's try block to their end.
 			var 手順 = ((DelegatingContext)構築情報).FindAncestor<ProcedureContext>();
@@ -887,6 +892,11 @@ namespace Landero.Compiler
 			{
 				if (終わり.Value != null)
 				{
+					// A bare 「返す」 in a procedure whose method gives a value gives null, as the procedure's end does.
+					if (値なし)
+					{
+						イルジェネレータ.Emit(OpCodes.Ldnull);
+					}
 					イルジェネレータ.Emit(OpCodes.Stloc, 終わり.Value);
 				}
 				イルジェネレータ.Emit(OpCodes.Leave, 終わり.Key);
