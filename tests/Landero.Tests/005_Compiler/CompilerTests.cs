@@ -404,6 +404,24 @@ namespace Landero.Tests.Compiler
             }
         }
 
+        /// <summary>
+        /// 「…を使う」 runs the main code of a file listed after the one using it (a → b → c: c's never ran in script_full.exe),
+        /// once however often it is used, and a file using back one that runs (c → b) runs nothing more, as in the Launcher.
+        /// </summary>
+        [Fact]
+        public void FileUsedByAUsedFile_RunsItsMainCodeOnce()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "landero-compiler", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "b.rdr"), "「c.rdr」を参照する\nコンソールへ「b」を表示して改行する\n「c.rdr」を使う\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(folder, "c.rdr"), "「b.rdr」を参照する\nコンソールへ「c」を表示して改行する\n「b.rdr」を使う\n", new UTF8Encoding(false));
+            var script = Path.Combine(folder, "a.rdr");
+            File.WriteAllText(script, "「b.rdr」を参照する\nコンソールへ「a」を表示して改行する\n「b.rdr」を使う\n「b.rdr」を使う\n", new UTF8Encoding(false));
+            LauncherProcess.RunFile(script, program: "LanderoCompile.exe", timeoutSeconds: 180);
+            Assert.Equal("a\nb\nc\n", LauncherProcess.RunFile(script));
+            Assert.Equal("a\nb\nc\n", LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + "_full.exe"));
+        }
+
         [Fact]
         public void Library_IsUsedByAnotherScript()
         {

@@ -230,6 +230,17 @@ namespace Landero.Compiler
 				// whether any break was raised.
 				return (this.breakCount == 0);
 			}
+			// A non-root file gets its own entry method only when it has top-level statements (a file of procedures alone
+			// has no main code). Each is defined before any is emitted, so 「…を使う」 reaches a file listed after the one
+			// using it (a → b → c: b's 「「c.rdr」を使う」 ran nothing). The root file's entry method is defined below.
+			foreach (LanderoFile file in rdrList)
+			{
+				if (file != rootFile && constructBuilders.ContainsKey(file.Global) && file.Global.EntryCode != null && ((Procedure)file.Global.EntryCode).Statements.Count > 0)
+				{
+					moduleContext.methodBuilders.Add(file, DefineEntryMethod(StringTable.CachedString215()
+						+ NormalizeName(Path.GetFileNameWithoutExtension(file.Name)), null, null, rdr));
+				}
+			}
 			foreach (LanderoFile file in rdrList)
 			{
 				TypeContext typeContext;
@@ -237,16 +248,12 @@ namespace Landero.Compiler
 				{
 					CreateTypes(file);
 					EmitMethodBodies(typeContext);
-					// A non-root file gets its own entry method only when it has top-level
-					// statements (a file of procedures alone has no main code). The root file's
-					// entry method is defined separately below.
-					if (file != rootFile && file.Global.EntryCode != null && ((Procedure)file.Global.EntryCode).Statements.Count > 0)
+					MethodBuilder fileEntry;
+					if (file != rootFile && moduleContext.methodBuilders.TryGetValue(file, out fileEntry))
 					{
 						ProcedureContext fileContext = new ProcedureContext(file.Global,
 							(Procedure)file.Global.EntryCode, typeContext);
-						MethodBuilder fileEntry = DefineEntryMethod(StringTable.CachedString215()
-							+ NormalizeName(Path.GetFileNameWithoutExtension(file.Name)), file, fileContext, rdr);
-						moduleContext.methodBuilders.Add(file, fileEntry);
+						EmitEntryMethod(fileEntry, file, fileContext, true);
 					}
 				}
 			}

@@ -198,7 +198,28 @@ namespace Landero.Compiler
         {
             var owm = this.globalTypeBuilder.DefineMethod(name, MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.HideBySig, typeof(void), Type.EmptyTypes);
             owm.InitLocals = true;
+            if (pf != null)
+            {
+                EmitEntryMethod(owm, pf, context, false);
+            }
+            return owm;
+        }
+
+        /// <summary>Emits a file's main code into its method; a file another uses (once) runs it only the first time, as the Launcher does.</summary>
+        void EmitEntryMethod(MethodBuilder owm, LanderoFile pf, ProcedureContext context, bool once)
+        {
             var il = owm.GetILGenerator();
+            if (once)
+            {
+                var ran = this.globalTypeBuilder.DefineField(owm.Name + "済", typeof(bool), FieldAttributes.Private | FieldAttributes.Static);
+                var first = il.DefineLabel();
+                il.Emit(OpCodes.Ldsfld, ran);
+                il.Emit(OpCodes.Brfalse, first);
+                il.Emit(OpCodes.Ret);
+                il.MarkLabel(first);
+                il.Emit(OpCodes.Ldc_I4_1);
+                il.Emit(OpCodes.Stsfld, ran);
+            }
 
             // 静的フィールドの初期化
             foreach (フィールド変数定義 fd in ((Construct)pf.Global).StaticVariables)
@@ -226,7 +247,6 @@ namespace Landero.Compiler
             // Queued blocks go after the Ret, so they are reached only by branches to their start
             // labels.
             EmitQueuedBlocks(context.GetPending(), il);
-            return owm;
         }
 
         void CreateTypes(LanderoFile pf)
