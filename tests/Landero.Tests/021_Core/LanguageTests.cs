@@ -285,6 +285,37 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void AColonCallAfterAClauseInてTakesTheWordBeforeTheColonAsItsReceiver()
+        {
+            // The receiver was taken as 「3を倍にして、機械」: #119, and nothing was printed.
+            Assert.StartsWith("36\n16\n", Run(
+                "計算機とは",
+                "  【X】を二乗する手順",
+                "    X×Xを返す",
+                "  終わり",
+                "終わり",
+                "機械は、計算機",
+                "【X】を倍にする手順",
+                "  X×2を返す",
+                "終わり",
+                "3を倍にして、機械：それを二乗する",
+                "コンソールへそれを表示して改行する",
+                "機械：2を二乗して、機械：それを二乗して、コンソールへそれを表示して改行する"));
+        }
+
+        [Fact]
+        public void AClauseInてGivingNoValueRunsBeforeAConditionOnIt()
+        {
+            // Before 「…が3以上なら」 the clause ran as a value: #109 (追加 gives none), no branch ran and 一覧 stayed {3,4}.
+            Assert.StartsWith("はい\n{3,4,5}\n", Run(
+                "一覧は、{3,4}",
+                "もし一覧へ5を加えて、一覧の個数が3以上なら",
+                "  コンソールへ「はい」を表示して改行する",
+                "もし終わり",
+                "コンソールへ一覧を表示して改行する"));
+        }
+
+        [Fact]
         public void AClauseInてRunsWhatTheSameWordsRunAsAStatement()
         {
             // 「一覧へ5を加えて、…」 ran 追加したもの, which leaves 一覧 as it was, where the statement runs 追加.
@@ -294,6 +325,24 @@ namespace Landero.Tests.Core
                 "  コンソールへ「はい」を表示して改行する",
                 "もし終わり",
                 "コンソールへ一覧を表示して改行する"));
+        }
+
+        [Fact]
+        public void AClauseInてRunsBeforeAReservedVerb()
+        {
+            // The clause before 返す or 抜ける was dropped: the procedure returned nothing and the loop printed nothing.
+            Assert.StartsWith("6\n1後\n", Run(
+                "【X】を倍にする手順",
+                "  X×2を返す",
+                "終わり",
+                "【X】を試す手順",
+                "  Xを倍にして、それを返す",
+                "終わり",
+                "コンソールへ3を試したものを表示して改行する",
+                "iへ1から3まで繰り返す",
+                "  コンソールへiを表示して、抜ける",
+                "繰り返し終わり",
+                "コンソールへ「後」を表示して改行する"));
         }
 
         [Fact]
