@@ -54,6 +54,22 @@ namespace Landero.Tests.Lib
         }
 
         /// <summary>
+        /// 文字列関連操作's 繰り返し (named in its continuative form) goes on as 繰り返す: 「…繰り返したもの」 is its value,
+        /// not the loop's word, and 「N回繰り返す」 stays the loop.
+        /// </summary>
+        [Fact]
+        public void RepeatingATextInItsPastFormIsAValue()
+        {
+            Lines(Run(
+                "Xは、「ab」を3回繰り返したもの",
+                "コンソールへXを表示して改行する",
+                "2回繰り返す",
+                "  コンソールへ「x」を表示して改行する",
+                "繰り返し終わり"),
+                "ababab", "x", "x");
+        }
+
+        /// <summary>
         /// 文字列's procedures that take a position after the text (「Sの2文字から」, [自分序数詞("文字", …)]); where the
         /// position may be left out ([省略(-1)]) the text takes its particle (「Sから」: from the end, 「Sへ」: at the end).
         /// </summary>

@@ -252,6 +252,11 @@ namespace Landero.TypeModel
                     }
                     return fullName.Substring(0, fullName.Length - 1) + "て";
                 }
+                // A name in the continuative form of a す verb (繰り返し) goes on as that verb: 繰り返して.
+                if (fullName.EndsWith("し") && offset == 1)
+                {
+                    return fullName + "て";
+                }
                 if (fullName.EndsWith("す"))
                 {
                     return fullName.Substring(0, fullName.Length - 1) + "して";
@@ -393,6 +398,11 @@ namespace Landero.TypeModel
                         return fullName.Substring(0, fullName.Length - 1) + "ったもの";
                     }
                     return fullName.Substring(0, fullName.Length - 1) + "たもの";
+                }
+                // A name in the continuative form of a す verb (繰り返し) goes on as that verb: 繰り返したもの.
+                if (fullName.EndsWith("し") && offset == 1)
+                {
+                    return fullName + "たもの";
                 }
                 if (fullName.EndsWith("す"))
                 {
