@@ -70,6 +70,15 @@ namespace Landero.Tests.Lib
         }
 
         /// <summary>
+        /// 「繰り返して」 is also the word before 効果音's 再生 (繰り返して再生); before 、 it is 繰り返し in て.
+        /// </summary>
+        [Fact]
+        public void RepeatingATextInてBeforeACommaIsAClause()
+        {
+            Lines(Run("「ab」を3回繰り返して、コンソールへそれを表示して改行する"), "ababab");
+        }
+
+        /// <summary>
         /// 文字列's procedures that take a position after the text (「Sの2文字から」, [自分序数詞("文字", …)]); where the
         /// position may be left out ([省略(-1)]) the text takes its particle (「Sから」: from the end, 「Sへ」: at the end).
         /// </summary>

@@ -865,6 +865,11 @@ namespace Landero.Parser
                     phrases.Push(adnominal);
                     continue;
                 }
+                // A formal complement that is also a verb in て before 、 is that verb (「3回繰り返して、」, not 繰り返して再生).
+                if (!e && p.IsPhraseType(PhraseTypes.形式補語字句) && p.Clone() is ParseCursor ahead && ahead.ConsumeToken<連用形動詞字句>() && ahead.TryAdvance() && ahead.IsPhraseType(PhraseTypes.カンマ字句))
+                {
+                    p.ConsumeToken<連用形動詞字句>();
+                }
                 // The first formal complement seen before any verb saves the cursor and the stack.
                 // If the verb found later rejects the stacked complements, parsing replays from
                 // here.
