@@ -353,6 +353,10 @@ namespace Landero.Tests.Compiler
             "ウィンドウを窓として作る\nキャンバスをキャンバス1として作る\n窓へキャンバス1を貼る\n四角は、キャンバス1へ四角形を描いたもの\n丸は、キャンバス1へ円を描いたもの\n" +
             "一覧は、キャンバス1の図形一覧\nコンソールへ一覧の1&「/」&一覧(2)&「/」&一覧の3&「/」&一覧を表示して改行する\n窓を閉じる\n",
             "3{5,50,62.2}/50\nLandero.PGraphics.四角形図形/Landero.PGraphics.円図形//{Landero.PGraphics.四角形図形,Landero.PGraphics.円図形}\n")]
+        // A truth a script's procedure returns, printed, joined and tested, and 真 joined, are ○ and × (were True, False), numbers and texts as they were.
+        [InlineData("Yは、4を検査する\nコンソールへYを表示する\nコンソールへ3を検査するを表示する\nコンソールへ「/結果:」&Y&真&「/」&5を数にする&「,」&2.5を数にする&「,」&「あ」を数にするを表示して改行する\n" +
+            "もし4を検査するなら\n  コンソールへ「真」を表示する\nもし終わり\nもし3を検査するでないなら\n  コンソールへ「偽」を表示して改行する\nもし終わり\n" +
+            "【X】を検査する手順\n  もしXが4なら\n    真を返す\n  もし終わり\n  偽を返す\n終わり\n【X】を数にする手順\n  Xを返す\n終わり\n", "○×/結果:○○/5,2.5,あ\n真偽\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -487,8 +487,8 @@ namespace Landero.Compiler
 					il.Emit(OpCodes.Box, from);
 				}
 				// A .NET value, array or list held as an object or a text (a plug-in property's Size, the int[] 探す gives, 画布の図形一覧)
-				// is a script value, as the interpreter makes it ({300,300}, {2}, {}).
-				if (to == WKTypes.Object && (from.IsValueType && !from.IsPrimitive || from.IsArray || IsList(from)))
+				// and a truth (a procedure's 真) are script values, as the interpreter makes them ({300,300}, {2}, {}, ○).
+				if (to == WKTypes.Object && (from.IsValueType && !from.IsPrimitive || from == WKTypes.Boolean || from.IsArray || IsList(from)))
 					il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
 				return;
 			}
@@ -512,7 +512,7 @@ namespace Landero.Compiler
 			{
 				il.Emit(OpCodes.Box, from);
 			}
-			if (to == WKTypes.String && (from.IsValueType && !from.IsPrimitive || from.IsArray || IsList(from)))
+			if (to == WKTypes.String && (from.IsValueType && !from.IsPrimitive || from == WKTypes.Boolean || from.IsArray || IsList(from)))
 				il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
 			if (to == WKTypes.ILanderoValue)
 			{
