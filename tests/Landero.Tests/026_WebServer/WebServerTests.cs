@@ -224,6 +224,22 @@ namespace Landero.Tests.WebServer
         }
 
         [Fact]
+        public void Page_SentInTheCodePageItSets_SaysThatCodePageInItsHeader()
+        {
+            File.WriteAllText(Path.Combine(root, "sjis.rdr"),
+                "応答は、RdrWebServerResponse\n応答の文字コードを「shift_jis」とする\n応答として「日本」を送る\n", new UTF8Encoding(false));
+
+            // The body was Shift_JIS while the header still said the page file's charset=utf-8 (the browser showed mojibake).
+            using (var response = Get("sjis.rdr"))
+            using (var body = new MemoryStream())
+            {
+                Assert.Equal("text/html; charset=shift_jis", response.ContentType);
+                response.GetResponseStream().CopyTo(body);
+                Assert.Equal(new byte[] { 0x93, 0xfa, 0x96, 0x7b }, body.ToArray());
+            }
+        }
+
+        [Fact]
         public void Page_EditedWhileTheServerRuns_IsReadAgainAsAreThePagesThatReferToAnEditedFile()
         {
             string lib = Path.Combine(root, "lib.rdr"), a = Path.Combine(root, "a.rdr");

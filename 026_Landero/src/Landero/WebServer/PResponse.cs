@@ -266,7 +266,13 @@ namespace Landero.WebServer
 		public override System.Text.Encoding 文字コード
 		{
 			get => response.ContentEncoding;
-			set => response.ContentEncoding = value;
+			set
+			{
+				// The charset of the Content-Type (the page file's, put there by SentExeFile) follows.
+				if (response.ContentType != null && response.ContentEncoding != null)
+					response.ContentType = response.ContentType.Replace("charset=" + response.ContentEncoding.WebName, "charset=" + value.WebName);
+				response.ContentEncoding = value;
+			}
 		}
 
 		#endregion
