@@ -304,6 +304,21 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void AColonCallInAComplementTakesTheWordBeforeTheColonAsItsReceiver()
+        {
+            // The receiver was taken as 「コンソールへ機械」: #119, and nothing was printed.
+            Assert.StartsWith("36\n2.25\n", Run(
+                "計算機とは",
+                "  【X】を二乗する手順",
+                "    X×Xを返す",
+                "  終わり",
+                "終わり",
+                "機械は、計算機",
+                "コンソールへ機械：6を二乗したものを表示して改行する",
+                "コンソールへ機械：1.5を二乗したものを表示して改行する"));
+        }
+
+        [Fact]
         public void AClauseInてGivingNoValueRunsBeforeAConditionOnIt()
         {
             // Before 「…が3以上なら」 the clause ran as a value: #109 (追加 gives none), no branch ran and 一覧 stayed {3,4}.

@@ -260,7 +260,11 @@ namespace Landero.Parser
                 ph.Push(comma);
                 phrases.Push(receiver);
             }
-            var first = this.TakeNonWhitespacePhrase(phrases, fragments);
+            // 「コンソールへ機械：…」: the complement before the word waits for the verb after the call.
+            bool inComplement = stacked.Length >= 2 && stacked[1] is 実補語句;
+            var first = inComplement ? phrases.Pop() : this.TakeNonWhitespacePhrase(phrases, fragments);
+            if (inComplement)
+                fragments.Add(first);
             // With no preceding non-whitespace phrase there is no receiver, so nothing is consumed
             // and the caller keeps control.
             if (first == null)
@@ -282,9 +286,12 @@ namespace Landero.Parser
             }
             IPhrase pr;
             PhraseStack outerReceiverPhrases = this.receiverPhrases;
+            bool outerInComplement = this.receiverInComplement;
             this.receiverPhrases = ph;
+            this.receiverInComplement = inComplement;
             bool parsed = this.ParseVerbPhrase(scanner, ph, out pr, parentContext, useFollower, asStatement, false);
             this.receiverPhrases = outerReceiverPhrases;
+            this.receiverInComplement = outerInComplement;
             // 「機械：6を二乗して、それが30より大きい」: the call after the colon ends at its clause in て.
             複文句 clause = pr as 複文句;
             if (clause != null)
@@ -406,6 +413,11 @@ namespace Landero.Parser
             if (clause != null)
             {
                 phrases.Push(new 複文句(phrase, clause.動詞字句, new IPhrase[] { phrase }));
+                return this.ParseColonPhrase(scanner, phrases, out phrase, parentContext, useFollower, asStatement, true);
+            }
+            // The call ended at its 「…したもの」 before a particle: it is the value of a complement.
+            if (this.ParseParticlePhrase(scanner, phrases, phrase, parentContext))
+            {
                 return this.ParseColonPhrase(scanner, phrases, out phrase, parentContext, useFollower, asStatement, true);
             }
 

@@ -65,6 +65,11 @@ namespace Landero.Parser
         private PhraseStack receiverPhrases;
 
         /// <summary>
+        /// Set while the call after a colon is the value of a complement (「コンソールへ機械：…したものを表示する」): it ends at its 「…したもの」.
+        /// </summary>
+        private bool receiverInComplement;
+
+        /// <summary>
         /// Types and unknown words met while a file is parsed are queued here and resolved once
         /// the whole file is read; both are null outside a file parse (a runtime parse queues nothing).
         /// </summary>
