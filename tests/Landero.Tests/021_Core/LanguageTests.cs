@@ -319,6 +319,24 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void AColonCallComparedInAConditionEndsAtItsValue()
+        {
+            // The comparison was taken into the call after ：: #127 and neither branch ran.
+            Assert.StartsWith("はい\n", Run(
+                "計算機とは",
+                "  【X】を二乗する手順",
+                "    X×Xを返す",
+                "  終わり",
+                "終わり",
+                "機械は、計算機",
+                "もし機械：6を二乗したものが36なら",
+                "  コンソールへ「はい」を表示して改行する",
+                "他なら",
+                "  コンソールへ「いいえ」を表示して改行する",
+                "もし終わり"));
+        }
+
+        [Fact]
         public void AClauseInてGivingNoValueRunsBeforeAConditionOnIt()
         {
             // Before 「…が3以上なら」 the clause ran as a value: #109 (追加 gives none), no branch ran and 一覧 stayed {3,4}.

@@ -973,8 +973,8 @@ namespace Landero.Parser
                             phrases.Push(phrase2);
                             continue;
                         }
-                        // Likewise at its 「…したもの」 before a particle, as a complement's value.
-                        if ((phrase2 is 複文句 || actual is 動詞名詞化字句 && this.receiverInComplement && next.IsToken<助詞字句>()) && phrases == this.receiverPhrases)
+                        // Likewise at its 「…したもの」 before が (「機械：6を二乗したものが36なら」) or, as a complement's value, before a particle.
+                        if ((phrase2 is 複文句 || actual is 動詞名詞化字句 && (next.IsPhraseType(PhraseTypes.が助詞) || this.receiverInComplement && next.IsToken<助詞字句>())) && phrases == this.receiverPhrases)
                         {
                             phrase = phrase2;
                             break;

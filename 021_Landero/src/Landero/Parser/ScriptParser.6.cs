@@ -415,8 +415,12 @@ namespace Landero.Parser
                 phrases.Push(new 複文句(phrase, clause.動詞字句, new IPhrase[] { phrase }));
                 return this.ParseColonPhrase(scanner, phrases, out phrase, parentContext, useFollower, asStatement, true);
             }
-            // The call ended at its 「…したもの」 before a particle: it is the value of a complement.
-            if (this.ParseParticlePhrase(scanner, phrases, phrase, parentContext))
+            // The call ended at its 「…したもの」 before a particle: it is the value of a comparison or of a complement.
+            if (this.TryMatchFollowingComparisonCondition(scanner, phrase, null, out IPhrase condition, parentContext, asStatement))
+            {
+                phrase = condition;
+            }
+            else if (this.ParseParticlePhrase(scanner, phrases, phrase, parentContext))
             {
                 return this.ParseColonPhrase(scanner, phrases, out phrase, parentContext, useFollower, asStatement, true);
             }
