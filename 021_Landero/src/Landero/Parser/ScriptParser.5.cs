@@ -978,7 +978,8 @@ namespace Landero.Parser
                             phrases.Push(phrase2);
                             continue;
                         }
-                        if (phrase2 is 複文句 && phrases == this.receiverPhrases)
+                        // Likewise at its 「…したもの」 before が (「機械：6を二乗したものが36なら」) or, as a complement's value, before a particle.
+                        if ((phrase2 is 複文句 || actual is 動詞名詞化字句 && (next.IsPhraseType(PhraseTypes.が助詞) || this.receiverInComplement && next.IsToken<助詞字句>())) && phrases == this.receiverPhrases)
                         {
                             phrase = phrase2;
                             break;
