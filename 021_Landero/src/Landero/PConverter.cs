@@ -286,7 +286,8 @@ namespace Landero
 			switch (compareType)
 			{
 				case OperatorTypes.Equal:
-					return ReferenceEquals(left, right) || left != null && left.Equals(right);
+					// Two wrappers of one .NET object are the same object (a compiled 種類's object is wrapped anew each time it is compared).
+					return ReferenceEquals(left, right) || left != null && left.Equals(right) || left is IPObject && ((IPObject)left).EqualReference(right as IPObject);
 				case OperatorTypes.NotEqual:
 					return !Compare(left, right, OperatorTypes.Equal);
 				default:

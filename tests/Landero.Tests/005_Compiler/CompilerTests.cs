@@ -363,6 +363,9 @@ namespace Landero.Tests.Compiler
         [InlineData("Yは、4を検査する\nコンソールへYを表示する\nコンソールへ3を検査するを表示する\nコンソールへ「/結果:」&Y&真&「/」&5を数にする&「,」&2.5を数にする&「,」&「あ」を数にするを表示して改行する\n" +
             "もし4を検査するなら\n  コンソールへ「真」を表示する\nもし終わり\nもし3を検査するでないなら\n  コンソールへ「偽」を表示して改行する\nもし終わり\n" +
             "【X】を検査する手順\n  もしXが4なら\n    真を返す\n  もし終わり\n  偽を返す\n終わり\n【X】を数にする手順\n  Xを返す\n終わり\n", "○×/結果:○○/5,2.5,あ\n真偽\n")]
+        // A 種類's object compared with the variable holding it is the same object, one made apart is not (were ×: each side wrapped anew).
+        [InlineData("人を太郎として作る\n人を次郎として作る\nA=太郎\nもしAが太郎なら\n  コンソールへ「同じ」を表示する\nもし終わり\n" +
+            "もしAが次郎でないなら\n  コンソールへ「違う」を表示して改行する\nもし終わり\n人とは\n  +名前\n終わり\n", "同じ違う\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
