@@ -366,6 +366,8 @@ namespace Landero.Tests.Compiler
         // A 種類's object compared with the variable holding it is the same object, one made apart is not (were ×: each side wrapped anew).
         [InlineData("人を太郎として作る\n人を次郎として作る\nA=太郎\nもしAが太郎なら\n  コンソールへ「同じ」を表示する\nもし終わり\n" +
             "もしAが次郎でないなら\n  コンソールへ「違う」を表示して改行する\nもし終わり\n人とは\n  +名前\n終わり\n", "同じ違う\n")]
+        // A number in a variable formatted by 整える (were 2.5 and 7: the script number object was handed, which string.Format leaves unformatted).
+        [InlineData("X=2.5\nN=7\nS=「000.0」\nコンソールへXをSへ整えたものを表示して改行する\nコンソールへNを「000」へ整えたものを表示して改行する\n", "002.5\n007\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
