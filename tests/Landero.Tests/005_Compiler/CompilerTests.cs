@@ -368,6 +368,9 @@ namespace Landero.Tests.Compiler
             "もしAが次郎でないなら\n  コンソールへ「違う」を表示して改行する\nもし終わり\n人とは\n  +名前\n終わり\n", "同じ違う\n")]
         // A number in a variable formatted by 整える (were 2.5 and 7: the script number object was handed, which string.Format leaves unformatted).
         [InlineData("X=2.5\nN=7\nS=「000.0」\nコンソールへXをSへ整えたものを表示して改行する\nコンソールへNを「000」へ整えたものを表示して改行する\n", "002.5\n007\n")]
+        // A 種類's object printed, joined and in an array reads as its 種類's name, an inheriting one's too (were x_full.点, x_full.犬).
+        [InlineData("点を甲として作る\n犬をポチとして作る\nコンソールへ「は:」&甲&「/」&ポチを表示して改行する\nL={甲,ポチ}\nコンソールへLを表示して改行する\n" +
+            "点とは\n  +X\n終わり\n動物とは\n  +名前\n終わり\n犬とは\n  動物を継承する\n終わり\n", "は:点/犬\n{点,犬}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

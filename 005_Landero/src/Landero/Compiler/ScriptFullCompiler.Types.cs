@@ -144,6 +144,14 @@ namespace Landero.Compiler
 			{
 				typeBuilder.AddInterfaceImplementation(WKTypes.ILanderoClass);
 			}
+			// The 種類's object reads as the 種類's name, as in the Launcher (was the .NET name, x_full.点).
+			if (!construct.IsInterface && !(construct.InheritType is PTypePlugin))
+			{
+				var toString = typeBuilder.DefineMethod("ToString", MethodAttributes.Public | MethodAttributes.Virtual | MethodAttributes.HideBySig, WKTypes.String, Type.EmptyTypes);
+				ILGenerator il = toString.GetILGenerator();
+				il.Emit(OpCodes.Ldstr, construct.Name);
+				il.Emit(OpCodes.Ret);
+			}
 			bool succeeded = true;
 			Procedure[] procedures = construct.GetProcedures();
 			if (procedures.Length != 0 && !DefineProcedures(procedures, context))
