@@ -371,6 +371,9 @@ namespace Landero.Tests.Compiler
         // A 種類's object printed, joined and in an array reads as its 種類's name, an inheriting one's too (were x_full.点, x_full.犬).
         [InlineData("点を甲として作る\n犬をポチとして作る\nコンソールへ「は:」&甲&「/」&ポチを表示して改行する\nL={甲,ポチ}\nコンソールへLを表示して改行する\n" +
             "点とは\n  +X\n終わり\n動物とは\n  +名前\n終わり\n犬とは\n  動物を継承する\n終わり\n", "は:点/犬\n{点,犬}\n")]
+        // A member of the text an untyped field holds, read from outside and in the 種類's procedure (were NullReferenceException in 文字列.文字数).
+        [InlineData("カウンタを甲として作る\n甲の名を「カ」&3とする\nコンソールへ甲の名の文字数を表示して改行する\n甲:測る\n" +
+            "カウンタとは\n  +名\n  測る手順\n    コンソールへ名の文字数を表示して改行する\n  終わり\n終わり\n", "2\n2\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -361,7 +361,8 @@ namespace Landero
                 if(target is IPObject)
                     return pp.GetPropertyValue((target as IPObject).ManagedObject as ILanderoClass);
                 else
-                    return pp.GetPropertyValue(target as ILanderoClass);
+                    // A .NET text or number (held in an untyped field) is read through its script value (「甲の名の文字数」).
+                    return pp.GetPropertyValue(target as ILanderoClass ?? PConverter.CreateValue(target) as ILanderoClass);
             }
             else if(target is 辞書)
             {
