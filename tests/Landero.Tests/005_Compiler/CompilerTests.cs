@@ -363,6 +363,17 @@ namespace Landero.Tests.Compiler
         [InlineData("Yは、4を検査する\nコンソールへYを表示する\nコンソールへ3を検査するを表示する\nコンソールへ「/結果:」&Y&真&「/」&5を数にする&「,」&2.5を数にする&「,」&「あ」を数にするを表示して改行する\n" +
             "もし4を検査するなら\n  コンソールへ「真」を表示する\nもし終わり\nもし3を検査するでないなら\n  コンソールへ「偽」を表示して改行する\nもし終わり\n" +
             "【X】を検査する手順\n  もしXが4なら\n    真を返す\n  もし終わり\n  偽を返す\n終わり\n【X】を数にする手順\n  Xを返す\n終わり\n", "○×/結果:○○/5,2.5,あ\n真偽\n")]
+        // A 種類's object compared with the variable holding it is the same object, one made apart is not (were ×: each side wrapped anew).
+        [InlineData("人を太郎として作る\n人を次郎として作る\nA=太郎\nもしAが太郎なら\n  コンソールへ「同じ」を表示する\nもし終わり\n" +
+            "もしAが次郎でないなら\n  コンソールへ「違う」を表示して改行する\nもし終わり\n人とは\n  +名前\n終わり\n", "同じ違う\n")]
+        // A number in a variable formatted by 整える (were 2.5 and 7: the script number object was handed, which string.Format leaves unformatted).
+        [InlineData("X=2.5\nN=7\nS=「000.0」\nコンソールへXをSへ整えたものを表示して改行する\nコンソールへNを「000」へ整えたものを表示して改行する\n", "002.5\n007\n")]
+        // A 種類's object printed, joined and in an array reads as its 種類's name, an inheriting one's too (were x_full.点, x_full.犬).
+        [InlineData("点を甲として作る\n犬をポチとして作る\nコンソールへ「は:」&甲&「/」&ポチを表示して改行する\nL={甲,ポチ}\nコンソールへLを表示して改行する\n" +
+            "点とは\n  +X\n終わり\n動物とは\n  +名前\n終わり\n犬とは\n  動物を継承する\n終わり\n", "は:点/犬\n{点,犬}\n")]
+        // A member of the text an untyped field holds, read from outside and in the 種類's procedure (were NullReferenceException in 文字列.文字数).
+        [InlineData("カウンタを甲として作る\n甲の名を「カ」&3とする\nコンソールへ甲の名の文字数を表示して改行する\n甲:測る\n" +
+            "カウンタとは\n  +名\n  測る手順\n    コンソールへ名の文字数を表示して改行する\n  終わり\n終わり\n", "2\n2\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
