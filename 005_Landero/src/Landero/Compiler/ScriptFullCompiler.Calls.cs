@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
 using App.Text;
 using CodeGen;
 using CodeGen.Scopes;
+using Landero.CoreLibrary;
 using Landero.Model;
 using Landero.Model.Statement;
 using Landero.TypeModel;
@@ -71,6 +73,72 @@ namespace Landero.Compiler
 			EmitVerbCall(il, target, slots, verb, scope, withCurrent, callFlag);
 			EmitConversion(il, GetEmitteringPType(phrase, scope), WKTypes.Object);
 			return true;
+		}
+
+		/// <summary>
+		/// 増やす or 減らす on a value typed only at run time (「Aの1」, 「C(2)」, an untyped parameter): a number is counted
+		/// by the procedure taking the variable by its name (基本数学計算's) and stored back, as the interpreter chooses it
+		/// when run (Engine.EvaluateCall); anything else (a プログレスバー the parser linked the call to) goes on to the code
+		/// the caller emits next, which ends at the label returned. Null when the call is none of these; result is the type
+		/// of the value that code leaves, null for none.
+		/// </summary>
+		private Label? EmitCountOfUnknown(ILGenerator il, IPrototypeExpression prototype, 手順定義 linked, Type result, ScopeContext scope)
+		{
+			IPhrase target;
+			if (prototype == null || prototype.PVerb == null || prototype.PVerb.FullName != "増やす" && prototype.PVerb.FullName != "減らす"
+				|| !prototype.TryGetPhrase(PParticle.を, out target) || target == null || GetEmitteringPType(target, scope) != WKTypes.Object)
+			{
+				return null;
+			}
+			// Only a phrase the value can be stored back into (EmitValueArgument): a variable or an element.
+			IPhrase named = target;
+			UnwrapPhrase(ref named);
+			if (!(named is IVariableToken || named is ObjectAccessPhrase || named is MathFunctionStylePhrase))
+			{
+				return null;
+			}
+			外部手順定義 counter = null;
+			foreach (手順定義 overload in prototype.PVerb.Overloads)
+			{
+				if (overload is 外部手順定義 && overload != linked && overload.Complements.Any(c => c is 実補語定義 && typeof(PVariableName).IsAssignableFrom(((実補語定義)c).ManagedValueType)))
+				{
+					counter = (外部手順定義)overload;
+				}
+			}
+			if (counter == null)
+			{
+				return null;
+			}
+			Label other = il.DefineLabel();
+			Label end = il.DefineLabel();
+			EmitConvertedPhrase(il, target, WKTypes.Object, scope);
+			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("ToPValue", new Type[] { WKTypes.Object }));
+			il.Emit(OpCodes.Isinst, typeof(数値));
+			il.Emit(OpCodes.Brfalse, other);
+			var cell = EmitValueSlot(il, target, scope);
+			EmitArgumentBindings(il, new LocalPhraseBase[] { cell }, scope);
+			EmitLoadTarget(il, counter.DeclaringType);
+			foreach (IComplement complement in counter.Complements)
+			{
+				var m = (実補語定義)complement;
+				IPhrase amount;
+				if (typeof(PVariableName).IsAssignableFrom(m.ManagedValueType)) il.Emit(OpCodes.Ldloc, cell.Builder);
+				else if (prototype.TryGetPhrase(m.Particle, out amount) && amount != null) EmitConvertedPhrase(il, amount, m.ManagedValueType, scope);
+				else EmitConstant(il, m.GetDefaultValue());
+			}
+			ILUtils.EmitCall(il, counter.MethodInfo);
+			// The value counted goes back into the variable or element before the call's value is left.
+			LocalBuilder value = il.DeclareLocal(counter.MethodInfo.ReturnType);
+			il.Emit(OpCodes.Stloc, value);
+			EmitArguments(il, scope, new LocalPhraseBase[] { cell });
+			if (result != null)
+			{
+				il.Emit(OpCodes.Ldloc, value);
+				EmitConversion(il, result, counter.MethodInfo.ReturnType);
+			}
+			il.Emit(OpCodes.Br, end);
+			il.MarkLabel(other);
+			return end;
 		}
 
 		/// <summary>

@@ -272,7 +272,10 @@ namespace Landero.Compiler
 			{
 				return false;
 			}
-			return EmitPrototypeCall(il, phrase, phrase as IPrototypeExpression, scope, false);
+			Label? counted = EmitCountOfUnknown(il, phrase as IPrototypeExpression, null, GetEmitteringPType(phrase, scope), scope);
+			bool called = EmitPrototypeCall(il, phrase, phrase as IPrototypeExpression, scope, false);
+			if (counted != null) il.MarkLabel(counted.Value);
+			return called;
 		}
 		#endregion
 

@@ -634,7 +634,9 @@ namespace Landero.Compiler
 				if ((ext.MethodInfo.Attributes & MethodAttributes.Private)
 					!= MethodAttributes.Private)
 				{
+					Label? counted = EmitCountOfUnknown(il, spc.Expression, ext, ext.HasReturnValue ? GetManagedType(to ?? spc.GetPType()) : null, env);
 					returnsome = EmitProcedureCall(il, (ProcedureCallExpression)spc, to, env);
+					if (counted != null) il.MarkLabel(counted.Value);
 				}
 				else
 				{
