@@ -363,6 +363,10 @@ namespace Landero.Tests.Compiler
         [InlineData("Yは、4を検査する\nコンソールへYを表示する\nコンソールへ3を検査するを表示する\nコンソールへ「/結果:」&Y&真&「/」&5を数にする&「,」&2.5を数にする&「,」&「あ」を数にするを表示して改行する\n" +
             "もし4を検査するなら\n  コンソールへ「真」を表示する\nもし終わり\nもし3を検査するでないなら\n  コンソールへ「偽」を表示して改行する\nもし終わり\n" +
             "【X】を検査する手順\n  もしXが4なら\n    真を返す\n  もし終わり\n  偽を返す\n終わり\n【X】を数にする手順\n  Xを返す\n終わり\n", "○×/結果:○○/5,2.5,あ\n真偽\n")]
+        // A menu item a menu makes by name (「ファイルという項目を追加する」), read through its variable (was NullReferenceException in
+        // メニュー項目.Create: the program gave its plug-ins no object maker).
+        [InlineData("ウィンドウを窓として作る\nメニューをメニュー1として作る\n窓へメニュー1を貼る\nメニュー1へファイルという項目を追加する\nファイルの内容を「ファイル(&F)」とする\n" +
+            "コンソールへメニュー1の子部品一覧の個数&「,」&ファイルの名前&「,」&ファイルの内容を表示して改行する\n窓を閉じる\n", "1,ファイル,ファイル(&F)\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
