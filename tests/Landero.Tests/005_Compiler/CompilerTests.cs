@@ -367,6 +367,10 @@ namespace Landero.Tests.Compiler
         // メニュー項目.Create: the program gave its plug-ins no object maker).
         [InlineData("ウィンドウを窓として作る\nメニューをメニュー1として作る\n窓へメニュー1を貼る\nメニュー1へファイルという項目を追加する\nファイルの内容を「ファイル(&F)」とする\n" +
             "コンソールへメニュー1の子部品一覧の個数&「,」&ファイルの名前&「,」&ファイルの内容を表示して改行する\n窓を閉じる\n", "1,ファイル,ファイル(&F)\n")]
+        // A plug-in procedure called on an object typed only when it runs, with its icon left out and the program's host passed
+        // (「ファイルへ甲という項目を追加する」): was IndexOutOfRangeException (the call gave a value for each written complement only).
+        [InlineData("ウィンドウを窓として作る\nメニューをメニュー1として作る\n窓へメニュー1を貼る\nメニュー1へファイルという項目を追加する\nファイルへ線1という境界線を追加する\n" +
+            "ファイルへ甲という項目を追加する\nコンソールへファイルの子部品一覧の個数を表示して改行する\n窓を閉じる\n", "2\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

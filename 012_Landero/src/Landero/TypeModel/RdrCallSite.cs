@@ -197,9 +197,9 @@ namespace Landero
             }
 
             // Complements are filled in declaration order through argsOffset, not by argument
-            // index. A complement whose particle is absent leaves no gap, so later values shift
-            // forward.
-            object[] complements = new object[arguments != null? arguments.Length : 0];
+            // index, one value for each parameter of the method: a complement whose particle is
+            // absent gets its default, the program's host and scope are this call site.
+            object[] complements = new object[method.MethodInfo.GetParameters().Length];
             int argsOffset = 0;
 
             IComplement[] cs = method.Complements;
@@ -208,13 +208,18 @@ namespace Landero
                 IComplement c = cs[i];
 
                 // If particles is null, no complement receives a value, and the method is called
-                // with an array of nulls sized to the arguments.
-                if(particles == null)
+                // with an array of nulls (but the host) sized to its parameters.
+                if (c is IreHostParameter || c is PScopeParameter)
+                {
+                    complements[argsOffset++] = this;
+                }
+                else if(particles == null)
                 {
                 }
                 else if (c is SelfOrdinalComplement)
                 {
                     SelfOrdinalComplement s = c as SelfOrdinalComplement;
+                    int given = argsOffset;
 
                     for(int j=0; j < particles.Length; j++)
                     {
@@ -234,6 +239,8 @@ namespace Landero
                         complements[argsOffset++] = arg;
                         break;
                     }
+                    if (argsOffset == given)
+                        complements[argsOffset++] = s.GetDefaultValue();
                 }else if(c is IReceiverComplement)
                 {
                     IReceiverComplement v = c as IReceiverComplement;
@@ -260,6 +267,7 @@ namespace Landero
                 else if(c is 実補語定義)
                 {
                     実補語定義 w = c as 実補語定義;
+                    int given = argsOffset;
 
                     for(int j=0; j < particles.Length; j++)
                     {
@@ -286,6 +294,8 @@ namespace Landero
                         complements[argsOffset++] = arg;
                         break;
                     }
+                    if (argsOffset == given)
+                        complements[argsOffset++] = w.GetDefaultValue();
                 }
             }
 
