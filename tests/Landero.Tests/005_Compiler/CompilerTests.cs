@@ -378,6 +378,14 @@ namespace Landero.Tests.Compiler
         // A member of the text an untyped field holds, read from outside and in the 種類's procedure (were NullReferenceException in 文字列.文字数).
         [InlineData("カウンタを甲として作る\n甲の名を「カ」&3とする\nコンソールへ甲の名の文字数を表示して改行する\n甲:測る\n" +
             "カウンタとは\n  +名\n  測る手順\n    コンソールへ名の文字数を表示して改行する\n  終わり\n終わり\n", "2\n2\n")]
+        // A menu item a menu makes by name (「ファイルという項目を追加する」), read through its variable (was NullReferenceException in
+        // メニュー項目.Create: the program gave its plug-ins no object maker).
+        [InlineData("ウィンドウを窓として作る\nメニューをメニュー1として作る\n窓へメニュー1を貼る\nメニュー1へファイルという項目を追加する\nファイルの内容を「ファイル(&F)」とする\n" +
+            "コンソールへメニュー1の子部品一覧の個数&「,」&ファイルの名前&「,」&ファイルの内容を表示して改行する\n窓を閉じる\n", "1,ファイル,ファイル(&F)\n")]
+        // A plug-in procedure called on an object typed only when it runs, with its icon left out and the program's host passed
+        // (「ファイルへ甲という項目を追加する」): was IndexOutOfRangeException (the call gave a value for each written complement only).
+        [InlineData("ウィンドウを窓として作る\nメニューをメニュー1として作る\n窓へメニュー1を貼る\nメニュー1へファイルという項目を追加する\nファイルへ線1という境界線を追加する\n" +
+            "ファイルへ甲という項目を追加する\nコンソールへファイルの子部品一覧の個数を表示して改行する\n窓を閉じる\n", "2\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
