@@ -147,12 +147,17 @@ namespace Converters
             return true;
         }
 
-        /// <summary>それ is the current value; これ and 自分 are the object the code runs on.</summary>
+        /// <summary>それ is the current value; これ and 自分 are the object the code runs on; 継承元 is its inherited object.</summary>
         internal bool EvaluatePronoun(IPhrase pronoun, out ILanderoValue value)
         {
             if (pronoun is それ代名詞字句)
             {
                 value = CurrentValue();
+            }
+            else if (pronoun is KeywordRules.InheritSourcePronounToken)
+            {
+                value = ObjectConstruct()?.Inheritance;
+                return value != null;
             }
             else
             {

@@ -403,6 +403,27 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void 継承元CallsTheInheritedProcedureThatTheKindOverrides()
+        {
+            // 「継承元：説明する」 in 犬's own 説明する was #119: the pronoun 継承元 had no value.
+            Assert.StartsWith("動物\n犬\n", Run(
+                "動物とは",
+                "  説明する手順",
+                "    コンソールへ「動物」を表示して改行する",
+                "  終わり",
+                "終わり",
+                "犬とは",
+                "  動物を継承する",
+                "  説明する手順",
+                "    継承元：説明する",
+                "    コンソールへ「犬」を表示して改行する",
+                "  終わり",
+                "終わり",
+                "ポチは、犬",
+                "ポチ：説明する"));
+        }
+
+        [Fact]
         public void AProcedureWithNoReturnValueLeavesそれ()
         {
             // それ was emptied by 休む (the designer's 「ピクチャー1を初期化開始する」 then 「それの位置と大きさを…」 stopped).

@@ -165,6 +165,7 @@ namespace Landero
             RegisterPhrase(PhraseTypes.それ代名詞字句, pronoun);
             RegisterPhrase(PhraseTypes.これ代名詞字句, pronoun);
             RegisterPhrase(PhraseTypes.自分代名詞字句, pronoun);
+            RegisterPhrase(PhraseTypes.継承元代名詞字句, pronoun);
             RegisterPhrase(PhraseTypes.設定項目名字句, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluatePropertyName((設定項目名字句)p, out v));
             RegisterPhrase(PhraseTypes.PTypeToken, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateTypeToken((IPTypeToken)p, out v));
             RegisterPhrase(PhraseTypes.静的変数式, (IPhrase p, out ILanderoValue v, bool used, ScriptScope scope) => scope.EvaluateStatic((静的変数式)p, out v));
