@@ -214,11 +214,12 @@ namespace Converters
 
                     if (!assigned)
                     {
-                        // The order matters: an indexer takes precedence, then a managed type sets
-                        // the member by name, and only then is a script member resolved with an
+                        // The order matters: an indexer takes precedence (on a managed type a variable
+                        // after の holds the key, as when it is read: 「記録のK」), then a managed type
+                        // sets the member by name, and only then is a script member resolved with an
                         // access check.
                         PType receiverType = receiver.LanderoType;
-                        if (receiverType.HasIndexer)
+                        if (receiverType.HasIndexer || receiverType is PTypeManaged && access.MemberPhrase is 変数字句)
                         {
                             if (!EvaluateValue(valuePhrase, out value))
                             {

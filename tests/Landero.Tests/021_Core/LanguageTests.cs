@@ -424,6 +424,17 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void AVariableAfterのSetsTheKeyItHoldsInA辞書()
+        {
+            // 「記録のKをVとする」 was #901 (辞書 has no member K), though 「記録のK」 reads the key K holds.
+            Assert.StartsWith("5\n", Run(
+                "記録は、辞書",
+                "Kは、「a」",
+                "記録のKを5とする",
+                "コンソールへ記録の「a」を表示して改行する"));
+        }
+
+        [Fact]
         public void AProcedureWithNoReturnValueLeavesそれ()
         {
             // それ was emptied by 休む (the designer's 「ピクチャー1を初期化開始する」 then 「それの位置と大きさを…」 stopped).
