@@ -378,6 +378,9 @@ namespace Landero.Tests.Compiler
         // A member of the text an untyped field holds, read from outside and in the 種類's procedure (were NullReferenceException in 文字列.文字数).
         [InlineData("カウンタを甲として作る\n甲の名を「カ」&3とする\nコンソールへ甲の名の文字数を表示して改行する\n甲:測る\n" +
             "カウンタとは\n  +名\n  測る手順\n    コンソールへ名の文字数を表示して改行する\n  終わり\n終わり\n", "2\n2\n")]
+        // A プログレスバー in an array and in an untyped parameter stepped with no amount (were moved by 0 in x_full.exe: null for the omitted だけ).
+        [InlineData("棒は、プログレスバー()\n棒の増加量は、10\nB={棒}\nBの1を増やす\n棒を伸ばす\nコンソールへ棒の値を表示して改行する\n" +
+            "【バー】を伸ばす手順\n  バーを増やす\n終わり\n", "20\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -195,12 +195,12 @@ namespace Landero
             }
 
             // Complements are filled in declaration order through argsOffset, not by argument
-            // index. A complement whose particle is absent leaves no gap, so later values shift
-            // forward.
-            object[] complements = new object[arguments != null? arguments.Length : 0];
+            // index. An omitted optional complement gets its declared default, as the interpreter
+            // gives it (プログレスバー's 増やす steps); an absent essential one leaves no gap, so later values shift forward.
+            IComplement[] cs = method.Complements;
+            object[] complements = new object[Math.Max(arguments != null? arguments.Length : 0, cs.Length)];
             int argsOffset = 0;
 
-            IComplement[] cs = method.Complements;
             for (int i = 0; i < cs.Length; i++)
             {
                 IComplement c = cs[i];
@@ -284,6 +284,8 @@ namespace Landero
                         complements[argsOffset++] = arg;
                         break;
                     }
+                    if (!w.IsEssential && !particles.Any(p => w.Particle.Contains(p)))
+                        complements[argsOffset++] = w.GetDefaultValue();
                 }
             }
 
