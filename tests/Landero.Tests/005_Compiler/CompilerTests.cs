@@ -386,6 +386,9 @@ namespace Landero.Tests.Compiler
         // (「ファイルへ甲という項目を追加する」): was IndexOutOfRangeException (the call gave a value for each written complement only).
         [InlineData("ウィンドウを窓として作る\nメニューをメニュー1として作る\n窓へメニュー1を貼る\nメニュー1へファイルという項目を追加する\nファイルへ線1という境界線を追加する\n" +
             "ファイルへ甲という項目を追加する\nコンソールへファイルの子部品一覧の個数を表示して改行する\n窓を閉じる\n", "2\n")]
+        // A プログレスバー in an array and in an untyped parameter stepped with no amount (were moved by 0 in x_full.exe: null for the omitted だけ).
+        [InlineData("棒は、プログレスバー()\n棒の増加量は、10\nB={棒}\nBの1を増やす\n棒を伸ばす\nコンソールへ棒の値を表示して改行する\n" +
+            "【バー】を伸ばす手順\n  バーを増やす\n終わり\n", "20\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

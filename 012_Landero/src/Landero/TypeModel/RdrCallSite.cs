@@ -200,9 +200,9 @@ namespace Landero
             // index, one value for each parameter of the method: a complement whose particle is
             // absent gets its default, the program's host and scope are this call site.
             object[] complements = new object[method.MethodInfo.GetParameters().Length];
+            IComplement[] cs = method.Complements;
             int argsOffset = 0;
 
-            IComplement[] cs = method.Complements;
             for (int i = 0; i < cs.Length; i++)
             {
                 IComplement c = cs[i];
