@@ -386,6 +386,9 @@ namespace Landero.Tests.Compiler
         // (「ファイルへ甲という項目を追加する」): was IndexOutOfRangeException (the call gave a value for each written complement only).
         [InlineData("ウィンドウを窓として作る\nメニューをメニュー1として作る\n窓へメニュー1を貼る\nメニュー1へファイルという項目を追加する\nファイルへ線1という境界線を追加する\n" +
             "ファイルへ甲という項目を追加する\nコンソールへファイルの子部品一覧の個数を表示して改行する\n窓を閉じる\n", "2\n")]
+        // A variable after の on a 辞書 is the key it holds, read and set (was the key 「K」 itself: 1 1 5 5 5).
+        [InlineData("記録は、辞書\nKは、「a」\n記録の「a」を1とする\nコンソールへ記録のKを表示して改行する\n記録のKを5とする\nコンソールへ記録の「a」を表示して改行する\n" +
+            "コンソールへ記録のKを表示して改行する\nコンソールへ記録の「K」を表示して改行する\n記録の「a」を5とする\nコンソールへ記録の「a」を表示して改行する\n", "1\n5\n5\n\n5\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -615,7 +615,7 @@ namespace Landero.Compiler
 				{
 					TryEmitExpression(イルジェネレータ, 添字ObjectAccess句.ReceiverPhrase, 構築情報);
 				}
-				イルジェネレータ.Emit(OpCodes.Ldstr, 添字ObjectAccess句.MemberPhrase.ActualText);
+				EmitMemberName(イルジェネレータ, 添字ObjectAccess句, 構築情報);
 				値発行(typeof(object));
 				ILUtils.EmitCall(イルジェネレータ, GetDynamicMember);
 			}

@@ -238,11 +238,25 @@ namespace Landero.Compiler
 				return EmitVerbPhrase(il, new BaseNounPhrase(pr.ReceiverPhrase, (名詞手順名字句)pr.MemberPhrase, pr.Phrases, null), env);
 			il.Emit(OpCodes.Ldsfld, this.hostField);
 			TryEmitExpression(il, pr.ReceiverPhrase, env);
-			il.Emit(OpCodes.Ldstr, pr.MemberPhrase.ActualText);
+			EmitMemberName(il, pr, env);
 			ILUtils.EmitCall(il, getMemberValue);
 			// The binder gives the raw .NET value (a Size); the interpreter reads it as a script value ({75,23}).
 			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
 			return true;
+		}
+
+		/// <summary>
+		/// The name the binder reads or sets a member after の by: on a 辞書 a variable (「記録のK」) gives the key it holds,
+		/// as the Launcher takes it; otherwise the word written.
+		/// </summary>
+		private void EmitMemberName(ILGenerator il, ObjectAccessPhrase access, ScopeContext env)
+		{
+			if (access.MemberPhrase is 変数字句 && access.ReceiverPhrase.GetPType()?.ManagedType is Type type && WKTypes.辞書.IsAssignableFrom(type))
+			{
+				EmitConvertedPhrase(il, access.MemberPhrase, WKTypes.String, env);
+				return;
+			}
+			il.Emit(OpCodes.Ldstr, access.MemberPhrase.ActualText);
 		}
 		#endregion
 
