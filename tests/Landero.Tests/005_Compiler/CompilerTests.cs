@@ -386,6 +386,12 @@ namespace Landero.Tests.Compiler
         // (「ファイルへ甲という項目を追加する」): was IndexOutOfRangeException (the call gave a value for each written complement only).
         [InlineData("ウィンドウを窓として作る\nメニューをメニュー1として作る\n窓へメニュー1を貼る\nメニュー1へファイルという項目を追加する\nファイルへ線1という境界線を追加する\n" +
             "ファイルへ甲という項目を追加する\nコンソールへファイルの子部品一覧の個数を表示して改行する\n窓を閉じる\n", "2\n")]
+        // 「継承元：…」 in a procedure an inheriting 種類 declares again runs the inherited one, with and without a value, and 継承元's field is
+        // set and read (stopped the full compile: 〔193〕 継承元; called as the object's own procedure, the call ran itself until the stack overflowed).
+        [InlineData("ポチは、犬\nポチ：説明する\nポチ：3を鳴く\n動物とは\n  名前は、「なし」\n  説明する手順\n    コンソールへ「動物」を表示して改行する\n  終わり\n" +
+            "  【回数】を鳴く手順\n    コンソールへ「動物が」＆回数＆「回鳴く」を表示して改行する\n  終わり\n終わり\n犬とは\n  動物を継承する\n  説明する手順\n    継承元：説明する\n" +
+            "    継承元の名前を「ポチ」とする\n    コンソールへ継承元の名前を表示して改行する\n  終わり\n  【回数】を鳴く手順\n    継承元：回数を鳴く\n    コンソールへ「ワン」を表示して改行する\n  終わり\n終わり\n",
+            "動物\nポチ\n動物が3回鳴く\nワン\n")]
         // A variable after の on a 辞書 is the key it holds, read and set (was the key 「K」 itself: 1 1 5 5 5).
         [InlineData("記録は、辞書\nKは、「a」\n記録の「a」を1とする\nコンソールへ記録のKを表示して改行する\n記録のKを5とする\nコンソールへ記録の「a」を表示して改行する\n" +
             "コンソールへ記録のKを表示して改行する\nコンソールへ記録の「K」を表示して改行する\n記録の「a」を5とする\nコンソールへ記録の「a」を表示して改行する\n", "1\n5\n5\n\n5\n")]

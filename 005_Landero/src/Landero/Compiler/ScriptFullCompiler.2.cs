@@ -358,7 +358,9 @@ public sealed partial class ScriptFullCompiler
         if (phrase is not null)
         {
             var pt = GetManagedType(phrase.GetPType());
-            Call(ig, pt, methodInfo2);
+            // 「継承元：…」 runs the inherited procedure itself, not the one this 種類 overrides it with.
+            if (phrase.PhraseType == PhraseTypes.継承元代名詞字句) ig.Emit(OpCodes.Call, methodInfo2);
+            else Call(ig, pt, methodInfo2);
         }
         else
         {

@@ -37,6 +37,10 @@ namespace Landero.Compiler
 				return false;
 			}
 			IPhrase target = prototype is IReceiverExpression ? ((IReceiverExpression)prototype).Receiver : null;
+			if (target != null && target.PhraseType == PhraseTypes.継承元代名詞字句 && EmitInheritedCall(il, phrase, prototype, verb, scope))
+			{
+				return true;
+			}
 			var particles = new List<string>();
 			var values = new List<IPhrase>();
 			// A call without arguments (NoArgsPrototypePhrase) gives no particle names (null).
@@ -72,6 +76,47 @@ namespace Landero.Compiler
 			bool withCurrent = scope.GetScope() != null && !scope.GetStorageType().IsValueType;
 			EmitVerbCall(il, target, slots, verb, scope, withCurrent, callFlag);
 			EmitConversion(il, GetEmitteringPType(phrase, scope), WKTypes.Object);
+			return true;
+		}
+
+		/// <summary>
+		/// 「継承元：説明する」 in a 種類's procedure: the procedure the inherited 種類 (or the nearest one above it having it)
+		/// declares, called on this object without looking it up by the object's type, which would find the overriding one
+		/// again, as the Launcher runs it on the inherited object. False when no inherited 種類 of the script has it.
+		/// </summary>
+		private bool EmitInheritedCall(ILGenerator il, IPhrase phrase, IPrototypeExpression prototype, 動詞字句 verb, ScopeContext scope)
+		{
+			Procedure[] found = null;
+			for (var type = scope.GetTypeModel().InheritType as Construct; type != null && found == null; type = type.InheritType as Construct)
+			{
+				found = type.GetProcedures(verb.Verb.FullName);
+			}
+			if (found == null)
+			{
+				return false;
+			}
+			var procedure = found.FirstOrDefault(p => p.Parameters.All(a => !(a is 実補語定義) || ((実補語定義)a).Particle == null || prototype.TryGetPhrase(((実補語定義)a).Particle, out _))) ?? found[0];
+			il.Emit(OpCodes.Ldarg_0);
+			foreach (IUserParameter parameter in procedure.Parameters)
+			{
+				IPhrase value = null;
+				if (parameter is 実補語定義 && ((実補語定義)parameter).Particle != null)
+				{
+					prototype.TryGetPhrase(((実補語定義)parameter).Particle, out value);
+				}
+				if (parameter is IVariableParameter)
+				{
+					EmitConvertedPhrase(il, value, GetManagedType(((PVariable)((IVariableParameter)parameter).Variable).ValueType), scope);
+				}
+			}
+			if (procedure.Kind == Procedure.ProcedureKinds.Nominal)
+			{
+				il.Emit(OpCodes.Ldnull);
+				il.Emit(OpCodes.Ldnull);
+			}
+			var builder = GetProcedureBuilder(procedure);
+			il.Emit(OpCodes.Call, builder);
+			EmitConversion(il, GetEmitteringPType(phrase, scope), builder.ReturnType);
 			return true;
 		}
 

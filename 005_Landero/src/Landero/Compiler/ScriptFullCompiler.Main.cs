@@ -158,6 +158,7 @@ namespace Landero.Compiler
 			phraseEmitters.Add(PhraseTypes.それ代名詞字句, EmitItValue);
 			phraseEmitters.Add(PhraseTypes.これ代名詞字句, (il, phrase, scope) => { il.Emit(OpCodes.Ldarg_0); return true; });
 			phraseEmitters.Add(PhraseTypes.自分代名詞字句, (il, phrase, scope) => { il.Emit(OpCodes.Ldarg_0); return true; });
+			phraseEmitters.Add(PhraseTypes.継承元代名詞字句, (il, phrase, scope) => { il.Emit(OpCodes.Ldarg_0); return true; });
 			phraseEmitters.Add(PhraseTypes.VariableToken, EmitVariable);
 			phraseEmitters.Add(PhraseTypes.変数宣言句, EmitVariable);
 			phraseEmitters.Add(PhraseTypes.丸囲い句, EmitInnerPhrase);
@@ -358,6 +359,8 @@ namespace Landero.Compiler
 				case PhraseTypes.これ代名詞字句:
 				case PhraseTypes.自分代名詞字句:
 					return scope.GetStorageType();
+				case PhraseTypes.継承元代名詞字句:
+					return GetManagedType(scope.GetTypeModel().InheritType);
 				case PhraseTypes.配列句:
 				case PhraseTypes.MultipleParticleDummy:
 					return WKTypes.配列;
