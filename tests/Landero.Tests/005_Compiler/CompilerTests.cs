@@ -389,6 +389,15 @@ namespace Landero.Tests.Compiler
         // A プログレスバー in an array and in an untyped parameter stepped with no amount (were moved by 0 in x_full.exe: null for the omitted だけ).
         [InlineData("棒は、プログレスバー()\n棒の増加量は、10\nB={棒}\nBの1を増やす\n棒を伸ばす\nコンソールへ棒の値を表示して改行する\n" +
             "【バー】を伸ばす手順\n  バーを増やす\n終わり\n", "20\n")]
+        // 「継承元：…」 in a procedure an inheriting 種類 declares again runs the inherited one, with and without a value, and 継承元's field is
+        // set and read (stopped the full compile: 〔193〕 継承元; called as the object's own procedure, the call ran itself until the stack overflowed).
+        [InlineData("ポチは、犬\nポチ：説明する\nポチ：3を鳴く\n動物とは\n  名前は、「なし」\n  説明する手順\n    コンソールへ「動物」を表示して改行する\n  終わり\n" +
+            "  【回数】を鳴く手順\n    コンソールへ「動物が」＆回数＆「回鳴く」を表示して改行する\n  終わり\n終わり\n犬とは\n  動物を継承する\n  説明する手順\n    継承元：説明する\n" +
+            "    継承元の名前を「ポチ」とする\n    コンソールへ継承元の名前を表示して改行する\n  終わり\n  【回数】を鳴く手順\n    継承元：回数を鳴く\n    コンソールへ「ワン」を表示して改行する\n  終わり\n終わり\n",
+            "動物\nポチ\n動物が3回鳴く\nワン\n")]
+        // A variable after の on a 辞書 is the key it holds, read and set (was the key 「K」 itself: 1 1 5 5 5).
+        [InlineData("記録は、辞書\nKは、「a」\n記録の「a」を1とする\nコンソールへ記録のKを表示して改行する\n記録のKを5とする\nコンソールへ記録の「a」を表示して改行する\n" +
+            "コンソールへ記録のKを表示して改行する\nコンソールへ記録の「K」を表示して改行する\n記録の「a」を5とする\nコンソールへ記録の「a」を表示して改行する\n", "1\n5\n5\n\n5\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
