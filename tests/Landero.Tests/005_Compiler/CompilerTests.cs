@@ -386,6 +386,9 @@ namespace Landero.Tests.Compiler
         // (「ファイルへ甲という項目を追加する」): was IndexOutOfRangeException (the call gave a value for each written complement only).
         [InlineData("ウィンドウを窓として作る\nメニューをメニュー1として作る\n窓へメニュー1を貼る\nメニュー1へファイルという項目を追加する\nファイルへ線1という境界線を追加する\n" +
             "ファイルへ甲という項目を追加する\nコンソールへファイルの子部品一覧の個数を表示して改行する\n窓を閉じる\n", "2\n")]
+        // An item named by a word that is also a verb (「終了という」), added on an object typed only when it runs (stopped the full compile with 〔193〕).
+        [InlineData("ウィンドウを窓として作る\nメニューをメニュー1として作る\n窓へメニュー1を貼る\nメニュー1へファイルという項目を追加する\nファイルへ終了という項目を追加する\n" +
+            "コンソールへファイルの子部品一覧の個数&「,」&ファイルの子部品一覧を表示して改行する\n窓を閉じる\n", "1,{項目}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -908,6 +908,11 @@ namespace Landero.Compiler
 								new Type[] { WKTypes.ILanderoValue, WKTypes.ILanderoValue, WKTypes.String }));
 						}
 					}
+					// A word that is also a verb (「ファイルへ終了という項目を追加する」) goes as its text, as an unknown word does.
+					else if (phrase is 動詞字句)
+					{
+						il.Emit(OpCodes.Ldstr, phrase.ActualText);
+					}
 					else if (phrase != null)
 					{
 						// The array holds objects: a number is boxed.
