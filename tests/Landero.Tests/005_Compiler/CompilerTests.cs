@@ -398,6 +398,9 @@ namespace Landero.Tests.Compiler
         // A variable after の on a 辞書 is the key it holds, read and set (was the key 「K」 itself: 1 1 5 5 5).
         [InlineData("記録は、辞書\nKは、「a」\n記録の「a」を1とする\nコンソールへ記録のKを表示して改行する\n記録のKを5とする\nコンソールへ記録の「a」を表示して改行する\n" +
             "コンソールへ記録のKを表示して改行する\nコンソールへ記録の「K」を表示して改行する\n記録の「a」を5とする\nコンソールへ記録の「a」を表示して改行する\n", "1\n5\n5\n\n5\n")]
+        // An item named by a word that is also a verb (「終了という」), added on an object typed only when it runs (stopped the full compile with 〔193〕).
+        [InlineData("ウィンドウを窓として作る\nメニューをメニュー1として作る\n窓へメニュー1を貼る\nメニュー1へファイルという項目を追加する\nファイルへ終了という項目を追加する\n" +
+            "コンソールへファイルの子部品一覧の個数&「,」&ファイルの子部品一覧を表示して改行する\n窓を閉じる\n", "1,{項目}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
