@@ -398,6 +398,10 @@ namespace Landero.Tests.Compiler
         // A variable after の on a 辞書 is the key it holds, read and set (was the key 「K」 itself: 1 1 5 5 5).
         [InlineData("記録は、辞書\nKは、「a」\n記録の「a」を1とする\nコンソールへ記録のKを表示して改行する\n記録のKを5とする\nコンソールへ記録の「a」を表示して改行する\n" +
             "コンソールへ記録のKを表示して改行する\nコンソールへ記録の「K」を表示して改行する\n記録の「a」を5とする\nコンソールへ記録の「a」を表示して改行する\n", "1\n5\n5\n\n5\n")]
+        // A noun procedure on a value typed only when run (a procedure's result, an untyped parameter) is called on it, its member
+        // 個数 read (were empty: the binder looked for a member named 合計).
+        [InlineData("Cは、3で作ったもの\nコンソールへCの合計&「/」&Cの個数を表示して改行する\n{1,2,3.5}を調べる\n【N】で作る手順\n  R={}\n  iへ1からNまで繰り返す\n    Rへiを加える\n  繰り返し終わり\n  Rを返す\n終わり\n" +
+            "【X】を調べる手順\n  コンソールへXの最大値&「/」&Xの平均を表示して改行する\n終わり\n", "6/3\n3.5/2.16666666666667\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

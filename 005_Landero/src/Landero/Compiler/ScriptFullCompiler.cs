@@ -236,11 +236,50 @@ namespace Landero.Compiler
 				&& !IsList(pr.ReceiverPhrase.GetPType().ManagedType)
 				&& !(pr.ReceiverPhrase.GetPType().ManagedType is Type array && array.IsArray && PTypeArray.GetInstance(null, PTypeArray.ArrayKind.Flex).TryGetAttributeMember(pr.MemberPhrase.ActualText, out _)))
 				return EmitVerbPhrase(il, new BaseNounPhrase(pr.ReceiverPhrase, (名詞手順名字句)pr.MemberPhrase, pr.Phrases, null), env);
+			// On a value typed only when run (「Cの合計」, C a procedure's result) the noun procedure is called when the value's
+			// type has no member of that name, as the interpreter chooses (「Cの個数」 stays the member).
+			if (pr.MemberPhrase is 名詞手順名字句 && pr.ReceiverPhrase.GetPType() == null)
+				return EmitMemberOrNounProcedure(il, pr, env);
 			il.Emit(OpCodes.Ldsfld, this.hostField);
 			TryEmitExpression(il, pr.ReceiverPhrase, env);
 			EmitMemberName(il, pr, env);
 			ILUtils.EmitCall(il, getMemberValue);
 			// The binder gives the raw .NET value (a Size); the interpreter reads it as a script value ({75,23}).
+			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
+			return true;
+		}
+
+		/// <summary>A member of a value typed only when run, or else the noun procedure of that name called on it.</summary>
+		private bool EmitMemberOrNounProcedure(ILGenerator il, ObjectAccessPhrase pr, ScopeContext env)
+		{
+			var receiver = il.DeclareLocal(WKTypes.ILanderoValue);
+			var member = il.DeclareLocal(typeof(IPMemberInfo));
+			var noun = il.DefineLabel();
+			var end = il.DefineLabel();
+			TryEmitExpression(il, pr.ReceiverPhrase, env);
+			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
+			il.Emit(OpCodes.Stloc, receiver);
+			il.Emit(OpCodes.Ldloc, receiver);
+			il.Emit(OpCodes.Callvirt, typeof(ILanderoValue).GetProperty("LanderoType").GetGetMethod());
+			il.Emit(OpCodes.Ldstr, pr.MemberPhrase.ActualText);
+			il.Emit(OpCodes.Ldloca, member);
+			il.Emit(OpCodes.Callvirt, typeof(PType).GetMethod("TryGetAttributeMember"));
+			il.Emit(OpCodes.Brfalse, noun);
+			il.Emit(OpCodes.Ldsfld, this.hostField);
+			il.Emit(OpCodes.Ldloc, receiver);
+			il.Emit(OpCodes.Ldstr, pr.MemberPhrase.ActualText);
+			ILUtils.EmitCall(il, getMemberValue);
+			il.Emit(OpCodes.Br, end);
+			il.MarkLabel(noun);
+			Load(il, (DelegatingContext)env);
+			il.Emit(OpCodes.Ldloc, receiver);
+			il.Emit(OpCodes.Ldstr, ((名詞手順名字句)pr.MemberPhrase).Verb.ShortName);
+			il.Emit(OpCodes.Ldnull);
+			il.Emit(OpCodes.Ldnull);
+			il.Emit(OpCodes.Ldnull);
+			il.Emit(OpCodes.Ldc_I4_0);
+			il.Emit(OpCodes.Callvirt, GetCallMethodInfo());
+			il.MarkLabel(end);
 			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
 			return true;
 		}
