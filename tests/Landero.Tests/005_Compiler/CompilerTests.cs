@@ -402,6 +402,8 @@ namespace Landero.Tests.Compiler
         // 個数 read (were empty: the binder looked for a member named 合計).
         [InlineData("Cは、3で作ったもの\nコンソールへCの合計&「/」&Cの個数を表示して改行する\n{1,2,3.5}を調べる\n【N】で作る手順\n  R={}\n  iへ1からNまで繰り返す\n    Rへiを加える\n  繰り返し終わり\n  Rを返す\n終わり\n" +
             "【X】を調べる手順\n  コンソールへXの最大値&「/」&Xの平均を表示して改行する\n終わり\n", "6/3\n3.5/2.16666666666667\n")]
+        // An element of an array by a variable or a bracket after の, read and set (were passed over as a member named N: {1,2,3}, nothing read).
+        [InlineData("T={1,2,3}\nN=3\nTのNを9とする\nTの(N-1)を6とする\nコンソールへT&「/」&TのN&Tの(1+1)を表示して改行する\n", "{1,6,9}/96\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -238,8 +238,8 @@ namespace Landero.Compiler
 				this.要素へ代入する(イルジェネレータ, 添字アクセス.ReceiverPhrase, 添字アクセス.MemberPhrase, 零起点, 値発行, 構築情報);
 				return;
 			}
-			// 「Bの3」: a number after の is an element (counted from 1), not a member named 3.
-			if (代入先 is ObjectAccessPhrase && (代入先 as ObjectAccessPhrase).MemberPhrase is 数値字句)
+			// 「Bの3」: a number after の is an element (counted from 1), not a member named 3; so is a variable or a bracket on an array.
+			if (代入先 is ObjectAccessPhrase && ((代入先 as ObjectAccessPhrase).MemberPhrase is 数値字句 || IsElementAfterNo((ObjectAccessPhrase)代入先)))
 			{
 				this.要素へ代入する(イルジェネレータ, (代入先 as ObjectAccessPhrase).ReceiverPhrase, (代入先 as ObjectAccessPhrase).MemberPhrase, false, 値発行, 構築情報);
 				return;

@@ -229,6 +229,8 @@ namespace Landero.Compiler
 				EmitConversion(il, GetEmitteringPType(phrase, env), fieldType);
 				return true;
 			}
+			if (IsElementAfterNo(pr))
+				return EmitIndexedElement(il, pr.ReceiverPhrase, pr.MemberPhrase, pr.GetPType(), false, env);
 			// A noun procedure the parser left as a member (「D=Aの偏差値」) is called on the receiver, as the interpreter calls it;
 			// a .NET list (画布の図形一覧) is a script list whose members are read below (「一覧の個数」), and so is a .NET array
 			// for a member of the script array (「文書2の要素一覧の個数」).
@@ -247,6 +249,12 @@ namespace Landero.Compiler
 			// The binder gives the raw .NET value (a Size); the interpreter reads it as a script value ({75,23}).
 			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
 			return true;
+		}
+
+		/// <summary>「TのN」, 「Tの(N-1)」 on an array: the element the variable or the bracket gives (counted from 1), as the interpreter reads it.</summary>
+		private bool IsElementAfterNo(ObjectAccessPhrase access)
+		{
+			return (access.MemberPhrase is 変数字句 || access.MemberPhrase is 囲い句) && GetIndexedPType(access.ReceiverPhrase) is PTypeArray;
 		}
 
 		/// <summary>A member of a value typed only when run, or else the noun procedure of that name called on it.</summary>
