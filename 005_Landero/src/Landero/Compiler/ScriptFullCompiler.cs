@@ -229,6 +229,8 @@ namespace Landero.Compiler
 				EmitConversion(il, GetEmitteringPType(phrase, env), fieldType);
 				return true;
 			}
+			if (IsElementAfterNo(pr))
+				return EmitIndexedElement(il, pr.ReceiverPhrase, pr.MemberPhrase, pr.GetPType(), false, env);
 			// A noun procedure the parser left as a member (「D=Aの偏差値」) is called on the receiver, as the interpreter calls it;
 			// a .NET list (画布の図形一覧) is a script list whose members are read below (「一覧の個数」), and so is a .NET array
 			// for a member of the script array (「文書2の要素一覧の個数」).
@@ -236,11 +238,56 @@ namespace Landero.Compiler
 				&& !IsList(pr.ReceiverPhrase.GetPType().ManagedType)
 				&& !(pr.ReceiverPhrase.GetPType().ManagedType is Type array && array.IsArray && PTypeArray.GetInstance(null, PTypeArray.ArrayKind.Flex).TryGetAttributeMember(pr.MemberPhrase.ActualText, out _)))
 				return EmitVerbPhrase(il, new BaseNounPhrase(pr.ReceiverPhrase, (名詞手順名字句)pr.MemberPhrase, pr.Phrases, null), env);
+			// On a value typed only when run (「Cの合計」, C a procedure's result) the noun procedure is called when the value's
+			// type has no member of that name, as the interpreter chooses (「Cの個数」 stays the member).
+			if (pr.MemberPhrase is 名詞手順名字句 && pr.ReceiverPhrase.GetPType() == null)
+				return EmitMemberOrNounProcedure(il, pr, env);
 			il.Emit(OpCodes.Ldsfld, this.hostField);
 			TryEmitExpression(il, pr.ReceiverPhrase, env);
 			EmitMemberName(il, pr, env);
 			ILUtils.EmitCall(il, getMemberValue);
 			// The binder gives the raw .NET value (a Size); the interpreter reads it as a script value ({75,23}).
+			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
+			return true;
+		}
+
+		/// <summary>「TのN」, 「Tの(N-1)」 on an array: the element the variable or the bracket gives (counted from 1), as the interpreter reads it.</summary>
+		private bool IsElementAfterNo(ObjectAccessPhrase access)
+		{
+			return (access.MemberPhrase is 変数字句 || access.MemberPhrase is 囲い句) && GetIndexedPType(access.ReceiverPhrase) is PTypeArray;
+		}
+
+		/// <summary>A member of a value typed only when run, or else the noun procedure of that name called on it.</summary>
+		private bool EmitMemberOrNounProcedure(ILGenerator il, ObjectAccessPhrase pr, ScopeContext env)
+		{
+			var receiver = il.DeclareLocal(WKTypes.ILanderoValue);
+			var member = il.DeclareLocal(typeof(IPMemberInfo));
+			var noun = il.DefineLabel();
+			var end = il.DefineLabel();
+			TryEmitExpression(il, pr.ReceiverPhrase, env);
+			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
+			il.Emit(OpCodes.Stloc, receiver);
+			il.Emit(OpCodes.Ldloc, receiver);
+			il.Emit(OpCodes.Callvirt, typeof(ILanderoValue).GetProperty("LanderoType").GetGetMethod());
+			il.Emit(OpCodes.Ldstr, pr.MemberPhrase.ActualText);
+			il.Emit(OpCodes.Ldloca, member);
+			il.Emit(OpCodes.Callvirt, typeof(PType).GetMethod("TryGetAttributeMember"));
+			il.Emit(OpCodes.Brfalse, noun);
+			il.Emit(OpCodes.Ldsfld, this.hostField);
+			il.Emit(OpCodes.Ldloc, receiver);
+			il.Emit(OpCodes.Ldstr, pr.MemberPhrase.ActualText);
+			ILUtils.EmitCall(il, getMemberValue);
+			il.Emit(OpCodes.Br, end);
+			il.MarkLabel(noun);
+			Load(il, (DelegatingContext)env);
+			il.Emit(OpCodes.Ldloc, receiver);
+			il.Emit(OpCodes.Ldstr, ((名詞手順名字句)pr.MemberPhrase).Verb.ShortName);
+			il.Emit(OpCodes.Ldnull);
+			il.Emit(OpCodes.Ldnull);
+			il.Emit(OpCodes.Ldnull);
+			il.Emit(OpCodes.Ldc_I4_0);
+			il.Emit(OpCodes.Callvirt, GetCallMethodInfo());
+			il.MarkLabel(end);
 			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
 			return true;
 		}
