@@ -420,6 +420,20 @@ namespace Landero.Tests.Compiler
             }
         }
 
+        /// <summary>Reading a member a text or a number lacks (文の重さ) is error #130, reported and passed in both programs (script_full.exe gave an empty value).</summary>
+        [Fact]
+        public void MemberATextLacks_IsReportedAndTheProgramGoesOn()
+        {
+            string script = Compile("lacks", "文は「abc」\nWは、文の重さ\nコンソールへ「後」&Wを表示して改行する\nコンソールへ5の重さを表示して改行する\nコンソールへ「終」を表示して改行する\n", out _);
+            foreach (string made in new[] { ".exe", "_full.exe" })
+            {
+                string printed = LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made);
+                Assert.Equal(2, printed.Split(new[] { "エラー:#130" }, StringSplitOptions.None).Length - 1);
+                Assert.Contains("後\n", printed);
+                Assert.Contains("終\n", printed);
+            }
+        }
+
         /// <summary>A plug-in type named only inside 例外監視 is carried by both programs (script.exe went to 発生した場合 with error 0, script_full.exe was a TypeLoadException for Landero.File).</summary>
         [Fact]
         public void PluginNamedOnlyInsideTry_IsCarried()
