@@ -277,6 +277,8 @@ namespace Landero.Tests.Compiler
         // エラー情報 of 7÷0 and of a field set on a text: their numbers and lines (were 0/0, and no error).
         [InlineData("文は「abc」\n例外監視\n  コンソールへ7÷0を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号&「/」&エラー情報の行番号を表示して改行する\n監視終わり\n" +
             "例外監視\n  文の重さを3とする\n発生した場合\n  コンソールへエラー情報の番号&「/」&エラー情報の行番号を表示して改行する\n監視終わり\n", "127/3\n901/8\n")]
+        // A field set on a number is error 901, as on a text (was passed over: 後).
+        [InlineData("N=5\n例外監視\n  Nの重さを3とする\n  コンソールへ「後」を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号&「/」&エラー情報の行番号を表示して改行する\n監視終わり\n", "901/3\n")]
         // A fraction added to a whole number is kept, in the variable and in a sum with it (were 12, 7, 8).
         [InlineData("Nは、12\nNを0.25だけ増やす\nコンソールへNを表示して改行する\nNを5だけ減らす\nコンソールへNを表示して改行する\nコンソールへN+1を表示して改行する\n", "12.25\n7.25\n8.25\n")]
         // 増やす and 減らす with no amount (増やす takes its number by reference: was InvalidProgramException before the first line).

@@ -467,7 +467,7 @@ namespace Landero
                         managedField.SetValue(owner, value == null || managedField.FieldType.IsInstanceOfType(value) ? value : PConverter.CastTo(value, managedField.FieldType));
                     // A text or a number has no member to set (文の重さ): an error, as in the interpreter. (A part's
                     // member this runtime lacks is passed over: the first commit's programs set some, 移動順 and 間隔.)
-                    else if (PConverter.CreateValue(owner) is IPPrimitiveClass)
+                    else if (PConverter.CreateValue(owner) is IPPrimitiveClass || PConverter.CreateValue(owner) is 数値)
                         throw new MissingMemberException(ptype.ManagedType.FullName, memberName);
                 }
             }
