@@ -129,6 +129,7 @@ namespace Landero
             var info = new CoreLibrary.エラー情報();
             info.メッセージ = RuntimeHelper.GetExceptionMessage(exception);
             info.行番号 = currentLine;
+            info.ファイル = programFile;
             if (exception is LanderoException)
             {
                 info.番号 = exception.InnerException != null ? 2 : ((LanderoException)exception).ErrorNumber;
@@ -151,10 +152,14 @@ namespace Landero
         {
         }
 
+        /// <summary>The name of the script file the program was compiled from: the file an error it catches is in.</summary>
+        static string programFile;
+
         /// <summary>Sets the namespace of the program's own types (the global scope calls it).</summary>
         internal void SetNamespace(string ns)
         {
             programNamespace = ns;
+            programFile = ns;
         }
 
         /// <summary>

@@ -277,6 +277,8 @@ namespace Landero.Tests.Compiler
         // エラー情報 of 7÷0 and of a field set on a text: their numbers and lines (were 0/0, and no error).
         [InlineData("文は「abc」\n例外監視\n  コンソールへ7÷0を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号&「/」&エラー情報の行番号を表示して改行する\n監視終わり\n" +
             "例外監視\n  文の重さを3とする\n発生した場合\n  コンソールへエラー情報の番号&「/」&エラー情報の行番号を表示して改行する\n監視終わり\n", "127/3\n901/8\n")]
+        // The file of a caught error is the script's name (was empty).
+        [InlineData("例外監視\n  Xは、4÷0\n発生した場合\n  コンソールへエラー情報のファイル&「/」&エラー情報の番号を表示して改行する\n監視終わり\n", "full/127\n")]
         // A field set on a number is error 901, as on a text (was passed over: 後).
         [InlineData("N=5\n例外監視\n  Nの重さを3とする\n  コンソールへ「後」を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号&「/」&エラー情報の行番号を表示して改行する\n監視終わり\n", "901/3\n")]
         // A fraction added to a whole number is kept, in the variable and in a sum with it (were 12, 7, 8).
