@@ -88,5 +88,16 @@ namespace Landero.Tests.Network
 
             Assert.Equal(new[] { "0", "0", "0" }, lines);
         }
+
+        /// <summary>The same lists in compiled programs, which reach the mpr stand-in beside them (were DllNotFoundException: Mpr.dll, its name's case).</summary>
+        [Theory]
+        [InlineData(".exe")]
+        [InlineData("_full.exe")]
+        public void Compiled_ListsTheNetworkNeighbourhood(string made)
+        {
+            string script = Compiler.CompilerTests.Compile("neighbourhood", "コンソールへマイネットワークのドメイン一覧の個数を表示して改行する\n", out _);
+
+            Assert.StartsWith("0\n", LauncherProcess.RunFile(script, program: System.IO.Path.ChangeExtension(script, null) + made));
+        }
     }
 }

@@ -6,13 +6,15 @@ namespace App.Core
 {
   internal class NetworkEnumerator : IEnumerable
   {
-    [DllImport("Mpr.dll", EntryPoint = "WNetOpenEnumA")]
+    // Spelled as the stand-in libmpr.so is named: a compiled program loads this plug-in from bytes, where the dllmap of
+    // Landero.Network.dll.config never applies, and Mono looks for lib<name>.so with the case written here.
+    [DllImport("mpr.dll", EntryPoint = "WNetOpenEnumA")]
     private static extern WNetStatus WNetOpenEnum(StepKind scope, Priority resourceType, AccessFlags usage, NetResource resource, out IntPtr handle);
 
-    [DllImport("Mpr.dll", EntryPoint = "WNetCloseEnum")]
+    [DllImport("mpr.dll", EntryPoint = "WNetCloseEnum")]
     private static extern WNetStatus WNetCloseEnum(IntPtr handle);
 
-    [DllImport("Mpr.dll", EntryPoint = "WNetEnumResourceA")]
+    [DllImport("mpr.dll", EntryPoint = "WNetEnumResourceA")]
     private static extern WNetStatus WNetEnumResource(IntPtr handle, ref uint count, IntPtr buffer, ref uint bufferSize);
 
     private ArrayList items = new ArrayList();
