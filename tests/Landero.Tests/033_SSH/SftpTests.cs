@@ -75,6 +75,20 @@ namespace Landero.Tests.SSH
             Transfer("Sは、SFTPクライアント(「" + host + "」, 「" + user + "」, 「" + password + "」, 「" + key + "」)\n");
         }
 
+        /// <summary>A member the client lacks (Sの接続状態) is error #130, reported and passed over, in both compiled programs (x_full.exe read it as empty;
+        /// an element by a variable on a mail folder, 「トレイのiの件名」, was a NullReferenceException on what that gave).</summary>
+        [Theory]
+        [InlineData(".exe")]
+        [InlineData("_full.exe")]
+        public void Compiled_MemberTheClientLacksIsError130(string made)
+        {
+            string script = Compiler.CompilerTests.Compile("lacks", "Sは、SFTPクライアント()\nコンソールへSの接続状態を表示して改行する\nコンソールへ「続き」を表示して改行する\n", out _);
+
+            string printed = LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made);
+            Assert.Contains("エラー:#130", printed);
+            Assert.Contains("続き\n", printed);
+        }
+
         [Fact]
         public void WrongPasswordIsTheScriptsError()
         {

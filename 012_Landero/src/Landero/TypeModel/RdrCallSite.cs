@@ -400,8 +400,9 @@ namespace Landero
                     // object a script value holds, as a loop element is).
                     object owner = target is IPObject ? (target as IPObject).ManagedObject : target;
                     FieldInfo managedField = owner.GetType().GetField(memberName);
-                    // A text or a number has no member to read (文の重さ): error 130, as the interpreter reports it.
-                    if (managedField == null && (PConverter.CreateValue(owner) is IPPrimitiveClass || PConverter.CreateValue(owner) is 数値))
+                    // Only an array reads a word it has no member of (as an element, empty); a text, a number, a plug-in's
+                    // object or a 種類's has nothing to read (文の重さ, Sの接続状態): error 130, as the interpreter reports it.
+                    if (managedField == null && !(PConverter.CreateValue(owner) is 配列形))
                         throw new LanderoException(130);
                     return managedField == null ? null : managedField.GetValue(owner);
                 }
