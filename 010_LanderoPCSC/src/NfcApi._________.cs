@@ -18,7 +18,7 @@ namespace Landero.PCSC
         public static extern uint SCardListReaders(IntPtr hContext, byte[] mszGroups, byte[] mszReaders, ref uint pcchReaders);
 
         // コンテキスト解放
-        [DllImport("WinScard.dll")]
+        [DllImport("winscard.dll")]
         public static extern uint SCardReleaseContext(IntPtr phContext);
 
         // カードへの接続
@@ -26,7 +26,7 @@ namespace Landero.PCSC
         public static extern uint SCardConnect(IntPtr hContext, string szReader, uint dwShareMode, uint dwPreferredProtocols, ref IntPtr phCard, ref IntPtr pdwActiveProtocol);
 
         // カードとの接続を切断する
-        [DllImport("WinScard.dll", CharSet=CharSet.Unicode)]
+        [DllImport("winscard.dll", CharSet=CharSet.Unicode)]
         public static extern uint SCardDisconnect(IntPtr hCard, int Disposition);
 
         // カードへのデータの送受信
@@ -146,11 +146,11 @@ namespace Landero.PCSC
             return pioSendPci;
         }
 
-        [DllImport("kernel32.dll", SetLastError=true)]
+        [DllImport("kernel32", SetLastError=true)]
         public static extern IntPtr LoadLibrary(string lpFileName);
-        [DllImport("kernel32.dll")]
+        [DllImport("kernel32")]
         public static extern void FreeLibrary(IntPtr handle);
-        [DllImport("kernel32.dll")]
+        [DllImport("kernel32")]
         public static extern IntPtr GetProcAddress(IntPtr handle, string procName);
     }
 
