@@ -46,13 +46,13 @@ namespace Properties
 		/// ANSI entry point. StructSize must be set before the call, and a zero return means the
 		/// fields were not filled.
 		/// </summary>
-		[DllImport("kernel32.dll", EntryPoint = "GetVersionExA")]
+		[DllImport("kernel32", EntryPoint = "GetVersionExA")]
 		internal static extern int GetVersionExA(ref WindowsVersionInfo versionInfo);
 
 		/// <summary>
 		/// The return value reports success, so check it before using productType.
 		/// </summary>
-		[DllImport("Kernel32.dll", EntryPoint = "GetProductInfo")]
+		[DllImport("kernel32", EntryPoint = "GetProductInfo")]
 		internal static extern bool GetProductInfo(int osMajorVersion, int osMinorVersion, int spMajorVersion, int spMinorVersion, out uint productType);
 
 		/// <summary>

@@ -36,6 +36,20 @@ namespace Landero.Tests.SystemInfo
             Assert.StartsWith((kilobytes * 1024).ToString(), output);
         }
 
+        /// <summary>The same in compiled programs, whose Landero.SystemInfo has no dllmap config (was EntryPointNotFoundException: Mono's own kernel32.dll map).</summary>
+        [Theory]
+        [InlineData(".exe")]
+        [InlineData("_full.exe")]
+        public void Compiled_MemoryIsTheMachines(string made)
+        {
+            string script = Compiler.CompilerTests.Compile("memory", "コンソールへメモリの総物理領域を表示して改行する\n", out _, "console");
+
+            string output = LauncherProcess.RunFile(script, null, 30, Path.ChangeExtension(script, null) + made);
+
+            string total = File.ReadLines("/proc/meminfo").First(l => l.StartsWith("MemTotal:"));
+            Assert.StartsWith((long.Parse(total.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1]) * 1024).ToString(), output);
+        }
+
         [Fact]
         public void Windows_UserAndComputerNamesAreTheMachines()
         {

@@ -33,9 +33,9 @@ namespace Landero.SystemInfo
         }
 
 
-        [DllImport("kernel32.dll")]
+        [DllImport("kernel32")]
         static extern void GlobalMemoryStatus(ref MemoryStatus buf);
-        [DllImport("kernel32.dll")]
+        [DllImport("kernel32")]
         static extern int GlobalMemoryStatusEx(ref MemoryStatusEx lpBuffer);
 
         /// <summary>
