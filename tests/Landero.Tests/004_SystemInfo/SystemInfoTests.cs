@@ -73,6 +73,20 @@ namespace Landero.Tests.SystemInfo
             Assert.EndsWith("ExitWindowsEx 0000 0", calls[1]);
         }
 
+        /// <summary>The same asked from compiled programs, with no dllmap config (was #901 ExitWindowsEx: "User32" looked for as libUser32.so).</summary>
+        [Theory]
+        [InlineData(".exe")]
+        [InlineData("_full.exe")]
+        public void Compiled_RestartIsAskedOfTheSystem(string made)
+        {
+            string log = Path.Combine(folder, "user32.log");
+            string script = Compiler.CompilerTests.Compile("restart", "ウィンドウズを再起動する\n", out _, "console 開発者");
+
+            LauncherProcess.RunFile(script, new Dictionary<string, string> { ["LANDERO_USER32_LOG"] = log }, 30, Path.ChangeExtension(script, null) + made);
+
+            Assert.EndsWith("ExitWindowsEx 0002 0", File.ReadAllLines(log)[0]);
+        }
+
         [Fact]
         public void Wallpaper_PathIsStoredAndTheSystemAsked()
         {

@@ -168,7 +168,7 @@ namespace Landero.SystemInfo
 
         internal class ShutdownHelper
         {
-            [DllImport("User32", SetLastError = true)]
+            [DllImport("user32", SetLastError = true)]
             private static extern bool ExitWindowsEx(int uFlags, int dwReason);
             [DllImport("advapi32.dll", SetLastError = true)]
             private static extern bool OpenProcessToken(IntPtr ProcessHandle, int DesiredAccess,
