@@ -87,6 +87,21 @@ namespace Landero.Tests.SystemInfo
             Assert.EndsWith("ExitWindowsEx 0002 0", File.ReadAllLines(log)[0]);
         }
 
+        /// <summary>Without the developer's phrase a compiled program is refused 再起動 ([要求動作]): x_full.exe restarted.</summary>
+        [Theory]
+        [InlineData(".exe")]
+        [InlineData("_full.exe")]
+        public void Compiled_RestartIsRefusedWithoutThePhrase(string made)
+        {
+            string log = Path.Combine(folder, "user32.log");
+            string script = Compiler.CompilerTests.Compile("refused", "例外監視\n  ウィンドウズを再起動する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", out _, "console");
+
+            string output = LauncherProcess.RunFile(script, new Dictionary<string, string> { ["LANDERO_USER32_LOG"] = log }, 30, Path.ChangeExtension(script, null) + made);
+
+            Assert.StartsWith("901", output);
+            Assert.False(File.Exists(log));
+        }
+
         [Fact]
         public void Wallpaper_PathIsStoredAndTheSystemAsked()
         {

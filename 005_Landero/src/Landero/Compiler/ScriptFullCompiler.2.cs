@@ -138,6 +138,15 @@ public sealed partial class ScriptFullCompiler
         {
             //メソッド本体の準備
             methodInfo2 = spd.MethodInfo;
+            // A member the script may use only as the developer allows it ([要求動作]: 再起動 …) is demanded of the
+            // program's host first, as the interpreter demands it (PMethodInfoPlugin.Call).
+            var required = PTypePlugin.GetCustomAttribute<要求動作Attribute>(methodInfo2);
+            if (required != null && required.Action != RequireActions.None)
+            {
+                ig.Emit(OpCodes.Ldsfld, hostField);
+                ILUtils.EmitFastInt(ig, (int)required.Action);
+                ig.Emit(OpCodes.Callvirt, runtimeType.GetMethod("Demand", new Type[] { typeof(RequireActions) }));
+            }
 
             if (!methodInfo2.IsStatic)
             {
