@@ -54,6 +54,20 @@ namespace Landero.Tests.WinControl
                 "窓を閉じる"));
         }
 
+        /// <summary>A name that is also a verb taking へ (開く) names the item before という; 「ファイルへ開く」 was read as a call (#117 追加する).</summary>
+        [Fact]
+        public void MenuItem_NamedByAVerbBeforeという()
+        {
+            Assert.StartsWith("開く\n", Run(
+                "ウィンドウを窓として作る",
+                "メニューをメニュー1として作る",
+                "窓へメニュー1を貼る",
+                "メニュー1へファイルというメニュー項目を追加する",
+                "ファイルへ開くという項目を追加する",
+                "コンソールへファイルの子部品一覧の1番目の名前を表示して改行する",
+                "窓を閉じる"));
+        }
+
         [Fact]
         public void MenuItem_InsertsAtTheNumberCountedFromOneAsItDeletes()
         {

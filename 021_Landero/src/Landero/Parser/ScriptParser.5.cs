@@ -1050,6 +1050,11 @@ namespace Landero.Parser
             {
                 return true;
             }
+            // A verb before という is the name it gives (「ファイルへ開くという項目を追加する」): the complements are the outer verb's.
+            if (!p.IsEnd() && p.CurrentToken().Text == CharacterTables.ToIuParticle)
+            {
+                return true;
+            }
             int count;
             // False means the stacked complements do not fit this verb. The caller may then
             // backtrack.
