@@ -164,7 +164,8 @@ namespace Landero
 
         /// <summary>
         /// The one shared object of the type: the one registered with AddGlobalObject, else one made
-        /// now and kept.
+        /// now and kept; one that asks for its host (フォルダ操作) gets this program, as the engine gives
+        /// its global objects.
         /// </summary>
         public T GetStaticObject<T>() where T : ILanderoClass
         {
@@ -175,6 +176,10 @@ namespace Landero
             if (!dic.TryGetValue(type, out value))
             {
                 value = CreateObject<T>(null);
+                if (value is ISetHost)
+                {
+                    ((ISetHost)value).SetHost(this);
+                }
                 dic[type] = value;
             }
             return (T)value;

@@ -242,6 +242,16 @@ namespace Landero.Tests.Compiler
             }
         }
 
+        /// <summary>A folder is made and deleted in script_full.exe as in the Launcher (フォルダ操作 was given no host there: a NullReferenceException).</summary>
+        [Fact]
+        public void Folder_IsMadeAndDeletedInTheFullProgram()
+        {
+            string script = Compile("folder", "「甲」というフォルダを「」へ作成する\nもし「甲」というフォルダが存在するなら\n  コンソールへ「有」を表示して改行する\nもし終わり\n" +
+                "「甲」というフォルダを削除する\nもし「甲」というフォルダが存在しないなら\n  コンソールへ「無」を表示して改行する\nもし終わり\n", out _, "console 開発者");
+            Assert.StartsWith("有\n無\n", LauncherProcess.RunFile(script));
+            Assert.StartsWith("有\n無\n", LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + "_full.exe"));
+        }
+
         /// <summary>The programs with a window may add X warnings on stderr after what they print.</summary>
         [Theory]
         [InlineData("calc", ".exe")]
