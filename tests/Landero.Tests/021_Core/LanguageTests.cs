@@ -72,6 +72,13 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void AComparisonIsTheValueOfAComplementAfterAnother()
+        {
+            // 1>0 took the stacked コンソールへ into itself, and 表示して改行する had only 〔真偽値〕を (was #118).
+            Assert.StartsWith("○\n", Run("コンソールへ1>0を表示して改行する"));
+        }
+
+        [Fact]
         public void ConditionsJoinWithWordsAndSymbols()
         {
             // かつ / または / あるいは (Words.接続詞) and ∧ ∨ ∥; on whole numbers ∧ and ∨ work on the bits.

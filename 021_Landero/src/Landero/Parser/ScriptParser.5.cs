@@ -576,9 +576,12 @@ namespace Landero.Parser
                     phrase = phrase2;
                     return true;
                 }
-                // The caller's stacked phrases are put in front so the comparison's source range
-                // starts at the first complement. The stack itself is not cleared.
-                phrases2.InsertRange(0, phrases.ToPhraseArray());
+                // A clause in て stacked before it is put in front, so that 「7を倍にして、それ>10」 runs the clause
+                // first (Engine.Calculator); complements of the outer verb (「コンソールへ1>0を表示する」) stay on the stack.
+                if (System.Linq.Enumerable.Any(phrases, stacked => stacked is 複文句))
+                {
+                    phrases2.InsertRange(0, phrases.ToPhraseArray());
+                }
                 phrases2.Add(phrase3);
                 phrase = new 二項演算式(phrase2, token, phrase3, phrases2.ToArray());
             }
