@@ -475,6 +475,13 @@ namespace Landero.Tests.Lib
         }
 
         [Fact]
+        public void AFormalComplementKeepsTheOuterVerbsComplement()
+        {
+            // FTP's ディレクトリが存在 takes という with へ, so 「フォルダが存在」 took コンソールへ (#118).
+            Lines(Run("コンソールへ「無い甲」というフォルダが存在したものを表示して改行する"), "×");
+        }
+
+        [Fact]
         public void ErrorsAreWatchedOrIgnored()
         {
             Lines(Run(

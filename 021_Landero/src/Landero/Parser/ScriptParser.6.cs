@@ -155,6 +155,7 @@ namespace Landero.Parser
             var succeeded = true;
             used = 0;
             var takenParticles = new HashSet<string>();
+            var takenFormals = new List<string>();
 
             for (int i = 0; i < ph.Length; i++)
             {
@@ -178,9 +179,12 @@ namespace Landero.Parser
                     // So does one that no single overload takes with the others
                     // (「コンソールへSを5桁に整えたものを表示する」: 整える takes を with 桁に or with へ),
                     // where 「…したもの」 counts no plug-in's overload that gives nothing (「コンソールへ表の1行を取得したものを…」;
-                    // a script's procedure is known to give a value only once its body is read).
+                    // a script's procedure is known to give a value only once its body is read),
+                    // and one that the overloads having the formal complements taken do not take
+                    // (「コンソールへ「甲」というフォルダが存在したもの…」: ディレクトリが存在 takes という with へ).
                     if (verb.Overloads.Exists(o => o.ContainsParticle(t.Particle.Text)) && !verb.Overloads.Exists(o => (!valued || o.HasReturnValue || o is Procedure) && System.Linq.Enumerable.All(takenParticles,
-                        s => o.ContainsParticle(s) || !verb.Overloads.Exists(other => other.ContainsParticle(s)))))
+                        s => o.ContainsParticle(s) || !verb.Overloads.Exists(other => other.ContainsParticle(s)))
+                        && takenFormals.TrueForAll(f => System.Linq.Enumerable.Any(o.Complements, c => (c as 形式補語定義)?.NamePart == f))))
                     {
                         break;
                     }
@@ -194,6 +198,7 @@ namespace Landero.Parser
                         succeeded = false;
                         break;
                     }
+                    takenFormals.Add(t.Text);
                     used++;
                 }
                 else if (p is DoubleQuotedPhrase)
