@@ -164,8 +164,8 @@ namespace Landero
 
         /// <summary>
         /// The one shared object of the type: the one registered with AddGlobalObject, else one made
-        /// now and kept; one that asks for its host (フォルダ操作) gets this program, as the engine gives
-        /// its global objects.
+        /// now and kept; a static one that asks for its host (フォルダ操作) gets this program, as the engine gives
+        /// its global objects (a window made so is no window of the program's).
         /// </summary>
         public T GetStaticObject<T>() where T : ILanderoClass
         {
@@ -176,7 +176,7 @@ namespace Landero
             if (!dic.TryGetValue(type, out value))
             {
                 value = CreateObject<T>(null);
-                if (value is ISetHost)
+                if (value is ISetHost && value is ILanderoStaticClass)
                 {
                     ((ISetHost)value).SetHost(this);
                 }
