@@ -13,7 +13,7 @@ namespace Landero
     /// message notifier, its unhandled exceptions, and the shared objects the program's code fetches
     /// by type (the program's windows and the global classes such as 基本).
     /// </summary>
-    public partial class RdrCallSite
+    public partial class RdrCallSite : ICreatorService
     {
         /// <summary>
         /// The namespace of the program's own types: the name of the script file it was compiled
@@ -183,6 +183,15 @@ namespace Landero
                 dic[type] = value;
             }
             return (T)value;
+        }
+
+        /// <summary>
+        /// The object maker the program gives its plug-ins (メニュー's 「ファイルという項目を追加する」): with a name it is made
+        /// into that variable of the program (its event procedures bind by that name), without one it is made nameless.
+        /// </summary>
+        T ICreatorService.CreateObject<T>(PVariableName 名前)
+        {
+            return 名前 != null ? 名前.CreateObject<T>() : CreateObject<T>(null);
         }
 
         /// <summary>

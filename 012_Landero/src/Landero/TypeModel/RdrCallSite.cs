@@ -45,7 +45,7 @@ namespace Landero
             // The plug-ins ask it whether a write is allowed, as they ask the interpreter.
             AddService(typeof(IPSecurityService), this);
             // The plug-ins make their parts by it (メニュー's 「ファイルという項目を追加する」), as the interpreter's.
-            AddService(typeof(ICreatorService), new CallSiteCreatorService(this));
+            AddService(typeof(ICreatorService), this);
         }
 
         /// <summary>
