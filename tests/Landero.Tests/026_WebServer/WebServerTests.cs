@@ -237,6 +237,12 @@ namespace Landero.Tests.WebServer
                 response.GetResponseStream().CopyTo(body);
                 Assert.Equal(new byte[] { 0x93, 0xfa, 0x96, 0x7b }, body.ToArray());
             }
+
+            // A charset the page wrote in capitals stayed (only the exact lower-case text was replaced).
+            File.WriteAllText(Path.Combine(root, "sjis2.rdr"), "応答は、RdrWebServerResponse\n応答のContentTypeを「text/plain; charset=UTF-8」とする\n"
+                + "応答の文字コードを「shift_jis」とする\n応答として「日本」を送る\n", new UTF8Encoding(false));
+            using (var response = Get("sjis2.rdr"))
+                Assert.Equal("text/plain; charset=shift_jis", response.ContentType);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Net;
 using Landero.Network;
 
@@ -270,7 +271,7 @@ namespace Landero.WebServer
 			{
 				// The charset of the Content-Type (the page file's, put there by SentExeFile) follows.
 				if (response.ContentType != null && response.ContentEncoding != null)
-					response.ContentType = response.ContentType.Replace("charset=" + response.ContentEncoding.WebName, "charset=" + value.WebName);
+					response.ContentType = Regex.Replace(response.ContentType, "charset=" + Regex.Escape(response.ContentEncoding.WebName), "charset=" + value.WebName, RegexOptions.IgnoreCase);
 				response.ContentEncoding = value;
 			}
 		}
