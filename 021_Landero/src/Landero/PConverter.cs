@@ -17,6 +17,10 @@ namespace Landero
 			if (value == null) return null;
 			var pvalue = value as ILanderoValue;
 			if (pvalue != null) return pvalue;
+			// An unsigned number a plug-in gives (バイナリファイル's 符号なし整数として読み取る) is a script number, as no script class stands for it.
+			if (value is byte || value is ushort) return new CoreLibrary.整数(Convert.ToInt32(value));
+			if (value is uint) return new CoreLibrary.長整数((uint)value);
+			if (value is ulong) return (ulong)value <= long.MaxValue ? (ILanderoValue)new CoreLibrary.長整数((long)(ulong)value) : new CoreLibrary.倍浮動小数((ulong)value);
 			IPConverter converter;
 			if (TypeModel.PluginManager.TryGetConverter(value.GetType(), out converter))
 			{

@@ -342,6 +342,9 @@ namespace Landero.Tests.Compiler
         // A fraction written for a plug-in's whole-number parameter is rounded, halves to even, as in the Launcher (was cut: 7,-7,3).
         [InlineData("書はバイナリファイル\n書に「r.bin」を開く\n7.9を整数として書へ書き込む\n-7.9を整数として書へ書き込む\n書へ3.5を短整数として書き込む\n書を閉じる\n" +
             "読はバイナリファイル\n読に「r.bin」を開く\n読から整数として読み取る\nAは、それ\n読から整数として読み取る\nBは、それ\n読から短整数として読み取る\nコンソールへA&「,」&B&「,」&それを表示して改行する\n読を閉じる\n", "8,-8,4\n")]
+        // Unsigned values read back are numbers, added and compared (were joined as text: 40008, 2001, and × in script.exe).
+        [InlineData("書はバイナリファイル\n書に「v.bin」を開く\n書へ4000を符号なし整数として書き込む\n書へ200をバイトとして書き込む\n書を0へ移動する\n" +
+            "A=書から符号なし整数として読み取ったもの\nB=書からバイトとして読み取ったもの\n書を閉じる\nコンソールへA+8&「/」&B+1&「/」&A×2&「/」&(A>3)を表示して改行する\n", "4008/201/8000/○\n")]
         // A type word for a System.Type, a type token and one read as a noun procedure (were ArgumentException, and 〔193〕).
         [InlineData("表は、データ表()\n列は、表へ「重さ」という列を加えたもの\n列のデータ型を倍浮動小数とする\n列2は、表へ「個数」という列を加えたもの\n列2のデータ型を整数とする\n" +
             "コンソールへ列のデータ型&「/」&列2のデータ型を表示して改行する\n", "System.Double/System.Int32\n")]

@@ -102,6 +102,19 @@ namespace Landero.Tests.FilePlugin
             Assert.Equal("abXdef", File.ReadAllText(In("data.bin")));
         }
 
+        /// <summary>Unsigned values read back are numbers: added, compared, multiplied (were joined as text: 40008, 2001; ×; #127).</summary>
+        [Fact]
+        public void BinaryFile_UnsignedValuesReadBackAreNumbers()
+        {
+            string output = Run("書はバイナリファイル\n書に「u.bin」を開く\n書へ4000を符号なし整数として書き込む\n書へ200をバイトとして書き込む\n" +
+                "書へ60000を符号なし短整数として書き込む\n書へ10000000000を符号なし長整数として書き込む\n書を0へ移動する\n" +
+                "A=書から符号なし整数として読み取ったもの\nB=書からバイトとして読み取ったもの\nC=書から符号なし短整数として読み取ったもの\n" +
+                "D=書から符号なし長整数として読み取ったもの\n書を閉じる\nコンソールへA+8&「/」&B+1&「/」&C+1&「/」&D+1&「/」&A×2&「/」&A－1&「/」&(A>3)を表示して改行する\n" +
+                "もしA+8が4008なら\n  コンソールへ「等しい」を表示して改行する\nもし終わり\n");
+
+            Assert.StartsWith("4008/201/60001/10000000001/8000/3999/○\n等しい\n", output);
+        }
+
         [Fact]
         public void VersionInformation_OfAnAssemblyIsRead()
         {
