@@ -345,6 +345,13 @@ namespace Landero.Tests.Compiler
         // Unsigned values read back are numbers, added and compared (were joined as text: 40008, 2001, and × in script.exe).
         [InlineData("書はバイナリファイル\n書に「v.bin」を開く\n書へ4000を符号なし整数として書き込む\n書へ200をバイトとして書き込む\n書を0へ移動する\n" +
             "A=書から符号なし整数として読み取ったもの\nB=書からバイトとして読み取ったもの\n書を閉じる\nコンソールへA+8&「/」&B+1&「/」&A×2&「/」&(A>3)を表示して改行する\n", "4008/201/8000/○\n")]
+        // Values out of an unsigned or short range are #901 and write nothing; in range they are written (were written wrapped in script_full.exe).
+        [InlineData("書はバイナリファイル\n書に「o.bin」を書き込み専用で開く\n例外監視\n  書へ256をバイトとして書き込む\n発生した場合\n  コンソールへエラー情報の番号を表示する\n監視終わり\n" +
+            "例外監視\n  書へ-1を符号なし整数として書き込む\n発生した場合\n  コンソールへエラー情報の番号を表示する\n監視終わり\n" +
+            "例外監視\n  書へ70000を符号なし短整数として書き込む\n発生した場合\n  コンソールへエラー情報の番号を表示する\n監視終わり\n" +
+            "例外監視\n  書へ-3を符号なし長整数として書き込む\n発生した場合\n  コンソールへエラー情報の番号を表示する\n監視終わり\n" +
+            "例外監視\n  書へ70000を短整数として書き込む\n発生した場合\n  コンソールへエラー情報の番号を表示する\n監視終わり\n" +
+            "書へ4000000000を符号なし整数として書き込む\n書へ7.9をバイトとして書き込む\nコンソールへ「/」&書の長さを表示して改行する\n書を閉じる\n", "901901901901901/5\n")]
         // A type word for a System.Type, a type token and one read as a noun procedure (were ArgumentException, and 〔193〕).
         [InlineData("表は、データ表()\n列は、表へ「重さ」という列を加えたもの\n列のデータ型を倍浮動小数とする\n列2は、表へ「個数」という列を加えたもの\n列2のデータ型を整数とする\n" +
             "コンソールへ列のデータ型&「/」&列2のデータ型を表示して改行する\n", "System.Double/System.Int32\n")]

@@ -32,7 +32,9 @@ namespace Landero.Compiler
 		/// </summary>
 		private bool EmitNumberConstant(ILGenerator il, Type type, double value)
 		{
-			if (type == WKTypes.Int || type == WKTypes.Short || type == WKTypes.Boolean) { ILUtils.EmitFastInt(il, (int)value); return true; }
+			if (type == WKTypes.Int || type == WKTypes.Boolean) { ILUtils.EmitFastInt(il, (int)value); return true; }
+			// Past a short's range is an OverflowException when run (「70000を短整数として書き込む」 was written wrapped).
+			if (type == WKTypes.Short) { ILUtils.EmitFastInt(il, (int)value); EmitConversion(il, type, WKTypes.Int); return true; }
 			if (type == WKTypes.Long) { il.Emit(OpCodes.Ldc_I8, (long)value); return true; }
 			if (type == WKTypes.Float) { il.Emit(OpCodes.Ldc_R4, (float)value); return true; }
 			if (type == WKTypes.Double) { il.Emit(OpCodes.Ldc_R8, value); return true; }
@@ -500,15 +502,17 @@ namespace Landero.Compiler
 				return;
 			if (to.IsPrimitive && from.IsPrimitive)
 			{
+				// A value out of a short or unsigned type's range is an OverflowException (「-1を符号なし整数として」 was written wrapped),
+				// with the text the interpreter's #901 shows: Convert's.
 				if (to == WKTypes.Int || to == WKTypes.Boolean) il.Emit(OpCodes.Conv_I4);
 				else if (to == WKTypes.Long) il.Emit(OpCodes.Conv_I8);
-				else if (to == WKTypes.Short) il.Emit(OpCodes.Conv_I2);
+				else if (to == WKTypes.Short) il.Emit(OpCodes.Call, typeof(Convert).GetMethod("ToInt16", new[] { from }));
 				else if (to == WKTypes.Float) il.Emit(OpCodes.Conv_R4);
 				else if (to == WKTypes.Double) il.Emit(OpCodes.Conv_R8);
-				else if (to == typeof(uint)) il.Emit(OpCodes.Conv_U4);
-				else if (to == typeof(ushort)) il.Emit(OpCodes.Conv_U2);
-				else if (to == WKTypes.Byte) il.Emit(OpCodes.Conv_U1);
-				else if (to == typeof(ulong)) il.Emit(OpCodes.Conv_U8);
+				else if (to == typeof(uint)) il.Emit(OpCodes.Call, typeof(Convert).GetMethod("ToUInt32", new[] { from }));
+				else if (to == typeof(ushort)) il.Emit(OpCodes.Call, typeof(Convert).GetMethod("ToUInt16", new[] { from }));
+				else if (to == WKTypes.Byte) il.Emit(OpCodes.Call, typeof(Convert).GetMethod("ToByte", new[] { from }));
+				else if (to == typeof(ulong)) il.Emit(OpCodes.Call, typeof(Convert).GetMethod("ToUInt64", new[] { from }));
 				return;
 			}
 			if (from.IsValueType)
