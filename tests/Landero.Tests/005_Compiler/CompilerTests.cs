@@ -421,6 +421,11 @@ namespace Landero.Tests.Compiler
             "【X】を調べる手順\n  コンソールへXの最大値&「/」&Xの平均を表示して改行する\n終わり\n", "6/3\n3.5/2.16666666666667\n")]
         // An element of an array by a variable or a bracket after の, read and set (were passed over as a member named N: {1,2,3}, nothing read).
         [InlineData("T={1,2,3}\nN=3\nTのNを9とする\nTの(N-1)を6とする\nコンソールへT&「/」&TのN&Tの(1+1)を表示して改行する\n", "{1,6,9}/96\n")]
+        // A row's cell by its column's name in a loop over a table's 行一覧, and an XML文章's element by its path after の (stopped LanderoCompile
+        // with ArgumentNullException: methodInfo, the lost run-time element getter).
+        [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ「値」という列を加える\n表へ{「甲」,1}を加える\n表へ{「乙」,2}を加える\n" +
+            "表の行一覧のすべての行について繰り返す\n  コンソールへ行の「名」&行の「値」&「,」を表示する\n繰り返し終わり\n" +
+            "文書は、XML文章()\n文書へ「本」という要素を「丙」で作る\nコンソールへ文書の「/本」を表示して改行する\n", "甲1,乙2,丙\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
@@ -521,9 +526,12 @@ namespace Landero.Tests.Compiler
             Assert.StartsWith(Printed + "タマがにゃあ\nタマがにゃあ\nタマがにゃあ\nタマが魚を食べた\n1\n", LauncherProcess.RunFile(use));
         }
 
-        /// <summary>A script with a syntax error makes no program; in one with a range (1～3), a phrase the full compile does not know, only script_full.exe fails, and leaves no file.</summary>
+        /// <summary>A script with a syntax error makes no program; in one with a range (1～3), a phrase the full compile does not know, or an element of a value typed only when run, only script_full.exe fails, and leaves no file.</summary>
         [Theory]
         [InlineData("syntax", "Aを1とする\n)を2とする\n", "syntax.rdr(2,1): ", "syntax.rdr")]
+        // An element of a value typed only when run (a row 「表の1行を取得」 gives) stops the full compile there (was ArgumentNullException: methodInfo, no place).
+        [InlineData("row", "表は、データ表()\n表へ「名」という列を加える\n表へ{「甲」}を加える\nRは、表の1行を取得したもの\nコンソールへRの「名」を表示して改行する\n", "row.rdr(5,7): 〔193〕",
+            "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so row.dll row.dll.mdb row.exe row.exe.mdb row.rdr")]
         [InlineData("range", "範囲は1～3\n", "range.rdr(1,4): ", "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so range.dll range.dll.mdb range.exe range.exe.mdb range.rdr")]
         public void ScriptWithError_IsReportedAtItsPlaceAndMakesNoProgram(string name, string text, string place, string made)
         {

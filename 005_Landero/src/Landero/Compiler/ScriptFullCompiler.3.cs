@@ -584,6 +584,7 @@ namespace Landero.Compiler
 			this.constructConstructors.Clear();
 			this.eventFields.Clear();
 			this.netArrayVariables.Clear();
+			this.loopElementTypes.Clear();
 		}
 
 		void FinishStringTable()

@@ -753,6 +753,8 @@ namespace Landero.Compiler
 						il.Emit(OpCodes.Stloc, element.Local);
 						if (loop.CountVariable != null)
 						{
+							if (loop.CountVariable is IVariableToken && loop.IterateArray.GetPType()?.ManagedType is Type arrayType && arrayType.IsArray)
+								loopElementTypes[((IVariableToken)loop.CountVariable).Variable] = FindPType(arrayType.GetElementType());
 							var value = new ConvertedLocalLoader();
 							value.Il = il;
 							value.Local = element.Local;

@@ -56,6 +56,11 @@ namespace Landero.Compiler
 		/// </summary>
 		private readonly HashSet<PVariable> netArrayVariables = new HashSet<PVariable>();
 		/// <summary>
+		/// The each loops' variables of no written kind that go over a plug-in's .NET array (「表の行一覧のすべての行について」), with the
+		/// kind of its elements (データ行): their elements (「行の「名」」) are read by that kind's indexer, as the interpreter finds it.
+		/// </summary>
+		private readonly Dictionary<PVariable, PType> loopElementTypes = new Dictionary<PVariable, PType>();
+		/// <summary>
 		/// The local of each variable of a block (例外監視's エラー情報 in a loop), in the one method its block is emitted in.
 		/// </summary>
 		private readonly Dictionary<PInnerVariable, LocalBuilder> innerLocals = new Dictionary<PInnerVariable, LocalBuilder>();

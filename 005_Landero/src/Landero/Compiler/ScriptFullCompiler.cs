@@ -394,6 +394,12 @@ namespace Landero.Compiler
 						}
 						else
 						{
+							// The getter by several indices is a lost entry: 「A(2,1)」 stops the full compile at its place.
+							if (arrayGetByIndicesMethod == null)
+							{
+								RaiseCompileBreak(StringTable.CachedString193(), sender.ActualText + StringTable.CachedString194(), (EmitContext)env, ((ICodeElement)sender).Range);
+								return false;
+							}
 							添字配列を出力する(il, ayh, isZeroIndexer, env);
 							ILUtils.EmitCall(il, arrayGetByIndicesMethod);
 							var last_idx_rtt = WKTypes.ILanderoValue;
@@ -483,12 +489,33 @@ namespace Landero.Compiler
 						}
 						return true;
 					}
+					// A part of a plug-in container (XML文章's 「文書の「/目録/@店」」) is found by its name, as the interpreter
+					// looks it up; a name it does not find is error 130.
+					if (typeof(IObjectCollection).IsAssignableFrom(sender_type_info.ManagedType) && !(indexer is カンマ列挙句))
+					{
+						var part = il.DeclareLocal(typeof(ILanderoClass));
+						var found = il.DefineLabel();
+						EmitValueLoad(il, sender, sender_type_info, env);
+						il.Emit(OpCodes.Ldstr, indexer.ActualText);
+						il.Emit(OpCodes.Ldloca, part);
+						il.Emit(OpCodes.Callvirt, typeof(IObjectCollection).GetMethod("TryGeyValue"));
+						il.Emit(OpCodes.Brtrue, found);
+						il.Emit(OpCodes.Ldc_I4, 130);
+						il.Emit(OpCodes.Ldc_I4_0);
+						il.Emit(OpCodes.Newarr, WKTypes.Object);
+						il.Emit(OpCodes.Newobj, typeof(LanderoException).GetConstructor(new Type[] { typeof(int), WKTypes.ArrayObject }));
+						il.Emit(OpCodes.Throw);
+						il.MarkLabel(found);
+						il.Emit(OpCodes.Ldloc, part);
+						return true;
+					}
 				}
 			}
 			// With no usable type information, a comma list is read through the generic array type
 			// with several indices. Any other index goes through invokeMethod, which gets the
-			// zero-indexer flag as its last argument.
-			if (indexer is ComplementContainer)
+			// zero-indexer flag as its last argument. Those run-time getters are lost entries, so such an
+			// element (「行の「名」」 on a row typed only when run) stops the full compile at its place.
+			if (indexer is ComplementContainer || (indexer is カンマ列挙句 ? arrayGetByIndicesMethod : invokeMethod) == null)
 			{
 				RaiseCompileBreak(StringTable.CachedString193(), sender.ActualText + StringTable.CachedString194(), (EmitContext)env, ((ICodeElement)sender).Range);
 				return false;
@@ -511,11 +538,16 @@ namespace Landero.Compiler
 			return true;
 		}
 
-		/// <summary>The kind of a value read or set by its element: a script array for a variable a plug-in procedure gave an array (netArrayVariables).</summary>
+		/// <summary>
+		/// The kind of a value read or set by its element: a script array for a variable a plug-in procedure gave an array (netArrayVariables),
+		/// the elements' kind for an each loop's variable over a plug-in's array (loopElementTypes).
+		/// </summary>
 		private PType GetIndexedPType(IPhrase sender)
 		{
 			if (sender.GetPType() == null && sender is IVariableToken && netArrayVariables.Contains(((IVariableToken)sender).Variable))
 				return PTypeArray.GetInstance(null, PTypeArray.ArrayKind.Flex);
+			if (sender.GetPType() == null && sender is IVariableToken && loopElementTypes.TryGetValue(((IVariableToken)sender).Variable, out PType element))
+				return element;
 			return sender.GetPType();
 		}
 
