@@ -426,6 +426,11 @@ namespace Landero.Tests.Compiler
         [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ「値」という列を加える\n表へ{「甲」,1}を加える\n表へ{「乙」,2}を加える\n" +
             "表の行一覧のすべての行について繰り返す\n  コンソールへ行の「名」&行の「値」&「,」を表示する\n繰り返し終わり\n" +
             "文書は、XML文章()\n文書へ「本」という要素を「丙」で作る\nコンソールへ文書の「/本」を表示して改行する\n", "甲1,乙2,丙\n")]
+        // A canvas's 図形一覧 read by its element on the canvas itself, typed or held in a variable, counted from 1 (板の図形一覧の1 was the second
+        // shape, (2) and の3 ArgumentOutOfRangeException).
+        [InlineData("ウィンドウを窓として作る\nキャンバスを板として作る\n窓へ板を貼る\n丸は、板へ円を描いたもの\n四角は、板へ四角形を描いたもの\n線は、板へ線を描いたもの\n絵は、板\n" +
+            "コンソールへ板の図形一覧の1&「/」&板の図形一覧(2)&「/」&絵の図形一覧の3&「/」&板の図形一覧の4&「/」を表示して改行する\n窓を閉じる\n",
+            "Landero.PGraphics.円図形/Landero.PGraphics.四角形図形/Landero.PGraphics.線図形//\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

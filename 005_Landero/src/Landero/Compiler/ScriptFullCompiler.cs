@@ -333,6 +333,9 @@ namespace Landero.Compiler
 		private bool EmitIndexedElement(ILGenerator il, IPhrase sender, IPhrase indexer, PType returnType, bool isZeroIndexer, ScopeContext env)
 		{
 			var sender_type_info = GetIndexedPType(sender);
+			// A plug-in's .NET array or list (板の図形一覧, 表の行一覧) is read as the script array the interpreter makes of it, from 1.
+			if (!(sender_type_info is PTypeArray) && sender_type_info?.ManagedType is Type netType && (netType.IsArray || IsList(netType)))
+				sender_type_info = PTypeArray.GetInstance(null, PTypeArray.ArrayKind.Flex);
 			if (sender_type_info != null)
 			{
 				if (sender_type_info is PTypeArray)
