@@ -109,6 +109,13 @@ namespace Converters
             {
                 step = -step;
             }
+            // A counter whose whole kind the parser only guessed (from a text bound: 「iへ0から「2.5」まで」) takes the fraction the
+            // text holds: its kind widens, as PhraseVariable.SetValue widens a guessed kind for a fraction written to it.
+            PVariable counterVariable = (PPhrase.GetActual(loop.CountVariable) as IVariableToken)?.Variable;
+            if (!whole && counterVariable != null && counterVariable.IsTypeInferred() && counterVariable.ValueType != null && counterVariable.ValueType.IsNumberType && !counterVariable.ValueType.IsAssignable(Landero.CoreLibrary.倍浮動小数.DeclaredType))
+            {
+                counterVariable.SetValueType(Landero.TypeModel.PType.MergeType(Landero.CoreLibrary.倍浮動小数.DeclaredType, counterVariable.ValueType));
+            }
 
             // The counter counts in the decimals written (1, 1.1 … 2 by 0.1), not in binary fractions that drift.
             decimal counter = (decimal)start;

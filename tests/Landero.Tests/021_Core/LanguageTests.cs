@@ -118,7 +118,8 @@ namespace Landero.Tests.Core
 
         /// <summary>
         /// A fraction to start from or step by makes the counter a fraction (was #115, 整数 i), as a counter a literal typed
-        /// 浮動小数 counts in 浮動小数 (was #115, a 長整数 given); a whole loop on it after goes on.
+        /// 浮動小数 counts in 浮動小数 (was #115, a 長整数 given); a whole loop on it after goes on. A text holding a fraction
+        /// counts as the fraction written does.
         /// </summary>
         [Theory]
         [InlineData("iへ0から1まで0.25ずつ繰り返す", "0,0.25,0.5,0.75,1,")]
@@ -127,6 +128,11 @@ namespace Landero.Tests.Core
         // Counts in the decimals written: 0 (was -2.77555756156289E-17) and the end value 1 (was left out).
         [InlineData("iへ-0.5から1まで0.1ずつ繰り返す", "-0.5,-0.4,-0.3,-0.2,-0.1,0,0.1,0.2,0.3,0.4,0.5,0.6,0.7,0.8,0.9,1,")]
         [InlineData("iは、0.5\niへ1から3まで繰り返す", "1,2,3,")]
+        // A text that holds a fraction counts as the number written does (was #115 整数, i, 倍浮動小数).
+        [InlineData("iへ0から1まで「0.25」ずつ繰り返す", "0,0.25,0.5,0.75,1,")]
+        [InlineData("iへ0から「2.5」まで繰り返す", "0,1,2,")]
+        [InlineData("iへ「3.5」から1まで繰り返す", "3.5,2.5,1.5,")]
+        [InlineData("s=「0.5」\niへ0から1までsずつ繰り返す", "0,0.5,1,")]
         public void ACountingLoopFromOrByAFractionCountsInFractions(string header, string expected)
         {
             Assert.StartsWith(expected + "\n1,2,\n", Run(
