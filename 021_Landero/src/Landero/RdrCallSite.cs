@@ -142,6 +142,20 @@ namespace Landero
         }
 
         /// <summary>
+        /// A text a counting loop of the program's code starts, ends or steps by: the number it holds, as the interpreter counts by it
+        /// (EvaluateNumber); a text that holds no number is error 130 (it counted by 0 for ever).
+        /// </summary>
+        public static double ToLoopNumber(string value, string text)
+        {
+            double number;
+            if (!StringNumber.TryToDouble(value, out number))
+            {
+                throw new LanderoException(130, text);
+            }
+            return number;
+        }
+
+        /// <summary>
         /// Attaches the remote debugger when the program was started for remote debugging.
         /// </summary>
         /// <remarks>

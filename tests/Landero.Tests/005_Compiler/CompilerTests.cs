@@ -304,6 +304,9 @@ namespace Landero.Tests.Compiler
         // A counter the body sets, whole and fractional, moves the loop on from that value (was ignored: 1,2,3,4,5, and 1,1.5,2,2.5,3).
         [InlineData("nへ1から5まで繰り返す\n  コンソールへn&「,」を表示する\n  もしnが2なら\n    nは、4\n  もし終わり\n繰り返し終わり\n" +
             "iへ1から3まで0.5ずつ繰り返す\n  コンソールへi&「,」を表示する\n  もしiが1.5なら\n    iは、2.5\n  もし終わり\n繰り返し終わり\nコンソールへ「」を表示して改行する\n", "1,2,5,1,1.5,3,\n")]
+        // A text as a loop's step: one that holds no number is #130, one that holds a fraction counts by it (both stepped by 0 for ever: 1,1,…, 0,0,…).
+        [InlineData("sは、「たくさん」\n例外監視\n  mへ1から3までsずつ繰り返す\n    コンソールへmを表示して改行する\n  繰り返し終わり\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n" +
+            "iへ0から1まで「0.25」ずつ繰り返す\n  コンソールへi&「,」を表示する\n繰り返し終わり\nコンソールへ「」を表示して改行する\n", "130\n0,0.25,0.5,0.75,1,\n")]
         // An each loop whose body adds to its array goes over the elements it had (was InvalidOperationException "Collection was modified").
         [InlineData("A={1,2,3}\nAのすべての値について繰り返す\n  コンソールへ値&「,」を表示する\n  もし値が2なら\n    Aへ9を加える\n  もし終わり\n繰り返し終わり\nコンソールへAを表示して改行する\n", "1,2,3,{1,2,3,9}\n")]
         // A comparison on それ after a clause in て runs the clause first (the clause's value was compared with the condition's: nothing printed).

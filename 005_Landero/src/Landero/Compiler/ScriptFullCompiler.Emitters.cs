@@ -598,6 +598,22 @@ namespace Landero.Compiler
 		}
 
 		/// <summary>
+		/// A counting loop's start, step or end as a double: a text counts by the number it holds, and one that holds no number is
+		/// error 130, as in the interpreter (RdrCallSite.ToLoopNumber; 「たくさん」 was converted unchecked and stepped by 0 for ever).
+		/// </summary>
+		private void EmitLoopNumber(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		{
+			if (!PType.IsTypeOf(PPhrase.GetActual(phrase).GetPType(), PPrimitiveType.文字列))
+			{
+				EmitConvertedPhrase(il, phrase, WKTypes.Double, scope);
+				return;
+			}
+			EmitConvertedPhrase(il, phrase, WKTypes.String, scope);
+			il.Emit(OpCodes.Ldstr, phrase.ActualText);
+			il.Emit(OpCodes.Call, runtimeType.GetMethod("ToLoopNumber"));
+		}
+
+		/// <summary>
 		/// 繰り返し: counted (LoopCount passes, or InitValue to EndValue by Steps in the CountBound
 		/// direction), while/until a condition, endless, or over each element of a collection.
 		/// 抜ける jumps to the end, 続ける to the next pass.
@@ -619,9 +635,9 @@ namespace Landero.Compiler
 						var direction = il.DeclareLocal(WKTypes.Double);
 						var passes = il.DeclareLocal(WKTypes.Long);
 						var pass = il.DeclareLocal(WKTypes.Long);
-						if (loop.InitValue != null) EmitConvertedPhrase(il, loop.InitValue, WKTypes.Double, scope); else il.Emit(OpCodes.Ldc_R8, 1d);
+						if (loop.InitValue != null) EmitLoopNumber(il, loop.InitValue, scope); else il.Emit(OpCodes.Ldc_R8, 1d);
 						il.Emit(OpCodes.Stloc, counter);
-						if (loop.Steps != null) EmitConvertedPhrase(il, loop.Steps, WKTypes.Double, scope); else il.Emit(OpCodes.Ldc_R8, 1d);
+						if (loop.Steps != null) EmitLoopNumber(il, loop.Steps, scope); else il.Emit(OpCodes.Ldc_R8, 1d);
 						il.Emit(OpCodes.Call, typeof(Math).GetMethod("Abs", new Type[] { typeof(double) }));
 						il.Emit(OpCodes.Stloc, step);
 						il.Emit(OpCodes.Ldc_I8, -1L);
@@ -637,7 +653,7 @@ namespace Landero.Compiler
 						}
 						else
 						{
-							EmitConvertedPhrase(il, loop.EndValue, WKTypes.Double, scope);
+							EmitLoopNumber(il, loop.EndValue, scope);
 							il.Emit(OpCodes.Stloc, end);
 							if (loop.CountBound != 0)
 							{
