@@ -243,6 +243,12 @@ namespace Landero.Tests.WebServer
                 + "応答の文字コードを「shift_jis」とする\n応答として「日本」を送る\n", new UTF8Encoding(false));
             using (var response = Get("sjis2.rdr"))
                 Assert.Equal("text/plain; charset=shift_jis", response.ContentType);
+
+            // A charset the page wrote other than the page file's stayed (only the page file's charset was replaced).
+            File.WriteAllText(Path.Combine(root, "utf8.rdr"), "応答は、RdrWebServerResponse\n応答のContentTypeを「text/plain; charset=shift_jis」とする\n"
+                + "応答の文字コードを「utf-8」とする\n応答として「日本」を送る\n", new UTF8Encoding(false));
+            using (var response = Get("utf8.rdr"))
+                Assert.Equal("text/plain; charset=utf-8", response.ContentType);
         }
 
         [Fact]

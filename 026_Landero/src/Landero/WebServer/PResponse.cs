@@ -269,9 +269,9 @@ namespace Landero.WebServer
 			get => response.ContentEncoding;
 			set
 			{
-				// The charset of the Content-Type (the page file's, put there by SentExeFile) follows.
-				if (response.ContentType != null && response.ContentEncoding != null)
-					response.ContentType = Regex.Replace(response.ContentType, "charset=" + Regex.Escape(response.ContentEncoding.WebName), "charset=" + value.WebName, RegexOptions.IgnoreCase);
+				// The charset of the Content-Type (the page file's, put there by SentExeFile, or one the page wrote) follows.
+				if (response.ContentType != null)
+					response.ContentType = Regex.Replace(response.ContentType, "charset=[^;]*", "charset=" + value.WebName, RegexOptions.IgnoreCase);
 				response.ContentEncoding = value;
 			}
 		}
