@@ -252,6 +252,17 @@ namespace Landero.Tests.WebServer
         }
 
         [Fact]
+        public void Page_SetsItsContentTypeThroughTheHeader()
+        {
+            File.WriteAllText(Path.Combine(root, "text.rdr"), "応答は、RdrWebServerResponse\n"
+                + "応答として「Content-Type」というヘッダへ「text/plain; charset=utf-8」を設定\n応答として「日本」を送る\n", new UTF8Encoding(false));
+
+            // The server's text/html was sent over the header the page set.
+            using (var response = Get("text.rdr"))
+                Assert.Equal("text/plain; charset=utf-8", response.ContentType);
+        }
+
+        [Fact]
         public void Page_EditedWhileTheServerRuns_IsReadAgainAsAreThePagesThatReferToAnEditedFile()
         {
             string lib = Path.Combine(root, "lib.rdr"), a = Path.Combine(root, "a.rdr");

@@ -246,7 +246,11 @@ namespace Landero.WebServer
 		[自分("として"), 手順名("ヘッダへ", "設定")]
 		public override void ヘッダへ設定([という]string ヘッダ名, [を]string 値)
 		{
-			response.AddHeader(ヘッダ名, 値);
+			// Mono keeps the content type apart from the headers and sends it over a Content-Type header.
+			if (string.Equals(ヘッダ名, "Content-Type", System.StringComparison.OrdinalIgnoreCase))
+				response.ContentType = 値;
+			else
+				response.AddHeader(ヘッダ名, 値);
 		}
 
 		/// <summary> HTTP ヘッダーの返却値を取得/セットする。 </summary>
