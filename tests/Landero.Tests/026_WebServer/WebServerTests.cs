@@ -104,6 +104,20 @@ namespace Landero.Tests.WebServer
         }
 
         [Fact]
+        public void StaticFile_OfAnExtensionOutsideTheServersTable_IsServedWithItsType()
+        {
+            File.WriteAllText(Path.Combine(root, "app.js"), "alert(1);");
+            File.WriteAllText(Path.Combine(root, "logo.svg"), "<svg xmlns=\"http://www.w3.org/2000/svg\"/>");
+
+            // Both were application/octet-stream (the type was looked up in the Windows registry alone): the browser
+            // drew no picture of the svg.
+            using (var response = Get("app.js"))
+                Assert.Equal("application/javascript", response.ContentType);
+            using (var response = Get("logo.svg"))
+                Assert.Equal("image/svg+xml", response.ContentType);
+        }
+
+        [Fact]
         public void MissingFile_Gives404()
         {
             using (var response = Get("missing.html"))

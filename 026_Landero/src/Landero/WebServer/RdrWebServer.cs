@@ -498,9 +498,10 @@ namespace Landero.WebServer
 			lock (mimeCache) if (mimeCache.TryGetValue(fileExt, out contentType))
 				return contentType;
 
-			contentType = "application/octet-stream";
+			// Where there is no registry (Mono on Linux), the framework's own table (.js, .svg, .txt, ...; else application/octet-stream).
+			contentType = System.Web.MimeMapping.GetMimeMapping(path);
 			// Unknown extensions fall back to the "Content Type" value under HKEY_CLASSES_ROOT,
-			// else to application/octet-stream; either result is cached.
+			// else to the type above; either result is cached.
 			RegistryKey regKey = Registry.ClassesRoot.OpenSubKey(fileExt);
 			object regValue = regKey != null ? regKey.GetValue("Content Type") : null;
 			if (regValue != null)
