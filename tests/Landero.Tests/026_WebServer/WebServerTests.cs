@@ -118,6 +118,21 @@ namespace Landero.Tests.WebServer
         }
 
         [Fact]
+        public void ASecondServerOnThePort_SaysAnotherProgramUsesIt()
+        {
+            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(LauncherProcess.Root, "bin", "RdrWebServer.exe") + "\" /droot \"" + root + "\" /port " + port)
+            { UseShellExecute = false, RedirectStandardOutput = true };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (var second = Process.Start(info))
+            {
+                // Was Mono's "Address already in use" (the port-conflict message was kept for Windows' error code alone).
+                string output = second.StandardOutput.ReadToEnd();
+                Assert.True(second.WaitForExit(10000));
+                Assert.Contains("他のプログラムが同じポートを使用しているため", output);
+            }
+        }
+
+        [Fact]
         public void MissingFile_Gives404()
         {
             using (var response = Get("missing.html"))

@@ -138,11 +138,11 @@ namespace Landero.WebServer
 				}
 				Launching = true;
 			}
-			catch (HttpListenerException ex)
+			catch (Exception ex) when (ex is HttpListenerException || ex is System.Net.Sockets.SocketException)
 			{
-				// Error code 183 becomes a port-conflict message; any other listener error is
-				// rethrown unchanged.
-				if (ex.ErrorCode == 183)
+				// Error code 183 (Mono: a socket's address already in use) becomes a port-conflict message; any other
+				// listener error is rethrown unchanged.
+				if ((ex as HttpListenerException)?.ErrorCode == 183 || (ex as System.Net.Sockets.SocketException)?.SocketErrorCode == System.Net.Sockets.SocketError.AddressAlreadyInUse)
 				{
 					throw new Exception("他のプログラムが同じポートを使用しているため" +
 						"サーバ起動に失敗しました。");
