@@ -104,6 +104,35 @@ namespace Landero.Tests.WebServer
         }
 
         [Fact]
+        public void StaticFile_OfAnExtensionOutsideTheServersTable_IsServedWithItsType()
+        {
+            File.WriteAllText(Path.Combine(root, "app.js"), "alert(1);");
+            File.WriteAllText(Path.Combine(root, "logo.svg"), "<svg xmlns=\"http://www.w3.org/2000/svg\"/>");
+
+            // Both were application/octet-stream (the type was looked up in the Windows registry alone): the browser
+            // drew no picture of the svg.
+            using (var response = Get("app.js"))
+                Assert.Equal("application/javascript", response.ContentType);
+            using (var response = Get("logo.svg"))
+                Assert.Equal("image/svg+xml", response.ContentType);
+        }
+
+        [Fact]
+        public void ASecondServerOnThePort_SaysAnotherProgramUsesIt()
+        {
+            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(LauncherProcess.Root, "bin", "RdrWebServer.exe") + "\" /droot \"" + root + "\" /port " + port)
+            { UseShellExecute = false, RedirectStandardOutput = true };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (var second = Process.Start(info))
+            {
+                // Was Mono's "Address already in use" (the port-conflict message was kept for Windows' error code alone).
+                string output = second.StandardOutput.ReadToEnd();
+                Assert.True(second.WaitForExit(10000));
+                Assert.Contains("他のプログラムが同じポートを使用しているため", output);
+            }
+        }
+
+        [Fact]
         public void MissingFile_Gives404()
         {
             using (var response = Get("missing.html"))
@@ -243,6 +272,23 @@ namespace Landero.Tests.WebServer
                 + "応答の文字コードを「shift_jis」とする\n応答として「日本」を送る\n", new UTF8Encoding(false));
             using (var response = Get("sjis2.rdr"))
                 Assert.Equal("text/plain; charset=shift_jis", response.ContentType);
+
+            // A charset the page wrote other than the page file's stayed (only the page file's charset was replaced).
+            File.WriteAllText(Path.Combine(root, "utf8.rdr"), "応答は、RdrWebServerResponse\n応答のContentTypeを「text/plain; charset=shift_jis」とする\n"
+                + "応答の文字コードを「utf-8」とする\n応答として「日本」を送る\n", new UTF8Encoding(false));
+            using (var response = Get("utf8.rdr"))
+                Assert.Equal("text/plain; charset=utf-8", response.ContentType);
+        }
+
+        [Fact]
+        public void Page_SetsItsContentTypeThroughTheHeader()
+        {
+            File.WriteAllText(Path.Combine(root, "text.rdr"), "応答は、RdrWebServerResponse\n"
+                + "応答として「Content-Type」というヘッダへ「text/plain; charset=utf-8」を設定\n応答として「日本」を送る\n", new UTF8Encoding(false));
+
+            // The server's text/html was sent over the header the page set.
+            using (var response = Get("text.rdr"))
+                Assert.Equal("text/plain; charset=utf-8", response.ContentType);
         }
 
         [Fact]

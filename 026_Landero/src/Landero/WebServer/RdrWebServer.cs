@@ -138,11 +138,11 @@ namespace Landero.WebServer
 				}
 				Launching = true;
 			}
-			catch (HttpListenerException ex)
+			catch (Exception ex) when (ex is HttpListenerException || ex is System.Net.Sockets.SocketException)
 			{
-				// Error code 183 becomes a port-conflict message; any other listener error is
-				// rethrown unchanged.
-				if (ex.ErrorCode == 183)
+				// Error code 183 (Mono: a socket's address already in use) becomes a port-conflict message; any other
+				// listener error is rethrown unchanged.
+				if ((ex as HttpListenerException)?.ErrorCode == 183 || (ex as System.Net.Sockets.SocketException)?.SocketErrorCode == System.Net.Sockets.SocketError.AddressAlreadyInUse)
 				{
 					throw new Exception("他のプログラムが同じポートを使用しているため" +
 						"サーバ起動に失敗しました。");
@@ -498,9 +498,10 @@ namespace Landero.WebServer
 			lock (mimeCache) if (mimeCache.TryGetValue(fileExt, out contentType))
 				return contentType;
 
-			contentType = "application/octet-stream";
+			// Where there is no registry (Mono on Linux), the framework's own table (.js, .svg, .txt, ...; else application/octet-stream).
+			contentType = System.Web.MimeMapping.GetMimeMapping(path);
 			// Unknown extensions fall back to the "Content Type" value under HKEY_CLASSES_ROOT,
-			// else to application/octet-stream; either result is cached.
+			// else to the type above; either result is cached.
 			RegistryKey regKey = Registry.ClassesRoot.OpenSubKey(fileExt);
 			object regValue = regKey != null ? regKey.GetValue("Content Type") : null;
 			if (regValue != null)
