@@ -421,6 +421,12 @@ namespace Landero.Tests.Compiler
             "【X】を調べる手順\n  コンソールへXの最大値&「/」&Xの平均を表示して改行する\n終わり\n", "6/3\n3.5/2.16666666666667\n")]
         // An element of an array by a variable or a bracket after の, read and set (were passed over as a member named N: {1,2,3}, nothing read).
         [InlineData("T={1,2,3}\nN=3\nTのNを9とする\nTの(N-1)を6とする\nコンソールへT&「/」&TのN&Tの(1+1)を表示して改行する\n", "{1,6,9}/96\n")]
+        // Calls bound at run time take the overload the value's run-time type fits: 整える on a number held untyped (文字列関連操作's, was
+        // 「適切な手順が見つかりません」), 整数 on a text (基本数学計算's, the text its number: was #118), 増やす on a 辞書's element in the () form
+        // (was 「適切な手順が見つかりません」, with 「3だけ」 a NullReferenceException).
+        [InlineData("A={3,4.5,8}\nM=Aの平均\nコンソールへMを「0.00」へ整えたものを表示して改行する\nコンソールへAの合計を「000」へ整えたものを表示して改行する\n" +
+            "欄は、「栗:34」を「:」で区切ったもの\nT=欄(2)\nコンソールへ欄(2)の整数+1&「/」&Tの整数を表示して改行する\n" +
+            "在庫は、辞書\n在庫の「栗」を1とする\n在庫(「栗」)を増やす\n在庫(「栗」)を3だけ増やす\nコンソールへ在庫の「栗」を表示して改行する\n", "5.17\n016\n35/34\n5\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
@@ -440,6 +446,29 @@ namespace Landero.Tests.Compiler
                 File.Delete(log);
                 Assert.StartsWith("チャイム.wav\n", LauncherProcess.RunFile(script, new Dictionary<string, string> { ["LANDERO_WINMM_LOG"] = log }, program: Path.ChangeExtension(script, null) + made));
                 Assert.Contains(File.ReadAllLines(log), line => line.Contains("mciSendString play landero"));
+            }
+        }
+
+        /// <summary>
+        /// An NFCポート card typed only at run time takes a script array and read bytes as the bytes of its byte[] 書き込む, in the で and
+        /// ： forms, and a read with no テキストで gives bytes (script_full.exe found no fitting procedure for an array, read a text, and
+        /// wrote it in the ： form with an InvalidCastException).
+        /// </summary>
+        [Fact]
+        public void FullCompiledProgram_WritesBytesToACardBoundAtRunTime()
+        {
+            string script = Compile("card", "カードは、NFCポートで受け付ける\nカードのサービスコードは、2313\nカードで3へ{1,2,251}を書き込む\n" +
+                "カード：4へ{1,2,252}を書き込む\nB={1,2,253}\nカードで5へBを書き込む\n読んだは、カードから0を取得\nカード：11へ読んだを書き込む\n", out _);
+            string card = Path.Combine(Path.GetDirectoryName(script), "card.txt");
+            foreach (string program in new[] { "Launcher.exe", Path.ChangeExtension(script, null) + "_full.exe" })
+            {
+                File.WriteAllText(card, "type felica\nid 0123456789ABCDEF\nservice 0909\nblock 0 48656C6C6F2046654C69436121000000\n");
+                LauncherProcess.RunFile(script, new Dictionary<string, string> { ["LANDERO_PCSC_CARD"] = card }, 30, program);
+                string written = File.ReadAllText(card);
+                Assert.Contains("block 3 0102FB00000000000000000000000000", written);
+                Assert.Contains("block 4 0102FC00000000000000000000000000", written);
+                Assert.Contains("block 5 0102FD00000000000000000000000000", written);
+                Assert.Contains("block 11 48656C6C6F2046654C69436121000000", written);
             }
         }
 

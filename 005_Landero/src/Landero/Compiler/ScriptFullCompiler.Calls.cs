@@ -121,7 +121,7 @@ namespace Landero.Compiler
 		}
 
 		/// <summary>
-		/// 増やす or 減らす on a value typed only at run time (「Aの1」, 「C(2)」, an untyped parameter): a number is counted
+		/// 増やす or 減らす on a value typed only at run time (「Aの1」, 「C(2)」, a 辞書's 「在庫(「栗」)」, an untyped parameter): a number is counted
 		/// by the procedure taking the variable by its name (基本数学計算's) and stored back, as the interpreter chooses it
 		/// when run (Engine.EvaluateCall); anything else (a プログレスバー the parser linked the call to) goes on to the code
 		/// the caller emits next, which ends at the label returned. Null when the call is none of these; result is the type
@@ -131,7 +131,7 @@ namespace Landero.Compiler
 		{
 			IPhrase target;
 			if (prototype == null || prototype.PVerb == null || prototype.PVerb.FullName != "増やす" && prototype.PVerb.FullName != "減らす"
-				|| !prototype.TryGetPhrase(PParticle.を, out target) || target == null || GetEmitteringPType(target, scope) != WKTypes.Object)
+				|| !prototype.TryGetPhrase(PParticle.を, out target) || target == null || GetEmitteringPType(target, scope) != WKTypes.Object && GetEmitteringPType(target, scope) != WKTypes.ILanderoValue)
 			{
 				return null;
 			}

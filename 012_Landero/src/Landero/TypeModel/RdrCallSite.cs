@@ -213,6 +213,13 @@ namespace Landero
                 {
                     complements[argsOffset++] = this;
                 }
+                else if (c is DefaultComplement && targetObject != null && !method.DeclaringType.ManagedType.IsInstanceOfType(receiver))
+                {
+                    // 「欄(2)の整数」: the value before の is the [既定] value of a shared object's procedure (基本数学計算's 整数),
+                    // a text converted as the interpreter converts it.
+                    complements[argsOffset++] = PConverter.CastTo(targetObject, (c as DefaultComplement).ManagedValueType);
+                    targetObject = null;
+                }
                 else if(particles == null)
                 {
                 }
@@ -241,7 +248,7 @@ namespace Landero
                     }
                     if (argsOffset == given)
                         complements[argsOffset++] = s.GetDefaultValue();
-                }else if(c is IReceiverComplement)
+                }else if(c is IReceiverComplement && !(c is SelfAttributiveIndicatorComplement))
                 {
                     IReceiverComplement v = c as IReceiverComplement;
 
@@ -276,7 +283,8 @@ namespace Landero
 
                         object arg = arguments[j];
 
-                        if (arg != null && !w.ManagedValueType.IsAssignableFrom(arg.GetType()))
+                        // A text or a number goes to an object parameter as its .NET value (a double for 整える's format).
+                        if (arg != null && (!w.ManagedValueType.IsAssignableFrom(arg.GetType()) || w.ManagedValueType == typeof(object) && (arg is 文字列 || arg is 数値)))
                         {
                             // A parameter of scope type always receives this call site, whatever
                             // argument was passed.
@@ -305,7 +313,7 @@ namespace Landero
             if (targetObject == null && callerObject != null && method.DeclaringType.ManagedType.IsAssignableFrom(callerObject.GetType()))
             {
                 targetObject = callerObject;
-            }else if (method.DeclaringType.IsStatic)
+            }else if (method.DeclaringType.IsStatic || targetObject == null && method.DeclaringType.IsGlobalClass)
             {
                 //スタティックで、呼び出しオブジェクトと違う場合ターゲットを作っておく
                 ILanderoClass iClass;
@@ -319,7 +327,7 @@ namespace Landero
                 targetObject = iClass;
             }
 
-            if (targetObject == null){
+            if (targetObject == null && !method.MethodInfo.IsStatic){
                 throw new Exception("手順 " + method + "のレシーバが無です。");
             }
 
@@ -334,12 +342,12 @@ namespace Landero
         }
 
         /// <summary>
-        /// True when the call has an object for the procedure: none is needed (a static type), the caller is one, or a
+        /// True when the call has an object for the procedure: none is needed (a static type or method), the caller is one, or a
         /// particle names its receiver (自分を), as Invoke takes the object below.
         /// </summary>
         static bool GivesReceiver(手順定義 method, string[] particles, Type caller)
         {
-            if (method.DeclaringType.IsStatic || caller != null && method.DeclaringType.ManagedType.IsAssignableFrom(caller))
+            if (method.DeclaringType.IsStatic || (method as 外部手順定義).MethodInfo.IsStatic || caller != null && method.DeclaringType.ManagedType.IsAssignableFrom(caller))
                 return true;
             foreach (IComplement c in method.Complements)
             {

@@ -834,11 +834,8 @@ namespace Landero.TypeModel
 				IComplement complement = complements[i];
 				if (complement is 形式補語定義)
 				{
-					if (names == null)
-					{
-						continue;
-					}
-					if (Array.IndexOf(names, (complement as 形式補語定義).NamePart) == -1)
+					// A call that writes no names (「カードから0を取得」) takes no form that has one (…をテキストで取得).
+					if (names == null || Array.IndexOf(names, (complement as 形式補語定義).NamePart) == -1)
 					{
 						return MatchLevel.Mismatch;
 					}
@@ -922,7 +919,8 @@ namespace Landero.TypeModel
 							}
 							else if (param.ValueType != null && types[j] != null)
 							{
-								if (!Accepts(param.ValueType, types[j]))
+								// A script array goes to a .NET array parameter (byte[], though its type is バイナリデータ), as the interpreter ranks it.
+								if (!Accepts(param.ValueType, types[j]) && !(param.ManagedValueType.IsArray && typeof(CoreLibrary.配列).IsAssignableFrom(types[j])))
 								{
 									return MatchLevel.Mismatch;
 								}
@@ -934,6 +932,11 @@ namespace Landero.TypeModel
 							formalParamCount++;
 							break;
 						}
+					}
+					// One that may not be left out (ロケール of 整える's として form) is given, as the interpreter requires it.
+					if (param.IsEssential && !(param is DefaultComplement) && !Array.Exists(particles, p => param.Particle.Contains(p)))
+					{
+						return MatchLevel.Mismatch;
 					}
 				}
 			}
