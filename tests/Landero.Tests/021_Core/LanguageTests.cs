@@ -404,6 +404,9 @@ namespace Landero.Tests.Core
         // 「+値=5」 and 「+率=2.5」 start each object's fields (the value written was never given to the object).
         [InlineData("箱とは\n  +値=5\n  +率=2.5\n  見る手順\n    コンソールへ値&「/」&率を表示して改行する\n  終わり\n終わり\n" +
             "Xは、箱\nX:見る\nコンソールへXの値を表示して改行する\n", "5/2.5\n5\n")]
+        // 「足は、4」 in a 種類 starts the field of each object, an inheriting one's too, as in script_full.exe (was nothing: 「見る:」, 「本」).
+        [InlineData("動物とは\n  足は、4\n  見る手順\n    コンソールへ「見る:」&足を表示して改行する\n  終わり\n終わり\n犬とは\n  動物を継承する\n終わり\n" +
+            "ポチは、犬\nポチ:見る\nコンソールへポチの足&「本」を表示して改行する\n", "見る:4\n4本\n")]
         public void AFieldReadsItsStartingValueOrNothing(string script, string expected)
         {
             Assert.StartsWith(expected, LauncherProcess.Run(script, timeoutSeconds: 30));

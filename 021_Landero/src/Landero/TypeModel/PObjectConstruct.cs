@@ -63,9 +63,14 @@ namespace Landero.RuntimeModel
 			if (scope == null)
 			{
 				scope = new Converters.ConstructScope(engine, this, isStatic);
-				// Fields declared with a starting value (「+値は5」) hold it from the start; a shared (!) field only in the shared object.
+				// Fields declared with a starting value (「+値=5」) hold it from the start; a shared (!) field only in the shared object;
+				// a field given a value in the 種類 (「足は、4」) holds it too, as in a compiled program.
 				foreach (ICodeElement element in construct.CodeList)
 				{
+					if (element is Landero.Model.Statement.代入文 assignment)
+					{
+						scope.ExecuteAssign(assignment.Left, assignment.Right);
+					}
 					var declaration = element as Landero.Model.Statement.DeclareFieldStatement;
 					if (declaration != null && declaration.ValuePhrase != null && (isStatic || !(declaration.Variable is フィールド変数定義 field && field.IsStatic))
 						&& scope.EvaluateValue(declaration.ValuePhrase, out ILanderoValue value))
