@@ -421,6 +421,9 @@ namespace Landero.Tests.Compiler
             "【X】を調べる手順\n  コンソールへXの最大値&「/」&Xの平均を表示して改行する\n終わり\n", "6/3\n3.5/2.16666666666667\n")]
         // An element of an array by a variable or a bracket after の, read and set (were passed over as a member named N: {1,2,3}, nothing read).
         [InlineData("T={1,2,3}\nN=3\nTのNを9とする\nTの(N-1)を6とする\nコンソールへT&「/」&TのN&Tの(1+1)を表示して改行する\n", "{1,6,9}/96\n")]
+        // 「人()」 is a new object of the 種類 each time, its はじめ run, as in the Launcher (was the shared object in script_full.exe: BB/1).
+        [InlineData("A=人()\nB=人()\nAの名前を「A」とする\nBの名前を「B」とする\nコンソールへAの名前&Bの名前&「/」&Bの量を表示して改行する\n" +
+            "人とは\n  +名前\n  +量\n  はじめ手順\n    量を1とする\n  終わり\n終わり\n", "AB/1\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -343,7 +343,7 @@ namespace Landero.Compiler
 		private void EmitTypeWithArguments(ILGenerator il, ParameteredTypePhrase phrase, ScopeContext scope)
 		{
 			var type = phrase.LanderoType;
-			var arguments = phrase.GetElements();
+			var arguments = phrase.GetElements() ?? new IPhrase[0];
 			var argumentTypes = new PType[arguments.Length];
 			var managedArgumentTypes = new Type[arguments.Length];
 			for (int i = 0; i < arguments.Length; i++)

@@ -176,10 +176,11 @@ namespace Landero.Compiler
 			phraseEmitters.Add(PhraseTypes.配列句, EmitArrayLiteral);
 			phraseEmitters.Add(PhraseTypes.辞書定数句, EmitDictionaryLiteral);
 			phraseEmitters.Add(PhraseTypes.PTypeToken, EmitTypeValue);
-			// 「表は、データ表()」: a type with empty () is made as the type written alone; with arguments by its constructor taking them.
+			// 「表は、データ表()」: a type with empty () is made as the type written alone; with arguments by its constructor taking them;
+			// a 種類 of the script with empty () (「A=人()」) is a new object, as the interpreter makes it (alone it is the shared one).
 			phraseEmitters.Add(PhraseTypes.ParameteredType, (il, phrase, scope) =>
 			{
-				if (((ParameteredTypePhrase)phrase).ParameterPhrase == null) return EmitTypeValue(il, phrase, scope);
+				if (((ParameteredTypePhrase)phrase).ParameterPhrase == null && !(((ParameteredTypePhrase)phrase).LanderoType is Construct)) return EmitTypeValue(il, phrase, scope);
 				EmitTypeWithArguments(il, (ParameteredTypePhrase)phrase, scope);
 				return true;
 			});
