@@ -450,6 +450,9 @@ namespace Landero.Tests.Compiler
         [InlineData("A={3,4.5,8}\nM=Aの平均\nコンソールへMを「0.00」へ整えたものを表示して改行する\nコンソールへAの合計を「000」へ整えたものを表示して改行する\n" +
             "欄は、「栗:34」を「:」で区切ったもの\nT=欄(2)\nコンソールへ欄(2)の整数+1&「/」&Tの整数を表示して改行する\n" +
             "在庫は、辞書\n在庫の「栗」を1とする\n在庫(「栗」)を増やす\n在庫(「栗」)を3だけ増やす\nコンソールへ在庫の「栗」を表示して改行する\n", "5.17\n016\n35/34\n5\n")]
+        // 「人()」 is a new object of the 種類 each time, its はじめ run, as in the Launcher (was the shared object in script_full.exe: BB/1).
+        [InlineData("A=人()\nB=人()\nAの名前を「A」とする\nBの名前を「B」とする\nコンソールへAの名前&Bの名前&「/」&Bの量を表示して改行する\n" +
+            "人とは\n  +名前\n  +量\n  はじめ手順\n    量を1とする\n  終わり\n終わり\n", "AB/1\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
