@@ -421,6 +421,11 @@ namespace Landero.Tests.Compiler
             "【X】を調べる手順\n  コンソールへXの最大値&「/」&Xの平均を表示して改行する\n終わり\n", "6/3\n3.5/2.16666666666667\n")]
         // An element of an array by a variable or a bracket after の, read and set (were passed over as a member named N: {1,2,3}, nothing read).
         [InlineData("T={1,2,3}\nN=3\nTのNを9とする\nTの(N-1)を6とする\nコンソールへT&「/」&TのN&Tの(1+1)を表示して改行する\n", "{1,6,9}/96\n")]
+        // A 種類's own procedure in the が form on a loop's element, as a truth, negated and as a value (were false and empty: the element was
+        // called as a 生徒 it is not held as).
+        [InlineData("生徒を佐藤として作る\n佐藤の点数を80とする\n生徒を田中として作る\n田中の点数を40とする\nクラスは{佐藤,田中}\nクラスのすべての人について繰り返す\n" +
+            "  もし人が合格するなら\n    コンソールへ「合」を表示する\n  もし終わり\n  もし人が合格しないなら\n    コンソールへ「不」を表示する\n  もし終わり\n" +
+            "  コンソールへ人が合格したものを表示して改行する\n繰り返し終わり\n生徒とは\n  +点数\n  【自分】が合格する手順\n    点数>=60を返す\n  終わり\n終わり\n", "合○\n不×\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -41,13 +41,16 @@ namespace Landero.Compiler
 			{
 				return true;
 			}
+			// A 種類's procedure called on its 自分 (「人が合格する」) is called on that value, as on one written before ：.
+			IPhrase self = target == null && phrase is ProcedureCallExpression ? GetSelfPhrase(prototype, ((ProcedureCallExpression)phrase).MethodInfo) : null;
+			target = target ?? self;
 			var particles = new List<string>();
 			var values = new List<IPhrase>();
 			// A call without arguments (NoArgsPrototypePhrase) gives no particle names (null).
 			foreach (string particle in prototype.GetParticleNames() ?? new string[0])
 			{
 				IPhrase value;
-				if (((IComplementOwner)prototype).TryGetPhrase(PParticle.Create(particle), out value))
+				if (((IComplementOwner)prototype).TryGetPhrase(PParticle.Create(particle), out value) && (self == null || value != self))
 				{
 					particles.Add(particle);
 					values.Add(value);
@@ -77,6 +80,16 @@ namespace Landero.Compiler
 			EmitVerbCall(il, target, slots, verb, scope, withCurrent, callFlag);
 			EmitConversion(il, GetEmitteringPType(phrase, scope), WKTypes.Object);
 			return true;
+		}
+
+		/// <summary>
+		/// The value a script 種類's procedure is written on as its 自分 (「人が」 of 「人が合格する」); null for none.
+		/// </summary>
+		private static IPhrase GetSelfPhrase(IPrototypeExpression prototype, 手順定義 method)
+		{
+			var self = method is Procedure ? method.レシーバ補語 as 実補語定義型 : null;
+			IPhrase value;
+			return self != null && self.Particle != null && prototype.TryGetPhrase(self.Particle, out value) ? value : null;
 		}
 
 		/// <summary>

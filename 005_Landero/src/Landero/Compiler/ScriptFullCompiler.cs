@@ -710,6 +710,24 @@ namespace Landero.Compiler
 					}
 				}
 			}
+			else if (GetSelfPhrase(spc.Expression, exmeth) is IPhrase self && GetEmitteringPType(self, env) == WKTypes.Object)
+			{
+				// On a value typed only when run (a loop's element) the procedure is found by the value's 種類, as the
+				// interpreter finds it; the value was called as the linked 種類's object, which it may not hold.
+				returnsome = EmitPrototypeCall(il, spc, spc.Expression, env, false);
+				var given = GetEmitteringPType(spc, env);
+				// A negative verb (「人が合格しない」) gives the opposite, as the direct call negates it.
+				if (returnsome && ((IVerbTokenOwner)spc.Expression).動詞字句.IsNegative)
+				{
+					EmitConversion(il, WKTypes.ILanderoValue, given);
+					il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("Negate"));
+					EmitConversion(il, given, WKTypes.ILanderoValue);
+				}
+				if (returnsome && to != null)
+				{
+					EmitConversion(il, GetManagedType(to), given);
+				}
+			}
 			else
 			{
 				returnsome = EmitProcedureCall(il, (ProcedureCallExpression)spc, to, env);
