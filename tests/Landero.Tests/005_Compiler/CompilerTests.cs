@@ -615,5 +615,30 @@ namespace Landero.Tests.Compiler
                 Assert.Contains("エラー:#118 ", printed);
             }
         }
+
+        /// <summary>
+        /// A menu item made by name under a menu item made by name (「編集へ写すという項目を追加する」): its members are set and read and
+        /// its click runs its procedure, in the Launcher and both programs (script_full.exe: ArgumentException: Set Method not found for
+        /// '内容', and the click ran nothing, the item was made into no variable).
+        /// </summary>
+        [Fact]
+        public void MenuItemUnderAnItemMadeByName_IsReadAndAnswersAClick()
+        {
+            const string text = "ウィンドウを窓として作る\nメニューを帯として作る\n窓へ帯を貼る\n帯へ編集という項目を追加する\n編集へ写すという項目を追加する\n" +
+                "写すの内容を「写す(&C)」とする\nコンソールへ写すの名前&「,」&写すの内容を表示して改行する\n窓を表示する\n" +
+                "写すがクリックされた時の手順\n  コンソールへ「写した」を表示して改行する\n  窓を閉じる\n終わり\n";
+            string script = CompilerTests.Compile("submenu", text, out _);
+            foreach (string program in new[] { "Launcher.exe", Path.ChangeExtension(script, null) + "_full.exe", Path.ChangeExtension(script, null) + ".exe" })
+            {
+                using (var desktop = new WinControl.Desktop(text, program))
+                {
+                    desktop.WaitForWindow();
+                    desktop.Click("ウィンドウ", 16, 10);
+                    desktop.Click("ウィンドウ", 26, 34);
+                    desktop.WaitForOutput("写した");
+                    Assert.Equal("写す,写す(&C)\n写した", desktop.Output.Trim());
+                }
+            }
+        }
     }
 }

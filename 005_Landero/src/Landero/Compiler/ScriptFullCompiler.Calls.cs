@@ -73,12 +73,35 @@ namespace Landero.Compiler
 					}
 				}
 			}
-			LocalSlots slots = BuildCallArguments(il, scope, prototype, particles, names, values, null);
+			// A variable where a procedure of the verb takes a variable's name and none its object (「編集へ写すという項目を追加する」, not
+			// 「バーを増やす」) goes as that variable, which the procedure makes its object into (and names its events by), as in a call
+			// linked when compiling (EmitPhraseArgument).
+			LocalPhraseBase[] named = null;
+			for (int i = 0; i < values.Count; i++)
+			{
+				string particle = particles[i];
+				var takers = prototype.PVerb.Overloads.SelectMany(o => o.Complements).OfType<実補語定義>().Where(c => c.Particle != null && c.Particle.Contains(particle)).ToList();
+				if (PPhrase.GetActual(values[i]) is IVariableToken && takers.Any(c => typeof(PVariableName).IsAssignableFrom(c.ManagedValueType))
+					&& !takers.Any(c => c is ISelfComplement))
+				{
+					named = named ?? new LocalPhraseBase[values.Count];
+					named[i] = EmitValueSlot(il, values[i], scope);
+				}
+			}
+			LocalSlots slots = BuildCallArguments(il, scope, prototype, particles, names, values, named);
 			// The current value (それ) goes along only when it is held as an object; EmitVerbCall
 			// passes it without boxing.
 			bool withCurrent = scope.GetScope() != null && !scope.GetStorageType().IsValueType;
 			EmitVerbCall(il, target, slots, verb, scope, withCurrent, callFlag);
 			EmitConversion(il, GetEmitteringPType(phrase, scope), WKTypes.Object);
+			if (named != null)
+			{
+				// The variable takes the object made once the call is done.
+				LocalBuilder result = il.DeclareLocal(GetEmitteringPType(phrase, scope));
+				il.Emit(OpCodes.Stloc, result);
+				EmitArguments(il, scope, named);
+				il.Emit(OpCodes.Ldloc, result);
+			}
 			return true;
 		}
 

@@ -1131,7 +1131,7 @@ namespace Landero.Parser
                             phrase = created;
                         }
                     }
-                    this.ReplaceVariableNameArguments(dynamicCall, statements);
+                    this.ReplaceVariableNameArguments(prototype, dynamicCall.Overloads, statements);
                 }
                 if (phrase is ProcedureCallExpression)
                 {
@@ -1142,6 +1142,11 @@ namespace Landero.Parser
             else if (verb.IsMatch(ReservedVerbs.作る) && prototype.動詞字句 is 動詞名詞化字句 && prototype is IPrototypeSentence)
             {
                 phrase = new CreateObjectExpression(null, prototype as IPrototypeSentence, statements);
+            }
+            // A call left to run time (「編集へ写すという項目を追加する」 on an item made by name) names its variable too, as one linked does.
+            else if (prototype is Sentence)
+            {
+                this.ReplaceVariableNameArguments(prototype, prototype.PVerb.Overloads.Matches(prototype), statements);
             }
             動詞字句 verbToken = prototype.動詞字句;
             // A continuative verb that is not at a terminator or before すべて chains into a compound

@@ -21,11 +21,11 @@ namespace Landero.Parser
         /// </summary>
         /// <param name="callExpression">メソッド呼び出し式句。</param>
         /// <param name="context">解析コンテキスト。</param>
-        private void ReplaceVariableNameArguments(DynamicCallExpression callExpression, IVariableStore context)
+        private void ReplaceVariableNameArguments(IPrototypeExpression callExpression, OverloadCollection overloads, IVariableStore context)
         {
             var variables = new Dictionary<IPParticle, bool>();
             IPhrase typePhrase = null;
-            foreach (var overload in callExpression.Overloads)
+            foreach (var overload in overloads)
             {
                 foreach (var c in overload.Complements)
                 {
@@ -40,7 +40,7 @@ namespace Landero.Parser
                         // The part a container makes (「帳へ表紙というタブページを作る」) types the variable it is named by.
                         else if (typeof(PTypeName).IsAssignableFrom(ic.ManagedValueType) && typePhrase == null)
                         {
-                            callExpression.Expression.TryGetPhrase(ic.Particle, out typePhrase);
+                            callExpression.TryGetPhrase(ic.Particle, out typePhrase);
                         }
                     }
                 }
@@ -51,14 +51,14 @@ namespace Landero.Parser
                 IPhrase phrase;
                 // Only literal phrases that are not yet variable tokens are rewritten, so
                 // arguments already bound to variables stay as they are.
-                if (callExpression.Expression.TryGetPhrase(v.Key, out phrase)
+                if (callExpression.TryGetPhrase(v.Key, out phrase)
                     && phrase is ILiteralPhrase && !(phrase is IVariableToken))
                 {
                     IPhrase newPhrase;
                     var variable = this.ParseWriteReceiver(phrase, typePhrase, false, out newPhrase, context);
                     if (variable != null)
                     {
-                        var sentence = callExpression.Expression.BaseSentence;
+                        var sentence = callExpression.BaseSentence;
                         if (sentence != null)
                         {
                             // The enclosing sentence must hold the new variable phrase in place of
