@@ -453,6 +453,11 @@ namespace Landero.Tests.Compiler
         // 「人()」 is a new object of the 種類 each time, its はじめ run, as in the Launcher (was the shared object in script_full.exe: BB/1).
         [InlineData("A=人()\nB=人()\nAの名前を「A」とする\nBの名前を「B」とする\nコンソールへAの名前&Bの名前&「/」&Bの量を表示して改行する\n" +
             "人とは\n  +名前\n  +量\n  はじめ手順\n    量を1とする\n  終わり\n終わり\n", "AB/1\n")]
+        // A 種類's own procedure in the が form on a loop's element, as a truth, negated and as a value (were false and empty: the element was
+        // called as a 生徒 it is not held as).
+        [InlineData("生徒を佐藤として作る\n佐藤の点数を80とする\n生徒を田中として作る\n田中の点数を40とする\nクラスは{佐藤,田中}\nクラスのすべての人について繰り返す\n" +
+            "  もし人が合格するなら\n    コンソールへ「合」を表示する\n  もし終わり\n  もし人が合格しないなら\n    コンソールへ「不」を表示する\n  もし終わり\n" +
+            "  コンソールへ人が合格したものを表示して改行する\n繰り返し終わり\n生徒とは\n  +点数\n  【自分】が合格する手順\n    点数>=60を返す\n  終わり\n終わり\n", "合○\n不×\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
@@ -666,6 +671,31 @@ namespace Landero.Tests.Compiler
                 string printed = LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made);
                 Assert.StartsWith("前\n済\n後\n", printed);
                 Assert.Contains("エラー:#118 ", printed);
+            }
+        }
+
+        /// <summary>
+        /// A menu item made by name under a menu item made by name (「編集へ写すという項目を追加する」): its members are set and read and
+        /// its click runs its procedure, in the Launcher and both programs (script_full.exe: ArgumentException: Set Method not found for
+        /// '内容', and the click ran nothing, the item was made into no variable).
+        /// </summary>
+        [Fact]
+        public void MenuItemUnderAnItemMadeByName_IsReadAndAnswersAClick()
+        {
+            const string text = "ウィンドウを窓として作る\nメニューを帯として作る\n窓へ帯を貼る\n帯へ編集という項目を追加する\n編集へ写すという項目を追加する\n" +
+                "写すの内容を「写す(&C)」とする\nコンソールへ写すの名前&「,」&写すの内容を表示して改行する\n窓を表示する\n" +
+                "写すがクリックされた時の手順\n  コンソールへ「写した」を表示して改行する\n  窓を閉じる\n終わり\n";
+            string script = CompilerTests.Compile("submenu", text, out _);
+            foreach (string program in new[] { "Launcher.exe", Path.ChangeExtension(script, null) + "_full.exe", Path.ChangeExtension(script, null) + ".exe" })
+            {
+                using (var desktop = new WinControl.Desktop(text, program))
+                {
+                    desktop.WaitForWindow();
+                    desktop.Click("ウィンドウ", 16, 10);
+                    desktop.Click("ウィンドウ", 26, 34);
+                    desktop.WaitForOutput("写した");
+                    Assert.Equal("写す,写す(&C)\n写した", desktop.Output.Trim());
+                }
             }
         }
     }

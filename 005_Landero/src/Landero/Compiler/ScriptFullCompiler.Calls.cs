@@ -41,13 +41,16 @@ namespace Landero.Compiler
 			{
 				return true;
 			}
+			// A 種類's procedure called on its 自分 (「人が合格する」) is called on that value, as on one written before ：.
+			IPhrase self = target == null && phrase is ProcedureCallExpression ? GetSelfPhrase(prototype, ((ProcedureCallExpression)phrase).MethodInfo) : null;
+			target = target ?? self;
 			var particles = new List<string>();
 			var values = new List<IPhrase>();
 			// A call without arguments (NoArgsPrototypePhrase) gives no particle names (null).
 			foreach (string particle in prototype.GetParticleNames() ?? new string[0])
 			{
 				IPhrase value;
-				if (((IComplementOwner)prototype).TryGetPhrase(PParticle.Create(particle), out value))
+				if (((IComplementOwner)prototype).TryGetPhrase(PParticle.Create(particle), out value) && (self == null || value != self))
 				{
 					particles.Add(particle);
 					values.Add(value);
@@ -70,13 +73,46 @@ namespace Landero.Compiler
 					}
 				}
 			}
-			LocalSlots slots = BuildCallArguments(il, scope, prototype, particles, names, values, null);
+			// A variable where a procedure of the verb takes a variable's name and none its object (「編集へ写すという項目を追加する」, not
+			// 「バーを増やす」) goes as that variable, which the procedure makes its object into (and names its events by), as in a call
+			// linked when compiling (EmitPhraseArgument).
+			LocalPhraseBase[] named = null;
+			for (int i = 0; i < values.Count; i++)
+			{
+				string particle = particles[i];
+				var takers = prototype.PVerb.Overloads.SelectMany(o => o.Complements).OfType<実補語定義>().Where(c => c.Particle != null && c.Particle.Contains(particle)).ToList();
+				if (PPhrase.GetActual(values[i]) is IVariableToken && takers.Any(c => typeof(PVariableName).IsAssignableFrom(c.ManagedValueType))
+					&& !takers.Any(c => c is ISelfComplement))
+				{
+					named = named ?? new LocalPhraseBase[values.Count];
+					named[i] = EmitValueSlot(il, values[i], scope);
+				}
+			}
+			LocalSlots slots = BuildCallArguments(il, scope, prototype, particles, names, values, named);
 			// The current value (それ) goes along only when it is held as an object; EmitVerbCall
 			// passes it without boxing.
 			bool withCurrent = scope.GetScope() != null && !scope.GetStorageType().IsValueType;
 			EmitVerbCall(il, target, slots, verb, scope, withCurrent, callFlag);
 			EmitConversion(il, GetEmitteringPType(phrase, scope), WKTypes.Object);
+			if (named != null)
+			{
+				// The variable takes the object made once the call is done.
+				LocalBuilder result = il.DeclareLocal(GetEmitteringPType(phrase, scope));
+				il.Emit(OpCodes.Stloc, result);
+				EmitArguments(il, scope, named);
+				il.Emit(OpCodes.Ldloc, result);
+			}
 			return true;
+		}
+
+		/// <summary>
+		/// The value a script 種類's procedure is written on as its 自分 (「人が」 of 「人が合格する」); null for none.
+		/// </summary>
+		private static IPhrase GetSelfPhrase(IPrototypeExpression prototype, 手順定義 method)
+		{
+			var self = method is Procedure ? method.レシーバ補語 as 実補語定義型 : null;
+			IPhrase value;
+			return self != null && self.Particle != null && prototype.TryGetPhrase(self.Particle, out value) ? value : null;
 		}
 
 		/// <summary>
