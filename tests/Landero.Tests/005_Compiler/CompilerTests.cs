@@ -307,6 +307,9 @@ namespace Landero.Tests.Compiler
         // A text as a loop's step: one that holds no number is #130, one that holds a fraction counts by it (both stepped by 0 for ever: 1,1,…, 0,0,…).
         [InlineData("sは、「たくさん」\n例外監視\n  mへ1から3までsずつ繰り返す\n    コンソールへmを表示して改行する\n  繰り返し終わり\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n" +
             "iへ0から1まで「0.25」ずつ繰り返す\n  コンソールへi&「,」を表示する\n繰り返し終わり\nコンソールへ「」を表示して改行する\n", "130\n0,0.25,0.5,0.75,1,\n")]
+        // A text as a loop's count: one that holds no number is #130, one that holds a number counts by it (「三」 was #901, 「2.5」 a FormatException).
+        [InlineData("例外監視\n  「三」回繰り返す\n    コンソールへ「x」を表示して改行する\n  繰り返し終わり\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n" +
+            "「2」回繰り返す\n  コンソールへ「y」を表示する\n繰り返し終わり\n「2.5」回繰り返す\n  コンソールへ「z」を表示する\n繰り返し終わり\nコンソールへ「」を表示して改行する\n", "130\nyyzz\n")]
         // An each loop whose body adds to its array goes over the elements it had (was InvalidOperationException "Collection was modified").
         [InlineData("A={1,2,3}\nAのすべての値について繰り返す\n  コンソールへ値&「,」を表示する\n  もし値が2なら\n    Aへ9を加える\n  もし終わり\n繰り返し終わり\nコンソールへAを表示して改行する\n", "1,2,3,{1,2,3,9}\n")]
         // A comparison on それ after a clause in て runs the clause first (the clause's value was compared with the condition's: nothing printed).

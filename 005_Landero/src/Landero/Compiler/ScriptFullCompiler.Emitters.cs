@@ -602,19 +602,21 @@ namespace Landero.Compiler
 		}
 
 		/// <summary>
-		/// A counting loop's start, step or end as a double: a text counts by the number it holds, and one that holds no number is
-		/// error 130, as in the interpreter (RdrCallSite.ToLoopNumber; 「たくさん」 was converted unchecked and stepped by 0 for ever).
+		/// A counting loop's start, step, end (a double) or count (a long): a text counts by the number it holds, and one that holds
+		/// no number is error 130, as in the interpreter (RdrCallSite.ToLoopNumber; 「たくさん」 was converted unchecked and stepped by
+		/// 0 for ever, and as a count stopped the program with a FormatException, #901 in 例外監視).
 		/// </summary>
-		private void EmitLoopNumber(ILGenerator il, IPhrase phrase, ScopeContext scope)
+		private void EmitLoopNumber(ILGenerator il, IPhrase phrase, ScopeContext scope, Type type = null)
 		{
 			if (!PType.IsTypeOf(PPhrase.GetActual(phrase).GetPType(), PPrimitiveType.文字列))
 			{
-				EmitConvertedPhrase(il, phrase, WKTypes.Double, scope);
+				EmitConvertedPhrase(il, phrase, type ?? WKTypes.Double, scope);
 				return;
 			}
 			EmitConvertedPhrase(il, phrase, WKTypes.String, scope);
 			il.Emit(OpCodes.Ldstr, phrase.ActualText);
 			il.Emit(OpCodes.Call, runtimeType.GetMethod("ToLoopNumber"));
+			if (type == WKTypes.Long) il.Emit(OpCodes.Conv_I8);
 		}
 
 		/// <summary>
@@ -650,7 +652,7 @@ namespace Landero.Compiler
 						{
 							if (loop.LoopCount != null)
 							{
-								EmitConvertedPhrase(il, loop.LoopCount, WKTypes.Long, scope);
+								EmitLoopNumber(il, loop.LoopCount, scope, WKTypes.Long);
 								il.Emit(OpCodes.Stloc, passes);
 							}
 							il.Emit(OpCodes.Ldc_R8, loop.CountBound < 0 ? -1d : 1d);
