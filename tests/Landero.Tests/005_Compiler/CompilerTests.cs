@@ -310,6 +310,9 @@ namespace Landero.Tests.Compiler
         // A text as a loop's count: one that holds no number is #130, one that holds a number counts by it (「三」 was #901, 「2.5」 a FormatException).
         [InlineData("例外監視\n  「三」回繰り返す\n    コンソールへ「x」を表示して改行する\n  繰り返し終わり\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n" +
             "「2」回繰り返す\n  コンソールへ「y」を表示する\n繰り返し終わり\n「2.5」回繰り返す\n  コンソールへ「z」を表示する\n繰り返し終わり\nコンソールへ「」を表示して改行する\n", "130\nyyzz\n")]
+        // A loop's end held by a parameter of no kind: a text that holds no number is #130, a number counts to it (「たくさん」 was #901).
+        [InlineData("例外監視\n  「たくさん」まで数える\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n「2.5」まで数える\n3まで数える\n" +
+            "【終わり】まで数える手順\n  iへ1から終わりまで繰り返す\n    コンソールへiを表示する\n  繰り返し終わり\n  コンソールへ「」を表示して改行する\n終わり\n", "130\n12\n123\n")]
         // An each loop whose body adds to its array goes over the elements it had (was InvalidOperationException "Collection was modified").
         [InlineData("A={1,2,3}\nAのすべての値について繰り返す\n  コンソールへ値&「,」を表示する\n  もし値が2なら\n    Aへ9を加える\n  もし終わり\n繰り返し終わり\nコンソールへAを表示して改行する\n", "1,2,3,{1,2,3,9}\n")]
         // A comparison on それ after a clause in て runs the clause first (the clause's value was compared with the condition's: nothing printed).

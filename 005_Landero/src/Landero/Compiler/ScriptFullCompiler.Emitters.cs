@@ -602,13 +602,14 @@ namespace Landero.Compiler
 		}
 
 		/// <summary>
-		/// A counting loop's start, step, end (a double) or count (a long): a text counts by the number it holds, and one that holds
-		/// no number is error 130, as in the interpreter (RdrCallSite.ToLoopNumber; 「たくさん」 was converted unchecked and stepped by
-		/// 0 for ever, and as a count stopped the program with a FormatException, #901 in 例外監視).
+		/// A counting loop's start, step, end (a double) or count (a long): a text, or a value whose kind is known only when run,
+		/// counts by the number it holds, and one that holds no number is error 130, as in the interpreter (RdrCallSite.ToLoopNumber;
+		/// 「たくさん」 was converted unchecked and stepped by 0 for ever, and as a count or an untyped parameter stopped the program
+		/// with a FormatException, #901 in 例外監視).
 		/// </summary>
 		private void EmitLoopNumber(ILGenerator il, IPhrase phrase, ScopeContext scope, Type type = null)
 		{
-			if (!PType.IsTypeOf(PPhrase.GetActual(phrase).GetPType(), PPrimitiveType.文字列))
+			if (!PType.IsTypeOf(PPhrase.GetActual(phrase).GetPType(), PPrimitiveType.文字列) && GetEmitteringPType(phrase, scope) != WKTypes.Object)
 			{
 				EmitConvertedPhrase(il, phrase, type ?? WKTypes.Double, scope);
 				return;
