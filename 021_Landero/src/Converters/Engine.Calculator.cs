@@ -184,7 +184,7 @@ namespace Converters
             }
             if (operatorPhrase is PowerOperatorToken)
             {
-                if (!TryGetNumber(left, out double x, out bool _) || !TryGetNumber(right, out double y, out bool _))
+                if (!(TryGetNumber(left, out double x, out bool _) || TryGetTextNumber(left, out x)) || !(TryGetNumber(right, out double y, out bool _) || TryGetTextNumber(right, out y)))
                 {
                     ReportErrorWithArgs(operatorPhrase, 130, PConverter.ToString(left), PConverter.ToString(right));
                     return false;
@@ -229,6 +229,9 @@ namespace Converters
             {
                 return new 文字列(PConverter.ToString(left) + PConverter.ToString(right));
             }
+            // With －, ×, ÷ ... a text that holds a number counts as that number (a real one, as the parser types 「「170」÷100」).
+            leftNumber = leftNumber || TryGetTextNumber(left, out x);
+            rightNumber = rightNumber || TryGetTextNumber(right, out y);
             if (!leftNumber || !rightNumber)
             {
                 ReportErrorWithArgs(operatorPhrase, 130, PConverter.ToString(left), PConverter.ToString(right));
@@ -334,6 +337,13 @@ namespace Converters
             whole = primitive == PPrimitiveType.整数 || primitive == PPrimitiveType.長整数 || primitive == PPrimitiveType.短整数;
             number = PConverter.ConvertTo<double>(value);
             return true;
+        }
+
+        /// <summary>The number a text holds (「170」, 「430.5」); false for a text that holds none and for any other value.</summary>
+        private static bool TryGetTextNumber(ILanderoValue value, out double number)
+        {
+            number = 0;
+            return value is 文字列 && StringNumber.TryToDouble(PConverter.ToString(value), out number);
         }
 
         /// <summary>

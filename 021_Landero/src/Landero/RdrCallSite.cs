@@ -89,6 +89,24 @@ namespace Landero
             return !stopped;
         }
 
+        /// <summary>
+        /// An operand of the program's arithmetic (－, ×, ÷ ...) as a number: a text counts as the number it holds (「170」),
+        /// one that holds none is error 130, as the interpreter reports it.
+        /// </summary>
+        public static double ToNumber(object value)
+        {
+            if (value is string || value is CoreLibrary.文字列)
+            {
+                double number;
+                if (!StringNumber.TryToDouble(PConverter.ToString(value), out number))
+                {
+                    throw new LanderoException(130, PConverter.ToString(value));
+                }
+                return number;
+            }
+            return PConverter.ConvertTo<double>(value);
+        }
+
         /// <summary>Set when the user stopped the program at an error it reported.</summary>
         bool stopped;
 

@@ -457,6 +457,25 @@ namespace Landero.Tests.Compiler
             }
         }
 
+        /// <summary>A text that holds a number is that number with －, ×, ÷ in both programs (script.exe was #130), ＋ joins; one that holds
+        /// none is #130, reported and passed (script_full.exe reported a FormatException with its stack trace).</summary>
+        [Fact]
+        public void TextInArithmetic_IsItsNumberOr130()
+        {
+            string script = Compile("text", "身長欄は、テキスト\n身長欄の内容を「170」とする\n" +
+                "コンソールへ身長欄の内容÷100&「/」&「430.5」×2&「/」&「170」－1&「/」&「170」＋1を表示して改行する\n" +
+                "コンソールへ「たくさん」÷2を表示して改行する\nコンソールへ「終」を表示して改行する\n", out _);
+            foreach (string made in new[] { ".exe", "_full.exe" })
+            {
+                string printed = LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made);
+                Assert.StartsWith("1.7/861/169/1701\n", printed);
+                Assert.Contains("エラー:", printed);
+                Assert.Contains("#130 たくさん", printed);
+                Assert.DoesNotContain("FormatException", printed);
+                Assert.Contains("終\n", printed);
+            }
+        }
+
         /// <summary>A plug-in type named only inside 例外監視 is carried by both programs (script.exe went to 発生した場合 with error 0, script_full.exe was a TypeLoadException for Landero.File).</summary>
         [Fact]
         public void PluginNamedOnlyInsideTry_IsCarried()

@@ -310,8 +310,8 @@ namespace Landero.Compiler
 			bool numbers = leftType != null && leftType.IsNumberType && rightType != null && rightType.IsNumberType;
 			if (expression.OperatorPhrase is PowerOperatorToken)
 			{
-				EmitConvertedPhrase(il, expression.LeftPhrase, WKTypes.Double, scope);
-				EmitConvertedPhrase(il, expression.RightPhrase, WKTypes.Double, scope);
+				EmitOperand(il, expression.LeftPhrase, WKTypes.Double, scope);
+				EmitOperand(il, expression.RightPhrase, WKTypes.Double, scope);
 				il.Emit(OpCodes.Call, typeof(Math).GetMethod("Pow"));
 				EmitConversion(il, resultType, WKTypes.Double);
 				return true;
@@ -358,8 +358,8 @@ namespace Landero.Compiler
 			bool whole = IsWholeNumber(GetEmitteringPType(expression.LeftPhrase, scope)) && IsWholeNumber(GetEmitteringPType(expression.RightPhrase, scope))
 				&& !(operatorType == OperatorTypes.Divide && !(expression.OperatorPhrase is 除余算演算子字句));
 			var operandType = whole ? WKTypes.Long : WKTypes.Double;
-			EmitConvertedPhrase(il, expression.LeftPhrase, operandType, scope);
-			EmitConvertedPhrase(il, expression.RightPhrase, whole && (operatorType == OperatorTypes.LeftShift || operatorType == OperatorTypes.RightShift) ? WKTypes.Int : operandType, scope);
+			EmitOperand(il, expression.LeftPhrase, operandType, scope);
+			EmitOperand(il, expression.RightPhrase, whole && (operatorType == OperatorTypes.LeftShift || operatorType == OperatorTypes.RightShift) ? WKTypes.Int : operandType, scope);
 			// A real division by zero is an error too, as whole numbers' and the interpreter's are.
 			if (!whole && (operatorType == OperatorTypes.Divide || operatorType == OperatorTypes.Remainder))
 			{
@@ -392,6 +392,21 @@ namespace Landero.Compiler
 			}
 			EmitConversion(il, resultType, operandType);
 			return true;
+		}
+
+		/// <summary>An operand of arithmetic in the given number type; a text (or a value typed at run time) goes through
+		/// RdrCallSite.ToNumber, so that one holding no number is #130 as in the interpreter.</summary>
+		private void EmitOperand(ILGenerator il, IPhrase phrase, Type type, ScopeContext scope)
+		{
+			Type from = GetEmitteringPType(phrase, scope);
+			if (from == null || from.IsValueType)
+			{
+				EmitConvertedPhrase(il, phrase, type, scope);
+				return;
+			}
+			EmitConvertedPhrase(il, phrase, WKTypes.Object, scope);
+			il.Emit(OpCodes.Call, runtimeType.GetMethod("ToNumber"));
+			EmitConversion(il, type, WKTypes.Double);
 		}
 
 		private static bool IsWholeNumber(Type type)
