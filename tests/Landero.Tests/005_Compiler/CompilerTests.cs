@@ -420,6 +420,10 @@ namespace Landero.Tests.Compiler
         [InlineData("Cは、3で作ったもの\nコンソールへCの合計&「/」&Cの個数を表示して改行する\n{1,2,3.5}を調べる\n【N】で作る手順\n  R={}\n  iへ1からNまで繰り返す\n    Rへiを加える\n  繰り返し終わり\n  Rを返す\n終わり\n" +
             "【X】を調べる手順\n  コンソールへXの最大値&「/」&Xの平均を表示して改行する\n終わり\n", "6/3\n3.5/2.16666666666667\n")]
         // An element of an array by a variable or a bracket after の, read and set (were passed over as a member named N: {1,2,3}, nothing read).
+        // The remainder of a whole number past 2^53, written and in a variable, keeps its last digit (both were 0: the number was written
+        // as a double, and 割った余り counted in double); a fraction keeps its part.
+        [InlineData("Nは、9007199254740993\nコンソールへ9007199254740993を2で割った余りを表示して改行する\nコンソールへNを2で割った余りを表示して改行する\n" +
+            "コンソールへ7.5を2で割った余りを表示して改行する\n", "1\n1\n1.5\n")]
         [InlineData("T={1,2,3}\nN=3\nTのNを9とする\nTの(N-1)を6とする\nコンソールへT&「/」&TのN&Tの(1+1)を表示して改行する\n", "{1,6,9}/96\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {

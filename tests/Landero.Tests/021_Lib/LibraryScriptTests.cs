@@ -141,8 +141,11 @@ namespace Landero.Tests.Lib
                 "コンソールへXを表示して改行する",
                 // The remainder took whole numbers only: 7.5 became 8, and the remainder was 0.
                 "Xは、7.5を2で割った余り",
+                "コンソールへXを表示して改行する",
+                // Counted in double, a whole number past 2^53 lost its last digit: 0.
+                "Xは、9007199254740993を2で割った余り",
                 "コンソールへXを表示して改行する"),
-                Math.PI.ToString(), "11", "3.5", "1", "10000000001", "0.75", "123", Math.PI.ToString(), "×", "○", "0.5", "2", "0.5", "1.5");
+                Math.PI.ToString(), "11", "3.5", "1", "10000000001", "0.75", "123", Math.PI.ToString(), "×", "○", "0.5", "2", "0.5", "1.5", "1");
         }
 
         [Fact]

@@ -23,7 +23,22 @@ namespace Landero.Compiler
 		private bool EmitNumberToken(ILGenerator il, IPhrase phrase, ScopeContext scope)
 		{
 			var number = (数値字句)phrase;
-			return EmitNumberConstant(il, GetEmitteringPType(phrase, scope), number.ToDouble());
+			return EmitNumberConstant(il, GetEmitteringPType(phrase, scope), number);
+		}
+
+		/// <summary>
+		/// Pushes a number written in the script as a constant of the given numeric type; a whole number past 2^53
+		/// (9007199254740993) keeps its last digits, which a double loses.
+		/// </summary>
+		private bool EmitNumberConstant(ILGenerator il, Type type, 数値字句 number)
+		{
+			if (number is 数値字句<long> && (type == WKTypes.Long || type == WKTypes.Decimal))
+			{
+				il.Emit(OpCodes.Ldc_I8, ((数値字句<long>)number).NumberValue);
+				if (type == WKTypes.Decimal) il.Emit(OpCodes.Newobj, typeof(decimal).GetConstructor(new Type[] { typeof(long) }));
+				return true;
+			}
+			return EmitNumberConstant(il, type, number.ToDouble());
 		}
 
 		/// <summary>

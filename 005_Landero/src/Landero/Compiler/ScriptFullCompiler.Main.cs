@@ -389,7 +389,7 @@ namespace Landero.Compiler
 				type = WKTypes.Object;
 			}
 			var actual = phrase is 囲い句 ? ((囲い句)phrase).ActualPhrase : phrase;
-			if (actual is 数値字句 && EmitNumberConstant(il, type, ((数値字句)actual).ToDouble()))
+			if (actual is 数値字句 && EmitNumberConstant(il, type, (数値字句)actual))
 			{
 				return;
 			}

@@ -241,15 +241,16 @@ namespace Landero.CoreLibrary
 		/// 「７」で「２」を割った剰りを求める手順
 		/// </example>
 		[名詞手順("割った剰り", "割った余り", "割ったあまり")]
-		public double 割った剰り([を]double 値1, [で]double 値2)
+		public double 割った剰り([を]decimal 値1, [で]decimal 値2)
 		{
-			// A fraction keeps its part (7.5 and 2 give 1.5); the sign is the dividend's: -7 and 2 give -1.
+			// Counted in decimal, so a whole number past 2^53 keeps its last digits (9007199254740993 and 2 give 1) and a
+			// fraction its part (7.5 and 2 give 1.5); the sign is the dividend's: -7 and 2 give -1.
 			if (値2 == 0)
 			{
 				// Dividing by zero is reported to the script as a LanderoException.
 				throw new LanderoException(new DivideByZeroException().Message);
 			}
-			return 値1 % 値2;
+			return (double)(値1 % 値2);
 		}
 		#endregion
 
