@@ -23,7 +23,22 @@ namespace Landero.Compiler
 		private bool EmitNumberToken(ILGenerator il, IPhrase phrase, ScopeContext scope)
 		{
 			var number = (数値字句)phrase;
-			return EmitNumberConstant(il, GetEmitteringPType(phrase, scope), number.ToDouble());
+			return EmitNumberConstant(il, GetEmitteringPType(phrase, scope), number);
+		}
+
+		/// <summary>
+		/// Pushes a number written in the script as a constant of the given numeric type; a whole number past 2^53
+		/// (9007199254740993) keeps its last digits, which a double loses.
+		/// </summary>
+		private bool EmitNumberConstant(ILGenerator il, Type type, 数値字句 number)
+		{
+			if (number is 数値字句<long> && (type == WKTypes.Long || type == WKTypes.Decimal))
+			{
+				il.Emit(OpCodes.Ldc_I8, ((数値字句<long>)number).NumberValue);
+				if (type == WKTypes.Decimal) il.Emit(OpCodes.Newobj, typeof(decimal).GetConstructor(new Type[] { typeof(long) }));
+				return true;
+			}
+			return EmitNumberConstant(il, type, number.ToDouble());
 		}
 
 		/// <summary>
@@ -312,8 +327,8 @@ namespace Landero.Compiler
 			bool numbers = leftType != null && leftType.IsNumberType && rightType != null && rightType.IsNumberType;
 			if (expression.OperatorPhrase is PowerOperatorToken)
 			{
-				EmitConvertedPhrase(il, expression.LeftPhrase, WKTypes.Double, scope);
-				EmitConvertedPhrase(il, expression.RightPhrase, WKTypes.Double, scope);
+				EmitOperand(il, expression.LeftPhrase, WKTypes.Double, scope);
+				EmitOperand(il, expression.RightPhrase, WKTypes.Double, scope);
 				il.Emit(OpCodes.Call, typeof(Math).GetMethod("Pow"));
 				EmitConversion(il, resultType, WKTypes.Double);
 				return true;
@@ -360,8 +375,8 @@ namespace Landero.Compiler
 			bool whole = IsWholeNumber(GetEmitteringPType(expression.LeftPhrase, scope)) && IsWholeNumber(GetEmitteringPType(expression.RightPhrase, scope))
 				&& !(operatorType == OperatorTypes.Divide && !(expression.OperatorPhrase is 除余算演算子字句));
 			var operandType = whole ? WKTypes.Long : WKTypes.Double;
-			EmitConvertedPhrase(il, expression.LeftPhrase, operandType, scope);
-			EmitConvertedPhrase(il, expression.RightPhrase, whole && (operatorType == OperatorTypes.LeftShift || operatorType == OperatorTypes.RightShift) ? WKTypes.Int : operandType, scope);
+			EmitOperand(il, expression.LeftPhrase, operandType, scope);
+			EmitOperand(il, expression.RightPhrase, whole && (operatorType == OperatorTypes.LeftShift || operatorType == OperatorTypes.RightShift) ? WKTypes.Int : operandType, scope);
 			// A real division by zero is an error too, as whole numbers' and the interpreter's are.
 			if (!whole && (operatorType == OperatorTypes.Divide || operatorType == OperatorTypes.Remainder))
 			{
@@ -394,6 +409,21 @@ namespace Landero.Compiler
 			}
 			EmitConversion(il, resultType, operandType);
 			return true;
+		}
+
+		/// <summary>An operand of arithmetic in the given number type; a text (or a value typed at run time) goes through
+		/// RdrCallSite.ToNumber, so that one holding no number is #130 as in the interpreter.</summary>
+		private void EmitOperand(ILGenerator il, IPhrase phrase, Type type, ScopeContext scope)
+		{
+			Type from = GetEmitteringPType(phrase, scope);
+			if (from == null || from.IsValueType)
+			{
+				EmitConvertedPhrase(il, phrase, type, scope);
+				return;
+			}
+			EmitConvertedPhrase(il, phrase, WKTypes.Object, scope);
+			il.Emit(OpCodes.Call, runtimeType.GetMethod("ToNumber"));
+			EmitConversion(il, type, WKTypes.Double);
 		}
 
 		private static bool IsWholeNumber(Type type)
