@@ -450,6 +450,9 @@ namespace Landero.Tests.Compiler
         [InlineData("A={3,4.5,8}\nM=Aの平均\nコンソールへMを「0.00」へ整えたものを表示して改行する\nコンソールへAの合計を「000」へ整えたものを表示して改行する\n" +
             "欄は、「栗:34」を「:」で区切ったもの\nT=欄(2)\nコンソールへ欄(2)の整数+1&「/」&Tの整数を表示して改行する\n" +
             "在庫は、辞書\n在庫の「栗」を1とする\n在庫(「栗」)を増やす\n在庫(「栗」)を3だけ増やす\nコンソールへ在庫の「栗」を表示して改行する\n", "5.17\n016\n35/34\n5\n")]
+        // A ulong past 長整数 read by a call bound at run time, printed and joined, is the real number the Launcher makes of it (was 18446744073709551615).
+        [InlineData("箱は、バイナリファイル\n箱に「u.bin」を書き込み専用で開く\n箱へ18446744073709551615を符号なし長整数として書き込む\n箱を閉じる\n箱に「u.bin」を読み取り専用で開く\n箱を読む\n" +
+            "【帯】を読む手順\n  Uは、帯から符号なし長整数として読み取ったもの\n  コンソールへU&「/」を表示する\n  コンソールへUを表示して改行する\n  帯を閉じる\n終わり\n", "1.84467440737096E+19/1.84467440737096E+19\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
@@ -474,19 +477,21 @@ namespace Landero.Tests.Compiler
 
         /// <summary>
         /// An NFCポート card typed only at run time takes a script array and read bytes as the bytes of its byte[] 書き込む, in the で and
-        /// ： forms, and a read with no テキストで gives bytes (script_full.exe found no fitting procedure for an array, read a text, and
-        /// wrote it in the ： form with an InvalidCastException).
+        /// ： forms, and a read with no テキストで gives bytes, printed and joined as the Launcher does (script_full.exe found no fitting
+        /// procedure for an array, read a text, wrote it in the ： form with an InvalidCastException, and printed System.Byte[]).
         /// </summary>
         [Fact]
         public void FullCompiledProgram_WritesBytesToACardBoundAtRunTime()
         {
             string script = Compile("card", "カードは、NFCポートで受け付ける\nカードのサービスコードは、2313\nカードで3へ{1,2,251}を書き込む\n" +
-                "カード：4へ{1,2,252}を書き込む\nB={1,2,253}\nカードで5へBを書き込む\n読んだは、カードから0を取得\nカード：11へ読んだを書き込む\n", out _);
+                "カード：4へ{1,2,252}を書き込む\nB={1,2,253}\nカードで5へBを書き込む\n読んだは、カードから0を取得\nカード：11へ読んだを書き込む\n" +
+                "コンソールへ読んだ&「/」を表示する\nコンソールへ読んだを表示して改行する\n", out _);
             string card = Path.Combine(Path.GetDirectoryName(script), "card.txt");
             foreach (string program in new[] { "Launcher.exe", Path.ChangeExtension(script, null) + "_full.exe" })
             {
                 File.WriteAllText(card, "type felica\nid 0123456789ABCDEF\nservice 0909\nblock 0 48656C6C6F2046654C69436121000000\n");
-                LauncherProcess.RunFile(script, new Dictionary<string, string> { ["LANDERO_PCSC_CARD"] = card }, 30, program);
+                Assert.StartsWith("72,101,108,108,111,32,70,101,76,105,67,97,33,0,0,0/72,101,108,108,111,32,70,101,76,105,67,97,33,0,0,0\n",
+                    LauncherProcess.RunFile(script, new Dictionary<string, string> { ["LANDERO_PCSC_CARD"] = card }, 30, program));
                 string written = File.ReadAllText(card);
                 Assert.Contains("block 3 0102FB00000000000000000000000000", written);
                 Assert.Contains("block 4 0102FC00000000000000000000000000", written);

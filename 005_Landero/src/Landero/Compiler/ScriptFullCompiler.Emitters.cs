@@ -519,7 +519,8 @@ namespace Landero.Compiler
 			{
 				il.Emit(OpCodes.Box, from);
 			}
-			if (to == WKTypes.String && (from.IsValueType && !from.IsPrimitive || from == WKTypes.Boolean || from.IsArray || IsList(from)))
+			// A value known only when run (a byte[] or a ulong a call bound at run time gives) is joined as its script value too.
+			if (to == WKTypes.String && (from == WKTypes.Object || from.IsValueType && !from.IsPrimitive || from == WKTypes.Boolean || from.IsArray || IsList(from)))
 				il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
 			if (to == WKTypes.ILanderoValue)
 			{

@@ -29,7 +29,8 @@ namespace Landero.CoreLibrary
         [自分へ] public static void 表示([をと] object 内容)
         {
             // Convertible values are unwrapped to their 内容 so that Console.Write prints that
-            // content instead of the object's ToString.
+            // content instead of the object's ToString; a .NET value (a byte[] a call bound at run time gives) as its script value.
+            内容 = PConverter.CreateValue(内容);
             if(内容 is IPStringConvertable)
                 内容 = (内容 as IPStringConvertable).内容;
 
@@ -44,6 +45,7 @@ namespace Landero.CoreLibrary
 
         [自分へ] public static void 表示して改行([をと] object 内容)
         {
+            内容 = PConverter.CreateValue(内容);
             if(内容 is IPStringConvertable)
                 内容 = (内容 as IPStringConvertable).内容;
 
