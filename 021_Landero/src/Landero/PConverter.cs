@@ -33,6 +33,15 @@ namespace Landero
 			return plugin != null ? PObjectPlugin.CreateFrom(plugin) : new PObjectManaged(value);
 		}
 
+		/// <summary>
+		/// A .NET number, truth or character a plug-in gives as an object (バイナリファイル's 真偽値として読み取ったもの, a データ行's cell) is
+		/// the script value the interpreter makes of it (CreateValue: ○, not True); any other object is kept as it is.
+		/// </summary>
+		public static object CreatePrimitiveValue(object value)
+		{
+			return value != null && value.GetType().IsPrimitive ? CreateValue(value) : value;
+		}
+
 		/// <summary>.NET の値からスクリプトの値を作ります。</summary>
 		public static ILanderoValue ToLanderoValue(object value)
 		{

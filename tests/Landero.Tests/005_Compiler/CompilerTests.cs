@@ -356,6 +356,10 @@ namespace Landero.Tests.Compiler
         [InlineData("書はバイナリファイル\n書に「t.bin」を書き込み専用で開く\n書へ「○」を真偽値として書き込む\n書へ「１２」を整数として書き込む\n書へ「」を短整数として書き込む\n書を閉じる\n" +
             "読はバイナリファイル\n読に「t.bin」を読み取り専用で開く\nA=読から真偽値として読み取ったもの\nB=読から整数として読み取ったもの\nC=読から短整数として読み取ったもの\n" +
             "コンソールへB+1&「/」&C&「/」&読の長さを表示して改行する\nもしAなら\n  コンソールへ「真」を表示して改行する\nもし終わり\n読を閉じる\n", "13/0/7\n真\n")]
+        // A truth a plug-in gives as an object, read by a procedure or a data row's cell, is ○ or × (was True/False in script_full.exe).
+        [InlineData("書はバイナリファイル\n書に「b.bin」を書き込み専用で開く\n書へ○を真偽値として書き込む\n書を閉じる\n読はバイナリファイル\n読に「b.bin」を読み取り専用で開く\n" +
+            "D=読から真偽値として読み取ったもの\n読を閉じる\n表は、データ表()\n列は、表へ「真」という列を加えたもの\n列のデータ型を真偽値とする\n表へ{×}を加える\n" +
+            "表の行一覧のすべての行について繰り返す\n  コンソールへD&「/」&行の「真」を表示して改行する\n繰り返し終わり\n", "○/×\n")]
         // A type word for a System.Type, a type token and one read as a noun procedure (were ArgumentException, and 〔193〕).
         [InlineData("表は、データ表()\n列は、表へ「重さ」という列を加えたもの\n列のデータ型を倍浮動小数とする\n列2は、表へ「個数」という列を加えたもの\n列2のデータ型を整数とする\n" +
             "コンソールへ列のデータ型&「/」&列2のデータ型を表示して改行する\n", "System.Double/System.Int32\n")]

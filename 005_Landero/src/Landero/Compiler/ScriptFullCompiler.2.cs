@@ -382,6 +382,9 @@ public sealed partial class ScriptFullCompiler
 
         if (methodInfo.HasReturnValue)
         {
+            // A number or truth a plug-in gives as an object (「書から真偽値として読み取ったもの」) is a script value, as in the interpreter.
+            if (methodInfo is 外部手順定義 && methodInfo2.ReturnType == WKTypes.Object)
+                ig.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreatePrimitiveValue"));
             // For a negative verb (「数字でない」, 「検査しない」) the result is negated before it is brought
             // to the type the script expects, as the engine does (Construct, PTypePlugin.CallProcedure):
             // a boolean by comparing it with 0, any other value by PConverter.Negate.
