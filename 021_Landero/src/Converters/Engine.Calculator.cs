@@ -292,8 +292,8 @@ namespace Converters
         }
 
         /// <summary>
-        /// Compares two values: numbers by their value, texts by ordinal order, anything else
-        /// by the values themselves (equality only, unless they compare themselves).
+        /// Compares two values: numbers by their value, texts for equality (ordering them is 文字列's
+        /// error), anything else by the values themselves (equality only, unless they compare themselves).
         /// </summary>
         internal static bool CompareValues(ILanderoValue left, ILanderoValue right, OperatorTypes compareType)
         {
@@ -302,7 +302,7 @@ namespace Converters
             {
                 order = x.CompareTo(y);
             }
-            else if (left is 文字列 && right is 文字列 || left is 文字列 && right == null || left == null && right is 文字列)
+            else if (compareType <= OperatorTypes.NotEqual && (left is 文字列 && right is 文字列 || left is 文字列 && right == null || left == null && right is 文字列))
             {
                 order = string.CompareOrdinal(PConverter.ToString(left), PConverter.ToString(right));
             }

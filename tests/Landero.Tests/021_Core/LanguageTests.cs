@@ -211,6 +211,20 @@ namespace Landero.Tests.Core
                 "終わり"));
         }
 
+        [Fact]
+        public void TextsCompareForEqualityButNotForOrder()
+        {
+            // 「「abc」＜「abd」」 was 真 (texts ordered by code); 文字列 compares only for equality, as script_full.exe does.
+            Assert.StartsWith("文字列で大小比較はできません。", Run(
+                "例外監視",
+                "  もし「abc」＜「abd」なら",
+                "    コンソールへ「小さい」を表示して改行する",
+                "  もし終わり",
+                "発生した場合",
+                "  コンソールへエラー情報のメッセージを表示して改行する",
+                "監視終わり"));
+        }
+
         [Theory]
         [InlineData("回数は、0\n窓は、ウィンドウ\n窓の内容を「画面」とする\n窓を表示する\n窓を閉じる\nコンソールへ「開いている」を表示して改行する\n窓を閉じる\n" +
             "窓が閉じる時の手順\n  回数を回数+1とする\n  コンソールへ発生元の内容を表示して改行する\n  もし回数が1ならば\n    この時のキャンセルを真にする\n  もし終わり\n終わり",
