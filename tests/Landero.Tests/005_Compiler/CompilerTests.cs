@@ -289,6 +289,9 @@ namespace Landero.Tests.Compiler
             "例外監視\n  文の重さを3とする\n発生した場合\n  コンソールへエラー情報の番号&「/」&エラー情報の行番号を表示して改行する\n監視終わり\n", "127/3\n901/8\n")]
         // The file of a caught error is the script's name (was empty).
         [InlineData("例外監視\n  Xは、4÷0\n発生した場合\n  コンソールへエラー情報のファイル&「/」&エラー情報の番号を表示して改行する\n監視終わり\n", "full/127\n")]
+        // A division by zero as a statement of its own is error 2, in a phrase of another statement 127 (was 127 for both).
+        [InlineData("例外監視\n  1÷0\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n" +
+            "例外監視\n  X=1÷0\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "2\n127\n")]
         // A field set on a number is error 901, as on a text (was passed over: 後).
         [InlineData("N=5\n例外監視\n  Nの重さを3とする\n  コンソールへ「後」を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号&「/」&エラー情報の行番号を表示して改行する\n監視終わり\n", "901/3\n")]
         // A fraction added to a whole number is kept, in the variable and in a sum with it (were 12, 7, 8).

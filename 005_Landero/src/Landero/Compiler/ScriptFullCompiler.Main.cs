@@ -272,6 +272,10 @@ namespace Landero.Compiler
 			if (phrase != null && phraseEmitters.TryGetValue(statement.PhraseType, out phraseEmitter))
 			{
 				var valueType = GetEmitteringPType(phrase, scope);
+				// A division by zero in a bare calculation (「1÷0」) is error 2, as the interpreter reports it; in a phrase of
+				// another statement it is 127 (RdrCallSite.CreateErrorInfo).
+				bool bare = statement.PhraseType == PhraseTypes.二項演算式;
+				if (bare) il.BeginExceptionBlock();
 				// A true result means the handler left a value on the stack. It becomes the value
 				// later statements read as それ, held in a temporary.
 				if (phraseEmitter(il, phrase, scope) && valueType != WKTypes.Void)
@@ -280,6 +284,13 @@ namespace Landero.Compiler
 					state.Local = scope.DeclareTemp(il, valueType);
 					il.Emit(OpCodes.Stloc, state.Local);
 					scope.SetScope(new TypeEmitter(state.EmitLoadTemp));
+				}
+				if (bare)
+				{
+					il.BeginCatchBlock(typeof(DivideByZeroException));
+					il.Emit(OpCodes.Newobj, typeof(LanderoException).GetConstructor(new[] { typeof(Exception) }));
+					il.Emit(OpCodes.Throw);
+					il.EndExceptionBlock();
 				}
 				return;
 			}
