@@ -246,8 +246,9 @@ namespace Converters
             }
             if (whole && (operatorType != OperatorTypes.Divide || quotient))
             {
-                long a = (long)x;
-                long b = (long)y;
+                // Taken as whole numbers, not through the double (9007199254740993 keeps its last digit).
+                long a = PConverter.ConvertTo<long>(left);
+                long b = PConverter.ConvertTo<long>(right);
                 long result;
                 switch (operatorType)
                 {
