@@ -438,6 +438,9 @@ namespace Landero.Tests.Compiler
         // 個数 read (were empty: the binder looked for a member named 合計).
         [InlineData("Cは、3で作ったもの\nコンソールへCの合計&「/」&Cの個数を表示して改行する\n{1,2,3.5}を調べる\n【N】で作る手順\n  R={}\n  iへ1からNまで繰り返す\n    Rへiを加える\n  繰り返し終わり\n  Rを返す\n終わり\n" +
             "【X】を調べる手順\n  コンソールへXの最大値&「/」&Xの平均を表示して改行する\n終わり\n", "6/3\n3.5/2.16666666666667\n")]
+        // ＋, －, ×, ％ on a 長整数 variable past 2^53 keep its last digit (x_full.exe counted it in double: 0/9.00719925474099E+15/…).
+        [InlineData("Nは、9007199254740993\nコンソールへN％2&「/」&N－1&「/」&N＋2&「/」&N×1000&「/」&N÷2を表示して改行する\n",
+            "1/9007199254740992/9007199254740995/9007199254740993000/4.5035996273705E+15\n")]
         // An element of an array by a variable or a bracket after の, read and set (were passed over as a member named N: {1,2,3}, nothing read).
         // The remainder of a whole number past 2^53, written and in a variable, keeps its last digit (both were 0: the number was written
         // as a double, and 割った余り counted in double); a fraction keeps its part.

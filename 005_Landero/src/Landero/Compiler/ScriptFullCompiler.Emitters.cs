@@ -416,7 +416,7 @@ namespace Landero.Compiler
 		private void EmitOperand(ILGenerator il, IPhrase phrase, Type type, ScopeContext scope)
 		{
 			Type from = GetEmitteringPType(phrase, scope);
-			if (from == null || from.IsValueType)
+			if (from == null || from.IsValueType || IsWholeNumber(from))
 			{
 				EmitConvertedPhrase(il, phrase, type, scope);
 				return;
@@ -426,9 +426,10 @@ namespace Landero.Compiler
 			EmitConversion(il, type, WKTypes.Double);
 		}
 
+		/// <summary>A whole-number type, .NET's or the script's (a variable holding 9007199254740993 is a 長整数, counted in long as written numbers are).</summary>
 		private static bool IsWholeNumber(Type type)
 		{
-			return type == WKTypes.Int || type == WKTypes.Long || type == WKTypes.Short;
+			return type == WKTypes.Int || type == WKTypes.Long || type == WKTypes.Short || type == typeof(整数) || type == typeof(長整数) || type == typeof(短整数);
 		}
 
 		/// <summary>The arithmetic the operator token stands for (as the interpreter reads it).</summary>
