@@ -556,7 +556,8 @@ namespace Converters
             foreach (Procedure procedure in ((Construct)owner.LanderoType).GetProcedures(Procedure.ProcedureKinds.EventHandle))
             {
                 string text = procedure.Name;
-                if (text == null || !text.StartsWith(name + "が") || bound.Contains(procedure))
+                // 「の」 names the variable too (「欄の内容が変化した時の手順」), as PObject.GetEventHandleProcedures takes it.
+                if (text == null || !(text.StartsWith(name + "が") || text.StartsWith(name + "の")) || bound.Contains(procedure))
                 {
                     continue;
                 }

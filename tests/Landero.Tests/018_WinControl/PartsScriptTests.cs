@@ -22,6 +22,21 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void TextBox_AnEventProcedureNamedWithのRuns()
+        {
+            // 「欄の内容が変化した時」 names 欄's event 内容が変化した as 「欄が内容が変化した時」 does (script_full.exe ran it, the Launcher bound nothing).
+            Assert.StartsWith("変化:170\n", Run(
+                "ウィンドウを窓として作る",
+                "テキストを欄として作る",
+                "窓へ欄を貼る",
+                "欄の内容を「170」とする",
+                "窓を閉じる",
+                "欄の内容が変化した時の手順",
+                "  コンソールへ「変化:」&欄の内容を表示して改行する",
+                "終わり"));
+        }
+
+        [Fact]
         public void UpDownList_GoesForwardToTheNextItemAndBackAndRunsItsChangedProcedure()
         {
             Assert.StartsWith("変更\n二\n変更\n三\n変更\n二\n", Run(
