@@ -299,9 +299,10 @@ namespace Converters
         internal static bool CompareValues(ILanderoValue left, ILanderoValue right, OperatorTypes compareType)
         {
             int order;
-            if (TryGetNumber(left, out double x, out bool _) && TryGetNumber(right, out double y, out bool _))
+            if (TryGetNumber(left, out double x, out bool leftWhole) && TryGetNumber(right, out double y, out bool rightWhole))
             {
-                order = x.CompareTo(y);
+                // Two whole numbers compare as long, not through the double (9007199254740993 is not 9007199254740992).
+                order = leftWhole && rightWhole ? PConverter.ConvertTo<long>(left).CompareTo(PConverter.ConvertTo<long>(right)) : x.CompareTo(y);
             }
             else if (compareType <= OperatorTypes.NotEqual && (left is 文字列 && right is 文字列 || left is 文字列 && right == null || left == null && right is 文字列))
             {
@@ -417,7 +418,7 @@ namespace Converters
                     ReportErrorWithArgs(phrase, 130, phrase.ActualText);
                     return false;
                 }
-                value = whole ? MakeNumber(-(long)number, value, value) : PConverter.CreateValue(-number);
+                value = whole ? MakeNumber(-PConverter.ConvertTo<long>(value), value, value) : PConverter.CreateValue(-number);
             }
             return true;
         }
