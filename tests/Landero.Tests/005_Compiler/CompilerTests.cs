@@ -452,6 +452,8 @@ namespace Landero.Tests.Compiler
         // ＋, －, ×, ％ on a 長整数 variable past 2^53 keep its last digit (x_full.exe counted it in double: 0/9.00719925474099E+15/…).
         [InlineData("Nは、9007199254740993\nコンソールへN％2&「/」&N－1&「/」&N＋2&「/」&N×1000&「/」&N÷2を表示して改行する\n",
             "1/9007199254740992/9007199254740995/9007199254740993000/4.5035996273705E+15\n")]
+        // － on a number variable negates the number (x_full.exe negated it as a truth: InvalidCastException from Int32 to 整数).
+        [InlineData("Iは、5\nNは、9007199254740993\nコンソールへ－Iを表示して改行する\nコンソールへ「/」&－Nを表示して改行する\n", "-5\n/-9007199254740993\n")]
         // An element of an array by a variable or a bracket after の, read and set (were passed over as a member named N: {1,2,3}, nothing read).
         // The remainder of a whole number past 2^53, written and in a variable, keeps its last digit (both were 0: the number was written
         // as a double, and 割った余り counted in double); a fraction keeps its part.

@@ -460,6 +460,15 @@ namespace Landero.Compiler
 		{
 			var signed = (符号付き句)phrase;
 			var resultType = GetEmitteringPType(phrase, scope);
+			// － negates a number (not as a truth, which PConverter.Negate does): a whole one in long, any other in double.
+			if (signed.Prefix is 減算演算子字句 && signed.Expr.GetPType() is PType number && number.IsNumberType)
+			{
+				var operandType = IsWholeNumber(GetEmitteringPType(signed.Expr, scope)) ? WKTypes.Long : WKTypes.Double;
+				EmitOperand(il, signed.Expr, operandType, scope);
+				il.Emit(OpCodes.Neg);
+				EmitConversion(il, resultType, operandType);
+				return true;
+			}
 			EmitConvertedPhrase(il, signed.Expr, WKTypes.ILanderoValue, scope);
 			if (signed.Prefix is 減算演算子字句)
 			{
