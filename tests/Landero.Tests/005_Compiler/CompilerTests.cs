@@ -454,6 +454,8 @@ namespace Landero.Tests.Compiler
             "1/9007199254740992/9007199254740995/9007199254740993000/4.5035996273705E+15\n")]
         // － on a number variable negates the number (x_full.exe negated it as a truth: InvalidCastException from Int32 to 整数).
         [InlineData("Iは、5\nNは、9007199254740993\nコンソールへ－Iを表示して改行する\nコンソールへ「/」&－Nを表示して改行する\n", "-5\n/-9007199254740993\n")]
+        // A whole sum, product or negation past 整数 widens to 長整数 as in the Launcher (x_full.exe stopped with an OverflowException).
+        [InlineData("Iは、2147483647\nMは、－2147483647－1\nコンソールへI＋1&「/」&I×2を表示して改行する\nコンソールへ「/」&－Mを表示して改行する\n", "2147483648/4294967294\n/2147483648\n")]
         // An element of an array by a variable or a bracket after の, read and set (were passed over as a member named N: {1,2,3}, nothing read).
         // The remainder of a whole number past 2^53, written and in a variable, keeps its last digit (both were 0: the number was written
         // as a double, and 割った余り counted in double); a fraction keeps its part.

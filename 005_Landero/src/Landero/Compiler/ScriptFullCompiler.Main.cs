@@ -359,6 +359,13 @@ namespace Landero.Compiler
 			{
 				return GetManagedType(PType.MergeType(binary.LeftPhrase.GetPType(), binary.RightPhrase.GetPType()));
 			}
+			// Whole numbers widen past 整数 to 長整数 (Engine.Calculator MakeNumber): a whole sum, difference, product or negation is kept in long.
+			if ((operatorType == OperatorTypes.Plus || operatorType == OperatorTypes.Minus || operatorType == OperatorTypes.Multiply)
+				&& IsWholeNumber(GetEmitteringPType(binary.LeftPhrase, scope)) && IsWholeNumber(GetEmitteringPType(binary.RightPhrase, scope))
+				|| phrase is 符号付き句 signed && signed.Prefix is 減算演算子字句 && IsWholeNumber(GetEmitteringPType(signed.Expr, scope)))
+			{
+				return WKTypes.Long;
+			}
 			if (phrase is 真偽値字句 || phrase is 否定条件句 || phrase is Landero.Model.日本語条件句 || phrase is 複文条件句)
 			{
 				return WKTypes.Boolean;
