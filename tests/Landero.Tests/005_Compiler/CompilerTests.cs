@@ -612,8 +612,9 @@ namespace Landero.Tests.Compiler
             var script = Path.Combine(folder, "a.rdr");
             File.WriteAllText(script, "「b.rdr」を参照する\nコンソールへ「a」を表示して改行する\n「b.rdr」を使う\n「b.rdr」を使う\n", new UTF8Encoding(false));
             LauncherProcess.RunFile(script, program: "LanderoCompile.exe", timeoutSeconds: 180);
-            Assert.Equal("a\nb\nc\n", LauncherProcess.RunFile(script));
-            Assert.Equal("a\nb\nc\n", LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + "_full.exe"));
+            // Mono's windowing may add a warning of its own on stderr.
+            Assert.Equal("a\nb\nc\n", LauncherProcess.RunFile(script).Replace("Could not set X locale modifiers\n", ""));
+            Assert.Equal("a\nb\nc\n", LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + "_full.exe").Replace("Could not set X locale modifiers\n", ""));
         }
 
         [Fact]
