@@ -39,6 +39,11 @@ namespace Converters
             {
                 variable.SetValueType(PType.MergeType(written.LanderoType, variable.ValueType));
             }
+            // A variable of text (「Nは、「5」」) takes the number a procedure writes as its text (「Nを3だけ増やす」: 「8」), as script_full.exe writes it.
+            if (variable != null && written is Landero.CoreLibrary.数値 && variable.ValueType != null && variable.ValueType.PrimitiveType == PPrimitiveType.文字列)
+            {
+                written = new Landero.CoreLibrary.文字列(PConverter.ToString(written));
+            }
             _Owner.BindPhraseValue(_Phrase, written);
         }
         public override T CreateObject<T>() => _Owner.BindPlugin<T>(this);

@@ -503,6 +503,22 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void AVariableGivenATextThatHoldsANumberIsIncreasedByThatNumber()
+        {
+            // 増やす, 減らす, 足す and 引く on a variable given a text were #115 (文字列, x, 倍浮動小数) and left it 「5」; it holds the new number's text, as in x_full.exe.
+            Assert.StartsWith("8/3/7.5/171/81\n", Run(
+                "xは、「5」",
+                "xを3だけ増やす",
+                "yは、「5」",
+                "yを2だけ減らす",
+                "zは、「10」",
+                "zから2.5を引く",
+                "wは、「１７０」",
+                "wへ1を足す",
+                "コンソールへx&「/」&y&「/」&z&「/」&w&「/」&x＋1を表示して改行する"));
+        }
+
+        [Fact]
         public void WholeNumbersPast2To53KeepTheirLastDigitInArithmetic()
         {
             // ＋, －, ×, ％ counted whole numbers through double: 9007199254740993－9007199254740992 and 9007199254740993％2 were 0.
