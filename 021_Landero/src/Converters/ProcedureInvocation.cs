@@ -445,7 +445,8 @@ namespace Converters
 						IPhrase variable;
 						if( this.prototypeExpression.TryGetPhrase(crt.Particle, out variable) )
 						{
-							this.Scope.BindPhraseValue(variable, PConverter.ToPValue(values[arg]));
+							// Written as a variable a procedure writes (a text variable takes the number's text).
+							new PhraseVariable(this.Scope, variable).SetValue(values[arg]);
 						}
 					}
 				}

@@ -88,6 +88,11 @@ namespace Landero
 			{
 				return result;
 			}
+			// A text asked for as a script number (「Xを増やす」 with X a text: 数学関数's ref 数値) is the number it holds.
+			if (text != null && outputType == typeof(CoreLibrary.数値) && StringNumber.TryToDouble(text, out double number))
+			{
+				return CreateValue(number);
+			}
 			// A text asked for as another number type (float, short, decimal ...) is read as a double first.
 			if (value is CoreLibrary.文字列 && (outputType.IsPrimitive || outputType == typeof(decimal)) && convertable.ToManagedValue(typeof(double), out result))
 			{

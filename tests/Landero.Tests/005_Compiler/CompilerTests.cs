@@ -298,6 +298,8 @@ namespace Landero.Tests.Compiler
         [InlineData("Nは、12\nNを0.25だけ増やす\nコンソールへNを表示して改行する\nNを5だけ減らす\nコンソールへNを表示して改行する\nコンソールへN+1を表示して改行する\n", "12.25\n7.25\n8.25\n")]
         // 増やす and 減らす with no amount (増やす takes its number by reference: was InvalidProgramException before the first line).
         [InlineData("体温は、36.5\n体温を増やす\nコンソールへ体温を表示して改行する\n体温を減らす\n体温を減らす\nコンソールへ体温を表示して改行する\n", "37.5\n35.5\n")]
+        // 増やす with no amount on a variable given a text that holds a number (was a NullReferenceException: the text gave no 数値).
+        [InlineData("zは、「5」\nzを増やす\nコンソールへz&「/」&z＋1を表示して改行する\n", "6/61\n")]
         // 増やす and 減らす on a value typed only when run, an element and an untyped parameter, with and without an amount, count it as a number and
         // store it back (were unchanged: 「適切な手順が見つかりません」 unlinked, a NullReferenceException as a プログレスバー linked with an amount).
         [InlineData("A={2.5,1}\nAの1を増やす\nB={2.5,1}\nBの1を2だけ増やす\nC={2,1}\nC(2)を減らす\nコンソールへA&B&Cを表示して改行する\n5を試す\n" +
