@@ -759,6 +759,9 @@ namespace Landero.WinControl
 						gs.Stop();
 					}
 				}
+			}else if(!Modal && Application.OpenForms.Count <= 1){
+				//エンジンのないコンパイルされたプログラムは最後のウィンドウが閉じると終わる
+				Environment.Exit(0);
 			}
 			base.OnFormClosed(e);
 		}

@@ -723,6 +723,28 @@ namespace Landero.Tests.Compiler
         }
 
         /// <summary>
+        /// A program ends when its last window closes, by a click that closes it: nothing after 「待機する」 or the close runs, in the
+        /// Launcher and both programs (script_full.exe went on: 閉じた, 待機後).
+        /// </summary>
+        [Fact]
+        public void LastWindowClosed_EndsTheProgram()
+        {
+            const string text = "ウィンドウを窓として作る\nボタンをボタン1として作る\n窓へボタン1を貼る\nボタン1の内容を「押して」とする\n窓を表示する\n" +
+                "コンソールへ「前」を表示して改行する\n待機する\nコンソールへ「待機後」を表示して改行する\n" +
+                "ボタン1がクリックされた時の手順\n  窓を閉じる\n  コンソールへ「閉じた」を表示して改行する\n終わり\n";
+            string script = CompilerTests.Compile("lastwindow", text, out _);
+            foreach (string program in new[] { "Launcher.exe", Path.ChangeExtension(script, null) + "_full.exe", Path.ChangeExtension(script, null) + ".exe" })
+            {
+                using (var desktop = new WinControl.Desktop(text, program))
+                {
+                    desktop.WaitForWindow();
+                    desktop.Click("押して");
+                    Assert.Equal("前", desktop.Finish().Trim());
+                }
+            }
+        }
+
+        /// <summary>
         /// A menu item made by name under a menu item made by name (「編集へ写すという項目を追加する」): its members are set and read and
         /// its click runs its procedure, in the Launcher and both programs (script_full.exe: ArgumentException: Set Method not found for
         /// '内容', and the click ran nothing, the item was made into no variable).
