@@ -338,7 +338,9 @@ namespace Landero
             // interpreter reports a procedure that does not fit.
             if (!method.MethodInfo.IsStatic && !method.MethodInfo.DeclaringType.IsInstanceOfType(targetObject))
                 throw new LanderoException(118, verbName, method.GetDisplayString());
-            return method.Call(targetObject, complements);
+            // A number a plug-in gives as an object (a 単精度 read back) is the script value the interpreter makes of it.
+            object result = method.Call(targetObject, complements);
+            return method.MethodInfo.ReturnType == typeof(object) ? PConverter.CreatePrimitiveValue(result) : result;
         }
 
         /// <summary>
