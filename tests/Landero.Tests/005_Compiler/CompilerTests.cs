@@ -488,6 +488,10 @@ namespace Landero.Tests.Compiler
         // A 単精度 0.1 read back by a call bound at run time is 0.1 in arithmetic (×3 was 0.300000004470348: the .NET float was counted as it is).
         [InlineData("箱は、バイナリファイル\n箱に「s.bin」を書き込み専用で開く\n箱へ0.1を単精度浮動小数点数として書き込む\n箱を閉じる\n箱に「s.bin」を読み取り専用で開く\n箱を読む\n" +
             "【帯】を読む手順\n  Gは、帯から単精度浮動小数点数として読み取ったもの\n  コンソールへG×3を表示して改行する\n  帯を閉じる\n終わり\n", "0.3\n")]
+        // 整数, 長整数 and 真偽値 as the 書き込み型 of a read bound at run time (整数 and 長整数 went as null, read as 短整数; 真偽値 an InvalidProgramException).
+        [InlineData("箱は、バイナリファイル\n箱に「w.bin」を書き込み専用で開く\n箱へ7を整数として書き込む\n箱へ8を長整数として書き込む\n箱へ真を真偽値として書き込む\n箱を閉じる\n" +
+            "箱に「w.bin」を読み取り専用で開く\n箱を読む\n【帯】を読む手順\n  Aは、帯から整数として読み取ったもの\n  Bは、帯から長整数として読み取ったもの\n" +
+            "  Cは、帯から真偽値として読み取ったもの\n  コンソールへA&「/」&B&「/」&Cを表示して改行する\n  帯を閉じる\n終わり\n", "7/8/○\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -918,8 +918,9 @@ namespace Landero.Compiler
 								new Type[] { WKTypes.ILanderoValue, WKTypes.ILanderoValue, WKTypes.String }));
 						}
 					}
-					// A word that is also a verb (「ファイルへ終了という項目を追加する」) goes as its text, as an unknown word does.
-					else if (phrase is 動詞字句)
+					// A word that is also a verb (「ファイルへ終了という項目を追加する」) or a number's or truth's type (「帯から真偽値として
+					// 読み取ったもの」, a 書き込み型) goes as its text, as an unknown word does.
+					else if (phrase is 動詞字句 || phrase.PhraseType == PhraseTypes.PTypeToken && ((IPTypeToken)phrase).LanderoType.IsPrimitive)
 					{
 						il.Emit(OpCodes.Ldstr, phrase.ActualText);
 					}
