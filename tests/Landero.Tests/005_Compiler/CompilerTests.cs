@@ -491,6 +491,8 @@ namespace Landero.Tests.Compiler
         // A ulong past 長整数 read by a call bound at run time, printed and joined, is the real number the Launcher makes of it (was 18446744073709551615).
         [InlineData("箱は、バイナリファイル\n箱に「u.bin」を書き込み専用で開く\n箱へ18446744073709551615を符号なし長整数として書き込む\n箱を閉じる\n箱に「u.bin」を読み取り専用で開く\n箱を読む\n" +
             "【帯】を読む手順\n  Uは、帯から符号なし長整数として読み取ったもの\n  コンソールへU&「/」を表示する\n  コンソールへUを表示して改行する\n  帯を閉じる\n終わり\n", "1.84467440737096E+19/1.84467440737096E+19\n")]
+        // A text and a number compare by 文字列's rule on either side (「10」＝10 was ×, 9＜「10」 silently ×).
+        [InlineData("kは、「10」\nコンソールへ(「10」＝10)&(10＝「10」)を表示して改行する\n例外監視\n  コンソールへ(9＜「10」)を表示して改行する\n発生した場合\n  コンソールへ「順」を表示して改行する\n監視終わり\n", "○○\n順\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

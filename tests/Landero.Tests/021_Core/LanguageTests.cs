@@ -225,6 +225,24 @@ namespace Landero.Tests.Core
                 "監視終わり"));
         }
 
+        [Fact]
+        public void ATextAndANumberCompareBy文字列sRuleWhicheverSideTheTextIsOn()
+        {
+            // 「「10」＝10」 and 「10の場合」 on 「10」 were ×, and 「9＜「10」」 silently ×: 文字列 takes the other value as text, and ordering is its error.
+            Assert.StartsWith("○○×\n一致\n文字列で大小比較はできません。", Run(
+                "kは、「10」",
+                "コンソールへ(「10」＝10)&(10＝「10」)&(10≠「10」)を表示して改行する",
+                "kによって分岐",
+                "  10の場合",
+                "    コンソールへ「一致」を表示して改行する",
+                "分岐終わり",
+                "例外監視",
+                "  コンソールへ(9＜「10」)を表示して改行する",
+                "発生した場合",
+                "  コンソールへエラー情報のメッセージを表示して改行する",
+                "監視終わり"));
+        }
+
         [Theory]
         [InlineData("回数は、0\n窓は、ウィンドウ\n窓の内容を「画面」とする\n窓を表示する\n窓を閉じる\nコンソールへ「開いている」を表示して改行する\n窓を閉じる\n" +
             "窓が閉じる時の手順\n  回数を回数+1とする\n  コンソールへ発生元の内容を表示して改行する\n  もし回数が1ならば\n    この時のキャンセルを真にする\n  もし終わり\n終わり",

@@ -79,6 +79,11 @@ namespace Landero.CoreLibrary
 		/// <summary>The outcome of a comparison operator on two numbers; other operators give false.</summary>
 		internal static bool Compare(数値 left, IPValueType value, OperatorTypes oper)
 		{
+			// A text compares by 文字列's rule, whichever side it is on (as text; ordering is its error).
+			if (value is 文字列)
+			{
+				return ((IPComparable)value).Compare(left, oper);
+			}
 			数値 right = value as 数値;
 			if (right == null && value is IPPrimitive)
 			{

@@ -688,8 +688,8 @@ namespace Landero.CoreLibrary
 				return false;
 			}
 			string text = 値;
-			// A value of another kind (a number among texts searched) is not equal.
-			string text2 = (value as 文字列)?.値;
+			// The other value is taken as text: a number by its text (「10」 is 10), any other kind is not equal.
+			string text2 = value is 数値 ? PConverter.ToString(value) : (value as 文字列)?.値;
 			// Only equality can be tested; ordering comparisons on text throw.
 			return compareType switch
 			{
