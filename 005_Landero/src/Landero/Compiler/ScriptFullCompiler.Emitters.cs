@@ -470,7 +470,23 @@ namespace Landero.Compiler
 				return true;
 			}
 			EmitConvertedPhrase(il, signed.Expr, WKTypes.ILanderoValue, scope);
-			if (signed.Prefix is 減算演算子字句)
+			var exprType = GetEmitteringPType(signed.Expr, scope);
+			if (signed.Prefix is 減算演算子字句 && (exprType == typeof(文字列) || exprType == WKTypes.String))
+			{
+				// － on a text is #130, as in the interpreter (EvaluateSigned); the null after the throw is never reached.
+				il.Emit(OpCodes.Pop);
+				il.Emit(OpCodes.Ldc_I4, 130);
+				il.Emit(OpCodes.Ldc_I4_1);
+				il.Emit(OpCodes.Newarr, WKTypes.Object);
+				il.Emit(OpCodes.Dup);
+				il.Emit(OpCodes.Ldc_I4_0);
+				il.Emit(OpCodes.Ldstr, phrase.ActualText);
+				il.Emit(OpCodes.Stelem_Ref);
+				il.Emit(OpCodes.Newobj, typeof(LanderoException).GetConstructor(new Type[] { typeof(int), WKTypes.ArrayObject }));
+				il.Emit(OpCodes.Throw);
+				il.Emit(OpCodes.Ldnull);
+			}
+			else if (signed.Prefix is 減算演算子字句)
 			{
 				il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("Negate"));
 			}
