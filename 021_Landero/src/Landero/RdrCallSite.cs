@@ -97,12 +97,7 @@ namespace Landero
         {
             if (value is string || value is CoreLibrary.文字列)
             {
-                double number;
-                if (!StringNumber.TryToDouble(PConverter.ToString(value), out number))
-                {
-                    throw new LanderoException(130, PConverter.ToString(value));
-                }
-                return number;
+                return ToLoopNumber(PConverter.ToString(value), PConverter.ToString(value));
             }
             return PConverter.ConvertTo<double>(value);
         }
@@ -160,8 +155,8 @@ namespace Landero
         }
 
         /// <summary>
-        /// A text a counting loop of the program's code starts, ends or steps by: the number it holds, as the interpreter counts by it
-        /// (EvaluateNumber); a text that holds no number is error 130 (it counted by 0 for ever).
+        /// A text a counting loop of the program's code starts, ends or steps by, or an operand: the number it holds, as the interpreter
+        /// counts by it (EvaluateNumber); a text that holds no number is error 130 (it counted by 0 for ever).
         /// </summary>
         public static double ToLoopNumber(string value, string text)
         {
