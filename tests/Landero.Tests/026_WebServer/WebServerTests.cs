@@ -430,6 +430,31 @@ namespace Landero.Tests.WebServer
                 Assert.Contains("color=; expires=Thu, 01 Jan 1970", response.Headers["Set-Cookie"]);
         }
 
+        [Theory]
+        [InlineData("name")]
+        public void Page_ReadsBackTheCookieAnotherPageSet(string name)
+        {
+            File.WriteAllText(Path.Combine(root, "write.rdr"),
+                "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n" +
+                "名前は、要求から「name」という引数を取得したもの\n" +
+                "応答として「" + name + "」というクッキーへ名前を設定\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "book.rdr"),
+                "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n前名は、「」\n" +
+                "印は、要求から「" + name + "」というクッキーを取得したもの\n" +
+                "もし印が無でないなら\n  前名は、印の名前&「:」&印の値\nもし終わり\n応答として前名を送る\n", new UTF8Encoding(false));
+
+            // Reading the cookie was #130: HTTPクッキー had no 名前 or 値.
+            var browser = new CookieContainer();
+            using (var response = Get("write.rdr?name=" + Uri.EscapeDataString("山田 太郎；x"), r => r.CookieContainer = browser))
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            // Mono's client keeps a cookie with no path for write.rdr alone; a browser sends it to the folder's pages.
+            string sent = browser.GetCookieHeader(new Uri("http://localhost:" + port + "/write.rdr"));
+            using (var response = Get("book.rdr", r => r.Headers["Cookie"] = sent))
+                Assert.Equal(name + ":山田 太郎；x", Body(response));
+            using (var response = Get("book.rdr"))
+                Assert.Equal("", Body(response));
+        }
+
         [Fact]
         public void Page_KeepsASessionValueAcrossTwoRequests()
         {

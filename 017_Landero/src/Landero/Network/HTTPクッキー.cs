@@ -27,6 +27,12 @@ namespace Landero.Network
             }
         }
 
+        /// <summary>クッキーの名前</summary>
+        public string 名前 => cookie.Name;
+
+        /// <summary>クッキーの値</summary>
+        public string 値 => cookie.Value;
+
         /// <summary>
         /// set-cookie ヘッダの値を作る。値は指定した文字コードでURLエンコードする（要求側は
         /// URLデコードして読む）。削除の印（Discard）が付いたクッキーは過去の有効期限で送り、
