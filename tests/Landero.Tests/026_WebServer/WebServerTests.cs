@@ -432,6 +432,7 @@ namespace Landero.Tests.WebServer
 
         [Theory]
         [InlineData("name")]
+        [InlineData("名前")]
         public void Page_ReadsBackTheCookieAnotherPageSet(string name)
         {
             File.WriteAllText(Path.Combine(root, "write.rdr"),
@@ -443,7 +444,8 @@ namespace Landero.Tests.WebServer
                 "印は、要求から「" + name + "」というクッキーを取得したもの\n" +
                 "もし印が無でないなら\n  前名は、印の名前&「:」&印の値\nもし終わり\n応答として前名を送る\n", new UTF8Encoding(false));
 
-            // Reading the cookie was #130: HTTPクッキー had no 名前 or 値.
+            // Reading the cookie was #130: HTTPクッキー had no 名前 or 値. A Japanese name was a 500 with the framework's
+            // "invalid CRLF characters": the name was sent unencoded.
             var browser = new CookieContainer();
             using (var response = Get("write.rdr?name=" + Uri.EscapeDataString("山田 太郎；x"), r => r.CookieContainer = browser))
                 Assert.Equal(HttpStatusCode.OK, response.StatusCode);

@@ -34,14 +34,14 @@ namespace Landero.Network
         public string 値 => cookie.Value;
 
         /// <summary>
-        /// set-cookie ヘッダの値を作る。値は指定した文字コードでURLエンコードする（要求側は
+        /// set-cookie ヘッダの値を作る。名前と値は指定した文字コードでURLエンコードする（要求側は
         /// URLデコードして読む）。削除の印（Discard）が付いたクッキーは過去の有効期限で送り、
         /// ブラウザに捨てさせる。
         /// </summary>
         public static string GetHeaderString(Cookie cookie, Encoding encoding)
         {
             var header = new StringBuilder();
-            header.Append(cookie.Name).Append('=').Append(HttpUtility.UrlEncode(cookie.Value, encoding));
+            header.Append(HttpUtility.UrlEncode(cookie.Name, encoding)).Append('=').Append(HttpUtility.UrlEncode(cookie.Value, encoding));
             if (cookie.Discard)
             {
                 header.Append("; expires=").Append(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).ToString("r", CultureInfo.InvariantCulture));

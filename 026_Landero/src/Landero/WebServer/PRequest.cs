@@ -78,12 +78,12 @@ namespace Landero.WebServer
 				int idx = pair.IndexOf('=');
 				if (idx != -1)
 				{
-					cookie.Name = pair.Substring(0, idx);
+					cookie.Name = HttpUtility.UrlDecode(pair.Substring(0, idx));
 					cookie.Value = HttpUtility.UrlDecode(pair.Substring(idx + 1));
 				}
 				else
 				{
-					cookie.Name = pair;
+					cookie.Name = HttpUtility.UrlDecode(pair);
 				}
 
 				// When a name is repeated, the first occurrence wins.

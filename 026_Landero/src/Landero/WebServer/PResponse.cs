@@ -225,7 +225,7 @@ namespace Landero.WebServer
 		[自分("として"), 手順名("クッキーへ", "設定")]
 		public override HTTPクッキー クッキーへ設定([という]string クッキー名, [を]string 値)
 		{
-			// SendHeader URL-encodes the value with the response's encoding, to match the UrlDecode in
+			// SendHeader URL-encodes the name and value with the response's encoding, to match the UrlDecode in
 			// the request cookie parser; e.g. "a b" is sent as "a+b".
 			Cookie cookie = new Cookie(クッキー名, 値);
 			SetCookie(cookie);
