@@ -500,6 +500,9 @@ namespace Landero.Tests.Compiler
             "  Cは、帯から真偽値として読み取ったもの\n  コンソールへA&「/」&B&「/」&Cを表示して改行する\n  帯を閉じる\n終わり\n", "7/8/○\n")]
         // A text and a number compare by 文字列's rule on either side (「10」＝10 was ×, 9＜「10」 silently ×).
         [InlineData("kは、「10」\nコンソールへ(「10」＝10)&(10＝「10」)を表示して改行する\n例外監視\n  コンソールへ(9＜「10」)を表示して改行する\n発生した場合\n  コンソールへ「順」を表示して改行する\n監視終わり\n", "○○\n順\n")]
+        // A 種類's field named 個数 read on a loop's element is the field (x_full.exe called 配列形's 個数: 「…のレシーバが無です」, the line lost).
+        [InlineData("Aは品\nAの個数を4とする\nAの重さを7とする\n一覧は、{A}\n一覧のすべての要素について繰り返す\n  コンソールへ要素の重さ&「/」&要素の個数を表示して改行する\n繰り返し終わり\n" +
+            "品とは\n  +個数\n  +重さ\n終わり\n", "7/4\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -166,6 +166,9 @@ namespace Landero
             // The receiver's own 種類 procedures come first, and the first of them that matches is taken, as the
             // interpreter takes it (「袋：1を入れる」 on a がま口 that declares 入れる, not スタック's).
             object receiver = targetObject is IPObject ? (targetObject as IPObject).ManagedObject : targetObject;
+            // A noun read on a compiled 種類's object that has a field of that name (要素の個数) is the field, as the interpreter reads its own member first.
+            if (particles == null && receiver != null && receiver.GetType().GetField(verbName) != null)
+                return GetValue(targetObject, verbName);
             IList<手順定義> overloads = verb.Overloads.OrderBy(o => receiver == null || !o.DeclaringType.ManagedType.IsInstanceOfType(receiver)).ToList();
             // An exact match is kept, but the scan continues so that a later perfect match can
             // replace it. With two exact matches and no perfect one, the last exact match wins.
