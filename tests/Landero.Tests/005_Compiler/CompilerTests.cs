@@ -503,6 +503,9 @@ namespace Landero.Tests.Compiler
         // A 種類's field named 個数 read on a loop's element is the field (x_full.exe called 配列形's 個数: 「…のレシーバが無です」, the line lost).
         [InlineData("Aは品\nAの個数を4とする\nAの重さを7とする\n一覧は、{A}\n一覧のすべての要素について繰り返す\n  コンソールへ要素の重さ&「/」&要素の個数を表示して改行する\n繰り返し終わり\n" +
             "品とは\n  +個数\n  +重さ\n終わり\n", "7/4\n")]
+        // A 表部品's .NET property DataSource set to a データ表 and read back (x_full.exe passed the set over and read #130: the grid empty, 一覧 {}).
+        [InlineData("電話帳は、データ表()\n電話帳へ「名」という列を加える\n電話帳へ{「甲」}を加える\n窓は、ウィンドウ()\n表は、表部品()\n窓へ表を貼る\n表のDataSourceを電話帳とする\n" +
+            "コンソールへ表の一覧&「/」&表のDataSourceの行数を表示して改行する\n窓を閉じる\n", "{{甲},{}}/1\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

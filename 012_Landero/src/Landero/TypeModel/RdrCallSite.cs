@@ -413,6 +413,10 @@ namespace Landero
                     // object a script value holds, as a loop element is).
                     object owner = target is IPObject ? (target as IPObject).ManagedObject : target;
                     FieldInfo managedField = owner.GetType().GetField(memberName);
+                    // A .NET property no script type lists (表部品's DataSource) is read, as the interpreter reads it.
+                    ILanderoValue property;
+                    if (managedField == null && ptype is PTypeManaged && (ptype as PTypeManaged).TryGetMemberValue(PConverter.CreateValue(target), memberName, this, out property))
+                        return property;
                     // Only an array reads a word it has no member of (as an element, empty); a text, a number, a plug-in's
                     // object or a 種類's has nothing to read (文の重さ, Sの接続状態): error 130, as the interpreter reports it.
                     if (managedField == null && !(PConverter.CreateValue(owner) is 配列形))
@@ -483,6 +487,9 @@ namespace Landero
                     // member this runtime lacks is passed over: the first commit's programs set some, 移動順 and 間隔.)
                     else if (PConverter.CreateValue(owner) is IPPrimitiveClass || PConverter.CreateValue(owner) is 数値)
                         throw new MissingMemberException(ptype.ManagedType.FullName, memberName);
+                    // A .NET property no script type lists (表部品's DataSource) is set, as the interpreter sets it.
+                    else if (ptype is PTypeManaged && PTypeManaged.GetCorrespondType(ptype).GetProperty(memberName) != null)
+                        (ptype as PTypeManaged).SetMemberValue(PConverter.CreateValue(target), memberName, PConverter.CreateValue(value));
                 }
             }
         }
