@@ -651,6 +651,9 @@ namespace Landero.Tests.Compiler
         // An element of a value typed only when run (a row 「表の1行を取得」 gives) stops the full compile there (was ArgumentNullException: methodInfo, no place).
         [InlineData("row", "表は、データ表()\n表へ「名」という列を加える\n表へ{「甲」}を加える\nRは、表の1行を取得したもの\nコンソールへRの「名」を表示して改行する\n", "row.rdr(5,7): 〔193〕",
             "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so row.dll row.dll.mdb row.exe row.exe.mdb row.rdr")]
+        // An element written on a value typed only when run (an NFC card's block 「判からすべて読み取ったもの」) stops the full compile there too (was ArgumentNullException: methodInfo, no place).
+        [InlineData("write", "判は、NFCポートで受け付ける\n数は、判からすべて読み取ったもの\n数(1)は、5\n", "write.rdr(3,1): 〔193〕",
+            "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so write.dll write.dll.mdb write.exe write.exe.mdb write.rdr")]
         [InlineData("range", "範囲は1～3\n", "range.rdr(1,4): ", "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so range.dll range.dll.mdb range.exe range.exe.mdb range.rdr")]
         public void ScriptWithError_IsReportedAtItsPlaceAndMakesNoProgram(string name, string text, string place, string made)
         {
