@@ -498,6 +498,9 @@ namespace Landero.Tests.Compiler
         [InlineData("箱は、バイナリファイル\n箱に「w.bin」を書き込み専用で開く\n箱へ7を整数として書き込む\n箱へ8を長整数として書き込む\n箱へ真を真偽値として書き込む\n箱を閉じる\n" +
             "箱に「w.bin」を読み取り専用で開く\n箱を読む\n【帯】を読む手順\n  Aは、帯から整数として読み取ったもの\n  Bは、帯から長整数として読み取ったもの\n" +
             "  Cは、帯から真偽値として読み取ったもの\n  コンソールへA&「/」&B&「/」&Cを表示して改行する\n  帯を閉じる\n終わり\n", "7/8/○\n")]
+        // 「私のかご」 set, added to, counted and gone over, 私 a 辞書 holding かご as the Launcher makes it (x_full.exe set a member かご on the text 「私」: MissingMemberException).
+        [InlineData("私のかごは、{}\n私のかごへ「りんご」を加える\n私のかごへ「みかん」を加える\nコンソールへ私のかごの個数&「/」を表示する\n" +
+            "私のかごのすべての要素について繰り返す\n  コンソールへ要素を表示する\n繰り返し終わり\n", "2/りんごみかん")]
         // A text and a number compare by 文字列's rule on either side (「10」＝10 was ×, 9＜「10」 silently ×).
         [InlineData("kは、「10」\nコンソールへ(「10」＝10)&(10＝「10」)を表示して改行する\n例外監視\n  コンソールへ(9＜「10」)を表示して改行する\n発生した場合\n  コンソールへ「順」を表示して改行する\n監視終わり\n", "○○\n順\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)

@@ -244,6 +244,26 @@ namespace Landero.Compiler
 				this.要素へ代入する(イルジェネレータ, (代入先 as ObjectAccessPhrase).ReceiverPhrase, (代入先 as ObjectAccessPhrase).MemberPhrase, false, 値発行, 構築情報);
 				return;
 			}
+			// 「私のかごは、{}」: the parser declares 私 and leaves the word unknown (TryScanTypeInfo). The word is that variable, which is
+			// given a 辞書 when it holds nothing, as the interpreter reads the word and makes the container (EvaluateUnknownWord, AssignIndexedElement).
+			var 受側語 = (代入先 as ObjectAccessPhrase)?.ReceiverPhrase as 未知語字句;
+			PVariable 受側変数 = null;
+			if (受側語 != null && (構築情報.GetProcedure()?.LocalVariables.TryGetVariable(受側語.Text, out 受側変数) == true || (構築情報.GetTypeModel() as Construct)?.TryGetVariable(受側語.Text, out 受側変数) == true))
+			{
+				受側語.SetActualVariable(受側変数);
+				var 受側 = イルジェネレータ.DeclareLocal(WKTypes.Object);
+				var 有る = イルジェネレータ.DefineLabel();
+				this.EmitConvertedPhrase(イルジェネレータ, 受側語.ActualPhrase, WKTypes.Object, 構築情報);
+				イルジェネレータ.Emit(OpCodes.Dup);
+				イルジェネレータ.Emit(OpCodes.Stloc, 受側);
+				イルジェネレータ.Emit(OpCodes.Brtrue, 有る);
+				イルジェネレータ.Emit(OpCodes.Newobj, typeof(辞書).GetConstructor(Type.EmptyTypes));
+				イルジェネレータ.Emit(OpCodes.Stloc, 受側);
+				this.代入する句を出力する(イルジェネレータ, 受側変数, 受側, 構築情報);
+				イルジェネレータ.MarkLabel(有る);
+				this.添字アクセスの代入を出力する(イルジェネレータ, 受側, 代入先, 値発行, 構築情報);
+				return;
+			}
 			this.添字アクセスの代入を出力する(イルジェネレータ, null, 代入先, 値発行, 構築情報);
 		}
 
