@@ -761,6 +761,25 @@ namespace Landero.Tests.Compiler
         }
 
         /// <summary>
+        /// A canvas text beside a turtle that moves before the window is shown: the canvas painted then at its scale not yet set (0), the text's
+        /// font of size 0 was an ArgumentException and the program stopped in Mono's error box, in the Launcher and both programs.
+        /// </summary>
+        [Fact]
+        public void CanvasTextBesideATurtle_IsPaintedAndTheScriptGoesOn()
+        {
+            const string text = "ウィンドウを窓として作る\nキャンバスを絵として作る\n窓へ絵を貼る\n題は、絵へ「わたしの家」という文字を書いたもの\n" +
+                "カメをカメ1として作る\nカメ1を絵へ表示する\nカメ1を40だけ進める\n窓を表示する\nコンソールへ題の内容を表示して改行する\n窓を閉じる\n";
+            string script = CompilerTests.Compile("canvastext", text, out _);
+            foreach (string program in new[] { "Launcher.exe", Path.ChangeExtension(script, null) + "_full.exe", Path.ChangeExtension(script, null) + ".exe" })
+            {
+                using (var desktop = new WinControl.Desktop(text, program))
+                {
+                    Assert.Equal("わたしの家", desktop.Finish().Trim());
+                }
+            }
+        }
+
+        /// <summary>
         /// A menu item made by name under a menu item made by name (「編集へ写すという項目を追加する」): its members are set and read and
         /// its click runs its procedure, in the Launcher and both programs (script_full.exe: ArgumentException: Set Method not found for
         /// '内容', and the click ran nothing, the item was made into no variable).

@@ -40,7 +40,7 @@ namespace Landero.PGraphics {
 
 		protected override void OnPaint(PaintEventArgs e) {
 			base.OnPaint(e);
-			rendering(e.Graphics, false, ambient_倍率);
+			rendering(e.Graphics, false, 倍率);
 		}
 		
 		protected override bool IsInputKey(Keys keyData) {
