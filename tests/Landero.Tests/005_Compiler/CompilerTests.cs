@@ -474,6 +474,11 @@ namespace Landero.Tests.Compiler
         [InlineData("ウィンドウを窓として作る\nキャンバスを板として作る\n窓へ板を貼る\n丸は、板へ円を描いたもの\n四角は、板へ四角形を描いたもの\n線は、板へ線を描いたもの\n絵は、板\n" +
             "コンソールへ板の図形一覧の1&「/」&板の図形一覧(2)&「/」&絵の図形一覧の3&「/」&板の図形一覧の4&「/」を表示して改行する\n窓を閉じる\n",
             "Landero.PGraphics.円図形/Landero.PGraphics.四角形図形/Landero.PGraphics.線図形//\n")]
+        // A shape read by () from a canvas's 図形一覧, on the canvas and held in a variable, removed from the canvas (x_full.exe passed the script value
+        // wrapping it for the shape: 「指定した部品は、このキャンバスにはありません」, 8/8).
+        [InlineData("ウィンドウを窓として作る\nキャンバスを絵として作る\n窓へ絵を貼る\n8回繰り返す\n  絵へ円を描く\n繰り返し終わり\n最後は、絵の図形一覧の個数\n" +
+            "絵から絵の図形一覧(最後)を消す\nコンソールへ絵の図形一覧の個数&「/」を表示する\n一覧は、絵の図形一覧\n絵から一覧(1)を消す\nコンソールへ絵の図形一覧の個数を表示して改行する\n窓を閉じる\n",
+            "7/6\n")]
         // Calls bound at run time take the overload the value's run-time type fits: 整える on a number held untyped (文字列関連操作's, was
         // 「適切な手順が見つかりません」), 整数 on a text (基本数学計算's, the text its number: was #118), 増やす on a 辞書's element in the () form
         // (was 「適切な手順が見つかりません」, with 「3だけ」 a NullReferenceException).

@@ -461,9 +461,11 @@ namespace Landero.Compiler
 						{
 							var m1 = FindTypeIndexer(etype, new Type[] { idx_element_rtt }).GetGetMethod();
 							il.Emit(OpCodes.Callvirt, m1);
-							if (m1.ReturnType != etype2_m)
+							// An element of a plug-in's .NET list (「板の図形一覧(2)」) is of the list's type: the object itself, not the value wrapping it.
+							var element_m = returnType != null ? GetManagedType(returnType) : etype2_m;
+							if (m1.ReturnType != element_m)
 							{
-								EmitConversion(il, etype2_m, m1.ReturnType);
+								EmitConversion(il, element_m, m1.ReturnType);
 							}
 						}
 					}
