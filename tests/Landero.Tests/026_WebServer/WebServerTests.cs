@@ -240,15 +240,19 @@ namespace Landero.Tests.WebServer
             Assert.Equal("4500265/6", Body(Get("sum.rdr")));
         }
 
-        [Fact]
-        public void Page_Redirects()
+        [Theory]
+        [InlineData("/index.html", "/index.html")]
+        [InlineData("/下/案内.html?名=山田 太郎", "/%e4%b8%8b/%e6%a1%88%e5%86%85.html?%e5%90%8d=%e5%b1%b1%e7%94%b0%20%e5%a4%aa%e9%83%8e")]
+        public void Page_Redirects(string address, string location)
         {
-            File.WriteAllText(Path.Combine(root, "go.rdr"), "応答は、RdrWebServerResponse\n応答として「/index.html」へリダイレクトする\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "go.rdr"), "応答は、RdrWebServerResponse\n応答として「" + address + "」へリダイレクトする\n", new UTF8Encoding(false));
 
-            using (var response = Get("go.rdr"))
+            // A Japanese address was put in the Location header as it was: the framework took its letters for control
+            // characters as the response closed, and the browser waited for an answer without end.
+            using (var response = Get("go.rdr", r => r.Timeout = 10000))
             {
                 Assert.Equal(HttpStatusCode.Found, response.StatusCode);
-                Assert.EndsWith("/index.html", response.Headers["Location"]);
+                Assert.EndsWith(location, response.Headers["Location"]);
             }
         }
 

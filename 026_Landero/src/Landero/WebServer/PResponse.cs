@@ -210,7 +210,8 @@ namespace Landero.WebServer
 		[自分("として"), 動詞("リダイレクトする")]
 		public override void リダイレクトする([へ]string アドレス)
 		{
-			response.Redirect(アドレス);
+			// Letters outside ASCII (「/案内.html」) are percent-encoded: the Location header takes them for control characters.
+			response.Redirect(System.Web.HttpUtility.UrlPathEncode(アドレス));
 		}
 
 		/// <summary> クッキーへ値を設定する。 </summary>
