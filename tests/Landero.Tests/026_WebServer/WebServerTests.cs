@@ -446,17 +446,19 @@ namespace Landero.Tests.WebServer
             File.WriteAllText(Path.Combine(root, "book.rdr"),
                 "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n前名は、「」\n" +
                 "印は、要求から「" + name + "」というクッキーを取得したもの\n" +
-                "もし印が無でないなら\n  前名は、印の名前&「:」&印の値\nもし終わり\n応答として前名を送る\n", new UTF8Encoding(false));
+                "もし印が無でないなら\n  前名は、印の名前&「:」&印の値\nもし終わり\n" +
+                "一覧は、要求のクッキー一覧\n一覧のすべての名について繰り返す\n  もし名が「" + name + "」なら\n    前名は、前名&「|」&名\n  もし終わり\n繰り返し終わり\n" +
+                "応答として前名を送る\n", new UTF8Encoding(false));
 
             // Reading the cookie was #130: HTTPクッキー had no 名前 or 値. A Japanese name was a 500 with the framework's
-            // "invalid CRLF characters": the name was sent unencoded.
+            // "invalid CRLF characters": the name was sent unencoded; クッキー一覧 then listed it as sent (%e5%90%8d…).
             var browser = new CookieContainer();
             using (var response = Get("write.rdr?name=" + Uri.EscapeDataString("山田 太郎；x"), r => r.CookieContainer = browser))
                 Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             // Mono's client keeps a cookie with no path for write.rdr alone; a browser sends it to the folder's pages.
             string sent = browser.GetCookieHeader(new Uri("http://localhost:" + port + "/write.rdr"));
             using (var response = Get("book.rdr", r => r.Headers["Cookie"] = sent))
-                Assert.Equal(name + ":山田 太郎；x", Body(response));
+                Assert.Equal(name + ":山田 太郎；x|" + name, Body(response));
             using (var response = Get("book.rdr"))
                 Assert.Equal("", Body(response));
         }

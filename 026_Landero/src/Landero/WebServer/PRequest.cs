@@ -217,7 +217,7 @@ namespace Landero.WebServer
 			get
 			{
 				List<string> list = new List<string>();
-				foreach (Cookie c in request.Cookies)
+				foreach (Cookie c in cookies.Values)
 				{
 					list.Add(c.Name);
 				}
