@@ -144,8 +144,13 @@ namespace Landero.Tests.Lib
                 "コンソールへXを表示して改行する",
                 // Counted in double, a whole number past 2^53 lost its last digit: 0.
                 "Xは、9007199254740993を2で割った余り",
+                "コンソールへXを表示して改行する",
+                // 四捨五入 took a negative number down by Floor: -2.4 became -3, -1234 to the hundreds -1300.
+                "Xは、-2.4を四捨五入したもの",
+                "コンソールへXを表示して改行する",
+                "Xは、-1234を2で四捨五入したもの",
                 "コンソールへXを表示して改行する"),
-                Math.PI.ToString(), "11", "3.5", "1", "10000000001", "0.75", "123", Math.PI.ToString(), "×", "○", "0.5", "2", "0.5", "1.5", "1");
+                Math.PI.ToString(), "11", "3.5", "1", "10000000001", "0.75", "123", Math.PI.ToString(), "×", "○", "0.5", "2", "0.5", "1.5", "1", "-2", "-1200");
         }
 
         [Fact]

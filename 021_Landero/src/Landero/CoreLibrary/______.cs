@@ -651,8 +651,8 @@ namespace Landero.CoreLibrary
 		{
 			double result, kai;
 
-			// Adding ±0.5 and taking Floor rounds halves away from zero for positive values: 2.5
-			// gives 3. For negative values it does not: -2.5 gives -2.
+			// Adding ±0.5 and dropping the fraction rounds halves away from zero: 2.5 gives 3,
+			// -2.5 gives -3 and -2.4 gives -2.
 			if (値 < 0) kai = -0.5;
 			else kai = 0.5;
 
@@ -661,12 +661,12 @@ namespace Landero.CoreLibrary
 				// 桁 is the power of ten rounded to. A value of 1234 with 桁 2 is scaled to 12.34,
 				// rounded to 12, and scaled back to 1200.
 				値 *= Math.Pow(10, 桁 * -1d);
-				result = Math.Floor(値 + kai);
+				result = Math.Truncate(値 + kai);
 				result /= Math.Pow(10, 桁 * -1d);
 			}
 			else
 			{
-				result = Math.Floor(値 + kai);
+				result = Math.Truncate(値 + kai);
 			}
 
 			return result;
