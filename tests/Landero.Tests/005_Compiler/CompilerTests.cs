@@ -502,6 +502,8 @@ namespace Landero.Tests.Compiler
         [InlineData("kは、「10」\nコンソールへ(「10」＝10)&(10＝「10」)を表示して改行する\n例外監視\n  コンソールへ(9＜「10」)を表示して改行する\n発生した場合\n  コンソールへ「順」を表示して改行する\n監視終わり\n", "○○\n順\n")]
         // A signed operand before & (「－3&「/」」) was read as a binary & none could work: #127 & in the Launcher and x.exe, 〔193〕 stopping the full compile.
         [InlineData("X=-3&「/」\nコンソールへX&-2.5&「/」&－Xの文字数&「.」を表示して改行する\n", "-3/-2.5/-3.\n")]
+        // A call bound at run time that no procedure of its verb fits (「Fを1と2で交換する」, written with で) is #117 (x_full.exe threw a bare Exception: 901 and its stack trace).
+        [InlineData("F={1,2}\n例外監視\n  Fを1と2で交換する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "117\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -193,7 +193,7 @@ namespace Landero
 
             if (method == null)
             {
-                throw new Exception("動詞「" + verbName + "」の適切な手順が見つかりません。");
+                throw new LanderoException(117, verbName, string.Join("\n", overloads.Select(o => o.GetDisplayString())));
             }
 
             // Complements are filled in declaration order through argsOffset, not by argument
