@@ -821,7 +821,21 @@ namespace Landero.Compiler
 						var element = new BlockState();
 						element.Local = il.DeclareLocal(WKTypes.Object);
 						EmitConvertedPhrase(il, loop.IterateArray, WKTypes.Object, scope);
-						il.Emit(OpCodes.Castclass, typeof(IEnumerable));
+						// A value with no elements (a number, a text, a 辞書) is #130, as in the interpreter.
+						var iterable = il.DefineLabel();
+						il.Emit(OpCodes.Isinst, typeof(IEnumerable));
+						il.Emit(OpCodes.Dup);
+						il.Emit(OpCodes.Brtrue, iterable);
+						il.Emit(OpCodes.Ldc_I4, 130);
+						il.Emit(OpCodes.Ldc_I4_1);
+						il.Emit(OpCodes.Newarr, WKTypes.Object);
+						il.Emit(OpCodes.Dup);
+						il.Emit(OpCodes.Ldc_I4_0);
+						il.Emit(OpCodes.Ldstr, loop.IterateArray.ActualText);
+						il.Emit(OpCodes.Stelem_Ref);
+						il.Emit(OpCodes.Newobj, typeof(LanderoException).GetConstructor(new Type[] { typeof(int), WKTypes.ArrayObject }));
+						il.Emit(OpCodes.Throw);
+						il.MarkLabel(iterable);
 						// The elements are taken first, as in the interpreter, so a body that changes the array does not disturb the passes.
 						il.Emit(OpCodes.Call, typeof(System.Linq.Enumerable).GetMethod("Cast").MakeGenericMethod(WKTypes.Object));
 						il.Emit(OpCodes.Call, typeof(System.Linq.Enumerable).GetMethod("ToArray").MakeGenericMethod(WKTypes.Object));
