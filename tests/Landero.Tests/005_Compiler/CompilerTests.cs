@@ -514,6 +514,13 @@ namespace Landero.Tests.Compiler
         // A 表部品's .NET property DataSource set to a データ表 and read back (x_full.exe passed the set over and read #130: the grid empty, 一覧 {}).
         [InlineData("電話帳は、データ表()\n電話帳へ「名」という列を加える\n電話帳へ{「甲」}を加える\n窓は、ウィンドウ()\n表は、表部品()\n窓へ表を貼る\n表のDataSourceを電話帳とする\n" +
             "コンソールへ表の一覧&「/」&表のDataSourceの行数を表示して改行する\n窓を閉じる\n", "{{甲},{}}/1\n")]
+        // A signed operand before & (「－3&「/」」) was read as a binary & none could work: #127 & in the Launcher and x.exe, 〔193〕 stopping the full compile.
+        [InlineData("X=-3&「/」\nコンソールへX&-2.5&「/」&－Xの文字数&「.」を表示して改行する\n", "-3/-2.5/-3.\n")]
+        // A call bound at run time that no procedure of its verb fits (「Fを1と2で交換する」, written with で) is #117 (x_full.exe threw a bare Exception: 901 and its stack trace).
+        [InlineData("F={1,2}\n例外監視\n  Fを1と2で交換する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "117\n")]
+        // A loop over each element of a value that has none (a number, a 辞書) is #130 (x_full.exe: 901, an InvalidCastException and its stack trace).
+        [InlineData("X=5\n例外監視\n  Xのすべての値について繰り返す\n    コンソールへ値を表示して改行する\n  繰り返し終わり\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n" +
+            "D={a=1}\n例外監視\n  Dのすべての組について繰り返す\n  繰り返し終わり\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\nA={1,2}\nAのすべての値について繰り返す\n  コンソールへ値を表示する\n繰り返し終わり\nコンソールへ「終」を表示して改行する\n", "130\n130\n12終\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
