@@ -498,6 +498,8 @@ namespace Landero.Tests.Compiler
         [InlineData("箱は、バイナリファイル\n箱に「w.bin」を書き込み専用で開く\n箱へ7を整数として書き込む\n箱へ8を長整数として書き込む\n箱へ真を真偽値として書き込む\n箱を閉じる\n" +
             "箱に「w.bin」を読み取り専用で開く\n箱を読む\n【帯】を読む手順\n  Aは、帯から整数として読み取ったもの\n  Bは、帯から長整数として読み取ったもの\n" +
             "  Cは、帯から真偽値として読み取ったもの\n  コンソールへA&「/」&B&「/」&Cを表示して改行する\n  帯を閉じる\n終わり\n", "7/8/○\n")]
+        // A 表配列's 個数, as 表配列化 makes it (the full compile stopped with a NullReferenceException: the getter was not public).
+        [InlineData("表は、「a,b\nc,d」を表配列化したもの\nコンソールへ表の個数&「/」&表の個数＋1を表示して改行する\n", "2/3\n")]
         // A text and a number compare by 文字列's rule on either side (「10」＝10 was ×, 9＜「10」 silently ×).
         [InlineData("kは、「10」\nコンソールへ(「10」＝10)&(10＝「10」)を表示して改行する\n例外監視\n  コンソールへ(9＜「10」)を表示して改行する\n発生した場合\n  コンソールへ「順」を表示して改行する\n監視終わり\n", "○○\n順\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)

@@ -467,7 +467,7 @@ public sealed class 表配列 : PObjectPlugin
 	#region ・個数
 	/// <summary>個数</summary>
 	[設定項目("個数")]
-	internal int 個数 {
+	public int 個数 {
 		get {
 			return rows.Count;
 		}
