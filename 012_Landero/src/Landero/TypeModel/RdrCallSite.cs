@@ -259,14 +259,15 @@ namespace Landero
                         // A receiver complement fills no slot in complements; it only replaces
                         // targetObject, and an IPObject is unwrapped to its managed object. types[j]
                         // is null for a null argument, so IsAssignableFrom returns false and a
-                        // null argument never becomes the receiver.
+                        // null argument never becomes the receiver. A .NET text (an untyped parameter's) is a 文字列 receiver
+                        // as its script value (「文から「o」を探したもの」).
                         if (v.Particle.Contains(particles[j]) && 
-                            (type.ManagedType.IsAssignableFrom(types[j])))
+                            (type.ManagedType.IsAssignableFrom(types[j]) || types[j] == typeof(string) && type.ManagedType == typeof(文字列)))
                         {
                             if (arguments[j] is IPObject)
                                 targetObject = (arguments[j] as IPObject).ManagedObject;
                             else
-                                targetObject = arguments[j];
+                                targetObject = arguments[j] is string ? PConverter.CreateValue(arguments[j]) : arguments[j];
                             break;
                         }
                     }
