@@ -708,10 +708,6 @@ namespace Landero.Parser
             {
                 this.ParseBinaryChain<加減演算子字句>(scanner, ref phrase, parentContext, this.ParseMultiplicativeExpression);
             }
-            else if (scanner.CurrentCursor().IsToken<アンパサンド字句>())
-            {
-                this.ParseBinaryChain<アンパサンド字句>(scanner, ref phrase, parentContext, this.ParseMultiplicativeExpression);
-            }
             return ret;
         }
 
