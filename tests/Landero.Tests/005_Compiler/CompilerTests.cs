@@ -504,6 +504,8 @@ namespace Landero.Tests.Compiler
         [InlineData("「abcb」を調べる\n【文】を調べる手順\n  コンソールへ文から「b」を探したもの&「/」を表示する\n  コンソールへ文の先頭から2文字消したものを表示して改行する\n終わり\n", "2/cb\n")]
         // A negative number joined by & (「-0.5&「円」」) is a joined text (was #127 & in the Launcher, 〔193〕 & in the full compile: the & after a sign made a binary phrase no one evaluates).
         [InlineData("コンソールへ-0.5&「円」&-3&「/」を表示して改行する\nX＝-2&「b」\nコンソールへXを表示して改行する\n", "-0.5円-3/\n-2b\n")]
+        // A noun procedure whose name ends in kana (行区切り) on an untyped parameter, bound at run time (was 「動詞「行区切」が見つかりません」: called by its short name).
+        [InlineData("「ab\ncd」を調べる\n【文】を調べる手順\n  コンソールへ文の行区切りを表示して改行する\n終わり\n", "{ab,cd}\n")]
         // A text and a number compare by 文字列's rule on either side (「10」＝10 was ×, 9＜「10」 silently ×).
         [InlineData("kは、「10」\nコンソールへ(「10」＝10)&(10＝「10」)を表示して改行する\n例外監視\n  コンソールへ(9＜「10」)を表示して改行する\n発生した場合\n  コンソールへ「順」を表示して改行する\n監視終わり\n", "○○\n順\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)

@@ -281,7 +281,7 @@ namespace Landero.Compiler
 			il.MarkLabel(noun);
 			Load(il, (DelegatingContext)env);
 			il.Emit(OpCodes.Ldloc, receiver);
-			il.Emit(OpCodes.Ldstr, ((名詞手順名字句)pr.MemberPhrase).Verb.ShortName);
+			il.Emit(OpCodes.Ldstr, ((名詞手順名字句)pr.MemberPhrase).Verb.FullName);
 			il.Emit(OpCodes.Ldnull);
 			il.Emit(OpCodes.Ldnull);
 			il.Emit(OpCodes.Ldnull);
