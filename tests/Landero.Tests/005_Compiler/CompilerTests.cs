@@ -506,6 +506,12 @@ namespace Landero.Tests.Compiler
         // 「私のかご」 set, added to, counted and gone over, 私 a 辞書 holding かご as the Launcher makes it (x_full.exe set a member かご on the text 「私」: MissingMemberException).
         [InlineData("私のかごは、{}\n私のかごへ「りんご」を加える\n私のかごへ「みかん」を加える\nコンソールへ私のかごの個数&「/」を表示する\n" +
             "私のかごのすべての要素について繰り返す\n  コンソールへ要素を表示する\n繰り返し終わり\n", "2/りんごみかん")]
+        // A 表配列's 個数, as 表配列化 makes it (the full compile stopped with a NullReferenceException: the getter was not public).
+        [InlineData("表は、「a,b\nc,d」を表配列化したもの\nコンソールへ表の個数&「/」&表の個数＋1を表示して改行する\n", "2/3\n")]
+        // A text handed to an untyped parameter is the object of 文字列's 探す and 先頭から消す bound at run time (were 「手順 探す@文字列のレシーバが無です」).
+        [InlineData("「abcb」を調べる\n【文】を調べる手順\n  コンソールへ文から「b」を探したもの&「/」を表示する\n  コンソールへ文の先頭から2文字消したものを表示して改行する\n終わり\n", "2/cb\n")]
+        // A noun procedure whose name ends in kana (行区切り) on an untyped parameter, bound at run time (was 「動詞「行区切」が見つかりません」: called by its short name).
+        [InlineData("「ab\ncd」を調べる\n【文】を調べる手順\n  コンソールへ文の行区切りを表示して改行する\n終わり\n", "{ab,cd}\n")]
         // A text and a number compare by 文字列's rule on either side (「10」＝10 was ×, 9＜「10」 silently ×).
         [InlineData("kは、「10」\nコンソールへ(「10」＝10)&(10＝「10」)を表示して改行する\n例外監視\n  コンソールへ(9＜「10」)を表示して改行する\n発生した場合\n  コンソールへ「順」を表示して改行する\n監視終わり\n", "○○\n順\n")]
         // A 種類's field named 個数 read on a loop's element is the field (x_full.exe called 配列形's 個数: 「…のレシーバが無です」, the line lost).
