@@ -514,6 +514,9 @@ namespace Landero.Tests.Compiler
         // A 表部品's .NET property DataSource set to a データ表 and read back (x_full.exe passed the set over and read #130: the grid empty, 一覧 {}).
         [InlineData("電話帳は、データ表()\n電話帳へ「名」という列を加える\n電話帳へ{「甲」}を加える\n窓は、ウィンドウ()\n表は、表部品()\n窓へ表を貼る\n表のDataSourceを電話帳とする\n" +
             "コンソールへ表の一覧&「/」&表のDataSourceの行数を表示して改行する\n窓を閉じる\n", "{{甲},{}}/1\n")]
+        // A データ行's cell set by its column's name, on the row held in a variable and on 行一覧's element (x_full.exe passed the set over: {{甲,1}}).
+        [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ「値」という列を加える\n表へ{「甲」,1}を加える\nRは、表の行一覧の1\nRの「名」を「乙」とする\n" +
+            "表の行一覧の1の「値」を2.5とする\nコンソールへ表の一覧を表示して改行する\n", "{{乙,2.5}}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -490,6 +490,9 @@ namespace Landero
                     // A .NET property no script type lists (表部品's DataSource) is set, as the interpreter sets it.
                     else if (ptype is PTypeManaged && PTypeManaged.GetCorrespondType(ptype).GetProperty(memberName) != null)
                         (ptype as PTypeManaged).SetMemberValue(PConverter.CreateValue(target), memberName, PConverter.CreateValue(value));
+                    // Another member is an index of its .NET indexer (「行の「名前」を「乙」とする」 on a データ行), as the interpreter sets it.
+                    else if (ptype is PTypeManaged && ptype.TryGetIndexerInfo(new PType[] { PTypeManaged.GetInstance(typeof(string)) }, out IPIndexerInfo indexer))
+                        PType.SetIndexerValue(PConverter.CreateValue(target), indexer, new ILanderoValue[] { PConverter.CreateValue(memberName) }, PConverter.CreateValue(value));
                 }
             }
         }
