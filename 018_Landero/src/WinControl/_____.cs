@@ -74,8 +74,11 @@ namespace Landero.WinControl
 		public const uint FLASHW_TIMERNOFG=0x0000000C;
 		byte suspendResumeLayoutCount;
 		IreHost Host;
+		//作られてまだ閉じていないウィンドウ (エンジンのないコンパイルされたプログラムは、これが無くなると終わる)
+		static readonly System.Collections.Generic.List<Form> madeWindows = new System.Collections.Generic.List<Form>();
 		public ウィンドウ()
 		{
+			madeWindows.Add(this);
 			Text = "ウィンドウ";
 			this.AutoScaleMode = AutoScaleMode.Dpi;
 			this.SetStyle(ControlStyles.UserPaint|ControlStyles.AllPaintingInWmPaint|ControlStyles.DoubleBuffer,true);
@@ -759,8 +762,8 @@ namespace Landero.WinControl
 						gs.Stop();
 					}
 				}
-			}else if(!Modal && Application.OpenForms.Count <= 1){
-				//エンジンのないコンパイルされたプログラムは最後のウィンドウが閉じると終わる
+			}else if(madeWindows.Remove(this) && madeWindows.Count == 0 && !Modal){
+				//エンジンのないコンパイルされたプログラムは作ったウィンドウがすべて閉じると終わる
 				Environment.Exit(0);
 			}
 			base.OnFormClosed(e);
@@ -836,6 +839,7 @@ namespace Landero.WinControl
 		}
 
 		protected override void Dispose(bool disposing) {
+			madeWindows.Remove(this);
 			if(IsDisposed==false && Host!=null) {
 				var winService = Host.GetSerivce<FormManageService>();
 				winService.fWindows.Remove(this);

@@ -761,6 +761,30 @@ namespace Landero.Tests.Compiler
         }
 
         /// <summary>
+        /// A window shown after the only shown one closed, by the same procedure (a login window, then the main window made before it):
+        /// the rest of the procedure runs, and the program ends when the main window closes (script_full.exe ended at 「入口を閉じる」: 前;
+        /// with the close mended alone, its 待機する ended too: 待機後).
+        /// </summary>
+        [Fact]
+        public void WindowShownAfterAClose_KeepsTheProgramRunning()
+        {
+            const string text = "ウィンドウを入口として作る\nボタンをボタン1として作る\n入口へボタン1を貼る\nボタン1の内容を「入る」とする\n" +
+                "ウィンドウを本窓として作る\nボタンをボタン2として作る\n本窓へボタン2を貼る\nボタン2の内容を「終わる」とする\n入口を表示する\n" +
+                "コンソールへ「前」を表示して改行する\n待機する\nコンソールへ「待機後」を表示して改行する\n" +
+                "ボタン1がクリックされた時の手順\n  入口を閉じる\n  本窓を表示する\n  コンソールへ「本窓を出した」を表示して改行する\n終わり\n" +
+                "ボタン2がクリックされた時の手順\n  本窓を閉じる\n終わり\n";
+            string script = CompilerTests.Compile("login", text, out _);
+            using (var desktop = new WinControl.Desktop(text, Path.ChangeExtension(script, null) + "_full.exe"))
+            {
+                desktop.WaitForWindow();
+                desktop.Click("入る");
+                desktop.WaitForOutput("本窓を出した");
+                desktop.Click("終わる");
+                Assert.Equal("前\n本窓を出した", desktop.Finish().Trim());
+            }
+        }
+
+        /// <summary>
         /// A menu item made by name under a menu item made by name (「編集へ写すという項目を追加する」): its members are set and read and
         /// its click runs its procedure, in the Launcher and both programs (script_full.exe: ArgumentException: Set Method not found for
         /// '内容', and the click ran nothing, the item was made into no variable).

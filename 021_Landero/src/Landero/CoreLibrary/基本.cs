@@ -22,12 +22,14 @@ namespace Landero.CoreLibrary
 					context.ExitThread();
 				}
 			};
-			foreach (Form form in Application.OpenForms)
+			// A window shown after the last one closed (by the same event procedure) keeps it waiting.
+			while (IsAnyShown(null))
 			{
-				form.FormClosed += closed;
-			}
-			if (IsAnyShown(null))
-			{
+				foreach (Form form in Application.OpenForms)
+				{
+					form.FormClosed -= closed;
+					form.FormClosed += closed;
+				}
 				Application.Run(context);
 			}
 		}
