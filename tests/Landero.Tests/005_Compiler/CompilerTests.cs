@@ -500,6 +500,10 @@ namespace Landero.Tests.Compiler
             "  Cは、帯から真偽値として読み取ったもの\n  コンソールへA&「/」&B&「/」&Cを表示して改行する\n  帯を閉じる\n終わり\n", "7/8/○\n")]
         // A text and a number compare by 文字列's rule on either side (「10」＝10 was ×, 9＜「10」 silently ×).
         [InlineData("kは、「10」\nコンソールへ(「10」＝10)&(10＝「10」)を表示して改行する\n例外監視\n  コンソールへ(9＜「10」)を表示して改行する\n発生した場合\n  コンソールへ「順」を表示して改行する\n監視終わり\n", "○○\n順\n")]
+        // A date some days, weeks or months before, formatted (「1日前を」 was read as the formal complement 前を of Landero.Office's 前を検索:
+        // #127 in the Launcher, and LanderoCompile refused the script).
+        [InlineData("基準は、「2028/3/1」を日時形式化したもの\nコンソールへ基準から1日前を「M/d」で整えたものを表示して改行する\n" +
+            "コンソールへ基準から2週間前を「M/d」で整えたものを表示して改行する\nコンソールへ基準から1ヶ月前を「M/d」で整えたものを表示して改行する\n", "2/29\n2/16\n2/1\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

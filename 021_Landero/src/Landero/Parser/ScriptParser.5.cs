@@ -888,9 +888,13 @@ namespace Landero.Parser
                         else
                         {
                             // When the current verb does not accept this complement, the words are
-                            // read again as a type or variable (「テキストを」 -> 種類 テキスト + を), else as a
-                            // word and a particle the verb takes (「倍精度浮動小数点数として」: an enum member + として).
+                            // read again as a type or variable (「テキストを」 -> 種類 テキスト + を), else as a noun procedure
+                            // (「1日前を」 -> 前 + を), else as a word and a particle the verb takes (「倍精度浮動小数点数として」: an enum member + として).
                             p.MatchTypes(complementRereadTypes);
+                            if (p.IsPhraseType(PhraseTypes.形式補語字句))
+                            {
+                                p.MatchTypes(nounProcedureTypes);
+                            }
                             if (p.IsPhraseType(PhraseTypes.形式補語字句))
                             {
                                 Token formal = p.CurrentToken();

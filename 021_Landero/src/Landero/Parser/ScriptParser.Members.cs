@@ -104,6 +104,7 @@ namespace Landero.Parser
         private static readonly Type[] memberStopTypes = new Type[] { typeof(設定項目名字句), typeof(変数字句), typeof(イベント手順名字句) };
         private static readonly Type[] complementSkipTypes = new Type[] { typeof(形式補語字句) };
         private static readonly Type[] complementRereadTypes = new Type[] { typeof(種類字句), typeof(変数字句), typeof(設定項目名字句) };
+        private static readonly Type[] nounProcedureTypes = new Type[] { typeof(名詞手順名字句) };
         private static readonly Type[] skipTypes = new Type[] { typeof(単位数詞字句) };
 
         /// <summary>

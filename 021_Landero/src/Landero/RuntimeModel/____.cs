@@ -148,7 +148,7 @@ namespace Landero.CoreLibrary
 		/// <param name="分"></param>
 		/// <param name="秒"></param>
 		/// <returns></returns>
-		[手順("前"), 自分("から")]
+		[手順("前", 固定 = true), 自分("から")]
 		public System.DateTime 前( [助詞("年"), 省略]int 年, [助詞("週間"), 省略]int 週, [省略, 助詞("ヶ月", "月", "か月")]int 月, [助詞("日"), 省略]int 日, [省略, 助詞("時間")]int 時間, [助詞("分"), 省略]int 分, [省略, 助詞("秒")]int 秒 )
 		{
 			// Mirrors the adding method in the same order, with every amount negated.

@@ -115,7 +115,7 @@ namespace Landero.RuntimeModel
 		/// <param name="分"></param>
 		/// <param name="秒"></param>
 		/// <returns></returns>
-		[手順("前"), 自分("から")]
+		[手順("前", 固定 = true), 自分("から")]
 		public System.TimeSpan 前( [助詞("日"), 省略]int 日, [省略, 助詞("時間")]int 時間, [助詞("分"), 省略]int 分, [省略, 助詞("秒")]int 秒 )
 		{
 			System.TimeSpan add = new System.TimeSpan( 日, 時間, 分, 秒 );
