@@ -504,6 +504,8 @@ namespace Landero.Tests.Compiler
         // #127 in the Launcher, and LanderoCompile refused the script).
         [InlineData("基準は、「2028/3/1」を日時形式化したもの\nコンソールへ基準から1日前を「M/d」で整えたものを表示して改行する\n" +
             "コンソールへ基準から2週間前を「M/d」で整えたものを表示して改行する\nコンソールへ基準から1ヶ月前を「M/d」で整えたものを表示して改行する\n", "2/29\n2/16\n2/1\n")]
+        // A text in ASCII double quotes holding only a space is that text, as "x" is (a NullReferenceException in ScriptParser.ParseVerbPhrase).
+        [InlineData("名前は、「山田」\nコンソールへ名前&\" \"&「さん」を表示して改行する\n", "山田 さん\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

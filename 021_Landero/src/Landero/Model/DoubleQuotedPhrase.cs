@@ -13,6 +13,11 @@ namespace Landero.Model
         internal DoubleQuotedPhrase(括弧字句 start, IPhrase inner, 括弧字句 end)
             : base(start, new IPhrase[] { inner }, end)
         {
+            // A quote holding only white space (" ") is that text, as "x" is the text x.
+            if (ActualPhrase == null)
+            {
+                SetActualPhrase(new 文字列字句片(inner.Text, inner.Range));
+            }
         }
 
         /// <summary>
