@@ -506,6 +506,9 @@ namespace Landero.Tests.Compiler
             "コンソールへ基準から2週間前を「M/d」で整えたものを表示して改行する\nコンソールへ基準から1ヶ月前を「M/d」で整えたものを表示して改行する\n", "2/29\n2/16\n2/1\n")]
         // A text in ASCII double quotes holding only a space is that text, as "x" is (a NullReferenceException in ScriptParser.ParseVerbPhrase).
         [InlineData("名前は、「山田」\nコンソールへ名前&\" \"&「さん」を表示して改行する\n", "山田 さん\n")]
+        // A bracket that is a character of the text (an XPath predicate) is read so by LanderoCompile too (it refused the script with 〔586〕
+        // from the value tried in it); a bracket holding a value embeds it.
+        [InlineData("コンソールへ「//本[@貸出='可']/題」&「 」&「//本[2]/題」を表示して改行する\n", "//本[@貸出='可']/題 //本2/題\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -783,8 +783,16 @@ namespace Landero.Parser
           {
             ParseCursor before = cursor.Clone();
             IPhrase embedded;
-            if (this.ParseSquareBrackets(cursor, out embedded, store, true))
+            // The errors met reading the bracket as a value are held, and told only when it is one: a bracket that is
+            // a character of the text (「//本[@貸出='可']/題」) holds no error of the script.
+            ScriptErrorHandler handler = errorHandler;
+            System.Collections.Generic.List<Action> held = new System.Collections.Generic.List<Action>();
+            errorHandler = (code, message, point) => { held.Add(() => handler?.Invoke(code, message, point)); return true; };
+            bool read = this.ParseSquareBrackets(cursor, out embedded, store, true);
+            errorHandler = handler;
+            if (read)
             {
+              held.ForEach(tell => tell());
               range = embedded.Range;
               parts.Add(embedded);
             }
