@@ -530,6 +530,15 @@ namespace Landero.Tests.Compiler
         // A データ行's cell set by its column's name, on the row held in a variable and on 行一覧's element (x_full.exe passed the set over: {{甲,1}}).
         [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ「値」という列を加える\n表へ{「甲」,1}を加える\nRは、表の行一覧の1\nRの「名」を「乙」とする\n" +
             "表の行一覧の1の「値」を2.5とする\nコンソールへ表の一覧を表示して改行する\n", "{{乙,2.5}}\n")]
+        // A date some days, weeks or months before, formatted (「1日前を」 was read as the formal complement 前を of Landero.Office's 前を検索:
+        // #127 in the Launcher, and LanderoCompile refused the script).
+        [InlineData("基準は、「2028/3/1」を日時形式化したもの\nコンソールへ基準から1日前を「M/d」で整えたものを表示して改行する\n" +
+            "コンソールへ基準から2週間前を「M/d」で整えたものを表示して改行する\nコンソールへ基準から1ヶ月前を「M/d」で整えたものを表示して改行する\n", "2/29\n2/16\n2/1\n")]
+        // A text in ASCII double quotes holding only a space is that text, as "x" is (a NullReferenceException in ScriptParser.ParseVerbPhrase).
+        [InlineData("名前は、「山田」\nコンソールへ名前&\" \"&「さん」を表示して改行する\n", "山田 さん\n")]
+        // A bracket that is a character of the text (an XPath predicate) is read so by LanderoCompile too (it refused the script with 〔586〕
+        // from the value tried in it); a bracket holding a value embeds it.
+        [InlineData("コンソールへ「//本[@貸出='可']/題」&「 」&「//本[2]/題」を表示して改行する\n", "//本[@貸出='可']/題 //本2/題\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
