@@ -115,6 +115,12 @@ namespace Landero
 			{
 				return System.Convert.ChangeType(value, outputType);
 			}
+			// A .NET text for a type whose converter reads texts (the compiled code's 「MS UI Gothic,20」 for a Font) is read as a script text is.
+			if (text != null && TypeModel.PluginManager.TryGetConverter(outputType, out converter) && converter is IPStringConverter
+				&& ((IPStringConverter)converter).TryFromString(text, outputType, out result))
+			{
+				return result;
+			}
 			return null;
 		}
 

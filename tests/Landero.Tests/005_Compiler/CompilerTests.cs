@@ -514,6 +514,9 @@ namespace Landero.Tests.Compiler
         // A 表部品's .NET property DataSource set to a データ表 and read back (x_full.exe passed the set over and read #130: the grid empty, 一覧 {}).
         [InlineData("電話帳は、データ表()\n電話帳へ「名」という列を加える\n電話帳へ{「甲」}を加える\n窓は、ウィンドウ()\n表は、表部品()\n窓へ表を貼る\n表のDataSourceを電話帳とする\n" +
             "コンソールへ表の一覧&「/」&表のDataSourceの行数を表示して改行する\n窓を閉じる\n", "{{甲},{}}/1\n")]
+        // A font set on a canvas text from a text written in the script (x_full.exe set no font: the .NET text was converted to null).
+        [InlineData("ウィンドウを窓として作る\nキャンバスを絵として作る\n窓へ絵を貼る\n題は、絵へ「家」という文字を書いたもの\n題のフォントを「MS UI Gothic,20,太字」とする\n" +
+            "コンソールへ題のフォントのサイズ&「/」&題のフォントの装飾を表示して改行する\n窓を閉じる\n", "20/太字\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
