@@ -539,6 +539,9 @@ namespace Landero.Tests.Compiler
         // A bracket that is a character of the text (an XPath predicate) is read so by LanderoCompile too (it refused the script with 〔586〕
         // from the value tried in it); a bracket holding a value embeds it.
         [InlineData("コンソールへ「//本[@貸出='可']/題」&「 」&「//本[2]/題」を表示して改行する\n", "//本[@貸出='可']/題 //本2/題\n")]
+        // A font set on a canvas text from a text written in the script (x_full.exe set no font: the .NET text was converted to null).
+        [InlineData("ウィンドウを窓として作る\nキャンバスを絵として作る\n窓へ絵を貼る\n題は、絵へ「家」という文字を書いたもの\n題のフォントを「MS UI Gothic,20,太字」とする\n" +
+            "コンソールへ題のフォントのサイズ&「/」&題のフォントの装飾を表示して改行する\n窓を閉じる\n", "20/太字\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
