@@ -106,7 +106,9 @@ namespace Landero.WinControl
 					TopMost = true;
 				}
 				base.Show();
-				Application.DoEvents();
+				//メッセージループの中 (イベントの手順) では、ループに任せる (ここで処理すると待機を終わらせる知らせが消える)
+				if(!Application.MessageLoop)
+					Application.DoEvents();
 			}
 		}
 		///<summary>

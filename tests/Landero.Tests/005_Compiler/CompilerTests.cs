@@ -814,8 +814,9 @@ namespace Landero.Tests.Compiler
 
         /// <summary>
         /// A window shown after the only shown one closed, by the same procedure (a login window, then the main window made before it):
-        /// the rest of the procedure runs, and the program ends when the main window closes (script_full.exe ended at 「入口を閉じる」: 前;
-        /// with the close mended alone, its 待機する ended too: 待機後).
+        /// the rest of the procedure runs, and the program ends when the main window closes, in the Launcher and both programs (script_full.exe
+        /// ended at 「入口を閉じる」: 前; with the close mended alone, its 待機する ended too: 待機後; the Launcher and script.exe never ended,
+        /// 「本窓を表示する」 handling the messages itself lost the one ending the wait's loop).
         /// </summary>
         [Fact]
         public void WindowShownAfterAClose_KeepsTheProgramRunning()
@@ -826,13 +827,16 @@ namespace Landero.Tests.Compiler
                 "ボタン1がクリックされた時の手順\n  入口を閉じる\n  本窓を表示する\n  コンソールへ「本窓を出した」を表示して改行する\n終わり\n" +
                 "ボタン2がクリックされた時の手順\n  本窓を閉じる\n終わり\n";
             string script = CompilerTests.Compile("login", text, out _);
-            using (var desktop = new WinControl.Desktop(text, Path.ChangeExtension(script, null) + "_full.exe"))
+            foreach (string program in new[] { "Launcher.exe", Path.ChangeExtension(script, null) + "_full.exe", Path.ChangeExtension(script, null) + ".exe" })
             {
-                desktop.WaitForWindow();
-                desktop.Click("入る");
-                desktop.WaitForOutput("本窓を出した");
-                desktop.Click("終わる");
-                Assert.Equal("前\n本窓を出した", desktop.Finish().Trim());
+                using (var desktop = new WinControl.Desktop(text, program))
+                {
+                    desktop.WaitForWindow();
+                    desktop.Click("入る");
+                    desktop.WaitForOutput("本窓を出した");
+                    desktop.Click("終わる");
+                    Assert.Equal("前\n本窓を出した", desktop.Finish().Trim());
+                }
             }
         }
 
