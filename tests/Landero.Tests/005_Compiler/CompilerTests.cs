@@ -509,6 +509,9 @@ namespace Landero.Tests.Compiler
         // A 表部品's .NET property DataSource set to a データ表 and read back (x_full.exe passed the set over and read #130: the grid empty, 一覧 {}).
         [InlineData("電話帳は、データ表()\n電話帳へ「名」という列を加える\n電話帳へ{「甲」}を加える\n窓は、ウィンドウ()\n表は、表部品()\n窓へ表を貼る\n表のDataSourceを電話帳とする\n" +
             "コンソールへ表の一覧&「/」&表のDataSourceの行数を表示して改行する\n窓を閉じる\n", "{{甲},{}}/1\n")]
+        // それ after a colon call on an untyped parameter is the call's value (was a parse error: #127 in the Launcher, the full compile stopped).
+        [InlineData("犬を甲として作る\n甲を紹介する\n【X】を紹介する手順\n  X：鳴き声を得る\n  コンソールへそれを表示して改行する\n終わり\n" +
+            "犬とは\n  鳴き声を得る手順\n    「ワン」を返す\n  終わり\n終わり\n", "ワン\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -413,6 +413,8 @@ namespace Landero.Parser
             else
             {
                 phrase = methodCall;
+                // それ after it is the value the call gives when it runs (as after a loop's element).
+                this.SetItReference(parentContext, null);
             }
             // The receiver's clause then stands first in the phrase that follows, and its value is それ there.
             if (clause != null)
