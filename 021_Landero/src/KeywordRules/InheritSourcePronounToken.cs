@@ -22,6 +22,12 @@ namespace KeywordRules
         {
         }
 
+        /// <summary>The 種類 the one being parsed inherits, so 「継承元：…」 is bound to its procedure, not the overriding one.</summary>
+        public override Landero.TypeModel.PType GetPType()
+        {
+            return BoundType?.InheritType;
+        }
+
         public override PhraseTypes PhraseType
         {
             get { return PhraseTypes.継承元代名詞字句; }

@@ -441,6 +441,11 @@ namespace Landero.Tests.Compiler
             "  【回数】を鳴く手順\n    コンソールへ「動物が」＆回数＆「回鳴く」を表示して改行する\n  終わり\n終わり\n犬とは\n  動物を継承する\n  説明する手順\n    継承元：説明する\n" +
             "    継承元の名前を「ポチ」とする\n    コンソールへ継承元の名前を表示して改行する\n  終わり\n  【回数】を鳴く手順\n    継承元：回数を鳴く\n    コンソールへ「ワン」を表示して改行する\n  終わり\n終わり\n",
             "動物\nポチ\n動物が3回鳴く\nワン\n")]
+        // 「継承元：…」 as a statement whose inherited procedure gives a value, then それ (x_full.exe called the overriding procedure itself
+        // until the stack overflowed: 継承元 had no type when parsed, so the call was bound to the 種類 being parsed).
+        [InlineData("猫を乙として作る\n乙：説明する\n動物とは\n  鳴き声を得る手順\n    「…」を返す\n  終わり\n  説明する手順\n    鳴き声を得る\n" +
+            "    コンソールへそれ&「と鳴く」を表示して改行する\n  終わり\n終わり\n猫とは\n  動物を継承する\n  鳴き声を得る手順\n    継承元：鳴き声を得る\n" +
+            "    それ&「ニャー」を返す\n  終わり\n終わり\n", "…ニャーと鳴く\n")]
         // A variable after の on a 辞書 is the key it holds, read and set (was the key 「K」 itself: 1 1 5 5 5).
         [InlineData("記録は、辞書\nKは、「a」\n記録の「a」を1とする\nコンソールへ記録のKを表示して改行する\n記録のKを5とする\nコンソールへ記録の「a」を表示して改行する\n" +
             "コンソールへ記録のKを表示して改行する\nコンソールへ記録の「K」を表示して改行する\n記録の「a」を5とする\nコンソールへ記録の「a」を表示して改行する\n", "1\n5\n5\n\n5\n")]
