@@ -506,6 +506,8 @@ namespace Landero.Tests.Compiler
         // A 表部品's .NET property DataSource set to a データ表 and read back (x_full.exe passed the set over and read #130: the grid empty, 一覧 {}).
         [InlineData("電話帳は、データ表()\n電話帳へ「名」という列を加える\n電話帳へ{「甲」}を加える\n窓は、ウィンドウ()\n表は、表部品()\n窓へ表を貼る\n表のDataSourceを電話帳とする\n" +
             "コンソールへ表の一覧&「/」&表のDataSourceの行数を表示して改行する\n窓を閉じる\n", "{{甲},{}}/1\n")]
+        // A written fraction set to a whole-number property is rounded (x_full.exe cut it: 200, 300).
+        [InlineData("窓は、ウィンドウ()\n窓の高さを200.7とする\nタイマーをT1として作る\nT1の間隔を300.6とする\nコンソールへ窓の高さ&「/」&T1の間隔を表示して改行する\n窓を閉じる\n", "201/301\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -47,7 +47,8 @@ namespace Landero.Compiler
 		/// </summary>
 		private bool EmitNumberConstant(ILGenerator il, Type type, double value)
 		{
-			if (type == WKTypes.Int || type == WKTypes.Boolean) { ILUtils.EmitFastInt(il, (int)value); return true; }
+			// A fraction is rounded as the interpreter's Convert rounds it (窓の高さを200.7とする sets 201).
+			if (type == WKTypes.Int || type == WKTypes.Boolean) { ILUtils.EmitFastInt(il, (int)Math.Round(value)); return true; }
 			// Past a short's range is an OverflowException when run (「70000を短整数として書き込む」 was written wrapped).
 			if (type == WKTypes.Short) { ILUtils.EmitFastInt(il, (int)value); EmitConversion(il, type, WKTypes.Int); return true; }
 			if (type == WKTypes.Long) { il.Emit(OpCodes.Ldc_I8, (long)value); return true; }
