@@ -550,6 +550,8 @@ namespace Landero.Tests.Compiler
         // それ after a colon call on an untyped parameter is the call's value (was a parse error: #127 in the Launcher, the full compile stopped).
         [InlineData("犬を甲として作る\n甲を紹介する\n【X】を紹介する手順\n  X：鳴き声を得る\n  コンソールへそれを表示して改行する\n終わり\n" +
             "犬とは\n  鳴き声を得る手順\n    「ワン」を返す\n  終わり\n終わり\n", "ワン\n")]
+        // A written fraction set to a whole-number property is rounded (x_full.exe cut it: 200, 300).
+        [InlineData("窓は、ウィンドウ()\n窓の高さを200.7とする\nタイマーをT1として作る\nT1の間隔を300.6とする\nコンソールへ窓の高さ&「/」&T1の間隔を表示して改行する\n窓を閉じる\n", "201/301\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
