@@ -212,6 +212,15 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void 内容OfANumberIsItsText()
+        {
+            // 内容 of 整数 was read on the int it holds: InvalidCastException and its stack trace (x_full.exe printed 5).
+            Assert.StartsWith("5/2.5\n", Run(
+                "N=5",
+                "コンソールへNの内容&「/」&2.5の内容を表示して改行する"));
+        }
+
+        [Fact]
         public void TextsCompareForEqualityButNotForOrder()
         {
             // 「「abc」＜「abd」」 was 真 (texts ordered by code); 文字列 compares only for equality, as script_full.exe does.

@@ -127,7 +127,8 @@ namespace Landero.TypeModel
 			{
 				return base.GetPropertyValue(space, pro, scope);
 			}
-			object target = GetManagedObject(space);
+			// A property of the script's own value (整数's 内容) is read on it, not on the .NET value it holds.
+			object target = property.PropertyInfo.DeclaringType.IsInstanceOfType(space) ? space : GetManagedObject(space);
 			return PConverter.CreateValue(InvokeMember(scope, () => property.GetPropertyValue(target)));
 		}
 
