@@ -722,7 +722,8 @@ namespace Landero.Compiler
 			this.Load(il, (DelegatingContext)scope);
 			if (target != null)
 			{
-				this.EmitPhrase(il, target, scope);
+				// As an object: a number written before ： (「3：倍にしたもの」) was left unboxed, and the program was invalid IL.
+				this.EmitConvertedPhrase(il, target, WKTypes.Object, scope);
 			}
 			else
 			{
