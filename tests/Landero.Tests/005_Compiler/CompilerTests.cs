@@ -539,6 +539,10 @@ namespace Landero.Tests.Compiler
         // A bracket that is a character of the text (an XPath predicate) is read so by LanderoCompile too (it refused the script with 〔586〕
         // from the value tried in it); a bracket holding a value embeds it.
         [InlineData("コンソールへ「//本[@貸出='可']/題」&「 」&「//本[2]/題」を表示して改行する\n", "//本[@貸出='可']/題 //本2/題\n")]
+        // A variable made as a structure type (「期間は、日時期間形式」) is its empty value, and 後/前 on it are the periods after and before
+        // (x_full.exe stored null in the 日時期間形式 field: a Mono JIT assertion aborted it).
+        [InlineData("期間は、日時期間形式\nコンソールへ期間&「/」を表示する\n期間を「2028/3/1」を日時形式化したものと「2028/3/4 4:00」を日時形式化したものの日付差とする\n" +
+            "コンソールへ期間から1日後&「/」を表示する\nコンソールへ期間から1日前を表示して改行する\n", "00:00:00/4.04:00:00/2.04:00:00\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

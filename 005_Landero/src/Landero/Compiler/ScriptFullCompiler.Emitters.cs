@@ -109,7 +109,13 @@ namespace Landero.Compiler
 			var constructor = type is PTypeManaged && !type.ManagedType.IsAbstract ? type.ManagedType.GetConstructor(Type.EmptyTypes) : null;
 			if (constructor == null)
 			{
-				return false;
+				// A structure (「期間は、日時期間形式」) is its empty value, as the interpreter makes it (null was stored in it: a Mono JIT assertion).
+				if (!(type is PTypeManaged) || !type.ManagedType.IsValueType) return false;
+				var empty = il.DeclareLocal(type.ManagedType);
+				il.Emit(OpCodes.Ldloca, empty);
+				il.Emit(OpCodes.Initobj, type.ManagedType);
+				il.Emit(OpCodes.Ldloc, empty);
+				return true;
 			}
 			il.Emit(OpCodes.Newobj, constructor);
 			return true;
