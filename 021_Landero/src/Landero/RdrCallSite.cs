@@ -99,7 +99,10 @@ namespace Landero
             {
                 return ToLoopNumber(PConverter.ToString(value), PConverter.ToString(value));
             }
-            return PConverter.ConvertTo<double>(value);
+            // A value no number stands for (a 日時形式) is #130, as a text's is (ConvertTo<double> gave a NullReferenceException).
+            object number = PConverter.ConvertTo(value, typeof(double));
+            if (number == null) throw new LanderoException(130, PConverter.ToString(value));
+            return (double)number;
         }
 
         /// <summary>Set when the user stopped the program at an error it reported.</summary>

@@ -605,13 +605,13 @@ namespace Landero.Tests.Compiler
         }
 
         /// <summary>A text that holds a number is that number with －, ×, ÷ in both programs (script.exe was #130), ＋ joins; one that holds
-        /// none is #130, reported and passed (script_full.exe reported a FormatException with its stack trace).</summary>
+        /// none is #130, reported and passed (script_full.exe reported a FormatException with its stack trace); so is a date (a NullReferenceException).</summary>
         [Fact]
         public void TextInArithmetic_IsItsNumberOr130()
         {
             string script = Compile("text", "身長欄は、テキスト\n身長欄の内容を「170」とする\n" +
                 "コンソールへ身長欄の内容÷100&「/」&「430.5」×2&「/」&「170」－1&「/」&「170」＋1を表示して改行する\n" +
-                "コンソールへ「たくさん」÷2を表示して改行する\nコンソールへ「終」を表示して改行する\n", out _);
+                "コンソールへ「たくさん」÷2を表示して改行する\n日は、「2028/3/1」を日時形式化したもの\nコンソールへ日－日を表示して改行する\nコンソールへ「終」を表示して改行する\n", out _);
             foreach (string made in new[] { ".exe", "_full.exe" })
             {
                 string printed = LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made);
@@ -619,6 +619,8 @@ namespace Landero.Tests.Compiler
                 Assert.Contains("エラー:", printed);
                 Assert.Contains("#130 たくさん", printed);
                 Assert.DoesNotContain("FormatException", printed);
+                Assert.DoesNotContain("NullReferenceException", printed);
+                Assert.Equal(2, printed.Split(new[] { "#130" }, StringSplitOptions.None).Length - 1);
                 Assert.Contains("終\n", printed);
             }
         }

@@ -422,7 +422,7 @@ namespace Landero.Compiler
 		private void EmitOperand(ILGenerator il, IPhrase phrase, Type type, ScopeContext scope)
 		{
 			Type from = GetEmitteringPType(phrase, scope);
-			if (from == null || from.IsValueType || IsWholeNumber(from))
+			if (from == null || from.IsPrimitive || from == WKTypes.Decimal || IsWholeNumber(from))
 			{
 				EmitConvertedPhrase(il, phrase, type, scope);
 				return;
