@@ -543,6 +543,10 @@ namespace Landero.Tests.Compiler
         // (x_full.exe stored null in the 日時期間形式 field: a Mono JIT assertion aborted it).
         [InlineData("期間は、日時期間形式\nコンソールへ期間&「/」を表示する\n期間を「2028/3/1」を日時形式化したものと「2028/3/4 4:00」を日時形式化したものの日付差とする\n" +
             "コンソールへ期間から1日後&「/」を表示する\nコンソールへ期間から1日前を表示して改行する\n", "00:00:00/4.04:00:00/2.04:00:00\n")]
+        // A date in an untyped parameter is the receiver of 日時形式's 日付差 and 日 (x_full.exe passed the boxed object as the struct's
+        // this: a period of 740191 days, and with more on the date an InvalidProgramException for the whole procedure).
+        [InlineData("A=「2028/3/1」を日時形式化したもの\nB=「2028/3/4 4:00」を日時形式化したもの\nAとBを見る\n【甲】と【乙】を見る手順\n  期は、甲と乙の日付差\n" +
+            "  コンソールへ期&「/」&甲の日&「/」を表示する\n  コンソールへ期から1日後を表示して改行する\n終わり\n", "3.04:00:00/1/4.04:00:00\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -118,9 +118,9 @@ namespace Landero.Compiler
 		{
 			var intf_type = GetManagedType(context);
 			var from = context != null ? context.ManagedType : intf_type;
-			// A value-type receiver held in a variable is loaded straight from the variable token
-			// and skips all the conversions below.
-			if (intf_type.IsValueType && phrase is IVariableToken)
+			// A value-type receiver held in a variable of its type is loaded straight from the variable token
+			// and skips all the conversions below (an untyped parameter holds it boxed: 「甲と乙の日付差」).
+			if (intf_type.IsValueType && phrase is IVariableToken && GetManagedType((phrase as IVariableToken).Variable.ValueType).IsValueType)
 			{
 				var vari = (phrase as IVariableToken).Variable;
 				TryEmitVariableToken(il, vari, env, true);
@@ -162,6 +162,7 @@ namespace Landero.Compiler
 				if (ept == null)
 				{
 					EmitForwardPType(il, from);
+					isNeedUnboxing = from.IsValueType;
 				}
 				else if (ept != context && ept.IsAssignable(context))
 				{
