@@ -554,6 +554,14 @@ namespace Landero.Tests.Compiler
         [InlineData("窓は、ウィンドウ()\n窓の高さを200.7とする\nタイマーをT1として作る\nT1の間隔を300.6とする\nコンソールへ窓の高さ&「/」&T1の間隔を表示して改行する\n窓を閉じる\n", "201/301\n")]
         // A number written before ： of a procedure it has none of is an error the program catches (x_full.exe was invalid IL and printed nothing).
         [InlineData("例外監視\n  Aは、3：倍にしたもの\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\nコンソールへ「後」を表示して改行する\n【X】を倍にする手順\n  X×2を返す\n終わり\n", "捕捉\n後\n")]
+        // A variable made as a structure type (「期間は、日時期間形式」) is its empty value, and 後/前 on it are the periods after and before
+        // (x_full.exe stored null in the 日時期間形式 field: a Mono JIT assertion aborted it).
+        [InlineData("期間は、日時期間形式\nコンソールへ期間&「/」を表示する\n期間を「2028/3/1」を日時形式化したものと「2028/3/4 4:00」を日時形式化したものの日付差とする\n" +
+            "コンソールへ期間から1日後&「/」を表示する\nコンソールへ期間から1日前を表示して改行する\n", "00:00:00/4.04:00:00/2.04:00:00\n")]
+        // A date in an untyped parameter is the receiver of 日時形式's 日付差 and 日 (x_full.exe passed the boxed object as the struct's
+        // this: a period of 740191 days, and with more on the date an InvalidProgramException for the whole procedure).
+        [InlineData("A=「2028/3/1」を日時形式化したもの\nB=「2028/3/4 4:00」を日時形式化したもの\nAとBを見る\n【甲】と【乙】を見る手順\n  期は、甲と乙の日付差\n" +
+            "  コンソールへ期&「/」&甲の日&「/」を表示する\n  コンソールへ期から1日後を表示して改行する\n終わり\n", "3.04:00:00/1/4.04:00:00\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
@@ -616,13 +624,13 @@ namespace Landero.Tests.Compiler
         }
 
         /// <summary>A text that holds a number is that number with －, ×, ÷ in both programs (script.exe was #130), ＋ joins; one that holds
-        /// none is #130, reported and passed (script_full.exe reported a FormatException with its stack trace).</summary>
+        /// none is #130, reported and passed (script_full.exe reported a FormatException with its stack trace); so is a date (a NullReferenceException).</summary>
         [Fact]
         public void TextInArithmetic_IsItsNumberOr130()
         {
             string script = Compile("text", "身長欄は、テキスト\n身長欄の内容を「170」とする\n" +
                 "コンソールへ身長欄の内容÷100&「/」&「430.5」×2&「/」&「170」－1&「/」&「170」＋1を表示して改行する\n" +
-                "コンソールへ「たくさん」÷2を表示して改行する\nコンソールへ「終」を表示して改行する\n", out _);
+                "コンソールへ「たくさん」÷2を表示して改行する\n日は、「2028/3/1」を日時形式化したもの\nコンソールへ日－日を表示して改行する\nコンソールへ「終」を表示して改行する\n", out _);
             foreach (string made in new[] { ".exe", "_full.exe" })
             {
                 string printed = LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made);
@@ -630,6 +638,8 @@ namespace Landero.Tests.Compiler
                 Assert.Contains("エラー:", printed);
                 Assert.Contains("#130 たくさん", printed);
                 Assert.DoesNotContain("FormatException", printed);
+                Assert.DoesNotContain("NullReferenceException", printed);
+                Assert.Equal(2, printed.Split(new[] { "#130" }, StringSplitOptions.None).Length - 1);
                 Assert.Contains("終\n", printed);
             }
         }
