@@ -554,6 +554,8 @@ namespace Landero.Tests.Compiler
         [InlineData("窓は、ウィンドウ()\n窓の高さを200.7とする\nタイマーをT1として作る\nT1の間隔を300.6とする\nコンソールへ窓の高さ&「/」&T1の間隔を表示して改行する\n窓を閉じる\n", "201/301\n")]
         // A number written before ： of a procedure it has none of is an error the program catches (x_full.exe was invalid IL and printed nothing).
         [InlineData("例外監視\n  Aは、3：倍にしたもの\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\nコンソールへ「後」を表示して改行する\n【X】を倍にする手順\n  X×2を返す\n終わり\n", "捕捉\n後\n")]
+        // A variable set only in a procedure and read in the main code is that variable (x_full.exe took the word as its text: #130 L).
+        [InlineData("設定する\nコンソールへL＋1&「/」&Lを表示して改行する\n設定する手順\n  Lは、7\n終わり\n", "8/7\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

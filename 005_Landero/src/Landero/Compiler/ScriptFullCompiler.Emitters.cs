@@ -75,6 +75,21 @@ namespace Landero.Compiler
 		}
 
 		/// <summary>
+		/// A word left unknown that names a variable declared later (「Lは、7」 in a procedure, L read in the main code) is that
+		/// variable, the procedure's or the 種類's, as the interpreter reads the word (EvaluateUnknownWord); any other word is itself.
+		/// </summary>
+		private IPhrase UnknownWordAsVariable(IPhrase phrase, ScopeContext scope)
+		{
+			var word = phrase as 未知語字句;
+			PVariable variable = null;
+			if (word != null && word.ActualPhrase == null && (scope.GetProcedure()?.LocalVariables.TryGetVariable(word.Text, out variable) == true || (scope.GetTypeModel() as Construct)?.TryGetVariable(word.Text, out variable) == true))
+			{
+				word.SetActualVariable(variable);
+			}
+			return word?.ActualPhrase ?? phrase;
+		}
+
+		/// <summary>
 		/// それ: the value the scope holds as its current value, or null when there is none.
 		/// </summary>
 		private bool EmitItValue(ILGenerator il, IPhrase phrase, ScopeContext scope)

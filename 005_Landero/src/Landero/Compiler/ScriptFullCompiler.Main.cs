@@ -307,6 +307,7 @@ namespace Landero.Compiler
 				il.Emit(OpCodes.Ldnull);
 				return;
 			}
+			phrase = UnknownWordAsVariable(phrase, scope);
 			PhraseEmitDelegate emitter;
 			if (phraseEmitters.TryGetValue(phrase.PhraseType, out emitter))
 			{
@@ -326,6 +327,7 @@ namespace Landero.Compiler
 		/// </summary>
 		private Type GetEmitteringPType(IPhrase phrase, ScopeContext scope)
 		{
+			phrase = UnknownWordAsVariable(phrase, scope);
 			if (phrase == null || phrase is 無字句)
 			{
 				return WKTypes.Object;
