@@ -562,6 +562,8 @@ namespace Landero.Tests.Compiler
         // this: a period of 740191 days, and with more on the date an InvalidProgramException for the whole procedure).
         [InlineData("A=「2028/3/1」を日時形式化したもの\nB=「2028/3/4 4:00」を日時形式化したもの\nAとBを見る\n【甲】と【乙】を見る手順\n  期は、甲と乙の日付差\n" +
             "  コンソールへ期&「/」&甲の日&「/」を表示する\n  コンソールへ期から1日後を表示して改行する\n終わり\n", "3.04:00:00/1/4.04:00:00\n")]
+        // A variable set only in a procedure and read in the main code is that variable (x_full.exe took the word as its text: #130 L).
+        [InlineData("設定する\nコンソールへL＋1&「/」&Lを表示して改行する\n設定する手順\n  Lは、7\n終わり\n", "8/7\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
