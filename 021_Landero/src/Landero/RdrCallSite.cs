@@ -109,6 +109,13 @@ namespace Landero
         [ThreadStatic]
         static int watching;
 
+        /// <summary>The value a member is read from; nothing (a mail's BCC宛先 without the header) is error 119 with the receiver's text, as the interpreter reports it.</summary>
+        public static object Receiver(object value, string text)
+        {
+            if (value == null) throw new LanderoException(119, text);
+            return value;
+        }
+
         /// <summary>Counts a 例外監視 the program's code enters (1) or leaves (-1).</summary>
         public static void Watch(int change)
         {

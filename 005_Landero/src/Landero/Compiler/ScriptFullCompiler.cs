@@ -244,6 +244,7 @@ namespace Landero.Compiler
 				return EmitMemberOrNounProcedure(il, pr, env);
 			il.Emit(OpCodes.Ldsfld, this.hostField);
 			TryEmitExpression(il, pr.ReceiverPhrase, env);
+			EmitReceiverCheck(il, pr);
 			EmitMemberName(il, pr, env);
 			ILUtils.EmitCall(il, getMemberValue);
 			// The binder gives the raw .NET value (a Size); the interpreter reads it as a script value ({75,23}).
@@ -257,6 +258,13 @@ namespace Landero.Compiler
 			return (access.MemberPhrase is 変数字句 || access.MemberPhrase is 囲い句) && GetIndexedPType(access.ReceiverPhrase) is PTypeArray;
 		}
 
+		/// <summary>A receiver holding nothing is error 119 (was a NullReferenceException), as the interpreter reports it.</summary>
+		private static void EmitReceiverCheck(ILGenerator il, ObjectAccessPhrase pr)
+		{
+			il.Emit(OpCodes.Ldstr, pr.ReceiverPhrase.ActualText);
+			il.Emit(OpCodes.Call, runtimeType.GetMethod("Receiver"));
+		}
+
 		/// <summary>A member of a value typed only when run, or else the noun procedure of that name called on it.</summary>
 		private bool EmitMemberOrNounProcedure(ILGenerator il, ObjectAccessPhrase pr, ScopeContext env)
 		{
@@ -265,6 +273,7 @@ namespace Landero.Compiler
 			var noun = il.DefineLabel();
 			var end = il.DefineLabel();
 			TryEmitExpression(il, pr.ReceiverPhrase, env);
+			EmitReceiverCheck(il, pr);
 			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
 			il.Emit(OpCodes.Stloc, receiver);
 			il.Emit(OpCodes.Ldloc, receiver);
