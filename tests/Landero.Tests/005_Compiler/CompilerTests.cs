@@ -554,6 +554,11 @@ namespace Landero.Tests.Compiler
         [InlineData("窓は、ウィンドウ()\n窓の高さを200.7とする\nタイマーをT1として作る\nT1の間隔を300.6とする\nコンソールへ窓の高さ&「/」&T1の間隔を表示して改行する\n窓を閉じる\n", "201/301\n")]
         // A number written before ： of a procedure it has none of is an error the program catches (x_full.exe was invalid IL and printed nothing).
         [InlineData("例外監視\n  Aは、3：倍にしたもの\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\nコンソールへ「後」を表示して改行する\n【X】を倍にする手順\n  X×2を返す\n終わり\n", "捕捉\n後\n")]
+        // × and － of whole numbers held in untyped parameters stay whole, widening past 整数 as ＋ does (x_full.exe counted them in double:
+        // 6.402373705728E+15, 9.00719925474099E+15; and ＋ of two 整数 wrapped: -2147483648).
+        [InlineData("コンソールへ18を階乗したもの&「/」を表示する\n9007199254740993を試す\n2147483647を試す\n【N】を階乗する手順\n  もし、Nが1以下なら\n    1を返す\n  もし終わり\n" +
+            "  N×(N－1を階乗したもの)を返す\n終わり\n【N】を試す手順\n  コンソールへN－1&「/」&N×1&「/」&N＋1&「/」を表示する\n終わり\n",
+            "6402373705728000/9007199254740992/9007199254740993/9007199254740994/2147483646/2147483647/2147483648/")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

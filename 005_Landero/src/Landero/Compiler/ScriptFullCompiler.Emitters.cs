@@ -335,10 +335,11 @@ namespace Landero.Compiler
 				return true;
 			}
 			var operatorType = GetOperatorType(expression.OperatorPhrase);
-			if (operatorType == OperatorTypes.Plus && !numbers)
+			if ((operatorType == OperatorTypes.Plus || operatorType == OperatorTypes.Minus || operatorType == OperatorTypes.Multiply) && !numbers)
 			{
 				// ＋ on values not known to be numbers is decided at run time, as the interpreter
 				// does: two numbers are added (数値.Calc), anything else is joined as text.
+				// － and × of two numbers are counted so too (whole numbers stay whole), anything else in double.
 				var left = il.DeclareLocal(WKTypes.ILanderoValue);
 				var right = il.DeclareLocal(WKTypes.ILanderoValue);
 				var text = il.DefineLabel();
@@ -355,12 +356,22 @@ namespace Landero.Compiler
 				il.Emit(OpCodes.Brfalse, text);
 				il.Emit(OpCodes.Ldloc, left);
 				il.Emit(OpCodes.Castclass, typeof(数値));
-				ILUtils.EmitFastInt(il, (int)OperatorTypes.Plus);
+				ILUtils.EmitFastInt(il, (int)operatorType);
 				il.Emit(OpCodes.Ldloc, right);
 				il.Emit(OpCodes.Castclass, typeof(数値));
 				il.Emit(OpCodes.Callvirt, typeof(数値).GetMethod("Calc"));
 				il.Emit(OpCodes.Br, done);
 				il.MarkLabel(text);
+				if (operatorType != OperatorTypes.Plus)
+				{
+					il.Emit(OpCodes.Ldloc, left);
+					il.Emit(OpCodes.Call, runtimeType.GetMethod("ToNumber"));
+					il.Emit(OpCodes.Ldloc, right);
+					il.Emit(OpCodes.Call, runtimeType.GetMethod("ToNumber"));
+					il.Emit(operatorType == OperatorTypes.Minus ? OpCodes.Sub : OpCodes.Mul);
+					il.Emit(OpCodes.Newobj, typeof(倍浮動小数).GetConstructor(new Type[] { typeof(double) }));
+					il.Emit(OpCodes.Br, done);
+				}
 				il.Emit(OpCodes.Ldloc, left);
 				il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("ToString", new Type[] { typeof(object) }));
 				il.Emit(OpCodes.Ldloc, right);

@@ -346,9 +346,9 @@ namespace Landero.Compiler
 			{
 				return ((数値字句)phrase).GetType().GetGenericArguments()[0];
 			}
-			// ＋ on values not known to be numbers is decided at run time (EmitBinaryExpression): a number or a text.
+			// ＋ (－, ×) on values not known to be numbers is decided at run time (EmitBinaryExpression): a number or a text.
 			var binary = phrase as 二項演算式;
-			if (binary != null && binary.OperatorPhrase is 加算演算子字句 && !(binary.LeftPhrase.GetPType() is PType left && left.IsNumberType && binary.RightPhrase.GetPType() is PType right && right.IsNumberType))
+			if (binary != null && GetOperatorType(binary.OperatorPhrase) is var op && (op == OperatorTypes.Plus || op == OperatorTypes.Minus || op == OperatorTypes.Multiply) && !(binary.LeftPhrase.GetPType() is PType left && left.IsNumberType && binary.RightPhrase.GetPType() is PType right && right.IsNumberType))
 			{
 				return WKTypes.ILanderoValue;
 			}

@@ -59,7 +59,9 @@ namespace Landero.CoreLibrary
 			{
 				return new 短整数((short)Long(left.ToLong(), oper, right.ToLong()));
 			}
-			return new 整数((int)Long(left.ToLong(), oper, right.ToLong()));
+			// Past 整数 a whole result widens to 長整数, as the interpreter's does (Engine.Calculator MakeNumber).
+			long whole = Long(left.ToLong(), oper, right.ToLong());
+			return whole >= int.MinValue && whole <= int.MaxValue ? (数値)new 整数((int)whole) : new 長整数(whole);
 		}
 
 		/// <summary>Orders two numbers: exactly as decimals when either is 固定小数, as doubles otherwise.</summary>
