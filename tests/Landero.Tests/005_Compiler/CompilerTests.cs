@@ -559,6 +559,9 @@ namespace Landero.Tests.Compiler
         [InlineData("コンソールへ18を階乗したもの&「/」を表示する\n9007199254740993を試す\n2147483647を試す\n【N】を階乗する手順\n  もし、Nが1以下なら\n    1を返す\n  もし終わり\n" +
             "  N×(N－1を階乗したもの)を返す\n終わり\n【N】を試す手順\n  コンソールへN－1&「/」&N×1&「/」&N＋1&「/」を表示する\n終わり\n",
             "6402373705728000/9007199254740992/9007199254740993/9007199254740994/2147483646/2147483647/2147483648/")]
+        // A call leaving out a complement of a script procedure that may not be left out is #118 (x_full.exe ran it with A empty: -3, 後).
+        [InlineData("例外監視\n  3を組む\n  コンソールへ「後」を表示して改行する\n発生した場合\n  コンソールへ「捕捉」&エラー情報の番号を表示して改行する\n監視終わり\n1と2を組む\n" +
+            "【A】と【B】を組む手順\n  コンソールへA－Bを表示して改行する\n終わり\n", "捕捉118\n-1\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

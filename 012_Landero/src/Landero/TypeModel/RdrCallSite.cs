@@ -306,6 +306,9 @@ namespace Landero
                         complements[argsOffset++] = arg;
                         break;
                     }
+                    // One that may not be left out (A of 「【A】と【B】を組む」 called as 「3を組む」) is #118, as the interpreter reports it.
+                    if (argsOffset == given && w.IsEssential && !(w is DefaultComplement))
+                        throw new LanderoException(118, verbName, method.GetDisplayString());
                     if (argsOffset == given)
                         complements[argsOffset++] = w.GetDefaultValue();
                 }
