@@ -82,6 +82,11 @@ namespace Landero
 			{
 				return result;
 			}
+			// A plug-in class that is text by its 内容 (ファイル情報, フォルダ情報) is that text for a text parameter too.
+			if (outputType == typeof(string) && (value as PObjectPlugin)?.ManagedObject is IPStringConvertable)
+			{
+				return ToString(value);
+			}
 			// A .NET text too (the compiled code's 「赤」 for a Color).
 			string text = value is CoreLibrary.文字列 ? ((CoreLibrary.文字列)value).内容 : value as string;
 			if (text != null && TryConvertText(text, outputType, out result))

@@ -374,6 +374,20 @@ namespace Landero.Tests.Lib
                 path, "選んだ:" + path);
         }
 
+        /// <summary>A ファイル情報 is its path for a plug-in's text parameter (was #118, and once matched a null path).</summary>
+        [Fact]
+        public void AFileMadeFromItsPathIsThatPathForATextParameter()
+        {
+            string path = System.IO.Path.Combine(LauncherProcess.Root, "README.md");
+            Lines(Run(
+                "Fは、ファイル情報(「" + path + "」)",
+                "読はバイナリファイル",
+                "読にFを読み取り専用で開く",
+                "コンソールへ読の長さを表示して改行する",
+                "読を閉じる"),
+                new System.IO.FileInfo(path).Length.ToString());
+        }
+
         [Fact]
         public void AnEventProcedureNamedAfterAVariableRunsWhenItsObjectRaisesTheEvent()
         {

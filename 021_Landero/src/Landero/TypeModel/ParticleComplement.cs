@@ -306,9 +306,11 @@ namespace Landero.TypeModel
                     || typeof(PTarget).IsAssignableFrom(myValueType.ManagedType)
                     || myValueType.IsPrimitive && prototypeType.IsPrimitive
                     || (myValueType is PTypeArray) && typeof(Landero.CoreLibrary.配列形).IsAssignableFrom(prototypeType.ManagedType)
-                    || myValueType.CanConvertFrom(prototypeType))
+                    || myValueType.CanConvertFrom(prototypeType)
+                    || ManagedValueType == typeof(string) && typeof(IPStringConvertable).IsAssignableFrom(prototypeType.ManagedType)
+                        && !typeof(ILanderoValue).IsAssignableFrom(prototypeType.ManagedType))
                 {
-                    // These looser conversions still match but rule out a perfect count.
+                    // These looser conversions (a plug-in class that is text by its 内容, ファイル情報, for a text) still match but rule out a perfect count.
                     exactlyPerfect = false;
                 }
                 else
