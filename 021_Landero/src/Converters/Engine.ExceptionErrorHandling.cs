@@ -193,7 +193,8 @@ namespace Converters
             {
                 exception = exception.InnerException;
             }
-            ReportErrorWithArgs(statement, 901, exception.Message);
+            // A missing file a constructor reports (ファイルバージョン情報(「無い.dll」), which names it in its message only) is 201, as one a procedure reports.
+            ReportErrorWithArgs(statement, exception is System.IO.FileNotFoundException ? 201 : 901, exception.Message);
         }
 
         private void RaiseError(IStatement statement, int number, string message)

@@ -126,6 +126,15 @@ namespace Landero.Tests.FilePlugin
             Assert.StartsWith(System.Diagnostics.FileVersionInfo.GetVersionInfo(launcher).FileVersion + "\n" + launcher + "\n", output);
         }
 
+        /// <summary>A missing file is error 201 when a constructor reports it too, as in script_full.exe (was 901).</summary>
+        [Fact]
+        public void VersionInformation_OfAMissingFileIsError201()
+        {
+            string output = Run("例外監視\n  情報は、ファイルバージョン情報(「無い.dll」)\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n");
+
+            Assert.StartsWith("201\n", output);
+        }
+
         static byte[] Head(string path, int count)
         {
             var head = new byte[count];
