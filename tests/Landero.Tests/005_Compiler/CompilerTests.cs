@@ -576,6 +576,8 @@ namespace Landero.Tests.Compiler
             "  コンソールへ期&「/」&甲の日&「/」を表示する\n  コンソールへ期から1日後を表示して改行する\n終わり\n", "3.04:00:00/1/4.04:00:00\n")]
         // A variable set only in a procedure and read in the main code is that variable (x_full.exe took the word as its text: #130 L).
         [InlineData("設定する\nコンソールへL＋1&「/」&Lを表示して改行する\n設定する手順\n  Lは、7\n終わり\n", "8/7\n")]
+        // A written text goes to 埋める's object[] as the script's text (x_full.exe converted the .NET string: InvalidCastException).
+        [InlineData("コンソールへ「<{0}>」を「x」で埋めたものを表示して改行する\n", "<x>\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -615,8 +615,8 @@ namespace Landero.Compiler
 			else
 			{
 				// A text written in the script goes to a number or truth parameter as the script's text does (「×」 as 真偽値 false,
-				// 「１２」 12, 「」 0), not by .NET's Parse (FormatException).
-				if (from == WKTypes.String && (to.IsPrimitive || to == WKTypes.Decimal))
+				// 「１２」 12, 「」 0), not by .NET's Parse (FormatException), and to an array parameter (埋める's object[]) as that text.
+				if (from == WKTypes.String && (to.IsPrimitive || to == WKTypes.Decimal || to.IsArray))
 					il.Emit(OpCodes.Newobj, WKTypes.文字列.GetConstructor(new[] { WKTypes.String }));
 				il.Emit(OpCodes.Call, GetGenericConverter("ConvertTo").MakeGenericMethod(to));
 			}
