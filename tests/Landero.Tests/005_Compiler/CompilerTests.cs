@@ -584,6 +584,8 @@ namespace Landero.Tests.Compiler
         // A call leaving out a complement of a script procedure that may not be left out is #118 (x_full.exe ran it with A empty: -3, 後).
         [InlineData("例外監視\n  3を組む\n  コンソールへ「後」を表示して改行する\n発生した場合\n  コンソールへ「捕捉」&エラー情報の番号を表示して改行する\n監視終わり\n1と2を組む\n" +
             "【A】と【B】を組む手順\n  コンソールへA－Bを表示して改行する\n終わり\n", "捕捉118\n-1\n")]
+        // A written text goes to 埋める's object[] as the script's text (x_full.exe converted the .NET string: InvalidCastException).
+        [InlineData("コンソールへ「<{0}>」を「x」で埋めたものを表示して改行する\n", "<x>\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
