@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Data.Odbc;
+using System.Reflection;
 using Localization;
 
 namespace Landero.Data
@@ -51,6 +52,14 @@ namespace Landero.Data
         {
             // Wraps the ODBC error in the script runtime's exception type.
             throw new LanderoException(ex);
+        }
+        // For a query without its table's key Mono reads SQLPrimaryKeys, unbinds the column but keeps its length
+        // buffer bound, then reads SQLStatistics on the same statement: MariaDB's driver ends the program there
+        // (SIGSEGV in SQLFetch). Told that the driver has no SQLPrimaryKeys, Mono finds keys by SQLStatistics alone.
+        if (this.connection.Driver.Contains("maodbc"))
+        {
+            object providerInfo = typeof(OdbcConnection).GetProperty("ProviderInfo", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(this.connection);
+            providerInfo.GetType().GetProperty("NoSqlPrimaryKeys", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(providerInfo, true);
         }
     }
 

@@ -81,6 +81,21 @@ namespace Landero.Tests.Data
         }
 
         /// <summary>A script array goes to the object[] バインド変数一覧 of 実行 and 取得, a 辞書 to the Hashtable バインド変数辞書.</summary>
+        /// <summary>A query without the table's key gives its table (on MariaDB the search for the key ended the program);
+        /// one with the key still gets its key.</summary>
+        [Theory]
+        [MemberData(nameof(Servers))]
+        public void Odbc_QueryWithoutTheKeyGivesADataTable(string server)
+        {
+            string output = Run(server, "landero_nokey",
+                "数表は、DBから「SELECT COUNT(*) AS n FROM 表名」をデータ表として取得\n" +
+                "コンソールへ「数:」&数表の一覧を表示して改行する\n" +
+                "鍵表は、DBから「SELECT id, name FROM 表名」をデータ表として取得\n" +
+                "コンソールへ「鍵:」&鍵表の主キーを表示して改行する\n");
+
+            Assert.Contains("数:{{2}}\n鍵:{id}", output);
+        }
+
         [Theory]
         [MemberData(nameof(Servers))]
         public void Odbc_InsertsAndQueriesWithParameters(string server)
