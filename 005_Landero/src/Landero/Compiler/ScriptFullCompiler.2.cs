@@ -326,14 +326,16 @@ public sealed partial class ScriptFullCompiler
                 }
 
                 // A fraction for a plug-in's whole-number parameter (「7.9を整数として書き込む」) is rounded to the nearest,
-                // halves to even, as the interpreter's Convert.ChangeType gives it (8), not cut (7).
+                // halves to even, as the interpreter's Convert.ChangeType gives it (8), not cut (7); a 固定小数 from its decimal
+                // (18446744073709551615 as 符号なし長整数 went through a double that rounds to 2^64: an OverflowException on x86-64).
                 var fraction = GetEmitteringPType(p, c);
                 var whole = c2.ManagedValueType;
                 if (c2 is 外部実補語定義 && (fraction == WKTypes.Double || fraction == WKTypes.Float || fraction == WKTypes.Decimal)
                     && whole != null && whole.IsPrimitive && whole != WKTypes.Double && whole != WKTypes.Float && whole != WKTypes.Boolean && whole != typeof(char))
                 {
-                    EmitConvertedPhrase(ig, p, WKTypes.Double, c);
-                    ig.Emit(OpCodes.Call, typeof(Convert).GetMethod("To" + whole.Name, new Type[] { WKTypes.Double }));
+                    var through = fraction == WKTypes.Decimal ? WKTypes.Decimal : WKTypes.Double;
+                    EmitConvertedPhrase(ig, p, through, c);
+                    ig.Emit(OpCodes.Call, typeof(Convert).GetMethod("To" + whole.Name, new Type[] { through }));
                 }
                 else if (c2 is 外部実補語定義)
                 {

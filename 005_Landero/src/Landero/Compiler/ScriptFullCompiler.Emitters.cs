@@ -28,10 +28,17 @@ namespace Landero.Compiler
 
 		/// <summary>
 		/// Pushes a number written in the script as a constant of the given numeric type; a whole number past 2^53
-		/// (9007199254740993) keeps its last digits, which a double loses.
+		/// (9007199254740993) keeps its last digits, which a double loses; so does a 固定小数 (18446744073709551615 was 18446744073709600000).
 		/// </summary>
 		private bool EmitNumberConstant(ILGenerator il, Type type, 数値字句 number)
 		{
+			if (number is 数値字句<decimal> && type == WKTypes.Decimal)
+			{
+				var bits = decimal.GetBits(((数値字句<decimal>)number).NumberValue);
+				foreach (var part in new[] { bits[0], bits[1], bits[2], bits[3] < 0 ? 1 : 0, bits[3] >> 16 & 0xFF }) ILUtils.EmitFastInt(il, part);
+				il.Emit(OpCodes.Newobj, typeof(decimal).GetConstructor(new[] { typeof(int), typeof(int), typeof(int), typeof(bool), typeof(byte) }));
+				return true;
+			}
 			if (number is 数値字句<long> && (type == WKTypes.Long || type == WKTypes.Decimal))
 			{
 				il.Emit(OpCodes.Ldc_I8, ((数値字句<long>)number).NumberValue);
