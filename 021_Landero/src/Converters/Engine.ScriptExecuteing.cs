@@ -242,11 +242,12 @@ namespace Converters
         }
 
         /// <summary>
-        /// 返す文: the value (if given) becomes the value of the procedure, and the procedure ends.
+        /// 返す文: the value (if given) becomes the value of the procedure, and the procedure ends;
+        /// a bare 「返す」 gives the current value, as the procedure's end does.
         /// </summary>
         internal void ExecuteReturn(返す文 statement)
         {
-            ILanderoValue value = null;
+            ILanderoValue value = statement.ReturnPhrase == null ? CurrentValue() : null;
             if (statement.ReturnPhrase != null && !EvaluateValue(statement.ReturnPhrase, out value))
             {
                 return;

@@ -43,11 +43,13 @@ namespace Converters
                 return null;
             }
             ExecuteStatements(procedure.Statements);
-            // The end state left by a return only ends this procedure; an error handled by a
-            // 例外監視 of the caller ends the caller's watched statements too.
+            // The end state left by a return only ends this procedure, which gives the returned
+            // value (無 too); an error handled by a 例外監視 of the caller ends the caller's
+            // watched statements too.
             if (ErrorHandler == MemberKind.End)
             {
                 ErrorHandler = default(MemberKind);
+                return lastValue;
             }
             else if (ErrorHandler == MemberKind.Finish && caller != null)
             {

@@ -586,6 +586,9 @@ namespace Landero.Tests.Compiler
             "【A】と【B】を組む手順\n  コンソールへA－Bを表示して改行する\n終わり\n", "捕捉118\n-1\n")]
         // A written text goes to 埋める's object[] as the script's text (x_full.exe converted the .NET string: InvalidCastException).
         [InlineData("コンソールへ「<{0}>」を「x」で埋めたものを表示して改行する\n", "<x>\n")]
+        // 無を返す after a loop gives 無 (the Launcher and x.exe gave the loop's last element: 3/2, the missing 9 found).
+        [InlineData("Rは、{1,2,3}から9を見つけたもの\nFは、{1,2,3}から2を見つけたもの\nもしRが無なら\n  コンソールへ「無」を表示する\nもし終わり\nコンソールへR&「/」&Fを表示して改行する\n" +
+            "【L】から【N】を見つける手順\n  Lのすべての要素について繰り返す\n    もし要素＝Nなら\n      要素を返す\n    もし終わり\n  繰り返し終わり\n  無を返す\n終わり\n", "無/2\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
