@@ -424,6 +424,21 @@ namespace Landero.Tests.WebServer
         }
 
         [Fact]
+        public void Page_SendsAnArgumentTheRequestLacksAsNothing()
+        {
+            File.WriteAllText(Path.Combine(root, "hello.rdr"),
+                "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n名前は、要求から「name」という引数を取得したもの\n" +
+                "応答として「[」を送る\n応答として名前を送る\n応答として「]」を送る\n", new UTF8Encoding(false));
+
+            // 無 was #901 (the framework's "String reference not set to an instance of a String") and the page stopped there.
+            using (var response = Get("hello.rdr"))
+            {
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                Assert.Equal("[]", Body(response));
+            }
+        }
+
+        [Fact]
         public void Page_DeletesACookieTheBrowserSent()
         {
             File.WriteAllText(Path.Combine(root, "del.rdr"),

@@ -97,7 +97,8 @@ namespace Landero.WebServer
 		[自分("として"), 動詞("送る")]
 		public void 送る([を]string 内容)
 		{
-			Send(内容);
+			// 無 (an argument the request lacks) is sent as nothing, as the console shows it.
+			Send(内容 ?? "");
 		}
 
 		/// <summary>コンテントタイプを設定・取得する</summary>
