@@ -123,6 +123,12 @@ namespace Converters
                     return false;
                 }
             }
+            // A global of a file the main code refers to (a name that file's procedures set) is read from that file's shared object.
+            if (ParentScope == null && field.DeclaringType.IsGlobalClass && GetSingletonValue(field.DeclaringType) is PObjectConstruct owner && owner != objectConstruct)
+            {
+                value = owner.LanderoType.GetFieldValue(owner, field);
+                return true;
+            }
             // Fields declared by another type are resolved by the base scope.
             return base.ReadField(field, out value);
         }
@@ -167,7 +173,13 @@ namespace Converters
             }
             
             // Variables not owned by this construct go up the parent chain; with no parent the
-            // assignment fails.
+            // assignment fails, but for a global of a referred file, which is set on that file's shared object.
+            if (ParentScope == null && variable.Kind == VariableKind.Field && ((フィールド変数定義)variable).DeclaringType.IsGlobalClass
+                && GetSingletonValue(((フィールド変数定義)variable).DeclaringType) is PObjectConstruct owner && owner != objectConstruct)
+            {
+                owner.LanderoType.SetFieldValue(owner, (フィールド変数定義)variable, value);
+                return true;
+            }
             return ParentScope != null && ParentScope.AssignVariable(variable, value);
         }
 

@@ -324,6 +324,16 @@ namespace Landero.Tests.WebServer
         }
 
         [Fact]
+        public void Page_KeepsItsVariableNamedAsOneTheReferredFilesProcedureSets()
+        {
+            File.WriteAllText(Path.Combine(root, "枠.rdr"), "【題】で見出しを出す手順\n  応答は、RdrWebServerResponse\n  応答として「<h1>」&題&「</h1>」を送る\n終わり\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "a.rdr"), "「枠.rdr」を参照する\n応答は、RdrWebServerResponse\n「案内」で見出しを出す\n応答として「本文」を送る\n", new UTF8Encoding(false));
+
+            // The page's 応答 is the referred file's global (as in script_full.exe); it was set apart from it and read as 無: #310.
+            Assert.Equal("<h1>案内</h1>本文", Body(Get("a.rdr")));
+        }
+
+        [Fact]
         public void Page_WhoseReferredFileIsMissingForAWhile_IsReadAgainOnceTheFileIsThere()
         {
             string lib = Path.Combine(root, "枠.rdr"), libText = "【名前】へ挨拶する手順\n  「やあ」&名前を返す\n終わり\n";
