@@ -489,6 +489,21 @@ namespace Landero.Tests.WebServer
         }
 
         [Fact]
+        public void Page_ReadsBackFromTheSessionAnObjectOfATypeInTheFileItRefersTo()
+        {
+            File.WriteAllText(Path.Combine(root, "型.rdr"), "商品とは\n  +品名\n  +単価\n終わり\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "put.rdr"), "「型.rdr」を参照する\n応答は、RdrWebServerResponse\n品は商品\n品の品名を「りんご」とする\n" +
+                "品の単価を120.5とする\n応答として「品」というセッション項目へ品を設定\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "cart.rdr"), "「型.rdr」を参照する\n要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n" +
+                "品は、要求から「品」というセッション項目を取得したもの\n応答として品の品名&品の単価を送る\n", new UTF8Encoding(false));
+
+            // Only the page's own 種類 were looked for: #103 商品.
+            var browser = new CookieContainer();
+            Body(Get("put.rdr", r => r.CookieContainer = browser));
+            Assert.Equal("りんご120.5", Body(Get("cart.rdr", r => r.CookieContainer = browser)));
+        }
+
+        [Fact]
         public void Page_KeepsASessionValueAcrossTwoRequests()
         {
             Directory.CreateDirectory(Path.Combine(root, "sub"));

@@ -32,12 +32,14 @@ namespace Landero.RuntimeModel
 		}
 
 		/// <summary>
-		/// エンジンの主なファイルにある同じ名前の種類のオブジェクトを新しく作り、写し取ったフィールドの値を入れて返します。
+		/// エンジンの主なファイル（になければ、それが参照するファイル）にある同じ名前の種類のオブジェクトを新しく作り、写し取ったフィールドの値を入れて返します。
 		/// 「はじめ」手順は実行しません。
 		/// </summary>
 		public object Create(ScriptEngine engine)
 		{
 			Construct construct = engine.PrimaryLanderoFile.GetConstruct(constructName);
+			foreach (IPNamespace reference in engine.PrimaryLanderoFile.References)
+				if (construct == null && reference is LanderoFile) construct = ((LanderoFile)reference).GetConstruct(constructName);
 			if (construct == null)
 			{
 				throw new LanderoException(PErrors.NotFound, constructName);
