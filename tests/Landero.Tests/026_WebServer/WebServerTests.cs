@@ -324,6 +324,16 @@ namespace Landero.Tests.WebServer
         }
 
         [Fact]
+        public void Page_KeepsItsVariableNamedAsOneTheReferredFilesProcedureSets()
+        {
+            File.WriteAllText(Path.Combine(root, "枠.rdr"), "【題】で見出しを出す手順\n  応答は、RdrWebServerResponse\n  応答として「<h1>」&題&「</h1>」を送る\n終わり\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "a.rdr"), "「枠.rdr」を参照する\n応答は、RdrWebServerResponse\n「案内」で見出しを出す\n応答として「本文」を送る\n", new UTF8Encoding(false));
+
+            // The page's 応答 is the referred file's global (as in script_full.exe); it was set apart from it and read as 無: #310.
+            Assert.Equal("<h1>案内</h1>本文", Body(Get("a.rdr")));
+        }
+
+        [Fact]
         public void Page_WhoseReferredFileIsMissingForAWhile_IsReadAgainOnceTheFileIsThere()
         {
             string lib = Path.Combine(root, "枠.rdr"), libText = "【名前】へ挨拶する手順\n  「やあ」&名前を返す\n終わり\n";
@@ -424,6 +434,21 @@ namespace Landero.Tests.WebServer
         }
 
         [Fact]
+        public void Page_SendsAnArgumentTheRequestLacksAsNothing()
+        {
+            File.WriteAllText(Path.Combine(root, "hello.rdr"),
+                "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n名前は、要求から「name」という引数を取得したもの\n" +
+                "応答として「[」を送る\n応答として名前を送る\n応答として「]」を送る\n", new UTF8Encoding(false));
+
+            // 無 was #901 (the framework's "String reference not set to an instance of a String") and the page stopped there.
+            using (var response = Get("hello.rdr"))
+            {
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                Assert.Equal("[]", Body(response));
+            }
+        }
+
+        [Fact]
         public void Page_DeletesACookieTheBrowserSent()
         {
             File.WriteAllText(Path.Combine(root, "del.rdr"),
@@ -461,6 +486,21 @@ namespace Landero.Tests.WebServer
                 Assert.Equal(name + ":山田 太郎；x|" + name, Body(response));
             using (var response = Get("book.rdr"))
                 Assert.Equal("", Body(response));
+        }
+
+        [Fact]
+        public void Page_ReadsBackFromTheSessionAnObjectOfATypeInTheFileItRefersTo()
+        {
+            File.WriteAllText(Path.Combine(root, "型.rdr"), "商品とは\n  +品名\n  +単価\n終わり\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "put.rdr"), "「型.rdr」を参照する\n応答は、RdrWebServerResponse\n品は商品\n品の品名を「りんご」とする\n" +
+                "品の単価を120.5とする\n応答として「品」というセッション項目へ品を設定\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "cart.rdr"), "「型.rdr」を参照する\n要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n" +
+                "品は、要求から「品」というセッション項目を取得したもの\n応答として品の品名&品の単価を送る\n", new UTF8Encoding(false));
+
+            // Only the page's own 種類 were looked for: #103 商品.
+            var browser = new CookieContainer();
+            Body(Get("put.rdr", r => r.CookieContainer = browser));
+            Assert.Equal("りんご120.5", Body(Get("cart.rdr", r => r.CookieContainer = browser)));
         }
 
         [Fact]
