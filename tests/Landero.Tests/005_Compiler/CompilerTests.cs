@@ -586,6 +586,9 @@ namespace Landero.Tests.Compiler
             "【A】と【B】を組む手順\n  コンソールへA－Bを表示して改行する\n終わり\n", "捕捉118\n-1\n")]
         // A written text goes to 埋める's object[] as the script's text (x_full.exe converted the .NET string: InvalidCastException).
         [InlineData("コンソールへ「<{0}>」を「x」で埋めたものを表示して改行する\n", "<x>\n")]
+        // A variable 行 added to an 配列 is the variable, not データ表's formal 行を (#118 in the Launcher and x.exe, #117 in x_full.exe); a データ表 still takes 行を.
+        [InlineData("表は、データ表()\n表へ「名」という列を加える\n一覧は、{}\n行一覧は、{「甲」,「乙」}\n行一覧のすべての行について繰り返す\n  一覧へ行を加える\n  表へ行を加える\n" +
+            "繰り返し終わり\nコンソールへ表の行数&一覧を表示して改行する\n", "2{甲,乙}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

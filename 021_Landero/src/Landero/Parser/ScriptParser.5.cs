@@ -880,7 +880,7 @@ namespace Landero.Parser
                 {
                     if (verb != null || reread)
                     {
-                        if (verb != null && verb.HasFormalComplement(p.CurrentToken().ActualText))
+                        if (verb != null && TakesFormalComplement(verb, p.CurrentToken().ActualText, phrases.ToArray()))
                         {
                             phrases.Push(p.CurrentToken());
                             p.TryAdvance();

@@ -193,7 +193,7 @@ namespace Landero.Parser
                 else if (p is 形式補語字句)
                 {
                     var t = p as 形式補語字句;
-                    if (!verb.HasFormalComplement(t.Text))
+                    if (!TakesFormalComplement(verb, t.Text, ph))
                     {
                         succeeded = false;
                         break;
@@ -238,6 +238,22 @@ namespace Landero.Parser
                 return false;
             }
             return succeeded;
+        }
+
+        /// <summary>
+        /// The verb takes the formal complement unless only overloads of another 種類 than the nearest receiver's known one
+        /// have it (「一覧へ行を加える」 with 一覧 an 配列 is not データ表's 行を加える: 行 is read again as a variable).
+        /// </summary>
+        private static bool TakesFormalComplement(動詞語 verb, string text, IPhrase[] stacked)
+        {
+            var having = verb.Overloads.FindAll(o => System.Linq.Enumerable.Any(o.Complements, c => (c as 形式補語定義)?.NamePart == text));
+            return verb.HasFormalComplement(text) && (having.Count == 0 || having.Exists(o =>
+            {
+                var self = o.FindReceiverComplement() as PluginReceiverComplement;
+                var receiver = self == null ? null : Array.Find(stacked, s => s is 実補語句 && self.Particle.Contains((s as 実補語句).Particle.Text)) as 実補語句;
+                PType type = receiver?.Expression.GetPType();
+                return PType.IsVariant(type) || o.DeclaringType.IsAssignable(type) || type.IsAssignable(o.DeclaringType);
+            }));
         }
 
         /// <summary>
