@@ -586,6 +586,9 @@ namespace Landero.Tests.Compiler
             "【A】と【B】を組む手順\n  コンソールへA－Bを表示して改行する\n終わり\n", "捕捉118\n-1\n")]
         // A written text goes to 埋める's object[] as the script's text (x_full.exe converted the .NET string: InvalidCastException).
         [InlineData("コンソールへ「<{0}>」を「x」で埋めたものを表示して改行する\n", "<x>\n")]
+        // 増やす and 減らす on a 辞書's or an array's element holding a text that holds a number count it (x_full.exe: #117, with だけ a NullReferenceException).
+        [InlineData("家計は、辞書\n家計の「光熱費」を「12000」とする\n家計の「光熱費」を増やす\n家計の「光熱費」を「20」だけ減らす\nL={「5」}\nLの1を2だけ増やす\n" +
+            "コンソールへ家計の「光熱費」&「/」&Lを表示して改行する\n", "11981/{7}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
