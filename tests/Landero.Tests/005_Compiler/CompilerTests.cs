@@ -589,6 +589,8 @@ namespace Landero.Tests.Compiler
         // 増やす and 減らす on a 辞書's or an array's element holding a text that holds a number count it (x_full.exe: #117, with だけ a NullReferenceException).
         [InlineData("家計は、辞書\n家計の「光熱費」を「12000」とする\n家計の「光熱費」を増やす\n家計の「光熱費」を「20」だけ減らす\nL={「5」}\nLの1を2だけ増やす\n" +
             "コンソールへ家計の「光熱費」&「/」&Lを表示して改行する\n", "11981/{7}\n")]
+        // A whole variable given a fraction to count by in a text or a loop's element keeps it (x_full.exe cut the variable back to 整数: 200/4).
+        [InlineData("C=0\nD=「200.5」\nCをDだけ増やす\nF=0\n{1.5,2}のすべての値について繰り返す\n  Fを値だけ増やす\n繰り返し終わり\nコンソールへC&「/」&Fを表示して改行する\n", "200.5/3.5\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -548,6 +548,11 @@ namespace Landero.Compiler
 						{
 							fraction = phrase.GetPType();
 						}
+						// A text or a value typed only when run, given for a fraction (「合計を項目だけ増やす」), may hold one.
+						else if (phrase != null && ((実補語定義)complement).ManagedValueType == typeof(double) && !(phrase.GetPType() is PType whole && (whole.PrimitiveType == PPrimitiveType.整数 || whole.PrimitiveType == PPrimitiveType.長整数 || whole.PrimitiveType == PPrimitiveType.短整数)))
+						{
+							fraction = Landero.CoreLibrary.倍浮動小数.DeclaredType;
+						}
 					}
 					foreach (PVariable variable in named)
 					{
