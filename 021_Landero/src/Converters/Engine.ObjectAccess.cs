@@ -575,6 +575,9 @@ namespace Converters
         /// </summary>
         internal bool BindPhraseValue(IPhrase target, ILanderoValue value)
         {
+            // A structure's value (日時形式) goes in as a copy of its own, so that 「返却日へ14日足す」 after 「返却日=貸出日」
+            // changes 返却日 only (the boxed value was shared and changed in place).
+            if (value is ValueType) value = (ILanderoValue)System.Runtime.CompilerServices.RuntimeHelpers.GetObjectValue(value);
             if (target is IConstantPhrase && !(target is IPTypeToken))
             {
                 ReportErrorNumber(121);

@@ -591,6 +591,9 @@ namespace Landero.Tests.Compiler
             "コンソールへ家計の「光熱費」&「/」&Lを表示して改行する\n", "11981/{7}\n")]
         // A whole variable given a fraction to count by in a text or a loop's element keeps it (x_full.exe cut the variable back to 整数: 200/4).
         [InlineData("C=0\nD=「200.5」\nCをDだけ増やす\nF=0\n{1.5,2}のすべての値について繰り返す\n  Fを値だけ増やす\n繰り返し終わり\nコンソールへC&「/」&Fを表示して改行する\n", "200.5/3.5\n")]
+        // A date assigned from another variable is a copy: adding days to it leaves the first as it was (the Launcher and x.exe changed all three: 3/16-3/16-3/16).
+        [InlineData("貸出日=「2028/3/1」を日時形式化したもの\n返却日=貸出日\n返却日へ14日足す\n控えを貸出日とする\n控えへ1日足す\n" +
+            "コンソールへ(貸出日を「M/d」で整えたもの)&「-」&(返却日を「M/d」で整えたもの)&「-」&(控えを「M/d」で整えたもの)を表示して改行する\n", "3/1-3/15-3/2\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
