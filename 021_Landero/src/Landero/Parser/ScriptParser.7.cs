@@ -636,8 +636,11 @@ namespace Landero.Parser
             var receiver = r.Count > 0 ? r.Peek() as 実補語句 : null;
             var ownerType = t.GetPType();
             if (!(receiver != null && v2.Verb.HasParticle(receiver.Particle.Text)
-                    && v2.Verb.Overloads.Any(m => m.Complements.Any(c => c is IReceiverComplement && !(c is IAttributiveComplement))
-                        && (receiver.Expression.GetPType() == null || m.DeclaringType.IsAssignable(receiver.Expression.GetPType()))))
+                    && (v2.Verb.Overloads.Any(m => m.Complements.Any(c => c is IReceiverComplement && !(c is IAttributiveComplement))
+                        && (receiver.Expression.GetPType() == null || m.DeclaringType.IsAssignable(receiver.Expression.GetPType())))
+                    // On X typed only when run, a complement of a procedure that has no receiver is that procedure's (「Xの1桁パーセント形式」).
+                    || (ownerType == null || PType.IsVariant(ownerType)) && v2.Verb.Overloads.HasDefaultParticle
+                        && v2.Verb.Overloads.Any(m => m.ContainsParticle(receiver.Particle.Text) && !m.Complements.Any(c => c is IReceiverComplement))))
                 && (ownerType == null || PType.IsVariant(ownerType) || (ownerType.ManagedType != null && (ownerType.ManagedType.IsArray || typeof(IReadOnlyList<object>).IsAssignableFrom(ownerType.ManagedType)))
                     || ownerType.TryGetPropertyInfo(v2.Text, out IPPropertyInfo _)
                     || u.CurrentFile().References.Any(n => n.Types.Values.Any(type => ownerType.IsAssignable(type) && type.TryGetPropertyInfo(v2.Text, out IPPropertyInfo _)))))
