@@ -753,6 +753,10 @@ namespace Landero.Tests.Compiler
         // An element written on a value typed only when run (an NFC card's block 「判からすべて読み取ったもの」) stops the full compile there too (was ArgumentNullException: methodInfo, no place).
         [InlineData("write", "判は、NFCポートで受け付ける\n数は、判からすべて読み取ったもの\n数(1)は、5\n", "write.rdr(3,1): 〔193〕",
             "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so write.dll write.dll.mdb write.exe write.exe.mdb write.rdr")]
+        // A plug-in's global noun procedure called with a complement left out (「収入のパーセント形式」, #127 in the Launcher) stops the full compile
+        // there (was ArgumentNullException: meth, no place, and x_full.res left).
+        [InlineData("noun", "収入は、10\nコンソールへ収入のパーセント形式を表示して改行する\n", "noun.rdr(2,7): 〔193〕",
+            "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so noun.dll noun.dll.mdb noun.exe noun.exe.mdb noun.rdr")]
         [InlineData("range", "範囲は1～3\n", "range.rdr(1,4): ", "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so range.dll range.dll.mdb range.exe range.exe.mdb range.rdr")]
         public void ScriptWithError_IsReportedAtItsPlaceAndMakesNoProgram(string name, string text, string place, string made)
         {

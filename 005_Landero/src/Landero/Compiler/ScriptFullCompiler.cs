@@ -321,6 +321,16 @@ namespace Landero.Compiler
 		private bool EmitVerbPhrase(ILGenerator il, IPhrase phrase, ScopeContext env)
 		{
 			var pr = phrase as BaseNounPhrase;
+			// A plug-in's global procedure called so (「収入のパーセント形式」, its 桁 left out: #127 in the Launcher) needs its type made
+			// known to the runtime by a method whose name is lost (266): the phrase is not compiled (was ArgumentNullException, no place).
+			foreach (手順定義 overload in pr.PVerb.Overloads)
+			{
+				if (overload.DeclaringType.IsGlobalClass && overload.DeclaringType is PTypePlugin)
+				{
+					RaiseCompileBreak(StringTable.CachedString193(), phrase.Text, (EmitContext)env, phrase.Range);
+					return false;
+				}
+			}
 			RegisterPluginTypes(pr.PVerb.Overloads, env.SourceFile());
 			TryEmitExpressionWithPVerbAsContext(il, env, pr.ReceiverPhrase, pr.PVerb);
 			return true;
