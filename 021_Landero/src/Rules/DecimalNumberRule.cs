@@ -93,10 +93,11 @@ namespace Rules
                 value = decimal.Negate(value);
             }
             // digits counts down in the fraction: 3 places gives -3 and makes a float, 10 places
-            // gives -10 and makes a double, and 16 or more places falls through to decimal.
+            // gives -10 and makes a double, and 16 or more places falls through to decimal. A float
+            // is made only of a number it holds as written (123456.78 is a double: as a float it was 123456.8).
             if (isFraction)
             {
-                if (digits > -7)
+                if (digits > -7 && (decimal)(float)value == value)
                     token = new 数値字句<float>((float)value, text);
                 else if (digits > -16)
                     token = new 数値字句<double>((double)value, text);

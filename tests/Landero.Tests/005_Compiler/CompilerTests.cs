@@ -597,6 +597,10 @@ namespace Landero.Tests.Compiler
         // A noun procedure's complement after の on a value typed only when run (「Xの1桁パーセント形式」, 「2でXの対数」) is the procedure's
         // (the Launcher read 1桁 apart: #118, 「2で」 a parse error; LanderoCompile stopped with 〔193〕).
         [InlineData("【X】を見る手順\n  コンソールへ(Xの1桁パーセント形式)&「/」&(2でXの対数)を表示して改行する\n終わり\n0.5を見る\n", "50.0 %/-1\n")]
+        // A written fraction of more digits than a 浮動小数 holds is the number written (were 123456.8/123456.8/1,234,567.88/12345.6787;
+        // 12345.6800 in x_full.exe).
+        [InlineData("残高は、123456.78\nX=1234567.891\nコンソールへ残高&「/」&残高＋0.01&「/」&(Xを「#,##0.00」へ整えたもの)&「/」&(12345.6789を「0.0000」へ整えたもの)を表示して改行する\n",
+            "123456.78/123456.79/1,234,567.89/12345.6789\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
