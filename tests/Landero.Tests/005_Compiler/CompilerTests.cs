@@ -594,6 +594,21 @@ namespace Landero.Tests.Compiler
         // A variable 行 added to an 配列 is the variable, not データ表's formal 行を (#118 in the Launcher and x.exe, #117 in x_full.exe); a データ表 still takes 行を.
         [InlineData("表は、データ表()\n表へ「名」という列を加える\n一覧は、{}\n行一覧は、{「甲」,「乙」}\n行一覧のすべての行について繰り返す\n  一覧へ行を加える\n  表へ行を加える\n" +
             "繰り返し終わり\nコンソールへ表の行数&一覧を表示して改行する\n", "2{甲,乙}\n")]
+        // 増やす and 減らす on a 辞書's or an array's element holding a text that holds a number count it (x_full.exe: #117, with だけ a NullReferenceException).
+        [InlineData("家計は、辞書\n家計の「光熱費」を「12000」とする\n家計の「光熱費」を増やす\n家計の「光熱費」を「20」だけ減らす\nL={「5」}\nLの1を2だけ増やす\n" +
+            "コンソールへ家計の「光熱費」&「/」&Lを表示して改行する\n", "11981/{7}\n")]
+        // A whole variable given a fraction to count by in a text or a loop's element keeps it (x_full.exe cut the variable back to 整数: 200/4).
+        [InlineData("C=0\nD=「200.5」\nCをDだけ増やす\nF=0\n{1.5,2}のすべての値について繰り返す\n  Fを値だけ増やす\n繰り返し終わり\nコンソールへC&「/」&Fを表示して改行する\n", "200.5/3.5\n")]
+        // A date assigned from another variable is a copy: adding days to it leaves the first as it was (the Launcher and x.exe changed all three: 3/16-3/16-3/16).
+        [InlineData("貸出日=「2028/3/1」を日時形式化したもの\n返却日=貸出日\n返却日へ14日足す\n控えを貸出日とする\n控えへ1日足す\n" +
+            "コンソールへ(貸出日を「M/d」で整えたもの)&「-」&(返却日を「M/d」で整えたもの)&「-」&(控えを「M/d」で整えたもの)を表示して改行する\n", "3/1-3/15-3/2\n")]
+        // A noun procedure's complement after の on a value typed only when run (「Xの1桁パーセント形式」, 「2でXの対数」) is the procedure's
+        // (the Launcher read 1桁 apart: #118, 「2で」 a parse error; LanderoCompile stopped with 〔193〕).
+        [InlineData("【X】を見る手順\n  コンソールへ(Xの1桁パーセント形式)&「/」&(2でXの対数)を表示して改行する\n終わり\n0.5を見る\n", "50.0 %/-1\n")]
+        // A written fraction of more digits than a 浮動小数 holds is the number written (were 123456.8/123456.8/1,234,567.88/12345.6787;
+        // 12345.6800 in x_full.exe).
+        [InlineData("残高は、123456.78\nX=1234567.891\nコンソールへ残高&「/」&残高＋0.01&「/」&(Xを「#,##0.00」へ整えたもの)&「/」&(12345.6789を「0.0000」へ整えたもの)を表示して改行する\n",
+            "123456.78/123456.79/1,234,567.89/12345.6789\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
@@ -750,6 +765,10 @@ namespace Landero.Tests.Compiler
         // An element written on a value typed only when run (an NFC card's block 「判からすべて読み取ったもの」) stops the full compile there too (was ArgumentNullException: methodInfo, no place).
         [InlineData("write", "判は、NFCポートで受け付ける\n数は、判からすべて読み取ったもの\n数(1)は、5\n", "write.rdr(3,1): 〔193〕",
             "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so write.dll write.dll.mdb write.exe write.exe.mdb write.rdr")]
+        // A plug-in's global noun procedure called with a complement left out (「収入のパーセント形式」, #127 in the Launcher) stops the full compile
+        // there (was ArgumentNullException: meth, no place, and x_full.res left).
+        [InlineData("noun", "収入は、10\nコンソールへ収入のパーセント形式を表示して改行する\n", "noun.rdr(2,7): 〔193〕",
+            "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so noun.dll noun.dll.mdb noun.exe noun.exe.mdb noun.rdr")]
         [InlineData("range", "範囲は1～3\n", "range.rdr(1,4): ", "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so range.dll range.dll.mdb range.exe range.exe.mdb range.rdr")]
         public void ScriptWithError_IsReportedAtItsPlaceAndMakesNoProgram(string name, string text, string place, string made)
         {
