@@ -104,7 +104,8 @@ namespace Landero
 				return System.Convert.ChangeType(result, outputType);
 			}
 			IPConverter converter;
-			var pvalue = value as ILanderoValue;
+			// A .NET number (script_full.exe's value of a procedure's parameter) goes to an array as the script number it is.
+			var pvalue = value as ILanderoValue ?? (outputType.IsArray && value is IConvertible ? CreateValue(value) as CoreLibrary.数値 : null);
 			if (pvalue != null && TypeModel.PluginManager.TryGetConverter(outputType, out converter))
 			{
 				if (converter.TryConvertTo(pvalue, outputType, out result))

@@ -72,8 +72,9 @@ namespace Landero
       public bool TryConvertTo(ILanderoValue value, Type outputType, out object result)
       {
          // PConverter.ConvertTo would come back here for a value that is no array: a text is taken as the array it makes
-         // (「a,b」 -> {a, b}), anything else is asked itself.
-         ILanderoValue array = value is Landero.CoreLibrary.文字列 ? ((Landero.CoreLibrary.文字列)value).配列に変換() : value;
+         // (「a,b」 -> {a, b}), a number as the array of it alone (it gave none), anything else is asked itself.
+         ILanderoValue array = value is Landero.CoreLibrary.文字列 ? ((Landero.CoreLibrary.文字列)value).配列に変換()
+            : value is Landero.CoreLibrary.数値 ? new Landero.CoreLibrary.配列(new object[] { value }) : value;
          array.ToManagedValue(outputType, out result);
          return true;
       }

@@ -586,6 +586,10 @@ namespace Landero.Tests.Compiler
             "【A】と【B】を組む手順\n  コンソールへA－Bを表示して改行する\n終わり\n", "捕捉118\n-1\n")]
         // A written text goes to 埋める's object[] as the script's text (x_full.exe converted the .NET string: InvalidCastException).
         [InlineData("コンソールへ「<{0}>」を「x」で埋めたものを表示して改行する\n", "<x>\n")]
+        // A number added to a list box, written and through a procedure's parameter, is its text (the Launcher: #117 between 加える's
+        // string and string[]; x_full.exe took string[], which a number became no array of: ArgumentNullException).
+        [InlineData("リストボックスをリスト1として作る\nリスト1へ12を加える\n3.5を登録する\nコンソールへリスト1の一覧を表示して改行する\n" +
+            "【項目】を登録する手順\n  リスト1へ項目を加える\n終わり\n", "{12,3.5}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -126,7 +126,19 @@ namespace Landero.TypeModel
 			// plug-in type takes from its [種類(typeof(テキストベース))] class to the type's own (書式付きテキスト's 保存 and テキストベース's).
 			result.RemoveAll(i => Array.Exists(tied, j => this[i].DeclaringType.IsSuperClassOf(this[j].DeclaringType)
 				|| ReferenceEquals(this[i].DeclaringType, this[j].DeclaringType) && IsTakenFromExtraType(this[i]) && !IsTakenFromExtraType(this[j])));
+			// A plug-in's procedure taking an array where the call gives a number gives way to a tied one taking its element there
+			// (リストボックス's 加える of string[] and of string: was #117).
+			result.RemoveAll(i => Array.Exists(tied, j => TakesArrayOf(this[i], this[j], prototype)));
 			return result;
+		}
+
+		private static bool TakesArrayOf(手順定義 array, 手順定義 element, IProcedurePrototype prototype)
+		{
+			var a = (array as 外部手順定義)?.MethodInfo.GetParameters();
+			var e = (element as 外部手順定義)?.MethodInfo.GetParameters();
+			return a != null && e != null && a.Length == e.Length && !Array.TrueForAll(a, p => p.ParameterType == e[p.Position].ParameterType)
+				&& Array.TrueForAll(a, p => p.ParameterType == e[p.Position].ParameterType || p.ParameterType.GetElementType() == e[p.Position].ParameterType)
+				&& Array.TrueForAll(array.Complements, c => !(c is 実補語定義 && ((実補語定義)c).ManagedValueType?.IsArray == true) || PType.IsNumber(prototype.GetParameterType(c)));
 		}
 
 		private static bool IsTakenFromExtraType(手順定義 procedure)
