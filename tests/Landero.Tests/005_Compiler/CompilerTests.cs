@@ -590,6 +590,8 @@ namespace Landero.Tests.Compiler
         // string and string[]; x_full.exe took string[], which a number became no array of: ArgumentNullException).
         [InlineData("リストボックスをリスト1として作る\nリスト1へ12を加える\n3.5を登録する\nコンソールへリスト1の一覧を表示して改行する\n" +
             "【項目】を登録する手順\n  リスト1へ項目を加える\n終わり\n", "{12,3.5}\n")]
+        // A plug-in property refusing its value (タイマー's 間隔 of -5) is #901 at its line, as a procedure's error (the Launcher: 2 at line 0).
+        [InlineData("タイマーをT1として作る\n例外監視\n  T1の間隔を-5とする\n発生した場合\n  コンソールへエラー情報の番号&「/」&エラー情報の行番号を表示して改行する\n監視終わり\n", "901/3\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -168,7 +168,9 @@ namespace Landero.TypeModel
 				}
 				catch (TargetInvocationException ex)
 				{
-					throw ex.InnerException as LanderoException ?? new LanderoException(ex.InnerException);
+					// The plug-in's own exception (タイマー's 間隔 of -5) goes on to the statement running, which reports it as a procedure's
+					// (#901, at its line; it was error 2 with its stack trace, at line 0).
+					throw ex.InnerException;
 				}
 			}
 			catch (LanderoException ex)
