@@ -591,6 +591,9 @@ namespace Landero.Tests.Compiler
         // 無を返す after a loop gives 無 (the Launcher and x.exe gave the loop's last element: 3/2, the missing 9 found).
         [InlineData("Rは、{1,2,3}から9を見つけたもの\nFは、{1,2,3}から2を見つけたもの\nもしRが無なら\n  コンソールへ「無」を表示する\nもし終わり\nコンソールへR&「/」&Fを表示して改行する\n" +
             "【L】から【N】を見つける手順\n  Lのすべての要素について繰り返す\n    もし要素＝Nなら\n      要素を返す\n    もし終わり\n  繰り返し終わり\n  無を返す\n終わり\n", "無/2\n")]
+        // A procedure with no 返す, or with a bare 「返す」, gives its それ to the caller's それ; one whose それ is 無 leaves it (x_full.exe left it: //).
+        [InlineData("3を倍にする\nコンソールへそれ&「/」を表示する\n-3を調べる\nコンソールへそれ&「/」を表示する\n3を見る\nコンソールへそれを表示して改行する\n" +
+            "【X】を倍にする手順\n  X×2\n終わり\n【X】を調べる手順\n  X＋1\n  もしX＜0なら\n    返す\n  もし終わり\n  X＋2\n終わり\n【X】を見る手順\n  Y＝X\n終わり\n", "6/-2/-2\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -423,9 +423,21 @@ public sealed partial class ScriptFullCompiler
             return methodInfo.HasReturnValue;
         }
 
-        // A procedure that returns no value still has a method returning object (GetReturnType):
-        // its result is dropped, as no value is left for the caller.
-        if (methodInfo2.ReturnType != WKTypes.Void)
+        // A procedure that returns no value still has a method returning object (GetReturnType): no value is left for
+        // the caller, but what it gives (its それ at its end) becomes それ, as in the interpreter's statement loop; 無 leaves それ.
+        if (methodInfo is Procedure && methodInfo2.ReturnType == WKTypes.Object)
+        {
+            var given = ig.DefineLabel();
+            ig.Emit(OpCodes.Dup);
+            ig.Emit(OpCodes.Brtrue, given);
+            ig.Emit(OpCodes.Pop);
+            EmitItAsObject(ig, c);
+            ig.MarkLabel(given);
+            var state = new BlockState { Local = c.DeclareTemp(ig, WKTypes.Object) };
+            ig.Emit(OpCodes.Stloc, state.Local);
+            c.SetScope(new TypeEmitter(state.EmitLoadTemp));
+        }
+        else if (methodInfo2.ReturnType != WKTypes.Void)
         {
             ig.Emit(OpCodes.Pop);
         }

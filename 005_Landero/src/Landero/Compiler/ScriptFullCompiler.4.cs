@@ -759,7 +759,12 @@ namespace Landero.Compiler
 
                     if (p.Kind == Procedure.ProcedureKinds.Procedure || ((手順定義)p).HasReturnValue)
                     {
-                        if (((手順定義)p).ReturnValueType == null)
+                        // A procedure with no 返す gives its それ.
+                        if (((手順定義)p).ReturnValueType == null && !((手順定義)p).HasReturnValue)
+                        {
+                            EmitItAsObject(g, rc);
+                        }
+                        else if (((手順定義)p).ReturnValueType == null)
                         {
                             g.Emit(OpCodes.Ldnull);
                         }

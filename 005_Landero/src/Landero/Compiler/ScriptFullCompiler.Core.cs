@@ -918,10 +918,10 @@ namespace Landero.Compiler
 			{
 				if (終わり.Value != null)
 				{
-					// A bare 「返す」 in a procedure whose method gives a value gives null, as the procedure's end does.
+					// A bare 「返す」 in a procedure whose method gives a value gives それ, as the procedure's end does.
 					if (値なし)
 					{
-						イルジェネレータ.Emit(OpCodes.Ldnull);
+						EmitItAsObject(イルジェネレータ, 構築情報);
 					}
 					イルジェネレータ.Emit(OpCodes.Stloc, 終わり.Value);
 				}

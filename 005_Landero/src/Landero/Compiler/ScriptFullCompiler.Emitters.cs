@@ -111,6 +111,15 @@ namespace Landero.Compiler
 			return true;
 		}
 
+		/// <summary>
+		/// それ as an object: what a procedure with no 返す gives at its end or at a bare 「返す」, as the interpreter's ProcedureInvoker does.
+		/// </summary>
+		private void EmitItAsObject(ILGenerator il, ScopeContext scope)
+		{
+			EmitItValue(il, null, scope);
+			EmitConversion(il, WKTypes.Object, scope.GetScope() == null ? WKTypes.Object : scope.GetStorageType());
+		}
+
 		private bool EmitVariable(ILGenerator il, IPhrase phrase, ScopeContext scope)
 		{
 			return TryEmitVariableToken(il, ((IVariableToken)phrase).Variable, scope, false);
