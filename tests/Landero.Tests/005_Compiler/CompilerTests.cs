@@ -615,6 +615,9 @@ namespace Landero.Tests.Compiler
             "【項目】を登録する手順\n  リスト1へ項目を加える\n終わり\n", "{12,3.5}\n")]
         // A plug-in property refusing its value (タイマー's 間隔 of -5) is #901 at its line, as a procedure's error (the Launcher: 2 at line 0).
         [InlineData("タイマーをT1として作る\n例外監視\n  T1の間隔を-5とする\n発生した場合\n  コンソールへエラー情報の番号&「/」&エラー情報の行番号を表示して改行する\n監視終わり\n", "901/3\n")]
+        // A procedure with no 返す, or with a bare 「返す」, gives its それ to the caller's それ; one whose それ is 無 leaves it (x_full.exe left it: //).
+        [InlineData("3を倍にする\nコンソールへそれ&「/」を表示する\n-3を調べる\nコンソールへそれ&「/」を表示する\n3を見る\nコンソールへそれを表示して改行する\n" +
+            "【X】を倍にする手順\n  X×2\n終わり\n【X】を調べる手順\n  X＋1\n  もしX＜0なら\n    返す\n  もし終わり\n  X＋2\n終わり\n【X】を見る手順\n  Y＝X\n終わり\n", "6/-2/-2\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
