@@ -316,6 +316,8 @@ namespace Landero.Tests.Compiler
         // store it back (were unchanged: 「適切な手順が見つかりません」 unlinked, a NullReferenceException as a プログレスバー linked with an amount).
         [InlineData("A={2.5,1}\nAの1を増やす\nB={2.5,1}\nBの1を2だけ増やす\nC={2,1}\nC(2)を減らす\nコンソールへA&B&Cを表示して改行する\n5を試す\n" +
             "【値】を試す手順\n  値を増やす\n  コンソールへ値&「,」を表示する\n  値を2だけ増やす\n  コンソールへ値を表示して改行する\n終わり\n", "{3.5,1}{4.5,1}{2,0}\n6,8\n")]
+        // 増やす and 減らす on a text holding a number typed only when run (a 辞書's, a split text's element) count it (x_full.exe: #117, the text kept).
+        [InlineData("D={「a」=「5」}\nD(「a」)を増やす\n欄は、「x,7」を「,」で区切ったもの\n欄(2)を2だけ減らす\nコンソールへD(「a」)＋1&「/」&欄を表示して改行する\n", "7/{x,5}\n")]
         // A counter by a fraction counts in the decimals written (were -2.77555756156289E-17 for 0, and the end value 1 left out).
         [InlineData("iへ-0.5から1まで0.1ずつ繰り返す\n  コンソールへi&「,」を表示する\n繰り返し終わり\nコンソールへ「」を表示して改行する\n", "-0.5,-0.4,-0.3,-0.2,-0.1,0,0.1,0.2,0.3,0.4,0.5,0.6,0.7,0.8,0.9,1,\n")]
         // A counter the body sets, whole and fractional, moves the loop on from that value (was ignored: 1,2,3,4,5, and 1,1.5,2,2.5,3).

@@ -157,7 +157,7 @@ namespace Landero.Compiler
 		}
 
 		/// <summary>
-		/// 増やす or 減らす on a value typed only at run time (「Aの1」, 「C(2)」, a 辞書's 「在庫(「栗」)」, an untyped parameter): a number is counted
+		/// 増やす or 減らす on a value typed only at run time (「Aの1」, 「C(2)」, a 辞書's 「在庫(「栗」)」, an untyped parameter): a number, or a text holding one, is counted
 		/// by the procedure taking the variable by its name (基本数学計算's) and stored back, as the interpreter chooses it
 		/// when run (Engine.EvaluateCall); anything else (a プログレスバー the parser linked the call to) goes on to the code
 		/// the caller emits next, which ends at the label returned. Null when the call is none of these; result is the type
@@ -194,6 +194,9 @@ namespace Landero.Compiler
 			Label end = il.DefineLabel();
 			EmitConvertedPhrase(il, target, WKTypes.Object, scope);
 			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("ToPValue", new Type[] { WKTypes.Object }));
+			il.Emit(OpCodes.Ldtoken, typeof(数値));
+			il.Emit(OpCodes.Call, typeof(Type).GetMethod("GetTypeFromHandle"));
+			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("ConvertTo", new Type[] { WKTypes.Object, typeof(Type) }));
 			il.Emit(OpCodes.Isinst, typeof(数値));
 			il.Emit(OpCodes.Brfalse, other);
 			var cell = EmitValueSlot(il, target, scope);
