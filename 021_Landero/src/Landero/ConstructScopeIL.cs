@@ -59,11 +59,11 @@ namespace Landero
         /// <summary>
         /// Calls a procedure by its verb, the way the program's code calls one the compiler did not
         /// bind: the binder picks the procedure from the particles and values, with this scope's
-        /// object as the caller. The last flag changes nothing here.
+        /// object as the caller. The flag tells whether the call's value is used.
         /// </summary>
         public object Invoke(object target, string verb, string[] names, string[] particles, object[] values, bool flag)
         {
-            return callSite.Invoke(myObject, target, verb, names, particles, values);
+            return callSite.Invoke(myObject, target, verb, names, particles, values, flag);
         }
 
         /// <summary>

@@ -316,6 +316,8 @@ namespace Landero.Tests.Compiler
         // store it back (were unchanged: 「適切な手順が見つかりません」 unlinked, a NullReferenceException as a プログレスバー linked with an amount).
         [InlineData("A={2.5,1}\nAの1を増やす\nB={2.5,1}\nBの1を2だけ増やす\nC={2,1}\nC(2)を減らす\nコンソールへA&B&Cを表示して改行する\n5を試す\n" +
             "【値】を試す手順\n  値を増やす\n  コンソールへ値&「,」を表示する\n  値を2だけ増やす\n  コンソールへ値を表示して改行する\n終わり\n", "{3.5,1}{4.5,1}{2,0}\n6,8\n")]
+        // 消す on an array a plug-in gave (lines of a text) removes the element in place, 消したもの gives a new array (x_full.exe called 消したもの for both: {a,b,c}).
+        [InlineData("一覧は、「a\nb\nc」の行区切り\n残りは、一覧から1を消したもの\n一覧から1番目を消す\nコンソールへ残り&「/」&一覧を表示して改行する\n", "{b,c}/{b,c}\n")]
         // 増やす and 減らす on a text holding a number typed only when run (a 辞書's, a split text's element) count it (x_full.exe: #117, the text kept).
         [InlineData("D={「a」=「5」}\nD(「a」)を増やす\n欄は、「x,7」を「,」で区切ったもの\n欄(2)を2だけ減らす\nコンソールへD(「a」)＋1&「/」&欄を表示して改行する\n", "7/{x,5}\n")]
         // A counter by a fraction counts in the decimals written (were -2.77555756156289E-17 for 0, and the end value 1 left out).

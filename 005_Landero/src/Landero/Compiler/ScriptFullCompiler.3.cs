@@ -623,7 +623,7 @@ namespace Landero.Compiler
 		{
 			動詞字句 verb = phrase as 動詞字句;
 			NoArgsPrototypePhrase prototype = new NoArgsPrototypePhrase(verb, scope.GetTypeModel());
-			return this.EmitPrototypeCall(il, verb, prototype, scope, false);
+			return this.EmitPrototypeCall(il, verb, prototype, scope);
 		}
 
 		bool EmitProcedureCall(ILGenerator il, IPhrase phrase, ScopeContext scope)
@@ -635,7 +635,7 @@ namespace Landero.Compiler
 			{
 				return this.EmitProcedureCall(il, call, null, scope);
 			}
-			return this.EmitPrototypeCall(il, call, call.Expression, scope, false);
+			return this.EmitPrototypeCall(il, call, call.Expression, scope);
 		}
 
 		LocalPhraseBase EmitPhraseArgument(ILGenerator il, IPhrase phrase, Type parameterType,
@@ -705,7 +705,7 @@ namespace Landero.Compiler
 		}
 
 		void EmitVerbCall(ILGenerator il, IPhrase target, LocalSlots slots, 動詞字句 verb,
-			ScopeContext scope, bool withResult, bool callFlag)
+			ScopeContext scope, bool withResult, bool useValue)
 		{
 			LocalBuilder names = slots.SecondLocal;
 			FieldBuilder nameField = slots.TargetField;
@@ -731,7 +731,7 @@ namespace Landero.Compiler
 			}
 			// The pushes must follow the parameter order looked up in GetCallMethodInfo: target,
 			// verb name, the local names array, the field names array, the values array, and the
-			// flag. The local names come before the field names. The verb goes by its full name,
+			// flag telling whether the call's value is used. The local names come before the field names. The verb goes by its full name,
 			// the key the binder's verbs are found by (鳴く, whose short name 鳴 is no key).
 			il.Emit(OpCodes.Ldstr, verb.Verb.FullName);
 			if (names != null)
@@ -758,7 +758,7 @@ namespace Landero.Compiler
 			{
 				il.Emit(OpCodes.Ldnull);
 			}
-			if (callFlag)
+			if (useValue)
 			{
 				il.Emit(OpCodes.Ldc_I4_1);
 			}
@@ -996,8 +996,7 @@ namespace Landero.Compiler
 		bool EmitDynamicCall(ILGenerator il, IPhrase phrase, ScopeContext scope)
 		{
 			DynamicCallExpression call = phrase as DynamicCallExpression;
-			// This differs from the other prototype calls only in passing true as the last flag.
-			return this.EmitPrototypeCall(il, call, call.Expression, scope, true);
+			return this.EmitPrototypeCall(il, call, call.Expression, scope);
 		}
 
 #if COMPARE_CALL_EXPRESSION
@@ -1010,7 +1009,7 @@ namespace Landero.Compiler
 			if (compareCallExpression.LeftPhrase == null || compareCallExpression.RightPhrase == null)
 			{
 				return this.EmitPrototypeCall(il, compareCallExpression,
-					compareCallExpression.Expression, scope, false);
+					compareCallExpression.Expression, scope);
 			}
 			OperatorTypes operatorType;
 			switch (compareCallExpression.VerbType)

@@ -27,7 +27,7 @@ namespace Landero.Compiler
 		/// particles, arguments) does. The receiver phrase, if the call has one, is the target. The
 		/// value returned is converted to the type GetEmitteringPType gives the phrase.
 		/// </summary>
-		private bool EmitPrototypeCall(ILGenerator il, IPhrase phrase, IPrototypeExpression prototype, ScopeContext scope, bool callFlag)
+		private bool EmitPrototypeCall(ILGenerator il, IPhrase phrase, IPrototypeExpression prototype, ScopeContext scope)
 		{
 			var verb = prototype == null ? null : ((IVerbTokenOwner)prototype).動詞字句;
 			// Without a verb (a sentence the parser left unresolved) there is nothing to call.
@@ -92,7 +92,7 @@ namespace Landero.Compiler
 			// The current value (それ) goes along only when it is held as an object; EmitVerbCall
 			// passes it without boxing.
 			bool withCurrent = scope.GetScope() != null && !scope.GetStorageType().IsValueType;
-			EmitVerbCall(il, target, slots, verb, scope, withCurrent, callFlag);
+			EmitVerbCall(il, target, slots, verb, scope, withCurrent, prototype.UseReturnValue);
 			EmitConversion(il, GetEmitteringPType(phrase, scope), WKTypes.Object);
 			if (named != null)
 			{

@@ -312,7 +312,7 @@ namespace Landero.Compiler
 				return false;
 			}
 			Label? counted = EmitCountOfUnknown(il, phrase as IPrototypeExpression, null, GetEmitteringPType(phrase, scope), scope);
-			bool called = EmitPrototypeCall(il, phrase, phrase as IPrototypeExpression, scope, false);
+			bool called = EmitPrototypeCall(il, phrase, phrase as IPrototypeExpression, scope);
 			if (counted != null) il.MarkLabel(counted.Value);
 			return called;
 		}

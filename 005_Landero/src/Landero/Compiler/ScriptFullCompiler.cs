@@ -634,7 +634,7 @@ namespace Landero.Compiler
 		private bool EmitOrdinalVerb(ILGenerator il, IPhrase phrase, ScopeContext env)
 		{
 			var pr = phrase as OrdinalVerbPhrase;
-			return EmitPrototypeCall(il, pr, pr, env, false);
+			return EmitPrototypeCall(il, pr, pr, env);
 		}
 
 		private bool EmitOrdinalIndex(ILGenerator il, IPhrase phrase, ScopeContext env)
@@ -647,7 +647,7 @@ namespace Landero.Compiler
 		private bool EmitComplementNoun(ILGenerator il, IPhrase phrase, ScopeContext env)
 		{
 			var pr = phrase as ComplementBaseNounPhrase;
-			return EmitPrototypeCall(il, pr, pr, env, false);
+			return EmitPrototypeCall(il, pr, pr, env);
 		}
 
 		/// <summary>多重助詞用送り手名詞句コンパイル</summary>
@@ -751,7 +751,7 @@ namespace Landero.Compiler
 				}
 				else
 				{
-					returnsome = EmitPrototypeCall(il, spc, spc.Expression, env, false);
+					returnsome = EmitPrototypeCall(il, spc, spc.Expression, env);
 					if (returnsome)
 					{
 						var tfrom = GetManagedType(ext.ReturnValueType);
@@ -764,7 +764,7 @@ namespace Landero.Compiler
 			{
 				// On a value typed only when run (a loop's element) the procedure is found by the value's 種類, as the
 				// interpreter finds it; the value was called as the linked 種類's object, which it may not hold.
-				returnsome = EmitPrototypeCall(il, spc, spc.Expression, env, false);
+				returnsome = EmitPrototypeCall(il, spc, spc.Expression, env);
 				var given = GetEmitteringPType(spc, env);
 				// A negative verb (「人が合格しない」) gives the opposite, as the direct call negates it.
 				if (returnsome && ((IVerbTokenOwner)spc.Expression).動詞字句.IsNegative)

@@ -103,8 +103,9 @@ namespace Landero
         /// <param name="names"></param>
         /// <param name="particles"></param>
         /// <param name="arguments"></param>
+        /// <param name="useValue">Whether the call's value is used (null: not known), which picks between procedures of a 種類 that match alike, one giving a value and one giving none.</param>
         /// <returns></returns>
-        public object Invoke(object callerObject, object targetObject, string verbName, string[] names, string[] particles, object[] arguments)
+        public object Invoke(object callerObject, object targetObject, string verbName, string[] names, string[] particles, object[] arguments, bool? useValue = null)
         {
             if(targetObject != null && !(targetObject is ILanderoValue)){
                 targetObject = PConverter.CreateValue(targetObject);
@@ -180,6 +181,11 @@ namespace Landero
                     continue;
                 MatchLevel matchLevel = verbInfo.IsMatch(names, particles, types, calle);
 
+                // One giving a value where none is used, or none where one is, gives way to one of its 種類 that matches as well
+                // and fits (配列's 消したもの to 消す), as the interpreter ranks them.
+                if (useValue != null && verbInfo.HasReturnValue != useValue && overloads.Any(o => o != verbInfo && o.DeclaringType == verbInfo.DeclaringType
+                    && o.HasReturnValue == useValue && o.IsMatch(names, particles, types, calle) == matchLevel))
+                    continue;
                 if (matchLevel == MatchLevel.Match || matchLevel == MatchLevel.PerfectMatch)
                 {
                     method = verbInfo as 外部手順定義;
