@@ -99,8 +99,9 @@ namespace Landero
             {
                 return ToLoopNumber(PConverter.ToString(value), PConverter.ToString(value));
             }
-            // A value no number stands for (a 日時形式) is #130, as a text's is (ConvertTo<double> gave a NullReferenceException).
-            object number = PConverter.ConvertTo(value, typeof(double));
+            // A value no number stands for (a 日時形式) is #130, as a text's is (ConvertTo<double> gave a NullReferenceException); so is
+            // nothing (a 辞書's missing key, an unset field), which ConvertTo makes 0.
+            object number = value == null ? null : PConverter.ConvertTo(value, typeof(double));
             if (number == null) throw new LanderoException(130, PConverter.ToString(value));
             return (double)number;
         }

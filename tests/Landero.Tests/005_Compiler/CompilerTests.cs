@@ -545,6 +545,9 @@ namespace Landero.Tests.Compiler
         [InlineData("X=-3&「/」\nコンソールへX&-2.5&「/」&－Xの文字数&「.」を表示して改行する\n", "-3/-2.5/-3.\n")]
         // A call bound at run time that no procedure of its verb fits (「Fを1と2で交換する」, written with で) is #117 (x_full.exe threw a bare Exception: 901 and its stack trace).
         [InlineData("F={1,2}\n例外監視\n  Fを1と2で交換する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "117\n")]
+        // Nothing (a 辞書's missing key) in －, × is an error, as in the Launcher (x_full.exe counted it as 0: 0, -1).
+        [InlineData("D=辞書\n例外監視\n  コンソールへD(「x」)×2を表示して改行する\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\n" +
+            "例外監視\n  X=D(「x」)\n  コンソールへX－1を表示して改行する\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\n", "捕捉\n捕捉\n")]
         // A loop over each element of a value that has none (a number, a 辞書) is #130 (x_full.exe: 901, an InvalidCastException and its stack trace).
         [InlineData("X=5\n例外監視\n  Xのすべての値について繰り返す\n    コンソールへ値を表示して改行する\n  繰り返し終わり\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n" +
             "D={a=1}\n例外監視\n  Dのすべての組について繰り返す\n  繰り返し終わり\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\nA={1,2}\nAのすべての値について繰り返す\n  コンソールへ値を表示する\n繰り返し終わり\nコンソールへ「終」を表示して改行する\n", "130\n130\n12終\n")]
