@@ -316,6 +316,8 @@ namespace Landero.Tests.Compiler
         // store it back (were unchanged: 「適切な手順が見つかりません」 unlinked, a NullReferenceException as a プログレスバー linked with an amount).
         [InlineData("A={2.5,1}\nAの1を増やす\nB={2.5,1}\nBの1を2だけ増やす\nC={2,1}\nC(2)を減らす\nコンソールへA&B&Cを表示して改行する\n5を試す\n" +
             "【値】を試す手順\n  値を増やす\n  コンソールへ値&「,」を表示する\n  値を2だけ増やす\n  コンソールへ値を表示して改行する\n終わり\n", "{3.5,1}{4.5,1}{2,0}\n6,8\n")]
+        // 消す on an array a plug-in gave (lines of a text) removes the element in place, 消したもの gives a new array (x_full.exe called 消したもの for both: {a,b,c}).
+        [InlineData("一覧は、「a\nb\nc」の行区切り\n残りは、一覧から1を消したもの\n一覧から1番目を消す\nコンソールへ残り&「/」&一覧を表示して改行する\n", "{b,c}/{b,c}\n")]
         // A counter by a fraction counts in the decimals written (were -2.77555756156289E-17 for 0, and the end value 1 left out).
         [InlineData("iへ-0.5から1まで0.1ずつ繰り返す\n  コンソールへi&「,」を表示する\n繰り返し終わり\nコンソールへ「」を表示して改行する\n", "-0.5,-0.4,-0.3,-0.2,-0.1,0,0.1,0.2,0.3,0.4,0.5,0.6,0.7,0.8,0.9,1,\n")]
         // A counter the body sets, whole and fractional, moves the loop on from that value (was ignored: 1,2,3,4,5, and 1,1.5,2,2.5,3).
@@ -543,6 +545,9 @@ namespace Landero.Tests.Compiler
         [InlineData("X=-3&「/」\nコンソールへX&-2.5&「/」&－Xの文字数&「.」を表示して改行する\n", "-3/-2.5/-3.\n")]
         // A call bound at run time that no procedure of its verb fits (「Fを1と2で交換する」, written with で) is #117 (x_full.exe threw a bare Exception: 901 and its stack trace).
         [InlineData("F={1,2}\n例外監視\n  Fを1と2で交換する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "117\n")]
+        // Nothing (a 辞書's missing key) in －, × is an error, as in the Launcher (x_full.exe counted it as 0: 0, -1).
+        [InlineData("D=辞書\n例外監視\n  コンソールへD(「x」)×2を表示して改行する\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\n" +
+            "例外監視\n  X=D(「x」)\n  コンソールへX－1を表示して改行する\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\n", "捕捉\n捕捉\n")]
         // A loop over each element of a value that has none (a number, a 辞書) is #130 (x_full.exe: 901, an InvalidCastException and its stack trace).
         [InlineData("X=5\n例外監視\n  Xのすべての値について繰り返す\n    コンソールへ値を表示して改行する\n  繰り返し終わり\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n" +
             "D={a=1}\n例外監視\n  Dのすべての組について繰り返す\n  繰り返し終わり\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\nA={1,2}\nAのすべての値について繰り返す\n  コンソールへ値を表示する\n繰り返し終わり\nコンソールへ「終」を表示して改行する\n", "130\n130\n12終\n")]
