@@ -596,9 +596,9 @@ namespace Landero.Tests.Compiler
         // 無を返す after a loop gives 無 (the Launcher and x.exe gave the loop's last element: 3/2, the missing 9 found).
         [InlineData("Rは、{1,2,3}から9を見つけたもの\nFは、{1,2,3}から2を見つけたもの\nもしRが無なら\n  コンソールへ「無」を表示する\nもし終わり\nコンソールへR&「/」&Fを表示して改行する\n" +
             "【L】から【N】を見つける手順\n  Lのすべての要素について繰り返す\n    もし要素＝Nなら\n      要素を返す\n    もし終わり\n  繰り返し終わり\n  無を返す\n終わり\n", "無/2\n")]
-        // A variable 行 added to an 配列 is the variable, not データ表's formal 行を (#118 in the Launcher and x.exe, #117 in x_full.exe); a データ表 still takes 行を.
+        // A variable 行 added to an 配列 is the variable, not データ表's formal 行を (#118 in the Launcher and x.exe, #117 in x_full.exe), in the colon form too; a データ表 still takes 行を.
         [InlineData("表は、データ表()\n表へ「名」という列を加える\n一覧は、{}\n行一覧は、{「甲」,「乙」}\n行一覧のすべての行について繰り返す\n  一覧へ行を加える\n  表へ行を加える\n" +
-            "繰り返し終わり\nコンソールへ表の行数&一覧を表示して改行する\n", "2{甲,乙}\n")]
+            "繰り返し終わり\n一覧：行を加える\n表：行を加える\nコンソールへ表の行数&一覧を表示して改行する\n", "3{甲,乙,乙}\n")]
         // 増やす and 減らす on a 辞書's or an array's element holding a text that holds a number count it (x_full.exe: #117, with だけ a NullReferenceException).
         [InlineData("家計は、辞書\n家計の「光熱費」を「12000」とする\n家計の「光熱費」を増やす\n家計の「光熱費」を「20」だけ減らす\nL={「5」}\nLの1を2だけ増やす\n" +
             "コンソールへ家計の「光熱費」&「/」&Lを表示して改行する\n", "11981/{7}\n")]

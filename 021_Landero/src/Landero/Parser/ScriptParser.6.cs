@@ -193,7 +193,7 @@ namespace Landero.Parser
                 else if (p is 形式補語字句)
                 {
                     var t = p as 形式補語字句;
-                    if (!TakesFormalComplement(verb, t.Text, ph))
+                    if (!TakesFormalComplement(verb, t.Text, phrases))
                     {
                         succeeded = false;
                         break;
@@ -242,16 +242,18 @@ namespace Landero.Parser
 
         /// <summary>
         /// The verb takes the formal complement unless only overloads of another 種類 than the nearest receiver's known one
-        /// have it (「一覧へ行を加える」 with 一覧 an 配列 is not データ表's 行を加える: 行 is read again as a variable).
+        /// (or the word before the colon's) have it (「一覧へ行を加える」 with 一覧 an 配列 is not データ表's 行を加える: 行 is read again as a variable).
         /// </summary>
-        private static bool TakesFormalComplement(動詞語 verb, string text, IPhrase[] stacked)
+        private bool TakesFormalComplement(動詞語 verb, string text, PhraseStack phrases)
         {
+            var stacked = phrases.ToArray();
+            var colon = phrases == this.receiverPhrases ? this.receiverWord : null;
             var having = verb.Overloads.FindAll(o => System.Linq.Enumerable.Any(o.Complements, c => (c as 形式補語定義)?.NamePart == text));
             return verb.HasFormalComplement(text) && (having.Count == 0 || having.Exists(o =>
             {
                 var self = o.FindReceiverComplement() as PluginReceiverComplement;
                 var receiver = self == null ? null : Array.Find(stacked, s => s is 実補語句 && self.Particle.Contains((s as 実補語句).Particle.Text)) as 実補語句;
-                PType type = receiver?.Expression.GetPType();
+                PType type = self != null && colon != null ? colon.GetPType() : receiver?.Expression.GetPType();
                 return PType.IsVariant(type) || o.DeclaringType.IsAssignable(type) || type.IsAssignable(o.DeclaringType);
             }));
         }
@@ -310,9 +312,12 @@ namespace Landero.Parser
             bool outerInComplement = this.receiverInComplement;
             this.receiverPhrases = ph;
             this.receiverInComplement = inComplement;
+            IPhrase outerReceiverWord = this.receiverWord;
+            this.receiverWord = first;
             bool parsed = this.ParseVerbPhrase(scanner, ph, out pr, parentContext, useFollower, asStatement, false);
             this.receiverPhrases = outerReceiverPhrases;
             this.receiverInComplement = outerInComplement;
+            this.receiverWord = outerReceiverWord;
             // 「機械：6を二乗して、それが30より大きい」: the call after the colon ends at its clause in て.
             複文句 clause = pr as 複文句;
             if (clause != null)

@@ -70,6 +70,11 @@ namespace Landero.Parser
         private bool receiverInComplement;
 
         /// <summary>
+        /// The word before the colon, the receiver of the call after it (「一覧：行を加える」).
+        /// </summary>
+        private IPhrase receiverWord;
+
+        /// <summary>
         /// Types and unknown words met while a file is parsed are queued here and resolved once
         /// the whole file is read; both are null outside a file parse (a runtime parse queues nothing).
         /// </summary>
