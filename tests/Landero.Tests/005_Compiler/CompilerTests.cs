@@ -607,6 +607,9 @@ namespace Landero.Tests.Compiler
         // A date assigned from another variable is a copy: adding days to it leaves the first as it was (the Launcher and x.exe changed all three: 3/16-3/16-3/16).
         [InlineData("貸出日=「2028/3/1」を日時形式化したもの\n返却日=貸出日\n返却日へ14日足す\n控えを貸出日とする\n控えへ1日足す\n" +
             "コンソールへ(貸出日を「M/d」で整えたもの)&「-」&(返却日を「M/d」で整えたもの)&「-」&(控えを「M/d」で整えたもの)を表示して改行する\n", "3/1-3/15-3/2\n")]
+        // A plug-in's procedure called on nothing (an attachment a mail lacks) is #117 (x_full.exe: a bare Exception, #901, and its stack trace).
+        [InlineData("手紙は、メール管理で「Subject: x」を解析したもの\n添付は、手紙の添付ファイル一覧の1番目\n" +
+            "例外監視\n  添付を「.」へ保存する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "117\n")]
         // A noun procedure's complement after の on a value typed only when run (「Xの1桁パーセント形式」, 「2でXの対数」) is the procedure's
         // (the Launcher read 1桁 apart: #118, 「2で」 a parse error; LanderoCompile stopped with 〔193〕).
         [InlineData("【X】を見る手順\n  コンソールへ(Xの1桁パーセント形式)&「/」&(2でXの対数)を表示して改行する\n終わり\n0.5を見る\n", "50.0 %/-1\n")]

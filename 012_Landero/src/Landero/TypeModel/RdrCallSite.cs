@@ -341,7 +341,8 @@ namespace Landero
             }
 
             if (targetObject == null && !method.MethodInfo.IsStatic){
-                throw new Exception("手順 " + method + "のレシーバが無です。");
+                // A procedure called on nothing (添付を…へ保存する, 添付 an attachment a mail lacks) is #117, as the interpreter reports it.
+                throw new LanderoException(117, verbName, string.Join("\n", overloads.Select(o => o.GetDisplayString())));
             }
 
             // An object wrapped above (PObjectPlugin) is called as the object it holds.
