@@ -178,6 +178,21 @@ namespace Landero.Tests.Mail
         }
 
         [Fact]
+        public void Pop3_TheTraysListIsReadInTheFullProgram()
+        {
+            // 受信 gives a 受信メールボックス型, which has no 一覧: x_full.exe called the data plug-in's noun procedure 一覧 (Exception: 動詞「一覧」が見つかりません。).
+            MailServer.Deliver(Sample);
+            string script = Compiler.CompilerTests.Compile("tray", MailServer.Fill(Pop3Server + @"
+トレイは、箱から受信したもの
+トレイの一覧のすべての一通について繰り返す
+  コンソールへ一通の件名を表示して改行する
+繰り返し終わり
+"), out _);
+
+            Assert.StartsWith("見積書の送付\n", LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + "_full.exe"));
+        }
+
+        [Fact]
         public void Pop3_DeletesAMailWhenTheConnectionClosesAfterApop()
         {
             MailServer.Deliver(Sample);

@@ -232,6 +232,11 @@ namespace Landero.Compiler
 			}
 			if (IsElementAfterNo(pr))
 				return EmitIndexedElement(il, pr.ReceiverPhrase, pr.MemberPhrase, pr.GetPType(), false, env);
+			// On a plug-in's abstract type the value's own type may have the member (「トレイの一覧」, トレイ a 受信トレイ 箱から受信したもの
+			// typed 受信メールボックス型), so it is chosen when run, as below.
+			if (pr.MemberPhrase is 名詞手順名字句 && pr.ReceiverPhrase.GetPType() is PTypePlugin plugin && plugin.ManagedType.IsAbstract
+				&& !plugin.TryGetAttributeMember(pr.MemberPhrase.ActualText, out _))
+				return EmitMemberOrNounProcedure(il, pr, env);
 			// A noun procedure the parser left as a member (「D=Aの偏差値」) is called on the receiver, as the interpreter calls it;
 			// a .NET list (画布の図形一覧) is a script list whose members are read below (「一覧の個数」), and so is a .NET array
 			// for a member of the script array (「文書2の要素一覧の個数」).
