@@ -623,6 +623,9 @@ namespace Landero.Tests.Compiler
         // A procedure with no 返す, or with a bare 「返す」, gives its それ to the caller's それ; one whose それ is 無 leaves it (x_full.exe left it: //).
         [InlineData("3を倍にする\nコンソールへそれ&「/」を表示する\n-3を調べる\nコンソールへそれ&「/」を表示する\n3を見る\nコンソールへそれを表示して改行する\n" +
             "【X】を倍にする手順\n  X×2\n終わり\n【X】を調べる手順\n  X＋1\n  もしX＜0なら\n    返す\n  もし終わり\n  X＋2\n終わり\n【X】を見る手順\n  Y＝X\n終わり\n", "6/-2/-2\n")]
+        // A データ行's cell by its column's number, 「行の2列を取得」, on a row held from 「表の1行を取得」 and in a loop (x_full.exe: 「手順 取得@データベースクエリ形のレシーバが無です」).
+        [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ「値」という列を加える\n表へ{「甲」,1.5}を加える\n行は、表の1行を取得\nコンソールへ(行の2列を取得したもの)&「/」を表示する\n" +
+            "表の行一覧のすべての行について繰り返す\n  行の1列を取得する\n  コンソールへそれを表示して改行する\n繰り返し終わり\n", "1.5/甲\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -125,7 +125,14 @@ namespace Landero
             // A call without values (arguments null) has no types.
             for (int i = 0; i < types.Length; i++)
             {
-                // An ordinal (「行一覧の1番目を」) stands for its element, as the interpreter hands it to a complement.
+                // An ordinal (「行一覧の1番目を」) stands for its element, as the interpreter hands it to a complement; one a
+                // procedure takes as its own position (データ行's 「行の2列を取得」) gives the object and the position.
+                if (arguments[i] is POrdinalReceiver ord && targetObject == null && verb.Overloads.Any(o => o.DeclaringType.ManagedType.IsInstanceOfType((ord.Receiver as IPObject)?.ManagedObject)
+                    && o.Complements.Any(c => c is SelfOrdinalComplement s && s.MeasureParticle == ord.MeasureWord && s.Particle.Contains(particles[i]))))
+                {
+                    targetObject = ord.Receiver;
+                    arguments[i] = ord.Indexer;
+                }
                 if (arguments[i] is POrdinalReceiver)
                     arguments[i] = PConverter.ToPValue((arguments[i] as POrdinalReceiver).GetElement());
                 if (arguments[i] is IPObject)
@@ -243,8 +250,8 @@ namespace Landero
 
                         // An ordinal receiver matches a particle spelled as measure word, then
                         // "目", then the particle text. For example, a measure word "2", a particle
-                        // "を" and "目" give "2目を".
-                        if (s.MeasureParticle + "目" + s.Particle.Text != particles[j])
+                        // "を" and "目" give "2目を"; the position of an ordinal (above) comes with its particle.
+                        if (s.MeasureParticle + "目" + s.Particle.Text != particles[j] && !s.Particle.Contains(particles[j]))
                             continue;
 
                         object arg = arguments[j];
