@@ -626,6 +626,10 @@ namespace Landero.Tests.Compiler
         // A データ行's cell by its column's number, 「行の2列を取得」, on a row held from 「表の1行を取得」 and in a loop (x_full.exe: 「手順 取得@データベースクエリ形のレシーバが無です」).
         [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ「値」という列を加える\n表へ{「甲」,1.5}を加える\n行は、表の1行を取得\nコンソールへ(行の2列を取得したもの)&「/」を表示する\n" +
             "表の行一覧のすべての行について繰り返す\n  行の1列を取得する\n  コンソールへそれを表示して改行する\n繰り返し終わり\n", "1.5/甲\n")]
+        // A データ行's cell set by its column's name with 設定, 「行の「名」へ「乙」を設定する」, on a loop's 行 over 表の行一覧 and on a row held from
+        // 「表の1行を取得」 (x_full.exe: 「手順 設定@データ行のレシーバが無です」 and the cell kept; LanderoCompile stopped with 〔193〕 on the held row).
+        [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ「値」という列を加える\n表へ{「甲」,1}を加える\n表の行一覧のすべての行について繰り返す\n  行の「名」へ「乙」を設定する\n繰り返し終わり\n" +
+            "Rは、表の1行を取得\nRの「値」へ2.5を設定する\nコンソールへ表の一覧を表示して改行する\n", "{{乙,2.5}}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -52,6 +52,15 @@ namespace Landero.Compiler
 				IPhrase value;
 				if (((IComplementOwner)prototype).TryGetPhrase(PParticle.Create(particle), out value) && (self == null || value != self))
 				{
+					// 「行の「数」へ5を設定する」 on a row typed only at run time: the value before の is the object of a procedure that takes
+					// its own element by name (データ行's 設定) and the values written, the name is the value, as the interpreter splits it.
+					var access = PPhrase.GetActual(value) as ObjectAccessPhrase;
+					if (target == null && access != null && GetEmitteringPType(access.ReceiverPhrase, scope) == WKTypes.Object && prototype.PVerb.Overloads.Any(o => o.Complements.Any(c =>
+						c is SelfAttributiveIndicatorComplement && ((SelfAttributiveIndicatorComplement)c).Particle.Contains(particle)) && o.Complements.OfType<実補語定義>().Count(c => c.Particle != null) == prototype.GetParticleNames().Length))
+					{
+						target = access.ReceiverPhrase;
+						value = access.MemberPhrase;
+					}
 					particles.Add(particle);
 					values.Add(value);
 				}
