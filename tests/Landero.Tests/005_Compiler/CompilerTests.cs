@@ -630,6 +630,9 @@ namespace Landero.Tests.Compiler
         // 「表の1行を取得」 (x_full.exe: 「手順 設定@データ行のレシーバが無です」 and the cell kept; LanderoCompile stopped with 〔193〕 on the held row).
         [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ「値」という列を加える\n表へ{「甲」,1}を加える\n表の行一覧のすべての行について繰り返す\n  行の「名」へ「乙」を設定する\n繰り返し終わり\n" +
             "Rは、表の1行を取得\nRの「値」へ2.5を設定する\nコンソールへ表の一覧を表示して改行する\n", "{{乙,2.5}}\n")]
+        // A 固定小数 cell (a database's NUMERIC) in ×, ＋ and ÷ is reckoned as the Launcher reckons it (x_full.exe: 241.00/121.50, in decimal).
+        [InlineData("表は、データ表()\n列は、表へ「値」という列を加えたもの\n列のデータ型を固定小数とする\n表へ{「120.50」}を加える\n表の行一覧のすべての行について繰り返す\n" +
+            "  コンソールへ行の「値」×2&「/」&行の「値」＋1&「/」&行の「値」÷4を表示して改行する\n繰り返し終わり\n", "241/121.5/30.125\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

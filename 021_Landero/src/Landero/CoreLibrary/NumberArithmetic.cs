@@ -37,7 +37,8 @@ namespace Landero.CoreLibrary
 			}
 			if (left is 固定小数 || right is 固定小数)
 			{
-				return new 固定小数(Decimal(left.ToDecimal(), oper, right.ToDecimal()));
+				// Through the double, as the interpreter computes it (Engine.Calculator): a database's 120.50×2 is 241, not 241.00.
+				return new 固定小数((decimal)(oper == OperatorTypes.Divide ? left.ToDouble() / right.ToDouble() : Double(left.ToDouble(), oper, right.ToDouble())));
 			}
 			if (oper == OperatorTypes.Divide)
 			{
@@ -184,18 +185,6 @@ namespace Landero.CoreLibrary
 				case OperatorTypes.Plus: return a + b;
 				case OperatorTypes.Minus: return a - b;
 				case OperatorTypes.Multiply: return a * b;
-				default: throw new InvalidOperationException(oper.ToString());
-			}
-		}
-
-		private static decimal Decimal(decimal a, OperatorTypes oper, decimal b)
-		{
-			switch (oper)
-			{
-				case OperatorTypes.Plus: return a + b;
-				case OperatorTypes.Minus: return a - b;
-				case OperatorTypes.Multiply: return a * b;
-				case OperatorTypes.Divide: return a / b;
 				default: throw new InvalidOperationException(oper.ToString());
 			}
 		}
