@@ -719,7 +719,12 @@ namespace Landero.Data {
 			dataTable.Note = command.CommandText;
 			// The schema is loaded before the rows so columns, types and keys come from the data
 			// source rather than being guessed from the values.
-			w.FillSchema(dataTable, SchemaType.Source);
+			// Its columns are データ列, as a script's are (the adapter's own DataColumns were 無 in 列一覧, without 名前 after 列を取得).
+			DataTable schema = new DataTable();
+			w.FillSchema(schema, SchemaType.Source);
+			foreach(DataColumn c in schema.Columns)
+				dataTable.Columns.Add(new データ列(c.ColumnName) { DataType = c.DataType, AllowDBNull = c.AllowDBNull, AutoIncrement = c.AutoIncrement, MaxLength = c.MaxLength, ReadOnly = c.ReadOnly });
+			dataTable.PrimaryKey = Array.ConvertAll(schema.PrimaryKey, c => dataTable.Columns[c.ColumnName]);
 			w.Fill(dataTable);
 
 			if(!connectionAlreadyOpen)

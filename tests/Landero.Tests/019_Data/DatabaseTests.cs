@@ -96,6 +96,19 @@ namespace Landero.Tests.Data
             Assert.Contains("数:{{2}}\n鍵:{id}", output);
         }
 
+        /// <summary>A table read from the database has データ列 columns, as a script's table has: 列一覧 gives them (was {無,無}) and
+        /// one got by its number has its 名前 (was #130).</summary>
+        [Theory]
+        [MemberData(nameof(Servers))]
+        public void Odbc_DataTableHasDataColumns(string server)
+        {
+            string output = Run(server, "landero_columns",
+                "結果は、DBから「SELECT id, name FROM 表名」をデータ表として取得\n" +
+                "コンソールへ「列:」&結果の列一覧&「/」&(結果の2列を取得したもの)の名前を表示して改行する\n");
+
+            Assert.Contains("列:{id,name}/name", output);
+        }
+
         [Theory]
         [MemberData(nameof(Servers))]
         public void Odbc_InsertsAndQueriesWithParameters(string server)
