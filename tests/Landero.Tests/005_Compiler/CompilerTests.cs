@@ -626,6 +626,16 @@ namespace Landero.Tests.Compiler
         // A procedure with no 返す, or with a bare 「返す」, gives its それ to the caller's それ; one whose それ is 無 leaves it (x_full.exe left it: //).
         [InlineData("3を倍にする\nコンソールへそれ&「/」を表示する\n-3を調べる\nコンソールへそれ&「/」を表示する\n3を見る\nコンソールへそれを表示して改行する\n" +
             "【X】を倍にする手順\n  X×2\n終わり\n【X】を調べる手順\n  X＋1\n  もしX＜0なら\n    返す\n  もし終わり\n  X＋2\n終わり\n【X】を見る手順\n  Y＝X\n終わり\n", "6/-2/-2\n")]
+        // A データ行's cell by its column's number, 「行の2列を取得」, on a row held from 「表の1行を取得」 and in a loop (x_full.exe: 「手順 取得@データベースクエリ形のレシーバが無です」).
+        [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ「値」という列を加える\n表へ{「甲」,1.5}を加える\n行は、表の1行を取得\nコンソールへ(行の2列を取得したもの)&「/」を表示する\n" +
+            "表の行一覧のすべての行について繰り返す\n  行の1列を取得する\n  コンソールへそれを表示して改行する\n繰り返し終わり\n", "1.5/甲\n")]
+        // A データ行's cell set by its column's name with 設定, 「行の「名」へ「乙」を設定する」, on a loop's 行 over 表の行一覧 and on a row held from
+        // 「表の1行を取得」 (x_full.exe: 「手順 設定@データ行のレシーバが無です」 and the cell kept; LanderoCompile stopped with 〔193〕 on the held row).
+        [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ「値」という列を加える\n表へ{「甲」,1}を加える\n表の行一覧のすべての行について繰り返す\n  行の「名」へ「乙」を設定する\n繰り返し終わり\n" +
+            "Rは、表の1行を取得\nRの「値」へ2.5を設定する\nコンソールへ表の一覧を表示して改行する\n", "{{乙,2.5}}\n")]
+        // A 固定小数 cell (a database's NUMERIC) in ×, ＋ and ÷ is reckoned as the Launcher reckons it (x_full.exe: 241.00/121.50, in decimal).
+        [InlineData("表は、データ表()\n列は、表へ「値」という列を加えたもの\n列のデータ型を固定小数とする\n表へ{「120.50」}を加える\n表の行一覧のすべての行について繰り返す\n" +
+            "  コンソールへ行の「値」×2&「/」&行の「値」＋1&「/」&行の「値」÷4を表示して改行する\n繰り返し終わり\n", "241/121.5/30.125\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
