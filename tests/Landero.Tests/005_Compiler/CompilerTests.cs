@@ -570,6 +570,10 @@ namespace Landero.Tests.Compiler
         [InlineData("犬を甲として作る\n甲を紹介する\n【X】を紹介する手順\n  X：鳴き声を得る\n  コンソールへそれを表示して改行する\n終わり\n" +
             "犬とは\n  鳴き声を得る手順\n    「ワン」を返す\n  終わり\n終わり\n", "ワン\n")]
         // A written fraction set to a whole-number property is rounded (x_full.exe cut it: 200, 300).
+        // A Bitmap a plug-in gives (画像効果's ネガポジ反転したもの, held in a variable) is the 画像 its members are read on (x_full.exe
+        // held the Bitmap: NullReferenceException in RdrCallSite.GetValue, and 「…を保存する」 found no procedure, #117).
+        [InlineData("画は、スクリーンショットとして{0,0,30,20}を取り込んだもの\n反は、画像効果として画をネガポジ反転したもの\n片は、反から{0,0,10,5}を切り取ったもの\n" +
+            "コンソールへ反の幅&「/」&片の大きさを表示して改行する\n", "30/{10,5}\n")]
         [InlineData("窓は、ウィンドウ()\n窓の高さを200.7とする\nタイマーをT1として作る\nT1の間隔を300.6とする\nコンソールへ窓の高さ&「/」&T1の間隔を表示して改行する\n窓を閉じる\n", "201/301\n")]
         // A number written before ： of a procedure it has none of is an error the program catches (x_full.exe was invalid IL and printed nothing).
         [InlineData("例外監視\n  Aは、3：倍にしたもの\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\nコンソールへ「後」を表示して改行する\n【X】を倍にする手順\n  X×2を返す\n終わり\n", "捕捉\n後\n")]

@@ -597,8 +597,9 @@ namespace Landero.Compiler
 					il.Emit(OpCodes.Box, from);
 				}
 				// A .NET value, array or list held as an object or a text (a plug-in property's Size, the int[] 探す gives, 画布の図形一覧)
-				// and a truth (a procedure's 真) are script values, as the interpreter makes them ({300,300}, {2}, {}, ○).
-				if (to == WKTypes.Object && (from.IsValueType && !from.IsPrimitive || from == WKTypes.Boolean || from.IsArray || IsList(from)))
+				// and a truth (a procedure's 真) are script values, as the interpreter makes them ({300,300}, {2}, {}, ○), and so is a
+				// Bitmap (画像効果's ネガポジ反転したもの, 切り取ったもの): the 画像 its members and 保存 are found on.
+				if (to == WKTypes.Object && (from.IsValueType && !from.IsPrimitive || from == WKTypes.Boolean || from.IsArray || IsList(from) || from.IsSubclassOf(typeof(System.Drawing.Image))))
 					il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
 				return;
 			}
