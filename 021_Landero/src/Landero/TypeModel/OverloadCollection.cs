@@ -43,14 +43,24 @@ namespace Landero.TypeModel
 		internal MatchCandidate FindOverload(IProcedurePrototype prototype, out 手順定義 procedure)
 		{
 			List<int> best = Matches(prototype, prototype.ReceiverType);
+			MatchCandidate none = default(MatchCandidate);
+			none.State = MatchState.Mismatch;
 			if (best.Count == 1)
 			{
 				procedure = this[best[0]];
+				// A plug-in's procedure on a receiver typed only at run time (ホットキー's 登録 for 「値を登録する」 in a loop) is
+				// chosen then when a script's procedure fits too (【点】を登録する手順, which was never run: the call was bound to the plug-in's).
+				ISelfComplement self = procedure.FindReceiverComplement();
+				if (procedure is 外部手順定義 && self != null && prototype.Contains(self) && PType.IsIndefinite(prototype.GetReceiverType(self))
+					&& Exists(o => !(o is 外部手順定義) && !o.IsAbstract && o.MatchLenient(prototype, prototype.ReceiverType).IsMatched()))
+				{
+					procedure = null;
+					none.State = MatchState.Match;
+					return none;
+				}
 				return procedure.MatchPrototype(prototype, prototype.ReceiverType);
 			}
 			procedure = null;
-			MatchCandidate none = default(MatchCandidate);
-			none.State = MatchState.Mismatch;
 			return none;
 		}
 
