@@ -80,7 +80,6 @@ namespace Landero.Tests.Data
             Assert.Contains("列数:1", output);
         }
 
-        /// <summary>A script array goes to the object[] バインド変数一覧 of 実行 and 取得, a 辞書 to the Hashtable バインド変数辞書.</summary>
         /// <summary>A query without the table's key gives its table (on MariaDB the search for the key ended the program);
         /// one with the key still gets its key.</summary>
         [Theory]
@@ -109,6 +108,7 @@ namespace Landero.Tests.Data
             Assert.Contains("列:{id,name}/name", output);
         }
 
+        /// <summary>A script array goes to the object[] バインド変数一覧 of 実行 and 取得, a 辞書 to the Hashtable バインド変数辞書.</summary>
         [Theory]
         [MemberData(nameof(Servers))]
         public void Odbc_InsertsAndQueriesWithParameters(string server)
