@@ -955,8 +955,10 @@ namespace Converters
 			// 表, for a procedure whose へ takes a value) is reported by the call that is chosen, not by the trial.
 			bool wasActive = this.Scope.IsActive();
 			this.Scope.SetActive(true);
-			bool evaluated = this.AssignDefault(coment.Particle, out ILanderoValue value);
-			this.Scope.SetActive(wasActive);
+			ILanderoValue value;
+			bool evaluated;
+			try { evaluated = this.AssignDefault(coment.Particle, out value); }
+			finally { this.Scope.SetActive(wasActive); }
 			if(evaluated)
 			{
 				// Ordinal values type by their index only for ordinal complements; for any other
@@ -998,8 +1000,9 @@ namespace Converters
 			// As for GetComplementType: the number overload's receiver (「表の「名前」」 read whole) is no error of the call.
 			bool wasActive = this.Scope.IsActive();
 			this.Scope.SetActive(true);
-			bool evaluated = this.GetComplement(complement, out value);
-			this.Scope.SetActive(wasActive);
+			bool evaluated;
+			try { evaluated = this.GetComplement(complement, out value); }
+			finally { this.Scope.SetActive(wasActive); }
 			if(evaluated)
 			{
 				if(value is POrdinalReceiver)

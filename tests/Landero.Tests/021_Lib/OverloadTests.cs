@@ -159,5 +159,18 @@ namespace Landero.Tests.Lib
                 "コンソールへ「説明:」&Sの説明を表示して改行する",
                 "コンソールへ「アイコン:」&Sのアイコンを表示して改行する"));
         }
+
+        /// <summary>A column the row has not, read while the overloads of 設定 are tried, is the line's error, and later errors are reported too.</summary>
+        [Fact]
+        public void AMissingColumnInATriedOverloadLeavesLaterErrorsReported()
+        {
+            Assert.StartsWith("901\n901\n", Run(
+                "表は、データ表()",
+                "表へ「品」という列を加える",
+                "表へ{「栗」}を加える",
+                "行1は、表の1行を取得したもの",
+                "例外監視\n  行1の「在庫」へ5を設定する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり",
+                "例外監視\n  B=表の3行を取得したもの\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり"));
+        }
     }
 }
