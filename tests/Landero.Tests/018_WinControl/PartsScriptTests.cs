@@ -195,6 +195,17 @@ namespace Landero.Tests.WinControl
                 "窓を閉じる"));
         }
 
+        /// <summary>A text holding a fraction, set to a whole-number property, gives the number written as a number gives (was #901).</summary>
+        [Fact]
+        public void Window_AFractionTextSetsAWholeNumberAsTheWrittenNumberDoes()
+        {
+            Assert.StartsWith("301\n", Run(
+                "ウィンドウを窓として作る",
+                "窓の幅を「300.7」とする",
+                "コンソールへ窓の幅を表示して改行する",
+                "窓を閉じる"));
+        }
+
         [Fact]
         public void Window_ClosingAWindowShownAsADialogGoesOnWithTheScript()
         {

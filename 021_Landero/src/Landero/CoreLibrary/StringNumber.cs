@@ -18,7 +18,7 @@ namespace Landero
 
 		public static int ToInt(string value)
 		{
-			return int.Parse(Narrow(value), NumberStyles.Integer | NumberStyles.AllowThousands, CultureInfo.InvariantCulture);
+			return Convert.ToInt32(ToDouble(value));
 		}
 
 		public static long ToLong(string value)
