@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Data.Odbc;
+using System.Linq;
 using System.Reflection;
 using Localization;
 
@@ -55,12 +56,44 @@ namespace Landero.Data
         }
         // For a query without its table's key Mono reads SQLPrimaryKeys, unbinds the column but keeps its length
         // buffer bound, then reads SQLStatistics on the same statement: MariaDB's driver ends the program there
-        // (SIGSEGV in SQLFetch). Told that the driver has no SQLPrimaryKeys, Mono finds keys by SQLStatistics alone.
+        // (SIGSEGV in SQLFetch). Told that the driver has no SQLPrimaryKeys, Mono finds keys by SQLStatistics alone
+        // (GetDbDataAdapter lets it read SQLPrimaryKeys for a query holding its table's primary key).
         if (this.connection.Driver.Contains("maodbc"))
         {
-            object providerInfo = typeof(OdbcConnection).GetProperty("ProviderInfo", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(this.connection);
-            providerInfo.GetType().GetProperty("NoSqlPrimaryKeys", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(providerInfo, true);
+            this.SetNoSqlPrimaryKeys(true);
         }
+    }
+
+    private void SetNoSqlPrimaryKeys(bool value)
+    {
+        object providerInfo = typeof(OdbcConnection).GetProperty("ProviderInfo", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(this.connection);
+        providerInfo.GetType().GetProperty("NoSqlPrimaryKeys", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(providerInfo, value);
+    }
+
+    /// <summary>
+    /// Whether every column of the query comes from one table and the query holds all columns of that table's
+    /// primary key (MariaDB's index PRIMARY, read by SQLStatistics as Mono reads it: by the table's name alone).
+    /// </summary>
+    private bool HoldsPrimaryKey(OdbcCommand command)
+    {
+        DataTable columns;
+        using (var reader = command.ExecuteReader(CommandBehavior.KeyInfo | CommandBehavior.SchemaOnly))
+        {
+            columns = reader.GetSchemaTable();
+        }
+        var tables = new HashSet<String>();
+        var names = new HashSet<String>();
+        foreach (DataRow row in columns.Rows)
+        {
+            tables.Add(row["BaseTableName"] as String ?? "");
+            names.Add(row["BaseColumnName"] as String);
+        }
+        if (tables.Count != 1 || tables.Contains(""))
+        {
+            return false;
+        }
+        var key = OdbcCatalog.GetSchema(this.CreateCommand(null), OdbcMetaDataCollectionNames.Indexes, null, null, tables.First()).Select("INDEX_NAME = 'PRIMARY'");
+        return key.Length > 0 && key.All(k => names.Contains(k["COLUMN_NAME"] as String));
     }
 
     /// <summary>
@@ -254,6 +287,15 @@ namespace Landero.Data
     [除外]
     public override DbDataAdapter GetDbDataAdapter(IDbCommand selectCommand)
     {
+        // On MariaDB Mono reads SQLPrimaryKeys only for a query holding its table's primary key, where SQLStatistics
+        // does not follow (see 接続): the key is the primary key, not the first unique index by name (whose columns
+        // Mono also marks NOT NULL, so a nullable unique column holding NULL failed to load).
+        if (this.connection.Driver.Contains("maodbc"))
+        {
+            // The query's columns are read with SQLStatistics alone, as an earlier query may have left the setting off.
+            this.SetNoSqlPrimaryKeys(true);
+            this.SetNoSqlPrimaryKeys(!this.HoldsPrimaryKey((OdbcCommand)selectCommand));
+        }
         return new OdbcDataAdapter(selectCommand as OdbcCommand);
     }
 

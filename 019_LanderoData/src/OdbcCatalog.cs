@@ -7,16 +7,17 @@ using System.Runtime.ExceptionServices;
 namespace Landero.Data
 {
     /// <summary>
-    /// Reads the ODBC catalog through the driver (SQLTables, SQLColumns), the calls
-    /// OdbcConnection.GetSchema makes for its Tables, Views and Columns collections. Mono's
+    /// Reads the ODBC catalog through the driver (SQLTables, SQLColumns, SQLStatistics), the calls
+    /// OdbcConnection.GetSchema makes for its Tables, Views, Columns and Indexes collections. Mono's
     /// GetSchema throws before it gets there (its metadata resource is missing), so
     /// ODBCデータベース asks here; the rows carry the driver's catalog columns (TABLE_NAME,
     /// TABLE_TYPE, COLUMN_NAME ...) as GetSchema's do.
     /// </summary>
     internal static class OdbcCatalog
     {
-        // ODBC's function numbers (sql.h): SQL_API_SQLCOLUMNS, SQL_API_SQLTABLES.
+        // ODBC's function numbers (sql.h): SQL_API_SQLCOLUMNS, SQL_API_SQLSTATISTICS, SQL_API_SQLTABLES.
         private const int SQLColumns = 40;
+        private const int SQLStatistics = 53;
         private const int SQLTables = 54;
 
         /// <summary>
@@ -25,10 +26,17 @@ namespace Landero.Data
         /// </summary>
         internal static DataTable GetSchema(IDbCommand command, string collectionName, params string[] restrictions)
         {
-            var arguments = new object[4];
+            var arguments = new object[5];
             Array.Copy(restrictions, arguments, restrictions.Length);
             int function = SQLColumns;
-            if (collectionName != OdbcMetaDataCollectionNames.Columns)
+            if (collectionName == OdbcMetaDataCollectionNames.Indexes)
+            {
+                function = SQLStatistics;
+                // The last two arguments of SQLStatistics: unique indexes only (SQL_INDEX_UNIQUE), counts need not be exact (SQL_QUICK).
+                arguments[3] = (short)0;
+                arguments[4] = (short)0;
+            }
+            else if (collectionName != OdbcMetaDataCollectionNames.Columns)
             {
                 function = SQLTables;
                 // The fourth argument of SQLTables is the table type; Tables lists every type.

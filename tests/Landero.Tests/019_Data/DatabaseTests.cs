@@ -95,6 +95,20 @@ namespace Landero.Tests.Data
             Assert.Contains("数:{{2}}\n鍵:{id}", output);
         }
 
+        /// <summary>The key of 「SELECT *」 is the primary key beside a unique column, and NULL in that column reads (on MariaDB the key
+        /// was the unique index first by name, its column made NOT NULL: #901 "Failed to enable constraints").</summary>
+        [Theory]
+        [MemberData(nameof(Servers))]
+        public void Odbc_KeyIsThePrimaryKeyBesideAUniqueColumn(string server)
+        {
+            string output = Run(server, "landero_unique",
+                "DBで「ALTER TABLE 表名 ADD email VARCHAR(40) UNIQUE」を実行する\n" +
+                "結果は、DBから「SELECT * FROM 表名」をデータ表として取得\n" +
+                "コンソールへ「鍵:」&結果の主キー&結果の行数を表示して改行する\n");
+
+            Assert.Contains("鍵:{id}2", output);
+        }
+
         /// <summary>A table read from the database has データ列 columns, as a script's table has: 列一覧 gives them (was {無,無}) and
         /// one got by its number has its 名前 (was #130).</summary>
         [Theory]
