@@ -322,8 +322,8 @@ namespace Landero.Data
     {
         var p = ((OdbcCommand)command).CreateParameter();
         // After the value is set, ResetOdbcType lets the parameter infer its ODBC type from that
-        // value.
-        p.Value = value; //実際の値によって、パラメータの型を自動変換させる
+        // value. 無 goes as DBNull, SQL NULL (a null Value is sent as the column's default: '' on MariaDB).
+        p.Value = value ?? DBNull.Value; //実際の値によって、パラメータの型を自動変換させる
         p.ResetOdbcType();
         return p;
     }

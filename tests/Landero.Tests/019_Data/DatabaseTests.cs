@@ -144,6 +144,23 @@ namespace Landero.Tests.Data
             Assert.Contains("辞書:{{丁}}", output);
         }
 
+        /// <summary>無 in the バインド変数一覧 is SQL NULL: a NOT NULL column refuses it (MariaDB stored '', the column's default).</summary>
+        [Theory]
+        [MemberData(nameof(Servers))]
+        public void Odbc_NothingAsAParameterIsNull(string server)
+        {
+            string output = Run(server, "landero_null",
+                "例外監視\n" +
+                "  DBで「INSERT INTO 表名 (id, name) VALUES (?, ?)」を{無,「丁」}として実行する\n" +
+                "発生した場合\n" +
+                "  コンソールへ「拒否」を表示して改行する\n" +
+                "監視終わり\n" +
+                "DBで「INSERT INTO 表名 (id, name) VALUES (?, ?)」を{3,無}として実行する\n" +
+                "コンソールへ「無:」&(DBから「SELECT id FROM 表名 WHERE name IS NULL」を取得したもの)を表示して改行する\n");
+
+            Assert.Contains("拒否\n無:{{3}}", output);
+        }
+
         [Theory]
         [MemberData(nameof(Servers))]
         public void Odbc_TransactionIsRolledBackOrCommitted(string server)
