@@ -603,6 +603,8 @@ namespace Landero.Tests.Compiler
         // A variable 行 added to an 配列 is the variable, not データ表's formal 行を (#118 in the Launcher and x.exe, #117 in x_full.exe), in the colon form too; a データ表 still takes 行を.
         [InlineData("表は、データ表()\n表へ「名」という列を加える\n一覧は、{}\n行一覧は、{「甲」,「乙」}\n行一覧のすべての行について繰り返す\n  一覧へ行を加える\n  表へ行を加える\n" +
             "繰り返し終わり\n一覧：行を加える\n表：行を加える\nコンソールへ表の行数&一覧を表示して改行する\n", "3{甲,乙,乙}\n")]
+        // So is a procedure's 行 added to its 【帳】, 種類 unknown (#118), and 行 before the receiver (「行を一覧へ加える」: #0).
+        [InlineData("【帳】へ【行】を記す手順\n  帳へ行を加える\n  帳：行を加える\n終わり\n一覧は、{}\n一覧へ「あ」を記す\n行は、「う」\n行を一覧へ加える\nコンソールへ一覧を表示して改行する\n", "{あ,あ,う}\n")]
         // 増やす and 減らす on a 辞書's or an array's element holding a text that holds a number count it (x_full.exe: #117, with だけ a NullReferenceException).
         [InlineData("家計は、辞書\n家計の「光熱費」を「12000」とする\n家計の「光熱費」を増やす\n家計の「光熱費」を「20」だけ減らす\nL={「5」}\nLの1を2だけ増やす\n" +
             "コンソールへ家計の「光熱費」&「/」&Lを表示して改行する\n", "11981/{7}\n")]

@@ -880,7 +880,7 @@ namespace Landero.Parser
                 {
                     if (verb != null || reread)
                     {
-                        if (verb != null && TakesFormalComplement(verb, p.CurrentToken().ActualText, phrases))
+                        if (verb != null && TakesFormalComplement(verb, p.CurrentToken().ActualText, phrases, statements))
                         {
                             phrases.Push(p.CurrentToken());
                             p.TryAdvance();

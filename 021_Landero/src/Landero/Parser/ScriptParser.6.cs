@@ -193,7 +193,7 @@ namespace Landero.Parser
                 else if (p is 形式補語字句)
                 {
                     var t = p as 形式補語字句;
-                    if (!TakesFormalComplement(verb, t.Text, phrases))
+                    if (!TakesFormalComplement(verb, t.Text, phrases, context))
                     {
                         succeeded = false;
                         break;
@@ -243,8 +243,9 @@ namespace Landero.Parser
         /// <summary>
         /// The verb takes the formal complement unless only overloads of another 種類 than the nearest receiver's known one
         /// (or the word before the colon's) have it (「一覧へ行を加える」 with 一覧 an 配列 is not データ表's 行を加える: 行 is read again as a variable).
+        /// A receiver whose 種類 is not known (a procedure's 【帳】, or one after the complement) takes it unless its word before the particle is a variable in scope.
         /// </summary>
-        private bool TakesFormalComplement(動詞語 verb, string text, PhraseStack phrases)
+        private bool TakesFormalComplement(動詞語 verb, string text, PhraseStack phrases, IVariableStore context)
         {
             var stacked = phrases.ToArray();
             var colon = phrases == this.receiverPhrases ? this.receiverWord : null;
@@ -254,7 +255,8 @@ namespace Landero.Parser
                 var self = o.FindReceiverComplement() as PluginReceiverComplement;
                 var receiver = self == null ? null : Array.Find(stacked, s => s is 実補語句 && self.Particle.Contains((s as 実補語句).Particle.Text)) as 実補語句;
                 PType type = self != null && colon != null ? colon.GetPType() : receiver?.Expression.GetPType();
-                return PType.IsVariant(type) || o.DeclaringType.IsAssignable(type) || type.IsAssignable(o.DeclaringType);
+                return PType.IsVariant(type) ? self == null || !System.Linq.Enumerable.Any(System.Linq.Enumerable.Range(1, text.Length - 1),
+                    n => verb.HasParticle(text.Substring(n)) && context.TryGetVariable3(text.Substring(0, n), out PVariable _)) : o.DeclaringType.IsAssignable(type) || type.IsAssignable(o.DeclaringType);
             }));
         }
 
