@@ -646,6 +646,10 @@ namespace Landero.Tests.Compiler
         // …したもの forms (the plug-in's was bound: nothing printed, and a NullReferenceException in x_full.exe).
         [InlineData("{80}のすべての値について繰り返す\n  コンソールへ(値を登録したもの)&「/」を表示する\n  値を登録する\n繰り返し終わり\nコンソールへ「終」を表示して改行する\n" +
             "【点】を登録する手順\n  コンソールへ「呼」を表示する\n  点を返す\n終わり\n", "呼80/呼終\n")]
+        // A script's 【曲】を再生する手順 is called over 効果音's 再生 of the same verb, for a number, a loop's text and a written text
+        // (the Launcher and x.exe: #117 between the two for 5, the texts silently to 効果音's; x_full.exe took 効果音's for 「秋」).
+        [InlineData("5を再生する\n{「春」}のすべての曲について繰り返す\n  曲を再生する\n繰り返し終わり\n「秋」を再生する\nコンソールへ「終」を表示して改行する\n" +
+            "【曲】を再生する手順\n  コンソールへ曲&「/」を表示する\n終わり\n", "5/春/秋/終\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

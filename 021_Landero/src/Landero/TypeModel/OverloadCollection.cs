@@ -109,6 +109,7 @@ namespace Landero.TypeModel
 		internal List<int> Matches(IProcedurePrototype prototype, PType receiverType)
 		{
 			var result = new List<int>();
+			var own = new List<int>();
 			MatchCandidate best = default(MatchCandidate);
 			best.State = MatchState.None;
 			for (int i = 0; i < Count; i++)
@@ -116,6 +117,7 @@ namespace Landero.TypeModel
 				if (this[i].IsAbstract) continue;
 				MatchCandidate candidate = this[i].MatchLenient(prototype, receiverType);
 				if (!candidate.IsMatched()) continue;
+				if (!(this[i] is 外部手順定義)) own.Add(i);
 				int r = result.Count == 0 ? 1 : candidate.CompareWith(best);
 				if (r == 0)
 				{
@@ -139,6 +141,10 @@ namespace Landero.TypeModel
 			// A plug-in's procedure taking an array where the call gives a number gives way to a tied one taking its element there
 			// (リストボックス's 加える of string[] and of string: was #117).
 			result.RemoveAll(i => Array.Exists(tied, j => TakesArrayOf(this[i], this[j], prototype)));
+			// A script's procedure that fits a call written with no receiver is chosen over a plug-in's taking none from it (【曲】を再生する手順
+			// over 効果音's 再生: 「5を再生する」 was #117 between the two, 「「春」を再生する」 went to 効果音's; 「再生機：…を再生する」 is プレーヤ's).
+			if (own.Count != 0 && receiverType == null && result.Exists(i => this[i] is 外部手順定義 && (this[i].FindReceiverComplement() == null || !prototype.Contains(this[i].FindReceiverComplement()))))
+				return GetMostMatch(this, prototype, receiverType, own);
 			return result;
 		}
 
