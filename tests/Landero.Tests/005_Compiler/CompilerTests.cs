@@ -603,6 +603,8 @@ namespace Landero.Tests.Compiler
         // A variable 行 added to an 配列 is the variable, not データ表's formal 行を (#118 in the Launcher and x.exe, #117 in x_full.exe), in the colon form too; a データ表 still takes 行を.
         [InlineData("表は、データ表()\n表へ「名」という列を加える\n一覧は、{}\n行一覧は、{「甲」,「乙」}\n行一覧のすべての行について繰り返す\n  一覧へ行を加える\n  表へ行を加える\n" +
             "繰り返し終わり\n一覧：行を加える\n表：行を加える\nコンソールへ表の行数&一覧を表示して改行する\n", "3{甲,乙,乙}\n")]
+        // So is a procedure's 行 added to its 【帳】, 種類 unknown (#118), and 行 before the receiver (「行を一覧へ加える」: #0).
+        [InlineData("【帳】へ【行】を記す手順\n  帳へ行を加える\n  帳：行を加える\n終わり\n一覧は、{}\n一覧へ「あ」を記す\n行は、「う」\n行を一覧へ加える\nコンソールへ一覧を表示して改行する\n", "{あ,あ,う}\n")]
         // 増やす and 減らす on a 辞書's or an array's element holding a text that holds a number count it (x_full.exe: #117, with だけ a NullReferenceException).
         [InlineData("家計は、辞書\n家計の「光熱費」を「12000」とする\n家計の「光熱費」を増やす\n家計の「光熱費」を「20」だけ減らす\nL={「5」}\nLの1を2だけ増やす\n" +
             "コンソールへ家計の「光熱費」&「/」&Lを表示して改行する\n", "11981/{7}\n")]
@@ -644,6 +646,10 @@ namespace Landero.Tests.Compiler
         // …したもの forms (the plug-in's was bound: nothing printed, and a NullReferenceException in x_full.exe).
         [InlineData("{80}のすべての値について繰り返す\n  コンソールへ(値を登録したもの)&「/」を表示する\n  値を登録する\n繰り返し終わり\nコンソールへ「終」を表示して改行する\n" +
             "【点】を登録する手順\n  コンソールへ「呼」を表示する\n  点を返す\n終わり\n", "呼80/呼終\n")]
+        // A script's 【曲】を再生する手順 is called over 効果音's 再生 of the same verb, for a number, a loop's text and a written text
+        // (the Launcher and x.exe: #117 between the two for 5, the texts silently to 効果音's; x_full.exe took 効果音's for 「秋」).
+        [InlineData("5を再生する\n{「春」}のすべての曲について繰り返す\n  曲を再生する\n繰り返し終わり\n「秋」を再生する\nコンソールへ「終」を表示して改行する\n" +
+            "【曲】を再生する手順\n  コンソールへ曲&「/」を表示する\n終わり\n", "5/春/秋/終\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
