@@ -136,8 +136,9 @@ namespace Landero.Network.Mail {
 			}
 
 			MailWriter writer = new MailWriter();
-			// fromAddress is the server's 送信者名, not the mail's 差出人; null throws here.
-			writer.FromAddress = GetMailAddress(fromAddress);
+			// The mail's 差出人 goes before the server's 送信者名; with neither, null throws here.
+			string from = mailMessage.差出人 ?? fromAddress;
+			writer.FromAddress = GetMailAddress(from);
 			writer.ToAddressList.AddRange(toMailAddressesList.ToArray());
 
 			List<IPart> parts = new List<IPart>();
@@ -173,7 +174,7 @@ namespace Landero.Network.Mail {
 			}
 
 			DRADETEC.Writer.Header.HeaderCollection headerCollection = writer.Headers;
-			headerCollection.Add("From", fromAddress);
+			headerCollection.Add("From", from);
 
 			if (toMailAddresses != null && toMailAddresses.Length != 0) {
 				// Headers keep the full display form, while the envelope holds bare addresses.

@@ -119,6 +119,21 @@ namespace Landero.Tests.Mail
             Assert.Equal("件名なし", new MailReader(new MemoryStream(Assert.Single(MailServer.Inbox())), false).MainText.TrimEnd());
         }
 
+        [Fact]
+        public void Send_TheMailsSenderIsItsFromHeader()
+        {
+            // From was always the server's 送信者名; the mail's 差出人 was left out.
+            MailServer.Run(SmtpServer + @"
+手紙は送信メール
+手紙の差出人を「花子 <hanako@example.com>」とする
+手紙の宛先を{「{address}」}とする
+鯖へ手紙を送信する
+");
+
+            var mail = new MailReader(new MemoryStream(Assert.Single(MailServer.Inbox())), false);
+            Assert.Equal("花子 <hanako@example.com>", mail.HeaderCollection["From"]);
+        }
+
         const string SmtpWithAccount = SmtpServer + @"
 鯖のユーザ名を「{user}」とする
 鯖のパスワードを「{password}」とする
