@@ -184,6 +184,9 @@ namespace Landero.Network.Mail {
 				headerCollection.Add("Cc", string.Join(", ", toMailAddressesCC));
 			}
 
+			// The mail's 送信日 replaces the writer's Date of now, in the writer's form.
+			System.DateTime date = mailMessage.送信日;
+			headerCollection.Add("Date", date.ToString("ddd, dd MMM yyyy HH:mm:ss ", System.Globalization.CultureInfo.InvariantCulture) + date.ToString("zzz").Replace(":", ""));
 			headerCollection.Add("Subject", mailMessage.件名 ?? string.Empty);
 			headerCollection.Add("X-Mailer", agent);
 

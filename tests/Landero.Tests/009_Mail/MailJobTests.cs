@@ -134,6 +134,20 @@ namespace Landero.Tests.Mail
             Assert.Equal("花子 <hanako@example.com>", mail.HeaderCollection["From"]);
         }
 
+        [Fact]
+        public void Send_TheMailsSendDateIsItsDateHeader()
+        {
+            // Date was always the time of sending; the mail's 送信日 was left out.
+            MailServer.Run(SmtpServer + @"
+手紙は送信メール
+手紙の宛先を{「{address}」}とする
+手紙の送信日を「2024/01/02 03:04:05」とする
+鯖へ手紙を送信する
+");
+
+            Assert.Contains("Date: Tue, 02 Jan 2024 03:04:05 ", Encoding.ASCII.GetString(Assert.Single(MailServer.Inbox())));
+        }
+
         const string SmtpWithAccount = SmtpServer + @"
 鯖のユーザ名を「{user}」とする
 鯖のパスワードを「{password}」とする
