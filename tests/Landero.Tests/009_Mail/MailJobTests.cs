@@ -148,6 +148,22 @@ namespace Landero.Tests.Mail
             Assert.Contains("Date: Tue, 02 Jan 2024 03:04:05 ", Encoding.ASCII.GetString(Assert.Single(MailServer.Inbox())));
         }
 
+        [Fact]
+        public void Send_BodyLinesEndInCrLf()
+        {
+            // A script's line breaks went out as LF alone, so a line of one dot was not doubled.
+            MailServer.Run(SmtpServer + @"
+手紙は送信メール
+手紙の宛先を{「{address}」}とする
+手紙の本文を「a
+.
+b」とする
+鯖へ手紙を送信する
+");
+
+            Assert.EndsWith("\r\n\r\na\r\n.\r\nb\r\n", Encoding.ASCII.GetString(Assert.Single(MailServer.Inbox())));
+        }
+
         const string SmtpWithAccount = SmtpServer + @"
 鯖のユーザ名を「{user}」とする
 鯖のパスワードを「{password}」とする

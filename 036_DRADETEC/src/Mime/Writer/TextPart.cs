@@ -166,8 +166,8 @@ namespace DRADETEC.Writer
             }
             BinaryWriter writer = new BinaryWriter(stream);
             // The text goes first to charset bytes, then through the transfer encoding. Lines are
-            // wrapped only if the encoder does so.
-            writer.Write(this.encode.MailEncodeByte(charEncode.GetBytes(this.Text)));
+            // wrapped only if the encoder does so; they end in CRLF, also where the text has LF alone.
+            writer.Write(this.encode.MailEncodeByte(charEncode.GetBytes(this.Text.Replace("\r\n", "\n").Replace("\n", MimeConstants.NewLine))));
             writer.Flush();
             stream.Position = 0;
             return stream;
