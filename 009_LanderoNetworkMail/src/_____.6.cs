@@ -136,8 +136,9 @@ namespace Landero.Network.Mail {
 			}
 
 			MailWriter writer = new MailWriter();
-			// fromAddress is the server's 送信者名, not the mail's 差出人; null throws here.
-			writer.FromAddress = GetMailAddress(fromAddress);
+			// The mail's 差出人 goes before the server's 送信者名; with neither, null throws here.
+			string from = mailMessage.差出人 ?? fromAddress;
+			writer.FromAddress = GetMailAddress(from);
 			writer.ToAddressList.AddRange(toMailAddressesList.ToArray());
 
 			List<IPart> parts = new List<IPart>();
@@ -173,7 +174,7 @@ namespace Landero.Network.Mail {
 			}
 
 			DRADETEC.Writer.Header.HeaderCollection headerCollection = writer.Headers;
-			headerCollection.Add("From", fromAddress);
+			headerCollection.Add("From", from);
 
 			if (toMailAddresses != null && toMailAddresses.Length != 0) {
 				// Headers keep the full display form, while the envelope holds bare addresses.
@@ -183,6 +184,9 @@ namespace Landero.Network.Mail {
 				headerCollection.Add("Cc", string.Join(", ", toMailAddressesCC));
 			}
 
+			// The mail's 送信日 replaces the writer's Date of now, in the writer's form.
+			System.DateTime date = mailMessage.送信日;
+			headerCollection.Add("Date", date.ToString("ddd, dd MMM yyyy HH:mm:ss ", System.Globalization.CultureInfo.InvariantCulture) + date.ToString("zzz").Replace(":", ""));
 			headerCollection.Add("Subject", mailMessage.件名 ?? string.Empty);
 			headerCollection.Add("X-Mailer", agent);
 

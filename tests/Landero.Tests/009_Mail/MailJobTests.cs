@@ -119,6 +119,51 @@ namespace Landero.Tests.Mail
             Assert.Equal("件名なし", new MailReader(new MemoryStream(Assert.Single(MailServer.Inbox())), false).MainText.TrimEnd());
         }
 
+        [Fact]
+        public void Send_TheMailsSenderIsItsFromHeader()
+        {
+            // From was always the server's 送信者名; the mail's 差出人 was left out.
+            MailServer.Run(SmtpServer + @"
+手紙は送信メール
+手紙の差出人を「花子 <hanako@example.com>」とする
+手紙の宛先を{「{address}」}とする
+鯖へ手紙を送信する
+");
+
+            var mail = new MailReader(new MemoryStream(Assert.Single(MailServer.Inbox())), false);
+            Assert.Equal("花子 <hanako@example.com>", mail.HeaderCollection["From"]);
+        }
+
+        [Fact]
+        public void Send_TheMailsSendDateIsItsDateHeader()
+        {
+            // Date was always the time of sending; the mail's 送信日 was left out.
+            MailServer.Run(SmtpServer + @"
+手紙は送信メール
+手紙の宛先を{「{address}」}とする
+手紙の送信日を「2024/01/02 03:04:05」とする
+鯖へ手紙を送信する
+");
+
+            Assert.Contains("Date: Tue, 02 Jan 2024 03:04:05 ", Encoding.ASCII.GetString(Assert.Single(MailServer.Inbox())));
+        }
+
+        [Fact]
+        public void Send_BodyLinesEndInCrLf()
+        {
+            // A script's line breaks went out as LF alone, so a line of one dot was not doubled.
+            MailServer.Run(SmtpServer + @"
+手紙は送信メール
+手紙の宛先を{「{address}」}とする
+手紙の本文を「a
+.
+b」とする
+鯖へ手紙を送信する
+");
+
+            Assert.EndsWith("\r\n\r\na\r\n.\r\nb\r\n", Encoding.ASCII.GetString(Assert.Single(MailServer.Inbox())));
+        }
+
         const string SmtpWithAccount = SmtpServer + @"
 鯖のユーザ名を「{user}」とする
 鯖のパスワードを「{password}」とする
