@@ -133,9 +133,28 @@ namespace Landero.Network.SSH
 		}
 		[補語("ファイル詳細一覧を")]
 		[自分("で"), 手順("取得")]
-		public string[] ファイル詳細一覧を取得([からAttribute]string リモートパス)
+		public object[][] ファイル詳細一覧を取得([からAttribute]string リモートパス)
 		{
-			return null;
+			IEnumerable<Renci.SshNet.Sftp.SftpFile> list;
+			try {
+				list = client.ListDirectory(リモートパス);
+			}
+			catch (SftpPathNotFoundException) {
+				throw new LanderoException("パスが見つかりません。");
+			}
+			var list2 = new List<object[]>();
+			foreach (Renci.SshNet.Sftp.SftpFile at in list) {
+				if (at.Name == "." || at.Name == "..") {
+					continue;
+				}
+				// One row per entry, as FTPクライアント gives: name, size, creation time, last write time,
+				// permission code. SFTP keeps no creation time, so the last write time stands for it.
+				list2.Add(new object[] { at.Name, at.Length, at.LastWriteTime, at.LastWriteTime,
+					((at.OwnerCanRead ? 4 : 0) + (at.OwnerCanWrite ? 2 : 0) + (at.OwnerCanExecute ? 1 : 0)) * 100
+					+ ((at.GroupCanRead ? 4 : 0) + (at.GroupCanWrite ? 2 : 0) + (at.GroupCanExecute ? 1 : 0)) * 10
+					+ (at.OthersCanRead ? 4 : 0) + (at.OthersCanWrite ? 2 : 0) + (at.OthersCanExecute ? 1 : 0) });
+			}
+			return list2.ToArray();
 		}
 
 		[補語("ファイル一覧を"), 手順("取得")]

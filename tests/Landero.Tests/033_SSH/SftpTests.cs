@@ -110,17 +110,23 @@ namespace Landero.Tests.SSH
                 "Bは、Sで「" + file + "」から更新日時を取得したもの\nコンソールへBを表示して改行する\n" +
                 "Cは、Sで「" + remote + "」からファイル一覧を取得したもの\nコンソールへCを表示して改行する\n" +
                 "Dは、Sで「" + remote + "」からディレクトリ一覧を取得したもの\nコンソールへDを表示して改行する\n" +
+                "Fは、Sで「" + remote + "」からファイル詳細一覧を取得したもの\nコンソールへFを表示して改行する\n" +
                 "Sで「" + file + "」を削除する\n" +
                 "Sで「" + remote + "/下」というディレクトリを削除する\n" +
                 "Sで「" + remote + "」というディレクトリを削除する\n" +
-                "Eは、Sで「.」からディレクトリ一覧を取得したもの\nコンソールへEを表示して改行する\n", 5);
+                "Eは、Sで「.」からディレクトリ一覧を取得したもの\nコンソールへEを表示して改行する\n" +
+                "例外監視\n  Sで「" + remote + "」からファイル詳細一覧を取得する\n発生した場合\n  コンソールへエラー情報のメッセージを表示して改行する\n監視終わり\n", 7);
 
             Assert.Equal(content.Length.ToString(), lines[0]);
             Assert.Contains(DateTime.Now.Year.ToString(), lines[1]);
             Assert.Contains(Name, lines[2]);
             Assert.DoesNotContain("下", lines[2]);
             Assert.Contains("下", lines[3]);
-            Assert.DoesNotContain(remote, lines[4]);
+            // ファイル詳細一覧 (was 無): a row per entry, {name, size, …} as FTPクライアント gives; a missing folder is the script's error.
+            Assert.Contains("{" + Name + "," + content.Length + ",", lines[4]);
+            Assert.Contains("{下,", lines[4]);
+            Assert.DoesNotContain(remote, lines[5]);
+            Assert.StartsWith("パスが見つかりません。", lines[6]);
         }
     }
 }
