@@ -961,6 +961,31 @@ namespace Landero.Tests.Compiler
         }
 
         /// <summary>
+        /// A key-down procedure reads the key pressed (「この時のキー」), named as KeyTable names it, in the Launcher and both programs
+        /// (the event's information had no キー: #130, the key empty); 「キーが入力された」 still gives its character.
+        /// </summary>
+        [Fact]
+        public void KeyDown_TellsTheKeyPressed()
+        {
+            const string text = "ウィンドウを窓として作る\n窓を表示する\n待機する\n" +
+                "窓がキーが入力された時の手順\n  コンソールへこの時の入力文字を表示して改行する\n終わり\n" +
+                "窓がキーが押された時の手順\n  コンソールへこの時のキーを表示して改行する\n  もし、この時のキーが「←」ならば、窓を閉じる\n終わり\n";
+            string script = CompilerTests.Compile("keydown", text, out _);
+            foreach (string program in new[] { "Launcher.exe", Path.ChangeExtension(script, null) + "_full.exe", Path.ChangeExtension(script, null) + ".exe" })
+            {
+                using (var desktop = new WinControl.Desktop(text, program))
+                {
+                    desktop.WaitForWindow();
+                    // The click puts the pointer, and so the keys, on the window (Xvfb has no window manager).
+                    desktop.Click("ウィンドウ", 20, 20);
+                    desktop.Xdo("key", "a");
+                    desktop.Xdo("key", "Left");
+                    Assert.Equal("A\na\n←", desktop.Finish().Trim());
+                }
+            }
+        }
+
+        /// <summary>
         /// A menu item made by name under a menu item made by name (「編集へ写すという項目を追加する」): its members are set and read and
         /// its click runs its procedure, in the Launcher and both programs (script_full.exe: ArgumentException: Set Method not found for
         /// '内容', and the click ran nothing, the item was made into no variable).
