@@ -158,6 +158,29 @@ namespace Landero.Tests.Designer
             Assert.Equal(new[] { "10" }, CoreScripts.Lines(output));
         }
 
+        // A breakpoint stops the run whatever step was asked before it: after StepOut in the main code, and inside a procedure StepOver
+        // calls (both passed it: the breakpoints were looked at only with no step asked).
+        [Fact]
+        public void Breakpoint_StopsTheRunAfterAStepOutOrAStepOver()
+        {
+            var editor = new Editor();
+            string output = Debug("数を1とする\n足す\n足す\nコンソールへ数を表示する\n\n足す手順\n  数を数+1とする\n終わり\n", 2, editor, (engine, host) =>
+            {
+                host.BreakPoints.Add(new BreakPoint(host.BreakPoints[0].FullPath, 7));
+                WaitForPause(engine, editor);
+                foreach (var mode in new[] { DebugModes.StepOut, DebugModes.StepOver, DebugModes.StepOver })
+                {
+                    host.DebugMode = mode;
+                    engine.Resume();
+                    WaitForPause(engine, editor);
+                }
+                Assert.Equal(new[] { 2, 7, 3, 7 }, editor.Breaks);
+                host.DebugMode = DebugModes.None;
+                engine.Resume();
+            });
+            Assert.Equal(new[] { "3" }, CoreScripts.Lines(output));
+        }
+
         /// <summary>
         /// Sets the engine up as the Launcher's Main does, with the editor's debugger in place of the pipe and a breakpoint
         /// on the line; runs the script on its own thread while drive acts as the editor; gives the console output.

@@ -38,24 +38,6 @@ namespace Landero.Debugger
 			{
 				case DebugModes.None:
 					isBreak = false;
-					if (_breakPoints != null)
-					{
-						// Breakpoints match on the script's full path and on the line where the
-						// statement starts.
-						string path = frame.CurrentFile().FullPath;
-						for (int i = 0; i < _breakPoints.Count; i++)
-						{
-							BreakPoint b = _breakPoints[i];
-							if (b.FullPath == path && b.IsMatchLineNo(statement.Range.Start.LineNo))
-							{
-								// The BreakPoint passed on describes the current statement, not
-								// the stored breakpoint entry.
-								br = new BreakPoint(frame, statement.Range);
-								isBreak = true;
-								break;
-							}
-						}
-					}
 					break;
 				case DebugModes.StepOver:
 					// _lastLine stores a subroutine depth, not a line number. Step over breaks at
@@ -72,6 +54,25 @@ namespace Landero.Debugger
 				default:
 					isBreak = false;
 					break;
+			}
+			// A breakpoint stops the run whatever step was asked before it.
+			if (isBreak == false && _breakPoints != null)
+			{
+				// Breakpoints match on the script's full path and on the line where the
+				// statement starts.
+				string path = frame.CurrentFile().FullPath;
+				for (int i = 0; i < _breakPoints.Count; i++)
+				{
+					BreakPoint b = _breakPoints[i];
+					if (b.FullPath == path && b.IsMatchLineNo(statement.Range.Start.LineNo))
+					{
+						// The BreakPoint passed on describes the current statement, not
+						// the stored breakpoint entry.
+						br = new BreakPoint(frame, statement.Range);
+						isBreak = true;
+						break;
+					}
+				}
 			}
 
 			if (isBreak == false)
