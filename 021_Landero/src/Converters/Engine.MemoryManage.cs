@@ -129,8 +129,8 @@ namespace Converters
 
         /// <summary>
         /// Stops at the first phrase that fails to evaluate, or as soon as the engine leaves its
-        /// default state, for example after an error. In either case the values array is only
-        /// partly filled.
+        /// default state, for example after an error; a pause is not left (at a break the debugger's
+        /// Eval reads 「在庫(1)」 here). In either case the values array is only partly filled.
         /// </summary>
         internal bool EvaluateAll(IPhrase[] phrases, out ILanderoValue[] values)
         {
@@ -141,7 +141,7 @@ namespace Converters
                 {
                     return false;
                 }
-                if (EngineStatus() != default(EngineState))
+                if (EngineStatus() != default(EngineState) && EngineStatus() != EngineState.Pause)
                 {
                     return false;
                 }

@@ -181,6 +181,20 @@ namespace Landero.Tests.Designer
             Assert.Equal(new[] { "3" }, CoreScripts.Lines(output));
         }
 
+        // At a break, Eval reads an element in the forms a script reads it (these gave nothing).
+        [Fact]
+        public void Eval_ReadsAnElementAsTheScriptDoes()
+        {
+            var editor = new Editor();
+            Debug("在庫は、{12,0,7}\n番は、3\nコンソールへ在庫(番)を表示する\n", 3, editor, (engine, host) =>
+            {
+                WaitForPause(engine, editor);
+                Assert.Equal(new[] { "12", "7", "0", "12" }, Array.ConvertAll(new[] { "在庫(1)", "在庫(番)", "在庫の2", "在庫の1番目" }, editor.Scope.Eval));
+                host.DebugMode = DebugModes.None;
+                engine.Resume();
+            });
+        }
+
         /// <summary>
         /// Sets the engine up as the Launcher's Main does, with the editor's debugger in place of the pipe and a breakpoint
         /// on the line; runs the script on its own thread while drive acts as the editor; gives the console output.
