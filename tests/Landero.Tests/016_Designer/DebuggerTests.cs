@@ -158,6 +158,43 @@ namespace Landero.Tests.Designer
             Assert.Equal(new[] { "10" }, CoreScripts.Lines(output));
         }
 
+        // A breakpoint stops the run whatever step was asked before it: after StepOut in the main code, and inside a procedure StepOver
+        // calls (both passed it: the breakpoints were looked at only with no step asked).
+        [Fact]
+        public void Breakpoint_StopsTheRunAfterAStepOutOrAStepOver()
+        {
+            var editor = new Editor();
+            string output = Debug("数を1とする\n足す\n足す\nコンソールへ数を表示する\n\n足す手順\n  数を数+1とする\n終わり\n", 2, editor, (engine, host) =>
+            {
+                host.BreakPoints.Add(new BreakPoint(host.BreakPoints[0].FullPath, 7));
+                WaitForPause(engine, editor);
+                foreach (var mode in new[] { DebugModes.StepOut, DebugModes.StepOver, DebugModes.StepOver })
+                {
+                    host.DebugMode = mode;
+                    engine.Resume();
+                    WaitForPause(engine, editor);
+                }
+                Assert.Equal(new[] { 2, 7, 3, 7 }, editor.Breaks);
+                host.DebugMode = DebugModes.None;
+                engine.Resume();
+            });
+            Assert.Equal(new[] { "3" }, CoreScripts.Lines(output));
+        }
+
+        // At a break, Eval reads an element in the forms a script reads it (these gave nothing).
+        [Fact]
+        public void Eval_ReadsAnElementAsTheScriptDoes()
+        {
+            var editor = new Editor();
+            Debug("在庫は、{12,0,7}\n番は、3\nコンソールへ在庫(番)を表示する\n", 3, editor, (engine, host) =>
+            {
+                WaitForPause(engine, editor);
+                Assert.Equal(new[] { "12", "7", "0", "12" }, Array.ConvertAll(new[] { "在庫(1)", "在庫(番)", "在庫の2", "在庫の1番目" }, editor.Scope.Eval));
+                host.DebugMode = DebugModes.None;
+                engine.Resume();
+            });
+        }
+
         /// <summary>
         /// Sets the engine up as the Launcher's Main does, with the editor's debugger in place of the pipe and a breakpoint
         /// on the line; runs the script on its own thread while drive acts as the editor; gives the console output.
