@@ -644,6 +644,9 @@ namespace Landero.Tests.Compiler
         // …したもの forms (the plug-in's was bound: nothing printed, and a NullReferenceException in x_full.exe).
         [InlineData("{80}のすべての値について繰り返す\n  コンソールへ(値を登録したもの)&「/」を表示する\n  値を登録する\n繰り返し終わり\nコンソールへ「終」を表示して改行する\n" +
             "【点】を登録する手順\n  コンソールへ「呼」を表示する\n  点を返す\n終わり\n", "呼80/呼終\n")]
+        // A 辞書's element in brackets, 「予算の(分類)」 and 「売上(「東」)」, is the element (x_full.exe: #130 and nothing, and 整える on 1234567 left it so).
+        [InlineData("予算は、辞書\n予算へ「交通」として300を設定する\n分類は、「交通」\n売上は、辞書\n売上(「東」)を1234567とする\n" +
+            "コンソールへ予算の(分類)&「/」&(売上(「東」)を「#,0」へ整えたもの)を表示して改行する\n", "300/1,234,567\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

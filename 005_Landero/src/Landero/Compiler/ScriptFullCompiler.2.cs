@@ -340,9 +340,9 @@ public sealed partial class ScriptFullCompiler
                 else if (c2 is 外部実補語定義)
                 {
                     EmitConvertedPhrase(ig, p, c2.ManagedValueType, c);
-                    // A number or text held in a variable goes to an object parameter as its .NET value, as the interpreter's
-                    // ConvertTo gives it (整える's format applies to the number, not to its script object).
-                    if (c2.ManagedValueType == WKTypes.Object && (typeof(数値).IsAssignableFrom(fraction) || fraction == typeof(文字列)))
+                    // A number or text held in a variable or a 辞書's element (「売上(「東」)」) goes to an object parameter as its .NET value,
+                    // as the interpreter's ConvertTo gives it (整える's format applies to the number, not to its script object).
+                    if (c2.ManagedValueType == WKTypes.Object && (typeof(数値).IsAssignableFrom(fraction) || fraction == typeof(文字列) || fraction == WKTypes.ILanderoValue))
                         ig.Emit(OpCodes.Call, GetGenericConverter("ConvertTo").MakeGenericMethod(WKTypes.Object));
                 }
                 else

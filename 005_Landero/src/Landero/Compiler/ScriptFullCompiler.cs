@@ -308,12 +308,12 @@ namespace Landero.Compiler
 		}
 
 		/// <summary>
-		/// The name the binder reads or sets a member after の by: on a 辞書 a variable (「記録のK」) gives the key it holds,
-		/// as the Launcher takes it; otherwise the word written.
+		/// The name the binder reads or sets a member after の by: on a 辞書 a variable or a bracket (「記録のK」, 「予算の(分類)」)
+		/// gives the key it holds, as the Launcher takes it; otherwise the word written.
 		/// </summary>
 		private void EmitMemberName(ILGenerator il, ObjectAccessPhrase access, ScopeContext env)
 		{
-			if (access.MemberPhrase is 変数字句 && access.ReceiverPhrase.GetPType()?.ManagedType is Type type && WKTypes.辞書.IsAssignableFrom(type))
+			if ((access.MemberPhrase is 変数字句 || access.MemberPhrase is 囲い句) && access.ReceiverPhrase.GetPType()?.ManagedType is Type type && WKTypes.辞書.IsAssignableFrom(type))
 			{
 				EmitConvertedPhrase(il, access.MemberPhrase, WKTypes.String, env);
 				return;
