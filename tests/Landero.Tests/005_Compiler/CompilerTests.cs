@@ -758,6 +758,18 @@ namespace Landero.Tests.Compiler
             }
         }
 
+        /// <summary>A main-code variable a referred file's procedure only counts is counted (script_full.exe: #117 増やす, with だけ a NullReferenceException, and 0).</summary>
+        [Fact]
+        public void FullCompiledProgram_CountsTheMainCodesVariableInAReferredFile()
+        {
+            string referred = Path.Combine(Path.GetTempPath(), "landero-compiler", Guid.NewGuid().ToString("N") + ".rdr");
+            Directory.CreateDirectory(Path.GetDirectoryName(referred));
+            File.WriteAllText(referred, "【名】で題を決める手順\n  件数を増やす\n  件数を2だけ増やす\n終わり\n", new UTF8Encoding(false));
+            string script = Compile("counting", "「" + referred + "」を参照する\n件数は、0\n「売上」で題を決める\n「売上」で題を決める\nコンソールへ件数を表示して改行する\n", out _);
+            Assert.StartsWith("6\n", LauncherProcess.RunFile(script));
+            Assert.StartsWith("6\n", LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + "_full.exe"));
+        }
+
         /// <summary>
         /// 「…を使う」 runs the main code of a file listed after the one using it (a → b → c: c's never ran in script_full.exe),
         /// once however often it is used, and a file using back one that runs (c → b) runs nothing more, as in the Launcher.
