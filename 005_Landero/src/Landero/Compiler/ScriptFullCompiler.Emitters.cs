@@ -360,9 +360,7 @@ namespace Landero.Compiler
 				EmitConversion(il, resultType, WKTypes.Boolean);
 				return true;
 			}
-			var leftType = expression.LeftPhrase.GetPType();
-			var rightType = expression.RightPhrase.GetPType();
-			bool numbers = leftType != null && leftType.IsNumberType && rightType != null && rightType.IsNumberType;
+			bool numbers = IsKnownNumber(expression.LeftPhrase, scope) && IsKnownNumber(expression.RightPhrase, scope);
 			if (expression.OperatorPhrase is PowerOperatorToken)
 			{
 				EmitOperand(il, expression.LeftPhrase, WKTypes.Double, scope);
@@ -952,6 +950,41 @@ namespace Landero.Compiler
 		/// </summary>
 		private void EmitAssignment(ILGenerator il, IPhrase left, IPhrase right, ScopeContext scope)
 		{
+			// A ＋ decided at run time that gives a text (「合計＋行」, 行 a line read) stored in a number variable is error 115 and the
+			// variable keeps its value, as the interpreter refuses it (TryAcceptValue); the joined digits were read back as a number.
+			var variable = (left as IVariableToken)?.Variable;
+			if (variable?.ValueType?.IsNumberType == true && GetEmitteringPType(right, scope) == WKTypes.ILanderoValue)
+			{
+				var value = il.DeclareLocal(WKTypes.ILanderoValue);
+				var number = il.DefineLabel();
+				EmitConvertedPhrase(il, right, WKTypes.ILanderoValue, scope);
+				il.Emit(OpCodes.Stloc, value);
+				il.Emit(OpCodes.Ldloc, value);
+				il.Emit(OpCodes.Isinst, typeof(数値));
+				il.Emit(OpCodes.Brtrue, number);
+				il.Emit(OpCodes.Ldc_I4, 115);
+				il.Emit(OpCodes.Ldc_I4_3);
+				il.Emit(OpCodes.Newarr, WKTypes.Object);
+				il.Emit(OpCodes.Dup);
+				il.Emit(OpCodes.Ldc_I4_0);
+				il.Emit(OpCodes.Ldstr, variable.ValueType.Name);
+				il.Emit(OpCodes.Stelem_Ref);
+				il.Emit(OpCodes.Dup);
+				il.Emit(OpCodes.Ldc_I4_1);
+				il.Emit(OpCodes.Ldstr, variable.Name);
+				il.Emit(OpCodes.Stelem_Ref);
+				il.Emit(OpCodes.Dup);
+				il.Emit(OpCodes.Ldc_I4_2);
+				il.Emit(OpCodes.Ldloc, value);
+				il.Emit(OpCodes.Callvirt, typeof(ILanderoValue).GetProperty("LanderoType").GetGetMethod());
+				il.Emit(OpCodes.Callvirt, typeof(PType).GetProperty("Name").GetGetMethod());
+				il.Emit(OpCodes.Stelem_Ref);
+				il.Emit(OpCodes.Newobj, typeof(LanderoException).GetConstructor(new Type[] { typeof(int), WKTypes.ArrayObject }));
+				il.Emit(OpCodes.Throw);
+				il.MarkLabel(number);
+				句へ代入する(il, left, value, scope);
+				return;
+			}
 			句へ代入する(il, left, right, scope);
 			var type = (PPhrase.GetActual(right) as IPTypeToken)?.LanderoType;
 			if (left is IVariableToken && type is PTypeManaged && !type.IsStatic && !type.IsGlobalClass && !type.ManagedType.IsAbstract && type.ManagedType.GetConstructor(Type.EmptyTypes) != null)

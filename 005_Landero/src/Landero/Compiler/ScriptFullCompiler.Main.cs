@@ -350,7 +350,7 @@ namespace Landero.Compiler
 			}
 			// ＋ (－, ×) on values not known to be numbers is decided at run time (EmitBinaryExpression): a number or a text.
 			var binary = phrase as 二項演算式;
-			if (binary != null && GetOperatorType(binary.OperatorPhrase) is var op && (op == OperatorTypes.Plus || op == OperatorTypes.Minus || op == OperatorTypes.Multiply) && !(binary.LeftPhrase.GetPType() is PType left && left.IsNumberType && binary.RightPhrase.GetPType() is PType right && right.IsNumberType))
+			if (binary != null && GetOperatorType(binary.OperatorPhrase) is var op && (op == OperatorTypes.Plus || op == OperatorTypes.Minus || op == OperatorTypes.Multiply) && !(IsKnownNumber(binary.LeftPhrase, scope) && IsKnownNumber(binary.RightPhrase, scope)))
 			{
 				return WKTypes.ILanderoValue;
 			}
@@ -402,6 +402,15 @@ namespace Landero.Compiler
 				return GetManagedType(((IVariableToken)phrase).Variable.ValueType);
 			}
 			return GetManagedType(phrase.GetPType());
+		}
+
+		/// <summary>
+		/// A phrase the parser types as a number whose value is one: not a ＋ decided at run time, which the parser types so too
+		/// (「A＋B」 on two texts is their joined text, so 「A＋B＋1」 joins 1 to it, as in the interpreter).
+		/// </summary>
+		private bool IsKnownNumber(IPhrase phrase, ScopeContext scope)
+		{
+			return phrase.GetPType() is PType type && type.IsNumberType && GetEmitteringPType(phrase, scope) != WKTypes.ILanderoValue;
 		}
 
 		/// <summary>
