@@ -650,6 +650,13 @@ namespace Landero.Tests.Compiler
         // (the Launcher and x.exe: #117 between the two for 5, the texts silently to 効果音's; x_full.exe took 効果音's for 「秋」).
         [InlineData("5を再生する\n{「春」}のすべての曲について繰り返す\n  曲を再生する\n繰り返し終わり\n「秋」を再生する\nコンソールへ「終」を表示して改行する\n" +
             "【曲】を再生する手順\n  コンソールへ曲&「/」を表示する\n終わり\n", "5/春/秋/終\n")]
+        // A 辞書's element in brackets, 「予算の(分類)」 and 「売上(「東」)」, is the element (x_full.exe: #130 and nothing, and 整える on 1234567 left it so).
+        [InlineData("予算は、辞書\n予算へ「交通」として300を設定する\n分類は、「交通」\n売上は、辞書\n売上(「東」)を1234567とする\n" +
+            "コンソールへ予算の(分類)&「/」&(売上(「東」)を「#,0」へ整えたもの)を表示して改行する\n", "300/1,234,567\n")]
+        // ＋ of a number and a text into a number variable is #115 and the variable keeps its value; 「A＋B＋1」 on two texts joins
+        // (x_full.exe read the joined digits back as a number: 12080, and added: 1231).
+        [InlineData("合計は、0\n例外監視\n  {「120」,「80」}のすべての行について繰り返す\n    合計は、合計＋行\n  繰り返し終わり\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n" +
+            "監視終わり\nA=「12」\nB=「30」\nコンソールへ合計&「/」&A＋B＋1を表示して改行する\n", "115/0/12301\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
@@ -759,6 +766,18 @@ namespace Landero.Tests.Compiler
             {
                 Assert.StartsWith("1\n", LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made));
             }
+        }
+
+        /// <summary>A main-code variable a referred file's procedure only counts is counted (script_full.exe: #117 増やす, with だけ a NullReferenceException, and 0).</summary>
+        [Fact]
+        public void FullCompiledProgram_CountsTheMainCodesVariableInAReferredFile()
+        {
+            string referred = Path.Combine(Path.GetTempPath(), "landero-compiler", Guid.NewGuid().ToString("N") + ".rdr");
+            Directory.CreateDirectory(Path.GetDirectoryName(referred));
+            File.WriteAllText(referred, "【名】で題を決める手順\n  件数を増やす\n  件数を2だけ増やす\n終わり\n", new UTF8Encoding(false));
+            string script = Compile("counting", "「" + referred + "」を参照する\n件数は、0\n「売上」で題を決める\n「売上」で題を決める\nコンソールへ件数を表示して改行する\n", out _);
+            Assert.StartsWith("6\n", LauncherProcess.RunFile(script));
+            Assert.StartsWith("6\n", LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + "_full.exe"));
         }
 
         /// <summary>
