@@ -38,6 +38,12 @@ namespace Converters
         internal ILanderoValue Execute(ILanderoValue[] values)
         {
             arguments = values;
+            // A structure's value (日時形式) is the procedure's own copy, as BindPhraseValue stores one, so that
+            // 「日へ3日足す」 on a parameter leaves the caller's date.
+            for (int i = 0; values != null && i < values.Length; i++)
+            {
+                if (values[i] is System.ValueType) values[i] = (ILanderoValue)System.Runtime.CompilerServices.RuntimeHelpers.GetObjectValue(values[i]);
+            }
             if (!CheckCallDepth())
             {
                 return null;

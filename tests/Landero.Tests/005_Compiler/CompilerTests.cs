@@ -611,6 +611,10 @@ namespace Landero.Tests.Compiler
         // A date assigned from another variable is a copy: adding days to it leaves the first as it was (the Launcher and x.exe changed all three: 3/16-3/16-3/16).
         [InlineData("貸出日=「2028/3/1」を日時形式化したもの\n返却日=貸出日\n返却日へ14日足す\n控えを貸出日とする\n控えへ1日足す\n" +
             "コンソールへ(貸出日を「M/d」で整えたもの)&「-」&(返却日を「M/d」で整えたもの)&「-」&(控えを「M/d」で整えたもの)を表示して改行する\n", "3/1-3/15-3/2\n")]
+        // A date set on an object's field or given to a procedure is a copy: 足す there leaves the caller's date (the Launcher and x.exe: 3/14-3/14).
+        [InlineData("予約日=「2028/3/1」を日時形式化したもの\n本を甲として作る\n甲の借りた日を予約日とする\n甲：10を延ばす\n予約日を締切にする\n" +
+            "コンソールへ(予約日を「M/d」で整えたもの)&「-」&(甲の借りた日を「M/d」で整えたもの)を表示して改行する\n本とは\n  +借りた日\n" +
+            "  【数】を延ばす手順\n    借りた日へ数日足す\n  終わり\n終わり\n【日】を締切にする手順\n  日へ3日足す\n終わり\n", "3/1-3/11\n")]
         // A plug-in's procedure called on nothing (an attachment a mail lacks) is #117 (x_full.exe: a bare Exception, #901, and its stack trace).
         [InlineData("手紙は、メール管理で「Subject: x」を解析したもの\n添付は、手紙の添付ファイル一覧の1番目\n" +
             "例外監視\n  添付を「.」へ保存する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "117\n")]

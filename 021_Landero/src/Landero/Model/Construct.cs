@@ -1229,6 +1229,9 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 	public override void SetFieldValue(ILanderoValue receiver, IPField field, ILanderoValue value)
 	{
 		PObjectConstruct obj = receiver as PObjectConstruct;
+		// A structure's value (日時形式) goes in as a copy, as BindPhraseValue stores one, so that 「甲の借りた日を予約日とする」
+		// then 「借りた日へ10日足す」 in 甲 leaves 予約日.
+		if (value is ValueType) value = (ILanderoValue)System.Runtime.CompilerServices.RuntimeHelpers.GetObjectValue(value);
 		// Writes only fields declared by this type. Other fields are forwarded to the inherited
 		// object, or throw when there is none.
 		if (field.DeclaringType == this)
