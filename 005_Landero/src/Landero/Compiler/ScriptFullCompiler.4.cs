@@ -751,6 +751,18 @@ namespace Landero.Compiler
 
                 var end = new KeyValuePair<Label, LocalBuilder>(g.DefineLabel(), builder.ReturnType == typeof(void) ? null : g.DeclareLocal(builder.ReturnType));
                 procedureEnds[rc] = end;
+                // An argument held as object (a date of a list) is the procedure's own copy, as the interpreter gives one
+                // (ProcedureInvoker.Execute), so that 「日へ3日足す」 on it leaves the caller's date.
+                foreach (IUserParameter parameter in p.Parameters)
+                {
+                    var argument = (parameter as IVariableParameter)?.Variable as PArgVariable;
+                    if (argument != null && !argument.IsByRef && rc.GetArgIndex(argument) >= 0 && this.GetManagedType(argument.ValueType) == WKTypes.Object)
+                    {
+                        ILEmitHelper.EmitLoadArgument(g, rc.GetArgIndex(argument));
+                        g.Emit(OpCodes.Call, typeof(System.Runtime.CompilerServices.RuntimeHelpers).GetMethod("GetObjectValue"));
+                        g.Emit(OpCodes.Starg, rc.GetArgIndex(argument));
+                    }
+                }
                 EmitStatement(g, p.Statements, rc);
                 // When the statements did not close the method, a default value and Ret are
                 // emitted.

@@ -726,6 +726,10 @@ namespace Landero.Compiler
 
 		private void 代入する句を出力する(ILGenerator イルジェネレータ, PVariable 変数, Action<Type> 値発行, ScopeContext 構築情報)
 		{
+			// A structure's value held as object (a date of a list, 「X=一覧の1」) goes in as a copy, as the interpreter stores one
+			// (BindPhraseValue), so that 「Xへ1日足す」, which changes the boxed value in place, moves X only.
+			var 元の値発行 = 値発行;
+			値発行 = 型 => { 元の値発行(型); if (型 == WKTypes.Object) イルジェネレータ.Emit(OpCodes.Call, typeof(System.Runtime.CompilerServices.RuntimeHelpers).GetMethod("GetObjectValue")); };
 			// This holds the nearest generic scope, or null when there is none. It is reused below
 			// for instance fields.
 			var この構築情報がステートか = ((DelegatingContext)構築情報).FindAncestor<GenericScopeContext>();
