@@ -34,12 +34,13 @@ namespace Landero
 		}
 
 		/// <summary>
-		/// A .NET number, truth or character a plug-in gives as an object (バイナリファイル's 真偽値として読み取ったもの, a データ行's cell) is
-		/// the script value the interpreter makes of it (CreateValue: ○, not True); any other object is kept as it is.
+		/// A .NET number, truth, character or date a plug-in gives as an object (バイナリファイル's 真偽値として読み取ったもの, a データ行's cell) is
+		/// the script value the interpreter makes of it (CreateValue: ○, not True; a 日時形式, which 「返却日へ14日足す」 takes); any other
+		/// object is kept as it is.
 		/// </summary>
 		public static object CreatePrimitiveValue(object value)
 		{
-			return value != null && value.GetType().IsPrimitive ? CreateValue(value) : value;
+			return value != null && (value.GetType().IsPrimitive || value is DateTime) ? CreateValue(value) : value;
 		}
 
 		/// <summary>.NET の値からスクリプトの値を作ります。</summary>

@@ -108,6 +108,18 @@ namespace Landero.Tests.Data
             Assert.Contains("列:{id,name}/name", output);
         }
 
+        /// <summary>A DATE cell is a 日時形式 in script_full.exe too: a copy of it takes 足す and the cell's variable keeps its date
+        /// (script_full.exe held the .NET DateTime: #117 足す, 3/1-3/1).</summary>
+        [Theory]
+        [MemberData(nameof(Servers))]
+        public void Odbc_DateCellTakesDaysInTheFullCompiledProgram(string server)
+        {
+            string script = Compiler.CompilerTests.Compile("loan", "DBは、ODBCデータベース()\nDBへ「" + ConnectionOf(server) + "」で接続する\n" +
+                "表は、DBから「SELECT DATE '2028-03-01' AS lent」をデータ表として取得\n表の行一覧のすべての行について繰り返す\n  貸出日は、行の「lent」\n" +
+                "繰り返し終わり\n返却日は、貸出日\n返却日へ14日足す\nコンソールへ(貸出日を「M/d」で整えたもの)&「-」&(返却日を「M/d」で整えたもの)を表示して改行する\n", out _);
+            Assert.StartsWith("3/1-3/15\n", LauncherProcess.RunFile(script, program: System.IO.Path.ChangeExtension(script, null) + "_full.exe", timeoutSeconds: 30));
+        }
+
         /// <summary>A script array goes to the object[] バインド変数一覧 of 実行 and 取得, a 辞書 to the Hashtable バインド変数辞書.</summary>
         [Theory]
         [MemberData(nameof(Servers))]

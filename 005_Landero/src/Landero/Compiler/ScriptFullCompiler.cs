@@ -511,7 +511,7 @@ namespace Landero.Compiler
 							EmitConvertedPhrase(il, indexer, pars[i].ParameterType, env);
 						}
 						il.Emit(OpCodes.Callvirt, mi2);
-						// A number or truth a plug-in's element gives as an object (a データ行's cell) is a script value, as in the interpreter.
+						// A number, truth or date a plug-in's element gives as an object (a データ行's cell) is a script value, as in the interpreter.
 						if (mi2.ReturnType == WKTypes.Object && sender_type_info is PTypePlugin)
 							il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreatePrimitiveValue"));
 
