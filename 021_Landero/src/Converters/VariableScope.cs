@@ -101,7 +101,7 @@ namespace Converters
             PVariable variable;
             // An argument shadowed by a variable of the same name in this scope reads that
             // variable instead.
-            if (TryGetVariable2(argument.Name, out variable))
+            if (TryGetVariable2(argument.Name, out variable) && variable != argument)
             {
                 return base.ReadVariable(variable, out value);
             }

@@ -257,6 +257,8 @@ namespace Landero.Tests.Core
             "窓が閉じる時の手順\n  回数を回数+1とする\n  コンソールへ発生元の内容を表示して改行する\n  もし回数が1ならば\n    この時のキャンセルを真にする\n  もし終わり\n終わり",
             "画面\n開いている\n画面\n")]
         [InlineData("例外監視\n  数は、1÷0\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり", "127\n")]
+        // この時 outside an event procedure (as in 発生した場合) is nothing: its 番号 is the error 「Zの番号」 of a Z that is 無 gives (was #901, a stack overflow).
+        [InlineData("例外監視\n  コンソールへこの時の番号を表示する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり", "127\n")]
         public void SpecialVariables_この時And発生元InAnEventProcedureAndエラー情報InA例外監視Handler(string script, string expected)
         {
             // The names were the lost string-table entries behind the special-variable token (「この時のキャンセル」 was #130).
