@@ -55,7 +55,7 @@ namespace Landero.Designer
             {
                 return this.m_values.TryGetValue(pobject.ManagedObject, out values) && values.TryGetValue(propertyInfo.Name, out value) ? value : null;
             }
-            return propertyInfo.PropertyInfo.GetValue(pobject.ManagedObject, null);
+            return propertyInfo.PropertyInfo.GetValue(PTypeManaged.Target(propertyInfo.PropertyInfo.DeclaringType, pobject.ManagedObject), null);
         }
 
         /// <summary>
@@ -192,11 +192,11 @@ namespace Landero.Designer
 
             /// <summary>
             /// The Landero properties shown on the designer, each with the attributes (category,
-            /// editor, converter ...) of the managed property behind it.
+            /// editor, converter ...) of the managed property behind it (on the control's driver for
+            /// those of ウィンドウ部品: 内容, 位置と大きさ ...).
             /// </summary>
             public PropertyDescriptorCollection GetProperties(Attribute[] attributes)
             {
-                PropertyDescriptorCollection managedProperties = TypeDescriptor.GetProperties(this.Target);
                 List<PropertyDescriptor> properties = new List<PropertyDescriptor>();
                 foreach (IPPropertyInfo property in ((PTypePlugin) this.m_pobject.LanderoType).GetAllProperties())
                 {
@@ -205,7 +205,7 @@ namespace Landero.Designer
                     {
                         continue;
                     }
-                    PropertyDescriptor managedProperty = managedProperties[propertyInfo.PropertyInfo.Name];
+                    PropertyDescriptor managedProperty = TypeDescriptor.GetProperties(PTypeManaged.Target(propertyInfo.PropertyInfo.DeclaringType, this.Target))[propertyInfo.PropertyInfo.Name];
                     if (managedProperty == null)
                     {
                         continue;
@@ -274,9 +274,15 @@ namespace Landero.Designer
                 }
             }
 
+            /// <summary>The object the managed property is read and set on: the designed object or its driver.</summary>
+            private object Owner(CustomObject component)
+            {
+                return PTypeManaged.Target(this.m_propertyInfo.PropertyInfo.DeclaringType, component.Target);
+            }
+
             public override bool CanResetValue(object component)
             {
-                return this.m_managedProperty.CanResetValue(((CustomObject) component).Target);
+                return this.m_managedProperty.CanResetValue(this.Owner((CustomObject) component));
             }
 
             public override object GetValue(object component)
@@ -287,20 +293,20 @@ namespace Landero.Designer
             public override void ResetValue(object component)
             {
                 CustomObject customObject = (CustomObject) component;
-                this.m_managedProperty.ResetValue(customObject.Target);
-                this.m_host.SetValue(customObject.Target, this.m_propertyInfo.Name, this.m_managedProperty.GetValue(customObject.Target));
+                this.m_managedProperty.ResetValue(this.Owner(customObject));
+                this.m_host.SetValue(customObject.Target, this.m_propertyInfo.Name, this.m_managedProperty.GetValue(this.Owner(customObject)));
             }
 
             public override void SetValue(object component, object value)
             {
                 CustomObject customObject = (CustomObject) component;
-                this.m_managedProperty.SetValue(customObject.Target, value);
+                this.m_managedProperty.SetValue(this.Owner(customObject), value);
                 this.m_host.SetValue(customObject.Target, this.m_propertyInfo.Name, value);
             }
 
             public override bool ShouldSerializeValue(object component)
             {
-                return this.m_managedProperty.ShouldSerializeValue(((CustomObject) component).Target);
+                return this.m_managedProperty.ShouldSerializeValue(this.Owner((CustomObject) component));
             }
         }
     }

@@ -121,6 +121,37 @@ namespace Landero.Tests.Designer
             Assert.StartsWith("ボタン2\n", LauncherProcess.RunFile(script).Replace("\r", ""));
         }
 
+        // The property grid lists a button's properties of ウィンドウ部品 (内容, 位置と大きさ …) beside ボタン's own: 内容
+        // changed there is saved.
+        [Fact]
+        public void Example_SavesAButtonTextChangedInThePropertyGrid()
+        {
+            string script = SavedByExample(
+                "コンソールへメイン画面のボタン1の内容を表示して改行する\n" +
+                "メイン画面を閉じる\n" +
+                "メイン画面とは\n" +
+                "  ウィンドウを継承する\n" +
+                "  はじめ手順\n" +
+                "    初期化する\n" +
+                "  終わり\n" +
+                "  初期化する手順\n" +
+                "    ボタン1というボタンを作る\n" +
+                "    ボタン1の内容を「押して」とする\n" +
+                "  終わり\n" +
+                "終わり\n", (designer, windows) =>
+            {
+                var button = Position(windows, "押して");
+                designer.Xdo("mousemove", (button.X + 20) + " " + (button.Y + 10), "click", "1");
+                // The grid (right, 240 wide) shows 内容 near its foot; the first click selects the row, the second edits it.
+                var main = Position(windows, "Landero - win.rdr");
+                designer.Xdo("mousemove", (main.X + 1148) + " " + (main.Y + 560), "click", "1", "sleep", "1", "click", "1");
+                designer.Xdo("key", "ctrl+a", "type", "OK");
+                designer.Xdo("key", "Return");
+            }, out string saved);
+            Assert.Contains("\t\tそれの内容を「OK」に変える\n", saved);
+            Assert.StartsWith("OK\n", LauncherProcess.RunFile(script).Replace("\r", ""));
+        }
+
         // A window without 初期化する gets one, and a はじめ that calls it: the window's code runs when the Launcher makes it.
         [Fact]
         public void Example_SavesANewWindowWithAはじめThatCalls初期化する()
