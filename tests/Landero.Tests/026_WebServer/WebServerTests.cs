@@ -489,6 +489,21 @@ namespace Landero.Tests.WebServer
         }
 
         [Fact]
+        public void Page_ReadsBackTheCookieAPageSentInShiftJisSet()
+        {
+            File.WriteAllText(Path.Combine(root, "sj.rdr"), "応答は、RdrWebServerResponse\n応答の文字コードを「shift_jis」とする\n"
+                + "応答として「色」というクッキーへ「青」を設定\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "read.rdr"), "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n"
+                + "印は、要求から「色」というクッキーを取得したもの\n応答として印の値を送る\n", new UTF8Encoding(false));
+
+            // The cookie was written in shift_jis (%90F=%90%c2), and read back in UTF-8 as every cookie is: 無, #119.
+            var browser = new CookieContainer();
+            Body(Get("sj.rdr", r => r.CookieContainer = browser));
+            string sent = browser.GetCookieHeader(new Uri("http://localhost:" + port + "/sj.rdr"));
+            Assert.Equal("青", Body(Get("read.rdr", r => r.Headers["Cookie"] = sent)));
+        }
+
+        [Fact]
         public void Page_ReadsBackFromTheSessionAnObjectOfATypeInTheFileItRefersTo()
         {
             File.WriteAllText(Path.Combine(root, "型.rdr"), "商品とは\n  +品名\n  +単価\n終わり\n", new UTF8Encoding(false));

@@ -157,9 +157,9 @@ namespace Landero.WebServer
 
 			foreach (Cookie cookie in cookies.Values)
 			{
-				// Each cookie gets its own set-cookie header, encoded with the response's text
-				// encoding.
-				response.AppendHeader("set-cookie", HTTPクッキー.GetHeaderString(cookie, 文字コード));
+				// Each cookie gets its own set-cookie header, encoded in UTF-8 as the request reads every cookie back
+				// (a page sent in shift_jis wrote its cookie in shift_jis, which no page could read).
+				response.AppendHeader("set-cookie", HTTPクッキー.GetHeaderString(cookie, Encoding.UTF8));
 			}
 
 			IsSentHeader = true;
@@ -227,8 +227,8 @@ namespace Landero.WebServer
 		[自分("として"), 手順名("クッキーへ", "設定")]
 		public override HTTPクッキー クッキーへ設定([という]string クッキー名, [を]string 値)
 		{
-			// SendHeader URL-encodes the name and value with the response's encoding, to match the UrlDecode in
-			// the request cookie parser; e.g. "a b" is sent as "a+b".
+			// SendHeader URL-encodes the name and value in UTF-8, to match the UrlDecode in the request cookie
+			// parser; e.g. "a b" is sent as "a+b".
 			Cookie cookie = new Cookie(クッキー名, 値);
 			SetCookie(cookie);
 			return new HTTPクッキー(cookie);
