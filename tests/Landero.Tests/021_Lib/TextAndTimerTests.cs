@@ -85,6 +85,13 @@ namespace Landero.Tests.Lib
         }
 
         [Fact]
+        public void AFractionIsPaddedToTheDigitsLikeAWholeNumber()
+        {
+            // Was #901 Input string was not in a correct format: the text was read as a whole number only.
+            Lines(Run("コンソールへ-3.5を5桁に整えたものを表示して改行する"), "-00003.5");
+        }
+
+        [Fact]
         public void AFiveElementArrayIsAnRgbColour()
         {
             Lines(Run(

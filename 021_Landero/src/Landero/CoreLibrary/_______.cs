@@ -102,11 +102,14 @@ namespace Landero.CoreLibrary {
 		/// <returns></returns>
 		[動詞("整える", "書式")]
 		public static string 整える([を] string 内容, [助詞("桁に")] int 桁数) {
-            // Numeric text is parsed and formatted with the digit-count format; non-numeric text
-            // is only right-aligned with spaces. int.Parse can still throw when the value is
-            // numeric but outside int range.
-            if (StringNumber.IsNumeric(内容)) {
-				return string.Format(LP.桁を指定して詰め_置換前 + 桁数 + LP.指定書式で文字化_置換後, int.Parse(内容));
+            // Whole-number text is parsed and formatted with the digit-count format; other numeric
+            // text (a fraction, or a number past int) gets its whole part padded to as many digits
+            // and keeps its fraction; non-numeric text is only right-aligned with spaces.
+            int 整数;
+            if (StringNumber.TryToInt(内容, out 整数)) {
+				return string.Format(LP.桁を指定して詰め_置換前 + 桁数 + LP.指定書式で文字化_置換後, 整数);
+			} else if (StringNumber.IsNumeric(内容)) {
+				return StringNumber.ToDouble(内容).ToString(new string('0', 桁数) + ".###############");
 			} else {
 				return 内容.PadLeft(桁数);
 			}
