@@ -92,6 +92,13 @@ namespace Landero.Tests.Lib
         }
 
         [Fact]
+        public void ATextHoldingANumberIsFormattedAsTheNumber()
+        {
+            // Was 1234.5: the text was given to the format unchanged.
+            Lines(Run("Aは、「1234.5」", "コンソールへAを「#,0.00」へ整えたものを表示して改行する"), "1,234.50");
+        }
+
+        [Fact]
         public void AFiveElementArrayIsAnRgbColour()
         {
             Lines(Run(

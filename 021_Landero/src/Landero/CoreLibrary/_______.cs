@@ -66,11 +66,19 @@ namespace Landero.CoreLibrary {
 			try {
 				// The user format is wrapped into a composite format string around placeholder 0,
 				// so 書式 supplies only the format part; a bad format surfaces as LanderoException
-				// instead of FormatException.
-				return string.Format(LP.指定書式で文字化_置換前 + 書式 + LP.指定書式で文字化_置換後, 内容);
+				// instead of FormatException. A text holding a number is formatted as that number.
+				return string.Format(LP.指定書式で文字化_置換前 + 書式 + LP.指定書式で文字化_置換後, 数として(内容));
 			} catch (FormatException ex) {
 				throw new LanderoException(ex);
 			}
+		}
+
+		static object 数として(object 内容) {
+			int 整数;
+			double 数;
+			string 文字 = 内容 as string;
+			if (StringNumber.TryToInt(文字, out 整数)) return 整数;
+			return StringNumber.TryToDouble(文字, out 数) ? 数 : 内容;
 		}
 
 		/// <summary>
@@ -86,7 +94,7 @@ namespace Landero.CoreLibrary {
 			// unknown culture name throws CultureNotFoundException, which is not wrapped.
 			var ci = new System.Globalization.CultureInfo(ロケール, false);
 			try {
-				return string.Format(ci, LP.指定書式で文字化_置換前 + 書式 + LP.指定書式で文字化_置換後, 内容);
+				return string.Format(ci, LP.指定書式で文字化_置換前 + 書式 + LP.指定書式で文字化_置換後, 数として(内容));
 			} catch (FormatException ex) {
 				throw new LanderoException(ex);
 			}
