@@ -15,7 +15,7 @@ namespace プロデル.ファイル操作機能
 	{
 		/// <summary>
 		/// Adds a file or every file under a folder to the zip, opening it in Update mode so an
-		/// existing archive is extended; if the path exists as neither, nothing is written and 0 is
+		/// existing archive is extended (an entry of the same name is replaced); if the path exists as neither, nothing is written and 0 is
 		/// still returned.
 		/// </summary>
 		public int 圧縮(String 対象パス, String 書庫パス, String 基本パス, IArchiverOptions archiverOptions)
@@ -33,12 +33,15 @@ namespace プロデル.ファイル操作機能
 					foreach (String fileName in
 					         FileUtils.GetFileListAll(対象パス, FileFolderListResult.FilesOnly)) {
 						// Each entry name is the prefix plus the listed name, so the listed names
-						// must be relative to 対象パス for Path.Combine to find the source file.
+						// must be relative to 対象パス for Path.Combine to find the source file. An
+						// entry of the same name is replaced, not held twice.
+						za.GetEntry(basePathName + fileName)?.Delete();
 						za.CreateEntryFromFile(Path.Combine(対象パス, fileName), basePathName + fileName, CompressionLevel.Optimal);
 					}
 				}
 			} else if (File.Exists(対象パス)) {
 				using (ZipArchive za = ZipFile.Open(書庫パス, ZipArchiveMode.Update)) {
+					za.GetEntry(basePathName + Path.GetFileName(対象パス))?.Delete();
 					za.CreateEntryFromFile(対象パス, basePathName + Path.GetFileName(対象パス), CompressionLevel.Optimal); 
 				}
 			}

@@ -105,6 +105,18 @@ namespace Landero.Tests.FilePlugin
             Assert.False(Directory.Exists(In("展開")));
         }
 
+        [Fact]
+        public void Zip_ArchivingAFileAgainReplacesItsEntry()
+        {
+            File.WriteAllText(In("一.txt"), "1");
+
+            // Was 2: the second 圧縮 added a second entry of the same name.
+            string output = Run("「一.txt」を「書庫.zip」へ圧縮する\n「一.txt」を「書庫.zip」へ圧縮する\n" +
+                "書庫は、「書庫.zip」を書庫ファイルとして開く\nコンソールへ書庫から「*」でファイル一覧を取得したものの個数を表示して改行する\n");
+
+            Assert.StartsWith("1\n", output);
+        }
+
         static byte[] Head(string path, int count)
         {
             var head = new byte[count];
