@@ -374,6 +374,13 @@ namespace Landero.Tests.Lib
                 path, "選んだ:" + path);
         }
 
+        [Fact]
+        public void AFolderMadeByTheScriptShowsAsItsPath()
+        {
+            // Was Landero.CoreLibrary.フォルダ情報: shown alone it was its class name.
+            Assert.EndsWith("/作業", Run("Fは、「作業」というフォルダを「」へ作成したもの", "コンソールへFを表示して改行する")[0]);
+        }
+
         /// <summary>A ファイル情報 is its path for a plug-in's text parameter (was #118, and once matched a null path).</summary>
         [Fact]
         public void AFileMadeFromItsPathIsThatPathForATextParameter()

@@ -28,6 +28,11 @@ namespace Landero.CoreLibrary
 			get { return path; }
 		}
 
+		public override string ToString()
+		{
+			return path;
+		}
+
 		public bool ToManagedValue(Type managedType, out object result)
 		{
 			result = path;
