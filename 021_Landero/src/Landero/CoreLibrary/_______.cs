@@ -66,11 +66,19 @@ namespace Landero.CoreLibrary {
 			try {
 				// The user format is wrapped into a composite format string around placeholder 0,
 				// so 書式 supplies only the format part; a bad format surfaces as LanderoException
-				// instead of FormatException.
-				return string.Format(LP.指定書式で文字化_置換前 + 書式 + LP.指定書式で文字化_置換後, 内容);
+				// instead of FormatException. A text holding a number is formatted as that number.
+				return string.Format(LP.指定書式で文字化_置換前 + 書式 + LP.指定書式で文字化_置換後, 数として(内容));
 			} catch (FormatException ex) {
 				throw new LanderoException(ex);
 			}
+		}
+
+		static object 数として(object 内容) {
+			int 整数;
+			double 数;
+			string 文字 = 内容 as string;
+			if (StringNumber.TryToInt(文字, out 整数)) return 整数;
+			return StringNumber.TryToDouble(文字, out 数) ? 数 : 内容;
 		}
 
 		/// <summary>
@@ -86,7 +94,7 @@ namespace Landero.CoreLibrary {
 			// unknown culture name throws CultureNotFoundException, which is not wrapped.
 			var ci = new System.Globalization.CultureInfo(ロケール, false);
 			try {
-				return string.Format(ci, LP.指定書式で文字化_置換前 + 書式 + LP.指定書式で文字化_置換後, 内容);
+				return string.Format(ci, LP.指定書式で文字化_置換前 + 書式 + LP.指定書式で文字化_置換後, 数として(内容));
 			} catch (FormatException ex) {
 				throw new LanderoException(ex);
 			}
@@ -102,11 +110,14 @@ namespace Landero.CoreLibrary {
 		/// <returns></returns>
 		[動詞("整える", "書式")]
 		public static string 整える([を] string 内容, [助詞("桁に")] int 桁数) {
-            // Numeric text is parsed and formatted with the digit-count format; non-numeric text
-            // is only right-aligned with spaces. int.Parse can still throw when the value is
-            // numeric but outside int range.
-            if (StringNumber.IsNumeric(内容)) {
-				return string.Format(LP.桁を指定して詰め_置換前 + 桁数 + LP.指定書式で文字化_置換後, int.Parse(内容));
+            // Whole-number text is parsed and formatted with the digit-count format; other numeric
+            // text (a fraction, or a number past int) gets its whole part padded to as many digits
+            // and keeps its fraction; non-numeric text is only right-aligned with spaces.
+            int 整数;
+            if (StringNumber.TryToInt(内容, out 整数)) {
+				return string.Format(LP.桁を指定して詰め_置換前 + 桁数 + LP.指定書式で文字化_置換後, 整数);
+			} else if (StringNumber.IsNumeric(内容)) {
+				return StringNumber.ToDouble(内容).ToString(new string('0', 桁数) + ".###############");
 			} else {
 				return 内容.PadLeft(桁数);
 			}
