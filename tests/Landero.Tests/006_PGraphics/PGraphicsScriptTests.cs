@@ -265,6 +265,20 @@ namespace Landero.Tests.PGraphics
         }
 
         [Fact]
+        public void Graphics_DrawsARectangleOfTheSizeWrittenBeforeの()
+        {
+            // 四角形を描く's [助詞("の")] 大きさ (the line did not parse).
+            string output = Run(
+                "ウィンドウを窓として作る\nキャンバスをキャンバス1として作る\nキャンバス1の位置と大きさを{0,0,100,100}とする\n窓へキャンバス1を貼る\n" +
+                "図形描画によってキャンバス1へ「赤」で{10,40}から{20,10}の四角形で塗りつぶす\n" +
+                "キャンバス1を「大.png」へ保存する\n窓を閉じる\nコンソールへ「済」を表示する\n");
+
+            Assert.StartsWith("済", output);
+            Assert.Equal(Color.Red.ToArgb(), PixelOf("大.png", 28, 48).ToArgb());
+            Assert.Equal(Color.White.ToArgb(), PixelOf("大.png", 32, 48).ToArgb());
+        }
+
+        [Fact]
         public void Graphics_DrawsAPointWrittenAsAnElementOfTheCanvas()
         {
             // 点を描く's PTarget: the canvas and the point of 「キャンバス1の{50,40}」 (the point was read as an index of the canvas: #130).

@@ -1003,7 +1003,7 @@ namespace Landero.Parser
                         }
                         // Any of these tokens ends the verb phrase. The phrase is handed back for
                         // the caller's construct to consume.
-                        if (next.IsKeyword(Keywords.とする) || next.IsKeyword(Keywords.にする) || this.IsConditionalPhrase(phrase2) || next.IsPhraseType(PhraseTypes.コロン字句) || next.IsPhraseType(PhraseTypes.連体詞の字句) || next.IsPhraseType(PhraseTypes.等価比較演算子字句) || next.IsToken<閉じ括弧字句>() || this.IsPhraseTypeBoundary(next, PhraseTypes.でない条件末尾字句) || IsConditionClause(next) || IsElseClause(next) || next.IsKeyword(Keywords.とは) || next.MatchText(StringTable.GetConditionSuffix()))
+                        if (next.IsKeyword(Keywords.とする) || next.IsKeyword(Keywords.にする) || this.IsConditionalPhrase(phrase2) || next.IsPhraseType(PhraseTypes.コロン字句) || next.IsPhraseType(PhraseTypes.連体詞の字句) && !IsComplementOf(next) || next.IsPhraseType(PhraseTypes.等価比較演算子字句) || next.IsToken<閉じ括弧字句>() || this.IsPhraseTypeBoundary(next, PhraseTypes.でない条件末尾字句) || IsConditionClause(next) || IsElseClause(next) || next.IsKeyword(Keywords.とは) || next.MatchText(StringTable.GetConditionSuffix()))
                         {
                             phrase = phrase2;
                             break;
@@ -1047,6 +1047,15 @@ namespace Landero.Parser
                 return false;
             }
             return result;
+        }
+
+        /// <summary>
+        /// 「{10,10}から{20,10}の四角形を描く」: の that no member took, before a formal complement, is the particle of a
+        /// complement (図形描画's [助詞("の")] 大きさ).
+        /// </summary>
+        static bool IsComplementOf(ParseCursor p)
+        {
+            return p.IsToken<連体詞の字句>() && p.Clone() is ParseCursor after && after.TryAdvance() && after.IsPhraseType(PhraseTypes.形式補語字句);
         }
 
         bool BindVerbCall(ParseCursor p, 動詞語 verb, ref IPhrase phrase, PhraseStack phrases, IVariableStore statements, bool d)

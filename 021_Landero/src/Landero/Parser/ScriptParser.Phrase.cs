@@ -42,6 +42,14 @@ namespace Landero.Parser
             // no particle is rejected, and the caller has to handle it.
             if (!cursor.CurrentCursor().ConsumeToken<助詞字句>())
             {
+                // 「{10,10}から{20,10}の四角形を描く」: の that no member took, before a formal complement, is the
+                // particle of a complement (図形描画's [助詞("の")] 大きさ).
+                if (IsComplementOf(cursor))
+                {
+                    phrases.Push(new 実補語句(new IPhrase[] { curPhrase, cursor.CurrentToken() }, curPhrase, new 助詞字句(cursor.CurrentToken().Text, cursor.CurrentToken().Range)));
+                    cursor.TryAdvance();
+                    return true;
+                }
                 if (curPhrase is DoubleQuotedPhrase)
                 {
                     phrases.Push(curPhrase);
