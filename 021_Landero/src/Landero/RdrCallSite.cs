@@ -106,6 +106,36 @@ namespace Landero
             return (double)number;
         }
 
+        /// <summary>
+        /// An element of a value whose 種類 the program's code does not know (「Dの1の1」 on an array of arrays, a loop's 項の1,
+        /// a 辞書 in an array read by its key), read as the interpreter reads it (EvaluateIndexer); none is error 130.
+        /// </summary>
+        public static ILanderoValue GetElement(object receiver, object index, bool zeroBased)
+        {
+            ILanderoValue target = PConverter.CreateValue(receiver);
+            ILanderoValue[] indexes = { PConverter.CreateValue(index) };
+            if (target is CoreLibrary.配列形 && indexes[0] is CoreLibrary.数値)
+                return ((CoreLibrary.配列形)target).GetPItem(((CoreLibrary.数値)indexes[0]).ToInt() + (zeroBased ? 1 : 0));
+            if (target.LanderoType.TryGetIndexerInfo(PType.GetValueTypes(indexes), out IPIndexerInfo indexer))
+                return PType.GetIndexerValue(target, indexer, indexes);
+            if (target is CoreLibrary.配列形)
+                return ((CoreLibrary.配列形)target).GetPItem(PTypeArray.GetIndices(indexes, zeroBased));
+            throw new LanderoException(130);
+        }
+
+        /// <summary>Sets an element of a value whose 種類 the program's code does not know (「Dの1の2を5とする」), as the interpreter does (AssignIndexer).</summary>
+        public static void SetElement(object receiver, object index, object value, bool zeroBased)
+        {
+            ILanderoValue target = PConverter.CreateValue(receiver);
+            ILanderoValue[] indexes = { PConverter.CreateValue(index) };
+            if (target.LanderoType.TryGetIndexerInfo(PType.GetValueTypes(indexes), out IPIndexerInfo indexer))
+                PType.SetIndexerValue(target, indexer, indexes, PConverter.CreateValue(value));
+            else if (target is CoreLibrary.配列形)
+                ((CoreLibrary.配列形)target).SetPItem(PTypeArray.GetIndices(indexes, zeroBased), PConverter.CreateValue(value));
+            else
+                throw new LanderoException(130);
+        }
+
         /// <summary>Set when the user stopped the program at an error it reported.</summary>
         bool stopped;
 

@@ -650,6 +650,9 @@ namespace Landero.Tests.Compiler
         // (the Launcher and x.exe: #117 between the two for 5, the texts silently to 効果音's; x_full.exe took 効果音's for 「秋」).
         [InlineData("5を再生する\n{「春」}のすべての曲について繰り返す\n  曲を再生する\n繰り返し終わり\n「秋」を再生する\nコンソールへ「終」を表示して改行する\n" +
             "【曲】を再生する手順\n  コンソールへ曲&「/」を表示する\n終わり\n", "5/春/秋/終\n")]
+        // An element of an array's element, read and set (「Dの1の2」, 「Dの2(1)」, a loop's 項の1, a 辞書 in an array by its key; LanderoCompile stopped with 〔193〕).
+        [InlineData("D={{「a」,1},{「b」,2.5}}\nDの1の2を5とする\nDのすべての項について繰り返す\n  コンソールへ項の1&(項の2＋1)&「/」を表示する\n繰り返し終わり\n" +
+            "辞は、辞書\n辞の「n」を4.5とする\nL={辞}\nLの1の「m」を「x」とする\nコンソールへDの2(1)&Lの1の「n」&辞の「m」を表示して改行する\n", "a6/b3.5/b4.5x\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
@@ -797,15 +800,9 @@ namespace Landero.Tests.Compiler
             Assert.StartsWith(Printed + "タマがにゃあ\nタマがにゃあ\nタマがにゃあ\nタマが魚を食べた\n1\n", LauncherProcess.RunFile(use));
         }
 
-        /// <summary>A script with a syntax error makes no program; in one with a range (1～3), a phrase the full compile does not know, or an element of a value typed only when run, only script_full.exe fails, and leaves no file.</summary>
+        /// <summary>A script with a syntax error makes no program; in one with a range (1～3) or a phrase the full compile does not know, only script_full.exe fails, and leaves no file.</summary>
         [Theory]
         [InlineData("syntax", "Aを1とする\n)を2とする\n", "syntax.rdr(2,1): ", "syntax.rdr")]
-        // An element of a value typed only when run (a row 「表の1行を取得」 gives) stops the full compile there (was ArgumentNullException: methodInfo, no place).
-        [InlineData("row", "表は、データ表()\n表へ「名」という列を加える\n表へ{「甲」}を加える\nRは、表の1行を取得したもの\nコンソールへRの「名」を表示して改行する\n", "row.rdr(5,7): 〔193〕",
-            "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so row.dll row.dll.mdb row.exe row.exe.mdb row.rdr")]
-        // An element written on a value typed only when run (an NFC card's block 「判からすべて読み取ったもの」) stops the full compile there too (was ArgumentNullException: methodInfo, no place).
-        [InlineData("write", "判は、NFCポートで受け付ける\n数は、判からすべて読み取ったもの\n数(1)は、5\n", "write.rdr(3,1): 〔193〕",
-            "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so write.dll write.dll.mdb write.exe write.exe.mdb write.rdr")]
         // A plug-in's global noun procedure called with a complement left out (「収入のパーセント形式」, #127 in the Launcher) stops the full compile
         // there (was ArgumentNullException: meth, no place, and x_full.res left).
         [InlineData("noun", "収入は、10\nコンソールへ収入のパーセント形式を表示して改行する\n", "noun.rdr(2,7): 〔193〕",

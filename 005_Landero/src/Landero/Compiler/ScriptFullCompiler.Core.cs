@@ -386,15 +386,9 @@ namespace Landero.Compiler
 			}
 
 			// Fallback: the receiver, the index, the value as object and the zero-based flag go to
-			// SetDynamicMember. It is a lost entry, as the getter is, so such an element (「数(1)は、…」 on a value typed
-			// only when run) stops the full compile at its place.
-			if (SetDynamicMember == null)
-			{
-				RaiseCompileBreak(StringTable.CachedString193(), 受側句.ActualText + StringTable.CachedString194(), (EmitContext)構築情報, ((ICodeElement)受側句).Range);
-				return;
-			}
-			TryEmitExpression(イルジェネレータ, 受側句, 構築情報);
-			this.EmitPhrase(イルジェネレータ, 添字句, 構築情報);
+			// SetDynamicMember (「Dの1の2を5とする」, 「数(1)は、…」 on a value typed only when run).
+			this.EmitConvertedPhrase(イルジェネレータ, 受側句, WKTypes.Object, 構築情報);
+			this.EmitConvertedPhrase(イルジェネレータ, 添字句, WKTypes.Object, 構築情報);
 			値発行(typeof(object));
 			EmitConstant(イルジェネレータ, 零起点);
 			イルジェネレータ.EmitCall(OpCodes.Call, SetDynamicMember, null);

@@ -196,6 +196,8 @@ namespace Landero.Compiler
 			phraseEmitters.Add(PhraseTypes.インデクサアクセス句, EmitIndexerAccess);
 			phraseEmitters.Add(PhraseTypes.零インデクサアクセス句, EmitZeroIndexerAccess);
 			phraseEmitters.Add(PhraseTypes.MathIndexerAccessPhrase, EmitMathIndexerAccess);
+			// An element of an element in brackets (「Dの2(1)」), read as the interpreter reads both (EvaluateFunctionStyle).
+			phraseEmitters.Add(PhraseTypes.MathFunctionStyle, EmitMathIndexerAccess);
 			phraseEmitters.Add(PhraseTypes.序数詞句, EmitOrdinalIndex);
 			phraseEmitters.Add(PhraseTypes.主序数詞句, (il, phrase, scope) => { EmitOrdinalReceiver(il, scope, (主序数詞句)phrase); return true; });
 			phraseEmitters.Add(PhraseTypes.OrdinalVerb, EmitOrdinalVerb);

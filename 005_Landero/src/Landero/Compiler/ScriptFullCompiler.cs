@@ -342,7 +342,7 @@ namespace Landero.Compiler
 		}
 		private bool EmitMathIndexerAccess(ILGenerator il, IPhrase phrase, ScopeContext env)
 		{
-			var pr = phrase as MathIndexerAccessPhrase;
+			var pr = phrase as MathFunctionStylePhrase;
 			return EmitIndexedElement(il, pr.FunctionName, pr.ParameterPhrase, pr.GetPType(), false, env);
 		}
 		private bool EmitIndexerAccess(ILGenerator il, IPhrase phrase, ScopeContext env)
@@ -545,9 +545,9 @@ namespace Landero.Compiler
 				}
 			}
 			// With no usable type information, a comma list is read through the generic array type
-			// with several indices. Any other index goes through invokeMethod, which gets the
-			// zero-indexer flag as its last argument. Those run-time getters are lost entries, so such an
-			// element (「行の「名」」 on a row typed only when run) stops the full compile at its place.
+			// with several indices, a lost entry, so such an element stops the full compile at its place. Any other index
+			// (「Dの1の1」, 「行の「名」」 on a row typed only when run) goes through invokeMethod, which gets the zero-indexer flag
+			// as its last argument.
 			if (indexer is ComplementContainer || (indexer is カンマ列挙句 ? arrayGetByIndicesMethod : invokeMethod) == null)
 			{
 				RaiseCompileBreak(StringTable.CachedString193(), sender.ActualText + StringTable.CachedString194(), (EmitContext)env, ((ICodeElement)sender).Range);
@@ -563,8 +563,8 @@ namespace Landero.Compiler
 			}
 			else
 			{
-				EmitPhrase(il, sender, env);
-				TryEmitExpression(il, indexer, env);
+				EmitConvertedPhrase(il, sender, WKTypes.Object, env);
+				EmitConvertedPhrase(il, indexer, WKTypes.Object, env);
 				EmitConstant(il, isZeroIndexer);
 				il.EmitCall(OpCodes.Call, invokeMethod, null);
 			}
