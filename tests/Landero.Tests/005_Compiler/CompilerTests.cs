@@ -664,6 +664,9 @@ namespace Landero.Tests.Compiler
         // (x_full.exe read the joined digits back as a number: 12080, and added: 1231).
         [InlineData("合計は、0\n例外監視\n  {「120」,「80」}のすべての行について繰り返す\n    合計は、合計＋行\n  繰り返し終わり\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n" +
             "監視終わり\nA=「12」\nB=「30」\nコンソールへ合計&「/」&A＋B＋1を表示して改行する\n", "115/0/12301\n")]
+        // An element of an array's element, read and set (「Dの1の2」, 「Dの2(1)」, a loop's 項の1, a 辞書 in an array by its key; LanderoCompile stopped with 〔193〕).
+        [InlineData("D={{「a」,1},{「b」,2.5}}\nDの1の2を5とする\nDのすべての項について繰り返す\n  コンソールへ項の1&(項の2＋1)&「/」を表示する\n繰り返し終わり\n" +
+            "辞は、辞書\n辞の「n」を4.5とする\nL={辞}\nLの1の「m」を「x」とする\nコンソールへDの2(1)&Lの1の「n」&辞の「m」を表示して改行する\n", "a6/b3.5/b4.5x\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
@@ -823,15 +826,9 @@ namespace Landero.Tests.Compiler
             Assert.StartsWith(Printed + "タマがにゃあ\nタマがにゃあ\nタマがにゃあ\nタマが魚を食べた\n1\n", LauncherProcess.RunFile(use));
         }
 
-        /// <summary>A script with a syntax error makes no program; in one with a range (1～3), a phrase the full compile does not know, or an element of a value typed only when run, only script_full.exe fails, and leaves no file.</summary>
+        /// <summary>A script with a syntax error makes no program; in one with a range (1～3) or a phrase the full compile does not know, only script_full.exe fails, and leaves no file.</summary>
         [Theory]
         [InlineData("syntax", "Aを1とする\n)を2とする\n", "syntax.rdr(2,1): ", "syntax.rdr")]
-        // An element of a value typed only when run (a row 「表の1行を取得」 gives) stops the full compile there (was ArgumentNullException: methodInfo, no place).
-        [InlineData("row", "表は、データ表()\n表へ「名」という列を加える\n表へ{「甲」}を加える\nRは、表の1行を取得したもの\nコンソールへRの「名」を表示して改行する\n", "row.rdr(5,7): 〔193〕",
-            "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so row.dll row.dll.mdb row.exe row.exe.mdb row.rdr")]
-        // An element written on a value typed only when run (an NFC card's block 「判からすべて読み取ったもの」) stops the full compile there too (was ArgumentNullException: methodInfo, no place).
-        [InlineData("write", "判は、NFCポートで受け付ける\n数は、判からすべて読み取ったもの\n数(1)は、5\n", "write.rdr(3,1): 〔193〕",
-            "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so write.dll write.dll.mdb write.exe write.exe.mdb write.rdr")]
         // A plug-in's global noun procedure called with a complement left out (「収入のパーセント形式」, #127 in the Launcher) stops the full compile
         // there (was ArgumentNullException: meth, no place, and x_full.res left).
         [InlineData("noun", "収入は、10\nコンソールへ収入のパーセント形式を表示して改行する\n", "noun.rdr(2,7): 〔193〕",
