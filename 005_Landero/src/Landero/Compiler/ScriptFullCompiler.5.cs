@@ -291,12 +291,12 @@ namespace Landero.Compiler
 		/// GetMethod with a name alone throws AmbiguousMatchException during type initialization if
 		/// that name is overloaded.
 		/// </summary>
-		private static readonly MethodInfo invokeMethod = runtimeType.GetMethod("GetElement"); // an element of a value typed only when run, read (245 is lost)
+		private static readonly MethodInfo invokeMethod = runtimeType.GetMethod(StringTable.CachedString245()) ?? runtimeType.GetMethod(nameof(RdrCallSite.GetElement)); // 245 is lost: an element of a value typed only when run, read
 		private static readonly MethodInfo arrayGetByIndexMethod = WKTypes.配列形.GetMethod(StringTable.CachedString246(), new Type[] { typeof(int) });
 		private static readonly MethodInfo SetArrayElement = WKTypes.配列形.GetMethod(StringTable.CachedString247(), new Type[] { typeof(int), WKTypes.ILanderoValue });
 		private static readonly MethodInfo arrayGetByIndicesMethod = WKTypes.配列形.GetMethod(StringTable.CachedString246(), new Type[] { typeof(int[]) });
 		private static readonly MethodInfo BuildArrayLiteral = WKTypes.配列形.GetMethod(StringTable.CachedString247(), new Type[] { typeof(int[]), WKTypes.ILanderoValue });
-		private static readonly MethodInfo SetDynamicMember = runtimeType.GetMethod("SetElement"); // and set (248 is lost)
+		private static readonly MethodInfo SetDynamicMember = runtimeType.GetMethod(StringTable.CachedString248()) ?? runtimeType.GetMethod(nameof(RdrCallSite.SetElement)); // 248 is lost: and set
 		private static readonly MethodInfo getTypeFromHandle = WKTypes.Type.GetMethod(StringTable.CachedString249());
 		private static readonly MethodInfo EnsureNumericType = converterType.GetMethod(StringTable.CachedString250());
 		private static readonly MethodInfo WrapAsLanderoValue = converterType.GetMethod(StringTable.CachedString251());
