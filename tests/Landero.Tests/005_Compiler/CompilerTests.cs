@@ -644,6 +644,9 @@ namespace Landero.Tests.Compiler
         // …したもの forms (the plug-in's was bound: nothing printed, and a NullReferenceException in x_full.exe).
         [InlineData("{80}のすべての値について繰り返す\n  コンソールへ(値を登録したもの)&「/」を表示する\n  値を登録する\n繰り返し終わり\nコンソールへ「終」を表示して改行する\n" +
             "【点】を登録する手順\n  コンソールへ「呼」を表示する\n  点を返す\n終わり\n", "呼80/呼終\n")]
+        // A variable named like a member (個数, 見出し) leaves the receiver's member, as the Launcher takes it first (x_full.exe: #123 0, 3, and an empty 見出し).
+        [InlineData("点数一覧は、{72,88,95}\n個数は、点数一覧の個数\n在庫は、辞書\n在庫へ「栗」として3を設定する\n見出しは、「x」\n" +
+            "コンソールへ個数&「/」&在庫の見出しを表示して改行する\n", "3/{栗}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

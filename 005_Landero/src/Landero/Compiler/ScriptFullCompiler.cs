@@ -258,10 +258,14 @@ namespace Landero.Compiler
 			return true;
 		}
 
-		/// <summary>「TのN」, 「Tの(N-1)」 on an array: the element the variable or the bracket gives (counted from 1), as the interpreter reads it.</summary>
+		/// <summary>
+		/// 「TのN」, 「Tの(N-1)」 on an array: the element the variable or the bracket gives (counted from 1), as the interpreter reads it;
+		/// a variable named like a member of the array (個数) leaves the member, which the interpreter takes first.
+		/// </summary>
 		private bool IsElementAfterNo(ObjectAccessPhrase access)
 		{
-			return (access.MemberPhrase is 変数字句 || access.MemberPhrase is 囲い句) && GetIndexedPType(access.ReceiverPhrase) is PTypeArray;
+			return (access.MemberPhrase is 変数字句 || access.MemberPhrase is 囲い句) && GetIndexedPType(access.ReceiverPhrase) is PTypeArray array
+				&& !array.TryGetAttributeMember(access.MemberPhrase.ActualText, out _);
 		}
 
 		/// <summary>A receiver holding nothing is error 119 (was a NullReferenceException), as the interpreter reports it.</summary>
@@ -309,11 +313,12 @@ namespace Landero.Compiler
 
 		/// <summary>
 		/// The name the binder reads or sets a member after の by: on a 辞書 a variable (「記録のK」) gives the key it holds,
-		/// as the Launcher takes it; otherwise the word written.
+		/// as the Launcher takes it, unless the 辞書 has a member of the variable's name (見出し); otherwise the word written.
 		/// </summary>
 		private void EmitMemberName(ILGenerator il, ObjectAccessPhrase access, ScopeContext env)
 		{
-			if (access.MemberPhrase is 変数字句 && access.ReceiverPhrase.GetPType()?.ManagedType is Type type && WKTypes.辞書.IsAssignableFrom(type))
+			if (access.MemberPhrase is 変数字句 && access.ReceiverPhrase.GetPType() is PType receiverType && receiverType.ManagedType is Type type && WKTypes.辞書.IsAssignableFrom(type)
+				&& !receiverType.TryGetAttributeMember(access.MemberPhrase.ActualText, out _))
 			{
 				EmitConvertedPhrase(il, access.MemberPhrase, WKTypes.String, env);
 				return;
