@@ -85,8 +85,31 @@ namespace Landero
                 return false;
             }
             IMessageNotifier notifier = GetSerivce<IMessageNotifier>();
-            stopped = notifier == null || !notifier.ShowError(RuntimeHelper.GetExceptionMessage(exception));
+            stopped = notifier == null || !notifier.ShowError(RuntimeHelper.GetExceptionMessage(ScriptError(exception)));
             return !stopped;
+        }
+
+        /// <summary>
+        /// The error a .NET exception of a statement (a plug-in's) is reported as, numbered and worded as the interpreter's
+        /// statement loop reports it (ScriptScope.ReportException, ReportSystemError): a missing file 201 with the file's
+        /// name, any other 901 with its message. A division by zero, which the interpreter reports as error 2 with its type
+        /// and stack trace, stays as it is, as does a script error.
+        /// </summary>
+        static Exception ScriptError(Exception exception)
+        {
+            while (exception is TargetInvocationException && exception.InnerException != null)
+            {
+                exception = exception.InnerException;
+            }
+            if (exception is LanderoException || exception is DivideByZeroException)
+            {
+                return exception;
+            }
+            if (exception is System.IO.FileNotFoundException)
+            {
+                return new LanderoException(201, ((System.IO.FileNotFoundException)exception).FileName);
+            }
+            return new LanderoException(901, exception.Message);
         }
 
         /// <summary>
@@ -151,7 +174,7 @@ namespace Landero
                 exception = exception.InnerException;
             }
             var info = new CoreLibrary.エラー情報();
-            info.メッセージ = RuntimeHelper.GetExceptionMessage(exception);
+            info.メッセージ = RuntimeHelper.GetExceptionMessage(ScriptError(exception));
             info.行番号 = currentLine;
             info.ファイル = programFile;
             if (exception is LanderoException)
