@@ -143,6 +143,18 @@ namespace Landero
             return value;
         }
 
+        /// <summary>
+        /// The object a plug-in's procedure is called on (係 of 「係が「閉店です」と話す」); nothing is error 310 with the particle
+        /// it is written with (none: "") and the procedure's verbs when it has several (else ""); 311 with its name when it
+        /// takes none, as the interpreter reports it (ProcedureInvocation.ResolveReceiver).
+        /// </summary>
+        public static object CallReceiver(object value, string particle, string name, string verbs)
+        {
+            if (value == null && particle == "") throw new LanderoException(311, name);
+            if (value == null) throw new LanderoException(310, particle, verbs == "" ? name : name + Resources.StringTable.ParenL() + verbs + Resources.StringTable.ParenR());
+            return value;
+        }
+
         /// <summary>Counts a 例外監視 the program's code enters (1) or leaves (-1).</summary>
         public static void Watch(int change)
         {

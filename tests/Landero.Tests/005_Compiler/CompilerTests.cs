@@ -647,6 +647,8 @@ namespace Landero.Tests.Compiler
         // A variable named like a member (個数, 見出し) leaves the receiver's member, as the Launcher takes it first (x_full.exe: #123 0, 3, and an empty 見出し).
         [InlineData("点数一覧は、{72,88,95}\n個数は、点数一覧の個数\n在庫は、辞書\n在庫へ「栗」として3を設定する\n見出しは、「x」\n" +
             "コンソールへ個数&「/」&在庫の見出しを表示して改行する\n", "3/{栗}\n")]
+        // A plug-in's procedure called on an object holding nothing (a 話者 from a missing 辞書 key) is #310, as in the Launcher (x_full.exe: a NullReferenceException, 901).
+        [InlineData("一覧は、辞書\n係は、話者()\n係は、一覧の「店員」\n例外監視\n  係が「閉店です」と話す\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "310\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

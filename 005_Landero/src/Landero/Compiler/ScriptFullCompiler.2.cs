@@ -159,6 +159,16 @@ public sealed partial class ScriptFullCompiler
                 {
                     if (declaringType is PTypePlugin) EmitMemberReceiver(ig, phrase, declaringType as PTypePlugin, methodInfo2.DeclaringType, c);
                     else EmitValueLoad(ig, phrase, declaringType, c);
+                    // An object holding nothing (係 taken from a missing 辞書 key) is error 310, as the interpreter reports it (was a NullReferenceException).
+                    if (!methodInfo2.DeclaringType.IsValueType)
+                    {
+                        ig.Emit(OpCodes.Dup);
+                        ig.Emit(OpCodes.Ldstr, (spd.レシーバ補語 as 実補語定義型)?.Particle?.Text ?? "");
+                        ig.Emit(OpCodes.Ldstr, spd.Name);
+                        ig.Emit(OpCodes.Ldstr, spd.Verbs.Length > 1 ? spd.Verbs.ToString() : "");
+                        ig.Emit(OpCodes.Call, runtimeType.GetMethod("CallReceiver"));
+                        ig.Emit(OpCodes.Pop);
+                    }
                 }
                 else if (useEmptyReceiver)
                     EmitValueLoad(ig, EmptyPhrase.Instance, declaringType, c);
