@@ -42,6 +42,12 @@ namespace Landero
             }
         }
 
+        /// <summary>The object this scope is of.</summary>
+        internal ILanderoClass Object
+        {
+            get { return myObject; }
+        }
+
         /// <summary>The binder of the program.</summary>
         public RdrCallSite CallSite
         {

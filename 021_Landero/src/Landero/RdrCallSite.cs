@@ -246,9 +246,23 @@ namespace Landero
             // taken from its assembly.
             PType type = references.GetLanderoType(typeof(T)) ?? PluginManager.ConvertType(typeof(T), true);
             ILanderoClass value;
-            if (!dic.TryGetValue(type, out value))
+            if (dic.TryGetValue(type, out value) && value == null)
             {
-                value = CreateObject<T>(null);
+                // The shared object is being made and its はじめ names its own 種類 (「ボタン1の親を窓に変える」 in 初期化する, as the
+                // designer writes it): that is the object being made, as the engine registers it before its はじめ runs.
+                value = dic[type] = constructing.Find(scope => scope.Object is T).Object;
+            }
+            else if (value == null)
+            {
+                dic[type] = null;
+                try
+                {
+                    value = CreateObject<T>(null);
+                }
+                finally
+                {
+                    dic.Remove(type);
+                }
                 if (value is ISetHost && value is ILanderoStaticClass)
                 {
                     ((ISetHost)value).SetHost(this);

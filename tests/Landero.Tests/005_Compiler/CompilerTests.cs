@@ -649,6 +649,9 @@ namespace Landero.Tests.Compiler
             "コンソールへ個数&「/」&在庫の見出しを表示して改行する\n", "3/{栗}\n")]
         // A plug-in's procedure called on an object holding nothing (a 話者 from a missing 辞書 key) is #310, as in the Launcher (x_full.exe: a NullReferenceException, 901).
         [InlineData("一覧は、辞書\n係は、話者()\n係は、一覧の「店員」\n例外監視\n  係が「閉店です」と話す\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "310\n")]
+        // A window 種類's own name in its 初期化する (「ボタン1の親を窓に変える」, as the designer writes it) is the window being made (x_full.exe: a stack overflow).
+        [InlineData("コンソールへ窓のボタン1の親の内容を表示して改行する\n窓を閉じる\n窓とは\n  ウィンドウを継承する\n  はじめ手順\n    初期化する\n  終わり\n" +
+            "  初期化する手順\n    内容は「窓題」\n    ボタン1というボタンを作る\n    ボタン1の親を窓に変える\n  終わり\n終わり\n", "窓題\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
