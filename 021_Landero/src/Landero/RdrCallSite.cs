@@ -85,8 +85,31 @@ namespace Landero
                 return false;
             }
             IMessageNotifier notifier = GetSerivce<IMessageNotifier>();
-            stopped = notifier == null || !notifier.ShowError(RuntimeHelper.GetExceptionMessage(exception));
+            stopped = notifier == null || !notifier.ShowError(RuntimeHelper.GetExceptionMessage(ScriptError(exception)));
             return !stopped;
+        }
+
+        /// <summary>
+        /// The error a .NET exception of a statement (a plug-in's) is reported as, numbered and worded as the interpreter's
+        /// statement loop reports it (ScriptScope.ReportException, ReportSystemError): a missing file 201 with the file's
+        /// name, any other 901 with its message. A division by zero, which the interpreter reports as error 2 with its type
+        /// and stack trace, stays as it is, as does a script error.
+        /// </summary>
+        static Exception ScriptError(Exception exception)
+        {
+            while (exception is TargetInvocationException && exception.InnerException != null)
+            {
+                exception = exception.InnerException;
+            }
+            if (exception is LanderoException || exception is DivideByZeroException)
+            {
+                return exception;
+            }
+            if (exception is System.IO.FileNotFoundException)
+            {
+                return new LanderoException(201, ((System.IO.FileNotFoundException)exception).FileName);
+            }
+            return new LanderoException(901, exception.Message);
         }
 
         /// <summary>
@@ -150,6 +173,18 @@ namespace Landero
             return value;
         }
 
+        /// <summary>
+        /// The object a plug-in's procedure is called on (係 of 「係が「閉店です」と話す」); nothing is error 310 with the particle
+        /// it is written with (none: "") and the procedure's verbs when it has several (else ""); 311 with its name when it
+        /// takes none, as the interpreter reports it (ProcedureInvocation.ResolveReceiver).
+        /// </summary>
+        public static object CallReceiver(object value, string particle, string name, string verbs)
+        {
+            if (value == null && particle == "") throw new LanderoException(311, name);
+            if (value == null) throw new LanderoException(310, particle, verbs == "" ? name : name + Resources.StringTable.ParenL() + verbs + Resources.StringTable.ParenR());
+            return value;
+        }
+
         /// <summary>Counts a 例外監視 the program's code enters (1) or leaves (-1).</summary>
         public static void Watch(int change)
         {
@@ -181,7 +216,7 @@ namespace Landero
                 exception = exception.InnerException;
             }
             var info = new CoreLibrary.エラー情報();
-            info.メッセージ = RuntimeHelper.GetExceptionMessage(exception);
+            info.メッセージ = RuntimeHelper.GetExceptionMessage(ScriptError(exception));
             info.行番号 = currentLine;
             info.ファイル = programFile;
             if (exception is LanderoException)
@@ -241,9 +276,23 @@ namespace Landero
             // taken from its assembly.
             PType type = references.GetLanderoType(typeof(T)) ?? PluginManager.ConvertType(typeof(T), true);
             ILanderoClass value;
-            if (!dic.TryGetValue(type, out value))
+            if (dic.TryGetValue(type, out value) && value == null)
             {
-                value = CreateObject<T>(null);
+                // The shared object is being made and its はじめ names its own 種類 (「ボタン1の親を窓に変える」 in 初期化する, as the
+                // designer writes it): that is the object being made, as the engine registers it before its はじめ runs.
+                value = dic[type] = constructing.Find(scope => scope.Object is T).Object;
+            }
+            else if (value == null)
+            {
+                dic[type] = null;
+                try
+                {
+                    value = CreateObject<T>(null);
+                }
+                finally
+                {
+                    dic.Remove(type);
+                }
                 if (value is ISetHost && value is ILanderoStaticClass)
                 {
                     ((ISetHost)value).SetHost(this);

@@ -667,6 +667,14 @@ namespace Landero.Tests.Compiler
         // An element of an array's element, read and set (「Dの1の2」, 「Dの2(1)」, a loop's 項の1, a 辞書 in an array by its key; LanderoCompile stopped with 〔193〕).
         [InlineData("D={{「a」,1},{「b」,2.5}}\nDの1の2を5とする\nDのすべての項について繰り返す\n  コンソールへ項の1&(項の2＋1)&「/」を表示する\n繰り返し終わり\n" +
             "辞は、辞書\n辞の「n」を4.5とする\nL={辞}\nLの1の「m」を「x」とする\nコンソールへDの2(1)&Lの1の「n」&辞の「m」を表示して改行する\n", "a6/b3.5/b4.5x\n")]
+        // A variable named like a member (個数, 見出し) leaves the receiver's member, as the Launcher takes it first (x_full.exe: #123 0, 3, and an empty 見出し).
+        [InlineData("点数一覧は、{72,88,95}\n個数は、点数一覧の個数\n在庫は、辞書\n在庫へ「栗」として3を設定する\n見出しは、「x」\n" +
+            "コンソールへ個数&「/」&在庫の見出しを表示して改行する\n", "3/{栗}\n")]
+        // A plug-in's procedure called on an object holding nothing (a 話者 from a missing 辞書 key) is #310, as in the Launcher (x_full.exe: a NullReferenceException, 901).
+        [InlineData("一覧は、辞書\n係は、話者()\n係は、一覧の「店員」\n例外監視\n  係が「閉店です」と話す\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "310\n")]
+        // A window 種類's own name in its 初期化する (「ボタン1の親を窓に変える」, as the designer writes it) is the window being made (x_full.exe: a stack overflow).
+        [InlineData("コンソールへ窓のボタン1の親の内容を表示して改行する\n窓を閉じる\n窓とは\n  ウィンドウを継承する\n  はじめ手順\n    初期化する\n  終わり\n" +
+            "  初期化する手順\n    内容は「窓題」\n    ボタン1というボタンを作る\n    ボタン1の親を窓に変える\n  終わり\n終わり\n", "窓題\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
@@ -711,6 +719,24 @@ namespace Landero.Tests.Compiler
                 Assert.Contains("block 4 0102FC00000000000000000000000000", written);
                 Assert.Contains("block 5 0102FD00000000000000000000000000", written);
                 Assert.Contains("block 11 48656C6C6F2046654C69436121000000", written);
+            }
+        }
+
+        /// <summary>
+        /// A plug-in's .NET error outside 例外監視 (a missing file opened, a 話者's 速度 refused) is reported with the Launcher's number and
+        /// text, #201 and #901, and the program goes on (script_full.exe printed the .NET type and its stack trace).
+        /// </summary>
+        [Fact]
+        public void PluginError_IsReportedWithTheLaunchersNumber()
+        {
+            string script = Compile("plugin", "帳は、バイナリファイル\n帳に「無い帳簿.bin」を読み取り専用で開く\n声は、話者()\n声の速度を25とする\nコンソールへ「終」を表示して改行する\n", out _);
+            foreach (string made in new[] { ".exe", "_full.exe" })
+            {
+                string printed = LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made);
+                Assert.Contains("#201 " + Path.Combine(Path.GetDirectoryName(script), "無い帳簿.bin"), printed);
+                Assert.Contains("#901 Specified argument was out of the range", printed);
+                Assert.DoesNotContain("Exception", printed);
+                Assert.Contains("終\n", printed);
             }
         }
 
