@@ -215,11 +215,11 @@ namespace Converters
                     if (!assigned)
                     {
                         // The order matters: an indexer takes precedence (on a managed type a variable
-                        // after の holds the key, as when it is read: 「記録のK」), then a managed type
-                        // sets the member by name, and only then is a script member resolved with an
-                        // access check.
+                        // or a bracket after の holds the key, as when it is read: 「記録のK」, 「予算の(分類)」),
+                        // then a managed type sets the member by name, and only then is a script member
+                        // resolved with an access check.
                         PType receiverType = receiver.LanderoType;
-                        if (receiverType.HasIndexer || receiverType is PTypeManaged && access.MemberPhrase is 変数字句)
+                        if (receiverType.HasIndexer || receiverType is PTypeManaged && (access.MemberPhrase is 変数字句 || access.MemberPhrase is Landero.Model.囲い句))
                         {
                             if (!EvaluateValue(valuePhrase, out value))
                             {

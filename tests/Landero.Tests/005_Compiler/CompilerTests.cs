@@ -660,6 +660,8 @@ namespace Landero.Tests.Compiler
         // A 辞書's element in brackets, 「予算の(分類)」 and 「売上(「東」)」, is the element (x_full.exe: #130 and nothing, and 整える on 1234567 left it so).
         [InlineData("予算は、辞書\n予算へ「交通」として300を設定する\n分類は、「交通」\n売上は、辞書\n売上(「東」)を1234567とする\n" +
             "コンソールへ予算の(分類)&「/」&(売上(「東」)を「#,0」へ整えたもの)を表示して改行する\n", "300/1,234,567\n")]
+        // 「予算の(分類)を500とする」 sets the element that 「予算の(分類)」 reads (the Launcher and x.exe: #901 member 辞書.分類 not found).
+        [InlineData("予算は、辞書\n予算へ「交通」として300を設定する\n分類は、「交通」\n予算の(分類)を500とする\nコンソールへ予算の(分類)を表示して改行する\n", "500\n")]
         // ＋ of a number and a text into a number variable is #115 and the variable keeps its value; 「A＋B＋1」 on two texts joins
         // (x_full.exe read the joined digits back as a number: 12080, and added: 1231).
         [InlineData("合計は、0\n例外監視\n  {「120」,「80」}のすべての行について繰り返す\n    合計は、合計＋行\n  繰り返し終わり\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n" +
