@@ -575,8 +575,8 @@ namespace Landero.CoreLibrary
 				// one goes straight to the single-index GetPItem.
 				return 配列形.GetPItem(indices[level]);
 			}
-			// With fewer than two indices this returns null rather than the single-index item.
-			return null;
+			// One index (a text holding a number, 「列の「2」」) is that item, as SetPItem sets it.
+			return indices.Length == 1 ? GetPItem(indices[0]) : null;
 		}
 
 		public virtual void SetPItem(int[] indices, ILanderoValue value)
