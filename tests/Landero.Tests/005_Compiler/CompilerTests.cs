@@ -664,6 +664,8 @@ namespace Landero.Tests.Compiler
         [InlineData("予算は、辞書\n予算へ「交通」として300を設定する\n分類は、「交通」\n予算の(分類)を500とする\nコンソールへ予算の(分類)を表示して改行する\n", "500\n")]
         // An array's element by a text holding a number, 「列の「2」」, is the element it sets (the Launcher and x.exe: nothing).
         [InlineData("列は、{10,20,30}\nコンソールへ列の「2」&「/」&列(「3」)を表示して改行する\n", "20/30\n")]
+        // 「乙の「2」を50とする」 sets that element (x_full.exe set a member named 2 and left the array as it was).
+        [InlineData("乙は、{10,20,30}\n乙の「2」を50とする\nコンソールへ乙を表示して改行する\n", "{10,50,30}\n")]
         // ＋ of a number and a text into a number variable is #115 and the variable keeps its value; 「A＋B＋1」 on two texts joins
         // (x_full.exe read the joined digits back as a number: 12080, and added: 1231).
         [InlineData("合計は、0\n例外監視\n  {「120」,「80」}のすべての行について繰り返す\n    合計は、合計＋行\n  繰り返し終わり\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n" +

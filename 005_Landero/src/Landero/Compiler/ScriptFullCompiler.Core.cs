@@ -238,8 +238,10 @@ namespace Landero.Compiler
 				this.要素へ代入する(イルジェネレータ, 添字アクセス.ReceiverPhrase, 添字アクセス.MemberPhrase, 零起点, 値発行, 構築情報);
 				return;
 			}
-			// 「Bの3」: a number after の is an element (counted from 1), not a member named 3; so is a variable or a bracket on an array.
-			if (代入先 is ObjectAccessPhrase && ((代入先 as ObjectAccessPhrase).MemberPhrase is 数値字句 || IsElementAfterNo((ObjectAccessPhrase)代入先)))
+			// 「Bの3」: a number after の is an element (counted from 1), not a member named 3; so is a variable, a bracket or
+			// a text holding a number (「Bの「3」」) on an array.
+			if (代入先 is ObjectAccessPhrase && ((代入先 as ObjectAccessPhrase).MemberPhrase is 数値字句 || IsElementAfterNo((ObjectAccessPhrase)代入先)
+				|| (代入先 as ObjectAccessPhrase).MemberPhrase is 文字列定数句 && GetIndexedPType((代入先 as ObjectAccessPhrase).ReceiverPhrase) is PTypeArray))
 			{
 				this.要素へ代入する(イルジェネレータ, (代入先 as ObjectAccessPhrase).ReceiverPhrase, (代入先 as ObjectAccessPhrase).MemberPhrase, false, 値発行, 構築情報);
 				return;
