@@ -646,6 +646,9 @@ namespace Landero.Tests.Compiler
         // 「表の1行を取得」 (x_full.exe: 「手順 設定@データ行のレシーバが無です」 and the cell kept; LanderoCompile stopped with 〔193〕 on the held row).
         [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ「値」という列を加える\n表へ{「甲」,1}を加える\n表の行一覧のすべての行について繰り返す\n  行の「名」へ「乙」を設定する\n繰り返し終わり\n" +
             "Rは、表の1行を取得\nRの「値」へ2.5を設定する\nコンソールへ表の一覧を表示して改行する\n", "{{乙,2.5}}\n")]
+        // A データ行's cell by its column's name on a row held from 「表の1行を取得したもの」, a date one a date (LanderoCompile stopped with 〔193〕).
+        [InlineData("表は、データ表()\n表へ「名」という列を加える\n列は、表へ「日」という列を加えたもの\n列のデータ型を日時形式とする\n表へ{「甲」,「2028/3/1」}を加える\n" +
+            "一件は、表の1行を取得したもの\n一件の「名」へ「乙」を設定する\n日は、一件の「日」\n日へ14日足す\nコンソールへ一件の1列を取得したもの&(日を「M/d」で整えたもの)を表示して改行する\n", "乙3/15\n")]
         // A 固定小数 cell (a database's NUMERIC) in ×, ＋ and ÷ is reckoned as the Launcher reckons it (x_full.exe: 241.00/121.50, in decimal).
         [InlineData("表は、データ表()\n列は、表へ「値」という列を加えたもの\n列のデータ型を固定小数とする\n表へ{「120.50」}を加える\n表の行一覧のすべての行について繰り返す\n" +
             "  コンソールへ行の「値」×2&「/」&行の「値」＋1&「/」&行の「値」÷4を表示して改行する\n繰り返し終わり\n", "241/121.5/30.125\n")]
