@@ -104,6 +104,15 @@ namespace Landero.Tests.Office
             Assert.Equal(new[] { "メモ", Environment.UserName }, output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Take(2));
         }
 
+        [Fact]
+        public void Excel_ASheetAddedToABookGoesIntoThatBook()
+        {
+            string output = Run("エクセルを起動する\n本1は、エクセルへブックを追加したもの\n本2は、エクセルへブックを追加したもの\n" +
+                "新は、本1へシートを追加したもの\nコンソールへ本1のワークシート数を表示して改行する\nコンソールへ本2のワークシート数を表示して改行する\n");
+
+            Assert.Equal(new[] { "2", "1" }, output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Take(2));
+        }
+
         // Procedures named by a complement and a verb: 「…を保存せずに閉じる」, 「…で書式をクリアする」.
         [Theory]
         [InlineData("エクセルを起動する\n本は、エクセルへブックを追加したもの\n本を保存せずに閉じる\n")]

@@ -34,10 +34,7 @@ namespace Landero.Office.エクセル
         [自分へ, 補語("シートを")]
         public シート 追加()
         {
-
-            // Worksheets.Add is called on the application, so the sheet goes into whichever
-            // workbook is active, which may not be MyBook.
-            var oSheet = (global::Microsoft.Office.Interop.Excel.Worksheet)aj.Worksheets.Add();
+            var oSheet = (global::Microsoft.Office.Interop.Excel.Worksheet)MyBook.Worksheets.Add();
             // Registers the COM sheet with this object so it is disposed along with the book.
             Use(oSheet);
             oSheet.Activate();
