@@ -113,6 +113,15 @@ namespace Landero.Tests.Office
             Assert.Equal(new[] { "2", "1" }, output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Take(2));
         }
 
+        [Fact]
+        public void Excel_AWrongAddressIsError2008()
+        {
+            string output = Run("エクセルを起動する\n本は、エクセルへブックを追加したもの\n表は、エクセルの選択シート\n" +
+                "例外監視\n表の選択範囲は、「A0」\n発生した場合\nコンソールへエラー情報の番号を表示して改行する\n監視終わり\n");
+
+            Assert.StartsWith("2008", output);
+        }
+
         // Procedures named by a complement and a verb: 「…を保存せずに閉じる」, 「…で書式をクリアする」.
         [Theory]
         [InlineData("エクセルを起動する\n本は、エクセルへブックを追加したもの\n本を保存せずに閉じる\n")]

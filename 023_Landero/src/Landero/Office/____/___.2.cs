@@ -387,9 +387,13 @@ namespace Landero.Office.エクセル
             }
             set
             {
-                MyWorksheet.Range[value, System.Reflection.Missing.Value].Select();
-                if (Microsoft.VisualBasic.Information.Err().Number == 1004)
+                try
                 {
+                    MyWorksheet.Range[value, System.Reflection.Missing.Value].Select();
+                }
+                catch (System.Runtime.InteropServices.COMException ex) when (ex.ErrorCode == unchecked((int)0x800A03EC))
+                {
+                    // 0x800A03EC is Excel's error 1004.
                     throw new LanderoException("セルの範囲指定が正しくありません。\\n" + value, 2008);
                 }
             }
