@@ -400,7 +400,7 @@ namespace Landero.GamePad
             {
                 var result = new bool[caps.wNumButtons];
                 for (int i = 0; i < result.Length; i++)
-                    result[i] = ((info.dwButtons & (int)Math.Pow(2, i)) > 0); 
+                    result[i] = ((info.dwButtons & (1 << i)) != 0);
                 return result;
             }
         }

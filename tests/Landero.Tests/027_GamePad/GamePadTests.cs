@@ -44,6 +44,18 @@ namespace Landero.Tests.GamePad
             Assert.Equal("90", lines[5]);
         }
 
+        /// <summary>The 32nd button held shows in ボタン一覧 (its bit, the sign bit, read as not held).</summary>
+        [Fact]
+        public void Pads_LastButtonIsListedWhenHeld()
+        {
+            string joysticks = Path.Combine(folder, "joysticks.txt");
+            File.WriteAllText(joysticks, "0 0 0 0 0 0 2147483648 -1 Pad\n");
+
+            string output = Run("パッドは、ゲームデバイスから0を取得\nコンソールへパッドのボタン一覧を表示して改行する\n", joysticks);
+
+            Assert.Contains("×,○}", output);
+        }
+
         [Fact]
         public void NoPad_NoneIsCountedAndTakingOneFails()
         {
