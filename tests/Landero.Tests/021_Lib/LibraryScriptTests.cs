@@ -153,6 +153,13 @@ namespace Landero.Tests.Lib
                 Math.PI.ToString(), "11", "3.5", "1", "10000000001", "0.75", "123", Math.PI.ToString(), "×", "○", "0.5", "2", "0.5", "1.5", "1", "-2", "-1200");
         }
 
+        /// <summary>A fraction cut or rounded at a decimal place is the number written there (scaled in double: 0.28 and 1).</summary>
+        [Fact]
+        public void CutsAndRoundsAFractionAtADecimalPlace()
+        {
+            Lines(Run("コンソールへ(0.29を2桁切り捨てたもの)&「/」&(1.005を-2で四捨五入したもの)を表示して改行する"), "0.29/1.01");
+        }
+
         [Fact]
         public void AVariableIncreasedOrDecreasedByAWholeStepKeepsItsKind()
         {

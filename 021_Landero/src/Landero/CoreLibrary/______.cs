@@ -659,10 +659,10 @@ namespace Landero.CoreLibrary
 			if (桁 != 0)
 			{
 				// 桁 is the power of ten rounded to. A value of 1234 with 桁 2 is scaled to 12.34,
-				// rounded to 12, and scaled back to 1200.
-				値 *= Math.Pow(10, 桁 * -1d);
-				result = Math.Truncate(値 + kai);
-				result /= Math.Pow(10, 桁 * -1d);
+				// rounded to 12, and scaled back to 1200. Scaled in decimal, so that 1.005 with 桁 -2
+				// is 100.5 (in double 100.49999999999999, rounded down to 1).
+				decimal scale = (decimal)Math.Pow(10, 桁 * -1d);
+				result = (double)(Math.Truncate((decimal)値 * scale + (decimal)kai) / scale);
 			}
 			else
 			{
@@ -731,8 +731,10 @@ namespace Landero.CoreLibrary
 			if (桁 != 0)
 			{
 				// 桁 counts decimal places here, the opposite of 四捨五入する. For example, 1.279 with 桁
-				// 2 gives 1.27. Floor moves negative values toward minus infinity.
-				result = (Math.Floor(値 * Math.Pow(10, 桁)) / Math.Pow(10, 桁));
+				// 2 gives 1.27. Floor moves negative values toward minus infinity. Scaled in decimal,
+				// so that 0.29 with 桁 2 is 29 (in double 28.999999999999996, cut to 0.28).
+				decimal scale = (decimal)Math.Pow(10, 桁);
+				result = (double)(Math.Floor((decimal)値 * scale) / scale);
 			}
 			else
 			{
