@@ -85,10 +85,10 @@ namespace Landero.Tests.Lib
         }
 
         [Fact]
-        public void AFractionIsPaddedToTheDigitsLikeAWholeNumber()
+        public void PadsFullWidthDigitsAndFractionsToADigitCount()
         {
-            // Was #901 Input string was not in a correct format: the text was read as a whole number only.
-            Lines(Run("コンソールへ-3.5を5桁に整えたものを表示して改行する"), "-00003.5");
+            // Was #901 Input string was not in a correct format: the text was read by int.Parse.
+            Lines(Run("コンソールへ(「４２」を5桁に整えたもの)&「/」&(2.5を5桁に整えたもの)を表示して改行する"), "00042/  2.5");
         }
 
         [Fact]

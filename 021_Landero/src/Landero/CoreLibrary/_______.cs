@@ -110,14 +110,11 @@ namespace Landero.CoreLibrary {
 		/// <returns></returns>
 		[動詞("整える", "書式")]
 		public static string 整える([を] string 内容, [助詞("桁に")] int 桁数) {
-            // Whole-number text is parsed and formatted with the digit-count format; other numeric
-            // text (a fraction, or a number past int) gets its whole part padded to as many digits
-            // and keeps its fraction; non-numeric text is only right-aligned with spaces.
-            int 整数;
-            if (StringNumber.TryToInt(内容, out 整数)) {
-				return string.Format(LP.桁を指定して詰め_置換前 + 桁数 + LP.指定書式で文字化_置換後, 整数);
-			} else if (StringNumber.IsNumeric(内容)) {
-				return StringNumber.ToDouble(内容).ToString(new string('0', 桁数) + ".###############");
+            // Text holding a whole number (full-width digits and thousands commas too) is parsed
+            // and formatted with the digit-count format; other text, a fraction too, is only
+            // right-aligned with spaces.
+            if (StringNumber.TryToLong(内容, out long number)) {
+				return string.Format(LP.桁を指定して詰め_置換前 + 桁数 + LP.指定書式で文字化_置換後, number);
 			} else {
 				return 内容.PadLeft(桁数);
 			}
