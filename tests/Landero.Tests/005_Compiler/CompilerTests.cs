@@ -664,6 +664,9 @@ namespace Landero.Tests.Compiler
         // (x_full.exe read the joined digits back as a number: 12080, and added: 1231).
         [InlineData("合計は、0\n例外監視\n  {「120」,「80」}のすべての行について繰り返す\n    合計は、合計＋行\n  繰り返し終わり\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n" +
             "監視終わり\nA=「12」\nB=「30」\nコンソールへ合計&「/」&A＋B＋1を表示して改行する\n", "115/0/12301\n")]
+        // A 種類's field set from outside to a text holding a number or a fraction keeps it (x_full.exe kept the field typed by its
+        // starting value: the text became nothing, 2.5 was cut to 2).
+        [InlineData("箱とは\n  +重さ=1.5\n  +数=2\n終わり\n甲は、箱()\n甲の重さを「4.2」とする\n甲の数を2.5とする\nコンソールへ甲の重さ&「/」&甲の数を表示して改行する\n", "4.2/2.5\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

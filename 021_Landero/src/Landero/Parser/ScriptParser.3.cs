@@ -1206,6 +1206,11 @@ namespace Landero.Parser
             {
                 MergeVariableType((protagonist as IVariableToken).Variable, type);
             }
+            else if(protagonist is フィールドアクセス句 && (protagonist as フィールドアクセス句).FieldVariable.ValueType != null)
+            {
+                // 「甲の重さを「4.2」とする」 from outside the 種類 merges the value's type into a field its starting value typed, as a set inside it does.
+                MergeVariableType((protagonist as フィールドアクセス句).FieldVariable, type);
+            }
             else if(protagonist is MathIndexerAccessPhrase)
             {
                 // Assigning to an element infers the array type of the indexed variable.
