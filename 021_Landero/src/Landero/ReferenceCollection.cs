@@ -148,9 +148,19 @@ namespace Landero
             {
                 PNamespacePlugin plugin = module as PNamespacePlugin;
                 if (plugin == null) continue;
-                foreach (Type type in plugin.Assembly.GetExportedTypes())
+                // A compiled window program carries WinControl without brirevo.Control, which some of its types derive from.
+                Type[] types;
+                try
                 {
-                    if (!type.IsGenericTypeDefinition || type.GetGenericArguments().Length != typeParameterCount) continue;
+                    types = plugin.Assembly.GetExportedTypes();
+                }
+                catch (System.Reflection.ReflectionTypeLoadException ex)
+                {
+                    types = ex.Types;
+                }
+                foreach (Type type in types)
+                {
+                    if (type == null || !type.IsGenericTypeDefinition || type.GetGenericArguments().Length != typeParameterCount) continue;
                     種類Attribute attribute = PTypePlugin.GetAttribute<種類Attribute>(type);
                     string typeName = attribute != null && attribute.Name != null ? attribute.Name : type.Name.Substring(0, type.Name.IndexOf('`'));
                     if (typeName == name)

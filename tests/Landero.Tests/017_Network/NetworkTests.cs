@@ -89,13 +89,15 @@ namespace Landero.Tests.Network
             Assert.Equal(new[] { "0", "0", "0" }, lines);
         }
 
-        /// <summary>The same lists in compiled programs, which reach the mpr stand-in beside them (were DllNotFoundException: Mpr.dll, its name's case).</summary>
+        /// <summary>The same lists in compiled programs, which reach the mpr stand-in beside them (were DllNotFoundException: Mpr.dll, its name's case);
+        /// a window script.exe carries WinControl without brirevo.Control (its script was left unparsed behind an error box).</summary>
         [Theory]
-        [InlineData(".exe")]
-        [InlineData("_full.exe")]
-        public void Compiled_ListsTheNetworkNeighbourhood(string made)
+        [InlineData(".exe", "")]
+        [InlineData("_full.exe", "")]
+        [InlineData(".exe", "window")]
+        public void Compiled_ListsTheNetworkNeighbourhood(string made, string kind)
         {
-            string script = Compiler.CompilerTests.Compile("neighbourhood", "コンソールへマイネットワークのドメイン一覧の個数を表示して改行する\n", out _);
+            string script = Compiler.CompilerTests.Compile("neighbourhood", "コンソールへマイネットワークのドメイン一覧の個数を表示して改行する\n", out _, kind);
 
             Assert.StartsWith("0\n", LauncherProcess.RunFile(script, program: System.IO.Path.ChangeExtension(script, null) + made));
         }
