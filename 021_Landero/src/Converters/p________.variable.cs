@@ -116,8 +116,9 @@ namespace Converters
       /// <returns>キャストできた場合はtrueを返します。</returns>
       public bool Cast(ILanderoValue value, Landero.TypeModel.PType ptype, out ILanderoValue result)
       {
-         result = null;
-         return false;
+         // An Encoding reaches scripts as a 文字エンコーディング (CreatePValue), so a variable of its type holds that.
+         result = (value as PObjectPlugin)?.ManagedObject is Landero.CoreLibrary.文字エンコーディング ? value : null;
+         return result != null;
       }
 
       #endregion IPConverter メンバ
