@@ -46,9 +46,9 @@ namespace Converters
       /// <returns>変換後の値が返ります。</returns>
       public ILanderoValue CreatePValue(object value)
       {
-         // The Encoding is wrapped in the script encoding object; a non-Encoding value is passed
-         // on as null.
-         return PObjectPlugin.CreateFrom(new Landero.CoreLibrary.文字エンコーディング(value as Encoding));
+         // The Encoding is wrapped in the script encoding object (one given already wrapped, as a plug-in's 文字コード reaches
+         // コンソール's 表示, stays as it is); any other value is passed on as null.
+         return PObjectPlugin.CreateFrom(value as Landero.CoreLibrary.文字エンコーディング ?? new Landero.CoreLibrary.文字エンコーディング(value as Encoding));
       }
 
       #endregion IPStringConverter メンバ

@@ -22,6 +22,11 @@ namespace Landero.CoreLibrary
 			get { return baseObject != null ? baseObject.WebName : string.Empty; }
 		}
 
+		public override string ToString()
+		{
+			return 内容;
+		}
+
 		public bool ToManagedValue(Type managedType, out object result)
 		{
 			if (managedType == null || managedType.IsInstanceOfType(baseObject))
