@@ -46,9 +46,9 @@ namespace Converters
       /// <returns>変換後の値が返ります。</returns>
       public ILanderoValue CreatePValue(object value)
       {
-         // The Encoding is wrapped in the script encoding object; a non-Encoding value is passed
-         // on as null.
-         return PObjectPlugin.CreateFrom(new Landero.CoreLibrary.文字エンコーディング(value as Encoding));
+         // The Encoding is wrapped in the script encoding object (one given already wrapped, as a plug-in's 文字コード reaches
+         // コンソール's 表示, stays as it is); any other value is passed on as null.
+         return PObjectPlugin.CreateFrom(value as Landero.CoreLibrary.文字エンコーディング ?? new Landero.CoreLibrary.文字エンコーディング(value as Encoding));
       }
 
       #endregion IPStringConverter メンバ
@@ -116,8 +116,9 @@ namespace Converters
       /// <returns>キャストできた場合はtrueを返します。</returns>
       public bool Cast(ILanderoValue value, Landero.TypeModel.PType ptype, out ILanderoValue result)
       {
-         result = null;
-         return false;
+         // An Encoding reaches scripts as a 文字エンコーディング (CreatePValue), so a variable of its type holds that.
+         result = (value as PObjectPlugin)?.ManagedObject is Landero.CoreLibrary.文字エンコーディング ? value : null;
+         return result != null;
       }
 
       #endregion IPConverter メンバ
