@@ -660,6 +660,11 @@ namespace Landero.Tests.Compiler
         // (the Launcher and x.exe: #117 between the two for 5, the texts silently to 効果音's; x_full.exe took 効果音's for 「秋」).
         [InlineData("5を再生する\n{「春」}のすべての曲について繰り返す\n  曲を再生する\n繰り返し終わり\n「秋」を再生する\nコンソールへ「終」を表示して改行する\n" +
             "【曲】を再生する手順\n  コンソールへ曲&「/」を表示する\n終わり\n", "5/春/秋/終\n")]
+        // A colon call on a loop's element in a 種類's procedure runs the element's own procedure, its verb (計算) one a plug-in's
+        // [自分を] procedure has too (the Launcher: シート's 計算, #118 and 0; x_full.exe: FileNotFoundException Landero.Office).
+        [InlineData("品をりんごとして作る\nりんごの値段を6とする\nかごを袋として作る\n袋の一覧を{りんご}とする\nコンソールへ袋：合計を計算したものを表示して改行する\n" +
+            "品とは\n  +値段\n  小計を計算する手順\n    値段を返す\n  終わり\n終わり\nかごとは\n  +一覧\n  合計を計算する手順\n    計は0\n" +
+            "    一覧のすべての品について繰り返す\n      計を品：小計を計算したものだけ増やす\n    繰り返し終わり\n    計を返す\n  終わり\n終わり\n", "6\n")]
         // A 辞書's element in brackets, 「予算の(分類)」 and 「売上(「東」)」, is the element (x_full.exe: #130 and nothing, and 整える on 1234567 left it so).
         [InlineData("予算は、辞書\n予算へ「交通」として300を設定する\n分類は、「交通」\n売上は、辞書\n売上(「東」)を1234567とする\n" +
             "コンソールへ予算の(分類)&「/」&(売上(「東」)を「#,0」へ整えたもの)を表示して改行する\n", "300/1,234,567\n")]

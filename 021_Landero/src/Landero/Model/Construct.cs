@@ -1430,7 +1430,9 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 			// and fixed procedures are skipped.
 			if (proce == null || (proce.Kind == Procedure.ProcedureKinds.Method) || (proce.Kind == Procedure.ProcedureKinds.EventHandle))
 			{
-				if (!over.IsAbstract)
+				// A plug-in's procedure on an untyped receiver written before ： is the file's to choose, not this type's (シート's
+				// 計算 was bound for 「品：小計を計算したもの」 on a loop's element in かご's procedure, over 品's own).
+				if (!over.IsAbstract && !(proce == null && prototype is レシーバ呼出句 && prototype.ReceiverType == null))
 				{
 					// A plug-in procedure of a base type (ウィンドウ's [自分へ] 作る) takes this object for
 					// its own receiver when the call leaves it out, as inside the 種類's procedures.

@@ -50,12 +50,15 @@ namespace Landero.TypeModel
 				procedure = this[best[0]];
 				// A plug-in's procedure on a receiver typed only at run time (ホットキー's 登録 for 「値を登録する」 in a loop) is
 				// chosen then when a script's procedure fits too (【点】を登録する手順, which was never run: the call was bound to the plug-in's).
+				// A receiver written before ： (「品：小計を計算したもの」 on a loop's element) fits a script 種類's procedure when it holds
+				// one: the call is left unbound, as when no plug-in has its verb (シート's 計算 was bound: #118, Landero.Office in x_full.exe).
 				ISelfComplement self = procedure.FindReceiverComplement();
+				bool receiverCall = prototype is Landero.Model.レシーバ呼出句;
 				if (procedure is 外部手順定義 && self != null && prototype.Contains(self) && PType.IsIndefinite(prototype.GetReceiverType(self))
-					&& Exists(o => !(o is 外部手順定義) && !o.IsAbstract && o.MatchLenient(prototype, prototype.ReceiverType).IsMatched()))
+					&& Exists(o => !(o is 外部手順定義) && !o.IsAbstract && o.MatchLenient(prototype, receiverCall ? o.DeclaringType : prototype.ReceiverType).IsMatched()))
 				{
 					procedure = null;
-					none.State = MatchState.Match;
+					none.State = receiverCall ? MatchState.Mismatch : MatchState.Match;
 					return none;
 				}
 				return procedure.MatchPrototype(prototype, prototype.ReceiverType);
