@@ -32,6 +32,21 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void APartIsDisabledAndEnabledByItsProcedures()
+        {
+            // 無効にする/有効にする of ウィンドウ部品 were internal, so no script reached them (#115, and a syntax error).
+            Assert.StartsWith("×\n○\n", Run(
+                "ウィンドウを窓として作る",
+                "ボタンをボタン1として作る",
+                "窓へボタン1を貼る",
+                "ボタン1を無効にする",
+                "コンソールへボタン1の有効を表示して改行する",
+                "ボタン1を有効にする",
+                "コンソールへボタン1の有効を表示して改行する",
+                "窓を閉じる"));
+        }
+
+        [Fact]
         public void APartMadeWithANameHasThatNameAndIsFoundByItInItsWindow()
         {
             // 窓のボタン1 was #130: the window's own lookup by name (IObjectCollection.TryGeyValue) was never asked.

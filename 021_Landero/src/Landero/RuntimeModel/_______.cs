@@ -81,13 +81,13 @@ namespace Landero.RuntimeModel
 		}
 		[手順("有効にする", 固定=true)]
 		[自分("を")]
-		internal void 有効にする()
+		public void 有効にする()
 		{
 			more.Enabled = true;
 		}
 		[自分("を")]
 		[手順("無効にする", 固定 =true)]
-		internal void 無効にする()
+		public void 無効にする()
 		{
 			more.Enabled = false;
 		}
