@@ -684,6 +684,9 @@ namespace Landero.Tests.Compiler
         // A window 種類's own name in its 初期化する (「ボタン1の親を窓に変える」, as the designer writes it) is the window being made (x_full.exe: a stack overflow).
         [InlineData("コンソールへ窓のボタン1の親の内容を表示して改行する\n窓を閉じる\n窓とは\n  ウィンドウを継承する\n  はじめ手順\n    初期化する\n  終わり\n" +
             "  初期化する手順\n    内容は「窓題」\n    ボタン1というボタンを作る\n    ボタン1の親を窓に変える\n  終わり\n終わり\n", "窓題\n")]
+        // それ after 「ボタン1というボタンを作る」 in a window 種類 is the button (x_full.exe: #901 Object reference not set, the part given to its driver wrapped).
+        [InlineData("窓:初期化する\n窓を閉じる\n窓とは\n  ウィンドウを継承する\n  初期化する手順\n    ボタン1というボタンを作る\n    それの内容を「OK」とする\n" +
+            "    コンソールへボタン1の内容を表示して改行する\n  終わり\n終わり\n", "OK\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -212,6 +212,8 @@ namespace Landero.TypeModel
 		/// </summary>
 		public static object Target(Type type, object target)
 		{
+			// A part as the value ウィンドウ.作る gives (「ボタン1というボタンを作る」's それ in x_full.exe) is driven as the part itself.
+			if (target is IPManagedValue && !type.IsInstanceOfType(target)) target = ((IPManagedValue)target).ManagedObject;
 			if (target == null || type.IsInstanceOfType(target) || !typeof(IExtraTypeInfo).IsAssignableFrom(type))
 			{
 				return target;
