@@ -248,6 +248,23 @@ namespace Landero.Compiler
 			// type has no member of that name, as the interpreter chooses (「Cの個数」 stays the member).
 			if (pr.MemberPhrase is 名詞手順名字句 && pr.ReceiverPhrase.GetPType() == null)
 				return EmitMemberOrNounProcedure(il, pr, env);
+			// A verb after の with its values left out (「10の剰余演算」) is no member of the value: #127 with the verb, as the
+			// interpreter fails to read it (EvaluateMember, EvaluateAny; was #130); the null after the throw is never reached.
+			if (pr.MemberPhrase is 動詞字句 && pr.ReceiverPhrase.GetPType() is PType owner && !owner.IsChildCreatable && owner.ManagedType is Type net && !net.IsArray && !IsList(net)
+				&& !typeof(IObjectCollection).IsAssignableFrom(net) && !owner.TryGetAttributeMember(pr.MemberPhrase.ActualText, out _))
+			{
+				il.Emit(OpCodes.Ldc_I4, 127);
+				il.Emit(OpCodes.Ldc_I4_1);
+				il.Emit(OpCodes.Newarr, WKTypes.Object);
+				il.Emit(OpCodes.Dup);
+				il.Emit(OpCodes.Ldc_I4_0);
+				il.Emit(OpCodes.Ldstr, pr.MemberPhrase.ActualText);
+				il.Emit(OpCodes.Stelem_Ref);
+				il.Emit(OpCodes.Newobj, typeof(LanderoException).GetConstructor(new Type[] { typeof(int), WKTypes.ArrayObject }));
+				il.Emit(OpCodes.Throw);
+				il.Emit(OpCodes.Ldnull);
+				return true;
+			}
 			il.Emit(OpCodes.Ldsfld, this.hostField);
 			TryEmitExpression(il, pr.ReceiverPhrase, env);
 			EmitReceiverCheck(il, pr);
