@@ -687,6 +687,9 @@ namespace Landero.Tests.Compiler
         // A 種類's field set from outside to a text holding a number or a fraction keeps it (x_full.exe kept the field typed by its
         // starting value: the text became nothing, 2.5 was cut to 2).
         [InlineData("箱とは\n  +重さ=1.5\n  +数=2\n終わり\n甲は、箱()\n甲の重さを「4.2」とする\n甲の数を2.5とする\nコンソールへ甲の重さ&「/」&甲の数を表示して改行する\n", "4.2/2.5\n")]
+        // A verb after の with its values left out is #127, and 警告音を鳴らす without 効果音で #118 naming the one written so (x_full.exe: #130, and #117 listing every 鳴らす).
+        [InlineData("例外監視\n  10の剰余演算\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "例外監視\n  警告音を鳴らす\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "127/118\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

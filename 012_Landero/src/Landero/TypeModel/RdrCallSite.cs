@@ -209,7 +209,13 @@ namespace Landero
 
             if (method == null)
             {
-                throw new LanderoException(117, verbName, string.Join("\n", overloads.Select(o => o.GetDisplayString())));
+                // As the interpreter reports a call nothing fits (ProcedureInvocation.verbCatchStatementInternal): the procedures whose
+                // formal words are those written (all when none is), one #118 with the call written (「警告音を鳴らす」 without 効果音で),
+                // several #117 (was #117 listing every one).
+                var written = verb.Overloads.Where(o => o.Complements.OfType<形式補語定義>().Select(f => f.NamePart).OrderBy(n => n).SequenceEqual((names ?? new string[0]).OrderBy(n => n))).ToList();
+                if (written.Count == 1)
+                    throw new LanderoException(118, string.Concat(names ?? new string[0]) + verb.DisplayName, written[0].GetDisplayString());
+                throw new LanderoException(117, verbName, string.Join("\n", (written.Count == 0 ? verb.Overloads : written).Select(o => o.GetDisplayString())));
             }
 
             // Complements are filled in declaration order through argsOffset, not by argument
