@@ -695,6 +695,9 @@ namespace Landero.Tests.Compiler
         // それ after 「ボタン1というボタンを作る」 in a window 種類 is the button (x_full.exe: #901 Object reference not set, the part given to its driver wrapped).
         [InlineData("窓:初期化する\n窓を閉じる\n窓とは\n  ウィンドウを継承する\n  初期化する手順\n    ボタン1というボタンを作る\n    それの内容を「OK」とする\n" +
             "    コンソールへボタン1の内容を表示して改行する\n  終わり\n終わり\n", "OK\n")]
+        // A verb after の with its values left out is #127, and 警告音を鳴らす without 効果音で #118 naming the one written so (x_full.exe: #130, and #117 listing every 鳴らす).
+        [InlineData("例外監視\n  10の剰余演算\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "例外監視\n  警告音を鳴らす\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "127/118\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
