@@ -874,15 +874,7 @@ namespace Landero.Compiler
 						il.Emit(OpCodes.Isinst, typeof(IEnumerable));
 						il.Emit(OpCodes.Dup);
 						il.Emit(OpCodes.Brtrue, iterable);
-						il.Emit(OpCodes.Ldc_I4, 130);
-						il.Emit(OpCodes.Ldc_I4_1);
-						il.Emit(OpCodes.Newarr, WKTypes.Object);
-						il.Emit(OpCodes.Dup);
-						il.Emit(OpCodes.Ldc_I4_0);
-						il.Emit(OpCodes.Ldstr, loop.IterateArray.ActualText);
-						il.Emit(OpCodes.Stelem_Ref);
-						il.Emit(OpCodes.Newobj, typeof(LanderoException).GetConstructor(new Type[] { typeof(int), WKTypes.ArrayObject }));
-						il.Emit(OpCodes.Throw);
+						EmitThrowError(il, 130, () => il.Emit(OpCodes.Ldstr, loop.IterateArray.ActualText));
 						il.MarkLabel(iterable);
 						// The elements are taken first, as in the interpreter, so a body that changes the array does not disturb the passes.
 						il.Emit(OpCodes.Call, typeof(System.Linq.Enumerable).GetMethod("Cast").MakeGenericMethod(WKTypes.Object));
@@ -944,6 +936,26 @@ namespace Landero.Compiler
 		}
 
 		/// <summary>
+		/// Emits the throw of error <paramref name="number"/> with the values the arguments push, one object each
+		/// (the LanderoException the interpreter raises there).
+		/// </summary>
+		private static void EmitThrowError(ILGenerator il, int number, params Action[] arguments)
+		{
+			il.Emit(OpCodes.Ldc_I4, number);
+			il.Emit(OpCodes.Ldc_I4, arguments.Length);
+			il.Emit(OpCodes.Newarr, WKTypes.Object);
+			for (int i = 0; i < arguments.Length; i++)
+			{
+				il.Emit(OpCodes.Dup);
+				il.Emit(OpCodes.Ldc_I4, i);
+				arguments[i]();
+				il.Emit(OpCodes.Stelem_Ref);
+			}
+			il.Emit(OpCodes.Newobj, typeof(LanderoException).GetConstructor(new Type[] { typeof(int), WKTypes.ArrayObject }));
+			il.Emit(OpCodes.Throw);
+		}
+
+		/// <summary>
 		/// Stores the right side into the left side. A new object of a type made into a variable
 		/// (「ボタン1は、ボタン」, 「ボタン1をボタンとする」: a plug-in type EmitTypeValue makes without
 		/// arguments) answers its events as one made by 作る does.
@@ -962,25 +974,12 @@ namespace Landero.Compiler
 				il.Emit(OpCodes.Ldloc, value);
 				il.Emit(OpCodes.Isinst, typeof(数値));
 				il.Emit(OpCodes.Brtrue, number);
-				il.Emit(OpCodes.Ldc_I4, 115);
-				il.Emit(OpCodes.Ldc_I4_3);
-				il.Emit(OpCodes.Newarr, WKTypes.Object);
-				il.Emit(OpCodes.Dup);
-				il.Emit(OpCodes.Ldc_I4_0);
-				il.Emit(OpCodes.Ldstr, variable.ValueType.Name);
-				il.Emit(OpCodes.Stelem_Ref);
-				il.Emit(OpCodes.Dup);
-				il.Emit(OpCodes.Ldc_I4_1);
-				il.Emit(OpCodes.Ldstr, variable.Name);
-				il.Emit(OpCodes.Stelem_Ref);
-				il.Emit(OpCodes.Dup);
-				il.Emit(OpCodes.Ldc_I4_2);
-				il.Emit(OpCodes.Ldloc, value);
-				il.Emit(OpCodes.Callvirt, typeof(ILanderoValue).GetProperty("LanderoType").GetGetMethod());
-				il.Emit(OpCodes.Callvirt, typeof(PType).GetProperty("Name").GetGetMethod());
-				il.Emit(OpCodes.Stelem_Ref);
-				il.Emit(OpCodes.Newobj, typeof(LanderoException).GetConstructor(new Type[] { typeof(int), WKTypes.ArrayObject }));
-				il.Emit(OpCodes.Throw);
+				EmitThrowError(il, 115, () => il.Emit(OpCodes.Ldstr, variable.ValueType.Name), () => il.Emit(OpCodes.Ldstr, variable.Name), () =>
+				{
+					il.Emit(OpCodes.Ldloc, value);
+					il.Emit(OpCodes.Callvirt, typeof(ILanderoValue).GetProperty("LanderoType").GetGetMethod());
+					il.Emit(OpCodes.Callvirt, typeof(PType).GetProperty("Name").GetGetMethod());
+				});
 				il.MarkLabel(number);
 				句へ代入する(il, left, value, scope);
 				return;

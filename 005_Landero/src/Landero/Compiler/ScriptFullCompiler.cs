@@ -253,15 +253,7 @@ namespace Landero.Compiler
 			if (pr.MemberPhrase is 動詞字句 && pr.ReceiverPhrase.GetPType() is PType owner && !owner.IsChildCreatable && owner.ManagedType is Type net && !net.IsArray && !IsList(net)
 				&& !typeof(IObjectCollection).IsAssignableFrom(net) && !owner.TryGetAttributeMember(pr.MemberPhrase.ActualText, out _))
 			{
-				il.Emit(OpCodes.Ldc_I4, 127);
-				il.Emit(OpCodes.Ldc_I4_1);
-				il.Emit(OpCodes.Newarr, WKTypes.Object);
-				il.Emit(OpCodes.Dup);
-				il.Emit(OpCodes.Ldc_I4_0);
-				il.Emit(OpCodes.Ldstr, pr.MemberPhrase.ActualText);
-				il.Emit(OpCodes.Stelem_Ref);
-				il.Emit(OpCodes.Newobj, typeof(LanderoException).GetConstructor(new Type[] { typeof(int), WKTypes.ArrayObject }));
-				il.Emit(OpCodes.Throw);
+				EmitThrowError(il, 127, () => il.Emit(OpCodes.Ldstr, pr.MemberPhrase.ActualText));
 				il.Emit(OpCodes.Ldnull);
 				return true;
 			}
