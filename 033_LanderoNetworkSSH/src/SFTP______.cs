@@ -144,10 +144,10 @@ namespace Landero.Network.SSH
 			}
 			var list2 = new List<object[]>();
 			foreach (Renci.SshNet.Sftp.SftpFile at in list) {
-				if (at.Name == "." || at.Name == "..") {
+				if (!at.IsRegularFile) {
 					continue;
 				}
-				// One row per entry, as FTPクライアント gives: name, size, creation time, last write time,
+				// One row per file, as FTPクライアント gives: name, size, creation time, last write time,
 				// permission code. SFTP keeps no creation time, so the last write time stands for it.
 				list2.Add(new object[] { at.Name, at.Length, at.LastWriteTime, at.LastWriteTime,
 					((at.OwnerCanRead ? 4 : 0) + (at.OwnerCanWrite ? 2 : 0) + (at.OwnerCanExecute ? 1 : 0)) * 100

@@ -122,9 +122,9 @@ namespace Landero.Tests.SSH
             Assert.Contains(Name, lines[2]);
             Assert.DoesNotContain("下", lines[2]);
             Assert.Contains("下", lines[3]);
-            // ファイル詳細一覧 (was 無): a row per entry, {name, size, …} as FTPクライアント gives; a missing folder is the script's error.
+            // ファイル詳細一覧 (was 無): a row per file, {name, size, …} as FTPクライアント gives (a row for the folder 下 too was #901 to download); a missing folder is the script's error.
             Assert.Contains("{" + Name + "," + content.Length + ",", lines[4]);
-            Assert.Contains("{下,", lines[4]);
+            Assert.DoesNotContain("下", lines[4]);
             Assert.DoesNotContain(remote, lines[5]);
             Assert.StartsWith("パスが見つかりません。", lines[6]);
         }
