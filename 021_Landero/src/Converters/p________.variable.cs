@@ -73,6 +73,9 @@ namespace Converters
             // without a round trip through its name.
             if (m != null && outputType.IsAssignableFrom(m.ManagedObject.GetType()))
                result = m.ManagedObject;
+            // A held 文字エンコーディング (「符号は、札の文字コード」) gives the Encoding it holds.
+            else if (m != null && m.ManagedObject is Landero.CoreLibrary.文字エンコーディング)
+               return ((Landero.CoreLibrary.文字エンコーディング)m.ManagedObject).ToManagedValue(outputType, out result);
             else if (value is Landero.CoreLibrary.文字列)
                return TryFromString((value as Landero.CoreLibrary.文字列).内容, outputType, out result);
             else if (value.ToManagedValue(WKTypes.String, out result))
