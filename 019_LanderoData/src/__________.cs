@@ -722,9 +722,15 @@ namespace Landero.Data {
 			// Its columns are データ列, as a script's are (the adapter's own DataColumns were 無 in 列一覧, without 名前 after 列を取得).
 			DataTable schema = new DataTable();
 			w.FillSchema(schema, SchemaType.Source);
+			// For a query without the primary key the key may be a unique index whose columns may be NULL, made NOT NULL
+			// by the schema (rows holding NULL there were #901): those columns take NULL as the source says, and give no key.
+			DataTable columns;
+			using(IDataReader reader = command.ExecuteReader(CommandBehavior.SchemaOnly))
+				columns = reader.GetSchemaTable();
 			foreach(DataColumn c in schema.Columns)
-				dataTable.Columns.Add(new データ列(c.ColumnName) { DataType = c.DataType, AllowDBNull = c.AllowDBNull, AutoIncrement = c.AutoIncrement, MaxLength = c.MaxLength, ReadOnly = c.ReadOnly });
-			dataTable.PrimaryKey = Array.ConvertAll(schema.PrimaryKey, c => dataTable.Columns[c.ColumnName]);
+				dataTable.Columns.Add(new データ列(c.ColumnName) { DataType = c.DataType, AllowDBNull = c.AllowDBNull || (bool)columns.Rows[c.Ordinal]["AllowDBNull"], AutoIncrement = c.AutoIncrement, MaxLength = c.MaxLength, ReadOnly = c.ReadOnly });
+			if(!Array.Exists(schema.PrimaryKey, c => dataTable.Columns[c.Ordinal].AllowDBNull))
+				dataTable.PrimaryKey = Array.ConvertAll(schema.PrimaryKey, c => dataTable.Columns[c.ColumnName]);
 			w.Fill(dataTable);
 
 			if(!connectionAlreadyOpen)
