@@ -71,8 +71,8 @@ namespace Landero.Data
     }
 
     /// <summary>
-    /// Whether every column of the query comes from one table and the query holds all columns of that table's
-    /// primary key (MariaDB's index PRIMARY, read by SQLStatistics as Mono reads it: by the table's name alone).
+    /// Whether every column of the query with a base table comes from one table and the query holds all columns of that
+    /// table's primary key (MariaDB's index PRIMARY, read by SQLStatistics as Mono reads it: by the table's name alone).
     /// </summary>
     private bool HoldsPrimaryKey(OdbcCommand command)
     {
@@ -85,10 +85,14 @@ namespace Landero.Data
         var names = new HashSet<String>();
         foreach (DataRow row in columns.Rows)
         {
-            tables.Add(row["BaseTableName"] as String ?? "");
-            names.Add(row["BaseColumnName"] as String);
+            // A computed column has no base table: it is no other table, nor a column of the key.
+            if (!String.IsNullOrEmpty(row["BaseTableName"] as String))
+            {
+                tables.Add(row["BaseTableName"] as String);
+                names.Add(row["BaseColumnName"] as String);
+            }
         }
-        if (tables.Count != 1 || tables.Contains(""))
+        if (tables.Count != 1)
         {
             return false;
         }

@@ -97,7 +97,8 @@ namespace Landero.Tests.Data
 
         /// <summary>The key of 「SELECT *」 is the primary key beside a unique column, and NULL in that column reads (on MariaDB the key
         /// was the unique index first by name, its column made NOT NULL: #901 "Failed to enable constraints"); a query holding
-        /// that column but not the primary key reads with no key (the unique index was its key on both servers: #901).</summary>
+        /// that column but not the primary key reads with no key (the unique index was its key on both servers: #901), and one
+        /// holding the primary key and a computed column has the primary key (on MariaDB the computed column was another table).</summary>
         [Theory]
         [MemberData(nameof(Servers))]
         public void Odbc_KeyIsThePrimaryKeyBesideAUniqueColumn(string server)
@@ -108,9 +109,11 @@ namespace Landero.Tests.Data
                 "コンソールへ「鍵:」&結果の主キー&結果の行数を表示して改行する\n" +
                 "結果は、DBから「SELECT email, name FROM 表名」をデータ表として取得\n" +
                 "コンソールへ「鍵なし:」&結果の主キー&結果の行数を表示して改行する\n" +
+                "結果は、DBから「SELECT id, email, name, id * 2 AS twice FROM 表名」をデータ表として取得\n" +
+                "コンソールへ「計算:」&結果の主キー&結果の行数を表示して改行する\n" +
                 "DBで「DROP TABLE 表名」を実行する\n");
 
-            Assert.Contains("鍵:{id}2\n鍵なし:{}2", output);
+            Assert.Contains("鍵:{id}2\n鍵なし:{}2\n計算:{id}2", output);
         }
 
         /// <summary>A table read from the database has データ列 columns, as a script's table has: 列一覧 gives them (was {無,無}) and
