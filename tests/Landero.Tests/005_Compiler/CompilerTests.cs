@@ -620,6 +620,9 @@ namespace Landero.Tests.Compiler
         // A list's date taken by a loop or a variable is a copy, in a procedure's argument too (x_full.exe moved the list's date: 3/6-3/6).
         [InlineData("一覧は、{「2028/3/1」を日時形式化したもの}\n一覧のすべての日について繰り返す\n  日へ1日足す\n繰り返し終わり\nX=一覧の1\nXを締切にする\nXへ1日足す\n" +
             "コンソールへ(一覧の1を「M/d」で整えたもの)&「-」&(Xを「M/d」で整えたもの)を表示して改行する\n【日】を締切にする手順\n  日へ3日足す\n終わり\n", "3/1-3/2\n")]
+        // Months and years added to a copy of a loop's date move the copy only (x_full.exe left it unchanged: 3/1-2028/3/1).
+        [InlineData("一覧は、{「2028/3/1」を日時形式化したもの}\n一覧のすべての日について繰り返す\n  延長は、日\n  延長へ1ヶ月足す\n  延長へ1年足す\n" +
+            "  コンソールへ(日を「M/d」で整えたもの)&「-」&(延長を「yyyy/M/d」で整えたもの)を表示して改行する\n繰り返し終わり\n", "3/1-2029/4/1\n")]
         // A plug-in's procedure called on nothing (an attachment a mail lacks) is #117 (x_full.exe: a bare Exception, #901, and its stack trace).
         [InlineData("手紙は、メール管理で「Subject: x」を解析したもの\n添付は、手紙の添付ファイル一覧の1番目\n" +
             "例外監視\n  添付を「.」へ保存する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "117\n")]

@@ -771,9 +771,12 @@ namespace Landero.Compiler
 				}
 				// Non-private external procedures are called directly. Private ones are emitted
 				// from their expression, and the result is then converted from the declared return
-				// type to the requested type.
+				// type to the requested type. So is a structure's procedure that changes it on a value held as object
+				// (「延長へ1ヶ月足す」, 延長 a loop's element or a DATE cell): the binder changes the variable's value, as for
+				// 「延長へ10日足す」 and in the interpreter; called directly it changed a copy.
 				if ((ext.MethodInfo.Attributes & MethodAttributes.Private)
-					!= MethodAttributes.Private)
+					!= MethodAttributes.Private && !(ext.MethodInfo.DeclaringType.IsValueType && !ext.HasReturnValue && ext.レシーバ補語 is 実補語定義型 self
+					&& self.Particle != null && spc.Expression.TryGetPhrase(self.Particle, out var held) && GetEmitteringPType(held, env) == WKTypes.Object))
 				{
 					Label? counted = EmitCountOfUnknown(il, spc.Expression, ext, ext.HasReturnValue ? GetManagedType(to ?? spc.GetPType()) : null, env);
 					returnsome = EmitProcedureCall(il, (ProcedureCallExpression)spc, to, env);
