@@ -670,6 +670,12 @@ namespace Landero.Tests.Compiler
             "コンソールへ予算の(分類)&「/」&(売上(「東」)を「#,0」へ整えたもの)を表示して改行する\n", "300/1,234,567\n")]
         // 「予算の(分類)を500とする」 sets the element that 「予算の(分類)」 reads (the Launcher and x.exe: #901 member 辞書.分類 not found).
         [InlineData("予算は、辞書\n予算へ「交通」として300を設定する\n分類は、「交通」\n予算の(分類)を500とする\nコンソールへ予算の(分類)を表示して改行する\n", "500\n")]
+        // A bracket on a 辞書 handed to a procedure and on a データ行 (held and a loop's) is the element its value names, read and set
+        // (x_full.exe: the 辞書's read empty, 整える #117, a new key 名; the row's #130 and #901 Column '列名' does not belong to table).
+        [InlineData("予算は、辞書\n予算へ「交通」として1800を設定する\n予算を見る\n帳は、データ表()\n帳へ「値」という列を加える\n帳へ{1.5}を加える\n列名は、「値」\n" +
+            "一件は、帳の1行を取得したもの\n一件の(列名)を50とする\n帳の行一覧のすべての行について繰り返す\n  コンソールへ行の(列名)&「/」を表示する\n  行の(列名)を60とする\n" +
+            "繰り返し終わり\nコンソールへ帳の一覧を表示して改行する\n【表】を見る手順\n  名は、「交通」\n  コンソールへ(表の(名)を「#,0.00」へ整えたもの)&「/」を表示する\n" +
+            "  表の(名)を2000とする\n  コンソールへ表の(名)&表の見出し&「/」を表示する\n終わり\n", "1,800.00/2000{交通}/50/{{60}}\n")]
         // An array's element by a text holding a number, 「列の「2」」, is the element it sets (the Launcher and x.exe: nothing).
         [InlineData("列は、{10,20,30}\nコンソールへ列の「2」&「/」&列(「3」)を表示して改行する\n", "20/30\n")]
         // 「乙の「2」を50とする」 sets that element (x_full.exe set a member named 2 and left the array as it was).

@@ -269,12 +269,15 @@ namespace Landero.Compiler
 
 		/// <summary>
 		/// 「TのN」, 「Tの(N-1)」 on an array: the element the variable or the bracket gives (counted from 1), as the interpreter reads it;
-		/// a variable named like a member of the array (個数) leaves the member, which the interpreter takes first.
+		/// a variable named like a member of the array (個数) leaves the member, which the interpreter takes first. On any other value
+		/// but a 辞書 (EmitMemberName's) the bracket's value is the element's name or index (「一件の(列名)」 on a データ行, 「表の(名)」 on
+		/// a 【表】 typed only when run), as the interpreter takes it.
 		/// </summary>
 		private bool IsElementAfterNo(ObjectAccessPhrase access)
 		{
-			return (access.MemberPhrase is 変数字句 || access.MemberPhrase is 囲い句) && GetIndexedPType(access.ReceiverPhrase) is PTypeArray array
-				&& !array.TryGetAttributeMember(access.MemberPhrase.ActualText, out _);
+			if (GetIndexedPType(access.ReceiverPhrase) is PTypeArray array)
+				return (access.MemberPhrase is 変数字句 || access.MemberPhrase is 囲い句) && !array.TryGetAttributeMember(access.MemberPhrase.ActualText, out _);
+			return access.MemberPhrase is 囲い句 && !(GetIndexedPType(access.ReceiverPhrase)?.ManagedType is Type type && WKTypes.辞書.IsAssignableFrom(type));
 		}
 
 		/// <summary>A receiver holding nothing is error 119 (was a NullReferenceException), as the interpreter reports it.</summary>
