@@ -519,6 +519,22 @@ namespace Landero.Tests.WebServer
         }
 
         [Fact]
+        public void Page_ReadsBackFromTheSessionAnObjectOfATypeInAFileItReachesThroughAnother()
+        {
+            File.WriteAllText(Path.Combine(root, "型.rdr"), "商品とは\n  +品名\n終わり\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "部品.rdr"), "「型.rdr」を参照する\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "put.rdr"), "「部品.rdr」を参照する\n応答は、RdrWebServerResponse\n品は商品\n品の品名を「りんご」とする\n" +
+                "応答として「品」というセッション項目へ品を設定\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "cart.rdr"), "「部品.rdr」を参照する\n要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n" +
+                "品は、要求から「品」というセッション項目を取得したもの\n応答として品の品名を送る\n", new UTF8Encoding(false));
+
+            // The page makes a 商品 of 型.rdr through 部品.rdr; reading it back looked in the files the page names alone: #103 商品.
+            var browser = new CookieContainer();
+            Body(Get("put.rdr", r => r.CookieContainer = browser));
+            Assert.Equal("りんご", Body(Get("cart.rdr", r => r.CookieContainer = browser)));
+        }
+
+        [Fact]
         public void Page_KeepsASessionValueAcrossTwoRequests()
         {
             Directory.CreateDirectory(Path.Combine(root, "sub"));

@@ -32,14 +32,19 @@ namespace Landero.RuntimeModel
 		}
 
 		/// <summary>
-		/// エンジンの主なファイル（になければ、それが参照するファイル）にある同じ名前の種類のオブジェクトを新しく作り、写し取ったフィールドの値を入れて返します。
+		/// エンジンの主なファイル（になければ、それが参照するファイル、その参照するファイル）にある同じ名前の種類のオブジェクトを新しく作り、写し取ったフィールドの値を入れて返します。
 		/// 「はじめ」手順は実行しません。
 		/// </summary>
 		public object Create(ScriptEngine engine)
 		{
-			Construct construct = engine.PrimaryLanderoFile.GetConstruct(constructName);
-			foreach (IPNamespace reference in engine.PrimaryLanderoFile.References)
-				if (construct == null && reference is LanderoFile) construct = ((LanderoFile)reference).GetConstruct(constructName);
+			Construct construct = null;
+			var files = new List<LanderoFile> { engine.PrimaryLanderoFile };
+			for (int i = 0; construct == null && i < files.Count; i++)
+			{
+				construct = files[i].GetConstruct(constructName);
+				foreach (IPNamespace reference in files[i].References)
+					if (reference is LanderoFile && !files.Contains((LanderoFile)reference)) files.Add((LanderoFile)reference);
+			}
 			if (construct == null)
 			{
 				throw new LanderoException(PErrors.NotFound, constructName);
