@@ -367,10 +367,13 @@ namespace Landero.Tests.WebServer
         [Fact]
         public void Sessions_OutlastAServerStoppedWithCtrlC()
         {
-            File.WriteAllText(Path.Combine(root, "set.rdr"), "応答は、RdrWebServerResponse\n応答として「名前」というセッション項目へ「花子」を設定\n", new UTF8Encoding(false));
-            File.WriteAllText(Path.Combine(root, "get.rdr"), "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n応答として要求から「名前」というセッション項目を取得したものを送る\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "set.rdr"), "応答は、RdrWebServerResponse\n応答として「名前」というセッション項目へ「花子」を設定\n" +
+                "日は、日時形式(「2028/03/01」)\n応答として「日」というセッション項目へ日を設定\n応答として「済」というセッション項目へ3が2より大きいを設定\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "get.rdr"), "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n応答として要求から「名前」というセッション項目を取得したものを送る\n" +
+                "日は、要求から「日」というセッション項目を取得したもの\n済は、要求から「済」というセッション項目を取得したもの\n応答として日の月&済を送る\n", new UTF8Encoding(false));
 
             // Ctrl+C on the server's terminal (script gives it one) ended the process without writing the sessions.
+            // A date or ○ in a session (日時形式, 真偽値, kept as they were) stopped the writing half-way: the next start failed on the file.
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int other = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -400,7 +403,7 @@ namespace Landero.Tests.WebServer
                 string answer = ask("get.rdr");
                 second.Kill();
                 File.Delete(Path.Combine(LauncherProcess.Root, "bin", "sessions.dat"));
-                Assert.Equal("花子", answer);
+                Assert.Equal("花子3○", answer);
             }
         }
 

@@ -25,6 +25,11 @@ namespace Landero.WebServer
         /// </summary>
         internal void Set(string key, object value)
         {
+            // A script's date or ○/× (日時形式, 真偽値) is kept as its .NET value: the sessions file takes no script value.
+            if (value is ValueType && value is IPConvertable && ((IPConvertable)value).ToManagedValue(null, out object managed))
+            {
+                value = managed;
+            }
             if (value is ValueType || value is string || value == null)
             {
                 Data[key] = value;
