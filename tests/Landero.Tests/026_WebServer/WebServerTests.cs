@@ -509,16 +509,16 @@ namespace Landero.Tests.WebServer
         [Fact]
         public void Page_ReadsBackFromTheSessionAnObjectOfATypeInTheFileItRefersTo()
         {
-            File.WriteAllText(Path.Combine(root, "型.rdr"), "商品とは\n  +品名\n  +単価\n終わり\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "型.rdr"), "商品とは\n  +品名\n  +単価\n  +入荷日\n  +在庫\n終わり\n", new UTF8Encoding(false));
             File.WriteAllText(Path.Combine(root, "put.rdr"), "「型.rdr」を参照する\n応答は、RdrWebServerResponse\n品は商品\n品の品名を「りんご」とする\n" +
-                "品の単価を120.5とする\n応答として「品」というセッション項目へ品を設定\n", new UTF8Encoding(false));
+                "品の単価を120.5とする\n品の入荷日を日時形式(「2028/03/01」)とする\n品の在庫を3が2より大きいとする\n応答として「品」というセッション項目へ品を設定\n", new UTF8Encoding(false));
             File.WriteAllText(Path.Combine(root, "cart.rdr"), "「型.rdr」を参照する\n要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n" +
-                "品は、要求から「品」というセッション項目を取得したもの\n応答として品の品名&品の単価を送る\n", new UTF8Encoding(false));
+                "品は、要求から「品」というセッション項目を取得したもの\n応答として品の品名&品の単価&品の入荷日の月&品の在庫を送る\n", new UTF8Encoding(false));
 
-            // Only the page's own 種類 were looked for: #103 商品.
+            // Only the page's own 種類 were looked for: #103 商品. A field holding a date or ○ (日時形式, 真偽値) was #901 on 設定: not serializable.
             var browser = new CookieContainer();
             Body(Get("put.rdr", r => r.CookieContainer = browser));
-            Assert.Equal("りんご120.5", Body(Get("cart.rdr", r => r.CookieContainer = browser)));
+            Assert.Equal("りんご120.53○", Body(Get("cart.rdr", r => r.CookieContainer = browser)));
         }
 
         [Fact]

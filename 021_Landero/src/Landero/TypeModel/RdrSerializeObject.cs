@@ -22,10 +22,13 @@ namespace Landero.RuntimeModel
 			foreach (フィールド変数定義 field in construct.Fields)
 			{
 				ILanderoValue fieldValue;
+				object managed;
 				if (!field.IsStatic && value.GetScope().ReadField(field, out fieldValue))
 				{
+					// A date or ○/× (日時形式, 真偽値) is kept as its .NET value: the formatter takes no script value.
 					fieldValues[field.Name] = fieldValue is PObjectConstruct
 						? new RdrSerializeObject((PObjectConstruct)fieldValue)
+						: fieldValue is ValueType && fieldValue is IPConvertable && ((IPConvertable)fieldValue).ToManagedValue(null, out managed) ? managed
 						: PConverter.ToManagedValue(fieldValue, typeof(object));
 				}
 			}
