@@ -367,10 +367,13 @@ namespace Landero.Tests.WebServer
         [Fact]
         public void Sessions_OutlastAServerStoppedWithCtrlC()
         {
-            File.WriteAllText(Path.Combine(root, "set.rdr"), "応答は、RdrWebServerResponse\n応答として「名前」というセッション項目へ「花子」を設定\n", new UTF8Encoding(false));
-            File.WriteAllText(Path.Combine(root, "get.rdr"), "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n応答として要求から「名前」というセッション項目を取得したものを送る\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "set.rdr"), "応答は、RdrWebServerResponse\n応答として「名前」というセッション項目へ「花子」を設定\n" +
+                "日は、日時形式(「2028/03/01」)\n応答として「日」というセッション項目へ日を設定\n応答として「済」というセッション項目へ3が2より大きいを設定\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "get.rdr"), "要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n応答として要求から「名前」というセッション項目を取得したものを送る\n" +
+                "日は、要求から「日」というセッション項目を取得したもの\n済は、要求から「済」というセッション項目を取得したもの\n応答として日の月&済を送る\n", new UTF8Encoding(false));
 
             // Ctrl+C on the server's terminal (script gives it one) ended the process without writing the sessions.
+            // A date or ○ in a session (日時形式, 真偽値, kept as they were) stopped the writing half-way: the next start failed on the file.
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int other = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -400,7 +403,7 @@ namespace Landero.Tests.WebServer
                 string answer = ask("get.rdr");
                 second.Kill();
                 File.Delete(Path.Combine(LauncherProcess.Root, "bin", "sessions.dat"));
-                Assert.Equal("花子", answer);
+                Assert.Equal("花子3○", answer);
             }
         }
 
@@ -506,16 +509,32 @@ namespace Landero.Tests.WebServer
         [Fact]
         public void Page_ReadsBackFromTheSessionAnObjectOfATypeInTheFileItRefersTo()
         {
-            File.WriteAllText(Path.Combine(root, "型.rdr"), "商品とは\n  +品名\n  +単価\n終わり\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "型.rdr"), "商品とは\n  +品名\n  +単価\n  +入荷日\n  +在庫\n終わり\n", new UTF8Encoding(false));
             File.WriteAllText(Path.Combine(root, "put.rdr"), "「型.rdr」を参照する\n応答は、RdrWebServerResponse\n品は商品\n品の品名を「りんご」とする\n" +
-                "品の単価を120.5とする\n応答として「品」というセッション項目へ品を設定\n", new UTF8Encoding(false));
+                "品の単価を120.5とする\n品の入荷日を日時形式(「2028/03/01」)とする\n品の在庫を3が2より大きいとする\n応答として「品」というセッション項目へ品を設定\n", new UTF8Encoding(false));
             File.WriteAllText(Path.Combine(root, "cart.rdr"), "「型.rdr」を参照する\n要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n" +
-                "品は、要求から「品」というセッション項目を取得したもの\n応答として品の品名&品の単価を送る\n", new UTF8Encoding(false));
+                "品は、要求から「品」というセッション項目を取得したもの\n応答として品の品名&品の単価&品の入荷日の月&品の在庫を送る\n", new UTF8Encoding(false));
 
-            // Only the page's own 種類 were looked for: #103 商品.
+            // Only the page's own 種類 were looked for: #103 商品. A field holding a date or ○ (日時形式, 真偽値) was #901 on 設定: not serializable.
             var browser = new CookieContainer();
             Body(Get("put.rdr", r => r.CookieContainer = browser));
-            Assert.Equal("りんご120.5", Body(Get("cart.rdr", r => r.CookieContainer = browser)));
+            Assert.Equal("りんご120.53○", Body(Get("cart.rdr", r => r.CookieContainer = browser)));
+        }
+
+        [Fact]
+        public void Page_ReadsBackFromTheSessionAnObjectOfATypeInAFileItReachesThroughAnother()
+        {
+            File.WriteAllText(Path.Combine(root, "型.rdr"), "商品とは\n  +品名\n終わり\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "部品.rdr"), "「型.rdr」を参照する\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "put.rdr"), "「部品.rdr」を参照する\n応答は、RdrWebServerResponse\n品は商品\n品の品名を「りんご」とする\n" +
+                "応答として「品」というセッション項目へ品を設定\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "cart.rdr"), "「部品.rdr」を参照する\n要求は、RdrWebServerRequest\n応答は、RdrWebServerResponse\n" +
+                "品は、要求から「品」というセッション項目を取得したもの\n応答として品の品名を送る\n", new UTF8Encoding(false));
+
+            // The page makes a 商品 of 型.rdr through 部品.rdr; reading it back looked in the files the page names alone: #103 商品.
+            var browser = new CookieContainer();
+            Body(Get("put.rdr", r => r.CookieContainer = browser));
+            Assert.Equal("りんご", Body(Get("cart.rdr", r => r.CookieContainer = browser)));
         }
 
         [Fact]

@@ -22,24 +22,32 @@ namespace Landero.RuntimeModel
 			foreach (フィールド変数定義 field in construct.Fields)
 			{
 				ILanderoValue fieldValue;
+				object managed;
 				if (!field.IsStatic && value.GetScope().ReadField(field, out fieldValue))
 				{
+					// A date or ○/× (日時形式, 真偽値) is kept as its .NET value: the formatter takes no script value.
 					fieldValues[field.Name] = fieldValue is PObjectConstruct
 						? new RdrSerializeObject((PObjectConstruct)fieldValue)
+						: fieldValue is ValueType && fieldValue is IPConvertable && ((IPConvertable)fieldValue).ToManagedValue(null, out managed) ? managed
 						: PConverter.ToManagedValue(fieldValue, typeof(object));
 				}
 			}
 		}
 
 		/// <summary>
-		/// エンジンの主なファイル（になければ、それが参照するファイル）にある同じ名前の種類のオブジェクトを新しく作り、写し取ったフィールドの値を入れて返します。
+		/// エンジンの主なファイル（になければ、それが参照するファイル、その参照するファイル）にある同じ名前の種類のオブジェクトを新しく作り、写し取ったフィールドの値を入れて返します。
 		/// 「はじめ」手順は実行しません。
 		/// </summary>
 		public object Create(ScriptEngine engine)
 		{
-			Construct construct = engine.PrimaryLanderoFile.GetConstruct(constructName);
-			foreach (IPNamespace reference in engine.PrimaryLanderoFile.References)
-				if (construct == null && reference is LanderoFile) construct = ((LanderoFile)reference).GetConstruct(constructName);
+			Construct construct = null;
+			var files = new List<LanderoFile> { engine.PrimaryLanderoFile };
+			for (int i = 0; construct == null && i < files.Count; i++)
+			{
+				construct = files[i].GetConstruct(constructName);
+				foreach (IPNamespace reference in files[i].References)
+					if (reference is LanderoFile && !files.Contains((LanderoFile)reference)) files.Add((LanderoFile)reference);
+			}
 			if (construct == null)
 			{
 				throw new LanderoException(PErrors.NotFound, constructName);
