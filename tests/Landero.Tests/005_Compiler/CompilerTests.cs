@@ -827,16 +827,19 @@ namespace Landero.Tests.Compiler
             }
         }
 
-        /// <summary>A main-code variable a referred file's procedure only counts is counted (script_full.exe: #117 増やす, with だけ a NullReferenceException, and 0).</summary>
-        [Fact]
-        public void FullCompiledProgram_CountsTheMainCodesVariableInAReferredFile()
+        /// <summary>A main-code variable a referred file's procedure only counts is counted (script_full.exe: #117 増やす, with だけ a NullReferenceException, and 0;
+        /// the だけ form alone the same when the plain one did not come first).</summary>
+        [Theory]
+        [InlineData("  件数を増やす\n  件数を2だけ増やす\n", "6\n")]
+        [InlineData("  件数を5だけ増やす\n", "10\n")]
+        public void FullCompiledProgram_CountsTheMainCodesVariableInAReferredFile(string counting, string printed)
         {
             string referred = Path.Combine(Path.GetTempPath(), "landero-compiler", Guid.NewGuid().ToString("N") + ".rdr");
             Directory.CreateDirectory(Path.GetDirectoryName(referred));
-            File.WriteAllText(referred, "【名】で題を決める手順\n  件数を増やす\n  件数を2だけ増やす\n終わり\n", new UTF8Encoding(false));
+            File.WriteAllText(referred, "【名】で題を決める手順\n" + counting + "終わり\n", new UTF8Encoding(false));
             string script = Compile("counting", "「" + referred + "」を参照する\n件数は、0\n「売上」で題を決める\n「売上」で題を決める\nコンソールへ件数を表示して改行する\n", out _);
-            Assert.StartsWith("6\n", LauncherProcess.RunFile(script));
-            Assert.StartsWith("6\n", LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + "_full.exe"));
+            Assert.StartsWith(printed, LauncherProcess.RunFile(script));
+            Assert.StartsWith(printed, LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + "_full.exe"));
         }
 
         /// <summary>
