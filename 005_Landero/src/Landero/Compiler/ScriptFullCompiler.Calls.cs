@@ -171,18 +171,11 @@ namespace Landero.Compiler
 		/// when run (Engine.EvaluateCall); anything else (a プログレスバー the parser linked the call to) goes on to the code
 		/// the caller emits next, which ends at the label returned. Null when the call is none of these; result is the type
 		/// of the value that code leaves, null for none. So is a number the parser did not know when it linked the call (the main
-		/// code's 「件数」 counted in a referred file's procedure: left to run time, or linked to プログレスバー's; a word the parser left
-		/// unknown there, 「重量を5だけ増やす」 alone, is the main code's variable of that name, as the interpreter reads the word).
+		/// code's 「件数」 counted in a referred file's procedure: left to run time, or linked to プログレスバー's).
 		/// </summary>
 		private Label? EmitCountOfUnknown(ILGenerator il, IPrototypeExpression prototype, 手順定義 linked, Type result, ScopeContext scope)
 		{
 			IPhrase target;
-			PVariable main;
-			if (prototype?.PVerb != null && (prototype.PVerb.FullName == "増やす" || prototype.PVerb.FullName == "減らす") && prototype.TryGetPhrase(PParticle.を, out target)
-				&& target is 未知語字句 && ((未知語字句)target).ActualPhrase == null && rootFile.Global.TryGetVariable(target.ActualText, out main))
-			{
-				((未知語字句)target).SetActualVariable(main);
-			}
 			if (prototype == null || prototype.PVerb == null || prototype.PVerb.FullName != "増やす" && prototype.PVerb.FullName != "減らす"
 				|| !prototype.TryGetPhrase(PParticle.を, out target) || target == null || GetEmitteringPType(target, scope) != WKTypes.Object && GetEmitteringPType(target, scope) != WKTypes.ILanderoValue
 				&& !(target.GetPType()?.IsNumberType == true && (linked == null || linked.Complements.Any(c => c is ISelfComplement))))

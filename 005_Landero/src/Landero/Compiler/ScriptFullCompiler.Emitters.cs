@@ -83,13 +83,14 @@ namespace Landero.Compiler
 
 		/// <summary>
 		/// A word left unknown that names a variable declared later (「Lは、7」 in a procedure, L read in the main code) is that
-		/// variable, the procedure's or the 種類's, as the interpreter reads the word (EvaluateUnknownWord); any other word is itself.
+		/// variable, the procedure's, the 種類's or the main code's (read in a referred file's procedure), as the interpreter reads the word (EvaluateUnknownWord); any other word is itself.
 		/// </summary>
 		private IPhrase UnknownWordAsVariable(IPhrase phrase, ScopeContext scope)
 		{
 			var word = phrase as 未知語字句;
 			PVariable variable = null;
-			if (word != null && word.ActualPhrase == null && (scope.GetProcedure()?.LocalVariables.TryGetVariable(word.Text, out variable) == true || (scope.GetTypeModel() as Construct)?.TryGetVariable(word.Text, out variable) == true))
+			if (word != null && word.ActualPhrase == null && (scope.GetProcedure()?.LocalVariables.TryGetVariable(word.Text, out variable) == true || (scope.GetTypeModel() as Construct)?.TryGetVariable(word.Text, out variable) == true
+				|| rootFile.Global.TryGetVariable(word.Text, out variable)))
 			{
 				word.SetActualVariable(variable);
 			}
