@@ -828,10 +828,11 @@ namespace Landero.Tests.Compiler
         }
 
         /// <summary>A main-code variable a referred file's procedure only counts is counted (script_full.exe: #117 増やす, with だけ a NullReferenceException, and 0;
-        /// the だけ form alone the same when the plain one did not come first).</summary>
+        /// the だけ form alone the same when the plain one did not come first; a read of it printed the word itself).</summary>
         [Theory]
         [InlineData("  件数を増やす\n  件数を2だけ増やす\n", "6\n")]
         [InlineData("  件数を5だけ増やす\n", "10\n")]
+        [InlineData("  コンソールへ件数を表示して改行する\n  件数を5だけ増やす\n", "0\n5\n10\n")]
         public void FullCompiledProgram_CountsTheMainCodesVariableInAReferredFile(string counting, string printed)
         {
             string referred = Path.Combine(Path.GetTempPath(), "landero-compiler", Guid.NewGuid().ToString("N") + ".rdr");
