@@ -610,6 +610,8 @@ namespace Landero.Tests.Compiler
             "コンソールへ家計の「光熱費」&「/」&Lを表示して改行する\n", "11981/{7}\n")]
         // A whole variable given a fraction to count by in a text or a loop's element keeps it (x_full.exe cut the variable back to 整数: 200/4).
         [InlineData("C=0\nD=「200.5」\nCをDだけ増やす\nF=0\n{1.5,2}のすべての値について繰り返す\n  Fを値だけ増やす\n繰り返し終わり\nコンソールへC&「/」&Fを表示して改行する\n", "200.5/3.5\n")]
+        // A whole variable counted by a 辞書's element in brackets, a call bound only when run, keeps the fraction (x_full.exe kept the variable 整数: 2/-2).
+        [InlineData("在庫は、辞書\n在庫の「a」を2.5とする\n合計は、0\n合計を在庫(「a」)だけ増やす\nN=1\nNを在庫(「a」)だけ減らす\nコンソールへ合計&「/」&Nを表示して改行する\n", "2.5/-1.5\n")]
         // A date assigned from another variable is a copy: adding days to it leaves the first as it was (the Launcher and x.exe changed all three: 3/16-3/16-3/16).
         [InlineData("貸出日=「2028/3/1」を日時形式化したもの\n返却日=貸出日\n返却日へ14日足す\n控えを貸出日とする\n控えへ1日足す\n" +
             "コンソールへ(貸出日を「M/d」で整えたもの)&「-」&(返却日を「M/d」で整えたもの)&「-」&(控えを「M/d」で整えたもの)を表示して改行する\n", "3/1-3/15-3/2\n")]

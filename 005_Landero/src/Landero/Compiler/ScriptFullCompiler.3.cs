@@ -524,15 +524,18 @@ namespace Landero.Compiler
 					this.netArrayVariables.Add(((IVariableToken)((代入文)statement).Left).Variable);
 					((IVariableToken)((代入文)statement).Left).Variable.SetValueType(PTypeArray.GetInstance(null, PTypeArray.ArrayKind.Flex));
 				}
-				else if (statement is ProcedureCallExpression && ((ProcedureCallExpression)statement).MethodInfo != null)
+				else if (statement is ProcedureCallExpression && ((ProcedureCallExpression)statement).MethodInfo != null || statement is Sentence && ((Sentence)statement).PVerb != null)
 				{
-					var call = (ProcedureCallExpression)statement;
+					var call = statement as ProcedureCallExpression;
+					IPrototypeExpression expression = call != null ? call.Expression : (Sentence)statement;
+					// A call left to run time (「合計を在庫(「栗」)だけ増やす」) is taken with its verb's procedure counting a variable by its name, which the binder picks for a number when run.
+					手順定義 method = call != null ? call.MethodInfo : ((Sentence)statement).PVerb.Overloads.Find(overload => overload is 外部手順定義 && Array.Exists(overload.Complements, c => c is 実補語定義 && typeof(PVariableName).IsAssignableFrom(((実補語定義)c).ManagedValueType)));
 					var named = new List<PVariable>();
 					PType fraction = null;
-					foreach (IComplement complement in call.MethodInfo.Complements)
+					foreach (IComplement complement in method?.Complements ?? new IComplement[0])
 					{
 						IPhrase phrase;
-						if (!(complement is 実補語定義) || !call.Expression.TryGetPhrase(((実補語定義)complement).Particle, out phrase))
+						if (!(complement is 実補語定義) || !expression.TryGetPhrase(((実補語定義)complement).Particle, out phrase))
 						{
 							continue;
 						}
