@@ -18,6 +18,15 @@ namespace Landero.Tests.Core
         static string Run(params string[] lines) => LauncherProcess.Run(string.Join("\n", lines) + "\n", timeoutSeconds: 30);
 
         [Fact]
+        public void AVariableNamedAsANounProcedureLeavesTheProcedure()
+        {
+            // 「合計は、値段の合計」 and 「X=値段の平均」 beside a variable 平均 read the variable as the element it gave (#123 0, 2);
+            // 「値段のN」 stays the element.
+            Assert.StartsWith("248.5/124.25/98.5\n", Run("値段は、{150,98.5}", "平均=0", "合計は、値段の合計", "X=値段の平均", "N=2",
+                "コンソールへ合計&「/」&X&「/」&値段のNを表示して改行する"));
+        }
+
+        [Fact]
         public void AMemberNameStartingWithAVerbIsOneMemberOfAValueTypedAtRunTime()
         {
             // 作成 and 送信 are verbs: 作成日 of a 書庫項目 and 送信日 of a 受信メール are read whole.

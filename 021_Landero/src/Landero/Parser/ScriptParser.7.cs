@@ -80,6 +80,16 @@ namespace Landero.Parser
                     //class の後に型名を指す字句
                     u = BuildNetTypePhrase(r, t, v);
                 }
+                // A variable named as a noun procedure of the receiver's type (合計 beside 「値段の合計」) leaves the procedure, read
+                // by its name as where no variable has that name (it was the element the variable gave: #123 0, 2).
+                else if (IsITokenBoundary<変数字句>(p) && t.GetPType() is PType owner && !PType.IsVariant(owner) && p.Clone() is ParseCursor noun && TryConsumeIToken<名詞手順名字句>(noun)
+                    && ((名詞手順名字句)noun.CurrentToken()).Verb.Overloads.Any(m => m.DeclaringType != null && m.DeclaringType.IsAssignable(owner)))
+                {
+                    v.Add(noun.CurrentToken());
+                    u = new ObjectAccessPhrase(t, noun.CurrentToken(), v.ToArray());
+                    p.CopyStateFrom(noun);
+                    p.TryAdvance();
+                }
                 else if ((IsITokenBoundary<設定項目名字句>(p)
                     || IsITokenBoundary<フィールド名字句>(p)
                     || IsITokenBoundary<メンバ名字句>(p)
