@@ -746,6 +746,25 @@ namespace Landero.Tests.Compiler
         }
 
         /// <summary>
+        /// A card block's bytes read and written as the Launcher does: 「生からすべて読み取ったもの」 on the bytes a read gave (script_full.exe:
+        /// #117 すべて読み取る, the bytes not taken as a バイナリデータ), and 「札の9へ…を書き込む」 on a card typed スマートカード (#130, nothing written).
+        /// </summary>
+        [Theory]
+        [InlineData("生は、札から0を取得したもの\nコンソールへ生からすべて読み取ったもの&「/」を表示して改行する\n", "{72,101,108,108,111,32,70,101,76,105,67,97,33,0,0,0}/\n", "block 0 ")]
+        [InlineData("読んだは、札から0を取得\n札の9へ読んだを書き込む\nコンソールへ「終」を表示して改行する\n", "終\n", "block 9 48656C6C6F2046654C69436121000000")]
+        public void FullCompiledProgram_ReadsAndWritesACardBlock(string text, string printed, string block)
+        {
+            string script = Compile("card", "札は、NFCポートで受け付ける\n札のサービスコードは、2313\n" + text, out _);
+            string card = Path.Combine(Path.GetDirectoryName(script), "card.txt");
+            foreach (string program in new[] { "Launcher.exe", Path.ChangeExtension(script, null) + "_full.exe" })
+            {
+                File.WriteAllText(card, "type felica\nid 0123456789ABCDEF\nservice 0909\nblock 0 48656C6C6F2046654C69436121000000\n");
+                Assert.StartsWith(printed, LauncherProcess.RunFile(script, new Dictionary<string, string> { ["LANDERO_PCSC_CARD"] = card }, 30, program));
+                Assert.Contains(block, File.ReadAllText(card));
+            }
+        }
+
+        /// <summary>
         /// A plug-in's .NET error outside 例外監視 (a missing file opened, a 話者's 速度 refused) is reported with the Launcher's number and
         /// text, #201 and #901, and the program goes on (script_full.exe printed the .NET type and its stack trace).
         /// </summary>

@@ -53,9 +53,11 @@ namespace Landero.Compiler
 				if (((IComplementOwner)prototype).TryGetPhrase(PParticle.Create(particle), out value) && (self == null || value != self))
 				{
 					// 「行の「数」へ5を設定する」 on a row typed only at run time: the value before の is the object of a procedure that takes
-					// its own element by name (データ行's 設定) and the values written, the name is the value, as the interpreter splits it.
+					// its own element by name (データ行's 設定) and the values written, the name is the value, as the interpreter splits it; so on
+					// a card typed スマートカード whose FeliCa 種類, known only when run, takes its block so (「札の9へ読んだを書き込む」).
 					var access = PPhrase.GetActual(value) as ObjectAccessPhrase;
-					if (target == null && access != null && GetEmitteringPType(access.ReceiverPhrase, scope) == WKTypes.Object && prototype.PVerb.Overloads.Any(o => o.Complements.Any(c =>
+					Type owner = access == null ? null : GetEmitteringPType(access.ReceiverPhrase, scope);
+					if (target == null && access != null && prototype.PVerb.Overloads.Any(o => (owner == WKTypes.Object || o.DeclaringType.ManagedType.IsSubclassOf(owner)) && o.Complements.Any(c =>
 						c is SelfAttributiveIndicatorComplement && ((SelfAttributiveIndicatorComplement)c).Particle.Contains(particle)) && o.Complements.OfType<実補語定義>().Count(c => c.Particle != null) == prototype.GetParticleNames().Length))
 					{
 						target = access.ReceiverPhrase;

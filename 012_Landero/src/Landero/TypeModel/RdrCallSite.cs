@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -282,14 +282,14 @@ namespace Landero
                         // targetObject, and an IPObject is unwrapped to its managed object. types[j]
                         // is null for a null argument, so IsAssignableFrom returns false and a
                         // null argument never becomes the receiver. A .NET text (an untyped parameter's) is a 文字列 receiver
-                        // as its script value (「文から「o」を探したもの」).
-                        if (v.Particle.Contains(particles[j]) && 
-                            (type.ManagedType.IsAssignableFrom(types[j]) || types[j] == typeof(string) && type.ManagedType == typeof(文字列)))
+                        // as its script value (「文から「o」を探したもの」), and bytes (a card block's) a バイナリデータ one (「生からすべて読み取ったもの」).
+                        if (v.Particle.Contains(particles[j]) && (type.ManagedType.IsAssignableFrom(types[j])
+                            || types[j] == typeof(string) && type.ManagedType == typeof(文字列) || types[j] == typeof(byte[]) && type.ManagedType == typeof(バイナリデータ)))
                         {
                             if (arguments[j] is IPObject)
                                 targetObject = (arguments[j] as IPObject).ManagedObject;
                             else
-                                targetObject = arguments[j] is string ? PConverter.CreateValue(arguments[j]) : arguments[j];
+                                targetObject = arguments[j] is string || arguments[j] is byte[] ? PConverter.CreateValue(arguments[j]) : arguments[j];
                             break;
                         }
                     }
