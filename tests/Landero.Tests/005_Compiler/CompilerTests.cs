@@ -515,6 +515,8 @@ namespace Landero.Tests.Compiler
         // A ulong past 長整数 read by a call bound at run time, printed and joined, is the real number the Launcher makes of it (was 18446744073709551615).
         [InlineData("箱は、バイナリファイル\n箱に「u.bin」を書き込み専用で開く\n箱へ18446744073709551615を符号なし長整数として書き込む\n箱を閉じる\n箱に「u.bin」を読み取り専用で開く\n箱を読む\n" +
             "【帯】を読む手順\n  Uは、帯から符号なし長整数として読み取ったもの\n  コンソールへU&「/」を表示する\n  コンソールへUを表示して改行する\n  帯を閉じる\n終わり\n", "1.84467440737096E+19/1.84467440737096E+19\n")]
+        // An encoding joined into text, read and held, is its name, as shown alone (x_full.exe: [I18N.CJK.CP932], the .NET Encoding's type).
+        [InlineData("帳は、バイナリファイル\n帳のエンコードは、「shift_jis」\n符号は、帳のエンコード\nコンソールへ「[」&帳のエンコード&「][」&符号&「]」を表示して改行する\n", "[shift_jis][shift_jis]\n")]
         // A 固定小数 written in the script keeps all its digits, as in the Launcher (was 18446744073709600000: emitted through a double).
         [InlineData("コンソールへ18446744073709551615を表示して改行する\n", "18446744073709551615\n")]
         // A 単精度 0.1 read back by a call bound at run time is 0.1 in arithmetic (×3 was 0.300000004470348: the .NET float was counted as it is).

@@ -623,8 +623,10 @@ namespace Landero.Compiler
 			{
 				il.Emit(OpCodes.Box, from);
 			}
-			// A value known only when run (a byte[] or a ulong a call bound at run time gives) is joined as its script value too.
-			if (to == WKTypes.String && (from == WKTypes.Object || from.IsValueType && !from.IsPrimitive || from == WKTypes.Boolean || from.IsArray || IsList(from)))
+			// A value known only when run (a byte[] or a ulong a call bound at run time gives) is joined as its script value too, and so is
+			// a .NET object its type's converter makes one of (an Encoding, joined by its name as the 文字エンコーディング shows it).
+			if (to == WKTypes.String && (from == WKTypes.Object || from.IsValueType && !from.IsPrimitive || from == WKTypes.Boolean || from.IsArray || IsList(from)
+				|| from != WKTypes.String && !WKTypes.ILanderoValue.IsAssignableFrom(from) && PluginManager.TryGetConverter(from, out _)))
 				il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
 			if (to == WKTypes.ILanderoValue)
 			{
