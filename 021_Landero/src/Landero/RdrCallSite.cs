@@ -92,8 +92,9 @@ namespace Landero
         /// <summary>
         /// The error a .NET exception of a statement (a plug-in's) is reported as, numbered and worded as the interpreter's
         /// statement loop reports it (ScriptScope.ReportException, ReportSystemError): a missing file 201 with the file's
-        /// name, any other 901 with its message. A division by zero, which the interpreter reports as error 2 with its type
-        /// and stack trace, stays as it is, as does a script error.
+        /// name (its message where Mono leaves FileName empty: ファイルバージョン情報(「無い.dll」)), any other 901 with its message.
+        /// A division by zero, which the interpreter reports as error 2 with its type and stack trace, stays as it is, as does a
+        /// script error.
         /// </summary>
         static Exception ScriptError(Exception exception)
         {
@@ -107,7 +108,7 @@ namespace Landero
             }
             if (exception is System.IO.FileNotFoundException)
             {
-                return new LanderoException(201, ((System.IO.FileNotFoundException)exception).FileName);
+                return new LanderoException(201, ((System.IO.FileNotFoundException)exception).FileName ?? exception.Message);
             }
             return new LanderoException(901, exception.Message);
         }

@@ -748,17 +748,20 @@ namespace Landero.Tests.Compiler
         }
 
         /// <summary>
-        /// A plug-in's .NET error outside 例外監視 (a missing file opened, a 話者's 速度 refused) is reported with the Launcher's number and
-        /// text, #201 and #901, and the program goes on (script_full.exe printed the .NET type and its stack trace).
+        /// A plug-in's .NET error outside 例外監視 (a missing file opened or given to ファイルバージョン情報, a 話者's 速度 refused) is reported
+        /// with the Launcher's number and text, #201 and #901, and the program goes on (script_full.exe printed the .NET type and its stack trace).
         /// </summary>
         [Fact]
         public void PluginError_IsReportedWithTheLaunchersNumber()
         {
-            string script = Compile("plugin", "帳は、バイナリファイル\n帳に「無い帳簿.bin」を読み取り専用で開く\n声は、話者()\n声の速度を25とする\nコンソールへ「終」を表示して改行する\n", out _);
+            string script = Compile("plugin", "帳は、バイナリファイル\n帳に「無い帳簿.bin」を読み取り専用で開く\n情報は、ファイルバージョン情報(「部品/印刷.ocx」)\n" +
+                "声は、話者()\n声の速度を25とする\nコンソールへ「終」を表示して改行する\n", out _);
             foreach (string made in new[] { ".exe", "_full.exe" })
             {
                 string printed = LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made);
                 Assert.Contains("#201 " + Path.Combine(Path.GetDirectoryName(script), "無い帳簿.bin"), printed);
+                // Mono's FileVersionInfo names the file in the message only (x_full.exe: #201 and no path).
+                Assert.Contains("#201 部品/印刷.ocx", printed);
                 Assert.Contains("#901 Specified argument was out of the range", printed);
                 Assert.DoesNotContain("Exception", printed);
                 Assert.Contains("終\n", printed);
