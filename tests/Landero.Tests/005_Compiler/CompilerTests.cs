@@ -515,6 +515,8 @@ namespace Landero.Tests.Compiler
         // A ulong past 長整数 read by a call bound at run time, printed and joined, is the real number the Launcher makes of it (was 18446744073709551615).
         [InlineData("箱は、バイナリファイル\n箱に「u.bin」を書き込み専用で開く\n箱へ18446744073709551615を符号なし長整数として書き込む\n箱を閉じる\n箱に「u.bin」を読み取り専用で開く\n箱を読む\n" +
             "【帯】を読む手順\n  Uは、帯から符号なし長整数として読み取ったもの\n  コンソールへU&「/」を表示する\n  コンソールへUを表示して改行する\n  帯を閉じる\n終わり\n", "1.84467440737096E+19/1.84467440737096E+19\n")]
+        // An encoding joined into text, read and held, is its name, as shown alone (x_full.exe: [I18N.CJK.CP932], the .NET Encoding's type).
+        [InlineData("帳は、バイナリファイル\n帳のエンコードは、「shift_jis」\n符号は、帳のエンコード\nコンソールへ「[」&帳のエンコード&「][」&符号&「]」を表示して改行する\n", "[shift_jis][shift_jis]\n")]
         // A 固定小数 written in the script keeps all its digits, as in the Launcher (was 18446744073709600000: emitted through a double).
         [InlineData("コンソールへ18446744073709551615を表示して改行する\n", "18446744073709551615\n")]
         // A 単精度 0.1 read back by a call bound at run time is 0.1 in arithmetic (×3 was 0.300000004470348: the .NET float was counted as it is).
@@ -776,17 +778,20 @@ namespace Landero.Tests.Compiler
         }
 
         /// <summary>
-        /// A plug-in's .NET error outside 例外監視 (a missing file opened, a 話者's 速度 refused) is reported with the Launcher's number and
-        /// text, #201 and #901, and the program goes on (script_full.exe printed the .NET type and its stack trace).
+        /// A plug-in's .NET error outside 例外監視 (a missing file opened or given to ファイルバージョン情報, a 話者's 速度 refused) is reported
+        /// with the Launcher's number and text, #201 and #901, and the program goes on (script_full.exe printed the .NET type and its stack trace).
         /// </summary>
         [Fact]
         public void PluginError_IsReportedWithTheLaunchersNumber()
         {
-            string script = Compile("plugin", "帳は、バイナリファイル\n帳に「無い帳簿.bin」を読み取り専用で開く\n声は、話者()\n声の速度を25とする\nコンソールへ「終」を表示して改行する\n", out _);
+            string script = Compile("plugin", "帳は、バイナリファイル\n帳に「無い帳簿.bin」を読み取り専用で開く\n情報は、ファイルバージョン情報(「部品/印刷.ocx」)\n" +
+                "声は、話者()\n声の速度を25とする\nコンソールへ「終」を表示して改行する\n", out _);
             foreach (string made in new[] { ".exe", "_full.exe" })
             {
                 string printed = LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + made);
                 Assert.Contains("#201 " + Path.Combine(Path.GetDirectoryName(script), "無い帳簿.bin"), printed);
+                // Mono's FileVersionInfo names the file in the message only (x_full.exe: #201 and no path).
+                Assert.Contains("#201 部品/印刷.ocx", printed);
                 Assert.Contains("#901 Specified argument was out of the range", printed);
                 Assert.DoesNotContain("Exception", printed);
                 Assert.Contains("終\n", printed);
