@@ -104,6 +104,14 @@ namespace Landero.Compiler
 			// passes it without boxing.
 			bool withCurrent = scope.GetScope() != null && !scope.GetStorageType().IsValueType;
 			EmitVerbCall(il, target, slots, verb, scope, withCurrent, prototype.UseReturnValue);
+			// A .NET array the call gives (すべて読み取ったもの's int[]) is the script array the interpreter makes of it, read, counted and
+			// set from 1, as one a call bound when compiled gives (EmitConversion).
+			Label made = il.DefineLabel();
+			il.Emit(OpCodes.Dup);
+			il.Emit(OpCodes.Isinst, typeof(Array));
+			il.Emit(OpCodes.Brfalse, made);
+			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
+			il.MarkLabel(made);
 			EmitConversion(il, GetEmitteringPType(phrase, scope), WKTypes.Object);
 			if (named != null)
 			{
