@@ -385,7 +385,9 @@ namespace プロデル.ファイル操作機能 {
 		[自分("に")]
 		public void 開く([を] string ファイル名) {
 			// OpenOrCreate keeps the existing bytes. Writes overwrite from position 0, and the
-			// length grows only when a write goes past the old end.
+			// length grows only when a write goes past the old end. A file opened before is closed,
+			// so that reads and writes go to the new one.
+			this.閉じる();
 			this.stream = System.IO.File.Open(ファイル名, System.IO.FileMode.OpenOrCreate);
 		}
 
@@ -397,6 +399,7 @@ namespace プロデル.ファイル操作機能 {
 		[自分("に"), 補語("読み取り専用で"), 手順("開く")]
 		public void 読み取り専用で開く([を] string ファイル名) {
 			// Any write on this stream throws, because it is opened for reading only.
+			this.閉じる();
 			this.stream = System.IO.File.OpenRead(ファイル名);
 		}
 
@@ -407,6 +410,7 @@ namespace プロデル.ファイル操作機能 {
 		/// <param name="ファイル名">ファイルのフルパスを表す文字列型の値です。フルパスにしないと必ず失敗します。</param>
 		[自分("に"), 補語("書き込み専用で"), 手順("開く")]
 		public void 書き込み専用で開く([を] string ファイル名) {
+			this.閉じる();
 			this.stream = System.IO.File.Open(ファイル名, System.IO.FileMode.Create, System.IO.FileAccess.Write);
 		}
 

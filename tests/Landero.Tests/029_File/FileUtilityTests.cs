@@ -88,6 +88,16 @@ namespace Landero.Tests.FilePlugin
             Assert.Equal(new byte[] { 0x41, 0x42, 0x93, 0xFA, 0x96, 0x7B }, File.ReadAllBytes(In("data.bin")));
         }
 
+        /// <summary>Opening another file without closing the first writes to the new one (65 and 66 both went to the first).</summary>
+        [Fact]
+        public void BinaryFile_OpeningAnotherFileWritesThere()
+        {
+            Run("帳は、バイナリファイル\n帳に「a.bin」を開く\n帳へ65を書き込む\n帳に「b.bin」を書き込み専用で開く\n帳へ66を書き込む\n帳を閉じる\n");
+
+            Assert.Equal(new byte[] { 65 }, File.ReadAllBytes(In("a.bin")));
+            Assert.Equal(new byte[] { 66 }, File.ReadAllBytes(In("b.bin")));
+        }
+
         /// <summary>Reading 長さ after a write in place leaves the position where it was (Mono's FileStream.Length moved it).</summary>
         [Fact]
         public void BinaryFile_LengthReadAfterAWriteInPlaceKeepsThePosition()
