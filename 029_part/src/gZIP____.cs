@@ -18,11 +18,12 @@ namespace プロデル.ファイル操作機能
 			if (System.IO.Directory.Exists(作成先))
 				作成先 = System.IO.Path.Combine(作成先, System.IO.Path.GetFileName(圧縮するファイル)+Resources.StringPool.GetString3());
 
-			GZipStream compStream = new GZipStream(new System.IO.FileStream(作成先, System.IO.FileMode.Create),
-			                                       CompressionMode.Compress);
-			
+			// The file to compress is opened first: a missing one leaves the destination as it was.
 			System.IO.FileStream sourceStream = new System.IO.FileStream(圧縮するファイル, System.IO.FileMode.Open,
 			                                                             System.IO.FileAccess.Read);
+			
+			GZipStream compStream = new GZipStream(new System.IO.FileStream(作成先, System.IO.FileMode.Create),
+			                                       CompressionMode.Compress);
 			
 			byte[] buffer = new byte[1024];
 			

@@ -83,6 +83,21 @@ namespace Landero.Tests.FilePlugin
             Assert.Equal(File.ReadAllBytes(In("元.txt")), File.ReadAllBytes(In("戻り.txt")));
         }
 
+        /// <summary>Compressing a file that is not there is error 201 and leaves the destination as it was (it was emptied).</summary>
+        [Theory]
+        [InlineData("GZIP圧縮方式")]
+        [InlineData("デフレート圧縮方式")]
+        public void Compressing_AMissingFileKeepsTheDestination(string method)
+        {
+            File.WriteAllText(In("既存.gz"), "前の中身");
+
+            string output = Run("例外監視\n  " + method + "で「無い.txt」を「既存.gz」へ圧縮する\n発生した場合\n" +
+                "  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n");
+
+            Assert.StartsWith("201\n", output);
+            Assert.Equal("前の中身", File.ReadAllText(In("既存.gz")));
+        }
+
         [Fact]
         public void ArchiveWhoseLibraryIsAbsent_FailsAndExtractsNothing()
         {
