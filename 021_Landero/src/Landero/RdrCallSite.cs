@@ -115,19 +115,43 @@ namespace Landero
 
         /// <summary>
         /// An operand of the program's arithmetic (－, ×, ÷ ...) as a number: a text counts as the number it holds (「170」),
-        /// one that holds none is error 130, as the interpreter reports it.
+        /// one that holds none is error 130, as the interpreter reports it; in a phrase of another statement (inPhrase: 「X=S×2」) a
+        /// 例外監視 reads it as 127, the interpreter's second report, for the phrase it is in (ScriptScope.EvaluateAny), its message kept.
         /// </summary>
-        public static double ToNumber(object value)
+        public static double ToNumber(object value, bool inPhrase)
         {
-            if (value is string || value is CoreLibrary.文字列)
+            try
             {
-                return ToLoopNumber(PConverter.ToString(value), PConverter.ToString(value));
+                if (value is string || value is CoreLibrary.文字列)
+                {
+                    return ToLoopNumber(PConverter.ToString(value), PConverter.ToString(value));
+                }
+                // A value no number stands for (a 日時形式) is #130, as a text's is (ConvertTo<double> gave a NullReferenceException); so is
+                // nothing (a 辞書's missing key, an unset field), which ConvertTo makes 0.
+                object number = value == null ? null : PConverter.ConvertTo(value, typeof(double));
+                if (number == null) throw new LanderoException(130, PConverter.ToString(value));
+                return (double)number;
             }
-            // A value no number stands for (a 日時形式) is #130, as a text's is (ConvertTo<double> gave a NullReferenceException); so is
-            // nothing (a 辞書's missing key, an unset field), which ConvertTo makes 0.
-            object number = value == null ? null : PConverter.ConvertTo(value, typeof(double));
-            if (number == null) throw new LanderoException(130, PConverter.ToString(value));
-            return (double)number;
+            catch (LanderoException exception) when (inPhrase)
+            {
+                throw new LanderoException(exception.Message, 127);
+            }
+        }
+
+        /// <summary>
+        /// An element of a script array the program's code reads by one index (「A(0)」): what the read throws (out of the array's
+        /// range) is error 2 with it inside, as the interpreter reports the read (ScriptScope.EvaluateIndexer).
+        /// </summary>
+        public static T GetArrayElement<T>(CoreLibrary.配列形<T> array, long index)
+        {
+            try
+            {
+                return array[index];
+            }
+            catch (Exception exception)
+            {
+                throw new LanderoException(exception);
+            }
         }
 
         /// <summary>

@@ -711,6 +711,14 @@ namespace Landero.Tests.Compiler
         // A verb after の with its values left out is #127, and 警告音を鳴らす without 効果音で #118 naming the one written so (x_full.exe: #130, and #117 listing every 鳴らす).
         [InlineData("例外監視\n  10の剰余演算\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
             "例外監視\n  警告音を鳴らす\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "127/118\n")]
+        // The number 例外監視 reads for a text operand holding no number in a phrase of another statement is 127, for a calculation of its
+        // own 130, and for an array's element read out of its range 2 (x_full.exe: 130, and 123).
+        [InlineData("S=「abc」\nA={1,2}\n" + "例外監視\n  X=S×2\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "例外監視\n  コンソールへS－1を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "例外監視\n  X=A(0)＋1\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "例外監視\n  S×2\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n", "127/127/2/130/")]
+        // A member an array lacks (「数の要素数」) is read as its element by that word: #123 (x_full.exe: an empty value).
+        [InlineData("数={1,2}\n例外監視\n  コンソールへ数の要素数を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "123\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

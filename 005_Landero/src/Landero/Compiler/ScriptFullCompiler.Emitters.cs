@@ -362,10 +362,12 @@ namespace Landero.Compiler
 				return true;
 			}
 			bool numbers = IsKnownNumber(expression.LeftPhrase, scope) && IsKnownNumber(expression.RightPhrase, scope);
+			// An operand holding no number is #130; in a phrase of another statement a 例外監視 reads it as 127 (RdrCallSite.ToNumber).
+			bool inPhrase = phrase != bareStatement;
 			if (expression.OperatorPhrase is PowerOperatorToken)
 			{
-				EmitOperand(il, expression.LeftPhrase, WKTypes.Double, scope);
-				EmitOperand(il, expression.RightPhrase, WKTypes.Double, scope);
+				EmitOperand(il, expression.LeftPhrase, WKTypes.Double, scope, inPhrase);
+				EmitOperand(il, expression.RightPhrase, WKTypes.Double, scope, inPhrase);
 				il.Emit(OpCodes.Call, typeof(Math).GetMethod("Pow"));
 				EmitConversion(il, resultType, WKTypes.Double);
 				return true;
@@ -401,8 +403,10 @@ namespace Landero.Compiler
 				if (operatorType != OperatorTypes.Plus)
 				{
 					il.Emit(OpCodes.Ldloc, left);
+					EmitConstant(il, inPhrase);
 					il.Emit(OpCodes.Call, runtimeType.GetMethod("ToNumber"));
 					il.Emit(OpCodes.Ldloc, right);
+					EmitConstant(il, inPhrase);
 					il.Emit(OpCodes.Call, runtimeType.GetMethod("ToNumber"));
 					il.Emit(operatorType == OperatorTypes.Minus ? OpCodes.Sub : OpCodes.Mul);
 					il.Emit(OpCodes.Newobj, typeof(倍浮動小数).GetConstructor(new Type[] { typeof(double) }));
@@ -423,8 +427,8 @@ namespace Landero.Compiler
 			bool whole = IsWholeNumber(GetEmitteringPType(expression.LeftPhrase, scope)) && IsWholeNumber(GetEmitteringPType(expression.RightPhrase, scope))
 				&& !(operatorType == OperatorTypes.Divide && !(expression.OperatorPhrase is 除余算演算子字句));
 			var operandType = whole ? WKTypes.Long : WKTypes.Double;
-			EmitOperand(il, expression.LeftPhrase, operandType, scope);
-			EmitOperand(il, expression.RightPhrase, whole && (operatorType == OperatorTypes.LeftShift || operatorType == OperatorTypes.RightShift) ? WKTypes.Int : operandType, scope);
+			EmitOperand(il, expression.LeftPhrase, operandType, scope, inPhrase);
+			EmitOperand(il, expression.RightPhrase, whole && (operatorType == OperatorTypes.LeftShift || operatorType == OperatorTypes.RightShift) ? WKTypes.Int : operandType, scope, inPhrase);
 			// A real division by zero is an error too, as whole numbers' and the interpreter's are.
 			if (!whole && (operatorType == OperatorTypes.Divide || operatorType == OperatorTypes.Remainder))
 			{
@@ -461,7 +465,7 @@ namespace Landero.Compiler
 
 		/// <summary>An operand of arithmetic in the given number type; a text (or a value typed at run time) goes through
 		/// RdrCallSite.ToNumber, so that one holding no number is #130 as in the interpreter.</summary>
-		private void EmitOperand(ILGenerator il, IPhrase phrase, Type type, ScopeContext scope)
+		private void EmitOperand(ILGenerator il, IPhrase phrase, Type type, ScopeContext scope, bool inPhrase = true)
 		{
 			Type from = GetEmitteringPType(phrase, scope);
 			if (from == null || from.IsPrimitive || from == WKTypes.Decimal || IsWholeNumber(from))
@@ -470,6 +474,7 @@ namespace Landero.Compiler
 				return;
 			}
 			EmitConvertedPhrase(il, phrase, WKTypes.Object, scope);
+			EmitConstant(il, inPhrase);
 			il.Emit(OpCodes.Call, runtimeType.GetMethod("ToNumber"));
 			EmitConversion(il, type, WKTypes.Double);
 		}

@@ -489,7 +489,9 @@ namespace Landero.Compiler
 							// onto the constructed type etype, because etype's own members can't
 							// be reflected on while it is still being built.
 							var method_info = TypeBuilder.GetMethod(etype, FindTypeIndexer(array_info.GenericsTemplate, new Type[] { idx_element_rtt }).GetGetMethod());
-							il.Emit(OpCodes.Callvirt, method_info);
+							// Read through RdrCallSite.GetArrayElement, as below.
+							if (!idxem) il.Emit(OpCodes.Conv_I8);
+							il.Emit(OpCodes.Call, runtimeType.GetMethod("GetArrayElement").MakeGenericMethod(etype.GenericTypeArguments[0]));
 							// The template getter returns a generic parameter. Its position picks
 							// the matching concrete type argument of etype, and that type is
 							// compared with the element type to decide whether to unbox.
@@ -503,7 +505,15 @@ namespace Landero.Compiler
 						else
 						{
 							var m1 = FindTypeIndexer(etype, new Type[] { idx_element_rtt }).GetGetMethod();
-							il.Emit(OpCodes.Callvirt, m1);
+							// A script array's element is read through RdrCallSite.GetArrayElement: out of its range is error 2, as in the interpreter (was 123).
+							var arrayType = m1.GetBaseDefinition().DeclaringType;
+							if (arrayType.IsGenericType && arrayType.GetGenericTypeDefinition() == WKTypes.配列形T)
+							{
+								if (!idxem) il.Emit(OpCodes.Conv_I8);
+								il.Emit(OpCodes.Call, runtimeType.GetMethod("GetArrayElement").MakeGenericMethod(arrayType.GenericTypeArguments));
+							}
+							else
+								il.Emit(OpCodes.Callvirt, m1);
 							// An element of a plug-in's .NET list (「板の図形一覧(2)」) is of the list's type: the object itself, not the value wrapping it.
 							var element_m = returnType != null ? GetManagedType(returnType) : etype2_m;
 							if (m1.ReturnType != element_m)
