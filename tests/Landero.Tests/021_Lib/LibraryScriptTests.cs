@@ -370,6 +370,19 @@ namespace Landero.Tests.Lib
                 "2", "65", "66", "aGVsbG8=", "90", "終わりの先");
         }
 
+        /// <summary>An 画像's bytes in a format are as many as the file in that format (were the stream's whole buffer: 256 for a 152-byte PNG).</summary>
+        [Fact]
+        public void AnImagesBytesAreThoseOfItsFile()
+        {
+            string picture = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
+            using (var bitmap = new System.Drawing.Bitmap(4, 3)) bitmap.Save(picture, System.Drawing.Imaging.ImageFormat.Png);
+            Lines(Run(
+                "絵は、画像(「" + picture + "」)",
+                "列は、絵を「png」としてバイナリ配列で取得したもの",
+                "コンソールへ列の長さを表示して改行する"),
+                new System.IO.FileInfo(picture).Length.ToString());
+        }
+
         [Fact]
         public void AFileMadeFromItsPathIsThatPathAsText()
         {

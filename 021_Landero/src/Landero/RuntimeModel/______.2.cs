@@ -150,7 +150,7 @@ namespace Landero.WinControl
 			using (MemoryStream stream = new MemoryStream())
 			{
 				m_managedValue.Save(stream, GetFormat(拡張子));
-				return stream.GetBuffer();
+				return stream.ToArray();
 			}
 		}
 
