@@ -383,6 +383,22 @@ namespace Landero.Tests.Lib
                 new System.IO.FileInfo(picture).Length.ToString());
         }
 
+        /// <summary>An 画像 not read through 内容 shows as MIME: and its BMP bytes in base64 (were the stream's whole buffer, zeros after them).</summary>
+        [Fact]
+        public void AnImagesTextIsItsBitmapInBase64()
+        {
+            string picture = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
+            string bmp;
+            using (var bitmap = new System.Drawing.Bitmap(4, 3))
+            using (var stream = new System.IO.MemoryStream())
+            {
+                bitmap.Save(picture, System.Drawing.Imaging.ImageFormat.Png);
+                bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Bmp);
+                bmp = Convert.ToBase64String(stream.ToArray());
+            }
+            Lines(Run("絵は、画像(「" + picture + "」)", "コンソールへ絵の内容を表示して改行する"), "MIME:" + bmp);
+        }
+
         [Fact]
         public void AFileMadeFromItsPathIsThatPathAsText()
         {

@@ -164,7 +164,7 @@ namespace Landero.WinControl
 				using (MemoryStream stream = new MemoryStream())
 				{
 					m_managedValue.Save(stream, ImageFormat.Bmp);
-					return "MIME:" + Convert.ToBase64String(stream.GetBuffer());
+					return "MIME:" + Convert.ToBase64String(stream.ToArray());
 				}
 			}
 			set
