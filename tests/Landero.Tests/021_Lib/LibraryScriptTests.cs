@@ -370,17 +370,23 @@ namespace Landero.Tests.Lib
                 "2", "65", "66", "aGVsbG8=", "90", "終わりの先");
         }
 
-        /// <summary>An 画像's bytes in a format are as many as the file in that format (were the stream's whole buffer: 256 for a 152-byte PNG).</summary>
+        /// <summary>An 画像's bytes in a format are as many as the file in that format, and a プロデルアイコン's as its file's (were the
+        /// stream's whole buffer: 256 for a 152-byte PNG and for a 70-byte icon).</summary>
         [Fact]
         public void AnImagesBytesAreThoseOfItsFile()
         {
             string picture = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
             using (var bitmap = new System.Drawing.Bitmap(4, 3)) bitmap.Save(picture, System.Drawing.Imaging.ImageFormat.Png);
+            string icon = System.IO.Path.ChangeExtension(picture, ".ico");
+            System.IO.File.WriteAllBytes(icon, Convert.FromBase64String(
+                "AAABAAEAAQEAAAEAIAAwAAAAFgAAACgAAAABAAAAAgAAAAEAIAAAAAAACAAAAAAAAAAAAAAAAAAAAAAAAAAAAP//AAAAAA=="));
             Lines(Run(
                 "絵は、画像(「" + picture + "」)",
                 "列は、絵を「png」としてバイナリ配列で取得したもの",
-                "コンソールへ列の長さを表示して改行する"),
-                new System.IO.FileInfo(picture).Length.ToString());
+                "コンソールへ列の長さを表示して改行する",
+                "印は、プロデルアイコン(「" + icon + "」)",
+                "コンソールへ(印をバイナリ配列で取得したもの)の長さを表示して改行する"),
+                new System.IO.FileInfo(picture).Length.ToString(), "70");
         }
 
         /// <summary>An 画像 not read through 内容 shows as MIME: and its BMP bytes in base64 (were the stream's whole buffer, zeros after them).</summary>

@@ -58,7 +58,7 @@ namespace Landero.WinControl
 			using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
 			{
 				this.IconImage.Save(ms);
-				return ms.GetBuffer();
+				return ms.ToArray();
 			}
 		}
 
@@ -87,7 +87,7 @@ namespace Landero.WinControl
 				using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
 				{
 					this.IconImage.Save(stream);
-					base64Str = System.Convert.ToBase64String(stream.GetBuffer());
+					base64Str = System.Convert.ToBase64String(stream.ToArray());
 				}
 				return "MIME:" + base64Str;
 			}
