@@ -271,11 +271,14 @@ namespace Landero.Compiler
 		/// 「TのN」, 「Tの(N-1)」 on an array: the element the variable or the bracket gives (counted from 1), as the interpreter reads it;
 		/// a variable named like a member of the array (個数) leaves the member, which the interpreter takes first. On any other value
 		/// but a 辞書 (EmitMemberName's) the bracket's value is the element's name or index (「一件の(列名)」 on a データ行, 「表の(名)」 on
-		/// a 【表】 typed only when run), as the interpreter takes it.
+		/// a 【表】 typed only when run), as the interpreter takes it. A plug-in's .NET array or list (リスト1の一覧) is such an array.
 		/// </summary>
 		private bool IsElementAfterNo(ObjectAccessPhrase access)
 		{
-			if (GetIndexedPType(access.ReceiverPhrase) is PTypeArray array)
+			var indexed = GetIndexedPType(access.ReceiverPhrase);
+			if (!(indexed is PTypeArray) && indexed?.ManagedType is Type netType && (netType.IsArray || IsList(netType)))
+				indexed = PTypeArray.GetInstance(null, PTypeArray.ArrayKind.Flex);
+			if (indexed is PTypeArray array)
 				return (access.MemberPhrase is 変数字句 || access.MemberPhrase is 囲い句) && !array.TryGetAttributeMember(access.MemberPhrase.ActualText, out _);
 			return access.MemberPhrase is 囲い句 && !(GetIndexedPType(access.ReceiverPhrase)?.ManagedType is Type type && WKTypes.辞書.IsAssignableFrom(type));
 		}
