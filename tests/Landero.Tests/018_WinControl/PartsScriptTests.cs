@@ -222,6 +222,25 @@ namespace Landero.Tests.WinControl
                 "終わり"));
         }
 
+        /// <summary>
+        /// A window 種類 named by a verb word (設定, the verb of データ行's 「…へ…を設定する」), made by 「設定()」, is an error the script
+        /// catches (the parse matched データ行's ordinal complement against the bracket call: a NullReferenceException ended the Launcher).
+        /// </summary>
+        [Fact]
+        public void Window_A種類NamedByAVerbMadeWithBracketsIsAnErrorNotACrash()
+        {
+            Assert.StartsWith("127\n後\n", Run(
+                "例外監視",
+                "  小窓は、設定()",
+                "発生した場合",
+                "  コンソールへエラー情報の番号を表示して改行する",
+                "監視終わり",
+                "コンソールへ「後」を表示して改行する",
+                "設定とは",
+                "  ウィンドウを継承する",
+                "終わり"));
+        }
+
         [Fact]
         public void ListBox_選択番号一覧CountsFromOneAs選択Does()
         {

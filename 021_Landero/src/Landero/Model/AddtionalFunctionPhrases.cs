@@ -212,12 +212,13 @@ namespace Landero.Model
             {
                 return (ParameterPhrase as ComplementContainer).TryGetPhrase(complement, out phrase);
             }
-            else
+            else if (complement is ISimpleComplement)
             {
-                // A complement that is not simple becomes null here, and the next overload reads
-                // its Index.
                 return this.TryGetPhrase(complement as ISimpleComplement, out phrase);
             }
+            // A call written with brackets writes no other complement (an ordinal, 「1列を」).
+            phrase = null;
+            return false;
         }
 
         public bool TryGetPhrase(ISimpleComplement comp, out IPhrase phrase)
