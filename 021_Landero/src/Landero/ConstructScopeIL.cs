@@ -82,11 +82,17 @@ namespace Landero
         }
 
         /// <summary>
-        /// An object was made into one of this object's variables: binds the event procedures named
-        /// after that variable to its events (once this object is made, see madeWhileConstructing).
+        /// An object was made into one of this object's variables: a part is named after it, as the interpreter names it
+        /// (WinFormAppEnvironment.SetName), and the event procedures named after that variable are bound to its events
+        /// (once this object is made, see madeWhileConstructing).
         /// </summary>
         public void AfterCreateObject(PVariableNameIL variable, ILanderoClass created)
         {
+            if (created is System.Windows.Forms.Control control)
+            {
+                if (control.Site != null) control.Site.Name = variable.Name;
+                else control.Name = variable.Name;
+            }
             if (madeWhileConstructing != null)
             {
                 madeWhileConstructing.Add(new KeyValuePair<string, ILanderoClass>(variable.Name, created));

@@ -482,6 +482,8 @@ namespace Landero.Tests.Compiler
         // as a double, and 割った余り counted in double); a fraction keeps its part.
         [InlineData("Nは、9007199254740993\nコンソールへ9007199254740993を2で割った余りを表示して改行する\nコンソールへNを2で割った余りを表示して改行する\n" +
             "コンソールへ7.5を2で割った余りを表示して改行する\n", "1\n1\n1.5\n")]
+        // A part made into a variable is named after it, as 発生元の名前 tells a shared event procedure (x_full.exe named none: /).
+        [InlineData("ボタンをボタン1として作る\nウィンドウを窓として作る\n窓へボタン1を貼る\nコンソールへボタン1の名前&「/」&窓の名前を表示して改行する\n窓を閉じる\n", "ボタン1/窓\n")]
         // A variable after の on a plug-in's .NET array or list (a list box's 一覧, a canvas's 図形一覧) is the element it gives (x_full.exe read a member named N: //).
         [InlineData("リストボックスをリスト1として作る\nリスト1の一覧を{「あ」,「い」,「う」}とする\nN＝2\nキャンバスを板として作る\n丸は、板へ円を描いたもの\n四角は、板へ四角形を描いたもの\n" +
             "コンソールへリスト1の一覧のN＆「/」＆板の図形一覧のN＆「/」＆リスト1の一覧の個数を表示して改行する\n", "い/Landero.PGraphics.四角形図形/3\n")]
