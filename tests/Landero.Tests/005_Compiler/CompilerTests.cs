@@ -482,6 +482,8 @@ namespace Landero.Tests.Compiler
         // as a double, and 割った余り counted in double); a fraction keeps its part.
         [InlineData("Nは、9007199254740993\nコンソールへ9007199254740993を2で割った余りを表示して改行する\nコンソールへNを2で割った余りを表示して改行する\n" +
             "コンソールへ7.5を2で割った余りを表示して改行する\n", "1\n1\n1.5\n")]
+        // A window 種類's object made into a variable answers its events with the procedures named after it and is named so (x_full.exe bound none: nothing printed).
+        [InlineData("画面を窓として作る\n窓を表示する\n窓を閉じる\n窓が閉じた時の手順\n  コンソールへ「閉じた:」&窓の名前を表示して改行する\n終わり\n画面とは\n  ウィンドウを継承する\n終わり\n", "閉じた:窓\n")]
         // A part made into a variable is named after it, as 発生元の名前 tells a shared event procedure (x_full.exe named none: /).
         [InlineData("ボタンをボタン1として作る\nウィンドウを窓として作る\n窓へボタン1を貼る\nコンソールへボタン1の名前&「/」&窓の名前を表示して改行する\n窓を閉じる\n", "ボタン1/窓\n")]
         // A variable after の on a plug-in's .NET array or list (a list box's 一覧, a canvas's 図形一覧) is the element it gives (x_full.exe read a member named N: //).

@@ -352,12 +352,14 @@ namespace Landero.Compiler
 		/// Leaves the variable's value, an object of the type just made into it. A plug-in object made
 		/// into a variable answers its events with the procedures named after the variable
 		/// (「ボタン1がクリックされた時」), as one made by a procedure (ウィンドウ.作る) does: the scope binds
-		/// them (ConstructScopeIL.AfterCreateObject).
+		/// them (ConstructScopeIL.AfterCreateObject); so does an object of a 種類 inheriting such a plug-in type (a window 種類).
 		/// </summary>
 		private void EmitBindNamedEvents(ILGenerator il, IPhrase name, PType type, ScopeContext scope)
 		{
 			EmitConvertedPhrase(il, name, GetManagedType(type), scope);
-			if (!(type is Construct) && WKTypes.ILanderoClass.IsAssignableFrom(GetManagedType(type)))
+			var root = type;
+			while (root is Construct && ((Construct)root).継承型 != null) root = ((Construct)root).継承型;
+			if (!(root is Construct) && WKTypes.ILanderoClass.IsAssignableFrom(GetManagedType(root)))
 			{
 				var created = il.DeclareLocal(GetManagedType(type));
 				il.Emit(OpCodes.Dup);
