@@ -916,6 +916,17 @@ namespace Landero.Tests.Compiler
             Assert.StartsWith(Printed + "タマがにゃあ\nタマがにゃあ\nタマがにゃあ\nタマが魚を食べた\n1\n", LauncherProcess.RunFile(use));
         }
 
+        /// <summary>A field of a library's 種類 that holds a number is set by a script compiled in full (was InvalidProgramException before the program's first line).</summary>
+        [Fact]
+        public void FullCompiledProgram_SetsAFieldOfALibrarysClass()
+        {
+            string library = Compile("lib", "計算機とは\n  +結果\n  【A】と【B】を足す手順\n    結果はA+B\n  終わり\n終わり\n", out _);
+            var use = Path.Combine(Path.GetDirectoryName(library), "use.rdr");
+            File.WriteAllText(use, "「lib.dll」を利用する\n機は計算機\n機の結果を10とする\nコンソールへ機の結果+1を表示して改行する\n", new UTF8Encoding(false));
+            LauncherProcess.RunFile(use, program: "LanderoCompile.exe", timeoutSeconds: 180);
+            Assert.StartsWith("11\n", LauncherProcess.RunFile(use, program: Path.ChangeExtension(use, null) + "_full.exe"));
+        }
+
         /// <summary>A script with a syntax error makes no program; in one with a range (1～3) or a phrase the full compile does not know, only script_full.exe fails, and leaves no file.</summary>
         [Theory]
         [InlineData("syntax", "Aを1とする\n)を2とする\n", "syntax.rdr(2,1): ", "syntax.rdr")]

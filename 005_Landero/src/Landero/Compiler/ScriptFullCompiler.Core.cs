@@ -560,7 +560,9 @@ namespace Landero.Compiler
 					}
 				}
 
-				値発行(設定項目情報.ManagedType);
+				// A compiled library's field (LibraryRuntimeMaker) has the property's type on its getter only: its setter takes object.
+				var 設定値の引数 = 設定項目情報 is PPropertyInfoPlugin ? 設定メソッド.GetParameters() : null;
+				値発行(設定値の引数 != null ? 設定値の引数[設定値の引数.Length - 1].ParameterType : 設定項目情報.ManagedType);
 				ILUtils.EmitCall(イルジェネレータ, 設定メソッド);
 			}
 			else if (添字 is フィールドアクセス句 || 添字 is フィールド名字句)
