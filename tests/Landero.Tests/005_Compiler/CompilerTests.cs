@@ -719,6 +719,10 @@ namespace Landero.Tests.Compiler
             "例外監視\n  S×2\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n", "127/127/2/130/")]
         // A member an array lacks (「数の要素数」) is read as its element by that word: #123 (x_full.exe: an empty value).
         [InlineData("数={1,2}\n例外監視\n  コンソールへ数の要素数を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "123\n")]
+        // A variable after の on a procedure's 【L】 (an array) and 【D】 (a 辞書), read and set, is the element its value gives (x_full.exe
+        // read the member named i: #123 0, 3, set nothing on the array and a new key K on the 辞書).
+        [InlineData("辞は、辞書\n辞の「a」を1とする\n{5,2,8}と辞を見る\n【L】と【D】を見る手順\n  iへ2から2まで繰り返す\n    K=「a」\n" +
+            "    コンソールへLのi&「/」&DのK&「/」を表示する\n    Lのiを9とする\n    DのKを7とする\n  繰り返し終わり\n  コンソールへL&Dの「a」&Dの見出しを表示して改行する\n終わり\n", "2/1/{5,9,8}7{a}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -625,6 +625,39 @@ namespace Landero.Compiler
 					ILUtils.EmitCall(イルジェネレータ, GetDynamicMember);
 				}
 			}
+			else if (添字 is ObjectAccessPhrase && this.IsVariableAfterNoWhenRun((ObjectAccessPhrase)添字))
+			{
+				var 添字ObjectAccess句 = 添字 as ObjectAccessPhrase;
+				var 受側値 = イルジェネレータ.DeclareLocal(WKTypes.Object);
+				var 設定値 = イルジェネレータ.DeclareLocal(WKTypes.Object);
+				var 要素 = イルジェネレータ.DefineLabel();
+				var 終わり = イルジェネレータ.DefineLabel();
+				if (受側 != null)
+				{
+					イルジェネレータ.Emit(OpCodes.Ldloc, 受側);
+				}
+				else
+				{
+					TryEmitExpression(イルジェネレータ, 添字ObjectAccess句.ReceiverPhrase, 構築情報);
+				}
+				イルジェネレータ.Emit(OpCodes.Stloc, 受側値);
+				値発行(typeof(object));
+				イルジェネレータ.Emit(OpCodes.Stloc, 設定値);
+				this.EmitElementTest(イルジェネレータ, 受側値, 添字ObjectAccess句, 要素);
+				イルジェネレータ.Emit(OpCodes.Ldsfld, hostField);
+				イルジェネレータ.Emit(OpCodes.Ldloc, 受側値);
+				イルジェネレータ.Emit(OpCodes.Ldstr, 添字ObjectAccess句.MemberPhrase.ActualText);
+				イルジェネレータ.Emit(OpCodes.Ldloc, 設定値);
+				ILUtils.EmitCall(イルジェネレータ, GetDynamicMember);
+				イルジェネレータ.Emit(OpCodes.Br, 終わり);
+				イルジェネレータ.MarkLabel(要素);
+				イルジェネレータ.Emit(OpCodes.Ldloc, 受側値);
+				this.EmitConvertedPhrase(イルジェネレータ, 添字ObjectAccess句.MemberPhrase, WKTypes.Object, 構築情報);
+				イルジェネレータ.Emit(OpCodes.Ldloc, 設定値);
+				EmitConstant(イルジェネレータ, false);
+				イルジェネレータ.EmitCall(OpCodes.Call, SetDynamicMember, null);
+				イルジェネレータ.MarkLabel(終わり);
+			}
 			else if (添字 is ObjectAccessPhrase)
 			{
 				var 添字ObjectAccess句 = 添字 as ObjectAccessPhrase;

@@ -257,6 +257,29 @@ namespace Landero.Compiler
 				il.Emit(OpCodes.Ldnull);
 				return true;
 			}
+			if (IsVariableAfterNoWhenRun(pr))
+			{
+				var receiver = il.DeclareLocal(WKTypes.Object);
+				var element = il.DefineLabel();
+				var end = il.DefineLabel();
+				TryEmitExpression(il, pr.ReceiverPhrase, env);
+				EmitReceiverCheck(il, pr);
+				il.Emit(OpCodes.Stloc, receiver);
+				EmitElementTest(il, receiver, pr, element);
+				il.Emit(OpCodes.Ldsfld, this.hostField);
+				il.Emit(OpCodes.Ldloc, receiver);
+				il.Emit(OpCodes.Ldstr, pr.MemberPhrase.ActualText);
+				ILUtils.EmitCall(il, getMemberValue);
+				il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
+				il.Emit(OpCodes.Br, end);
+				il.MarkLabel(element);
+				il.Emit(OpCodes.Ldloc, receiver);
+				EmitConvertedPhrase(il, pr.MemberPhrase, WKTypes.Object, env);
+				EmitConstant(il, false);
+				il.EmitCall(OpCodes.Call, invokeMethod, null);
+				il.MarkLabel(end);
+				return true;
+			}
 			il.Emit(OpCodes.Ldsfld, this.hostField);
 			TryEmitExpression(il, pr.ReceiverPhrase, env);
 			EmitReceiverCheck(il, pr);
@@ -278,6 +301,41 @@ namespace Landero.Compiler
 			if (GetIndexedPType(access.ReceiverPhrase) is PTypeArray array)
 				return (access.MemberPhrase is 変数字句 || access.MemberPhrase is 囲い句) && !array.TryGetAttributeMember(access.MemberPhrase.ActualText, out _);
 			return access.MemberPhrase is 囲い句 && !(GetIndexedPType(access.ReceiverPhrase)?.ManagedType is Type type && WKTypes.辞書.IsAssignableFrom(type));
+		}
+
+		/// <summary>「Lのi」 on a value typed only when run (a procedure's 【L】): the variable after の may give the element (EmitElementTest).</summary>
+		private bool IsVariableAfterNoWhenRun(ObjectAccessPhrase access)
+		{
+			return access.MemberPhrase is 変数字句 && PType.IsVariant(GetIndexedPType(access.ReceiverPhrase));
+		}
+
+		/// <summary>
+		/// Jumps to element when the receiver is an array or a 辞書 with no member of the variable's name: the variable's value is then
+		/// the element's index or key, as the interpreter reads and sets it (EvaluateMember); any other value goes on to its member of that name.
+		/// </summary>
+		private void EmitElementTest(ILGenerator il, LocalBuilder receiver, ObjectAccessPhrase access, Label element)
+		{
+			var value = il.DeclareLocal(WKTypes.ILanderoValue);
+			var member = il.DeclareLocal(typeof(IPMemberInfo));
+			var held = il.DefineLabel();
+			var named = il.DefineLabel();
+			il.Emit(OpCodes.Ldloc, receiver);
+			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
+			il.Emit(OpCodes.Stloc, value);
+			il.Emit(OpCodes.Ldloc, value);
+			il.Emit(OpCodes.Isinst, WKTypes.配列形);
+			il.Emit(OpCodes.Brtrue, held);
+			il.Emit(OpCodes.Ldloc, value);
+			il.Emit(OpCodes.Isinst, WKTypes.辞書);
+			il.Emit(OpCodes.Brfalse, named);
+			il.MarkLabel(held);
+			il.Emit(OpCodes.Ldloc, value);
+			il.Emit(OpCodes.Callvirt, typeof(ILanderoValue).GetProperty("LanderoType").GetGetMethod());
+			il.Emit(OpCodes.Ldstr, access.MemberPhrase.ActualText);
+			il.Emit(OpCodes.Ldloca, member);
+			il.Emit(OpCodes.Callvirt, typeof(PType).GetMethod("TryGetAttributeMember"));
+			il.Emit(OpCodes.Brfalse, element);
+			il.MarkLabel(named);
 		}
 
 		/// <summary>A receiver holding nothing is error 119 (was a NullReferenceException), as the interpreter reports it.</summary>
