@@ -184,6 +184,34 @@ namespace Landero
                 throw new LanderoException(130);
         }
 
+        /// <summary>
+        /// An element read by several indices (「A(2,1)」, a 表配列's 「表(2,1)」 on a value whose 種類 the program's code does not
+        /// know), as the interpreter reads it (EvaluateIndexer); none is error 130. The indices count from 1.
+        /// </summary>
+        public static ILanderoValue GetElementByIndices(object receiver, int[] indices)
+        {
+            ILanderoValue target = PConverter.CreateValue(receiver);
+            ILanderoValue[] indexes = Array.ConvertAll(indices, index => PConverter.CreateValue(index));
+            if (target.LanderoType.TryGetIndexerInfo(PType.GetValueTypes(indexes), out IPIndexerInfo indexer))
+                return PType.GetIndexerValue(target, indexer, indexes);
+            if (target is CoreLibrary.配列形)
+                return ((CoreLibrary.配列形)target).GetPItem(indices);
+            throw new LanderoException(130);
+        }
+
+        /// <summary>Sets an element by several indices (「A(2,1)を5とする」), as the interpreter does (AssignIndexer).</summary>
+        public static void SetElementByIndices(object receiver, int[] indices, ILanderoValue value)
+        {
+            ILanderoValue target = PConverter.CreateValue(receiver);
+            ILanderoValue[] indexes = Array.ConvertAll(indices, index => PConverter.CreateValue(index));
+            if (target.LanderoType.TryGetIndexerInfo(PType.GetValueTypes(indexes), out IPIndexerInfo indexer))
+                PType.SetIndexerValue(target, indexer, indexes, value);
+            else if (target is CoreLibrary.配列形)
+                ((CoreLibrary.配列形)target).SetPItem(indices, value);
+            else
+                throw new LanderoException(130);
+        }
+
         /// <summary>Set when the user stopped the program at an error it reported.</summary>
         bool stopped;
 

@@ -719,6 +719,10 @@ namespace Landero.Tests.Compiler
             "例外監視\n  S×2\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n", "127/127/2/130/")]
         // A member an array lacks (「数の要素数」) is read as its element by that word: #123 (x_full.exe: an empty value).
         [InlineData("数={1,2}\n例外監視\n  コンソールへ数の要素数を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "123\n")]
+        // An element read and set by several indices on a value typed only when run (a loop's 項(2,2), an untyped parameter's X(2,1) holding
+        // an array or a 表配列; LanderoCompile stopped with 〔193〕, as the getter and setter by several indices, 246 and 247, are lost).
+        [InlineData("A={{1,2},{3,4.5}}\n{A}のすべての項について繰り返す\n  コンソールへ項(2,2)＋1&「/」を表示する\n繰り返し終わり\nAを見せる\n" +
+            "Tは表配列\nTの内容を「a,b\nc,d」とする\nTを見せる\n【X】を見せる手順\n  X(2,1)を「z」とする\n  コンソールへX(2,2)&X(2,1)&「/」を表示する\n終わり\n", "5.5/4.5z/dz/")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -294,8 +294,8 @@ namespace Landero.Compiler
 		private static readonly MethodInfo invokeMethod = runtimeType.GetMethod(StringTable.CachedString245()) ?? runtimeType.GetMethod(nameof(RdrCallSite.GetElement)); // 245 is lost: an element of a value typed only when run, read
 		private static readonly MethodInfo arrayGetByIndexMethod = WKTypes.配列形.GetMethod(StringTable.CachedString246(), new Type[] { typeof(int) });
 		private static readonly MethodInfo SetArrayElement = WKTypes.配列形.GetMethod(StringTable.CachedString247(), new Type[] { typeof(int), WKTypes.ILanderoValue });
-		private static readonly MethodInfo arrayGetByIndicesMethod = WKTypes.配列形.GetMethod(StringTable.CachedString246(), new Type[] { typeof(int[]) });
-		private static readonly MethodInfo BuildArrayLiteral = WKTypes.配列形.GetMethod(StringTable.CachedString247(), new Type[] { typeof(int[]), WKTypes.ILanderoValue });
+		private static readonly MethodInfo arrayGetByIndicesMethod = WKTypes.配列形.GetMethod(StringTable.CachedString246(), new Type[] { typeof(int[]) }) ?? runtimeType.GetMethod(nameof(RdrCallSite.GetElementByIndices)); // 246 is lost: an element read by several indices
+		private static readonly MethodInfo BuildArrayLiteral = WKTypes.配列形.GetMethod(StringTable.CachedString247(), new Type[] { typeof(int[]), WKTypes.ILanderoValue }) ?? runtimeType.GetMethod(nameof(RdrCallSite.SetElementByIndices)); // 247 is lost: and set
 		private static readonly MethodInfo SetDynamicMember = runtimeType.GetMethod(StringTable.CachedString248()) ?? runtimeType.GetMethod(nameof(RdrCallSite.SetElement)); // 248 is lost: and set
 		private static readonly MethodInfo getTypeFromHandle = WKTypes.Type.GetMethod(StringTable.CachedString249());
 		private static readonly MethodInfo EnsureNumericType = converterType.GetMethod(StringTable.CachedString250());

@@ -359,12 +359,12 @@ namespace Landero.Compiler
 				return;
 			}
 
-			// A non-array receiver with comma-separated indices is treated as 配列形 and set through
-			// BuildArrayLiteral.
+			// A non-array receiver with comma-separated indices is set through BuildArrayLiteral (247 is lost:
+			// RdrCallSite.SetElementByIndices, which takes the receiver as it is, a 表配列 too).
 			if (添字句 is カンマ列挙句)
 			{
 				var 添字一覧 = (添字句 as カンマ列挙句).GetElements();
-				this.EmitConvertedPhrase(イルジェネレータ, 受側句, WKTypes.配列形, 構築情報);
+				this.EmitConvertedPhrase(イルジェネレータ, 受側句, WKTypes.Object, 構築情報);
 				this.添字配列を出力する(イルジェネレータ, 添字一覧, 零起点, 構築情報);
 				値発行(WKTypes.ILanderoValue);
 				ILUtils.EmitCall(イルジェネレータ, BuildArrayLiteral);

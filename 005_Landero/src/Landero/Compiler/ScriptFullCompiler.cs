@@ -440,7 +440,7 @@ namespace Landero.Compiler
 						}
 						else
 						{
-							// The getter by several indices is a lost entry: 「A(2,1)」 stops the full compile at its place.
+							// The getter by several indices (246 is lost: RdrCallSite.GetElementByIndices).
 							if (arrayGetByIndicesMethod == null)
 							{
 								RaiseCompileBreak(StringTable.CachedString193(), sender.ActualText + StringTable.CachedString194(), (EmitContext)env, ((ICodeElement)sender).Range);
@@ -572,8 +572,8 @@ namespace Landero.Compiler
 					}
 				}
 			}
-			// With no usable type information, a comma list is read through the generic array type
-			// with several indices, a lost entry, so such an element stops the full compile at its place. Any other index
+			// With no usable type information, a comma list (「A(2,1)」, a 表配列's 「表(2,1)」) is read through the getter by several
+			// indices (RdrCallSite.GetElementByIndices, as 246 is lost), which takes the receiver as it is. Any other index
 			// (「Dの1の1」, 「行の「名」」 on a row typed only when run) goes through invokeMethod, which gets the zero-indexer flag
 			// as its last argument.
 			if (indexer is ComplementContainer || (indexer is カンマ列挙句 ? arrayGetByIndicesMethod : invokeMethod) == null)
@@ -584,7 +584,7 @@ namespace Landero.Compiler
 			else if (indexer is カンマ列挙句)
 			{
 				var ary = indexer as カンマ列挙句;
-				EmitConvertedPhrase(il, sender, WKTypes.配列, env);
+				EmitConvertedPhrase(il, sender, WKTypes.Object, env);
 				var indexers = ary.GetElements();
 				添字配列を出力する(il, indexers, isZeroIndexer, env);
 				ILUtils.EmitCall(il, arrayGetByIndicesMethod);
