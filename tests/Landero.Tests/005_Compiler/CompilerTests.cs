@@ -730,6 +730,10 @@ namespace Landero.Tests.Compiler
         // read the member named i: #123 0, 3, set nothing on the array and a new key K on the 辞書).
         [InlineData("辞は、辞書\n辞の「a」を1とする\n{5,2,8}と辞を見る\n【L】と【D】を見る手順\n  iへ2から2まで繰り返す\n    K=「a」\n" +
             "    コンソールへLのi&「/」&DのK&「/」を表示する\n    Lのiを9とする\n    DのKを7とする\n  繰り返し終わり\n  コンソールへL&Dの「a」&Dの見出しを表示して改行する\n終わり\n", "2/1/{5,9,8}7{a}\n")]
+        // An element read and set by several indices on a value typed only when run (a loop's 項(2,2), an untyped parameter's X(2,1) holding
+        // an array or a 表配列; LanderoCompile stopped with 〔193〕, as the getter and setter by several indices, 246 and 247, are lost).
+        [InlineData("A={{1,2},{3,4.5}}\n{A}のすべての項について繰り返す\n  コンソールへ項(2,2)＋1&「/」を表示する\n繰り返し終わり\nAを見せる\n" +
+            "Tは表配列\nTの内容を「a,b\nc,d」とする\nTを見せる\n【X】を見せる手順\n  X(2,1)を「z」とする\n  コンソールへX(2,2)&X(2,1)&「/」を表示する\n終わり\n", "5.5/4.5z/dz/")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
