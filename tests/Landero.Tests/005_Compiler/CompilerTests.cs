@@ -717,6 +717,10 @@ namespace Landero.Tests.Compiler
             "例外監視\n  コンソールへS－1を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
             "例外監視\n  X=A(0)＋1\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
             "例外監視\n  S×2\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n", "127/127/2/130/")]
+        // この時 outside an event procedure (in 発生した場合) holds nothing, and the program goes on (LanderoCompile refused x_full.exe with 〔193〕;
+        // its 番号 there is #119 in all three programs).
+        [InlineData("例外監視\n  X=「あ」×2\n発生した場合\n  もし、この時が無なら\n    コンソールへ「無」を表示する\n  もし終わり\n  コンソールへこの時&「/」を表示する\n監視終わり\n" +
+            "コンソールへ「終」を表示して改行する\n", "無/終\n")]
         // A member an array lacks (「数の要素数」) is read as its element by that word: #123 (x_full.exe: an empty value).
         [InlineData("数={1,2}\n例外監視\n  コンソールへ数の要素数を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "123\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)

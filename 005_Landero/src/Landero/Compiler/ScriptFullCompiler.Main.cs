@@ -164,6 +164,9 @@ namespace Landero.Compiler
 			phraseEmitters.Add(PhraseTypes.これ代名詞字句, (il, phrase, scope) => { il.Emit(OpCodes.Ldarg_0); return true; });
 			phraseEmitters.Add(PhraseTypes.自分代名詞字句, (il, phrase, scope) => { il.Emit(OpCodes.Ldarg_0); return true; });
 			phraseEmitters.Add(PhraseTypes.継承元代名詞字句, (il, phrase, scope) => { il.Emit(OpCodes.Ldarg_0); return true; });
+			// この時 (発生元, イベント) where no event gave one holds nothing, as the interpreter reads it (EvaluateSpecialVariable).
+			phraseEmitters.Add(PhraseTypes.SpecialVariableToken, (il, phrase, scope) => scope.GetProcedure()?.GetSpecialVariable(phrase.ActualText, false) is PArgVariable special
+				&& scope.GetArgIndex(special) >= 0 && TryEmitVariableToken(il, special, scope, false));
 			phraseEmitters.Add(PhraseTypes.VariableToken, EmitVariable);
 			phraseEmitters.Add(PhraseTypes.変数宣言句, EmitVariable);
 			phraseEmitters.Add(PhraseTypes.丸囲い句, EmitInnerPhrase);
