@@ -776,12 +776,14 @@ namespace Landero.Tests.Compiler
         /// <summary>
         /// A card block's bytes read and written as the Launcher does: 「生からすべて読み取ったもの」 on the bytes a read gave (script_full.exe:
         /// #117 すべて読み取る, the bytes not taken as a バイナリデータ), and 「札の9へ…を書き込む」 on a card typed スマートカード (#130, nothing written);
-        /// a number of those read, set and written back (a stamp count: the int[] the call gave was kept, 72 and #117).
+        /// a number of those read, set and written back (a stamp count: the int[] the call gave was kept, 72 and #117); each of a list
+        /// read as それ in a loop after a write (the loop's それ taken as the write's 真偽値: InvalidProgramException, nothing run).
         /// </summary>
         [Theory]
         [InlineData("生は、札から0を取得したもの\nコンソールへ生からすべて読み取ったもの&「/」を表示して改行する\n", "{72,101,108,108,111,32,70,101,76,105,67,97,33,0,0,0}/\n", "block 0 ")]
         [InlineData("読んだは、札から0を取得\n札の9へ読んだを書き込む\nコンソールへ「終」を表示して改行する\n", "終\n", "block 9 48656C6C6F2046654C69436121000000")]
         [InlineData("生は、札から0を取得したもの\n数は、生からすべて読み取ったもの\n数(1)は、数(1)＋1\n札の9へ数を書き込む\nコンソールへ数(1)を表示して改行する\n", "73\n", "block 9 49656C6C6F2046654C69436121000000")]
+        [InlineData("札の1へ「済」を書き込む\n{5,6}をそれぞれ繰り返す\n  コンソールへそれを表示して改行する\n  札のそれへ「印」を書き込む\n繰り返し終わり\n", "5\n6\n", "block 6 88F30000000000000000000000000000")]
         public void FullCompiledProgram_ReadsAndWritesACardBlock(string text, string printed, string block)
         {
             string script = Compile("card", "札は、NFCポートで受け付ける\n札のサービスコードは、2313\n" + text, out _);

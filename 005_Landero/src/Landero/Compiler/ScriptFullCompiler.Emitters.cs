@@ -872,10 +872,10 @@ namespace Landero.Compiler
 				case 繰り返し文.ForTypes.Each:
 					{
 						// Each element becomes the counter variable's value and the current value
-						// (それ) of the pass.
+						// (それ) of the pass, held as the temporary whose type それ is read as (not a statement's before the loop).
 						var enumerator = il.DeclareLocal(typeof(IEnumerator));
 						var element = new BlockState();
-						element.Local = il.DeclareLocal(WKTypes.Object);
+						element.Local = scope.DeclareTemp(il, WKTypes.Object);
 						EmitConvertedPhrase(il, loop.IterateArray, WKTypes.Object, scope);
 						// A value with no elements (a number, a text, a 辞書) is #130, as in the interpreter.
 						var iterable = il.DefineLabel();
