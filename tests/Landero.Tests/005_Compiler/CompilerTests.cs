@@ -738,6 +738,9 @@ namespace Landero.Tests.Compiler
         // an array or a 表配列; LanderoCompile stopped with 〔193〕, as the getter and setter by several indices, 246 and 247, are lost).
         [InlineData("A={{1,2},{3,4.5}}\n{A}のすべての項について繰り返す\n  コンソールへ項(2,2)＋1&「/」を表示する\n繰り返し終わり\nAを見せる\n" +
             "Tは表配列\nTの内容を「a,b\nc,d」とする\nTを見せる\n【X】を見せる手順\n  X(2,1)を「z」とする\n  コンソールへX(2,2)&X(2,1)&「/」を表示する\n終わり\n", "5.5/4.5z/dz/")]
+        // An array in an array literal is that array, so a loop's element or 「Mの1の2」 sets it (x_full.exe's literal held a copy: {1,2,3}).
+        [InlineData("B={1,2,3}\nL={B}\nLのすべての項について繰り返す\n  項(2)を7とする\n繰り返し終わり\nコンソールへBを表示して改行する\n" +
+            "C={1,2,3}\nM={C}\nMの1の2を7とする\nコンソールへCを表示して改行する\n", "{1,7,3}\n{1,7,3}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -269,8 +269,12 @@ namespace Landero.Compiler
 
 		private bool EmitArrayLiteral(ILGenerator il, IPhrase phrase, ScopeContext scope)
 		{
-			EmitPhraseArray(il, scope, ((配列句)phrase).ActualPhrases, WKTypes.Object);
-			il.Emit(OpCodes.Newobj, WKTypes.配列.GetConstructor(new Type[] { WKTypes.ArrayObject }));
+			// The elements go in as they are (一括追加), as the interpreter holds them (EvaluateArray): an array among them is that array,
+			// not the copy the 配列(object[]) constructor stores, so 「L={B}」 then 「Lの1の2を7とする」 sets B's element.
+			il.Emit(OpCodes.Newobj, WKTypes.配列.GetConstructor(Type.EmptyTypes));
+			il.Emit(OpCodes.Dup);
+			EmitPhraseArray(il, scope, ((配列句)phrase).ActualPhrases, WKTypes.ILanderoValue);
+			il.Emit(OpCodes.Callvirt, WKTypes.配列.GetMethod("一括追加", new Type[] { WKTypes.ILanderoValue.MakeArrayType() }));
 			return true;
 		}
 
