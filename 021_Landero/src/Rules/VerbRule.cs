@@ -12,7 +12,7 @@ namespace Rules
         /// <summary>
         /// Each rule instance is bound to one verb word, which is handed to every token it builds.
         /// </summary>
-        protected Landero.TypeModel.動詞語 Verb;
+        protected internal Landero.TypeModel.動詞語 Verb;
 
 
         #region  コンストラクタ

@@ -914,6 +914,27 @@ namespace Landero.Tests.Compiler
             Assert.Equal("a\nb\nc\n", LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + "_full.exe").Replace("Could not set X locale modifiers\n", ""));
         }
 
+        /// <summary>
+        /// A window 種類 in a referred file, as the designer saves it (its はじめ calling its 初期化する), is made with its title and parts
+        /// and shown by the Launcher and both programs (#117 初期化する between コンソール's, 音声認識's and its own: nothing shown).
+        /// </summary>
+        [Fact]
+        public void WindowOfAReferredFile_ShowsWithItsParts()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "landero-compiler", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "画面.rdr"), "メイン画面とは\n  ウィンドウを継承する\n  はじめ手順\n\t初期化する\n  終わり\n  初期化する手順\n" +
+                "\t内容を「窓題」に変える\n\tボタン1というボタンを作る\n\tボタン1の親をメイン画面に変える\n\tそれの内容を「押す」に変える\n  終わり\n" +
+                "  開いた時の手順\n    コンソールへ内容&「/」&ボタン1の内容を表示して改行する\n    自分を閉じる\n  終わり\n終わり\n", new UTF8Encoding(false));
+            var script = Path.Combine(folder, "x.rdr");
+            File.WriteAllText(script, "「画面.rdr」を参照する\nメイン画面を表示する\n", new UTF8Encoding(false));
+            LauncherProcess.RunFile(script, program: "LanderoCompile.exe", timeoutSeconds: 180);
+            foreach (string program in new[] { "Launcher.exe", Path.ChangeExtension(script, null) + ".exe", Path.ChangeExtension(script, null) + "_full.exe" })
+            {
+                Assert.StartsWith("窓題/押す\n", LauncherProcess.RunFile(script, program: program));
+            }
+        }
+
         [Fact]
         public void Library_IsUsedByAnotherScript()
         {

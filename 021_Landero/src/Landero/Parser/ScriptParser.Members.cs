@@ -309,6 +309,9 @@ namespace Landero.Parser
                 foreach (動詞語 verb in file.References.VerbList.GetVerbs(method))
                 {
                     this.WriteVerbSymbols(registry, verb);
+                    // In a referred file the word is read as the verb the referring file wrote first (a plug-in's 初期化する): the
+                    // procedure joins it, or a window 種類's はじめ calling its 初期化する found only the plug-ins' (#117).
+                    registry.Find<VerbRule>(verb.FullName)?.Verb.AddOverload(method);
                 }
             }
         }
