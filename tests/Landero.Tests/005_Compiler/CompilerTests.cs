@@ -738,6 +738,9 @@ namespace Landero.Tests.Compiler
         // an array or a 表配列; LanderoCompile stopped with 〔193〕, as the getter and setter by several indices, 246 and 247, are lost).
         [InlineData("A={{1,2},{3,4.5}}\n{A}のすべての項について繰り返す\n  コンソールへ項(2,2)＋1&「/」を表示する\n繰り返し終わり\nAを見せる\n" +
             "Tは表配列\nTの内容を「a,b\nc,d」とする\nTを見せる\n【X】を見せる手順\n  X(2,1)を「z」とする\n  コンソールへX(2,2)&X(2,1)&「/」を表示する\n終わり\n", "5.5/4.5z/dz/")]
+        // A typed 表配列's cell read by row and column, T(2,1) (LanderoCompile stopped with 〔193〕: 2,1, as the plug-in's indexer was looked
+        // up by the comma list's type and given the whole list for its parameter).
+        [InlineData("Tは表配列\nTの内容を「a,b\nc,d」とする\nコンソールへT(2,1)&「/」&T(1,2)を表示して改行する\n", "c/b\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

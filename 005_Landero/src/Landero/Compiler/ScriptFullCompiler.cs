@@ -587,8 +587,8 @@ namespace Landero.Compiler
 				}
 				else
 				{
-					var indtype = indexer.GetPType();
-					if (sender_type_info.TryGetIndexerInfo(new PType[] { indtype }, out IPIndexerInfo propinfo))
+					var elements = indexer is カンマ列挙句 ? ((カンマ列挙句)indexer).GetElements() : new IPhrase[] { indexer };
+					if (sender_type_info.TryGetIndexerInfo(elements.Select(e => e.GetPType()).ToArray(), out IPIndexerInfo propinfo))
 					{
 						var propmnfo = GetIndexerProperty(propinfo);
 						var mi2 = propmnfo.GetGetMethod();
@@ -597,7 +597,7 @@ namespace Landero.Compiler
 						var pars = propmnfo.GetIndexParameters();
 						for (var i = 0; i < pars.Length; i++)
 						{
-							EmitConvertedPhrase(il, indexer, pars[i].ParameterType, env);
+							EmitConvertedPhrase(il, elements[i], pars[i].ParameterType, env);
 						}
 						il.Emit(OpCodes.Callvirt, mi2);
 						// A number, truth or date a plug-in's element gives as an object (a データ行's cell) is a script value, as in the interpreter.
