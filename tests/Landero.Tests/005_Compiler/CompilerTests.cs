@@ -741,6 +741,9 @@ namespace Landero.Tests.Compiler
         // An array in an array literal is that array, so a loop's element or 「Mの1の2」 sets it (x_full.exe's literal held a copy: {1,2,3}).
         [InlineData("B={1,2,3}\nL={B}\nLのすべての項について繰り返す\n  項(2)を7とする\n繰り返し終わり\nコンソールへBを表示して改行する\n" +
             "C={1,2,3}\nM={C}\nMの1の2を7とする\nコンソールへCを表示して改行する\n", "{1,7,3}\n{1,7,3}\n")]
+        // A typed 表配列's cell read by row and column, T(2,1) (LanderoCompile stopped with 〔193〕: 2,1, as the plug-in's indexer was looked
+        // up by the comma list's type and given the whole list for its parameter).
+        [InlineData("Tは表配列\nTの内容を「a,b\nc,d」とする\nコンソールへT(2,1)&「/」&T(1,2)を表示して改行する\n", "c/b\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
