@@ -709,6 +709,10 @@ namespace Landero.Tests.Compiler
         // A window 種類's own name in its 初期化する (「ボタン1の親を窓に変える」, as the designer writes it) is the window being made (x_full.exe: a stack overflow).
         [InlineData("コンソールへ窓のボタン1の親の内容を表示して改行する\n窓を閉じる\n窓とは\n  ウィンドウを継承する\n  はじめ手順\n    初期化する\n  終わり\n" +
             "  初期化する手順\n    内容は「窓題」\n    ボタン1というボタンを作る\n    ボタン1の親を窓に変える\n  終わり\n終わり\n", "窓題\n")]
+        // A word set by 変える in a window 種類's procedure (「題名を「窓題」に変える」, as the designer writes it) is kept on the window and
+        // read in its other procedures (x_full.exe set nothing and read the word itself: 題名).
+        [InlineData("窓:初期化する\n窓:見せる\n窓を閉じる\n窓とは\n  ウィンドウを継承する\n  初期化する手順\n    題名を「窓題」に変える\n  終わり\n" +
+            "  見せる手順\n    コンソールへ題名を表示して改行する\n  終わり\n終わり\n", "窓題\n")]
         // A 種類's field set from outside to a text holding a number or a fraction keeps it (x_full.exe kept the field typed by its
         // starting value: the text became nothing, 2.5 was cut to 2).
         [InlineData("箱とは\n  +重さ=1.5\n  +数=2\n終わり\n甲は、箱()\n甲の重さを「4.2」とする\n甲の数を2.5とする\nコンソールへ甲の重さ&「/」&甲の数を表示して改行する\n", "4.2/2.5\n")]

@@ -459,16 +459,21 @@ namespace Landero.Compiler
 			constructs.Add(file.Global);
 			foreach (Construct construct in constructs)
 			{
+				widenedConstruct = construct == file.Global ? null : construct;
 				foreach (Procedure procedure in construct.GetProcedures())
 				{
 					WidenFractionTargets(procedure.Statements);
 				}
 			}
+			widenedConstruct = null;
 			if (file.Global.EntryCode != null)
 			{
 				WidenFractionTargets(((Procedure)file.Global.EntryCode).Statements);
 			}
 		}
+
+		/// <summary>The 種類 whose procedures WidenFractionTargets walks (null for a file's own procedures and main code).</summary>
+		Construct widenedConstruct;
 
 		void WidenFractionTargets(StatementCollection statements)
 		{
@@ -508,6 +513,13 @@ namespace Landero.Compiler
 							WidenFractionTargets(((SwitchCaseBase)switchCase).Statements);
 						}
 					}
+				}
+				// A word no variable names, set by 変える in a 種類's procedure (「題名を「窓題」に変える」 in a window's 初期化する), is a field
+				// the interpreter makes of it on the object (ConstructScope.DeclareVariable) and its other procedures read.
+				else if (statement is 変える文 && ((変える文)statement).対象 is 未知語字句 && widenedConstruct != null && !widenedConstruct.TryGetVariable(((変える文)statement).対象.Text, out PVariable known)
+					&& !rootFile.Global.TryGetVariable(((変える文)statement).対象.Text, out known))
+				{
+					widenedConstruct.変数を加える(((変える文)statement).対象.Text);
 				}
 				else if (statement is TryCatchStatement)
 				{

@@ -974,6 +974,7 @@ namespace Landero.Compiler
 		/// </summary>
 		private void EmitAssignment(ILGenerator il, IPhrase left, IPhrase right, ScopeContext scope)
 		{
+			left = UnknownWordAsVariable(left, scope);
 			// A ＋ decided at run time that gives a text (「合計＋行」, 行 a line read) stored in a number variable is error 115 and the
 			// variable keeps its value, as the interpreter refuses it (TryAcceptValue); the joined digits were read back as a number.
 			var variable = (left as IVariableToken)?.Variable;
