@@ -332,13 +332,19 @@ namespace Landero.Compiler
 			il.Emit(OpCodes.Isinst, WKTypes.辞書);
 			il.Emit(OpCodes.Brfalse, named);
 			il.MarkLabel(held);
+			EmitMemberTest(il, value, access.MemberPhrase.ActualText, member, element);
+			il.MarkLabel(named);
+		}
+
+		/// <summary>Jumps to none when the value's type has no member of the name (PType.TryGetAttributeMember), the member kept in member.</summary>
+		private static void EmitMemberTest(ILGenerator il, LocalBuilder value, string name, LocalBuilder member, Label none)
+		{
 			il.Emit(OpCodes.Ldloc, value);
 			il.Emit(OpCodes.Callvirt, typeof(ILanderoValue).GetProperty("LanderoType").GetGetMethod());
-			il.Emit(OpCodes.Ldstr, access.MemberPhrase.ActualText);
+			il.Emit(OpCodes.Ldstr, name);
 			il.Emit(OpCodes.Ldloca, member);
 			il.Emit(OpCodes.Callvirt, typeof(PType).GetMethod("TryGetAttributeMember"));
-			il.Emit(OpCodes.Brfalse, element);
-			il.MarkLabel(named);
+			il.Emit(OpCodes.Brfalse, none);
 		}
 
 		/// <summary>A receiver holding nothing is error 119 (was a NullReferenceException), as the interpreter reports it.</summary>
@@ -359,12 +365,7 @@ namespace Landero.Compiler
 			EmitReceiverCheck(il, pr);
 			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
 			il.Emit(OpCodes.Stloc, receiver);
-			il.Emit(OpCodes.Ldloc, receiver);
-			il.Emit(OpCodes.Callvirt, typeof(ILanderoValue).GetProperty("LanderoType").GetGetMethod());
-			il.Emit(OpCodes.Ldstr, pr.MemberPhrase.ActualText);
-			il.Emit(OpCodes.Ldloca, member);
-			il.Emit(OpCodes.Callvirt, typeof(PType).GetMethod("TryGetAttributeMember"));
-			il.Emit(OpCodes.Brfalse, noun);
+			EmitMemberTest(il, receiver, pr.MemberPhrase.ActualText, member, noun);
 			il.Emit(OpCodes.Ldsfld, this.hostField);
 			il.Emit(OpCodes.Ldloc, receiver);
 			il.Emit(OpCodes.Ldstr, pr.MemberPhrase.ActualText);
