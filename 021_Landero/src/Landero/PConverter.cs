@@ -77,6 +77,11 @@ namespace Landero
 				}
 				return outputType == typeof(object) && plugin != null ? plugin.ManagedObject : value;
 			}
+			// A .NET text (a データ行's text cell: PostgreSQL's boolean 「1」) goes to a truth or a number as the script's text does, not by .NET's Parse.
+			if (value is string && (outputType.IsPrimitive || outputType == typeof(decimal)))
+			{
+				value = new CoreLibrary.文字列((string)value);
+			}
 			object result;
 			var convertable = value as IPConvertable;
 			if (convertable != null && convertable.ToManagedValue(outputType, out result))

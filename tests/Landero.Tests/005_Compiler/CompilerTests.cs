@@ -560,6 +560,10 @@ namespace Landero.Tests.Compiler
         // A loop over each element of a value that has none (a number, a 辞書) is #130 (x_full.exe: 901, an InvalidCastException and its stack trace).
         [InlineData("X=5\n例外監視\n  Xのすべての値について繰り返す\n    コンソールへ値を表示して改行する\n  繰り返し終わり\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n" +
             "D={a=1}\n例外監視\n  Dのすべての組について繰り返す\n  繰り返し終わり\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\nA={1,2}\nAのすべての値について繰り返す\n  コンソールへ値を表示する\n繰り返し終わり\nコンソールへ「終」を表示して改行する\n", "130\n130\n12終\n")]
+        // A データ行's text cell as a condition is true or false as the text is (x_full.exe: #901 String was not recognized as a valid Boolean).
+        [InlineData("表は、データ表()\n表へ「可」という列を加える\n表へ{「1」}を加える\n表へ{「0」}を加える\n表の行一覧のすべての行について繰り返す\n  F=行の「可」\n" +
+            "  もし、Fなら\n    コンソールへ「真」を表示する\n  でなければ\n    コンソールへ「偽」を表示する\n  もし終わり\n  もし、行の「可」なら\n    コンソールへ「真」を表示する\n  もし終わり\n" +
+            "繰り返し終わり\nコンソールへ「/」を表示して改行する\n", "真真偽/\n")]
         // A データ行's cell set by its column's name, on the row held in a variable and on 行一覧's element (x_full.exe passed the set over: {{甲,1}}).
         [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ「値」という列を加える\n表へ{「甲」,1}を加える\nRは、表の行一覧の1\nRの「名」を「乙」とする\n" +
             "表の行一覧の1の「値」を2.5とする\nコンソールへ表の一覧を表示して改行する\n", "{{乙,2.5}}\n")]
