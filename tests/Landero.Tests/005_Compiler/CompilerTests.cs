@@ -666,6 +666,11 @@ namespace Landero.Tests.Compiler
         // A 固定小数 cell (a database's NUMERIC) in ×, ＋ and ÷ is reckoned as the Launcher reckons it (x_full.exe: 241.00/121.50, in decimal).
         [InlineData("表は、データ表()\n列は、表へ「値」という列を加えたもの\n列のデータ型を固定小数とする\n表へ{「120.50」}を加える\n表の行一覧のすべての行について繰り返す\n" +
             "  コンソールへ行の「値」×2&「/」&行の「値」＋1&「/」&行の「値」÷4を表示して改行する\n繰り返し終わり\n", "241/121.5/30.125\n")]
+        // A typed cell set through a bracket from a computed value, 「者の(欄)を者の(欄)＋1とする」 and through a variable, is stored as the column's
+        // type (x_full.exe: #901 Couldn't store <101> in 点 Column. Expected type is Int32, <2.5> Decimal, and the cells kept).
+        [InlineData("表は、データ表()\n列は、表へ「点」という列を加えたもの\n列のデータ型を整数とする\n列2は、表へ「率」という列を加えたもの\n列2のデータ型を固定小数とする\n" +
+            "表へ{100,「1.50」}を加える\n欄は、「点」\n欄2は、「率」\n表の行一覧のすべての者について繰り返す\n  者の(欄)を者の(欄)＋1とする\n  値は、者の(欄)＋1\n" +
+            "  者の(欄)を値とする\n  者の(欄2)を者の(欄2)＋1とする\n繰り返し終わり\nコンソールへ表の一覧を表示して改行する\n", "{{102,2.5}}\n")]
         // A script's procedure on a loop's element, its verb (登録) one a plug-in's [自分を] procedure has too, is called in the statement and
         // …したもの forms (the plug-in's was bound: nothing printed, and a NullReferenceException in x_full.exe).
         [InlineData("{80}のすべての値について繰り返す\n  コンソールへ(値を登録したもの)&「/」を表示する\n  値を登録する\n繰り返し終わり\nコンソールへ「終」を表示して改行する\n" +

@@ -383,6 +383,10 @@ namespace Landero.Compiler
 					this.EmitConvertedPhrase(イルジェネレータ, 添字句, 引数一覧[i].ParameterType, 構築情報);
 				}
 				値発行(索引子.PropertyType);
+				// A number or text goes to an object indexer (a データ行's cell) as its .NET value, which the row stores as the column's
+				// type, as the interpreter's SetIndexerValue converts it (a script number was #901 Couldn't store <101> in an Int32 column).
+				if (索引子.PropertyType == WKTypes.Object)
+					イルジェネレータ.Emit(OpCodes.Call, GetGenericConverter("ConvertTo").MakeGenericMethod(WKTypes.Object));
 				イルジェネレータ.Emit(OpCodes.Callvirt, 索引子.GetSetMethod());
 				return;
 			}
