@@ -690,6 +690,11 @@ namespace Landero.Tests.Compiler
             "一件は、帳の1行を取得したもの\n一件の(列名)を50とする\n帳の行一覧のすべての行について繰り返す\n  コンソールへ行の(列名)&「/」を表示する\n  行の(列名)を60とする\n" +
             "繰り返し終わり\nコンソールへ帳の一覧を表示して改行する\n【表】を見る手順\n  名は、「交通」\n  コンソールへ(表の(名)を「#,0.00」へ整えたもの)&「/」を表示する\n" +
             "  表の(名)を2000とする\n  コンソールへ表の(名)&表の見出し&「/」を表示する\n終わり\n", "1,800.00/2000{交通}/50/{{60}}\n")]
+        // A bracket holding an outer loop's element on a loop's データ行 is the cell its value names, read and set (x_full.exe took it as
+        // the position: #115 for 山田 and 佐藤, and 1 set in 名).
+        [InlineData("帳は、データ表()\n帳へ「名」という列を加える\n列は、帳へ「点」という列を加えたもの\n列のデータ型を整数とする\n帳へ{「山田」,70}を加える\n" +
+            "帳へ{「佐藤」,80}を加える\n{「点」}のすべての科について繰り返す\n  計は、0\n  帳の行一覧のすべての人について繰り返す\n    計は、計＋人の(科)\n" +
+            "    人の(科)を1とする\n  繰り返し終わり\n  コンソールへ計&帳の一覧を表示して改行する\n繰り返し終わり\n", "150{{山田,1},{佐藤,1}}\n")]
         // An array's element by a text holding a number, 「列の「2」」, is the element it sets (the Launcher and x.exe: nothing).
         [InlineData("列は、{10,20,30}\nコンソールへ列の「2」&「/」&列(「3」)を表示して改行する\n", "20/30\n")]
         // 「乙の「2」を50とする」 sets that element (x_full.exe set a member named 2 and left the array as it was).

@@ -373,7 +373,7 @@ namespace Landero.Compiler
 
 			var 添字型一覧 = new PType[] { 添字句.GetPType() };
 			IPIndexerInfo 索引子情報;
-			if (受側型 != null && 受側型.TryGetIndexerInfo(添字型一覧, out 索引子情報))
+			if (受側型 != null && 添字句.GetPType() != null && 受側型.TryGetIndexerInfo(添字型一覧, out 索引子情報))
 			{
 				var 索引子 = this.GetIndexerProperty(索引子情報);
 				this.EmitConvertedPhrase(イルジェネレータ, 受側句, 受側型.ManagedType, 構築情報);

@@ -589,7 +589,7 @@ namespace Landero.Compiler
 				else
 				{
 					var elements = indexer is カンマ列挙句 ? ((カンマ列挙句)indexer).GetElements() : new IPhrase[] { indexer };
-					if (sender_type_info.TryGetIndexerInfo(elements.Select(e => e.GetPType()).ToArray(), out IPIndexerInfo propinfo))
+					if ((indexer is カンマ列挙句 || indexer.GetPType() != null) && sender_type_info.TryGetIndexerInfo(elements.Select(e => e.GetPType()).ToArray(), out IPIndexerInfo propinfo))
 					{
 						var propmnfo = GetIndexerProperty(propinfo);
 						var mi2 = propmnfo.GetGetMethod();
