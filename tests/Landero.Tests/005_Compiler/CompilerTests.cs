@@ -748,6 +748,11 @@ namespace Landero.Tests.Compiler
         // A typed 表配列's cell read by row and column, T(2,1) (LanderoCompile stopped with 〔193〕: 2,1, as the plug-in's indexer was looked
         // up by the comma list's type and given the whole list for its parameter).
         [InlineData("Tは表配列\nTの内容を「a,b\nc,d」とする\nコンソールへT(2,1)&「/」&T(1,2)を表示して改行する\n", "c/b\n")]
+        // An icon made from its bytes, held by a variable or an array's element, and a 期間 from a number take the constructor the value
+        // converts to (x_full.exe: .ctor(Icon), the first, given a null icon, #901; 00:00:00).
+        [InlineData("印は、プロデルアイコン(BASE64形式から「AAABAAEAAQEAAAEAIAAwAAAAFgAAACgAAAABAAAAAgAAAAEAIAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAP//AAAAAA==」をバイナリ配列へ変換したもの)\n列は、印をバイナリ配列で取得したもの\n" +
+            "印2は、プロデルアイコン(列)\n箱は、{1}\n箱(1)は、列\n印3は、プロデルアイコン(箱(1))\n" +
+            "コンソールへ(印2をバイナリ配列で取得したもの)の長さ&「/」&(印3をバイナリ配列で取得したもの)の長さ&「/」&日時期間形式(5)を表示して改行する\n", "70/70/5.00:00:00\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

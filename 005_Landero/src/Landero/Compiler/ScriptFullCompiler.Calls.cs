@@ -405,8 +405,8 @@ namespace Landero.Compiler
 
 		/// <summary>
 		/// 「XML文章(「図書館.xml」, 偽)」: an object of the type made with the arguments, as the interpreter's
-		/// PTypeManaged.CreateInstance: by the constructor of that many parameters taking the arguments' own types,
-		/// else by the first of that many parameters, the arguments converted.
+		/// PTypeManaged.CreateInstance: by the constructor of that many parameters taking the arguments' own types (or the .NET
+		/// types they stand for), else by the only one of that many parameters, the arguments converted.
 		/// </summary>
 		private void EmitTypeWithArguments(ILGenerator il, ParameteredTypePhrase phrase, ScopeContext scope)
 		{
@@ -419,23 +419,24 @@ namespace Landero.Compiler
 				argumentTypes[i] = arguments[i].GetPType();
 				managedArgumentTypes[i] = GetEmitteringPType(arguments[i], scope);
 			}
-			var constructor = type is Construct ? FindConstructorMethod(type, managedArgumentTypes) : null;
-			for (int pass = 0; pass < 2 && constructor == null && !(type is Construct); pass++)
+			var candidates = type is Construct ? new ConstructorInfo[0] : Array.FindAll(GetManagedType(type).GetConstructors(), c => c.GetParameters().Length == arguments.Length);
+			var constructor = type is Construct ? FindConstructorMethod(type, managedArgumentTypes) : Array.Find(candidates, c => c.GetParameters().Select((p, i) =>
+				p.ParameterType.IsAssignableFrom(managedArgumentTypes[i]) || p.ParameterType.IsAssignableFrom(PTypeManaged.GetCorrespondType(argumentTypes[i]))).All(fits => fits));
+			// Of several taking the arguments only converted, the one the values convert to is found when run, as the interpreter finds it
+			// (an icon's bytes went to .ctor(Icon), the first, as a null icon).
+			if (constructor == null && candidates.Length > 1)
 			{
-				foreach (var candidate in GetManagedType(type).GetConstructors())
-				{
-					var parameters = candidate.GetParameters();
-					if (parameters.Length != arguments.Length) continue;
-					int i = 0;
-					while (i < arguments.Length && (pass == 1 || parameters[i].ParameterType.IsAssignableFrom(managedArgumentTypes[i]))) i++;
-					if (i == arguments.Length)
-					{
-						constructor = candidate;
-						break;
-					}
-				}
+				il.Emit(OpCodes.Ldtoken, GetManagedType(type));
+				il.Emit(OpCodes.Call, WKTypes.Type.GetMethod("GetTypeFromHandle"));
+				il.Emit(OpCodes.Call, typeof(PTypeManaged).GetMethod("GetInstance"));
+				il.Emit(OpCodes.Ldnull);
+				il.Emit(OpCodes.Ldc_I4_0);
+				EmitPhraseArray(il, scope, arguments, WKTypes.ILanderoValue);
+				il.Emit(OpCodes.Callvirt, typeof(PType).GetMethod("CreateInstance", new[] { typeof(ICreator), WKTypes.Boolean, typeof(ILanderoValue[]) }));
+				EmitConversion(il, GetManagedType(type), WKTypes.ILanderoValue);
+				return;
 			}
-			EmitConstructorCall(il, phrase, type, arguments, constructor, argumentTypes, scope);
+			EmitConstructorCall(il, phrase, type, arguments, constructor ?? candidates.FirstOrDefault(), argumentTypes, scope);
 		}
 
 		/// <summary>
