@@ -147,6 +147,18 @@ protected override DataRow NewRowFromBuilder(DataRowBuilder builder)
     return new データ行(builder);
 }
 
+/// <summary>
+/// A script value set into a cell by any path (the indexer, 設定, x_full.exe's element set) goes in as its .NET value (日時形式 a DateTime,
+/// 真偽値 a bool), as 一覧's and 加える's object[] gets it; as it was, a DateTime or Boolean column refused it (#901 Couldn't store).
+/// </summary>
+protected override void OnColumnChanging(DataColumnChangeEventArgs e)
+{
+    object value;
+    if (e.ProposedValue is Landero.RuntimeModel.IPValueType && ((Landero.RuntimeModel.IPValueType)e.ProposedValue).ToManagedValue(null, out value))
+        e.ProposedValue = value;
+    base.OnColumnChanging(e);
+}
+
 ///<summary>列を加える</summary>
 [自分へ]
 [手順("加える", "追加", "挿入")]

@@ -675,6 +675,12 @@ namespace Landero.Tests.Compiler
         [InlineData("表は、データ表()\n列は、表へ「点」という列を加えたもの\n列のデータ型を整数とする\n列2は、表へ「率」という列を加えたもの\n列2のデータ型を固定小数とする\n" +
             "表へ{100,「1.50」}を加える\n欄は、「点」\n欄2は、「率」\n表の行一覧のすべての者について繰り返す\n  者の(欄)を者の(欄)＋1とする\n  値は、者の(欄)＋1\n" +
             "  者の(欄)を値とする\n  者の(欄2)を者の(欄2)＋1とする\n繰り返し終わり\nコンソールへ表の一覧を表示して改行する\n", "{{102,2.5}}\n")]
+        // A date or ○/× set into a 日時形式 or 真偽値 cell, by 設定, とする, a bracket and the colon form, is stored as the column's type, as
+        // 「表へ{日,×}を加える」 stores it (all three: #901 Couldn't store <03/04/2028 …> in 日 Column. Expected type is DateTime, <×(真偽値)> Boolean).
+        [InlineData("表は、データ表()\n列は、表へ「日」という列を加えたもの\n列のデータ型を日時形式とする\n列2は、表へ「可」という列を加えたもの\n列2のデータ型を真偽値とする\n" +
+            "表へ{「2028/3/1」,○}を加える\nRは、表の1行を取得したもの\n日は、Rの「日」\n日へ3日足す\nRの「日」へ日を設定する\nRの「可」を×とする\n" +
+            "コンソールへ(Rの「日」を「M/d」で整えたもの)&Rの「可」&「/」を表示する\n欄は、「日」\n日へ1日足す\nRの(欄)を日とする\nR:「可」へ○を設定する\n" +
+            "コンソールへ(Rの「日」を「M/d」で整えたもの)&Rの「可」を表示して改行する\n", "3/4×/3/5○\n")]
         // A script's procedure on a loop's element, its verb (登録) one a plug-in's [自分を] procedure has too, is called in the statement and
         // …したもの forms (the plug-in's was bound: nothing printed, and a NullReferenceException in x_full.exe).
         [InlineData("{80}のすべての値について繰り返す\n  コンソールへ(値を登録したもの)&「/」を表示する\n  値を登録する\n繰り返し終わり\nコンソールへ「終」を表示して改行する\n" +
