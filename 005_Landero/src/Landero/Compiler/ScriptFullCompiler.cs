@@ -38,6 +38,14 @@ namespace Landero.Compiler
 				var getter = plugin_pi.PropertyInfo.GetGetMethod();
 				if (!getter.IsStatic)
 					EmitMemberReceiver(il, pr.ReceiverPhrase, pi.DeclaringType as PTypePlugin, getter.DeclaringType, env);
+				// A receiver holding nothing (画 whose 画像(…) failed) is error 119, as the interpreter reports it (was a NullReferenceException).
+				if (!getter.IsStatic && !getter.DeclaringType.IsValueType)
+				{
+					il.Emit(OpCodes.Dup);
+					il.Emit(OpCodes.Ldstr, pr.ReceiverPhrase.ActualText);
+					il.Emit(OpCodes.Call, runtimeType.GetMethod("Receiver"));
+					il.Emit(OpCodes.Pop);
+				}
 				ILUtils.EmitCall(il, getter);
 				var pimp = GetManagedType(pi.ValueType);
 				EmitConversion(il, pimp, plugin_pi.PropertyInfo.PropertyType);
