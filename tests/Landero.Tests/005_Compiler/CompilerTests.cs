@@ -242,17 +242,20 @@ namespace Landero.Tests.Compiler
             }
         }
 
-        /// <summary>A member read from nothing (the BCC宛先 of a mail without that header, the 幅 of 画 whose 画像(…) failed) is error 119, reported
-        /// and passed over, in script_full.exe as in the Launcher (was a NullReferenceException with its stack trace; for 画 #901).</summary>
+        /// <summary>A member read from nothing (the BCC宛先 of a mail without that header, the 幅 of 画 whose 画像(…) failed) or set on it (the ポート
+        /// of an SFTPクライアント(…) that failed) is error 119, reported and passed over, in script_full.exe as in the Launcher (was a
+        /// NullReferenceException with its stack trace; for 画 and S #901).</summary>
         [Fact]
         public void MemberOfNothing_IsError119InTheFullProgram()
         {
             string script = Compile("nothing", "手紙は、メール管理で「Subject: x」を解析したもの\nコンソールへ手紙のBCC宛先の個数を表示して改行する\n" +
-                "画は、画像(「無い.png」)\nコンソールへ画の幅を表示して改行する\nコンソールへ「続き」を表示して改行する\n", out _);
+                "画は、画像(「無い.png」)\nコンソールへ画の幅を表示して改行する\nSは、SFTPクライアント(「h」,「u」,「p」,「無い.pem」)\nSのポートを22とする\n" +
+                "コンソールへ「続き」を表示して改行する\n", out _);
 
             string printed = LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + "_full.exe");
             Assert.Contains("エラー:#119 手紙のBCC宛先\n", printed);
             Assert.Contains("エラー:#119 画\n", printed);
+            Assert.Contains("エラー:#119 S\n", printed);
             Assert.Contains("続き\n", printed);
         }
 
