@@ -748,6 +748,12 @@ namespace Landero.Tests.Compiler
         // A typed 表配列's cell read by row and column, T(2,1) (LanderoCompile stopped with 〔193〕: 2,1, as the plug-in's indexer was looked
         // up by the comma list's type and given the whole list for its parameter).
         [InlineData("Tは表配列\nTの内容を「a,b\nc,d」とする\nコンソールへT(2,1)&「/」&T(1,2)を表示して改行する\n", "c/b\n")]
+        // それ after a もし whose case gave a value, and in a case after it, is that case's value when it ran, else それ before the もし
+        // (x_full.exe read the case's value when it had not run: words counted into a 辞書 by それ were 〔PMessage.ExpectedKey〕).
+        [InlineData("語一覧は、「a b a」を「 」で区切ったもの\n数は、辞書\n語一覧をそれぞれ繰り返す\n  もし数へそれが存在するかなら\n    数(それ)を増やす\n" +
+            "  他なら\n    数(それ)を1とする\n  もし終わり\n繰り返し終わり\nコンソールへ数の内容を表示して改行する\n{「a」,「b」}をそれぞれ繰り返す\n" +
+            "  もしそれ=「b」なら\n    「Q」の小文字\n  もし終わり\n  コンソールへそれを表示する\n繰り返し終わり\n「前」\nもし1=2なら\n  「後」\n" +
+            "他でもし1=1なら\n  コンソールへそれを表示する\nもし終わり\nコンソールへそれを表示して改行する\n", "a=2\nb=1\naq前前\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

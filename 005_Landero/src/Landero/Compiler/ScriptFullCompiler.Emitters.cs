@@ -706,20 +706,47 @@ namespace Landero.Compiler
 		{
 			var ifStatement = (もし文)statement;
 			var end = il.DefineLabel();
+			// それ after the もし (and in a case after one that gives it) is what the case that ran gave, else それ before it, as when run.
+			var kept = il.DeclareLocal(WKTypes.Object);
+			EmitItAsObject(il, scope);
+			il.Emit(OpCodes.Stloc, kept);
+			bool given = false;
 			foreach (CaseIf caseIf in ifStatement.CaseList)
 			{
 				var next = il.DefineLabel();
 				EmitCondition(il, caseIf.Condition, scope);
 				il.Emit(caseIf.NotCondition ? OpCodes.Brtrue : OpCodes.Brfalse, next);
-				EmitBlock(il, caseIf.Statements, scope, scope.ExitLabel, scope.EntryLabel);
+				given |= EmitCaseBlock(il, caseIf.Statements, scope, kept);
 				il.Emit(OpCodes.Br, end);
 				il.MarkLabel(next);
+				if (given) EmitKeptAsIt(il, scope, kept);
 			}
 			if (ifStatement.ElseCase != null)
 			{
-				EmitBlock(il, ifStatement.ElseCase.Statements, scope, scope.ExitLabel, scope.EntryLabel);
+				given |= EmitCaseBlock(il, ifStatement.ElseCase.Statements, scope, kept);
 			}
 			il.MarkLabel(end);
+			if (given) EmitKeptAsIt(il, scope, kept);
+		}
+
+		/// <summary>A case of もし; when its statements give それ, it is kept for after the もし. True when they gave it.</summary>
+		private bool EmitCaseBlock(ILGenerator il, StatementCollection statements, ScopeContext scope, LocalBuilder kept)
+		{
+			var before = scope.GetScope();
+			EmitBlock(il, statements, scope, scope.ExitLabel, scope.EntryLabel);
+			if (scope.GetScope() == before) return false;
+			EmitItAsObject(il, scope);
+			il.Emit(OpCodes.Stloc, kept);
+			return true;
+		}
+
+		/// <summary>それ becomes the value kept by EmitCaseBlock.</summary>
+		private void EmitKeptAsIt(ILGenerator il, ScopeContext scope, LocalBuilder kept)
+		{
+			var state = new BlockState { Local = scope.DeclareTemp(il, WKTypes.Object) };
+			il.Emit(OpCodes.Ldloc, kept);
+			il.Emit(OpCodes.Stloc, state.Local);
+			scope.SetScope(new TypeEmitter(state.EmitLoadTemp));
 		}
 
 		/// <summary>
