@@ -778,6 +778,12 @@ namespace Landero.Tests.Compiler
         [InlineData("印は、プロデルアイコン(BASE64形式から「AAABAAEAAQEAAAEAIAAwAAAAFgAAACgAAAABAAAAAgAAAAEAIAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAP//AAAAAA==」をバイナリ配列へ変換したもの)\n列は、印をバイナリ配列で取得したもの\n" +
             "印2は、プロデルアイコン(列)\n箱は、{1}\n箱(1)は、列\n印3は、プロデルアイコン(箱(1))\n" +
             "コンソールへ(印2をバイナリ配列で取得したもの)の長さ&「/」&(印3をバイナリ配列で取得したもの)の長さ&「/」&日時期間形式(5)を表示して改行する\n", "70/70/5.00:00:00\n")]
+        // それ after a もし whose case gave a value, and in a case after it, is that case's value when it ran, else それ before the もし
+        // (x_full.exe read the case's value when it had not run: words counted into a 辞書 by それ were 〔PMessage.ExpectedKey〕).
+        [InlineData("語一覧は、「a b a」を「 」で区切ったもの\n数は、辞書\n語一覧をそれぞれ繰り返す\n  もし数へそれが存在するかなら\n    数(それ)を増やす\n" +
+            "  他なら\n    数(それ)を1とする\n  もし終わり\n繰り返し終わり\nコンソールへ数の内容を表示して改行する\n{「a」,「b」}をそれぞれ繰り返す\n" +
+            "  もしそれ=「b」なら\n    「Q」の小文字\n  もし終わり\n  コンソールへそれを表示する\n繰り返し終わり\n「前」\nもし1=2なら\n  「後」\n" +
+            "他でもし1=1なら\n  コンソールへそれを表示する\nもし終わり\nコンソールへそれを表示して改行する\n", "a=2\nb=1\naq前前\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
