@@ -752,6 +752,8 @@ namespace Landero.Tests.Compiler
         // A typed 表配列's cell read by row and column, T(2,1) (LanderoCompile stopped with 〔193〕: 2,1, as the plug-in's indexer was looked
         // up by the comma list's type and given the whole list for its parameter).
         [InlineData("Tは表配列\nTの内容を「a,b\nc,d」とする\nコンソールへT(2,1)&「/」&T(1,2)を表示して改行する\n", "c/b\n")]
+        // 「Lのiを増やす」 on an array counts the element the variable names, with and without an amount (x_full.exe set a member named i: {1,2}).
+        [InlineData("L={1,2}\ni=2\nLのiを増やす\nLのiを0.5だけ減らす\nコンソールへLを表示して改行する\n", "{1,2.5}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

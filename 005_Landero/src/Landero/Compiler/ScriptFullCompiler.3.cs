@@ -851,8 +851,8 @@ namespace Landero.Compiler
 				this.代入する句を出力する(state.Il, variable, new Action<Type>(state.EmitVariableNameGet), scope);
 				return;
 			}
-			// 「Aの1」: a number after の is an element, set as 句へ代入する sets it (not a member named 1).
-			if (phrase is ObjectAccessPhrase && (phrase as ObjectAccessPhrase).MemberPhrase is 数値字句)
+			// 「Aの1」, 「Aのi」: a number or a variable after の on an array is an element, set as 句へ代入する sets it (not a member named 1 or i).
+			if (phrase is ObjectAccessPhrase && ((phrase as ObjectAccessPhrase).MemberPhrase is 数値字句 || this.IsElementAfterNo((ObjectAccessPhrase)phrase)))
 			{
 				this.要素へ代入する(state.Il, (phrase as ObjectAccessPhrase).ReceiverPhrase, (phrase as ObjectAccessPhrase).MemberPhrase, false, new Action<Type>(state.EmitVariableNameLookup), scope);
 				return;
