@@ -754,6 +754,8 @@ namespace Landero.Tests.Compiler
         [InlineData("Tは表配列\nTの内容を「a,b\nc,d」とする\nコンソールへT(2,1)&「/」&T(1,2)を表示して改行する\n", "c/b\n")]
         // 「Lのiを増やす」 on an array counts the element the variable names, with and without an amount (x_full.exe set a member named i: {1,2}).
         [InlineData("L={1,2}\ni=2\nLのiを増やす\nLのiを0.5だけ減らす\nコンソールへLを表示して改行する\n", "{1,2.5}\n")]
+        // 「表(i)(3)を増やす」 on an array's array counts from the element's value (x_full.exe counted from nothing: 1, and -3).
+        [InlineData("表は、{{1,2,3},{4,5,6}}\ni=2\n表(i)(3)を増やす\n表(i)(2)を3だけ減らす\nコンソールへ表を表示して改行する\n", "{{1,2,3},{4,2,7}}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
