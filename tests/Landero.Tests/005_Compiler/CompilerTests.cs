@@ -784,6 +784,10 @@ namespace Landero.Tests.Compiler
             "  他なら\n    数(それ)を1とする\n  もし終わり\n繰り返し終わり\nコンソールへ数の内容を表示して改行する\n{「a」,「b」}をそれぞれ繰り返す\n" +
             "  もしそれ=「b」なら\n    「Q」の小文字\n  もし終わり\n  コンソールへそれを表示する\n繰り返し終わり\n「前」\nもし1=2なら\n  「後」\n" +
             "他でもし1=1なら\n  コンソールへそれを表示する\nもし終わり\nコンソールへそれを表示して改行する\n", "a=2\nb=1\naq前前\n")]
+        // 「Lのiを増やす」 on an array counts the element the variable names, with and without an amount (x_full.exe set a member named i: {1,2}).
+        [InlineData("L={1,2}\ni=2\nLのiを増やす\nLのiを0.5だけ減らす\nコンソールへLを表示して改行する\n", "{1,2.5}\n")]
+        // 「表(i)(3)を増やす」 on an array's array counts from the element's value (x_full.exe counted from nothing: 1, and -3).
+        [InlineData("表は、{{1,2,3},{4,5,6}}\ni=2\n表(i)(3)を増やす\n表(i)(2)を3だけ減らす\nコンソールへ表を表示して改行する\n", "{{1,2,3},{4,2,7}}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
