@@ -784,6 +784,11 @@ namespace Landero.Tests.Compiler
             "  他なら\n    数(それ)を1とする\n  もし終わり\n繰り返し終わり\nコンソールへ数の内容を表示して改行する\n{「a」,「b」}をそれぞれ繰り返す\n" +
             "  もしそれ=「b」なら\n    「Q」の小文字\n  もし終わり\n  コンソールへそれを表示する\n繰り返し終わり\n「前」\nもし1=2なら\n  「後」\n" +
             "他でもし1=1なら\n  コンソールへそれを表示する\nもし終わり\nコンソールへそれを表示して改行する\n", "a=2\nb=1\naq前前\n")]
+        // それ after 増やす/減らす on a 辞書's or array's element is the number counted (減らす, or with だけ), and stays as it was after
+        // 「…を増やす」, as when run (x_full.exe: the other way round; in a loop 「数(それ)を増やす」 then 「数(それ)を1とする」 gave a=2 and #130).
+        [InlineData("数は、辞書\n数(「a」)を5とする\nL={1,2.5}\n「前」\n数(「a」)を2だけ増やす\nコンソールへそれを表示する\n数(「a」)を減らす\n" +
+            "コンソールへそれを表示する\n「前」\nLの1を増やす\nコンソールへそれを表示する\nLの2を0.5だけ減らす\nコンソールへそれを表示して改行する\n" +
+            "{「a」}をそれぞれ繰り返す\n  数(それ)を増やす\n  数(それ)を1とする\n繰り返し終わり\nコンソールへ数の内容を表示して改行する\n", "76前2\na=1\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -214,6 +214,16 @@ namespace Landero.Compiler
 			Label other = il.DefineLabel();
 			Label number = il.DefineLabel();
 			Label end = il.DefineLabel();
+			// The number counted is the call's value when run by 基本数学計算's (減らす, or 増やす with だけ); 「…を増やす」 runs
+			// 数学関数's, which gives none (EmitStatement keeps それ). When the linked procedure gives none (プログレスバー's),
+			// それ is held here: the number counted, or それ before.
+			bool gives = prototype.PVerb.FullName == "減らす" || prototype.TryGetPhrase(PParticle.だけ, out _);
+			var it = new BlockState { Local = result == null && gives ? scope.DeclareTemp(il, WKTypes.Object) : null };
+			if (it.Local != null)
+			{
+				EmitItAsObject(il, scope);
+				il.Emit(OpCodes.Stloc, it.Local);
+			}
 			EmitConvertedPhrase(il, target, WKTypes.Object, scope);
 			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("ToPValue", new Type[] { WKTypes.Object }));
 			// A text holding a number is counted as that number (「家計の「光熱費」を増やす」 on 「12000」), as the Launcher binds it.
@@ -244,8 +254,16 @@ namespace Landero.Compiler
 			EmitArguments(il, scope, new LocalPhraseBase[] { cell });
 			if (result != null)
 			{
+				if (gives || result.IsValueType) il.Emit(OpCodes.Ldloc, value);
+				else il.Emit(OpCodes.Ldnull);
+				EmitConversion(il, result, gives || result.IsValueType ? counter.MethodInfo.ReturnType : WKTypes.Object);
+			}
+			else if (it.Local != null)
+			{
 				il.Emit(OpCodes.Ldloc, value);
-				EmitConversion(il, result, counter.MethodInfo.ReturnType);
+				EmitConversion(il, WKTypes.Object, counter.MethodInfo.ReturnType);
+				il.Emit(OpCodes.Stloc, it.Local);
+				scope.SetScope(new TypeEmitter(it.EmitLoadTemp));
 			}
 			il.Emit(OpCodes.Br, end);
 			il.MarkLabel(other);
