@@ -352,6 +352,19 @@ namespace Landero.Tests.WebServer
         }
 
         [Fact]
+        public void Page_ReadsADataTableThroughTheFileItRefersToThatUsesTheDataPlugIn()
+        {
+            string connection = Environment.GetEnvironmentVariable("LANDERO_MARIADB_ODBC")
+                ?? "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=landero;Uid=landero;Pwd=landero";
+            File.WriteAllText(Path.Combine(root, "db.rdr"), "「Landero.Data.Base.dll」を利用する\nDBは、ODBCデータベース()\nDBへ「" + connection + "」で接続する\n" +
+                "【番号】の品名を引く手順\n  表は、DBから「SELECT 'みかん' AS name」をデータ表として取得\n  行は、表の1行を取得\n  行の「name」を返す\n終わり\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "a.rdr"), "「db.rdr」を参照する\n応答は、RdrWebServerResponse\n応答として「2」の品名を引いたものを送る\n", new UTF8Encoding(false));
+
+            // Only the referred file names the plug-in: its 「データ表として取得」 was a complement error (500, #127).
+            Assert.Equal("みかん", Body(Get("a.rdr")));
+        }
+
+        [Fact]
         public void Page_ReadsTheVisitorsAddressAndTheBaseLibrary()
         {
             File.WriteAllText(Path.Combine(root, "who.rdr"),

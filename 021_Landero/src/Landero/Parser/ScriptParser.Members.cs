@@ -374,6 +374,8 @@ namespace Landero.Parser
                     foreach (動詞語 verb in references.VerbList.GetVerbs(method))
                     {
                         this.WriteVerbSymbols(sa, verb);
+                        // A plug-in a referred file uses joins the verb the referring file wrote first (「データ表として」取得).
+                        sa.Find<VerbRule>(verb.FullName)?.Verb.AddOverload(method);
                     }
                 }
             }
