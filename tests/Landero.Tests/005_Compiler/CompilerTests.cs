@@ -741,6 +741,8 @@ namespace Landero.Tests.Compiler
         // A 種類's field set from outside to a text holding a number or a fraction keeps it (x_full.exe kept the field typed by its
         // starting value: the text became nothing, 2.5 was cut to 2).
         [InlineData("箱とは\n  +重さ=1.5\n  +数=2\n終わり\n甲は、箱()\n甲の重さを「4.2」とする\n甲の数を2.5とする\nコンソールへ甲の重さ&「/」&甲の数を表示して改行する\n", "4.2/2.5\n")]
+        // So does one of a 種類 written after the main code (x_full.exe cut 2.5 to 2, the starting value typing the field afterwards).
+        [InlineData("甲は、品()\n甲の重さを2.5とする\n甲の名を5とする\nコンソールへ甲の重さ&「/」&甲の名を表示して改行する\n品とは\n  +重さ=1\n  +名=「」\n終わり\n", "2.5/5\n")]
         // それ after 「ボタン1というボタンを作る」 in a window 種類 is the button (x_full.exe: #901 Object reference not set, the part given to its driver wrapped).
         [InlineData("窓:初期化する\n窓を閉じる\n窓とは\n  ウィンドウを継承する\n  初期化する手順\n    ボタン1というボタンを作る\n    それの内容を「OK」とする\n" +
             "    コンソールへボタン1の内容を表示して改行する\n  終わり\n終わり\n", "OK\n")]

@@ -1211,6 +1211,11 @@ namespace Landero.Parser
                 // 「甲の重さを「4.2」とする」 from outside the 種類 merges the value's type into a field its starting value typed, as a set inside it does.
                 MergeVariableType((protagonist as フィールドアクセス句).FieldVariable, type);
             }
+            else if(protagonist is フィールドアクセス句)
+            {
+                // The 種類 is written further down: the type is merged once the field's starting value has typed it.
+                fieldSetsBeforeDeclaration.Add(new KeyValuePair<フィールド変数定義, PType>((protagonist as フィールドアクセス句).FieldVariable, type));
+            }
             else if(protagonist is MathIndexerAccessPhrase)
             {
                 // Assigning to an element infers the array type of the indexed variable.

@@ -82,6 +82,11 @@ namespace Landero.Parser
         private List<UnknownTokenEntry> unknownTokens;
 
         /// <summary>
+        /// Value types set from outside to a field of a 種類 written further down, before its starting value typed it.
+        /// </summary>
+        private readonly List<KeyValuePair<フィールド変数定義, PType>> fieldSetsBeforeDeclaration = new List<KeyValuePair<フィールド変数定義, PType>>();
+
+        /// <summary>
         /// Library files referred to while the declarations are read; each is parsed before the
         /// bodies of the referring file.
         /// </summary>

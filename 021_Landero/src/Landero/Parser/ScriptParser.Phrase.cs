@@ -307,6 +307,10 @@ namespace Landero.Parser
                     if (exp != null)
                     {
                         this.MergeVariableType(v, exp);
+                        foreach (var set in fieldSetsBeforeDeclaration)
+                        {
+                            if (set.Key == v && v.ValueType != null) { this.MergeVariableType(v, set.Value); }
+                        }
                     }
 
                     IPMemberInfo member;
