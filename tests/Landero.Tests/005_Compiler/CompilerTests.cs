@@ -486,6 +486,10 @@ namespace Landero.Tests.Compiler
         [InlineData("画面を窓として作る\n窓を表示する\n窓を閉じる\n窓が閉じた時の手順\n  コンソールへ「閉じた:」&窓の名前を表示して改行する\n終わり\n画面とは\n  ウィンドウを継承する\n終わり\n", "閉じた:窓\n")]
         // A part made into a variable is named after it, as 発生元の名前 tells a shared event procedure (x_full.exe named none: /).
         [InlineData("ボタンをボタン1として作る\nウィンドウを窓として作る\n窓へボタン1を貼る\nコンソールへボタン1の名前&「/」&窓の名前を表示して改行する\n窓を閉じる\n", "ボタン1/窓\n")]
+        // A part a window makes by name, held as 「…を作ったもの」 or それ, is the part its click procedure answers (x_full.exe held the script value
+        // wrapping it: 「B:クリック」 clicked nothing).
+        [InlineData("ウィンドウを窓として作る\nB=窓へ丁というボタンを作ったもの\n窓へ戊というボタンを作る\nC=それ\n窓を表示する\nB:クリック\nC:クリック\n窓を閉じる\n" +
+            "丁がクリックされた時の手順\n  コンソールへ「丁」&Bの名前&「/」を表示する\n終わり\n戊がクリックされた時の手順\n  コンソールへ「戊」を表示して改行する\n終わり\n", "丁丁/戊\n")]
         // A variable after の on a plug-in's .NET array or list (a list box's 一覧, a canvas's 図形一覧) is the element it gives (x_full.exe read a member named N: //).
         [InlineData("リストボックスをリスト1として作る\nリスト1の一覧を{「あ」,「い」,「う」}とする\nN＝2\nキャンバスを板として作る\n丸は、板へ円を描いたもの\n四角は、板へ四角形を描いたもの\n" +
             "コンソールへリスト1の一覧のN＆「/」＆板の図形一覧のN＆「/」＆リスト1の一覧の個数を表示して改行する\n", "い/Landero.PGraphics.四角形図形/3\n")]

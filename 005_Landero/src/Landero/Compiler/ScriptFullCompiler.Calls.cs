@@ -320,6 +320,8 @@ namespace Landero.Compiler
 				if (creation.CallExpr != null)
 				{
 					EmitPhrase(il, creation.CallExpr, scope);
+					// The part a procedure makes (ウィンドウ.作る gives it as its script value) is the object of the type it is typed as.
+					if (type != null) EmitConversion(il, GetManagedType(type), GetEmitteringPType(creation.CallExpr, scope));
 					return true;
 				}
 				RaiseCompileBreak(StringTable.CachedString193(), creation.Text, (EmitContext)scope, creation.Range);
