@@ -788,6 +788,9 @@ namespace Landero.Tests.Compiler
         [InlineData("L={1,2}\ni=2\nLのiを増やす\nLのiを0.5だけ減らす\nコンソールへLを表示して改行する\n", "{1,2.5}\n")]
         // 「表(i)(3)を増やす」 on an array's array counts from the element's value (x_full.exe counted from nothing: 1, and -3).
         [InlineData("表は、{{1,2,3},{4,5,6}}\ni=2\n表(i)(3)を増やす\n表(i)(2)を3だけ減らす\nコンソールへ表を表示して改行する\n", "{{1,2,3},{4,2,7}}\n")]
+        // A text with a bracket after の names the column or key by the text made when run (x_full.exe: 「行の「[列名]」」 #130, 「Dの「[K]」」 empty).
+        [InlineData("表は、データ表()\n表へ「name」という列を加える\n表へ{「りんご」}を加える\n列名は、「name」\nD=辞書()\nDの「a」を1とする\nK=「a」\n" +
+            "表の行一覧のすべての行について繰り返す\n  コンソールへ行の「[列名]」&「/」&行の(列名)&「/」&Dの「[K]」を表示して改行する\n繰り返し終わり\n", "りんご/りんご/1\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

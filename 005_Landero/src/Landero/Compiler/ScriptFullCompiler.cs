@@ -301,8 +301,9 @@ namespace Landero.Compiler
 		/// <summary>
 		/// 「TのN」, 「Tの(N-1)」 on an array: the element the variable or the bracket gives (counted from 1), as the interpreter reads it;
 		/// a variable named like a member of the array (個数) leaves the member, which the interpreter takes first. On any other value
-		/// but a 辞書 (EmitMemberName's) the bracket's value is the element's name or index (「一件の(列名)」 on a データ行, 「表の(名)」 on
-		/// a 【表】 typed only when run), as the interpreter takes it. A plug-in's .NET array or list (リスト1の一覧) is such an array.
+		/// but a 辞書 (EmitMemberName's) the bracket's value, or a text's with a bracket in it (「行の「[列名]」」), is the element's name
+		/// or index (「一件の(列名)」 on a データ行, 「表の(名)」 on a 【表】 typed only when run), as the interpreter takes it. A plug-in's
+		/// .NET array or list (リスト1の一覧) is such an array.
 		/// </summary>
 		private bool IsElementAfterNo(ObjectAccessPhrase access)
 		{
@@ -311,7 +312,7 @@ namespace Landero.Compiler
 				indexed = PTypeArray.GetInstance(null, PTypeArray.ArrayKind.Flex);
 			if (indexed is PTypeArray array)
 				return (access.MemberPhrase is 変数字句 || access.MemberPhrase is 囲い句) && !array.TryGetAttributeMember(access.MemberPhrase.ActualText, out _);
-			return access.MemberPhrase is 囲い句 && !(GetIndexedPType(access.ReceiverPhrase)?.ManagedType is Type type && WKTypes.辞書.IsAssignableFrom(type));
+			return (access.MemberPhrase is 囲い句 || access.MemberPhrase is 連結文字列句) && !(GetIndexedPType(access.ReceiverPhrase)?.ManagedType is Type type && WKTypes.辞書.IsAssignableFrom(type));
 		}
 
 		/// <summary>「Lのi」 on a value typed only when run (a procedure's 【L】): the variable after の may give the element (EmitElementTest).</summary>
@@ -396,11 +397,11 @@ namespace Landero.Compiler
 		/// <summary>
 		/// The name the binder reads or sets a member after の by: on a 辞書 a variable or a bracket (「記録のK」, 「予算の(分類)」)
 		/// gives the key it holds, as the Launcher takes it, unless the 辞書 has a member of the variable's name (見出し); otherwise
-		/// the word written.
+		/// the word written. A text with a bracket in it (「Dの「[K]」」) gives the text made when run, as the interpreter evaluates it.
 		/// </summary>
 		private void EmitMemberName(ILGenerator il, ObjectAccessPhrase access, ScopeContext env)
 		{
-			if (access.ReceiverPhrase.GetPType() is PType receiverType && receiverType.ManagedType is Type type && WKTypes.辞書.IsAssignableFrom(type)
+			if (access.MemberPhrase is 連結文字列句 || access.ReceiverPhrase.GetPType() is PType receiverType && receiverType.ManagedType is Type type && WKTypes.辞書.IsAssignableFrom(type)
 				&& (access.MemberPhrase is 囲い句 || access.MemberPhrase is 変数字句 && !receiverType.TryGetAttributeMember(access.MemberPhrase.ActualText, out _)))
 			{
 				EmitConvertedPhrase(il, access.MemberPhrase, WKTypes.String, env);
