@@ -215,11 +215,12 @@ namespace Converters
                     if (!assigned)
                     {
                         // The order matters: an indexer takes precedence (on a managed type a variable
-                        // or a bracket after の holds the key, as when it is read: 「記録のK」, 「予算の(分類)」),
+                        // or a bracket after の holds the key, as when it is read: 「記録のK」, 「予算の(分類)」, and so
+                        // does a text with a bracket in it, 「行の「[列名]」」),
                         // then a managed type sets the member by name, and only then is a script member
                         // resolved with an access check.
                         PType receiverType = receiver.LanderoType;
-                        if (receiverType.HasIndexer || receiverType is PTypeManaged && (access.MemberPhrase is 変数字句 || access.MemberPhrase is Landero.Model.囲い句))
+                        if (receiverType.HasIndexer || receiverType is PTypeManaged && (access.MemberPhrase is 変数字句 || access.MemberPhrase is Landero.Model.囲い句 || access.MemberPhrase is 連結文字列句))
                         {
                             if (!EvaluateValue(valuePhrase, out value))
                             {

@@ -791,6 +791,9 @@ namespace Landero.Tests.Compiler
         // A text with a bracket after の names the column or key by the text made when run (x_full.exe: 「行の「[列名]」」 #130, 「Dの「[K]」」 empty).
         [InlineData("表は、データ表()\n表へ「name」という列を加える\n表へ{「りんご」}を加える\n列名は、「name」\nD=辞書()\nDの「a」を1とする\nK=「a」\n" +
             "表の行一覧のすべての行について繰り返す\n  コンソールへ行の「[列名]」&「/」&行の(列名)&「/」&Dの「[K]」を表示して改行する\n繰り返し終わり\n", "りんご/りんご/1\n")]
+        // 「行の「[列名]」を…とする」 sets the cell or key the text made when run names (the Launcher: #901 Member '…列名' not found).
+        [InlineData("表は、データ表()\n表へ「name」という列を加える\n表へ{「りんご」}を加える\n列名は、「name」\nD=辞書()\nK=「a」\nDの「[K]」を3とする\n" +
+            "表の行一覧のすべての行について繰り返す\n  行の「[列名]」を「みかん」とする\n  コンソールへ行の「name」&「/」&Dの「a」を表示して改行する\n繰り返し終わり\n", "みかん/3\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
