@@ -298,6 +298,10 @@ namespace Landero.Tests.Compiler
         // Fields set on a loop element in the main code (were lost: 9/100/).
         [InlineData("梨は商品\n梨の在庫を9とする\n梨の単価を100とする\n並びは{梨}\n並びのすべての品について繰り返す\n  品の在庫を品の在庫+2とする\n  品の単価を99.5とする\n  品の品名を「洋梨」とする\n繰り返し終わり\n" +
             "コンソールへ梨の在庫&「/」&梨の単価&「/」&梨の品名を表示して改行する\n商品とは\n  +在庫\n  +単価\n  +品名\n終わり\n", "11/99.5/洋梨\n")]
+        // A typed field set through an element of a 辞書 or an array with a value of another type is #115 and kept; a fitting value is set (x_full.exe converted: 4, 2).
+        [InlineData("表は、辞書\n表(「b」)は、点()\n例外監視\n  表(「b」)の値を4.5とする\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n" +
+            "L={点()}\n例外監視\n  L(1)の値を「7」とする\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\nL(1)の名を「x」とする\n" +
+            "コンソールへ表(「b」)の値&「/」&L(1)の値&L(1)の名を表示して改行する\nL(1)の値を8とする\nコンソールへL(1)の値を表示して改行する\n点とは\n  +値=0\n  +名\n終わり\n", "115\n115\n0/0x\n8\n")]
         // A 種類's procedure called on a number handed to a procedure is error 118 (was SIGSEGV).
         [InlineData("例外監視\n  7を棚卸しする\n発生した場合\n  コンソールへエラー情報の番号&「/」&エラー情報の行番号を表示して改行する\n監視終わり\n" +
             "【物】を棚卸しする手順\n  物:在庫を数える\n終わり\n商品とは\n  +在庫\n  在庫を数える手順\n    コンソールへ在庫を表示して改行する\n  終わり\n終わり\n", "118/7\n")]

@@ -508,7 +508,14 @@ namespace Landero
                     object owner = target is IPObject ? (target as IPObject).ManagedObject : target;
                     FieldInfo managedField = owner.GetType().GetField(memberName);
                     if (managedField != null)
+                    {
+                        // A value the field's type does not take is error 115, as in the interpreter (フィールド変数定義.TryAcceptValue).
+                        ILanderoValue accepted = PConverter.CreateValue(value);
+                        PType fieldType = PluginManager.ConvertType(managedField.FieldType);
+                        if (value != null && !managedField.FieldType.IsInstanceOfType(value) && !PConverter.TryCast(fieldType, ref accepted))
+                            throw new LanderoException(115, fieldType.Name, memberName, accepted.LanderoType.Name);
                         managedField.SetValue(owner, value == null || managedField.FieldType.IsInstanceOfType(value) ? value : PConverter.CastTo(value, managedField.FieldType));
+                    }
                     // A text or a number has no member to set (文の重さ): an error, as in the interpreter. (A part's
                     // member this runtime lacks is passed over: the first commit's programs set some, 移動順 and 間隔.)
                     else if (PConverter.CreateValue(owner) is IPPrimitiveClass || PConverter.CreateValue(owner) is 数値)
