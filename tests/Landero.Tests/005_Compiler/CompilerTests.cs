@@ -964,6 +964,20 @@ namespace Landero.Tests.Compiler
             Assert.StartsWith(printed, LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + "_full.exe"));
         }
 
+        /// <summary>A referred file's main code runs (once) on the first call of its procedure, so the procedure finds that file's variables
+        /// set (script_full.exe never ran it: a DB made and connected there was #310 on データ表として取得).</summary>
+        [Fact]
+        public void FullCompiledProgram_RunsAReferredFilesMainCodeBeforeItsProcedure()
+        {
+            string referred = Path.Combine(Path.GetTempPath(), "landero-compiler", Guid.NewGuid().ToString("N") + ".rdr");
+            Directory.CreateDirectory(Path.GetDirectoryName(referred));
+            File.WriteAllText(referred, "コンソールへ「b」を表示して改行する\nXは、5\n帳は、辞書\n帳の「あ」は、7\n【番号】の品名を引く手順\n  X&「/」&帳の「あ」を返す\n終わり\n", new UTF8Encoding(false));
+            string script = Compile("referred", "「" + referred + "」を参照する\nコンソールへ「a」を表示して改行する\nコンソールへ「2」の品名を引いたものを表示して改行する\n" +
+                "コンソールへ「2」の品名を引いたものを表示して改行する\n", out _);
+            Assert.StartsWith("a\nb\n5/7\n5/7\n", LauncherProcess.RunFile(script));
+            Assert.StartsWith("a\nb\n5/7\n5/7\n", LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + "_full.exe"));
+        }
+
         /// <summary>
         /// 「…を使う」 runs the main code of a file listed after the one using it (a → b → c: c's never ran in script_full.exe),
         /// once however often it is used, and a file using back one that runs (c → b) runs nothing more, as in the Launcher.

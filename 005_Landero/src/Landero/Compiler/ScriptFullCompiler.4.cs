@@ -763,6 +763,13 @@ namespace Landero.Compiler
                         g.Emit(OpCodes.Starg, rc.GetArgIndex(argument));
                     }
                 }
+                // A procedure of a referred file runs that file's main code first (once), as the Launcher does on the first call into it.
+                MethodBuilder fileEntry;
+                if (c.Construct == c.Construct.LanderoFile.Global && !builder.IsStatic && c.FindAncestor<ModuleContext>().methodBuilders.TryGetValue(c.Construct.LanderoFile, out fileEntry))
+                {
+                    g.Emit(OpCodes.Ldarg_0);
+                    g.Emit(OpCodes.Call, fileEntry);
+                }
                 EmitStatement(g, p.Statements, rc);
                 // When the statements did not close the method, a default value and Ret are
                 // emitted.
