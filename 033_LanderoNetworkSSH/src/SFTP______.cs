@@ -45,9 +45,8 @@ namespace Landero.Network.SSH
 		{
 			// FileMode.Create overwrites an existing local file, so a failed download can leave it
 			// truncated.
-			var file = new FileStream(ローカルパス, FileMode.Create, FileAccess.Write);
-			client.DownloadFile(リモートパス, file);
-			file.Close();
+			using (var file = new FileStream(ローカルパス, FileMode.Create, FileAccess.Write))
+				client.DownloadFile(リモートパス, file);
 		}
 		[自分("で")]
 		public void アップロード([を]string ローカルパス, [へ]string リモートパス)
@@ -59,9 +58,8 @@ namespace Landero.Network.SSH
 			if(fn2.Length == 0) {
 				リモートパス += fn;
 			}
-			var file = new FileStream(ローカルパス, FileMode.Open, FileAccess.Read);
-			client.UploadFile(file, リモートパス);
-			file.Close();
+			using (var file = new FileStream(ローカルパス, FileMode.Open, FileAccess.Read))
+				client.UploadFile(file, リモートパス);
 		}
 
 		[自分("で")]

@@ -68,6 +68,26 @@ namespace Landero.Tests.SSH
             Transfer(PasswordClient(password));
         }
 
+        /// <summary>A download or upload that fails leaves the local file free: the next download to it was #901 Sharing violation.</summary>
+        [Fact]
+        public void FailedTransferLeavesTheLocalFileFree()
+        {
+            Directory.CreateDirectory(folder);
+            File.WriteAllBytes(Local(Name), content);
+
+            string[] lines = Lines(PasswordClient(password) + "Sを接続する\n" +
+                "Sで「" + Local(Name) + "」を「./」へアップロードする\n" +
+                "例外監視\n  Sで「無" + id + "」を「" + Local("戻り.txt") + "」へダウンロードする\n発生した場合\n  コンソールへ「ない」を表示して改行する\n監視終わり\n" +
+                "Sで「" + Name + "」を「" + Local("戻り.txt") + "」へダウンロードする\n" +
+                "例外監視\n  Sで「" + Local("戻り.txt") + "」を「無" + id + "/」へアップロードする\n発生した場合\n  コンソールへ「送れない」を表示して改行する\n監視終わり\n" +
+                "Sで「" + Name + "」を「" + Local("戻り.txt") + "」へダウンロードする\n" +
+                "Sで「" + Name + "」を削除する\n" +
+                "コンソールへ「済」を表示して改行する\n", 3);
+
+            Assert.Equal(new[] { "ない", "送れない", "済" }, lines);
+            Assert.Equal(content, File.ReadAllBytes(Local("戻り.txt")));
+        }
+
         [Fact]
         public void KeyLogin_DoesTheSame()
         {
