@@ -341,6 +341,8 @@ namespace Landero.Tests.Compiler
         // A loop's end held by a parameter of no kind: a text that holds no number is #130, a number counts to it (「たくさん」 was #901).
         [InlineData("例外監視\n  「たくさん」まで数える\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n「2.5」まで数える\n3まで数える\n" +
             "【終わり】まで数える手順\n  iへ1から終わりまで繰り返す\n    コンソールへiを表示する\n  繰り返し終わり\n  コンソールへ「」を表示して改行する\n終わり\n", "130\n12\n123\n")]
+        // A loop from a parameter of no kind given a fraction counts in fractions, a whole one in wholes (x_full.exe counted from it rounded: 0,1,2,3, and 2,3,).
+        [InlineData("0.5から数える\n「1.5」から数える\n1から数える\n【S】から数える手順\n  iへSから3まで繰り返す\n    コンソールへi&「,」を表示する\n  繰り返し終わり\n  コンソールへ「」を表示して改行する\n終わり\n", "0.5,1.5,2.5,\n1.5,2.5,\n1,2,3,\n")]
         // An each loop whose body adds to its array goes over the elements it had (was InvalidOperationException "Collection was modified").
         [InlineData("A={1,2,3}\nAのすべての値について繰り返す\n  コンソールへ値&「,」を表示する\n  もし値が2なら\n    Aへ9を加える\n  もし終わり\n繰り返し終わり\nコンソールへAを表示して改行する\n", "1,2,3,{1,2,3,9}\n")]
         // A comparison on それ after a clause in て runs the clause first (the clause's value was compared with the condition's: nothing printed).
