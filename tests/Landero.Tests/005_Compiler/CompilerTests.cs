@@ -559,6 +559,11 @@ namespace Landero.Tests.Compiler
         // A 表部品's .NET property DataSource set to a データ表 and read back (x_full.exe passed the set over and read #130: the grid empty, 一覧 {}).
         [InlineData("電話帳は、データ表()\n電話帳へ「名」という列を加える\n電話帳へ{「甲」}を加える\n窓は、ウィンドウ()\n表は、表部品()\n窓へ表を貼る\n表のDataSourceを電話帳とする\n" +
             "コンソールへ表の一覧&「/」&表のDataSourceの行数を表示して改行する\n窓を閉じる\n", "{{甲},{}}/1\n")]
+        // Members of a 表部品's cell, column and row held untyped, read and set through their drivers (セル部品, 列部品, 行部品), as in the Launcher
+        // (x_full.exe gave the driver no cell: #901 Object reference not set…, Non-static method requires a target).
+        [InlineData("窓は、ウィンドウ()\n表は、表部品()\n窓へ表を貼る\n表の一覧を{{「a」,「b」},{「c」,「d」}}とする\n窓を表示する\nX=表のCurrentCell\n" +
+            "コンソールへXの行番号&Xの内容&「/」を表示する\nXの内容を「z」とする\nY=表のColumnsの0\nYの見出しを「甲」とする\nW=表のRowsの1\n" +
+            "コンソールへYの見出し&「/」&Wの高さ&「/」&表の一覧を表示して改行する\n窓を閉じる\n試す手順\n  Zはセル部品\n  Vは列部品\n  Uは行部品\n終わり\n", "1a/甲/22/{{z,b},{c,d},{,}}\n")]
         // A signed operand before & (「－3&「/」」) was read as a binary & none could work: #127 & in the Launcher and x.exe, 〔193〕 stopping the full compile.
         [InlineData("X=-3&「/」\nコンソールへX&-2.5&「/」&－Xの文字数&「.」を表示して改行する\n", "-3/-2.5/-3.\n")]
         // A call bound at run time that no procedure of its verb fits (「Fを1と2で交換する」, written with で) is #117 (x_full.exe threw a bare Exception: 901 and its stack trace).

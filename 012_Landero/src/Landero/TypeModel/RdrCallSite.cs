@@ -407,8 +407,9 @@ namespace Landero
             if (ptype.TryGetPropertyInfo(memberName, out propertyInfo))
             {
                 PPropertyInfoPlugin pp = propertyInfo as PPropertyInfoPlugin;
+                // A .NET object is given as it is (a 表部品's CurrentCell): the property's driver (セル部品) is made over it.
                 if(target is IPObject)
-                    return pp.GetPropertyValue((target as IPObject).ManagedObject as ILanderoClass);
+                    return pp.GetPropertyValue((target as IPObject).ManagedObject);
                 else
                     // A .NET text or number (held in an untyped field) is read through its script value (「甲の名の文字数」).
                     return pp.GetPropertyValue(target as ILanderoClass ?? PConverter.CreateValue(target) as ILanderoClass);
@@ -472,7 +473,7 @@ namespace Landero
             {
                 PPropertyInfoPlugin pp = propertyInfo as PPropertyInfoPlugin;
                 if(target is IPObject)
-                    pp.SetPropertyValue((target as IPObject).ManagedObject as ILanderoClass, value);
+                    pp.SetPropertyValue((target as IPObject).ManagedObject, value);
                 else
                     pp.SetPropertyValue(target as ILanderoClass, value);
             }
