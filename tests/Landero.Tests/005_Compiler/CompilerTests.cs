@@ -992,6 +992,13 @@ namespace Landero.Tests.Compiler
                 "コンソールへ「2」の品名を引いたものを表示して改行する\n", out _);
             Assert.StartsWith("a\nb\n5/7\n5/7\n", LauncherProcess.RunFile(script));
             Assert.StartsWith("a\nb\n5/7\n5/7\n", LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + "_full.exe"));
+            // So does the first read or set of that file's variable from the main code (script_full.exe read it empty).
+            foreach (var pair in new[] { new[] { "コンソールへXを表示して改行する\nXは、6\n", "a\nb\n5\n6/7\n" }, new[] { "Xは、6\nコンソールへXを表示して改行する\n", "a\nb\n6\n6/7\n" } })
+            {
+                script = Compile("referred", "「" + referred + "」を参照する\nコンソールへ「a」を表示して改行する\n" + pair[0] + "コンソールへ「2」の品名を引いたものを表示して改行する\n", out _);
+                Assert.StartsWith(pair[1], LauncherProcess.RunFile(script));
+                Assert.StartsWith(pair[1], LauncherProcess.RunFile(script, program: Path.ChangeExtension(script, null) + "_full.exe"));
+            }
         }
 
         /// <summary>

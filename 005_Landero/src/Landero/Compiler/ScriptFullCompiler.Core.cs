@@ -852,6 +852,7 @@ namespace Landero.Compiler
 				var 処理単位 = 構築情報.GetFieldBuilder(フィールド変数);
 				if (処理単位.IsStatic)
 				{
+					EmitReferredFileEntry(イルジェネレータ, フィールド変数, 構築情報);
 					値発行(処理単位.FieldType);
 					イルジェネレータ.Emit(OpCodes.Stsfld, 処理単位);
 				}

@@ -241,6 +241,7 @@ namespace Landero.Compiler
 				var field = scope.GetFieldBuilder((フィールド変数定義)variable);
 				if (field.IsStatic)
 				{
+					EmitReferredFileEntry(il, (フィールド変数定義)variable, scope);
 					il.Emit(asAddress ? OpCodes.Ldsflda : OpCodes.Ldsfld, field);
 					return true;
 				}
@@ -256,6 +257,19 @@ namespace Landero.Compiler
 				il.Emit(OpCodes.Ldnull);
 			}
 			return true;
+		}
+
+		/// <summary>A top-level variable of a referred file is read or set after that file's main code ran (once), as the Launcher does on the first use.</summary>
+		private void EmitReferredFileEntry(ILGenerator il, フィールド変数定義 variable, EmitContext scope)
+		{
+			var file = ((Construct)variable.DeclaringType).LanderoFile;
+			var module = scope.FindAncestor<ModuleContext>();
+			MethodBuilder fileEntry;
+			if (file != scope.SourceFile() && module.methodBuilders.TryGetValue(file, out fileEntry))
+			{
+				il.Emit(OpCodes.Ldsfld, staticFieldsByType[module.SourceFile().Global]);
+				il.Emit(OpCodes.Call, fileEntry);
+			}
 		}
 
 		/// <summary>
