@@ -551,12 +551,7 @@ namespace Landero.Compiler
 						this.EmitMemberReceiver(イルジェネレータ, 受側プレーズ, (PTypePlugin)設定項目情報.DeclaringType, 設定メソッド.DeclaringType, 構築情報);
 						// A receiver holding nothing (S whose SFTPクライアント(…) failed) is error 119, as the interpreter reports it (was a NullReferenceException).
 						if (!設定メソッド.DeclaringType.IsValueType)
-						{
-							イルジェネレータ.Emit(OpCodes.Dup);
-							イルジェネレータ.Emit(OpCodes.Ldstr, 受側プレーズ.ActualText);
-							イルジェネレータ.Emit(OpCodes.Call, runtimeType.GetMethod("Receiver"));
-							イルジェネレータ.Emit(OpCodes.Pop);
-						}
+							EmitTypedReceiverCheck(イルジェネレータ, 受側プレーズ);
 					}
 					else if (受側プレーズ != null)
 					{

@@ -40,12 +40,7 @@ namespace Landero.Compiler
 					EmitMemberReceiver(il, pr.ReceiverPhrase, pi.DeclaringType as PTypePlugin, getter.DeclaringType, env);
 				// A receiver holding nothing (画 whose 画像(…) failed) is error 119, as the interpreter reports it (was a NullReferenceException).
 				if (!getter.IsStatic && !getter.DeclaringType.IsValueType)
-				{
-					il.Emit(OpCodes.Dup);
-					il.Emit(OpCodes.Ldstr, pr.ReceiverPhrase.ActualText);
-					il.Emit(OpCodes.Call, runtimeType.GetMethod("Receiver"));
-					il.Emit(OpCodes.Pop);
-				}
+					EmitTypedReceiverCheck(il, pr.ReceiverPhrase);
 				ILUtils.EmitCall(il, getter);
 				var pimp = GetManagedType(pi.ValueType);
 				EmitConversion(il, pimp, plugin_pi.PropertyInfo.PropertyType);
@@ -361,6 +356,15 @@ namespace Landero.Compiler
 		{
 			il.Emit(OpCodes.Ldstr, pr.ReceiverPhrase.ActualText);
 			il.Emit(OpCodes.Call, runtimeType.GetMethod("Receiver"));
+		}
+
+		/// <summary>EmitReceiverCheck on a typed receiver, which stays on the stack as it is.</summary>
+		private static void EmitTypedReceiverCheck(ILGenerator il, IPhrase receiver)
+		{
+			il.Emit(OpCodes.Dup);
+			il.Emit(OpCodes.Ldstr, receiver.ActualText);
+			il.Emit(OpCodes.Call, runtimeType.GetMethod("Receiver"));
+			il.Emit(OpCodes.Pop);
 		}
 
 		/// <summary>A member of a value typed only when run, or else the noun procedure of that name called on it.</summary>
