@@ -437,12 +437,7 @@ public sealed partial class ScriptFullCompiler
         // the caller, but what it gives (its それ at its end) becomes それ, as in the interpreter's statement loop; 無 leaves それ.
         if (methodInfo is Procedure && methodInfo2.ReturnType == WKTypes.Object)
         {
-            var given = ig.DefineLabel();
-            ig.Emit(OpCodes.Dup);
-            ig.Emit(OpCodes.Brtrue, given);
-            ig.Emit(OpCodes.Pop);
-            EmitItAsObject(ig, c);
-            ig.MarkLabel(given);
+            EmitValueOrIt(ig, c);
             var state = new BlockState { Local = c.DeclareTemp(ig, WKTypes.Object) };
             ig.Emit(OpCodes.Stloc, state.Local);
             c.SetScope(new TypeEmitter(state.EmitLoadTemp));

@@ -121,6 +121,17 @@ namespace Landero.Compiler
 			EmitConversion(il, WKTypes.Object, scope.GetScope() == null ? WKTypes.Object : scope.GetStorageType());
 		}
 
+		/// <summary>The object on the stack, or それ when it is null (a call giving nothing leaves それ, as in the interpreter).</summary>
+		private void EmitValueOrIt(ILGenerator il, ScopeContext scope)
+		{
+			var given = il.DefineLabel();
+			il.Emit(OpCodes.Dup);
+			il.Emit(OpCodes.Brtrue, given);
+			il.Emit(OpCodes.Pop);
+			EmitItAsObject(il, scope);
+			il.MarkLabel(given);
+		}
+
 		private bool EmitVariable(ILGenerator il, IPhrase phrase, ScopeContext scope)
 		{
 			return TryEmitVariableToken(il, ((IVariableToken)phrase).Variable, scope, false);

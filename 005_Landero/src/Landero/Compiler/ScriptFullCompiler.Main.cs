@@ -293,14 +293,7 @@ namespace Landero.Compiler
 					state.Local = scope.DeclareTemp(il, valueType);
 					// A call giving nothing when run leaves それ as it was, as in the interpreter (Engine.ExecuteStatements).
 					if (valueType == WKTypes.Object && scope.GetScope() != null)
-					{
-						var given = il.DefineLabel();
-						il.Emit(OpCodes.Dup);
-						il.Emit(OpCodes.Brtrue, given);
-						il.Emit(OpCodes.Pop);
-						EmitItAsObject(il, scope);
-						il.MarkLabel(given);
-					}
+						EmitValueOrIt(il, scope);
 					il.Emit(OpCodes.Stloc, state.Local);
 					scope.SetScope(new TypeEmitter(state.EmitLoadTemp));
 				}
