@@ -724,12 +724,16 @@ namespace Landero.Data {
 			w.FillSchema(schema, SchemaType.Source);
 			// For a query without the primary key the key may be a unique index whose columns may be NULL, made NOT NULL
 			// by the schema (rows holding NULL there were #901): those columns take NULL as the source says, and give no key.
-			DataTable columns;
+			DataTable columns, bases;
 			using(IDataReader reader = command.ExecuteReader(CommandBehavior.SchemaOnly))
 				columns = reader.GetSchemaTable();
+			// A key is one table's: in a query whose columns come from more tables (a JOIN) it may repeat (#901), so there is none.
+			using(IDataReader reader = command.ExecuteReader(CommandBehavior.SchemaOnly | CommandBehavior.KeyInfo))
+				bases = reader.GetSchemaTable();
 			foreach(DataColumn c in schema.Columns)
 				dataTable.Columns.Add(new データ列(c.ColumnName) { DataType = c.DataType, AllowDBNull = c.AllowDBNull || (bool)columns.Rows[c.Ordinal]["AllowDBNull"], AutoIncrement = c.AutoIncrement, MaxLength = c.MaxLength, ReadOnly = c.ReadOnly });
-			if(!Array.Exists(schema.PrimaryKey, c => dataTable.Columns[c.Ordinal].AllowDBNull))
+			if(!Array.Exists(schema.PrimaryKey, c => dataTable.Columns[c.Ordinal].AllowDBNull)
+				&& new DataView(bases, "BaseTableName <> ''", null, DataViewRowState.CurrentRows).ToTable(true, "BaseSchemaName", "BaseTableName").Rows.Count < 2)
 				dataTable.PrimaryKey = Array.ConvertAll(schema.PrimaryKey, c => dataTable.Columns[c.ColumnName]);
 			w.Fill(dataTable);
 

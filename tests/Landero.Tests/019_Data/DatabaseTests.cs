@@ -116,6 +116,23 @@ namespace Landero.Tests.Data
             Assert.Contains("鍵:{id}2\n鍵なし:{}2\n計算:{id}2", output);
         }
 
+        /// <summary>A query whose columns come from two tables has no key, as a table's key repeats in a JOIN (the key of one
+        /// of the tables was the key: #901 "Failed to enable constraints").</summary>
+        [Theory]
+        [MemberData(nameof(Servers))]
+        public void Odbc_JoinOfTwoTablesHasNoKey(string server)
+        {
+            string output = Run(server, "landero_join",
+                "DBで「DROP TABLE IF EXISTS 表名_moves」を実行する\n" +
+                "DBで「CREATE TABLE 表名_moves (id INT PRIMARY KEY, goods INT, qty INT)」を実行する\n" +
+                "DBで「INSERT INTO 表名_moves VALUES (1, 1, 3), (2, 1, 5)」を実行する\n" +
+                "結果は、DBから「SELECT g.id, g.name, m.qty FROM 表名 g JOIN 表名_moves m ON m.goods = g.id」をデータ表として取得\n" +
+                "コンソールへ「鍵:」&結果の主キー&結果の行数を表示して改行する\n" +
+                "DBで「DROP TABLE 表名_moves」を実行する\n");
+
+            Assert.Contains("鍵:{}2", output);
+        }
+
         /// <summary>A table read from the database has データ列 columns, as a script's table has: 列一覧 gives them (was {無,無}) and
         /// one got by its number has its 名前 (was #130).</summary>
         [Theory]
