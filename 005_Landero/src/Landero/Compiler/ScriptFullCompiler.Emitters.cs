@@ -1049,6 +1049,15 @@ namespace Landero.Compiler
 				句へ代入する(il, left, value, scope);
 				return;
 			}
+			// An element set (「帳(それ)は、7」, 「L(2)を9とする」) makes the value set それ, as the interpreter's ExecuteAssign does for a
+			// target それ can refer to (x_full.exe left それ as it was); 「Xは、7」 and 「Lの2は、9」 leave it.
+			if (left is IItReferedPhrase)
+			{
+				var kept = il.DeclareLocal(WKTypes.Object);
+				句へ代入する(il, left, type => { EmitConvertedPhrase(il, right, type, scope); il.Emit(OpCodes.Dup); EmitConversion(il, WKTypes.Object, type ?? WKTypes.Object); il.Emit(OpCodes.Stloc, kept); }, scope);
+				EmitKeptAsIt(il, scope, kept);
+				return;
+			}
 			句へ代入する(il, left, right, scope);
 			var type = (PPhrase.GetActual(right) as IPTypeToken)?.LanderoType;
 			if (left is IVariableToken && type is PTypeManaged && !type.IsStatic && !type.IsGlobalClass && !type.ManagedType.IsAbstract && type.ManagedType.GetConstructor(Type.EmptyTypes) != null)
