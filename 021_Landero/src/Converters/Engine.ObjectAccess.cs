@@ -687,7 +687,7 @@ namespace Converters
                     }
                     if (receiver.LanderoType.HasIndexer)
                     {
-                        AssignIndexer(receiver, access, access.ReceiverPhrase, access.MemberPhrase, value, false);
+                        AssignIndexer(receiver, access, access.ReceiverPhrase, access.MemberPhrase, value, target is 零インデクサアクセス句);
                     }
                     else
                     {

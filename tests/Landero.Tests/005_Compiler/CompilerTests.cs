@@ -816,6 +816,11 @@ namespace Landero.Tests.Compiler
         // 「行の「[列名]」を…とする」 sets the cell or key the text made when run names (the Launcher: #901 Member '…列名' not found).
         [InlineData("表は、データ表()\n表へ「name」という列を加える\n表へ{「りんご」}を加える\n列名は、「name」\nD=辞書()\nK=「a」\nDの「[K]」を3とする\n" +
             "表の行一覧のすべての行について繰り返す\n  行の「[列名]」を「みかん」とする\n  コンソールへ行の「name」&「/」&Dの「a」を表示して改行する\n繰り返し終わり\n", "みかん/3\n")]
+        // 「L#1」 sets the element it reads, counted from 0, with は、, とする and 増やす, by one index or two (the Launcher and x.exe set
+        // from 1: {25,31,30}, and #123 for L#0 and 表#i,0; x_full.exe set a member named 「i,0」, that is nothing).
+        [InlineData("L={10,20,30}\nL#1を25とする\nL#0は、5\nL#2を増やす\n表は、{{1,2},{3,4}}\ni=1\n表#i,0を9とする\n表#0,1は、8\n表#1,1を増やす\n" +
+            "コンソールへL&L#1&表&表#i,0&「/」を表示する\n{7,8}を変える\n【X】を変える手順\n  X#0を9とする\n  X#1を増やす\n  コンソールへX&X#0を表示して改行する\n終わり\n",
+            "{5,25,31}25{{1,8},{9,5}}9/{9,9}9\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -852,9 +852,9 @@ namespace Landero.Compiler
 				return;
 			}
 			// 「Aの1」, 「Aのi」: a number or a variable after の on an array is an element, set as 句へ代入する sets it (not a member named 1 or i).
-			if (phrase is ObjectAccessPhrase && ((phrase as ObjectAccessPhrase).MemberPhrase is 数値字句 || this.IsElementAfterNo((ObjectAccessPhrase)phrase)))
+			if (phrase is 零インデクサアクセス句 || phrase is ObjectAccessPhrase && ((phrase as ObjectAccessPhrase).MemberPhrase is 数値字句 || this.IsElementAfterNo((ObjectAccessPhrase)phrase)))
 			{
-				this.要素へ代入する(state.Il, (phrase as ObjectAccessPhrase).ReceiverPhrase, (phrase as ObjectAccessPhrase).MemberPhrase, false, new Action<Type>(state.EmitVariableNameLookup), scope);
+				this.要素へ代入する(state.Il, (phrase as ObjectAccessPhrase).ReceiverPhrase, (phrase as ObjectAccessPhrase).MemberPhrase, phrase is 零インデクサアクセス句, new Action<Type>(state.EmitVariableNameLookup), scope);
 				return;
 			}
 			if (phrase is ObjectAccessPhrase)

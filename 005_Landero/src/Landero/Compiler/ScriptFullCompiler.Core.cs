@@ -231,9 +231,9 @@ namespace Landero.Compiler
 				this.要素へ代入する(イルジェネレータ, 関数句.FunctionName, 関数句.ParameterPhrase, false, 値発行, 構築情報);
 				return;
 			}
-			if (代入先 is IndexerAccessPhrase)
+			if (代入先 is IndexerAccessPhrase || 代入先 is 零インデクサアクセス句)
 			{
-				var 添字アクセス = 代入先 as IndexerAccessPhrase;
+				var 添字アクセス = 代入先 as ObjectAccessPhrase;
 				bool 零起点 = 代入先 is 零インデクサアクセス句;
 				this.要素へ代入する(イルジェネレータ, 添字アクセス.ReceiverPhrase, 添字アクセス.MemberPhrase, 零起点, 値発行, 構築情報);
 				return;
