@@ -171,6 +171,14 @@ namespace Landero
             throw new LanderoException(130);
         }
 
+        /// <summary>「AのN番目」 read as the interpreter reads it (EvaluateOrdinal): an array's element, else the value's 番目 indexer; none is error 130.</summary>
+        public static ILanderoValue GetOrdinal(object receiver, ILanderoValue index, string measureWord)
+        {
+            if (receiver is CoreLibrary.配列形) return GetElement(receiver, index, false);
+            POrdinal position = new POrdinal(index, measureWord);
+            return GetElement(receiver, measureWord.StartsWith("番") ? (object)new 番目(position.GetIndex<int>()) : position, false);
+        }
+
         /// <summary>Sets an element of a value whose 種類 the program's code does not know (「Dの1の2を5とする」), as the interpreter does (AssignIndexer).</summary>
         public static void SetElement(object receiver, object index, object value, bool zeroBased)
         {

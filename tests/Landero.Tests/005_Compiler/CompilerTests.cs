@@ -816,6 +816,9 @@ namespace Landero.Tests.Compiler
         // 「行の「[列名]」を…とする」 sets the cell or key the text made when run names (the Launcher: #901 Member '…列名' not found).
         [InlineData("表は、データ表()\n表へ「name」という列を加える\n表へ{「りんご」}を加える\n列名は、「name」\nD=辞書()\nK=「a」\nDの「[K]」を3とする\n" +
             "表の行一覧のすべての行について繰り返す\n  行の「[列名]」を「みかん」とする\n  コンソールへ行の「name」&「/」&Dの「a」を表示して改行する\n繰り返し終わり\n", "みかん/3\n")]
+        // 「AのN番目」 on what is not an array (a 辞書, a text) is #130, on an array its element (x_full.exe: empty, and 「b」).
+        [InlineData("D=辞書\nD(「a」)を3とする\n例外監視\n  X=Dの2番目\n  コンソールへ「値」を表示して改行する\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\n" +
+            "S=「abc」\n例外監視\n  Y=Sの2番目\n  コンソールへYを表示して改行する\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\nL={5,6}\nコンソールへLの2番目を表示して改行する\n", "捕捉\n捕捉\n6\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

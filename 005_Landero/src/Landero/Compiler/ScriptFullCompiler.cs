@@ -737,15 +737,13 @@ namespace Landero.Compiler
 
 		private void EmitOrdinalReceiver(ILGenerator il, ScopeContext env, 主序数詞句 phrase)
 		{
-			// The arguments are pushed in the same order as the POrdinalReceiver constructor
+			// The arguments are pushed in the same order as RdrCallSite.GetOrdinal's
 			// parameters: receiver, index, then measure word.
 			EmitConvertedPhrase(il, phrase.ReceiverPhrase, WKTypes.ILanderoValue, env);
 			EmitConvertedPhrase(il, phrase.Index, WKTypes.ILanderoValue, env);
 			il.Emit(OpCodes.Ldstr, phrase.MeasureWord);
-			var ctor = typeof(POrdinalReceiver).GetConstructor(new Type[] { WKTypes.ILanderoValue, WKTypes.ILanderoValue, WKTypes.String });
-			il.Emit(OpCodes.Newobj, ctor);
 			// The phrase stands for the element at the position, as in the interpreter.
-			il.Emit(OpCodes.Call, typeof(POrdinalReceiver).GetMethod("GetElement"));
+			il.Emit(OpCodes.Call, typeof(RdrCallSite).GetMethod("GetOrdinal"));
 			EmitConversion(il, GetEmitteringPType(phrase, env), WKTypes.Object);
 		}
 
