@@ -827,6 +827,9 @@ namespace Landero.Tests.Compiler
         [InlineData("L={10,20,30}\nL#1を25とする\nL#0は、5\nL#2を増やす\n表は、{{1,2},{3,4}}\ni=1\n表#i,0を9とする\n表#0,1は、8\n表#1,1を増やす\n" +
             "コンソールへL&L#1&表&表#i,0&「/」を表示する\n{7,8}を変える\n【X】を変える手順\n  X#0を9とする\n  X#1を増やす\n  コンソールへX&X#0を表示して改行する\n終わり\n",
             "{5,25,31}25{{1,8},{9,5}}9/{9,9}9\n")]
+        // 「AのN番目」 on what is not an array (a 辞書, a text) is #130, on an array its element (x_full.exe: empty, and 「b」).
+        [InlineData("D=辞書\nD(「a」)を3とする\n例外監視\n  X=Dの2番目\n  コンソールへ「値」を表示して改行する\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\n" +
+            "S=「abc」\n例外監視\n  Y=Sの2番目\n  コンソールへYを表示して改行する\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\nL={5,6}\nコンソールへLの2番目を表示して改行する\n", "捕捉\n捕捉\n6\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
