@@ -156,9 +156,10 @@ namespace Landero
 
         /// <summary>
         /// An element of a value whose 種類 the program's code does not know (「Dの1の1」 on an array of arrays, a loop's 項の1,
-        /// a 辞書 in an array read by its key), read as the interpreter reads it (EvaluateIndexer); none is error 130.
+        /// a 辞書 in an array read by its key), read as the interpreter reads it (EvaluateIndexer); none is error 130, which in a phrase of
+        /// another statement (inPhrase: 「Y=Xの2」) a 例外監視 reads as 127, its message kept, as ToNumber.
         /// </summary>
-        public static ILanderoValue GetElement(object receiver, object index, bool zeroBased)
+        public static ILanderoValue GetElement(object receiver, object index, bool zeroBased, bool inPhrase)
         {
             ILanderoValue target = PConverter.CreateValue(receiver);
             ILanderoValue[] indexes = { PConverter.CreateValue(index) };
@@ -168,15 +169,16 @@ namespace Landero
                 return PType.GetIndexerValue(target, indexer, indexes);
             if (target is CoreLibrary.配列形)
                 return ((CoreLibrary.配列形)target).GetPItem(PTypeArray.GetIndices(indexes, zeroBased));
-            throw new LanderoException(130);
+            var error = new LanderoException(130);
+            throw inPhrase ? new LanderoException(error.Message, 127) : error;
         }
 
-        /// <summary>「AのN番目」 read as the interpreter reads it (EvaluateOrdinal): an array's element, else the value's 番目 indexer; none is error 130.</summary>
-        public static ILanderoValue GetOrdinal(object receiver, ILanderoValue index, string measureWord)
+        /// <summary>「AのN番目」 read as the interpreter reads it (EvaluateOrdinal): an array's element, else the value's 番目 indexer; none is error 130 (GetElement).</summary>
+        public static ILanderoValue GetOrdinal(object receiver, ILanderoValue index, string measureWord, bool inPhrase)
         {
-            if (receiver is CoreLibrary.配列形) return GetElement(receiver, index, false);
+            if (receiver is CoreLibrary.配列形) return GetElement(receiver, index, false, inPhrase);
             POrdinal position = new POrdinal(index, measureWord);
-            return GetElement(receiver, measureWord.StartsWith("番") ? (object)new 番目(position.GetIndex<int>()) : position, false);
+            return GetElement(receiver, measureWord.StartsWith("番") ? (object)new 番目(position.GetIndex<int>()) : position, false, inPhrase);
         }
 
         /// <summary>Sets an element of a value whose 種類 the program's code does not know (「Dの1の2を5とする」), as the interpreter does (AssignIndexer).</summary>

@@ -770,6 +770,11 @@ namespace Landero.Tests.Compiler
             "例外監視\n  コンソールへS－1を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
             "例外監視\n  X=A(0)＋1\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
             "例外監視\n  S×2\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n", "127/127/2/130/")]
+        // A failed element read (「Xの2」 on a number, a 辞書's 「D(1)」, 「Dの1番目」) in a phrase of another statement is 127 in 例外監視, of its own 130 (x_full.exe: 130).
+        [InlineData("X=5\nD=辞書\n" + "例外監視\n  Y=Xの2\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "例外監視\n  Y=D(1)\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "例外監視\n  Y=Dの1番目\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "例外監視\n  Xの2\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n", "127/127/127/130/")]
         // この時 outside an event procedure (in 発生した場合) holds nothing, and the program goes on (LanderoCompile refused x_full.exe with 〔193〕;
         // its 番号 there is #119 in all three programs).
         [InlineData("例外監視\n  X=「あ」×2\n発生した場合\n  もし、この時が無なら\n    コンソールへ「無」を表示する\n  もし終わり\n  コンソールへこの時&「/」を表示する\n監視終わり\n" +

@@ -247,7 +247,7 @@ namespace Landero.Compiler
 			}
 		}
 
-		/// <summary>The calculation being emitted as a statement of its own (「S×2」): its operands' errors keep their number (EmitBinaryExpression).</summary>
+		/// <summary>The phrase being emitted as a statement of its own (「S×2」, 「Xの2」): its errors keep their number (EmitBinaryExpression, RdrCallSite.GetElement).</summary>
 		private IPhrase bareStatement;
 
 		private void EmitStatement(ILGenerator il, IStatement statement, ScopeContext scope)
@@ -284,7 +284,7 @@ namespace Landero.Compiler
 				// another statement it is 127 (RdrCallSite.CreateErrorInfo).
 				bool bare = statement.PhraseType == PhraseTypes.二項演算式;
 				if (bare) il.BeginExceptionBlock();
-				bareStatement = bare ? phrase : null;
+				bareStatement = phrase;
 				// A true result means the handler left a value on the stack. It becomes the value
 				// later statements read as それ, held in a temporary.
 				if (phraseEmitter(il, phrase, scope) && valueType != WKTypes.Void)

@@ -234,7 +234,7 @@ namespace Landero.Compiler
 				return true;
 			}
 			if (IsElementAfterNo(pr))
-				return EmitIndexedElement(il, pr.ReceiverPhrase, pr.MemberPhrase, pr.GetPType(), false, env);
+				return EmitIndexedElement(il, pr, pr.ReceiverPhrase, pr.MemberPhrase, pr.GetPType(), false, env);
 			// On a plug-in's abstract type the value's own type may have the member (「トレイの一覧」, トレイ a 受信トレイ 箱から受信したもの
 			// typed 受信メールボックス型), so it is chosen when run, as below.
 			if (pr.MemberPhrase is 名詞手順名字句 && pr.ReceiverPhrase.GetPType() is PTypePlugin plugin && plugin.ManagedType.IsAbstract
@@ -279,6 +279,7 @@ namespace Landero.Compiler
 				il.Emit(OpCodes.Ldloc, receiver);
 				EmitConvertedPhrase(il, pr.MemberPhrase, WKTypes.Object, env);
 				EmitConstant(il, false);
+				EmitConstant(il, pr != bareStatement);
 				il.EmitCall(OpCodes.Call, invokeMethod, null);
 				il.MarkLabel(end);
 				return true;
@@ -436,19 +437,19 @@ namespace Landero.Compiler
 		private bool EmitMathIndexerAccess(ILGenerator il, IPhrase phrase, ScopeContext env)
 		{
 			var pr = phrase as MathFunctionStylePhrase;
-			return EmitIndexedElement(il, pr.FunctionName, pr.ParameterPhrase, pr.GetPType(), false, env);
+			return EmitIndexedElement(il, pr, pr.FunctionName, pr.ParameterPhrase, pr.GetPType(), false, env);
 		}
 		private bool EmitIndexerAccess(ILGenerator il, IPhrase phrase, ScopeContext env)
 		{
 			var pr = phrase as インデクサアクセス句;
-			return EmitIndexedElement(il, pr.ReceiverPhrase, pr.MemberPhrase, pr.GetPType(), false, env);
+			return EmitIndexedElement(il, pr, pr.ReceiverPhrase, pr.MemberPhrase, pr.GetPType(), false, env);
 		}
 		private bool EmitZeroIndexerAccess(ILGenerator il, IPhrase phrase, ScopeContext env)
 		{
 			var pr = phrase as 零インデクサアクセス句;
-			return EmitIndexedElement(il, pr.ReceiverPhrase, pr.MemberPhrase, pr.GetPType(), true, env);
+			return EmitIndexedElement(il, pr, pr.ReceiverPhrase, pr.MemberPhrase, pr.GetPType(), true, env);
 		}
-		private bool EmitIndexedElement(ILGenerator il, IPhrase sender, IPhrase indexer, PType returnType, bool isZeroIndexer, ScopeContext env)
+		private bool EmitIndexedElement(ILGenerator il, IPhrase phrase, IPhrase sender, IPhrase indexer, PType returnType, bool isZeroIndexer, ScopeContext env)
 		{
 			var sender_type_info = GetIndexedPType(sender);
 			// A plug-in's .NET array or list (板の図形一覧, 表の行一覧) is read as the script array the interpreter makes of it, from 1.
@@ -650,7 +651,7 @@ namespace Landero.Compiler
 			// With no usable type information, a comma list (「A(2,1)」, a 表配列's 「表(2,1)」) is read through the getter by several
 			// indices (RdrCallSite.GetElementByIndices, as 246 is lost), which takes the receiver as it is. Any other index
 			// (「Dの1の1」, 「行の「名」」 on a row typed only when run) goes through invokeMethod, which gets the zero-indexer flag
-			// as its last argument.
+			// and whether the read is in a phrase of another statement as its last arguments.
 			if (indexer is ComplementContainer || (indexer is カンマ列挙句 ? arrayGetByIndicesMethod : invokeMethod) == null)
 			{
 				RaiseCompileBreak(StringTable.CachedString193(), sender.ActualText + StringTable.CachedString194(), (EmitContext)env, ((ICodeElement)sender).Range);
@@ -669,6 +670,7 @@ namespace Landero.Compiler
 				EmitConvertedPhrase(il, sender, WKTypes.Object, env);
 				EmitConvertedPhrase(il, indexer, WKTypes.Object, env);
 				EmitConstant(il, isZeroIndexer);
+				EmitConstant(il, phrase != bareStatement);
 				il.EmitCall(OpCodes.Call, invokeMethod, null);
 			}
 			return true;
@@ -738,10 +740,11 @@ namespace Landero.Compiler
 		private void EmitOrdinalReceiver(ILGenerator il, ScopeContext env, 主序数詞句 phrase)
 		{
 			// The arguments are pushed in the same order as RdrCallSite.GetOrdinal's
-			// parameters: receiver, index, then measure word.
+			// parameters: receiver, index, measure word, then whether it is in a phrase of another statement.
 			EmitConvertedPhrase(il, phrase.ReceiverPhrase, WKTypes.ILanderoValue, env);
 			EmitConvertedPhrase(il, phrase.Index, WKTypes.ILanderoValue, env);
 			il.Emit(OpCodes.Ldstr, phrase.MeasureWord);
+			EmitConstant(il, phrase != bareStatement);
 			// The phrase stands for the element at the position, as in the interpreter.
 			il.Emit(OpCodes.Call, typeof(RdrCallSite).GetMethod("GetOrdinal"));
 			EmitConversion(il, GetEmitteringPType(phrase, env), WKTypes.Object);

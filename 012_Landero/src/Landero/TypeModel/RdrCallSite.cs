@@ -445,7 +445,7 @@ namespace Landero
                     // Only an array reads a word it has no member of, as its element by that word, as the interpreter reads it (「数の要素数」:
                     // #123, none such); a text, a number, a plug-in's object or a 種類's has nothing to read (文の重さ, Sの接続状態): error 130.
                     if (managedField == null && PConverter.CreateValue(owner) is 配列形)
-                        return GetElement(owner, memberName, false);
+                        return GetElement(owner, memberName, false, false);
                     if (managedField == null)
                         throw new LanderoException(130);
                     return managedField == null ? null : managedField.GetValue(owner);
