@@ -317,7 +317,7 @@ namespace Landero.Compiler
 		}
 
 		/// <summary>
-		/// Jumps to element when the receiver is an array or a 辞書 with no member of the variable's name: the variable's value is then
+		/// Jumps to element when the receiver is an array, a 辞書 or a value with an indexer of one index (表のRows) with no member of the variable's name: the variable's value is then
 		/// the element's index or key, as the interpreter reads and sets it (EvaluateMember); any other value goes on to its member of that name.
 		/// </summary>
 		private void EmitElementTest(ILGenerator il, LocalBuilder receiver, ObjectAccessPhrase access, Label element)
@@ -334,6 +334,13 @@ namespace Landero.Compiler
 			il.Emit(OpCodes.Brtrue, held);
 			il.Emit(OpCodes.Ldloc, value);
 			il.Emit(OpCodes.Isinst, WKTypes.辞書);
+			il.Emit(OpCodes.Brtrue, held);
+			il.Emit(OpCodes.Ldloc, value);
+			il.Emit(OpCodes.Callvirt, typeof(ILanderoValue).GetProperty("LanderoType").GetGetMethod());
+			il.Emit(OpCodes.Ldc_I4_1);
+			il.Emit(OpCodes.Newarr, typeof(PType));
+			il.Emit(OpCodes.Ldloca, il.DeclareLocal(typeof(IPIndexerInfo)));
+			il.Emit(OpCodes.Callvirt, typeof(PType).GetMethod("TryGetIndexerInfo"));
 			il.Emit(OpCodes.Brfalse, named);
 			il.MarkLabel(held);
 			EmitMemberTest(il, value, access.MemberPhrase.ActualText, member, element);
