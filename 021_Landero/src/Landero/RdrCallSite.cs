@@ -254,6 +254,34 @@ namespace Landero
             watching += change;
         }
 
+        /// <summary>How deep in the program's own procedures the code runs on this thread (the main code 0).</summary>
+        [ThreadStatic]
+        static int depth;
+
+        /// <summary>
+        /// A call into a procedure of the program's code (name: its verb); false at the interpreter's limit, 1000 with the main code
+        /// counting 1 (ScriptScope.CheckCallDepth), where inside 例外監視 the procedure gives nothing, else error 120.
+        /// </summary>
+        public static bool Enter(string name)
+        {
+            if (++depth != 999 || watching > 0) return depth != 999;
+            depth--;
+            throw new LanderoException(120, name);
+        }
+
+        /// <summary>A procedure entered (Enter) ends.</summary>
+        public static void Leave()
+        {
+            depth--;
+        }
+
+        /// <summary>The depth a 例外監視 sets back to where it began, when an error left procedures without their end (Leave).</summary>
+        public static int Depth
+        {
+            get { return depth; }
+            set { depth = value; }
+        }
+
         /// <summary>
         /// The line of the statement the program's code runs on this thread (the code sets it before each statement).
         /// </summary>

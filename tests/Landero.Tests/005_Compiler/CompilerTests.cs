@@ -305,6 +305,9 @@ namespace Landero.Tests.Compiler
         // A 種類's procedure called on a number handed to a procedure is error 118 (was SIGSEGV).
         [InlineData("例外監視\n  7を棚卸しする\n発生した場合\n  コンソールへエラー情報の番号&「/」&エラー情報の行番号を表示して改行する\n監視終わり\n" +
             "【物】を棚卸しする手順\n  物:在庫を数える\n終わり\n商品とは\n  +在庫\n  在庫を数える手順\n    コンソールへ在庫を表示して改行する\n  終わり\n終わり\n", "118/7\n")]
+        // A 種類's procedure calling itself stops at the interpreter's depth (#120), in 例外監視 its 999th call giving nothing (x_full.exe: a stack overflow, hanging in 例外監視).
+        [InlineData("N=0\n箱は容器\n例外監視\n  箱:数える\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\nコンソールへNを表示して改行する\n" +
+            "容器とは\n  数える手順\n    N=N+1\n    数える\n  終わり\n終わり\n", "998\n")]
         // エラー情報 of 7÷0 and of a field set on a text: their numbers and lines (were 0/0, and no error).
         [InlineData("文は「abc」\n例外監視\n  コンソールへ7÷0を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号&「/」&エラー情報の行番号を表示して改行する\n監視終わり\n" +
             "例外監視\n  文の重さを3とする\n発生した場合\n  コンソールへエラー情報の番号&「/」&エラー情報の行番号を表示して改行する\n監視終わり\n", "127/3\n901/8\n")]

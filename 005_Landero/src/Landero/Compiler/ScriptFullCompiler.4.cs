@@ -770,6 +770,10 @@ namespace Landero.Compiler
                     g.Emit(OpCodes.Ldarg_0);
                     g.Emit(OpCodes.Call, fileEntry);
                 }
+                // Its own recursion stops at the interpreter's depth: error 120, in 例外監視 nothing given (RdrCallSite.Enter).
+                g.Emit(OpCodes.Ldstr, p.VerbName);
+                g.Emit(OpCodes.Call, runtimeType.GetMethod("Enter"));
+                g.Emit(OpCodes.Brfalse, end.Key);
                 EmitStatement(g, p.Statements, rc);
                 // When the statements did not close the method, a default value and Ret are
                 // emitted.
@@ -805,6 +809,7 @@ namespace Landero.Compiler
                             }
                         }
                     }
+                    g.Emit(OpCodes.Call, runtimeType.GetMethod("Leave"));
                     g.Emit(OpCodes.Ret);
                     // IsClosed is reset so the pending blocks below start open.
                     rc.IsClosed = false;
@@ -814,6 +819,7 @@ namespace Landero.Compiler
                 {
                     g.Emit(OpCodes.Ldloc, end.Value);
                 }
+                g.Emit(OpCodes.Call, runtimeType.GetMethod("Leave"));
                 g.Emit(OpCodes.Ret);
                 if (rc.GetPending() != null)
                 {

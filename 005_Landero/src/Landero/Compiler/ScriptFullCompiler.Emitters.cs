@@ -1150,11 +1150,17 @@ namespace Landero.Compiler
 			// rather than being reported where it happened (RdrCallSite.ReportError).
 			ILUtils.EmitFastInt(il, 1);
 			il.Emit(OpCodes.Call, runtimeType.GetMethod("Watch"));
+			var depth = il.DeclareLocal(typeof(int));
+			il.Emit(OpCodes.Call, runtimeType.GetProperty("Depth").GetGetMethod());
+			il.Emit(OpCodes.Stloc, depth);
 			il.BeginExceptionBlock();
 			EmitStatement(il, tryStatement.TryStatements, watched);
 			il.BeginFinallyBlock();
 			ILUtils.EmitFastInt(il, -1);
 			il.Emit(OpCodes.Call, runtimeType.GetMethod("Watch"));
+			// The procedures an error left end here (RdrCallSite.Enter).
+			il.Emit(OpCodes.Ldloc, depth);
+			il.Emit(OpCodes.Call, runtimeType.GetProperty("Depth").GetSetMethod());
 			il.EndExceptionBlock();
 			il.BeginCatchBlock(typeof(Exception));
 			var error = il.DeclareLocal(typeof(エラー情報));
