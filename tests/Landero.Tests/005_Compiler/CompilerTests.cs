@@ -815,6 +815,11 @@ namespace Landero.Tests.Compiler
         [InlineData("数は、辞書\n数(「a」)を5とする\nL={1,2.5}\n「前」\n数(「a」)を2だけ増やす\nコンソールへそれを表示する\n数(「a」)を減らす\n" +
             "コンソールへそれを表示する\n「前」\nLの1を増やす\nコンソールへそれを表示する\nLの2を0.5だけ減らす\nコンソールへそれを表示して改行する\n" +
             "{「a」}をそれぞれ繰り返す\n  数(それ)を増やす\n  数(それ)を1とする\n繰り返し終わり\nコンソールへ数の内容を表示して改行する\n", "76前2\na=1\n")]
+        // それ after 「…をNだけ増やして、」 or 「…だけ減らして、」 on an element typed only when run (an array's, an array's array's, a 辞書's, an untyped
+        // parameter's) is the number counted, as when run (x_full.exe: nothing, ///).
+        [InlineData("M={5,6}\nMの1を2だけ増やして、それ&「/」をコンソールへ表示する\n表は、{{1,2},{3,4}}\n表(2)(1)を0.5だけ減らして、それ&「/」をコンソールへ表示する\n" +
+            "D=辞書\nDの「k」を「5」とする\nDの「k」を1.5だけ増やして、それ&「/」をコンソールへ表示する\n{7,8}を数える\n" +
+            "【L】を数える手順\n  Lの2を2だけ増やして、それをコンソールへ表示して改行する\n終わり\n", "7/2.5/6.5/10\n")]
         // それ after an element set (「帳(それ)は、7」, in a もし's case, 「…を8とする」, 「L(2)を9とする」) is the value set, and after 「Xは、7」
         // and 「Lの2は、5」 stays as it was, as when run (x_full.exe left それ after an element set: p/q/r/r/前/前).
         [InlineData("帳は、辞書\n{「p」,「q」}をそれぞれ繰り返す\n  帳(それ)は、7\n  コンソールへそれ&「/」を表示する\n繰り返し終わり\n{「r」}をそれぞれ繰り返す\n" +

@@ -175,6 +175,9 @@ namespace Landero.Compiler
 			return true;
 		}
 
+		/// <summary>The local EmitCountOfUnknown left それ in for a call giving nothing: the value of its clause before て (EmitCompoundSetup).</summary>
+		private LocalBuilder countedIt;
+
 		/// <summary>
 		/// 増やす or 減らす on a value typed only at run time (「Aの1」, 「C(2)」, a 辞書's 「在庫(「栗」)」, an untyped parameter): a number, or a text holding one, is counted
 		/// by the procedure taking the variable by its name (基本数学計算's) and stored back, as the interpreter chooses it
@@ -264,6 +267,7 @@ namespace Landero.Compiler
 				EmitConversion(il, WKTypes.Object, counter.MethodInfo.ReturnType);
 				il.Emit(OpCodes.Stloc, it.Local);
 				scope.SetScope(new TypeEmitter(it.EmitLoadTemp));
+				countedIt = it.Local;
 			}
 			il.Emit(OpCodes.Br, end);
 			il.MarkLabel(other);

@@ -804,8 +804,17 @@ namespace Landero.Compiler
 		{
 			var state = new BlockState();
 			var ex = (phrase as 複文句);
+			var outer = countedIt;
+			countedIt = null;
 			EmitPhrase(il, ex.Expression, env);
 			var tr = GetEmitteringPType(ex.Expression, env);
+			// 「Lの1を2だけ増やして、」 on a value typed only when run: the number counted, not the linked call's nothing (EmitCountOfUnknown).
+			if (countedIt != null && tr == WKTypes.Object)
+			{
+				il.Emit(OpCodes.Pop);
+				il.Emit(OpCodes.Ldloc, countedIt);
+			}
+			countedIt = outer;
 			// The expression's value is stored in a temp before the scope is changed, so later
 			// phrases in the new scope read it back through EmitLoadTemp.
 			state.Local = env.DeclareTemp(il, tr);
