@@ -36,6 +36,11 @@ namespace Landero {
 				this.storedValue = (Tv)(object)value;
 				return;
 			}
+			// A number a field's number type does not take (3.5 for 整数, 「甲の数を0.5だけ増やす」) is error 115 and the field keeps
+			// its value, as the interpreter's variable refuses it (PVariable.TryAcceptValue); it was rounded.
+			ILanderoValue accepted = PConverter.CreateValue(value);
+			if (typeof(CoreLibrary.数値).IsAssignableFrom(typeof(Tv)) && accepted is CoreLibrary.数値 && !PConverter.TryCast(TypeModel.PluginManager.ConvertType(typeof(Tv)), ref accepted))
+				throw new LanderoException(115, TypeModel.PluginManager.ConvertType(typeof(Tv)).Name, Name, accepted.LanderoType.Name);
 			this.storedValue = (Tv)PConverter.CastTo((object)value, typeof(Tv));
 		}
 
