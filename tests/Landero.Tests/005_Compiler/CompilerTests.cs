@@ -302,6 +302,11 @@ namespace Landero.Tests.Compiler
         [InlineData("表は、辞書\n表(「b」)は、点()\n例外監視\n  表(「b」)の値を4.5とする\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n" +
             "L={点()}\n例外監視\n  L(1)の値を「7」とする\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\nL(1)の名を「x」とする\n" +
             "コンソールへ表(「b」)の値&「/」&L(1)の値&L(1)の名を表示して改行する\nL(1)の値を8とする\nコンソールへL(1)の値を表示して改行する\n点とは\n  +値=0\n  +名\n終わり\n", "115\n115\n0/0x\n8\n")]
+        // A typed field counted by a fraction with 増やす or 減らす (its object typed, or in its own procedure) is #115 and kept; by a whole number counted (x_full.exe rounded: 6/-4).
+        [InlineData("甲は、品()\n甲の数を3とする\n例外監視\n  甲の数を0.5だけ増やす\n発生した場合\n  コンソールへエラー情報の番号&「:」を表示する\n監視終わり\n" +
+            "例外監視\n  甲の値を1.5だけ減らす\n発生した場合\n  コンソールへエラー情報の番号&「:」を表示する\n監視終わり\n例外監視\n  甲:足す\n発生した場合\n" +
+            "  コンソールへエラー情報の番号&「:」を表示する\n監視終わり\n甲の数を2だけ増やす\n甲の値を2だけ減らす\nコンソールへ甲の数&「/」&甲の値を表示して改行する\n" +
+            "品とは\n  +数:整数\n  +値=0\n  足す手順\n    数を0.5だけ増やす\n  終わり\n終わり\n", "115:115:115:5/-2\n")]
         // A 種類's procedure called on a number handed to a procedure is error 118 (was SIGSEGV).
         [InlineData("例外監視\n  7を棚卸しする\n発生した場合\n  コンソールへエラー情報の番号&「/」&エラー情報の行番号を表示して改行する\n監視終わり\n" +
             "【物】を棚卸しする手順\n  物:在庫を数える\n終わり\n商品とは\n  +在庫\n  在庫を数える手順\n    コンソールへ在庫を表示して改行する\n  終わり\n終わり\n", "118/7\n")]
@@ -821,6 +826,11 @@ namespace Landero.Tests.Compiler
         [InlineData("数は、辞書\n数(「a」)を5とする\nL={1,2.5}\n「前」\n数(「a」)を2だけ増やす\nコンソールへそれを表示する\n数(「a」)を減らす\n" +
             "コンソールへそれを表示する\n「前」\nLの1を増やす\nコンソールへそれを表示する\nLの2を0.5だけ減らす\nコンソールへそれを表示して改行する\n" +
             "{「a」}をそれぞれ繰り返す\n  数(それ)を増やす\n  数(それ)を1とする\n繰り返し終わり\nコンソールへ数の内容を表示して改行する\n", "76前2\na=1\n")]
+        // それ after 「…をNだけ増やして、」 or 「…だけ減らして、」 on an element typed only when run (an array's, an array's array's, a 辞書's, an untyped
+        // parameter's) is the number counted, as when run (x_full.exe: nothing, ///).
+        [InlineData("M={5,6}\nMの1を2だけ増やして、それ&「/」をコンソールへ表示する\n表は、{{1,2},{3,4}}\n表(2)(1)を0.5だけ減らして、それ&「/」をコンソールへ表示する\n" +
+            "D=辞書\nDの「k」を「5」とする\nDの「k」を1.5だけ増やして、それ&「/」をコンソールへ表示する\n{7,8}を数える\n" +
+            "【L】を数える手順\n  Lの2を2だけ増やして、それをコンソールへ表示して改行する\n終わり\n", "7/2.5/6.5/10\n")]
         // それ after an element set (「帳(それ)は、7」, in a もし's case, 「…を8とする」, 「L(2)を9とする」) is the value set, and after 「Xは、7」
         // and 「Lの2は、5」 stays as it was, as when run (x_full.exe left それ after an element set: p/q/r/r/前/前).
         [InlineData("帳は、辞書\n{「p」,「q」}をそれぞれ繰り返す\n  帳(それ)は、7\n  コンソールへそれ&「/」を表示する\n繰り返し終わり\n{「r」}をそれぞれ繰り返す\n" +
