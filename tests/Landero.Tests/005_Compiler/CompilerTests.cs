@@ -570,6 +570,11 @@ namespace Landero.Tests.Compiler
         [InlineData("窓は、ウィンドウ()\n表は、表部品()\n窓へ表を貼る\n表の一覧を{{「a」,「b」},{「c」,「d」}}とする\n窓を表示する\nX=表のCurrentCell\n" +
             "コンソールへXの行番号&Xの内容&「/」を表示する\nXの内容を「z」とする\nY=表のColumnsの0\nYの見出しを「甲」とする\nW=表のRowsの1\n" +
             "コンソールへYの見出し&「/」&Wの高さ&「/」&表の一覧を表示して改行する\n窓を閉じる\n試す手順\n  Zはセル部品\n  Vは列部品\n  Uは行部品\n終わり\n", "1a/甲/22/{{z,b},{c,d},{,}}\n")]
+        // A loop over a .NET collection (a 表部品's Columns, a window's Controls) goes over its elements, read through their drivers, as in the Launcher
+        // (x_full.exe: #130 表のColumns, the collection taken as a script value with no elements).
+        [InlineData("窓は、ウィンドウ()\n表は、表部品()\n窓へ表を貼る\n表の一覧を{{「a」,「b」}}とする\n窓を表示する\n表のColumnsのすべての項目について繰り返す\n" +
+            "  コンソールへ項目の番号&「/」を表示する\n繰り返し終わり\n窓のControlsのすべての部品について繰り返す\n  コンソールへ部品を表示して改行する\n繰り返し終わり\n" +
+            "窓を閉じる\n試す手順\n  Vは列部品\n終わり\n", "1/2/Landero.WinControl.表部品\n")]
         // A signed operand before & (「－3&「/」」) was read as a binary & none could work: #127 & in the Launcher and x.exe, 〔193〕 stopping the full compile.
         [InlineData("X=-3&「/」\nコンソールへX&-2.5&「/」&－Xの文字数&「.」を表示して改行する\n", "-3/-2.5/-3.\n")]
         // A call bound at run time that no procedure of its verb fits (「Fを1と2で交換する」, written with で) is #117 (x_full.exe threw a bare Exception: 901 and its stack trace).

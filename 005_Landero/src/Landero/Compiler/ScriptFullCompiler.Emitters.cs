@@ -933,9 +933,9 @@ namespace Landero.Compiler
 						var element = new BlockState();
 						element.Local = scope.DeclareTemp(il, WKTypes.Object);
 						EmitConvertedPhrase(il, loop.IterateArray, WKTypes.Object, scope);
-						// A value with no elements (a number, a text, a 辞書) is #130, as in the interpreter.
+						// The value's elements as the interpreter takes them (a .NET collection's, each a script value); a value with none (a number, a text, a 辞書) is #130.
 						var iterable = il.DefineLabel();
-						il.Emit(OpCodes.Isinst, typeof(IEnumerable));
+						il.Emit(OpCodes.Call, GetGenericConverter("ConvertTo").MakeGenericMethod(typeof(IEnumerable)));
 						il.Emit(OpCodes.Dup);
 						il.Emit(OpCodes.Brtrue, iterable);
 						EmitThrowError(il, 130, () => il.Emit(OpCodes.Ldstr, loop.IterateArray.ActualText));
@@ -952,6 +952,7 @@ namespace Landero.Compiler
 						il.Emit(OpCodes.Brfalse, exit);
 						il.Emit(OpCodes.Ldloc, enumerator);
 						il.Emit(OpCodes.Callvirt, typeof(IEnumerator).GetProperty("Current").GetGetMethod());
+						il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));
 						il.Emit(OpCodes.Stloc, element.Local);
 						if (loop.CountVariable != null)
 						{
