@@ -775,6 +775,12 @@ namespace Landero.Tests.Compiler
             "例外監視\n  Y=D(1)\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
             "例外監視\n  Y=Dの1番目\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
             "例外監視\n  Xの2\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n", "127/127/127/130/")]
+        // A plug-in's global noun procedure the parser could not fit (「3のスペース」, 「0.5のパーセント形式」 with its 桁 left out) fails when run: #118, or
+        // nothing when one takes the value, and 127 in a phrase of another statement (LanderoCompile refused x_full.exe with 〔193〕).
+        [InlineData("もし1=2なら\n  X=3のスペース\nもし終わり\n" + "例外監視\n  Y=3のスペース\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "例外監視\n  3のスペース\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "例外監視\n  0.5のパーセント形式\n  コンソールへ0.5のパーセント形式を表示する\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "コンソールへ「終」を表示して改行する\n", "127/118/127/終\n")]
         // この時 outside an event procedure (in 発生した場合) holds nothing, and the program goes on (LanderoCompile refused x_full.exe with 〔193〕;
         // its 番号 there is #119 in all three programs).
         [InlineData("例外監視\n  X=「あ」×2\n発生した場合\n  もし、この時が無なら\n    コンソールへ「無」を表示する\n  もし終わり\n  コンソールへこの時&「/」を表示する\n監視終わり\n" +
@@ -1098,9 +1104,9 @@ namespace Landero.Tests.Compiler
         /// <summary>A script with a syntax error makes no program; in one with a range (1～3) or a phrase the full compile does not know, only script_full.exe fails, and leaves no file.</summary>
         [Theory]
         [InlineData("syntax", "Aを1とする\n)を2とする\n", "syntax.rdr(2,1): ", "syntax.rdr")]
-        // A plug-in's global noun procedure called with a complement left out (「収入のパーセント形式」, #127 in the Launcher) stops the full compile
-        // there (was ArgumentNullException: meth, no place, and x_full.res left).
-        [InlineData("noun", "収入は、10\nコンソールへ収入のパーセント形式を表示して改行する\n", "noun.rdr(2,7): 〔193〕",
+        // A plug-in's global noun procedure on a value typed only when run (「X(「a」)の行数」, X a 辞書), which needs a lost entry (266), stops the full
+        // compile there (was ArgumentNullException: meth, no place, and x_full.res left); one not fitting a known 種類 fails when run (「収入のパーセント形式」).
+        [InlineData("noun", "X=辞書\nX(「a」)=「ab」\nコンソールへX(「a」)の行数を表示して改行する\n", "noun.rdr(3,7): 〔193〕",
             "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so noun.dll noun.dll.mdb noun.exe noun.exe.mdb noun.rdr")]
         [InlineData("range", "範囲は1～3\n", "range.rdr(1,4): ", "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so range.dll range.dll.mdb range.exe range.exe.mdb range.rdr")]
         public void ScriptWithError_IsReportedAtItsPlaceAndMakesNoProgram(string name, string text, string place, string made)

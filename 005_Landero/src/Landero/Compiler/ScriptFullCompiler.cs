@@ -240,6 +240,10 @@ namespace Landero.Compiler
 			if (pr.MemberPhrase is 名詞手順名字句 && pr.ReceiverPhrase.GetPType() is PTypePlugin plugin && plugin.ManagedType.IsAbstract
 				&& !plugin.TryGetAttributeMember(pr.MemberPhrase.ActualText, out _))
 				return EmitMemberOrNounProcedure(il, pr, env);
+			// A plug-in's global noun procedure on a value of a known 種類 that has no such member (「3のスペース」) fails when run (EmitUnfitGlobalNoun).
+			if (pr.MemberPhrase is 名詞手順名字句 globalNoun && !PType.IsVariant(pr.ReceiverPhrase.GetPType()) && !pr.ReceiverPhrase.GetPType().TryGetAttributeMember(globalNoun.ActualText, out _)
+				&& !IsList(pr.ReceiverPhrase.GetPType().ManagedType) && globalNoun.Verb.Overloads.Any(o => o.DeclaringType.IsGlobalClass && o.DeclaringType is PTypePlugin))
+				return EmitUnfitGlobalNoun(il, globalNoun.Verb, globalNoun.ActualText, pr != bareStatement);
 			// A noun procedure the parser left as a member (「D=Aの偏差値」) is called on the receiver, as the interpreter calls it;
 			// a .NET list (画布の図形一覧) is a script list whose members are read below (「一覧の個数」), and so is a .NET array
 			// for a member of the script array (「文書2の要素一覧の個数」).
@@ -421,11 +425,14 @@ namespace Landero.Compiler
 		{
 			var pr = phrase as BaseNounPhrase;
 			// A plug-in's global procedure called so (「収入のパーセント形式」, its 桁 left out: #127 in the Launcher) needs its type made
-			// known to the runtime by a method whose name is lost (266): the phrase is not compiled (was ArgumentNullException, no place).
+			// known to the runtime by a method whose name is lost (266): on a value typed only when run the phrase is not compiled (was
+			// ArgumentNullException, no place); on one of a known 種類 the parser could not fit it, and it fails when run (EmitUnfitGlobalNoun).
 			foreach (手順定義 overload in pr.PVerb.Overloads)
 			{
 				if (overload.DeclaringType.IsGlobalClass && overload.DeclaringType is PTypePlugin)
 				{
+					if (!PType.IsVariant(pr.ReceiverPhrase?.GetPType()))
+						return EmitUnfitGlobalNoun(il, pr.PVerb, phrase.Text, phrase != bareStatement);
 					RaiseCompileBreak(StringTable.CachedString193(), phrase.Text, (EmitContext)env, phrase.Range);
 					return false;
 				}
@@ -433,6 +440,17 @@ namespace Landero.Compiler
 			RegisterPluginTypes(pr.PVerb.Overloads, env.SourceFile());
 			TryEmitExpressionWithPVerbAsContext(il, env, pr.ReceiverPhrase, pr.PVerb);
 			return true;
+		}
+		/// <summary>
+		/// A plug-in's global noun procedure the parser could not fit to a value of a known 種類 (「3のスペース」, 「0.5のパーセント形式」 with its
+		/// 桁 left out, 「Tの行数」 on a タイマー) fails when run, as in the interpreter: #118 when none of its procedures takes the value, nothing
+		/// when one does; in a phrase of another statement a 例外監視 reads 127 (LanderoCompile stopped with 〔193〕).
+		/// </summary>
+		private bool EmitUnfitGlobalNoun(ILGenerator il, 動詞語 verb, string text, bool inPhrase)
+		{
+			if (inPhrase || !verb.Overloads.Any(o => o.HasDefaultParticle))
+				EmitThrowError(il, inPhrase ? 127 : 118, () => il.Emit(OpCodes.Ldstr, text));
+			return false;
 		}
 		private bool EmitMathIndexerAccess(ILGenerator il, IPhrase phrase, ScopeContext env)
 		{
