@@ -86,6 +86,16 @@ namespace CodeGen
 					{
 						m_result.Add(assembly);
 					}
+					// A value its properties give (表部品's CurrentCell, a DataGridViewCell) is driven by the plug-in whose
+					// [対応型] is that .NET type (Landero.Data.Grid), as the Launcher finds it among the plug-ins it loads.
+					foreach (PropertyInfo property in type.ManagedType.GetProperties())
+					{
+						PTypePlugin driver = PluginManager.ConvertType(property.PropertyType) as PTypePlugin;
+						if (driver != null && !m_result.Contains(driver.ManagedType.Assembly))
+						{
+							m_result.Add(driver.ManagedType.Assembly);
+						}
+					}
 				}
 			}
 			return true; 

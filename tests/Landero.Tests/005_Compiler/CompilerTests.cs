@@ -835,6 +835,9 @@ namespace Landero.Tests.Compiler
         // 「AのN番目」 on what is not an array (a 辞書, a text) is #130, on an array its element (x_full.exe: empty, and 「b」).
         [InlineData("D=辞書\nD(「a」)を3とする\n例外監視\n  X=Dの2番目\n  コンソールへ「値」を表示して改行する\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\n" +
             "S=「abc」\n例外監視\n  Y=Sの2番目\n  コンソールへYを表示して改行する\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\nL={5,6}\nコンソールへLの2番目を表示して改行する\n", "捕捉\n捕捉\n6\n")]
+        // A grid's cell and row are driven by Landero.Data.Grid though the script names only 表部品 (x_full.exe: #130, #130, #901, {{a,b},{,}}).
+        [InlineData("窓は、ウィンドウ()\n表は、表部品()\n窓へ表を貼る\n表の一覧を{{「a」,「b」}}とする\n窓を表示する\nX=表のCurrentCell\nXの内容を「y」とする\n" +
+            "W=表のRowsの0\nコンソールへWの内容一覧を表示して改行する\nC=Wのセル一覧の2\nCの内容を「z」とする\nコンソールへ表の一覧を表示して改行する\n窓を閉じる\n", "{y,b}\n{{y,z},{,}}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
