@@ -98,7 +98,7 @@ namespace TKFP.Net
 
 		/// <summary>
 		/// Opens the control connection and logs on; true when logged on (also when already
-		/// connected), false when the server refuses.
+		/// connected), false when the server refuses (the connection too, e.g. a closed port).
 		/// </summary>
 		public bool Connect()
 		{
@@ -147,6 +147,11 @@ namespace TKFP.Net
 					{
 						Send("PBSZ 0");
 					}
+				}
+				catch (SocketException)
+				{
+					DropConnection();
+					return false;
 				}
 				catch
 				{

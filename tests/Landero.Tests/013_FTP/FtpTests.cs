@@ -163,5 +163,12 @@ namespace Landero.Tests.FTP
         {
             Assert.Equal(new[] { "接続できない" }, Lines(Client(password + "x"), 1));
         }
+
+        /// <summary>A closed port is 接続's false too (was #901 Connection refused).</summary>
+        [Fact]
+        public void Client_ClosedPortGivesFalse()
+        {
+            Assert.Equal(new[] { "接続できない" }, Lines(Client(password).Replace("ポート番号を" + port, "ポート番号を1"), 1));
+        }
     }
 }
