@@ -190,8 +190,8 @@ namespace Landero.Network.SSH
 			var list2 = new List<string>();
 			foreach (Renci.SshNet.Sftp.SftpFile at in list) {
 				// Only directory entries are kept. Names are returned as the server lists them,
-				// without the parent path.
-				if (at.IsDirectory) {
+				// without the parent path; . and .. are left out, as FTPクライアント leaves them out.
+				if (at.IsDirectory && at.Name != "." && at.Name != "..") {
 					list2.Add(at.Name);
 				}
 			}

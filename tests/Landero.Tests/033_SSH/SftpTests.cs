@@ -141,7 +141,8 @@ namespace Landero.Tests.SSH
             Assert.Contains(DateTime.Now.Year.ToString(), lines[1]);
             Assert.Contains(Name, lines[2]);
             Assert.DoesNotContain("下", lines[2]);
-            Assert.Contains("下", lines[3]);
+            // ディレクトリ一覧 leaves out . and .., as FTPクライアント's does (was {下,.,..}).
+            Assert.Equal("{下}", lines[3]);
             // ファイル詳細一覧 (was 無): a row per file, {name, size, …} as FTPクライアント gives (a row for the folder 下 too was #901 to download); a missing folder is the script's error.
             Assert.Contains("{" + Name + "," + content.Length + ",", lines[4]);
             Assert.DoesNotContain("下", lines[4]);
