@@ -862,6 +862,8 @@ namespace Landero.Tests.Compiler
         // 「AのN番目」 on what is not an array (a 辞書, a text) is #130, on an array its element (x_full.exe: empty, and 「b」).
         [InlineData("D=辞書\nD(「a」)を3とする\n例外監視\n  X=Dの2番目\n  コンソールへ「値」を表示して改行する\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\n" +
             "S=「abc」\n例外監視\n  Y=Sの2番目\n  コンソールへYを表示して改行する\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\nL={5,6}\nコンソールへLの2番目を表示して改行する\n", "捕捉\n捕捉\n6\n")]
+        // 「A(i)(j)を…とする」 sets the element of an element, as 「A(i)(j)は、…」 does (LanderoCompile stopped on #496, and neither program was made).
+        [InlineData("表は、{{1,2},{3,4}}\n表(1)(2)を10とする\nD=辞書\nD(「a」)を{1,2}とする\nD(「a」)(2)を7とする\nコンソールへ表&D(「a」)を表示して改行する\n", "{{1,10},{3,4}}{1,7}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -618,9 +618,12 @@ namespace Landero.Parser
                 return this.BuildIncompleteStatement(complements, context);
             }
             IPhrase target = targetComplement.Expression;
+            // An element of an element (「A(1)(2)」) is walked down to the element it is taken from.
+            IPhrase element = target;
+            while (element is MathFunctionStylePhrase && !(element is MathIndexerAccessPhrase)) { element = (element as MathFunctionStylePhrase).FunctionName; }
             // A member of an object (「ポチの名前」) or a property of the 種類 (the window's 内容) is written through
             // the object, not made a variable; so is an element (「A(2)」, 「Aの3番目」), which makes no variable.
-            if (!(target is IVariableToken) && !(target is ObjectAccessPhrase) && !(target is 設定項目名字句) && !(target is MathIndexerAccessPhrase) && !(target is 主序数詞句))
+            if (!(target is IVariableToken) && !(target is ObjectAccessPhrase) && !(target is 設定項目名字句) && !(element is MathIndexerAccessPhrase) && !(target is 主序数詞句))
             {
                 IPhrase release;
                 if (this.ParseWriteReceiver(target, content, true, out release, context) != null)
