@@ -865,6 +865,8 @@ namespace Landero.Tests.Compiler
         // A grid's cell and row are driven by Landero.Data.Grid though the script names only 表部品 (x_full.exe: #130, #130, #901, {{a,b},{,}}).
         [InlineData("窓は、ウィンドウ()\n表は、表部品()\n窓へ表を貼る\n表の一覧を{{「a」,「b」}}とする\n窓を表示する\nX=表のCurrentCell\nXの内容を「y」とする\n" +
             "W=表のRowsの0\nコンソールへWの内容一覧を表示して改行する\nC=Wのセル一覧の2\nCの内容を「z」とする\nコンソールへ表の一覧を表示して改行する\n窓を閉じる\n", "{y,b}\n{{y,z},{,}}\n")]
+        // 「A(i)(j)を…とする」 sets the element of an element, as 「A(i)(j)は、…」 does (LanderoCompile stopped on #496, and neither program was made).
+        [InlineData("表は、{{1,2},{3,4}}\n表(1)(2)を10とする\nD=辞書\nD(「a」)を{1,2}とする\nD(「a」)(2)を7とする\nコンソールへ表&D(「a」)を表示して改行する\n", "{{1,10},{3,4}}{1,7}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
