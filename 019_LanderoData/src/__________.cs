@@ -732,10 +732,13 @@ namespace Landero.Data {
 				bases = reader.GetSchemaTable();
 			foreach(DataColumn c in schema.Columns)
 				dataTable.Columns.Add(new データ列(c.ColumnName) { DataType = c.DataType, AllowDBNull = c.AllowDBNull || (bool)columns.Rows[c.Ordinal]["AllowDBNull"], AutoIncrement = c.AutoIncrement, MaxLength = c.MaxLength, ReadOnly = c.ReadOnly });
+			DataColumn[] key = null;
 			if(!Array.Exists(schema.PrimaryKey, c => dataTable.Columns[c.Ordinal].AllowDBNull)
 				&& new DataView(bases, "BaseTableName <> ''", null, DataViewRowState.CurrentRows).ToTable(true, "BaseSchemaName", "BaseTableName").Rows.Count < 2)
-				dataTable.PrimaryKey = Array.ConvertAll(schema.PrimaryKey, c => dataTable.Columns[c.ColumnName]);
+				key = Array.ConvertAll(schema.PrimaryKey, c => dataTable.Columns[c.ColumnName]);
 			w.Fill(dataTable);
+			// A table joined to itself gives its key though the key may repeat in the rows (#901): the key is set only when they hold it.
+			try { dataTable.PrimaryKey = key; } catch(ArgumentException) { }
 
 			if(!connectionAlreadyOpen)
 				this.切断();

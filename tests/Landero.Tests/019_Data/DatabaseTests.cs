@@ -117,7 +117,7 @@ namespace Landero.Tests.Data
         }
 
         /// <summary>A query whose columns come from two tables has no key, as a table's key repeats in a JOIN (the key of one
-        /// of the tables was the key: #901 "Failed to enable constraints").</summary>
+        /// of the tables was the key: #901 "Failed to enable constraints"); so has a table joined to itself whose key repeats.</summary>
         [Theory]
         [MemberData(nameof(Servers))]
         public void Odbc_JoinOfTwoTablesHasNoKey(string server)
@@ -128,9 +128,12 @@ namespace Landero.Tests.Data
                 "DBで「INSERT INTO 表名_moves VALUES (1, 1, 3), (2, 1, 5)」を実行する\n" +
                 "結果は、DBから「SELECT g.id, g.name, m.qty FROM 表名 g JOIN 表名_moves m ON m.goods = g.id」をデータ表として取得\n" +
                 "コンソールへ「鍵:」&結果の主キー&結果の行数を表示して改行する\n" +
+                "親は、DBから「SELECT p.id, m.name FROM 表名 m JOIN 表名 p ON p.id = 1」をデータ表として取得\n" +
+                "コンソールへ「親:」&親の主キー&親の行数を表示して改行する\n" +
                 "DBで「DROP TABLE 表名_moves」を実行する\n");
 
             Assert.Contains("鍵:{}2", output);
+            Assert.Contains("親:{}2", output);
         }
 
         /// <summary>A table read from the database has データ列 columns, as a script's table has: 列一覧 gives them (was {無,無}) and
