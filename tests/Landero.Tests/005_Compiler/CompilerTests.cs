@@ -862,6 +862,10 @@ namespace Landero.Tests.Compiler
         // 「AのN番目」 on what is not an array (a 辞書, a text) is #130, on an array its element (x_full.exe: empty, and 「b」).
         [InlineData("D=辞書\nD(「a」)を3とする\n例外監視\n  X=Dの2番目\n  コンソールへ「値」を表示して改行する\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\n" +
             "S=「abc」\n例外監視\n  Y=Sの2番目\n  コンソールへYを表示して改行する\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\nL={5,6}\nコンソールへLの2番目を表示して改行する\n", "捕捉\n捕捉\n6\n")]
+        // A procedure of the script named by a word that a plug-in's procedures take with を (番号を, 行を) is called inside an
+        // element's brackets (the Launcher: #127 番号を, LanderoCompile refused x_full.exe).
+        [InlineData("果物は、{「りんご」,「みかん」,「もも」}\nコンソールへ果物(番号を得る)&果物(行を得る)を表示して改行する\n" +
+            "番号を得る手順\n  3を返す\n終わり\n行を得る手順\n  1を返す\n終わり\n", "ももりんご\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

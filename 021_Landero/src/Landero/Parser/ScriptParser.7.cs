@@ -524,6 +524,8 @@ namespace Landero.Parser
                 }
                 else if ((t != null && t.HasIndexer) || v is IVariableToken || v is フィールドアクセス句 || v is 設定項目アクセス句)
                 {
+                    // A verb standing alone as the index is a call without complements (「果物(番号を得る)」).
+                    if (v3 is 動詞字句) ResolvePrototype(ref v3, q);
                     r.Add(new MathIndexerAccessPhrase(v, v3, v6.ToArray()));
                     return;
                 }

@@ -174,8 +174,9 @@ namespace Landero.Parser
         if (!cursor.IsToken<動詞字句>())
         {
           // Inside a member context, only tokens that are already verb tokens are accepted. Looser
-          // verb recognition is not attempted, and the cursor has not moved here.
-          if (store is MemberContext)
+          // verb recognition is not attempted, and the cursor has not moved here; a word read again as
+          // a formal complement is still the verb it begins (「果物(番号を得る)」, 番号を also Landero.WinControl's).
+          if (store is MemberContext && !cursor.IsToken<形式補語字句>())
           {
             phrase = null;
             verb = null;
