@@ -393,6 +393,25 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void AColonCallBeforeを返すEndsAtItsValue()
+        {
+            // 返す was taken as the receiver's procedure: #118, and the procedure went on to 「返さず」 and 5.
+            Assert.StartsWith("36\n", Run(
+                "計算機とは",
+                "  【X】を二乗する手順",
+                "    X×Xを返す",
+                "  終わり",
+                "終わり",
+                "機械は、計算機",
+                "コンソールへ機械を試したものを表示して改行する",
+                "【M】を試す手順",
+                "  M：6を二乗したものを返す",
+                "  コンソールへ「返さず」を表示して改行する",
+                "  5を返す",
+                "終わり"));
+        }
+
+        [Fact]
         public void AClauseInてGivingNoValueRunsBeforeAConditionOnIt()
         {
             // Before 「…が3以上なら」 the clause ran as a value: #109 (追加 gives none), no branch ran and 一覧 stayed {3,4}.

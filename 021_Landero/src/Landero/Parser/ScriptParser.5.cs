@@ -985,8 +985,8 @@ namespace Landero.Parser
                             phrases.Push(phrase2);
                             continue;
                         }
-                        // Likewise at its 「…したもの」 before が (「機械：6を二乗したものが36なら」) or, as a complement's value, before a particle.
-                        if ((phrase2 is 複文句 || actual is 動詞名詞化字句 && (next.IsPhraseType(PhraseTypes.が助詞) || this.receiverInComplement && next.IsToken<助詞字句>())) && phrases == this.receiverPhrases)
+                        // Likewise at its 「…したもの」 before が (「機械：6を二乗したものが36なら」), before を返す (「機械：6を二乗したものを返す」) or, as a complement's value, before a particle.
+                        if ((phrase2 is 複文句 || actual is 動詞名詞化字句 && (next.IsPhraseType(PhraseTypes.が助詞) || (this.receiverInComplement || IsBeforeReturn(next)) && next.IsToken<助詞字句>())) && phrases == this.receiverPhrases)
                         {
                             phrase = phrase2;
                             break;
@@ -1056,6 +1056,14 @@ namespace Landero.Parser
         static bool IsComplementOf(ParseCursor p)
         {
             return p.IsToken<連体詞の字句>() && p.Clone() is ParseCursor after && after.TryAdvance() && after.IsPhraseType(PhraseTypes.形式補語字句);
+        }
+
+        /// <summary>
+        /// 「機械：6を二乗したものを返す」: the particle stands before the reserved verb 返す, which is no procedure of a receiver.
+        /// </summary>
+        static bool IsBeforeReturn(ParseCursor p)
+        {
+            return p.Clone() is ParseCursor after && after.TryAdvance() && after.CurrentCursor().CurrentToken() is 動詞字句 verb && verb.Verb != null && verb.Verb.IsMatch(ReservedVerbs.返す);
         }
 
         bool BindVerbCall(ParseCursor p, 動詞語 verb, ref IPhrase phrase, PhraseStack phrases, IVariableStore statements, bool d)
