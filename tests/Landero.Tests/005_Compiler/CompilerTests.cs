@@ -479,6 +479,11 @@ namespace Landero.Tests.Compiler
         [InlineData("猫を乙として作る\n乙：説明する\n動物とは\n  鳴き声を得る手順\n    「…」を返す\n  終わり\n  説明する手順\n    鳴き声を得る\n" +
             "    コンソールへそれ&「と鳴く」を表示して改行する\n  終わり\n終わり\n猫とは\n  動物を継承する\n  鳴き声を得る手順\n    継承元：鳴き声を得る\n" +
             "    それ&「ニャー」を返す\n  終わり\n終わり\n", "…ニャーと鳴く\n")]
+        // A 種類's procedure of an inherited verb with another particle (「【名】に預ける」 under 「【額】を預ける」) is another procedure, not the
+        // inherited one declared again (x_full.exe ran it for every 「を預ける」: 0/田中, 0/7).
+        [InlineData("子をCとして作る\nC:100を預ける\nC:「田中」に預ける\nコンソールへCの残高&「/」&Cの名義を表示して改行する\nC:試す\n" +
+            "コンソールへCの残高&「/」&Cの名義を表示して改行する\n親とは\n  +残高=0\n  +名義\n  【額】を預ける手順\n    残高を残高+額とする\n  終わり\n終わり\n" +
+            "子とは\n  親を継承する\n  【名】に預ける手順\n    名義を名とする\n  終わり\n  試す手順\n    7を預ける\n  終わり\n終わり\n", "100/田中\n107/田中\n")]
         // A variable after の on a 辞書 is the key it holds, read and set (was the key 「K」 itself: 1 1 5 5 5).
         [InlineData("記録は、辞書\nKは、「a」\n記録の「a」を1とする\nコンソールへ記録のKを表示して改行する\n記録のKを5とする\nコンソールへ記録の「a」を表示して改行する\n" +
             "コンソールへ記録のKを表示して改行する\nコンソールへ記録の「K」を表示して改行する\n記録の「a」を5とする\nコンソールへ記録の「a」を表示して改行する\n", "1\n5\n5\n\n5\n")]

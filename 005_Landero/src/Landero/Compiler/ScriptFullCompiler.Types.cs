@@ -233,6 +233,17 @@ namespace Landero.Compiler
 				else if ((attributes & MethodAttributes.MemberAccessMask) != MethodAttributes.Private)
 				{
 					attributes |= MethodAttributes.Virtual;
+					// One of an inherited verb with other particles (「【名】に預ける」 under 「【額】を預ける」) is another procedure, not the inherited one
+					// declared again, as the Launcher takes it (TryGetOverridingMethod, IsEqualSignature).
+					Procedure[] inherited = null;
+					for (var type = context.Construct.InheritType as Construct; type != null && inherited == null; type = type.InheritType as Construct)
+					{
+						inherited = type.GetProcedures(procedure.VerbName);
+					}
+					if (inherited != null && !Array.Exists(inherited, p => procedure.IsEqualSignature(p)))
+					{
+						attributes |= MethodAttributes.NewSlot;
+					}
 				}
 				if (context.Construct.IsInterface)
 				{
