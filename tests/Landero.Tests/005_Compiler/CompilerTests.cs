@@ -867,6 +867,8 @@ namespace Landero.Tests.Compiler
             "W=表のRowsの0\nコンソールへWの内容一覧を表示して改行する\nC=Wのセル一覧の2\nCの内容を「z」とする\nコンソールへ表の一覧を表示して改行する\n窓を閉じる\n", "{y,b}\n{{y,z},{,}}\n")]
         // 「A(i)(j)を…とする」 sets the element of an element, as 「A(i)(j)は、…」 does (LanderoCompile stopped on #496, and neither program was made).
         [InlineData("表は、{{1,2},{3,4}}\n表(1)(2)を10とする\nD=辞書\nD(「a」)を{1,2}とする\nD(「a」)(2)を7とする\nコンソールへ表&D(「a」)を表示して改行する\n", "{{1,10},{3,4}}{1,7}\n")]
+        // 「…から行の1列を取得したもの」: 取得 with an ordinal with its receiver leaves から (or として) to the outer verb (#117 置換 in the Launcher, #117 取得 in x_full.exe).
+        [InlineData("表は、データ表()\n表へ「a」という列を加える\n表へ{「x」}を加える\n行は、表の1行を取得したもの\nコンソールへ「x7x」から行の1列を取得したものを「y」へ置換したものを表示して改行する\n", "y7y\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -156,6 +156,7 @@ namespace Landero.Parser
             used = 0;
             var takenParticles = new HashSet<string>();
             var takenFormals = new List<string>();
+            var takenOrdinals = new List<Landero.Model.主序数詞句>();
 
             for (int i = 0; i < ph.Length; i++)
             {
@@ -176,15 +177,21 @@ namespace Landero.Parser
                     {
                         break;
                     }
+                    if (t.Expression is Landero.Model.主序数詞句 ordinal && verb.Overloads.Exists(o => System.Linq.Enumerable.Any(o.Complements, c => (c as Landero.TypeModel.SelfOrdinalComplement)?.Match(ordinal) == true)))
+                    {
+                        takenOrdinals.Add(ordinal);
+                    }
                     // So does one that no single overload takes with the others
                     // (「コンソールへSを5桁に整えたものを表示する」: 整える takes を with 桁に or with へ),
                     // where 「…したもの」 counts no plug-in's overload that gives nothing (「コンソールへ表の1行を取得したものを…」;
                     // a script's procedure is known to give a value only once its body is read),
                     // and one that the overloads having the formal complements taken do not take
-                    // (「コンソールへ「甲」というフォルダが存在したもの…」: ディレクトリが存在 takes という with へ).
+                    // (「コンソールへ「甲」というフォルダが存在したもの…」: ディレクトリが存在 takes という with へ)
+                    // or the overloads taking an ordinal with its receiver (「応答として行の1列を取得したものを送る」: データ行's 列取得 takes no として).
                     if (verb.Overloads.Exists(o => o.ContainsParticle(t.Particle.Text)) && !verb.Overloads.Exists(o => (!valued || o.HasReturnValue || o is Procedure) && System.Linq.Enumerable.All(takenParticles,
                         s => o.ContainsParticle(s) || !verb.Overloads.Exists(other => other.ContainsParticle(s)))
-                        && takenFormals.TrueForAll(f => System.Linq.Enumerable.Any(o.Complements, c => (c as 形式補語定義)?.NamePart == f))))
+                        && takenFormals.TrueForAll(f => System.Linq.Enumerable.Any(o.Complements, c => (c as 形式補語定義)?.NamePart == f))
+                        && takenOrdinals.TrueForAll(r => System.Linq.Enumerable.Any(o.Complements, c => (c as Landero.TypeModel.SelfOrdinalComplement)?.Match(r) == true))))
                     {
                         break;
                     }
