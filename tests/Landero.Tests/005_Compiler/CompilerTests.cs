@@ -876,6 +876,8 @@ namespace Landero.Tests.Compiler
         // element's brackets (the Launcher: #127 番号を, LanderoCompile refused x_full.exe).
         [InlineData("果物は、{「りんご」,「みかん」,「もも」}\nコンソールへ果物(番号を得る)&果物(行を得る)を表示して改行する\n" +
             "番号を得る手順\n  3を返す\n終わり\n行を得る手順\n  1を返す\n終わり\n", "ももりんご\n")]
+        // 「…から行の1列を取得したもの」: 取得 with an ordinal with its receiver leaves から (or として) to the outer verb (#117 置換 in the Launcher, #117 取得 in x_full.exe).
+        [InlineData("表は、データ表()\n表へ「a」という列を加える\n表へ{「x」}を加える\n行は、表の1行を取得したもの\nコンソールへ「x7x」から行の1列を取得したものを「y」へ置換したものを表示して改行する\n", "y7y\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
