@@ -156,7 +156,10 @@ namespace Converters
             }
             else if (pronoun is KeywordRules.InheritSourcePronounToken)
             {
-                value = ObjectConstruct()?.Inheritance;
+                // The part of the 種類 the running procedure's 種類 inherits (a grandchild runs its parent's procedure on itself).
+                IPObject part = ObjectConstruct()?.Inheritance;
+                while (part is PObjectConstruct middle && pronoun.GetPType() != null && middle.LanderoType != pronoun.GetPType()) part = middle.Inheritance;
+                value = part;
                 return value != null;
             }
             else

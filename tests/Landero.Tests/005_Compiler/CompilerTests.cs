@@ -479,6 +479,11 @@ namespace Landero.Tests.Compiler
         [InlineData("猫を乙として作る\n乙：説明する\n動物とは\n  鳴き声を得る手順\n    「…」を返す\n  終わり\n  説明する手順\n    鳴き声を得る\n" +
             "    コンソールへそれ&「と鳴く」を表示して改行する\n  終わり\n終わり\n猫とは\n  動物を継承する\n  鳴き声を得る手順\n    継承元：鳴き声を得る\n" +
             "    それ&「ニャー」を返す\n  終わり\n終わり\n", "…ニャーと鳴く\n")]
+        // 「継承元：…」 and 継承元's field in the parent's procedure a grandchild runs reach the grandparent's part (the Launcher ran the parent's
+        // procedure twice: 継承元 was taken from the grandchild, so it was the parent's part again).
+        [InlineData("C=孫()\nC:1を足す\nコンソールへCの点&「/」&Cの回を表示して改行する\n祖とは\n  +点=0\n  【n】を足す手順\n    点を点+nとする\n  終わり\n終わり\n" +
+            "親とは\n  祖を継承する\n  +回=0\n  【n】を足す手順\n    コンソールへ「親」を表示して改行する\n    継承元：nを足す\n    継承元の点を継承元の点+10とする\n" +
+            "    回を回+1とする\n    コンソールへ継承元の点を表示して改行する\n  終わり\n終わり\n孫とは\n  親を継承する\n終わり\n", "親\n11\n11/1\n")]
         // A variable after の on a 辞書 is the key it holds, read and set (was the key 「K」 itself: 1 1 5 5 5).
         [InlineData("記録は、辞書\nKは、「a」\n記録の「a」を1とする\nコンソールへ記録のKを表示して改行する\n記録のKを5とする\nコンソールへ記録の「a」を表示して改行する\n" +
             "コンソールへ記録のKを表示して改行する\nコンソールへ記録の「K」を表示して改行する\n記録の「a」を5とする\nコンソールへ記録の「a」を表示して改行する\n", "1\n5\n5\n\n5\n")]
