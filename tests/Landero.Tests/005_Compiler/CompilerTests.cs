@@ -867,6 +867,10 @@ namespace Landero.Tests.Compiler
             "W=表のRowsの0\nコンソールへWの内容一覧を表示して改行する\nC=Wのセル一覧の2\nCの内容を「z」とする\nコンソールへ表の一覧を表示して改行する\n窓を閉じる\n", "{y,b}\n{{y,z},{,}}\n")]
         // 「A(i)(j)を…とする」 sets the element of an element, as 「A(i)(j)は、…」 does (LanderoCompile stopped on #496, and neither program was made).
         [InlineData("表は、{{1,2},{3,4}}\n表(1)(2)を10とする\nD=辞書\nD(「a」)を{1,2}とする\nD(「a」)(2)を7とする\nコンソールへ表&D(「a」)を表示して改行する\n", "{{1,10},{3,4}}{1,7}\n")]
+        // A type word that names no type (テキストボックス), made alone or by a window's 作る, is #305 with the word when run (LanderoCompile
+        // stopped with 〔193〕, and x_full.exe's 作る was given nothing: #901).
+        [InlineData("ウィンドウを窓として作る\n例外監視\n  テキストボックスを欄として作る\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "例外監視\n  窓へ欄というテキストボックスを作る\n発生した場合\n  コンソールへエラー情報の番号&「 」&エラー情報のメッセージを表示して改行する\n監視終わり\n窓を閉じる\n", "305/305 #305 テキストボックス")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -346,7 +346,8 @@ namespace Landero.Compiler
 					if (type != null) EmitConversion(il, GetManagedType(type), GetEmitteringPType(creation.CallExpr, scope));
 					return true;
 				}
-				RaiseCompileBreak(StringTable.CachedString193(), creation.Text, (EmitContext)scope, creation.Range);
+				// A type no one knows (テキストボックス) is #305 with its word when run, as in the interpreter (LanderoCompile stopped with 〔193〕).
+				EmitThrowError(il, 305, () => il.Emit(OpCodes.Ldstr, creation.CreateTypePhrase != null ? creation.CreateTypePhrase.ActualText : creation.Text));
 				return false;
 			}
 			var arguments = creation.CreateTypePhrase is FunctionStyleBasePhrase ? ((FunctionStyleBasePhrase)creation.CreateTypePhrase).GetElements() : new IPhrase[0];

@@ -449,6 +449,14 @@ namespace Landero.Compiler
 				il.Emit(OpCodes.Callvirt, constructScopeType.GetMethod("CreatePTypeName").MakeGenericMethod(GetManagedType(((IPTypeToken)actual).LanderoType)));
 				return;
 			}
+			// A word that names no type (「窓へ欄というテキストボックスを作る」) is #305 with the word when run, as the interpreter's
+			// PTypeNameInternal.CreateObject fails (x_full.exe gave the procedure null: #901); the null after the throw is never reached.
+			if (type == typeof(PTypeName))
+			{
+				EmitThrowError(il, 305, () => il.Emit(OpCodes.Ldstr, phrase.ActualText));
+				il.Emit(OpCodes.Ldnull);
+				return;
+			}
 			// A type word given for an enum parameter (「整数として読み取る」) is the member of that name, as a plain word
 			// (「倍精度浮動小数点数として」) is.
 			if (type.IsEnum && actual is IPTypeToken)
