@@ -883,6 +883,10 @@ namespace Landero.Tests.Compiler
             "番号を得る手順\n  3を返す\n終わり\n行を得る手順\n  1を返す\n終わり\n", "ももりんご\n")]
         // 「…から行の1列を取得したもの」: 取得 with an ordinal with its receiver leaves から (or として) to the outer verb (#117 置換 in the Launcher, #117 取得 in x_full.exe).
         [InlineData("表は、データ表()\n表へ「a」という列を加える\n表へ{「x」}を加える\n行は、表の1行を取得したもの\nコンソールへ「x7x」から行の1列を取得したものを「y」へ置換したものを表示して改行する\n", "y7y\n")]
+        // A type word that names no type (テキストボックス), made alone or by a window's 作る, is #305 with the word when run (LanderoCompile
+        // stopped with 〔193〕, and x_full.exe's 作る was given nothing: #901).
+        [InlineData("ウィンドウを窓として作る\n例外監視\n  テキストボックスを欄として作る\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "例外監視\n  窓へ欄というテキストボックスを作る\n発生した場合\n  コンソールへエラー情報の番号&「 」&エラー情報のメッセージを表示して改行する\n監視終わり\n窓を閉じる\n", "305/305 #305 テキストボックス")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
