@@ -484,6 +484,14 @@ namespace Landero.Tests.Compiler
         [InlineData("子をCとして作る\nC:100を預ける\nC:「田中」に預ける\nコンソールへCの残高&「/」&Cの名義を表示して改行する\nC:試す\n" +
             "コンソールへCの残高&「/」&Cの名義を表示して改行する\n親とは\n  +残高=0\n  +名義\n  【額】を預ける手順\n    残高を残高+額とする\n  終わり\n終わり\n" +
             "子とは\n  親を継承する\n  【名】に預ける手順\n    名義を名とする\n  終わり\n  試す手順\n    7を預ける\n  終わり\n終わり\n", "100/田中\n107/田中\n")]
+        // Such a procedure declared again by a grandchild overrides it alone, and the inherited verb declared again under it overrides the
+        // grandparent's, called on an object typed when run (x_full.exe: 0/山田, 25/山田).
+        [InlineData("孫をMとして作る\nM:10を預ける\nM:「佐藤」に預ける\nMを使う\nコンソールへMの残高&「/」&Mの名義を表示して改行する\n乙孫をNとして作る\nN:10を預ける\n" +
+            "N:「佐藤」に預ける\nNを使う\nコンソールへNの残高&「/」&Nの名義を表示して改行する\n【口】を使う手順\n  口:5を預ける\n  口:「山田」に預ける\n終わり\n" +
+            "親とは\n  +残高=0\n  +名義\n  【額】を預ける手順\n    残高を残高+額とする\n  終わり\n終わり\n子とは\n  親を継承する\n  【額】を預ける手順\n" +
+            "    継承元：額を預ける\n    継承元：額を預ける\n  終わり\n  【名】に預ける手順\n    名義を名とする\n  終わり\n終わり\n孫とは\n  子を継承する\n" +
+            "  【名】に預ける手順\n    名義を「様」&名とする\n  終わり\n終わり\n乙子とは\n  親を継承する\n  【名】に預ける手順\n    名義を名とする\n  終わり\n終わり\n" +
+            "乙孫とは\n  乙子を継承する\n  【額】を預ける手順\n    継承元：額を預ける\n    継承元：額を預ける\n  終わり\n終わり\n", "30/様山田\n30/山田\n")]
         // 「継承元：…」 and 継承元's field in the parent's procedure a grandchild runs reach the grandparent's part (the Launcher ran the parent's
         // procedure twice: 継承元 was taken from the grandchild, so it was the parent's part again).
         [InlineData("C=孫()\nC:1を足す\nコンソールへCの点&「/」&Cの回を表示して改行する\n祖とは\n  +点=0\n  【n】を足す手順\n    点を点+nとする\n  終わり\n終わり\n" +

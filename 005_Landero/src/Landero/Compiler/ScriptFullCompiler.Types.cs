@@ -225,6 +225,7 @@ namespace Landero.Compiler
 					methodName += "時";
 				}
 				var attributes = GetMethodAttributes(procedure.Modifier) | MethodAttributes.HideBySig;
+				string prefix = "";
 				if (definition.IsStatic)
 				{
 					attributes |= MethodAttributes.Static;
@@ -234,15 +235,27 @@ namespace Landero.Compiler
 				{
 					attributes |= MethodAttributes.Virtual;
 					// One of an inherited verb with other particles (「【名】に預ける」 under 「【額】を預ける」) is another procedure, not the inherited one
-					// declared again, as the Launcher takes it (TryGetOverridingMethod, IsEqualSignature).
-					Procedure[] inherited = null;
-					for (var type = context.Construct.InheritType as Construct; type != null && inherited == null; type = type.InheritType as Construct)
+					// declared again, as the Launcher takes it (TryGetOverridingMethod, IsEqualSignature): it goes by its 種類's name (子・預ける),
+					// and one declared again (in 孫) by the name of the first it declares again, so it overrides that one alone.
+					Construct owner = null;
+					bool clash = false;
+					for (var type = context.Construct.InheritType as Construct; type != null; type = type.InheritType as Construct)
 					{
-						inherited = type.GetProcedures(procedure.VerbName);
+						var inherited = type.GetProcedures(procedure.VerbName);
+						if (inherited != null && Array.Exists(inherited, p => procedure.IsEqualSignature(p)))
+						{
+							owner = type;
+							clash = false;
+						}
+						else if (inherited != null)
+						{
+							clash = true;
+						}
 					}
-					if (inherited != null && !Array.Exists(inherited, p => procedure.IsEqualSignature(p)))
+					if (clash)
 					{
-						attributes |= MethodAttributes.NewSlot;
+						prefix = (owner ?? context.Construct).Name + "・";
+						methodName = prefix + methodName;
 					}
 				}
 				if (context.Construct.IsInterface)
@@ -263,8 +276,8 @@ namespace Landero.Compiler
 					builder.DefineParameter(particle.Key, ParameterAttributes.None, null).SetCustomAttribute(
 						new CustomAttributeBuilder(typeof(助詞Attribute).GetConstructor(StringArrayParams), new object[] { particle.Value.ToArray() }));
 				}
-				// A procedure named noun and verb (明細を出す) goes by its verb after its nouns (手順名), as such a call gives them.
-				if (formalNames.Count > 0)
+				// A procedure named noun and verb (明細を出す) goes by its verb after its nouns (手順名), as such a call gives them; so does one named after its 種類.
+				if (formalNames.Count > 0 || prefix.Length > 0)
 				{
 					formalNames.Add(procedure.Verbs.Text);
 					builder.SetCustomAttribute(new CustomAttributeBuilder(procedureNameAttributeConstructor, new object[] { formalNames.ToArray() }));
