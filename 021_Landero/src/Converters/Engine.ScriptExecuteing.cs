@@ -285,7 +285,7 @@ namespace Converters
                 // way to one the receiver's own type has; with none, the call is reported as one no procedure takes (a データ行
                 // given to 辞書's 設定 by 「行へ「名前」として「丁」を設定する」 would run it on the row and crash Mono).
                 ILanderoValue receiver = invocation.GetReceiverValue();
-                if (bound && call.MethodInfo.FindReceiverComplement() != null && receiver != null
+                if (bound && (call.MethodInfo.FindReceiverComplement() != null || call.Expression is レシーバ呼出句) && receiver != null
                     && !call.MethodInfo.DeclaringType.IsAssignable(receiver.LanderoType))
                 {
                     bound = invocation.TryBindOverloads(true);

@@ -895,6 +895,11 @@ namespace Landero.Tests.Compiler
         // stopped with 〔193〕, and x_full.exe's 作る was given nothing: #901).
         [InlineData("ウィンドウを窓として作る\n例外監視\n  テキストボックスを欄として作る\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
             "例外監視\n  窓へ欄というテキストボックスを作る\n発生した場合\n  コンソールへエラー情報の番号&「 」&エラー情報のメッセージを表示して改行する\n監視終わり\n窓を閉じる\n", "305/305 #305 テキストボックス")]
+        // 「M：6を2で割ったもの」 on a receiver whose 種類 is known only when run calls the 種類's own 割る, as x_full.exe does (the
+        // Launcher and x.exe called 基本数学計算's and printed an empty line).
+        [InlineData("計算機とは\n  【X】を【Y】で割る手順\n    X÷Yを返す\n  終わり\n終わり\n機械は、計算機\nコンソールへ機械を甲したものを表示して改行する\n" +
+            "【M】を甲する手順\n  もしM：6を2で割ったものが3なら\n    コンソールへ「等しい」を表示して改行する\n  もし終わり\n  Z=M：6を2で割ったもの\n  コンソールへZを表示して改行する\n" +
+            "  M：6を2で割ったものを返す\n終わり\n", "等しい\n3\n3\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
