@@ -802,6 +802,12 @@ namespace Landero.Tests.Compiler
             "例外監視\n  3のスペース\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
             "例外監視\n  0.5のパーセント形式\n  コンソールへ0.5のパーセント形式を表示する\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
             "コンソールへ「終」を表示して改行する\n", "127/118/127/終\n")]
+        // So does one on a value typed only when run (an untyped 【X】, a variable given a text and then a タイマー) that none of its procedures
+        // takes, and a [既定] value that converts to none (x_full.exe called the procedure without it: "", "0 %", 0); a text's 行数 is read.
+        [InlineData("【X】を試す手順\n  例外監視\n    Y=Xのスペース\n  発生した場合\n    コンソールへエラー情報の番号&「/」を表示する\n  監視終わり\n" +
+            "  例外監視\n    Xのパーセント形式\n  発生した場合\n    コンソールへエラー情報の番号&「/」を表示する\n  監視終わり\n  コンソールへXの行数&「/」を表示する\n終わり\n3を試す\n" +
+            "X=「あ」\nX=タイマー\n例外監視\n  Y=Xの行数\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "例外監視\n  Xの行数\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\nコンソールへ「終」を表示して改行する\n", "127/118/1/127/118/終\n")]
         // この時 outside an event procedure (in 発生した場合) holds nothing, and the program goes on (LanderoCompile refused x_full.exe with 〔193〕;
         // its 番号 there is #119 in all three programs).
         [InlineData("例外監視\n  X=「あ」×2\n発生した場合\n  もし、この時が無なら\n    コンソールへ「無」を表示する\n  もし終わり\n  コンソールへこの時&「/」を表示する\n監視終わり\n" +

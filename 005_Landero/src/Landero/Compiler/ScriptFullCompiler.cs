@@ -403,7 +403,8 @@ namespace Landero.Compiler
 			il.Emit(OpCodes.Ldnull);
 			il.Emit(OpCodes.Ldnull);
 			il.Emit(OpCodes.Ldnull);
-			il.Emit(OpCodes.Ldc_I4_0);
+			// Its value is used in a phrase of another statement, where a procedure that does not fit is 127 (RdrCallSite.Invoke).
+			EmitConstant(il, pr != bareStatement);
 			il.Emit(OpCodes.Callvirt, GetCallMethodInfo());
 			il.MarkLabel(end);
 			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("CreateValue"));

@@ -238,12 +238,17 @@ namespace Landero
                 else if (c is DefaultComplement && targetObject != null && !method.DeclaringType.ManagedType.IsInstanceOfType(receiver))
                 {
                     // 「欄(2)の整数」: the value before の is the [既定] value of a shared object's procedure (基本数学計算's 整数),
-                    // a text converted as the interpreter converts it.
-                    complements[argsOffset++] = PConverter.CastTo(targetObject, (c as DefaultComplement).ManagedValueType);
+                    // a text converted as the interpreter converts it; one that converts to none (a タイマー) does not fit (below).
+                    complements[argsOffset++] = PConverter.CastTo(targetObject, (c as DefaultComplement).ManagedValueType)
+                        ?? throw new LanderoException(useValue == true ? 127 : 118, verbName, method.GetDisplayString());
                     targetObject = null;
                 }
                 else if(particles == null)
                 {
+                    // A noun procedure read after a value of another 種類 that takes no value left out so (「Xのスペース」, X a number; 「Xの
+                    // パーセント形式」 without its 桁) is #118, as the interpreter reports it; 127 in a phrase of another statement (its value used).
+                    if (receiver != null && !method.DeclaringType.ManagedType.IsInstanceOfType(receiver) && c is 実補語定義 w && w.IsEssential)
+                        throw new LanderoException(useValue == true ? 127 : 118, verbName, method.GetDisplayString());
                 }
                 else if (c is SelfOrdinalComplement)
                 {
