@@ -900,6 +900,9 @@ namespace Landero.Tests.Compiler
         [InlineData("計算機とは\n  【X】を【Y】で割る手順\n    X÷Yを返す\n  終わり\n終わり\n機械は、計算機\nコンソールへ機械を甲したものを表示して改行する\n" +
             "【M】を甲する手順\n  もしM：6を2で割ったものが3なら\n    コンソールへ「等しい」を表示して改行する\n  もし終わり\n  Z=M：6を2で割ったもの\n  コンソールへZを表示して改行する\n" +
             "  M：6を2で割ったものを返す\n終わり\n", "等しい\n3\n3\n")]
+        // x_full.exe called 基本数学計算's 割る, linked when compiling, on it too (3: the row above cannot tell them apart); on a number all call that one.
+        [InlineData("計算機とは\n  【X】を【Y】で割る手順\n    コンソールへ「自分」を表示して改行する\n    X÷Y+100を返す\n  終わり\n終わり\n機械は、計算機\n" +
+            "コンソールへ9を甲したものを表示して改行する\nコンソールへ機械を甲したものを表示して改行する\n【M】を甲する手順\n  M：6を2で割ったものを返す\n終わり\n", "3\n自分\n103\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

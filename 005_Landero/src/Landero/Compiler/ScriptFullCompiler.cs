@@ -902,7 +902,30 @@ namespace Landero.Compiler
 					&& self.Particle != null && spc.Expression.TryGetPhrase(self.Particle, out var held) && GetEmitteringPType(held, env) == WKTypes.Object))
 				{
 					Label? counted = EmitCountOfUnknown(il, spc.Expression, ext, ext.HasReturnValue ? GetManagedType(to ?? spc.GetPType()) : null, env);
+					// A colon call on a value typed only when run (「M：6を2で割ったもの」, M given a 計算機) calls the procedure its 種類 has
+					// of the verb when the value is of it, as the interpreter binds it again; any other value, the one linked.
+					var colon = spc.Expression as レシーバ呼出句;
+					var owners = colon != null && GetEmitteringPType(colon.Receiver, env) == WKTypes.Object ? colon.Overloads.OfType<Procedure>().ToArray() : new Procedure[0];
+					Label own = il.DefineLabel(), linked = il.DefineLabel(), done = il.DefineLabel();
+					if (owners.Length > 0)
+					{
+						EmitConvertedPhrase(il, colon.Receiver, WKTypes.Object, env);
+						foreach (Procedure procedure in owners)
+						{
+							il.Emit(OpCodes.Dup);
+							il.Emit(OpCodes.Isinst, GetProcedureBuilder(procedure).DeclaringType);
+							il.Emit(OpCodes.Brtrue, own);
+						}
+						il.Emit(OpCodes.Pop);
+						il.Emit(OpCodes.Br, linked);
+						il.MarkLabel(own);
+						il.Emit(OpCodes.Pop);
+						if (EmitPrototypeCall(il, spc, spc.Expression, env)) EmitConversion(il, GetManagedType(to ?? spc.GetPType()), GetEmitteringPType(spc, env));
+						il.Emit(OpCodes.Br, done);
+						il.MarkLabel(linked);
+					}
 					returnsome = EmitProcedureCall(il, (ProcedureCallExpression)spc, to, env);
+					il.MarkLabel(done);
 					if (counted != null) il.MarkLabel(counted.Value);
 				}
 				else
