@@ -1063,7 +1063,7 @@ namespace Converters
             return true;
         }
 
-        /// <summary>「AのN番目」: the element at the ordinal position (counted from 1).</summary>
+        /// <summary>「AのN番目」: the element at the ordinal position (counted from 1); a text's character.</summary>
         internal bool EvaluateOrdinal(主序数詞句 ordinal, out ILanderoValue value)
         {
             value = null;
@@ -1075,6 +1075,12 @@ namespace Converters
             if (!EvaluateValue(ordinal.Index, out ILanderoValue index))
             {
                 return false;
+            }
+            // A text's is its character, read by its own 番目 indexer (an error past its end), as a verb's complement reads it.
+            if (receiver is 文字列)
+            {
+                value = PConverter.CreateValue(((文字列)receiver)[PConverter.ConvertTo<int>(index), ordinal.MeasureWord]);
+                return true;
             }
             if (!(receiver is 配列形)) index = new POrdinal(index, ordinal.MeasureWord);
             return EvaluateIndexer(receiver, ordinal, new[] { index }, false, out value);

@@ -883,9 +883,11 @@ namespace Landero.Tests.Compiler
         [InlineData("L={10,20,30}\nL#1を25とする\nL#0は、5\nL#2を増やす\n表は、{{1,2},{3,4}}\ni=1\n表#i,0を9とする\n表#0,1は、8\n表#1,1を増やす\n" +
             "コンソールへL&L#1&表&表#i,0&「/」を表示する\n{7,8}を変える\n【X】を変える手順\n  X#0を9とする\n  X#1を増やす\n  コンソールへX&X#0を表示して改行する\n終わり\n",
             "{5,25,31}25{{1,8},{9,5}}9/{9,9}9\n")]
-        // 「AのN番目」 on what is not an array (a 辞書, a text) is #130, on an array its element (x_full.exe: empty, and 「b」).
+        // 「AのN番目」 on a 辞書 is #130, on an array its element, on a text its character as a verb's complement reads it
+        // (「Y=Sの2番目」 and 「「Y:」&Sの1番目」 were #130 in all three).
         [InlineData("D=辞書\nD(「a」)を3とする\n例外監視\n  X=Dの2番目\n  コンソールへ「値」を表示して改行する\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\n" +
-            "S=「abc」\n例外監視\n  Y=Sの2番目\n  コンソールへYを表示して改行する\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\nL={5,6}\nコンソールへLの2番目を表示して改行する\n", "捕捉\n捕捉\n6\n")]
+            "S=「abc」\n例外監視\n  Y=Sの2番目\n  コンソールへYを表示して改行する\n発生した場合\n  コンソールへ「捕捉」を表示して改行する\n監視終わり\n" +
+            "コンソールへ「Y:」&Sの1番目を表示して改行する\nL={5,6}\nコンソールへLの2番目を表示して改行する\n", "捕捉\nb\nY:a\n6\n")]
         // A grid's cell and row are driven by Landero.Data.Grid though the script names only 表部品 (x_full.exe: #130, #130, #901, {{a,b},{,}}).
         [InlineData("窓は、ウィンドウ()\n表は、表部品()\n窓へ表を貼る\n表の一覧を{{「a」,「b」}}とする\n窓を表示する\nX=表のCurrentCell\nXの内容を「y」とする\n" +
             "W=表のRowsの0\nコンソールへWの内容一覧を表示して改行する\nC=Wのセル一覧の2\nCの内容を「z」とする\nコンソールへ表の一覧を表示して改行する\n窓を閉じる\n", "{y,b}\n{{y,z},{,}}\n")]
