@@ -909,6 +909,9 @@ namespace Landero.Tests.Compiler
         // x_full.exe called 基本数学計算's 割る, linked when compiling, on it too (3: the row above cannot tell them apart); on a number all call that one.
         [InlineData("計算機とは\n  【X】を【Y】で割る手順\n    コンソールへ「自分」を表示して改行する\n    X÷Y+100を返す\n  終わり\n終わり\n機械は、計算機\n" +
             "コンソールへ9を甲したものを表示して改行する\nコンソールへ機械を甲したものを表示して改行する\n【M】を甲する手順\n  M：6を2で割ったものを返す\n終わり\n", "3\n自分\n103\n")]
+        // So on one read from an array, which holds it wrapped (x_full.exe called 基本数学計算's 引く and 割る: 5/3.75).
+        [InlineData("換算器とは\n  【a】から【b】を引く手順\n    a－b＋100を返す\n  終わり\n  【X】を【Y】で割る手順\n    X÷Y+100を返す\n  終わり\n終わり\n並びは、{換算器}\n" +
+            "並びのすべての機について繰り返す\n  コンソールへ(機：9から4を引いたもの)&「/」&(機：7.5を2で割ったもの)を表示して改行する\n繰り返し終わり\n", "105/103.75\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -755,12 +755,13 @@ namespace Landero.Compiler
 			// flag telling whether the call's value is used. The local names come before the field names. The verb goes by its full name,
 			// the key the binder's verbs are found by (鳴く, whose short name 鳴 is no key).
 			// A 種類's procedure the parser joined to the verb by another form (計算機's 割る to 割った) is found by its own name when
-			// the object is of that 種類 (「M：6を2で割ったもの」, M given a 計算機), as the interpreter takes it.
+			// the object is of that 種類 (「M：6を2で割ったもの」, M given a 計算機), as the interpreter takes it, also when an array's element wraps it.
 			Label named = il.DefineLabel();
 			foreach (Procedure own in target == null ? new Procedure[0] : verb.Verb.Overloads.OfType<Procedure>().Where(p => p.Verbs[0] != verb.Verb.FullName))
 			{
 				Label other = il.DefineLabel();
 				il.Emit(OpCodes.Dup);
+				il.Emit(OpCodes.Call, GetGenericConverter("ConvertTo").MakeGenericMethod(WKTypes.Object));
 				il.Emit(OpCodes.Isinst, GetProcedureBuilder(own).DeclaringType);
 				il.Emit(OpCodes.Brfalse, other);
 				il.Emit(OpCodes.Ldstr, own.Verbs[0]);
