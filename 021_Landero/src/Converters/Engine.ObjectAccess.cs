@@ -334,7 +334,7 @@ namespace Converters
                                 return false;
                             }
                         }
-                        else if (!(function.FunctionName is IExpressionPhrase))
+                        else if (!(function.FunctionName is IExpressionPhrase) || functionValue is 辞書)
                         {
                             if (!EvaluateValue(valuePhrase, out value))
                             {
@@ -743,7 +743,8 @@ namespace Converters
                     }
                     else
                     {
-                        if (!(functionName is IExpressionPhrase))
+                        // A 辞書 held by an element (「棚(1)(「色」)を「赤」とする」) takes its key there too.
+                        if (!(functionName is IExpressionPhrase) || functionValue is 辞書)
                         {
                             return AssignIndexedElement(functionName, function.ParameterPhrase, value, false);
                         }
@@ -948,7 +949,7 @@ namespace Converters
                     }
                     else if (container is 辞書)
                     {
-                        ReportErrorMessage(indexPhrase, Resources.StringTable.KG(), variable.Name + Resources.StringTable.Kg());
+                        ReportErrorMessage(indexPhrase, Resources.StringTable.KG(), receiverPhrase.ActualText + Resources.StringTable.Kg());
                     }
                     else
                     {
