@@ -803,7 +803,9 @@ namespace Landero.Parser
 						else if (q && u.IterateArray != null)
 						{
 							PType ag = u.GetIterateType();
-							if (ag != null)
+							// An element type not known (a データ行 of 行一覧) is inferred too on a new variable, so that 「欄(「点」)を50とする」
+							// in the body does not make it a 辞書.
+							if (ag != null || af.ValueType == null)
 							{
 								af.InferType(ag);
 							}
