@@ -759,6 +759,9 @@ namespace Landero.Tests.Compiler
             "一件は、帳の1行を取得したもの\n一件の(列名)を50とする\n帳の行一覧のすべての行について繰り返す\n  コンソールへ行の(列名)&「/」を表示する\n  行の(列名)を60とする\n" +
             "繰り返し終わり\nコンソールへ帳の一覧を表示して改行する\n【表】を見る手順\n  名は、「交通」\n  コンソールへ(表の(名)を「#,0.00」へ整えたもの)&「/」を表示する\n" +
             "  表の(名)を2000とする\n  コンソールへ表の(名)&表の見出し&「/」を表示する\n終わり\n", "1,800.00/2000{交通}/50/{{60}}\n")]
+        // 「欄(「点」)を50とする」 on a loop's データ行 sets its cell (the Launcher and x.exe: #115 辞書, 欄, データ行; x_full.exe: #901 for each row).
+        [InlineData("票は、データ表()\n票へ「名」という列を加える\n票へ「点」という列を加える\n票へ{「甲」,1}を加える\n票へ{「乙」,2}を加える\n" +
+            "票の行一覧のすべての欄について繰り返す\n  欄(「点」)を50とする\n繰り返し終わり\nコンソールへ票の一覧を表示して改行する\n", "{{甲,50},{乙,50}}\n")]
         // A bracket holding an outer loop's element on a loop's データ行 is the cell its value names, read and set (x_full.exe took it as
         // the position: #115 for 山田 and 佐藤, and 1 set in 名).
         [InlineData("帳は、データ表()\n帳へ「名」という列を加える\n列は、帳へ「点」という列を加えたもの\n列のデータ型を整数とする\n帳へ{「山田」,70}を加える\n" +
@@ -893,6 +896,8 @@ namespace Landero.Tests.Compiler
             "W=表のRowsの0\nコンソールへWの内容一覧を表示して改行する\nC=Wのセル一覧の2\nCの内容を「z」とする\nコンソールへ表の一覧を表示して改行する\n窓を閉じる\n", "{y,b}\n{{y,z},{,}}\n")]
         // 「A(i)(j)を…とする」 sets the element of an element, as 「A(i)(j)は、…」 does (LanderoCompile stopped on #496, and neither program was made).
         [InlineData("表は、{{1,2},{3,4}}\n表(1)(2)を10とする\nD=辞書\nD(「a」)を{1,2}とする\nD(「a」)(2)を7とする\nコンソールへ表&D(「a」)を表示して改行する\n", "{{1,10},{3,4}}{1,7}\n")]
+        // 「棚(1)(「色」)を…とする」 (and は、) sets a key of a 辞書 held in an array, as 「棚(1)の「色」を…」 does (the Launcher and x.exe: #124 棚(1)).
+        [InlineData("棚は、{辞書(),辞書()}\n棚(1)(「色」)を「赤」とする\n棚(2)(「名」)は、「花子」\nコンソールへ棚(1)(「色」)&棚(2)の「名」を表示して改行する\n", "赤花子\n")]
         // A procedure of the script named by a word that a plug-in's procedures take with を (番号を, 行を) is called inside an
         // element's brackets (the Launcher: #127 番号を, LanderoCompile refused x_full.exe).
         [InlineData("果物は、{「りんご」,「みかん」,「もも」}\nコンソールへ果物(番号を得る)&果物(行を得る)を表示して改行する\n" +
