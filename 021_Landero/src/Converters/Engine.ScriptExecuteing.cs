@@ -277,7 +277,7 @@ namespace Converters
             {
                 return false;
             }
-            bool bound;
+            bool bound, rebound = false;
             if (call is StaticCallExpression || call is DynamicCallExpression && call.MethodInfo != null)
             {
                 bound = invocation.ResolveReceiver(call.MethodInfo);
@@ -288,7 +288,7 @@ namespace Converters
                 if (bound && (call.MethodInfo.FindReceiverComplement() != null || call.Expression is レシーバ呼出句) && receiver != null
                     && !call.MethodInfo.DeclaringType.IsAssignable(receiver.LanderoType))
                 {
-                    bound = invocation.TryBindOverloads(true);
+                    bound = rebound = invocation.TryBindOverloads(true);
                 }
                 else if (bound)
                 {
@@ -308,7 +308,14 @@ namespace Converters
                 // The binding has reported why; the statement counts as handled.
                 return !useValue;
             }
-            return invocation.TryEvaluateReceiver(useValue, out value) || !useValue;
+            bool evaluated = invocation.TryEvaluateReceiver(useValue, out value);
+            // The number of the procedure bound again is of the type the parser gave the call, as x_full.exe converts it (「R=M：20から3を
+            // 引いたもの」, M a 換算器 whose 引く gives 整数: R, typed by 基本数学計算's 引く, refused it with #115).
+            if (rebound && value is Landero.CoreLibrary.数値 && PType.IsNumber(call.GetPType()) && call.GetPType() is ICorrespondType number)
+            {
+                value = PConverter.CreateValue(PConverter.ConvertTo(value, number.CorrespondType));
+            }
+            return evaluated || !useValue;
         }
 
         /// <summary>

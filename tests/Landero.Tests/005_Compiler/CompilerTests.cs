@@ -909,6 +909,9 @@ namespace Landero.Tests.Compiler
         // x_full.exe called 基本数学計算's 割る, linked when compiling, on it too (3: the row above cannot tell them apart); on a number all call that one.
         [InlineData("計算機とは\n  【X】を【Y】で割る手順\n    コンソールへ「自分」を表示して改行する\n    X÷Y+100を返す\n  終わり\n終わり\n機械は、計算機\n" +
             "コンソールへ9を甲したものを表示して改行する\nコンソールへ機械を甲したものを表示して改行する\n【M】を甲する手順\n  M：6を2で割ったものを返す\n終わり\n", "3\n自分\n103\n")]
+        // A variable given it takes the 種類's 整数 as the 倍浮動小数 基本数学計算's 引く typed it with (the Launcher and x.exe: #115 倍浮動小数, R, 整数).
+        [InlineData("換算器とは\n  【a】から【b】を引く手順\n    a－b＋100を返す\n  終わり\n終わり\n機は、換算器\n機で差を見る\n" +
+            "【M】で差を見る手順\n  R=M：20から3を引いたもの\n  コンソールへRを表示して改行する\n終わり\n", "117\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
