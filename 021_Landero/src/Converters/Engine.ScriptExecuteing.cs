@@ -243,12 +243,13 @@ namespace Converters
 
         /// <summary>
         /// 返す文: the value (if given) becomes the value of the procedure, and the procedure ends;
-        /// a bare 「返す」 gives the current value, as the procedure's end does.
+        /// a bare 「返す」 gives the current value, as the procedure's end does. An error a 例外監視 handled in the value
+        /// (「器：「重い」をポンドにしたものを返す」) is left to end the watched statements, not turned into the return.
         /// </summary>
         internal void ExecuteReturn(返す文 statement)
         {
             ILanderoValue value = statement.ReturnPhrase == null ? CurrentValue() : null;
-            if (statement.ReturnPhrase != null && !EvaluateValue(statement.ReturnPhrase, out value))
+            if (statement.ReturnPhrase != null && !EvaluateValue(statement.ReturnPhrase, out value) || ErrorHandler == MemberKind.Finish)
             {
                 return;
             }

@@ -909,6 +909,11 @@ namespace Landero.Tests.Compiler
         // x_full.exe called 基本数学計算's 割る, linked when compiling, on it too (3: the row above cannot tell them apart); on a number all call that one.
         [InlineData("計算機とは\n  【X】を【Y】で割る手順\n    コンソールへ「自分」を表示して改行する\n    X÷Y+100を返す\n  終わり\n終わり\n機械は、計算機\n" +
             "コンソールへ9を甲したものを表示して改行する\nコンソールへ機械を甲したものを表示して改行する\n【M】を甲する手順\n  M：6を2で割ったものを返す\n終わり\n", "3\n自分\n103\n")]
+        // An error in the value of 「…したものを返す」, a colon call or a plain one, ends the 例外監視 around the call (the Launcher and x.exe printed A:[] and B:[], the handler not run).
+        [InlineData("換は、換算器\n例外監視\n  コンソールへ「A:[」&(換で量ったもの)&「]」を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "例外監視\n  コンソールへ「B:[」&(「重い」を量ったもの)&「]」を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n" +
+            "換算器とは\n  【g】をポンドにする手順\n    g÷453を返す\n  終わり\n終わり\n【器】で量る手順\n  器：「重い」をポンドにしたものを返す\n終わり\n" +
+            "【X】を量る手順\n  Xを摂氏にしたものを返す\n終わり\n【X】を摂氏にする手順\n  (X－32)÷1.8を返す\n終わり\n", "127/127\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
