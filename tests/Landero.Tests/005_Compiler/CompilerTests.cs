@@ -922,6 +922,11 @@ namespace Landero.Tests.Compiler
         // A variable given it takes the 種類's 整数 as the 倍浮動小数 基本数学計算's 引く typed it with (the Launcher and x.exe: #115 倍浮動小数, R, 整数).
         [InlineData("換算器とは\n  【a】から【b】を引く手順\n    a－b＋100を返す\n  終わり\n終わり\n機は、換算器\n機で差を見る\n" +
             "【M】で差を見る手順\n  R=M：20から3を引いたもの\n  コンソールへRを表示して改行する\n終わり\n", "117\n")]
+        // An error in the value of 「…したものを返す」, a colon call or a plain one, ends the 例外監視 around the call (the Launcher and x.exe printed A:[] and B:[], the handler not run).
+        [InlineData("換は、換算器\n例外監視\n  コンソールへ「A:[」&(換で量ったもの)&「]」を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "例外監視\n  コンソールへ「B:[」&(「重い」を量ったもの)&「]」を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n" +
+            "換算器とは\n  【g】をポンドにする手順\n    g÷453を返す\n  終わり\n終わり\n【器】で量る手順\n  器：「重い」をポンドにしたものを返す\n終わり\n" +
+            "【X】を量る手順\n  Xを摂氏にしたものを返す\n終わり\n【X】を摂氏にする手順\n  (X－32)÷1.8を返す\n終わり\n", "127/127\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
