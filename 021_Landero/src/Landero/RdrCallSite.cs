@@ -173,6 +173,12 @@ namespace Landero
             throw inPhrase ? new LanderoException(error.Message, 127) : error;
         }
 
+        /// <summary>A whole sum of two 整数 the program's code counts in long: an int while it fits, as the interpreter makes it (Engine.Calculator MakeNumber).</summary>
+        public static object WholeNumber(long value)
+        {
+            return value >= int.MinValue && value <= int.MaxValue ? (object)(int)value : value;
+        }
+
         /// <summary>「AのN番目」 read as the interpreter reads it (EvaluateOrdinal): an array's element, else the value's 番目 indexer; none is error 130 (GetElement).</summary>
         public static ILanderoValue GetOrdinal(object receiver, ILanderoValue index, string measureWord, bool inPhrase)
         {

@@ -599,6 +599,9 @@ namespace Landero.Tests.Compiler
         // A number variable after の on a 表部品's Rows and Columns, typed only when run, is the element, in the main code and a procedure, as in the Launcher (x_full.exe: #130).
         [InlineData("窓は、ウィンドウ()\n表は、表部品()\n窓へ表を貼る\n表の一覧を{{「a」,「b」},{「c」,「d」}}とする\n窓を表示する\n番は、1\nR=表のRowsの番\nC=表のColumnsの番\n" +
             "コンソールへRの高さ&「/」&Cの幅&「/」を表示する\n表を試す\n窓を閉じる\n【T】を試す手順\n  N=1\n  S=表のRowsのN\n  コンソールへSの高さを表示して改行する\n  Uは行部品\n  Vは列部品\n終わり\n", "22/100/22\n")]
+        // A whole sum in the bracket after の on a 表部品's Rows and Columns is the element, as in the Launcher (x_full.exe: #130, the sum read as a 長整数).
+        [InlineData("窓は、ウィンドウ()\n表は、表部品()\n窓へ表を貼る\n表の一覧を{{「a」,「b」},{「c」,「d」}}とする\n窓を表示する\n列目は、0\niへ1から2まで繰り返す\n" +
+            "  コンソールへ表のRowsの(i－1)の高さ&「/」を表示する\n繰り返し終わり\nコンソールへ表のColumnsの(列目+1)の幅を表示して改行する\n窓を閉じる\n", "22/22/100\n")]
         // A loop over a .NET collection (a 表部品's Columns, a window's Controls) goes over its elements, read through their drivers, as in the Launcher
         // (x_full.exe: #130 表のColumns, the collection taken as a script value with no elements).
         [InlineData("窓は、ウィンドウ()\n表は、表部品()\n窓へ表を貼る\n表の一覧を{{「a」,「b」}}とする\n窓を表示する\n表のColumnsのすべての項目について繰り返す\n" +

@@ -694,7 +694,10 @@ namespace Landero.Compiler
 			else
 			{
 				EmitConvertedPhrase(il, sender, WKTypes.Object, env);
-				EmitConvertedPhrase(il, indexer, WKTypes.Object, env);
+				// A whole sum of 整数 (「表のRowsの(i－1)」), counted in long, is the 整数 the interpreter makes of it while it fits, which a .NET int indexer takes.
+				bool whole = GetEmitteringPType(indexer, env) == WKTypes.Long && indexer.GetPType()?.PrimitiveType == PPrimitiveType.整数;
+				EmitConvertedPhrase(il, indexer, whole ? WKTypes.Long : WKTypes.Object, env);
+				if (whole) il.Emit(OpCodes.Call, runtimeType.GetMethod("WholeNumber"));
 				EmitConstant(il, isZeroIndexer);
 				EmitConstant(il, phrase != bareStatement);
 				il.EmitCall(OpCodes.Call, invokeMethod, null);
