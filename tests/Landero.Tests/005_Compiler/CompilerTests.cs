@@ -909,6 +909,10 @@ namespace Landero.Tests.Compiler
         // x_full.exe called 基本数学計算's 割る, linked when compiling, on it too (3: the row above cannot tell them apart); on a number all call that one.
         [InlineData("計算機とは\n  【X】を【Y】で割る手順\n    コンソールへ「自分」を表示して改行する\n    X÷Y+100を返す\n  終わり\n終わり\n機械は、計算機\n" +
             "コンソールへ9を甲したものを表示して改行する\nコンソールへ機械を甲したものを表示して改行する\n【M】を甲する手順\n  M：6を2で割ったものを返す\n終わり\n", "3\n自分\n103\n")]
+        // A 「…したもの」 with no complement is its procedure's call in a chain of & or + or ×, after a colon too, as 「W=量ったもの」 is
+        // (the Launcher and x.exe: #127 量ったもの; LanderoCompile made no x_full.exe: 〔193〕).
+        [InlineData("器は、換算器()\nコンソールへ「X:」&量ったもの&(1+量ったもの)&(量ったもの+1)を表示して改行する\nT=器：量ったもの×2\nコンソールへT&(器：倍にしたもの)を表示して改行する\n" +
+            "量る手順\n  1.5を返す\n終わり\n換算器とは\n  量る手順\n    5を返す\n  終わり\n  倍にする手順\n    量ったもの×3を返す\n  終わり\n終わり\n", "X:1.52.52.5\n1015\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

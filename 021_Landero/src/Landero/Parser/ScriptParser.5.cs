@@ -550,7 +550,8 @@ namespace Landero.Parser
             {
                 phrase = (phrase as DoubleQuotedPhrase).ActualPhrase;
             }
-            return (phrase is 動詞字句) && (phrases.Count > 0);
+            // Right after a colon the verb ends the call even with no complement (「器：量ったもの×2」 is (器：量ったもの)×2).
+            return (phrase is 動詞字句) && (phrases.Count > 0 || phrases == this.receiverPhrases);
         }
 
         bool ParseComparisonPhrase(ParseCursor p, out IPhrase phrase, PhraseStack phrases, IVariableStore statements, bool c, bool d, bool e)

@@ -793,6 +793,7 @@ namespace Landero.Parser
         private bool ParseConcatenation(ParseCursor scanner, ref IPhrase phrase, IVariableStore parentContext, bool useFollower, PhraseParseHandler nextParser)
         {
             var ret = true;
+            this.ResolveNominalizedOperand(ref phrase, parentContext);
             var frag = this.CreatePhraseCollection(phrase);
             IPhrase andpr;
 
@@ -813,6 +814,7 @@ namespace Landero.Parser
                 {
                     break;
                 }
+                this.ResolveNominalizedOperand(ref r, parentContext);
                 frag.Add(r);
             }
             phrase = new 連結文字列句(frag);
@@ -830,6 +832,7 @@ namespace Landero.Parser
         /// <returns>読み取り成功なら真。</returns>
         private bool ParseBinaryChain<TToken>(ParseCursor scanner, ref IPhrase phrase, IVariableStore parentContext, PhraseParseHandler nextParser) where TToken : Landero.Model.IToken
         {
+            this.ResolveNominalizedOperand(ref phrase, parentContext);
             var frag = this.CreatePhraseCollection(phrase);
             // Conjunction tokens span commas, whitespace and line breaks around the operator;
             // other operators only skip whitespace.
@@ -859,6 +862,7 @@ namespace Landero.Parser
                     break;
                 }
 
+                this.ResolveNominalizedOperand(ref r, parentContext);
                 var isConditionSentence = false;
 
                 {
@@ -890,6 +894,18 @@ namespace Landero.Parser
             }
 
             return ret;
+        }
+
+        /// <summary>
+        /// A 「…したもの」 with no complement taken by an operator (「1+量ったもの」, 「「X:」&量ったもの」) is the call of its
+        /// procedure, as the whole value 「W=量ったもの」 is.
+        /// </summary>
+        private void ResolveNominalizedOperand(ref IPhrase phrase, IVariableStore parentContext)
+        {
+            if (phrase is 動詞名詞化字句 && this.CreateProcedureCall(new NoArgsPrototypePhrase(phrase as 動詞字句, parentContext.DefaultConstruct()), parentContext) is ProcedureCallExpression call)
+            {
+                phrase = call;
+            }
         }
 
         /// <summary>
