@@ -930,6 +930,10 @@ namespace Landero.Tests.Compiler
             "例外監視\n  コンソールへ「B:[」&(「重い」を量ったもの)&「]」を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n" +
             "換算器とは\n  【g】をポンドにする手順\n    g÷453を返す\n  終わり\n終わり\n【器】で量る手順\n  器：「重い」をポンドにしたものを返す\n終わり\n" +
             "【X】を量る手順\n  Xを摂氏にしたものを返す\n終わり\n【X】を摂氏にする手順\n  (X－32)÷1.8を返す\n終わり\n", "127/127\n")]
+        // A 「…したもの」 with no complement is its procedure's call in a chain of & or + or ×, after a colon too, as 「W=量ったもの」 is
+        // (the Launcher and x.exe: #127 量ったもの; LanderoCompile made no x_full.exe: 〔193〕).
+        [InlineData("器は、換算器()\nコンソールへ「X:」&量ったもの&(1+量ったもの)&(量ったもの+1)を表示して改行する\nT=器：量ったもの×2\nコンソールへT&(器：倍にしたもの)を表示して改行する\n" +
+            "量る手順\n  1.5を返す\n終わり\n換算器とは\n  量る手順\n    5を返す\n  終わり\n  倍にする手順\n    量ったもの×3を返す\n  終わり\n終わり\n", "X:1.52.52.5\n1015\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
