@@ -334,7 +334,7 @@ namespace Converters
                                 return false;
                             }
                         }
-                        else if (!(function.FunctionName is IExpressionPhrase) || functionValue is 辞書)
+                        else if (!(function.FunctionName is IExpressionPhrase) || functionValue != null && functionValue.LanderoType.TryGetIndexerInfo(new PType[1], out _))
                         {
                             if (!EvaluateValue(valuePhrase, out value))
                             {
@@ -743,8 +743,8 @@ namespace Converters
                     }
                     else
                     {
-                        // A 辞書 held by an element (「棚(1)(「色」)を「赤」とする」) takes its key there too.
-                        if (!(functionName is IExpressionPhrase) || functionValue is 辞書)
+                        // A 辞書 or a データ行 held by an element (「棚(1)(「色」)を「赤」とする」) takes its key there too.
+                        if (!(functionName is IExpressionPhrase) || functionValue != null && functionValue.LanderoType.TryGetIndexerInfo(new PType[1], out _))
                         {
                             return AssignIndexedElement(functionName, function.ParameterPhrase, value, false);
                         }
@@ -950,6 +950,11 @@ namespace Converters
                     else if (container is 辞書)
                     {
                         ReportErrorMessage(indexPhrase, Resources.StringTable.KG(), receiverPhrase.ActualText + Resources.StringTable.Kg());
+                    }
+                    else if (container.LanderoType.TryGetIndexerInfo(PType.GetValueTypes(new[] { index }), out IPIndexerInfo numberIndexer))
+                    {
+                        // A データ行 takes a number by its own indexer, from 0 as it is read (「R(0)を…とする」).
+                        PType.SetIndexerValue(container, numberIndexer, new[] { index }, value);
                     }
                     else
                     {

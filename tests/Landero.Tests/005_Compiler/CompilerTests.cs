@@ -898,6 +898,8 @@ namespace Landero.Tests.Compiler
         [InlineData("表は、{{1,2},{3,4}}\n表(1)(2)を10とする\nD=辞書\nD(「a」)を{1,2}とする\nD(「a」)(2)を7とする\nコンソールへ表&D(「a」)を表示して改行する\n", "{{1,10},{3,4}}{1,7}\n")]
         // 「棚(1)(「色」)を…とする」 (and は、) sets a key of a 辞書 held in an array, as 「棚(1)の「色」を…」 does (the Launcher and x.exe: #124 棚(1)).
         [InlineData("棚は、{辞書(),辞書()}\n棚(1)(「色」)を「赤」とする\n棚(2)(「名」)は、「花子」\nコンソールへ棚(1)(「色」)&棚(2)の「名」を表示して改行する\n", "赤花子\n")]
+        // A データ行 held by an element, or in a variable, takes a bracketed column name or number (from 0) as x_full.exe does (the Launcher and x.exe: #124 表の行一覧(1), 〔KH〕 R).
+        [InlineData("表は、データ表()\n表へ「a」という列を加える\n表へ「b」という列を加える\n表へ{「x」,「y」}を加える\n表の行一覧(1)(「a」)を「P」とする\nR=表の行一覧(1)\nR(1)を「Q」とする\nコンソールへ表の一覧を表示して改行する\n", "{{P,Q}}\n")]
         // A procedure of the script named by a word that a plug-in's procedures take with を (番号を, 行を) is called inside an
         // element's brackets (the Launcher: #127 番号を, LanderoCompile refused x_full.exe).
         [InlineData("果物は、{「りんご」,「みかん」,「もも」}\nコンソールへ果物(番号を得る)&果物(行を得る)を表示して改行する\n" +
