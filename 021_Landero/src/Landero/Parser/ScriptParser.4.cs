@@ -820,11 +820,8 @@ namespace Landero.Parser
 				}
 				else if (q)
 				{
-					PType ah = u.GetIterateType();
-					if (ah != null)
-					{
-						this.ApplyTypeToPhrase2(v, ah);
-					}
+					// Binding each element is an assignment: an element type not known drops a guessed type as 「X=…」 does.
+					this.ApplyTypeToPhrase2(v, u.GetIterateType());
 				}
 			}
 			if (u.TryGetComplement(PParticle.から, out w))
