@@ -114,6 +114,19 @@ namespace Landero
         }
 
         /// <summary>
+        /// Two values the program's code compares (＝, ≠ ..., 「AがBなら」): nothing (a field never set) and a text are equal or not as
+        /// texts, so it is 「」, as the interpreter has it (ScriptScope.CompareValues); any other pair as PConverter.Compare.
+        /// </summary>
+        public static bool Compare(ILanderoValue left, ILanderoValue right, OperatorTypes compareType)
+        {
+            if (compareType <= OperatorTypes.NotEqual && (left is CoreLibrary.文字列 && right == null || left == null && right is CoreLibrary.文字列))
+            {
+                return (PConverter.ToString(left ?? right).Length == 0) == (compareType == OperatorTypes.Equal);
+            }
+            return PConverter.Compare(left, right, compareType);
+        }
+
+        /// <summary>
         /// An operand of the program's arithmetic (－, ×, ÷ ...) as a number: a text counts as the number it holds (「170」),
         /// one that holds none is error 130, as the interpreter reports it; in a phrase of another statement (inPhrase: 「X=S×2」) a
         /// 例外監視 reads it as 127, the interpreter's second report, for the phrase it is in (ScriptScope.EvaluateAny), its message kept.

@@ -930,6 +930,9 @@ namespace Landero.Tests.Compiler
             "例外監視\n  コンソールへ「B:[」&(「重い」を量ったもの)&「]」を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n" +
             "換算器とは\n  【g】をポンドにする手順\n    g÷453を返す\n  終わり\n終わり\n【器】で量る手順\n  器：「重い」をポンドにしたものを返す\n終わり\n" +
             "【X】を量る手順\n  Xを摂氏にしたものを返す\n終わり\n【X】を摂氏にする手順\n  (X－32)÷1.8を返す\n終わり\n", "127/127\n")]
+        // A field never set (an untyped one) is 「」 as the Launcher compares it, outside its 種類 and inside (x_full.exe: ××/×, and no 空).
+        [InlineData("丙は、器()\nもし丙の量が「」なら\n  コンソールへ「空/」を表示する\nもし終わり\nコンソールへ(丙の量＝「」)&(丙の量＝0)を表示して改行する\n丙：調べる\n" +
+            "器とは\n  +量\n  調べる手順\n    コンソールへ(量＝「」)を表示して改行する\n  終わり\n終わり\n", "空/○×\n○\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

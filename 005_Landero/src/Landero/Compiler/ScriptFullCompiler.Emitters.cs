@@ -535,7 +535,7 @@ namespace Landero.Compiler
 			EmitConvertedPhrase(il, left, WKTypes.ILanderoValue, scope);
 			EmitConvertedPhrase(il, right, WKTypes.ILanderoValue, scope);
 			ILUtils.EmitFastInt(il, (int)compareType);
-			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("Compare", new Type[] { WKTypes.ILanderoValue, WKTypes.ILanderoValue, typeof(OperatorTypes) }));
+			il.Emit(OpCodes.Call, runtimeType.GetMethod("Compare", new Type[] { WKTypes.ILanderoValue, WKTypes.ILanderoValue, typeof(OperatorTypes) }));
 		}
 
 		private bool EmitSigned(ILGenerator il, IPhrase phrase, ScopeContext scope)
@@ -1134,7 +1134,7 @@ namespace Landero.Compiler
 			il.Emit(OpCodes.Ldloc, value);
 			EmitConvertedPhrase(il, casePhrase, WKTypes.ILanderoValue, scope);
 			ILUtils.EmitFastInt(il, (int)compareType);
-			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("Compare", new Type[] { WKTypes.ILanderoValue, WKTypes.ILanderoValue, typeof(OperatorTypes) }));
+			il.Emit(OpCodes.Call, runtimeType.GetMethod("Compare", new Type[] { WKTypes.ILanderoValue, WKTypes.ILanderoValue, typeof(OperatorTypes) }));
 		}
 
 		/// <summary>
