@@ -127,6 +127,15 @@ namespace Landero
         }
 
         /// <summary>
+        /// The error a procedure of the program with no 返す gives where its value is used (「X=休んだもの」, the procedure not run): 109 with
+        /// the verb and the procedure, as the interpreter reports it (ProcedureInvocation.TryEvaluateReceiver), which a 例外監視 reads as 127.
+        /// </summary>
+        public static LanderoException NoValueGiven(string verb, string procedure)
+        {
+            return new LanderoException(new LanderoException(109, verb + Resources.StringTable.ParenL() + procedure + Resources.StringTable.ParenR()).Message, 127);
+        }
+
+        /// <summary>
         /// An operand of the program's arithmetic (－, ×, ÷ ...) as a number: a text counts as the number it holds (「170」),
         /// one that holds none is error 130, as the interpreter reports it; in a phrase of another statement (inPhrase: 「X=S×2」) a
         /// 例外監視 reads it as 127, the interpreter's second report, for the phrase it is in (ScriptScope.EvaluateAny), its message kept.

@@ -965,6 +965,16 @@ namespace Landero.Compiler
 			}
 			else
 			{
+				// A procedure of the script with no 返す whose value is used (「X=休んだもの」, not a statement) is not run: #109, 127 in a 例外監視 (RdrCallSite.NoValueGiven); それ stays.
+				var verb = ((IVerbTokenOwner)spc.Expression).動詞字句;
+				if (exmeth is Procedure && !exmeth.HasReturnValue && verb is 動詞名詞化字句 && phrase != bareStatement)
+				{
+					il.Emit(OpCodes.Ldstr, verb.ActualText);
+					il.Emit(OpCodes.Ldstr, exmeth.Name);
+					il.Emit(OpCodes.Call, runtimeType.GetMethod("NoValueGiven"));
+					il.Emit(OpCodes.Throw);
+					return false;
+				}
 				returnsome = EmitProcedureCall(il, (ProcedureCallExpression)spc, to, env);
 			}
 			return returnsome;
