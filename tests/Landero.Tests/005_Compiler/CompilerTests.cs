@@ -919,6 +919,9 @@ namespace Landero.Tests.Compiler
         // So on one read from an array, which holds it wrapped (x_full.exe called 基本数学計算's 引く and 割る: 5/3.75).
         [InlineData("換算器とは\n  【a】から【b】を引く手順\n    a－b＋100を返す\n  終わり\n  【X】を【Y】で割る手順\n    X÷Y+100を返す\n  終わり\n終わり\n並びは、{換算器}\n" +
             "並びのすべての機について繰り返す\n  コンソールへ(機：9から4を引いたもの)&「/」&(機：7.5を2で割ったもの)を表示して改行する\n繰り返し終わり\n", "105/103.75\n")]
+        // So on one read from a 辞書 by a bracket, or a variable given it, typed as a value (x_full.exe called 基本数学計算's 引く: 5/5.5).
+        [InlineData("換算器とは\n  【a】から【b】を引く手順\n    a－b＋100を返す\n  終わり\n終わり\n表は、辞書\n表(「a」)は、換算器()\n機は、表(「a」)\n" +
+            "コンソールへ(表(「a」)：9から4を引いたもの)&「/」&(機：9.5から4を引いたもの)を表示して改行する\n", "105/105.5\n")]
         // A variable given it takes the 種類's 整数 as the 倍浮動小数 基本数学計算's 引く typed it with (the Launcher and x.exe: #115 倍浮動小数, R, 整数).
         [InlineData("換算器とは\n  【a】から【b】を引く手順\n    a－b＋100を返す\n  終わり\n終わり\n機は、換算器\n機で差を見る\n" +
             "【M】で差を見る手順\n  R=M：20から3を引いたもの\n  コンソールへRを表示して改行する\n終わり\n", "117\n")]

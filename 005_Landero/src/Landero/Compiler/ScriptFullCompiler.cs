@@ -905,9 +905,10 @@ namespace Landero.Compiler
 					Label? counted = EmitCountOfUnknown(il, spc.Expression, ext, ext.HasReturnValue ? GetManagedType(to ?? spc.GetPType()) : null, env);
 					// A colon call on a value typed only when run (「M：6を2で割ったもの」, M given a 計算機) calls the procedure its 種類 has
 					// of the verb when the value is of it, as the interpreter binds it again; any other value, the one linked. One read from an
-					// array (「並び(2)：9から4を引いたもの」) is tested as the object it wraps.
+					// array (「並び(2)：9から4を引いたもの」) is tested as the object it wraps; one typed as a value (「表(「a」)：…」 on a 辞書),
+					// whose Overloads holds only the value type's methods, by the verb's procedures.
 					var colon = spc.Expression as レシーバ呼出句;
-					var owners = colon != null && GetEmitteringPType(colon.Receiver, env) == WKTypes.Object ? colon.Overloads.OfType<Procedure>().ToArray() : new Procedure[0];
+					var owners = colon != null && GetEmitteringPType(colon.Receiver, env) is var receiver && (receiver == WKTypes.Object || receiver == WKTypes.ILanderoValue) ? (receiver == WKTypes.Object ? colon.Overloads : colon.PVerb.Overloads).OfType<Procedure>().ToArray() : new Procedure[0];
 					Label own = il.DefineLabel(), linked = il.DefineLabel(), done = il.DefineLabel();
 					if (owners.Length > 0)
 					{
