@@ -925,6 +925,9 @@ namespace Landero.Tests.Compiler
         // A variable given it takes the 種類's 整数 as the 倍浮動小数 基本数学計算's 引く typed it with (the Launcher and x.exe: #115 倍浮動小数, R, 整数).
         [InlineData("換算器とは\n  【a】から【b】を引く手順\n    a－b＋100を返す\n  終わり\n終わり\n機は、換算器\n機で差を見る\n" +
             "【M】で差を見る手順\n  R=M：20から3を引いたもの\n  コンソールへRを表示して改行する\n終わり\n", "117\n")]
+        // A text the 種類's procedure gives is that text, also in a sum (x_full.exe took it as 基本数学計算's number: an empty E, then #130).
+        [InlineData("換算器とは\n  【a】から【b】を引く手順\n    a&「-」&bを返す\n  終わり\n終わり\n甲は、換算器()\n甲を試す\n【M】を試す手順\n" +
+            "  コンソールへ「E:」&(M：20から3を引いたもの)&「/」&((M：20.5から3を引いたもの)＋1)を表示して改行する\n終わり\n", "E:20-3/20.5-31\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

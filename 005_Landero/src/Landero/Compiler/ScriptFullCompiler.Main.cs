@@ -384,6 +384,11 @@ namespace Landero.Compiler
 			{
 				return WKTypes.Boolean;
 			}
+			if (phrase is StaticCallExpression call && call.MethodInfo is 外部手順定義 linked && linked.HasReturnValue
+				&& (linked.MethodInfo.Attributes & MethodAttributes.Private) != MethodAttributes.Private && GetColonOwners(call, scope).Length > 0)
+			{
+				return WKTypes.ILanderoValue;
+			}
 			switch (phrase.PhraseType)
 			{
 				case PhraseTypes.文字列定数句:

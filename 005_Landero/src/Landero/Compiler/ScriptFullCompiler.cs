@@ -853,6 +853,19 @@ namespace Landero.Compiler
 			return EmitProcedureCall(il, phrase, (PType)null, env);
 		}
 
+		/// <summary>
+		/// The 種類's procedures of its verb a colon call linked to a library procedure calls on a value typed only when run when the value
+		/// is of one (EmitProcedureCall); none for any other call. One typed as a value (「表(「a」)：…」 on a 辞書), whose Overloads holds only
+		/// the value type's methods, is tested by the verb's. Such a call gives what the procedure called gives, as the interpreter (a text
+		/// from 換算器's 引く, not 基本数学計算's number): a value (GetEmitteringPType).
+		/// </summary>
+		private Procedure[] GetColonOwners(StaticCallExpression spc, ScopeContext env)
+		{
+			var colon = spc.Expression as レシーバ呼出句;
+			var receiver = colon == null ? null : GetEmitteringPType(colon.Receiver, env);
+			return receiver == WKTypes.Object || receiver == WKTypes.ILanderoValue ? (receiver == WKTypes.Object ? colon.Overloads : colon.PVerb.Overloads).OfType<Procedure>().ToArray() : new Procedure[0];
+		}
+
 		private bool EmitProcedureCall(ILGenerator il, IPhrase phrase,
 			PType to, ScopeContext env)
 		{
@@ -902,13 +915,12 @@ namespace Landero.Compiler
 					!= MethodAttributes.Private && !(ext.MethodInfo.DeclaringType.IsValueType && !ext.HasReturnValue && ext.レシーバ補語 is 実補語定義型 self
 					&& self.Particle != null && spc.Expression.TryGetPhrase(self.Particle, out var held) && GetEmitteringPType(held, env) == WKTypes.Object))
 				{
-					Label? counted = EmitCountOfUnknown(il, spc.Expression, ext, ext.HasReturnValue ? GetManagedType(to ?? spc.GetPType()) : null, env);
+					Label? counted = EmitCountOfUnknown(il, spc.Expression, ext, ext.HasReturnValue ? GetEmitteringPType(spc, env) : null, env);
 					// A colon call on a value typed only when run (「M：6を2で割ったもの」, M given a 計算機) calls the procedure its 種類 has
 					// of the verb when the value is of it, as the interpreter binds it again; any other value, the one linked. One read from an
-					// array (「並び(2)：9から4を引いたもの」) is tested as the object it wraps; one typed as a value (「表(「a」)：…」 on a 辞書),
-					// whose Overloads holds only the value type's methods, by the verb's procedures.
+					// array (「並び(2)：9から4を引いたもの」) is tested as the object it wraps. Either call's value is left as a value (GetColonOwners).
 					var colon = spc.Expression as レシーバ呼出句;
-					var owners = colon != null && GetEmitteringPType(colon.Receiver, env) is var receiver && (receiver == WKTypes.Object || receiver == WKTypes.ILanderoValue) ? (receiver == WKTypes.Object ? colon.Overloads : colon.PVerb.Overloads).OfType<Procedure>().ToArray() : new Procedure[0];
+					var owners = GetColonOwners(spc, env);
 					Label own = il.DefineLabel(), linked = il.DefineLabel(), done = il.DefineLabel();
 					if (owners.Length > 0)
 					{
@@ -924,11 +936,12 @@ namespace Landero.Compiler
 						il.Emit(OpCodes.Br, linked);
 						il.MarkLabel(own);
 						il.Emit(OpCodes.Pop);
-						if (EmitPrototypeCall(il, spc, spc.Expression, env)) EmitConversion(il, GetManagedType(to ?? spc.GetPType()), GetEmitteringPType(spc, env));
+						EmitPrototypeCall(il, spc, spc.Expression, env);
 						il.Emit(OpCodes.Br, done);
 						il.MarkLabel(linked);
 					}
 					returnsome = EmitProcedureCall(il, (ProcedureCallExpression)spc, to, env);
+					if (owners.Length > 0) EmitConversion(il, GetEmitteringPType(spc, env), GetManagedType(spc.GetPType()));
 					il.MarkLabel(done);
 					if (counted != null) il.MarkLabel(counted.Value);
 				}
