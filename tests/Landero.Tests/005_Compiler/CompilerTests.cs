@@ -602,6 +602,12 @@ namespace Landero.Tests.Compiler
         // A whole sum in the bracket after の on a 表部品's Rows and Columns is the element, as in the Launcher (x_full.exe: #130, the sum read as a 長整数).
         [InlineData("窓は、ウィンドウ()\n表は、表部品()\n窓へ表を貼る\n表の一覧を{{「a」,「b」},{「c」,「d」}}とする\n窓を表示する\n列目は、0\niへ1から2まで繰り返す\n" +
             "  コンソールへ表のRowsの(i－1)の高さ&「/」を表示する\n繰り返し終わり\nコンソールへ表のColumnsの(列目+1)の幅を表示して改行する\n窓を閉じる\n", "22/22/100\n")]
+        // A loop counter to a sum with a .NET int (「表のRowCount－1」) is an 整数, which a 表部品's Rows and Columns take, read and set, as 「0から2まで」 gives (all three: #127, #119).
+        [InlineData("窓は、ウィンドウ()\n表は、表部品()\n窓へ表を貼る\n表の一覧を{{「a」,「b」},{「c」,「d」}}とする\n窓を表示する\niへ0から表のRowCount－1まで繰り返す\n" +
+            "  コンソールへ表のRowsのiの高さ&「,」を表示する\n繰り返し終わり\neへ0から表のColumnCount－1まで繰り返す\n  表のColumnsのeの幅を70とする\n繰り返し終わり\nコンソールへ表のColumnsの1の幅を表示して改行する\n窓を閉じる\n", "22,22,22,70\n")]
+        // A loop counter to a .NET int (「表のColumnCount」) is whole, as in the Launcher (x_full.exe: #130, the counter widened to 倍浮動小数 for an end typed only when run).
+        [InlineData("窓は、ウィンドウ()\n表は、表部品()\n窓へ表を貼る\n表の一覧を{{「a」,「b」},{「c」,「d」}}とする\n窓を表示する\niへ1から表のColumnCountまで繰り返す\n" +
+            "  コンソールへ表のRowsのiの高さ&「,」を表示する\n繰り返し終わり\nコンソールへ「」を表示して改行する\n窓を閉じる\n", "22,22,\n")]
         // A loop over a .NET collection (a 表部品's Columns, a window's Controls) goes over its elements, read through their drivers, as in the Launcher
         // (x_full.exe: #130 表のColumns, the collection taken as a script value with no elements).
         [InlineData("窓は、ウィンドウ()\n表は、表部品()\n窓へ表を貼る\n表の一覧を{{「a」,「b」}}とする\n窓を表示する\n表のColumnsのすべての項目について繰り返す\n" +

@@ -494,12 +494,13 @@ namespace Landero.Compiler
 				}
 				else if (statement is 繰り返し文)
 				{
-					// A counter whose whole kind the parser guessed from a text bound (「iへ0から「2.5」まで」) or one typed only when run
-					// (a procedure's 【S】) takes the fraction it holds, as the interpreter's counter widens when it counts in fractions.
+					// A counter whose whole kind the parser guessed from a text bound (「iへ0から「2.5」まで」) or a start or step typed only
+					// when run (a procedure's 【S】) takes the fraction it holds, as the interpreter's counter widens when it counts in fractions;
+					// an end typed only when run (「表のRowCount」, a .NET int) leaves it whole, as the interpreter counts to such an end.
 					var loop = (繰り返し文)statement;
 					PVariable counter = (PPhrase.GetActual(loop.CountVariable) as IVariableToken)?.Variable;
 					if (counter != null && counter.IsTypeInferred() && counter.ValueType != null && (counter.ValueType.PrimitiveType == PPrimitiveType.整数 || counter.ValueType.PrimitiveType == PPrimitiveType.長整数 || counter.ValueType.PrimitiveType == PPrimitiveType.短整数)
-						&& Array.Exists(new[] { loop.InitValue, loop.Steps, loop.EndValue }, bound => bound != null && (PPhrase.GetActual(bound).GetPType() == null || PType.IsTypeOf(PPhrase.GetActual(bound).GetPType(), PPrimitiveType.文字列))))
+						&& Array.Exists(new[] { loop.InitValue, loop.Steps, loop.EndValue }, bound => bound != null && ((PPhrase.GetActual(bound).GetPType() == null && bound != loop.EndValue) || PType.IsTypeOf(PPhrase.GetActual(bound).GetPType(), PPrimitiveType.文字列))))
 					{
 						counter.SetValueType(PType.MergeType(Landero.CoreLibrary.倍浮動小数.DeclaredType, counter.ValueType));
 					}

@@ -733,7 +733,8 @@ namespace Landero.Parser
 				}
 			}
 			// Counter type defaults to a long integer, falls back to the count or end value's
-			// number type, and finally to 整数 when neither is numeric.
+			// number type, and finally to 整数 when neither is numeric or its kind is known only
+			// when run (数値: 「表のRowCount－1」, as 「表のRowCount」 gives 整数).
 			PType y = 長整数.DeclaredType;
 			StatementScope z;
 			if (v != null)
@@ -779,7 +780,7 @@ namespace Landero.Parser
 				{
 					y = 倍浮動小数.DeclaredType;
 				}
-				if (y == null || !global::Landero.TypeModel.PType.IsNumber(y))
+				if (y == null || !global::Landero.TypeModel.PType.IsNumber(y) || y.PrimitiveType == PPrimitiveType.数値)
 				{
 					y = 整数.DeclaredType;
 				}
