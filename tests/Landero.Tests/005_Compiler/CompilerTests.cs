@@ -951,6 +951,9 @@ namespace Landero.Tests.Compiler
         // A text the 種類's procedure gives is that text, also in a sum (x_full.exe took it as 基本数学計算's number: an empty E, then #130).
         [InlineData("換算器とは\n  【a】から【b】を引く手順\n    a&「-」&bを返す\n  終わり\n終わり\n甲は、換算器()\n甲を試す\n【M】を試す手順\n" +
             "  コンソールへ「E:」&(M：20から3を引いたもの)&「/」&((M：20.5から3を引いたもの)＋1)を表示して改行する\n終わり\n", "E:20-3/20.5-31\n")]
+        // In a 例外監視 a script procedure whose argument fails is not run, only the handler is (the Launcher and x.exe: 見:[] first).
+        [InlineData("例外監視\n  2.5を見せる\n  「重い」÷453を見せる\n発生した場合\n  コンソールへ「捕:」&エラー情報の番号を表示して改行する\n監視終わり\n" +
+            "【v】を見せる手順\n  コンソールへ「見:[」&v&「]」を表示して改行する\n終わり\n", "見:[2.5]\n捕:127\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -1116,8 +1116,8 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 
 				var paramList = verb.BuildArguments(minfo);
 				// The engine state is checked after the arguments are built and before execution.
-				// A stopped engine yields null.
-				if (lv.EngineStatus() == EngineState.Stop)
+				// A stopped engine, or an argument's error a 例外監視 caught, yields null.
+				if (lv.EngineStatus() == EngineState.Stop || scope.GetErrorHandler() == MemberKind.Finish)
 				{
 					return null;
 				}
