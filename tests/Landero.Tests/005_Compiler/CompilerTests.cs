@@ -951,6 +951,9 @@ namespace Landero.Tests.Compiler
         // A text the 種類's procedure gives is that text, also in a sum (x_full.exe took it as 基本数学計算's number: an empty E, then #130).
         [InlineData("換算器とは\n  【a】から【b】を引く手順\n    a&「-」&bを返す\n  終わり\n終わり\n甲は、換算器()\n甲を試す\n【M】を試す手順\n" +
             "  コンソールへ「E:」&(M：20から3を引いたもの)&「/」&((M：20.5から3を引いたもの)＋1)を表示して改行する\n終わり\n", "E:20-3/20.5-31\n")]
+        // On a receiver typed as a 種類 declared further down, the 種類's procedure is called (x_full.exe: the library's, 17/17.5).
+        [InlineData("機は、換算器()\n機で見る\n【M:換算器】で見る手順\n  コンソールへ(M：20から3を引いたもの)&「/」&(M：20.5から3を引いたもの)を表示して改行する\n終わり\n" +
+            "換算器とは\n  【a】から【b】を引く手順\n    a－b＋100を返す\n  終わり\n終わり\n", "117/117.5\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -858,7 +858,8 @@ namespace Landero.Compiler
 
 		/// <summary>
 		/// The 種類's procedures of its verb a colon call linked to a library procedure calls on a value typed only when run when the value
-		/// is of one (EmitProcedureCall); none for any other call. One typed as a value (「表(「a」)：…」 on a 辞書), whose Overloads holds only
+		/// is of one (EmitProcedureCall), or on one typed as a 種類 declared after the call, the parser having linked the library's before
+		/// reading it (「【M:換算器】」); none for any other call. One typed as a value (「表(「a」)：…」 on a 辞書), whose Overloads holds only
 		/// the value type's methods, is tested by the verb's. Such a call gives what the procedure called gives, as the interpreter (a text
 		/// from 換算器's 引く, not 基本数学計算's number): a value (GetEmitteringPType).
 		/// </summary>
@@ -866,7 +867,7 @@ namespace Landero.Compiler
 		{
 			var colon = spc.Expression as レシーバ呼出句;
 			var receiver = colon == null ? null : GetEmitteringPType(colon.Receiver, env);
-			return receiver == WKTypes.Object || receiver == WKTypes.ILanderoValue ? (receiver == WKTypes.Object ? colon.Overloads : colon.PVerb.Overloads).OfType<Procedure>().ToArray() : new Procedure[0];
+			return receiver == WKTypes.Object || receiver == WKTypes.ILanderoValue || colon?.Receiver.GetPType() is Construct ? (receiver == WKTypes.Object ? colon.Overloads : colon.PVerb.Overloads).OfType<Procedure>().ToArray() : new Procedure[0];
 		}
 
 		private bool EmitProcedureCall(ILGenerator il, IPhrase phrase,
