@@ -960,6 +960,9 @@ namespace Landero.Tests.Compiler
         // In a 例外監視 a script procedure whose argument fails is not run, only the handler is (the Launcher and x.exe: 見:[] first).
         [InlineData("例外監視\n  2.5を見せる\n  「重い」÷453を見せる\n発生した場合\n  コンソールへ「捕:」&エラー情報の番号を表示して改行する\n監視終わり\n" +
             "【v】を見せる手順\n  コンソールへ「見:[」&v&「]」を表示して改行する\n終わり\n", "見:[2.5]\n捕:127\n")]
+        // On a receiver typed as a 種類 declared further down, the 種類's procedure is called (x_full.exe: the library's, 17/17.5).
+        [InlineData("機は、換算器()\n機で見る\n【M:換算器】で見る手順\n  コンソールへ(M：20から3を引いたもの)&「/」&(M：20.5から3を引いたもの)を表示して改行する\n終わり\n" +
+            "換算器とは\n  【a】から【b】を引く手順\n    a－b＋100を返す\n  終わり\n終わり\n", "117/117.5\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
