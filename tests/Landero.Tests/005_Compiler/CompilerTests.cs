@@ -951,6 +951,8 @@ namespace Landero.Tests.Compiler
         // A text the 種類's procedure gives is that text, also in a sum (x_full.exe took it as 基本数学計算's number: an empty E, then #130).
         [InlineData("換算器とは\n  【a】から【b】を引く手順\n    a&「-」&bを返す\n  終わり\n終わり\n甲は、換算器()\n甲を試す\n【M】を試す手順\n" +
             "  コンソールへ「E:」&(M：20から3を引いたもの)&「/」&((M：20.5から3を引いたもの)＋1)を表示して改行する\n終わり\n", "E:20-3/20.5-31\n")]
+        // 増やす and 減らす on an array's N番目 count that element, as on 「Lの2」 (the Launcher and x.exe: #117 with an amount; x_full.exe: #117, #310).
+        [InlineData("L={5,6,7}\nLの1番目を増やす\nLの2番目を0.5だけ減らす\nコンソールへLを表示して改行する\nLの3番目を2だけ増やす\nコンソールへそれを表示して改行する\n", "{6,5.5,7}\n9\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

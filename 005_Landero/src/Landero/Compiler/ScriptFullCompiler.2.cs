@@ -907,7 +907,7 @@ public sealed partial class ScriptFullCompiler
         // Pushes the constructor arguments in order: the scope, the name text and the value.
         // Phrases that are not variables, accesses or constants pass null as the value.
         Load(ig, (DelegatingContext)c);
-        if (phrase is IVariableToken || phrase is ObjectAccessPhrase || phrase is MathFunctionStylePhrase)
+        if (phrase is IVariableToken || phrase is ObjectAccessPhrase || phrase is MathFunctionStylePhrase || phrase is 主序数詞句)
         {
             ig.Emit(OpCodes.Ldstr, phrase.ActualText);
             EmitConvertedPhrase(ig, phrase, entry.SourceType, c);

@@ -878,6 +878,12 @@ namespace Landero.Compiler
 				this.添字アクセスの代入を出力する(state.Il, null, phrase, new Action<Type>(state.EmitVariableNameLookup), scope);
 				return;
 			}
+			// 「Lの2番目」 (「Lの2番目を3だけ減らす」): the element at the position, set as 句へ代入する sets it.
+			if (phrase is 主序数詞句)
+			{
+				this.句へ代入する(state.Il, phrase, new Action<Type>(state.EmitVariableNameLookup), scope);
+				return;
+			}
 			if (phrase is MathFunctionStylePhrase)
 			{
 				MathFunctionStylePhrase function = phrase as MathFunctionStylePhrase;

@@ -195,10 +195,10 @@ namespace Landero.Compiler
 			{
 				return null;
 			}
-			// Only a phrase the value can be stored back into (EmitValueArgument): a variable or an element.
+			// Only a phrase the value can be stored back into (EmitValueArgument): a variable or an element (「Lの2番目」 too).
 			IPhrase named = target;
 			UnwrapPhrase(ref named);
-			if (!(named is IVariableToken || named is ObjectAccessPhrase || named is MathFunctionStylePhrase))
+			if (!(named is IVariableToken || named is ObjectAccessPhrase || named is MathFunctionStylePhrase || named is 主序数詞句))
 			{
 				return null;
 			}

@@ -199,7 +199,7 @@ namespace Landero.TypeModel
         {
             // Only PVariableName parameters are restricted. When the prototype supplies no phrase,
             // the check passes; otherwise the phrase must be a literal, a math-function phrase, an
-            // object access or a double-quoted phrase.
+            // object access, an ordinal (「Lの2番目を3だけ減らす」) or a double-quoted phrase.
             if (this.ManagedValueType == typeof(PVariableName))
             {
                 IPhrase p;
@@ -210,6 +210,7 @@ namespace Landero.TypeModel
                 if (!(p is ILiteralPhrase)
                     && !(p is MathFunctionStylePhrase)
                     && !(p is ObjectAccessPhrase)
+                    && !(p is 主序数詞句)
                     && !(p is DoubleQuotedPhrase))
                 {
                     return false;
