@@ -963,6 +963,8 @@ namespace Landero.Tests.Compiler
         // On a receiver typed as a 種類 declared further down, the 種類's procedure is called (x_full.exe: the library's, 17/17.5).
         [InlineData("機は、換算器()\n機で見る\n【M:換算器】で見る手順\n  コンソールへ(M：20から3を引いたもの)&「/」&(M：20.5から3を引いたもの)を表示して改行する\n終わり\n" +
             "換算器とは\n  【a】から【b】を引く手順\n    a－b＋100を返す\n  終わり\n終わり\n", "117/117.5\n")]
+        // 増やす and 減らす on an array's N番目 count that element, as on 「Lの2」 (the Launcher and x.exe: #117 with an amount; x_full.exe: #117, #310).
+        [InlineData("L={5,6,7}\nLの1番目を増やす\nLの2番目を0.5だけ減らす\nコンソールへLを表示して改行する\nLの3番目を2だけ増やす\nコンソールへそれを表示して改行する\n", "{6,5.5,7}\n9\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
