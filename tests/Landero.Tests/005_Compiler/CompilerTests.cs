@@ -523,6 +523,9 @@ namespace Landero.Tests.Compiler
         [InlineData("画面を窓として作る\n窓を表示する\n窓を閉じる\n窓が閉じた時の手順\n  コンソールへ「閉じた:」&窓の名前を表示して改行する\n終わり\n画面とは\n  ウィンドウを継承する\n終わり\n", "閉じた:窓\n")]
         // A part made into a variable is named after it, as 発生元の名前 tells a shared event procedure (x_full.exe named none: /).
         [InlineData("ボタンをボタン1として作る\nウィンドウを窓として作る\n窓へボタン1を貼る\nコンソールへボタン1の名前&「/」&窓の名前を表示して改行する\n窓を閉じる\n", "ボタン1/窓\n")]
+        // A part on a window is read by its name after the window's の, to print or set (x_full.exe: #130).
+        [InlineData("ウィンドウを窓として作る\nボタンをB1として作る\nB1の内容を「押」とする\n窓へB1を貼る\nコンソールへ窓のB1の内容を表示して改行する\n" +
+            "窓のB1の内容を「変」とする\nコンソールへB1の内容を表示して改行する\n窓を閉じる\n", "押\n変\n")]
         // A part a window makes by name, held as 「…を作ったもの」 or それ, is the part its click procedure answers (x_full.exe held the script value
         // wrapping it: 「B:クリック」 clicked nothing).
         [InlineData("ウィンドウを窓として作る\nB=窓へ丁というボタンを作ったもの\n窓へ戊というボタンを作る\nC=それ\n窓を表示する\nB:クリック\nC:クリック\n窓を閉じる\n" +

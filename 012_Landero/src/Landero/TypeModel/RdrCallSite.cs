@@ -447,6 +447,9 @@ namespace Landero
                     ILanderoValue property;
                     if (managedField == null && ptype is PTypeManaged && (ptype as PTypeManaged).TryGetMemberValue(PConverter.CreateValue(target), memberName, this, out property))
                         return property;
+                    // A part of a plug-in container (a window's B1) is found by its name, as the interpreter looks it up (EvaluateMember).
+                    if (managedField == null && owner is IObjectCollection container && container.TryGeyValue(memberName, out ILanderoClass part))
+                        return part;
                     // Only an array reads a word it has no member of, as its element by that word, as the interpreter reads it (「数の要素数」:
                     // #123, none such); a text, a number, a plug-in's object or a 種類's has nothing to read (文の重さ, Sの接続状態): error 130.
                     if (managedField == null && PConverter.CreateValue(owner) is 配列形)
