@@ -963,6 +963,8 @@ namespace Landero.Tests.Compiler
         // On a receiver typed as a 種類 declared further down, the 種類's procedure is called (x_full.exe: the library's, 17/17.5).
         [InlineData("機は、換算器()\n機で見る\n【M:換算器】で見る手順\n  コンソールへ(M：20から3を引いたもの)&「/」&(M：20.5から3を引いたもの)を表示して改行する\n終わり\n" +
             "換算器とは\n  【a】から【b】を引く手順\n    a－b＋100を返す\n  終わり\n終わり\n", "117/117.5\n")]
+        // 減らす, or 増やす with だけ, on an element holding a text with no number counts from 0 (x_full.exe: #901, the elements kept 丁).
+        [InlineData("L={「丁」}\nL(1)を減らす\nD=辞書()\nD(「a」)を「丁」とする\nD(「a」)を2だけ増やす\nコンソールへL&D(「a」)&それを表示して改行する\n", "{-1}22\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -179,7 +179,7 @@ namespace Landero.Compiler
 		private LocalBuilder countedIt;
 
 		/// <summary>
-		/// 増やす or 減らす on a value typed only at run time (「Aの1」, 「C(2)」, a 辞書's 「在庫(「栗」)」, an untyped parameter): a number, or a text holding one, is counted
+		/// 増やす or 減らす on a value typed only at run time (「Aの1」, 「C(2)」, a 辞書's 「在庫(「栗」)」, an untyped parameter): a number, or a text holding one (any text for 減らす or だけ), is counted
 		/// by the procedure taking the variable by its name (基本数学計算's) and stored back, as the interpreter chooses it
 		/// when run (Engine.EvaluateCall); anything else (a プログレスバー the parser linked the call to) goes on to the code
 		/// the caller emits next, which ends at the label returned. Null when the call is none of these; result is the type
@@ -229,7 +229,14 @@ namespace Landero.Compiler
 			}
 			EmitConvertedPhrase(il, target, WKTypes.Object, scope);
 			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("ToPValue", new Type[] { WKTypes.Object }));
-			// A text holding a number is counted as that number (「家計の「光熱費」を増やす」 on 「12000」), as the Launcher binds it.
+			// A text holding a number is counted as that number (「家計の「光熱費」を増やす」 on 「12000」), as the Launcher binds it; by
+			// 基本数学計算's (減らす, or 増やす with だけ) any text is (「丁」 from 0), where 「…を増やす」's 数学関数 fails on one holding none.
+			if (gives)
+			{
+				il.Emit(OpCodes.Dup);
+				il.Emit(OpCodes.Isinst, typeof(文字列));
+				il.Emit(OpCodes.Brtrue, number);
+			}
 			il.Emit(OpCodes.Dup);
 			il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("ToString", new Type[] { WKTypes.Object }));
 			il.Emit(OpCodes.Call, typeof(StringNumber).GetMethod("IsNumeric"));
