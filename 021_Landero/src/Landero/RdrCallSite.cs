@@ -178,7 +178,7 @@ namespace Landero
 
         /// <summary>
         /// An element of a value whose 種類 the program's code does not know (「Dの1の1」 on an array of arrays, a loop's 項の1,
-        /// a 辞書 in an array read by its key), read as the interpreter reads it (EvaluateIndexer); none is error 130, which in a phrase of
+        /// a 辞書 in an array read by its key), read as the interpreter reads it (EvaluateIndexer); none (also on nothing: 「棚(3)(「色」)」) is error 130, which in a phrase of
         /// another statement (inPhrase: 「Y=Xの2」) a 例外監視 reads as 127, its message kept, as ToNumber.
         /// </summary>
         public static ILanderoValue GetElement(object receiver, object index, bool zeroBased, bool inPhrase)
@@ -187,7 +187,7 @@ namespace Landero
             ILanderoValue[] indexes = { PConverter.CreateValue(index) };
             if (target is CoreLibrary.配列形 && indexes[0] is CoreLibrary.数値)
                 return ((CoreLibrary.配列形)target).GetPItem(((CoreLibrary.数値)indexes[0]).ToInt() + (zeroBased ? 1 : 0));
-            if (target.LanderoType.TryGetIndexerInfo(PType.GetValueTypes(indexes), out IPIndexerInfo indexer))
+            if (target != null && target.LanderoType.TryGetIndexerInfo(PType.GetValueTypes(indexes), out IPIndexerInfo indexer))
                 return PType.GetIndexerValue(target, indexer, indexes);
             if (target is CoreLibrary.配列形)
                 return ((CoreLibrary.配列形)target).GetPItem(PTypeArray.GetIndices(indexes, zeroBased));
@@ -210,11 +210,13 @@ namespace Landero
             return GetElement(receiver, measureWord.StartsWith("番") ? (object)new 番目(position.GetIndex<int>()) : position, false, inPhrase);
         }
 
-        /// <summary>Sets an element of a value whose 種類 the program's code does not know (「Dの1の2を5とする」), as the interpreter does (AssignIndexer).</summary>
+        /// <summary>Sets an element of a value whose 種類 the program's code does not know (「Dの1の2を5とする」), as the interpreter does (AssignIndexer); on nothing (「棚(3)(「色」)を「赤」とする」) error 124.</summary>
         public static void SetElement(object receiver, object index, object value, bool zeroBased)
         {
             ILanderoValue target = PConverter.CreateValue(receiver);
             ILanderoValue[] indexes = { PConverter.CreateValue(index) };
+            if (target == null)
+                throw new LanderoException(124);
             if (target.LanderoType.TryGetIndexerInfo(PType.GetValueTypes(indexes), out IPIndexerInfo indexer))
                 PType.SetIndexerValue(target, indexer, indexes, PConverter.CreateValue(value));
             else if (target is CoreLibrary.配列形)

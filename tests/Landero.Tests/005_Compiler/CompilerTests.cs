@@ -965,6 +965,9 @@ namespace Landero.Tests.Compiler
             "換算器とは\n  【a】から【b】を引く手順\n    a－b＋100を返す\n  終わり\n終わり\n", "117/117.5\n")]
         // 減らす, or 増やす with だけ, on an element holding a text with no number counts from 0 (x_full.exe: #901, the elements kept 丁).
         [InlineData("L={「丁」}\nL(1)を減らす\nD=辞書()\nD(「a」)を「丁」とする\nD(「a」)を2だけ増やす\nコンソールへL&D(「a」)&それを表示して改行する\n", "{-1}22\n")]
+        // A set or read through an element that is nothing is #124 or #127 (x_full.exe: 901/901).
+        [InlineData("棚は、{辞書(),辞書()}\nL={{1}}\n例外監視\n  棚(3)(「色」)を「赤」とする\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "例外監視\n  X=L(2)(1)\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "124/127\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
