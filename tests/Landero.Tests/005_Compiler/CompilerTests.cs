@@ -933,6 +933,10 @@ namespace Landero.Tests.Compiler
         // A variable given it takes the 種類's 整数 as the 倍浮動小数 基本数学計算's 引く typed it with (the Launcher and x.exe: #115 倍浮動小数, R, 整数).
         [InlineData("換算器とは\n  【a】から【b】を引く手順\n    a－b＋100を返す\n  終わり\n終わり\n機は、換算器\n機で差を見る\n" +
             "【M】で差を見る手順\n  R=M：20から3を引いたもの\n  コンソールへRを表示して改行する\n終わり\n", "117\n")]
+        // So a text or an array it gives, in 「T=…」, 「Uは、…」, 「Vを(…)とする」 and on a 辞書's value (all three: #115 倍浮動小数, T, 文字列).
+        [InlineData("換算器とは\n  【a】から【b】を引く手順\n    「差」&(a－b)を返す\n  終わり\n  【a】を【b】で割る手順\n    {a,b}を返す\n  終わり\n終わり\n表は、辞書\n" +
+            "表(「a」)は、換算器()\nX=表(「a」)：20から3を引いたもの\n表(「a」)で見る\n【M】で見る手順\n  T=M：20から3を引いたもの\n  Uは、M：9を3で割ったもの\n" +
+            "  Vを(M：20から3を引いたもの)とする\n  コンソールへT&U&Vを表示して改行する\n終わり\nコンソールへXを表示して改行する\n", "差17{9,3}差17\n差17\n")]
         // An error in the value of 「…したものを返す」, a colon call or a plain one, ends the 例外監視 around the call (the Launcher and x.exe printed A:[] and B:[], the handler not run).
         [InlineData("換は、換算器\n例外監視\n  コンソールへ「A:[」&(換で量ったもの)&「]」を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
             "例外監視\n  コンソールへ「B:[」&(「重い」を量ったもの)&「]」を表示して改行する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n" +

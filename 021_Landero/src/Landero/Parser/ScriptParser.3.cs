@@ -1172,7 +1172,10 @@ namespace Landero.Parser
             if(value == null) { return; }
             if(value.PhraseType == PhraseTypes.無字句) { return; }
 
-            MergeVariableType(protagonist, value.GetPType());
+            // A colon call on a receiver whose 種類 is known only when run is bound again to a 種類's procedure of its verb when it runs
+            // (「T=M：20から3を引いたもの」 may give 換算器's text): it leaves the variable untyped, as x_full.exe takes it as a value (GetColonOwners).
+            MergeVariableType(protagonist, value is ProcedureCallExpression call && call.MethodInfo is 外部手順定義 && call.Expression is レシーバ呼出句 colon
+                && PType.IsVariant(colon.ReceiverType) && System.Linq.Enumerable.Any(colon.PVerb.Overloads, over => over is Procedure) ? null : value.GetPType());
             // Assigning an argument variable to a typed target passes that type back to the
             // argument as its receiver type.
             if(value is IVariableToken)
