@@ -278,7 +278,7 @@ namespace Converters
             {
                 return false;
             }
-            bool bound, rebound = false;
+            bool bound;
             if (call is StaticCallExpression || call is DynamicCallExpression && call.MethodInfo != null)
             {
                 bound = invocation.ResolveReceiver(call.MethodInfo);
@@ -289,7 +289,7 @@ namespace Converters
                 if (bound && (call.MethodInfo.FindReceiverComplement() != null || call.Expression is レシーバ呼出句) && receiver != null
                     && !call.MethodInfo.DeclaringType.IsAssignable(receiver.LanderoType))
                 {
-                    bound = rebound = invocation.TryBindOverloads(true);
+                    bound = invocation.TryBindOverloads(true);
                 }
                 else if (bound)
                 {
@@ -309,14 +309,7 @@ namespace Converters
                 // The binding has reported why; the statement counts as handled.
                 return !useValue;
             }
-            bool evaluated = invocation.TryEvaluateReceiver(useValue, out value);
-            // The number of the procedure bound again is of the type the parser gave the call, as x_full.exe converts it (「R=M：20から3を
-            // 引いたもの」, M a 換算器 whose 引く gives 整数: R, typed by 基本数学計算's 引く, refused it with #115).
-            if (rebound && value is Landero.CoreLibrary.数値 && PType.IsNumber(call.GetPType()) && call.GetPType() is ICorrespondType number)
-            {
-                value = PConverter.CreateValue(PConverter.ConvertTo(value, number.CorrespondType));
-            }
-            return evaluated || !useValue;
+            return invocation.TryEvaluateReceiver(useValue, out value) || !useValue;
         }
 
         /// <summary>
