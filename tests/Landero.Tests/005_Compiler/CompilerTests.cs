@@ -977,6 +977,8 @@ namespace Landero.Tests.Compiler
         // A set or read through an element that is nothing is #124 or #127 (x_full.exe: 901/901).
         [InlineData("棚は、{辞書(),辞書()}\nL={{1}}\n例外監視\n  棚(3)(「色」)を「赤」とする\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
             "例外監視\n  X=L(2)(1)\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "124/127\n")]
+        // 「X：並べ替える」 on an array known only when run sorts it (x_full.exe: #901, 配列's 比較手順で並べ替える taken).
+        [InlineData("X=「c b a」を「 」で区切ったもの\nX：並べ替える\nコンソールへXを表示して改行する\n", "{a,b,c}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -193,6 +193,12 @@ namespace Landero
                 if (useValue != null && verbInfo.HasReturnValue != useValue && overloads.Any(o => o != verbInfo && o.DeclaringType == verbInfo.DeclaringType
                     && o.HasReturnValue == useValue && o.IsMatch(names, particles, types, calle) == matchLevel))
                     continue;
+                // A call with no values (「X：並べ替える」 on an array known only when run) gives way from one that takes a value it may not
+                // go without (配列's 比較手順で並べ替える, was #901) to one of the object's 種類 that takes none, as the interpreter takes it.
+                Func<手順定義, bool> needsValue = o => o.Complements.Any(c => c is 実補語定義 w && w.IsEssential && !(c is DefaultComplement || c is IReceiverComplement));
+                if (particles == null && receiver != null && needsValue(verbInfo) && overloads.Any(o => !needsValue(o) && o.DeclaringType.ManagedType.IsInstanceOfType(receiver)
+                    && o.IsMatch(names, particles, types, calle) != MatchLevel.Mismatch))
+                    continue;
                 if (matchLevel == MatchLevel.Match || matchLevel == MatchLevel.PerfectMatch)
                 {
                     method = verbInfo as 外部手順定義;
