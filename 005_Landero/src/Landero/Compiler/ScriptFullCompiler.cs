@@ -877,6 +877,17 @@ namespace Landero.Compiler
 			var exmeth = spc.MethodInfo;
 			var ext = exmeth as 外部手順定義;
 			var returnsome = false;
+			// A procedure with no 返す, of the script or a library's (「M=Lを並べ替えたもの」), whose value is used (「X=休んだもの」, not a statement)
+			// is not run: #109, 127 in a 例外監視 (RdrCallSite.NoValueGiven); それ stays.
+			var verb = ((IVerbTokenOwner)spc.Expression).動詞字句;
+			if (!exmeth.HasReturnValue && verb is 動詞名詞化字句 && phrase != bareStatement)
+			{
+				il.Emit(OpCodes.Ldstr, verb.ActualText);
+				il.Emit(OpCodes.Ldstr, exmeth.Name);
+				il.Emit(OpCodes.Call, runtimeType.GetMethod("NoValueGiven"));
+				il.Emit(OpCodes.Throw);
+				return false;
+			}
 			if (ext != null)
 			{
 				switch (ext.SpecialType)
@@ -980,16 +991,6 @@ namespace Landero.Compiler
 			}
 			else
 			{
-				// A procedure of the script with no 返す whose value is used (「X=休んだもの」, not a statement) is not run: #109, 127 in a 例外監視 (RdrCallSite.NoValueGiven); それ stays.
-				var verb = ((IVerbTokenOwner)spc.Expression).動詞字句;
-				if (exmeth is Procedure && !exmeth.HasReturnValue && verb is 動詞名詞化字句 && phrase != bareStatement)
-				{
-					il.Emit(OpCodes.Ldstr, verb.ActualText);
-					il.Emit(OpCodes.Ldstr, exmeth.Name);
-					il.Emit(OpCodes.Call, runtimeType.GetMethod("NoValueGiven"));
-					il.Emit(OpCodes.Throw);
-					return false;
-				}
 				returnsome = EmitProcedureCall(il, (ProcedureCallExpression)spc, to, env);
 			}
 			return returnsome;
