@@ -879,7 +879,7 @@ namespace Landero.Compiler
 			var returnsome = false;
 			// A procedure with no 返す, of the script or a library's (「M=Lを並べ替えたもの」), whose value is used (「X=休んだもの」, not a statement)
 			// is not run: #109, 127 in a 例外監視 (RdrCallSite.NoValueGiven); それ stays.
-			var verb = ((IVerbTokenOwner)spc.Expression).動詞字句;
+			var verb = (spc.Expression as IVerbTokenOwner)?.動詞字句;
 			if (!exmeth.HasReturnValue && verb is 動詞名詞化字句 && phrase != bareStatement)
 			{
 				il.Emit(OpCodes.Ldstr, verb.ActualText);
