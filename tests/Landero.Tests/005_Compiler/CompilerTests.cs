@@ -977,6 +977,8 @@ namespace Landero.Tests.Compiler
         // A set or read through an element that is nothing is #124 or #127 (x_full.exe: 901/901).
         [InlineData("棚は、{辞書(),辞書()}\nL={{1}}\n例外監視\n  棚(3)(「色」)を「赤」とする\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
             "例外監視\n  X=L(2)(1)\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "124/127\n")]
+        // A minus sign written against a number is part of it before の: 「-7の絶対値」 is 7, 「-16の平方根」 is (-16)'s (all three: -7, and -4 or #901 in x_full.exe).
+        [InlineData("Y=-16の平方根\nコンソールへ-7の絶対値&「/」&Yを表示して改行する\n", "7/NaN\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

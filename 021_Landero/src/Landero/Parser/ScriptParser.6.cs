@@ -1111,6 +1111,13 @@ namespace Landero.Parser
             bool ret = true;
             if (ampersandMinLevel >= 1335 && scanner.IsToken<加減演算子字句>())
             {
+                // A sign right before a number literal makes one negative literal token, so
+                // 「-7の絶対値」 is the absolute value of -7, as 「(-7)の絶対値」.
+                var next = scanner.Clone();
+                if (next.TryAdvance() && next.IsToken<数値字句>())
+                {
+                    scanner.SetCurrentToken(数値字句.CreateSigned(next.CurrentToken() as 数値字句, scanner.CurrentToken().Text + next.CurrentToken().Text));
+                }
                 ret = this.ParseAdditiveExpression(scanner, out phrase, phrases, parentContext, useFollower, useStringToSymbol, useAndDefinition, this.ParseStaticAccess);
             }
             else if (scanner.IsPhraseType(PhraseTypes.否定論理演算子) || scanner.IsPhraseType(PhraseTypes.波字句))
