@@ -982,6 +982,8 @@ namespace Landero.Tests.Compiler
             "例外監視\n  X=L(2)(1)\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "124/127\n")]
         // 「X：並べ替える」 on an array known only when run sorts it (x_full.exe: #901, 配列's 比較手順で並べ替える taken).
         [InlineData("X=「c b a」を「 」で区切ったもの\nX：並べ替える\nコンソールへXを表示して改行する\n", "{a,b,c}\n")]
+        // A minus sign written against a number is part of it before の: 「-7の絶対値」 is 7, 「-16の平方根」 is (-16)'s (all three: -7, and -4 or #901 in x_full.exe).
+        [InlineData("Y=-16の平方根\nコンソールへ-7の絶対値&「/」&Yを表示して改行する\n", "7/NaN\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
