@@ -977,6 +977,8 @@ namespace Landero.Tests.Compiler
         // A set or read through an element that is nothing is #124 or #127 (x_full.exe: 901/901).
         [InlineData("棚は、{辞書(),辞書()}\nL={{1}}\n例外監視\n  棚(3)(「色」)を「赤」とする\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
             "例外監視\n  X=L(2)(1)\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "124/127\n")]
+        // A noun procedure that does not fit on a 日時形式 fails when run (x_full.exe: invalid IL, the 日時形式 left unboxed, and nothing ran).
+        [InlineData("A=「2028/1/31」を日時形式化したもの\n例外監視\n  G=Aの平均\n発生した場合\n  コンソールへ「捕/」を表示する\n監視終わり\nコンソールへAの年を表示して改行する\n", "捕/2028\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

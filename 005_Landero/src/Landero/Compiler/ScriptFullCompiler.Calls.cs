@@ -290,7 +290,8 @@ namespace Landero.Compiler
 			Load(il, (DelegatingContext)scope);
 			if (receiver != null)
 			{
-				EmitPhrase(il, receiver, scope);
+				// As an object: a 日時形式 (「Aの日付差」) was left unboxed, and the program was invalid IL.
+				TryEmitExpression(il, receiver, scope);
 			}
 			else
 			{
