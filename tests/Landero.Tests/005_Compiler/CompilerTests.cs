@@ -984,6 +984,8 @@ namespace Landero.Tests.Compiler
         [InlineData("X=「c b a」を「 」で区切ったもの\nX：並べ替える\nコンソールへXを表示して改行する\n", "{a,b,c}\n")]
         // A minus sign written against a number is part of it before の: 「-7の絶対値」 is 7, 「-16の平方根」 is (-16)'s (all three: -7, and -4 or #901 in x_full.exe).
         [InlineData("Y=-16の平方根\nコンソールへ-7の絶対値&「/」&Yを表示して改行する\n", "7/NaN\n")]
+        // A noun procedure that does not fit on a 日時形式 fails when run (x_full.exe: invalid IL, the 日時形式 left unboxed, and nothing ran).
+        [InlineData("A=「2028/1/31」を日時形式化したもの\n例外監視\n  G=Aの平均\n発生した場合\n  コンソールへ「捕/」を表示する\n監視終わり\nコンソールへAの年を表示して改行する\n", "捕/2028\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
