@@ -977,6 +977,9 @@ namespace Landero.Tests.Compiler
         // A set or read through an element that is nothing is #124 or #127 (x_full.exe: 901/901).
         [InlineData("棚は、{辞書(),辞書()}\nL={{1}}\n例外監視\n  棚(3)(「色」)を「赤」とする\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
             "例外監視\n  X=L(2)(1)\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "124/127\n")]
+        // 「Xの1番を消す」 and 「Xの2番へ…を挿入する」 on an array typed only at run time take that position (x_full.exe: #117, the array kept).
+        [InlineData("一覧={{5,6.5,7}}\n一覧のすべての項について繰り返す\n  項の1番を消す\n  コンソールへ項&「/」を表示する\n繰り返し終わり\n{1,2}を見る\n" +
+            "【X】を見る手順\n  Xの2番へ0.5を挿入する\n  Xの1番を消す\n  コンソールへXを表示して改行する\n終わり\n", "{6.5,7}/{0.5,2}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
