@@ -986,6 +986,9 @@ namespace Landero.Tests.Compiler
         [InlineData("Y=-16の平方根\nコンソールへ-7の絶対値&「/」&Yを表示して改行する\n", "7/NaN\n")]
         // A noun procedure that does not fit on a 日時形式 fails when run (x_full.exe: invalid IL, the 日時形式 left unboxed, and nothing ran).
         [InlineData("A=「2028/1/31」を日時形式化したもの\n例外監視\n  G=Aの平均\n発生した場合\n  コンソールへ「捕/」を表示する\n監視終わり\nコンソールへAの年を表示して改行する\n", "捕/2028\n")]
+        // 「Xの1番を消す」 and 「Xの2番へ…を挿入する」 on an array typed only at run time take that position (x_full.exe: #117, the array kept).
+        [InlineData("一覧={{5,6.5,7}}\n一覧のすべての項について繰り返す\n  項の1番を消す\n  コンソールへ項&「/」を表示する\n繰り返し終わり\n{1,2}を見る\n" +
+            "【X】を見る手順\n  Xの2番へ0.5を挿入する\n  Xの1番を消す\n  コンソールへXを表示して改行する\n終わり\n", "{6.5,7}/{0.5,2}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
