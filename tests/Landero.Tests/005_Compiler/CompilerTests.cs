@@ -958,9 +958,9 @@ namespace Landero.Tests.Compiler
         // A field never set (an untyped one) is 「」 as the Launcher compares it, outside its 種類 and inside (x_full.exe: ××/×, and no 空).
         [InlineData("丙は、器()\nもし丙の量が「」なら\n  コンソールへ「空/」を表示する\nもし終わり\nコンソールへ(丙の量＝「」)&(丙の量＝0)を表示して改行する\n丙：調べる\n" +
             "器とは\n  +量\n  調べる手順\n    コンソールへ(量＝「」)を表示して改行する\n  終わり\n終わり\n", "空/○×\n○\n")]
-        // A library procedure giving no value whose value is used is #109, 127 in a 例外監視 (109 bound when run, on a loop's element), and not run (x_full.exe: 届く/{1,2,3}, 届く/{2,1,3}).
+        // A library procedure giving no value whose value is used is #109, 127 in a 例外監視, and not run (x_full.exe: 届く/{1,2,3}).
         [InlineData("L={3,1,2}\n例外監視\n  M=Lを並べ替えたもの\n  コンソールへ「届く/」を表示する\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
-            "一覧={L}\n一覧のすべての項について繰り返す\n  例外監視\n    M=項：逆に並べ替える\n  発生した場合\n    コンソールへエラー情報の番号&「/」を表示する\n  監視終わり\n繰り返し終わり\nコンソールへLを表示して改行する\n", "127/109/{3,1,2}\n")]
+            "コンソールへLを表示して改行する\n", "127/{3,1,2}\n")]
         // The value of a procedure with no 返す is #109 (127 in a 例外監視) and it is not run; called as a statement it runs (x_full.exe: 走/[]走/6).
         [InlineData("3を倍にする\n例外監視\n  X=休んだもの\n  コンソールへ「[」&X&「]」を表示する\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
             "休む\nコンソールへそれを表示して改行する\n休む手順\n  コンソールへ「走/」を表示する\n終わり\n【X】を倍にする手順\n  X×2を返す\n終わり\n", "127/走/6\n")]

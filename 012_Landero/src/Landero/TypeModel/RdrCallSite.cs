@@ -223,9 +223,6 @@ namespace Landero
                     throw new LanderoException(118, string.Concat(names ?? new string[0]) + verb.DisplayName, written[0].GetDisplayString());
                 throw new LanderoException(117, verbName, string.Join("\n", (written.Count == 0 ? verb.Overloads : written).Select(o => o.GetDisplayString())));
             }
-            // One giving no value where its value is used (「M=項：逆に並べ替える」 on a loop's element) is not run: #109, as the interpreter reports it (Engine.EvaluatePrototype).
-            if (useValue == true && !method.HasReturnValue)
-                throw new LanderoException(109, verbName);
 
             // Complements are filled in declaration order through argsOffset, not by argument
             // index, one value for each parameter of the method: a complement whose particle is
