@@ -986,6 +986,10 @@ namespace Landero.Tests.Compiler
         [InlineData("Y=-16の平方根\nコンソールへ-7の絶対値&「/」&Yを表示して改行する\n", "7/NaN\n")]
         // A noun procedure that does not fit on a 日時形式 fails when run (x_full.exe: invalid IL, the 日時形式 left unboxed, and nothing ran).
         [InlineData("A=「2028/1/31」を日時形式化したもの\n例外監視\n  G=Aの平均\n発生した場合\n  コンソールへ「捕/」を表示する\n監視終わり\nコンソールへAの年を表示して改行する\n", "捕/2028\n")]
+        // 存在しない on an untyped parameter holding a 辞書 (辞書's 存在するか) or an array (配列形's 存在) is the key's or element's absence
+        // (x_full.exe: #118 存在 with 配列形's alone for the 辞書, and the array's 存在 not negated: ○/×).
+        [InlineData("D=辞書\nDの「a」を1とする\nDを見る\n{1,2}を見る\n【X】を見る手順\n  コンソールへ(Xへ「a」が存在しない)&「/」を表示する\n  B=Xへ2が存在しない\n" +
+            "  コンソールへBを表示する\n終わり\n", "×/○○/×")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -769,7 +769,9 @@ namespace Landero.Compiler
 				il.Emit(OpCodes.Br, named);
 				il.MarkLabel(other);
 			}
-			il.Emit(OpCodes.Ldstr, verb.Verb.FullName);
+			// A negative word the parser joined several verbs to (存在しない: 配列形's 存在, 辞書's 存在するか) goes by that word, which the
+			// binder finds them all by (RdrCallSite.Invoke), as the interpreter takes them.
+			il.Emit(OpCodes.Ldstr, verb.IsNegative && verb.Verb.Overloads.Any(p => p.Verbs[0] != verb.Verb.FullName) ? verb.Text : verb.Verb.FullName);
 			il.MarkLabel(named);
 			if (names != null)
 			{

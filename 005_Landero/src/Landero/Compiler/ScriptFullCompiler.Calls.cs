@@ -104,6 +104,12 @@ namespace Landero.Compiler
 			// passes it without boxing.
 			bool withCurrent = scope.GetScope() != null && !scope.GetStorageType().IsValueType;
 			EmitVerbCall(il, target, slots, verb, scope, withCurrent, prototype.UseReturnValue);
+			// A negative verb (「Yへ2が存在しない」, 「人が合格しない」 on a value typed only when run) gives the opposite, as the direct call negates it.
+			if (verb.IsNegative)
+			{
+				EmitConversion(il, WKTypes.ILanderoValue, WKTypes.Object);
+				il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("Negate"));
+			}
 			// A .NET array the call gives (すべて読み取ったもの's int[]) is the script array the interpreter makes of it, read, counted and
 			// set from 1, as one a call bound when compiled gives (EmitConversion).
 			Label made = il.DefineLabel();

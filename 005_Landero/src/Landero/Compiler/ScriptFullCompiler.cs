@@ -977,13 +977,6 @@ namespace Landero.Compiler
 				// interpreter finds it; the value was called as the linked 種類's object, which it may not hold.
 				returnsome = EmitPrototypeCall(il, spc, spc.Expression, env);
 				var given = GetEmitteringPType(spc, env);
-				// A negative verb (「人が合格しない」) gives the opposite, as the direct call negates it.
-				if (returnsome && ((IVerbTokenOwner)spc.Expression).動詞字句.IsNegative)
-				{
-					EmitConversion(il, WKTypes.ILanderoValue, given);
-					il.Emit(OpCodes.Call, typeof(PConverter).GetMethod("Negate"));
-					EmitConversion(il, given, WKTypes.ILanderoValue);
-				}
 				if (returnsome && to != null)
 				{
 					EmitConversion(il, GetManagedType(to), given);

@@ -116,7 +116,12 @@ namespace Landero
             // name throws before any argument is examined.
             if (!references.VerbList.TryGetVerb(verbName, out verb))
             {
-                throw new Exception("動詞「" + verbName + "」が見つかりません。");
+                // A negative word of several verbs (存在しない: 配列形's 存在, 辞書's 存在するか) takes the procedures of them all, as the parser joins them.
+                verb = new 動詞語(verbName, verbName, null);
+                foreach (手順定義 joined in references.VerbList.Where(v => v.NotTerm == verbName).SelectMany(v => v.Overloads))
+                    verb.AddOverload(joined);
+                if (verb.Overloads.Count == 0)
+                    throw new Exception("動詞「" + verbName + "」が見つかりません。");
             }
 
             //コール用の型
