@@ -989,6 +989,10 @@ namespace Landero.Tests.Compiler
         // 「Xの1番を消す」 and 「Xの2番へ…を挿入する」 on an array typed only at run time take that position (x_full.exe: #117, the array kept).
         [InlineData("一覧={{5,6.5,7}}\n一覧のすべての項について繰り返す\n  項の1番を消す\n  コンソールへ項&「/」を表示する\n繰り返し終わり\n{1,2}を見る\n" +
             "【X】を見る手順\n  Xの2番へ0.5を挿入する\n  Xの1番を消す\n  コンソールへXを表示して改行する\n終わり\n", "{6.5,7}/{0.5,2}\n")]
+        // 存在しない on an untyped parameter holding a 辞書 (辞書's 存在するか) or an array (配列形's 存在) is the key's or element's absence
+        // (x_full.exe: #118 存在 with 配列形's alone for the 辞書, and the array's 存在 not negated: ○/×).
+        [InlineData("D=辞書\nDの「a」を1とする\nDを見る\n{1,2}を見る\n【X】を見る手順\n  コンソールへ(Xへ「a」が存在しない)&「/」を表示する\n  B=Xへ2が存在しない\n" +
+            "  コンソールへBを表示する\n終わり\n", "×/○○/×")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
