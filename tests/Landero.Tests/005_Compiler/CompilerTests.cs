@@ -986,6 +986,9 @@ namespace Landero.Tests.Compiler
         [InlineData("Y=-16の平方根\nコンソールへ-7の絶対値&「/」&Yを表示して改行する\n", "7/NaN\n")]
         // A noun procedure that does not fit on a 日時形式 fails when run (x_full.exe: invalid IL, the 日時形式 left unboxed, and nothing ran).
         [InlineData("A=「2028/1/31」を日時形式化したもの\n例外監視\n  G=Aの平均\n発生した場合\n  コンソールへ「捕/」を表示する\n監視終わり\nコンソールへAの年を表示して改行する\n", "捕/2028\n")]
+        // The same in a phrase of another statement is 127, on a 辞書 too, and #118 standing alone (x_full.exe: 118 in both).
+        [InlineData("A=「2028/1/31」を日時形式化したもの\nD=辞書()\n例外監視\n  G=Aの平均\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "例外監視\n  Aの平均\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n例外監視\n  H=Dの平均\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n", "127/118/127/")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

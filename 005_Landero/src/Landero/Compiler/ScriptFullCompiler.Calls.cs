@@ -283,9 +283,9 @@ namespace Landero.Compiler
 
 		/// <summary>
 		/// A noun made from a verb with its receiver (「Xの…」): the verb is called at run time on
-		/// the receiver with no other values.
+		/// the receiver with no other values; inUse when its value is used in a phrase of another statement (#127 there, not #118).
 		/// </summary>
-		private void TryEmitExpressionWithPVerbAsContext(ILGenerator il, ScopeContext scope, IPhrase receiver, 動詞語 verb)
+		private void TryEmitExpressionWithPVerbAsContext(ILGenerator il, ScopeContext scope, IPhrase receiver, 動詞語 verb, bool inUse)
 		{
 			Load(il, (DelegatingContext)scope);
 			if (receiver != null)
@@ -301,7 +301,7 @@ namespace Landero.Compiler
 			il.Emit(OpCodes.Ldnull);
 			il.Emit(OpCodes.Ldnull);
 			il.Emit(OpCodes.Ldnull);
-			il.Emit(OpCodes.Ldc_I4_0);
+			EmitConstant(il, inUse);
 			il.Emit(OpCodes.Callvirt, GetCallMethodInfo());
 		}
 

@@ -250,7 +250,13 @@ namespace Landero.Compiler
 			if (pr.MemberPhrase is 名詞手順名字句 && pr.ReceiverPhrase.GetPType() != null && !pr.ReceiverPhrase.GetPType().TryGetAttributeMember(pr.MemberPhrase.ActualText, out _)
 				&& !IsList(pr.ReceiverPhrase.GetPType().ManagedType)
 				&& !(pr.ReceiverPhrase.GetPType().ManagedType is Type array && array.IsArray && PTypeArray.GetInstance(null, PTypeArray.ArrayKind.Flex).TryGetAttributeMember(pr.MemberPhrase.ActualText, out _)))
-				return EmitVerbPhrase(il, new BaseNounPhrase(pr.ReceiverPhrase, (名詞手順名字句)pr.MemberPhrase, pr.Phrases, null), env);
+			{
+				var noun = new BaseNounPhrase(pr.ReceiverPhrase, (名詞手順名字句)pr.MemberPhrase, pr.Phrases, null);
+				// Standing alone (「Aの平均」 as a statement) it is still one: #118 there, 127 in a phrase of another statement.
+				if (pr == bareStatement)
+					bareStatement = noun;
+				return EmitVerbPhrase(il, noun, env);
+			}
 			// On a value typed only when run (「Cの合計」, C a procedure's result) the noun procedure is called when the value's
 			// type has no member of that name, as the interpreter chooses (「Cの個数」 stays the member).
 			if (pr.MemberPhrase is 名詞手順名字句 && pr.ReceiverPhrase.GetPType() == null)
@@ -446,7 +452,7 @@ namespace Landero.Compiler
 				}
 			}
 			RegisterPluginTypes(pr.PVerb.Overloads, env.SourceFile());
-			TryEmitExpressionWithPVerbAsContext(il, env, pr.ReceiverPhrase, pr.PVerb);
+			TryEmitExpressionWithPVerbAsContext(il, env, pr.ReceiverPhrase, pr.PVerb, phrase != bareStatement);
 			return true;
 		}
 		/// <summary>
