@@ -255,8 +255,10 @@ namespace Landero
                 else if(particles == null)
                 {
                     // A noun procedure read after a value of another 種類 that takes no value left out so (「Xのスペース」, X a number; 「Xの
-                    // パーセント形式」 without its 桁) is #118, as the interpreter reports it; 127 in a phrase of another statement (its value used).
-                    if (receiver != null && !method.DeclaringType.ManagedType.IsInstanceOfType(receiver) && c is 実補語定義 w && w.IsEssential)
+                    // パーセント形式」 without its 桁) is #118, as the interpreter reports it; 127 in a phrase of another statement (its value used),
+                    // on a value of its own 種類 too when it is the value before の and the object goes by another particle (「G=Aの日付差」 without its と value).
+                    if (receiver != null && (!method.DeclaringType.ManagedType.IsInstanceOfType(receiver) || useValue == true && c is DefaultComplement
+                        && method.Complements.OfType<IReceiverComplement>().Any(r => !r.Particle.Contains("の"))) && c is 実補語定義 w && w.IsEssential)
                         throw new LanderoException(useValue == true ? 127 : 118, verbName, method.GetDisplayString());
                 }
                 else if (c is SelfOrdinalComplement)
