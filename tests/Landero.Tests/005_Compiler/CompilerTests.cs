@@ -998,6 +998,10 @@ namespace Landero.Tests.Compiler
             "例外監視\n  Aの平均\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n例外監視\n  H=Dの平均\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n", "127/118/127/")]
         // A noun procedure on a value of its own 種類 without the value it may not go without (「G=Aの日付差」) is 127 in a phrase, and runs alone (x_full.exe: ran).
         [InlineData("A=「2028/1/31」を日時形式化したもの\n例外監視\n  G=Aの日付差\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\nAの日付差\nコンソールへAの年を表示して改行する\n", "127/2028\n")]
+        // A colon call on an untyped value of a 種類 whose verb a global procedure also has runs the 種類's, on another 種類's object the
+        // global one (x_full.exe: the global one's method called with the object as this, a native crash).
+        [InlineData("計器とは\n  【n】を倍にする手順\n    「計」&nを返す\n  終わり\n終わり\n別とは\n  +量\n終わり\n【X】を倍にする手順\n  X×2を返す\n終わり\n" +
+            "【箱】で【n】を用意する手順\n  箱：nを倍にしたものを返す\n終わり\nコンソールへ(計器()で7を用意したもの)&「/」&(別()で7.5を用意したもの)を表示して改行する\n", "計7/15\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -183,8 +183,8 @@ public sealed partial class ScriptFullCompiler
             if (!methodInfo2.IsStatic)
             {
                 // Unlike external procedures, an explicit receiver phrase is tried before the
-                // implicit this.
-                if (phrase != null) EmitValueLoad(ig, phrase, declaringType, c);
+                // implicit this; a global procedure's (「箱：7を倍にしたもの」) is not its object.
+                if (phrase != null && !declaringType.IsGlobalClass) EmitValueLoad(ig, phrase, declaringType, c);
                 else if (declaringType.IsAssignable(c.GetTypeModel())) ig.Emit(OpCodes.Ldarg_0);
                 else if (declaringType.IsGlobalClass) EmitLoadTarget(ig, declaringType);
                 else if (useEmptyReceiver) EmitValueLoad(ig, EmptyPhrase.Instance, declaringType, c);

@@ -384,8 +384,8 @@ namespace Landero.Compiler
 			{
 				return WKTypes.Boolean;
 			}
-			if (phrase is StaticCallExpression call && call.MethodInfo is 外部手順定義 linked && linked.HasReturnValue
-				&& (linked.MethodInfo.Attributes & MethodAttributes.Private) != MethodAttributes.Private && GetColonOwners(call, scope).Length > 0)
+			if (phrase is StaticCallExpression call && call.MethodInfo.HasReturnValue && (call.MethodInfo is 外部手順定義 linked
+				? (linked.MethodInfo.Attributes & MethodAttributes.Private) != MethodAttributes.Private : call.MethodInfo.DeclaringType.IsGlobalClass) && GetColonOwners(call, scope).Length > 0)
 			{
 				return WKTypes.ILanderoValue;
 			}

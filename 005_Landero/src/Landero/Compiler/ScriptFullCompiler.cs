@@ -863,7 +863,7 @@ namespace Landero.Compiler
 		}
 
 		/// <summary>
-		/// The 種類's procedures of its verb a colon call linked to a library procedure calls on a value typed only when run when the value
+		/// The 種類's procedures of its verb a colon call linked to a library or global procedure calls on a value typed only when run when the value
 		/// is of one (EmitProcedureCall), or on one typed as a 種類 declared after the call, the parser having linked the library's before
 		/// reading it (「【M:換算器】」); none for any other call. One typed as a value (「表(「a」)：…」 on a 辞書), whose Overloads holds only
 		/// the value type's methods, is tested by the verb's. Such a call gives what the procedure called gives, as the interpreter (a text
@@ -894,9 +894,9 @@ namespace Landero.Compiler
 				il.Emit(OpCodes.Throw);
 				return false;
 			}
-			if (ext != null)
+			if (ext != null || exmeth.DeclaringType.IsGlobalClass && GetColonOwners(spc, env).Length > 0)
 			{
-				switch (ext.SpecialType)
+				switch (ext?.SpecialType)
 				{
 					// Special external procedures are emitted inline and return false here. The
 					// cases that use break fall back to the general call when the inline form
@@ -932,11 +932,11 @@ namespace Landero.Compiler
 				// type to the requested type. So is a structure's procedure that changes it on a value held as object
 				// (「延長へ1ヶ月足す」, 延長 a loop's element or a DATE cell): the binder changes the variable's value, as for
 				// 「延長へ10日足す」 and in the interpreter; called directly it changed a copy.
-				if ((ext.MethodInfo.Attributes & MethodAttributes.Private)
+				if (ext == null || (ext.MethodInfo.Attributes & MethodAttributes.Private)
 					!= MethodAttributes.Private && !(ext.MethodInfo.DeclaringType.IsValueType && !ext.HasReturnValue && ext.レシーバ補語 is 実補語定義型 self
 					&& self.Particle != null && spc.Expression.TryGetPhrase(self.Particle, out var held) && GetEmitteringPType(held, env) == WKTypes.Object))
 				{
-					Label? counted = EmitCountOfUnknown(il, spc.Expression, ext, ext.HasReturnValue ? GetEmitteringPType(spc, env) : null, env);
+					Label? counted = EmitCountOfUnknown(il, spc.Expression, exmeth, exmeth.HasReturnValue ? GetEmitteringPType(spc, env) : null, env);
 					// A colon call on a value typed only when run (「M：6を2で割ったもの」, M given a 計算機) calls the procedure its 種類 has
 					// of the verb when the value is of it, as the interpreter binds it again; any other value, the one linked. One read from an
 					// array (「並び(2)：9から4を引いたもの」) is tested as the object it wraps. Either call's value is left as a value (GetColonOwners).
