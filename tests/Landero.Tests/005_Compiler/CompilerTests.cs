@@ -996,6 +996,9 @@ namespace Landero.Tests.Compiler
         // The same in a phrase of another statement is 127, on a 辞書 too, and #118 standing alone (x_full.exe: 118 in both).
         [InlineData("A=「2028/1/31」を日時形式化したもの\nD=辞書()\n例外監視\n  G=Aの平均\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
             "例外監視\n  Aの平均\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n例外監視\n  H=Dの平均\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n", "127/118/127/")]
+        // A データ行's cell set through a bracket holding a whole sum (「件(k＋1)を…」) takes the sum as the interpreter's 整数 (x_full.exe: #130, the cell kept).
+        [InlineData("票は、データ表()\n票へ「名」という列を加える\n票へ「評」という列を加える\n票へ{「一郎」,「良」}を加える\n件は、票の1行を取得したもの\nk=0\n" +
+            "件(k＋1)を「優」とする\nコンソールへ票の一覧を表示して改行する\n", "{{一郎,優}}\n")]
         // A noun procedure on a value of its own 種類 without the value it may not go without (「G=Aの日付差」) is 127 in a phrase, and runs alone (x_full.exe: ran).
         [InlineData("A=「2028/1/31」を日時形式化したもの\n例外監視\n  G=Aの日付差\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\nAの日付差\nコンソールへAの年を表示して改行する\n", "127/2028\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)

@@ -394,7 +394,10 @@ namespace Landero.Compiler
 			// Fallback: the receiver, the index, the value as object and the zero-based flag go to
 			// SetDynamicMember (「Dの1の2を5とする」, 「数(1)は、…」 on a value typed only when run).
 			this.EmitConvertedPhrase(イルジェネレータ, 受側句, WKTypes.Object, 構築情報);
-			this.EmitConvertedPhrase(イルジェネレータ, 添字句, WKTypes.Object, 構築情報);
+			// A whole sum of 整数 (「件(k＋1)」), counted in long, is the 整数 the interpreter makes of it while it fits, as the read path does.
+			bool 整数和 = GetEmitteringPType(添字句, 構築情報) == WKTypes.Long && 添字句.GetPType()?.PrimitiveType == PPrimitiveType.整数;
+			this.EmitConvertedPhrase(イルジェネレータ, 添字句, 整数和 ? WKTypes.Long : WKTypes.Object, 構築情報);
+			if (整数和) イルジェネレータ.Emit(OpCodes.Call, runtimeType.GetMethod("WholeNumber"));
 			値発行(typeof(object));
 			EmitConstant(イルジェネレータ, 零起点);
 			イルジェネレータ.EmitCall(OpCodes.Call, SetDynamicMember, null);
