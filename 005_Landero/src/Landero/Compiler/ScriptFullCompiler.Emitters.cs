@@ -1050,6 +1050,24 @@ namespace Landero.Compiler
 				句へ代入する(il, left, value, scope);
 				return;
 			}
+			// So is a whole sum (kept in long) past the 整数 range stored in a 整数 variable: the 長整数 is refused (was #901, Convert's overflow).
+			if (variable != null && GetManagedType(variable.ValueType) == typeof(整数) && GetEmitteringPType(right, scope) == WKTypes.Long)
+			{
+				var fits = il.DefineLabel();
+				句へ代入する(il, left, type =>
+				{
+					EmitConvertedPhrase(il, right, WKTypes.Long, scope);
+					il.Emit(OpCodes.Dup);
+					il.Emit(OpCodes.Dup);
+					il.Emit(OpCodes.Conv_I4);
+					il.Emit(OpCodes.Conv_I8);
+					il.Emit(OpCodes.Beq, fits);
+					EmitThrowError(il, 115, () => il.Emit(OpCodes.Ldstr, variable.ValueType.Name), () => il.Emit(OpCodes.Ldstr, variable.Name), () => il.Emit(OpCodes.Ldstr, PluginManager.ConvertType(typeof(長整数)).Name));
+					il.MarkLabel(fits);
+					EmitConversion(il, type, WKTypes.Long);
+				}, scope);
+				return;
+			}
 			// An element set (「帳(それ)は、7」, 「L(2)を9とする」) makes the value set それ, as the interpreter's ExecuteAssign does for a
 			// target それ can refer to (x_full.exe left それ as it was); 「Xは、7」 and 「Lの2は、9」 leave it.
 			if (left is IItReferedPhrase)
