@@ -1005,6 +1005,8 @@ namespace Landero.Tests.Compiler
         // global one (x_full.exe: the global one's method called with the object as this, a native crash).
         [InlineData("計器とは\n  【n】を倍にする手順\n    「計」&nを返す\n  終わり\n終わり\n別とは\n  +量\n終わり\n【X】を倍にする手順\n  X×2を返す\n終わり\n" +
             "【箱】で【n】を用意する手順\n  箱：nを倍にしたものを返す\n終わり\nコンソールへ(計器()で7を用意したもの)&「/」&(別()で7.5を用意したもの)を表示して改行する\n", "計7/15\n")]
+        // A whole sum past the 整数 range stored in a 整数 variable is #115, and one within it is stored (x_full.exe: #901, Convert's overflow).
+        [InlineData("a=2147483646\nb=a＋1\n例外監視\n  c=b＋1\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\nコンソールへbを表示して改行する\n", "115/2147483647\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
