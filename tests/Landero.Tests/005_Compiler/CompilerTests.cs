@@ -1002,6 +1002,11 @@ namespace Landero.Tests.Compiler
         // global one (x_full.exe: the global one's method called with the object as this, a native crash).
         [InlineData("計器とは\n  【n】を倍にする手順\n    「計」&nを返す\n  終わり\n終わり\n別とは\n  +量\n終わり\n【X】を倍にする手順\n  X×2を返す\n終わり\n" +
             "【箱】で【n】を用意する手順\n  箱：nを倍にしたものを返す\n終わり\nコンソールへ(計器()で7を用意したもの)&「/」&(別()で7.5を用意したもの)を表示して改行する\n", "計7/15\n")]
+        // A colon call on a loop's element in a 種類's procedure calls the element's procedure, found when run (x_full.exe: called on the
+        // element as the linked 種類's object without a test, a native crash or the value of another).
+        [InlineData("甲=結び()\n甲の値を0.5とする\n乙=結び()\n乙の値を1とする\n乙の子一覧={甲}\nコンソールへ乙：総和を出したもの&「/」を表示して改行する\n" +
+            "結びとは\n  +値\n  +子一覧={}\n  総和を出す手順\n    t=値\n    子一覧のすべての各について繰り返す\n      s=各：総和を出したもの\n      t=t+s\n" +
+            "    繰り返し終わり\n    tを返す\n  終わり\n終わり\n", "1.5/\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -977,10 +977,10 @@ namespace Landero.Compiler
 					}
 				}
 			}
-			else if (GetSelfPhrase(spc.Expression, exmeth) is IPhrase self && GetEmitteringPType(self, env) == WKTypes.Object)
+			else if ((GetSelfPhrase(spc.Expression, exmeth) ?? (spc.Expression as レシーバ呼出句)?.Receiver) is IPhrase self && GetEmitteringPType(self, env) == WKTypes.Object)
 			{
-				// On a value typed only when run (a loop's element) the procedure is found by the value's 種類, as the
-				// interpreter finds it; the value was called as the linked 種類's object, which it may not hold.
+				// On a value typed only when run (a loop's element, also before ： in a 種類's procedure) the procedure is found by the
+				// value's 種類, as the interpreter finds it; the value was called as the linked 種類's object, which it may not hold.
 				returnsome = EmitPrototypeCall(il, spc, spc.Expression, env);
 				var given = GetEmitteringPType(spc, env);
 				if (returnsome && to != null)
