@@ -998,6 +998,8 @@ namespace Landero.Tests.Compiler
             "例外監視\n  Aの平均\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n例外監視\n  H=Dの平均\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n", "127/118/127/")]
         // A noun procedure on a value of its own 種類 without the value it may not go without (「G=Aの日付差」) is 127 in a phrase, and runs alone (x_full.exe: ran).
         [InlineData("A=「2028/1/31」を日時形式化したもの\n例外監視\n  G=Aの日付差\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\nAの日付差\nコンソールへAの年を表示して改行する\n", "127/2028\n")]
+        // A position not an 整数 (2.5, 4÷2 too) is #117 in 「Lの2.5番を消す」, the array kept; 「Lの2番を消す」 takes it (x_full.exe: 2.5 taken as 2, {1,3}).
+        [InlineData("L={1,2,3}\n例外監視\n  Lの2.5番を消す\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\nコンソールへL&「/」を表示する\nLの2番を消す\nコンソールへLを表示して改行する\n", "117/{1,2,3}/{1,3}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

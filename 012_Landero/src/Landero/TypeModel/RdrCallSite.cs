@@ -131,9 +131,9 @@ namespace Landero
             for (int i = 0; i < types.Length; i++)
             {
                 // An ordinal (「行一覧の1番目を」) stands for its element, as the interpreter hands it to a complement; one a
-                // procedure takes as its own position (データ行's 「行の2列を取得」, an array's 「Xの1番を消す」) gives the object and the position.
+                // procedure takes as its own position (データ行's 「行の2列を取得」, an array's 「Xの1番を消す」) gives the object and the position, one of its type (not 2.5).
                 if (arguments[i] is POrdinalReceiver ord && targetObject == null && verb.Overloads.Any(o => o.DeclaringType.ManagedType.IsInstanceOfType((ord.Receiver as IPObject)?.ManagedObject ?? ord.Receiver)
-                    && o.Complements.Any(c => c is SelfOrdinalComplement s && s.MeasureParticle == ord.MeasureWord && s.Particle.Contains(particles[i]))))
+                    && o.Complements.Any(c => c is SelfOrdinalComplement s && s.MeasureParticle == ord.MeasureWord && s.Particle.Contains(particles[i]) && s.ValueType.IsAssignable(ord.Indexer.LanderoType))))
                 {
                     targetObject = ord.Receiver;
                     arguments[i] = ord.Indexer;
