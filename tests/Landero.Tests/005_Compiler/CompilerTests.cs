@@ -1012,6 +1012,8 @@ namespace Landero.Tests.Compiler
         [InlineData("甲=結び()\n甲の値を0.5とする\n乙=結び()\n乙の値を1とする\n乙の子一覧={甲}\nコンソールへ乙：総和を出したもの&「/」を表示して改行する\n" +
             "結びとは\n  +値\n  +子一覧={}\n  総和を出す手順\n    t=値\n    子一覧のすべての各について繰り返す\n      s=各：総和を出したもの\n      t=t+s\n" +
             "    繰り返し終わり\n    tを返す\n  終わり\n終わり\n", "1.5/\n")]
+        // A position not an 整数 (2.5, 4÷2 too) is #117 in 「Lの2.5番を消す」, the array kept; 「Lの2番を消す」 takes it (x_full.exe: 2.5 taken as 2, {1,3}).
+        [InlineData("L={1,2,3}\n例外監視\n  Lの2.5番を消す\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\nコンソールへL&「/」を表示する\nLの2番を消す\nコンソールへLを表示して改行する\n", "117/{1,2,3}/{1,3}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
