@@ -548,6 +548,9 @@ namespace Landero
                     // Another member is an index of its .NET indexer (「行の「名前」を「乙」とする」 on a データ行), as the interpreter sets it.
                     else if (ptype is PTypeManaged && ptype.TryGetIndexerInfo(new PType[] { PTypeManaged.GetInstance(typeof(string)) }, out IPIndexerInfo indexer))
                         PType.SetIndexerValue(PConverter.CreateValue(target), indexer, new ILanderoValue[] { PConverter.CreateValue(memberName) }, PConverter.CreateValue(value));
+                    // A 種類 of the program has no other member to set: error 302, as in the interpreter (its window, a part, is passed over as above).
+                    else if (owner.GetType().Assembly == Assembly.GetEntryAssembly() && !(owner is System.ComponentModel.IComponent))
+                        throw new LanderoException(302, ptype.Name, memberName);
                 }
             }
         }
