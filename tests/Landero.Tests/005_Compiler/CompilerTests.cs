@@ -1014,6 +1014,8 @@ namespace Landero.Tests.Compiler
             "    繰り返し終わり\n    tを返す\n  終わり\n終わり\n", "1.5/\n")]
         // A position not an 整数 (2.5, 4÷2 too) is #117 in 「Lの2.5番を消す」, the array kept; 「Lの2番を消す」 takes it (x_full.exe: 2.5 taken as 2, {1,3}).
         [InlineData("L={1,2,3}\n例外監視\n  Lの2.5番を消す\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\nコンソールへL&「/」を表示する\nLの2番を消す\nコンソールへLを表示して改行する\n", "117/{1,2,3}/{1,3}\n")]
+        // Setting a field a 種類 does not have is #302 (x_full.exe: passed over).
+        [InlineData("A=器()\n例外監視\n  Aの高さを3とする\n  コンソールへ「設定済/」を表示する\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n器とは\n  +量\n終わり\n", "302/")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
