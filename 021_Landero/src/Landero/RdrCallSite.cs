@@ -179,14 +179,15 @@ namespace Landero
         /// <summary>
         /// An element of a value whose 種類 the program's code does not know (「Dの1の1」 on an array of arrays, a loop's 項の1,
         /// a 辞書 in an array read by its key), read as the interpreter reads it (EvaluateIndexer); none (also on nothing: 「棚(3)(「色」)」) is error 130, which in a phrase of
-        /// another statement (inPhrase: 「Y=Xの2」) a 例外監視 reads as 127, its message kept, as ToNumber.
+        /// another statement (inPhrase: 「Y=Xの2」) a 例外監視 reads as 127, its message kept, as ToNumber; an array's element by a number out of its range is error 2, as GetArrayElement.
         /// </summary>
         public static ILanderoValue GetElement(object receiver, object index, bool zeroBased, bool inPhrase)
         {
             ILanderoValue target = PConverter.CreateValue(receiver);
             ILanderoValue[] indexes = { PConverter.CreateValue(index) };
             if (target is CoreLibrary.配列形 && indexes[0] is CoreLibrary.数値)
-                return ((CoreLibrary.配列形)target).GetPItem(((CoreLibrary.数値)indexes[0]).ToInt() + (zeroBased ? 1 : 0));
+                try { return ((CoreLibrary.配列形)target).GetPItem(((CoreLibrary.数値)indexes[0]).ToInt() + (zeroBased ? 1 : 0)); }
+                catch (Exception exception) { throw new LanderoException(exception); }
             if (target != null && target.LanderoType.TryGetIndexerInfo(PType.GetValueTypes(indexes), out IPIndexerInfo indexer))
                 return PType.GetIndexerValue(target, indexer, indexes);
             if (target is CoreLibrary.配列形)

@@ -996,6 +996,13 @@ namespace Landero.Tests.Compiler
         // The same in a phrase of another statement is 127, on a 辞書 too, and #118 standing alone (x_full.exe: 118 in both).
         [InlineData("A=「2028/1/31」を日時形式化したもの\nD=辞書()\n例外監視\n  G=Aの平均\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
             "例外監視\n  Aの平均\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n例外監視\n  H=Dの平均\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n", "127/118/127/")]
+        // A call nothing fits in a phrase of another statement (「もしDへ「a」が存在するなら」 on a 辞書, with ：, 「もしFを1と2で交換するなら」) is 127 (x_full.exe: 118/118/117).
+        [InlineData("D=辞書()\nF={1,2}\n例外監視\n  もしDへ「a」が存在するなら\n    コンソールへ「有」を表示する\n  もし終わり\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "例外監視\n  もしD：「a」が存在するなら\n    コンソールへ「有」を表示する\n  もし終わり\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "例外監視\n  もしFを1と2で交換するなら\n    コンソールへ「有」を表示する\n  もし終わり\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "127/127/127\n")]
+        // An array's element read by a text holding no number is #123, by 「Lの0番目」 #2 with #123 inside, as by L(0) (x_full.exe: 2/123).
+        [InlineData("L={1,2,3}\n例外監視\n  X=L(「a」)\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "例外監視\n  X=Lの0番目\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "123/2\n")]
         // A noun procedure on a value of its own 種類 without the value it may not go without (「G=Aの日付差」) is 127 in a phrase, and runs alone (x_full.exe: ran).
         [InlineData("A=「2028/1/31」を日時形式化したもの\n例外監視\n  G=Aの日付差\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\nAの日付差\nコンソールへAの年を表示して改行する\n", "127/2028\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)

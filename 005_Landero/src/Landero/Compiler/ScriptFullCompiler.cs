@@ -613,9 +613,9 @@ namespace Landero.Compiler
 						else
 						{
 							var m1 = FindTypeIndexer(etype, new Type[] { idx_element_rtt }).GetGetMethod();
-							// A script array's element is read through RdrCallSite.GetArrayElement: out of its range is error 2, as in the interpreter (was 123).
+							// A script array's element is read by a number through RdrCallSite.GetArrayElement: out of its range is error 2, as in the interpreter (was 123); by a text (「L(「a」)」) 123.
 							var arrayType = m1.GetBaseDefinition().DeclaringType;
-							if (arrayType.IsGenericType && arrayType.GetGenericTypeDefinition() == WKTypes.配列形T)
+							if (arrayType.IsGenericType && arrayType.GetGenericTypeDefinition() == WKTypes.配列形T && !PType.IsTypeOf(indexer.GetPType(), PPrimitiveType.文字列))
 							{
 								if (!idxem) il.Emit(OpCodes.Conv_I8);
 								il.Emit(OpCodes.Call, runtimeType.GetMethod("GetArrayElement").MakeGenericMethod(arrayType.GenericTypeArguments));

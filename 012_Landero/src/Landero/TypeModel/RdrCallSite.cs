@@ -222,11 +222,11 @@ namespace Landero
             {
                 // As the interpreter reports a call nothing fits (ProcedureInvocation.verbCatchStatementInternal): the procedures whose
                 // formal words are those written (all when none is), one #118 with the call written (「警告音を鳴らす」 without 効果音で),
-                // several #117 (was #117 listing every one).
+                // several #117 (was #117 listing every one); in a phrase of another statement (its value used: 「もしDへ「a」が存在するなら」) #127.
                 var written = verb.Overloads.Where(o => o.Complements.OfType<形式補語定義>().Select(f => f.NamePart).OrderBy(n => n).SequenceEqual((names ?? new string[0]).OrderBy(n => n))).ToList();
                 if (written.Count == 1)
-                    throw new LanderoException(118, string.Concat(names ?? new string[0]) + verb.DisplayName, written[0].GetDisplayString());
-                throw new LanderoException(117, verbName, string.Join("\n", (written.Count == 0 ? verb.Overloads : written).Select(o => o.GetDisplayString())));
+                    throw new LanderoException(useValue == true ? 127 : 118, string.Concat(names ?? new string[0]) + verb.DisplayName, written[0].GetDisplayString());
+                throw new LanderoException(useValue == true ? 127 : 117, verbName, string.Join("\n", (written.Count == 0 ? verb.Overloads : written).Select(o => o.GetDisplayString())));
             }
 
             // Complements are filled in declaration order through argsOffset, not by argument
@@ -380,9 +380,9 @@ namespace Landero
             if (targetObject is IPObject)
                 targetObject = (targetObject as IPObject).ManagedObject;
             // A procedure is not run on an object of another type (7 handed to 「物:在庫を数える」): error 118, as the
-            // interpreter reports a procedure that does not fit.
+            // interpreter reports a procedure that does not fit; 127 in a phrase of another statement (「もしD：「a」が存在するなら」).
             if (!method.MethodInfo.IsStatic && !method.MethodInfo.DeclaringType.IsInstanceOfType(targetObject))
-                throw new LanderoException(118, verbName, method.GetDisplayString());
+                throw new LanderoException(useValue == true ? 127 : 118, verbName, method.GetDisplayString());
             // A number a plug-in gives as an object (a 単精度 read back) is the script value the interpreter makes of it.
             object result = method.Call(targetObject, complements);
             return method.MethodInfo.ReturnType == typeof(object) ? PConverter.CreatePrimitiveValue(result) : result;
