@@ -998,6 +998,8 @@ namespace Landero.Tests.Compiler
             "例外監視\n  Aの平均\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n例外監視\n  H=Dの平均\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n", "127/118/127/")]
         // A noun procedure on a value of its own 種類 without the value it may not go without (「G=Aの日付差」) is 127 in a phrase, and runs alone (x_full.exe: ran).
         [InlineData("A=「2028/1/31」を日時形式化したもの\n例外監視\n  G=Aの日付差\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\nAの日付差\nコンソールへAの年を表示して改行する\n", "127/2028\n")]
+        // A text inserted at a position of an array typed only at run time goes into the array (x_full.exe: linked to リストボックス's, 「UnableToConvertFrom リストボックス」 and the array kept).
+        [InlineData("組は、{{1,2},{3}}\n組のすべての列について繰り返す\n  列の1番へ「先」を挿入する\n繰り返し終わり\nコンソールへ組を表示して改行する\n", "{{先,1,2},{先,3}}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

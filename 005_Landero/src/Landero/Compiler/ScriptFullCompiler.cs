@@ -961,6 +961,22 @@ namespace Landero.Compiler
 						il.Emit(OpCodes.Br, done);
 						il.MarkLabel(linked);
 					}
+					// 「列の1番へ「先」を挿入する」 (or 「列：1番へ…」) on a value typed only when run that is not of the linked procedure's 種類 (an array, the call linked
+					// to リストボックス's) calls the procedure its own 種類 has, as the interpreter binds it again.
+					var at = ext.レシーバ補語 as SelfOrdinalComplement;
+					var value = at == null || owners.Length > 0 ? null : colon != null ? colon.Receiver : (spc.Expression.TryGetPhrase(at.Particle, out var position) ? position as 主序数詞句 : null)?.ReceiverPhrase;
+					Label fits = il.DefineLabel();
+					if (value != null && GetEmitteringPType(value, env) == WKTypes.Object)
+					{
+						EmitConvertedPhrase(il, value, WKTypes.Object, env);
+						il.Emit(OpCodes.Call, GetGenericConverter("ConvertTo").MakeGenericMethod(WKTypes.Object));
+						il.Emit(OpCodes.Isinst, ext.MethodInfo.DeclaringType);
+						il.Emit(OpCodes.Brtrue, fits);
+						EmitPrototypeCall(il, spc, spc.Expression, env);
+						if (ext.HasReturnValue) EmitConversion(il, GetManagedType(to ?? spc.GetPType()), GetEmitteringPType(spc, env)); else il.Emit(OpCodes.Pop);
+						il.Emit(OpCodes.Br, done);
+						il.MarkLabel(fits);
+					}
 					returnsome = EmitProcedureCall(il, (ProcedureCallExpression)spc, to, env);
 					if (owners.Length > 0) EmitConversion(il, GetEmitteringPType(spc, env), GetManagedType(spc.GetPType()));
 					il.MarkLabel(done);
