@@ -1023,6 +1023,8 @@ namespace Landero.Tests.Compiler
         [InlineData("L={1,2,3}\n例外監視\n  Lの2.5番を消す\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\nコンソールへL&「/」を表示する\nLの2番を消す\nコンソールへLを表示して改行する\n", "117/{1,2,3}/{1,3}\n")]
         // Setting a field a 種類 does not have is #302 (x_full.exe: passed over).
         [InlineData("A=器()\n例外監視\n  Aの高さを3とする\n  コンソールへ「設定済/」を表示する\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n器とは\n  +量\n終わり\n", "302/")]
+        // A text inserted at a position of an array typed only at run time goes into the array (x_full.exe: linked to リストボックス's, 「UnableToConvertFrom リストボックス」 and the array kept).
+        [InlineData("組は、{{1,2},{3}}\n組のすべての列について繰り返す\n  列の1番へ「先」を挿入する\n繰り返し終わり\nコンソールへ組を表示して改行する\n", "{{先,1,2},{先,3}}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
