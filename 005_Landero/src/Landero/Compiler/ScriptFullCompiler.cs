@@ -963,7 +963,7 @@ namespace Landero.Compiler
 					}
 					// 「列の1番へ「先」を挿入する」 (or 「列：1番へ…」) on a value typed only when run that is not of the linked procedure's 種類 (an array, the call linked
 					// to リストボックス's) calls the procedure its own 種類 has, as the interpreter binds it again.
-					var at = ext.レシーバ補語 as SelfOrdinalComplement;
+					var at = ext?.レシーバ補語 as SelfOrdinalComplement;
 					var value = at == null || owners.Length > 0 ? null : colon != null ? colon.Receiver : (spc.Expression.TryGetPhrase(at.Particle, out var position) ? position as 主序数詞句 : null)?.ReceiverPhrase;
 					Label fits = il.DefineLabel();
 					if (value != null && GetEmitteringPType(value, env) == WKTypes.Object)
