@@ -1012,6 +1012,9 @@ namespace Landero.Tests.Compiler
         [InlineData("甲=結び()\n甲の値を0.5とする\n乙=結び()\n乙の値を1とする\n乙の子一覧={甲}\nコンソールへ乙：総和を出したもの&「/」を表示して改行する\n" +
             "結びとは\n  +値\n  +子一覧={}\n  総和を出す手順\n    t=値\n    子一覧のすべての各について繰り返す\n      s=各：総和を出したもの\n      t=t+s\n" +
             "    繰り返し終わり\n    tを返す\n  終わり\n終わり\n", "1.5/\n")]
+        // A colon call on a number or a text whose verb a global procedure has runs the global one (Launcher and x.exe: nothing, unrun).
+        [InlineData("【X】を倍にする手順\n  X×2を返す\n終わり\n【箱】で【n】を用意する手順\n  箱：nを倍にしたものを返す\n終わり\n" +
+            "コンソールへ(5で7を用意したもの)&「/」&(「abc」：8を倍にしたもの)を表示して改行する\n", "14/16\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

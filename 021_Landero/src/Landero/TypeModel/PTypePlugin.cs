@@ -266,7 +266,9 @@ namespace Landero.TypeModel
 			var proc = verb.GetCurrentProcedure() as 外部手順定義;
 			if (proc == null)
 			{
-				return base.CallProcedure(spaceObject, verb);
+				// A script's procedure chosen for a value before ： (「箱：8を倍にしたもの」, 箱 a number, 倍にする a global procedure)
+				// runs on its own object, as a plain call to it does (base gave nothing, the procedure unrun).
+				return verb.GetCurrentProcedure() is Procedure own ? own.DeclaringType.CallProcedure(verb.Scope.FindProcedureOwner(own), verb) : base.CallProcedure(spaceObject, verb);
 			}
 			object[] args = verb.BuildExternalArguments(proc);
 			if (args == null)
