@@ -1025,6 +1025,9 @@ namespace Landero.Tests.Compiler
         [InlineData("A=器()\n例外監視\n  Aの高さを3とする\n  コンソールへ「設定済/」を表示する\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n器とは\n  +量\n終わり\n", "302/")]
         // A text inserted at a position of an array typed only at run time goes into the array (x_full.exe: linked to リストボックス's, 「UnableToConvertFrom リストボックス」 and the array kept).
         [InlineData("組は、{{1,2},{3}}\n組のすべての列について繰り返す\n  列の1番へ「先」を挿入する\n繰り返し終わり\nコンソールへ組を表示して改行する\n", "{{先,1,2},{先,3}}\n")]
+        // A colon call on a number or a text whose verb a global procedure has runs the global one (Launcher and x.exe: nothing, unrun).
+        [InlineData("【X】を倍にする手順\n  X×2を返す\n終わり\n【箱】で【n】を用意する手順\n  箱：nを倍にしたものを返す\n終わり\n" +
+            "コンソールへ(5で7を用意したもの)&「/」&(「abc」：8を倍にしたもの)を表示して改行する\n", "14/16\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
