@@ -1025,6 +1025,10 @@ namespace Landero.Tests.Compiler
         [InlineData("A=器()\n例外監視\n  Aの高さを3とする\n  コンソールへ「設定済/」を表示する\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n器とは\n  +量\n終わり\n", "302/")]
         // A text inserted at a position of an array typed only at run time goes into the array (x_full.exe: linked to リストボックス's, 「UnableToConvertFrom リストボックス」 and the array kept).
         [InlineData("組は、{{1,2},{3}}\n組のすべての列について繰り返す\n  列の1番へ「先」を挿入する\n繰り返し終わり\nコンソールへ組を表示して改行する\n", "{{先,1,2},{先,3}}\n")]
+        // A 日時形式's procedure on a 辞書 entry read by brackets takes the date's address (x_full.exe: invalid IL, nothing printed).
+        [InlineData("D=辞書()\nD(「開始」)を「2028/3/1」を日時形式化したものとする\nコンソールへ「始」を表示して改行する\nコンソールへD(「開始」)を「M月d日」で整えたものを表示して改行する\n", "始\n3月1日\n")]
+        // 「…へ1日足したもの」 on a date known only when run is its 足したもの, the entry kept (x_full.exe: 足す, [] and the entry a day on).
+        [InlineData("D=辞書()\nD(「開始」)を「2028/3/1」を日時形式化したものとする\nY=D(「開始」)へ1日足したもの\nコンソールへ「[」&Y&「]」&D(「開始」)の日を表示して改行する\n", "[03/02/2028 00:00:00]1\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -170,6 +170,7 @@ namespace Landero.Compiler
 				else if (ept != context && ept.IsAssignable(context))
 				{
 					EmitConversion(il, from, ebt);
+					isNeedUnboxing = from.IsValueType;
 				}
 				else if (context.IsAssignable(ept))
 				{

@@ -182,7 +182,10 @@ namespace Landero
             // A noun read on a compiled 種類's object that has a field of that name (要素の個数) is the field, as the interpreter reads its own member first.
             if (particles == null && receiver != null && receiver.GetType().GetField(verbName) != null)
                 return GetValue(targetObject, verbName);
-            IList<手順定義> overloads = verb.Overloads.OrderBy(o => receiver == null || !o.DeclaringType.ManagedType.IsInstanceOfType(receiver)).ToList();
+            // A value used is also read as the procedures named after the verb's 「…たもの」 (日時形式's 足したもの for 足す), as the parser joins
+            // them to the verb (NominalizedVerbRule): a receiver known only when run (「D(k)へ1日足したもの」) took 足す and gave nothing.
+            IEnumerable<手順定義> things = useValue == true && verb.ThingName != verb.FullName && references.VerbList.TryGetVerb(verb.ThingName ?? "", out 動詞語 thing) ? thing.Overloads : new 手順定義[0];
+            IList<手順定義> overloads = verb.Overloads.Concat(things).OrderBy(o => receiver == null || !o.DeclaringType.ManagedType.IsInstanceOfType(receiver)).ToList();
             // An exact match is kept, but the scan continues so that a later perfect match can
             // replace it. With two exact matches and no perfect one, the last exact match wins.
             for (int i = 0; i < overloads.Count; i++)
