@@ -1028,6 +1028,10 @@ namespace Landero.Tests.Compiler
         // A colon call on a number or a text whose verb a global procedure has runs the global one (Launcher and x.exe: nothing, unrun).
         [InlineData("【X】を倍にする手順\n  X×2を返す\n終わり\n【箱】で【n】を用意する手順\n  箱：nを倍にしたものを返す\n終わり\n" +
             "コンソールへ(5で7を用意したもの)&「/」&(「abc」：8を倍にしたもの)を表示して改行する\n", "14/16\n")]
+        // A 日時形式's procedure on a 辞書 entry read by brackets takes the date's address (x_full.exe: invalid IL, nothing printed).
+        [InlineData("D=辞書()\nD(「開始」)を「2028/3/1」を日時形式化したものとする\nコンソールへ「始」を表示して改行する\nコンソールへD(「開始」)を「M月d日」で整えたものを表示して改行する\n", "始\n3月1日\n")]
+        // 「…へ1日足したもの」 on a date known only when run is its 足したもの, the entry kept (x_full.exe: 足す, [] and the entry a day on).
+        [InlineData("D=辞書()\nD(「開始」)を「2028/3/1」を日時形式化したものとする\nY=D(「開始」)へ1日足したもの\nコンソールへ「[」&Y&「]」&D(「開始」)の日を表示して改行する\n", "[03/02/2028 00:00:00]1\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
