@@ -1025,6 +1025,8 @@ namespace Landero.Tests.Compiler
         [InlineData("A=器()\n例外監視\n  Aの高さを3とする\n  コンソールへ「設定済/」を表示する\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n器とは\n  +量\n終わり\n", "302/")]
         // A text inserted at a position of an array typed only at run time goes into the array (x_full.exe: linked to リストボックス's, 「UnableToConvertFrom リストボックス」 and the array kept).
         [InlineData("組は、{{1,2},{3}}\n組のすべての列について繰り返す\n  列の1番へ「先」を挿入する\n繰り返し終わり\nコンソールへ組を表示して改行する\n", "{{先,1,2},{先,3}}\n")]
+        // The count of an array a 辞書 entry holds (x_full.exe: #127 個数, the noun procedure 配列形.の個数 called without its keyword).
+        [InlineData("E=辞書()\nE(「x」)を{1,2}とする\nK=「x」\nコンソールへE(「x」)の個数&E(K)の個数を表示して改行する\n", "22\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -246,10 +246,10 @@ namespace Landero.Compiler
 				return EmitUnfitGlobalNoun(il, globalNoun.Verb, globalNoun.ActualText, pr != bareStatement);
 			// A noun procedure the parser left as a member (「D=Aの偏差値」) is called on the receiver, as the interpreter calls it;
 			// a .NET list (画布の図形一覧) is a script list whose members are read below (「一覧の個数」), and so is a .NET array
-			// for a member of the script array (「文書2の要素一覧の個数」).
+			// or a value typed only when run (a 辞書's entry) for a member of the script array (「文書2の要素一覧の個数」, 「E(「x」)の個数」).
 			if (pr.MemberPhrase is 名詞手順名字句 && pr.ReceiverPhrase.GetPType() != null && !pr.ReceiverPhrase.GetPType().TryGetAttributeMember(pr.MemberPhrase.ActualText, out _)
 				&& !IsList(pr.ReceiverPhrase.GetPType().ManagedType)
-				&& !(pr.ReceiverPhrase.GetPType().ManagedType is Type array && array.IsArray && PTypeArray.GetInstance(null, PTypeArray.ArrayKind.Flex).TryGetAttributeMember(pr.MemberPhrase.ActualText, out _)))
+				&& !((pr.ReceiverPhrase.GetPType().ManagedType is Type array && array.IsArray || PType.IsVariant(pr.ReceiverPhrase.GetPType())) && PTypeArray.GetInstance(null, PTypeArray.ArrayKind.Flex).TryGetAttributeMember(pr.MemberPhrase.ActualText, out _)))
 			{
 				var noun = new BaseNounPhrase(pr.ReceiverPhrase, (名詞手順名字句)pr.MemberPhrase, pr.Phrases, null);
 				// Standing alone (「Aの平均」 as a statement) it is still one: #118 there, 127 in a phrase of another statement.
@@ -259,7 +259,7 @@ namespace Landero.Compiler
 			}
 			// On a value typed only when run (「Cの合計」, C a procedure's result) the noun procedure is called when the value's
 			// type has no member of that name, as the interpreter chooses (「Cの個数」 stays the member).
-			if (pr.MemberPhrase is 名詞手順名字句 && pr.ReceiverPhrase.GetPType() == null)
+			if (pr.MemberPhrase is 名詞手順名字句 && PType.IsVariant(pr.ReceiverPhrase.GetPType()))
 				return EmitMemberOrNounProcedure(il, pr, env);
 			// A verb after の with its values left out (「10の剰余演算」) is no member of the value: #127 with the verb, as the
 			// interpreter fails to read it (EvaluateMember, EvaluateAny; was #130); the null after the throw is never reached.
