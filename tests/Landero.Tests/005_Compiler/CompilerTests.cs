@@ -1032,6 +1032,8 @@ namespace Landero.Tests.Compiler
         [InlineData("D=辞書()\nD(「開始」)を「2028/3/1」を日時形式化したものとする\nコンソールへ「始」を表示して改行する\nコンソールへD(「開始」)を「M月d日」で整えたものを表示して改行する\n", "始\n3月1日\n")]
         // 「…へ1日足したもの」 on a date known only when run is its 足したもの, the entry kept (x_full.exe: 足す, [] and the entry a day on).
         [InlineData("D=辞書()\nD(「開始」)を「2028/3/1」を日時形式化したものとする\nY=D(「開始」)へ1日足したもの\nコンソールへ「[」&Y&「]」&D(「開始」)の日を表示して改行する\n", "[03/02/2028 00:00:00]1\n")]
+        // The count of an array a 辞書 entry holds (x_full.exe: #127 個数, the noun procedure 配列形.の個数 called without its keyword).
+        [InlineData("E=辞書()\nE(「x」)を{1,2}とする\nK=「x」\nコンソールへE(「x」)の個数&E(K)の個数を表示して改行する\n", "22\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
