@@ -1032,6 +1032,9 @@ namespace Landero.Tests.Compiler
         [InlineData("D=辞書()\nD(「開始」)を「2028/3/1」を日時形式化したものとする\nコンソールへ「始」を表示して改行する\nコンソールへD(「開始」)を「M月d日」で整えたものを表示して改行する\n", "始\n3月1日\n")]
         // 「…へ1日足したもの」 on a date known only when run is its 足したもの, the entry kept (x_full.exe: 足す, [] and the entry a day on).
         [InlineData("D=辞書()\nD(「開始」)を「2028/3/1」を日時形式化したものとする\nY=D(「開始」)へ1日足したもの\nコンソールへ「[」&Y&「]」&D(「開始」)の日を表示して改行する\n", "[03/02/2028 00:00:00]1\n")]
+        // A noun procedure without its 「…の」 value (「整数(s)」) is the interpreter's error, number 0 (x_full.exe: 0, no error).
+        [InlineData("s=「12」\n例外監視\n  X=整数(s)\n  コンソールへ「E:」&Xを表示する\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "コンソールへ(12.5の整数)&「/」&(sの整数)&「/」&(「7.25」の整数)を表示して改行する\n", "0/12/12/7\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

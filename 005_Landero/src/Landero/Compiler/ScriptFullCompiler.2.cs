@@ -282,9 +282,18 @@ public sealed partial class ScriptFullCompiler
             {
                 // The argument is missing, or it is optional and its phrase is null, so a default
                 // is pushed. A required argument can only get here when it is missing; with a
-                // former sentence the empty phrase stands in for it.
+                // former sentence the empty phrase stands in for it, else it is the interpreter's
+                // error (GetComplement, number 0) and the default after the throw is never reached.
                 if (!proto.TryGetPhrase(c2.Particle, out var p) || (!c2.IsEssential && p == null))
                 {
+                    if (!isFormerUsed && c2.IsEssential)
+                    {
+                        var table = typeof(LanderoException).Assembly.GetType("Resources.StringTable");
+                        Func<string, string> text = name => (string)table.GetMethod(name).Invoke(null, null);
+                        ig.Emit(OpCodes.Ldstr, text("GetString343") + proto.動詞字句.ActualText + text("RuntimeArgEssential2") + c2.Particle?.ToString() + text("RuntimeArgEssential3"));
+                        ig.Emit(OpCodes.Newobj, typeof(LanderoException).GetConstructor(new[] { typeof(string) }));
+                        ig.Emit(OpCodes.Throw);
+                    }
 
                     var type = c2.ManagedValueType;
 
