@@ -136,6 +136,14 @@ namespace Landero
         }
 
         /// <summary>
+        /// The error a call gives without a value its procedure needs (「整数(s)」, no 「…の」): the interpreter's (ProcedureInvocation.GetComplement).
+        /// </summary>
+        public static LanderoException ArgumentMissing(string verb, string particle)
+        {
+            return new LanderoException(Resources.StringTable.GetString343() + verb + Resources.StringTable.RuntimeArgEssential2() + particle + Resources.StringTable.RuntimeArgEssential3());
+        }
+
+        /// <summary>
         /// An operand of the program's arithmetic (－, ×, ÷ ...) as a number: a text counts as the number it holds (「170」),
         /// one that holds none is error 130, as the interpreter reports it; in a phrase of another statement (inPhrase: 「X=S×2」) a
         /// 例外監視 reads it as 127, the interpreter's second report, for the phrase it is in (ScriptScope.EvaluateAny), its message kept.

@@ -288,10 +288,9 @@ public sealed partial class ScriptFullCompiler
                 {
                     if (!isFormerUsed && c2.IsEssential)
                     {
-                        var table = typeof(LanderoException).Assembly.GetType("Resources.StringTable");
-                        Func<string, string> text = name => (string)table.GetMethod(name).Invoke(null, null);
-                        ig.Emit(OpCodes.Ldstr, text("GetString343") + proto.動詞字句.ActualText + text("RuntimeArgEssential2") + c2.Particle?.ToString() + text("RuntimeArgEssential3"));
-                        ig.Emit(OpCodes.Newobj, typeof(LanderoException).GetConstructor(new[] { typeof(string) }));
+                        ig.Emit(OpCodes.Ldstr, proto.動詞字句.ActualText);
+                        ig.Emit(OpCodes.Ldstr, c2.Particle?.ToString() ?? "");
+                        ig.Emit(OpCodes.Call, runtimeType.GetMethod("ArgumentMissing"));
                         ig.Emit(OpCodes.Throw);
                     }
 
