@@ -1034,6 +1034,9 @@ namespace Landero.Tests.Compiler
         [InlineData("D=辞書()\nD(「開始」)を「2028/3/1」を日時形式化したものとする\nY=D(「開始」)へ1日足したもの\nコンソールへ「[」&Y&「]」&D(「開始」)の日を表示して改行する\n", "[03/02/2028 00:00:00]1\n")]
         // The count of an array a 辞書 entry holds (x_full.exe: #127 個数, the noun procedure 配列形.の個数 called without its keyword).
         [InlineData("E=辞書()\nE(「x」)を{1,2}とする\nK=「x」\nコンソールへE(「x」)の個数&E(K)の個数を表示して改行する\n", "22\n")]
+        // A noun procedure without its 「…の」 value (「整数(s)」) is the interpreter's error, number 0 (x_full.exe: 0, no error).
+        [InlineData("s=「12」\n例外監視\n  X=整数(s)\n  コンソールへ「E:」&Xを表示する\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
+            "コンソールへ(12.5の整数)&「/」&(sの整数)&「/」&(「7.25」の整数)を表示して改行する\n", "0/12/12/7\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -282,9 +282,17 @@ public sealed partial class ScriptFullCompiler
             {
                 // The argument is missing, or it is optional and its phrase is null, so a default
                 // is pushed. A required argument can only get here when it is missing; with a
-                // former sentence the empty phrase stands in for it.
+                // former sentence the empty phrase stands in for it, else it is the interpreter's
+                // error (GetComplement, number 0) and the default after the throw is never reached.
                 if (!proto.TryGetPhrase(c2.Particle, out var p) || (!c2.IsEssential && p == null))
                 {
+                    if (!isFormerUsed && c2.IsEssential)
+                    {
+                        ig.Emit(OpCodes.Ldstr, proto.動詞字句.ActualText);
+                        ig.Emit(OpCodes.Ldstr, c2.Particle?.ToString() ?? "");
+                        ig.Emit(OpCodes.Call, runtimeType.GetMethod("ArgumentMissing"));
+                        ig.Emit(OpCodes.Throw);
+                    }
 
                     var type = c2.ManagedValueType;
 
