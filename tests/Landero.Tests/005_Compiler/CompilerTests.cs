@@ -1034,6 +1034,8 @@ namespace Landero.Tests.Compiler
         [InlineData("D=辞書()\nD(「開始」)を「2028/3/1」を日時形式化したものとする\nY=D(「開始」)へ1日足したもの\nコンソールへ「[」&Y&「]」&D(「開始」)の日を表示して改行する\n", "[03/02/2028 00:00:00]1\n")]
         // The count of an array a 辞書 entry holds (x_full.exe: #127 個数, the noun procedure 配列形.の個数 called without its keyword).
         [InlineData("E=辞書()\nE(「x」)を{1,2}とする\nK=「x」\nコンソールへE(「x」)の個数&E(K)の個数を表示して改行する\n", "22\n")]
+        // 「D(k)と1.5を足したもの」 on a number known only when run is 基本数学計算's (x_full.exe: #127, the shared object's procedures passed over as given no object).
+        [InlineData("D=辞書()\nD(「a」)を5とする\nコンソールへD(「a」)と1.5を足したものを表示して改行する\n", "6.5\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -194,6 +194,10 @@ namespace Landero
                 // A procedure of an object the call gives none of (辞書's 「…から…を消す」 for 「行一覧の1番目を消す」) is passed over.
                 if (targetObject == null && verbInfo is 外部手順定義 && !GivesReceiver(verbInfo, particles, calle))
                     continue;
+                // A shared object's (効果音's 再生) gives way to one of the script's that fits (【曲】を再生する手順), as the interpreter takes it.
+                if (targetObject == null && calle != null && !verbInfo.DeclaringType.ManagedType.IsAssignableFrom(calle) && verbInfo.DeclaringType.IsGlobalClass && overloads.Any(o =>
+                    o.DeclaringType.ManagedType.IsAssignableFrom(calle) && o.IsMatch(names, particles, types, calle) != MatchLevel.Mismatch))
+                    continue;
                 MatchLevel matchLevel = verbInfo.IsMatch(names, particles, types, calle);
 
                 // One giving a value where none is used, or none where one is, gives way to one of its 種類 that matches as well
@@ -392,12 +396,12 @@ namespace Landero
         }
 
         /// <summary>
-        /// True when the call has an object for the procedure: none is needed (a static type or method), the caller is one, or a
+        /// True when the call has an object for the procedure: none is needed (a static type or method, or a shared one taking no object by a particle: 基本数学計算), the caller is one, or a
         /// particle names its receiver (自分を), as Invoke takes the object below.
         /// </summary>
         static bool GivesReceiver(手順定義 method, string[] particles, Type caller)
         {
-            if (method.DeclaringType.IsStatic || (method as 外部手順定義).MethodInfo.IsStatic || caller != null && method.DeclaringType.ManagedType.IsAssignableFrom(caller))
+            if (method.DeclaringType.IsStatic || method.DeclaringType.IsGlobalClass && method.FindReceiverComplement() == null || (method as 外部手順定義).MethodInfo.IsStatic || caller != null && method.DeclaringType.ManagedType.IsAssignableFrom(caller))
                 return true;
             foreach (IComplement c in method.Complements)
             {
