@@ -1037,6 +1037,8 @@ namespace Landero.Tests.Compiler
         // A noun procedure without its 「…の」 value (「整数(s)」) is the interpreter's error, number 0 (x_full.exe: 0, no error).
         [InlineData("s=「12」\n例外監視\n  X=整数(s)\n  コンソールへ「E:」&Xを表示する\n発生した場合\n  コンソールへエラー情報の番号&「/」を表示する\n監視終わり\n" +
             "コンソールへ(12.5の整数)&「/」&(sの整数)&「/」&(「7.25」の整数)を表示して改行する\n", "0/12/12/7\n")]
+        // 「D(k)と1.5を足したもの」 on a number known only when run is 基本数学計算's (x_full.exe: #127, the shared object's procedures passed over as given no object).
+        [InlineData("D=辞書()\nD(「a」)を5とする\nコンソールへD(「a」)と1.5を足したものを表示して改行する\n", "6.5\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
