@@ -186,7 +186,7 @@ namespace Landero
 
         /// <summary>
         /// An element of a value whose 種類 the program's code does not know (「Dの1の1」 on an array of arrays, a loop's 項の1,
-        /// a 辞書 in an array read by its key), read as the interpreter reads it (EvaluateIndexer); none (also on nothing: 「棚(3)(「色」)」) is error 130, which in a phrase of
+        /// a 辞書 in an array read by its key), read as the interpreter reads it (EvaluateIndexer; a part of a plug-in container, XML文章's 「Xの「/本」」, by its text first); none (also on nothing: 「棚(3)(「色」)」) is error 130, which in a phrase of
         /// another statement (inPhrase: 「Y=Xの2」) a 例外監視 reads as 127, its message kept, as ToNumber; an array's element by a number out of its range is error 2, as GetArrayElement.
         /// </summary>
         public static ILanderoValue GetElement(object receiver, object index, bool zeroBased, bool inPhrase)
@@ -196,6 +196,8 @@ namespace Landero
             if (target is CoreLibrary.配列形 && indexes[0] is CoreLibrary.数値)
                 try { return ((CoreLibrary.配列形)target).GetPItem(((CoreLibrary.数値)indexes[0]).ToInt() + (zeroBased ? 1 : 0)); }
                 catch (Exception exception) { throw new LanderoException(exception); }
+            if (PType.GetManagedObject(target) is IObjectCollection container && indexes[0] is CoreLibrary.文字列 && container.TryGeyValue(PConverter.ConvertTo<string>(index), out ILanderoClass part))
+                return PConverter.CreateValue(part);
             if (target != null && target.LanderoType.TryGetIndexerInfo(PType.GetValueTypes(indexes), out IPIndexerInfo indexer))
                 return PType.GetIndexerValue(target, indexer, indexes);
             if (target is CoreLibrary.配列形)

@@ -1039,6 +1039,9 @@ namespace Landero.Tests.Compiler
             "コンソールへ(12.5の整数)&「/」&(sの整数)&「/」&(「7.25」の整数)を表示して改行する\n", "0/12/12/7\n")]
         // 「D(k)と1.5を足したもの」 on a number known only when run is 基本数学計算's (x_full.exe: #127, the shared object's procedures passed over as given no object).
         [InlineData("D=辞書()\nD(「a」)を5とする\nコンソールへD(「a」)と1.5を足したものを表示して改行する\n", "6.5\n")]
+        // An XML文章's element by its path on a document known only when run, a procedure's 【X】 or a 辞書 entry (x_full.exe: #130, only indexers tried).
+        [InlineData("文書は、XML文章()\n文書へ「本」という要素を「丙」で作る\n【X】を読む手順\n  コンソールへ「A:」&Xの「/本」を表示する\n終わり\n文書を読む\n" +
+            "D=辞書\nD(「x」)=文書\nコンソールへ「/F:」&D(「x」)の「/本」を表示して改行する\n", "A:丙/F:丙\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
