@@ -1082,10 +1082,10 @@ namespace Converters
             {
                 return false;
             }
-            // A text's is its character, read by its own 番目 indexer (an error past its end), as a verb's complement reads it.
-            if (receiver is 文字列)
+            // A text's is its character, read by its own 番目 indexer (an error past its end), as a verb's complement reads it; a 表配列's is its row (「Tの2番」「Tの2行」).
+            if (receiver is 文字列 || receiver is 表配列)
             {
-                value = PConverter.CreateValue(((文字列)receiver)[PConverter.ConvertTo<int>(index), ordinal.MeasureWord]);
+                value = PConverter.CreateValue(((IOrdinalObject)receiver)[PConverter.ConvertTo<int>(index), ordinal.MeasureWord]);
                 return true;
             }
             if (!(receiver is 配列形)) index = new POrdinal(index, ordinal.MeasureWord);

@@ -210,11 +210,11 @@ namespace Landero
             return value >= int.MinValue && value <= int.MaxValue ? (object)(int)value : value;
         }
 
-        /// <summary>「AのN番目」 read as the interpreter reads it (EvaluateOrdinal): an array's element, a text's character, else the value's 番目 indexer; none is error 130 (GetElement).</summary>
+        /// <summary>「AのN番目」 read as the interpreter reads it (EvaluateOrdinal): an array's element, a text's character, a 表配列's row, else the value's 番目 indexer; none is error 130 (GetElement).</summary>
         public static ILanderoValue GetOrdinal(object receiver, ILanderoValue index, string measureWord, bool inPhrase)
         {
             if (receiver is CoreLibrary.配列形) return GetElement(receiver, index, false, inPhrase);
-            if (receiver is CoreLibrary.文字列) return PConverter.CreateValue(((CoreLibrary.文字列)receiver)[PConverter.ConvertTo<int>(index), measureWord]);
+            if (receiver is CoreLibrary.文字列 || receiver is 表配列) return PConverter.CreateValue(((IOrdinalObject)receiver)[PConverter.ConvertTo<int>(index), measureWord]);
             POrdinal position = new POrdinal(index, measureWord);
             return GetElement(receiver, measureWord.StartsWith("番") ? (object)new 番目(position.GetIndex<int>()) : position, false, inPhrase);
         }

@@ -1039,6 +1039,8 @@ namespace Landero.Tests.Compiler
             "コンソールへ(12.5の整数)&「/」&(sの整数)&「/」&(「7.25」の整数)を表示して改行する\n", "0/12/12/7\n")]
         // 「D(k)と1.5を足したもの」 on a number known only when run is 基本数学計算's (x_full.exe: #127, the shared object's procedures passed over as given no object).
         [InlineData("D=辞書()\nD(「a」)を5とする\nコンソールへD(「a」)と1.5を足したものを表示して改行する\n", "6.5\n")]
+        // A 表配列's 「Tの2番」 and 「Y=Tの1行」 are its rows (Launcher: #130 on 「Y=Tの1行」; x_full.exe: #130 on both).
+        [InlineData("T={{1,2},{3,4}}を表配列化したもの\nコンソールへTの2番を表示する\nY=Tの1行\nコンソールへ「/」&Yを表示して改行する\n", "{3,4}/{1,2}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
