@@ -1042,6 +1042,8 @@ namespace Landero.Tests.Compiler
         // An XML文章's element by its path on a document known only when run, a procedure's 【X】 or a 辞書 entry (x_full.exe: #130, only indexers tried).
         [InlineData("文書は、XML文章()\n文書へ「本」という要素を「丙」で作る\n【X】を読む手順\n  コンソールへ「A:」&Xの「/本」を表示する\n終わり\n文書を読む\n" +
             "D=辞書\nD(「x」)=文書\nコンソールへ「/F:」&D(「x」)の「/本」を表示して改行する\n", "A:丙/F:丙\n")]
+        // A 表配列's 「Tの2番」 and 「Y=Tの1行」 are its rows (Launcher: #130 on 「Y=Tの1行」; x_full.exe: #130 on both).
+        [InlineData("T={{1,2},{3,4}}を表配列化したもの\nコンソールへTの2番を表示する\nY=Tの1行\nコンソールへ「/」&Yを表示して改行する\n", "{3,4}/{1,2}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
