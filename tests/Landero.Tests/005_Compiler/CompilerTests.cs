@@ -1039,6 +1039,10 @@ namespace Landero.Tests.Compiler
             "コンソールへ(12.5の整数)&「/」&(sの整数)&「/」&(「7.25」の整数)を表示して改行する\n", "0/12/12/7\n")]
         // 「D(k)と1.5を足したもの」 on a number known only when run is 基本数学計算's (x_full.exe: #127, the shared object's procedures passed over as given no object).
         [InlineData("D=辞書()\nD(「a」)を5とする\nコンソールへD(「a」)と1.5を足したものを表示して改行する\n", "6.5\n")]
+        // A list box's item removed and inserted at a position through a procedure's parameter (「Xのn番を消す」, 「X：1番を消す」, 「Xの1番へ語を挿入する」)
+        // is the list box's procedure (x_full.exe: #118, 表配列's and 配列's taken, the position not counted as given).
+        [InlineData("リストボックスを棚として作る\n棚へ「卵」を加える\n棚へ「塩」を加える\n棚へ「酢」を加える\n棚から2を外す\n棚へ「麦」を頭に置く\n棚へ5を頭に置く\n" +
+            "コンソールへ棚の一覧を表示して改行する\n【X】から【n】を外す手順\n  Xのn番を消す\n  X：1番を消す\n終わり\n【X】へ【語】を頭に置く手順\n  Xの1番へ語を挿入する\n終わり\n", "{5,麦,酢}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

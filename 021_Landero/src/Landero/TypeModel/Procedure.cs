@@ -851,7 +851,8 @@ namespace Landero.TypeModel
 					SelfOrdinalComplement ordinal = complement as SelfOrdinalComplement;
 					for (int j = 0; j < particleCount; j++)
 					{
-						if (ordinal.MeasureParticle == particles[j])
+						// The position comes with its own particle (「Xの2番を」, 「X：2番を」), as Invoke fills it (リストボックス's 消す).
+						if (ordinal.MeasureParticle == particles[j] || ordinal.Particle.Contains(particles[j]))
 						{
 							if (ordinal.ValueType != null && types[j] != null)
 							{
