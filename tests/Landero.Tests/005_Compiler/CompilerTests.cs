@@ -1044,6 +1044,10 @@ namespace Landero.Tests.Compiler
             "D=辞書\nD(「x」)=文書\nコンソールへ「/F:」&D(「x」)の「/本」を表示して改行する\n", "A:丙/F:丙\n")]
         // A 表配列's 「Tの2番」 and 「Y=Tの1行」 are its rows (Launcher: #130 on 「Y=Tの1行」; x_full.exe: #130 on both).
         [InlineData("T={{1,2},{3,4}}を表配列化したもの\nコンソールへTの2番を表示する\nY=Tの1行\nコンソールへ「/」&Yを表示して改行する\n", "{3,4}/{1,2}\n")]
+        // A list box's item removed and inserted at a position through a procedure's parameter (「Xのn番を消す」, 「X：1番を消す」, 「Xの1番へ語を挿入する」)
+        // is the list box's procedure (x_full.exe: #118, 表配列's and 配列's taken, the position not counted as given).
+        [InlineData("リストボックスを棚として作る\n棚へ「卵」を加える\n棚へ「塩」を加える\n棚へ「酢」を加える\n棚から2を外す\n棚へ「麦」を頭に置く\n棚へ5を頭に置く\n" +
+            "コンソールへ棚の一覧を表示して改行する\n【X】から【n】を外す手順\n  Xのn番を消す\n  X：1番を消す\n終わり\n【X】へ【語】を頭に置く手順\n  Xの1番へ語を挿入する\n終わり\n", "{5,麦,酢}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
