@@ -1039,6 +1039,11 @@ namespace Landero.Tests.Compiler
             "コンソールへ(12.5の整数)&「/」&(sの整数)&「/」&(「7.25」の整数)を表示して改行する\n", "0/12/12/7\n")]
         // 「D(k)と1.5を足したもの」 on a number known only when run is 基本数学計算's (x_full.exe: #127, the shared object's procedures passed over as given no object).
         [InlineData("D=辞書()\nD(「a」)を5とする\nコンソールへD(「a」)と1.5を足したものを表示して改行する\n", "6.5\n")]
+        // 「Xの3文字から「c」を探したもの」 (and 「X：…」) on a text known only when run, a 種類's field and a loop's element finds it from there (x_full.exe: #127 探す,
+        // the position's 「から」 not taken for 文字列's 「…文字から」 as its measure word was looked for).
+        [InlineData("【X】を見る手順\n  コンソールへ(Xの3文字から「c」を探したもの)&「/」&(X：3文字から「c」を探したもの)&「/」&(Xの2文字から2文字取り出したもの)&「/」を表示する\n終わり\n" +
+            "「abcdef」を見る\nB=箱()\nBの文を「xyzc」とする\nコンソールへBの文の2文字から「c」を探したもの&「/」を表示する\n並び={「abc」,「xc」}\n並びのすべての文について繰り返す\n" +
+            "  コンソールへ文の2文字から「c」を探したもの&「/」を表示する\n繰り返し終わり\n箱とは\n  +文\n終わり\n", "3/3/bc/4/3/2/")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

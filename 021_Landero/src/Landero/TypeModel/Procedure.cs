@@ -851,7 +851,8 @@ namespace Landero.TypeModel
 					SelfOrdinalComplement ordinal = complement as SelfOrdinalComplement;
 					for (int j = 0; j < particleCount; j++)
 					{
-						if (ordinal.MeasureParticle == particles[j])
+						// The position of an ordinal (「Xの3文字から」, 「X：3文字から」) comes with its particle, as the call fills it.
+						if (ordinal.MeasureParticle == particles[j] || ordinal.Particle.Contains(particles[j]) && ordinal.ValueType != null && types[j] != null && Accepts(ordinal.ValueType, types[j]))
 						{
 							if (ordinal.ValueType != null && types[j] != null)
 							{
