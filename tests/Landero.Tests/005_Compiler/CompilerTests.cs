@@ -1048,6 +1048,11 @@ namespace Landero.Tests.Compiler
         // is the list box's procedure (x_full.exe: #118, 表配列's and 配列's taken, the position not counted as given).
         [InlineData("リストボックスを棚として作る\n棚へ「卵」を加える\n棚へ「塩」を加える\n棚へ「酢」を加える\n棚から2を外す\n棚へ「麦」を頭に置く\n棚へ5を頭に置く\n" +
             "コンソールへ棚の一覧を表示して改行する\n【X】から【n】を外す手順\n  Xのn番を消す\n  X：1番を消す\n終わり\n【X】へ【語】を頭に置く手順\n  Xの1番へ語を挿入する\n終わり\n", "{5,麦,酢}\n")]
+        // 「Xの3文字から「c」を探したもの」 (and 「X：…」) on a text known only when run, a 種類's field and a loop's element finds it from there (x_full.exe: #127 探す,
+        // the position's 「から」 not taken for 文字列's 「…文字から」 as its measure word was looked for).
+        [InlineData("【X】を見る手順\n  コンソールへ(Xの3文字から「c」を探したもの)&「/」&(X：3文字から「c」を探したもの)&「/」&(Xの2文字から2文字取り出したもの)&「/」を表示する\n終わり\n" +
+            "「abcdef」を見る\nB=箱()\nBの文を「xyzc」とする\nコンソールへBの文の2文字から「c」を探したもの&「/」を表示する\n並び={「abc」,「xc」}\n並びのすべての文について繰り返す\n" +
+            "  コンソールへ文の2文字から「c」を探したもの&「/」を表示する\n繰り返し終わり\n箱とは\n  +文\n終わり\n", "3/3/bc/4/3/2/")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -851,8 +851,8 @@ namespace Landero.TypeModel
 					SelfOrdinalComplement ordinal = complement as SelfOrdinalComplement;
 					for (int j = 0; j < particleCount; j++)
 					{
-						// The position comes with its own particle (「Xの2番を」, 「X：2番を」), as Invoke fills it (リストボックス's 消す).
-						if (ordinal.MeasureParticle == particles[j] || ordinal.Particle.Contains(particles[j]))
+						// The position of an ordinal comes with its own particle (「Xの2番を」, 「Xの3文字から」, 「X：2番を」), as Invoke fills it.
+						if (ordinal.MeasureParticle == particles[j] || ordinal.Particle.Contains(particles[j]) && ordinal.ValueType != null && types[j] != null && Accepts(ordinal.ValueType, types[j]))
 						{
 							if (ordinal.ValueType != null && types[j] != null)
 							{
