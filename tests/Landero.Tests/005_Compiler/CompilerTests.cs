@@ -1039,6 +1039,10 @@ namespace Landero.Tests.Compiler
             "コンソールへ(12.5の整数)&「/」&(sの整数)&「/」&(「7.25」の整数)を表示して改行する\n", "0/12/12/7\n")]
         // 「D(k)と1.5を足したもの」 on a number known only when run is 基本数学計算's (x_full.exe: #127, the shared object's procedures passed over as given no object).
         [InlineData("D=辞書()\nD(「a」)を5とする\nコンソールへD(「a」)と1.5を足したものを表示して改行する\n", "6.5\n")]
+        // 「X：{…}を加える」 on a データ表 known only when run adds the array as a row (x_full.exe: 加える's Hashtable taken, a segmentation fault).
+        [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ「値」という列を加える\n表へ{「甲」,1}を加える\nD=辞書()\nD(「t」)=表\n" +
+            "【X】を調べる手順\n  X：{「丁」,4}を加える\n  V={「丙」,3}\n  X：Vを加える\n  XへVを加える\n終わり\n表を調べる\nD(「t」)：{「戊」,5}を加える\nコンソールへ表の一覧を表示して改行する\n",
+            "{{甲,1},{丁,4},{丙,3},{丙,3},{戊,5}}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

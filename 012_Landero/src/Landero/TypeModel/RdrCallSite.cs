@@ -215,7 +215,9 @@ namespace Landero
                 {
                     method = verbInfo as 外部手順定義;
 
-                    if (matchLevel == MatchLevel.PerfectMatch || receiver != null && verbInfo.DeclaringType.ManagedType.IsInstanceOfType(receiver))
+                    // One of the receiver's 種類 gives way to a perfect one of that 種類 (データ表's 加える with object[] for an array, not Hashtable), as the interpreter ranks it.
+                    if (matchLevel == MatchLevel.PerfectMatch || receiver != null && verbInfo.DeclaringType.ManagedType.IsInstanceOfType(receiver)
+                        && !overloads.Any(o => o.DeclaringType == verbInfo.DeclaringType && o.IsMatch(names, particles, types, calle) == MatchLevel.PerfectMatch))
                         break;
                 }
             }

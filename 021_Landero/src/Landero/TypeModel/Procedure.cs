@@ -925,7 +925,8 @@ namespace Landero.TypeModel
 									return MatchLevel.Mismatch;
 								}
 							}
-							else
+							// A script array stays perfect for a .NET array parameter of no 種類 (データ表's 加える with object[], not Hashtable), as the interpreter ranks it.
+							else if (!(param.ManagedValueType.IsArray && typeof(CoreLibrary.配列).IsAssignableFrom(types[j])))
 							{
 								level = MatchLevel.Match;
 							}
