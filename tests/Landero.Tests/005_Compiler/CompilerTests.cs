@@ -1053,6 +1053,10 @@ namespace Landero.Tests.Compiler
         [InlineData("【X】を見る手順\n  コンソールへ(Xの3文字から「c」を探したもの)&「/」&(X：3文字から「c」を探したもの)&「/」&(Xの2文字から2文字取り出したもの)&「/」を表示する\n終わり\n" +
             "「abcdef」を見る\nB=箱()\nBの文を「xyzc」とする\nコンソールへBの文の2文字から「c」を探したもの&「/」を表示する\n並び={「abc」,「xc」}\n並びのすべての文について繰り返す\n" +
             "  コンソールへ文の2文字から「c」を探したもの&「/」を表示する\n繰り返し終わり\n箱とは\n  +文\n終わり\n", "3/3/bc/4/3/2/")]
+        // 「X：{…}を加える」 on a データ表 known only when run adds the array as a row (x_full.exe: 加える's Hashtable taken, a segmentation fault).
+        [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ「値」という列を加える\n表へ{「甲」,1}を加える\nD=辞書()\nD(「t」)=表\n" +
+            "【X】を調べる手順\n  X：{「丁」,4}を加える\n  V={「丙」,3}\n  X：Vを加える\n  XへVを加える\n終わり\n表を調べる\nD(「t」)：{「戊」,5}を加える\nコンソールへ表の一覧を表示して改行する\n",
+            "{{甲,1},{丁,4},{丙,3},{丙,3},{戊,5}}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
