@@ -1039,6 +1039,11 @@ namespace Landero.Tests.Compiler
             "コンソールへ(12.5の整数)&「/」&(sの整数)&「/」&(「7.25」の整数)を表示して改行する\n", "0/12/12/7\n")]
         // 「D(k)と1.5を足したもの」 on a number known only when run is 基本数学計算's (x_full.exe: #127, the shared object's procedures passed over as given no object).
         [InlineData("D=辞書()\nD(「a」)を5とする\nコンソールへD(「a」)と1.5を足したものを表示して改行する\n", "6.5\n")]
+        // A テキスト's procedure its driver テキストベース supplies, on a parameter known only when run (x_full.exe: #117 加える, nothing added).
+        [InlineData("テキストを欄として作る\n欄へ「か」を付ける\nコンソールへ欄の内容を表示して改行する\n【X】へ【s】を付ける手順\n  Xへsを加える\n  Xの1文字へ「き」を挿入する\n終わり\n", "きか\n")]
+        // ウィンドウ部品's 隠す and 表示する on a ボタン known only when run (x_full.exe: #117 隠す, the button kept shown).
+        [InlineData("ボタン2は、ボタン\nボタン2:クリックする\nコンソールへボタン2の表示を表示して改行する\nボタン2を見せる\nコンソールへボタン2の表示を表示して改行する\n" +
+            "【X】を見せる手順\n  Xを表示する\n終わり\nボタン2がクリックされた時の手順\n  発生元を隠す\n終わり\n", "×\n○\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

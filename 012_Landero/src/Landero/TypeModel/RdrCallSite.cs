@@ -308,7 +308,9 @@ namespace Landero
                         // is null for a null argument, so IsAssignableFrom returns false and a
                         // null argument never becomes the receiver. A .NET text (an untyped parameter's) is a 文字列 receiver
                         // as its script value (「文から「o」を探したもの」), and bytes (a card block's) a バイナリデータ one (「生からすべて読み取ったもの」).
+                        // A part is also one of its driver class (ウィンドウ部品's 隠す on a ボタン), as the interpreter matches it.
                         if (v.Particle.Contains(particles[j]) && (type.ManagedType.IsAssignableFrom(types[j])
+                            || typeof(IExtraTypeInfo).IsAssignableFrom(type.ManagedType) && type.IsAssignable(PluginManager.ConvertType(types[j], true))
                             || types[j] == typeof(string) && type.ManagedType == typeof(文字列) || types[j] == typeof(byte[]) && type.ManagedType == typeof(バイナリデータ)))
                         {
                             if (arguments[j] is IPObject)
@@ -386,6 +388,8 @@ namespace Landero
             // An object wrapped above (PObjectPlugin) is called as the object it holds.
             if (targetObject is IPObject)
                 targetObject = (targetObject as IPObject).ManagedObject;
+            // One a driver class supplies (テキストベース's 加える on a テキスト) acts on the object's driver, as the interpreter calls it.
+            targetObject = PTypeManaged.Target(method.MethodInfo.DeclaringType, targetObject);
             // A procedure is not run on an object of another type (7 handed to 「物:在庫を数える」): error 118, as the
             // interpreter reports a procedure that does not fit; 127 in a phrase of another statement (「もしD：「a」が存在するなら」).
             if (!method.MethodInfo.IsStatic && !method.MethodInfo.DeclaringType.IsInstanceOfType(targetObject))
