@@ -1057,6 +1057,11 @@ namespace Landero.Tests.Compiler
         [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ「値」という列を加える\n表へ{「甲」,1}を加える\nD=辞書()\nD(「t」)=表\n" +
             "【X】を調べる手順\n  X：{「丁」,4}を加える\n  V={「丙」,3}\n  X：Vを加える\n  XへVを加える\n終わり\n表を調べる\nD(「t」)：{「戊」,5}を加える\nコンソールへ表の一覧を表示して改行する\n",
             "{{甲,1},{丁,4},{丙,3},{丙,3},{戊,5}}\n")]
+        // A テキスト's procedure its driver テキストベース supplies, on a parameter known only when run (x_full.exe: #117 加える, nothing added).
+        [InlineData("テキストを欄として作る\n欄へ「か」を付ける\nコンソールへ欄の内容を表示して改行する\n【X】へ【s】を付ける手順\n  Xへsを加える\n  Xの1文字へ「き」を挿入する\n終わり\n", "きか\n")]
+        // ウィンドウ部品's 隠す and 表示する on a ボタン known only when run (x_full.exe: #117 隠す, the button kept shown).
+        [InlineData("ボタン2は、ボタン\nボタン2:クリックする\nコンソールへボタン2の表示を表示して改行する\nボタン2を見せる\nコンソールへボタン2の表示を表示して改行する\n" +
+            "【X】を見せる手順\n  Xを表示する\n終わり\nボタン2がクリックされた時の手順\n  発生元を隠す\n終わり\n", "×\n○\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
