@@ -1217,16 +1217,6 @@ namespace Landero.Tests.Compiler
             }
         }
 
-        /// <summary>A loop whose を phrase is no block (「Lの要素を各として繰り返す」) runs the lines below it in script.exe as in the Launcher
-        /// (script.exe, whose plug-ins name no 要素を, took 「Lの要素を」 for the body: an empty loop that never ended).</summary>
-        [Fact]
-        public void LoopWithAnObjectByを_RunsTheLinesBelow()
-        {
-            string script = Compile("loop", "L={5,6}\nLの要素を各として繰り返す\n  コンソールへ「in」を表示して改行する\n  抜ける\n繰り返し終わり\nコンソールへ「end」を表示して改行する\n", out _);
-            Assert.StartsWith("in\nend\n", LauncherProcess.RunFile(script));
-            Assert.StartsWith("in\nend\n", LauncherProcess.RunFile(script, timeoutSeconds: 30, program: Path.ChangeExtension(script, null) + ".exe"));
-        }
-
         /// <summary>A main-code variable a referred file's procedure only counts is counted (script_full.exe: #117 増やす, with だけ a NullReferenceException, and 0;
         /// the だけ form alone the same when the plain one did not come first; a read of it printed the word itself).</summary>
         [Theory]

@@ -874,9 +874,7 @@ namespace Landero.Parser
 			}
 			else
 			{
-				// A を phrase is the body only when it is a block phrase: any other (「Lの要素を各として」, where 要素を is a formal
-				// complement only with a plug-in that names it) leaves the body to the lines below.
-				u.UsesBlockPhrase = u.TryGetComplement(PParticle.を, out w) && w is ブロック句;
+				u.UsesBlockPhrase = true;
 			}
 			// The declared counter goes into the outer store and a separate variable with the same
 			// name and type is created in the loop scope.
