@@ -1053,6 +1053,10 @@ namespace Landero.Tests.Compiler
         [InlineData("【X】を見る手順\n  コンソールへ(Xの3文字から「c」を探したもの)&「/」&(X：3文字から「c」を探したもの)&「/」&(Xの2文字から2文字取り出したもの)&「/」を表示する\n終わり\n" +
             "「abcdef」を見る\nB=箱()\nBの文を「xyzc」とする\nコンソールへBの文の2文字から「c」を探したもの&「/」を表示する\n並び={「abc」,「xc」}\n並びのすべての文について繰り返す\n" +
             "  コンソールへ文の2文字から「c」を探したもの&「/」を表示する\n繰り返し終わり\n箱とは\n  +文\n終わり\n", "3/3/bc/4/3/2/")]
+        // An array's element read by a fractional number (a number written, a variable, 3÷2) is the element at its whole part, 0.7 #2, as in the
+        // interpreter, as 「Xの2.7番」 reads it (x_full.exe: rounded, 20/30/20/20/20/10).
+        [InlineData("X={10,20,30,40}\nI=1.5\nコンソールへX(1.5)&「/」&X(2.7)&「/」&X(I)&「/」&X(3÷2)&「/」&Xの2.7番&「/」を表示する\n" +
+            "例外監視\n  コンソールへX(0.7)を表示する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "10/20/10/10/20/2\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -570,7 +570,10 @@ namespace Landero.Compiler
 						var etype2_m = GetManagedType(etype2);
 
 						// インデクス生成
-						EmitConvertedPhrase(il, indexer, idx_element_rtt, env);
+						// A fractional number is cut to its whole part, as the interpreter's ToInt cuts it (X(1.5) is X(1); x_full.exe rounded it to X(2)).
+						if (!idxem && PType.IsNumber(indexer.GetPType())) { EmitConvertedPhrase(il, indexer, WKTypes.Double, env); il.Emit(OpCodes.Conv_I4); }
+						else
+							EmitConvertedPhrase(il, indexer, idx_element_rtt, env);
 
 						// The runtime getters below take one-based indices, so a zero-indexer
 						// index gets 1 added. For example, index 0 becomes 1.
