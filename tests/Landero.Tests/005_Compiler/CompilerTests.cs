@@ -1062,6 +1062,10 @@ namespace Landero.Tests.Compiler
         // ウィンドウ部品's 隠す and 表示する on a ボタン known only when run (x_full.exe: #117 隠す, the button kept shown).
         [InlineData("ボタン2は、ボタン\nボタン2:クリックする\nコンソールへボタン2の表示を表示して改行する\nボタン2を見せる\nコンソールへボタン2の表示を表示して改行する\n" +
             "【X】を見せる手順\n  Xを表示する\n終わり\nボタン2がクリックされた時の手順\n  発生元を隠す\n終わり\n", "×\n○\n")]
+        // An array's element read by a fractional number (a number written, a variable, 3÷2) is the element at its whole part, 0.7 #2, as in the
+        // interpreter, as 「Xの2.7番」 reads it (x_full.exe: rounded, 20/30/20/20/20/10).
+        [InlineData("X={10,20,30,40}\nI=1.5\nコンソールへX(1.5)&「/」&X(2.7)&「/」&X(I)&「/」&X(3÷2)&「/」&Xの2.7番&「/」を表示する\n" +
+            "例外監視\n  コンソールへX(0.7)を表示する\n発生した場合\n  コンソールへエラー情報の番号を表示して改行する\n監視終わり\n", "10/20/10/10/20/2\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
