@@ -1044,6 +1044,9 @@ namespace Landero.Tests.Compiler
             "D=辞書\nD(「x」)=文書\nコンソールへ「/F:」&D(「x」)の「/本」を表示して改行する\n", "A:丙/F:丙\n")]
         // A 表配列's 「Tの2番」 and 「Y=Tの1行」 are its rows (Launcher: #130 on 「Y=Tの1行」; x_full.exe: #130 on both).
         [InlineData("T={{1,2},{3,4}}を表配列化したもの\nコンソールへTの2番を表示する\nY=Tの1行\nコンソールへ「/」&Yを表示して改行する\n", "{3,4}/{1,2}\n")]
+        // A データ表's members and a text's 行数 on a 辞書 entry, as on a procedure's 【X】 (x_full.exe: 〔193〕 on 行数, no program written; #127 on 一覧).
+        [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ{「甲」}を加える\nD=辞書\nD(「t」)=表\nD(「s」)=「a\nb」\n" +
+            "コンソールへD(「t」)の行数&D(「t」)の列数&D(「t」)の一覧&D(「t」)の行一覧(1)の「名」&D(「s」)の行数を表示して改行する\n", "11{{甲}}甲2\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
@@ -1307,10 +1310,6 @@ namespace Landero.Tests.Compiler
         /// <summary>A script with a syntax error makes no program; in one with a range (1～3) or a phrase the full compile does not know, only script_full.exe fails, and leaves no file.</summary>
         [Theory]
         [InlineData("syntax", "Aを1とする\n)を2とする\n", "syntax.rdr(2,1): ", "syntax.rdr")]
-        // A plug-in's global noun procedure on a value typed only when run (「X(「a」)の行数」, X a 辞書), which needs a lost entry (266), stops the full
-        // compile there (was ArgumentNullException: meth, no place, and x_full.res left); one not fitting a known 種類 fails when run (「収入のパーセント形式」).
-        [InlineData("noun", "X=辞書\nX(「a」)=「ab」\nコンソールへX(「a」)の行数を表示して改行する\n", "noun.rdr(3,7): 〔193〕",
-            "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so noun.dll noun.dll.mdb noun.exe noun.exe.mdb noun.rdr")]
         [InlineData("range", "範囲は1～3\n", "range.rdr(1,4): ", "libiphlpapi.so libkernel32.so libmpr.so libole32.so libshell32.so libshlwapi.so libuser32.so libwinmm.so libwinscard.so libws2_32.so range.dll range.dll.mdb range.exe range.exe.mdb range.rdr")]
         public void ScriptWithError_IsReportedAtItsPlaceAndMakesNoProgram(string name, string text, string place, string made)
         {

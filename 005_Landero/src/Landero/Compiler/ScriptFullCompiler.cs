@@ -247,10 +247,11 @@ namespace Landero.Compiler
 				return EmitUnfitGlobalNoun(il, globalNoun.Verb, globalNoun.ActualText, pr != bareStatement);
 			// A noun procedure the parser left as a member (「D=Aの偏差値」) is called on the receiver, as the interpreter calls it;
 			// a .NET list (画布の図形一覧) is a script list whose members are read below (「一覧の個数」), and so is a .NET array
-			// or a value typed only when run (a 辞書's entry) for a member of the script array (「文書2の要素一覧の個数」, 「E(「x」)の個数」).
-			if (pr.MemberPhrase is 名詞手順名字句 && pr.ReceiverPhrase.GetPType() != null && !pr.ReceiverPhrase.GetPType().TryGetAttributeMember(pr.MemberPhrase.ActualText, out _)
+			// for a member of the script array (「文書2の要素一覧の個数」); on a value typed only when run (a 辞書's entry: 「E(「x」)の個数」,
+			// 「D(「t」)の行数」 was 〔193〕) the member or noun procedure is chosen when run, below, as on a procedure's parameter.
+			if (pr.MemberPhrase is 名詞手順名字句 && !PType.IsVariant(pr.ReceiverPhrase.GetPType()) && !pr.ReceiverPhrase.GetPType().TryGetAttributeMember(pr.MemberPhrase.ActualText, out _)
 				&& !IsList(pr.ReceiverPhrase.GetPType().ManagedType)
-				&& !((pr.ReceiverPhrase.GetPType().ManagedType is Type array && array.IsArray || PType.IsVariant(pr.ReceiverPhrase.GetPType())) && PTypeArray.GetInstance(null, PTypeArray.ArrayKind.Flex).TryGetAttributeMember(pr.MemberPhrase.ActualText, out _)))
+				&& !(pr.ReceiverPhrase.GetPType().ManagedType is Type array && array.IsArray && PTypeArray.GetInstance(null, PTypeArray.ArrayKind.Flex).TryGetAttributeMember(pr.MemberPhrase.ActualText, out _)))
 			{
 				var noun = new BaseNounPhrase(pr.ReceiverPhrase, (名詞手順名字句)pr.MemberPhrase, pr.Phrases, null);
 				// Standing alone (「Aの平均」 as a statement) it is still one: #118 there, 127 in a phrase of another statement.
