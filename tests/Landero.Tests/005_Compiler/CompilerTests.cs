@@ -1039,6 +1039,8 @@ namespace Landero.Tests.Compiler
             "コンソールへ(12.5の整数)&「/」&(sの整数)&「/」&(「7.25」の整数)を表示して改行する\n", "0/12/12/7\n")]
         // 「D(k)と1.5を足したもの」 on a number known only when run is 基本数学計算's (x_full.exe: #127, the shared object's procedures passed over as given no object).
         [InlineData("D=辞書()\nD(「a」)を5とする\nコンソールへD(「a」)と1.5を足したものを表示して改行する\n", "6.5\n")]
+        // A verb's one library procedure on a value typed only when run not of its 種類 is bound by the value's (x_full.exe: #901, cast to 辞書 and データ表).
+        [InlineData("【X】を見る手順\n  Xから2.5を消す\n  コンソールへXを表示する\n終わり\n【T】を足す手順\n  例外監視\n    Tへ{5,6}を加える\n  発生した場合\n    コンソールへ「/」&エラー情報の番号を表示して改行する\n  監視終わり\n終わり\n{10,20,30,40}を見る\n{{1,2}}を表配列化したものを足す\n", "{10,30,40}/117\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

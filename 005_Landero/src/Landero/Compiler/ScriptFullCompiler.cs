@@ -860,6 +860,36 @@ namespace Landero.Compiler
 
 		private bool EmitProcedureCallDefault(ILGenerator il, IPhrase phrase, ScopeContext env)
 		{
+			// A library procedure, the one of its verb fitting, called on a value typed only when run (「Xから2.5を消す」, X given an array, the call
+			// linked to 辞書's) is called so when the value is of its 種類; any other is bound by the value's 種類, as the interpreter binds it again.
+			// Not a verb with a procedure taking that value's variable by its name (増やす: a number is counted by it, EmitCountOfUnknown).
+			var spc = (StaticCallExpression)phrase;
+			var ext = spc.MethodInfo as 外部手順定義;
+			IPhrase self = null;
+			if (ext?.レシーバ補語 is 実補語定義型 own && !(own is SelfOrdinalComplement || own is SelfAttributiveIndicatorComplement) && own.Particle != null && spc.Expression.TryGetPhrase(own.Particle, out self)
+				&& !(PPhrase.GetActual(self) is ProcedureCallExpression) && !spc.Expression.PVerb.Overloads.Any(o => o.Complements.OfType<実補語定義>().Any(c => c.Particle != null && c.Particle.Contains(own.Particle) && typeof(PVariableName).IsAssignableFrom(c.ManagedValueType))) && !ext.MethodInfo.IsStatic && !ext.MethodInfo.DeclaringType.ContainsGenericParameters && GetEmitteringPType(self, env) is var held && (held == WKTypes.Object || held == WKTypes.ILanderoValue))
+			{
+				// The value is tested as held (a text), then as the object it wraps (a plug-in's); nothing is the direct call's error (310).
+				Label wraps = il.DefineLabel(), fits = il.DefineLabel(), done = il.DefineLabel();
+				EmitConvertedPhrase(il, self, WKTypes.Object, env);
+				il.Emit(OpCodes.Dup);
+				il.Emit(OpCodes.Isinst, ext.MethodInfo.DeclaringType);
+				il.Emit(OpCodes.Brtrue, wraps);
+				il.Emit(OpCodes.Dup);
+				il.Emit(OpCodes.Brfalse, wraps);
+				il.Emit(OpCodes.Call, GetGenericConverter("ConvertTo").MakeGenericMethod(WKTypes.Object));
+				il.Emit(OpCodes.Isinst, ext.MethodInfo.DeclaringType);
+				il.Emit(OpCodes.Brtrue, fits);
+				EmitPrototypeCall(il, spc, spc.Expression, env);
+				if (ext.HasReturnValue) EmitConversion(il, GetManagedType(spc.GetPType()), GetEmitteringPType(spc, env)); else il.Emit(OpCodes.Pop);
+				il.Emit(OpCodes.Br, done);
+				il.MarkLabel(wraps);
+				il.Emit(OpCodes.Pop);
+				il.MarkLabel(fits);
+				var returnsome = EmitProcedureCall(il, phrase, (PType)null, env);
+				il.MarkLabel(done);
+				return returnsome;
+			}
 			return EmitProcedureCall(il, phrase, (PType)null, env);
 		}
 
