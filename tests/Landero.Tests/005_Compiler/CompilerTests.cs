@@ -1069,6 +1069,8 @@ namespace Landero.Tests.Compiler
         // A データ表's members and a text's 行数 on a 辞書 entry, as on a procedure's 【X】 (x_full.exe: 〔193〕 on 行数, no program written; #127 on 一覧).
         [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ{「甲」}を加える\nD=辞書\nD(「t」)=表\nD(「s」)=「a\nb」\n" +
             "コンソールへD(「t」)の行数&D(「t」)の列数&D(「t」)の一覧&D(「t」)の行一覧(1)の「名」&D(「s」)の行数を表示して改行する\n", "11{{甲}}甲2\n")]
+        // A verb's one library procedure on a value typed only when run not of its 種類 is bound by the value's (x_full.exe: #901, cast to 辞書 and データ表).
+        [InlineData("【X】を見る手順\n  Xから2.5を消す\n  コンソールへXを表示する\n終わり\n【T】を足す手順\n  例外監視\n    Tへ{5,6}を加える\n  発生した場合\n    コンソールへ「/」&エラー情報の番号を表示して改行する\n  監視終わり\n終わり\n{10,20,30,40}を見る\n{{1,2}}を表配列化したものを足す\n", "{10,30,40}/117\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
