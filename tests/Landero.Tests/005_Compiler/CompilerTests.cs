@@ -1057,6 +1057,9 @@ namespace Landero.Tests.Compiler
         [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ「値」という列を加える\n表へ{「甲」,1}を加える\nD=辞書()\nD(「t」)=表\n" +
             "【X】を調べる手順\n  X：{「丁」,4}を加える\n  V={「丙」,3}\n  X：Vを加える\n  XへVを加える\n終わり\n表を調べる\nD(「t」)：{「戊」,5}を加える\nコンソールへ表の一覧を表示して改行する\n",
             "{{甲,1},{丁,4},{丙,3},{丙,3},{戊,5}}\n")]
+        // 「XへEを加える」 with a 辞書 on a データ表 known only when run adds it as a row, an array still so (x_full.exe: #901, a 加える other than Hashtable's taken).
+        [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ「値」という列を加える\n表へ{「甲」,1}を加える\nE=辞書()\nE(「名」)=「辛」\nE(「値」)=8\n" +
+            "【X】へ【R】を足す手順\n  XへRを加える\n  X：{「丁」,4.5}を加える\n終わり\n表へEを足す\n表へEを加える\nコンソールへ表の一覧を表示して改行する\n", "{{甲,1},{辛,8},{丁,4.5},{辛,8}}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

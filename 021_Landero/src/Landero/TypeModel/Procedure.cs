@@ -926,8 +926,9 @@ namespace Landero.TypeModel
 									return MatchLevel.Mismatch;
 								}
 							}
-							// A script array stays perfect for a .NET array parameter of no 種類 (データ表's 加える with object[], not Hashtable), as the interpreter ranks it.
-							else if (!(param.ManagedValueType.IsArray && typeof(CoreLibrary.配列).IsAssignableFrom(types[j])))
+							// A script array stays perfect for a .NET array parameter of no 種類 (データ表's 加える with object[], not Hashtable), and another value
+							// for one its converter makes (a 辞書 for Hashtable, not object[]), as the interpreter ranks them.
+							else if (typeof(CoreLibrary.配列).IsAssignableFrom(types[j]) ? !param.ManagedValueType.IsArray : !PConverter.CanConvert(types[j], param.ManagedValueType))
 							{
 								level = MatchLevel.Match;
 							}
