@@ -1071,6 +1071,9 @@ namespace Landero.Tests.Compiler
             "コンソールへD(「t」)の行数&D(「t」)の列数&D(「t」)の一覧&D(「t」)の行一覧(1)の「名」&D(「s」)の行数を表示して改行する\n", "11{{甲}}甲2\n")]
         // A verb's one library procedure on a value typed only when run not of its 種類 is bound by the value's (x_full.exe: #901, cast to 辞書 and データ表).
         [InlineData("【X】を見る手順\n  Xから2.5を消す\n  コンソールへXを表示する\n終わり\n【T】を足す手順\n  例外監視\n    Tへ{5,6}を加える\n  発生した場合\n    コンソールへ「/」&エラー情報の番号を表示して改行する\n  監視終わり\n終わり\n{10,20,30,40}を見る\n{{1,2}}を表配列化したものを足す\n", "{10,30,40}/117\n")]
+        // 「XへEを加える」 with a 辞書 on a データ表 known only when run adds it as a row, an array still so (x_full.exe: #901, a 加える other than Hashtable's taken).
+        [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ「値」という列を加える\n表へ{「甲」,1}を加える\nE=辞書()\nE(「名」)=「辛」\nE(「値」)=8\n" +
+            "【X】へ【R】を足す手順\n  XへRを加える\n  X：{「丁」,4.5}を加える\n終わり\n表へEを足す\n表へEを加える\nコンソールへ表の一覧を表示して改行する\n", "{{甲,1},{辛,8},{丁,4.5},{辛,8}}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
