@@ -1053,6 +1053,11 @@ namespace Landero.Tests.Compiler
         [InlineData("【X】を見る手順\n  コンソールへ(Xの3文字から「c」を探したもの)&「/」&(X：3文字から「c」を探したもの)&「/」&(Xの2文字から2文字取り出したもの)&「/」を表示する\n終わり\n" +
             "「abcdef」を見る\nB=箱()\nBの文を「xyzc」とする\nコンソールへBの文の2文字から「c」を探したもの&「/」を表示する\n並び={「abc」,「xc」}\n並びのすべての文について繰り返す\n" +
             "  コンソールへ文の2文字から「c」を探したもの&「/」を表示する\n繰り返し終わり\n箱とは\n  +文\n終わり\n", "3/3/bc/4/3/2/")]
+        // A number written to a バイナリファイル given to an untyped parameter (「Fへ7を書き込む」, 「F：8を書き込む」) and to a バイナリデータ is written
+        // (x_full.exe: #310 へ, 書き込む and the byte lost; the call linked to バイナリデータ's 書き込む and F called as one).
+        [InlineData("【F】を書く手順\n  Fへ7を書き込む\n  F：8を書き込む\n終わり\n書はバイナリファイル\n書に「p.bin」を書き込み専用で開く\n書を書く\n書へ9を書き込む\n書を閉じる\n" +
+            "読はバイナリファイル\n読に「p.bin」を読み取り専用で開く\n読から短整数として読み取る\nコンソールへ読の長さ&「/」&それを表示して改行する\n読を閉じる\n" +
+            "Dはバイナリデータ\nDを書く\nコンソールへDの長さを表示して改行する\n", "3/2055\n2\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
