@@ -1074,6 +1074,11 @@ namespace Landero.Tests.Compiler
         // 「XへEを加える」 with a 辞書 on a データ表 known only when run adds it as a row, an array still so (x_full.exe: #901, a 加える other than Hashtable's taken).
         [InlineData("表は、データ表()\n表へ「名」という列を加える\n表へ「値」という列を加える\n表へ{「甲」,1}を加える\nE=辞書()\nE(「名」)=「辛」\nE(「値」)=8\n" +
             "【X】へ【R】を足す手順\n  XへRを加える\n  X：{「丁」,4.5}を加える\n終わり\n表へEを足す\n表へEを加える\nコンソールへ表の一覧を表示して改行する\n", "{{甲,1},{辛,8},{丁,4.5},{辛,8}}\n")]
+        // A number written to a バイナリファイル given to an untyped parameter (「Fへ7を書き込む」, 「F：8を書き込む」) and to a バイナリデータ is written
+        // (x_full.exe: #310 へ, 書き込む and the byte lost; the call linked to バイナリデータ's 書き込む and F called as one).
+        [InlineData("【F】を書く手順\n  Fへ7を書き込む\n  F：8を書き込む\n終わり\n書はバイナリファイル\n書に「p.bin」を書き込み専用で開く\n書を書く\n書へ9を書き込む\n書を閉じる\n" +
+            "読はバイナリファイル\n読に「p.bin」を読み取り専用で開く\n読から短整数として読み取る\nコンソールへ読の長さ&「/」&それを表示して改行する\n読を閉じる\n" +
+            "Dはバイナリデータ\nDを書く\nコンソールへDの長さを表示して改行する\n", "3/2055\n2\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
