@@ -927,8 +927,8 @@ namespace Landero.TypeModel
 								}
 							}
 							// A script array stays perfect for a .NET array parameter of no 種類 (データ表's 加える with object[], not Hashtable), and another value
-							// for one its converter makes (a 辞書 for Hashtable, not object[]), as the interpreter ranks them.
-							else if (typeof(CoreLibrary.配列).IsAssignableFrom(types[j]) ? !param.ManagedValueType.IsArray : !PConverter.CanConvert(types[j], param.ManagedValueType))
+							// for one its converter makes (a 辞書 for Hashtable, not object[]; any value is an object, so not コンソール's 表示 over a part's), as the interpreter ranks them.
+							else if (typeof(CoreLibrary.配列).IsAssignableFrom(types[j]) ? !param.ManagedValueType.IsArray : param.ManagedValueType == typeof(object) || !PConverter.CanConvert(types[j], param.ManagedValueType))
 							{
 								level = MatchLevel.Match;
 							}
