@@ -1071,6 +1071,9 @@ namespace Landero.Tests.Compiler
             "コンソールへD(「t」)の行数&D(「t」)の列数&D(「t」)の一覧&D(「t」)の行一覧(1)の「名」&D(「s」)の行数を表示して改行する\n", "11{{甲}}甲2\n")]
         // A verb's one library procedure on a value typed only when run not of its 種類 is bound by the value's (x_full.exe: #901, cast to 辞書 and データ表).
         [InlineData("【X】を見る手順\n  Xから2.5を消す\n  コンソールへXを表示する\n終わり\n【T】を足す手順\n  例外監視\n    Tへ{5,6}を加える\n  発生した場合\n    コンソールへ「/」&エラー情報の番号を表示して改行する\n  監視終わり\n終わり\n{10,20,30,40}を見る\n{{1,2}}を表配列化したものを足す\n", "{10,30,40}/117\n")]
+        // A date a procedure bound when run gives (日時形式's 足したもの) taken again by 足す and 整える, as on a procedure's 【X】 (x_full.exe: #117 足す, #119 Z, #117 整える).
+        [InlineData("A={「2028/3/1」を日時形式化したもの}\nY=A(1)へ2日足したもの\nZ=Yへ1日足したもの\nコンソールへZの日&「/」&(Yを「M/d」へ整えたもの)&「/」を表示して改行する\n" +
+            "【X】を見る手順\n  コンソールへ(Xから3日引いたものを「M/d」で整えたもの)を表示して改行する\n終わり\nA(1)を見る\n", "4/3/3/\n2/27\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -396,9 +396,10 @@ namespace Landero
             // interpreter reports a procedure that does not fit; 127 in a phrase of another statement (「もしD：「a」が存在するなら」).
             if (!method.MethodInfo.IsStatic && !method.MethodInfo.DeclaringType.IsInstanceOfType(targetObject))
                 throw new LanderoException(useValue == true ? 127 : 118, verbName, method.GetDisplayString());
-            // A number a plug-in gives as an object (a 単精度 read back) is the script value the interpreter makes of it.
+            // A number a plug-in gives as an object (a 単精度 read back) is the script value the interpreter makes of it, and so is a date
+            // (日時形式's 足したもの), which a later call takes as a 日時形式 (「Yを「M/d」へ整えたもの」).
             object result = method.Call(targetObject, complements);
-            return method.MethodInfo.ReturnType == typeof(object) ? PConverter.CreatePrimitiveValue(result) : result;
+            return method.MethodInfo.ReturnType == typeof(object) || result is DateTime ? PConverter.CreatePrimitiveValue(result) : result;
         }
 
         /// <summary>
