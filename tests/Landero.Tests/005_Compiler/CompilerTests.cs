@@ -1079,6 +1079,9 @@ namespace Landero.Tests.Compiler
         [InlineData("【F】を書く手順\n  Fへ7を書き込む\n  F：8を書き込む\n終わり\n書はバイナリファイル\n書に「p.bin」を書き込み専用で開く\n書を書く\n書へ9を書き込む\n書を閉じる\n" +
             "読はバイナリファイル\n読に「p.bin」を読み取り専用で開く\n読から短整数として読み取る\nコンソールへ読の長さ&「/」&それを表示して改行する\n読を閉じる\n" +
             "Dはバイナリデータ\nDを書く\nコンソールへDの長さを表示して改行する\n", "3/2055\n2\n")]
+        // A date a procedure bound when run gives (日時形式's 足したもの) taken again by 足す and 整える, as on a procedure's 【X】 (x_full.exe: #117 足す, #119 Z, #117 整える).
+        [InlineData("A={「2028/3/1」を日時形式化したもの}\nY=A(1)へ2日足したもの\nZ=Yへ1日足したもの\nコンソールへZの日&「/」&(Yを「M/d」へ整えたもの)&「/」を表示して改行する\n" +
+            "【X】を見る手順\n  コンソールへ(Xから3日引いたものを「M/d」で整えたもの)を表示して改行する\n終わり\nA(1)を見る\n", "4/3/3/\n2/27\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
