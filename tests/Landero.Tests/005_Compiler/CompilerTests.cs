@@ -1079,6 +1079,10 @@ namespace Landero.Tests.Compiler
         [InlineData("【F】を書く手順\n  Fへ7を書き込む\n  F：8を書き込む\n終わり\n書はバイナリファイル\n書に「p.bin」を書き込み専用で開く\n書を書く\n書へ9を書き込む\n書を閉じる\n" +
             "読はバイナリファイル\n読に「p.bin」を読み取り専用で開く\n読から短整数として読み取る\nコンソールへ読の長さ&「/」&それを表示して改行する\n読を閉じる\n" +
             "Dはバイナリデータ\nDを書く\nコンソールへDの長さを表示して改行する\n", "3/2055\n2\n")]
+        // On a テキスト and a リストボックス known only when run, 「T：「Y」を挿入する」 appends (x_full.exe: #901 SelectionStart, the position-taking 挿入する
+        // taken with position 0) and 「Lからmを消す」 with a number removes the item of its text (x_full.exe: #117 消す).
+        [InlineData("テキストをT1として作る\nT1の内容を「abc」とする\nT1：「X」を挿入する\nリストボックスをL1として作る\nL1の一覧を{「a」,「2」,「b」,「2.5」}とする\nT1とL1を直す\n" +
+            "コンソールへT1の内容&L1の一覧を表示して改行する\n【T】と【L】を直す手順\n  T：「Y」を挿入する\n  Tへ「Z」を挿入する\n  m=2\n  Lからmを消す\n  Lから2.5を消す\n終わり\n", "abcXYZ{a,b}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -849,6 +849,11 @@ namespace Landero.TypeModel
 				if (complement is SelfOrdinalComplement)
 				{
 					SelfOrdinalComplement ordinal = complement as SelfOrdinalComplement;
+					// One whose position is left out (「T：「Y」を挿入する」) is short of perfect, as the interpreter ranks a missing complement (自分へ's 挿入 is taken).
+					if (!Array.Exists(particles, p => ordinal.MeasureParticle == p || ordinal.Particle.Contains(p)))
+					{
+						level = MatchLevel.Match;
+					}
 					for (int j = 0; j < particleCount; j++)
 					{
 						// The position of an ordinal comes with its own particle (「Xの2番を」, 「Xの3文字から」, 「X：2番を」), as Invoke fills it.
@@ -923,7 +928,12 @@ namespace Landero.TypeModel
 								// A script array goes to a .NET array parameter (byte[], though its type is バイナリデータ), as the interpreter ranks it.
 								if (!Accepts(param.ValueType, types[j]) && !(param.ManagedValueType.IsArray && typeof(CoreLibrary.配列).IsAssignableFrom(types[j])))
 								{
-									return MatchLevel.Mismatch;
+									// A number goes to a text as its text (リストボックス's 「Xからmを消す」), short of perfect, as the interpreter converts it.
+									if (param.ManagedValueType != typeof(string) || !PType.IsNumber(PluginManager.ConvertType(types[j], true)))
+									{
+										return MatchLevel.Mismatch;
+									}
+									level = MatchLevel.Match;
 								}
 							}
 							// A script array stays perfect for a .NET array parameter of no 種類 (データ表's 加える with object[], not Hashtable), and another value
