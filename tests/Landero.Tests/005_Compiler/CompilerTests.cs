@@ -1082,6 +1082,10 @@ namespace Landero.Tests.Compiler
         // A date a procedure bound when run gives (日時形式's 足したもの) taken again by 足す and 整える, as on a procedure's 【X】 (x_full.exe: #117 足す, #119 Z, #117 整える).
         [InlineData("A={「2028/3/1」を日時形式化したもの}\nY=A(1)へ2日足したもの\nZ=Yへ1日足したもの\nコンソールへZの日&「/」&(Yを「M/d」へ整えたもの)&「/」を表示して改行する\n" +
             "【X】を見る手順\n  コンソールへ(Xから3日引いたものを「M/d」で整えたもの)を表示して改行する\n終わり\nA(1)を見る\n", "4/3/3/\n2/27\n")]
+        // On a テキスト and a リストボックス known only when run, 「T：「Y」を挿入する」 appends (x_full.exe: #901 SelectionStart, the position-taking 挿入する
+        // taken with position 0) and 「Lからmを消す」 with a number removes the item of its text (x_full.exe: #117 消す).
+        [InlineData("テキストをT1として作る\nT1の内容を「abc」とする\nT1：「X」を挿入する\nリストボックスをL1として作る\nL1の一覧を{「a」,「2」,「b」,「2.5」}とする\nT1とL1を直す\n" +
+            "コンソールへT1の内容&L1の一覧を表示して改行する\n【T】と【L】を直す手順\n  T：「Y」を挿入する\n  Tへ「Z」を挿入する\n  m=2\n  Lからmを消す\n  Lから2.5を消す\n終わり\n", "abcXYZ{a,b}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
