@@ -1079,6 +1079,9 @@ namespace Landero.Tests.Compiler
         [InlineData("【F】を書く手順\n  Fへ7を書き込む\n  F：8を書き込む\n終わり\n書はバイナリファイル\n書に「p.bin」を書き込み専用で開く\n書を書く\n書へ9を書き込む\n書を閉じる\n" +
             "読はバイナリファイル\n読に「p.bin」を読み取り専用で開く\n読から短整数として読み取る\nコンソールへ読の長さ&「/」&それを表示して改行する\n読を閉じる\n" +
             "Dはバイナリデータ\nDを書く\nコンソールへDの長さを表示して改行する\n", "3/2055\n2\n")]
+        // ウィンドウ部品's 隠す/表示する/無効にする by a colon and 表示する by を on a part known only when run (x_full.exe: #127 隠す, 「Xを表示する」 printed the part).
+        [InlineData("ボタンをB1として作る\nB1を触る\n【X】を触る手順\n  X：隠す\n  コンソールへXの表示&「/」を表示する\n  X：表示する\n  コンソールへXの表示&「/」を表示する\n" +
+            "  Xを隠す\n  Xを表示する\n  X：無効にする\n  コンソールへXの表示&Xの有効を表示して改行する\n終わり\n", "×/○/○×\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -185,7 +185,9 @@ namespace Landero
             // A value used is also read as the procedures named after the verb's 「…たもの」 (日時形式's 足したもの for 足す), as the parser joins
             // them to the verb (NominalizedVerbRule): a receiver known only when run (「D(k)へ1日足したもの」) took 足す and gave nothing.
             IEnumerable<手順定義> things = useValue == true && verb.ThingName != verb.FullName && references.VerbList.TryGetVerb(verb.ThingName ?? "", out 動詞語 thing) ? thing.Overloads : new 手順定義[0];
-            IList<手順定義> overloads = verb.Overloads.Concat(things).OrderBy(o => receiver == null || !o.DeclaringType.ManagedType.IsInstanceOfType(receiver)).ToList();
+            // A part's driver class's come first too (ウィンドウ部品's 表示 on a ボタン, not コンソール's taking it as 内容), as the interpreter takes them.
+            Func<手順定義, bool> drives = o => typeof(IExtraTypeInfo).IsAssignableFrom(o.DeclaringType.ManagedType) && (receiver != null ? new[] { receiver.GetType() } : types).Any(t => t != null && o.DeclaringType.IsAssignable(PluginManager.ConvertType(t, true)));
+            IList<手順定義> overloads = verb.Overloads.Concat(things).OrderBy(o => (receiver == null || !o.DeclaringType.ManagedType.IsInstanceOfType(receiver)) && !drives(o)).ToList();
             // An exact match is kept, but the scan continues so that a later perfect match can
             // replace it. With two exact matches and no perfect one, the last exact match wins.
             for (int i = 0; i < overloads.Count; i++)
@@ -268,7 +270,8 @@ namespace Landero
                     // A noun procedure read after a value of another 種類 that takes no value left out so (「Xのスペース」, X a number; 「Xの
                     // パーセント形式」 without its 桁) is #118, as the interpreter reports it; 127 in a phrase of another statement (its value used),
                     // on a value of its own 種類 too when it is the value before の and the object goes by another particle (「G=Aの日付差」 without its と value).
-                    if (receiver != null && (!method.DeclaringType.ManagedType.IsInstanceOfType(receiver) || useValue == true && c is DefaultComplement
+                    if (receiver != null && (!method.DeclaringType.ManagedType.IsInstanceOfType(receiver) && !(typeof(IExtraTypeInfo).IsAssignableFrom(method.DeclaringType.ManagedType)
+                        && method.DeclaringType.IsAssignable(PluginManager.ConvertType(receiver.GetType(), true))) || useValue == true && c is DefaultComplement
                         && method.Complements.OfType<IReceiverComplement>().Any(r => !r.Particle.Contains("の"))) && c is 実補語定義 w && w.IsEssential)
                         throw new LanderoException(useValue == true ? 127 : 118, verbName, method.GetDisplayString());
                 }
