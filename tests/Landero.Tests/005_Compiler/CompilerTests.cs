@@ -1086,6 +1086,9 @@ namespace Landero.Tests.Compiler
         // taken with position 0) and 「Lからmを消す」 with a number removes the item of its text (x_full.exe: #117 消す).
         [InlineData("テキストをT1として作る\nT1の内容を「abc」とする\nT1：「X」を挿入する\nリストボックスをL1として作る\nL1の一覧を{「a」,「2」,「b」,「2.5」}とする\nT1とL1を直す\n" +
             "コンソールへT1の内容&L1の一覧を表示して改行する\n【T】と【L】を直す手順\n  T：「Y」を挿入する\n  Tへ「Z」を挿入する\n  m=2\n  Lからmを消す\n  Lから2.5を消す\n終わり\n", "abcXYZ{a,b}\n")]
+        // ウィンドウ部品's 隠す/表示する/無効にする by a colon and 表示する by を on a part known only when run (x_full.exe: #127 隠す, 「Xを表示する」 printed the part).
+        [InlineData("ボタンをB1として作る\nB1を触る\n【X】を触る手順\n  X：隠す\n  コンソールへXの表示&「/」を表示する\n  X：表示する\n  コンソールへXの表示&「/」を表示する\n" +
+            "  Xを隠す\n  Xを表示する\n  X：無効にする\n  コンソールへXの表示&Xの有効を表示して改行する\n終わり\n", "×/○/○×\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
