@@ -82,6 +82,8 @@ namespace Landero
 			{
 				value = new CoreLibrary.文字列((string)value);
 			}
+			// A .NET single (x_full.exe's 3.6 given to a procedure's parameter) is the number it shows, as its 浮動小数 is (8.6 after 5 is added, not 8.59999990463257).
+			if (value is float) value = CreateValue(value);
 			object result;
 			var convertable = value as IPConvertable;
 			if (convertable != null && convertable.ToManagedValue(outputType, out result))

@@ -1089,6 +1089,8 @@ namespace Landero.Tests.Compiler
         // ウィンドウ部品's 隠す/表示する/無効にする by a colon and 表示する by を on a part known only when run (x_full.exe: #127 隠す, 「Xを表示する」 printed the part).
         [InlineData("ボタンをB1として作る\nB1を触る\n【X】を触る手順\n  X：隠す\n  コンソールへXの表示&「/」を表示する\n  X：表示する\n  コンソールへXの表示&「/」を表示する\n" +
             "  Xを隠す\n  Xを表示する\n  X：無効にする\n  コンソールへXの表示&Xの有効を表示して改行する\n終わり\n", "×/○/○×\n")]
+        // A fraction written as a single (3.6) given to a procedure's 【X】 is added and taken from as the number it shows (x_full.exe: 8.59999990463257/7.60000038146973).
+        [InlineData("【X】を試す手順\n  コンソールへXへ5を足したもの&「/」&(Xから1を引いたもの)を表示して改行する\n終わり\n3.6を試す\n", "8.6/7.6\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);
