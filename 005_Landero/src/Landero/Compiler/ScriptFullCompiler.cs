@@ -1000,23 +1000,16 @@ namespace Landero.Compiler
 					// to リストボックス's) calls the procedure its own 種類 has, as the interpreter binds it again.
 					var at = ext?.レシーバ補語 as SelfOrdinalComplement;
 					var value = at == null || owners.Length > 0 ? null : colon != null ? colon.Receiver : (spc.Expression.TryGetPhrase(at.Particle, out var position) ? position as 主序数詞句 : null)?.ReceiverPhrase;
-					// So is 「Fへ7を書き込む」 on F typed only when run holding a バイナリファイル (the call linked to バイナリデータ's for the number).
-					if (at == null && owners.Length == 0 && ext.レシーバ補語 is PluginReceiverComplement onto && onto.Particle != null && spc.Expression.TryGetPhrase(onto.Particle, out var given)) value = given;
-					Label fits = il.DefineLabel(), none = il.DefineLabel();
+					Label fits = il.DefineLabel();
 					if (value != null && GetEmitteringPType(value, env) == WKTypes.Object)
 					{
 						EmitConvertedPhrase(il, value, WKTypes.Object, env);
 						il.Emit(OpCodes.Call, GetGenericConverter("ConvertTo").MakeGenericMethod(WKTypes.Object));
-						// A value holding nothing goes to the linked call, which gives #310 as in the Launcher.
-						il.Emit(OpCodes.Dup);
-						il.Emit(OpCodes.Brfalse, none);
 						il.Emit(OpCodes.Isinst, ext.MethodInfo.DeclaringType);
 						il.Emit(OpCodes.Brtrue, fits);
 						EmitPrototypeCall(il, spc, spc.Expression, env);
 						if (ext.HasReturnValue) EmitConversion(il, GetManagedType(to ?? spc.GetPType()), GetEmitteringPType(spc, env)); else il.Emit(OpCodes.Pop);
 						il.Emit(OpCodes.Br, done);
-						il.MarkLabel(none);
-						il.Emit(OpCodes.Pop);
 						il.MarkLabel(fits);
 					}
 					returnsome = EmitProcedureCall(il, (ProcedureCallExpression)spc, to, env);
