@@ -42,6 +42,7 @@ namespace Landero.Compiler
 		protected List<PluginFile> pluginFiles = new List<PluginFile>();
 		protected List<string> createdFiles = new List<string>();
 		protected List<string> externalFileList = new List<string>();
+		private HashSet<string> walkingAssemblies = new HashSet<string>();
 		public RdrResourceBuilder(string fullPath, CompileOptions parameter)
 		{
 			asmFileName = Path.GetFileName(fullPath);
@@ -95,9 +96,10 @@ namespace Landero.Compiler
 			{
 				return;
 			}
-			// The duplicate check runs before recursion, so cyclic references end; the entry
+			// The duplicate check, which includes assemblies still being walked, runs before
+			// recursion, so cyclic references end; the entry
 			// itself is added only after its references, so dependencies come first in the list.
-			if (containsPlugin(assembly)) { return; }
+			if (containsPlugin(assembly) || !walkingAssemblies.Add(assembly.FullName)) { return; }
 			//参照のPluginを再帰的に。
 			foreach (PNamespacePlugin plugin in PluginManager.Load(assembly).ReferedPlugins)
 			{
@@ -127,6 +129,7 @@ namespace Landero.Compiler
 			}
 			// The key is the full assembly name and the location is the path it was loaded from;
 			// both are used later to write resources and to copy files.
+			walkingAssemblies.Remove(assembly.FullName);
 			pluginFiles.Add(new PluginFile(assembly));
 		}
 		public IResourceWriter AddResourceFile(string resourceName)
