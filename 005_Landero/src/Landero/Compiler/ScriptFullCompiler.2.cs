@@ -645,7 +645,7 @@ public sealed partial class ScriptFullCompiler
         {
             if (proto is Sentence)
             {
-                dakeObject = (proto as Sentence).Former;
+                dakeObject = (proto as Sentence).Former ?? (IPhrase)EmptyPhrase.Instance;
             }
             else dakeObject = EmptyPhrase.Instance;
         }
