@@ -229,6 +229,8 @@ namespace Landero.Compiler
 			{
 				// Nothing more is emitted and nothing is saved. The result then depends only on
 				// whether any break was raised.
+				rdr.Close();
+				resources.Close();
 				return (this.breakCount == 0);
 			}
 			// A non-root file gets its own entry method only when it has top-level statements (a file of procedures alone
