@@ -86,6 +86,25 @@ namespace Landero.Compiler
 					il.Emit(OpCodes.Ldstr, (string)values[i]);
 					il.Emit(OpCodes.Stelem_Ref);
 				}
+				else if (isObject && (values[i] == null || values[i] is int || values[i] is string))
+				{
+					if (values[i] is int intValue)
+					{
+						ILUtils.EmitFastInt(il, intValue);
+						il.Emit(OpCodes.Box, WKTypes.Int);
+					}
+					else if (values[i] is string stringValue)
+						il.Emit(OpCodes.Ldstr, stringValue);
+					else
+						il.Emit(OpCodes.Ldnull);
+					il.Emit(OpCodes.Stelem_Ref);
+				}
+				else
+				{
+					// Other values leave the element at its default; the array copy and index are dropped.
+					il.Emit(OpCodes.Pop);
+					il.Emit(OpCodes.Pop);
+				}
 			}
 		}
 		#endregion
