@@ -24,6 +24,13 @@ namespace Landero.Compiler
 
 			if (Icon != null) {
 				WriteIcon(Icon, writer);
+			} else if (VersionInfo != null || Manifest != null) {
+				var rh = new Bounds();
+				rh.Start = 0;
+				rh.End = Marshal.SizeOf(rh);
+				rh.Offset = 0xFFFF;
+				rh.Span = 0xFFFF;
+				writer.Write(StructToBytes(rh));
 			}
 			if (VersionInfo != null) {
 				WriteVersion(VersionInfo, writer);
