@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 
@@ -23,6 +24,11 @@ namespace FloodFill
         /// 検査済フラグ
         /// </summary>
         protected bool[,] visited;
+
+        /// <summary>
+        /// 未処理の開始点
+        /// </summary>
+        private Stack<Point> pendingSeeds;
 
         protected Color highlightColor = Color.Green;
 
@@ -72,7 +78,14 @@ namespace FloodFill
             // One extra column and row, because the scans check visited one step past the edge
             // before stopping.
             visited = new bool[dat.Width + 1, dat.Height + 1];
-            FillLine(ptrFirstPixel, point.X, point.Y, new Size(dat.Width, dat.Height), dat.Stride, (byte*)&initColour);
+            pendingSeeds = new Stack<Point>();
+            pendingSeeds.Push(point);
+            while (pendingSeeds.Count > 0)
+            {
+                Point seed = pendingSeeds.Pop();
+                if (!visited[seed.X, seed.Y])
+                    FillLine(ptrFirstPixel, seed.X, seed.Y, new Size(dat.Width, dat.Height), dat.Stride, (byte*)&initColour);
+            }
             img.UnlockBits(dat);
         }
 
@@ -122,12 +135,11 @@ namespace FloodFill
             ptrCurrent = (int*)(ptrFirstPixel + GetPointOffset(j, y, stride));
             for (int i = j; i <= k; i++)
             {
-                // Each pixel of the run seeds a recursive fill of the row above and below it; a
-                // large area recurses deeply and can overflow the stack.
+                // Each pixel of the run queues a fill of the row above and below it.
                 if (y > 0 && IsTargetColor(ptrFirstPixel + GetPointOffset(i, y - 1, stride), colour) && !visited[i, y - 1])
-                    FillLine(ptrFirstPixel, i, y - 1, area, stride, colour);
+                    pendingSeeds.Push(new Point(i, y - 1));
                 if (y < area.Height - 1 && IsTargetColor(ptrFirstPixel + GetPointOffset(i, y + 1, stride), colour) && !visited[i, y + 1])
-                    FillLine(ptrFirstPixel, i, y + 1, area, stride, colour);
+                    pendingSeeds.Push(new Point(i, y + 1));
                 ptrCurrent++;
             }
         }
