@@ -62,7 +62,10 @@ namespace Landero.PGraphics
                 if (value == null)
                 {
                     _gradation = null;
-                    this.baseObject.InterpolationColors = null;
+                    if (this.baseObject != null)
+                    {
+                        this.baseObject = new LinearGradientBrush(fillArea, _gradationstart, _gradationend, _angle);
+                    }
                 }
                 else
                 {
@@ -93,7 +96,10 @@ namespace Landero.PGraphics
             {
                 if (value == null)
                 {
-                    this.baseObject.InterpolationColors = null;
+                    if (this.baseObject != null)
+                    {
+                        this.baseObject = new LinearGradientBrush(fillArea, _gradationstart, _gradationend, _angle);
+                    }
                 }
                 else
                 {
@@ -139,7 +145,7 @@ namespace Landero.PGraphics
                     this.baseObject = new LinearGradientBrush(fillArea, _gradationstart, _gradationend, _angle);
                     // InterpolationColors needs one position per colour, so a mismatched blend is
                     // left out.
-                    if (_gradation.Colors.Length == _gradation.Positions.Length)
+                    if (_gradation != null && _gradation.Positions.Length > 1 && _gradation.Colors.Length == _gradation.Positions.Length)
                     {
                         this.baseObject.InterpolationColors = _gradation;
                     }
@@ -153,7 +159,7 @@ namespace Landero.PGraphics
         {
             // An empty rectangle keeps the current brush, because LinearGradientBrush cannot use a
             // zero-size area.
-            if (rectangle == RectangleF.Empty)
+            if (rectangle.Width == 0 || rectangle.Height == 0)
             {
                 return;
             }
@@ -161,7 +167,7 @@ namespace Landero.PGraphics
             this.baseObject = new LinearGradientBrush(rectangle, _gradationstart, _gradationend, _angle);
             // A blend needs at least two positions; otherwise the plain start-to-end gradient
             // stays.
-            if (_gradation.Positions.Length > 1)
+            if (_gradation != null && _gradation.Positions.Length > 1)
             {
                 if (_gradation.Colors.Length == _gradation.Positions.Length)
                 {
