@@ -22,8 +22,7 @@ namespace Landero.PGraphics
         {
             get
             {
-                // Built on first use; later changes to pattern or colours do not reach an already
-                // built brush.
+                // Built on first use; changing the pattern or colours clears it so it is built again.
                 if (baseObject == null)
                 {
                     baseObject = new HatchBrush(this.hatchstyle, _patterncolor, _patternbkcolor);
@@ -38,7 +37,7 @@ namespace Landero.PGraphics
         public HatchStyle パターン
         {
             get => this.hatchstyle;
-            set => this.hatchstyle = value;
+            set { this.hatchstyle = value; baseObject = null; }
         }
 
         /// <summary>
@@ -47,7 +46,7 @@ namespace Landero.PGraphics
         public Color 色
         {
             get => _patterncolor;
-            set => _patterncolor = value;
+            set { _patterncolor = value; baseObject = null; }
 
         }
 
@@ -57,7 +56,7 @@ namespace Landero.PGraphics
         public Color 背景色
         {
             get => _patternbkcolor;
-            set => _patternbkcolor = value;
+            set { _patternbkcolor = value; baseObject = null; }
         }
 
         /// <summary>
