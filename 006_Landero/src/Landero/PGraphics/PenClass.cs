@@ -37,11 +37,14 @@ namespace Landero.PGraphics
             get => _刷毛;
             set
             {
-                // Clearing the brush also clears the pen's brush.
+                // Clearing the brush returns the pen to drawing with its solid colour.
                 if (value == null)
                 {
                     _刷毛 = null;
-                    _pen.Brush = null;
+                    using (var solid = new SolidBrush(_pen.Color))
+                    {
+                        _pen.Brush = solid;
+                    }
                 }
                 else
                 {
