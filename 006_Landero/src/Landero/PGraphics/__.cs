@@ -238,7 +238,7 @@ namespace Landero.PGraphics
 			}
 			Image img;
 			// Without a custom 形 the strip frame matching the current heading is stamped.
-			if(_Image == null)
+			if(isAutoImage)
 				img = _ImageList.Images[Angle];
 			else
 				img = _Image;
@@ -268,9 +268,8 @@ namespace Landero.PGraphics
 			//描く線の太さが１以下であれば普通に１ドットだけを描く。
 			int penwidth=(int)pen.Width;
 			Bitmap bmp;
-			// Pen widths below 1 become 0 after the int cast and go to the else branch, where new
-			// Bitmap(0,0) throws.
-			if(penwidth == 1)
+			// Pen widths below 1 become 0 after the int cast and take the single-dot branch.
+			if(penwidth <= 1)
 			{
 				bmp=new Bitmap(1,1);
 				bmp.SetPixel(0,0,this.pen.Color);
@@ -634,13 +633,12 @@ namespace Landero.PGraphics
 				int ang=(int)Math.Ceiling(GetDirection() / 15);
 				if(ang < 0)
 				{
-					ang = (24+ang);
+					ang = (24+ang%24);
 				}
 				//角度数を24段階
 				if(ang > 23)
 				{
-					// Negatives below -24 cannot happen because dir is kept inside (-360,360),
-					// which puts the direction inside (-270,450).
+					// Negatives were already brought into 1..24 above, so ang is not negative here.
 					ang = Math.Abs(ang%24);
 				}
 				return ang;
