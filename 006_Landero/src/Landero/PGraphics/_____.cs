@@ -345,6 +345,7 @@ public class モザイクフィルタ : 画像フィルタ
 		int height = bitmap.Height;
 		source.BeginAccess();
 		destination.BeginAccess();
+		int strength = Math.Max(1, this.strength);
 		// With a clip, pixels outside it are copied first. The block pass below then skips blocks
 		// whose top-left corner lies outside.
 		if (clip != Rectangle.Empty)
