@@ -77,7 +77,7 @@ public class 基本フィルタ : 画像フィルタ
 			{
 				// The slope is tan(contrast+45°) around 127. At 0 it is 1, and at 45 it is tan
 				// 90°, a near-vertical step. For example, contrast 15 gives a slope of about 1.73.
-				contrastTable[i] = Limit0to255((int)(Math.Tan((double)(contrast + 45) * Math.PI / 180.0) * (double)(i - 127) + 127.0));
+				contrastTable[i] = Limit0to255((int)Math.Max(-1.0, Math.Min(256.0, Math.Tan((double)(contrast + 45) * Math.PI / 180.0) * (double)(i - 127) + 127.0)));
 			}
 		}
 		byte[] gammaTable = null;
