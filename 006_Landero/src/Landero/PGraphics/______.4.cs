@@ -63,6 +63,7 @@ public class アイコン画像 : ILanderoGlobalClass
 		// The icon is copied into a bitmap so that MakeTransparent can clear its background colour
 		// before a new handle is made.
 		Bitmap bitmap = Icon.FromHandle(info.IconHandle).ToBitmap();
+		DestroyIcon(info.IconHandle);
 		bitmap.MakeTransparent();
 		return Icon.FromHandle(bitmap.GetHicon());
 	}
