@@ -180,7 +180,7 @@ namespace Landero.PGraphics
                 if (shape.IsOn(p))
                 {
                     handled = true;
-                    shape.RouteMouseMove(args);
+                    shape.RouteMouseDown(args);
                     break;
                 }
             }
