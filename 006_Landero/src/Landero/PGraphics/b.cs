@@ -83,11 +83,11 @@ namespace Landero.PGraphics
         /// Each member takes the value of its DashStyle counterpart, so a direct cast to DashStyle
         /// yields the matching style.
         /// </summary>
-        標準 = DashStyle.Solid,
-        点線 = DashStyle.Dot,
-        破線 = DashStyle.Dash,
-        線と点 = DashStyle.DashDot,
-        線と二点 = DashStyle.DashDotDot,
+        標準 = (int)DashStyle.Solid,
+        点線 = (int)DashStyle.Dot,
+        破線 = (int)DashStyle.Dash,
+        線と点 = (int)DashStyle.DashDot,
+        線と二点 = (int)DashStyle.DashDotDot,
     }
 
     /// <summary>
@@ -192,13 +192,13 @@ namespace Landero.PGraphics
         /// Near, and 右 and 下 are both Far. Converting one of these values back to a name may
         /// therefore give either name.
         /// </summary>
-        左 = StringAlignment.Near,
-        中央 = StringAlignment.Center,
-        右 = StringAlignment.Far,
+        左 = (int)StringAlignment.Near,
+        中央 = (int)StringAlignment.Center,
+        右 = (int)StringAlignment.Far,
         /// <summary>
         /// The same as 左, so 上 == 左 is true.
         /// </summary>
-        上 = StringAlignment.Near,
-        下 = StringAlignment.Far,
+        上 = (int)StringAlignment.Near,
+        下 = (int)StringAlignment.Far,
     }
 }
