@@ -26,6 +26,7 @@ namespace Landero.PGraphics {
 		private Graphics canvasgraphics = null;
 		private PrintDocument document = null;
 		private int 印刷分割位置 = -1;
+		private int 印刷前の位置 = -1;
 		private CanvasDrawer 描画器 = null;
 
 		public キャンバス() {
@@ -395,6 +396,7 @@ namespace Landero.PGraphics {
 				this.document = new PrintDocument();
 				this.document.BeginPrint += this.document_BeginPrint;
 				this.document.PrintPage += this.document_PrintPage;
+				this.document.EndPrint += this.document_EndPrint;
 				if (ParentForm != null) { 
 					this.document.DocumentName = this.ParentForm.Text;
 				}
@@ -410,6 +412,7 @@ namespace Landero.PGraphics {
 			if (this.総ページ数値 <= 0) {
 				return;
 			}
+			this.印刷前の位置 = this.印刷分割位置;
 			PrinterSettings ps = this.document.PrinterSettings;
 			switch (ps.PrintRange) {
 			// All ranges except SomePages, Selection and CurrentPage start at page 1.
@@ -423,6 +426,14 @@ namespace Landero.PGraphics {
 			case PrintRange.CurrentPage:
 				this.印刷分割位置 = ps.FromPage;
 				break;
+			}
+		}
+
+		private void document_EndPrint(object sender, PrintEventArgs e) {
+			// BeginPrint set the page position only when a total page count is set; the page shown
+			// before printing, -1 unless ページ was set, comes back.
+			if (this.総ページ数値 > 0) {
+				this.印刷分割位置 = this.印刷前の位置;
 			}
 		}
 
