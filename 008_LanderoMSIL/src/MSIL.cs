@@ -33,6 +33,7 @@ namespace Landero.MSIL
 		ModuleBuilder module;
 		List<Assembly> refferedAssembly = new List<Assembly>();
 		bool createSymbol;
+		string moduleFileName;
 		
 		public 中間コード(string アセンブリ名, bool createSymbol)
 		{
@@ -55,6 +56,7 @@ namespace Landero.MSIL
 			// The module file name must match the name later passed to Assembly.Save, or the save
 			// writes a file without this module.
 			module = assembly.DefineDynamicModule(アセンブリ名, modname, createSymbol);
+			this.moduleFileName = modname;
 		}
 		
 		[自分("を")]
@@ -65,8 +67,8 @@ namespace Landero.MSIL
 				string path = Path.GetDirectoryName(ファイル名);
 				string name = Path.GetFileName(ファイル名);
 				// Save always writes into the temp folder given at DefineDynamicAssembly, using
-				// only the file name part of the requested path.
-				this.assembly.Save(name);
+				// the module file name chosen at creation.
+				this.assembly.Save(moduleFileName);
 				
 				// With a bare file name the output stays in the temp folder and is not moved.
 				if(path.Length != 0)
@@ -75,13 +77,13 @@ namespace Landero.MSIL
 					
 					// File.Move fails when the target exists, so an older output is deleted first.
 					if(File.Exists(dest)) File.Delete(dest);
-					File.Move(Path.Combine(Path.GetTempPath(), name), dest);
+					File.Move(Path.Combine(Path.GetTempPath(), moduleFileName), dest);
 					
 					if(createSymbol)
 					{
-						// The symbol file takes the base name of the output, so "out.exe" gives
-						// "out.pdb", and it is moved only when symbols were requested at creation.
-						string sym = Path.GetFileNameWithoutExtension(name) + ".pdb";
+						// The symbol file takes the base name of the module file, so "Hello.exe" gives
+						// "Hello.pdb", and it is moved only when symbols were requested at creation.
+						string sym = Path.GetFileNameWithoutExtension(moduleFileName) + ".pdb";
 						dest = Path.Combine(path, sym);
 						
 						if(File.Exists(dest)) File.Delete(dest);
