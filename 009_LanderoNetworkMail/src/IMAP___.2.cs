@@ -27,9 +27,8 @@ namespace Landero.Network.Mail
             setHeader();
             
             this.files = mailreader.FileCollection;
-            // The reader and this copy share the same stream, so the raw bytes are whatever lies
-            // between the current position and the end; the length cast to int limits a message to
-            // 2 GB.
+            // DataStream gives a new stream on each call, so the raw copy reads from the start; the
+            // length cast to int limits a message to 2 GB.
             using (BinaryReader txtReader = new BinaryReader(mailData.DataStream))
             {
                 data = txtReader.ReadBytes((int)mailData.DataStream.Length);
@@ -64,6 +63,7 @@ namespace Landero.Network.Mail
             this.files = mailreader.FileCollection;
             // Disposing the reader closes the caller's stream, so it cannot be used after
             // construction.
+            stream.Position = 0;
             using (BinaryReader br2 = new BinaryReader(stream))
             {
                 data = br2.ReadBytes((int)stream.Length);
