@@ -235,7 +235,8 @@ namespace Landero.Network.Mail {
 			} else {
 				client = new SmtpClient(server, serverPort);
 			}
-			// The certificate handler is never attached, so 証明書検証 has no effect on sending.
+			// The certificate handler applies the 証明書検証 setting when sending.
+			client.CertificateValidation += Client_CertificateValidation;
 			client.MessageReceive += new MessageReceiveHandler(Client_MessageReceive);
 		}
 

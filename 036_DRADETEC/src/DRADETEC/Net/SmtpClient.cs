@@ -39,6 +39,23 @@ namespace DRADETEC.Net
 			}
 		}
 
+		/// <summary>サーバー証明書に誤りがあった時に発生します。Cancel を偽にすると受け入れます</summary>
+		public event CertificateValidationHandler CertificateValidation;
+
+		private bool ServerCertificateValidation(object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
+		{
+			if (sslPolicyErrors == System.Net.Security.SslPolicyErrors.None)
+			{
+				return true;
+			}
+			CertificateValidationArgs arg = new CertificateValidationArgs(certificate, chain, sslPolicyErrors);
+			if (CertificateValidation != null)
+			{
+				CertificateValidation(this, arg);
+			}
+			return !arg.Cancel;
+		}
+
 		/// <summary>
 		/// 認証を行わずに送信するクライアントを作ります。
 		/// </summary>
@@ -113,7 +130,7 @@ namespace DRADETEC.Net
 			{
 				if (authenticationProtocol == AuthenticationProtocols.SSL)
 				{
-					connection.ConnectSecure(null);
+					connection.ConnectSecure(ServerCertificateValidation);
 				}
 				else
 				{
@@ -158,7 +175,7 @@ namespace DRADETEC.Net
 				}
 				try
 				{
-					connection.StartTls(null);
+					connection.StartTls(ServerCertificateValidation);
 				}
 				catch (AuthenticationException)
 				{
