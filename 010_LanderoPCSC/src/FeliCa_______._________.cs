@@ -113,9 +113,9 @@ namespace Landero.PCSC
         [動詞("書き込む")]
         public bool 書き込む([自分連体詞("へ")] int ブロック番号,[を] byte[] データ)
         {
-            // The byte cast keeps only the low 8 bits of the block number, e.g. 300 becomes 44.
+            // The full block number is passed on, e.g. 300 stays 300.
             // Failures surface as exceptions, so true is the only return value.
-            UpdateBinary((byte)ブロック番号, データ);
+            UpdateBinary(ブロック番号, データ);
             return true;
         }
 
