@@ -7,7 +7,7 @@ namespace Landero.PCSC
 {
     /// <summary>
     /// Every block read or write first loads a key into the reader and authenticates the block.
-    /// Writes authenticate with key A and reads with key B, both from key slot 0.
+    /// Writes and reads authenticate with key A from key slot 0.
     /// </summary>
     public class MifareClassicスマートカード : スマートカード, IDisposable
     {
@@ -220,8 +220,8 @@ namespace Landero.PCSC
 
             /////認証を行う/////
             {
-                // Key type 0x61 is key B. Key number 00 is the slot just loaded.
-                byte[] command = new byte[] {0xFF, 0x86, 0x00, 0x00, 0x05, 0x01, 0x00, (byte)(blockNo & 0xFF), 0x61, 0x00};//B鍵で認証
+                // Key type 0x60 is key A. Key number 00 is the slot just loaded.
+                byte[] command = new byte[] {0xFF, 0x86, 0x00, 0x00, 0x05, 0x01, 0x00, (byte)(blockNo & 0xFF), 0x60, 0x00};//A鍵で認証
                 byte[] response = NfcApi.Transmit(hCard, command, 20);
                 if(response == null)
                 {
