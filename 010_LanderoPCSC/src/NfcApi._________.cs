@@ -111,7 +111,7 @@ namespace Landero.PCSC
             byte[] recvBuffer = new byte[recvBufferSize];
             SCARD_IO_REQUEST scardPciRaw = new SCARD_IO_REQUEST();
             // Length of the receive protocol information passed to SCardTransmit.
-            scardPciRaw.cbPciLength= (int)0xFF;
+            scardPciRaw.cbPciLength= Marshal.SizeOf(typeof(SCARD_IO_REQUEST));
 
             int cbRecvLength = recvBuffer.Length;
             int cbSendLength = sendBuffer.Length;
