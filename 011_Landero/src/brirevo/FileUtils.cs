@@ -40,11 +40,11 @@ namespace brirevo {
 		}
 		public static string OnlyLabel(string path) {
 			int dirPoint = GetDirectoryPoint(path);
-			// The last delimiter is searched over the whole path, so a dot inside a directory name
-			// can fall before dirPoint when the file itself has no extension.
+			// The last delimiter is searched over the whole path; a dot inside a directory name
+			// (before dirPoint) is not taken as the extension.
 			int extPoint = path.LastIndexOf(ExtensionDelimiter);
 			
-			if(dirPoint != -1 && extPoint != -1) {
+			if(dirPoint != -1 && extPoint > dirPoint) {
 				// ディレクトリと拡張子（そしてファイル）
 				return path.Substring(dirPoint + 1, extPoint - dirPoint - 1);
 			} else if(dirPoint != -1) {
@@ -540,7 +540,7 @@ namespace brirevo {
 				bool match = false;
 				if(wildCard.Length > 1) {
 					for(int i = 0; i < wildCard.Length; ++i) {
-						if(MatchWildcard(file.FullName, wildCard[i])) {
+						if(MatchWildcard(file.Name, wildCard[i])) {
 							match = true;
 							break;
 						}
@@ -593,7 +593,7 @@ namespace brirevo {
 				}
 				// From a '*' at point2, every input position k is tried as the place where the
 				// text after the star begins.
-				for(int k = point; k < len; ++k) {
+				for(int k = point; k <= len; ++k) {
 					int i1 = k;
 					int i2 = point2 + 1;
 					// A trailing '*' swallows the rest of the input.
@@ -736,7 +736,7 @@ namespace brirevo {
 				bool match = false;
 				if(wildCard.Length > 1) {
 					for(int i = 0; i < wildCard.Length; ++i) {
-						if(MatchWildcard(file.FullName, wildCard[i])) {
+						if(MatchWildcard(file.Name, wildCard[i])) {
 							match = true;
 							break;
 						}
@@ -770,7 +770,7 @@ namespace brirevo {
 				}
 			} else {
 				// PATH下の全ディレクトリ
-				basePath = path;
+				basePath = YenSuffix(path);
 				wildCard = "*";
 			}
 
@@ -783,9 +783,13 @@ namespace brirevo {
 				nowTarget = string.Empty;
 			}
 			string[] searchTargetDirs = GetDirectoryList(basePath, style);
+			var matchDirs = new List<string>();
+			if(basePath.Length != 0) {
+				GetDirectoryList(matchDirs, basePath, wildCard.Split(';'), style, null);
+			}
 			// Grows capacity ahead of the adds to avoid repeated reallocation.
-			retList.Capacity += searchTargetDirs.Length;
-			foreach(var dirName in searchTargetDirs) {
+			retList.Capacity += matchDirs.Count;
+			foreach(var dirName in matchDirs) {
 				retList.Add(nowTarget + dirName);
 			}
 			if(style == FileFolderListResult.Full) {
