@@ -137,7 +137,7 @@ namespace FileOperations
             fileOp.From = path + Resources.StringTable.GetString0();
             // GetFileName drops any folder in newName, so the renamed item stays in the source's
             // directory.
-            fileOp.To = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(fileOp.From), System.IO.Path.GetFileName(newName));
+            fileOp.To = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(path), System.IO.Path.GetFileName(newName)) + Resources.StringTable.GetString0();
             SHFileOperation(ref fileOp);
         }
     }
