@@ -14,31 +14,44 @@ namespace Landero.Speech
         public 音声認識()
         {
             engine = new System.Speech.Recognition.SpeechRecognitionEngine();
+            preparedEngine = false;
             engine.SpeechRecognized += engine_SpeechRecognized;
         }
         [自分("を")]
         public void 初期化する()
         {
             // Grammar loading and audio input setup run on a separate thread while the caller
-            // spins until the flag is set; if that thread throws, the flag stays false and this
-            // loop never ends.
+            // spins until the flag is set; if that thread throws, the error is passed back and
+            // raised on the caller.
+            Exception error = null;
             var threadEngine = new System.Threading.Thread(() =>
             {
-                engine.LoadGrammar(new System.Speech.Recognition.DictationGrammar());
-                engine.SetInputToDefaultAudioDevice();
-                preparedEngine = true;
+                try
+                {
+                    engine.LoadGrammar(new System.Speech.Recognition.DictationGrammar());
+                    engine.SetInputToDefaultAudioDevice();
+                    preparedEngine = true;
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
             });
             threadEngine.Start();
-            while (preparedEngine == false)
+            while (preparedEngine == false && threadEngine.IsAlive)
             {
                 System.Threading.Thread.Sleep(0);
+            }
+            if (error != null)
+            {
+                throw new InvalidOperationException(error.Message, error);
             }
         }
         [自分("を")]
         public void 開始する()
         {
-            // Lets scripts call start without an explicit initialise; the flag is shared, so one
-            // initialise covers later instances too.
+            // Lets scripts call start without an explicit initialise; the flag is reset whenever
+            // a new engine is created.
             if (preparedEngine == false)
             {
                 this.初期化する();
