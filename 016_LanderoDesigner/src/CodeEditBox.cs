@@ -746,6 +746,10 @@ namespace Landero.Designer
 							// character to be copied.
 							j--;
 						}
+						else
+						{
+							j--;
+						}
 					}
 					j++;
 				}
@@ -980,7 +984,7 @@ namespace Landero.Designer
 
 					if (n > -1)
 					{
-						if (text[n] == '》')
+						if (n < text.Length && text[n] == '》')
 						{
 							int m = text.LastIndexOf('《', n);
 							if (m > -1 && first <= m)
