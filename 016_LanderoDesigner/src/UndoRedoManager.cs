@@ -63,6 +63,7 @@ namespace Landero.Designer
 		public void Clear()
 		{
 			this.buffer.Clear();
+			this.currentStatus = null;
 			this.WriteDone();
 		}
 
