@@ -142,6 +142,7 @@ namespace Landero.Designer
             if (this.m_isInitialized)
             {
                 this.m_loader.ReloadDesign();
+                ((UndoEngineExt) this.m_hostSurface.GetService(typeof(UndoEngine))).Enabled = true;
                 return true;
             }
             this.m_hostSurface.BeginLoad(this.m_loader);
