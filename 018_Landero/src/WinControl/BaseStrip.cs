@@ -695,7 +695,7 @@ namespace Landero.WinControl
 		{
 			get
 			{
-				return GetThemeName(ToolStripManager.Renderer);
+				return GetCurrentThemeName();
 			}
 			set
 			{
@@ -704,7 +704,27 @@ namespace Landero.WinControl
 		}
 
 		/// <summary>
-		/// The current manager renderer is matched first, so the getter above always reports 自動,
+		/// Reports the theme of the current ToolStripManager.Renderer by its type and color table.
+		/// </summary>
+		[除外]
+		public static テーマ選択肢 GetCurrentThemeName()
+		{
+			ToolStripRenderer render = ToolStripManager.Renderer;
+			if (render is Office2007Renderer)
+			{
+				return テーマ選択肢.Office2007;
+			}
+			else if (render is ToolStripProfessionalRenderer pro)
+			{
+				if (pro.ColorTable is VS2010ColorTheme) return テーマ選択肢.VS2010;
+				if (pro.ColorTable is VS2012ColorTheme) return テーマ選択肢.VS2012;
+				return テーマ選択肢.Office2003;
+			}
+			return テーマ選択肢.標準;
+		}
+
+		/// <summary>
+		/// The current manager renderer is matched first, so a renderer equal to it reports 自動,
 		/// whatever its actual class.
 		/// </summary>
 		[除外]
