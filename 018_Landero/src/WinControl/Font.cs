@@ -196,7 +196,11 @@ namespace Landero.WinControl
 			float size;
 			if( attributes.Length > 1 )
 			{
-				float.TryParse( attributes[1], out size );
+				if( !float.TryParse( attributes[1], out size ) )
+				{
+					result = null;
+					return false;
+				}
 			}
 			else
 			{
@@ -227,7 +231,7 @@ namespace Landero.WinControl
 					}
 				}
 			}
-			// A size of 0 from an unparsable field is passed straight to Font.
+			// An unparsable size field has already returned false above.
 			result = new Font( attributes[0], size, style );
 			return true;
         }
