@@ -41,7 +41,10 @@ namespace Landero.WinControl
             {
                 本体.Images.Add(Image.FromFile(filename));
             }
-            return 本体.Images.Count - 1;
+            int index = 本体.Images.Count - 1;
+            while (ファイル名リスト.Count <= index) ファイル名リスト.Add(null);
+            ファイル名リスト[index] = filename;
+            return index;
         }
 
         internal void 削除(string id)
