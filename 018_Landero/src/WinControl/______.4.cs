@@ -124,9 +124,9 @@ namespace Landero.WinControl
 			else
 			{
 				LinkVisited = true;
-				// The address is opened when set; a null address falls back to opening the label's
-				// own text, while an empty string is still passed as the address.
-				if( _アドレス != null)
+				// The address is opened when set; a null or empty address falls back to opening the label's
+				// own text.
+				if( !string.IsNullOrEmpty(_アドレス))
 					Process.Start(_アドレス);
 				else
 					Process.Start(Text);
