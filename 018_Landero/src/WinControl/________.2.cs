@@ -536,14 +536,14 @@ namespace Landero.WinControl
 		[非生成]
 		public string 選択フォント名
 		{
-			// Reading or setting this with a mixed-font selection, where SelectionFont is null,
-			// raises an exception; size and style are carried over from the current font.
-			get{return SelectionFont.Name;}
+			// With a mixed-font selection, where SelectionFont is null, the control's own Font
+			// stands in; size and style are carried over from the current font.
+			get{return (SelectionFont ?? this.Font).Name;}
 			set
 			{
 				SelectionFont = new Font(value,
-					SelectionFont.Size,
-					SelectionFont.Style);
+					(SelectionFont ?? this.Font).Size,
+					(SelectionFont ?? this.Font).Style);
 			}
 		}
 
@@ -554,14 +554,14 @@ namespace Landero.WinControl
 		[非生成]
 		public float 選択文字サイズ
 		{
-			// Same null SelectionFont limitation as the font name; family and style are carried
+			// Same null SelectionFont handling as the font name; family and style are carried
 			// over.
-			get{return SelectionFont.Size;}
+			get{return (SelectionFont ?? this.Font).Size;}
 			set
 			{
-				SelectionFont = new Font(SelectionFont.FontFamily,
+				SelectionFont = new Font((SelectionFont ?? this.Font).FontFamily,
 					value,
-					SelectionFont.Style);
+					(SelectionFont ?? this.Font).Style);
 			}
 		}
 
