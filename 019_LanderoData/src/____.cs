@@ -881,7 +881,7 @@ public void LoadFromCSV(StreamReader reader)
             // 1-based position, so a 3rd field without a column gets the suffix 3.
             if (colNo == columns.Count)
             {
-                columns.Add(this.列を追加する(StringTable.LoadString14() + (colNo + 1).ToString()));
+                columns.Add(!this.hasHeaderRow && colNo < this.Columns.Count ? this.Columns[colNo] : this.列を追加する(StringTable.LoadString14() + (colNo + 1).ToString()));
             }
 
             // An empty string cannot be stored in a non-string column, so it is stored as null
