@@ -443,7 +443,7 @@ namespace Landero.Network.FTP
         public string ユーザ名
         {
             get { return username; }
-            set { username = value; }
+            set { username = value; if (credential != null) credential.UserName = value; }
         }
 
         /// <summary>パスワードプロパティ
@@ -452,7 +452,7 @@ namespace Landero.Network.FTP
         public string パスワード
         {
             get { return password; }
-            set { password = value; }
+            set { password = value; if (credential != null) credential.Password = value; }
         }
 
         /// <summary>現在ディレクトリプロパティ
