@@ -113,6 +113,8 @@ namespace App.Delegates
 			{
 				CommitToken();
 			}
+			lexical = null;
+			nextLex = null;
 			if (position == Source.Length)
 			{
 				last = true;
@@ -783,13 +785,14 @@ namespace App.Delegates
 			{
 				if (lex is global::Rules.ScopeRegistry l)
 				{
-					if (l.MatchAny(this, types, out defaultResult))
+					if (l.MatchAny(this, types, out var registryResult))
 					{
-						var size = lex.IndexOfOperand(Source, position, defaultResult);
+						var size = lex.IndexOfOperand(Source, position, registryResult);
 						if (size > count)
 						{
 							count = size;
 							defaultLex = lex;
+							defaultResult = registryResult;
 						}
 					}
 				}
