@@ -18,9 +18,9 @@ namespace App.Delegates
 		internal void Unregister(PObjectPlugin plugin)
 		{
 			string key;
-			// This must build the same key as MakeKey, hash code text followed by type name, or
+			// This must build the same key as MakeKey, object id text, a separator and type name, or
 			// registered entries will never be removed.
-			key = plugin.ManagedObject.GetHashCode().ToString() + plugin.LanderoType.Name;
+			key = PluginRegistry.GetObjectId(plugin.ManagedObject) + "|" + plugin.LanderoType.Name;
 
 			if (this.plugins.ContainsKey(key))
 			{
@@ -61,9 +61,17 @@ namespace App.Delegates
         // generate a key to search value
         static private string MakeKey(ILanderoClass instance, PType type)
         {
-            // Hash codes are not unique, and plain concatenation with no separator lets different
-            // hash and name pairs produce the same key.
-            return instance.GetHashCode().ToString() + type.Name;
+            // Each object gets its own id by reference, and the separator keeps id and name apart.
+            return PluginRegistry.GetObjectId(instance) + "|" + type.Name;
+        }
+
+        // per-object ids, held weakly so registered objects can still be collected
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, string> objectIds = new System.Runtime.CompilerServices.ConditionalWeakTable<object, string>();
+        private static long nextObjectId;
+
+        static private string GetObjectId(object instance)
+        {
+            return objectIds.GetValue(instance, o => System.Threading.Interlocked.Increment(ref nextObjectId).ToString());
         }
     }
 }
