@@ -38,8 +38,8 @@ namespace App.Delegates
         {
             // The procedure runs in the root object's scope, not nested in any caller.
             var sub = new Converters.ProcedureInvoker(Procedure, Engine.RootObject.GetScope(), null);
-            // The result of the depth check is ignored, so the statements run even when it fails.
-            sub.CheckCallDepth();
+            // When the call-depth check fails, the report is dropped and no statements run.
+            if (!sub.CheckCallDepth()) return;
             
             sub.ExecuteStatements(Procedure.Statements);
 
