@@ -577,9 +577,9 @@ namespace Converters {
 		Landero.Parser.ScopeEnds scopeEnd;
 		public void ApplyScopeEnd (ScopeEnds end)
 		{
-			// Only EndBlockEntering is ever stored, so HasReturnedValue stays false unless
-			// scopeEnd is set elsewhere.
-			if (end == ScopeEnds.EndBlockEntering)
+			// Each end is stored until a returned value has been recorded, which is then kept
+			// so HasReturnedValue reports it.
+			if (scopeEnd != ScopeEnds.ReturnedValue)
 				scopeEnd = end;
 		}
 
