@@ -297,6 +297,7 @@ namespace Converters
             // perfectly.
             MatchState state = this.DefaultConstruct().MatchProcedure(prototype, overloads, false);
             bool single = (overloads.Count == 1);
+            MatchState localState = state;
 
             if (state != MatchState.PerfectMatch)
             {
@@ -315,11 +316,16 @@ namespace Converters
                     overloads.Add(procedure);
                 }
             }
-            // The call resolves only to a single candidate; several equally good overloads count
-            // as a mismatch.
+            // The call resolves only to a single candidate; a single local candidate wins even after
+            // the parent's was added, and keeps its own state. Otherwise several overloads count as
+            // a mismatch.
             if (overloads.Count == 1 || single)
             {
                 procedure = overloads.FirstItem;
+                if (single)
+                {
+                    state = localState;
+                }
             }
             else
             {
