@@ -710,7 +710,10 @@ namespace Converters
 					{
 						value = PConverter.ToObject(enumType, PConverter.ToString(_value));
 					}
-					else value = null;
+					else {
+						value = null;
+						return false;
+					}
 				}
 				// The parsed value is cast back to the parameter's own enum type t.
 				value = Enum.ToObject(t, value);
