@@ -15,8 +15,8 @@ namespace Landero.CoreLibrary
 			// Throws on invalid file-name characters rather than returning false.
 			if( !CheckExtension( 拡張子 ) )
 				return false;
-			// The key is looked up as given with no leading dot, unlike Register, which adds one.
-			RegistryKey key = Registry.ClassesRoot.OpenSubKey( 拡張子 );
+			// The key is looked up with a leading dot, as Register creates it.
+			RegistryKey key = Registry.ClassesRoot.OpenSubKey( "." + 拡張子 );
 			if( key != null )
 			{
 				key.Close();
@@ -65,9 +65,9 @@ namespace Landero.CoreLibrary
 		{
 			if( !CheckExtension( 拡張子 ) )
 				return;
-			// Deletes the keys without a leading dot; throws if a key does not exist.
-			Registry.ClassesRoot.DeleteSubKeyTree( 拡張子 );
-			Registry.ClassesRoot.DeleteSubKeyTree( 拡張子 + "file" );
+			// Deletes the keys with a leading dot, as Register creates them; throws if a key does not exist.
+			Registry.ClassesRoot.DeleteSubKeyTree( "." + 拡張子 );
+			Registry.ClassesRoot.DeleteSubKeyTree( "." + 拡張子 + "file" );
 		}
 		private bool CheckExtension( string ext )
 		{
