@@ -101,7 +101,11 @@ namespace Landero.CoreLibrary
                     throw new LanderoException("関数のアドレスを取得できませんでした。");
                 }
                 ExecuteDelegate Extract = (ExecuteDelegate)Marshal.GetDelegateForFunctionPointer(proc, typeof(ExecuteDelegate));
-                Extract(IntPtr.Zero, cmdLine, null, 0);
+                int nResult = Extract(IntPtr.Zero, cmdLine, null, 0);
+                if (nResult != 0)
+                {
+                    throw new LanderoException(nResult.ToString());
+                }
             }
             catch (Exception ex)
             {
@@ -179,16 +183,23 @@ namespace Landero.CoreLibrary
                     type = ArchiverType.YZ1;
                     break;
                 // Unknown extensions try every format's check function in turn. Each try loads a
-                // DLL, and a missing DLL raises an exception that ends the whole scan.
+                // DLL, and a format whose check raises an exception, such as a missing DLL, is skipped.
                 default:
 						type = ArchiverType.Unknown;
 						// 拡張子が一致しない場合は、すべての形式で判定を試みる
 						foreach (ArchiverType anotherType in Enum.GetValues(typeof(ArchiverType)))
 						{
-							if (anotherType != ArchiverType.Unknown && Compress.IsArchiveOfType(anotherType, szFileName))
+							try
 							{
-								type = anotherType;
-								break;
+								if (anotherType != ArchiverType.Unknown && Compress.IsArchiveOfType(anotherType, szFileName))
+								{
+									type = anotherType;
+									break;
+								}
+							}
+							catch (LanderoException)
+							{
+								// この形式は判定できないため次の形式を試す
 							}
 						}
 						break;
