@@ -58,9 +58,11 @@ namespace Landero.CoreLibrary
                     key = new 文字列(name);
 
                 TKey tkey = PConverter.CastTo<TKey>(key);
-                // Values are cast from the constant phrase itself and are not evaluated through
-                // ctx, unlike FromConstant.
-                TValue tvalue = PConverter.CastTo<TValue>(c.Values[i]);
+                // Values are evaluated through ctx before the cast, as in FromConstant. A failed
+                // evaluation stops construction in the same way as a failed key.
+                ILanderoValue value;
+                if (!ctx.EvaluateValue(c.Values[i], out value)) return;
+                TValue tvalue = PConverter.CastTo<TValue>(value);
                 Entries.Add(tkey, tvalue);
             }
         }
