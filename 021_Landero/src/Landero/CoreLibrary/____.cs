@@ -615,8 +615,9 @@ namespace Landero.CoreLibrary{
 		[並べ替える動詞]
 		public void 逆名前順に並べ替える() {
 			string[] items = this.GetElements<string>();
-			// Passing this comparer here gives the reverse-name order that the method promises.
+			// Sorting with this comparer and reversing the result gives the reverse-name order that the method promises.
 			Array.Sort(items, AscendingOrderComparer<string>.ayo);
+			Array.Reverse(items);
 			this.値ならで入れる(items);
 		}
 
@@ -641,6 +642,7 @@ namespace Landero.CoreLibrary{
 		public void 逆日付順に並べ替える() {
 			DateTime[] items = this.GetElements<DateTime>();
 			Array.Sort<DateTime>(items, AscendingOrderComparer<DateTime>.ayo);
+			Array.Reverse(items);
 			this.値ならで入れる(items);
 		}
 
@@ -805,7 +807,7 @@ namespace Landero.CoreLibrary{
 				} else {
 					// A scalar found above the last rank is stored at position 0 of the next
 					// dimension.
-					dims[dim + 1] = 0;
+					dims[dim - 1] = 0;
 					destArray.SetValue(PConverter.ui((IPConvertable)item, elementType), dims);
 				}
 			}
@@ -864,7 +866,7 @@ namespace Landero.CoreLibrary{
 				// When either side is primitive the search side's own comparison decides.
 				if (searchItem is IPPrimitiveClass || thisItem is IPPrimitiveClass) {
 					IPPrimitiveClass item = searchItem as IPPrimitiveClass;
-					if (item.Compare(thisItem as IPPrimitiveClass, compareType)) {
+					if (item != null && item.Compare(thisItem as IPPrimitiveClass, compareType)) {
 						continue;
 					}
 					b = false;
