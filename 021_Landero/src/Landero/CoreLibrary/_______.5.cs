@@ -133,7 +133,7 @@ namespace Landero.CoreLibrary
 			// A selection that starts before the insertion point keeps its place. A selection that
 			// starts at or after it is shifted by the inserted length here. For example, caret 10
 			// and insertion of "abc" at position 3 (index 2) moves the caret to 13.
-			if (selectedStart < 文字位置 - 1)
+			if (selectedStart >= 文字位置 - 1)
 				_baseObject.SelectionStart = selectedStart + 内容.Length;
 			else
 				_baseObject.SelectionStart = selectedStart;
@@ -546,13 +546,19 @@ namespace Landero.CoreLibrary
 			int nStartPos, nEndPos;
 
 			nStartPos = _baseObject.GetFirstCharIndexFromLine(nLineNum);
-			// When the next line exists, its start index minus one is used as the end. When there
-			// is no next line (-1), the text length is the end.
+			// When the next line exists, its start index is used as the end, without any trailing
+			// line break. When there is no next line (-1), the text length is the end.
 			nEndPos = _baseObject.GetFirstCharIndexFromLine(nLineNum + 1);
 			if (nEndPos == -1)
 				nEndPos = _baseObject.TextLength;
 			else
-				nEndPos--;
+			{
+				string text = _baseObject.Text;
+				if (nEndPos > nStartPos && text[nEndPos - 1] == '\n')
+					nEndPos--;
+				if (nEndPos > nStartPos && text[nEndPos - 1] == '\r')
+					nEndPos--;
+			}
 
 			return _baseObject.Text.Substring(nStartPos, nEndPos - nStartPos);
 		}
