@@ -73,6 +73,7 @@ namespace Landero.CoreLibrary
         {
             get
             {
+                indices = (int[])indices.Clone();
                 for (int i = 0; i < indices.Length; i++)
                 {
                     // Bounds are checked against 1..GetLength(i) before any shift, so the error
@@ -86,8 +87,9 @@ namespace Landero.CoreLibrary
             }
             set
             {
-                // Same check and in-place 0-based shift as the getter. For example, (2,3) on a 2x3
-                // array becomes (1,2).
+                // Same check and 0-based shift, on a copy, as the getter. For example, (2,3) on a
+                // 2x3 array becomes (1,2).
+                indices = (int[])indices.Clone();
                 for (int i = 0; i < indices.Length; i++)
                 {
                     if (indices[i] < 1 || indices[i] > this.values.GetLength(i))
