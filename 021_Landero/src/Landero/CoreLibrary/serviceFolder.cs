@@ -31,6 +31,7 @@ namespace Landero.CoreLibrary
             this.security.Demand(作成先, FileAccess.Write);
 
             var fullpath = Path.Combine(作成先, 新しいフォルダ名);
+            this.security.Demand(brirevo.FileUtils.YenSuffix(Path.GetFullPath(fullpath)), FileAccess.Write);
             // The parent must already exist; CreateDirectory alone would create missing parents
             // too.
             if (Directory.Exists(作成先))
