@@ -210,10 +210,9 @@ namespace Landero.Debugger
                   {
                   }
               });
-            readThread.Start();
-            // The pipe is assigned after the thread starts, so if the first message arrives before
-            // this line runs, ReadString would still see a null pipe.
+            // The pipe is assigned before the thread starts, so ReadString always sees it.
             pipe = namedPipe;
+            readThread.Start();
         }
 
         public static PipeRemoteDebugger GetRemoteDebugger(string pipeName)
