@@ -358,7 +358,7 @@ namespace Landero.RuntimeModel {
 					__n59e19706d51d39f66711c265(af.None);
 					break;
 			}
-			if (!returnValueSet && procedure.IsReturnRequired && ze == af.ThrowException) {
+			if (!returnValueSet && procedure.IsReturnRequired && ze == af.None) {
 				aao(new LanderoException("この手順では必ず結果を返す必要があります。"));
 			}
 			return asu;
