@@ -57,8 +57,8 @@ namespace Landero.Model
         }
 
         /// <summary>
-        /// Before caching, this counts non-comma phrases rather than comma-separated groups, so it
-        /// can differ from GetElements().Length when an element spans several phrases.
+        /// Before caching, this counts comma-separated groups the same way as GetElements(),
+        /// so it matches GetElements().Length.
         /// </summary>
         public int GetElementCount()
         {
@@ -68,6 +68,7 @@ namespace Landero.Model
             }
 
             int count = 0;
+            bool pending = false;
             foreach (IPhrase p in _Phrases)
             {
                 if (PPhrase.IsWhiteSpaceNewLine(p))
@@ -76,11 +77,13 @@ namespace Landero.Model
                 }
                 else if (p.PhraseType == PhraseTypes.カンマ字句)
                 {
+                    count++;
+                    pending = false;
                     continue;
                 }
-                count++;
+                pending = true;
             }
-            return count;
+            return pending ? count + 1 : count;
 
         }
 
