@@ -1221,7 +1221,7 @@ public class Construct : PType, IDeclarationCode, IStatementContainer, ICodeElem
 		var inherit = obj.Inheritance;
 		if (inherit != null)
 		{
-			return inherit.LanderoType.GetFieldValue(receiver, field);
+			return inherit.LanderoType.GetFieldValue(inherit, field);
 		}
 		throw new ArgumentException(StringTable.GetString343() + Name + StringTable.LoadString960() + field.Name + StringTable.LookupString1161());
 	}
