@@ -183,10 +183,12 @@ namespace Landero.Model
 
 		internal SentenceStatus CreateInstanceFromSentenceStatus(RuntimeModel.ProcedureFrame frame, RuntimeModel.PObject receiverObject, 動詞語 verb)
 		{
-			// The error is only reported and execution continues, so a null receiver fails at
-			// LanderoType below.
+			// A missing receiver is reported as an error and no status is created.
 			if (receiverObject == null)
+			{
 				frame.OperationError(new LanderoException("レシーバが決まりません。"));
+				return null;
+			}
 
 			SentenceStatus eb = new SentenceStatus(this._expression, frame, receiverObject);
 
