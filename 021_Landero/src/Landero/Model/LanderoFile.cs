@@ -757,6 +757,11 @@ namespace Landero.Model
                     value = PConverter.xu<string>( evaluated );
                     value = PConverter.EnumFromString( enumInfo.EnumType, value.ToString() );
                 }
+                if( value == null )
+                {
+                    throw new LanderoException(
+                        "「" + this.callExpression.VerbName + "」"+ char.ConvertFromUtf32(0x624b) + "順の助詞「" + complement.Particle.Text + "」は、情報の形式が異なります。" );
+                }
                 value = Enum.ToObject( enumInfo.ManagedValueType, value );
             }
             else if( valueType == typeof(ILanderoValue) )
@@ -774,7 +779,7 @@ namespace Landero.Model
             }
             else if( valueType == typeof(Landero.CoreLibrary.プロデル文構造) )
             {
-                value = PConverter.xv( new Landero.CoreLibrary.プロデル文構造( this.callExpression as Sentence, this.scope ) );
+                value = new Landero.CoreLibrary.プロデル文構造( this.callExpression as Sentence, this.scope );
             }
             else
             {
