@@ -193,7 +193,7 @@ namespace Landero.Model
 			}
 			set
 			{
-				this[PParticle.Create( particle )] = value;
+				particleTable[particle] = value;
 			}
 		}
 		public IPhrase this[IPParticle particle]
