@@ -59,9 +59,12 @@ namespace Landero.Model.Phrase
                 }
                 else if (ip is 剰演算子字句)
                 {
-                    // Modulo forces Double. The continue skips the operand logic, but later
-                    // operands can still raise the precision to Decimal.
-                    accuracy = NumberType.Double;
+                    // Modulo forces Double unless Decimal was already reached. The continue skips
+                    // the operand logic, but later operands can still raise the precision to Decimal.
+                    if (accuracy != NumberType.Decimal)
+                    {
+                        accuracy = NumberType.Double;
+                    }
                     continue;
                 }
                 else if (ip is 演算子字句)
