@@ -50,9 +50,9 @@ namespace Landero.Model.Phrase
 		{
 			get
 			{
-				// The text counts as quoted when it starts with an ASCII quote, ends with a
-				// full-width quote, or starts with a full-width quote and ends with an ASCII one.
-				return text.StartsWith("\"") || (text.StartsWith("”") && text.EndsWith("\"")) || text.EndsWith("”");
+				// The text counts as quoted when it has at least two characters and both its first
+				// and last characters are an ASCII or full-width quote.
+				return text.Length >= 2 && (text.StartsWith("\"") || text.StartsWith("”")) && (text.EndsWith("\"") || text.EndsWith("”"));
 			}
 		}
 
@@ -60,8 +60,8 @@ namespace Landero.Model.Phrase
 		{
 			get
 			{
-				// One character is dropped from each end. Text of length 1 that counts as quoted
-				// gives a negative length here and throws.
+				// One character is dropped from each end. Quoted text always has at least two
+				// characters.
 				if (IsQuoted)
 				{
 					return text.Substring(1, text.Length - 2);
