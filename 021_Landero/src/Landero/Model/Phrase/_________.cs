@@ -44,7 +44,7 @@ namespace Landero.Model.Phrase
 				return Elements.Length;
 			int c = 0;
 			foreach (IPhrase p in Phrase)
-				if (!PPhrase.IsWhiteSpaceNewLine(p) && p.PhraseType != PhraseTypes.カンマ字句)
+				if (!PPhrase.IsWhiteSpaceNewLine(p) && p.PhraseType != PhraseTypes.カンマ字句 && !(p is IOperator))
 					c++;
 			return c;
 		}
