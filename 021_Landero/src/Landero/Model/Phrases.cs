@@ -953,8 +953,8 @@ namespace Landero.Model.Statement
 		{
 			get
 			{
-				// A null phrase falls back to a resource keyword. Range, however, reads Phrase
-				// without a null check.
+				// A null phrase falls back to a resource keyword. Range falls back to an empty
+				// range in that case.
 				if (Phrase == null) return Properties.Resources.EndThen;
 				return Phrase.Text;
 			}
@@ -968,7 +968,7 @@ namespace Landero.Model.Statement
 		/// </summary>
 		public CodeRange Range
 		{
-			get { return Phrase.Range; }
+			get { return Phrase == null ? CodeRange.Empty : Phrase.Range; }
 		}
 		/// <summary>
 		/// PhraseType
