@@ -520,7 +520,7 @@ namespace Landero.Model
                 {
                     result.Add(phrase.Text);
                 }
-                else if (phrase is 実補語定義)
+                else if (phrase is 実補語句)
                 {
                     result.Add(phrase.Text);
                 }
