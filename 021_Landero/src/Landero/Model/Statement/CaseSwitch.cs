@@ -57,7 +57,7 @@ namespace Landero.Model.Statement
                 }
                 // The re-parsed phrases replace the original condition even when no compare token
                 // was found.
-                casePhrase = PPhrase.Join(cps);
+                casePhrase = CompareType != 0 ? cps[0] : PPhrase.Join(cps);
                 if (CompareType == 0)
                 {
                     CompareType = CompareTypes.Equal;
