@@ -336,11 +336,12 @@ namespace Landero.Parser
             {
                 return false;
             }
-            // When the found token is the last one, true is returned but status is left unmoved,
-            // which differs from TryConsumeIToken.
+            // When the found token is the last one, status moves to it and true is returned,
+            // as in TryConsumeIToken.
             ParseCursor reset = find.Clone();
             if (!reset.TryAdvance())
             {
+                status.CopyStateFrom(find);
                 return true;
             }
             bool result = ScriptParser.IsStatementEnd(reset.CurrentCursor());
@@ -508,10 +509,14 @@ namespace Landero.Parser
                 status.CopyStateFrom(reset);
                 return true;
             }
-            // If the keyword is not followed by a boundary, status is left wherever ConsumeKeyword
-            // moved it.
+            // If the keyword is not followed by a boundary, status is restored to where it was
+            // before ConsumeKeyword and the result is false.
             bool result = IsDelimiter(reset2) || ScriptParser.IsStatementEnd(reset2) || IsConditionClause(reset2);
             if (result)
+            {
+                status.CopyStateFrom(reset);
+            }
+            else
             {
                 status.CopyStateFrom(reset);
             }
