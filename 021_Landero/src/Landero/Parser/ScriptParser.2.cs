@@ -744,6 +744,10 @@ namespace Landero.Parser
                                     break;
                                 }
                             }
+                            else
+                            {
+                                break;
+                            }
                         }
                     }
                     if (!cursor.IsTokenKind(NodeKind.Group))
