@@ -422,15 +422,20 @@ namespace Landero.Parser
             IdentName name;
             IPTypeToken gomi;
 
-            if(ParseTypeReference(src, context, false, out gomi)) name = null;
-            else if(!TryParseIdentName(src, out name, ParamKind.HeadAlt, new Keywords[] { Keywords.である })) { parameter = null; return false; }
+            bool isTypeRef = ParseTypeReference(src, context, false, out gomi);
+            if(isTypeRef && src.IsKeyword(Keywords.である)) name = null;
+            else
+            {
+                if(isTypeRef) src.CopyStateFrom(save);
+                if(!TryParseIdentName(src, out name, ParamKind.HeadAlt, new Keywords[] { Keywords.である })) { parameter = null; return false; }
+            }
 
             PType typeObject = null;
             PhraseCollection argTextes = new PhraseCollection();
 
             if(src.IsKeyword(Keywords.である))
             {
-                var result = ResolveTypeToken(name, context);
+                IPTypeToken result = name != null ? ResolveTypeToken(name, context) : gomi;
                 Phrases.Add(result);
                 typeObject = result.LanderoType;
 
