@@ -412,6 +412,10 @@ namespace Landero.Parser
 							v = ag.Statements;
 							s.ElseCase = ag;
 							y = true;
+							if (z && !aa.HasReturnedValue())
+							{
+								z = false;
+							}
 							// Each branch gets a fresh scope so variables declared in one branch
 							// are not visible in the next.
 							aa.UndeclareInner();
