@@ -397,7 +397,7 @@ namespace Landero.Parser
                     // When the verb parse produced nothing and left holds a single phrase, that
                     // phrase is used as the expression.
                     if (exp == null && left.Count == 1)
-                        exp = left.Peek();
+                        exp = left.Pop();
 
                     Sentence sentence;
                     if (exp != null)
@@ -986,7 +986,7 @@ namespace Landero.Parser
                 {
                     continue;
                 }
-                if (this.IsBlockEndVerb(left))
+                if (this.IsBlockEndVerb(left) && declarationPart != null)
                 {
                     declarationPart.Indent = codehead;
                     declarationPart = null;
