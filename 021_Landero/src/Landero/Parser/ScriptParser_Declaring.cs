@@ -790,8 +790,9 @@ namespace Landero.Parser
 		}
 
 		/// <summary>
-		/// Returns true with a null typeToken when nothing matched and the cursor was restored.
-		/// Returns false only when a type was started but could not be completed.
+		/// Returns true with a null typeToken when a bracketed or quoted type failed and the cursor
+		/// was restored. Returns false when no type is found or a type was started but could not be
+		/// completed.
 		/// </summary>
 		private bool ParseTypeReference( ParseCursor buffer , IVariableStore args , bool forceToFind , out IPTypeToken typeToken )
 		{
@@ -809,6 +810,11 @@ namespace Landero.Parser
 					buffer.CopyStateFrom( bm );
 				}
 				return true;
+			}
+			if( typeToken == null )
+			{
+				buffer.CopyStateFrom( bm );
+				return false;
 			}
 
 			// From here on, bm marks the end of the first type, which is the fallback if a later
