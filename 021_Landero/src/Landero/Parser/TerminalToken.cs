@@ -44,13 +44,12 @@ namespace Landero.Parser
 		}
 		internal bool Match(string text)
 		{
-			// Returns true only for a one-character argument; the stored token text is not
-			// consulted.
+			// Returns true only for a one-character argument that equals the stored token text.
 			if (text.Length != 1)
 				return false;
 			for (int i = 0; i < text.Length; i++)
 			{
-				if (text[0] == text[i])
+				if (this.text == text[i].ToString())
 					return true;
 			}
 			return false;
