@@ -39,6 +39,10 @@ namespace Landero
 				{
 					continue;
 				}
+				catch(BadImageFormatException)
+				{
+					continue;
+				}
                 if (PluginInfo.IsPlugin(asm, f))
                 {
 					// プラグインの指定してあるバージョンを確認する
@@ -81,7 +85,7 @@ namespace Landero
                 ptypeElem.SetAttribute("空間", type.Namespace);
                 // Strips the namespace and the dot after it, so "A.B.C" in namespace "A.B" gives
                 // "C", and a nested type keeps its "+" separator.
-                string typeName = type.FullName.Substring(type.Namespace.Length + 1);
+                string typeName = type.Namespace == null ? type.FullName : type.FullName.Substring(type.Namespace.Length + 1);
                 // The managed name is written only when it differs from the script name.
                 if (t.Name != typeName) ptypeElem.SetAttribute("型名", typeName);
                 if (t.IsStatic)
