@@ -264,6 +264,11 @@ namespace Landero
                                 break;
                             }
                         }
+                        else
+                        {
+                            updateRequired = true;
+                            break;
+                        }
                         string assemblyName = node.GetAttribute("アセンブリ");
                         // An entry without an assembly name cannot be matched against Plugins, so
                         // the whole index is rebuilt.
