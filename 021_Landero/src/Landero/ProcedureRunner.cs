@@ -35,10 +35,10 @@ namespace Landero
             info.Execute(this.procedure.Statements);
 
 
-            // A normal finish is turned into exit so the run ends after this procedure.
-            if (info.State == ContextState.継続)
+            // An exit inside the procedure ends only this procedure, so the caller continues.
+            if (info.State == ContextState.抜ける)
             {
-                info.SetState(ContextState.抜ける);
+                info.SetState(ContextState.継続);
             }
         }
 
