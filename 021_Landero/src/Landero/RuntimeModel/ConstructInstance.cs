@@ -248,18 +248,21 @@ namespace Landero.RuntimeModel
 			Boolean p = (c.Count == 1);
 			if (k != MatchState.PerfectMatch)
 			{
+				MatchState m;
 				if (this.parent != null)
 				{
-					k = this.parent.MatchMethod(a, out b);
+					m = this.parent.MatchMethod(a, out b);
 				}
 				else
 				{
-					k = MatchState.Mismatch;
+					m = MatchState.Mismatch;
 					b = null;
 				}
 				// The parent's candidate is added once, so the same method is not counted twice.
-				if (k.IsMatch() && !c.ContainsMethod(b))
+				if (m.IsMatch() && !c.ContainsMethod(b))
 					c.Add(b);
+				if (!p)
+					k = m;
 			}
 			// More than one candidate is ambiguous and becomes a mismatch with no method.
 			if (c.Count == 1 || p)
