@@ -205,6 +205,7 @@ namespace Landero.RuntimeModel
 			// Looks in this type first; the parent is consulted only if no perfect match is found
 			// here.
 			MatchState state = construct.TryGetMethodInfo(matching, col, false);
+			MatchState ownState = state;
 			// Records whether exactly one candidate was found here before parent results are
 			// added.
 			bool halfMatched = col.Count == 1;
@@ -222,6 +223,10 @@ namespace Landero.RuntimeModel
 				if (be.bjf(state) && !col.ahc(procInfo))
 				{
 					col.Add(procInfo);
+				}
+				else if (!be.bjf(state) && halfMatched)
+				{
+					state = ownState;
 				}
 			}
 			// More than one candidate is ambiguous and becomes a mismatch with no procedure.
