@@ -273,19 +273,24 @@ namespace Landero.RuntimeModel
             // 引継いでいるオブジェクトと照合
             if (firstMatch != Landero.TypeModel.MatchState.PerfectMatch)
             {
+                Landero.TypeModel.MatchState parentMatch;
                 if (this.zj != null)
                 {
-                    firstMatch = this.zj.TryGetMethod(prototype, out result);
+                    parentMatch = this.zj.TryGetMethod(prototype, out result);
                 }
                 else
                 {
-                    firstMatch = Landero.TypeModel.MatchState.Mismatch;
+                    parentMatch = Landero.TypeModel.MatchState.Mismatch;
                     result = null;
                 }
                 // An inherited candidate is added only when its match state passes ar.bbx and it
                 // is not already in the list.
-                if (Landero.TypeModel.ar.bbx(firstMatch) && !argMatches.alf(result))
-                    argMatches.Add(result);
+                if (Landero.TypeModel.ar.bbx(parentMatch))
+                {
+                    firstMatch = parentMatch;
+                    if (!argMatches.alf(result))
+                        argMatches.Add(result);
+                }
             }
             // The non-short-circuit | is used, so one local candidate wins even if an inherited
             // one was added. Any other ambiguity is reported as Mismatch.
