@@ -278,6 +278,7 @@ namespace Landero.RuntimeModel
             // as a further candidate.
             if (state != MatchState.PerfectMatch)
             {
+                var localState = state;
                 if (this.Outer != null)
                 {
                     state = Outer.MatchProcedure(prototype, out info);
@@ -294,6 +295,10 @@ namespace Landero.RuntimeModel
                     {
                         overloads.Add(info);
                     }
+                }
+                else
+                {
+                    state = localState;
                 }
             }
 
