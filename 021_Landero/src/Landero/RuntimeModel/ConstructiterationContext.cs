@@ -614,9 +614,9 @@ namespace Landero.RuntimeModel {
                     break;
             }
 
-            // sp was reset from Return just above, so this check holds only if the control state
-            // is still Return at this point.
-            if (!byq && byp.IsReturnRequired && sp == ControlState.Return) {
+            // A procedure that requires a result must have set one by the time its body has
+            // finished normally or by returning.
+            if (!byq && byp.IsReturnRequired && sp == ControlState.NotSet) {
                 tw(new LanderoException("この手順では必ず結果を指定する必要があります。"));
             }
 
