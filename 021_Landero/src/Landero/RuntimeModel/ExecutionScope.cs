@@ -128,9 +128,9 @@ namespace Landero.RuntimeModel
 			}
 			if (!this.returnValueSet)
 			{
-				// This check runs after the state reset, so it fires only if the state is still
-				// Return.
-				if (this.procedure.IsReturnRequired && za==ControlFlowState.Return)
+				// This check runs after the state reset, so it fires only when the body ended
+				// normally or by returning.
+				if (this.procedure.IsReturnRequired && za==ControlFlowState.None)
 					aaj(new LanderoException("この手順では必ず結果を返す必要があります。"));
 			}
 			return aru;
