@@ -191,15 +191,19 @@ namespace Landero.RuntimeModel {
 			bool singleOverload = overloads.Count == 1;
 
 			if (matchstate != MatchState.PerfectMatch) {
+				MatchState outerState;
 				if(this.outerScope != null){
-					matchstate = this.outerScope.ResolveOverload(prototype, out procedure);
+					outerState = this.outerScope.ResolveOverload(prototype, out procedure);
 				} else {
-					matchstate = MatchState.Mismatch;
+					outerState = MatchState.Mismatch;
 					procedure = null;
 				}
 
-				if (matchstate.Has() && !overloads.Contains(procedure)) {
+				if (outerState.Has() && !overloads.Contains(procedure)) {
 					overloads.Add(procedure);
+				}
+				if (outerState.Has()) {
+					matchstate = outerState;
 				}
 			}
 
