@@ -23,9 +23,9 @@ namespace Landero.RuntimeModel
 			this.aof = new VariableTable();
 			int index = 0;
 
-			// Statics get slots only for the top instance; e.g. 2 statics and 3 fields give slots
+			// Every instance uses the same slot layout; e.g. 2 statics and 3 fields give slots
 			// 0-1 for statics and 2-4 for fields.
-			int varcount = bkk.Fields.Count + (topinstance?bkk.StaticVariables.Count:0) ;
+			int varcount = bkk.Fields.Count + bkk.StaticVariables.Count;
 			//フィールド変数分の作業領域を確保。
 			if (varcount > 0)
 			{
@@ -38,6 +38,10 @@ namespace Landero.RuntimeModel
 						// scope built decides them for every instance of the type.
 						var.xu = index++;
 					}
+				}
+				else
+				{
+					index = bkk.StaticVariables.Count;
 				}
 				foreach (PFieldVariable var in bkk.Fields)
 				{
