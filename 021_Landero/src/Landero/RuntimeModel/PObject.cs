@@ -324,7 +324,11 @@ namespace Landero.RuntimeModel
             {
                 throw new LanderoRuntimeException(304, propInfo.Name);
             }
-            // Writes do no permission demand, unlike reads.
+            // Permission is demanded only when a caller scope is given, as for reads.
+            if (callerScope != null && propInfo.RequireAction != RequireActions.None)
+            {
+                callerScope.Demand(propInfo.RequireAction);
+            }
             if (landeroType != propInfo.DeclaringType)
             {
                 propInfo = landeroType.ResolveProperty(propInfo);
