@@ -116,9 +116,9 @@ namespace Landero.RuntimeModel
                     SetFlowState(FlowState.Normal);
                     break;
             }
-            // This checks the state after the switch, which changes Instructed to Normal, so the
-            // check runs only when that state was not reset.
-            if (!hasReturnValue && procedure.IsReturnRequired && flowState == FlowState.Instructed)
+            // This check runs after the switch, which changes Instructed to Normal, so it fires
+            // when the body ended normally or by returning.
+            if (!hasReturnValue && procedure.IsReturnRequired && flowState == FlowState.Normal)
             {
                 ReportError(new LanderoException("この手順では必ず結果を指定する必要があります。"));
             }
