@@ -101,7 +101,7 @@ namespace Landero.RuntimeModel
 			}
 			// Checked after the state reset above; a procedure that must return a value and never
 			// set one is reported.
-			if (!hasReturned && procedure.ReturnRequest == Procedure.ReturnRequestType.Required && exitState == ExitState.Return)
+			if (!hasReturned && procedure.ReturnRequest == Procedure.ReturnRequestType.Required && exitState == ExitState.None)
 				ReportError(new LanderoException("この手順は必ず結果を返す必要があります。"));
 			return this.returnValue;
 		}
