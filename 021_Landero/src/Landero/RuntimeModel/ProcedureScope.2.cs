@@ -111,8 +111,9 @@ namespace Landero.RuntimeModel
                     SetFlowState(FlowState.None);
                     break;
             }
-            // Since a Return state is reset to None above, this check never fires as written.
-            if (!hasReturned && this.currentProcedure.IsReturnRequired && flowState == FlowState.Return)
+            // A procedure that requires a result must have set one before it ends normally or by
+            // returning (a Return state was reset to None above).
+            if (!hasReturned && this.currentProcedure.IsReturnRequired && flowState == FlowState.None)
             {
                 RaiseError(new LanderoException("この手順では必ず結果を指定する必要があります。"));
             }
