@@ -97,6 +97,7 @@ namespace Landero.RuntimeModel
 
             // Break or continue reaching the procedure level means no loop enclosed it; a return
             // is consumed here so the caller continues normally.
+            bool returned = (aok == FlowState.ReturnProcedure);
             switch (aok)
             {
                 case FlowState.Break:
@@ -108,10 +109,10 @@ namespace Landero.RuntimeModel
                     break;
             }
 
-            // aok was reset to Normal above after a return, so this check can only fire when the
-            // state is still ReturnProcedure.
+            // aok was reset to Normal above after a return, so the state before the reset is
+            // used to tell whether a return was executed.
             if (((!byz) &&
-                (byy.IsReturnRequired)) && (aok == FlowState.ReturnProcedure))
+                (byy.IsReturnRequired)) && returned)
             {
                 this.app(new LanderoException("この手順では必ず結果を指定する必要があります。"));
             }
