@@ -91,6 +91,7 @@ namespace Landero.RuntimeModel
             if (!this.abd())
                 return null;
             this.zq(this.ayi.Statements);
+            ExecState endState = this.zn;
             switch (this.zn)
             {
                 case ExecState.繰り返し中断:
@@ -103,7 +104,7 @@ namespace Landero.RuntimeModel
             }
             // ayj is set only by SetReturnValue, so a Required procedure that exits by return
             // without a value raises an error.
-            if (!this.ayj && this.ayi.cpj == Procedure.ReturnRequestType.Required && this.zn == ExecState.帰る)
+            if (!this.ayj && this.ayi.cpj == Procedure.ReturnRequestType.Required && endState == ExecState.帰る)
             {
                 this.aay(new LanderoException("この手順は必ず結果を返す必要があります。"));
             }
