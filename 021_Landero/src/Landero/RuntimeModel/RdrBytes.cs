@@ -19,7 +19,9 @@ namespace Landero.RuntimeModel
 			// leaves them unset.
 			landeroType = PluginManager.yt( typeof( RdrBytes ) );
 			baseObject = this;
-			stream = new MemoryStream( data );
+			stream = new MemoryStream();
+			stream.Write( data, 0, data.Length );
+			stream.Position = 0;
 		}
 		public RdrBytes()
 		{
@@ -69,7 +71,10 @@ namespace Landero.RuntimeModel
 			{
 				// Each char goes through the current encoding, so in UTF-8 one char may take 1 to
 				// 3 bytes.
-				bw.Write( 内容[i] );
+				if( char.IsHighSurrogate( 内容[i] ) && i + 1 < 内容.Length && char.IsLowSurrogate( 内容[i + 1] ) )
+					bw.Write( new char[] { 内容[i], 内容[++i] } );
+				else
+					bw.Write( 内容[i] );
 			}
 		}
 		[手順( "書き込む" )]
