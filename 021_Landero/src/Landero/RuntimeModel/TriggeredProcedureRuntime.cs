@@ -50,10 +50,10 @@ namespace Landero.RuntimeModel {
                     IUserParameter item = dParams[i];
                     if (item is IVariableParameter) {
                         IVariableParameter vParam = item as IVariableParameter;
-                        // args[i] is read before the i >= args.Length check, so too few arguments
-                        // throws IndexOutOfRangeException before that branch can be reached.
-                        ILanderoValue test = args[i];
-                        if (test != null && !vParam.Variable.RejectValueType(test.LanderoType)) {
+                        // A missing argument reads as null, so too few arguments reach the
+                        // i >= args.Length branch.
+                        ILanderoValue test = i < args.Length ? args[i] : null;
+                        if (test != null && vParam.Variable.RejectValueType(test.LanderoType)) {
                             // Errors are raised in the caller's scope when there is one, so they
                             // are reported at the call site.
                             ScopeBase context = parentScope != null ? parentScope : this;
@@ -91,10 +91,10 @@ namespace Landero.RuntimeModel {
                     SetExecControl(FlowSignal.Normal);	// 受け止めたので解除しておく
                     break;
             }
-            // This runs after the return signal has been reset to Normal, so the Return condition
-            // in this check is false at this point.
+            // This runs after the return signal has been reset to Normal, so both a normal end and
+            // a return are checked here.
             if (!_resultSet && procedure2.IsReturnRequired
-                && _execControl == FlowSignal.Return) {
+                && _execControl == FlowSignal.Normal) {
                 RaiseErrorException(new LanderoException("この手順では必ず結果を返す必要があります。"));
             }
             return _resultData;
