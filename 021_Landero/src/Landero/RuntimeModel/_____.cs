@@ -189,11 +189,11 @@ public class 固定長配列 : 配列ベース {
 		bool equal = true;
 
 		foreach(ILanderoValue v in varray){
-			// When only _value[i] is primitive, v is null here and the cast on the next line
-			// throws.
+			// When only _value[i] is primitive, primitive is null here and the slots are treated
+			// as unequal.
 			if(v is IPPrimitiveClass || _value[i] is IPPrimitiveClass){
 				IPPrimitiveClass primitive = v as IPPrimitiveClass;
-				if( ! ((IPComparable)primitive).Compare( ( _value[i] as IPPrimitiveClass) , compareType) ){
+				if( primitive==null || ! ((IPComparable)primitive).Compare( ( _value[i] as IPPrimitiveClass) , compareType) ){
 					equal = false;
 					break;
 				}
