@@ -527,10 +527,10 @@ namespace Landero.RuntimeModel
 					break;
 			}
 
-			// The required-result error is raised only when the flow state is still Return at this
-			// point.
+			// The required-result error is raised only when the procedure ended normally, with no
+			// other flow state pending at this point.
 			if (!_returned && _procedure.IsReturnRequired) {
-				if (_etype == FlowState.Return) {
+				if (_etype == FlowState.NoException) {
 					Error(new LanderoException("この手順では必ず結果を指定する必要があります。"));
 				}
 			}
