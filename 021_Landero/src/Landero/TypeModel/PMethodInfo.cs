@@ -13,10 +13,14 @@ namespace Landero.TypeModel
 	public abstract class PMethodInfo : IPMemberInfo, ILanderoClass
 	{
 		/// <summary>
-		/// Cached on first GetSignature call and reused for both values of forInterface, so
-		/// whichever flag is passed first fixes the text for the life of the instance.
+		/// Cached on first GetSignature call with forInterface false.
 		/// </summary>
 		private string mSignature;
+
+		/// <summary>
+		/// Cached on first GetSignature call with forInterface true.
+		/// </summary>
+		private string mInterfaceSignature;
 
 		/// <summary>
 		/// 修飾子を取得します。
@@ -65,7 +69,8 @@ namespace Landero.TypeModel
 		/// </summary>
 		public string GetSignature(bool forInterface)
 		{
-			if (mSignature == null)
+			string cached = forInterface ? mInterfaceSignature : mSignature;
+			if (cached == null)
 			{
 				StringBuilder signature = new StringBuilder();
 				IComplement[] complements = this.Complements;
@@ -120,10 +125,18 @@ namespace Landero.TypeModel
 				// UniqueName is always appended, even with no complements, so a complement-less
 				// procedure's signature is just its sorted identifier names plus verb.
 				signature.Append(this.UniqueName);
-				mSignature = signature.ToString();
+				cached = signature.ToString();
+				if (forInterface)
+				{
+					mInterfaceSignature = cached;
+				}
+				else
+				{
+					mSignature = cached;
+				}
 			}
 			
-			return mSignature;
+			return cached;
 		}
 
 		/// <summary>
@@ -1196,8 +1209,7 @@ namespace Landero.TypeModel
 		[設定項目]
 		public string シグネチャ
 		{
-			// Uses the non-interface form, but the cached signature is returned if an interface
-			// form was computed first.
+			// Uses the non-interface form.
 			get { return this.GetSignature(false); }
 		}
 		#endregion
