@@ -30,7 +30,7 @@ namespace Landero.TypeModel
             this._particles = particles;
             // Only a parameter whose declared type is the literal type is taken as written, every
             // other type is evaluated before the call.
-            if (valueType != typeof(PLiteral)) this.IsEval = true;
+            if (valueType != PTypeManaged.GetInstance(typeof(PLiteral))) this.IsEval = true;
         }
         internal ParameterComplement(string[] particleStrings, ParameterInfo parameterInfo)
             : this(particleStrings, parameterInfo.Name, null)
@@ -38,6 +38,7 @@ namespace Landero.TypeModel
             // The base call passes a null type because the managed parameter type must first be
             // wrapped through PTypeManaged.
             valueType = PTypeManaged.GetInstance(parameterInfo.ParameterType);
+            this.IsEval = parameterInfo.ParameterType != typeof(PLiteral);
         }
         internal ParameterComplement(ProcedureParameter parameter)
             : this(parameter.Particle, parameter.Variable, parameter.Variable.ValueType)
