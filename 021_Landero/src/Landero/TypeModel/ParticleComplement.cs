@@ -68,9 +68,8 @@ namespace Landero.TypeModel
 
         internal bool TargetIsOrContains(string s)
         {
-            // The result depends on s alone and not on the complement, so it is true for any
-            // non-null s, and a null s throws.
-            return s.Contains(s);
+            // The result is true when the parameter name equals or contains s, and false for a null s.
+            return s != null && ParameterName.Contains(s);
         }
 
         /// <inheritdoc />
