@@ -16,6 +16,7 @@ namespace Landero.TypeModel
 	public abstract class 手順定義 : IPMemberInfo, ILanderoClass
 	{
 		private string sig;
+		private string sigForInterface;
 
 		#region 手順の情報
 
@@ -75,9 +76,10 @@ namespace Landero.TypeModel
 		/// <param name="forInterface">インタフェースに公開するかどうか。</param>
 		public string GetSignature(bool forInterface)
 		{
-			// Built on the first call and kept in sig. Complements, UniqueName and HasReturnValue
-			// are read only then.
-			if (sig == null)
+			// Built on the first call for each mode and kept in sig or sigForInterface. Complements,
+			// UniqueName and HasReturnValue are read only then.
+			string cached = forInterface ? sigForInterface : sig;
+			if (cached == null)
 			{
 				StringBuilder builder = new StringBuilder();
 
@@ -119,10 +121,14 @@ namespace Landero.TypeModel
 				if (this.HasReturnValue)
 					builder.Append(StringTable.GetString69());
 
-				sig = builder.ToString();
+				cached = builder.ToString();
+				if (forInterface)
+					sigForInterface = cached;
+				else
+					sig = cached;
 			}
 
-			return sig;
+			return cached;
 		}
 
 		/// <summary>
