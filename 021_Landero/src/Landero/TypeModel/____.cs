@@ -533,9 +533,9 @@ namespace Landero.RuntimeModel
                     SetState(ControlState.None);
                     break;
             }
-            // The state was reset to None above, so this check only fires if Exit is set again
-            // afterwards.
-            if (!this.hasReturned && this.procedure.IsReturnRequired && this.state == ControlState.Exit)
+            // After the reset above, None means the body reached its end or exited, so a
+            // required result that was never set is reported.
+            if (!this.hasReturned && this.procedure.IsReturnRequired && this.state == ControlState.None)
             {
                 this.RaiseError(new LanderoException("この手順では必ず結果を返す必要があります。"));
             }
