@@ -80,10 +80,9 @@ namespace Landero.WinControl
         public string ToString(object item)
         {
             Padding p = (Padding)item;
-            // All is -1 when the sides differ, so all four are written out; the side order here is
-            // top, right, bottom, left, which is not the left, top, right, bottom order FromString
-            // reads.
-            if (p.All == -1) return "{" + p.Top + "," + p.Right + "," + p.Bottom + "," + p.Left + "}";
+            // All is -1 when the sides differ, so all four are written out in the left, top, right,
+            // bottom order FromString reads.
+            if (p.All == -1) return "{" + p.Left + "," + p.Top + "," + p.Right + "," + p.Bottom + "}";
             else return "{" + p.All + "}";
         }
 
