@@ -94,7 +94,11 @@ namespace Landero.WinControl
 		ILanderoValue IPIndexer.this[IPhrase[] phrase, IScope scope]
 		{
 			// Only the first index phrase is used; any others are ignored.
-			set {((IPIndexer)this)[phrase[0],scope]=value;}
+			set {
+				IPIndexer boxed=this;
+				boxed[phrase[0],scope]=value;
+				this=(枠空間)boxed;
+			}
 			get {
 				return ((IPIndexer)this)[phrase[0],scope];
 			}
