@@ -103,6 +103,8 @@ namespace Landero
             rst = new Landero.CoreLibrary.倍浮動小数((double)value);
          else if (signdType == WKTypes.Decimal)
             rst = new Landero.CoreLibrary.固定小数((decimal)value);
+         else if (signdType == WKTypes.Byte)
+            rst = new Landero.CoreLibrary.整数((int)(byte)value);
          else
             rst = null;
          return rst;
