@@ -21,28 +21,28 @@ namespace Rules
             int position = cursor.Position();
             int digits = 0;
             value = default(decimal);
-            // Skips the 0b prefix. Past 28 digits the characters are consumed but not added to the
-            // value.
+            // Skips the 0b prefix. Past 96 digits, the most a decimal holds, the digits are consumed
+            // but not added to the value.
             position += 2;
 
             for (; position < source.Length; position++)
             {
                 char c = source[position];
-                if (digits < 28)
+                int digit;
+                if (c < 256)
                 {
-                    int digit;
-                    if (c < 256)
-                    {
-                        if (c < '0' || c > '1')
-                            break;
-                        digit = c - '0';
-                    }
-                    else
-                    {
-                        if (c < '０' || c > '１')
-                            break;
-                        digit = c - '０';
-                    }
+                    if (c < '0' || c > '1')
+                        break;
+                    digit = c - '0';
+                }
+                else
+                {
+                    if (c < '０' || c > '１')
+                        break;
+                    digit = c - '０';
+                }
+                if (digits < 96)
+                {
                     value *= 2m;
                     value += digit;
                 }
@@ -51,13 +51,12 @@ namespace Rules
 
             string text = source.Substring(cursor.Position(), position - cursor.Position());
             数値字句 token;
-            // digits only goes up here, so this is always true and the value is always cast to
-            // int. For example, 0b101 gives 5.
-            if (digits > -7)
+            // Up to 31 digits fit in int and up to 63 in long. For example, 0b101 gives 5.
+            if (digits < 32)
             {
                 token = new 数値字句<int>((int)value, text);
             }
-            else if (digits > -16)
+            else if (digits < 64)
             {
                 token = new 数値字句<long>((long)value, text);
             }
