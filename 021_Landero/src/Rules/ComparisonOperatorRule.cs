@@ -245,12 +245,11 @@ namespace Rules
                             return h;
                         }
                     }
-                    // Only "less than" followed by "greater than" makes two characters here, so in
-                    // this count a double "greater than" stays at one character, even though
-                    // Accepts reads it as two.
-                    if (i == 0 || i == 1)
+                    // "Less than" or an equals form followed by a less or greater form, and a
+                    // double "greater than", make two characters here, as Accepts reads them.
+                    if (i == 0 || i == 1 || i == 3 || i == 4 || i == 6 || i == 7)
                     {
-                        if (z == 3 || z == 4)
+                        if (z == 3 || z == 4 || ((i == 0 || i == 1 || i == 6 || i == 7) && (z == 0 || z == 1)))
                         {
                             e++;
                             h = 2;
