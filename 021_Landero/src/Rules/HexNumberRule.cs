@@ -30,33 +30,33 @@ namespace Rules
             for (; position < source.Length; position++)
             {
                 char c = source[position];
-                // After 28 digits the characters are still consumed but no longer added to the
-                // value, so longer literals keep a truncated value.
-                if (digits < 28)
+                int digit;
+                // Below 256, only ASCII digits and letters count; any other character ends the
+                // literal. At 256 and above, only the full-width forms count.
+                if (c < 256)
                 {
-                    int digit;
-                    // Below 256, only ASCII digits and letters count; any other character ends the
-                    // literal. At 256 and above, only the full-width forms count.
-                    if (c < 256)
-                    {
-                        if ('0' <= c && c <= '9')
-                            digit = c - '0';
-                        else if ('A' <= c && c <= 'F')
-                            digit = c - 'A' + 10;
-                        else if ('a' <= c && c <= 'f')
-                            digit = c - 'a' + 10;
-                        else
-                            break;
-                    }
-                    else if ('０' <= c && c <= '９')
-                        digit = c - '０';
-                    else if ('Ａ' <= c && c <= 'Ｆ')
-                        digit = c - 'Ａ' + 10;
-                    else if ('ａ' <= c && c <= 'ｆ')
-                        digit = c - 'ａ' + 10;
+                    if ('0' <= c && c <= '9')
+                        digit = c - '0';
+                    else if ('A' <= c && c <= 'F')
+                        digit = c - 'A' + 10;
+                    else if ('a' <= c && c <= 'f')
+                        digit = c - 'a' + 10;
                     else
                         break;
-
+                }
+                else if ('０' <= c && c <= '９')
+                    digit = c - '０';
+                else if ('Ａ' <= c && c <= 'Ｆ')
+                    digit = c - 'Ａ' + 10;
+                else if ('ａ' <= c && c <= 'ｆ')
+                    digit = c - 'ａ' + 10;
+                else
+                    break;
+                // Once the value reaches 16 to the 23rd, one more digit would overflow the decimal,
+                // so the digits are still consumed but no longer added to the value, and longer
+                // literals keep a truncated value. Leading zeros do not count.
+                if (value < 4951760157141521099596496896m)
+                {
                     value *= 16m;
                     value += digit;
                 }
