@@ -76,7 +76,7 @@ namespace Landero.Multimedia
             }
             set
             {
-                cdManager.SelectDrive(value);
+                cdManager.ChangeDrive(value);
             }
         }
 
@@ -415,8 +415,9 @@ namespace Internals
             if (!isEjected)
             {
                 // After closing, the track count is queried at once; an empty or non-numeric reply
-                // makes Convert.ToInt32 throw.
-                trackCount = System.Convert.ToInt32(Query(InfoKind.Count, currentTrack));
+                // leaves the reset count in place.
+                int count;
+                if (int.TryParse(Query(InfoKind.Count, currentTrack), out count)) trackCount = count;
             }
 
             timer.Enabled = true;
