@@ -128,6 +128,8 @@ namespace Landero.Multimedia
 		{
 			IEngineStatusService status = m_host.GetSerivce<IEngineStatusService>();
 			MidiOutput thisMidiDevice = midiDevice as MidiOutput;
+			// This performance keeps its own score, even if another one starts meanwhile.
+			Song[] m_song = this.m_song;
 
 			//初期化
 			//パートEventIndexリストを生成
