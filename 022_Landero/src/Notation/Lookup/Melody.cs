@@ -187,7 +187,6 @@ namespace Internals
 						int breakLength;
 						if (LineBreakScanner.Instance.TryResolve(text, end, out breakLength))
 						{
-							end -= breakLength;
 							found = true;
 							break;
 						}
