@@ -52,6 +52,14 @@ namespace Microsoft.Office.Interop.Excel
         xlBottom = 5
     }
 
+    /// <summary>
+    /// The horizontal alignment 標準 writes; its value stays apart from Constants.
+    /// </summary>
+    public enum XlHAlign
+    {
+        xlHAlignGeneral = 6
+    }
+
     public enum XlSortOrder
     {
         xlAscending = 1,

@@ -124,7 +124,7 @@ public class セル : DisposableObject, ILanderoClass
     [自分をAttribute]
     public void 並び替える([でAttribute] セル キー, [省略()] [へAttribute] string 方法)
     {
-        XlSortOrder option1 = new XlSortOrder();
+        XlSortOrder option1 = XlSortOrder.xlAscending;
         // The check is case-sensitive (Binary). "降順" anywhere in 方法 selects descending. When 方法 is
         // omitted, InStr finds nothing and option1 keeps its initial value.
         if (Strings.InStr(方法, "降順", Microsoft.VisualBasic.CompareMethod.Binary) > 0) option1 = XlSortOrder.xlDescending;
@@ -778,7 +778,7 @@ public class セル : DisposableObject, ILanderoClass
         set
         {
             // Each case pairs a horizontal value (va1) with a vertical value (va2). 標準 sends
-            // xlNone for both.
+            // general horizontal and bottom vertical.
             Microsoft.Office.Interop.Excel.Constants va1;
             Microsoft.Office.Interop.Excel.Constants va2;
             switch (value)
@@ -820,8 +820,8 @@ public class セル : DisposableObject, ILanderoClass
                     va2 = Microsoft.Office.Interop.Excel.Constants.xlBottom;
                     break;
                 case 文字配置Enum.標準:
-                    va1 = Microsoft.Office.Interop.Excel.Constants.xlNone;
-                    va2 = Microsoft.Office.Interop.Excel.Constants.xlNone;
+                    va1 = (Microsoft.Office.Interop.Excel.Constants)XlHAlign.xlHAlignGeneral;
+                    va2 = Microsoft.Office.Interop.Excel.Constants.xlBottom;
                     break;
                 default:
                     // Error code 2009 is the one also used by 罫線の形 for an undefined value. Nothing
