@@ -60,6 +60,12 @@ namespace Microsoft.Office.Interop.Excel
         xlHAlignGeneral = 6
     }
 
+    public enum XlReferenceStyle
+    {
+        xlA1 = 1,
+        xlR1C1 = -4150
+    }
+
     public enum XlSortOrder
     {
         xlAscending = 1,

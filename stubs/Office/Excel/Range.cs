@@ -710,6 +710,25 @@ namespace Microsoft.Office.Interop.Excel
             return new Range(sheet, Math.Min(row1, row2), Math.Min(column1, column2), Math.Max(row1, row2), Math.Max(column1, column2));
         }
 
+        /// <summary>
+        /// The A1 address, "$A$1" or "$A$1:$C$3"; row and column are absolute unless told false.
+        /// </summary>
+        public string get_Address(object RowAbsolute = null, object ColumnAbsolute = null, XlReferenceStyle ReferenceStyle = XlReferenceStyle.xlA1, object External = null, object RelativeTo = null)
+        {
+            var row = StandIn.Given(RowAbsolute) && !Convert.ToBoolean(RowAbsolute) ? "" : "$";
+            var column = StandIn.Given(ColumnAbsolute) && !Convert.ToBoolean(ColumnAbsolute) ? "" : "$";
+            Func<int, int, string> cell = (r, c) => column + ColumnLetters(c) + row + r;
+            var address = cell(Row1, Column1);
+            return Row1 == Row2 && Column1 == Column2 ? address : address + ":" + cell(Row2, Column2);
+        }
+
+        static string ColumnLetters(int number)
+        {
+            var letters = "";
+            for (; number > 0; number = (number - 1) / 26) letters = (char)('A' + (number - 1) % 26) + letters;
+            return letters;
+        }
+
         static int ColumnNumber(string letters)
         {
             var number = 0;

@@ -383,7 +383,7 @@ namespace Landero.Office.エクセル
         {
             get
             {
-                return Microsoft.VisualBasic.CompilerServices.Conversions.ToString(MyApplication.Selection);
+                return ((p.Range)MyApplication.Selection).get_Address(System.Reflection.Missing.Value, System.Reflection.Missing.Value, p.XlReferenceStyle.xlA1, System.Reflection.Missing.Value, System.Reflection.Missing.Value);
             }
             set
             {
