@@ -91,9 +91,10 @@ namespace Landero.Office.エクセル
         {
             get
             {
-                // Every read wraps the result of Next, so there is no null check at the last
-                // comment.
-                return new エクセルコメント(MyClass, Comment.Next());
+                // Every read wraps the result of Next; at the last comment there is none, so null
+                // is returned.
+                Excel.Comment next = Comment.Next();
+                return next == null ? null : new エクセルコメント(MyClass, next);
             }
         }
 
@@ -101,7 +102,8 @@ namespace Landero.Office.エクセル
         {
             get
             {
-                return new エクセルコメント(MyClass, Comment.Previous());
+                Excel.Comment previous = Comment.Previous();
+                return previous == null ? null : new エクセルコメント(MyClass, previous);
             }
         }
 
