@@ -51,8 +51,9 @@ namespace Landero.Office.パワーポイント
         public void Refresh()
         {
             Microsoft.Office.Interop.PowerPoint.Presentation arg_PresentationObj;
-            // Adds to what is already in the list, so calling Refresh twice gives duplicate
-            // wrappers.
+            // Releases and removes the existing wrappers first, so calling Refresh twice does not
+            // give duplicate wrappers.
+            Clear();
             foreach (Microsoft.Office.Interop.PowerPoint.Presentation presentation in Presentations)
             {
                 arg_PresentationObj = presentation;
