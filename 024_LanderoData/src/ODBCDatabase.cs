@@ -97,6 +97,7 @@ namespace Landero.Data
             if (_トランザクション状態 != null)
             {
                 _トランザクション状態.Commit();
+                _トランザクション状態 = null;
             }
             else
             {
@@ -116,6 +117,7 @@ namespace Landero.Data
             if (_トランザクション状態 != null)
             {
                 _トランザクション状態.Rollback();
+                _トランザクション状態 = null;
             }
             else
             {
@@ -132,12 +134,18 @@ namespace Landero.Data
             {
                 // The builder stores keys that have no typed property by name, such as SERVER,
                 // FILEDSN, UID, PWD, PORT and DATABASE below.
-                return this._詳細設定["SERVER"].ToString();
+                return 値を取得("SERVER");
             }
             set
             {
                 this._詳細設定["SERVER"] = value;
             }
+        }
+
+        private string 値を取得(string key)
+        {
+            object v;
+            return this._詳細設定.TryGetValue(key, out v) ? Convert.ToString(v) : string.Empty;
         }
 
         /// <summary>
@@ -176,7 +184,7 @@ namespace Landero.Data
         {
             get
             {
-                return this._詳細設定["FILEDSN"].ToString();
+                return 値を取得("FILEDSN");
             }
             set
             {
@@ -191,7 +199,7 @@ namespace Landero.Data
         {
             get
             {
-                return this._詳細設定["UID"].ToString();
+                return 値を取得("UID");
             }
             set
             {
@@ -206,7 +214,7 @@ namespace Landero.Data
         {
             get
             {
-                return this._詳細設定["PWD"].ToString();
+                return 値を取得("PWD");
             }
             set
             {
@@ -221,7 +229,7 @@ namespace Landero.Data
         {
             get
             {
-                return this._詳細設定["PORT"].ToString();
+                return 値を取得("PORT");
             }
             set
             {
@@ -236,7 +244,7 @@ namespace Landero.Data
         {
             get
             {
-                return this._詳細設定["DATABASE"].ToString();
+                return 値を取得("DATABASE");
             }
             set
             {
@@ -309,6 +317,8 @@ namespace Landero.Data
 
             // 自動生成用のコマンド生成にSELECT文が必要
             var da = new OdbcDataAdapter("SELECT " + columns.ToString() + " FROM " + table.TableName, this._接続状態);
+            if (this._トランザクション状態 != null)
+                da.SelectCommand.Transaction = this._トランザクション状態;
             // The builder attaches itself to the adapter and derives INSERT, UPDATE and DELETE
             // from the SELECT text. No reference needs to be kept.
             new OdbcCommandBuilder(da);
@@ -394,6 +404,11 @@ namespace Landero.Data
         [除外]
         public override string[] GetColumnNames(string tableName)
         {
+            // Same open and close rule as GetTableNames.
+            bool _isClosed = this._接続状態.State == ConnectionState.Open;
+            if (!_isClosed)
+                接続(null);
+
             List<string> colNames = new List<string>();
             // Restriction order is catalog, schema, table. The nulls leave catalog and schema
             // unrestricted.
@@ -404,6 +419,9 @@ namespace Landero.Data
                 // Rows come back in the order the provider reports them.
                 colNames.Add(r["column_name"].ToString());
             }
+
+            if (!_isClosed)
+                切断();
 
             return colNames.ToArray();
         }
