@@ -92,6 +92,7 @@ namespace Landero.Data
             if (_トランザクション状態 != null)
             {
                 _トランザクション状態.Commit();
+                _トランザクション状態 = null;
             }
             else
             {
@@ -112,6 +113,7 @@ namespace Landero.Data
             {
 
             _トランザクション状態.Rollback();
+            _トランザクション状態 = null;
             }
             else
             {
@@ -159,12 +161,18 @@ namespace Landero.Data
             {
                 // Location, User Id and Password have no typed property, so they are stored by key
                 // name.
-                return this._詳細設定["Location"].ToString();
+                return 値を取得("Location");
             }
             set
             {
                 this._詳細設定["Location"] = value;
             }
+        }
+
+        private string 値を取得(string key)
+        {
+            object v;
+            return this._詳細設定.TryGetValue(key, out v) ? Convert.ToString(v) : string.Empty;
         }
 
         /// <summary>
@@ -174,7 +182,7 @@ namespace Landero.Data
         {
             get
             {
-                return this._詳細設定["User Id"].ToString();
+                return 値を取得("User Id");
             }
 
             set
@@ -190,7 +198,7 @@ namespace Landero.Data
         {
             get
             {
-                return this._詳細設定["Password"].ToString();
+                return 値を取得("Password");
             }
             set
             {
@@ -272,6 +280,7 @@ namespace Landero.Data
 
             // 自動生成用のコマンド生成にSELECT文が必要
             var da = new OleDbDataAdapter("SELECT " + columns.ToString() + " FROM " + table.TableName, this._接続状態);
+            da.SelectCommand.Transaction = this._トランザクション状態;
             // The builder attaches to the adapter and generates INSERT, UPDATE and DELETE from
             // that SELECT.
             new OleDbCommandBuilder(da);
@@ -355,6 +364,11 @@ namespace Landero.Data
         [除外]
         public override string[] GetColumnNames(string tableName)
         {
+            // Same open and close rule as GetTableNames.
+            bool _isClosed = this._接続状態.State == ConnectionState.Open;
+            if (!_isClosed)
+                接続(null);
+
             List<string> colNames = new List<string>();
             // Restrictions are catalog, schema, table; the nulls leave the first two unrestricted.
             var tbl = this._接続状態.GetSchema("Columns", new string[] { null, null, tableName });
@@ -363,6 +377,9 @@ namespace Landero.Data
             {
                 colNames.Add(r["column_name"].ToString());
             }
+
+            if (!_isClosed)
+                切断();
 
             return colNames.ToArray();
         }
