@@ -94,6 +94,7 @@ namespace Landero.Data
             if (_トランザクション状態 != null)
             {
                 this._トランザクション状態.Commit();
+                this._トランザクション状態 = null;
             }
             else
             {
@@ -114,6 +115,7 @@ namespace Landero.Data
             {
 
                 this._トランザクション状態.Rollback();
+                this._トランザクション状態 = null;
             }
             else
             {
@@ -345,6 +347,7 @@ namespace Landero.Data
 
             // 自動生成用のコマンド生成にSELECT文が必要
             var da = new SqlDataAdapter("SELECT " + columns.ToString() + " FROM " + table.TableName, this._接続状態);
+            da.SelectCommand.Transaction = this._トランザクション状態;
             // The builder attaches to the adapter and derives INSERT, UPDATE and DELETE from the
             // SELECT.
             new SqlCommandBuilder(da);
@@ -429,6 +432,11 @@ namespace Landero.Data
         [除外]
         public override string[] GetColumnNames(string tableName)
         {
+            // Same open and close rule as GetTableNames.
+            bool _isClosed = this._接続状態.State == ConnectionState.Open;
+            if (!_isClosed)
+                接続(null);
+
             List<string> colNames = new List<string>();
             // Restrictions are catalog, schema, table; the nulls leave catalog and schema
             // unrestricted, so the same table name in several schemas yields all their columns.
@@ -438,6 +446,9 @@ namespace Landero.Data
             {
                 colNames.Add(r["column_name"].ToString());
             }
+
+            if (!_isClosed)
+                切断();
 
             return colNames.ToArray();
         }
