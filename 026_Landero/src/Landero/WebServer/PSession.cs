@@ -116,17 +116,20 @@ namespace Landero.WebServer
 			DateTime now = DateTime.Now;
 			// Keys are collected first because removing from a Dictionary while enumerating it
 			// throws.
-			List<string> removeTargetKeys = new List<string>(list.Count);
-			foreach (KeyValuePair<string, SessionData> pair in list)
+			lock (fmt)
 			{
-				// Strict less-than: a session whose expiry equals now survives this pass.
-				if (pair.Value.Expires < now)
-					removeTargetKeys.Add(pair.Key);
-			}
+				List<string> removeTargetKeys = new List<string>(list.Count);
+				foreach (KeyValuePair<string, SessionData> pair in list)
+				{
+					// Strict less-than: a session whose expiry equals now survives this pass.
+					if (pair.Value.Expires < now)
+						removeTargetKeys.Add(pair.Key);
+				}
 
-			foreach (string key in removeTargetKeys)
-			{
-				list.Remove(key);
+				foreach (string key in removeTargetKeys)
+				{
+					list.Remove(key);
+				}
 			}
 		}
 	}
