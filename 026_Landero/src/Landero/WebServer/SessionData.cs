@@ -34,7 +34,7 @@ namespace Landero.WebServer
             {
                 Data[key] = value;
             }
-            else if (value is System.Runtime.Serialization.ISerializable)  // Serialize可能。
+            else if (!(value is PObjectConstruct) && (value is System.Runtime.Serialization.ISerializable || value.GetType().IsSerializable))  // Serialize可能。
             {
                 using (MemoryStream ms = new MemoryStream())
                 {
