@@ -472,7 +472,7 @@ namespace Landero.Compiler {
                     }
                 }
             }
-            catch { }
+            catch { throw; }
         }
         #endregion
 
