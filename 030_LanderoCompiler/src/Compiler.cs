@@ -685,10 +685,10 @@ namespace Landero.Compiler
 			fixedFileInfo.dwFileVersionMS    =(uint) (this.dwFileVersion >> 32);
 			fixedFileInfo.dwFileVersionLS    =(uint) (this.dwFileVersion & 0xFFFFFFFF);
 			
-			fixedFileInfo.dwProductVersionMS =this.dwProductVersion;
-			// The product version is taken from a 32-bit field, so the MS and LS words come out
-			// identical.
-			fixedFileInfo.dwProductVersionLS =(this.dwProductVersion & 0xFFFFFFFF);
+			fixedFileInfo.dwProductVersionMS =(uint) (this.dwFileVersion >> 32);
+			// The product version is taken from the same 64-bit version value as the file
+			// version.
+			fixedFileInfo.dwProductVersionLS =(uint) (this.dwFileVersion & 0xFFFFFFFF);
 			fixedFileInfo.dwFileFlagsMask    =this.dwFileFlagsMask;
 			fixedFileInfo.dwFileFlags        =this.dwFileFlags;
 			fixedFileInfo.dwFileOS           =this.dwFileOS;
