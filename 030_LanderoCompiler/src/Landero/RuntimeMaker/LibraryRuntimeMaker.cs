@@ -307,6 +307,10 @@ namespace Landero.RuntimeMaker
             ilGen.Emit(OpCodes.Ldfld, objFieldBuilder);
             ilGen.Emit(OpCodes.Ldstr, info.Name);
             ilGen.Emit(OpCodes.Call, ih.GetMethod("GetValue", new Type[] { typeof(IPObject), typeof(string) }));
+            if (methodBuilder.ReturnType.IsValueType)
+            {
+                ilGen.Emit(OpCodes.Unbox_Any, methodBuilder.ReturnType);
+            }
             ilGen.Emit(OpCodes.Ret);
         }
 
@@ -472,7 +476,7 @@ namespace Landero.RuntimeMaker
                 ilGen.Emit(OpCodes.Ldloc, tmpParamLocal);
                 AssemblyFileGenerator.MakeIntLoadCode(ilGen, j);
                 var typ = PTypeToReturnValueType(pInfo.GetPType());
-                ilGen.Emit(OpCodes.Ldarg,i++);
+                ilGen.Emit(OpCodes.Ldarg,(short)i++);
 
                 //プリミティブ型ならボックス化しないといけない
                 if (typ.IsPrimitive)
