@@ -307,12 +307,12 @@ namespace Landero.Compiler
 	                        EmitLoadInt(il, enumValue);
 	                    } else if (phrase is Landero.Model.Phrase.IExpressionPhrase) {
 	                        // Enums marked with 列挙体Attribute are converted from text at run time;
-	                        // the result comes back as an object and is cast to int.
+	                        // the result comes back as an object and is unboxed to int.
 	                        if (targetType.IsDefined(typeof(列挙体Attribute), false)) {
 	                            EmitTypeOf(il, targetType);
 	                            EmitPhraseAsType(il, phrase, WKTypes.String, context);
 	                            il.Emit(OpCodes.Call, enumConverterType.GetMethod("EnumFromString"));
-	                            il.Emit(OpCodes.Castclass, WKTypes.Int);
+	                            il.Emit(OpCodes.Unbox_Any, WKTypes.Int);
 	                        } else {
 	                            // Other enums take the expression's integer value directly.
 	                            EmitPhraseAsType(il, phrase, WKTypes.Int, context);
