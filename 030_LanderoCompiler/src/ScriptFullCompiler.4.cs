@@ -61,6 +61,7 @@ namespace Landero.Compiler {
 
                     parameterType = this.GetRealType(baseType);
                     this.EmitStaticConvertPType(il, parameterType, true);
+                    il.Emit(OpCodes.Callvirt, this.FindItemIndexer(variableType, new Type[] { WKTypes.Int }).GetSetMethod());
                 } else { //可変配列と動的配列
 
                     if (valuePhrase is カンマ列挙句) {
@@ -292,6 +293,8 @@ namespace Landero.Compiler {
                 } else if (propertyInfo is PPropertyInfoProcedure) {
                     PPropertyInfoProcedure procedureProperty = propertyInfo as PPropertyInfoProcedure;
                     il.EmitCall(OpCodes.Call, this.Compile_IL_内部手順(procedureProperty.SetterProcedure), null);
+                } else if (propertyInfo is PPropertyInfoManaged) {
+                    this.EmitMethodCall(il, (propertyInfo as PPropertyInfoManaged).PropertyInfo.GetSetMethod());
                 }
             }
         }
@@ -302,7 +305,7 @@ namespace Landero.Compiler {
             if (isDynamic == false) {
                 // A non-dynamic property is still bound dynamically when the target's type is
                 // variant and the target is a constant or an expression.
-                if (PType.IsVariant(targetPhrase.GetPType())) {
+                if (targetPhrase != null && PType.IsVariant(targetPhrase.GetPType())) {
                     isDynamic = this.IsConstantOrExpressionPhrase(targetPhrase);
                 } else {
                     isDynamic = false;
@@ -329,7 +332,7 @@ namespace Landero.Compiler {
             ClosureEmitter classScope = scope.RequiredScope<ClosureEmitter>();
             if (classScope != null) {
                 if (classScope.IsCaptured(variable)) {
-                    this.EmitClosureFieldStore(il, variable, emitAssigningAction, scope as ClosureEmitter);
+                    this.EmitClosureFieldStore(il, variable, emitAssigningAction, classScope);
                     return;
                 }
             }
