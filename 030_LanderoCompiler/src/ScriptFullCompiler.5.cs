@@ -620,6 +620,22 @@ namespace Landero.Compiler
             {
                 gen.Emit(OpCodes.Ldstr, (string)obj);
             }
+            else if (obj is bool)
+            {
+                EmitLoadInt(gen, (bool)obj ? 1 : 0);
+            }
+            else if (obj is Enum)
+            {
+                Type underlying = Enum.GetUnderlyingType(obj.GetType());
+                if (underlying == typeof(long) || underlying == typeof(ulong))
+                {
+                    gen.Emit(OpCodes.Ldc_I8, Convert.ToInt64(obj));
+                }
+                else
+                {
+                    EmitLoadInt(gen, unchecked((int)Convert.ToInt64(obj)));
+                }
+            }
             else
             {
                 // Constant types not listed fall back to int 0.
