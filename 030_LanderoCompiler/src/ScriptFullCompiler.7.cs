@@ -447,15 +447,18 @@ namespace Landero.Compiler
                 EmitLoadInt(ilg, i);
 
                 // Elements of any type other than int or string are left at their default value.
-                if (type == WKTypes.Int)    // intを格納して呼び出し
+                if (type == WKTypes.Int || (isObject && values[i] is int))    // intを格納して呼び出し
                 {
                     EmitLoadInt(ilg, ((int)values[i]));
                     if (isObject)
+                    {
+                        ilg.Emit(OpCodes.Box, WKTypes.Int);
                         ilg.Emit(OpCodes.Stelem_Ref);
+                    }
                     else
                         ilg.Emit(OpCodes.Stelem_I4);
                 }
-                else if (type == WKTypes.String)    // stringを格納して呼び出し
+                else if (type == WKTypes.String || (isObject && values[i] is string))    // stringを格納して呼び出し
                 {
                     ilg.Emit(OpCodes.Ldstr, ((string)values[i]));
                     ilg.Emit(OpCodes.Stelem_Ref);
