@@ -459,7 +459,7 @@ namespace Landero.Compiler
                 "remove_" + constructEvent.Name,
                 MethodAttributes.FamANDAssem | MethodAttributes.Family | MethodAttributes.HideBySig | MethodAttributes.SpecialName
             );
-            method.SetParameters(new Type[] { constructEvent.EventHandlerType });
+            method.SetParameters(new Type[] { handlerType });
             ILGenerator generator = method.GetILGenerator();
             LocalBuilder current = generator.DeclareLocal(handlerType);
             LocalBuilder previous = generator.DeclareLocal(handlerType);
