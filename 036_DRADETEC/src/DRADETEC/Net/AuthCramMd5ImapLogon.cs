@@ -76,12 +76,14 @@ namespace DRADETEC.Net
 					phase = 2;
 					return true;
 
-				// The reply after the response is not checked, so logon is set to true even when
-				// the server rejects it.
+				// The reply after the response is checked, and logon is set to true only when
+				// the server answers OK.
 				case 2:
 					Send = null;
 					phase = 3;
-					logon = true;
+					// The tag is already cut from the final line, so its status is the first word.
+					string[] lines = Receive.Trim().Split('\n');
+					logon = string.Equals(lines[lines.Length - 1].Trim().Split(' ')[0], "OK", StringComparison.OrdinalIgnoreCase);
 					return false;
 
 				default:
