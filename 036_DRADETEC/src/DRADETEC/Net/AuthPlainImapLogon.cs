@@ -79,13 +79,32 @@ namespace DRADETEC.Net
 				case 2:
 					Send = null;
 					phase = 3;
-					logon = true;
+					logon = IsOkResponse(Receive);
+					if (!logon)
+					{
+						LogMessage = Receive;
+					}
 					return false;
 
 				default:
 					Send = null;
 					return false;
 			}
+		}
+
+		/// <summary>
+		/// 応答の最終行が OK ステータスかどうかを判定します。
+		/// </summary>
+		private static bool IsOkResponse(string Receive)
+		{
+			if (Receive == null)
+			{
+				return false;
+			}
+			string[] lines = Receive.Trim().Split('\n');
+			string[] words = lines[lines.Length - 1].Trim().Split(' ');
+			return string.Compare(words[0], "OK", true) == 0
+				|| (words.Length > 1 && string.Compare(words[1], "OK", true) == 0);
 		}
 
 		bool IImapLogon.Exit(string Receive, out string Send)
