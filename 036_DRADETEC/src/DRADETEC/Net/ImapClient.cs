@@ -279,8 +279,8 @@ namespace DRADETEC.Net
 			}
 			catch (AuthenticationException)
 			{
-				// A failed SSL handshake returns false but leaves imapThread set, so later
-				// connects on this object also return false.
+				// A failed SSL handshake returns false and tears the connection down.
+				AbortConnect();
 				return false;
 			}
 
@@ -289,7 +289,7 @@ namespace DRADETEC.Net
 
 			if (capability.Error)
 			{
-				isConnected = false;
+				AbortConnect();
 				return false;
 			}
 
@@ -304,6 +304,7 @@ namespace DRADETEC.Net
 
 				if (startTls.Error)
 				{
+					AbortConnect();
 					return false;
 				}
 
@@ -313,6 +314,7 @@ namespace DRADETEC.Net
 				}
 				catch (AuthenticationException)
 				{
+					AbortConnect();
 					return false;
 				}
 			}
@@ -673,6 +675,14 @@ namespace DRADETEC.Net
 			imapThread.Disconnect();
 			imapThread.Disconnected -= HereText;
 			imapThread = null;
+		}
+
+		private void AbortConnect()
+		{
+			imapThread.Disconnect();
+			imapThread.Disconnected -= HereText;
+			imapThread = null;
+			isConnected = false;
 		}
 
 		private bool imapThread_ServerCertificateValidationEvent(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
