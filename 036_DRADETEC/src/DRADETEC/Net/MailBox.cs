@@ -41,8 +41,8 @@ namespace DRADETEC.Net
 				while (code.Length != 0)
 				{
 					string str = code.Substring(0, 1);
-					// A character is two-byte when ISO-2022-JP gives it a byte count other than 1.
-					bool isDoubleByte = !ImapSessionBase.Iso2022Jp.GetByteCount(str).Equals(1);
+					// A character is two-byte when it lies outside printable ASCII.
+					bool isDoubleByte = str[0] < 0x20 || str[0] > 0x7e;
 					if (exStr == null)
 					{
 						exStr = new ExString { Code = str, JISWord = isDoubleByte };
@@ -547,7 +547,10 @@ namespace DRADETEC.Net
 				{
 					// Asynchronous invocation; after the first transfer handle stays true, so all
 					// later events run this way.
-					DataForward.BeginInvoke(this, e, null, null);
+					foreach (DataForwardHandler handler in DataForward.GetInvocationList())
+					{
+						handler.BeginInvoke(this, e, null, null);
+					}
 				}
 				else
 				{
