@@ -19,7 +19,7 @@ namespace DRADETEC.Net{
 		protected virtual void OnHeaderDataReceive(DataReceiveArgs e){
 			if(HeaderDataReceive!=null){
 				if(_IsNewMailProgressAsync){
-					HeaderDataReceive.BeginInvoke(this, e, null, null);
+					foreach(DataReceiveHandler h in HeaderDataReceive.GetInvocationList()) h.BeginInvoke(this, e, null, null);
 				}else{
 					HeaderDataReceive(this, e);
 				}
@@ -29,7 +29,7 @@ namespace DRADETEC.Net{
 		protected virtual void OnBodyDataReceive(DataReceiveArgs e){
 			if(BodyDataReceive!=null){
 				if(_IsNewMailProgressAsync){
-					BodyDataReceive.BeginInvoke(this, e, null, null);
+					foreach(DataReceiveHandler h in BodyDataReceive.GetInvocationList()) h.BeginInvoke(this, e, null, null);
 				}else{
 					BodyDataReceive(this, e);
 				}
@@ -40,12 +40,12 @@ namespace DRADETEC.Net{
 		public event EventHandler HeaderLoaded;
 		protected virtual void OnHeaderLoaded(DataLoadedArgs e){
 			//非同期コール
-			if(HeaderLoaded!=null) HeaderLoaded.BeginInvoke(this, e, null, null);
+			if(HeaderLoaded!=null) foreach(EventHandler h in HeaderLoaded.GetInvocationList()) h.BeginInvoke(this, e, null, null);
 		}
 		public event EventHandler BodyLoaded;
 		protected virtual void OnBodyLoaded(EventArgs e){
 			//非同期コール
-			if(BodyLoaded!=null) BodyLoaded.BeginInvoke(this, e, null, null);
+			if(BodyLoaded!=null) foreach(EventHandler h in BodyLoaded.GetInvocationList()) h.BeginInvoke(this, e, null, null);
 		}
 		#endregion
 #endregion
