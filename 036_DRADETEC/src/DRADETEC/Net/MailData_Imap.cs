@@ -21,7 +21,9 @@ namespace DRADETEC.Net {
 				// invokeAsync is set by the fetch progress handlers, so progress from a fetch
 				// reaches subscribers through BeginInvoke.
 				if (this.invokeAsync) {
-					this.bodyDataReceive.BeginInvoke(this, e, null, null);
+					foreach (DataReceiveHandler handler in this.bodyDataReceive.GetInvocationList()) {
+						handler.BeginInvoke(this, e, null, null);
+					}
 					return;
 				}
 				this.bodyDataReceive(this, e);
@@ -38,7 +40,9 @@ namespace DRADETEC.Net {
 		protected virtual void OnHeaderDataReceive(DataReceiveArgs e) {
 			if (this.headerDataReceive != null) {
 				if (this.invokeAsync) {
-					this.headerDataReceive.BeginInvoke(this, e, null, null);
+					foreach (DataReceiveHandler handler in this.headerDataReceive.GetInvocationList()) {
+						handler.BeginInvoke(this, e, null, null);
+					}
 					return;
 				}
 				this.headerDataReceive(this, e);
@@ -57,7 +61,9 @@ namespace DRADETEC.Net {
 		/// </summary>
 		protected virtual void OnBodyLoaded(EventArgs e) {
 			if (this.bodyLoaded != null) {
-				this.bodyLoaded.BeginInvoke(this, e, null, null);
+				foreach (EventHandler handler in this.bodyLoaded.GetInvocationList()) {
+					handler.BeginInvoke(this, e, null, null);
+				}
 			}
 		}
 		public event EventHandler HeaderLoaded {
@@ -70,7 +76,9 @@ namespace DRADETEC.Net {
 		}
 		protected virtual void OnHeaderLoaded(DataLoadedArgs e) {
 			if (this.headerLoaded != null) {
-				this.headerLoaded.BeginInvoke(this, e, null, null);
+				foreach (EventHandler handler in this.headerLoaded.GetInvocationList()) {
+					handler.BeginInvoke(this, e, null, null);
+				}
 			}
 		}
 		public string UID {
