@@ -12,9 +12,10 @@ namespace DRADETEC.Net.SearchKey
         public BODY(string value)
         {
             this.Value = value;
-            // Quotes and multi-byte characters cannot be quoted, so such values use literal form.
+            // Quotes, backslashes, line breaks and multi-byte characters cannot be quoted, so such values use literal form.
             if (SearchKeyBase.TextEncoding.GetBytes(this.Value).Length != this.Value.Length ||
-                 this.Value.Contains("\""))
+                 this.Value.Contains("\"") || this.Value.Contains("\\") ||
+                 this.Value.Contains("\r") || this.Value.Contains("\n"))
             {
                 this.IsNegated = true;
             }
