@@ -17,7 +17,8 @@ namespace DRADETEC.Net.SearchKey
             this.Value = value;
             // Only the value is checked; FieldName is always quoted as is.
             if (SearchKeyBase.TextEncoding.GetBytes(this.Value).Length != this.Value.Length ||
-                 this.Value.Contains("\""))
+                 this.Value.Contains("\"") || this.Value.Contains("\\") ||
+                 this.Value.Contains("\r") || this.Value.Contains("\n"))
             {
                 this.IsNegated = true;
             }
