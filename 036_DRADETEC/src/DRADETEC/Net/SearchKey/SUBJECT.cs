@@ -13,9 +13,10 @@ namespace DRADETEC.Net.SearchKey
         {
             this.Value = value;
             // A value whose encoded byte count differs from its character count, or that holds a
-            // quote, cannot go in a quoted string and is sent as a literal.
+            // quote, backslash or line break, cannot go in a quoted string and is sent as a literal.
             if (SearchKeyBase.TextEncoding.GetBytes(this.Value).Length != this.Value.Length ||
-                 this.Value.Contains("\""))
+                 this.Value.Contains("\"") || this.Value.Contains("\\") ||
+                 this.Value.Contains("\r") || this.Value.Contains("\n"))
             {
                 this.IsNegated = true;
             }
