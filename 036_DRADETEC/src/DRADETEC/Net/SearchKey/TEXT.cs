@@ -12,9 +12,10 @@ namespace DRADETEC.Net.SearchKey
         public TEXT(string value)
         {
             this.Value = value;
-            // Non-single-byte text or a quote switches the value to literal form.
+            // Non-single-byte text, a quote, a backslash or a line break switches the value to literal form.
             if (SearchKeyBase.TextEncoding.GetBytes(this.Value).Length != this.Value.Length ||
-                 this.Value.Contains("\""))
+                 this.Value.Contains("\"") || this.Value.Contains("\\") ||
+                 this.Value.Contains("\r") || this.Value.Contains("\n"))
             {
                 this.IsNegated = true;
             }
