@@ -150,6 +150,9 @@ namespace Imap.FlagCommands {
 				catch (SocketException) {
 					throw new ImapProtocolException();
 				}
+				catch (IOException) {
+					throw new ImapProtocolException();
+				}
 			}
 			// The trailing CRLF ends the command line that carried the literal.
 			byte[] bytes = Encoding.ASCII.GetBytes("\r\n");
