@@ -218,7 +218,7 @@ namespace Mail.Transport{
 				}
 
 				//送信スレッド終了の場合、抜ける
-				if(bEndex)break;
+				if(bEndex){ Monitor.Exit(sqlock); break; }
 
 				Monitor.Exit(sqlock);
 
