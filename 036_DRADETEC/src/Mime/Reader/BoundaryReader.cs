@@ -63,6 +63,7 @@ namespace DRADETEC.Reader
 					ms.Position = 0;
 				}
 			}
+			ms.Position = 0;
 			return ms;
 		}
 
