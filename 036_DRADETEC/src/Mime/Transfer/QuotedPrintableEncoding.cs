@@ -30,7 +30,7 @@ namespace DRADETEC.Transfer
                 {
                     // The escape char at the end or before CRLF is a soft line break. len--
                     // cancels the increment below, so nothing is written.
-                    if (Value.Length <= i + 1 || (Value[i + 1] == 0x0d && Value[i + 2] == 0x0a))
+                    if (Value.Length <= i + 2 || (Value[i + 1] == 0x0d && Value[i + 2] == 0x0a))
                     {
                         len--;
                     }
