@@ -130,7 +130,7 @@ namespace DRADETEC.Writer.Header
             ArrayList buf = new ArrayList();
             // The room per line is 72 minus the name, its ": " and one more char. For example,
             // "Subject" gives 72 - 7 - 3 = 62.
-            buf.AddRange(HeaderString.HeaderEncode(Data, 72 - this.name.Length - 3, Encoding));
+            buf.AddRange(HeaderString.HeaderEncode(this.data, 72 - this.name.Length - 3, Encoding));
             string[] encodeString = (string[])buf.ToArray(typeof(string));
             // Continuation lines start with CRLF and a space, which folds the header.
             this.encodename = string.Join(MimeConstants.NewLine + " ", encodeString);
