@@ -538,7 +538,7 @@ namespace Landero.CoreLibrary
 					}
 					else
 					{
-						dims[dimension + 1] = 0;
+						dims[dimension - 1] = 0;
 						destArray.SetValue(ElementValue(pitem, elementType), dims);
 					}
 				}
