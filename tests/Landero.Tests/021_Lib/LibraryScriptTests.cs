@@ -566,5 +566,17 @@ namespace Landero.Tests.Lib
                 "コンソールへ「続く」を表示して改行する"),
                 "捕捉", "続く");
         }
+
+        /// <summary>A nested array with a plain value beside a row becomes a managed two-dimensional array; the value lies at
+        /// the first place of its row (the outermost array walks the last dimension).</summary>
+        [Fact]
+        public void ANestedArrayWithAPlainValueBecomesATwoDimensionalArray()
+        {
+            var nested = new Landero.CoreLibrary.配列(new object[] { new Landero.CoreLibrary.配列(1, 2), 3 });
+            object result;
+            Assert.True(nested.ToManagedValue(typeof(int[,]), out result));
+            int[,] table = (int[,])result;
+            Assert.Equal(new[] { 1, 2, 3, 0 }, new[] { table[0, 0], table[1, 0], table[0, 1], table[1, 1] });
+        }
     }
 }
