@@ -20,14 +20,16 @@ namespace Landero.CoreLibrary
 		private System.IO.BinaryReader __br = null;
 		private System.Text.Encoding encoding = System.Text.Encoding.UTF8;
 		/// <summary>
-		/// A MemoryStream built over an existing array has a fixed size, so writes past the array's
-		/// end throw instead of growing the data.
+		/// The bytes are copied into a stream that can grow, so writes past the array's end extend
+		/// the data.
 		/// </summary>
 		public バイナリデータ( byte[] data )
 		{
 			this.landeroType = PluginManager.GetLanderoType( typeof( バイナリデータ ) );
 			this.baseObject = this;
-			__stream = new System.IO.MemoryStream( data );
+			__stream = new System.IO.MemoryStream();
+			__stream.Write( data, 0, data.Length );
+			__stream.Position = 0;
 		}
 		/// <summary>
 		/// Takes decimal bytes separated by commas. Tokens that do not parse as 0 to 255 are
