@@ -120,8 +120,11 @@ namespace Landero.CoreLibrary
 			{
 				// Each char is encoded on its own with no length prefix, and in UTF-8 one char can
 				// take 1 to 3 bytes. Reading it back therefore needs the character count, not the
-				// byte count.
-				__bw.Write( 内容[i] );// Char型のデータを文字で（１文字）書き出す
+				// byte count. A surrogate pair is written together, as one character.
+				if ( char.IsHighSurrogate( 内容[i] ) && i + 1 < 内容.Length && char.IsLowSurrogate( 内容[i + 1] ) )
+					__bw.Write( new char[] { 内容[i], 内容[++i] } );
+				else
+					__bw.Write( 内容[i] );// Char型のデータを文字で（１文字）書き出す
 			}
 		}
 
