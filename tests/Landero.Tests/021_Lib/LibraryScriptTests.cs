@@ -370,6 +370,22 @@ namespace Landero.Tests.Lib
                 "2", "65", "66", "aGVsbG8=", "90", "終わりの先");
         }
 
+        /// <summary>Binary data made from a byte array grows when written past its end, and a character outside the basic plane
+        /// is written whole (were a NotSupportedException and an ArgumentException).</summary>
+        [Fact]
+        public void BinaryDataFromBytesGrowsAndTakesAnEmoji()
+        {
+            Lines(Run(
+                "Bは、BASE64形式から「QUI=」をバイナリ配列へ変換したもの",
+                "Bを2へ移動する",
+                "Bへ67を書き込む",
+                "コンソールへBの長さを表示して改行する",
+                "Cはバイナリデータ",
+                "Cへ「a😀b」を文字列として書き込む",
+                "コンソールへCの長さを表示して改行する"),
+                "3", "6");
+        }
+
         /// <summary>An 画像's bytes in a format are as many as the file in that format, and a プロデルアイコン's as its file's (were the
         /// stream's whole buffer: 256 for a 152-byte PNG and for a 70-byte icon).</summary>
         [Fact]
