@@ -687,7 +687,7 @@ namespace Landero.CoreLibrary
 				{
 					// The other array's element receives the call and is passed this array's
 					// element.
-					if (!(pitem2 as IPValueType).Compare(pitem as IPValueType, compareType))
+					if (!(pitem2 is IPValueType) || !(pitem2 as IPValueType).Compare(pitem as IPValueType, compareType))
 					{
 						result = false;
 						break;
