@@ -86,6 +86,13 @@ namespace Landero.Tests.FTP
         }
 
         [Fact]
+        public void SimpleClient_LogsOnWithThePasswordSetAfterAWrongOne()
+        {
+            Assert.Equal(new[] { "接続できない", "接続した" },
+                Lines(SimpleClient(host, password + "x", false) + TryConnect + "Fのパスワードを「" + password + "」とする\n" + TryConnect, 2));
+        }
+
+        [Fact]
         public void SimpleClient_RefusesAServerItsCertificateStoreDoesNotTrust()
         {
             Assert.Equal(new[] { "接続できない" }, Lines(SimpleClient(tlsHost, password, true) + TryConnect, 1, Trusting(folder)));
