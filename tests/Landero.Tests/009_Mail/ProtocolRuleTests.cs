@@ -87,6 +87,20 @@ namespace Landero.Tests.Mail
         }
 
         [Fact]
+        public void Imap_ConnectsAgainOnTheSameClientAfterARefusedCertificate()
+        {
+            var client = new ImapClient(new BasicImapLogon(MailServer.User, MailServer.Password), MailServer.Host, MailServer.ImapPort);
+            client.AuthenticationProtocol = AuthenticationProtocols.TLS;
+            bool accept = false;
+            client.CertificateValidation += (sender, e) => e.Cancel = !accept;
+
+            Assert.False(client.Connect());
+            accept = true;
+            Assert.True(client.Connect());
+            client.Close();
+        }
+
+        [Fact]
         public void Imap_CreatesListsRenamesAndDeletesEvenTheSelectedJapaneseFolderInModifiedUtf7()
         {
             var client = new ImapClient(new BasicImapLogon(MailServer.User, MailServer.Password), MailServer.Host, MailServer.ImapPort);
