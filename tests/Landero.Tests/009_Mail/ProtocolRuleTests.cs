@@ -127,5 +127,22 @@ namespace Landero.Tests.Mail
                 client.Close();
             }
         }
+
+        [Fact]
+        public void Imap_CreatesAFolderWhoseNameHasACharacterOutsideIso2022Jp()
+        {
+            var client = new ImapClient(new BasicImapLogon(MailServer.User, MailServer.Password), MailServer.Host, MailServer.ImapPort);
+            Assert.True(client.Connect());
+            try
+            {
+                Assert.True(client.CreateMailbox("Café"));
+                Assert.True(Directory.Exists(Path.Combine(MailServer.Maildir, ".Caf&AOk-")));
+                Assert.Contains("Café", client.GetMailBox().Select(box => box.Name));
+            }
+            finally
+            {
+                client.Close();
+            }
+        }
     }
 }
