@@ -133,6 +133,7 @@ namespace Landero.Data
         if (this.transaction != null)
         {
             this.transaction.Commit();
+            this.transaction = null;
         }
         else
         {
@@ -151,6 +152,7 @@ namespace Landero.Data
         if (this.transaction != null)
         {
             this.transaction.Rollback();
+            this.transaction = null;
         }
         else
         {
