@@ -214,7 +214,7 @@ namespace Landero.WinControl.Strip
                 // The theme is process-wide: it reads and writes ToolStripManager.Renderer, so the
                 // instance it is called on makes no difference and every strip using the manager
                 // renderer changes with it.
-                return 部品ベース.GetThemeName(ToolStripManager.Renderer);
+                return 部品ベース.GetCurrentThemeName();
             }
             set
             {
