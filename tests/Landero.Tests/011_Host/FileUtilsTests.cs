@@ -59,5 +59,16 @@ namespace Landero.Tests.Host
             Assert.Contains(Path.Combine(dir, "下位", "d.txt"), full);
             Assert.Equal(4, full.Length);
         }
+
+        [Fact]
+        public void GetDirectoryListAll_WalksSubfoldersAndListsThoseMatchingThePattern()
+        {
+            Directory.CreateDirectory(Path.Combine(dir, "下位", "x1"));
+            Directory.CreateDirectory(Path.Combine(dir, "x2"));
+            var all = FileUtils.GetDirectoryListAll(dir, FileFolderListResult.Full);
+            Assert.Equal(new[] { "x2", "下位", Path.Combine("下位", "x1") }, all.OrderBy(n => n, StringComparer.Ordinal).ToArray());
+            var matching = FileUtils.GetDirectoryListAll(Path.Combine(dir, "x*"), FileFolderListResult.Full);
+            Assert.Equal(new[] { "x2", Path.Combine("下位", "x1") }, matching.OrderBy(n => n, StringComparer.Ordinal).ToArray());
+        }
     }
 }
