@@ -70,5 +70,11 @@ namespace Landero.Tests.Host
             var matching = FileUtils.GetDirectoryListAll(Path.Combine(dir, "x*"), FileFolderListResult.Full);
             Assert.Equal(new[] { "x2", Path.Combine("下位", "x1") }, matching.OrderBy(n => n, StringComparer.Ordinal).ToArray());
         }
+
+        [Fact]
+        public void OnlyLabel_OfAFileWithoutExtensionInAFolderWithADot_IsTheFileName()
+        {
+            Assert.Equal("readme", FileUtils.OnlyLabel(Path.Combine("v1.2", "readme")));
+        }
     }
 }
