@@ -97,6 +97,19 @@ namespace Landero.Tests.PGraphics
             Assert.Equal(Color.FromArgb(255, rightRed, rightGreen, rightBlue).ToArgb(), PixelOf("結果.png", 3, 0).ToArgb());
         }
 
+        [Fact]
+        public void MosaicFilter_WithItsStrengthUnsetKeepsThePicture()
+        {
+            SaveHalfPicture("半.png");
+
+            string output = Run("モザイクフィルタをフィルタ1として作る\n" +
+                "絵は、フィルタ1を「半.png」へ適用したもの\n絵を「結果.png」へ保存する\nコンソールへ「済」を表示する\n");
+
+            Assert.StartsWith("済", output);
+            Assert.Equal(Color.FromArgb(255, 0, 0, 0).ToArgb(), PixelOf("結果.png", 1, 0).ToArgb());
+            Assert.Equal(Color.FromArgb(255, 200, 100, 50).ToArgb(), PixelOf("結果.png", 2, 0).ToArgb());
+        }
+
         [Theory]
         [InlineData("絵は、画像効果として「半.png」を1だけモザイクをかけたもの")]   // a block needs at least 2 pixels
         [InlineData("HLSフィルタをフィルタ1として作る\n  フィルタ1の輝度を2とする")]  // lightness shifts by -1..1
