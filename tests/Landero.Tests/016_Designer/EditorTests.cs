@@ -46,6 +46,18 @@ namespace Landero.Tests.Designer
             });
         }
 
+        [Fact]
+        public void CodeEditBox_SetComment_UncommentsLinesAndKeepsALineWithoutAMark()
+        {
+            OnTheFirstLine(box =>
+            {
+                box.Text = box.CommentType + "a = 10\nb = 2\n";
+                box.Select(0, box.Text.Length - 1);
+                box.SetComment();
+                Assert.StartsWith("a = 10\nb = 2", box.Text.Replace("\r", ""));
+            });
+        }
+
         /// <summary>An editor in a shown window holding two lines, the first selected.</summary>
         static void OnTheFirstLine(Action<CodeEditBox> use)
         {
