@@ -45,6 +45,15 @@ namespace Landero.Tests.Office
         }
 
         [Fact]
+        public void Excel_SelectedRangeIsReadBackAsItsAddress()
+        {
+            string output = Run("エクセルを起動する\n本は、エクセルで「" + Path.Combine(folder, "選択.xlsx") + "」を開く\n表は、エクセルの選択シート\n" +
+                "表の選択範囲は、「B2」\nコンソールへ表の選択範囲を表示して改行する\n");
+
+            Assert.Equal("$B$2", output.Split('\n')[0]);
+        }
+
+        [Fact]
         public void Excel_FormatsOfACellAreSetAndShown()
         {
             string output = Run("エクセルを起動する\n本は、エクセルで「" + Path.Combine(folder, "書式.xlsx") + "」を開く\n表は、エクセルの選択シート\n" +
