@@ -70,6 +70,15 @@ namespace Landero.Tests.Speech
         }
 
         [Fact]
+        public void Recognition_ASecondRecogniserStartsAfterTheFirstWasInitialised()
+        {
+            string output = Run("音声認識を耳1として作る\n耳1を初期化する\n音声認識を耳2として作る\n耳2を開始する\n耳2を終了する\n" +
+                "コンソールへ「済」を表示して改行する\n");
+
+            Assert.StartsWith("済", output);
+        }
+
+        [Fact]
         public void Speaker_RaisesStartedAndFinished()
         {
             string output = Run("話者を声として作る\n声が「こんにちは」を話す\nコンソールへ「済」を表示して改行する\n\n" +
