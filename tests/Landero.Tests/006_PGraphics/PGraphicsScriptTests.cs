@@ -334,6 +334,12 @@ namespace Landero.Tests.PGraphics
         }
 
         [Fact]
+        public void Pen_TakesANewGradationBrush()
+        {
+            Assert.StartsWith("済", Run("グラデーションブラシを刷毛1として作る\nPは、筆(「緑」)\nPの刷毛は、刷毛1\nコンソールへ「済」を表示する\n"));
+        }
+
+        [Fact]
         public void Turtle_FloodFillTakesAPointAndAColorWrittenInTheCall()
         {
             // {50,50} goes to the Point parameter and 「赤」 to the Color one (a text and an array given where .NET values are asked).
