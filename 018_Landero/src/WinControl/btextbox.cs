@@ -172,10 +172,10 @@ namespace Landero.WinControl
             baseObject.SelectionLength = 0;
 
             baseObject.SelectedText = 内容;
-            // A selection that started before the insert point keeps its place in the text by
-            // moving right by the inserted length. A selection at or after it keeps its old start
+            // A selection that starts at or after the insert point keeps its place in the text by
+            // moving right by the inserted length. A selection before it keeps its old start
             // index.
-            if (start < 文字位置 - 1)
+            if (start >= 文字位置 - 1)
             {
                 baseObject.SelectionStart = start + 内容.Length;
             }
@@ -786,7 +786,7 @@ namespace Landero.WinControl
         {
             int stP = baseObject.GetFirstCharIndexFromLine(行番号);
             // When the next line does not exist, GetFirstCharIndexFromLine returns -1, so the line
-            // runs to the end of the text.
+            // runs to the end of the text; otherwise it ends before the next line, without its line break.
             int enP = baseObject.GetFirstCharIndexFromLine(行番号 + 1);
             if (enP == -1)
             {
@@ -794,7 +794,9 @@ namespace Landero.WinControl
             }
             else
             {
-                enP--;
+                string text = baseObject.Text;
+                if (enP > stP && text[enP - 1] == '\n') enP--;
+                if (enP > stP && text[enP - 1] == '\r') enP--;
             }
             return baseObject.Text.Substring(stP, enP - stP);
         }
