@@ -76,5 +76,19 @@ namespace Landero.Tests.Core
             Assert.Equal(2, errors.First().LineNo);
             Assert.Equal(3, file.Global.EntryCode.Statements.ToArray().Last().Range.Start.LineNo);
         }
+
+        [Fact]
+        public void ParseFrom_ReportsAVariableTypeThatIsNoTypeNorName()
+        {
+            // 「【A：+】」: + after ： is neither a type nor a name, which is the declaration's type error; the type
+            // token was read from null and a NullReferenceException ended the parse (the Launcher crashed).
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "landero-colon-no-type.rdr");
+            System.IO.File.WriteAllText(path, "【A：+】\nコンソールへ「後」を表示して改行する\n");
+            var errors = new List<BreakPoint>();
+            LanderoFile file = CoreScripts.Parse(path, errors);
+
+            Assert.Equal(1, errors.First().LineNo);
+            Assert.Equal(PhraseTypes.ParseError, file.Global.EntryCode.Statements.First().PhraseType);
+        }
     }
 }
