@@ -116,5 +116,18 @@ namespace Landero.Tests.Core
 
             Assert.Contains("表示", CoreScripts.Lines(output));
         }
+
+        [Fact]
+        public void ALongHexOrBinaryLiteralIsReadWhole()
+        {
+            // 25 hex digits overflowed the decimal and ended the parse; binary digits past the 28th were dropped.
+            string output = LauncherProcess.Run(
+                "A=0x0FFFFFFFFFFFFFFFFFFFFFFFF\n" +
+                "B=0x1000000000000000000000000\n" +
+                "C=0b1111111111111111111111111111111111111111\n" +
+                "コンソールへA&「/」&Cを表示して改行する\n", timeoutSeconds: 30);
+
+            Assert.Contains("79228162514264337593543950335/1099511627775", CoreScripts.Lines(output));
+        }
     }
 }
