@@ -53,7 +53,7 @@ namespace Landero.Model
                 return _Elements.Length;
             }
 
-            // This uncached count does not skip operators, so before caching it can exceed
+            // This uncached count skips the same phrases as GetElements, so it matches
             // GetElements().Length.
             int count = 0;
             foreach (IPhrase p in _Phrases)
@@ -63,6 +63,10 @@ namespace Landero.Model
                     continue;
                 }
                 else if (p.PhraseType == PhraseTypes.カンマ字句)
+                {
+                    continue;
+                }
+                else if (p is IOperator)
                 {
                     continue;
                 }
