@@ -28,8 +28,8 @@ namespace Landero.Model
             {
                 string text = _phrase.Text;
                 // Either quote character may open or close, so mixed pairs such as "x' also count
-                // as quoted.
-                return (text.StartsWith(@"""") || text.StartsWith(@"'")) && (text.EndsWith(@"""") || text.EndsWith(@"'"));
+                // as quoted. A lone quote character is not quoted.
+                return text.Length >= 2 && (text.StartsWith(@"""") || text.StartsWith(@"'")) && (text.EndsWith(@"""") || text.EndsWith(@"'"));
             }
         }
 
