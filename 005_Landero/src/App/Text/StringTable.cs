@@ -22,18 +22,18 @@ namespace App.Text
 		{
 			return "\u3014" + index + "\u3015";
 		}
-		internal static string CachedString0() { return typeof(System.Windows.Forms.Application).AssemblyQualifiedName; } // 001 ______.cs:113 / 003 MainEntryClass.cs:92 (Application.EnableVisualStyles, C___.2.cs EmitEntryCall)
+		internal static string CachedString0() { return typeof(System.Windows.Forms.Application).AssemblyQualifiedName; } // 001 アナログ時計.cs:113 / 003 MainEntryClass.cs:92 (Application.EnableVisualStyles, C___.2.cs EmitEntryCall)
 		internal static string CachedString1() { return "EnableVisualStyles"; } // 030 ExecutableCompiler.EmitWinFormsSetup
 		internal static string CachedString2() { return "SetCompatibleTextRenderingDefault"; } // 030 ExecutableCompiler.EmitWinFormsSetup
 		internal static string CachedString3() { return Lost(3); }
-		internal static string CachedString4() { return "InitApp"; } // 001 ______.cs:115 / 003 MainEntryClass.cs:94 (RuntimeHelper.InitApp; EmitBoolHelperCall with MonoMode false)
+		internal static string CachedString4() { return "InitApp"; } // 001 アナログ時計.cs:115 / 003 MainEntryClass.cs:94 (RuntimeHelper.InitApp; EmitBoolHelperCall with MonoMode false)
 		internal static string CachedString5() { return "Developer phrase:"; } // 030 ExcutableRuntimeMaker.AddDeveloperPhraseAttribute
 		internal static string CachedString6() { return " Check https://developer-phrase.example/enduser.html"; } // 030 ExcutableRuntimeMaker.AddDeveloperPhraseAttribute
 		internal static string CachedString7() { return "WrapNonExceptionThrows"; } // 030 ExcutableRuntimeMaker.AddRuntimeCompatibilityAttribute
 		internal static string CachedString8() { return "FrameworkDisplayName"; } // 030 ExcutableRuntimeMaker.AddTargetFrameworkAttribute
 		internal static string CachedString9() { return Lost(9); }
 		internal static string CachedString10() { return "Landero.CoreLibrary.WinFormMessageNotifier, Landero.WinControl, Version=1.0.0.0, Culture=neutral, " + PublicKeyToken; } // 030 ExcutableRuntimeMaker.Build
-		internal static string CachedString11() { return "Landero.WinFormAppEnvironment, Landero.WinControl, Version=1.0.0.0, Culture=neutral, " + PublicKeyToken; } // 001 ______.cs:56 / 003 MainEntryClass.cs:31 (AppEnvironmentName)
+		internal static string CachedString11() { return "Landero.WinFormAppEnvironment, Landero.WinControl, Version=1.0.0.0, Culture=neutral, " + PublicKeyToken; } // 001 アナログ時計.cs:56 / 003 MainEntryClass.cs:31 (AppEnvironmentName)
 		internal static string CachedString12() { return "helper"; } // 030 LibraryRuntimeMaker.MakeApplicationObjectCtor
 		internal static string CachedString13() { return "Start"; } // 030 LibraryRuntimeMaker.MakeAppStartup
 		internal static string CachedString14() { return "GetExecutingAssembly"; } // 030 LibraryRuntimeMaker.MakeApplicationObjectCtor
@@ -69,7 +69,7 @@ namespace App.Text
 		internal static string CachedString94() { return "Item"; } // 030 ExecutableCompiler.loadAssemblyFromResourceByResourceKey
 		internal static string CachedString101() { return "GetObject"; } // 030 ExecutableCompiler.loadAssemblyFromResourceByResourceKey
 		internal static string CachedString102() { return "FullName"; } // 030 ExecutableCompiler.loadAssemblyFromResourceByResourceKey
-		internal static string CachedString108() { return "SetEngineEnvironmentName"; } // 001 ______.cs:56 / 003 MainEntryClass.cs:31 (DynamicAssemblyBuilder.EmitPluginLoadingCode)
+		internal static string CachedString108() { return "SetEngineEnvironmentName"; } // 001 アナログ時計.cs:56 / 003 MainEntryClass.cs:31 (DynamicAssemblyBuilder.EmitPluginLoadingCode)
 		internal static string CachedString118() { return Lost(118); }
 		internal static string CachedString126() { return "_scope"; } // 030 ScriptFullCompiler.Compile
 		internal static string CachedString128() { return Lost(128); }
@@ -100,11 +100,11 @@ namespace App.Text
 		internal static string CachedString211() { return ".メイン種類"; } // 030 ScriptFullCompiler.Compile
 		internal static string CachedString212() { return ".広域種類"; } // 030 ScriptFullCompiler.Compile
 		internal static string CachedString213() { return "binder"; } // 030 ScriptFullCompiler.Compile
-		internal static string CachedString214() { return "Instance"; } // 001 ______.cs:126 (globalInstanceField of 広域種類, ScriptFullCompiler.3.cs:128)
+		internal static string CachedString214() { return "Instance"; } // 001 アナログ時計.cs:126 (globalInstanceField of 広域種類, ScriptFullCompiler.3.cs:128)
 		internal static string CachedString215() { return "MainCode"; } // 030 ScriptFullCompiler.Compile
 		internal static string CachedString216() { return "MainCode"; } // 030 ScriptFullCompiler.Compile
-		internal static string CachedString217() { return "起動"; } // 001 ______.cs:112 / 003 MainEntryClass.cs:89 (run method of メイン種類)
-		internal static string CachedString218() { return "DisposeObjects"; } // 001 ______.cs:118 (binder call ending 起動, ScriptFullCompiler.3.cs:275)
+		internal static string CachedString217() { return "起動"; } // 001 アナログ時計.cs:112 / 003 MainEntryClass.cs:89 (run method of メイン種類)
+		internal static string CachedString218() { return "DisposeObjects"; } // 001 アナログ時計.cs:118 (binder call ending 起動, ScriptFullCompiler.3.cs:275)
 		internal static string CachedString219() { return "Main"; } // 030 ExecutableCompiler.DefineEntryPoint
 		internal static string CachedString220() { return Lost(220); }
 		internal static string CachedString221() { return Lost(221); }
@@ -115,15 +115,15 @@ namespace App.Text
 		internal static string CachedString226() { return "　"; } // 030 ScriptFullCompiler.SanitizeTypeName
 		internal static string CachedString227() { return "＿"; } // 030 ScriptFullCompiler.SanitizeTypeName
 		internal static string CachedString228() { return "MakeBinder"; } // 030 ScriptFullCompiler.DefineBinderMethod
-		internal static string CachedString229() { return "IreRevision"; } // 001 ______.cs:64 (binder field set in MakeBinder, ScriptFullCompiler.3.cs:420)
-		internal static string CachedString230() { return "AddGlobalObject"; } // 001 ______.cs:134 (binder call in the 広域種類 constructor, ScriptFullCompiler.4.cs:32)
+		internal static string CachedString229() { return "IreRevision"; } // 001 アナログ時計.cs:64 (binder field set in MakeBinder, ScriptFullCompiler.3.cs:420)
+		internal static string CachedString230() { return "AddGlobalObject"; } // 001 アナログ時計.cs:134 (binder call in the 広域種類 constructor, ScriptFullCompiler.4.cs:32)
 		internal static string CachedString231() { return ".PApplication"; } // 030 ExecutableCompiler.DefineStaticInitializer
 		internal static string CachedString232() { return "Assembly"; } // 030 ExecutableCompiler.DefineStaticInitializer
-		internal static string CachedString233() { return "ImportSelf"; } // 001 ______.cs:59 (first binder call after new RdrCallSite, ScriptFullCompiler.4.cs:229)
-		internal static string CachedString234() { return "SetRemoteDebugger"; } // 001 ______.cs:60 (ScriptFullCompiler.4.cs:241)
+		internal static string CachedString233() { return "ImportSelf"; } // 001 アナログ時計.cs:59 (first binder call after new RdrCallSite, ScriptFullCompiler.4.cs:229)
+		internal static string CachedString234() { return "SetRemoteDebugger"; } // 001 アナログ時計.cs:60 (ScriptFullCompiler.4.cs:241)
 		internal static string CachedString235() { return "SetMessageNotifierName"; } // 030 ExecutableCompiler.DefineRunMethod
-		internal static string CachedString236() { return "LoadAppResource"; } // 001 ______.cs:62 / 003 MainEntryClass.cs:37 (call with "<scope>.PApplication")
-		internal static string CachedString237() { return "SetUnhandledException"; } // 001 ______.cs:63 (last binder call in MakeBinder, ScriptFullCompiler.4.cs:255)
+		internal static string CachedString236() { return "LoadAppResource"; } // 001 アナログ時計.cs:62 / 003 MainEntryClass.cs:37 (call with "<scope>.PApplication")
+		internal static string CachedString237() { return "SetUnhandledException"; } // 001 アナログ時計.cs:63 (last binder call in MakeBinder, ScriptFullCompiler.4.cs:255)
 		internal static string CachedString238() { return Lost(238); }
 		internal static string CachedString239() { return Lost(239); }
 		internal static string CachedString240() { return Lost(240); }
@@ -145,7 +145,7 @@ namespace App.Text
 		internal static string CachedString256() { return "CreatePTypeName"; } // 030 ScriptFullCompiler.7 CreatePTypeNameWithArgsMethod / CreatePTypeNameWithNamesAndArgsMethod (ConstructScopeIL; (string, object[]) and (string, string[], object[])) = .5.cs constructScopeStringArrayMethod / constructScopeNamedArrayMethod
 		internal static string CachedString257() { return "InvokeSimple"; } // 030 ScriptFullCompiler.7 InvokeSimpleObjectMethod / InvokeSimpleMethod (ConstructScopeIL, same flags, (object, string, object[]) and (string, object[])) = .5.cs constructScopeInvokeWithTargetMethod / constructScopeInvokeMethod
 		internal static string CachedString258() { return Lost(258); }
-		internal static string CachedString259() { return "GetStaticObject"; } // 001 ______.cs:142 (binder.GetStaticObject<T>() in the 広域種類 static constructor, ScriptFullCompiler.4.cs:60)
+		internal static string CachedString259() { return "GetStaticObject"; } // 001 アナログ時計.cs:142 (binder.GetStaticObject<T>() in the 広域種類 static constructor, ScriptFullCompiler.4.cs:60)
 		internal static string CachedString260() { return Lost(260); }
 		internal static string CachedString261() { return "Equals"; } // 030 ScriptFullCompiler.7 stringEqualsMethod (String.GetMethod(name, string, string)) = .5.cs stringEqualityMethod
 		internal static string CachedString262() { return Lost(262); }
