@@ -22,7 +22,7 @@ namespace App.Text
 		{
 			return "\u3014" + index + "\u3015";
 		}
-		internal static string CachedString0() { return typeof(System.Windows.Forms.Application).AssemblyQualifiedName; } // 001 アナログ時計.cs:113 / 003 MainEntryClass.cs:92 (Application.EnableVisualStyles, C___.2.cs EmitEntryCall)
+		internal static string CachedString0() { return typeof(System.Windows.Forms.Application).AssemblyQualifiedName; } // 001 アナログ時計.cs:113 / 003 MainEntryClass.cs:92 (Application.EnableVisualStyles, EmitHelpers.cs EmitEntryCall)
 		internal static string CachedString1() { return "EnableVisualStyles"; } // 030 ExecutableCompiler.EmitWinFormsSetup
 		internal static string CachedString2() { return "SetCompatibleTextRenderingDefault"; } // 030 ExecutableCompiler.EmitWinFormsSetup
 		internal static string CachedString3() { return Lost(3); }
