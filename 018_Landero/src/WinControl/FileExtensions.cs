@@ -3,7 +3,7 @@ namespace Landero.WinControl
 	/// <summary>
 	/// Hidden string table the tree and list views read (an image file extension, the text of an
 	/// empty cell, two error messages). Its text is not in the repo. af is the extension the views
-	/// test before loading an image file as an icon: ツリー項目 (___-__.cs) holds the same
+	/// test before loading an image file as an icon: ツリー項目 (ツリー項目.cs) holds the same
 	/// statements with the extension in plain form, so af reads it from there. The other entries
 	/// are lost and yield their marker (LostString).
 	/// </summary>
