@@ -1048,7 +1048,7 @@ namespace Landero.Compiler
 
 #if COMPARE_CALL_EXPRESSION
 		// CompareCallExpression (a call whose verb is 等しい/以下/未満/小さい/大きい) is written
-		// nowhere and nothing builds one (core-model, round 3), so this emitter stays out.
+		// nowhere and nothing builds one, so this emitter stays out.
 		bool EmitCompareCall(ILGenerator il, IPhrase phrase, ScopeContext scope)
 		{
 			CompareCallExpression compareCallExpression = phrase as CompareCallExpression;
