@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Landero.Tests.WinControl
 {
-    /// <summary>Parts made into containers that other containers made, and a window 種類's own properties (issue 31).</summary>
+    /// <summary>Parts made into containers that other containers made, and a window 種類's own properties.</summary>
     [Collection("Desktop")]
     public class ContainerTests
     {

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Landero.Tests.Core
 {
-    /// <summary>What the engine does to a variable a statement changes in place (issue 31), run by the Launcher.</summary>
+    /// <summary>What the engine does to a variable a statement changes in place, run by the Launcher.</summary>
     public class EngineRunTests
     {
         // A run-time error would wait in the Launcher's error box: the run times out.

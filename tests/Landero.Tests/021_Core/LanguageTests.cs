@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Landero.Tests.Core
 {
-    /// <summary>Sentences of the language (issue 23), each run by the Launcher as users run it.</summary>
+    /// <summary>Sentences of the language, each run by the Launcher as users run it.</summary>
     public class LanguageTests
     {
         // stdout comes first; Mono may add a line of its own on stderr after it.

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Landero.Tests.Core
 {
-    /// <summary>Sentences the parser misread (issue 31), each run by the Launcher as users run it.</summary>
+    /// <summary>Sentences the parser misread, each run by the Launcher as users run it.</summary>
     public class ParserRegressionTests
     {
         // stdout comes first; a run-time error would leave the error box open and the run times out.
