@@ -453,26 +453,22 @@ namespace Landero.Compiler {
         }
         internal void Generate(StatementCollection statements, XmlWriter writer)
         {
-            try
+            for (int i = 0; i < statements.Count; i++)
             {
-                for (int i = 0; i < statements.Count; i++)
+                var element = statements[i];
+                // Verb definitions are skipped here, as in the other list overloads. Phrases
+                // go through phrase dispatch with the container fallback, and anything else
+                // goes through the other overload.
+                if (element.PhraseType == PhraseTypes.VerbDefStatement) continue;
+                if (element is IPhrase)
                 {
-                    var element = statements[i];
-                    // Verb definitions are skipped here, as in the other list overloads. Phrases
-                    // go through phrase dispatch with the container fallback, and anything else
-                    // goes through the other overload.
-                    if (element.PhraseType == PhraseTypes.VerbDefStatement) continue;
-                    if (element is IPhrase)
-                    {
-                        Generate(element as IPhrase, writer);
-                    }
-                    else
-                    {
-                        Generate(element, writer);
-                    }
+                    Generate(element as IPhrase, writer);
+                }
+                else
+                {
+                    Generate(element, writer);
                 }
             }
-            catch { throw; }
         }
         #endregion
 
