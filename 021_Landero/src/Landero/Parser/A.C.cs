@@ -509,17 +509,10 @@ namespace Landero.Parser
                 status.CopyStateFrom(reset);
                 return true;
             }
-            // If the keyword is not followed by a boundary, status is restored to where it was
-            // before ConsumeKeyword and the result is false.
+            // Whether or not a boundary follows the keyword, status is restored to where it was
+            // before ConsumeKeyword; the result tells whether one follows.
             bool result = IsDelimiter(reset2) || ScriptParser.IsStatementEnd(reset2) || IsConditionClause(reset2);
-            if (result)
-            {
-                status.CopyStateFrom(reset);
-            }
-            else
-            {
-                status.CopyStateFrom(reset);
-            }
+            status.CopyStateFrom(reset);
             return result;
         }
 
