@@ -60,7 +60,6 @@ namespace DRADETEC.Reader
 					ms.Position = 0;
 					ms.Read(buffer, 0, buffer.Length);
 					ms = new MemoryStream(buffer);
-					ms.Position = 0;
 				}
 			}
 			ms.Position = 0;
