@@ -104,7 +104,7 @@ namespace Landero
          else if (signdType == WKTypes.Decimal)
             rst = new Landero.CoreLibrary.固定小数((decimal)value);
          else if (signdType == WKTypes.Byte)
-            rst = new Landero.CoreLibrary.整数((int)(byte)value);
+            rst = new Landero.CoreLibrary.整数((byte)value);
          else
             rst = null;
          return rst;
