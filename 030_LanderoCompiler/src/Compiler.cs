@@ -451,7 +451,6 @@ namespace Landero.Compiler
 		uint dwSignature = 0xFEEF04BD;
 		uint dwStrucVersion = 0x00010000;
 		ulong dwFileVersion = 0;
-		uint dwProductVersion = 0;
 		uint dwFileFlagsMask = 0x3F;
 		uint dwFileFlags = 0;
 		uint dwFileOS = 0x00000004;
