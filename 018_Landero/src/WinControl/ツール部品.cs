@@ -466,15 +466,7 @@ namespace Landero.WinControl
 		public テーマ選択肢 テーマ {
 			get {
 				// Reports the theme of the current global renderer by its type and color table.
-				var render = ToolStripManager.Renderer;
-				if (render is brirevo.Controls.Office2007Renderer) return テーマ選択肢.Office2007;
-				var pro = render as ToolStripProfessionalRenderer;
-				if (pro != null) {
-					if (pro.ColorTable is brirevo.Controls.VS2010ColorTheme) return テーマ選択肢.VS2010;
-					if (pro.ColorTable is brirevo.Controls.VS2012ColorTheme) return テーマ選択肢.VS2012;
-					return テーマ選択肢.Office2003;
-				}
-				return テーマ選択肢.標準;
+				return 部品ベース.GetCurrentThemeName();
 			}
 			set {
 				// Sets the process-wide ToolStripManager renderer, which affects every strip that
