@@ -97,8 +97,8 @@ namespace Landero.Compiler
 				return;
 			}
 			// The duplicate check, which includes assemblies still being walked, runs before
-			// recursion, so cyclic references end; the entry
-			// itself is added only after its references, so dependencies come first in the list.
+			// recursion, so cyclic references end; the entry itself is added only after its
+			// references, so dependencies come first in the list.
 			if (containsPlugin(assembly) || !walkingAssemblies.Add(assembly.FullName)) { return; }
 			//参照のPluginを再帰的に。
 			foreach (PNamespacePlugin plugin in PluginManager.Load(assembly).ReferedPlugins)
@@ -127,9 +127,9 @@ namespace Landero.Compiler
 					AddAssembly(ra);
 				}
 			}
+			walkingAssemblies.Remove(assembly.FullName);
 			// The key is the full assembly name and the location is the path it was loaded from;
 			// both are used later to write resources and to copy files.
-			walkingAssemblies.Remove(assembly.FullName);
 			pluginFiles.Add(new PluginFile(assembly));
 		}
 		public IResourceWriter AddResourceFile(string resourceName)
