@@ -113,7 +113,6 @@ namespace Landero.PCSC
         [動詞("書き込む")]
         public bool 書き込む([自分連体詞("へ")] int ブロック番号,[を] byte[] データ)
         {
-            // The full block number is passed on, e.g. 300 stays 300.
             // Failures surface as exceptions, so true is the only return value.
             UpdateBinary(ブロック番号, データ);
             return true;

@@ -231,7 +231,6 @@ namespace Landero.WinControl
 					}
 				}
 			}
-			// An unparsable size field has already returned false above.
 			result = new Font( attributes[0], size, style );
 			return true;
         }
