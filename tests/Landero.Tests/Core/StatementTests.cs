@@ -59,14 +59,14 @@ namespace Landero.Tests.Core
         [Fact]
         public void Reference_IsFoundBesideAScriptGivenByAPathRelativeToTheCurrentFolder()
         {
-            // The Launcher's 「021_Core/Scripts/refer.rdr」: referred.rdr was looked for in 021_Core/Scripts/021_Core/Scripts.
+            // The Launcher's 「Core/Scripts/refer.rdr」: referred.rdr was looked for in Core/Scripts/Core/Scripts.
             // referred.rdr refers back to refer.rdr, which the parse of refer.rdr is reading (that looped).
             string folder = Environment.CurrentDirectory;
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
             try
             {
                 RuntimeHelper.InitApp();
-                LanderoFile file = new ScriptParser(true).ParseFrom(Path.Combine("021_Core", "Scripts", "refer.rdr"));
+                LanderoFile file = new ScriptParser(true).ParseFrom(Path.Combine("Core", "Scripts", "refer.rdr"));
                 Assert.Contains(file.References, n => n is LanderoFile && n.Location.EndsWith("referred.rdr"));
             }
             finally

@@ -54,7 +54,7 @@ namespace Landero.Tests.Mail
         public static KeyValuePair<string, byte[]> Beside(string name, byte[] data) => new KeyValuePair<string, byte[]>(name, data);
 
         /// <summary>A test mail of the Data folder beside these tests.</summary>
-        public static byte[] Sample(string name) => File.ReadAllBytes(Path.Combine(LauncherProcess.Root, "tests", "Landero.Tests", "009_Mail", "Data", name));
+        public static byte[] Sample(string name) => File.ReadAllBytes(Path.Combine(LauncherProcess.Root, "tests", "Landero.Tests", "Mail", "Data", name));
 
         /// <summary>Empties the account's mailbox (INBOX and its folders). start-mail.sh made the folders, owned by the servers' user.</summary>
         public static void Clear()

@@ -10,7 +10,7 @@ namespace Landero.Tests.Core
     public class MemberNameTests
     {
         readonly string folder = Path.Combine(Path.GetTempPath(), "landero-tests", Guid.NewGuid().ToString("N"));
-        static readonly string Mail = Path.Combine(LauncherProcess.Root, "tests", "Landero.Tests", "009_Mail", "Data", "sample.eml");
+        static readonly string Mail = Path.Combine(LauncherProcess.Root, "tests", "Landero.Tests", "Mail", "Data", "sample.eml");
 
         public MemberNameTests() => Directory.CreateDirectory(folder);
 

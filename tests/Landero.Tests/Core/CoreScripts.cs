@@ -20,7 +20,7 @@ namespace Landero.Tests.Core
     {
         static readonly Assembly launcher = Assembly.Load("Launcher");
 
-        public static string PathOf(string name) => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "021_Core", "Scripts", name);
+        public static string PathOf(string name) => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Core", "Scripts", name);
 
         /// <summary>A string of the Launcher, read at run time through its own StringTable.</summary>
         public static string LauncherString(int number) =>
