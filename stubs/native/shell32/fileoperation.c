@@ -1,7 +1,7 @@
 /*
  * Stand-in for shell32.dll's SHFileOperation (also exported as SHFileOperationW) under Mono on
- * Linux; mapped by the dllmap config shipped beside Landero.Core, whose FileOperation (021
- * CoreLibrary) and ShellOperation (012 FileOperations) copy, move, delete and rename through it.
+ * Linux; mapped by the dllmap config shipped beside Landero.Core, whose FileOperation (src/Landero/
+ * CoreLibrary) and ShellOperation (src/FileOperations) copy, move, delete and rename through it.
  * The caller passes SHFILEOPSTRUCTW: the source and destination are lists of UTF-16 paths, each
  * ended by a null, the list by a second null (CharSet.Unicode marshals them as UTF-16 on Linux).
  * Paths are read as Windows writes them: '\' separates, a leading drive letter "C:" is dropped.

@@ -1,6 +1,6 @@
 /*
  * Stand-in for shell32.dll's icon functions under Mono on Linux: ExtractIconEx and SHGetFileInfo
- * (SHGFI_ICON), called by Landero.PGraphics (006 アイコン画像). Built with the other files of this
+ * (SHGFI_ICON), called by Landero.PGraphics (アイコン画像). Built with the other files of this
  * folder into libshell32.so.
  *
  * An icon handle is what Mono's System.Drawing takes for one: a libgdiplus bitmap (Icon.FromHandle
