@@ -187,7 +187,11 @@ namespace Landero
             IEnumerable<手順定義> things = useValue == true && verb.ThingName != verb.FullName && references.VerbList.TryGetVerb(verb.ThingName ?? "", out 動詞語 thing) ? thing.Overloads : new 手順定義[0];
             // A part's driver class's come first too (ウィンドウ部品's 表示 on a ボタン, not コンソール's taking it as 内容), as the interpreter takes them.
             Func<手順定義, bool> drives = o => typeof(IExtraTypeInfo).IsAssignableFrom(o.DeclaringType.ManagedType) && (receiver != null ? new[] { receiver.GetType() } : types).Any(t => t != null && o.DeclaringType.IsAssignable(PluginManager.ConvertType(t, true)));
-            IList<手順定義> overloads = verb.Overloads.Concat(things).OrderBy(o => (receiver == null || !o.DeclaringType.ManagedType.IsInstanceOfType(receiver)) && !drives(o)).ToList();
+            // A receiver given as a value (「一覧から1を消したもの」) ranks its 種類's first in the same way, so the one taken does not
+            // follow the order the types were compiled in (表配列関連操作's 列目を消す took it before 配列's when it came first).
+            Func<手順定義, bool> own = o => receiver != null ? o.DeclaringType.ManagedType.IsInstanceOfType(receiver)
+                : arguments != null && arguments.Any(a => a != null && o.DeclaringType.ManagedType.IsInstanceOfType(a is IPObject p ? p.ManagedObject : a));
+            IList<手順定義> overloads = verb.Overloads.Concat(things).OrderBy(o => !own(o) && !drives(o)).ToList();
             // An exact match is kept, but the scan continues so that a later perfect match can
             // replace it. With two exact matches and no perfect one, the last exact match wins.
             for (int i = 0; i < overloads.Count; i++)
