@@ -11,12 +11,15 @@ namespace Landero.Tests.MSIL
     /// </summary>
     public class MsilScriptTests
     {
-        [Fact]
-        public void SavedProgram_AddsTwoNumbers()
+        /// <summary>Saved under the module's name or another (「adder」 to sum.exe), the program holds its code and runs.</summary>
+        [Theory]
+        [InlineData("adder.exe")]
+        [InlineData("sum.exe")]
+        public void SavedProgram_AddsTwoNumbers(string fileName)
         {
             var folder = Path.Combine(Path.GetTempPath(), "landero-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            var program = Path.Combine(folder, "adder.exe");
+            var program = Path.Combine(folder, fileName);
             var script = Path.Combine(folder, "msil.rdr");
             File.WriteAllText(script, string.Join("\n",
                 "「Landero.MSIL.dll」を利用する",
@@ -38,33 +41,6 @@ namespace Landero.Tests.MSIL
                 "コンソールへ「保存」を表示して改行する", ""), new UTF8Encoding(false));
             Assert.StartsWith("保存\n", LauncherProcess.RunFile(script, timeoutSeconds: 30));
             Assert.Equal("5\n", LauncherProcess.RunFile(script, timeoutSeconds: 30, program: program));
-        }
-
-        /// <summary>Saved under a file name other than the module's (「adder」 to sum.exe), the program still holds its code and runs.</summary>
-        [Fact]
-        public void SavedUnderAnotherName_Runs()
-        {
-            var folder = Path.Combine(Path.GetTempPath(), "landero-tests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            var program = Path.Combine(folder, "sum.exe");
-            var script = Path.Combine(folder, "msil.rdr");
-            File.WriteAllText(script, string.Join("\n",
-                "「Landero.MSIL.dll」を利用する",
-                "コードは、中間コード生成機で「adder」を作ったもの",
-                "型は、コードへ「Calc」というクラスを作ったもの",
-                "Mは、型へ「Main」という静的メソッドを作ったもの",
-                "呼び出しは、Mでメソッド呼び出しを作ったもの",
-                "呼び出しのクラス名を「System.Console」とする",
-                "呼び出しのメソッド名を「WriteLine」とする",
-                "呼び出しの引数型一覧を{「整数」}とする",
-                "Mへ「ldc.i4」を4で命令を書く",
-                "Mへ「call」を呼び出しで命令を書く",
-                "Mへ「ret」を命令を書く",
-                "型を完成する",
-                "コードのコンソール開始メソッドをMとする",
-                "コードを「" + program + "」へ保存する", ""), new UTF8Encoding(false));
-            LauncherProcess.RunFile(script, timeoutSeconds: 30);
-            Assert.Equal("4\n", LauncherProcess.RunFile(script, timeoutSeconds: 30, program: program));
         }
 
         [Fact]
