@@ -123,7 +123,9 @@ namespace プロデル.ファイル操作機能 {
 		/// <param name="ワイルドカード">格納ファイルを区別するためのワイルドカードを指定します。</param>
 		/// <returns>書庫ファイル内に格納されている項目の配列です。</returns>
 		[自分から, 手順名("ファイル一覧を", "取得")]
-		public 書庫項目型[] ファイル一覧を取得([でAttribute] [省略] string ワイルドカード) {
+		public 書庫項目型[] ファイル一覧を取得([でAttribute] [省略] string ワイルドカード, IreHost host) {
+			var sec = host.GetSerivce<IPSecurityService>();
+			sec.Demand(this.archiveFileName, FileAccess.Read);
 			if (!File.Exists(this.archiveFileName)) throw new LanderoException(PErrors.CantFindFile, this.archiveFileName);
 			IFileArchiver archiver = ClassicFileArchiver.CreateArchiver(this.archiveFileName, false, this.manager.統合アーカイバ使用);
 			if (archiver == null) {

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using Landero.Parser;
 using Xunit;
 
 namespace Landero.Tests.FilePlugin
@@ -57,6 +59,25 @@ namespace Landero.Tests.FilePlugin
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "標準Zip書庫項目"));
             Assert.False(File.Exists(In("展開", "一.txt")));
             Assert.Equal("2", File.ReadAllText(In("展開", "二.txt")));
+        }
+
+        /// <summary>An engine that grants no file access (no SetDreamer) refuses the archive's list as it refuses its extraction.</summary>
+        [Fact]
+        public void Zip_ListIsRefusedToAScriptWithoutFileAccess()
+        {
+            Directory.CreateDirectory(In("元"));
+            File.WriteAllText(In("元", "一.txt"), "1");
+            Run("「元」を「書庫.zip」へ圧縮する\n");
+            File.WriteAllText(In("script.rdr"), "「" + Path.Combine(LauncherProcess.Root, "bin", "Landero.File.dll") + "」を利用する\n" +
+                "書庫は、「" + In("書庫.zip") + "」を書庫ファイルとして開く\n目録は、書庫から「*」でファイル一覧を取得\n");
+
+            RuntimeHelper.InitApp();
+            var errors = new List<string>();
+            var engine = new ScriptEngine();
+            engine.RuntimeError += (message, point, scope) => { errors.Add(message); return false; };
+            engine.Run(new ScriptParser(true).ParseFrom(In("script.rdr")), null);
+
+            Assert.Contains(errors, message => message.Contains("Read: " + In("書庫.zip")));
         }
 
         [Fact]
