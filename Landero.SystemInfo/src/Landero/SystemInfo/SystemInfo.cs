@@ -190,15 +190,15 @@ namespace Landero.SystemInfo
                 Reboot = 2,
                 Shutdown = 1,
                 /// <summary>
-                /// Standby and Hibernate are not defined ExitWindowsEx flag values, so their effect
-                /// depends on how the system reads those bits.
+                /// Standby and Hibernate are not ExitWindowsEx flag values: ExecuteShutdown suspends or
+                /// hibernates the system for them instead of passing them to ExitWindowsEx.
                 /// </summary>
                 Standby = 22,
                 Hibernate = 50
             }
             /// <summary>
             /// Returns false only when the privilege setup throws; otherwise it returns the result
-            /// of ExitWindowsEx, which can also be false.
+            /// of ExitWindowsEx (or of the suspend call for Standby and Hibernate), which can also be false.
             /// </summary>
             public static bool ExecuteShutdown(ShutdownFlags uFlags)
             {
@@ -219,6 +219,10 @@ namespace Landero.SystemInfo
                 catch (Exception)
                 {
                     return false;
+                }
+                if (uFlags == ShutdownFlags.Standby || uFlags == ShutdownFlags.Hibernate)
+                {
+                    return Application.SetSuspendState(uFlags == ShutdownFlags.Hibernate ? PowerState.Hibernate : PowerState.Suspend, false, false);
                 }
                 // The flags are passed straight through; a reason code of 0 means no stated
                 // reason.
