@@ -378,8 +378,9 @@ namespace Landero.CoreLibrary
             var memo = this.GetPItem(1);
             for (int i = 0; i < arr.Count; i++)
             {
-                values[変数] = memo;
+                values[変数] = arr[i];
                 memo = 処理.Invoke<ILanderoValue>(values);
+                result.Add(PConverter.CastTo<T>(memo));
             }
             return result.ToArray();
         }
