@@ -397,9 +397,7 @@ namespace Landero.RuntimeModel
 		public object GetFieldValueManaged(Landero.TypeModel.IPField field)
 		{
 			var nativeValue = GetFieldValue(field);
-			// The conversion target is the declaring type's managed type, not the type of the
-			// field itself.
-			return PConverter.ToObject(field.DeclaringType.ManagedType, nativeValue);
+			return PConverter.ToObject(field.ValueType.ManagedType, nativeValue);
 		}
 
         /// <summary>
