@@ -378,7 +378,10 @@ namespace Landero.CoreLibrary
 		}
 		void f印刷(object sender, System.Drawing.Printing.PrintPageEventArgs e)
 		{
-			e.Graphics.DrawImage(fImage, e.MarginBounds);
+			if (fImage != null)
+			{
+				e.Graphics.DrawImage(fImage, e.MarginBounds);
+			}
 			e.HasMorePages = false;
 		}
 		#endregion
