@@ -913,10 +913,10 @@ namespace Landero.CoreLibrary
         internal override void SetList(Array array)
         {
             int count = array.Length;
-            // Capacity is set before Clear. Setting it below the current Count would throw, and
-            // this order can do that when the list shrinks.
-            rawList.Capacity = count;
+            // Capacity is set only after Clear, because List<T>.Capacity throws when set below
+            // Count.
             rawList.Clear();
+            rawList.Capacity = count;
             for (int i = 0; i < count; i++)
             {
                 SetPItem(i + 1, PConverter.ToLanderoValue(array.GetValue(i)));
