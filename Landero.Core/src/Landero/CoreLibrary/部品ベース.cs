@@ -224,7 +224,15 @@ namespace Landero.CoreLibrary
 
 		public enumテーマ テーマ
 		{
-			get { return GetThemeName(ToolStripManager.Renderer); }
+			get
+			{
+				ToolStripRenderer render = ToolStripManager.Renderer;
+				if (render is Office2007Renderer)
+					return enumテーマ.Office2007;
+				else if (render is ToolStripProfessionalRenderer)
+					return enumテーマ.Office2003;
+				else return enumテーマ.標準;
+			}
 			set { ToolStripManager.Renderer = GetTheme(value); }
 		}
 
