@@ -223,9 +223,9 @@ namespace Landero.WinControl
 			{
 				ILanderoClass[] items = new ILanderoClass[this.MenuItems.Count];
 				int i = 0;
-				foreach(System.Windows.Forms.ToolStripItem oItem in this.MenuItems)
+				foreach(MenuItem oItem in this.MenuItems)
 				{
-					items[i] = 部品ベース.ConvertItem(oItem);
+					items[i] = oItem as ILanderoClass;
 					if(items[i] != null)
 					{
 						i++;
