@@ -32,7 +32,7 @@ namespace Landero.WinControl {
 		public タブページ(TabPage tabPage):this(tabPage.Text) {
 			this.Name = tabPage.Name;
 			this.Parent = tabPage.Parent;
-			foreach (Control c in tabPage.Controls) {
+			foreach (Control c in new System.Collections.ArrayList(tabPage.Controls)) {
 				this.Controls.Add(c);
 			}
 		}
