@@ -241,7 +241,7 @@ namespace Landero.WinControl
         /// </summary>
 		public static Cursor 右上左下
         {
-            get { return Cursors.SizeNWSE; }
+            get { return Cursors.SizeNESW; }
         }
 
         /// <summary>
@@ -257,7 +257,7 @@ namespace Landero.WinControl
         /// </summary>
 		public static Cursor 左上右下
         {
-            get { return Cursors.SizeNESW; }
+            get { return Cursors.SizeNWSE; }
         }
 
         /// <summary>

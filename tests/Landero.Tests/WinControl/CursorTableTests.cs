@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using Xunit;
 
 namespace Landero.Tests.WinControl
@@ -21,6 +23,15 @@ namespace Landero.Tests.WinControl
             var noDisplay = new Dictionary<string, string> { { "DISPLAY", "" } };
             LauncherProcess.RunFile(script, noDisplay, 180, "LanderoCompile.exe");
             Assert.StartsWith("こんにちは\n", LauncherProcess.RunFile(script, noDisplay, program: Path.Combine(folder, "hello.exe")).Replace("\r", ""));
+        }
+
+        // 右上左下 is the arrow from the upper right to the lower left (SizeNESW), 左上右下 the other diagonal (SizeNWSE).
+        [Fact]
+        public void TheDiagonalCursorNamesGiveTheDiagonalTheySay()
+        {
+            var table = Assembly.LoadFrom(Path.Combine(LauncherProcess.Root, "bin", "Landero.WinControl.dll")).GetType("Landero.WinControl.PCursorTable");
+            Assert.Same(Cursors.SizeNESW, table.GetProperty("右上左下").GetValue(null, null));
+            Assert.Same(Cursors.SizeNWSE, table.GetProperty("左上右下").GetValue(null, null));
         }
     }
 }
