@@ -356,6 +356,10 @@ namespace Landero.WinControl
 			get{return this.m_oParent.GetImageListObject().GetImageList().Images[this.ImageIndex];}
 			set
 			{
+				if (this.m_oParent.ImageList == null)
+				{
+					this.m_oParent.ImageList = this.m_oParent.GetImageListObject().GetImageList();
+				}
 				int imageIndex = this.m_oParent.GetImageListObject().追加(value,Messages.ImageName);
 				this.ImageIndex = imageIndex;		
 			}

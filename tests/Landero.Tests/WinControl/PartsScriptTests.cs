@@ -337,6 +337,47 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void SimpleToolBarItem_画像SetWhenItsToolBarHasNoIconYetIsShown()
+        {
+            string icon = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + ".png");
+            using (var red = new System.Drawing.Bitmap(16, 16))
+            {
+                using (var g = System.Drawing.Graphics.FromImage(red)) g.Clear(System.Drawing.Color.Red);
+                red.Save(icon);
+            }
+            using (var desktop = new Desktop(string.Join("\n",
+                "ウィンドウを窓として作る",
+                "窓の位置を{0,0}とする",
+                "シンプルツールバーをツール1として作る",
+                "窓へツール1を貼る",
+                "項目1は、ツール1へ「A」を加えたもの",
+                "項目1の画像を「" + icon + "」とする",
+                "窓を表示する",
+                "タイマーをT1として作る",
+                "T1の間隔を500とする",
+                "T1を開始する",
+                "T1が時間になった時の手順",
+                "  T1を止める",
+                "  絵は、スクリーンショットとして{0,0,100,50}を取り込んだもの",
+                "  絵を「ツール.png」へ保存する",
+                "  窓を閉じる",
+                "終わり") + "\n"))
+            {
+                desktop.Finish();
+                bool red = false;
+                using (var picture = new System.Drawing.Bitmap(System.IO.Path.Combine(desktop.Folder, "ツール.png")))
+                    for (int x = 0; x < picture.Width; x++)
+                        for (int y = 0; y < picture.Height; y++)
+                        {
+                            var c = picture.GetPixel(x, y);
+                            red |= c.R > 200 && c.G < 60 && c.B < 60;
+                        }
+                Assert.True(red);
+            }
+            System.IO.File.Delete(icon);
+        }
+
+        [Fact]
         public void ListView_SettingTheSelectionReplacesTheOldOne()
         {
             Assert.StartsWith("3{3}\n{1}\n", Run(
