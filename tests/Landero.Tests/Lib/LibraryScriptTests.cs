@@ -232,8 +232,10 @@ namespace Landero.Tests.Lib
         [InlineData("Xは、{「a」,「b」,7,「c」}から7をひとつ探したもの", "X", "3")]
         [InlineData("Aの2番へ{8,9}を一括挿入する", "A", "{3,8,9,1,3,2,5}")]
         [InlineData("Xは、Aの2番へ{8,9}を一括挿入したもの", "X&A", "{3,8,9,1,3,2,5}{3,1,3,2,5}")]
-        // One value of the block for each element (was always {}).
-        [InlineData("Xは、Aのすべての値について『7』を集約したもの", "X", "{7,7,7,7,7}")]
+        // 集約 gives the block's value for each element (was always {}).
+        [InlineData("Xは、Aのすべての値について『値+1』を集約したもの", "X", "{4,2,4,3,6}")]
+        // A 『』 block sees each element under the name given (was #130 and {無,無,無,無,無}).
+        [InlineData("Xは、Aのすべての値について『値×2』を処理したもの", "X", "{6,2,6,4,10}")]
         public void AnArrayProcedureInItsDeclaredForm(string line, string printed, string expected)
         {
             Lines(Run(

@@ -27,7 +27,8 @@ namespace Landero
 
         /// <summary>
         /// The arguments go to the block's parameters by position; a single table of names and
-        /// values goes to the parameters of those names.
+        /// values goes to the parameters of those names, or, to a block that declares none, to
+        /// variables of the block under those names (配列形's 処理: 『値×2』 sees each element as 値).
         /// </summary>
         public T Invoke<T>(IScope callerScope, params object[] parameters)
         {
@@ -50,6 +51,18 @@ namespace Landero
                 if (!blockScope.AssignVariable(arguments[i], value))
                 {
                     blockScope.StoreVariable(arguments[i], value);
+                }
+            }
+            if (block.Args == null && named != null)
+            {
+                foreach (KeyValuePair<string, object> entry in named)
+                {
+                    PVariable variable;
+                    if (!blockScope.TryGetVariable2(entry.Key, out variable))
+                    {
+                        variable = blockScope.CreateVariable(entry.Key, null, true);
+                    }
+                    blockScope.AssignVariable(variable, PConverter.CreateValue(entry.Value));
                 }
             }
             ILanderoValue result = blockScope.GetCurrentValue() ?? blockScope.CurrentValue();
