@@ -48,9 +48,9 @@ namespace Landero.WinControl
 		public static Cursor テキスト選択 {get {return Cursors.IBeam;}}
 		public static Cursor 手 {get {return Cursors.Hand;}}
 		public static Cursor 移動 {get {return Cursors.SizeAll;}}
-		public static Cursor 右上左下 {get {return Cursors.SizeNWSE;}}
+		public static Cursor 右上左下 {get {return Cursors.SizeNESW;}}
 		public static Cursor 上下 {get {return Cursors.SizeNS;}}
-		public static Cursor 左上右下 {get {return Cursors.SizeNESW;}}
+		public static Cursor 左上右下 {get {return Cursors.SizeNWSE;}}
 		public static Cursor 左右 {get {return Cursors.SizeWE;}}
 		public static Cursor 上矢印 {get {return Cursors.UpArrow;}}
 		public static Cursor 砂時計 {get {return Cursors.WaitCursor;}}
