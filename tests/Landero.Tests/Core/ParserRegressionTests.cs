@@ -89,6 +89,18 @@ namespace Landero.Tests.Core
         }
 
         [Fact]
+        public void AStatementInANamespaceBodyIsPassedOver()
+        {
+            // 〔433〕 is the namespace marker the parser reads; a statement in the body made it loop without end.
+            Assert.StartsWith("前\n後\n", Run(
+                "コンソールへ「前」を表示して改行する",
+                "道具〔433〕",
+                "  Aは、1",
+                "終わり",
+                "コンソールへ「後」を表示して改行する"));
+        }
+
+        [Fact]
         public void ASquareBracketWithNoPartnerIsACharacterOfTheText()
         {
             Assert.StartsWith("a [ b\nc ] d\nx=5]\n次\n", Run(

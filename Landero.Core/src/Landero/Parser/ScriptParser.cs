@@ -140,8 +140,9 @@ namespace Landero.Parser
 					}
 					else {
 						// A token that is neither a block end nor a full stop is recorded as a
-						// parse error. The cursor is not advanced here.
+						// parse error, and the cursor moves past it.
 						cl.Add(this.CreateParseErrorPhrase(pd.GetString367(), ParseErrorPhrase.C, op, new IPhrase[] { sorc.CurrentToken() }));
+						sorc.TryAdvance();
 					}
 				}
 			}
