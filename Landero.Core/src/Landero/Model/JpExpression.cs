@@ -431,10 +431,10 @@ namespace Landero.Model
             {
                 return phrases[0];
             }
-            // Create returns null when no registered verb is found, and the next line then throws
-            // NullReferenceException.
+            // Create returns null when no registered verb is found, and null is then returned.
             var result = JpExpression.Create(phrases, references);
-            result.position = PPhrase.CreateCodePosition(phrases);
+            if (result != null)
+                result.position = PPhrase.CreateCodePosition(phrases);
             return result;
         }
 
