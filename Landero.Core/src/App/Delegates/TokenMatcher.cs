@@ -281,7 +281,7 @@ namespace App.Delegates
 			string plain = lex.Source;
 			caretPos = 0;
 			primaryLex = null;
-			if (lex.Position() > plain.Length)
+			if (lex.Position() >= plain.Length)
 			{
 				// This only clears the parameter copy; the caller's list keeps its old items.
 				lexs = null;
