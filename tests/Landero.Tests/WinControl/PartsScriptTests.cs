@@ -299,6 +299,18 @@ namespace Landero.Tests.WinControl
                 "窓を閉じる"));
         }
 
+        static bool HasRed(string png)
+        {
+            using (var picture = new System.Drawing.Bitmap(png))
+                for (int x = 0; x < picture.Width; x++)
+                    for (int y = 0; y < picture.Height; y++)
+                    {
+                        var c = picture.GetPixel(x, y);
+                        if (c.R > 200 && c.G < 60 && c.B < 60) return true;
+                    }
+            return false;
+        }
+
         [Fact]
         public void LinkLabel_リンク色IsTheColourItsLinkIsDrawnIn()
         {
@@ -324,15 +336,7 @@ namespace Landero.Tests.WinControl
                 "終わり") + "\n"))
             {
                 desktop.Finish();
-                bool red = false;
-                using (var picture = new System.Drawing.Bitmap(System.IO.Path.Combine(desktop.Folder, "リンク.png")))
-                    for (int x = 0; x < picture.Width; x++)
-                        for (int y = 0; y < picture.Height; y++)
-                        {
-                            var c = picture.GetPixel(x, y);
-                            red |= c.R > 200 && c.G < 60 && c.B < 60;
-                        }
-                Assert.True(red);
+                Assert.True(HasRed(System.IO.Path.Combine(desktop.Folder, "リンク.png")));
             }
         }
 
@@ -364,15 +368,7 @@ namespace Landero.Tests.WinControl
                 "終わり") + "\n"))
             {
                 desktop.Finish();
-                bool red = false;
-                using (var picture = new System.Drawing.Bitmap(System.IO.Path.Combine(desktop.Folder, "ツール.png")))
-                    for (int x = 0; x < picture.Width; x++)
-                        for (int y = 0; y < picture.Height; y++)
-                        {
-                            var c = picture.GetPixel(x, y);
-                            red |= c.R > 200 && c.G < 60 && c.B < 60;
-                        }
-                Assert.True(red);
+                Assert.True(HasRed(System.IO.Path.Combine(desktop.Folder, "ツール.png")));
             }
             System.IO.File.Delete(icon);
         }
