@@ -480,8 +480,8 @@ namespace Landero.Compiler
 		}
 		internal LocalBuilder EmitPluginLoadingCode(ILGenerator il)
 		{
-			// The field value pushed here is never popped before the store below; the generated
-			// method's stack depth depends on this order, so keep the pairs together when editing.
+			// The field value pushed here is GetResourceAssemblies' argument; its result is stored
+			// back into the field below.
 			il.Emit(OpCodes.Ldsfld, asmlistField);
 
 			il.Emit(OpCodes.Call, typeof(PluginManager).GetMethod("GetResourceAssemblies"));
