@@ -35,6 +35,8 @@ namespace Landero.CoreLibrary
 			this.label1.Text = message;
 			if (title != null)
 				Title = title;
+			if (!m_allowEmpty)
+				this.okButton.Enabled = this.textBox1.Text.Trim().Length != 0;
 			this.textBox1.SelectAll();
 			this.textBox1.Select();
 			return base.ShowDialog(owner);
