@@ -198,7 +198,7 @@ namespace Landero.CoreLibrary
         /// <param name="e">システムが渡します。</param>
         void pd_PrintPage(object sender, System.Drawing.Printing.PrintPageEventArgs e)
         {
-            e.Graphics.DrawImage(cvs, e.MarginBounds);
+            e.Graphics.DrawImage(cvs ?? Image, e.MarginBounds);
             e.HasMorePages = false;
         }
         /// <summary>
