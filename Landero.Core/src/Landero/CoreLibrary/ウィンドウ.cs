@@ -122,7 +122,7 @@ namespace Landero.CoreLibrary
 		[手順名("ダイアログで", "表示"),自分("を")]
 		public void ダイアログで表示()
 		{
-			if (fHost.IsDesign) return;
+			if (fHost != null && fHost.IsDesign) return;
 			if (Visible) Visible = false;
 			ShowDialog();
 			Application.DoEvents();
