@@ -13,9 +13,9 @@ namespace Landero.Parser
 		}
 		public Token CreateToken( ParseContext<IParser> context )
 		{
-			// Each token records the current parse position while the keyword itself comes from
-			// the shared factory.
-			return new KeywordToken( context.Position, keyword );
+			// Each token takes the matched text while the keyword kind comes from the shared
+			// factory.
+			return new KeywordToken( context.Text, keyword );
 		}
 		/// <summary>
 		/// One shared factory per keyword; the pool is a plain Dictionary with no locking, so
