@@ -623,10 +623,8 @@ namespace プロデル.ファイル操作機能
                     list.Add(new Classic書庫項目(buf, sb.ToString(), 書庫パス, this));
                 }
                 while (InvokeFindNext(hModule, _fhandle, ref buf) != -1);
-
-                // Close runs only when a first entry was found.
-                InvokeClose(hModule, _fhandle);
             }
+            InvokeClose(hModule, _fhandle);
             FreeLibrary(hModule);
 
             return list.ToArray();
