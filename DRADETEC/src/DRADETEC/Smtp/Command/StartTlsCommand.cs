@@ -21,7 +21,7 @@ namespace DRADETEC.Smtp.Command
             string message = null;
 
             string command = "STARTTLS";
-            // Success depends only on getting a non-null reply message, not on the reply code.
+            // Success needs a reply message and the 220 reply code; any other code is a refused upgrade.
             if (M_SendCommand(command))
             {
                 message = _serverStatus.Message;
@@ -35,6 +35,12 @@ namespace DRADETEC.Smtp.Command
             // No error status is recorded on this path, so callers see false with no message.
             if (message == null)
             {
+                return false;
+            }
+
+            if (_serverStatus.Response != eNumRESPONSE.OK_220)
+            {
+                _commandErrorStatus = new CommandErrorStatus(_serverStatus, command, "暗号化を開始できませんでした。");
                 return false;
             }
 
