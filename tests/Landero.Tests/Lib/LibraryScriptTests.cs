@@ -85,6 +85,7 @@ namespace Landero.Tests.Lib
         [Theory]
         [InlineData("Xは、Sの2文字から3文字取り出したもの", "bca")]
         [InlineData("Xは、Sの2文字から2文字消したもの", "aabc")]
+        [InlineData("Xは、Sの5文字から3文字消したもの", "abca")]
         [InlineData("Xは、Sの3文字へ「Z」を挿入したもの", "abZcabc")]
         [InlineData("Xは、Sから「bc」を後ろから探したもの", "5")]
         [InlineData("Xは、Sへ「Z」を挿入したもの", "abcabcZ")]

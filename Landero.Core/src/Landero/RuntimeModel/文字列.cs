@@ -244,7 +244,7 @@ namespace Landero.CoreLibrary
 				開始位置 = 値.Length;
 				文字数 = 0;
 			}
-			if (文字数 > 値.Length)
+			if (開始位置 + 文字数 - 1 > 値.Length)
 			{
 				文字数 = 値.Length - 開始位置 + 1;
 			}
