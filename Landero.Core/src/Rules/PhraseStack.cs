@@ -2,6 +2,7 @@ using Landero;
 using Landero.Model;
 using Landero.Model.Phrase;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Rules;
 
@@ -15,7 +16,7 @@ internal class PhraseStack : Stack<IPhrase>
 
     #region プロトタイプ関係
     /// <summary>この実体の範囲。</summary>
-    internal CodeRange GetRange() => PPhrase.GetRange(ToPhraseCollection());
+    internal CodeRange GetRange() => PPhrase.GetRange(this.Reverse().ToArray());
 
     internal void SetSingle(IPhrase phrase)
     {

@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Landero.Model;
 using Xunit;
 
 namespace Landero.Tests.Core
@@ -128,6 +132,18 @@ namespace Landero.Tests.Core
                 "コンソールへA&「/」&Cを表示して改行する\n", timeoutSeconds: 30);
 
             Assert.Contains("79228162514264337593543950335/1099511627775", CoreScripts.Lines(output));
+        }
+
+        [Fact]
+        public void ThePlaceOfAPhraseStackLeavesItsPhrasesOnIt()
+        {
+            // GetRange popped every phrase to read their places, and the stack was left empty.
+            var stack = (Stack<IPhrase>)Activator.CreateInstance(typeof(ScriptEngine).Assembly.GetType("Rules.PhraseStack"), true);
+            stack.Push(new 助詞字句("を", new CodeRange(new CodePosition(1, 1, 0), 1)));
+            stack.Push(new 助詞字句("へ", new CodeRange(new CodePosition(1, 3, 2), 1)));
+            var range = (CodeRange)stack.GetType().GetMethod("GetRange", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(stack, null);
+
+            Assert.Equal(new[] { 0, 3, 2 }, new[] { range.Start.Index, range.Length, stack.Count });
         }
     }
 }
