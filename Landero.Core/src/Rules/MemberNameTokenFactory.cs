@@ -88,14 +88,16 @@ namespace Rules
 		/// </summary>
 		public bool IsType(System.Type 型)
 		{
-			// With a single member the narrow token kind is reported. A single source falls
-			// through to メンバ名字句 here, while FindToken hands it to that source.
+			// With a single member the narrow token kind is reported; a single source answers for
+			// itself, as FindToken hands it to that source.
 			if (this.MemberCount() == 1)
 			{
 				if (this.欄s?.Count == 1)
 					return 型.IsAssignableFrom(typeof(フィールド名字句));
 				else if (this.項目s?.Count == 1)
 					return 型.IsAssignableFrom(typeof(設定項目名字句));
+				else if (this.他s?.Count == 1)
+					return this.他s[0].IsType(型);
 			}
 			return 型.IsAssignableFrom(typeof(メンバ名字句));
 		}
@@ -107,6 +109,8 @@ namespace Rules
 					return 字句種別 == PPhrase.GetPhraseType(typeof(フィールド名字句));
 				else if (this.項目s?.Count == 1)
 					return 字句種別 == PPhrase.GetPhraseType(typeof(設定項目名字句));
+				else if (this.他s?.Count == 1)
+					return this.他s[0].IsPhraseType(字句種別);
 			}
 			// This must follow the same branches as IsType and FindToken, or a token may not match
 			// the kind it was checked for.

@@ -145,5 +145,17 @@ namespace Landero.Tests.Core
 
             Assert.Equal(new[] { 0, 3, 2 }, new[] { range.Start.Index, range.Length, stack.Count });
         }
+
+        [Fact]
+        public void AMemberNameOfOneSourceIsOfTheKindOfTheTokenItGives()
+        {
+            // A name only a constant stands behind gives the constant's token; IsType said メンバ名字句.
+            Assembly core = typeof(ScriptEngine).Assembly;
+            object names = Activator.CreateInstance(core.GetType("Rules.MemberNameTokenFactory"), true);
+            object constant = core.GetType("Rules.ConstantValueTokenFactory").GetField("Instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            names.GetType().GetMethod("AddSource", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(names, new[] { constant });
+
+            Assert.True((bool)names.GetType().GetMethod("IsType").Invoke(names, new object[] { typeof(定数値名字句) }));
+        }
     }
 }
