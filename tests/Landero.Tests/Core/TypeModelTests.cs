@@ -57,5 +57,13 @@ namespace Landero.Tests.Core
         {
             Assert.StartsWith(expected, LauncherProcess.Run(script, timeoutSeconds: 30));
         }
+
+        [Fact]
+        public void AnUnassignedVariableIsAnArgumentOfACompiledProgramsCall()
+        {
+            // The call site types a variable by the value it holds: one holding nothing was a NullReferenceException.
+            RuntimeHelper.InitApp();
+            Assert.Equal("", new RdrCallSite().Invoke(null, "文字列化する", null, new[] { "を" }, new object[] { new PVariableNameBox("X", null) }));
+        }
     }
 }

@@ -163,10 +163,10 @@ namespace Landero
                 }
                 else
                 {
-                    // A boxed variable is matched by the type of its held value, so Value must not
-                    // be null here.
+                    // A boxed variable is matched by the type of its held value; an unassigned one
+                    // (Value null) has no type, as a null argument has none.
                     if (arguments[i] is PVariableNameBox){
-                        types[i] = (arguments[i] as PVariableNameBox).Value.GetType();
+                        types[i] = (arguments[i] as PVariableNameBox).Value?.GetType();
                     }else
                         types[i] = arguments[i] == null ? null : arguments[i].GetType();
                 }
