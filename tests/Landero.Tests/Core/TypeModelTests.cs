@@ -1,3 +1,8 @@
+using System.Linq;
+using System.Reflection;
+using Landero.CoreLibrary;
+using Landero.Model;
+using Landero.TypeModel;
 using Xunit;
 
 namespace Landero.Tests.Core
@@ -64,6 +69,17 @@ namespace Landero.Tests.Core
             // The call site types a variable by the value it holds: one holding nothing was a NullReferenceException.
             RuntimeHelper.InitApp();
             Assert.Equal("", new RdrCallSite().Invoke(null, "文字列化する", null, new[] { "を" }, new object[] { new PVariableNameBox("X", null) }));
+        }
+
+        [Fact]
+        public void AnEssentialComplementLeftOutOfACallWithoutAVerbWordIsError106()
+        {
+            // The message read the text of the call's verb word: a call without one was a NullReferenceException.
+            外部手順定義 erase = PluginManager.ConvertType(typeof(文字列), true).Methods.OfType<外部手順定義>().First(m => m.Verb == "消す");
+            var error = Assert.Throws<TargetInvocationException>(() => typeof(外部手順定義).GetMethod("CheckMatch", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(erase, new object[] { new NoArgsPrototypePhrase(null, null), false, null }));
+
+            Assert.IsType<LanderoException>(error.InnerException);
         }
     }
 }

@@ -163,7 +163,7 @@ namespace Landero.TypeModel
 								if (!exception)
 									throw new LanderoException(106, string.Format(
 										"{0}({1}:{2})",
-										((IVerbTokenOwner)callInfo).動詞字句.ActualText,
+										((IVerbTokenOwner)callInfo).動詞字句?.ActualText,
 										methodInfo.DeclaringType.Name,
 										Verb),
 										c.Particle.Text);
