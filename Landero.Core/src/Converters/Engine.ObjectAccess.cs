@@ -869,6 +869,12 @@ namespace Converters
             {
                 return false;
             }
+            else if (container == null)
+            {
+                // An expression that gives nothing has no variable to hold a new container.
+                ReportErrorWithArgs(receiverPhrase, 124, receiverPhrase.ActualText);
+                return false;
+            }
 
             bool created = false;
 
@@ -927,7 +933,7 @@ namespace Converters
 
                     if (container == null)
                     {
-                        // Here variable may be null when the receiver was an expression.
+                        // Only a variable's receiver is empty here; an empty expression was reported above.
                         container = 配列形.CreateFrom(variable.ValueType, null);
                         created = true;
                     }
@@ -997,7 +1003,7 @@ namespace Converters
                 }
             }
 
-            // When the receiver was an expression, variable is null here.
+            // A container is created only for a variable, never for an expression's receiver.
             if (created)
             {
                 SetVariable(variable, container);
