@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Landero.Tests.WinControl
 {
-    /// <summary>Landero.WinControl's cursor names (「手」 …) are read on first use: loading the plug-in needs no display.</summary>
+    /// <summary>Landero.WinControl's cursor names (「手」 …) are read on first use: loading the plug-in needs no display. Its classes no script reaches are called here too.</summary>
     public class CursorTableTests
     {
         // LanderoCompile loads the plug-ins (the cursor converter is registered with them); neither it nor the console
@@ -32,6 +32,24 @@ namespace Landero.Tests.WinControl
             var table = Assembly.LoadFrom(Path.Combine(LauncherProcess.Root, "bin", "Landero.WinControl.dll")).GetType("Landero.WinControl.PCursorTable");
             Assert.Same(Cursors.SizeNESW, table.GetProperty("右上左下").GetValue(null, null));
             Assert.Same(Cursors.SizeNWSE, table.GetProperty("左上右下").GetValue(null, null));
+        }
+
+        static Type WinControlType(string name) => Assembly.LoadFrom(Path.Combine(LauncherProcess.Root, "bin", "Landero.WinControl.dll")).GetType("Landero.WinControl." + name);
+
+        // The list view's icon list is reached by no script: its クリア forgets the images it held, so they are added again.
+        [Fact]
+        public void ListViewIconList_AnImageAddedAgainAfterクリアGetsANewPlace()
+        {
+            var type = WinControlType("RdrListViewImageList");
+            var list = Activator.CreateInstance(type);
+            var add = type.GetMethod("GetOrAddImage", BindingFlags.Instance | BindingFlags.NonPublic);
+            using (var a = new System.Drawing.Bitmap(2, 2))
+            using (var b = new System.Drawing.Bitmap(2, 2))
+            {
+                add.Invoke(list, new object[] { a });
+                type.GetMethod("クリア").Invoke(list, null);
+                Assert.Equal(new object[] { 0, 1 }, new[] { add.Invoke(list, new object[] { a }), add.Invoke(list, new object[] { b }) });
+            }
         }
     }
 }

@@ -448,5 +448,22 @@ namespace Landero.Tests.WinControl
                 "コンソールへ項目の番号を表示して改行する",
                 "窓を閉じる"));
         }
+
+        [Fact]
+        public void Tree_AnImageSetAgainAfterItsIconListIsClearedIsAddedAgain()
+        {
+            Assert.StartsWith("済\n", Run(
+                "ウィンドウを窓として作る",
+                "ツリーをツリー1として作る",
+                "窓へツリー1を貼る",
+                "絵は、スクリーンショットとして{0,0,2,2}を取り込んだもの",
+                "項目は、ツリー1へ「一」を加えたもの",
+                "項目の画像を絵とする",
+                "ツリー1のアイコン一覧をクリアする",
+                "項目の画像を絵とする",
+                "X=項目の画像",
+                "コンソールへ「済」を表示して改行する",
+                "窓を閉じる"));
+        }
     }
 }
