@@ -90,11 +90,11 @@ namespace Landero.WinControl
         public string ToString( object item )
         {
             Padding padding = ( Padding )item;
-            // All is -1 when the sides differ; these are written in top, right, bottom, left
-            // order, which differs from the parse order.
+            // All is -1 when the sides differ; these are written in the left, top, right, bottom
+            // order the parse reads.
             if( padding.All == -1 )
             {
-                return "【" + padding.Top.ToString() + "，" + padding.Right.ToString() + "，" + padding.Bottom.ToString() + "，" + padding.Left.ToString() + "】";
+                return "【" + padding.Left.ToString() + "，" + padding.Top.ToString() + "，" + padding.Right.ToString() + "，" + padding.Bottom.ToString() + "】";
             }
             else
             {

@@ -51,5 +51,12 @@ namespace Landero.Tests.WinControl
                 Assert.Equal(new object[] { 0, 1 }, new[] { add.Invoke(list, new object[] { a }), add.Invoke(list, new object[] { b }) });
             }
         }
+
+        [Fact]
+        public void PaddingText_ListsTheSidesInTheOrderTheyAreRead()
+        {
+            var converter = Activator.CreateInstance(WinControlType("PaddingConverter"));
+            Assert.Equal("【1，2，3，4】", converter.GetType().GetMethod("ToString", new[] { typeof(object) }).Invoke(converter, new object[] { new Padding(1, 2, 3, 4) }));
+        }
     }
 }
