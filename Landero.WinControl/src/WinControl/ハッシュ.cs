@@ -15,9 +15,8 @@ namespace Landero.WinControl {
 		// NullReferenceException.
 		system_Security_Cryptography.HashAlgorithm hash = this.getHashAlgorithm(type);
 		hash.Initialize();
-		// ASCII turns every non-ASCII character into '?', so different non-ASCII texts of the same
-		// length can hash alike.
-		byte[] src = System.Text.Encoding.ASCII.GetBytes(text);
+		// The text is hashed as UTF-8, so ASCII text gives the same bytes as in ASCII.
+		byte[] src = System.Text.Encoding.UTF8.GetBytes(text);
 		byte[] dst = hash.ComputeHash(src);
 		System.Text.StringBuilder res = new System.Text.StringBuilder(dst.Length * 2 + dst.Length / 8);
 		int i;
