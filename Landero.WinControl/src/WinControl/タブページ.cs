@@ -201,7 +201,7 @@ namespace Landero.WinControl {
 		[Category("Appearance")]
 		public string アイコン {
 			get {
-				if (ImageIndex == -1) {
+				if (String.IsNullOrEmpty(ImageKey)) {
 					return null;
 				}
 				return ImageKey;

@@ -465,5 +465,14 @@ namespace Landero.Tests.WinControl
                 "コンソールへ「済」を表示して改行する",
                 "窓を閉じる"));
         }
+
+        [Fact]
+        public void TabPage_アイコンReadsBackTheKeySet()
+        {
+            Assert.StartsWith("a\n", Run(
+                "タブページを表紙として作る",
+                "表紙のアイコンを「a」とする",
+                "コンソールへ表紙のアイコンを表示して改行する"));
+        }
     }
 }
