@@ -82,7 +82,10 @@ namespace Landero.WinControl
 				var lvix = x as ListViewItem;
 				var lviy = y as ListViewItem;
 
-				int intR = 手順.pDelegate.Invoke<int>(上位スコープ, new object[] { lvix.SubItems[sortColumn].Text, lviy.SubItems[sortColumn].Text });
+				string strx = (sortColumn < lvix.SubItems.Count) ? lvix.SubItems[sortColumn].Text : FileExtensions.aA();
+				string stry = (sortColumn < lviy.SubItems.Count) ? lviy.SubItems[sortColumn].Text : FileExtensions.aA();
+
+				int intR = 手順.pDelegate.Invoke<int>(上位スコープ, new object[] { strx, stry });
 
 				if (sortOrder == SortOrder.Descending)
 					intR = -intR;

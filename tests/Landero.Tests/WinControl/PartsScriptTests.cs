@@ -474,5 +474,21 @@ namespace Landero.Tests.WinControl
                 "表紙のアイコンを「a」とする",
                 "コンソールへ表紙のアイコンを表示して改行する"));
         }
+
+        [Fact]
+        public void ListView_SortingByAProcedureTakesAnItemWithFewerColumns()
+        {
+            Assert.StartsWith("済\n", Run(
+                "ウィンドウを窓として作る",
+                "リストビューをビュー1として作る",
+                "窓へビュー1を貼る",
+                "窓を表示する",
+                "ビュー1の見出し一覧を{「名」,「値」}とする",
+                "ビュー1へ{「a」,「2」}を加える",
+                "ビュー1へ「b」を加える",
+                "ビュー1の2番を『0』で並べ替える",
+                "コンソールへ「済」を表示して改行する",
+                "窓を閉じる"));
+        }
     }
 }
