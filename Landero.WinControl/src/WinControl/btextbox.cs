@@ -760,7 +760,7 @@ namespace Landero.WinControl
         {
             get
             {
-                return baseObject.GetLineFromCharIndex(baseObject.TextLength);
+                return baseObject.GetLineFromCharIndex(baseObject.TextLength) + 1;
             }
         }
 

@@ -490,5 +490,17 @@ namespace Landero.Tests.WinControl
                 "コンソールへ「済」を表示して改行する",
                 "窓を閉じる"));
         }
+
+        [Fact]
+        public void MaskedTextBox_行数OfOneLineIsOne()
+        {
+            Assert.StartsWith("1\n", Run(
+                "ウィンドウを窓として作る",
+                "マスクテキストをテキスト1として作る",
+                "窓へテキスト1を貼る",
+                "テキスト1の内容を「一」とする",
+                "コンソールへテキスト1の行数を表示して改行する",
+                "窓を閉じる"));
+        }
     }
 }
