@@ -760,7 +760,7 @@ namespace Landero.WinControl
         {
             get
             {
-                return baseObject.GetLineFromCharIndex(baseObject.TextLength) + 1;
+                return baseObject.GetLineFromCharIndex(baseObject.TextLength) - baseObject.GetLineFromCharIndex(0) + 1;
             }
         }
 
