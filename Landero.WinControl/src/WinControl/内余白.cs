@@ -181,9 +181,9 @@ namespace Landero.WinControl
         #region プロパティ
         public string 内容
         {
-            // The text lists the sides as top, right, bottom, left, an order that differs from the
-            // indexer and the array, e.g. left 1, top 2, right 3, bottom 4 gives 【2、3、4、1】.
-            get { return "【" + padding.Top + "、" + padding.Right + "、" + padding.Bottom + "、" + padding.Left + "】"; }
+            // The text lists the sides as left, top, right, bottom, the order of the indexer and the
+            // array that the text is read back in, e.g. left 1, top 2, right 3, bottom 4 gives 【1、2、3、4】.
+            get { return "【" + padding.Left + "、" + padding.Top + "、" + padding.Right + "、" + padding.Bottom + "】"; }
         }
         public PPrimitiveType PrimitiveType => PPrimitiveType.内余白;
         #endregion
