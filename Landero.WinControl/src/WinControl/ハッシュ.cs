@@ -8,7 +8,7 @@ using 手順Attribute = Landero.手順Attribute;
 
 namespace Landero.WinControl {
 	[種類Attribute("ハッシュ")]
-	public class ハッシュ {
+	public class ハッシュ : ILanderoClass {
 	[手順Attribute("計算")]
 	public string 計算([を]string text,[で]string type) {
 		// Unknown or differently cased names return null here, and the next line then throws

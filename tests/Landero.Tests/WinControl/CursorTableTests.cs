@@ -58,13 +58,5 @@ namespace Landero.Tests.WinControl
             var converter = Activator.CreateInstance(WinControlType("PaddingConverter"));
             Assert.Equal("【1，2，3，4】", converter.GetType().GetMethod("ToString", new[] { typeof(object) }).Invoke(converter, new object[] { new Padding(1, 2, 3, 4) }));
         }
-
-        [Fact]
-        public void Hash_OfJapaneseTextIsThatOfItsUtf8Bytes()
-        {
-            var hash = Activator.CreateInstance(WinControlType("ハッシュ"));
-            var md5 = BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.UTF8.GetBytes("あ"))).Replace("-", "");
-            Assert.Equal(md5, hash.GetType().GetMethod("計算").Invoke(hash, new object[] { "あ", "MD5" }));
-        }
     }
 }

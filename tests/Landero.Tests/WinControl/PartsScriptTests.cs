@@ -502,5 +502,13 @@ namespace Landero.Tests.WinControl
                 "コンソールへテキスト1の行数を表示して改行する",
                 "窓を閉じる"));
         }
+
+        [Fact]
+        public void Hash_IsATypeAndHashesJapaneseTextAsUtf8()
+        {
+            Assert.StartsWith("900150983CD24FB0D6963F7D28E17F72/98FDFC0A7426BBB0FCA0B106FD1A6C907446D7C0\n", Run(
+                "Hというハッシュを作る",
+                "コンソールへ(H:「abc」を「MD5」で計算したもの)&「/」&(H:「あ」を「SHA1」で計算したもの)を表示して改行する"));
+        }
     }
 }
