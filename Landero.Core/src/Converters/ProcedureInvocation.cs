@@ -673,7 +673,12 @@ namespace Converters
 			else if( t == typeof(PDelegate) )
 			{
 				ブロック句 blockPhrase = phrase as ブロック句;
-				value = new 匿名手順(this.Scope, new CodeBlockDelegate(blockPhrase, Scope));
+				string name = phrase.ActualText;
+				// A procedure of the script named with 手順 (「比べる手順」) is that procedure; anything else is a block.
+				if( blockPhrase == null && name.EndsWith(Words.手順) && this.Scope.TryGetProcedure(name.Substring(0, name.Length - Words.手順.Length), out Procedure named) )
+					value = new 匿名手順(this.Scope, new ProcedureDelegate(named, this.Scope.CurrentObject()));
+				else
+					value = new 匿名手順(this.Scope, new CodeBlockDelegate(blockPhrase, Scope));
 			}
 			else if( t == typeof(IPhrase) )
 			{

@@ -237,6 +237,8 @@ namespace Landero.Tests.Lib
         [InlineData("Xは、Aのすべての値について『値+1』を集約したもの", "X", "{4,2,4,3,6}")]
         // A 『』 block sees each element under the name given (was #130 and {無,無,無,無,無}).
         [InlineData("Xは、Aのすべての値について『値×2』を処理したもの", "X", "{6,2,6,4,10}")]
+        // A procedure of the script named with 手順 compares the elements (was #901 and the order kept).
+        [InlineData("Aを比べる手順で並べ替える\n【甲】と【乙】を比べる手順\n  甲-乙を返す\n終わり", "A", "{1,2,3,3,5}")]
         public void AnArrayProcedureInItsDeclaredForm(string line, string printed, string expected)
         {
             Lines(Run(
