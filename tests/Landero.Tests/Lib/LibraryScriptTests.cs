@@ -239,6 +239,8 @@ namespace Landero.Tests.Lib
         [InlineData("Xは、Aのすべての値について『値×2』を処理したもの", "X", "{6,2,6,4,10}")]
         // A procedure of the script named with 手順 compares the elements (was #901 and the order kept).
         [InlineData("Aを比べる手順で並べ替える\n【甲】と【乙】を比べる手順\n  甲-乙を返す\n終わり", "A", "{1,2,3,3,5}")]
+        // A fraction it answers orders them too (was cut to 0, as if equal: {3,1,3,2,5} kept).
+        [InlineData("Aを比べる手順で並べ替える\n【甲】と【乙】を比べる手順\n  (甲-乙)÷10を返す\n終わり", "A", "{1,2,3,3,5}")]
         public void AnArrayProcedureInItsDeclaredForm(string line, string printed, string expected)
         {
             Lines(Run(

@@ -19,7 +19,7 @@ namespace Landero.CoreLibrary
 
 		public int Compare(T x, T y)
 		{
-			return comparison.pDelegate.Invoke<int>(scope, x, y);
+			return System.Math.Sign(comparison.pDelegate.Invoke<double>(scope, x, y));
 		}
 	}
 }
