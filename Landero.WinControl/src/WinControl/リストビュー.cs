@@ -85,7 +85,7 @@ namespace Landero.WinControl
 				string strx = (sortColumn < lvix.SubItems.Count) ? lvix.SubItems[sortColumn].Text : FileExtensions.aA();
 				string stry = (sortColumn < lviy.SubItems.Count) ? lviy.SubItems[sortColumn].Text : FileExtensions.aA();
 
-				int intR = 手順.pDelegate.Invoke<int>(上位スコープ, new object[] { strx, stry });
+				int intR = Math.Sign(手順.pDelegate.Invoke<double>(上位スコープ, new object[] { strx, stry }));
 
 				if (sortOrder == SortOrder.Descending)
 					intR = -intR;
@@ -1162,8 +1162,8 @@ namespace Landero.WinControl
 				throw new ArgumentException(FileExtensions.ag() + 列番号);
 
 			var 並べ替えクラス = new CustomColumnSorter(比較手順, scope);
-			this.ListViewItemSorter = 並べ替えクラス;
 			並べ替えクラス.SetSortColumn(列番号 - 1);
+			this.ListViewItemSorter = 並べ替えクラス;
 			this.Sort();
 		}
 		#endregion

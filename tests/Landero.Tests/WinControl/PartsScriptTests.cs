@@ -492,6 +492,26 @@ namespace Landero.Tests.WinControl
         }
 
         [Fact]
+        public void ListView_SortsByTheColumnGivenWithAProceduresFractionalAnswer()
+        {
+            Assert.StartsWith("bca\n", Run(
+                "ウィンドウを窓として作る",
+                "リストビューをビュー1として作る",
+                "窓へビュー1を貼る",
+                "窓を表示する",
+                "ビュー1の見出し一覧を{「名」,「値」}とする",
+                "ビュー1へ{「a」,「1.5」}を加える",
+                "ビュー1へ{「b」,「0.5」}を加える",
+                "ビュー1へ{「c」,「1」}を加える",
+                "ビュー1の2番を比べる手順で並べ替える",
+                "コンソールへビュー1の項目一覧の1番目の内容&ビュー1の項目一覧の2番目の内容&ビュー1の項目一覧の3番目の内容を表示して改行する",
+                "窓を閉じる",
+                "【甲】と【乙】を比べる手順",
+                "  (甲-乙)÷10を返す",
+                "終わり"));
+        }
+
+        [Fact]
         public void MaskedTextBox_行数OfOneLineIsOne()
         {
             Assert.StartsWith("1\n", Run(
