@@ -1091,6 +1091,8 @@ namespace Landero.Tests.Compiler
             "  Xを隠す\n  Xを表示する\n  X：無効にする\n  コンソールへXの表示&Xの有効を表示して改行する\n終わり\n", "×/○/○×\n")]
         // A fraction written as a single (3.6) given to a procedure's 【X】 is added and taken from as the number it shows (x_full.exe: 8.59999990463257/7.60000038146973).
         [InlineData("【X】を試す手順\n  コンソールへXへ5を足したもの&「/」&(Xから1を引いたもの)を表示して改行する\n終わり\n3.6を試す\n", "8.6/7.6\n")]
+        // A procedure of the script named with 手順 sorts by that procedure, its fractional answer by its sign (x_full.exe: #901, the order kept).
+        [InlineData("B={1,0.5,1.5}\nBを比べる手順で並べ替える\nコンソールへBを表示して改行する\n【甲】と【乙】を比べる手順\n  乙-甲を返す\n終わり\n", "{1.5,1,0.5}\n")]
         public void FullCompiledProgram_GivesWhatTheLauncherGives(string text, string printed)
         {
             string script = Compile("full", text, out _);

@@ -488,6 +488,24 @@ namespace Landero.Compiler
 				il.Emit(OpCodes.Newobj, typeof(PTargetRuntime).GetConstructor(new Type[] { WKTypes.Object, WKTypes.Object }));
 				return;
 			}
+			// A procedure of the script named with 手順 (「Bを比べる手順で並べ替える」) is handed as that procedure on the object it is
+			// of, as the interpreter's ProcedureDelegate (x_full.exe handed the text, and the sort failed with #901).
+			Procedure named = null;
+			string name = actual == null ? "" : actual.ActualText;
+			if (type == typeof(PDelegate) && name.EndsWith("手順") && ((scope.GetTypeModel() as Construct)?.Procedures.TryGetProcedure(name.Substring(0, name.Length - 2), out named) == true
+				|| scope.SourceFile().Global.Procedures.TryGetProcedure(name.Substring(0, name.Length - 2), out named)))
+			{
+				var method = GetProcedureBuilder(named);
+				il.Emit(OpCodes.Ldsfld, this.hostField);
+				if (method.IsStatic) il.Emit(OpCodes.Ldnull);
+				else if (named.Construct.IsAssignable(scope.GetTypeModel())) il.Emit(OpCodes.Ldarg_0);
+				else EmitLoadTarget(il, named.Construct);
+				il.Emit(OpCodes.Ldtoken, method);
+				il.Emit(OpCodes.Call, typeof(MethodBase).GetMethod("GetMethodFromHandle", new Type[] { typeof(RuntimeMethodHandle) }));
+				il.Emit(OpCodes.Newobj, typeof(CompiledProcedureDelegate).GetConstructor(new Type[] { WKTypes.Object, typeof(MethodBase) }));
+				il.Emit(OpCodes.Newobj, typeof(匿名手順).GetConstructor(new Type[] { typeof(IScope), typeof(ILanderoDelegate) }));
+				return;
+			}
 			var from = GetEmitteringPType(phrase, scope);
 			EmitPhrase(il, phrase, scope);
 			EmitConversion(il, type, from);
