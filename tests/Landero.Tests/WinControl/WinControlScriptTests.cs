@@ -25,6 +25,9 @@ namespace Landero.Tests.WinControl
                 string file = Path.Combine(desktop.Folder, "pick.txt");
                 File.WriteAllText(file, "x");
                 desktop.WaitForWindow();
+                // Keys go to the window under the pointer, at first the file list; a CI run once lost them there.
+                // As a person would, the file name box (right of its label) is clicked first; so in the save dialog.
+                desktop.Click("File name:", 100, 10);
                 // The whole path: Mono's dialog opens in the folder it was last used in.
                 desktop.Xdo("type", file);
                 desktop.Xdo("key", "Return");
@@ -39,6 +42,7 @@ namespace Landero.Tests.WinControl
             using (var desktop = new Desktop("結果は、保存画面を表示したもの\nコンソールへ結果を表示する\n"))
             {
                 desktop.WaitForWindow();
+                desktop.Click("File name:", 100, 10);
                 desktop.Xdo("key", "Escape");
 
                 Assert.Equal("×", desktop.Finish().Trim());
