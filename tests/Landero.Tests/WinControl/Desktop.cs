@@ -48,6 +48,9 @@ namespace Landero.Tests.WinControl
             };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             info.EnvironmentVariables["DISPLAY"] = display;
+            // A home of its own: Mono's file dialogs open in the folder ~/.mono/mwf_config remembers, and one an earlier
+            // dialog left there (Desktop://, i.e. ~/Desktop, which CI lacks) refuses a typed path with a message box.
+            info.EnvironmentVariables["HOME"] = Folder;
             string fonts = Path.Combine(LauncherProcess.Root, ".ci", "fonts.conf");
             if (File.Exists(fonts)) info.EnvironmentVariables["FONTCONFIG_FILE"] = fonts;
             launcher = new Process { StartInfo = info };
