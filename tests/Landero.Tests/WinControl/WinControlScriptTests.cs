@@ -25,7 +25,6 @@ namespace Landero.Tests.WinControl
                 string file = Path.Combine(desktop.Folder, "pick.txt");
                 File.WriteAllText(file, "x");
                 desktop.WaitForWindow();
-                // Keys go to the window under the pointer, at first the file list; a CI run once lost them there.
                 // As a person would, the file name box (right of its label) is clicked first; so in the save dialog.
                 desktop.Click("File name:", 100, 10);
                 // The whole path: Mono's dialog opens in the folder it was last used in.
