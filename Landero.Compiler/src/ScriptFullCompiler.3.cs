@@ -580,8 +580,8 @@ namespace Landero.Compiler
                                 il.Emit(OpCodes.Cgt);
                                 break;
                             case CompareTypes.以下:
-                                // Clt followed by negation gives switch value >= case value.
-                                il.Emit(OpCodes.Clt);
+                                // Cgt followed by negation gives switch value <= case value.
+                                il.Emit(OpCodes.Cgt);
                                 il.Emit(OpCodes.Ldc_I4_0);
                                 il.Emit(OpCodes.Ceq);
                                 break;
@@ -589,8 +589,8 @@ namespace Landero.Compiler
                                 il.Emit(OpCodes.Clt);
                                 break;
                             case CompareTypes.以上:
-                                // Cgt followed by negation gives switch value <= case value.
-                                il.Emit(OpCodes.Cgt);
+                                // Clt followed by negation gives switch value >= case value.
+                                il.Emit(OpCodes.Clt);
                                 il.Emit(OpCodes.Ldc_I4_0);
                                 il.Emit(OpCodes.Ceq);
                                 break;
