@@ -572,5 +572,16 @@ namespace Landero.Tests.WebServer
             using (var response = Get("get.rdr"))
                 Assert.DoesNotContain("太郎", Body(response));
         }
+
+        /// <summary>A project's item whose 位置 is one character is the script of that name beside the project (was an ArgumentOutOfRangeException).</summary>
+        [Fact]
+        public void Project_LoadsAnItemWhoseLocationIsOneCharacter()
+        {
+            File.WriteAllText(Path.Combine(root, "a"), "Aを1とする\n", new UTF8Encoding(false));
+            File.WriteAllText(Path.Combine(root, "p.xml"), "<プロジェクト><一覧><項目 位置=\"a\" /></一覧></プロジェクト>", new UTF8Encoding(false));
+            Type cache = Assembly.LoadFrom(Path.Combine(LauncherProcess.Root, "bin", "Landero.WebServer.dll")).GetType("Landero.WebServer.PageCacheCollection");
+            var unit = (SourceUnit)cache.GetMethod("LoadProject", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Activator.CreateInstance(cache), new object[] { Path.Combine(root, "p.xml") });
+            Assert.Equal(Path.Combine(root, "a"), unit.List[0].FullPath);
+        }
     }
 }

@@ -196,7 +196,7 @@ namespace Landero.WebServer
 
 					string buf = locationAttribute.Value;
 
-					if (buf.Length != 0 && (buf.Substring(1, 1) != Path.DirectorySeparatorChar.ToString()))
+					if (buf.Length != 0 && (buf.Substring(0, 1) != Path.DirectorySeparatorChar.ToString()))
 					{
 						buf = Path.Combine(基準, buf);
 					}
