@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Landero.Tests.Multimedia
@@ -83,6 +84,20 @@ namespace Landero.Tests.Multimedia
 
             Assert.StartsWith(sound, output);
             Assert.Contains(File.ReadAllLines(log), line => line.Contains("mciSendString play landero"));
+        }
+
+        // A player of a wav file sends the device the MCI command its property or procedure stands for (alias shown as P).
+        [Theory]
+        [InlineData("コンソールへ再生機の再生時間を表示して改行する\n", "status P length")]
+        public void Player_SendsTheCommandOfWhatTheScriptAsks(string lines, string command)
+        {
+            string log = Path.Combine(folder, "winmm.log");
+            string sound = Path.Combine(folder, "音.wav");
+            File.WriteAllBytes(sound, new byte[44]);
+
+            Run("プレーヤを再生機として作る\n再生機：「" + sound + "」を開く\n" + lines, new Dictionary<string, string> { ["LANDERO_WINMM_LOG"] = log });
+
+            Assert.Contains(File.ReadAllLines(log), line => Regex.Replace(line, @"landero-?\d+", "P").EndsWith("mciSendString " + command));
         }
 
         [Fact(Skip = "the MML note names and command letters are lost strings of Resources.Text.StringTable: no score can be written")]

@@ -147,7 +147,7 @@ namespace Landero.Multimedia{
 					track=int.Parse(Mci.sendString("status {0} position",this.alias).Substring(0,2));
 					return Mci.sendString("status {0} length track "+track,this.alias).Substring(4,5);
 				}
-				else return Mci.milliText(Mci.sendInteger("status {0} position",this.alias));
+				else return Mci.milliText(Mci.sendInteger("status {0} length",this.alias));
 			}
 		}
 		[設定項目]
