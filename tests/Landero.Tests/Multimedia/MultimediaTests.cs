@@ -89,6 +89,7 @@ namespace Landero.Tests.Multimedia
         // A player of a wav file sends the device the MCI command its property or procedure stands for (alias shown as P).
         [Theory]
         [InlineData("コンソールへ再生機の再生時間を表示して改行する\n", "status P length")]
+        [InlineData("再生機の現在時刻は「01:30」\n", "play P from 90000")]
         public void Player_SendsTheCommandOfWhatTheScriptAsks(string lines, string command)
         {
             string log = Path.Combine(folder, "winmm.log");

@@ -136,7 +136,12 @@ namespace Landero.Multimedia{
 					string str=Mci.sendString("status {0} position",this.alias).Substring(0,3)+int.Parse(value).ToString();
 					Mci.sendString("play {0} from "+str,this.alias);
 				}
-				else Mci.milliText(Mci.sendInteger("status {0} position",this.alias));
+				else{
+					// The value is read as the getter writes it, minutes and seconds ("mm:ss").
+					string[] time=value.Split(':');
+					Mci.sendCommand("set {0} time format milliseconds",this.alias);
+					Mci.play(this.alias,(int.Parse(time[0])*60+int.Parse(time[1]))*1000);
+				}
 			}
 		}
 		[設定項目]
