@@ -90,6 +90,7 @@ namespace Landero.Tests.Multimedia
         [Theory]
         [InlineData("コンソールへ再生機の再生時間を表示して改行する\n", "status P length")]
         [InlineData("再生機の現在時刻は「01:30」\n", "play P from 90000")]
+        [InlineData("再生機：リピート再生する\n再生機：停止する\n", "stop P")]
         public void Player_SendsTheCommandOfWhatTheScriptAsks(string lines, string command)
         {
             string log = Path.Combine(folder, "winmm.log");

@@ -85,6 +85,7 @@ namespace Landero.Multimedia{
 		[手順("リピート再生")]
 		public void Repeat() {
 			Mci.play(this.alias);
+			this.state=laPS.Play;
 		}
 
 		void sub_stop(){
