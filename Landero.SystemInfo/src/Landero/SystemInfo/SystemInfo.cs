@@ -54,9 +54,12 @@ namespace Landero.SystemInfo
         {
             get
             {
-                // BatteryChargeStatus is a flags enum, so combined values such as High with
-                // Charging match no case and fall through to the unknown text.
-                switch (SystemInformation.PowerStatus.BatteryChargeStatus)
+                // BatteryChargeStatus is a flags enum: Charging comes combined with High, Low or
+                // Critical, so that flag is what is reported (Unknown has every bit set).
+                BatteryChargeStatus status = SystemInformation.PowerStatus.BatteryChargeStatus;
+                if (status != BatteryChargeStatus.Unknown && (status & BatteryChargeStatus.Charging) != 0)
+                    status = BatteryChargeStatus.Charging;
+                switch (status)
                 {
                     case BatteryChargeStatus.Charging:
                         return LocalizedStrings.GetString33();
@@ -71,7 +74,7 @@ namespace Landero.SystemInfo
                     case BatteryChargeStatus.Unknown:
                         return LocalizedStrings.GetString32();
                 }
-                // Fallback for combined or unlisted flag values.
+                // Fallback for unlisted flag values.
                 return LocalizedStrings.GetString32();
             }
         }
