@@ -70,7 +70,7 @@ namespace LanderoSL.CoreLibrary
 		[自分("を"), 手順名("左へ", "回す")]
 		public void 左へ回す([助詞("度")] double 角度)
 		{
-			kameAngle += 角度;
+			kameAngle -= 角度;
 			kameRenderTransform.Angle = kameAngle+90;
 		}
 
@@ -83,7 +83,7 @@ namespace LanderoSL.CoreLibrary
 		[自分("を"), 手順名("右へ", "回す")]
 		public void 右へ回す([助詞("度")] double 角度)
 		{
-			kameAngle -= 角度;
+			kameAngle += 角度;
 			kameRenderTransform.Angle = kameAngle+90;
 		}
 
