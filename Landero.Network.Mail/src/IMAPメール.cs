@@ -76,11 +76,11 @@ namespace Landero.Network.Mail
             // The date is taken when the message is built, not on each read.
             datetime = (new DRADETEC.Reader.Header.DateTime(mailreader)).Value;
 
-            // Missing headers leave the recipient arrays null, not empty; each entry keeps any
-            // spaces around the semicolons.
-            if (header["To"] != null) To = header["To"].Split(';');
-            if (header["Cc"] != null) Cc = header["Cc"].Split(';');
-            if (header["Bcc"] != null) Bcc = header["Bcc"].Split(';');
+            // Missing headers leave the recipient arrays null, not empty; the lists are split as
+            // 受信メール splits them.
+            if (header["To"] != null) To = 受信メール.SplitAddresses(header["To"]);
+            if (header["Cc"] != null) Cc = 受信メール.SplitAddresses(header["Cc"]);
+            if (header["Bcc"] != null) Bcc = 受信メール.SplitAddresses(header["Bcc"]);
         }
 
         /// <summary>

@@ -119,7 +119,7 @@ namespace Landero.Network.Mail {
 		/// <summary>
 		/// アドレス一覧を一件ずつに分ける
 		/// </summary>
-		private static string[] SplitAddresses(string list) {
+		internal static string[] SplitAddresses(string list) {
 			return addressItem.Matches(list).Cast<Match>().Select(address => address.Value.Trim()).ToArray();
 		}
 
