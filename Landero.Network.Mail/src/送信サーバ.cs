@@ -221,8 +221,9 @@ namespace Landero.Network.Mail {
 		private void CreateClient(POP3サーバ pop3) {
 			ISmtpLogon logon;
 			if (isPopBeforeSMTP) {
-				// POP before SMTP needs a POP3 server; 接続 passes null, so that mode fails there.
-				logon = new PopBeforeSMTP(pop3.CreatePopClient());
+				// POP before SMTP signs in to the account's POP3 server; 送信 and 接続 pass none, so
+				// they sign in to POP3 on this server's host with this server's user name and password.
+				logon = new PopBeforeSMTP((pop3 ?? new POP3サーバ { サーバ名 = server, ユーザ名 = user, パスワード = pass }).CreatePopClient());
 			} else if (isSmtpAuth) {
 				logon = new AuthLogin(user, pass);
 			} else if (!string.IsNullOrEmpty(user) || !string.IsNullOrEmpty(pass)) {

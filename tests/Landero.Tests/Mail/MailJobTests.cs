@@ -455,6 +455,23 @@ b」とする
         }
 
         [Fact]
+        public void Send_PopBeforeSmtpWithoutAnAccountSignsInToPop3OnTheSmtpHost()
+        {
+            // Without an account there was no POP3 server: #901 (NullReferenceException). Here POP3 is not on the host's port 110.
+            string output = MailServer.Run(SmtpWithAccount + @"
+鯖のPopBeforeSMTPを真とする
+例外監視
+  鯖へ手紙を送信する
+発生した場合
+  コンソールへエラー情報のメッセージを表示して改行する
+監視終わり
+");
+
+            Assert.StartsWith("送信メールサーバへ接続できませんでした", MailServer.Lines(output)[0]);
+            Assert.Empty(MailServer.Inbox());
+        }
+
+        [Fact]
         public void Eml_ReadsAMailFile()
         {
             string output = MailServer.Run(@"
