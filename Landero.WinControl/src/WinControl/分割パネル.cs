@@ -147,11 +147,11 @@ namespace Landero.WinControl
 		{
 			get
 			{
-				return this.Panel1Collapsed;
+				return !this.Panel1Collapsed;
 			}
 			set
 			{
-				this.Panel1Collapsed = value;
+				this.Panel1Collapsed = !value;
 			}
 		}
 

@@ -299,6 +299,16 @@ namespace Landero.Tests.WinControl
                 "窓を閉じる"));
         }
 
+        [Fact]
+        public void SplitPanel_表示TrueShowsThePanel()
+        {
+            // 上側表示 set Panel1Collapsed itself, so 真 hid the panel.
+            Assert.StartsWith("×\n", Run(
+                "分割パネルを分1として作る",
+                "分1の上側表示を真とする",
+                "コンソールへ分1のPanel1Collapsedを表示して改行する"));
+        }
+
         static bool HasRed(string png)
         {
             using (var picture = new System.Drawing.Bitmap(png))
