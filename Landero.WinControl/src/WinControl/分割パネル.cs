@@ -173,11 +173,11 @@ namespace Landero.WinControl
 		{
 			get
 			{
-				return this.Panel2Collapsed;
+				return !this.Panel2Collapsed;
 			}
 			set
 			{
-				this.Panel2Collapsed = value;
+				this.Panel2Collapsed = !value;
 			}
 		}
 

@@ -302,11 +302,13 @@ namespace Landero.Tests.WinControl
         [Fact]
         public void SplitPanel_表示TrueShowsThePanel()
         {
-            // 上側表示 set Panel1Collapsed itself, so 真 hid the panel.
-            Assert.StartsWith("×\n", Run(
+            // 上側表示 and 下側表示 set Panel1Collapsed and Panel2Collapsed themselves, so 真 hid the panel.
+            Assert.StartsWith("×\n×\n", Run(
                 "分割パネルを分1として作る",
                 "分1の上側表示を真とする",
-                "コンソールへ分1のPanel1Collapsedを表示して改行する"));
+                "コンソールへ分1のPanel1Collapsedを表示して改行する",
+                "分1の下側表示を真とする",
+                "コンソールへ分1のPanel2Collapsedを表示して改行する"));
         }
 
         static bool HasRed(string png)
