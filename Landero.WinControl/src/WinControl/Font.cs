@@ -60,8 +60,9 @@ namespace Landero.WinControl
 				float size;
 				if( attributes.Length > 1 )
 				{
-					// An unparsable size leaves size at 0.
-					float.TryParse( attributes[1], out size );
+					// An unparsable size takes the default size, as a missing one does.
+					if( !float.TryParse( attributes[1], out size ) )
+						size = Control.DefaultFont.Size;
 				}
 				else
 				{

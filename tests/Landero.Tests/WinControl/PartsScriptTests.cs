@@ -311,6 +311,18 @@ namespace Landero.Tests.WinControl
                 "コンソールへ分1のPanel2Collapsedを表示して改行する"));
         }
 
+        [Fact]
+        public void Font_AnUnparsableSizeInIts内容TakesTheDefaultSize()
+        {
+            // The size was left at 0, and making the button's Font of it failed.
+            Assert.StartsWith("8.25\n", Run(
+                "ボタンをボタン1として作る",
+                "Fは、ボタン1のフォント",
+                "Fの内容を「DejaVu Sans,大」とする",
+                "ボタン1のフォントをFとする",
+                "コンソールへボタン1のフォントのサイズを表示して改行する"));
+        }
+
         static bool HasRed(string png)
         {
             using (var picture = new System.Drawing.Bitmap(png))
