@@ -708,7 +708,7 @@ namespace Landero.WinControl
                 {
                     int ii = prn_text.IndexOf(Environment.NewLine, pos);
                     if (ii == -1) break;
-                    pos = ii + 1;
+                    pos = ii + Environment.NewLine.Length;
                 }
                 this.baseObject.Select(pos, 0);
             }
