@@ -241,6 +241,8 @@ namespace Landero.Tests.Lib
         [InlineData("Aを比べる手順で並べ替える\n【甲】と【乙】を比べる手順\n  甲-乙を返す\n終わり", "A", "{1,2,3,3,5}")]
         // A fraction it answers orders them too (was cut to 0, as if equal: {3,1,3,2,5} kept).
         [InlineData("Aを比べる手順で並べ替える\n【甲】と【乙】を比べる手順\n  (甲-乙)÷10を返す\n終わり", "A", "{1,2,3,3,5}")]
+        // A start past the end cuts out nothing (was an overflow on a negative length).
+        [InlineData("Xは、Aの7番から切り出したもの", "X", "{}")]
         public void AnArrayProcedureInItsDeclaredForm(string line, string printed, string expected)
         {
             Lines(Run(

@@ -77,6 +77,11 @@ namespace Landero.CoreLibrary
             {
                 開始 = 0;
             }
+            else if (開始 > arr.Count)
+            {
+                // A start past the end gives an empty result.
+                開始 = arr.Count;
+            }
 
             // A negative 長さ (the omitted default is -1) or a length that runs past the end is
             // trimmed to the rest of the array. For example, 開始=3 on 5 items gives index 2 and
