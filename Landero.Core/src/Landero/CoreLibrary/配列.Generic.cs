@@ -849,8 +849,8 @@ namespace Landero.CoreLibrary
 		{
 			var cnt = m.Length;
 
-			this.rawList.Capacity = cnt;
 			this.rawList.Clear();
+			this.rawList.Capacity = cnt;
 
 			for (int i = 0; i < cnt; i++)
 			{
