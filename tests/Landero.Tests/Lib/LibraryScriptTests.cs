@@ -550,6 +550,18 @@ namespace Landero.Tests.Lib
         }
 
         [Fact]
+        public void ATableEqualsItself()
+        {
+            // The other side is taken as a table, not as a 配列 (was always ×).
+            Lines(Run(
+                "Tは表配列",
+                "Tの内容を「a,b",
+                "c,d」とする",
+                "コンソールへ(T=T)を表示して改行する"),
+                "○");
+        }
+
+        [Fact]
         public void ADictionaryEntryIsGotWith得たもの()
         {
             // 得る (read える) is a 一段 verb: its past is 得た, not 得った (was #127).

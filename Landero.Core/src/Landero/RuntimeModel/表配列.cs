@@ -566,16 +566,16 @@ public sealed class 表配列 : PObjectPlugin
 	/// <returns></returns>
 	[除外]
 	public bool Compare(IPValueType value , OperatorTypes compareType){
-		配列 arr = value as 配列;
+		表配列 arr = value as 表配列;
 		if(arr==null)return false;
 
-		// Compares this table's row count against the element count of a 配列, then compares by
-		// reference: rows[row] against arr[row] with the same 0-based index.
+		// Compares this table's row count against the other table's, then compares by
+		// reference: rows[row] against arr.rows[row] with the same 0-based index.
 		if(rows.Count!=arr.個数)return false;
 		bool equal = true;
 
 		for(int row=0;row<rows.Count;row++){
-			if(rows[row]!=arr[row]){
+			if(rows[row]!=arr.rows[row]){
 				equal=false;
 				break;
 			}
