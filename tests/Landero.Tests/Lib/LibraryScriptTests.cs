@@ -93,6 +93,8 @@ namespace Landero.Tests.Lib
         [InlineData("Xは、Sの4文字から「a」を探したもの", "4")]
         [InlineData("Xは、S：2文字から「a」を探したもの", "4")]
         [InlineData("Xは、Sの3文字から「a」を前方向へ探したもの", "1")]
+        // 一括検索 starts at the 1-based position and gives 1-based positions (was {3}).
+        [InlineData("Xは、Sの1文字からSを「a」で一括検索したもの", "{1,4}")]
         public void ATextProcedureFromAPosition(string line, string expected)
         {
             Lines(Run("Sは、「abcabc」", line, "コンソールへXを表示して改行する"), expected);

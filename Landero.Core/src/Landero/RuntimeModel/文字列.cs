@@ -314,16 +314,16 @@ namespace Landero.CoreLibrary
 		}
 
 		[動詞("一括検索")]
-		public int[] 一括検索([を] string 内容, [で] string キーワード, [自分序数詞("文字", "から")] [省略(-1)] int 開始位置)
+		public int[] 一括検索([を] string 内容, [で] string キーワード, [自分序数詞("文字", "から")] [省略(1)] int 開始位置)
 		{
 			List<int> list = new List<int>();
-			int num = 開始位置;
-			// Pre-increment skips past each hit, so overlapping matches are found; the default -1
-			// starts at 0. Positions returned are 0-based and are searched in the 内容 argument, not
-			// in this string.
+			int num = 開始位置 - 2;
+			// Pre-increment skips past each hit, so overlapping matches are found; the 1-based start
+			// (default 1) becomes the 0-based index. Positions returned are 1-based and are searched
+			// in the 内容 argument, not in this string.
 			while ((num = 内容.IndexOf(キーワード, ++num)) != -1)
 			{
-				list.Add(num);
+				list.Add(num + 1);
 			}
 			return list.ToArray();
 		}
