@@ -570,8 +570,9 @@ public sealed class 表配列 : PObjectPlugin
 		if(arr==null)return false;
 
 		// Compares this table's row count against the other table's, then compares by
-		// reference: rows[row] against arr.rows[row] with the same 0-based index.
-		if(rows.Count!=arr.個数)return false;
+		// reference: rows[row] against arr.rows[row] with the same 0-based index. Every
+		// non-Equal compare type is treated as not-equal.
+		if(rows.Count!=arr.個数)return compareType!=OperatorTypes.Equal;
 		bool equal = true;
 
 		for(int row=0;row<rows.Count;row++){
@@ -580,7 +581,7 @@ public sealed class 表配列 : PObjectPlugin
 				break;
 			}
 		}
-		return equal;
+		return equal==(compareType==OperatorTypes.Equal);
 	}
 	#endregion
 
