@@ -90,5 +90,18 @@ namespace Landero.Tests.Core
             Assert.Equal(1, errors.First().LineNo);
             Assert.Equal(PhraseTypes.ParseError, file.Global.EntryCode.Statements.First().PhraseType);
         }
+
+        [Fact]
+        public void ParseFrom_ReportsATypeNameThatOnlyBeginsWithAnArrayKeyword()
+        {
+            // 「整数の配列形式」: 配列形式 is the script's own type, not the keyword 配列形; the boundary was looked for
+            // after the whole name, and A was declared an array of 整数 without an error.
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "landero-array-keyword-in-name.rdr");
+            System.IO.File.WriteAllText(path, "【A：整数の配列形式】\n配列形式とは\n  +名前\n終わり\n");
+            var errors = new List<BreakPoint>();
+            CoreScripts.Parse(path, errors);
+
+            Assert.Equal(1, errors.First().LineNo);
+        }
     }
 }

@@ -496,10 +496,10 @@ namespace Landero.Parser
         /// </summary>
         private bool TryConsumeKeywordToken(ParseCursor status, Keywords keyword)
         {
-            // reset is cloned before ConsumeKeyword, so it still points at the keyword; copying it
-            // back leaves status on the keyword rather than past it.
+            // ConsumeKeyword makes reset's current token the keyword (a part of a longer token too);
+            // copying reset back leaves status on the keyword rather than past it.
             ParseCursor reset = status.Clone();
-            if (!status.ConsumeKeyword(keyword))
+            if (!reset.ConsumeKeyword(keyword))
             {
                 return false;
             }
@@ -509,10 +509,13 @@ namespace Landero.Parser
                 status.CopyStateFrom(reset);
                 return true;
             }
-            // Whether or not a boundary follows the keyword, status is restored to where it was
-            // before ConsumeKeyword; the result tells whether one follows.
+            // status moves to the keyword only where a boundary follows the keyword, as in
+            // TryConsumeIToken.
             bool result = IsDelimiter(reset2) || ScriptParser.IsStatementEnd(reset2) || IsConditionClause(reset2);
-            status.CopyStateFrom(reset);
+            if (result)
+            {
+                status.CopyStateFrom(reset);
+            }
             return result;
         }
 
