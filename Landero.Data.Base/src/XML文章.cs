@@ -228,7 +228,7 @@ namespace Landero.Data
 				XMLNodeArray = new XML要素[nodeArray.Length];
 				for (int i = 0; i < nodeArray.Length; i++)
 				{
-					XMLNodeArray[i] = itemFactory.WrapElement((System.Xml.XmlElement)nodeArray[i]);
+					XMLNodeArray[i] = itemFactory.WrapElement(nodeArray[i] as System.Xml.XmlElement);
 				}
 			}
 			else

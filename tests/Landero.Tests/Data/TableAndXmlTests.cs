@@ -108,15 +108,16 @@ namespace Landero.Tests.Data
         [Fact]
         public void Xml_SelectsElementsByXPath()
         {
-            File.WriteAllText(In("元.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<本棚><本>坊っちゃん</本><本>こころ</本><雑誌 /></本棚>\n");
+            File.WriteAllText(In("元.xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<!--メモ--><本棚><本>坊っちゃん</本><本>こころ</本><雑誌 /></本棚>\n");
 
             string output = Run("文書は、XML文章(「元.xml」, 偽)\n" +
                 "本たちは、文書から「/本棚/本」という要素をすべて取得\n" +
                 "コンソールへ「本:」&本たちを表示して改行する\n" +
-                "根は、文書のルート要素\nコンソールへ「根:」&根の名前&「/」&根の値を表示して改行する\n");
+                "根は、文書のルート要素\nコンソールへ「根:」&根の名前&「/」&根の値を表示して改行する\n" +
+                "注たちは、文書から「#comment」を取得したもの\nコンソールへ「注:」&注たちを表示して改行する\n");
 
-            // An element is its text.
-            Assert.Contains("本:{坊っちゃん,こころ}\n根:本棚/坊っちゃんこころ\n", output);
+            // An element is its text; a node 取得 selects that is no element is 無 (was a cast error).
+            Assert.Contains("本:{坊っちゃん,こころ}\n根:本棚/坊っちゃんこころ\n注:{無}\n", output);
         }
 
         /// <summary>A document's attributes are its root element's: one is found by 属性を取得 and by its name after の; it gives its 名前 and 値 and is its 値 as text.</summary>
