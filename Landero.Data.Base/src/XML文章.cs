@@ -415,7 +415,8 @@ namespace Landero.Data
 		[手順("削除", "消す")]
 		public void 削除([を] string 選択パス)
 		{
-			// Every node that matches is removed, and each one is detached from its own parent.
+			// Every node that matches is removed, and each one is detached from its own parent
+			// (an attribute, which has none, from its owner element).
 			System.Xml.XmlNode[] nodeArray = SelectNodes(選択パス, Document.ChildNodes );
 			if (nodeArray.Length == 0)
 			{
@@ -423,7 +424,14 @@ namespace Landero.Data
 			}
 			foreach (System.Xml.XmlNode node in nodeArray)
 			{
-				node.ParentNode.RemoveChild(node);
+				if (node is System.Xml.XmlAttribute)
+				{
+					((System.Xml.XmlAttribute)node).OwnerElement.RemoveAttributeNode((System.Xml.XmlAttribute)node);
+				}
+				else
+				{
+					node.ParentNode.RemoveChild(node);
+				}
 			}
 		}
 
