@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Xml;
 using System.Xml.XPath;
@@ -480,7 +481,7 @@ namespace Landero.Data
 					}
 					else if (kind == TextTable.GetText29())
 					{
-						System.Xml.XmlText xmlText = (System.Xml.XmlText)SelectNodes(key, node.ChildNodes)[0];
+						System.Xml.XmlText xmlText = (System.Xml.XmlText)SelectNodes(key, node.ChildNodes).FirstOrDefault();
 						if (xmlText != null)
 						{
 							xmlText.Value =value;
