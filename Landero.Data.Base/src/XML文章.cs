@@ -504,28 +504,34 @@ namespace Landero.Data
 					}
 					else if (kind == TextTable.GetText31())
 					{
-						childNode = SelectNodes(key, node.ChildNodes)[0];
+						childNode = SelectNodes(key, node.ChildNodes).FirstOrDefault();
 						// The sub-kind is compared in upper case, so its spelling in the key is
 						// matched case-insensitively.
 						string subKind = key.Substring(1).ToUpper();
-						if (subKind == TextTable.GetText35())
+						if (childNode != null && subKind == TextTable.GetText35())
 						{
 							((System.Xml.XmlCDataSection)childNode).Value = value;
 						}
-						else if (subKind == TextTable.GetText36())
+						else if (childNode != null && subKind == TextTable.GetText36())
 						{
 							((System.Xml.XmlComment)childNode).Value = value;
 						}
 					}
 					else if (kind == TextTable.GetText32())
 					{
-						childNode = SelectNodes(key, node.ChildNodes)[0];
-						((System.Xml.XmlProcessingInstruction)childNode).Data = value;
+						childNode = SelectNodes(key, node.ChildNodes).FirstOrDefault();
+						if (childNode != null)
+						{
+							((System.Xml.XmlProcessingInstruction)childNode).Data = value;
+						}
 					}
 					else
 					{
-						childNode = SelectNodes(key, node.ChildNodes)[0];
-						childNode.InnerText = value;
+						childNode = SelectNodes(key, node.ChildNodes).FirstOrDefault();
+						if (childNode != null)
+						{
+							childNode.InnerText = value;
+						}
 					}
 				}
 			}

@@ -99,10 +99,12 @@ namespace Landero.Tests.Data
 
             string output = Run("文書は、XML文章(「元.xml」, 偽)\n" +
                 "コンソールへ「根:」&文書のルート要素名を表示して改行する\n" +
+                "D=辞書\nDの「無い」を「x」とする\nDの「本」を「こころ」とする\n文書：「本棚」を{D}へ更新する\n" +
                 "文書の整形は、真\n文書を「先.xml」へ保存する\n");
 
+            // 更新 passes over a child the element lacks (was an index error, the update half done).
             Assert.Contains("根:本棚", output);
-            Assert.Contains("<本棚>\n  <本>坊っちゃん</本>\n</本棚>", File.ReadAllText(In("先.xml")).Replace("\r\n", "\n"));
+            Assert.Contains("<本棚>\n  <本>こころ</本>\n</本棚>", File.ReadAllText(In("先.xml")).Replace("\r\n", "\n"));
         }
 
         [Fact]
