@@ -82,6 +82,36 @@ namespace Microsoft.Office.Interop.PowerPoint
         {
             get { return new View(presentation); }
         }
+
+        /// <summary>
+        /// Makes the window's presentation the active one.
+        /// </summary>
+        public void Activate()
+        {
+            presentation.Application.ActivePresentation = presentation;
+        }
+    }
+
+    /// <summary>
+    /// The windows of a presentation: here its one window, 1.
+    /// </summary>
+    public class DocumentWindows
+    {
+        readonly Presentation presentation;
+
+        internal DocumentWindows(Presentation presentation)
+        {
+            this.presentation = presentation;
+        }
+
+        public DocumentWindow this[int Index]
+        {
+            get
+            {
+                if (Index != 1) throw StandIn.BadIndex(Index);
+                return new DocumentWindow(presentation);
+            }
+        }
     }
 
     public class View

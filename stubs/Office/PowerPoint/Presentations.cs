@@ -87,6 +87,11 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public Slides Slides { get; }
 
+        public DocumentWindows Windows
+        {
+            get { return new DocumentWindows(this); }
+        }
+
         /// <summary>
         /// The path once saved; until then the bare name, e.g. "Presentation1".
         /// </summary>

@@ -329,9 +329,9 @@ namespace Landero.Office.パワーポイント
             {
                 if (value.Length != 0)
                 {
-                    // Reads the presentation only to check that the name exists; an unknown name
-                    // throws, and nothing is activated.
-                    _ = ppApp.Presentations[value];
+                    // Activates the presentation's first window, so it becomes the active one; an
+                    // unknown name throws.
+                    ppApp.Presentations[value].Windows[1].Activate();
                 }
             }
         }
