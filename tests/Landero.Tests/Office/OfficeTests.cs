@@ -131,8 +131,10 @@ namespace Landero.Tests.Office
             Assert.StartsWith("2008", output);
         }
 
-        // Procedures named by a complement and a verb: 「…を保存せずに閉じる」, 「…で書式をクリアする」.
+        // Procedures named by a complement and a verb: 「…を保存せずに閉じる」, 「…で書式をクリアする」; a macro run
+        // after a failed リンク (which leaves VB's Err set) runs through too.
         [Theory]
+        [InlineData("例外監視\nパワーポイントをリンクする\n発生した場合\n監視終わり\nエクセルを起動する\n本は、エクセルへブックを追加したもの\n本にある「M」をマクロ実行\n")]
         [InlineData("エクセルを起動する\n本は、エクセルへブックを追加したもの\n本を保存せずに閉じる\n")]
         [InlineData("ワードを起動する\n書類は、ワードへ文章を追加したもの\n書類を保存せずに閉じる\n")]
         [InlineData("ワードを起動する\n書類は、ワードへ文章を追加したもの\n範囲は、ワードの選択範囲\n範囲で書式をクリアする\n")]

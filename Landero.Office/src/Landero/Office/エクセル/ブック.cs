@@ -118,6 +118,7 @@ namespace Landero.Office.エクセル
             if (Paramater != null)
                 arr.AddRange(Paramater);
 
+            Information.Err().Clear();
             // Application.Run is invoked by late binding so the macro name plus any number of
             // arguments can be passed as one array; element 0 is the macro name and the rest
             // follow in order, e.g. ["Calc", "a", "b"].

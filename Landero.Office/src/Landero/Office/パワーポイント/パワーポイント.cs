@@ -180,9 +180,10 @@ namespace Landero.Office.パワーポイント
             {
                 引.AddRange(引数);
             }
+            Information.Err().Clear();
             object マクロ実行myResult = this.マクロ実行(引.ToArray());
-            // Reads the VB Err state after the call; a reflection failure throws on its own and
-            // never reaches this check.
+            // Reads the VB Err state, cleared before the call; a reflection failure throws on its
+            // own and never reaches this check.
             if (Information.Err().Number != 0)
             {
                 throw new LanderoException(Information.Err().Description, パワーポイント.ERRORBASE + 7);

@@ -148,6 +148,7 @@ namespace Landero.Office.パワーポイント
             {
                 引.AddRange(引数);
             }
+            Information.Err().Clear();
             object マクロ実行myResult = this.マクロ実行(引.ToArray());
             if (Information.Err().Number != 0)
             {

@@ -156,6 +156,7 @@ namespace Landero.Office.ワード
             {
                 MyParams.AddRange(引数);
             }
+            Information.Err().Clear();
             object Value = Run(MyParams.ToArray());           
             if (Information.Err().Number != 0)
             {
