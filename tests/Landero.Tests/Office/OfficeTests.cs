@@ -58,12 +58,16 @@ namespace Landero.Tests.Office
         {
             string output = Run("エクセルを起動する\n本は、エクセルで「" + Path.Combine(folder, "書式.xlsx") + "」を開く\n表は、エクセルの選択シート\n" +
                 "表の選択範囲は、「A1」\n升は、エクセルの選択セル\n升の内容は、「1234.5」\n升の表示形式は、「#,##0.00」\n升の太字は、真\n" +
-                "コンソールへ升の内容を表示して改行する\nコンソールへ升の太字を表示して改行する\n");
+                "コンソールへ升の内容を表示して改行する\nコンソールへ升の太字を表示して改行する\n" +
+                "升の罫線の形は、四角\n升の罫線のスタイルは、破線\n升の罫線のスタイルは、二重線\n升の罫線の太さは、太い\n" +
+                "コンソールへ升の罫線のスタイルを表示して改行する\nコンソールへ升の罫線の太さを表示して改行する\n");
 
             string[] lines = output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
             // 内容 is the text shown, so it follows the number format.
             Assert.Equal("1,234.50", lines[0]);
             Assert.Equal("○", lines[1]);
+            // The style and weight go to the drawn edges, dashed ones too.
+            Assert.Equal(new[] { "二重線", "太い" }, lines.Skip(2).Take(2));
         }
 
         [Fact]

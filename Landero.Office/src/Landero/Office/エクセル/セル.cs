@@ -1139,11 +1139,9 @@ public class セル : DisposableObject, ILanderoClass
                 if (borders[i] is not null)
                 {
                     var border = borders[i];
-                    // Only edges that are currently solid take the new style. Edges that are empty
-                    // or already use another style are skipped, so the setter cannot draw a new
-                    // border. After one call, those edges are no longer xlContinuous, and a second
-                    // call skips them.
-                    if (Operators.ConditionalCompareObjectEqual(border.LineStyle, XlLineStyle.xlContinuous, false))
+                    // Only edges that have a line (of any style) take the new style. Empty edges
+                    // are skipped, so the setter cannot draw a new border.
+                    if (!Operators.ConditionalCompareObjectEqual(border.LineStyle, XlLineStyle.xlLineStyleNone, false))
                         border.LineStyle = value;
                 }
             }
@@ -1169,9 +1167,9 @@ public class セル : DisposableObject, ILanderoClass
                 if (borders[i] is not null)
                 {
                     var border = borders[i];
-                    // Like the style setter, this changes only edges that are solid lines at the
+                    // Like the style setter, this changes only edges that have a line at the
                     // moment of the call.
-                    if (Operators.ConditionalCompareObjectEqual(border.LineStyle, XlLineStyle.xlContinuous, false))
+                    if (!Operators.ConditionalCompareObjectEqual(border.LineStyle, XlLineStyle.xlLineStyleNone, false))
                         border.Weight = value;
                 }
             }
@@ -1197,10 +1195,10 @@ public class セル : DisposableObject, ILanderoClass
                 if (borders[i] is not null)
                 {
                     var border = borders[i];
-                    // Changes only solid edges. The value is converted to an OLE colour, which
-                    // stores the red, green and blue channels in reverse byte order compared with
-                    // Color.ToArgb.
-                    if (Operators.ConditionalCompareObjectEqual(border.LineStyle, XlLineStyle.xlContinuous, false))
+                    // Changes only edges that have a line. The value is converted to an OLE colour,
+                    // which stores the red, green and blue channels in reverse byte order compared
+                    // with Color.ToArgb.
+                    if (!Operators.ConditionalCompareObjectEqual(border.LineStyle, XlLineStyle.xlLineStyleNone, false))
                         border.Color = ColorTranslator.ToOle(value);
                 }
             }
