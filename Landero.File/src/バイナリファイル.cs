@@ -135,13 +135,11 @@ namespace プロデル.ファイル操作機能 {
 		/// <param name="内容">書き込むテキスト。</param>
 		[自分("へ"), 手順名("文字列として", "書き込む")]
 		public void 文字列として書き込む([を] string 内容) {
-			// Each char is written one at a time with no length prefix. This differs from
+			// The chars are written with no length prefix, a surrogate pair whole. This differs from
 			// BinaryWriter.Write(string). Read it back with 文字列として読み取る and the char count. With
 			// UTF-8, "abc" takes 3 bytes and "あ" takes 3 bytes.
 			if (writer == null) this.initWriter();
-			for (int i = 0; i < 内容.Length; i++) {
-				writer.Write(内容[i]);
-			}
+			writer.Write(内容.ToCharArray());
 		}
 
 		/// <summary>

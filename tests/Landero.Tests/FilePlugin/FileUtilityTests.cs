@@ -68,10 +68,11 @@ namespace Landero.Tests.FilePlugin
         public void BinaryFile_MixedTypesAreWrittenInTheirWidths()
         {
             string output = Run("バイナリファイルを帳として作る\n帳に「data.bin」を開く\n帳へ258を整数として書き込む\n帳へ真を真偽値として書き込む\n" +
-                "帳へ1.5を倍精度浮動小数点数として書き込む\n帳を閉じる\nコンソールへ「済」を表示して改行する\n");
+                "帳へ1.5を倍精度浮動小数点数として書き込む\n帳へ「a𠮷」を文字列として書き込む\n帳を閉じる\nコンソールへ「済」を表示して改行する\n");
 
             Assert.Contains("済", output);
-            var expected = new byte[] { 2, 1, 0, 0, 1 }.Concat(BitConverter.GetBytes(1.5)).ToArray();
+            // The text's surrogate pair goes whole, as UTF-8's four bytes (was an error after "a").
+            var expected = new byte[] { 2, 1, 0, 0, 1 }.Concat(BitConverter.GetBytes(1.5)).Concat(new byte[] { 0x61, 0xF0, 0xA0, 0xAE, 0xB7 }).ToArray();
             Assert.Equal(expected, File.ReadAllBytes(In("data.bin")));
         }
 
