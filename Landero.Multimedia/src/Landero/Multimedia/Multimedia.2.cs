@@ -227,8 +227,11 @@ namespace Landero.Multimedia{
 		}
 		public int 総時間 {
 			get {
-				if(this.format==laFormat.CDAudio)
-					return int.Parse(Mci.sendString("status {0} length",this.alias).Substring(0,5));
+				if(this.format==laFormat.CDAudio){
+					// The length comes as minutes, seconds and frames ("mm:ss:ff"); this gives seconds.
+					string[] time=Mci.sendString("status {0} length",this.alias).Split(':');
+					return int.Parse(time[0])*60+int.Parse(time[1]);
+				}
 				return 0;
 			}
 		}
