@@ -311,7 +311,10 @@ namespace Landero.Tests.PGraphics
             using (var desktop = new Landero.Tests.WinControl.Desktop(
                 "ウィンドウを窓として作る\n" +
                 "窓の背景色を「赤」とする\n" +
+                "ボタンをボタン1として作る\nボタン1の位置と大きさを{56,86,100,20}とする\n窓へボタン1を貼る\n" +
                 "窓を表示する\n" +
+                // Text drawn on an ordinary control stays (a Refresh after drawing erased it).
+                "図形描画によって「■■■■」をボタン1へ{0,0}から「青」色で書く\n" +
                 // The window stands at 44,44 and is 292x273 big on this screen (no window manager).
                 "絵は、スクリーンショットとして{100,100,100,50}を取り込んだもの\n" +
                 "絵を「画面.png」へ保存する\n" +
@@ -323,6 +326,7 @@ namespace Landero.Tests.PGraphics
                 {
                     Assert.Equal(new Size(100, 50), bitmap.Size);
                     Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(50, 25).ToArgb());
+                    Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(5, 38).ToArgb());
                 }
             }
         }

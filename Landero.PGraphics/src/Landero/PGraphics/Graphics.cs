@@ -47,7 +47,7 @@ namespace Landero.PGraphics
             DrawerInvokeHandler drawFunc = (g) =>
             {
                 g.DrawString(内容, フォント, new SolidBrush(ペン.Pen.Color), 始点);
-                対象.Refresh();
+                if (対象 is IDrawPanel) 対象.Refresh();
                 g.Flush();
             };
             // Panels that expose a drawer are drawn through it; other controls get a Graphics from
@@ -111,7 +111,7 @@ namespace Landero.PGraphics
                     ペン.Pen.Color = 色;
                 }
                 g.DrawLine(ペン.Pen, 始点, 終点);
-                対象.Refresh();
+                if (対象 is IDrawPanel) 対象.Refresh();
                 g.Flush();
             };
             if (対象 is IDrawPanel)
@@ -151,7 +151,7 @@ namespace Landero.PGraphics
                 // A line of a tenth of a pixel is drawn so that a single point shows with the
                 // pen's width and colour.
                 g.DrawLine(ペン.Pen, point.X, point.Y, point.X + 0.1f, point.Y + 0.1f);
-                ctrl.Refresh();
+                if (ctrl is IDrawPanel) ctrl.Refresh();
                 g.Flush();
             };
             if (ctrl is IDrawPanel)
@@ -195,7 +195,7 @@ namespace Landero.PGraphics
                 else
                     g.DrawEllipse(ペン.Pen, rect);
 
-                対象.Refresh();
+                if (対象 is IDrawPanel) 対象.Refresh();
                 g.Flush();
             };
             if (対象 is IDrawPanel)
@@ -278,7 +278,7 @@ namespace Landero.PGraphics
                 else
                     g.DrawRectangle(ペン.Pen, rect);
 
-                対象.Refresh();
+                if (対象 is IDrawPanel) 対象.Refresh();
                 g.Flush();
             };
             if (対象 is IDrawPanel)
@@ -335,7 +335,7 @@ namespace Landero.PGraphics
                 else
                     g.DrawArc(ペン.Pen, rect, (float)開始角度, (float)角度);
 
-                対象.Refresh();
+                if (対象 is IDrawPanel) 対象.Refresh();
                 g.Flush();
             };
             if (対象 is IDrawPanel)
@@ -371,7 +371,7 @@ namespace Landero.PGraphics
                     ペン.Pen.Color = 色;
                 }
                 g.DrawPie(ペン.Pen, rect, 開始角度, 角度);
-                対象.Refresh();
+                if (対象 is IDrawPanel) 対象.Refresh();
                 g.Flush();
             };
             if (対象 is IDrawPanel)
