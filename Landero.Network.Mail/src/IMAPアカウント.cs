@@ -28,7 +28,7 @@ namespace Landero.Network.Mail
         [自分("から")]
         public IMAPメールボックス 受信()
         {
-            return 受信用.受信();
+            return (IMAPメールボックス)受信用.受信();
         }
 
         public IMAPサーバ 受信サーバ
