@@ -950,7 +950,7 @@ namespace Converters
                         }
                         else
                         {
-                            ReportError(new LanderoException(variable.Name + Resources.StringTable.Kf()));
+                            ReportError(new LanderoException(receiverPhrase.ActualText + Resources.StringTable.Kf()));
                         }
                     }
                     else if (container is 辞書)
@@ -964,7 +964,7 @@ namespace Converters
                     }
                     else
                     {
-                        ReportMessage(Resources.StringTable.KH(), variable.Name + Resources.StringTable.Kh());
+                        ReportMessage(Resources.StringTable.KH(), receiverPhrase.ActualText + Resources.StringTable.Kh());
                     }
                 }
                 else if (container is 辞書 || container == null)

@@ -115,12 +115,14 @@ namespace Landero.Tests.Core
         [InlineData("notarray_index.rdr")]
         [InlineData("notarray_swap.rdr")]
         [InlineData("empty_index.rdr")]
+        [InlineData("table_expression_index.rdr")]
         public void Run_AnElementOrSwapOnANumberIsAnErrorNotACrash(string script)
         {
             var errors = new List<KeyValuePair<string, BreakPoint>>();
             CoreScripts.Run(script, out ScriptEngine engine, errors);
 
-            // B(1)を4とする and B：1と2を交換する on B = 5, D(「a」)#0を4とする on an element that is nothing (were #901 NullReferenceException).
+            // B(1)を4とする and B：1と2を交換する on B = 5, D(「a」)#0を4とする on an element that is nothing,
+            // それ(1)を5とする on a 表配列 held by それ (were #901 NullReferenceException).
             var error = Assert.Single(errors);
             Assert.DoesNotContain("#901", error.Key);
             Assert.Equal(2, error.Value.LineNo);
