@@ -277,7 +277,7 @@ namespace Landero.WinControl
 			if (managedType == typeof(Image))
 				return m_managedValue;
 			if (managedType == typeof(Bitmap))
-				return (Bitmap)m_managedValue;
+				return m_managedValue as Bitmap ?? new Bitmap(m_managedValue);
 			if (managedType == WKTypes.String)
 				return 内容;
 			return null;
